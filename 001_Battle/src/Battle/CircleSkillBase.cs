@@ -1,0 +1,58 @@
+using VALMEBEX.Core.NMath;
+using VALMEBEX.GameLogic.Data;
+using UnityEngine;
+
+namespace Battle
+{
+    public abstract class CircleSkillBase : SkillBase
+    {
+        private Circle _boundingShape;
+        private Vector2 _dir;
+
+        /// <summary>
+        /// 생성자
+        /// </summary>
+        protected CircleSkillBase(Hero2 invoker, ProjectileSkill2 skill, Vector2 position)
+            : base(invoker, skill)
+        {
+            // The base constructor already received skill, so a null skill may fail there before
+            // this check runs.
+            if (skill == null)
+            {
+                throw new System.ArgumentNullException("skill");
+            }
+
+            _boundingShape = new Circle(position, skill.Width);
+        }
+        
+        public override Vector2 Position
+        {
+            get => _boundingShape.Center;
+
+            // The value is rounded on set, so a value written here may read back slightly
+            // different.
+            set => _boundingShape.Center = MathHelper.Round(value);
+        }
+
+        /// <summary>
+        /// Speed and acceleration both return the circle radius, so a larger Width also means a
+        /// faster projectile.
+        /// </summary>
+        public override float MaxSpeed => _boundingShape.Radius;
+
+        public override float Acceleration => _boundingShape.Radius;
+
+        public override Vector2 Direction
+        {
+            get => _dir;
+
+            // The direction is rounded too, so a unit vector may not be exactly length 1
+            // afterwards.
+            set => _dir = MathHelper.Round(value);
+        }
+
+        public override Circle Area => _boundingShape;
+
+        public override ShapeTypes Shape => ShapeTypes.Circle;
+    }
+}

@@ -1,0 +1,14 @@
+namespace Battle {
+    /// <summary>
+    /// Both return a T. The copying rules belong to implementers.
+    /// </summary>
+    internal interface IMirrorable<T>
+    {
+        T Create();
+    }
+
+    public interface IDeepCloneable<T>
+    {
+        T DeepClone();
+    }
+}

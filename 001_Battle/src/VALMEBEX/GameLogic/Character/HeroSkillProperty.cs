@@ -1,0 +1,18 @@
+using Newtonsoft.Json;
+using Newtonsoft.Json.Converters;
+
+namespace VALMEBEX.GameLogic.Character
+{
+    /// <summary>
+    /// Json.NET writes and reads member names, so renaming a member breaks existing JSON.
+    /// </summary>
+    [JsonConverter(typeof(StringEnumConverter))]
+    public enum HeroSkillProperty
+    {
+        None,
+        ReuseCoolTime,
+        CoolTime,
+        ProjectileRange,
+        Invalid,
+    }
+}

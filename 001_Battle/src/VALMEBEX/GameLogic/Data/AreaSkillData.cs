@@ -1,0 +1,55 @@
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Linq;
+using Newtonsoft.Json;
+
+namespace VALMEBEX.GameLogic.Data
+{
+    public abstract class AreaSkillData : SkillData
+    {
+        [JsonIgnore]
+        public abstract ShapeTypes Shape { get; }
+
+        [DefaultValue(PositionSourceTypes.Fixed)]
+        public PositionSourceTypes PositionSource { get; set; }
+
+        public IList<int> HitFrames { get; private set; }
+
+        public bool ShouldSerializeHitFrames()
+        {
+            // Explicit frames are written only when no hit interval is set and at least one frame
+            // exists, so an interval always wins in the saved JSON.
+            return !HitIntervalProperty.HasValue && this.HitFrames != null && this.HitFrames.Count > 0;
+        }
+
+        public abstract float GetAreaScalePerLevelOne(int level);
+
+        /// <summary>
+        /// Turns frames like 5,2,5 into 2,5; a null list is left alone.
+        /// </summary>
+        public void SortAndRemoveDuplicatedHitFrames()
+        {
+            if (this.HitFrames == null)
+                return;
+            this.HitFrames = this.HitFrames.OrderBy(frame => frame).Distinct().ToList();
+        }
+
+        public AreaHitIntervalProperty? HitIntervalProperty { get; set; }
+
+        public int Duration { get; set; }
+
+        public AreaCollisionProperty? TransformProperty { get; set; }
+
+        /// <summary>
+        /// Defaults mirror the DefaultValue attribute so a missing JSON field and a new object
+        /// agree.
+        /// </summary>
+        protected AreaSkillData()
+        {
+            PositionSource = PositionSourceTypes.Fixed;
+            HitFrames = new List<int>();
+            HitIntervalProperty = null;
+            TransformProperty = null;
+        }
+    }
+}

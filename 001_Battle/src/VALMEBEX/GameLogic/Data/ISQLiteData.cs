@@ -1,0 +1,16 @@
+namespace VALMEBEX.GameLogic.Data
+{
+	public interface ISQLiteData
+	{
+		/// <summary>
+		/// Ignore keeps this computed property out of the SQLite table mapping.
+		/// </summary>
+		[global::Battle.Computed][SQLite4Unity3d.Ignore] bool IsValid { get; }
+	}
+
+	// Prerequisite is that T should be class.
+	public interface ISQLiteData<T> : ISQLiteData
+	{
+		[global::Battle.Computed][SQLite4Unity3d.Ignore] T PrimaryKey { get; }
+	}
+}

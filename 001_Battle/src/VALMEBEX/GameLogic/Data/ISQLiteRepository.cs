@@ -1,0 +1,10 @@
+namespace VALMEBEX.GameLogic.Data
+{
+	/// <summary>
+	/// Marks repositories backed by SQLite.
+	/// </summary>
+	public interface ISQLiteRepository
+	{
+		void OnTheFly();
+	}
+}

@@ -1,0 +1,16 @@
+namespace VALMEBEX.GameLogic.Items
+{
+	/// <summary>
+	/// Values run 0 to 6 in declaration order; reordering changes comparisons and stored numbers.
+	/// </summary>
+	public enum ItemGrade
+	{
+		None,
+		Common1,
+		Common2,
+		Uncommon1,
+		Uncommon2,
+		Rare,
+		Legendary
+	}
+}

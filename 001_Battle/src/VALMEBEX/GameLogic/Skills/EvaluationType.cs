@@ -1,0 +1,13 @@
+namespace VALMEBEX.GameLogic.Skills
+{
+	public enum EvaluationType
+	{
+		/// <summary>
+		/// None is 0; Add is 1.
+		/// </summary>
+		None,
+		Add,
+		DefaultStatMultiply,
+		ModifiedStatMultiply
+	}
+}

@@ -1,0 +1,37 @@
+using UnityEngine;
+
+using Assets.GameClient.Script.Network.Handlers;
+
+public class ArenaDefenseInfoPopup : PanelBase
+{
+	[SerializeField]	private UILabel			DefenseCount = null;
+	[SerializeField]	private UILabel			RankChange = null;
+	[SerializeField]	private UILabel			MedalCount = null;
+
+	[SerializeField]	private GameObject		RankUp = null;
+	[SerializeField]	private GameObject		RankDown = null;
+
+	[SerializeField]	private UISprite		MedalIcon = null;
+
+	/// <summary>
+	/// A null info does nothing, and the popup stays hidden.
+	/// </summary>
+	public void ShowDefenseInfo(ARENAHISTORYSINGLE info)
+	{
+		if(null != info)
+		{
+			DefenseCount.text = string.Format(GameDataUtility.GetUIText(90030), info.DefenseWinCount);
+			// A rank change of zero shows "-" instead of a formatted number.
+			RankChange.text = info.ChangeRank == 0 ? "-" : string.Format(GameDataUtility.GetUIText(90031), info.ChangeRank);
+			MedalCount.text = string.Format(GameDataUtility.GetUIText(90032), info.RewardMedal);
+
+			// At most one of the arrows is shown. When the change is zero, neither is shown.
+			RankUp.SetActive(info.ChangeRank > 0);
+			RankDown.SetActive(info.ChangeRank < 0);
+
+			NGUIService.SetUISprite("NewGameUI", GameDataUtility.GetCurrencyIconName(Assets.GameClient.Script.Base.CurrencyType.CURRENCY_ARENA_MEDAL), MedalIcon);
+
+			Show();
+		}
+	}
+}

@@ -1,0 +1,20 @@
+using System.Collections.Generic;
+
+using Assets.GameClient.Script.Network.Handlers;
+
+/// <summary>
+/// Carries the recommended opponent teams. The list is set only through the constructor.
+/// </summary>
+public class ArenaRecommendOpponentsMessage : BaseMessage
+{
+	public ArenaRecommendOpponentsMessage(List<ARENATEAMINFO> teams)
+	{
+		TeamList = teams;
+	}
+
+	public List<ARENATEAMINFO> TeamList
+	{
+		get;
+		private set;
+	}
+}

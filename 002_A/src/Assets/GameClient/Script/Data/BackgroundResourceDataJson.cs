@@ -1,0 +1,13 @@
+using VALMEBEX.GameLogic.Data;
+using LitJson;
+using SQLite4Unity3d;
+
+namespace Assets.GameClient.Script.Data
+{
+    /// <summary>
+    /// Rows are keyed by string.
+    /// </summary>
+    public class BackgroundResourceDataJson : JsonSQLiteData<string>
+    {
+    }
+}

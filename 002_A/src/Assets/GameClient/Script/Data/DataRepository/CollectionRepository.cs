@@ -1,0 +1,46 @@
+using VALMEBEX.GameLogic.Data;
+using Assets.GameClient.Script.Data;
+
+namespace Assets.GameClient.Script.Data.DataRepository
+{
+    /// <summary>
+    /// Each row becomes a CollectionCSVEx keyed by ListSortId. Loading is done by the generic base.
+    /// </summary>
+    public class CollectionRepository : SQLiteRepository<int, CollectionCSV, CollectionCSVEx>, IDataRepository
+    {
+        private CollectionRepository()
+        {
+        }
+
+        public override CollectionCSVEx Translate(CollectionCSV csv)
+        {
+            return new CollectionCSVEx(csv);
+        }
+
+        public static CollectionRepository Instance
+        {
+            get
+            {
+                return InstanceHolder.instance;
+            }
+        }
+
+        /// <summary>
+        /// The nested holder's static constructor creates the single instance the first time
+        /// Instance is read, and the CLR makes that creation thread-safe.
+        /// </summary>
+        private class InstanceHolder
+        {
+            internal static readonly CollectionRepository instance;
+
+            static InstanceHolder()
+            {
+                instance = new CollectionRepository();
+            }
+
+            public InstanceHolder()
+            {
+            }
+        }
+    }
+}

@@ -1,0 +1,118 @@
+using VALMEBEX.GameLogic.Data;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Assets.GameClient.Script.Data.DataRepository
+{
+    /// <summary>
+    /// Caches every valid item row by (Kind, ObjectId) the first time OnTheFly runs.
+    /// </summary>
+    public class CommonObjectTableRepository : LocaleCSVRepository, IDataRepository
+    {
+        private Dictionary<KeyValuePair<int, int>, CommonObjectTableCSV> commonObjects;
+
+        private CommonObjectTableRepository()
+        {
+            commonObjects = new Dictionary<KeyValuePair<int, int>, CommonObjectTableCSV>();
+        }
+
+        /// <summary>
+        /// Calls after the first successful load return at once. If the select returns null, the
+        /// completed flag stays false, so a later call tries again.
+        /// </summary>
+        public override void OnTheFly()
+        {
+            if (onTheFlyCompleted)
+            {
+                return;
+            }
+
+            IList<CommonObjectTableCSV> clientCsvs = ClientDatabase.Instance.SelectAll<CommonObjectTableCSV>();
+            if (clientCsvs == null)
+            {
+                return;
+            }
+
+            foreach (CommonObjectTableCSV clientCsv in clientCsvs)
+            {
+                if (clientCsv == null || !clientCsv.IsValid)
+                {
+                    continue;
+                }
+
+                // Localization runs before the duplicate check, so rows that are later dropped as
+                // duplicates are still localized.
+                ApplyLocale(clientCsv);
+
+                // data 저장.
+                KeyValuePair<int, int> key = clientCsv.GenerateKey();
+                // If a key appears twice, the first row read wins and later ones are ignored
+                // instead of throwing.
+                if (commonObjects.ContainsKey(key))
+                {
+                    continue;
+                }
+
+                commonObjects.Add(key, clientCsv);
+            }
+
+            onTheFlyCompleted = true;
+        }
+
+        protected override string LocaleQuery<T>(T sourceCSV)
+        {
+            CommonObjectTableCSV csv = sourceCSV as CommonObjectTableCSV;
+            if (csv != null)
+            {
+                // Both key values are ints, so formatting them straight into the SQL cannot inject
+                // text.
+                return string.Format("select * from {0} where Kind = {1} and ObjectId = {2}", localeTable, csv.Kind, csv.ObjectId);
+            }
+
+            return string.Empty;
+        }
+        protected override string DefaultLocaleText<T>(T sourceCSV, string column)
+        {
+            CommonObjectTableCSV csv = sourceCSV as CommonObjectTableCSV;
+            if (csv != null)
+            {
+                // Placeholder text shown when no locale row exists. It carries both key parts, so
+                // the missing entry can be traced.
+                return string.Format("<{0}:{1}.Kind:{2}/ObjectId:{3}>", typeof(CommonObjectTableCSV).Name, column, csv.Kind, csv.ObjectId);
+            }
+
+            return string.Empty;
+        }
+
+        public bool HasData
+        {
+            get { return commonObjects != null && commonObjects.Count > 0; }
+        }
+
+        public static CommonObjectTableRepository Instance
+        {
+            get
+            {
+                return InstanceHolder.instance;
+            }
+        }
+
+        private class InstanceHolder
+        {
+            internal static readonly CommonObjectTableRepository instance;
+
+            static InstanceHolder()
+            {
+                instance = new CommonObjectTableRepository();
+            }
+
+            public InstanceHolder()
+            {
+            }
+        }
+
+        public void CheckValidity()
+        {
+        }
+    }
+}

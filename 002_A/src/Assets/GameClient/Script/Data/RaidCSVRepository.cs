@@ -1,0 +1,115 @@
+using VALMEBEX.GameLogic.Data;
+using SQLite4Unity3d;
+using UnityEngine;
+using VALMEBEX.Core;
+
+/// <summary>
+/// Raid enemy settings for the game, built from a RaidEnemyCSV row.
+/// </summary>
+public class RaidEnemyTable
+{
+    public HeroSetting EnemySetting { get; set; }
+    public int Battlecount { get; set; }
+    public int CountCool { get; set; }
+
+    public MatchTypes MatchType { get; set; }
+    
+    public string MapId { get; set; }
+    public string groundid { get; set; }
+    public string DirectionId { get; set; }
+    public int BossStrategyCard { get; set; }
+
+    /// <summary>
+    /// The DefaultValue attributes are metadata only; they do not set the property.
+    /// </summary>
+    [System.ComponentModel.DefaultValue(FormationTypes.FormationA)]
+    public VALMEBEX.GameLogic.Data.FormationTypes PlayerFormation{ get; set; }
+    [System.ComponentModel.DefaultValue( FormationTypes.Reentrant )]
+    public VALMEBEX.GameLogic.Data.FormationTypes BossFormation { get; set; }
+
+	public RaidEnemyTable()
+	{	}
+}
+
+namespace Assets.GameClient.Script.Data
+{
+	using VALMEBEX.GameLogic.Data;
+	using SQLite4Unity3d;
+	using UnityEngine;
+
+	using Table = VALMEBEX.GameLogic.Data.Table;
+
+	public class RaidEnemyCSV : ISQLiteData, ISQLiteData<int>
+	{
+		/// <summary>
+		/// One row per RaidId, so each raid id maps to a single enemy entry.
+		/// </summary>
+		[PrimaryKey]
+		public int	RaidId				{ get; set; }
+		public int HeroId { get; set; }
+        public int IsBoss { get; set; }
+        public int HeroLevel { get; set; }
+		public int	Grade				{ get; set; }
+
+		public int	BattleCount			{ get; set; }        
+        public int CountCool { get; set; }
+        public int MatchType { get; set; }
+		public string MapId { get; set; }
+		public string groundid { get; set; }
+		public string DirectionId { get; set; }
+        public int BossStrategyCard { get; set; }
+        /// <summary>
+        /// Stored as int and cast to FormationTypes in Translate without a range check.
+        /// </summary>
+        public int PlayerFormation { get; set; }
+        public int BossFormation { get; set; }
+               
+
+		[IgnoreAttribute]
+		[CreateOnLoadAttribute( CreateOnLoad.Lifecycle.RUNTIME_STATIC, CreateOnLoad.Hierarchy.PARENT_SECOND_ONLY )]
+		public int PrimaryKey { get { return RaidId; } }
+
+		[CreateOnLoadAttribute( CreateOnLoad.Lifecycle.RUNTIME_STATIC, CreateOnLoad.Hierarchy.PARENT_SECOND_ONLY )]
+        [IgnoreAttribute]
+        public bool IsValid { get { return RaidId != 0; } }
+	}
+}
+
+/// <summary>
+/// RaidEnemyTable Repository
+/// </summary>
+public partial class RaidEnemyCSVRepository : SQLiteRepository<int, Assets.GameClient.Script.Data.RaidEnemyCSV, RaidEnemyTable>, IDataRepository
+{
+	RaidEnemyCSVRepository() {}
+
+	/// <summary>
+	/// A null row gives null. Enum fields are cast without checks.
+	/// </summary>
+	public override RaidEnemyTable Translate(Assets.GameClient.Script.Data.RaidEnemyCSV csv )
+	{
+		if( csv == null )
+		{
+			return null;
+		}
+
+		return new RaidEnemyTable
+		{
+            EnemySetting = TranslateEnemyIDtoHeroSetting( csv ),
+			Battlecount = csv.BattleCount,
+			CountCool = csv.CountCool,
+			MatchType = (MatchTypes)csv.MatchType,
+			MapId = csv.MapId,
+			groundid = csv.groundid,
+			DirectionId = csv.DirectionId,
+            BossStrategyCard = csv.BossStrategyCard,
+			BossFormation = (FormationTypes)csv.BossFormation,
+			PlayerFormation = (FormationTypes)csv.PlayerFormation
+		};
+	}
+
+	public static RaidEnemyCSVRepository Instance
+	{
+		get { return Nested.instance; }
+	}
+	class Nested { static internal readonly RaidEnemyCSVRepository instance = new RaidEnemyCSVRepository(); }
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Marker message with no payload; the type itself is the signal.
+/// </summary>
+internal class CheckFullEnchantMessage : BaseMessage
+{
+}

@@ -1,0 +1,16 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+/// <summary>
+/// Carries the server's conquest list; the list panel syncs it into the player's conquest
+/// component.
+/// </summary>
+internal class ConquestRefreshMessage : BaseMessage
+{
+    public ConquestRefreshMessage(List<Protocols.Conquest> list)
+    {
+        ConquestList = list;
+    }
+
+    public List<Protocols.Conquest> ConquestList { get; private set; }
+}

@@ -1,0 +1,114 @@
+using System.Collections.Generic;
+using VALMEBEX.GameLogic.Data;
+
+/// <summary>
+/// Enchant limits for one enchant type, keyed by enchant step 1 through 25.
+/// </summary>
+public class EnchantTable
+{
+	public int EnchantTypeId { get; set; }
+	/// <summary>
+	/// Always holds exactly 25 entries once built by Translate; a missing column reads as 0 rather
+	/// than an absent key.
+	/// </summary>
+	public Dictionary<int, int> MaxTable { get; set; }
+
+	public EnchantTable()
+	{
+		MaxTable = new Dictionary<int, int>();
+	}
+}
+
+/// <summary>
+/// Flat database row; each EnchantN column becomes MaxTable[N].
+/// </summary>
+public class EnchantTableCSV : ISQLiteData<int>
+{
+	[SQLite4Unity3d.PrimaryKey]
+	public int EnchantTypeId { get; set; }
+	public int Enchant1 { get; set; }
+	public int Enchant2 { get; set; }
+	public int Enchant3 { get; set; }
+	public int Enchant4 { get; set; }
+	public int Enchant5 { get; set; }
+	public int Enchant6 { get; set; }
+	public int Enchant7 { get; set; }
+	public int Enchant8 { get; set; }
+	public int Enchant9 { get; set; }
+	public int Enchant10 { get; set; }
+	public int Enchant11 { get; set; }
+	public int Enchant12 { get; set; }
+	public int Enchant13 { get; set; }
+	public int Enchant14 { get; set; }
+	public int Enchant15 { get; set; }
+	public int Enchant16 { get; set; }
+	public int Enchant17 { get; set; }
+	public int Enchant18 { get; set; }
+	public int Enchant19 { get; set; }
+	public int Enchant20 { get; set; }
+	public int Enchant21 { get; set; }
+	public int Enchant22 { get; set; }
+	public int Enchant23 { get; set; }
+	public int Enchant24 { get; set; }
+	public int Enchant25 { get; set; }
+
+	[SQLite4Unity3d.Ignore]
+	public int PrimaryKey { get { return EnchantTypeId; } }
+	[SQLite4Unity3d.Ignore]
+	public bool IsValid { get { return !(EnchantTypeId == 0); } }
+}
+
+public class EnchantTableSQLiteRepository : SQLiteRepository<int, EnchantTableCSV, EnchantTable>
+{
+	private EnchantTableSQLiteRepository() {}
+
+	static public EnchantTableSQLiteRepository Instance { get { return Nested.instance; } }
+
+	/// <summary>
+	/// Uses Add, so a reused or shared MaxTable with existing keys would throw; a fresh table is
+	/// always created here.
+	/// </summary>
+	override public EnchantTable Translate(EnchantTableCSV csv)
+	{
+		EnchantTable newTable = new EnchantTable();
+
+		newTable.EnchantTypeId = csv.EnchantTypeId;
+		newTable.MaxTable.Add(1, csv.Enchant1);
+		newTable.MaxTable.Add(2, csv.Enchant2);
+		newTable.MaxTable.Add(3, csv.Enchant3);
+		newTable.MaxTable.Add(4, csv.Enchant4);
+		newTable.MaxTable.Add(5, csv.Enchant5);
+		newTable.MaxTable.Add(6, csv.Enchant6);
+		newTable.MaxTable.Add(7, csv.Enchant7);
+		newTable.MaxTable.Add(8, csv.Enchant8);
+		newTable.MaxTable.Add(9, csv.Enchant9);
+		newTable.MaxTable.Add(10, csv.Enchant10);
+		newTable.MaxTable.Add(11, csv.Enchant11);
+		newTable.MaxTable.Add(12, csv.Enchant12);
+		newTable.MaxTable.Add(13, csv.Enchant13);
+		newTable.MaxTable.Add(14, csv.Enchant14);
+		newTable.MaxTable.Add(15, csv.Enchant15);
+		newTable.MaxTable.Add(16, csv.Enchant16);
+		newTable.MaxTable.Add(17, csv.Enchant17);
+		newTable.MaxTable.Add(18, csv.Enchant18);
+		newTable.MaxTable.Add(19, csv.Enchant19);
+		newTable.MaxTable.Add(20, csv.Enchant20);
+		newTable.MaxTable.Add(21, csv.Enchant21);
+		newTable.MaxTable.Add(22, csv.Enchant22);
+		newTable.MaxTable.Add(23, csv.Enchant23);
+		newTable.MaxTable.Add(24, csv.Enchant24);
+		newTable.MaxTable.Add(25, csv.Enchant25);
+
+		return newTable;
+	}
+
+	/// <summary>
+	/// The nested holder's static constructor keeps the singleton from being built before Instance
+	/// is first read.
+	/// </summary>
+	class Nested
+	{
+		static Nested() {}
+		static internal readonly EnchantTableSQLiteRepository instance = new EnchantTableSQLiteRepository();
+	}
+}

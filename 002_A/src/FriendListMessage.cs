@@ -1,0 +1,6 @@
+/// <summary>
+/// Signal with no payload.
+/// </summary>
+internal class FriendListMessage : BaseMessage
+{
+}

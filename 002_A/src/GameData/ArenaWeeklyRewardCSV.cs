@@ -1,0 +1,41 @@
+using VALMEBEX.GameLogic.Data;
+using GameData;
+using SQLite4Unity3d;
+
+public class ArenaWeeklyRewardCSV : ISQLiteData
+{
+    public int RankingType { get; set; }
+    public int RankingStart { get; set; }
+    public int RankingEnd { get; set; }
+    [Ignore]
+    [DataIgnore]
+    public bool IsValid { get { return RankingType != default(int) && RankingStart > -1 && RankingEnd != default(int); } }
+    public int Kind { get; set; }
+    public int ObjectId { get; set; }
+    public int Amount { get; set; }
+}
+
+namespace GameData
+{
+    public class ArenaWeeklyRewardRepository : SQLiteRepository<ArenaWeeklyRewardCSV>, IDataRepository
+    {
+
+        // Static singleton property
+        public static ArenaWeeklyRewardRepository Instance { get { return Nested.instance; } }
+
+        private class Nested
+        {
+            internal static readonly ArenaWeeklyRewardRepository instance;
+
+            static Nested()
+            {
+                instance = new ArenaWeeklyRewardRepository();
+            }
+        }
+
+        // Private constructor to prevent instance creation
+        private ArenaWeeklyRewardRepository()
+        {
+        }
+    }
+}

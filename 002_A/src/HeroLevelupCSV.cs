@@ -1,0 +1,45 @@
+using VALMEBEX.GameLogic.Data;
+using A;
+
+/// <summary>
+/// 영웅 레벨업
+/// </summary>
+public class HeroLevelupCSV : ISQLiteData, ISQLiteData<int>
+{
+  public HeroLevelupCSV()
+  {
+  }
+
+  [SQLite4Unity3d.PrimaryKey]
+  public int level { get; set; }
+
+  [MetaTag]
+  [SQLite4Unity3d.Ignore]
+  public bool IsValid
+  {
+    // A row with level 0 counts as empty.
+    get { return level != (default(int)); }
+  }
+
+  public int exp_grade_1 { get; set; }
+
+  public int exp_grade_2 { get; set; }
+
+  public int exp_grade_3 { get; set; }
+
+  public int exp_grade_4 { get; set; }
+
+  public int exp_grade_5 { get; set; }
+
+  public int exp_grade_6 { get; set; }
+
+  /// <summary>
+  /// The level is the lookup key, so each level may appear only once.
+  /// </summary>
+  [MetaTag]
+  [SQLite4Unity3d.Ignore]
+  public int PrimaryKey
+  {
+    get { return level; }
+  }
+}

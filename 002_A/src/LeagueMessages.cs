@@ -1,0 +1,22 @@
+public class LeagueCheckTeamMessage : BaseMessage
+{
+    public NetworkHandlerLeagueCheckTeam.Data data;
+
+    public LeagueCheckTeamMessage(NetworkHandlerLeagueCheckTeam.Data data)
+    {
+        this.data = data;
+    }
+}
+
+/// <summary>
+/// Carries the server schedule to TeamAnalysisSchedulePanel. A null schedule is ignored there.
+/// </summary>
+public class LeagueScheduleMessage : BaseMessage
+{
+    public ScheduleResponse schedule;
+
+    public LeagueScheduleMessage(ScheduleResponse scheduleObj)
+    {
+        this.schedule = scheduleObj;
+    }
+}

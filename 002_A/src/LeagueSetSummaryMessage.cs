@@ -1,0 +1,21 @@
+using System.Collections.Generic;
+
+partial class LeagueSetSummaryMessage: BaseMessage
+{
+	/// <summary>
+	/// Day, hour and set that receivers compare against their own row to decide whether the summary
+	/// applies to them.
+	/// </summary>
+	public LeagueSetTimeInfo TimeInfo = null;
+	public List<CommonObjectInfo> RewardList = null;
+	
+	public LeagueSetSummaryMessage(
+		LeagueSetTimeInfo timeInfo,
+		ResLeaguePVPSummary_Packet.LeaguePVPSummary summary,
+	    List<CommonObjectInfo> objList)
+	{
+		TimeInfo = timeInfo;
+		BattleSummary = summary;
+		RewardList = objList;
+	}
+}

@@ -1,0 +1,28 @@
+using Assets.GameClient.Script.Network.Handlers;
+using Assets.GameClient.Script.Network.Handlers.Data;
+using VALMEBEX.Core.IO;
+using Newtonsoft.Json;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Holds only the reply shapes for game info sent after login.
+/// </summary>
+public class NetworkHandlerAuthGameInfo  {
+  public class Data {
+    public List<Item> Inventory { get; set; }
+    public List<NonHostileEquipment> EquipmentInventory { get; set; }
+    /// <summary>
+    /// Runes are grouped under string keys, and each key holds a list of runes.
+    /// </summary>
+    public Dictionary<string, List<NonHostileRune>> RuneList { get; set; }
+    public List<StageRecord> PVERecord { get; set; }
+    public List<AreaReward> PVEAreaReward { get; set; }
+    public ResearchInfo ResearchInfo { get; set; }
+    public List<ConquestInfo> ConquestList { get; set; }
+  }
+
+  public class RootObject : RootObjectBase {
+    public Data Data { get; set; }
+  }
+}

@@ -1,0 +1,57 @@
+using Assets.GameClient.Script.Network.Handlers;
+using Assets.GameClient.Script.Network.Handlers.Data;
+using Newtonsoft.Json;
+using System.Collections.Generic;
+
+public class NetworkHandlerCollectionInfo : HandlerBase {
+  public class RootObject : RootObjectBase {
+    public  Data Data{ get; set; }
+  }
+
+  public class Data {
+    /// <summary>
+    /// Each list carries only int ids.
+    /// </summary>
+    public List<int> HeroList { get; set; }
+    public List<int> StrategyCardxList { get; set; }
+    public List<int> EquipmentHold { get; set; }
+    public List<int> EquipmentDel { get; set; }
+  }
+
+  public bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes) {
+    try
+    {
+      var setting = new JsonSerializerSettings
+      {
+        NullValueHandling = NullValueHandling.Ignore
+      };
+
+      var data = JsonConvert.DeserializeObject<RootObject>(strMessage, setting);
+
+      if (data == null) {
+        return false;
+      }
+
+      if (data.IsLogicalSuccess()) {
+        // The whole Data object is passed on, so every list goes through the same sync call.
+        GamePlayer.Instance.SyncEquipGainHistory(data.Data);
+        MessagingSystem.Instance.TriggerMessage(new CollectionEquipRefreshMessage());
+        // The loading indicator is hidden only on the success path. The error branch, the null
+        // return and the catch leave it as is.
+        SceneManager.Instance.ShowNetLoading(false, false, string.Empty);
+
+        data.ShowDebuggingInfo(protocol.ToString());
+      } else {
+        NetworkHandler.ErrorObject error = JsonConvert.DeserializeObject<NetworkHandler.ErrorObject>(strMessage);
+        NetworkHandler.ShowNetworkErrorMessage(protocol, error.S, error.C);
+        GamePlayer.Instance.SyncServerTime(error.T);
+      }
+
+      return true;
+    }
+    catch (System.Exception e) {
+      SceneManager.Instance.ShowExceptionPopup(ToString(), e);
+      return false;
+    }
+  }
+}

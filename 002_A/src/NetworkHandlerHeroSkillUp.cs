@@ -1,0 +1,65 @@
+using Newtonsoft.Json;
+using System;
+using System.Collections.Generic;
+
+/// <summary>
+/// Applies a skill level-up reply to the local hero.
+/// </summary>
+public class NetworkHandlerHeroSkillUp : JsonTextNetworkHandlerBase
+{
+    public class Data
+    {
+        public HeroInfo HeroInfo { get; set; }
+        public List<InventoryItem> Inventory { get; set; }
+    }
+
+    public class RootObject : NetworkMessageBase
+    {
+        public Data Data { get; set; }
+    }
+
+    public bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
+    {
+        try
+        {
+            JsonSerializerSettings jss = new JsonSerializerSettings();
+            jss.NullValueHandling = NullValueHandling.Ignore;
+            RootObject dummy = JsonConvert.DeserializeObject<RootObject>(strMessage, jss);
+            if (null == dummy)
+                return false;
+
+            if (true == dummy.IsSuccess())
+            {
+                dummy.Log(protocol.ToString());
+
+                // The list order is skill 1, 2, 3; UpgradeSkill receives the levels by position.
+                List<int> skill_list = new List<int>();
+                skill_list.Add(dummy.Data.HeroInfo.Skill1_Level);
+                skill_list.Add(dummy.Data.HeroInfo.Skill2_Level);
+                skill_list.Add(dummy.Data.HeroInfo.Skill3_Level);
+                PlayerHero hero = GamePlayer.Instance.HeroesComponent.FindPlayerHero(dummy.Data.HeroInfo.Idx);
+                if (hero != null)
+                {
+                    // The Inventory field in the reply is deserialized but not applied here.
+                    hero.UpgradeSkill(skill_list);
+                    
+                }
+            }
+            else
+            {
+                ErrorObject err = JsonConvert.DeserializeObject<ErrorObject>(strMessage);
+
+                NetworkHandler.ShowNetworkErrorMessage(protocol, err.S, err.C);
+                GamePlayer.Instance.SyncServerTime(err.T);
+            }
+            SceneManager.Instance.ShowNetLoading(false);
+            return true;
+        }
+        catch (Exception e)
+        {
+            SceneManager.Instance.ShowExceptionPopup(ToString(), e);
+            SceneManager.Instance.ShowNetLoading(false);
+            return false;
+        }
+    }
+};

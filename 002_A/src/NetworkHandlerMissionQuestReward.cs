@@ -1,0 +1,59 @@
+using System;
+using System.Collections.Generic;
+using Newtonsoft.Json;
+
+/// <summary>
+/// Handles a quest reward: marks the quest as rewarded, adds the items and raises
+/// QuestRewardMessage.
+/// </summary>
+public class NetworkHandlerMissionQuestReward : NetworkHandler.Handler
+{
+	public class Data
+	{
+		public List<CommonObjectInfo> NewObjectList { get; set; }
+
+		public int MissionId { get; set; }
+	}
+
+	public class RootObject : NetworkHandler.ResponseFormat
+	{
+		public Data Data { get; set; }
+	}
+
+	public bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
+	{
+		try
+		{
+			JsonSerializerSettings jsonSerializerSettings = new JsonSerializerSettings();
+			jsonSerializerSettings.NullValueHandling = NullValueHandling.Ignore;
+			RootObject rootObject = JsonConvert.DeserializeObject<RootObject>(strMessage);
+			if (rootObject == null)
+			{
+				return false;
+			}
+			if (rootObject.IsSuccess)
+			{
+				// The indexer throws when MissionId is not in QuestMissionDic, which leads to the
+				// exception popup before any item is synced.
+				GamePlayer.Instance.MissionComponent.QuestMissionDic[rootObject.Data.MissionId].IsReward = true;
+				rootObject.LogMessage(protocol.ToString());
+				GamePlayer.Instance.SyncCommonObjects(rootObject.Data.NewObjectList);
+				SoundEffectManager.Instance.PlayClip("sfx_reward");
+				MessagingSystem.Instance.TriggerMessage(new QuestRewardMessage(rootObject.Data.NewObjectList));
+				SceneManager.Instance.ShowNetLoading(false);
+				return true;
+			}
+			NetworkHandler.ErrorObject errorObject = JsonConvert.DeserializeObject<NetworkHandler.ErrorObject>(strMessage);
+			NetworkHandler.ShowNetworkErrorMessage(protocol, errorObject.S, errorObject.C);
+			GamePlayer.Instance.SyncServerTime(errorObject.T);
+			SceneManager.Instance.ShowNetLoading(false);
+			return true;
+		}
+		catch (Exception es)
+		{
+			SceneManager.Instance.ShowExceptionPopup(ToString(), es);
+			SceneManager.Instance.ShowNetLoading(false);
+			return false;
+		}
+	}
+}

@@ -1,0 +1,63 @@
+using System;
+using System.Collections.Generic;
+
+using Newtonsoft.Json;
+using UnityEngine;
+
+public class NetworkHandlerRuneList : IRuntimeNetworkHandler
+{
+	public class Data
+	{
+		public Dictionary<string, List<RuneInfo>> RuneList { get; set; } //룬 타입별 
+	}
+
+	public class RootObject : ResponseObject
+	{
+		public Data Data { get; set; }
+	}
+
+	/// <summary>
+	/// Returns true for any parsed reply, false only for a null parse or an exception.
+	/// </summary>
+	public bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
+	{
+		try
+		{
+			JsonSerializerSettings jsonSettings = new JsonSerializerSettings();
+			jsonSettings.NullValueHandling = NullValueHandling.Ignore;
+
+			RootObject resRootObj = JsonConvert.DeserializeObject<RootObject>(strMessage, jsonSettings);
+			if (resRootObj == null)
+				return false;
+
+			if (resRootObj.IsSucceed() == true)
+			{
+				resRootObj.ParseError(protocol.ToString(), true, false);
+
+				GamePlayer gamePlayer = GamePlayer.Instance;
+				// The list is grouped by string key; no message is sent afterwards, so screens
+				// must read the inventory themselves.
+				gamePlayer.RuneInventoryComponent.SyncRuneList(resRootObj.Data.RuneList);
+			}
+			else
+			{
+				// On failure the local rune inventory stays as it was.
+				NetworkHandler.ErrorObject errObj = JsonConvert.DeserializeObject<NetworkHandler.ErrorObject>(strMessage);
+				NetworkHandler.ShowNetworkErrorMessage(protocol, errObj.ResultCode, errObj.ErrorMsg);
+
+				GamePlayer.Instance.SyncServerTime(errObj.LastResTime);
+			}
+
+			SceneManager.Instance.ShowNetLoading(false, false, string.Empty);
+			return true;
+
+		}
+		catch (Exception e)
+		{
+			// An exception also clears the loading indicator so the screen is not blocked.
+			SceneManager.Instance.ShowExceptionPopup(ToString(), e);
+			SceneManager.Instance.ShowNetLoading(false, false, string.Empty);
+			return false;
+		}
+	}
+}

@@ -1,0 +1,86 @@
+using System;
+using System.Collections.Generic;
+using Newtonsoft.Json;
+
+using VALMEBEX.GameLogic.Data;
+
+/// <summary>
+/// Handles the team lineup sync and puts each team's five heroes into their slots.
+/// </summary>
+public class NetworkHandlerTeamSync : IHandleNetMessage
+{
+    #region CHILD_CLASS
+    public class RootObject : NetworkHandler.DefaultMessage
+    {
+        public Data Data
+        {
+            get;
+            set;
+        }
+    }
+    
+    public class Data
+    {
+        public List<TeamInfo> TeamList
+        {
+            get;
+            set;
+        }
+    }
+    #endregion
+    
+    public bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
+    {
+        try
+        {
+            JsonSerializerSettings deserializeSettings = new JsonSerializerSettings();
+            deserializeSettings.NullValueHandling = NullValueHandling.Ignore;
+            
+            RootObject content = JsonConvert.DeserializeObject<RootObject>(strMessage, deserializeSettings);
+            if (content == null)
+                return false;
+            
+            if (content.IsResponseOK())
+            {
+                content.PrintJson(protocol.ToString());
+
+                foreach (TeamInfo teamData in content.Data.TeamList)
+                {
+                    // Any category other than "LEAGUE" falls back to the season match lineup.
+                    MatchTypes mType = MatchTypes.MatchTypeSeasonMatch;
+                    // The comparison is exact and case-sensitive, and a null Category would throw
+                    // and reach the catch.
+                    if (teamData.Category.Equals("LEAGUE"))
+                    {
+                        mType = MatchTypes.MatchTypeLeague;
+                    }
+                    
+                    // Slots 0 to 4 take HeroIdx1 to HeroIdx5 in order.
+                    GamePlayer.Instance.TeamComponent.ChangePlayerTeamHero(mType, 0, teamData.HeroIdx1);
+                    GamePlayer.Instance.TeamComponent.ChangePlayerTeamHero(mType, 1, teamData.HeroIdx2);
+                    GamePlayer.Instance.TeamComponent.ChangePlayerTeamHero(mType, 2, teamData.HeroIdx3);
+                    GamePlayer.Instance.TeamComponent.ChangePlayerTeamHero(mType, 3, teamData.HeroIdx4);
+                    GamePlayer.Instance.TeamComponent.ChangePlayerTeamHero(mType, 4, teamData.HeroIdx5);
+                }
+            }
+            else
+            {
+                NetworkHandler.ErrorObject error = JsonConvert.DeserializeObject<NetworkHandler.ErrorObject>(strMessage);
+                NetworkHandler.ShowNetworkErrorMessage(protocol, error.S, error.C);
+
+                GamePlayer.Instance.SyncServerTime(error.T);
+            }
+
+            SceneManager.Instance.ShowNetLoading(false);
+            
+            return true;
+        }
+        catch (Exception exception)
+        {
+            SceneManager.Instance.ShowExceptionPopup(ToString(), exception);
+            SceneManager.Instance.ShowNetLoading(false);
+
+            return false;
+        }
+    }
+}

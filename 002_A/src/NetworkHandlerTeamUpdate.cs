@@ -1,0 +1,46 @@
+using System;
+using Newtonsoft.Json;
+
+/// <summary>
+/// Handles the reply to a team update; nothing is stored, only success or error feedback is given.
+/// </summary>
+public class NetworkHandlerTeamUpdate : IHandleNetMessage
+{
+    public bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
+    {
+        try
+        {
+            // The base DefaultMessage is enough here because the reply carries no payload that is
+            // read.
+            var content = JsonConvert.DeserializeObject<NetworkHandler.DefaultMessage>(strMessage.Trim());
+            if (content == null)
+                return false;
+            
+            if (content.IsResponseOK())
+            {
+                content.PrintJson(protocol.ToString());
+            }
+            else
+            {
+                NetworkHandler.ErrorObject error = JsonConvert.DeserializeObject<NetworkHandler.ErrorObject>(strMessage);
+                NetworkHandler.ShowNetworkErrorMessage(protocol, error.S, error.C);
+
+                GamePlayer.Instance.SyncServerTime(error.T);
+            }
+            
+            SceneManager.Instance.ShowNetLoading(false);
+            // The UI block is lifted on both paths so the player can act again once the reply
+            // arrives.
+            SceneManager.Instance.CancelBlockUIInteraction();
+            
+            return true;
+        }
+        catch (Exception exception)
+        {
+            SceneManager.Instance.ShowExceptionPopup(ToString(), exception);  
+            SceneManager.Instance.ShowNetLoading(false);
+
+            return false;
+        }
+    }
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Carries no data; the message type alone is the signal.
+/// </summary>
+class PostboxRefreshMessage : BaseMessage
+{
+    public PostboxRefreshMessage()
+    {
+    }
+}

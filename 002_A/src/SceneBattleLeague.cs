@@ -1,0 +1,117 @@
+using MellemexGames.ShineBattleCore;
+using System;
+using System.Collections;
+using VALMEBEX.GameLogic.Data;
+using UnityEngine;
+
+public class SceneBattleLeague : SceneBattle
+{
+    private BattleLeagueUIComponent uiComponent;
+
+    public override BattleUIComponent UIComponent
+    {
+        get { return uiComponent; }
+    }
+
+    protected override void Awake()
+    {
+        base.Awake();
+
+        uiComponent = gameObject.GetComponentInChildren<BattleLeagueUIComponent>();
+    }
+
+    protected override void Initialize(MatchSetting matchSetting)
+    {
+        try
+        {
+            DebugTools.Assert(matchSetting.MatchType == MatchTypes.LEAGUE, "Assert!");
+
+            LogicComponent.InitializeLeague(this, matchSetting);
+            BackgroundComponent.Initialize(this, matchSetting, false);
+            ActorComponent.Initialize(this, matchSetting);
+            CameraComponent.Initialize(this, LogicComponent.Battle.StateSource);
+            uiComponent.Initialize(this, matchSetting);
+
+            subScenes = new System.Collections.Generic.Dictionary<BattleState, SubScene>();
+                subScenes.Add(BattleState.Preparing      , new PrepareSubScene(this));
+                subScenes.Add(BattleState.InBattle       , new InBattleSubScene(this));
+                subScenes.Add(BattleState.ShowCard       , new ShowCardSubScene(this));
+                subScenes.Add(BattleState.ShowEnding     , new ShowEndingSubScene(this));
+                subScenes.Add(BattleState.None           , new NullSubScene());
+        }
+        catch (Exception e)
+        {
+            ShowErrorHandlingPopup(e);
+        }
+    }
+
+    internal override void ProcessSceneStarting()
+    {
+        StartCoroutine(ShowBattleStart());
+    }
+
+    /// <summary>
+    /// Spreads battle start over frames: hero reset, then the start sound, then heroes enter state
+    /// at normal speed.
+    /// </summary>
+    IEnumerator ShowBattleStart()
+    {
+        var heroActors = ActorComponent.HeroActorById.Values;
+        foreach (var hero in heroActors)
+        {
+            hero.CachingAbilitySlot();
+            hero.OnSpawn(); // Reset Character Count.
+        }
+
+        yield return null;
+
+        AudioManager.Instance.PlaySfx(1);
+
+        yield return null;
+
+        foreach (var heroActor in heroActors)
+        {
+            heroActor.EnterHeroState();
+            heroActor.SetCharacterRawSpeed(1f);
+        }
+    }
+
+    public override string GetBackgroundId()
+    {
+        // League scenes need the league component; missing it is treated as a fatal entry error.
+        if (GamePlayer.Instance.LeagueComponent == null)
+        {
+            throw new System.InvalidOperationException("LeagueComponent 가 없는 상태에서 리그전 진입");
+        }
+
+        LeagueGradeCSV row;
+        // Map and direction follow the player's current league grade, with the league defaults as
+        // fallback.
+        if (LeagueGradeCSVRepository.Instance.TryGetValue(GamePlayer.Instance.LeagueComponent.currentGrade, out row))
+        {
+            return row.map_id;
+        }
+
+        Debug.LogError("GamePlayer.Instance.LeagueComponent.currentGrade [" + GamePlayer.Instance.LeagueComponent.currentGrade + "]의 LeagueGradeCSV 정보가 없습니다.");
+
+        return GetDefaultBackgroundId(MatchTypes.LEAGUE);
+    }
+
+    public override string GetDirectionId()
+    {
+        if (GamePlayer.Instance.LeagueComponent == null)
+        {
+            throw new System.InvalidOperationException("LeagueComponent 가 없는 상태에서 리그전 진입");
+        }
+
+        LeagueGradeCSV row;
+        if (LeagueGradeCSVRepository.Instance.TryGetValue(GamePlayer.Instance.LeagueComponent.currentGrade, out row))
+        {
+            return row.DirectionId;
+        }
+
+        Debug.LogError("GamePlayer.Instance.LeagueComponent.currentGrade [" + GamePlayer.Instance.LeagueComponent.currentGrade + "]의 LeagueGradeCSV 정보가 없습니다.");
+
+        return GetDefaultDirectionId(MatchTypes.LEAGUE);
+    }
+}

@@ -1,0 +1,67 @@
+using Assets.GameClient.Script.Base;
+using VALMEBEX.GameLogic.Data;
+using UnityEngine;
+
+/// <summary>
+/// Team-management scene: starts tutorials and handles copying one team onto the other.
+/// </summary>
+public class SceneTeamManageNew : SceneBase
+{
+	protected override void Start()
+	{
+		InitScene();
+		CommonUIManager.Instance.ShowTopAccountPanel();
+		// A tutorial already in progress is resumed; only when none is running is a matching one
+		// started.
+		if (TutorialManager.Instance.GetCurrentTutorialId() > 0)
+		{
+			TutorialManager.Instance.ProcessTutorial();
+		}
+		else if (TutorialManager.Instance.GetMatchedTutorialId() > 0)
+		{
+			TutorialManager.Instance.StartTutorial(TutorialManager.Instance.GetMatchedTutorialId());
+		}
+		TapjoyManager.Instance.RequestPlacement(TapjoyManager.PlacementEnum.EnterTeamManagement);
+	}
+
+	public void OnClickLeagueTeamInfo()
+	{
+		SceneManager.Instance.ShowTeamManagePopup(MatchTypes.LeagueAttack, 0);
+	}
+
+	public void OnClickPVETeamInfo()
+	{
+		SceneManager.Instance.ShowTeamManagePopup(MatchTypes.Story, 0);
+	}
+
+	/// <summary>
+	/// Copying asks for confirmation first; the copy only runs from the OK callback.
+	/// </summary>
+	public void OnClickSyncToPvETeam()
+	{
+		EventDelegate ok = new EventDelegate(ProcessSyncToPvETeam);
+		SceneManager.Instance.ShowOkCancelPopup(10330, ok, null, null, CurrencyType.CURRENCY_NONE, 0);
+	}
+
+	public void OnClickSyncToLeagueTeam()
+	{
+		EventDelegate ok = new EventDelegate(ProcessSyncToLeagueTeam);
+		SceneManager.Instance.ShowOkCancelPopup(10331, ok, null, null, CurrencyType.CURRENCY_NONE, 0);
+	}
+
+	private void ProcessSyncToPvETeam()
+	{
+		// The league team is read from local state and sent as the new story team; the loading
+		// overlay stays up while the request runs.
+		int[] playerTeamHeroIndexes = GamePlayer.Instance.TeamComponent.GetPlayerTeamHeroIndexes(MatchTypes.LeagueAttack);
+		SceneManager.Instance.ShowNetLoading(isShow: true);
+		NetServiceUIHelper.RequestCopyTeam(MatchTypes.Story, playerTeamHeroIndexes);
+	}
+
+	private void ProcessSyncToLeagueTeam()
+	{
+		int[] playerTeamHeroIndexes = GamePlayer.Instance.TeamComponent.GetPlayerTeamHeroIndexes(MatchTypes.Story);
+		SceneManager.Instance.ShowNetLoading(isShow: true);
+		NetServiceUIHelper.RequestCopyTeam(MatchTypes.LeagueAttack, playerTeamHeroIndexes);
+	}
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// A message with no data; only its type is used.
+/// </summary>
+internal class ShowPushStatusMessage : BaseMessage
+{
+}

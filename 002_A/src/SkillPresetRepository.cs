@@ -1,0 +1,48 @@
+using UnityEngine;
+using VALMEBEX.GameLogic.Data;
+using SQLite4Unity3d;
+using System.Collections.Generic;
+using Assets.GameClient.Script.Data;
+
+/// <summary>
+/// Singleton store of presets keyed by an int id; HasData is true only once presetTable holds at
+/// least one entry.
+/// </summary>
+public class SkillPresetRepository : VALMEBEX.GameLogic.Data.SQLiteRepository, 
+    VALMEBEX.GameLogic.Data.IDataRepository
+{
+    private Dictionary<int, SkillPreset> presetTable;
+
+    public SkillPresetRepository()
+        : base()
+    {
+        presetTable = new Dictionary<int, SkillPreset>();
+    }
+
+    public bool HasData
+    {
+        get { return presetTable != null && presetTable.Count > 0; }
+    }
+
+    public static SkillPresetRepository Instance
+    {
+        get
+        {
+            return SkillPresetRepository.Nested.instance;
+        }
+    }
+
+    /// <summary>
+    /// The nested class's static constructor creates the instance on first access of Instance, not
+    /// when the outer type loads.
+    /// </summary>
+    private class Nested
+    {
+        internal static readonly SkillPresetRepository instance;
+
+        static Nested()
+        {
+            SkillPresetRepository.Nested.instance = new SkillPresetRepository();
+        }
+    }
+}

@@ -1,0 +1,109 @@
+using VALMEBEX.GameLogic.Data;
+using SQLite4Unity3d;
+
+/// <summary>
+/// Skin row with localized names; SellStart and SellEnd are kept as text and parsed when read.
+/// </summary>
+[SerializationType(SerializationTypes.UseAttribute)]
+public class SkinClientCSV : LocaleCSVData, ISQLiteData, ISQLiteData<int>
+{
+    [PrimaryKey]
+    public int SkinId { set; get; }
+
+    public int HeroId { set; get; }
+
+    [LocaleText]
+    public string skinname { set; get; }
+
+    [LocaleText]
+    public string localname { set; get; }
+
+    public string textureDir { set; get; }
+
+    public string modelPrefabName { set; get; }
+
+    public string effectPrefabName { set; get; }
+
+    public string animationTag { set; get; }
+
+    public int Visible { set; get; }
+
+    public string SellStart { set; get; }
+
+    [Ignore]
+    [A.__nfbc5bc32805d29f815000497]
+    public System.DateTime SellStartDateTime
+    {
+        get
+        {
+            // DateTime.Parse throws on an empty or malformed string, so read this only when
+            // SellStart is set.
+            return System.DateTime.Parse(SellStart);
+        }
+    }
+
+    public string SellEnd { set; get; }
+
+    [Ignore]
+    [A.__nfbc5bc32805d29f815000497]
+    public System.DateTime SellEndDateTime
+    {
+        get
+        {
+            return System.DateTime.Parse(SellEnd);
+        }
+    }
+
+    [A.__nfbc5bc32805d29f815000497]
+    [Ignore]
+    public bool HasNoPeriodLimit
+    {
+        get
+        {
+            // No limit only when both dates are empty; if just one is empty, IsInBuyPeriod still
+            // parses both and throws.
+            return string.IsNullOrEmpty(SellEnd) && string.IsNullOrEmpty(SellStart);
+        }
+    }
+
+    [Ignore]
+    [A.__nfbc5bc32805d29f815000497]
+    public bool IsInBuyPeriod
+    {
+        get 
+        {
+            if (HasNoPeriodLimit)
+                return true;
+
+            // Compares dates only, so both the start day and the end day count as inside the
+            // period.
+            return GamePlayer.Instance.serverTime.Date >= SellStartDateTime.Date 
+                && GamePlayer.Instance.serverTime.Date <= SellEndDateTime.Date;
+        }
+    }
+
+    public int PriceCurrencyType { set; get; }
+
+    public int PriceAmount { set; get; }
+
+    public int Grade { set; get; }
+
+    [Ignore]    [A.__nfbc5bc32805d29f815000497]
+    public int PrimaryKey
+    {
+        get
+        {
+            return SkinId;
+        }
+    }
+
+    [Ignore]
+    [A.__nfbc5bc32805d29f815000497]
+    public bool IsValid
+    {
+        get
+        {
+            return SkinId != 0;
+        }
+    }
+}

@@ -1,0 +1,7 @@
+using Define;
+using Asset;
+
+/// <summary>
+/// Empty message sent when season statistics arrive.
+/// </summary>
+internal class StatSeasonMessage : BaseMessage { };

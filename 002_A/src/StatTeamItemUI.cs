@@ -1,0 +1,29 @@
+using UnityEngine;
+
+using GALTABEX.Forthnight;
+using GALTABEX.Forthnight.Utility;
+
+public class StatTeamItemUI : MonoBehaviour
+{
+    [SerializeField] UILabel title;
+    [SerializeField] UILabel value;
+    [SerializeField] UILabel unitText;
+
+    /// <summary>
+    /// The numeric overload formats the value itself; the string overload below takes text that has
+    /// already been formatted.
+    /// </summary>
+    public void Init(int titleTextId, int itemValue, int unitTextId)
+    {
+        title.text = A.gh.eyx.bct(titleTextId);
+        value.text = GameDataUtility.GetNumberString(itemValue);
+        unitText.text = A.gh.eyx.bct(unitTextId);
+    }
+
+    public void Init(int titleTextId, string itemValueText, string unitString)
+    {
+        title.text = A.gh.eyx.bct(titleTextId);
+        value.text = itemValueText;
+        unitText.text = unitString;
+    }
+}

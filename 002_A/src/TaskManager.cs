@@ -1,0 +1,36 @@
+using System.Collections;
+using UnityEngine;
+
+/// <summary>
+/// 비동기 서버와의 통신, 타이머 등의 Task 관리
+/// </summary>
+class TaskManager : SingletonAsComponent<TaskManager>
+{
+    public static T CreateTask<T>()
+        where T  : AbstractTask
+    {
+        // Every task gets a new GameObject of its own, named after the task type.
+        T task = new GameObject(typeof(T).ToString()).TryAddComponent<T>();
+        return task;
+    }
+
+    public T CreateAndExecuteTask<T>(string debugMessage)
+        where T : AbstractTask
+    {
+        T task = CreateTask<T>();
+        StartCoroutine(ExecuteTask(task, debugMessage));
+        return task;
+    }
+
+    IEnumerator ExecuteTask(AbstractTask task, string debugMessage)
+    {
+        task.Execute();
+
+        // Only Success ends this wait. A task in any other state is never logged or stopped here.
+        yield return new WaitUntil(() => task.State == TaskState.Success);
+
+        DebugTools.Log(debugMessage);
+        task.Stop();
+        yield return null;
+    }
+}

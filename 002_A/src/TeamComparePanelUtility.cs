@@ -1,0 +1,6 @@
+/// <summary>
+/// Declared with no members.
+/// </summary>
+public class TeamComparePanelUtility
+{
+}

@@ -1,0 +1,84 @@
+using UnityEngine;
+using A;
+using System;
+using System.Collections.Generic;
+
+public class TournamentRewardPopup : PanelBase
+{
+    [SerializeField]
+    UILabel Title;
+    [SerializeField]
+    UIScrollView ScrollView;
+    [SerializeField]
+    UIGrid RewardGrid;
+    [SerializeField]
+    UIWidget[] InformationTextAlignObjects;
+    [SerializeField]
+    UILabel InformationText;
+    [SerializeField]
+    UISprite LeagueIcon;
+    [SerializeField]
+    UILabel LeagueName;
+    [SerializeField]
+    GameObject RewardUnitPrefab;
+
+    List<TournamentRewardUnit> RewardList = new List<TournamentRewardUnit>();
+
+    /// <summary>
+    /// Reuses unit objects between openings and only adds more when the grade has more ranks than
+    /// before. Any failure, such as a missing league row, shows a generic error popup instead of
+    /// the panel.
+    /// </summary>
+    public void Init()
+    {
+        try
+        {
+            LeagueGradeCSV leagueCsv = LeagueGradeCSVDao.Instance.FindLeagueGrade(GamePlayer.Instance.LeagueComponent.currentGrade);
+            Title.text = Localization.Get(10802, leagueCsv.league_name);
+            NGUIService.SetLeagueGradeIcon(LeagueIcon, GamePlayer.Instance.LeagueComponent.currentGrade, "NewGameUI", "CBT_Icon");
+            NGUIService.SetLeagueGradeText(LeagueName, GamePlayer.Instance.LeagueComponent.currentGrade, "{0}");
+            LeagueName.text = Localization.Get(30022, LeagueName.text);
+
+            List<TournamentRewardCsvExt> list = TournamentRewardCsvDao.Instance.FindRewardList(GamePlayer.Instance.LeagueComponent.currentGrade);
+            if (RewardList.Count < list.Count)
+            {
+                // add unit
+                int addCount = list.Count - RewardList.Count;
+                for (int i = 0; i < addCount; i++)
+                {
+                    GameObject objUnit = NGUITools.AddChild(RewardGrid.gameObject, RewardUnitPrefab);
+                    TournamentRewardUnit unit = objUnit.GetComponent<TournamentRewardUnit>();
+                    if (unit != null)
+                    {
+                        RewardList.Add(unit);
+                    }
+                }
+            }
+
+            // Rows are shown in ascending rank order regardless of table order.
+            list.Sort((TournamentRewardCsvExt a, TournamentRewardCsvExt b) => a.Rank.CompareTo(b.Rank));
+
+
+            // Units beyond the list length keep their old content and stay visible.
+            int unitIdx = 0;
+            foreach (TournamentRewardCsvExt csv in list)
+            {
+                RewardList[unitIdx].Init(csv);
+                unitIdx++;
+            }
+
+            RewardGrid.Reposition();
+            ScrollView.ResetPosition();
+
+            InformationText.text = Localization.Get(10814);
+            // Needs at least two align widgets.
+            NGUIService.AlignObjectsPositionWidth(0, 0, InformationTextAlignObjects[0], InformationTextAlignObjects[1]);
+
+            Show();
+        }
+        catch
+        {
+            SceneManager.Instance.ShowConfirmPopup(10004);
+        }
+    }
+}

@@ -1,0 +1,34 @@
+using VALMEBEX.GameLogic.Data;
+using GameData;
+using SQLite4Unity3d;
+
+public class UITextCSV : LocaleCSVData, ISQLiteData, ISQLiteData<int>
+{
+    [SQLite4Unity3d.PrimaryKey]
+    public int TextId { get; set; }
+
+    [LocaleTextDesc("Contents")]
+    public string Description { get; set; }
+
+    [LocaleText]
+    public string Contents { get; set; }
+
+    /// <summary>
+    /// Exposes TextId as the ISQLiteData&lt;int&gt; key. Ignore keeps it out of both the table and
+    /// the CSV.
+    /// </summary>
+    [CSVIgnore]
+    [Ignore]
+    public int PrimaryKey
+    {
+        get { return TextId; }
+    }
+
+    [CSVIgnore]
+    [Ignore]
+    public bool IsValid
+    {
+        // TextId 0 marks an invalid row.
+        get { return TextId != 0; }
+    }
+}
