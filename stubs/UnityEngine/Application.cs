@@ -55,7 +55,19 @@ namespace UnityEngine
 		}
 		public static string temporaryCachePath { get { return Path.Combine(persistentDataPath, "cache"); } }
 		public static string dataPath { get { return AppContext.BaseDirectory.TrimEnd('/', '\\'); } }
-		public static string streamingAssetsPath { get { return Path.Combine(dataPath, "StreamingAssets"); } }
+		// GAME_STREAMING_ASSETS_PATH, else the game's data folder 002_A/Data found above the program's or the current folder
+		public static string streamingAssetsPath
+		{
+			get
+			{
+				string setting = Environment.GetEnvironmentVariable("GAME_STREAMING_ASSETS_PATH");
+				if (!string.IsNullOrEmpty(setting)) return setting;
+				foreach (string start in new[] { AppContext.BaseDirectory, Directory.GetCurrentDirectory() })
+					for (DirectoryInfo d = new DirectoryInfo(start); d != null; d = d.Parent)
+						if (Directory.Exists(Path.Combine(d.FullName, "002_A", "Data"))) return Path.Combine(d.FullName, "002_A", "Data");
+				return Path.Combine(dataPath, "StreamingAssets");
+			}
+		}
 
 		// GAME_PLATFORM (a RuntimePlatform name), else Android: the game is a phone game
 		public static RuntimePlatform platform

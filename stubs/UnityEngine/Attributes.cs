@@ -4,7 +4,7 @@ using System;
 namespace UnityEngine
 {
 	[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
+	public sealed class HideInInspector : Attribute { }
 	[AttributeUsage(AttributeTargets.Class | AttributeTargets.Struct)] public sealed class ExecuteInEditMode : Attribute { }
 	[AttributeUsage(AttributeTargets.Class)] public sealed class DisallowMultipleComponent : Attribute { }
 	[AttributeUsage(AttributeTargets.Class)] public sealed class AddComponentMenu : Attribute
@@ -44,4 +44,10 @@ namespace UnityEngine
 		void OnBeforeSerialize();
 		void OnAfterDeserialize();
 	}
+}
+
+namespace UnityEngine.Scripting
+{
+	// keeps code from being stripped in a build: nothing to do here
+	public sealed class PreserveAttribute : System.Attribute { }
 }

@@ -103,7 +103,10 @@ namespace UnityEngine
 					found.Add(c);
 				}
 			}
-			return found.ToArray();
+			// an array of the asked type, as Unity gives (callers cast it to T[])
+			Array typed = Array.CreateInstance(type, found.Count);
+			for (int i = 0; i < found.Count; i++) typed.SetValue(found[i], i);
+			return (Object[])typed;
 		}
 	}
 }
