@@ -112,6 +112,7 @@ namespace UnityEngine
 			ResumeCoroutines(c => c.Waiting is WaitForEndOfFrame, true);
 
 			RunDestroys();
+			Input.EndFrame();
 			foreach (SceneLoad l in sceneLoads.Where(l => l.Operation == null).ToList())
 			{
 				sceneLoads.Remove(l);

@@ -105,7 +105,8 @@ namespace UnityEngine
 			foreach (GameObject go in transform.SelfAndDescendants(includeInactive))
 				foreach (Component c in go.components)
 					if (type.IsInstanceOfType(c)) return c;
-			return null;
+			// a placeholder stands for an object whose children would have held it
+			return isPlaceholder ? GetComponent(type) : null;
 		}
 		public T GetComponentInChildren<T>() { return (T)(object)GetComponentInChildren(typeof(T), false); }
 		public T GetComponentInChildren<T>(bool includeInactive) { return (T)(object)GetComponentInChildren(typeof(T), includeInactive); }
