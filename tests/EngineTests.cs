@@ -95,7 +95,7 @@ namespace Tests
 		public void LoadingASceneKeepsOnlyDontDestroyOnLoadAndBuildsItsPlaceholder()
 		{
 			EngineLoop.Reset();
-			EngineLoop.SceneComponents = name => name == "SceneTest" ? new[] { typeof(SceneTest) } : new System.Type[0];
+			EngineLoop.SceneComponents = name => name == "SceneTest" ? new[] { typeof(Recorder), typeof(SceneTest) } : new System.Type[0];
 			GameObject kept = new GameObject("kept");
 			Object.DontDestroyOnLoad(kept);
 			GameObject lost = new GameObject("lost");
@@ -108,7 +108,8 @@ namespace Tests
 			SceneTest scene = Object.FindObjectOfType<SceneTest>();
 			Assert.Equal("UI Root", scene.name);
 			Assert.NotNull(scene.Panel);
-			Assert.Equal("recorder", scene.Recorder.name);
+			Assert.Equal("Panel", scene.Panel.name);
+			Assert.Same(scene.GetComponent<Recorder>(), scene.Recorder);
 			// under the placeholder a path names a blank child; objects the code makes keep Unity's rules
 			Assert.NotNull(GameObject.Find("UI Root/Panel/Button/Label"));
 			Assert.Null(kept.transform.Find("nothing"));

@@ -544,7 +544,8 @@ namespace UnityEngine
 		}
 
 		// Gives the null serialized fields of a placeholder's component what a scene or prefab file would:
-		// blank objects for GameObject and Component fields (children named after the field), empty strings,
+		// a component of the field's type on the same object, else blank objects for GameObject and Component
+		// fields (children named after the field), empty strings,
 		// arrays and lists, new serializable objects and blank assets.
 		internal static void FillPlaceholders(Component comp)
 		{
@@ -579,6 +580,12 @@ namespace UnityEngine
 			if (t == typeof(string)) return string.Empty;
 			if (t.IsArray) return Array.CreateInstance(t.GetElementType(), 0);
 			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(t);
+			if (typeof(Component).IsAssignableFrom(t) && t != typeof(Transform))
+			{
+				// a component of that type on the same object is the one a scene file would name (SceneBase.uiRoot: the UI Root's UIRoot)
+				Component same = owner.gameObject.components.FirstOrDefault(c => c != owner && t.IsInstanceOfType(c));
+				if (same != null) return same;
+			}
 			if (t == typeof(GameObject) || t == typeof(Transform) || (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract))
 			{
 				Transform child = PlaceholderChild(owner.transform, f.Name);
