@@ -96,12 +96,7 @@ namespace UnityEngine
 				if (!go.activeInHierarchy) continue;
 				if (type.IsAssignableFrom(typeof(GameObject))) found.Add(go);
 				foreach (Component c in go.components)
-				{
-					if (!type.IsInstanceOfType(c)) continue;
-					Behaviour b = c as Behaviour;
-					if (b != null && !b.enabled) continue;
-					found.Add(c);
-				}
+					if (type.IsInstanceOfType(c)) found.Add(c);
 			}
 			// an array of the asked type, as Unity gives (callers cast it to T[])
 			Array typed = Array.CreateInstance(type, found.Count);
