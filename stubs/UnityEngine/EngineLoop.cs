@@ -76,8 +76,14 @@ namespace UnityEngine
 		public static bool IsPlaceholder(GameObject go) { return go != null && go.isPlaceholder; }
 
 		// Forgets every object, coroutine and timer and sets the clock to zero (for tests).
+		// The cleared objects count as destroyed (== null), so statics holding them make new ones.
 		public static void Reset()
 		{
+			foreach (GameObject go in objects)
+			{
+				go.destroyed = true;
+				foreach (Component c in go.components) c.destroyed = true;
+			}
 			objects.Clear(); coroutines.Clear(); invokes.Clear(); destroyQueue.Clear(); startQueue.Clear();
 			requests.Clear(); sceneLoads.Clear();
 			time = unscaledTime = 0; deltaTime = 0f; frameCount = 0; activeScene = string.Empty; quitRequested = false;
