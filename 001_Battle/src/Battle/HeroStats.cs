@@ -4,7 +4,6 @@ using Newtonsoft.Json;
 
 using VALMEBEX.GameLogic.Character;
 
-using FM;
 
 namespace Battle
 {

@@ -1,5 +1,7 @@
 using VALMEBEX.Core.IO;
+using System;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Serialization;
 
 namespace Battle 
 {
@@ -7,6 +9,20 @@ namespace Battle
     {
 
         public static JsonSerializerSettings AutoTypeSettings, ObjectTypeSettings, AllTypeSettings, NullIgnoreSettings, PlainSettings;
+
+        /// <summary>
+        /// Resolves $type names to this library's types whatever assembly name the JSON carries
+        /// (the game's data was written from the game's own assembly).
+        /// </summary>
+        private class LibraryTypeBinder : DefaultSerializationBinder
+        {
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                return typeof(JsonSettings).Assembly.GetType(typeName) ?? base.BindToType(assemblyName, typeName);
+            }
+        }
+
+        private static readonly ISerializationBinder LibraryBinder = new LibraryTypeBinder();
 
         static JsonSettings()
         {
@@ -19,6 +35,7 @@ namespace Battle
             // or attribute defaults to restore them, as TeamScore does with -1.
             autoNoNull.DefaultValueHandling = DefaultValueHandling.Ignore;
             autoNoNull.Converters.Add(new UnityVectorConverter());
+            autoNoNull.SerializationBinder = LibraryBinder;
             AutoTypeSettings = autoNoNull;
 
             var objectNoNull = new JsonSerializerSettings();
@@ -26,6 +43,7 @@ namespace Battle
             objectNoNull.NullValueHandling = NullValueHandling.Ignore;
             objectNoNull.DefaultValueHandling = DefaultValueHandling.Ignore;
             objectNoNull.Converters.Add(new UnityVectorConverter());
+            objectNoNull.SerializationBinder = LibraryBinder;
             ObjectTypeSettings = objectNoNull;
 
             var autoWithNull = new JsonSerializerSettings();
@@ -41,6 +59,7 @@ namespace Battle
             objectWithNull.NullValueHandling = NullValueHandling.Ignore;
             objectWithNull.DefaultValueHandling = DefaultValueHandling.Ignore;
             objectWithNull.Converters.Add(new UnityVectorConverter());
+            objectWithNull.SerializationBinder = LibraryBinder;
             AllTypeSettings = objectWithNull;
 
             var concrete = new JsonSerializerSettings();

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using VALMEBEX.GameLogic.Character;
-using VALMEBEX.GameLogic.Command;
 using VALMEBEX.GameLogic.Logic;
 
 namespace Battle

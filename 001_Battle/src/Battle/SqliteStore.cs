@@ -1,4 +1,8 @@
-using SQLite4Unity3d;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Linq.Expressions;
+using SQLite;
 
 namespace Battle
 {
@@ -17,6 +21,90 @@ namespace Battle
         /// usable.
         /// </summary>
         public bool IsOpen => _connection == null ? false : true;
+
+        /// <summary>
+        /// Opens the database file at the path the caller gives (the game's csvdb.db); an open
+        /// connection is closed first.
+        /// </summary>
+        public void Open(string databasePath)
+        {
+            Close();
+            _connection = new SQLiteConnection(databasePath, SQLiteOpenFlags.ReadWrite | SQLiteOpenFlags.Create | SQLiteOpenFlags.FullMutex);
+        }
+
+        public void Close()
+        {
+            if (_connection != null)
+            {
+                _connection.Close();
+                _connection = null;
+            }
+        }
+
+        // The readers answer null while no database is open, so the repositories retry later.
+        public List<T> Query<T>() where T : new()
+        {
+            return IsOpen ? _connection.Table<T>().ToList() : null;
+        }
+
+        public List<T> Query<T>(string query, params object[] args) where T : new()
+        {
+            return IsOpen ? _connection.Query<T>(query, args) : null;
+        }
+
+        public T Query<T>(Expression<Func<T, bool>> predicate) where T : new()
+        {
+            return FindFirst(predicate);
+        }
+
+        public List<T> Get<T>() where T : new()
+        {
+            return Query<T>();
+        }
+
+        public T Get<T>(object primaryKey) where T : new()
+        {
+            return Find<T>(primaryKey);
+        }
+
+        public T Get<T>(Expression<Func<T, bool>> predicate) where T : new()
+        {
+            return FindFirst(predicate);
+        }
+
+        public T Find<T>(object primaryKey) where T : new()
+        {
+            return IsOpen ? _connection.Find<T>(primaryKey) : default(T);
+        }
+
+        public T FindFirst<T>(Expression<Func<T, bool>> predicate) where T : new()
+        {
+            return IsOpen ? _connection.Table<T>().Where(predicate).FirstOrDefault() : default(T);
+        }
+
+        public List<T> GetData<T>() where T : new()
+        {
+            return Query<T>();
+        }
+
+        public T GetDataTableByPrimaryKey<T>(object primaryKey) where T : new()
+        {
+            return Find<T>(primaryKey);
+        }
+
+        public List<T> RunSelectCommand<T>(string query) where T : new()
+        {
+            return Query<T>(query);
+        }
+
+        /// <summary>
+        /// Writes the rows into the table of their type, replacing rows with the same primary key.
+        /// </summary>
+        public int InsertAll<T>(IEnumerable<T> rows)
+        {
+            _connection.CreateTable(typeof(T));
+            return _connection.InsertAll(rows, "OR REPLACE");
+        }
 
         private class InstanceHolder
         {

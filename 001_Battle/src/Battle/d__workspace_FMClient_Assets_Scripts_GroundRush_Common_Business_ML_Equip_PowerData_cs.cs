@@ -1,10 +1,8 @@
 using System.Collections.Generic;
 using VALMEBEX.Core.IO;
-using FM.Crypto;
 using Newtonsoft.Json;
 using VALMEBEX.GameLogic.Data;
 using VALMEBEX.GameLogic.Character;
-using ProtoBuf;
 using VALMEBEX.GameLogic;
 
 namespace Battle

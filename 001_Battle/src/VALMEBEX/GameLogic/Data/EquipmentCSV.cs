@@ -1,8 +1,7 @@
 using Battle;
 using VALMEBEX.GameLogic.Items;
-using VALMEBEX.Proto;
 
-using SQLite4Unity3d;
+using SQLite;
 
 namespace VALMEBEX.GameLogic.Data
 {

@@ -4,7 +4,7 @@ using System.Linq;
 using System.Text;
 
 using Newtonsoft.Json;
-using SQLite4Unity3d;
+using SQLite;
 
 using Battle;
 using VALMEBEX.Core.IO;
@@ -175,7 +175,7 @@ namespace VALMEBEX.GameLogic.Data
             }
 
             string csvString = TextFileHelper.Load(filePath, Encoding.UTF8);
-            System.Collections.Generic.IList<FormationBuffCSV> dataCSV = ResourceLoader.CreateCSVInstanceList<FormationBuffCSV>(csvString);
+            System.Collections.Generic.IList<FormationBuffCSV> dataCSV = CsvParser.Parse<FormationBuffCSV>(csvString);
             foreach (FormationBuffCSV csvItem in dataCSV)
             {
                 this.dataTable.Add(csvItem.FormationBuffId, new FormationBuff(csvItem) );

@@ -7,7 +7,7 @@ using Newtonsoft.Json;
 using Battle;
 using VALMEBEX.Core.IO;
 using VALMEBEX.GameLogic.Character;
-using SQLite4Unity3d;
+using SQLite;
 
 
 namespace VALMEBEX.GameLogic.Data

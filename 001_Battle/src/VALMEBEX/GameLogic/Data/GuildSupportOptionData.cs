@@ -7,7 +7,7 @@ using Battle;
 using VALMEBEX.Core.IO;
 using VALMEBEX.GameLogic.Character;
 using VALMEBEX.GameLogic.Items;
-using SQLite4Unity3d;
+using SQLite;
 
 
 namespace VALMEBEX.GameLogic.Data
@@ -181,7 +181,7 @@ namespace VALMEBEX.GameLogic.Data
             }
 
             string csvString = TextFileHelper.Load(filePath, Encoding.UTF8);
-            System.Collections.Generic.IList<GuildSupportOptionCSV> dataCSV = ResourceLoader.CreateCSVInstanceList<GuildSupportOptionCSV>(csvString);
+            System.Collections.Generic.IList<GuildSupportOptionCSV> dataCSV = CsvParser.Parse<GuildSupportOptionCSV>(csvString);
             foreach (GuildSupportOptionCSV csvItem in dataCSV)
             {
                 this.dataTable.Add(csvItem.id, new GuildSupportOption(csvItem) );

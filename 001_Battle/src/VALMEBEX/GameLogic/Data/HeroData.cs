@@ -1,7 +1,7 @@
 using VALMEBEX.GameLogic.Character;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
-using SQLite4Unity3d;
+using SQLite;
 using System;
 using System.Collections.Generic;
 using System.Linq;

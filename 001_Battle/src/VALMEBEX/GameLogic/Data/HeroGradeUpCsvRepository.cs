@@ -19,7 +19,7 @@ namespace VALMEBEX.GameLogic.Data
             SkillLevelLimit = Constants.InvalidId;
         }
 
-        [SQLite4Unity3d.PrimaryKey]
+        [SQLite.PrimaryKey]
         public int HeroGrade
         {
             get;
@@ -49,7 +49,7 @@ namespace VALMEBEX.GameLogic.Data
         /// not checked.
         /// </summary>
         [Battle.Computed]
-        [SQLite4Unity3d.Ignore]
+        [SQLite.Ignore]
         public bool IsValid
         {
             get
@@ -60,7 +60,7 @@ namespace VALMEBEX.GameLogic.Data
         }
 
         [Battle.Computed]
-        [SQLite4Unity3d.Ignore]
+        [SQLite.Ignore]
         public int PrimaryKey
         {
             get

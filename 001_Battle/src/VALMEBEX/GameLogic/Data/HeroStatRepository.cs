@@ -60,7 +60,7 @@ namespace VALMEBEX.GameLogic.Data
             }
 
             string data = TextFileHelper.Load(filePath, Encoding.UTF8);
-            IList<HeroStatTableCSV> rows = CsvParser.Deserialize<HeroStatTableCSV>(data);
+            IList<HeroStatTableCSV> rows = CsvParser.Parse<HeroStatTableCSV>(data);
 
             for (int i = 0; i < rows.Count; i++)
             {

@@ -19,7 +19,7 @@ namespace VALMEBEX.GameLogic.Data
         [CompositePrimaryKey]
         public  int stat_type { get; set; }
 
-        [SQLite4Unity3d.Ignore]
+        [SQLite.Ignore]
         [Computed]
         public bool IsValid { get { return GetHashCode() != 0; } }
         
@@ -56,7 +56,7 @@ namespace VALMEBEX.GameLogic.Data
         }
 
         [Computed]
-        [SQLite4Unity3d.Ignore]
+        [SQLite.Ignore]
         public float this[HeroStatTypes statType] // Support for enum [case statTypes ...]
         {
             get

@@ -6,9 +6,9 @@ namespace VALMEBEX.GameLogic.Data
 	using System.Collections.Generic;
 
 	/// <summary>
-	/// Internal, so usable only inside this assembly; T must be LocaleCSVData or derive from it.
+	/// T must be LocaleCSVData or derive from it.
 	/// </summary>
-	internal interface ILocaleCSVRepository<T> where T : LocaleCSVData
+	public interface ILocaleCSVRepository<T> where T : LocaleCSVData
 	{
 		void SetLocaleInfo( string suffix, string localeFileName, IEnumerable<string> columns );
 		/// <summary>

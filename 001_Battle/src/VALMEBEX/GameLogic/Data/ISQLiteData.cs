@@ -5,12 +5,12 @@ namespace VALMEBEX.GameLogic.Data
 		/// <summary>
 		/// Ignore keeps this computed property out of the SQLite table mapping.
 		/// </summary>
-		[global::Battle.Computed][SQLite4Unity3d.Ignore] bool IsValid { get; }
+		[global::Battle.Computed][SQLite.Ignore] bool IsValid { get; }
 	}
 
 	// Prerequisite is that T should be class.
 	public interface ISQLiteData<T> : ISQLiteData
 	{
-		[global::Battle.Computed][SQLite4Unity3d.Ignore] T PrimaryKey { get; }
+		[global::Battle.Computed][SQLite.Ignore] T PrimaryKey { get; }
 	}
 }

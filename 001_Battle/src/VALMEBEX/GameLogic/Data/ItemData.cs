@@ -1,7 +1,6 @@
 using Battle;
 using VALMEBEX.GameLogic.Character;
 using VALMEBEX.GameLogic.Items;
-using VALMEBEX.Proto;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
 using System;

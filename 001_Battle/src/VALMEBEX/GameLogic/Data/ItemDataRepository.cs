@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using VALMEBEX.Core;
-using VALMEBEX.Core.ExtensionMethod;
 using VALMEBEX.Core.IO;
 using System.Linq;
 using System.IO;
@@ -46,7 +45,7 @@ namespace VALMEBEX.GameLogic.Data
             if (0 < content.Length)
             {
                 using (new VALMEBEX.Core.Diagnostics.SectionProfiler("ItemDataRepository.CsvConvert.Deserialize"))
-                    equipmentList = CsvParser.Deserialize<EquipmentCSV>(content);
+                    equipmentList = CsvParser.Parse<EquipmentCSV>(content);
                 // Add throws on a duplicate EquipmentId, so two rows with the same id stop the
                 // load partway through.
                 foreach (var equipmentCsv in equipmentList)

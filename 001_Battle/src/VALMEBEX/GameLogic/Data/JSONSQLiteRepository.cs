@@ -1,7 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using Newtonsoft.Json;
-using SQLite4Unity3d;
+using SQLite;
 using System.Linq.Expressions;
 using VALMEBEX.Core.Diagnostics;
 using Battle;

@@ -5,15 +5,6 @@ using Battle;
 
 namespace VALMEBEX.GameLogic.Data
 {
-	public interface ILocaleCSVRepository<TValue> : IDataRepository, ISQLiteRepository where TValue : LocaleCSVData, ISQLiteData, new()
-	{
-		/// <summary>
-		/// Loads only the rows matching the predicate, for lookups without a full load.
-		/// </summary>
-		void OnTheFly(System.Linq.Expressions.Expression<Func<TValue, bool>> predicate);
-		void ApplyLocale(TValue csv);
-	}
-
 	/// <summary>
 	/// Base class for CSV rows whose string columns can be replaced with translated text by
 	/// property name.
@@ -291,5 +282,67 @@ namespace VALMEBEX.GameLogic.Data
 		}
 
 		public virtual void OnTheFly() { }
+	}
+
+	/// <summary>
+	/// The members of the keyed locale repositories (LocaleCSVRepository.2.cs) that their
+	/// subclasses override or call.
+	/// </summary>
+	public abstract partial class LocaleCSVRepository<TKey, TValue>
+	{
+		public virtual void OnTheFly(System.Linq.Expressions.Expression<Func<TValue, bool>> predicate)
+		{
+			var csv = SqliteStore.Instance.Query(predicate);
+
+			if (csv != null && csv.IsValid && this.dataTable.ContainsKey(csv.PrimaryKey) == false)
+			{
+				this.ApplyLocale(csv);
+
+				this.dataTable.Add(csv.PrimaryKey, csv);
+			}
+		}
+
+		public virtual string LocaleQuery(LocaleCSVData sourceCSV)
+		{
+			return string.Empty;
+		}
+
+		public virtual string DefaultLocaleText(LocaleCSVData sourceCSV, string column)
+		{
+			return string.Empty;
+		}
+
+		public virtual void CheckValidity()
+		{
+		}
+	}
+
+	public abstract partial class LocaleCSVRepository<TKey, Tcsv, TValue>
+	{
+		public virtual void OnTheFly(System.Linq.Expressions.Expression<Func<Tcsv, bool>> predicate)
+		{
+			var csv = SqliteStore.Instance.Query(predicate);
+
+			if (csv != null && csv.IsValid && this.dataTable.ContainsKey(csv.PrimaryKey) == false)
+			{
+				this.ApplyLocale(csv);
+
+				this.dataTable.Add(csv.PrimaryKey, this.Translate(csv));
+			}
+		}
+
+		public virtual string LocaleQuery(LocaleCSVData sourceCSV)
+		{
+			return string.Empty;
+		}
+
+		public virtual string DefaultLocaleText(LocaleCSVData sourceCSV, string column)
+		{
+			return string.Empty;
+		}
+
+		public virtual void CheckValidity()
+		{
+		}
 	}
 }

@@ -229,7 +229,7 @@ namespace VALMEBEX.GameLogic.Data
 			}
 
 			// write to file.
-			var json = CsvParser.Dumps<Tcsv>( dataList );
+			var json = CsvParser.Serialize<Tcsv>( dataList );
 			System.IO.File.WriteAllText( filePath, json );
 		}
 

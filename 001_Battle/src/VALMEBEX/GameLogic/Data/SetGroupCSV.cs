@@ -1,5 +1,5 @@
 using VALMEBEX.Core;
-using SQLite4Unity3d;
+using SQLite;
 using Battle;
 
 namespace VALMEBEX.GameLogic.Data

@@ -8,7 +8,6 @@ namespace VALMEBEX.GameLogic.Data
 	using System.ComponentModel;
 	using UnityEngine;
 	using VALMEBEX.Core.NMath;
-	using VALMEBEX.Core.LinqExtensions;
 
 	/// <summary>
 	/// Effects for one skill event, with when they apply and who they target.

@@ -1,7 +1,7 @@
 namespace VALMEBEX.GameLogic.Data
 {
 	using System;
-    using SQLite4Unity3d;
+    using SQLite;
     using Newtonsoft.Json;
 
     using Battle;
