@@ -552,7 +552,7 @@ namespace Battle
         /// Two effects that differ only in ReduceRate or Transition count as equal. A snapshot and
         /// a live effect with different reduce rates therefore match.
         /// </summary>
-        public bool Equals(StatusEffect other) { return EntityId.EqualityOperator(InvokerId, other.InvokerId) && SourceId == other.SourceId && Status == other.Status && Duration == other.Duration && HasImmune == other.HasImmune && HasResisted == other.HasResisted && Direction == other.Direction && Distance == other.Distance; }
+        public bool Equals(StatusEffect other) { return (InvokerId == other.InvokerId) && SourceId == other.SourceId && Status == other.Status && Duration == other.Duration && HasImmune == other.HasImmune && HasResisted == other.HasResisted && Direction == other.Direction && Distance == other.Distance; }
         private EntityId invokerId;
         private int sourceId;
         private HeroStatus status;

@@ -23,11 +23,11 @@ internal class DamageAuraBehavior : Battle.AuraBehavior {
     }
 
     /// <summary>
-    /// Magic damage scales with SkillPower. Every other damage type scales with PhysicalAttack.
+    /// Magic damage scales with MagicAttack. Every other damage type scales with PhysicalAttack.
     /// </summary>
-    private VALMEBEX.GameLogic.Character.HeroStatus ScalingStatus {
+    private VALMEBEX.GameLogic.Character.HeroStatTypes ScalingStatus {
         get {
-            return ((this.damageType == VALMEBEX.GameLogic.Skills.DamageTypes.Magic) ? VALMEBEX.GameLogic.Character.HeroStatus.SkillPower : VALMEBEX.GameLogic.Character.HeroStatus.PhysicalAttack);
+            return ((this.damageType == VALMEBEX.GameLogic.Skills.DamageTypes.Magic) ? VALMEBEX.GameLogic.Character.HeroStatTypes.MagicAttack : VALMEBEX.GameLogic.Character.HeroStatTypes.PhysicalAttack);
         }
     }
 }

@@ -67,12 +67,12 @@ namespace Battle
         }
 
         /// <summary>
-        /// Entity ids are compared through EntityId.EqualityOperator. Every field must match for
+        /// Entity ids are compared through the EntityId == operator. Every field must match for
         /// two effects to be equal.
         /// </summary>
         public bool Equals(SkillEffectInfo other)
         {
-            return VALMEBEX.GameLogic.Logic.EntityId.EqualityOperator(this.AttackerId, other.AttackerId) && VALMEBEX.GameLogic.Logic.EntityId.EqualityOperator(this.TargetId, other.TargetId) && this.SourceId == other.SourceId && this.Duration == other.Duration && this.Type == other.Type;
+            return (this.AttackerId == other.AttackerId) && (this.TargetId == other.TargetId) && this.SourceId == other.SourceId && this.Duration == other.Duration && this.Type == other.Type;
         }
     }
 
@@ -111,7 +111,7 @@ namespace Battle
         /// </summary>
         public bool Equals(StatChangeInfo other)
         {
-            return VALMEBEX.GameLogic.Logic.EntityId.EqualityOperator(this.EntityId, other.EntityId) && this.StatType == other.StatType && this.Amount == other.Amount && this.SourceId == other.SourceId;
+            return (this.EntityId == other.EntityId) && this.StatType == other.StatType && this.Amount == other.Amount && this.SourceId == other.SourceId;
         }
     }
 
@@ -141,7 +141,7 @@ namespace Battle
 
         public bool Equals(BuffStatKey other)
         {
-            return VALMEBEX.GameLogic.Logic.EntityId.EqualityOperator(this.EntityId, other.EntityId) && this.StatType == other.StatType && this.BuffType == other.BuffType;
+            return (this.EntityId == other.EntityId) && this.StatType == other.StatType && this.BuffType == other.BuffType;
         }
     }
 
@@ -256,10 +256,10 @@ namespace Battle
         {
             return
                 this.GameObjectType == other.GameObjectType &&
-                VALMEBEX.GameLogic.Logic.EntityId.EqualityOperator(this.EntityId, other.EntityId) &&
-                VALMEBEX.GameLogic.Logic.EntityId.EqualityOperator(this.InvokerId, other.InvokerId) &&
-                VALMEBEX.GameLogic.Logic.EntityId.EqualityOperator(this.EntityId, other.EntityId) &&
-                VALMEBEX.GameLogic.Logic.EntityId.EqualityOperator(this.TargetId, other.TargetId) &&
+                (this.EntityId == other.EntityId) &&
+                (this.InvokerId == other.InvokerId) &&
+                (this.EntityId == other.EntityId) &&
+                (this.TargetId == other.TargetId) &&
                 this.SourceId == other.SourceId &&
                 this.Position == other.Position &&
                 this.Direction == other.Direction;
@@ -290,7 +290,7 @@ namespace Battle
 
         public bool Equals(GameObjectKey other)
         {
-            return this.GameObjectType == other.GameObjectType && VALMEBEX.GameLogic.Logic.EntityId.EqualityOperator(this.EntityId, other.EntityId);
+            return this.GameObjectType == other.GameObjectType && (this.EntityId == other.EntityId);
         }
     }
 
@@ -396,7 +396,7 @@ namespace Battle
 
         public bool Equals(DamageInfo other)
         {
-            return VALMEBEX.GameLogic.Logic.EntityId.EqualityOperator(this.EntityId, other.EntityId) && this.SourceId == other.SourceId && this.Amount == other.Amount && this.IsCritical == other.IsCritical && this.IsEvaded == other.IsEvaded && this.IsImmune == other.IsImmune && this.IsRanged == other.IsRanged && this.DamageType == other.DamageType;
+            return (this.EntityId == other.EntityId) && this.SourceId == other.SourceId && this.Amount == other.Amount && this.IsCritical == other.IsCritical && this.IsEvaded == other.IsEvaded && this.IsImmune == other.IsImmune && this.IsRanged == other.IsRanged && this.DamageType == other.DamageType;
         }
     }
 
@@ -424,7 +424,7 @@ namespace Battle
 
         public bool Equals(KillInfo other)
         {
-            return VALMEBEX.GameLogic.Logic.EntityId.EqualityOperator(this.KillerId, other.KillerId) && VALMEBEX.GameLogic.Logic.EntityId.EqualityOperator(this.TargetId, other.TargetId);
+            return (this.KillerId == other.KillerId) && (this.TargetId == other.TargetId);
         }
     }
 

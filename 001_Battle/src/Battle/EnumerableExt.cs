@@ -4,7 +4,7 @@ namespace Battle {
     /// </summary>
     internal interface IMirrorable<T>
     {
-        T Create();
+        T Mirror();
     }
 
     public interface IDeepCloneable<T>

@@ -488,7 +488,7 @@ namespace Battle {
                 if (this.Token) {
                     if (null != this.battle) {
                         VALMEBEX.GameLogic.Logic.EntityId summonerId = this.battle.SummonProcessor.GetSummonerId(this.EntityId);
-                        return VALMEBEX.GameLogic.Logic.EntityId.InequalityOperator(summonerId, VALMEBEX.GameLogic.Logic.EntityId.Invalid);
+                        return (summonerId != VALMEBEX.GameLogic.Logic.EntityId.Invalid);
                     }
                     return false;
                 }

@@ -90,7 +90,7 @@ namespace Battle
 		/// </summary>
 		public bool Equals( PlacementChange other )
 		{
-			return EntityId.EqualityOperator( this.EntityId, other.EntityId ) && this.Position == other.Position && this.Direction == other.Direction && this.CurrentSpeed == other.CurrentSpeed;
+			return (this.EntityId == other.EntityId) && this.Position == other.Position && this.Direction == other.Direction && this.CurrentSpeed == other.CurrentSpeed;
 		}
 
 		#endregion

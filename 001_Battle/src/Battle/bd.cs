@@ -173,7 +173,7 @@ namespace Battle
             this.DamageType = data.DamageType;
 
             // Assign the damage source type based on whether it's a range attack
-            this.DamageSource = data.IsRangeAttack ? DamageSourceTypes.Range : DamageSourceTypes.Attack;
+            this.DamageSource = data.IsRangeAttack ? DamageSourceTypes.Range : DamageSourceTypes.Melee;
 
             // Assign the damage amount from data
             this.Amount = SkillTypeCatalog.cru<long>(data.AmountByLevel, level);

@@ -133,15 +133,15 @@ namespace VALMEBEX.GameLogic.Data
         {
             ItemOptionList options = new ItemOptionList();
 
-            if (this.BuffType1 != ItemStatType.NONE)
+            if (this.BuffType1 != ItemStatType.None)
             {
                 options.AddOption(this.BuffType1, this.BuffValue1);
             }
-            if (this.BuffType2 != ItemStatType.NONE)
+            if (this.BuffType2 != ItemStatType.None)
             {
                 options.AddOption(this.BuffType2, this.BuffValue2);
             }
-            if (this.BuffType3 != ItemStatType.NONE)
+            if (this.BuffType3 != ItemStatType.None)
             {
                 options.AddOption(this.BuffType3, this.BuffValue3);
             }

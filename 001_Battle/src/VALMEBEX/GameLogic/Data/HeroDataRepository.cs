@@ -170,10 +170,10 @@ namespace VALMEBEX.GameLogic.Data
             {
                 if (data.Value.InitialStatus == null || data.Value.InitialStatus.Count == 0) continue;
 
-                // Statuses from AlwaysDead27 to EndCompletion30 inclusive are accepted, plus
+                // Immunities from ImmuneMelee to ImmuneBlind inclusive are accepted, plus
                 // Metamorph and Rage below.
-                var invalidInitStatus = data.Value.InitialStatus.Where(status => (status < HeroStatus.AlwaysDead27)
-                        || (status > HeroStatus.EndCompletion30));
+                var invalidInitStatus = data.Value.InitialStatus.Where(status => (status < HeroStatus.ImmuneMelee)
+                        || (status > HeroStatus.ImmuneBlind));
 
                 if (invalidInitStatus != null)
                 {
@@ -213,7 +213,7 @@ namespace VALMEBEX.GameLogic.Data
                         continue;
                     }
 
-                    if (skill.Value.ActionType == SkillActionTypes.Undifine)
+                    if (skill.Value.ActionType == SkillActionTypes.None)
                     {
                         FMLogger.Warning("[HeroDataRepository] {0} has invalid skill {1}. ActionType undifined.",
                             data.Value.HeroId, skill.Value.SkillId);

@@ -112,7 +112,7 @@ namespace VALMEBEX.GameLogic.Data
             // them.
             foreach(HeroStatTypes statType in Enum.GetValues(typeof(HeroStatTypes)))
             {
-                if (statType == HeroStatTypes.Invalid || statType == HeroStatTypes.Max)
+                if (statType == HeroStatTypes.None || statType == HeroStatTypes.Max)
                 {
                     continue;
                 }
@@ -156,7 +156,7 @@ namespace VALMEBEX.GameLogic.Data
 
             foreach (HeroStatTypes statType in Enum.GetValues(typeof(HeroStatTypes)))
             {
-                if (statType == HeroStatTypes.Invalid || statType == HeroStatTypes.Max)
+                if (statType == HeroStatTypes.None || statType == HeroStatTypes.Max)
                 {
                     continue;
                 }

@@ -475,7 +475,7 @@ namespace VALMEBEX.GameLogic.Data
                         if (addPassiveEffect != null)
                         {
                             // 패시브 스킬은 적용할 이벤트 종류가 있어야 한다.                        
-                            if (addPassiveEffect.ExecutionData.TriggerEvent == SkillEventTypes.None)
+                            if (addPassiveEffect.ExecutionData.TriggerEvent == PassiveTriggerEvents.None)
                                 FMLogger.Warning("[SkillDataRepository] invalid PassiveTriggerEvents. PassiveSkill [{0}] ExecutionData has no PassiveTriggerEvents", data.SkillId);
 
                             // 적용할 스킬 효과 또한 검사한다.

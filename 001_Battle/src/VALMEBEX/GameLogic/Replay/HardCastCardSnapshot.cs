@@ -34,7 +34,7 @@ namespace VALMEBEX.GameLogic.Replay
 		public bool Equals (HardCastCardSnapshot other)
 		{
 			// Targets are compared with EntityId's equality operator, not with Equals.
-			return this.CardId == other.CardId && EntityId.EqualityOperator (this.TargetId, other.TargetId);
+			return this.CardId == other.CardId && (this.TargetId == other.TargetId);
 		}
 
 		public static bool operator == (HardCastCardSnapshot left, HardCastCardSnapshot right)

@@ -21,7 +21,7 @@ namespace VALMEBEX.GameLogic.Replay
 	{
 		/// <summary>
 		/// Identifies the unit that changed behaviour. It is compared with
-		/// EntityId.EqualityOperator rather than ==.
+		/// the EntityId == operator.
 		/// </summary>
 		public EntityId EntityId { get; set; }
 
@@ -104,7 +104,7 @@ namespace VALMEBEX.GameLogic.Replay
 		/// </summary>
 		public bool Equals( BehaviorSnapshot other )
 		{
-			return EntityId.EqualityOperator( EntityId, other.EntityId ) && myPosition == other.MyPosition && Behavior == other.Behavior && ActionState == other.ActionState;
+			return (EntityId == other.EntityId) && myPosition == other.MyPosition && Behavior == other.Behavior && ActionState == other.ActionState;
 		}
 
 		/// <summary>
@@ -166,7 +166,7 @@ namespace VALMEBEX.GameLogic.Replay
 
 		public bool Equals( TargetSnapshot other )
 		{
-			return EntityId.EqualityOperator( EntityId, other.EntityId ) && EntityId.EqualityOperator( TargetId, other.TargetId );
+			return (EntityId == other.EntityId) && (TargetId == other.TargetId);
 		}
 
 		public static bool IsEqual( TargetSnapshot a, TargetSnapshot b )
@@ -248,7 +248,7 @@ namespace VALMEBEX.GameLogic.Replay
 
 		public bool Equals( SkillDestSnapshot other )
 		{
-			return EntityId.EqualityOperator( EntityId, other.EntityId ) && Position == other.Position;
+			return (EntityId == other.EntityId) && Position == other.Position;
 		}
 
 		public static bool IsEqual( SkillDestSnapshot a, SkillDestSnapshot b )
@@ -354,8 +354,8 @@ namespace VALMEBEX.GameLogic.Replay
 
 		public bool Equals( StatusAddedSnapshot other )
 		{
-			return EntityId.EqualityOperator( EntityId, other.EntityId ) && Status == other.Status &&
-							EntityId.EqualityOperator( InvokerId, other.InvokerId ) && Status == other.Status &&
+			return (EntityId == other.EntityId) && Status == other.Status &&
+							(InvokerId == other.InvokerId) && Status == other.Status &&
 							SourceId == other.SourceId && Status == other.Status &&
 							HasImmune == other.HasImmune && Status == other.Status &&
 							HasResisted == other.HasResisted && ReduceRate == other.ReduceRate &&
@@ -418,7 +418,7 @@ namespace VALMEBEX.GameLogic.Replay
 
 		public bool Equals( SkillActionCancelledSnapshot other )
 		{
-			return EntityId.EqualityOperator( EntityId, other.EntityId ) && SkillId == other.SkillId;
+			return (EntityId == other.EntityId) && SkillId == other.SkillId;
 		}
 
 		public static bool IsEqual( SkillActionCancelledSnapshot a, SkillActionCancelledSnapshot b )
@@ -470,7 +470,7 @@ namespace VALMEBEX.GameLogic.Replay
 
 		public bool Equals( StatusRemovedSnapshot other )
 		{
-			return EntityId.EqualityOperator( EntityId, other.EntityId ) && Status == other.Status;
+			return (EntityId == other.EntityId) && Status == other.Status;
 		}
 
 		public static bool IsEqual( StatusRemovedSnapshot a, StatusRemovedSnapshot b )
@@ -525,7 +525,7 @@ namespace VALMEBEX.GameLogic.Replay
 
 		public bool Equals( OrderSnapshot other )
 		{
-			return EntityId.EqualityOperator( EntityId, other.EntityId ) && Order == other.Order;
+			return (EntityId == other.EntityId) && Order == other.Order;
 		}
 
 		public static bool IsEqual( OrderSnapshot a, OrderSnapshot b )
@@ -689,7 +689,7 @@ namespace VALMEBEX.GameLogic.Replay
 		/// </summary>
 		public bool Equals( SummonHeroSnapshot other )
 		{
-			return UsedTeam == other.UsedTeam && EntityId.EqualityOperator( SummonerId, other.SummonerId ) && 
+			return UsedTeam == other.UsedTeam && (SummonerId == other.SummonerId) && 
 					ReferenceEquals( Setting, other.Setting ) && 
 							Position == other.Position && Direction == other.Direction;
 		}
@@ -742,7 +742,7 @@ namespace VALMEBEX.GameLogic.Replay
 
 		public bool Equals( UnSummonHeroSnapshot other )
 		{
-			return EntityId.EqualityOperator( UnSummonedHeroId, other.UnSummonedHeroId );
+			return (UnSummonedHeroId == other.UnSummonedHeroId);
 		}
 
 		public static bool IsEqual( UnSummonHeroSnapshot a, UnSummonHeroSnapshot b )
@@ -805,7 +805,7 @@ namespace VALMEBEX.GameLogic.Replay
 
 		public bool Equals( PassiveExecutionTriggerdSnapshot other )
 		{
-			return EntityId.EqualityOperator( EntityId, other.EntityId ) && SourceId == other.SourceId && IsActivated == other.IsActivated;
+			return (EntityId == other.EntityId) && SourceId == other.SourceId && IsActivated == other.IsActivated;
 		}
 
 		public static bool IsEqual( PassiveExecutionTriggerdSnapshot a, PassiveExecutionTriggerdSnapshot b )
