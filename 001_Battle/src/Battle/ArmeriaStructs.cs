@@ -273,5 +273,30 @@ namespace Battle
             : base(list)
         {
         }
+
+        /// <summary>
+        /// Appends the option, so options keep the positions they were added at.
+        /// </summary>
+        public void AddValue(ItemStatType statType, float value)
+        {
+            this.Add(new ItemOption(statType, value));
+        }
+
+        /// <summary>
+        /// Adds the value to the option of the same stat type, or appends a new option.
+        /// </summary>
+        public void AddOption(ItemStatType statType, float value)
+        {
+            for (int i = 0; i < this.Count; ++i)
+            {
+                if (this[i].StatType == statType)
+                {
+                    this[i] = new ItemOption(statType, this[i].Value + value);
+                    return;
+                }
+            }
+
+            this.AddValue(statType, value);
+        }
     }
 }

@@ -87,6 +87,31 @@ namespace VALMEBEX.GameLogic.Data
 			this.onTheFlyCompleted = true;
 		}
 
+		/// <summary>
+		/// Loads the key on demand; null (the default) when it is missing.
+		/// </summary>
+		public TValue Find(TKey key)
+		{
+			TValue data;
+			TryGetValue(key, out data);
+			return data;
+		}
+
+		public bool TryGetValue(TKey key, out TValue data)
+		{
+			OnTheFly(key);
+			return dataTable.TryGetValue(key, out data);
+		}
+
+		public IEnumerable<TKey> Ids
+		{
+			get
+			{
+				OnTheFly();
+				return dataTable.Keys;
+			}
+		}
+
 		public bool HasData
 		{
 			get { return this.dataTable != null && this.dataTable.Count > 0; }
@@ -211,6 +236,31 @@ namespace VALMEBEX.GameLogic.Data
 		}
 
 		public abstract TValueKey TranslateJsonKeyToTValueKey(TjsonKey key);
+
+		/// <summary>
+		/// Loads the key on demand; null (the default) when it is missing.
+		/// </summary>
+		public TValue Find(TValueKey key)
+		{
+			TValue data;
+			TryGetValue(key, out data);
+			return data;
+		}
+
+		public bool TryGetValue(TValueKey key, out TValue data)
+		{
+			OnTheFly(key);
+			return dataTable.TryGetValue(key, out data);
+		}
+
+		public IEnumerable<TValueKey> Ids
+		{
+			get
+			{
+				OnTheFly();
+				return dataTable.Keys;
+			}
+		}
 
 		public bool HasData
 		{

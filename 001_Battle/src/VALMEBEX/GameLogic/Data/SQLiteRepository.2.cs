@@ -136,6 +136,31 @@ namespace VALMEBEX.GameLogic.Data
 			onTheFlyCompleted = true;
 		}
 
+		/// <summary>
+		/// Loads the key on demand; null (the default) when it is missing.
+		/// </summary>
+		public TValue Find(TKey key)
+		{
+			TValue data;
+			TryGetValue(key, out data);
+			return data;
+		}
+
+		public bool TryGetValue(TKey key, out TValue data)
+		{
+			OnTheFly(key);
+			return dataTable.TryGetValue(key, out data);
+		}
+
+		public IEnumerable<TKey> Ids
+		{
+			get
+			{
+				OnTheFly();
+				return dataTable.Keys;
+			}
+		}
+
 		public virtual void CheckValidity()
 		{
 			throw new NotImplementedException();
@@ -210,6 +235,31 @@ namespace VALMEBEX.GameLogic.Data
 		}
 
 		public abstract TValue Translate( Tcsv csv );
+
+		/// <summary>
+		/// Loads the key on demand; null (the default) when it is missing.
+		/// </summary>
+		public TValue Find(TKey key)
+		{
+			TValue data;
+			TryGetValue(key, out data);
+			return data;
+		}
+
+		public bool TryGetValue(TKey key, out TValue data)
+		{
+			OnTheFly(key);
+			return dataTable.TryGetValue(key, out data);
+		}
+
+		public IEnumerable<TKey> Ids
+		{
+			get
+			{
+				OnTheFly();
+				return dataTable.Keys;
+			}
+		}
 
 		public virtual void CheckValidity()
 		{
