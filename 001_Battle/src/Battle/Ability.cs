@@ -8,7 +8,7 @@ namespace Battle
     /// Base for every card ability: which card and team invoke it, how targets are chosen, and the
     /// effects applied to them.
     /// </summary>
-    public abstract class Ability
+    public abstract partial class Ability
     {
         private TeamSide _invokerTeam;
         private int _cardId;

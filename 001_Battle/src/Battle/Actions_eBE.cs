@@ -4,6 +4,7 @@ using System.Linq;
 using VALMEBEX.Core.Diagnostics;
 using VALMEBEX.Core.NMath;
 using VALMEBEX.GameLogic.Actions;
+using VALMEBEX.GameLogic.AI.BehaviorTree;
 using VALMEBEX.GameLogic.Character;
 using VALMEBEX.GameLogic.Data;
 using VALMEBEX.GameLogic.Logic;
@@ -48,6 +49,27 @@ namespace Battle
         }
 
         #endregion
+
+        /// <summary>
+        /// Runs every action each tick; Running while any is running, else Failure if any failed.
+        /// </summary>
+        public override BehaviorResult Execute()
+        {
+            BehaviorResult result = BehaviorResult.Success;
+            foreach (Behavior action in this.actions)
+            {
+                BehaviorResult each = action.Execute();
+                if (each == BehaviorResult.Running)
+                {
+                    result = BehaviorResult.Running;
+                }
+                else if (each == BehaviorResult.Failure && result != BehaviorResult.Running)
+                {
+                    result = BehaviorResult.Failure;
+                }
+            }
+            return this.Result = result;
+        }
     }
 }
 
@@ -90,6 +112,23 @@ namespace Battle
         }
 
         #endregion
+
+        /// <summary>
+        /// Runs the head of the queue; a settled head leaves the queue, Success once it is empty.
+        /// </summary>
+        public override BehaviorResult Execute()
+        {
+            while (this.queuedActions.Count > 0)
+            {
+                BehaviorResult result = this.queuedActions[0].Execute();
+                if (result == BehaviorResult.Running)
+                {
+                    return this.Result = result;
+                }
+                this.queuedActions.RemoveAt(0);
+            }
+            return this.Result = BehaviorResult.Success;
+        }
     }
 }
 
@@ -136,6 +175,34 @@ namespace Battle
         }
 
         #endregion
+
+        /// <summary>
+        /// Runs the steps one after another, one step a tick; a failed step ends the run.
+        /// </summary>
+        public override BehaviorResult Execute()
+        {
+            if (this.currentIndex >= this.steps.Count)
+            {
+                this.currentIndex = 0;
+                return this.Result = BehaviorResult.Success;
+            }
+            BehaviorResult result = this.steps[this.currentIndex].Execute();
+            if (result == BehaviorResult.Failure)
+            {
+                this.currentIndex = 0;
+                return this.Result = result;
+            }
+            if (result == BehaviorResult.Success)
+            {
+                this.currentIndex++;
+                if (this.currentIndex >= this.steps.Count)
+                {
+                    this.currentIndex = 0;
+                    return this.Result = BehaviorResult.Success;
+                }
+            }
+            return this.Result = BehaviorResult.Running;
+        }
     }
 }
 
@@ -182,6 +249,23 @@ namespace Battle
         }
 
         #endregion
+
+        /// <summary>
+        /// Runs the whole batch in one tick, from where a running member stopped it.
+        /// </summary>
+        public override BehaviorResult Execute()
+        {
+            for (; this.currentIndex < this.batch.Count; this.currentIndex++)
+            {
+                BehaviorResult result = this.batch[this.currentIndex].Execute();
+                if (result == BehaviorResult.Running)
+                {
+                    return this.Result = result;
+                }
+            }
+            this.currentIndex = 0;
+            return this.Result = BehaviorResult.Success;
+        }
     }
 }
 
@@ -208,6 +292,22 @@ namespace Battle
         }
 
         #endregion
+
+        /// <summary>
+        /// Runs the behavior each tick, adding the time the provider reports for the tick, until
+        /// the duration has passed.
+        /// </summary>
+        public override BehaviorResult Execute()
+        {
+            if (this.elapsed >= this.duration)
+            {
+                this.elapsed = TimeSpan.Zero;
+                return this.Result = BehaviorResult.Success;
+            }
+            this.behavior.Execute();
+            this.elapsed += this.timeProvider();
+            return this.Result = BehaviorResult.Running;
+        }
     }
 }
 

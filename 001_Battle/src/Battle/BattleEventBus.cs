@@ -10,7 +10,7 @@ namespace Battle
 	/// Holds pending skill effects, their comparer and a shared random source, and exposes the
 	/// battle events.
 	/// </summary>
-	public sealed class BattleEventBus
+	public sealed partial class BattleEventBus
 	{
 		private List<SkillEffect> effects;
 		private SkillEffectComparer effectComparer;

@@ -6,7 +6,7 @@ namespace Battle
     using VALMEBEX.GameLogic.Data;
     using VALMEBEX.GameLogic.Logic;
 
-    public class Card
+    public partial class Card
     {
         public const int Unset = 0;
 

@@ -263,6 +263,13 @@ namespace Battle
                 this.SourceId == other.SourceId &&
                 this.Position == other.Position &&
                 this.Direction == other.Direction;
+        
+        public GameObjectEvent Mirror()
+        {
+            GameObjectEvent mirrored = this;
+            mirrored.Position = VALMEBEX.Core.NMath.MathHelper.Mirror(this.Position);
+            mirrored.Direction = VALMEBEX.Core.NMath.MathHelper.Mirror(this.Direction);
+            return mirrored;
         }
     }
 

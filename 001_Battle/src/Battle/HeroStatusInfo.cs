@@ -56,9 +56,9 @@ namespace Battle
     /// </summary>
     public BalancedAiProfile (int heroId, HeroStats stat) : base(heroId, stat)
     {
-      auy (AIProperty.ChaseHPRate, 0.2f);
-      auy (AIProperty.EvadeHPRate, 0.5f);
-      auy (AIProperty.ThreatDistance, 6.0f);
+      SetProperty (AIProperty.ChaseHPRate, 0.2f);
+      SetProperty (AIProperty.EvadeHPRate, 0.5f);
+      SetProperty (AIProperty.ThreatDistance, 6.0f);
     }
   }
 
@@ -69,7 +69,7 @@ namespace Battle
     /// </summary>
     public ChaseOnlyAiProfile (int heroId, HeroStats stat) : base(heroId, stat)
     {
-      auy (AIProperty.ChaseHPRate, 0.2f);
+      SetProperty (AIProperty.ChaseHPRate, 0.2f);
     }
   }
 
@@ -77,9 +77,9 @@ namespace Battle
   {
     public CautiousAiProfile (int heroId, HeroStats stat) : base(heroId, stat)
     {
-      auy (AIProperty.ChaseHPRate, 0.2f);
-      auy (AIProperty.EvadeHPRate, 0.4f);
-      auy (AIProperty.ThreatDistance, 7.0f);
+      SetProperty (AIProperty.ChaseHPRate, 0.2f);
+      SetProperty (AIProperty.EvadeHPRate, 0.4f);
+      SetProperty (AIProperty.ThreatDistance, 7.0f);
     }
   }
 
@@ -87,7 +87,7 @@ namespace Battle
   {
     public LightChaseAiProfile (int heroId, HeroStats stat) : base(heroId, stat)
     {
-      auy (AIProperty.ChaseHPRate, 0.3f);
+      SetProperty (AIProperty.ChaseHPRate, 0.3f);
     }
   }
 
@@ -95,9 +95,9 @@ namespace Battle
   {
     public ThreatWideAiProfile (int heroId, HeroStats stat) : base(heroId, stat)
     {
-      auy (AIProperty.ChaseHPRate, 0.2f);
-      auy (AIProperty.EvadeHPRate, 0.5f);
-      auy (AIProperty.ThreatDistance, 7.0f);
+      SetProperty (AIProperty.ChaseHPRate, 0.2f);
+      SetProperty (AIProperty.EvadeHPRate, 0.5f);
+      SetProperty (AIProperty.ThreatDistance, 7.0f);
     }
   }
 
@@ -105,9 +105,9 @@ namespace Battle
   {
     public ModerateAiProfile (int heroId, HeroStats stat) : base(heroId, stat)
     {
-      auy (AIProperty.ChaseHPRate, 0.3f);
-      auy (AIProperty.EvadeHPRate, 0.4f);
-      auy (AIProperty.ThreatDistance, 6.0f);
+      SetProperty (AIProperty.ChaseHPRate, 0.3f);
+      SetProperty (AIProperty.EvadeHPRate, 0.4f);
+      SetProperty (AIProperty.ThreatDistance, 6.0f);
     }
   }
 
@@ -115,10 +115,10 @@ namespace Battle
   {
     public SkittishAiProfile (int heroId, HeroStats stat) : base(heroId, stat)
     {
-      auy (AIProperty.ChaseHPRate, 0.2f);
-      auy (AIProperty.EvadeHPRate, 0.2f);
+      SetProperty (AIProperty.ChaseHPRate, 0.2f);
+      SetProperty (AIProperty.EvadeHPRate, 0.2f);
       // Here the evade rate equals the chase rate, both 0.2.
-      auy (AIProperty.ThreatDistance, 6.0f);
+      SetProperty (AIProperty.ThreatDistance, 6.0f);
     }
   }
 
@@ -126,7 +126,7 @@ namespace Battle
   {
     public ChaseOnlyVariantAiProfile (int heroId, HeroStats stat) : base(heroId, stat)
     {
-      auy (AIProperty.ChaseHPRate, 0.2f);
+      SetProperty (AIProperty.ChaseHPRate, 0.2f);
     }
   }
 
@@ -134,7 +134,7 @@ namespace Battle
   {
     public QuarterChaseAiProfile (int heroId, HeroStats stat) : base(heroId, stat)
     {
-      auy (AIProperty.ChaseHPRate, 0.25f);
+      SetProperty (AIProperty.ChaseHPRate, 0.25f);
     }
   }
 
@@ -142,7 +142,7 @@ namespace Battle
   {
     public HeavyChaseAiProfile (int heroId, HeroStats stat) : base(heroId, stat)
     {
-      auy (AIProperty.ChaseHPRate, 0.3f);
+      SetProperty (AIProperty.ChaseHPRate, 0.3f);
     }
   }
 
@@ -150,9 +150,9 @@ namespace Battle
   {
     public BalancedGuardAiProfile (int heroId, HeroStats stat) : base(heroId, stat)
     {
-      auy (AIProperty.ChaseHPRate, 0.2f);
-      auy (AIProperty.EvadeHPRate, 0.5f);
-      auy (AIProperty.ThreatDistance, 6.0f);
+      SetProperty (AIProperty.ChaseHPRate, 0.2f);
+      SetProperty (AIProperty.EvadeHPRate, 0.5f);
+      SetProperty (AIProperty.ThreatDistance, 6.0f);
     }
   }
 
@@ -160,9 +160,9 @@ namespace Battle
   {
     public BalancedSentryAiProfile (int heroId, HeroStats stat) : base(heroId, stat)
     {
-      auy (AIProperty.ChaseHPRate, 0.2f);
-      auy (AIProperty.EvadeHPRate, 0.5f);
-      auy (AIProperty.ThreatDistance, 6.0f);
+      SetProperty (AIProperty.ChaseHPRate, 0.2f);
+      SetProperty (AIProperty.EvadeHPRate, 0.5f);
+      SetProperty (AIProperty.ThreatDistance, 6.0f);
     }
   }
 
@@ -170,7 +170,7 @@ namespace Battle
   {
     public ChaseHeavyAiProfile (int heroId, HeroStats stat) : base(heroId, stat)
     {
-      auy (AIProperty.ChaseHPRate, 0.4f);
+      SetProperty (AIProperty.ChaseHPRate, 0.4f);
     }
   }
 
@@ -178,9 +178,9 @@ namespace Battle
   {
     public EvenAiProfile (int heroId, HeroStats stat) : base(heroId, stat)
     {
-      auy (AIProperty.ChaseHPRate, 0.3f);
-      auy (AIProperty.EvadeHPRate, 0.3f);
-      auy (AIProperty.ThreatDistance, 6.0f);
+      SetProperty (AIProperty.ChaseHPRate, 0.3f);
+      SetProperty (AIProperty.EvadeHPRate, 0.3f);
+      SetProperty (AIProperty.ThreatDistance, 6.0f);
     }
   }
 
@@ -188,10 +188,10 @@ namespace Battle
   {
     public ThreatNearAiProfile (int heroId, HeroStats stat) : base(heroId, stat)
     {
-      auy (AIProperty.ChaseHPRate, 0.3f);
-      auy (AIProperty.EvadeHPRate, 0.5f);
+      SetProperty (AIProperty.ChaseHPRate, 0.3f);
+      SetProperty (AIProperty.EvadeHPRate, 0.5f);
       // The shortest threat distance among these profiles, 5.0.
-      auy (AIProperty.ThreatDistance, 5.0f);
+      SetProperty (AIProperty.ThreatDistance, 5.0f);
     }
   }
 
@@ -199,7 +199,7 @@ namespace Battle
   {
     public ChaseMinimalAiProfile (int heroId, HeroStats stat) : base(heroId, stat)
     {
-      auy (AIProperty.ChaseHPRate, 0.2f);
+      SetProperty (AIProperty.ChaseHPRate, 0.2f);
     }
   }
 
@@ -207,11 +207,11 @@ namespace Battle
   {
     public EvasiveAiProfile (int heroId, HeroStats stat) : base(heroId, stat)
     {
-      auy (AIProperty.ChaseHPRate, 0.2f);
-      auy (AIProperty.EvadeHPRate, 0.6f);
+      SetProperty (AIProperty.ChaseHPRate, 0.2f);
+      SetProperty (AIProperty.EvadeHPRate, 0.6f);
       // The highest evade rate among these profiles, 0.6, paired with the wider threat distance of
       // 7.0.
-      auy (AIProperty.ThreatDistance, 7.0f);
+      SetProperty (AIProperty.ThreatDistance, 7.0f);
     }
   }
 
@@ -219,9 +219,9 @@ namespace Battle
   {
     public ModerateGuardAiProfile (int heroId, HeroStats stat) : base(heroId, stat)
     {
-      auy (AIProperty.ChaseHPRate, 0.3f);
-      auy (AIProperty.EvadeHPRate, 0.4f);
-      auy (AIProperty.ThreatDistance, 6.0f);
+      SetProperty (AIProperty.ChaseHPRate, 0.3f);
+      SetProperty (AIProperty.EvadeHPRate, 0.4f);
+      SetProperty (AIProperty.ThreatDistance, 6.0f);
     }
   }
 }

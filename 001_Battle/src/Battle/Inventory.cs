@@ -6,7 +6,7 @@ namespace Battle {
     /// <summary>
     /// Equipped items, runes and skin, keyed by slot so each slot holds at most one entry.
     /// </summary>
-    public class Inventory  {
+    public partial class Inventory  {
         public  Inventory() {
             this.items = new Dictionary<ItemSlot, ItemInstance>();
             this.runes = new Dictionary<RuneSlot, RuneStat>();

@@ -95,5 +95,18 @@ namespace Battle
 
 		#endregion
 
+		/// <summary>
+		/// The same change seen from the opposing side: position and direction turn a half turn.
+		/// </summary>
+		public PlacementChange Mirror()
+		{
+			return new PlacementChange
+			{
+				EntityId = this.EntityId,
+				Position = VALMEBEX.Core.NMath.MathHelper.Mirror(this.Position),
+				Direction = VALMEBEX.Core.NMath.MathHelper.Mirror(this.Direction),
+				CurrentSpeed = this.CurrentSpeed,
+			};
+		}
 	}
 }

@@ -9,7 +9,7 @@ namespace Battle
 	/// <summary>
 	/// Target-selection settings serialized as JSON with enum names as strings.
 	/// </summary>
-	public class TargetSelector
+	public partial class TargetSelector
 	{
 		/// <summary>
 		/// Upper bound on SelectCount; the setter here does not enforce it.

@@ -1,7 +1,7 @@
 namespace Battle
 {
     //  玩家瞄准动作
-    public class TargetTracker
+    public partial class TargetTracker
     {
         /// <summary>
         /// Fixed at construction; no member here reassigns it.

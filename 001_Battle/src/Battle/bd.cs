@@ -10,7 +10,7 @@ namespace Battle
 
     // Base class for all effects that can be applied in the game
     // This class serves as a foundation for various effects, allowing them to be processed and resolved in order of priority
-    public abstract class SkillEffect
+    public abstract partial class SkillEffect
     {
         /// <summary>
         /// Not serialised; only plain data values are written to JSON.

@@ -1,0 +1,373 @@
+namespace Battle
+{
+    using System;
+    using System.Collections.Generic;
+    using System.Linq;
+    using UnityEngine;
+    using VALMEBEX.Core.NMath;
+    using VALMEBEX.GameLogic.Character;
+    using VALMEBEX.GameLogic.Data;
+    using VALMEBEX.GameLogic.Logic;
+    using VALMEBEX.GameLogic.Skills;
+
+    // Effects: built from their data by the factories, queued on the battle's LogicEffectProcessor
+    // and resolved in ResolvePriority order.
+
+    public static class LogicEffectFactory
+    {
+        /// <summary>
+        /// The effect of one data entry at a level (1 = the first entry of each ByLevel list).
+        /// Data kinds with no effect class give null.
+        /// </summary>
+        public static SkillEffect CreateLogicEffect(LogicEffectData data, int level)
+        {
+            if (data is DamageEffectData)
+            {
+                return new DamageEffect((DamageEffectData)data, level);
+            }
+            if (data is GainLifeEffectData)
+            {
+                return new GainLifeEffect((GainLifeEffectData)data, level);
+            }
+            if (data is LifeStealEffectData)
+            {
+                return new LifeStealEffect((LifeStealEffectData)data, level);
+            }
+            if (data is KnockBackEffectData)
+            {
+                return new KnockBackEffect((KnockBackEffectData)data, level);
+            }
+            StatChangeEffectData statChange = data as StatChangeEffectData;
+            if (statChange != null)
+            {
+                return new StatChangeEffect(statChange.StatType, statChange.EvalType,
+                    SkillTypeCatalog.cru<float>(statChange.AmountByLevel, level), SkillTypeCatalog.cru<int>(statChange.DurationByLevel, level));
+            }
+            StatusAddEffectData statusAdd = data as StatusAddEffectData;
+            if (statusAdd != null)
+            {
+                int probability = statusAdd.ProbabilityByLevel.Count > 0 ? SkillTypeCatalog.cru<int>(statusAdd.ProbabilityByLevel, level) : 100;
+                return new StatusEffect2(SkillTypeCatalog.cru<int>(statusAdd.DurationByLevel, level), statusAdd.TargetStatus, probability);
+            }
+            StatusRemoveEffectData statusRemove = data as StatusRemoveEffectData;
+            if (statusRemove != null)
+            {
+                return new TargetStatusEffect(statusRemove.TargetStatus);
+            }
+            return null;
+        }
+
+        public static SkillEffect Create(LogicEffectData data, int index)
+        {
+            return CreateLogicEffect(data, index);
+        }
+    }
+
+    public static class EffectFactory
+    {
+        /// <summary>
+        /// The effects of one skill event: immediate, or damage over time.
+        /// </summary>
+        public static SkillEffect2 Create(SkillAbilityData data, int skillId, int level)
+        {
+            SkillEffect2 effect = data.ApplyType == EffectApplyTypes.DamageOverTime ? (SkillEffect2)new DamageOverTimeEffect(data) : new ImmediateEffect();
+            effect.SourceId = skillId;
+            effect.TargetSide = data.TargetSide;
+            effect.StartDelay = data.StartDelay;
+            foreach (LogicEffectData effectData in data.EffectData)
+            {
+                SkillEffect logicEffect = LogicEffectFactory.CreateLogicEffect(effectData, level);
+                if (logicEffect != null)
+                {
+                    logicEffect.SourceId = skillId;
+                    effect.LogicEffects.Add(logicEffect);
+                }
+            }
+            return effect;
+        }
+    }
+
+    public abstract partial class SkillEffect
+    {
+        /// <summary>
+        /// A copy of this effect aimed from invoker at target.
+        /// </summary>
+        internal SkillEffect CloneFor(Hero2 invoker, Hero2 target, int sourceId)
+        {
+            SkillEffect copy = (SkillEffect)this.MemberwiseClone();
+            copy.Invoker = invoker;
+            copy.Target = target;
+            copy.SourceId = sourceId;
+            return copy;
+        }
+    }
+
+    public sealed partial class BattleEventBus
+    {
+        private int resolveIndex;
+
+        public void Enqueue(SkillEffect effect)
+        {
+            if (effect == null || effect.Target == null)
+            {
+                return;
+            }
+            effect.ResolveIndex = this.resolveIndex++;
+            this.effects.Add(effect);
+        }
+
+        /// <summary>
+        /// Resolves every queued effect, lowest ResolvePriority first, then in the order queued.
+        /// Effects queued while resolving wait for the next call.
+        /// </summary>
+        public void Resolve(BattleBase battle)
+        {
+            if (this.effects.Count == 0)
+            {
+                return;
+            }
+            List<SkillEffect> pending = this.effects.OrderBy(e => e, this.effectComparer).ToList();
+            this.effects.Clear();
+            foreach (SkillEffect effect in pending)
+            {
+                if (effect.Target.IsDead)
+                {
+                    continue;
+                }
+                this.Apply(battle, effect);
+                if (this.effectApplied != null)
+                {
+                    this.effectApplied(this, new EffectEventArgs(effect));
+                }
+            }
+        }
+
+        private void Apply(BattleBase battle, SkillEffect effect)
+        {
+            DamageEffect damage = effect as DamageEffect;
+            if (damage != null)
+            {
+                this.ApplyDamage(battle, damage);
+                return;
+            }
+            GainLifeEffect gainLife = effect as GainLifeEffect;
+            if (gainLife != null)
+            {
+                long amount = gainLife.Amount + (long)(gainLife.ProportionalGainLifeValue * ProportionBase(gainLife.ProportionalGainLifeSource, effect));
+                effect.Target.GainLife(amount);
+                Record(battle, effect.Invoker, s => s.HealGiven += amount);
+                Record(battle, effect.Target, s => s.HealTaken += amount);
+                return;
+            }
+            StatusEffect2 status = effect as StatusEffect2;
+            if (status != null)
+            {
+                if (this.random.Next(100) < status.Probability && !effect.Target.HasStatus(ImmunityOf(status.ChangedStatus)))
+                {
+                    effect.Target.AddStatus(status.ChangedStatus, status.Duration * battle.GameTime.FramePerSecond);
+                }
+                return;
+            }
+            TargetStatusEffect removal = effect as TargetStatusEffect;
+            if (removal != null)
+            {
+                effect.Target.RemoveStatus(removal.TargetStatus);
+            }
+        }
+
+        private static HeroStatus ImmunityOf(HeroStatus status)
+        {
+            switch (status)
+            {
+                case HeroStatus.Stunned: return HeroStatus.ImmuneStunned;
+                case HeroStatus.Stoned: return HeroStatus.ImmuneStoned;
+                case HeroStatus.Knockback: return HeroStatus.ImmuneKnockback;
+                case HeroStatus.Silence: return HeroStatus.ImmuneSilence;
+                case HeroStatus.Blind: return HeroStatus.ImmuneBlind;
+                case HeroStatus.Fear: return HeroStatus.ImmuneFear;
+                case HeroStatus.Charmed: return HeroStatus.ImmuneCharmed;
+            }
+            return HeroStatus.None;
+        }
+
+        private static float ProportionBase(ProportionSourceTypes source, SkillEffect effect)
+        {
+            switch (source)
+            {
+                case ProportionSourceTypes.InvokerCurrentHP: return effect.Invoker.HitPoint;
+                case ProportionSourceTypes.TargetCurrentHP: return effect.Target.HitPoint;
+                case ProportionSourceTypes.InvokerMaxHP: return effect.Invoker.MaxHitPoint;
+                case ProportionSourceTypes.TargetMaxHP: return effect.Target.MaxHitPoint;
+            }
+            return 0f;
+        }
+
+        /// <summary>
+        /// Damage = (amount + bonus share of the invoker's stat + proportional part) times the
+        /// attack modifier; armour (physical) or magic resist (magic) takes 100/(100+defence) of
+        /// it after penetration, true damage skips that. Normal attacks can be evaded (target's
+        /// EvadeChance) and can crit (invoker's CriticalChance, times CriticalPower).
+        /// </summary>
+        private void ApplyDamage(BattleBase battle, DamageEffect effect)
+        {
+            Hero2 invoker = effect.Invoker;
+            Hero2 target = effect.Target;
+            if (target.HasStatus(HeroStatus.ImmuneDamage)
+                || effect.DamageType == DamageTypes.Magic && target.HasStatus(HeroStatus.ImmuneMagic)
+                || effect.DamageType == DamageTypes.Physical && target.HasStatus(HeroStatus.ImmunePhysical))
+            {
+                this.RaiseResult(effect, 0, false, false, true);
+                return;
+            }
+
+            float power = effect.Amount;
+            if (effect.BonusDamageSource != HeroStatTypes.None)
+            {
+                power += effect.BonusProportion * invoker.CurrentStat[effect.BonusDamageSource];
+            }
+            power += effect.ProportionalDamageValue * ProportionBase(effect.ProportionalDamageSource, effect);
+            power *= invoker.AttackModifier;
+            long attackPower = (long)power;
+
+            bool critical = false;
+            if (effect.CanCriticalAndEvade)
+            {
+                if (this.random.NextFloatPositive() < target.CurrentStat.EvadeChance)
+                {
+                    this.RaiseResult(effect, 0, false, true, false);
+                    return;
+                }
+                if (this.random.NextFloatPositive() < invoker.CurrentStat.CriticalChance)
+                {
+                    critical = true;
+                    power *= invoker.CurrentStat.CriticalPower > 1f ? invoker.CurrentStat.CriticalPower : 1.5f;
+                }
+            }
+            if (!effect.IsTrueDamage)
+            {
+                float defence = effect.DamageType == DamageTypes.Magic ? target.CurrentStat.MagicResist : target.CurrentStat.Armor;
+                defence = Math.Max(0f, defence * (1f - effect.Penetration));
+                power *= 100f / (100f + defence);
+            }
+            long damage = Math.Min(GameConstants.MaxDamageCap, Math.Max(1L, (long)Math.Round(power)));
+            target.TakeDamage(damage, invoker);
+
+            bool magic = effect.DamageType == DamageTypes.Magic;
+            Record(battle, invoker, s =>
+            {
+                if (magic) { s.MagicAttackGiven += (int)damage; } else { s.PhysicalAttackGiven += (int)damage; }
+                if (effect.CanCriticalAndEvade) { s.NormalAttackGiven += (int)damage; }
+                s.MaxAttack = Math.Max(s.MaxAttack, (int)damage);
+            });
+            Record(battle, target, s =>
+            {
+                if (magic) { s.MagicDamageTaken += (int)damage; } else { s.PhysicalDamageTaken += (int)damage; }
+                s.HitPoint = target.HitPoint;
+            });
+            if (effect.LifeSteal > 0)
+            {
+                invoker.GainLife((long)(damage * effect.LifeSteal));
+            }
+            battle.OnDamageDealt(effect, attackPower, damage);
+            if (this.skillCast != null)
+            {
+                this.skillCast(this, new DamageDealtEventArgs(effect, attackPower, damage));
+            }
+            this.RaiseResult(effect, damage, critical, false, false);
+        }
+
+        private void RaiseResult(DamageEffect effect, long damage, bool critical, bool evaded, bool immune)
+        {
+            if (this.heroSummoned != null)
+            {
+                this.heroSummoned(this, new DamageResultEventArgs(effect, damage, critical, evaded, immune));
+            }
+        }
+
+        private static void Record(BattleBase battle, Hero2 hero, Action<HeroBattleStats> change)
+        {
+            if (hero == null)
+            {
+                return;
+            }
+            HeroBattleStats stats = battle.GetHeroStats(hero);
+            if (stats != null)
+            {
+                change(stats);
+            }
+        }
+    }
+
+    partial class StatusManager
+    {
+        public bool Has(HeroStatus status)
+        {
+            return this.statuses.Contains(status) || this.timedStatuses.Any(s => s.Value == status);
+        }
+
+        /// <summary>
+        /// A duration of int.MaxValue keeps the status for the whole battle.
+        /// </summary>
+        public void Add(HeroStatus status, int duration)
+        {
+            if (duration == int.MaxValue)
+            {
+                if (!this.statuses.Contains(status))
+                {
+                    this.statuses.Add(status);
+                    this.statusSet.Add(status);
+                }
+            }
+            else
+            {
+                this.timedStatuses.Add(new TimedEffect<HeroStatus>(status, duration));
+                this.timedStatuses.Sort(this.comparer);
+                this.statusSet.Add(status);
+            }
+            StatusHandler handler;
+            if (this.handlers.TryGetValue(status, out handler))
+            {
+                handler.Apply(new StatusEffect { Status = status, Duration = duration });
+            }
+        }
+
+        public void Remove(HeroStatus status)
+        {
+            this.statuses.Remove(status);
+            this.timedStatuses.RemoveAll(s => s.Value == status);
+            this.statusSet.Remove(status);
+        }
+
+        public bool HasActiveStatus()
+        {
+            return this.timedStatuses.Count > 0;
+        }
+
+        public void Tick()
+        {
+            foreach (var status in this.timedStatuses)
+            {
+                status.Tick();
+            }
+            foreach (var expired in this.timedStatuses.Where(s => s.IsExpired).ToList())
+            {
+                this.timedStatuses.Remove(expired);
+                if (!this.Has(expired.Value))
+                {
+                    this.statusSet.Remove(expired.Value);
+                }
+            }
+        }
+    }
+
+    public partial class Hero2
+    {
+        internal void RemoveStatus(HeroStatus status)
+        {
+            if (status != HeroStatus.Dead)
+            {
+                this.statusManager.Remove(status);
+            }
+        }
+    }
+}
