@@ -568,31 +568,31 @@ namespace Battle
     /// Each handler is bound to one owner at construction. InvokerId and SourceId are read-only
     /// from outside.
     /// </summary>
-    abstract class StatusHandler
+    abstract partial class StatusHandler
     { public abstract void Apply(StatusEffect effect); protected StatusHandler(Hero2 a) { owner = a; } protected Hero2 Owner { get { return owner; } } public EntityId InvokerId { get { return invokerId; } } public int SourceId { get { return sourceId; } } private Hero2 owner; private EntityId invokerId; private int sourceId; }
-    class KnockbackHandler : StatusHandler
+    partial class KnockbackHandler : StatusHandler
     {
         public KnockbackHandler(Hero2 a) : base(a) { }
     }
-        class PullingHandler : StatusHandler
+        partial class PullingHandler : StatusHandler
         {
             public PullingHandler(Hero2 a) : base(a) { } }
-        class CharmedHandler : StatusHandler
+        partial class CharmedHandler : StatusHandler
         {
             public CharmedHandler(Hero2 a) : base(a) { } }
-        class FearHandler : StatusHandler
+        partial class FearHandler : StatusHandler
         {
             public FearHandler(Hero2 a) : base(a) { } }
-        class TauntedHandler : StatusHandler
+        partial class TauntedHandler : StatusHandler
         {
             public TauntedHandler(Hero2 a) : base(a) { } }
-        class DeadHandler : StatusHandler
+        partial class DeadHandler : StatusHandler
         {
             public DeadHandler(Hero2 a) : base(a) { } }
-        class PolymorphHandler : StatusHandler
+        partial class PolymorphHandler : StatusHandler
         {
             public PolymorphHandler(Hero2 a) : base(a) { } }
-        class ThornsHandler : StatusHandler
+        partial class ThornsHandler : StatusHandler
         {
             public ThornsHandler(Hero2 a) : base(a) { } }
     class StatusComparer : Comparer<TimedEffect<HeroStatus>>

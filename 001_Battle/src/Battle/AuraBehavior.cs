@@ -2,7 +2,7 @@ namespace Battle {
 /// <summary>
 /// An aura starts inactive. It keeps separate effect lists for turning on and turning off.
 /// </summary>
-public class AuraBehavior : Battle.PassiveBehavior {
+public partial class AuraBehavior : Battle.PassiveBehavior {
     private System.Collections.Generic.List<Battle.SkillEffect> activatedEffects;
     private System.Collections.Generic.List<Battle.SkillEffect> deactivatedEffects;
     /// <summary>

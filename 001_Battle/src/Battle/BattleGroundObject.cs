@@ -21,7 +21,7 @@ namespace Battle
         /// </summary>
         protected BattleGroundObject(Hero2 invoker, SkillState skill, Vector2 position)
         {
-            EntityId = EntityTypeCounter.Instance.Create(BattleEntityType.BattleObject);
+            EntityId = EntityTypeCounter.Instance.GenerateEntityId(BattleEntityType.BattleObject);
             Invoker = invoker;
             ctx = skill;
             Position = position;

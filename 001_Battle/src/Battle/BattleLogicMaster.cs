@@ -435,7 +435,7 @@ namespace Battle
     /// Process-wide single instance. It holds one counter per entity type, and every listed type
     /// starts at 0.
     /// </summary>
-    public class EntityTypeCounter
+    public partial class EntityTypeCounter
     {
         private IDictionary<BattleEntityType, int> _counts;
 

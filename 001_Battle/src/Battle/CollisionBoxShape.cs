@@ -1,5 +1,5 @@
 namespace Battle {
-public class CollisionBoxShape : Battle.OrientedBoxShape {
+public partial class CollisionBoxShape : Battle.OrientedBoxShape {
     private UnityEngine.Vector2 origin;
     private System.Collections.Generic.HashSet<Battle.Hero2> hitTargets;
     private System.Collections.Generic.HashSet<Battle.Hero2> collidedTargets;

@@ -1,5 +1,5 @@
 namespace Battle {
-internal class CountingPassiveBehavior : Battle.PassiveBehavior {
+internal partial class CountingPassiveBehavior : Battle.PassiveBehavior {
     private int count;
     /// <summary>
     /// Keeps a count. It starts at 0.

@@ -263,7 +263,8 @@ namespace Battle
                 this.SourceId == other.SourceId &&
                 this.Position == other.Position &&
                 this.Direction == other.Direction;
-        
+        }
+
         public GameObjectEvent Mirror()
         {
             GameObjectEvent mirrored = this;

@@ -93,7 +93,7 @@ namespace Battle
 
             // The id is taken before the Duration check, so a constructor that throws on zero
             // Duration has still drawn one id from the counter.
-            this.EntityId = EntityTypeCounter.Instance.buj(BattleEntityType.BattleObject);
+            this.EntityId = EntityTypeCounter.Instance.GenerateEntityId(BattleEntityType.BattleObject);
             this.Invoker = caster;
             this.SkillData = skill;
             // int.MaxValue means no limit until a subclass narrows it.

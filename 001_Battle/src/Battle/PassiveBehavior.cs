@@ -3,7 +3,7 @@ namespace Battle {
 /// Base for passives. It holds the unit, priority, target selector, trigger expression and the
 /// effects built for one level index.
 /// </summary>
-public abstract class PassiveBehavior {
+public abstract partial class PassiveBehavior {
     private Battle.BattleBase battle;
     private Battle.Hero2 unit;
     private int priority;

@@ -6,7 +6,7 @@ using UnityEngine;
 
 namespace Battle
 {
-    public class ProjectileSkill : CircleSkillBase
+    public partial class ProjectileSkill : CircleSkillBase
     {
         private readonly Vector2 _initialCenter;
 

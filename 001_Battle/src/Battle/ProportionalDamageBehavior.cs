@@ -1,5 +1,5 @@
 namespace Battle {
-internal class ProportionalDamageBehavior : Battle.PassiveBehavior {
+internal partial class ProportionalDamageBehavior : Battle.PassiveBehavior {
     private VALMEBEX.GameLogic.Skills.DamageTypes damageType;
     private float proportionalDamage;
     private bool isTrueDamage;

@@ -1,5 +1,5 @@
 namespace Battle {
-internal class RecordedTargetPassiveBehavior : Battle.PassiveBehavior {
+internal partial class RecordedTargetPassiveBehavior : Battle.PassiveBehavior {
     private System.Collections.Generic.HashSet<VALMEBEX.GameLogic.Logic.EntityId> recordedTargets;
     public RecordedTargetPassiveBehavior(Battle.Hero2 source, int priority, int index, VALMEBEX.GameLogic.Data.PassiveExecutionData data) : base(source, priority, index, data) {
         // Each recorded target appears at most once, using EntityIdComparer.

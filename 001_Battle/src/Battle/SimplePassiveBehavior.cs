@@ -1,5 +1,5 @@
 namespace Battle {
-internal class SimplePassiveBehavior : Battle.PassiveBehavior {
+internal partial class SimplePassiveBehavior : Battle.PassiveBehavior {
     /// <summary>
     /// Adds no behaviour of its own beyond the base class.
     /// </summary>

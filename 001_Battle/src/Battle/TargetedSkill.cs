@@ -2,7 +2,7 @@ using UnityEngine;
 
 namespace Battle
 {
-    public class TargetedSkill : CircleSkillBase
+    public partial class TargetedSkill : CircleSkillBase
     {
         public TargetedSkill(Hero2 invoker, Hero2 target, ProjectileSkill2 skill, Vector2 position)
             : base(invoker, skill, position)

@@ -1,5 +1,5 @@
 namespace Battle {
-internal class TimedPassiveBehavior : Battle.PassiveBehavior {
+internal partial class TimedPassiveBehavior : Battle.PassiveBehavior {
     private int timer;
     /// <summary>
     /// The timer starts at 0.
