@@ -1,7 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using Newtonsoft.Json;
-using SQLite4Unity3d;
+using SQLite;
 using System.Linq.Expressions;
 using VALMEBEX.Core.Diagnostics;
 using Battle;
@@ -85,6 +85,31 @@ namespace VALMEBEX.GameLogic.Data
 			}
 
 			this.onTheFlyCompleted = true;
+		}
+
+		/// <summary>
+		/// Loads the key on demand; null (the default) when it is missing.
+		/// </summary>
+		public TValue Find(TKey key)
+		{
+			TValue data;
+			TryGetValue(key, out data);
+			return data;
+		}
+
+		public bool TryGetValue(TKey key, out TValue data)
+		{
+			OnTheFly(key);
+			return dataTable.TryGetValue(key, out data);
+		}
+
+		public IEnumerable<TKey> Ids
+		{
+			get
+			{
+				OnTheFly();
+				return dataTable.Keys;
+			}
 		}
 
 		public bool HasData
@@ -211,6 +236,31 @@ namespace VALMEBEX.GameLogic.Data
 		}
 
 		public abstract TValueKey TranslateJsonKeyToTValueKey(TjsonKey key);
+
+		/// <summary>
+		/// Loads the key on demand; null (the default) when it is missing.
+		/// </summary>
+		public TValue Find(TValueKey key)
+		{
+			TValue data;
+			TryGetValue(key, out data);
+			return data;
+		}
+
+		public bool TryGetValue(TValueKey key, out TValue data)
+		{
+			OnTheFly(key);
+			return dataTable.TryGetValue(key, out data);
+		}
+
+		public IEnumerable<TValueKey> Ids
+		{
+			get
+			{
+				OnTheFly();
+				return dataTable.Keys;
+			}
+		}
 
 		public bool HasData
 		{
