@@ -186,7 +186,7 @@ namespace Battle
     { public LockedFacingAi(int a, HeroStats b) : base(a, b) { } }
     public class HitSkill : AreaSkillAction
     { public HitSkill(Hero2 a, SkillState b, IDictionary<string, int> c) : base(a, b, c)
-        { hitValue = GetParameter("Hit"); } private int hitValue;}
+        { hitValue = GetActionFrame("Hit"); } private int hitValue;}
     public class AreaSkillRunner : SkillAction
     { public AreaSkillRunner(Hero2 a, SkillState b, IDictionary<string, int> c) : base(a, b, c)
         { areaSkill = b as AreaSkill; if (areaSkill == null) { throw new ArgumentException("areaSkill 형식만 등록할 수 있습니다.", "skill"); }
@@ -236,7 +236,8 @@ namespace Battle
             // This subscription is made in the constructor and is not removed in the shown code,
             // so the handler lives as long as the Updated source keeps it.
             Updated += OnUpdated;
-        } private bool eventRaised;}
+        } private bool eventRaised;
+        private void OnUpdated(object sender, EventArgs e) { eventRaised = true; } }
     class ReactiveAi : Hero2
     { public ReactiveAi(int a, HeroStats b) : base(a, b)
         { } private bool reacted;}

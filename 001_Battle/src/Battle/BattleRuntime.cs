@@ -301,7 +301,7 @@ namespace Battle
                 hero.Position = side == TeamSide.Left ? position : MathHelper.Mirror(position);
                 hero.Direction = side == TeamSide.Left ? Vector2.right : -Vector2.right;
                 hero.Destination = hero.Position;
-                hero.groupIndex = slot.Key;
+                hero.PlaceAt(slot.Key, hero.Position, hero.Direction);
                 team.MemberMap[slot.Key] = hero;
             }
 

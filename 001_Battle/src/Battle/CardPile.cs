@@ -8,7 +8,7 @@ namespace Battle
 	/// <summary>
 	/// Draw and discard piles are stacks, so the last card pushed is the next one taken.
 	/// </summary>
-	public class CardPile
+	public partial class CardPile
 	{
 		private Stack<Card> drawPile = new Stack<Card> ();
 		private Stack<Card> discardPile = new Stack<Card> ();

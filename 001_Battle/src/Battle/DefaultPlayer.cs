@@ -167,18 +167,18 @@ namespace Battle
                 throw new System.ArgumentNullException("args");
             }
             UsedTeam = context.Card.OwnerTeamSide;
-            StrategyCardId = context.Card.StrategyCardId;
+            StrategyCardId = context.Card.Id;
             CardStatus = context.CardStatus;
 
             // The target lists are copied, so later changes to the card's lists do not reach this
             // object. When the card's list is null, the field stays null.
-            if (context.Card.LogicTargets != null)
+            if (context.Card.TargetIds != null)
             {
-                _targets = new List<VALMEBEX.GameLogic.Logic.EntityId>(context.Card.LogicTargets);
+                _targets = new List<VALMEBEX.GameLogic.Logic.EntityId>(context.Card.TargetIds);
             }
-            if (context.Card.FrontAttackLogicTargets != null)
+            if (context.Card.SecondaryTargetIds != null)
             {
-                _frontAttackTargets = new List<VALMEBEX.GameLogic.Logic.EntityId>(context.Card.FrontAttackLogicTargets);
+                _frontAttackTargets = new List<VALMEBEX.GameLogic.Logic.EntityId>(context.Card.SecondaryTargetIds);
             }
         }
 

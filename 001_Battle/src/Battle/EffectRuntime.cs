@@ -41,13 +41,13 @@ namespace Battle
             if (statChange != null)
             {
                 return new StatChangeEffect(statChange.StatType, statChange.EvalType,
-                    SkillTypeCatalog.cru<float>(statChange.AmountByLevel, level), SkillTypeCatalog.cru<int>(statChange.DurationByLevel, level));
+                    SkillTypeCatalog.GetValueOrDefaultByClamp<float>(statChange.AmountByLevel, level), SkillTypeCatalog.GetValueOrDefaultByClamp<int>(statChange.DurationByLevel, level));
             }
             StatusAddEffectData statusAdd = data as StatusAddEffectData;
             if (statusAdd != null)
             {
-                int probability = statusAdd.ProbabilityByLevel.Count > 0 ? SkillTypeCatalog.cru<int>(statusAdd.ProbabilityByLevel, level) : 100;
-                return new StatusEffect2(SkillTypeCatalog.cru<int>(statusAdd.DurationByLevel, level), statusAdd.TargetStatus, probability);
+                int probability = statusAdd.ProbabilityByLevel.Count > 0 ? SkillTypeCatalog.GetValueOrDefaultByClamp<int>(statusAdd.ProbabilityByLevel, level) : 100;
+                return new StatusEffect2(SkillTypeCatalog.GetValueOrDefaultByClamp<int>(statusAdd.DurationByLevel, level), statusAdd.TargetStatus, probability);
             }
             StatusRemoveEffectData statusRemove = data as StatusRemoveEffectData;
             if (statusRemove != null)
@@ -327,7 +327,7 @@ namespace Battle
             StatusHandler handler;
             if (this.handlers.TryGetValue(status, out handler))
             {
-                handler.Apply(new StatusEffect { Status = status, Duration = duration });
+                handler.Apply(new StatusEffect(status, EntityId.Invalid, false, false, duration));
             }
         }
 

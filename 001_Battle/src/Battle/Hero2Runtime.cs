@@ -141,7 +141,7 @@ namespace Battle
             this.cooldowns[slot] = skill.StartCoolTime;
             BehaviorTypes behavior = SlotBehavior(slot);
             this.slotBehaviors[slot] = behavior;
-            if (slot == SkillSlots.NormalAttack)
+            if (slot == VALMEBEX.GameLogic.Character.SkillSlots.NormalAttack)
             {
                 skill.MarkNormalAttack();
             }
@@ -152,14 +152,14 @@ namespace Battle
         {
             switch (slot)
             {
-                case SkillSlots.NormalAttack: return BehaviorTypes.NormalAttack01;
-                case SkillSlots.Active01: return BehaviorTypes.UseSkill_01;
-                case SkillSlots.Active02: return BehaviorTypes.UseSkill_02;
-                case SkillSlots.Active03: return BehaviorTypes.UseSkill_03;
-                case SkillSlots.Active04: return BehaviorTypes.UseSkill_04;
-                case SkillSlots.Active05: return BehaviorTypes.UseSkill_05;
-                case SkillSlots.Active06: return BehaviorTypes.UseSkill_06;
-                case SkillSlots.Ultimate: return BehaviorTypes.UseSkill_Ult;
+                case VALMEBEX.GameLogic.Character.SkillSlots.NormalAttack: return BehaviorTypes.NormalAttack01;
+                case VALMEBEX.GameLogic.Character.SkillSlots.Active01: return BehaviorTypes.UseSkill_01;
+                case VALMEBEX.GameLogic.Character.SkillSlots.Active02: return BehaviorTypes.UseSkill_02;
+                case VALMEBEX.GameLogic.Character.SkillSlots.Active03: return BehaviorTypes.UseSkill_03;
+                case VALMEBEX.GameLogic.Character.SkillSlots.Active04: return BehaviorTypes.UseSkill_04;
+                case VALMEBEX.GameLogic.Character.SkillSlots.Active05: return BehaviorTypes.UseSkill_05;
+                case VALMEBEX.GameLogic.Character.SkillSlots.Active06: return BehaviorTypes.UseSkill_06;
+                case VALMEBEX.GameLogic.Character.SkillSlots.Ultimate: return BehaviorTypes.UseSkill_Ult;
             }
             return BehaviorTypes.None;
         }
@@ -200,7 +200,7 @@ namespace Battle
                 this.updated(this, EventArgs.Empty);
             }
 
-            if (this.castingSlot != SkillSlots.None)
+            if (this.castingSlot != VALMEBEX.GameLogic.Character.SkillSlots.None)
             {
                 this.ContinueSkill();
                 return;
@@ -228,7 +228,7 @@ namespace Battle
             }
 
             SkillSlots ready = this.ReadySkill(this.Target);
-            if (ready != SkillSlots.None)
+            if (ready != VALMEBEX.GameLogic.Character.SkillSlots.None)
             {
                 this.StartSkill(ready);
                 return;
@@ -301,8 +301,8 @@ namespace Battle
         {
             SkillSlots[] order =
             {
-                SkillSlots.Ultimate, SkillSlots.Active06, SkillSlots.Active05, SkillSlots.Active04,
-                SkillSlots.Active03, SkillSlots.Active02, SkillSlots.Active01, SkillSlots.NormalAttack,
+                VALMEBEX.GameLogic.Character.SkillSlots.Ultimate, VALMEBEX.GameLogic.Character.SkillSlots.Active06, VALMEBEX.GameLogic.Character.SkillSlots.Active05, VALMEBEX.GameLogic.Character.SkillSlots.Active04,
+                VALMEBEX.GameLogic.Character.SkillSlots.Active03, VALMEBEX.GameLogic.Character.SkillSlots.Active02, VALMEBEX.GameLogic.Character.SkillSlots.Active01, VALMEBEX.GameLogic.Character.SkillSlots.NormalAttack,
             };
             float distance = this.DistanceTo(target);
             foreach (SkillSlots slot in order)
@@ -312,7 +312,7 @@ namespace Battle
                 {
                     continue;
                 }
-                if (slot == SkillSlots.NormalAttack ? this.HasStatus(HeroStatus.DisableNormalAttack) || this.HasStatus(HeroStatus.Blind) : this.HasStatus(HeroStatus.Silence))
+                if (slot == VALMEBEX.GameLogic.Character.SkillSlots.NormalAttack ? this.HasStatus(HeroStatus.DisableNormalAttack) || this.HasStatus(HeroStatus.Blind) : this.HasStatus(HeroStatus.Silence))
                 {
                     continue;
                 }
@@ -322,7 +322,7 @@ namespace Battle
                     return slot;
                 }
             }
-            return SkillSlots.None;
+            return VALMEBEX.GameLogic.Character.SkillSlots.None;
         }
 
         private void StartSkill(SkillSlots slot)
@@ -370,7 +370,7 @@ namespace Battle
                     this.ApplySkillEvent(skill, SkillEventTypes.OnHit);
                 }
                 this.ApplySkillEvent(skill, SkillEventTypes.OnEnd);
-                this.castingSlot = SkillSlots.None;
+                this.castingSlot = VALMEBEX.GameLogic.Character.SkillSlots.None;
                 this.ChangeBehavior(BehaviorTypes.Idle);
                 if (this.skillFinished != null)
                 {
@@ -481,7 +481,7 @@ namespace Battle
                 return;
             }
             this.statusManager.Add(HeroStatus.Dead, int.MaxValue);
-            this.castingSlot = SkillSlots.None;
+            this.castingSlot = VALMEBEX.GameLogic.Character.SkillSlots.None;
             this.Target = null;
             this.ChangeBehavior(BehaviorTypes.Dead);
             this.battle.OnHeroDied(this, attacker);

@@ -9,7 +9,7 @@ namespace Battle
 	/// <summary>
 	/// Full per-frame record of a match together with its setting.
 	/// </summary>
-	public class MatchRecord
+	public partial class MatchRecord
 	{
 		private FrameKeyedCollection frames;
 		[JsonIgnore]

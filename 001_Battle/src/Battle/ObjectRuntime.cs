@@ -166,7 +166,7 @@ namespace Battle
             {
                 return;
             }
-            this.Unit.ResetCooldown(SkillSlots.Ultimate);
+            this.Unit.ResetCooldown(VALMEBEX.GameLogic.Character.SkillSlots.Ultimate);
             this.IsTriggered = true;
         }
     }

@@ -30,7 +30,7 @@ public abstract class OrientedBoxShape : Battle.SkillBase {
         }
         set {
             // The direction is kept as a rounded angle, not as the vector that was passed in.
-            this.shapeBox.Angle = VALMEBEX.Core.NMath.MathHelper.Round(AngleConverter.ToAngle(value));
+            this.shapeBox.Angle = VALMEBEX.Core.NMath.MathHelper.Round(VALMEBEX.Core.NMath.AngleConverter.ToAngle(value));
         }
     }
 

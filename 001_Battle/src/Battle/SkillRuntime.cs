@@ -24,7 +24,7 @@ namespace Battle
 
         private static T ByLevel<T>(IList<T> values, int level)
         {
-            return values == null || values.Count == 0 ? default(T) : SkillTypeCatalog.cru<T>(values, level);
+            return values == null || values.Count == 0 ? default(T) : SkillTypeCatalog.GetValueOrDefaultByClamp<T>(values, level);
         }
 
         internal void MarkNormalAttack()

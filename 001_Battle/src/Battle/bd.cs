@@ -176,22 +176,22 @@ namespace Battle
             this.DamageSource = data.IsRangeAttack ? DamageSourceTypes.Range : DamageSourceTypes.Melee;
 
             // Assign the damage amount from data
-            this.Amount = SkillTypeCatalog.cru<long>(data.AmountByLevel, level);
+            this.Amount = SkillTypeCatalog.GetValueOrDefaultByClamp<long>(data.AmountByLevel, level);
 
             // Set bonus damage source stat from data
             this.BonusDamageSource = data.BonusDamageSource;
 
             // Assign the bonus proportion factor for damage
-            this.BonusProportion = SkillTypeCatalog.cru<float>(data.BonusProportionByLevel, level);
+            this.BonusProportion = SkillTypeCatalog.GetValueOrDefaultByClamp<float>(data.BonusProportionByLevel, level);
 
             // Set the source type for proportional damage calculation
             this.ProportionalDamageSource = data.ProportionalDamageSource;
 
             // Apply proportional damage value from data
-            this.ProportionalDamageValue = SkillTypeCatalog.cru<float>(data.ProportionalDamageByLevel, level);
+            this.ProportionalDamageValue = SkillTypeCatalog.GetValueOrDefaultByClamp<float>(data.ProportionalDamageByLevel, level);
 
             // Set the penetration value for the damage
-            this.Penetration = SkillTypeCatalog.cru<float>(data.PenetrationByLevel, level);
+            this.Penetration = SkillTypeCatalog.GetValueOrDefaultByClamp<float>(data.PenetrationByLevel, level);
 
             // Assign the true damage based on data
             this.IsTrueDamage = data.IsTrueDamage;
@@ -203,7 +203,7 @@ namespace Battle
             this.IsRangeAttack = data.IsRangeAttack;
 
             // Set the life steal ratio for the damage effect
-            this.LifeSteal = SkillTypeCatalog.cru<float>(data.LifeStealByLevel, level);
+            this.LifeSteal = SkillTypeCatalog.GetValueOrDefaultByClamp<float>(data.LifeStealByLevel, level);
         }
 
 
@@ -361,17 +361,17 @@ namespace Battle
             this.Priority = ResolvePriority.GainLife;
 
             // Calculate the healing amount based on the given level
-            Amount = (int)SkillTypeCatalog.cru<float>(data.AmountByLevel, level);
+            Amount = (int)SkillTypeCatalog.GetValueOrDefaultByClamp<float>(data.AmountByLevel, level);
 
             // Assign bonus healing properties
             BonusSource = data.BonusSource;
             // Read as a float, with no cast.
-            BonusProportion = SkillTypeCatalog.cru<float>(data.BonusProportionByLevel, level);
+            BonusProportion = SkillTypeCatalog.GetValueOrDefaultByClamp<float>(data.BonusProportionByLevel, level);
 
             // Assign proportional healing properties
             ProportionalGainLifeSource = data.ProportionalGainLifeSource;
             // Read as a float, with no cast.
-            ProportionalGainLifeValue = SkillTypeCatalog.cru<float>(data.ProportionalGainLifeByLevel, level);
+            ProportionalGainLifeValue = SkillTypeCatalog.GetValueOrDefaultByClamp<float>(data.ProportionalGainLifeByLevel, level);
         }
 
 
@@ -488,17 +488,17 @@ namespace Battle
             this.Priority = ResolvePriority.GainLife;
 
             // Calculate the amount based on the given level
-            Amount = (int)SkillTypeCatalog.cru<float>(data.AmountByLevel, level);
+            Amount = (int)SkillTypeCatalog.GetValueOrDefaultByClamp<float>(data.AmountByLevel, level);
 
             // Assign bonus life steal properties
             BonusSource = data.BonusSource;
             // Read as a float.
-            BonusProportion = SkillTypeCatalog.cru<float>(data.BonusProportionByLevel, level);
+            BonusProportion = SkillTypeCatalog.GetValueOrDefaultByClamp<float>(data.BonusProportionByLevel, level);
 
             // Assign proportional life steal properties
             ProportionalLifeStealSource = data.ProportionalLifeStealSource;
             // Read as a float.
-            ProportionalLifeStealValue = SkillTypeCatalog.cru<float>(data.ProportionalLifeStealByLevel, level);
+            ProportionalLifeStealValue = SkillTypeCatalog.GetValueOrDefaultByClamp<float>(data.ProportionalLifeStealByLevel, level);
         }
 
 
@@ -784,10 +784,10 @@ namespace Battle
             }
 
             // Calculate the duration of the knockback movement based on the level
-            Duration = SkillTypeCatalog.cru<int>(data.DurationByLevel, level);
+            Duration = SkillTypeCatalog.GetValueOrDefaultByClamp<int>(data.DurationByLevel, level);
 
             // Calculate the distance of the knockback effect based on the level
-            Distance = SkillTypeCatalog.cru<float>(data.DistanceByLevel, level);
+            Distance = SkillTypeCatalog.GetValueOrDefaultByClamp<float>(data.DistanceByLevel, level);
 
             // Set the direction type from the provided data
             DirectionType = data.DirectionType;

@@ -10,7 +10,7 @@ namespace Battle
 	/// <summary>
 	/// Empty record type with no members; it serializes to an empty JSON object.
 	/// </summary>
-	public class BlankRecord
+	public partial class BlankRecord
 	{
 	}
 
