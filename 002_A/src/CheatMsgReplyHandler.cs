@@ -7,8 +7,8 @@ using Newtonsoft.Json;
 public class CheatMessage : BaseMessage {
 }
 
-public class NetworkHandlerCheat : HandlerBase {
-  public bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes) {
+public class NetworkHandlerCheat : BaseHandler {
+  public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes) {
     try {
       var setting = new JsonSerializerSettings
       {
@@ -20,13 +20,13 @@ public class NetworkHandlerCheat : HandlerBase {
         return false;
       }
 
-      if (data.IsLogicalSuccess() == false) {
+      if (data.IsSuccess() == false) {
         NetworkHandler.ErrorObject error = JsonConvert.DeserializeObject<NetworkHandler.ErrorObject>(strMessage);
         NetworkHandler.ShowNetworkErrorMessage(protocol, error.S, error.C);
         GamePlayer.Instance.SyncServerTime(error.T);
       }
       else {
-        data.ShowDebuggingInfo(protocol.ToString());
+        data.LogMessage(protocol.ToString());
         // The loading indicator is hidden only on success. The error and exception paths leave it
         // as is.
         SceneManager.Instance.ShowNetLoading(false, false, string.Empty);

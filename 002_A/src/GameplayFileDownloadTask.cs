@@ -35,7 +35,7 @@ internal class GameplayFileDownloadTask : SessionTask
         }
     }
     
-    public class RootObject : NetworkHandler.PacketObject
+    public class RootObject : RootObjectBase
     {
     
         public Data Data {

@@ -8,14 +8,14 @@ using Newtonsoft.Json;
 /// Handles the server reply to an arena battle, stores the result on the player and reports each of
 /// the three rounds to Tapjoy.
 /// </summary>
-public class NetworkHandlerArenaBattle : NetworkMessageHandler
+public class NetworkHandlerArenaBattle : BaseHandler
 {
     public class RootObject : RootObjectBase
     {
         public ArenaBattleResult Data { get; set; }
     }
 
-    public bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
+    public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
     {
         try
         {
@@ -27,7 +27,7 @@ public class NetworkHandlerArenaBattle : NetworkMessageHandler
 
             if (root.IsSuccess())
             {
-                root.LogDebug(protocol.ToString());
+                root.LogMessage(protocol.ToString());
 
                 // New objects are synced before the arena info is replaced, so anything reading
                 // MyArenaInfo after this already sees the granted objects.

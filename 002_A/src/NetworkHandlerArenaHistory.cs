@@ -6,7 +6,7 @@ using A;
 /// <summary>
 /// Handles the battle history reply, replaces the stored history and tells the screens to refresh.
 /// </summary>
-public class NetworkHandlerArenaHistory : NetworkMessageHandler
+public class NetworkHandlerArenaHistory : BaseHandler
 {
     public class RootObject : RootObjectBase
     {
@@ -18,7 +18,7 @@ public class NetworkHandlerArenaHistory : NetworkMessageHandler
         public List<ArenaBattleHistory> ArenaHistoryList { get; set; }
     }
 
-    public bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
+    public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
     {
         try
         {
@@ -29,7 +29,7 @@ public class NetworkHandlerArenaHistory : NetworkMessageHandler
 
             if (root.IsSuccess())
             {
-                root.LogDebug(protocol.ToString());
+                root.LogMessage(protocol.ToString());
 
                 // The list is passed through as is, so a reply without ArenaHistoryList hands null
                 // to the component.

@@ -5,7 +5,7 @@ using A;
 /// <summary>
 /// Handles the friend ranking reply and stores it under the Friend arena mode.
 /// </summary>
-public class NetworkHandlerArenaRankingFriendList : NetworkMessageHandler
+public class NetworkHandlerArenaRankingFriendList : BaseHandler
 {
     public class RootObject : RootObjectBase
     {
@@ -21,7 +21,7 @@ public class NetworkHandlerArenaRankingFriendList : NetworkMessageHandler
         public List<ArenaRankingInfo> ArenaRankingList { get; set; }
     }
 
-    public bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
+    public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
     {
         try
         {
@@ -32,7 +32,7 @@ public class NetworkHandlerArenaRankingFriendList : NetworkMessageHandler
 
             if (root.IsSuccess())
             {
-                root.LogDebug(protocol.ToString());
+                root.LogMessage(protocol.ToString());
 
                 // The list goes under ArenaMode.Friend, so it is kept apart from the 3-on-3
                 // ranking.

@@ -4,14 +4,14 @@ using A;
 /// <summary>
 /// Handles one ranked player's detail and only forwards it to the screens; no player state changes.
 /// </summary>
-public class NetworkHandlerArenaRankingInfo : NetworkMessageHandler
+public class NetworkHandlerArenaRankingInfo : BaseHandler
 {
     public class RootObject : RootObjectBase
     {
         public ArenaRecommendData Data { get; set; }
     }
 
-    public bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
+    public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
     {
         try
         {
@@ -22,7 +22,7 @@ public class NetworkHandlerArenaRankingInfo : NetworkMessageHandler
 
             if (root.IsSuccess())
             {
-                root.LogDebug(protocol.ToString());
+                root.LogMessage(protocol.ToString());
 
                 // Data may be null if the reply carries none, and the message receiver gets it
                 // unchecked.

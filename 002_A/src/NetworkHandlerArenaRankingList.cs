@@ -7,7 +7,7 @@ using System;
 /// <summary>
 /// Handles the main ranking reply and stores it under the 3-on-3 arena mode.
 /// </summary>
-public class NetworkHandlerArenaRankingList : NetworkMessageHandler
+public class NetworkHandlerArenaRankingList : BaseHandler
 {
     public class RootObject : RootObjectBase
     {
@@ -23,7 +23,7 @@ public class NetworkHandlerArenaRankingList : NetworkMessageHandler
         public List<ArenaRankingInfo> ArenaRankingList { get; set; }
     }
 
-    public bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
+    public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
     {
         try
         {
@@ -34,7 +34,7 @@ public class NetworkHandlerArenaRankingList : NetworkMessageHandler
 
             if (root.IsSuccess())
             {
-                root.LogDebug(protocol.ToString());
+                root.LogMessage(protocol.ToString());
 
                 // Uses ArenaMode.Vs3on3, which keeps these entries apart from the friend ranking.
                 GamePlayer.Instance.ArenaComponent.SetArenaRankingList(GamePlayerArena.ArenaMode.Vs3on3, root.Data.ArenaRankingList);

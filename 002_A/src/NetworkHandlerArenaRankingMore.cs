@@ -7,7 +7,7 @@ using A;
 /// <summary>
 /// Handles a request for further ranking entries and signals whether any came back.
 /// </summary>
-public class NetworkHandlerArenaRankingMore : NetworkMessageHandler
+public class NetworkHandlerArenaRankingMore : BaseHandler
 {
     public class RootObject : RootObjectBase
     {
@@ -19,7 +19,7 @@ public class NetworkHandlerArenaRankingMore : NetworkMessageHandler
         public List<ArenaRankingInfo> ArenaRankingList { get; set; }
     }
 
-    public bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
+    public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
     {
         try
         {
@@ -30,7 +30,7 @@ public class NetworkHandlerArenaRankingMore : NetworkMessageHandler
 
             if (root.IsSuccess())
             {
-                root.LogDebug(protocol.ToString());
+                root.LogMessage(protocol.ToString());
                 // The update runs even when the list is null, before the null check below.
                 GamePlayer.Instance.ArenaComponent.UpdateArenaRankingList(root.Data.ArenaRankingList);
                 // Only a missing list means there is nothing more to load; an empty list still

@@ -7,7 +7,7 @@ using A;
 /// <summary>
 /// Handles the suggested opponents reply, syncs the team data and passes the list to the screens.
 /// </summary>
-public class NetworkHandlerArenaRecommend : NetworkMessageHandler
+public class NetworkHandlerArenaRecommend : BaseHandler
 {
     public class RootObject : RootObjectBase
     {
@@ -25,7 +25,7 @@ public class NetworkHandlerArenaRecommend : NetworkMessageHandler
         public List<ArenaRecommendData> ArenaRecommendList { get; set; }
     }
 
-    public bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
+    public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
     {
         try
         {
@@ -36,7 +36,7 @@ public class NetworkHandlerArenaRecommend : NetworkMessageHandler
 
             if (root.IsSuccess())
             {
-                root.LogDebug(protocol.ToString());
+                root.LogMessage(protocol.ToString());
                 // Team data is synced before the message goes out, so receivers see the updated
                 // recommend team.
                 GamePlayer.Instance.ArenaComponent.SyncRecommendTeam(root.Data.ArenaRecommendList);

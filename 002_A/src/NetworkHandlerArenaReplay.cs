@@ -8,8 +8,8 @@ using Newtonsoft.Json;
 /// Handles a match-setting reply. The payload is read straight into MatchSetting, without the
 /// RootObject wrapper the other handlers use.
 /// </summary>
-public class NetworkHandlerArenaReplay : HandlerBase {
-  public bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes) {
+public class NetworkHandlerArenaReplay : BaseHandler {
+  public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes) {
     try
     {
       var setting = new JsonSerializerSettings

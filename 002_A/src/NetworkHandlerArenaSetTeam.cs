@@ -6,7 +6,7 @@ using System.Collections.Generic;
 /// <summary>
 /// Applies the arena team list that the server returns after the player saves their teams.
 /// </summary>
-public class NetworkHandlerArenaSetTeam : HandlerBase {
+public class NetworkHandlerArenaSetTeam : BaseHandler {
   public class RootObject : RootObjectBase {
     public Data Data { get; set; }
   }
@@ -18,7 +18,7 @@ public class NetworkHandlerArenaSetTeam : HandlerBase {
     public List<List<NonHostileHero>> ArenaTeamList { get; set; }
   }
 
-  public bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes) {
+  public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes) {
     try
     {
       var setting = new JsonSerializerSettings
@@ -30,8 +30,8 @@ public class NetworkHandlerArenaSetTeam : HandlerBase {
 
       // On failure the same text is read again as an error object carrying S and C for the popup
       // and T for the server time.
-      if (data.IsLogicalSuccess()) {
-        data.ShowDebuggingInfo(protocol.ToString());
+      if (data.IsSuccess()) {
+        data.LogMessage(protocol.ToString());
 
         GamePlayer.Instance.ArenaComponent.SyncArenaTeam(data.Data.ArenaTeamList);
 

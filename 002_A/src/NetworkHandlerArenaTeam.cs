@@ -3,7 +3,7 @@ using Assets.GameClient.Script.Network.Handlers.Data;
 using Newtonsoft.Json;
 using System.Collections.Generic;
 
-public class NetworkHandlerArenaTeam : HandlerBase {
+public class NetworkHandlerArenaTeam : BaseHandler {
   public class RootObject : RootObjectBase {
     public Data Data { get; set; }
   }
@@ -18,7 +18,7 @@ public class NetworkHandlerArenaTeam : HandlerBase {
     public DefenseInfo DefenseInfo { get; set; }
   }
 
-  public bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes) {
+  public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes) {
     try
     {
       var setting = new JsonSerializerSettings
@@ -28,8 +28,8 @@ public class NetworkHandlerArenaTeam : HandlerBase {
 
       var data = JsonConvert.DeserializeObject<RootObject>(strMessage);
 
-      if (data.IsLogicalSuccess()) {
-        data.ShowDebuggingInfo(protocol.ToString());
+      if (data.IsSuccess()) {
+        data.LogMessage(protocol.ToString());
 
         // Info, reward and teams are all stored before any message fires, so listeners read the
         // new state.

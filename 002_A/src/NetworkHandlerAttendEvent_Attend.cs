@@ -5,7 +5,7 @@ using Newtonsoft.Json;
 /// <summary>
 /// Applies the special attendance event state after the player checks in.
 /// </summary>
-public class NetworkHandlerAttendEvent_Attend : HandlerBase {
+public class NetworkHandlerAttendEvent_Attend : BaseHandler {
   public class RootObject : RootObjectBase {
     public Data Data { get; set; }
   }
@@ -14,7 +14,7 @@ public class NetworkHandlerAttendEvent_Attend : HandlerBase {
     public AttendEvent SpecialAttend { get; set; }
   }
 
-  public bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes) {
+  public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes) {
     try
     {
       var setting = new JsonSerializerSettings
@@ -28,7 +28,7 @@ public class NetworkHandlerAttendEvent_Attend : HandlerBase {
         return false;
       }
 
-      if (data.IsLogicalSuccess()) {
+      if (data.IsSuccess()) {
         // State is synced before the message so listeners see the updated attendance.
         GamePlayer.Instance.EventComponent.SyncAttendEvent(data.Data.SpecialAttend);
         MessagingSystem.Instance.TriggerMessage(new AttendEventAttendMessage());

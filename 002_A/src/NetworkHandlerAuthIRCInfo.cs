@@ -4,7 +4,7 @@ using Newtonsoft.Json;
 /// <summary>
 /// Applies chat server info from login and reconnects chat.
 /// </summary>
-public class NetworkHandlerAuthIRCInfo : HandlerBase {
+public class NetworkHandlerAuthIRCInfo : BaseHandler {
   public class Data {
     public IrcInfo IRCInfo { get; set; }
   }
@@ -13,7 +13,7 @@ public class NetworkHandlerAuthIRCInfo : HandlerBase {
     public Data Data { get; set; }
   }
 
-  public bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes) {
+  public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes) {
     try
     {
       var setting = new JsonSerializerSettings
@@ -26,8 +26,8 @@ public class NetworkHandlerAuthIRCInfo : HandlerBase {
         return false;
       }
 
-      if (data.IsLogicalSuccess()) {
-        data.ShowDebuggingInfo(protocol.ToString());
+      if (data.IsSuccess()) {
+        data.LogMessage(protocol.ToString());
 
         // The info must be set before Reconnect so the new connection uses it.
         IrcChatManager.Instance.SetIRCInfo(ChatType.Default, data.Data.IRCInfo);

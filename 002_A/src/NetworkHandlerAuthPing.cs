@@ -4,11 +4,11 @@ using Newtonsoft.Json;
 /// <summary>
 /// Keep-alive reply with no payload, so only success or error matters.
 /// </summary>
-public class NetworkHandlerAuthPing : HandlerBase {
+public class NetworkHandlerAuthPing : BaseHandler {
   public class RootObject : RootObjectBase {
   }
 
-  public bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes) {
+  public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes) {
     try
     {
       var setting = new JsonSerializerSettings
@@ -23,8 +23,8 @@ public class NetworkHandlerAuthPing : HandlerBase {
       }
 
       // On success the handler only logs debugging info.
-      if (data.IsLogicalSuccess()) {
-        data.ShowDebuggingInfo(protocol.ToString());
+      if (data.IsSuccess()) {
+        data.LogMessage(protocol.ToString());
       } else {
         NetworkHandler.ErrorObject error = JsonConvert.DeserializeObject<NetworkHandler.ErrorObject>(strMessage);
         NetworkHandler.ShowNetworkErrorMessage(protocol, error.S, error.C);

@@ -4,7 +4,7 @@ using Newtonsoft.Json;
 using UnityEngine;
 
 
-public class NetworkHandlerAuthSignup : HandlerBase {
+public class NetworkHandlerAuthSignup : BaseHandler {
 
   public class Data {
     public int AccountNo { get; set; }
@@ -15,7 +15,7 @@ public class NetworkHandlerAuthSignup : HandlerBase {
     public Data Data { get; set; }
   }
 
-  public bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes) {
+  public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes) {
     try
     {
       var setting = new JsonSerializerSettings
@@ -39,7 +39,7 @@ public class NetworkHandlerAuthSignup : HandlerBase {
           GamePlayer.Instance.AccountId = 0;
         }
 
-        data.ShowDebuggingInfo(protocol.ToString());
+        data.LogMessage(protocol.ToString());
         // The flag is true when no nickname came back, so listeners can prompt for a name.
         MessagingSystem.Instance.TriggerMessage(new SignupNameMessage(string.IsNullOrEmpty(data.Data.Nickname)));
       }

@@ -3,7 +3,7 @@ using Assets.GameClient.Script.Network.Handlers.Data;
 using Newtonsoft.Json;
 using System.Collections.Generic;
 
-public class NetworkHandlerCollectionInfo : HandlerBase {
+public class NetworkHandlerCollectionInfo : BaseHandler {
   public class RootObject : RootObjectBase {
     public  Data Data{ get; set; }
   }
@@ -18,7 +18,7 @@ public class NetworkHandlerCollectionInfo : HandlerBase {
     public List<int> EquipmentDel { get; set; }
   }
 
-  public bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes) {
+  public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes) {
     try
     {
       var setting = new JsonSerializerSettings
@@ -32,7 +32,7 @@ public class NetworkHandlerCollectionInfo : HandlerBase {
         return false;
       }
 
-      if (data.IsLogicalSuccess()) {
+      if (data.IsSuccess()) {
         // The whole Data object is passed on, so every list goes through the same sync call.
         GamePlayer.Instance.SyncEquipGainHistory(data.Data);
         MessagingSystem.Instance.TriggerMessage(new CollectionEquipRefreshMessage());
@@ -40,7 +40,7 @@ public class NetworkHandlerCollectionInfo : HandlerBase {
         // return and the catch leave it as is.
         SceneManager.Instance.ShowNetLoading(false, false, string.Empty);
 
-        data.ShowDebuggingInfo(protocol.ToString());
+        data.LogMessage(protocol.ToString());
       } else {
         NetworkHandler.ErrorObject error = JsonConvert.DeserializeObject<NetworkHandler.ErrorObject>(strMessage);
         NetworkHandler.ShowNetworkErrorMessage(protocol, error.S, error.C);

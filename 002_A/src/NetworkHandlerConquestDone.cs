@@ -3,7 +3,7 @@ using Assets.GameClient.Script.Network.Handlers.Data;
 using Newtonsoft.Json;
 using System.Collections.Generic;
 
-public class NetworkHandlerConquestDone : HandlerBase {
+public class NetworkHandlerConquestDone : BaseHandler {
   public class RootObject : RootObjectBase {
     public Data Data { get; set; }
   }
@@ -18,7 +18,7 @@ public class NetworkHandlerConquestDone : HandlerBase {
     public List<ConquestInfo> ConquestList { get; set; }
   }
 
-  public bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes) {
+  public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes) {
     try
     {
       var setting = new JsonSerializerSettings
@@ -31,8 +31,8 @@ public class NetworkHandlerConquestDone : HandlerBase {
         return false;
       }
 
-      if (data.IsLogicalSuccess()) {
-        data.ShowDebuggingInfo(protocol.ToString());
+      if (data.IsSuccess()) {
+        data.LogMessage(protocol.ToString());
 
         // The result is triggered at once and the list refresh is queued, so the result screen
         // handles its message before the list updates.

@@ -3,7 +3,7 @@ using Assets.GameClient.Script.Network.Handlers.Data;
 using Newtonsoft.Json;
 using System.Collections.Generic;
 
-public class NetworkHandlerConquestFriendList : HandlerBase {
+public class NetworkHandlerConquestFriendList : BaseHandler {
   public class RootObject : RootObjectBase {
     public Data Data { get; set; }
   }
@@ -15,7 +15,7 @@ public class NetworkHandlerConquestFriendList : HandlerBase {
     public List<int> ConquestFriend { get; set; }
   }
 
-  public bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes) {
+  public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes) {
     try
     {
       var setting = new JsonSerializerSettings
@@ -28,8 +28,8 @@ public class NetworkHandlerConquestFriendList : HandlerBase {
         return false;
       }
 
-      if (data.IsLogicalSuccess()) {
-        data.ShowDebuggingInfo(protocol.ToString());
+      if (data.IsSuccess()) {
+        data.LogMessage(protocol.ToString());
 
         // The player's state is not changed here; the list only goes to listeners.
         MessagingSystem.Instance.TriggerMessage(new ConquestFriendMessage(data.Data.ConquestFriend));

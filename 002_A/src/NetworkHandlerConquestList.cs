@@ -3,7 +3,7 @@ using Assets.GameClient.Script.Network.Handlers.Data;
 using Newtonsoft.Json;
 using System.Collections.Generic;
 
-public class NetworkHandlerConquestList : HandlerBase {
+public class NetworkHandlerConquestList : BaseHandler {
   public class RootObject : RootObjectBase {
     public Data Data { get; set; }
   }
@@ -15,7 +15,7 @@ public class NetworkHandlerConquestList : HandlerBase {
     public List<ConquestInfo> ConquestList { get; set; }
   }
 
-  public bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes) {
+  public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes) {
     try
     {
       var setting = new JsonSerializerSettings
@@ -25,8 +25,8 @@ public class NetworkHandlerConquestList : HandlerBase {
 
       var data = JsonConvert.DeserializeObject<RootObject>(strMessage);
 
-      if (data.IsLogicalSuccess()) {
-        data.ShowDebuggingInfo(protocol.ToString());
+      if (data.IsSuccess()) {
+        data.LogMessage(protocol.ToString());
 
         // Triggered immediately, unlike the queued refresh after a reward.
         MessagingSystem.Instance.TriggerMessage(new ConquestRefreshMessage(data.Data.ConquestList));

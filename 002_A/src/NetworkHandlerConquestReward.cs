@@ -3,7 +3,7 @@ using Assets.GameClient.Script.Network.Handlers.Data;
 using Newtonsoft.Json;
 using System.Collections.Generic;
 
-public class NetworkHandlerConquestReward : HandlerBase {
+public class NetworkHandlerConquestReward : BaseHandler {
   public class RootObject : RootObjectBase {
     public Data Data { get; set; }
   }
@@ -13,7 +13,7 @@ public class NetworkHandlerConquestReward : HandlerBase {
     public List<ConquestInfo> ConquestList { get; set; }
   }
 
-  public bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes) {
+  public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes) {
     try
     {
       var setting = new JsonSerializerSettings
@@ -26,8 +26,8 @@ public class NetworkHandlerConquestReward : HandlerBase {
         return false;
       }
 
-      if (data.IsLogicalSuccess()) {
-        data.ShowDebuggingInfo(protocol.ToString());
+      if (data.IsSuccess()) {
+        data.LogMessage(protocol.ToString());
         
         // The result is triggered at once and the refresh is queued, so the result handling runs
         // first.

@@ -3,7 +3,7 @@ using Assets.GameClient.Script.Network.Handlers.Data;
 using Newtonsoft.Json;
 using System.Collections.Generic;
 
-public class NetworkHandlerConquestRewardAll : HandlerBase {
+public class NetworkHandlerConquestRewardAll : BaseHandler {
   public class RootObject : RootObjectBase {
     public Data Data { get; set; }
   }
@@ -16,7 +16,7 @@ public class NetworkHandlerConquestRewardAll : HandlerBase {
     public List<ConquestInfo> ConquestList { get; set; }
   }
 
-  public bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes) {
+  public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes) {
     try
     {
       var setting = new JsonSerializerSettings
@@ -29,8 +29,8 @@ public class NetworkHandlerConquestRewardAll : HandlerBase {
         return false;
       }
 
-      if (data.IsLogicalSuccess()) {
-        data.ShowDebuggingInfo(protocol.ToString());
+      if (data.IsSuccess()) {
+        data.LogMessage(protocol.ToString());
 
         // All results go out in one message, then the list refresh is queued after it.
         MessagingSystem.Instance.TriggerMessage(new ConquestResultAllMessage(data.Data.ConquestResult));

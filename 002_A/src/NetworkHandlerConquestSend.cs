@@ -5,9 +5,9 @@ using Newtonsoft.Json;
 /// Handles the conquest send reply. On success it stores the returned conquest info and notifies
 /// listeners; on failure it shows the server error.
 /// </summary>
-public class NetworkHandlerConquestSend : INetworkHandler
+public class NetworkHandlerConquestSend : BaseHandler
 {
-	public bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
+	public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
 	{
 		try 
 		{
@@ -18,9 +18,9 @@ public class NetworkHandlerConquestSend : INetworkHandler
 			if(objRoot == null)
 				return false;
 
-			if( objRoot.IsSucceed() )
+			if( objRoot.IsSuccess() )
 			{
-				objRoot.PrintJsonProtocolExtension(protocol.ToString());
+				objRoot.LogMessage(protocol.ToString());
 
 				// This runs before the message is triggered, so listeners read the updated
 				// conquest info.

@@ -5,9 +5,9 @@ using Newtonsoft.Json;
 /// Handler for replies that need no client-side state change. It only logs on success, or shows the
 /// error and resyncs time on failure.
 /// </summary>
-public class NetworkHandlerEmpty : INetworkHandler
+public class NetworkHandlerEmpty : BaseHandler
 {
-	public bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
+	public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
 	{
 		try 
 		{
@@ -20,9 +20,9 @@ public class NetworkHandlerEmpty : INetworkHandler
 			if(objRoot == null)
 				return false;
 
-			if( objRoot.IsSucceed() )
+			if( objRoot.IsSuccess() )
 			{
-				objRoot.PrintJsonProtocolExtension(protocol.ToString());
+				objRoot.LogMessage(protocol.ToString());
 			}
 			else
 			{

@@ -9,9 +9,9 @@ public class EquipmentElevationCompleteMessage : BaseMessage
 /// Applies an equipment elevation reply. It replaces the equipment inventory, re-equips the
 /// elevated item on its hero, then announces completion.
 /// </summary>
-public class NetworkHandlerEquipmentElevation : INetworkHandler
+public class NetworkHandlerEquipmentElevation : BaseHandler
 {
-	public bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
+	public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
 	{
 		try 
 		{
@@ -22,9 +22,9 @@ public class NetworkHandlerEquipmentElevation : INetworkHandler
 			if(objRoot == null)
 				return false;
 			
-			if( objRoot.IsSucceed() )
+			if( objRoot.IsSuccess() )
 			{
-				objRoot.PrintJsonProtocolExtension(protocol.ToString());
+				objRoot.LogMessage(protocol.ToString());
 				// The inventory is synced first so the lookup below finds the item in its
 				// post-elevation state.
 				GamePlayer.Instance.InvenEquipComponent.SyncEquipInven(objRoot.Data.EquipmentInventory);

@@ -6,9 +6,9 @@ using Newtonsoft.Json;
 /// Applies an enchant reply. It consumes the feed items, writes the new enchant values, refreshes
 /// the wearing hero, and plays the cutscene starting from the pre-enchant values.
 /// </summary>
-public class NetworkHandlerEquipmentEnchant : INetworkHandler
+public class NetworkHandlerEquipmentEnchant : BaseHandler
 {
-	public bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
+	public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
 	{
 		try 
 		{
@@ -19,9 +19,9 @@ public class NetworkHandlerEquipmentEnchant : INetworkHandler
 			if(objRoot == null)
 				return false;
 
-            if (objRoot.IsSucceed())
+            if (objRoot.IsSuccess())
             {
-				objRoot.PrintJsonProtocolExtension(protocol.ToString());
+				objRoot.LogMessage(protocol.ToString());
 				
 				// The old values must be read before UpdateEquipmentEnchant overwrites them,
 				// because the cutscene starts from them. If the item is not found, all three stay

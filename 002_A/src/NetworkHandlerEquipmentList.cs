@@ -5,9 +5,9 @@ using Newtonsoft.Json;
 /// <summary>
 /// Replaces the client's equipment inventory with the list sent by the server.
 /// </summary>
-public class NetworkHandlerEquipmentList : INetworkHandler
+public class NetworkHandlerEquipmentList : BaseHandler
 {
-	public bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
+	public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
 	{
 		try 
 		{
@@ -18,9 +18,9 @@ public class NetworkHandlerEquipmentList : INetworkHandler
 			if(objRoot == null)
 				return false;
 			
-			if( objRoot.IsSucceed() )
+			if( objRoot.IsSuccess() )
 			{
-				objRoot.PrintJsonProtocolExtension(protocol.ToString());
+				objRoot.LogMessage(protocol.ToString());
 				
 				// The sync runs only on success, so an error reply never changes the local
 				// inventory.

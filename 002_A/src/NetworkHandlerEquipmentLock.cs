@@ -6,9 +6,9 @@ using Newtonsoft.Json;
 /// Applies a lock reply by resyncing the whole equipment inventory from the server, then refreshing
 /// the equip popup.
 /// </summary>
-public class NetworkHandlerEquipmentLock : INetworkHandler
+public class NetworkHandlerEquipmentLock : BaseHandler
 {
-	public bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
+	public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
 	{
 		try 
 		{
@@ -19,9 +19,9 @@ public class NetworkHandlerEquipmentLock : INetworkHandler
 			if(objRoot == null)
 				return false;
 			
-			if( objRoot.IsSucceed() )
+			if( objRoot.IsSuccess() )
 			{
-				objRoot.PrintJsonProtocolExtension(protocol.ToString());
+				objRoot.LogMessage(protocol.ToString());
 				
 				// The sound plays on every successful reply, even when Data is absent.
 				SoundEffectManager.Instance.PlayClip("sfx_equip", true);

@@ -6,9 +6,9 @@ using Newtonsoft.Json;
 /// Applies a max-enchant raise. It writes the base item's new enchant, XP and max, then removes the
 /// consumed feed items. No interface message is triggered here.
 /// </summary>
-public class NetworkHandlerEquipmentMaxEnchantUp : INetworkHandler
+public class NetworkHandlerEquipmentMaxEnchantUp : BaseHandler
 {
-	public bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
+	public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
 	{
 		try 
 		{
@@ -19,9 +19,9 @@ public class NetworkHandlerEquipmentMaxEnchantUp : INetworkHandler
 			if(objRoot == null)
 				return false;
 
-            if (objRoot.IsSucceed())
+            if (objRoot.IsSuccess())
             {
-				objRoot.PrintJsonProtocolExtension(protocol.ToString());
+				objRoot.LogMessage(protocol.ToString());
 				
                 // The values are written exactly as the server sent them, with no comparison
                 // against the old item.

@@ -6,9 +6,9 @@ using Newtonsoft.Json;
 /// Applies a sell reply. The server's inventory replaces the local one, and the gold and magic
 /// stone points gained are passed to listeners.
 /// </summary>
-public class NetworkHandlerEquipmentSell : INetworkHandler
+public class NetworkHandlerEquipmentSell : BaseHandler
 {
-	public bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
+	public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
 	{
 		try 
 		{
@@ -19,9 +19,9 @@ public class NetworkHandlerEquipmentSell : INetworkHandler
 			if(objRoot == null)
 				return false;
 			
-			if( objRoot.IsSucceed() )
+			if( objRoot.IsSuccess() )
 			{
-				objRoot.PrintJsonProtocolExtension(protocol.ToString());
+				objRoot.LogMessage(protocol.ToString());
 				
 				// Sold items disappear through the full sync, so no per-item removal is needed.
 				GamePlayer.Instance.InvenEquipComponent.SyncEquipInven(objRoot.Data.EquipmentInventory);

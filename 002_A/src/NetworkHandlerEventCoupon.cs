@@ -5,9 +5,9 @@ using Newtonsoft.Json;
 /// Shows the redeemed coupon's title in a confirm popup. The other coupon fields are parsed but not
 /// read here.
 /// </summary>
-public class NetworkHandlerEventCoupon : INetworkHandler
+public class NetworkHandlerEventCoupon : BaseHandler
 {
-	public bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
+	public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
 	{
 		try 
 		{
@@ -18,9 +18,9 @@ public class NetworkHandlerEventCoupon : INetworkHandler
 			if(objRoot == null)
 				return false;
 
-			if( objRoot.IsSucceed() )
+			if( objRoot.IsSuccess() )
 			{
-                objRoot.PrintJsonProtocolExtension(protocol.ToString());
+                objRoot.LogMessage(protocol.ToString());
 
                 // The body text is empty and both callbacks are null, so the popup only confirms.
                 SceneManager.Instance.ShowConfirmPopup(22003, objRoot.Data.CouponTitle, string.Empty, null, null);

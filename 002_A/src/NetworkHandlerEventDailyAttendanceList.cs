@@ -4,9 +4,9 @@ using Newtonsoft.Json;
 /// <summary>
 /// Loads the daily attendance state into the player component.
 /// </summary>
-public class NetworkHandlerEventDailyAttendanceList : INetworkHandler
+public class NetworkHandlerEventDailyAttendanceList : BaseHandler
 {
-    public bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
+    public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
     {
         try
         {
@@ -17,9 +17,9 @@ public class NetworkHandlerEventDailyAttendanceList : INetworkHandler
             if (objRoot == null)
                 return false;
 
-            if (objRoot.IsSucceed())
+            if (objRoot.IsSuccess())
             {
-                objRoot.PrintJsonProtocolExtension(protocol.ToString());
+                objRoot.LogMessage(protocol.ToString());
 
                 // This runs only on success, so an error reply leaves the existing attendance data
                 // in place.

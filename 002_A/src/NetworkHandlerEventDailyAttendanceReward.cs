@@ -4,9 +4,9 @@ using Newtonsoft.Json;
 /// <summary>
 /// Marks an attendance day as claimed in both the player data and the popup.
 /// </summary>
-public class NetworkHandlerEventDailyAttendanceReward : INetworkHandler
+public class NetworkHandlerEventDailyAttendanceReward : BaseHandler
 {
-	public bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
+	public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
 	{
 		try 
 		{
@@ -17,9 +17,9 @@ public class NetworkHandlerEventDailyAttendanceReward : INetworkHandler
 			if(objRoot == null)
 				return false;
 
-			if( objRoot.IsSucceed() )
+			if( objRoot.IsSuccess() )
 			{
-				objRoot.PrintJsonProtocolExtension(protocol.ToString());
+				objRoot.LogMessage(protocol.ToString());
 
 				// Both calls use the same server-sent day, so the player data and the popup stay
 				// on one day.

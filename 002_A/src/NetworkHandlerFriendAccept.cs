@@ -4,9 +4,9 @@ using Newtonsoft.Json;
 /// <summary>
 /// Records an accepted friend request and notifies listeners with the target account number.
 /// </summary>
-public class NetworkHandlerFriendAccept : INetworkHandler
+public class NetworkHandlerFriendAccept : BaseHandler
 {
-	public bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
+	public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
 	{
 		try 
 		{			
@@ -14,9 +14,9 @@ public class NetworkHandlerFriendAccept : INetworkHandler
 			if(objRoot == null)
 				return false;
 
-			if( objRoot.IsSucceed() )
+			if( objRoot.IsSuccess() )
 			{
-				objRoot.PrintJsonProtocolExtension(protocol.ToString());
+				objRoot.LogMessage(protocol.ToString());
 				
 				// The component is updated before the message is sent, so listeners already see
 				// the new friend.

@@ -4,9 +4,9 @@ using Newtonsoft.Json;
 /// <summary>
 /// Stores a friend search result and refreshes the request view.
 /// </summary>
-public class NetworkHandlerFriendFind : INetworkHandler
+public class NetworkHandlerFriendFind : BaseHandler
 {
-	public bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
+	public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
 	{
 		try 
 		{
@@ -17,9 +17,9 @@ public class NetworkHandlerFriendFind : INetworkHandler
 			if(objRoot == null)
 				return false;
 
-			if( objRoot.IsSucceed() )
+			if( objRoot.IsSuccess() )
 			{
-				objRoot.PrintJsonProtocolExtension(protocol.ToString());
+				objRoot.LogMessage(protocol.ToString());
 				
 				// The result is synced before the refresh message so the view reads it.
 				GamePlayer.Instance.FriendComponent.SyncFriendFindList(objRoot.Data.SearchResult);

@@ -5,9 +5,9 @@ using Newtonsoft.Json;
 /// <summary>
 /// Passes friend details to listeners without storing them on the player.
 /// </summary>
-public class NetworkHandlerFriendInfo : INetworkHandler
+public class NetworkHandlerFriendInfo : BaseHandler
 {
-	public bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
+	public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
 	{
 		try 
 		{			
@@ -18,9 +18,9 @@ public class NetworkHandlerFriendInfo : INetworkHandler
 			if(objRoot == null)
 				return false;
 
-			if( objRoot.IsSucceed() )
+			if( objRoot.IsSuccess() )
 			{
-				objRoot.PrintJsonProtocolExtension(protocol.ToString());
+				objRoot.LogMessage(protocol.ToString());
 				
 				MessagingSystem.Instance.TriggerMessage(new FriendInfoMessage(objRoot.Data.List));
 			}

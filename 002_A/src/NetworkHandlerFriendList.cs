@@ -5,9 +5,9 @@ using Newtonsoft.Json;
 /// <summary>
 /// Replaces the stored friend list with the server's list, then tells listeners.
 /// </summary>
-public class NetworkHandlerFriendList : INetworkHandler
+public class NetworkHandlerFriendList : BaseHandler
 {
-	public bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
+	public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
 	{
 		try 
 		{
@@ -18,9 +18,9 @@ public class NetworkHandlerFriendList : INetworkHandler
 			if(objRoot == null)
 				return false;
 
-			if( objRoot.IsSucceed() )
+			if( objRoot.IsSuccess() )
 			{
-				objRoot.PrintJsonProtocolExtension(protocol.ToString());
+				objRoot.LogMessage(protocol.ToString());
 				
 				// The list is synced before FriendListMessage, so listeners read the new list.
 				GamePlayer.Instance.FriendComponent.SyncFriendList(objRoot.Data.List);

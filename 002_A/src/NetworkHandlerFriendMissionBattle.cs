@@ -4,9 +4,9 @@ using Newtonsoft.Json;
 /// <summary>
 /// On success the client changes to the main scene. FriendAccountNo is parsed but not read here.
 /// </summary>
-public class NetworkHandlerFriendMissionBattle : INetworkHandler
+public class NetworkHandlerFriendMissionBattle : BaseHandler
 {
-	public bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
+	public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
 	{
 		try 
 		{
@@ -14,9 +14,9 @@ public class NetworkHandlerFriendMissionBattle : INetworkHandler
 			if(objRoot == null)
 				return false;
 
-			if( objRoot.IsSucceed() )
+			if( objRoot.IsSuccess() )
 			{
-				objRoot.PrintJsonProtocolExtension(protocol.ToString());
+				objRoot.LogMessage(protocol.ToString());
 
 				SceneManager.Instance.ChangeScene("SceneMain", false);
 			}

@@ -5,9 +5,9 @@ using System.Collections.Generic;
 /// Handles the reply listing recommended friends. It stores the list on the friend component, then
 /// tells open screens to refresh.
 /// </summary>
-public class NetworkHandlerFriendRecommmendList : NetworkHandler
+public class NetworkHandlerFriendRecommmendList : BaseHandler
 {
-    public class RootObject : BaseRootObject
+    public class RootObject : RootObjectBase
     {
         public Data Data { get; set; }
     }
@@ -33,7 +33,7 @@ public class NetworkHandlerFriendRecommmendList : NetworkHandler
             {
                 return false;
             }
-            else if (root.IsSuccess)
+            else if (root.IsSuccess())
             {
                 root.LogMessage(protocol.ToString(), true);
 

@@ -3,9 +3,9 @@ using Newtonsoft.Json;
 /// <summary>
 /// Handles the reply to removing a friend. The server echoes back the removed account number.
 /// </summary>
-public class NetworkHandlerFriendRemove : NetworkHandler
+public class NetworkHandlerFriendRemove : BaseHandler
 {
-    public class RootObject : BaseRootObject
+    public class RootObject : RootObjectBase
     {
         public Data Data { get; set; }
     }
@@ -24,7 +24,7 @@ public class NetworkHandlerFriendRemove : NetworkHandler
             {
                 return false;
             }
-            else if (root.IsSuccess)
+            else if (root.IsSuccess())
             {
                 root.LogMessage(protocol.ToString(), true);
 				// Player state is updated before the message fires, so listeners see the friend

@@ -4,9 +4,9 @@ using System.Collections.Generic;
 /// <summary>
 /// Handles the list of friend requests other players sent to this player.
 /// </summary>
-public class NetworkHandlerFriendReqReceiveList : NetworkHandler
+public class NetworkHandlerFriendReqReceiveList : BaseHandler
 {
-    public class RootObject : BaseRootObject
+    public class RootObject : RootObjectBase
     {
         public Data Data { get; set; }
     }
@@ -30,7 +30,7 @@ public class NetworkHandlerFriendReqReceiveList : NetworkHandler
             {
                 return false;
             }
-            else if (root.IsSuccess)
+            else if (root.IsSuccess())
             {
                 root.LogMessage(protocol.ToString(), true);
 				// The received list drives the badge on the main bottom bar. It is stored before

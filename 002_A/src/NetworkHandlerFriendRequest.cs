@@ -4,9 +4,9 @@ using Newtonsoft.Json;
 /// Handles the reply to sending a friend request. The target account number comes from the server,
 /// not from the request.
 /// </summary>
-public class NetworkHandlerFriendRequest : NetworkHandler
+public class NetworkHandlerFriendRequest : BaseHandler
 {
-    public class RootObject : BaseRootObject
+    public class RootObject : RootObjectBase
     {
         public Data Data { get; set; }
     }
@@ -25,7 +25,7 @@ public class NetworkHandlerFriendRequest : NetworkHandler
             {
                 return false;
             }
-            else if (root.IsSuccess)
+            else if (root.IsSuccess())
             {
                 root.LogMessage(protocol.ToString(), true);
 				// The outgoing request is recorded before the message fires, so a listener can

@@ -4,9 +4,9 @@ using System.Collections.Generic;
 /// <summary>
 /// Handles the list of friend requests this player has sent.
 /// </summary>
-public class NetworkHandlerFriendRequestList : NetworkHandler
+public class NetworkHandlerFriendRequestList : BaseHandler
 {
-    public class RootObject : BaseRootObject
+    public class RootObject : RootObjectBase
     {
         public Data Data { get; set; }
     }
@@ -30,7 +30,7 @@ public class NetworkHandlerFriendRequestList : NetworkHandler
             {
                 return false;
             }
-            else if (root.IsSuccess)
+            else if (root.IsSuccess())
             {
                 root.LogMessage(protocol.ToString(), true);
 				// The list replaces the stored sent requests before the shared refresh message

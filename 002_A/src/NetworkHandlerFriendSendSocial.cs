@@ -5,9 +5,9 @@ using System.Collections.Generic;
 /// Handles the reply to sending social gifts to friends. The server sorts target account numbers
 /// into success, not-a-friend and duplicate.
 /// </summary>
-public class NetworkHandlerFriendSendSocial : NetworkHandler
+public class NetworkHandlerFriendSendSocial : BaseHandler
 {
-    public class RootObject : BaseRootObject
+    public class RootObject : RootObjectBase
     {
         public Data Data { get; set; }
     }
@@ -38,7 +38,7 @@ public class NetworkHandlerFriendSendSocial : NetworkHandler
             {
                 return false;
             }
-            else if (root.IsSuccess)
+            else if (root.IsSuccess())
             {
                 root.LogMessage(protocol.ToString(), true);
 

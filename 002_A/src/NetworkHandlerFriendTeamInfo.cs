@@ -3,9 +3,9 @@ using Newtonsoft.Json;
 /// <summary>
 /// Handles a friend's team info reply by opening the friend info popup.
 /// </summary>
-public class NetworkHandlerFriendTeamInfo : NetworkHandler
+public class NetworkHandlerFriendTeamInfo : BaseHandler
 {
-    public class RootObject : BaseRootObject
+    public class RootObject : RootObjectBase
     {
         public Data Data { get; set; }
     }
@@ -24,7 +24,7 @@ public class NetworkHandlerFriendTeamInfo : NetworkHandler
             {
                 return false;
             }
-            else if (root.IsSuccess)
+            else if (root.IsSuccess())
             {
                 root.LogMessage(protocol.ToString(), true);
                 // The callback runs when the popup is ready. It captures root, so the team info

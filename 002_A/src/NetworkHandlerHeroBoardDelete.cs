@@ -3,9 +3,9 @@ using Newtonsoft.Json;
 /// <summary>
 /// Handles a board delete reply. Data carries no fields and only success matters.
 /// </summary>
-public class NetworkHandlerHeroBoardDelete : NetworkHandler
+public class NetworkHandlerHeroBoardDelete : BaseHandler
 {
-    public class RootObject : BaseRootObject
+    public class RootObject : RootObjectBase
     {
         public Data Data { get; set; }
     }
@@ -28,7 +28,7 @@ public class NetworkHandlerHeroBoardDelete : NetworkHandler
             {
                 return false;
             }
-            else if (root.IsSuccess)
+            else if (root.IsSuccess())
             {
                 // The message carries no post number. Listeners work out on their own what to
                 // refresh.

@@ -3,9 +3,9 @@ using Newtonsoft.Json;
 /// <summary>
 /// Handles a like reply. Listeners get a message on both success and server error.
 /// </summary>
-public class NetworkHandlerHeroBoardLike : NetworkHandler
+public class NetworkHandlerHeroBoardLike : BaseHandler
 {
-    public class RootObject : BaseRootObject
+    public class RootObject : RootObjectBase
     {
         public Data Data { get; set; }
     }
@@ -28,7 +28,7 @@ public class NetworkHandlerHeroBoardLike : NetworkHandler
             {
                 return false;
             }
-            else if (root.IsSuccess)
+            else if (root.IsSuccess())
             {
                 // true signals the like was accepted.
                 MessagingSystem.Instance.TriggerMessage(new HeroBoardLikeMessage(true));

@@ -4,9 +4,9 @@ using System.Collections.Generic;
 /// <summary>
 /// Handles the hero message board list. The posts are keyed by integer in the reply.
 /// </summary>
-public class NetworkHandlerHeroBoardList : NetworkHandler
+public class NetworkHandlerHeroBoardList : BaseHandler
 {
-    public class RootObject : BaseRootObject
+    public class RootObject : RootObjectBase
     {
         public Data Data { get; set; }
     }
@@ -47,7 +47,7 @@ public class NetworkHandlerHeroBoardList : NetworkHandler
             {
                 return false;
             }
-            else if (root.IsSuccess)
+            else if (root.IsSuccess())
             {
                 // The whole dictionary is handed over as received. Listeners do the ordering by
                 // key or by No.

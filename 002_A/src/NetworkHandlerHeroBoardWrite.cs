@@ -4,9 +4,9 @@ using System.Collections.Generic;
 /// <summary>
 /// Handles the reply to writing a board post. The server returns the refreshed board with it.
 /// </summary>
-public class NetworkHandlerHeroBoardWrite : NetworkHandler
+public class NetworkHandlerHeroBoardWrite : BaseHandler
 {
-    public class RootObject : BaseRootObject
+    public class RootObject : RootObjectBase
     {
         public Data Data { get; set; }
     }
@@ -38,7 +38,7 @@ public class NetworkHandlerHeroBoardWrite : NetworkHandler
             {
                 return false;
             }
-            else if (root.IsSuccess)
+            else if (root.IsSuccess())
             {
                 // This sends the same message as a list reply, so the board screen refreshes with
                 // no extra request. A missing BoardList is passed along as null, because this

@@ -3,9 +3,9 @@ using Newtonsoft.Json;
 /// <summary>
 /// Handles a hero condition-up reply.
 /// </summary>
-public class NetworkHandlerHeroConditionUp : NetworkHandler
+public class NetworkHandlerHeroConditionUp : BaseHandler
 {
-    public class RootObject : BaseRootObject
+    public class RootObject : RootObjectBase
     {
         public Data Data { get; set; }
     }
@@ -31,7 +31,7 @@ public class NetworkHandlerHeroConditionUp : NetworkHandler
             {
                 return false;
             }
-            else if (root.IsSuccess)
+            else if (root.IsSuccess())
             {
                 root.LogMessage(protocol.ToString(), true);
 

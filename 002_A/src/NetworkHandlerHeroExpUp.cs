@@ -4,9 +4,9 @@ using System.Collections.Generic;
 /// <summary>
 /// Handles a hero experience-up reply. It carries the new level and XP.
 /// </summary>
-public class NetworkHandlerHeroExpUp : NetworkHandler
+public class NetworkHandlerHeroExpUp : BaseHandler
 {
-    public class RootObject : BaseRootObject
+    public class RootObject : RootObjectBase
     {
         public Data Data { get; set; }
     }
@@ -34,7 +34,7 @@ public class NetworkHandlerHeroExpUp : NetworkHandler
             {
                 return false;
             }
-            else if (root.IsSuccess)
+            else if (root.IsSuccess())
             {
                 root.LogMessage(protocol.ToString(), true);
                 // A missing HeroInfo throws here and reaches the catch.

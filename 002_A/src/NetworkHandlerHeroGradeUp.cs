@@ -5,9 +5,9 @@ using System.Collections.Generic;
 /// Handles a hero grade-up reply. It applies the grade result and condition, and plays the cutscene
 /// when GradeUpInfo is absent.
 /// </summary>
-public class NetworkHandlerHeroGradeUp : NetworkHandler
+public class NetworkHandlerHeroGradeUp : BaseHandler
 {
-    public class RootObject : BaseRootObject
+    public class RootObject : RootObjectBase
     {
         public Data Data { get; set; }
     }
@@ -34,7 +34,7 @@ public class NetworkHandlerHeroGradeUp : NetworkHandler
             {
                 return false;
             }
-            else if (root.IsSuccess)
+            else if (root.IsSuccess())
             {
                 root.LogMessage(protocol.ToString(), true);
                 PlayerHero hero = GamePlayer.Instance.HeroesComponent.FindPlayerHero(root.Data.HeroInfo.Idx);

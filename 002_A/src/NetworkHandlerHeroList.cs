@@ -3,9 +3,9 @@ using Newtonsoft.Json;
 /// <summary>
 /// Handles the full hero list. Data is the whole PlayerInfo rather than a wrapper.
 /// </summary>
-public class NetworkHandlerHeroList : NetworkHandler
+public class NetworkHandlerHeroList : BaseHandler
 {
-    public class RootObject : BaseRootObject
+    public class RootObject : RootObjectBase
     {
         /// <summary>
         /// PlayerInfo is deserialized directly as Data. Fields the reply leaves null keep their
@@ -28,7 +28,7 @@ public class NetworkHandlerHeroList : NetworkHandler
             {
             return false;
             }
-            else if (root.IsSuccess)
+            else if (root.IsSuccess())
             {
                 root.LogMessage(protocol.ToString(), true);
 

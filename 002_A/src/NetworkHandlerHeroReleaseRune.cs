@@ -3,9 +3,9 @@ using Newtonsoft.Json;
 /// <summary>
 /// Handles removing a rune from a hero. It updates the hero, the rune inventory and the rune slots.
 /// </summary>
-public class NetworkHandlerHeroReleaseRune : NetworkHandler
+public class NetworkHandlerHeroReleaseRune : BaseHandler
 {
-    public class RootObject : BaseRootObject
+    public class RootObject : RootObjectBase
     {
         public Data Data { get; set; }
     }
@@ -34,7 +34,7 @@ public class NetworkHandlerHeroReleaseRune : NetworkHandler
             {
                 return false;
             }
-            else if (root.IsSuccess)
+            else if (root.IsSuccess())
             {
                 root.LogMessage(protocol.ToString(), true);
 

@@ -6,14 +6,14 @@ using VALMEBEX.GameLogic.Items;
 /// Applies a hero's equipment reply: picks the equip or unequip sound, writes all five slots, marks
 /// each item as checked, then refreshes the equip popup.
 /// </summary>
-public class NetworkHandlerHeroSetEquipment : JsonTextNetworkHandlerBase
+public class NetworkHandlerHeroSetEquipment : BaseHandler
 {
     public class Data
     {
         public HeroInfo HeroInfo { get; set; }
     }
 
-    public class RootObject : NetworkMessageBase
+    public class RootObject : RootObjectBase
     {
         public Data Data { get; set; }
     }
@@ -22,7 +22,7 @@ public class NetworkHandlerHeroSetEquipment : JsonTextNetworkHandlerBase
     /// Returns false only when the reply does not deserialize or an exception is thrown; a server
     /// error reply is shown to the user and still returns true.
     /// </summary>
-    public bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
+    public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
     {
         try
         {
@@ -36,7 +36,7 @@ public class NetworkHandlerHeroSetEquipment : JsonTextNetworkHandlerBase
 
             if (true == dummy.IsSuccess())
             {
-                dummy.Log(protocol.ToString());
+                dummy.LogMessage(protocol.ToString());
 
                 PlayerHero hero = GamePlayer.Instance.HeroesComponent.FindPlayerHero(dummy.Data.HeroInfo.Idx);
 

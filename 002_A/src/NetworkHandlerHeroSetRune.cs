@@ -5,7 +5,7 @@ using System;
 /// Applies a rune equip reply: updates the rune inventory entry, then places the rune in the hero's
 /// slot.
 /// </summary>
-public class NetworkHandlerHeroSetRune : JsonTextNetworkHandlerBase
+public class NetworkHandlerHeroSetRune : BaseHandler
 {
     public class Data
     {
@@ -14,12 +14,12 @@ public class NetworkHandlerHeroSetRune : JsonTextNetworkHandlerBase
         public int RuneSlot { get; set; }
     }
 
-    public class RootObject : NetworkMessageBase
+    public class RootObject : RootObjectBase
     {
         public Data Data { get; set; }
     }
 
-    public bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
+    public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
     {
         try
         {
@@ -31,7 +31,7 @@ public class NetworkHandlerHeroSetRune : JsonTextNetworkHandlerBase
 
             if (true == dummy.IsSuccess())
             {
-                dummy.Log(protocol.ToString());
+                dummy.LogMessage(protocol.ToString());
 
                 // The rune inventory is updated even when the hero is not found locally.
                 GamePlayer.Instance.RuneInventoryComponent.ChangeRuneInfo(dummy.Data.RuneInfo);

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 /// <summary>
 /// Applies a skill level-up reply to the local hero.
 /// </summary>
-public class NetworkHandlerHeroSkillUp : JsonTextNetworkHandlerBase
+public class NetworkHandlerHeroSkillUp : BaseHandler
 {
     public class Data
     {
@@ -13,12 +13,12 @@ public class NetworkHandlerHeroSkillUp : JsonTextNetworkHandlerBase
         public List<InventoryItem> Inventory { get; set; }
     }
 
-    public class RootObject : NetworkMessageBase
+    public class RootObject : RootObjectBase
     {
         public Data Data { get; set; }
     }
 
-    public bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
+    public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
     {
         try
         {
@@ -30,7 +30,7 @@ public class NetworkHandlerHeroSkillUp : JsonTextNetworkHandlerBase
 
             if (true == dummy.IsSuccess())
             {
-                dummy.Log(protocol.ToString());
+                dummy.LogMessage(protocol.ToString());
 
                 // The list order is skill 1, 2, 3; UpgradeSkill receives the levels by position.
                 List<int> skill_list = new List<int>();

@@ -5,19 +5,19 @@ using System.Collections.Generic;
 /// <summary>
 /// Replaces the local usable inventory with the server's list.
 /// </summary>
-public class NetworkHandlerInventoryList : JsonTextNetworkHandlerBase
+public class NetworkHandlerInventoryList : BaseHandler
 {
     public class Data
     {
         public List<InventoryItem> Inventory { get; set; }
     }
 
-    public class RootObject : NetworkMessageBase
+    public class RootObject : RootObjectBase
     {
         public Data Data { get; set; }
     }
 
-    public bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
+    public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
     {
         try
         {
@@ -29,7 +29,7 @@ public class NetworkHandlerInventoryList : JsonTextNetworkHandlerBase
 
             if (true == dummy.IsSuccess())
             {
-                dummy.Log(protocol.ToString());
+                dummy.LogMessage(protocol.ToString());
 
                 // Inventory may be null when the field is absent, because null values are ignored
                 // during deserialization.

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 /// <summary>
 /// Handles a sale reply by playing the cash sound and notifying listeners of the currency gained.
 /// </summary>
-public class NetworkHandlerInventorySell : JsonTextNetworkHandlerBase
+public class NetworkHandlerInventorySell : BaseHandler
 {
     public class Data
     {
@@ -13,12 +13,12 @@ public class NetworkHandlerInventorySell : JsonTextNetworkHandlerBase
         public List<InventoryItem> Inventory { get; set; }
     }
 
-    public class RootObject : NetworkMessageBase
+    public class RootObject : RootObjectBase
     {
         public Data Data { get; set; }
     }
 
-    public bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
+    public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
     {
         try
         {
@@ -30,7 +30,7 @@ public class NetworkHandlerInventorySell : JsonTextNetworkHandlerBase
 
             if (true == dummy.IsSuccess())
             {
-                dummy.Log(protocol.ToString());
+                dummy.LogMessage(protocol.ToString());
 
                 SoundEffectManager.Instance.PlayClip("sfx_cash");
                 // Only GainCurrency is forwarded; the Inventory list in the reply is not applied

@@ -6,7 +6,7 @@ using Assets.GameClient.Script.Network.Handlers;
 /// <summary>
 /// Receives the full league state and hands the whole reply to the league component.
 /// </summary>
-public class NetworkHandlerLeague : JsonTextNetworkHandlerBase
+public class NetworkHandlerLeague : BaseHandler
 {
     public class LeagueInfo
     {
@@ -71,12 +71,12 @@ public class NetworkHandlerLeague : JsonTextNetworkHandlerBase
 
 
 
-    public class RootObject : NetworkMessageBase
+    public class RootObject : RootObjectBase
     {
         public Data Data { get; set; }
     }
 
-    public bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
+    public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
     {
         try
         {

@@ -5,19 +5,19 @@ using System.Collections.Generic;
 /// <summary>
 /// Stores league reward bonus cards, nested three levels deep by integer keys.
 /// </summary>
-public class NetworkHandlerLeagueBonusInfo : JsonTextNetworkHandlerBase
+public class NetworkHandlerLeagueBonusInfo : BaseHandler
 {
     public class Data
     {
         public Dictionary<int, Dictionary<int, Dictionary<int, BonusCard>>> LeagueRewardBonus { get; set; }
     }
 
-    public class RootObject : NetworkMessageBase
+    public class RootObject : RootObjectBase
     {
         public Data Data { get; set; }
     }
 
-    public bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
+    public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
     {
         try
         {
@@ -29,7 +29,7 @@ public class NetworkHandlerLeagueBonusInfo : JsonTextNetworkHandlerBase
 
             if (true == dummy.IsSuccess())
             {
-                dummy.Log(protocol.ToString());
+                dummy.LogMessage(protocol.ToString());
 
                 GamePlayer.Instance.LeagueComponent.SyncLeageRewardBonusInfo(dummy.Data.LeagueRewardBonus);
                 // Queued rather than triggered, so listeners receive it later instead of during

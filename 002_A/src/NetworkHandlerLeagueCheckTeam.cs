@@ -5,7 +5,7 @@ using System.Collections.Generic;
 /// <summary>
 /// Forwards another team's league history and favorites to the UI without storing it.
 /// </summary>
-public class NetworkHandlerLeagueCheckTeam : JsonTextNetworkHandlerBase
+public class NetworkHandlerLeagueCheckTeam : BaseHandler
 {
     public class HistoryData
     {
@@ -33,12 +33,12 @@ public class NetworkHandlerLeagueCheckTeam : JsonTextNetworkHandlerBase
         public Dictionary<string, GamePlayerHistory.FavorStrategyCardItem> StrategyCard = new Dictionary<string, GamePlayerHistory.FavorStrategyCardItem>();
     }
 
-    public class RootObject : NetworkMessageBase
+    public class RootObject : RootObjectBase
     {
         public Data Data { get; set; }
     }
 
-    public bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
+    public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
     {
         try
         {
@@ -50,7 +50,7 @@ public class NetworkHandlerLeagueCheckTeam : JsonTextNetworkHandlerBase
             
             if (true == dummy.IsSuccess())
             {
-                dummy.Log(protocol.ToString());
+                dummy.LogMessage(protocol.ToString());
                 // The whole Data object is handed to listeners; nothing is cached on the player.
                 MessagingSystem.Instance.TriggerMessage(new LeagueCheckTeamMessage(dummy.Data));
             }

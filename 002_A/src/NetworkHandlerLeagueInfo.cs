@@ -5,7 +5,7 @@ using System;
 /// Stores the season and, when the player is placed in a league, the grade, league and team
 /// numbers.
 /// </summary>
-public class NetworkHandlerLeagueInfo : JsonTextNetworkHandlerBase
+public class NetworkHandlerLeagueInfo : BaseHandler
 {
     public class Data
     {
@@ -22,12 +22,12 @@ public class NetworkHandlerLeagueInfo : JsonTextNetworkHandlerBase
         }
     }
 
-    public class RootObject : NetworkMessageBase
+    public class RootObject : RootObjectBase
     {
         public Data Data { get; set; }
     }
 
-    public bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
+    public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
     {
         try
         {
@@ -38,7 +38,7 @@ public class NetworkHandlerLeagueInfo : JsonTextNetworkHandlerBase
                 return false;
             if (true == dummy.IsSuccess())
             {                
-                dummy.Log(protocol.ToString());
+                dummy.LogMessage(protocol.ToString());
 
                 // The season id is stored even when the player has no league.
                 GamePlayer.Instance.LeagueComponent.idSeason = dummy.Data.SeasonId;

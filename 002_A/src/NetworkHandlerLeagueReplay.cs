@@ -6,9 +6,9 @@ using VALMEBEX.Core.IO;
 /// <summary>
 /// Deserializes a match replay directly as a MatchSetting, with no success envelope.
 /// </summary>
-public class NetworkHandlerLeagueReplay : JsonTextNetworkHandlerBase
+public class NetworkHandlerLeagueReplay : BaseHandler
 {
-    public bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
+    public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
     {
         try
         {

@@ -6,7 +6,7 @@ using System.Collections.Generic;
 /// Grants league rewards: syncs new objects, updates the reward list, then notifies each reward's
 /// day, hour and set.
 /// </summary>
-public class NetworkHandlerLeagueRewards : JsonTextNetworkHandlerBase
+public class NetworkHandlerLeagueRewards : BaseHandler
 {
     public class Data
     {
@@ -14,12 +14,12 @@ public class NetworkHandlerLeagueRewards : JsonTextNetworkHandlerBase
         public List<DayReward> LeagueReward { get; set; }
     }
 
-    public class RootObject : NetworkMessageBase
+    public class RootObject : RootObjectBase
     {
         public Data Data { get; set; }
     }
 
-    public bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
+    public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
     {
         try
         {
@@ -31,7 +31,7 @@ public class NetworkHandlerLeagueRewards : JsonTextNetworkHandlerBase
 
             if (true == dummy.IsSuccess())
             {
-                dummy.Log(protocol.ToString());
+                dummy.LogMessage(protocol.ToString());
                 // New objects are synced before the rewards, so the granted items are present when
                 // the update messages go out.
                 GamePlayer.Instance.SyncCommonObjects(dummy.Data.NewObjectList, 0);

@@ -4,19 +4,19 @@ using System;
 /// <summary>
 /// Forwards the league schedule to the UI without storing it.
 /// </summary>
-public class NetworkHandlerLeagueSchedule : JsonTextNetworkHandlerBase
+public class NetworkHandlerLeagueSchedule : BaseHandler
 {
     public class Data
     {
         public Schedule Schedule { get; set; }
     }
 
-    public class RootObject : NetworkMessageBase
+    public class RootObject : RootObjectBase
     {
         public Data Data { get; set; }
     }
 
-    public bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
+    public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
     {
         try
         {

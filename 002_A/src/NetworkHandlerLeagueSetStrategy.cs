@@ -6,7 +6,7 @@ using Newtonsoft.Json;
 /// Handles the reply to setting a league strategy: on success it syncs strategy and weekly card
 /// use, then raises league refresh, strategy update and close-compare events.
 /// </summary>
-public class NetworkHandlerLeagueSetStrategy : NetworkHandler.Handler
+public class NetworkHandlerLeagueSetStrategy : BaseHandler
 {
 	public class Data
 	{
@@ -27,12 +27,12 @@ public class NetworkHandlerLeagueSetStrategy : NetworkHandler.Handler
 		public Dictionary<string, int> WeeklyUseCount { get; set; }
 	}
 
-	public class RootObject : NetworkHandler.ResponseFormat
+	public class RootObject : RootObjectBase
 	{
 		public Data Data { get; set; }
 	}
 
-	public bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
+	public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
 	{
 		try
 		{
@@ -45,7 +45,7 @@ public class NetworkHandlerLeagueSetStrategy : NetworkHandler.Handler
 			{
 				return false;
 			}
-			if (rootObject.IsSuccess)
+			if (rootObject.IsSuccess())
 			{
 				rootObject.LogMessage(protocol.ToString());
 				GamePlayer.Instance.LeagueComponent.SyncLeagueSetStrategy(rootObject.Data);

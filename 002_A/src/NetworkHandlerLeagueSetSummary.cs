@@ -7,7 +7,7 @@ using Newtonsoft.Json;
 /// Handles the end-of-set league summary, whose reply carries two JSON parts split by the control
 /// character 2.
 /// </summary>
-public class NetworkHandlerLeagueSetSummary : NetworkHandler.Handler
+public class NetworkHandlerLeagueSetSummary : BaseHandler
 {
 	public class Data
 	{
@@ -18,12 +18,12 @@ public class NetworkHandlerLeagueSetSummary : NetworkHandler.Handler
 		public LeagueSetMatchInfo MatchInfo { get; set; }
 	}
 
-	public class RootObject : NetworkHandler.ResponseFormat
+	public class RootObject : RootObjectBase
 	{
 		public Data Data { get;set; }
 	}
 
-	public bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
+	public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
 	{
 		try
 		{
@@ -50,7 +50,7 @@ public class NetworkHandlerLeagueSetSummary : NetworkHandler.Handler
 			if (array.Length != 1)
 			{
 				RootObject rootObject = JsonConvert.DeserializeObject<RootObject>(array[1], jsonSerializerSettings);
-				if (rootObject.IsSuccess)
+				if (rootObject.IsSuccess())
 				{
 					rootObject.LogMessage(protocol.ToString());
 					// The gold sum is worked out from the reward list before the bonus info is

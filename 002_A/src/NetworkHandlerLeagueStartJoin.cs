@@ -6,7 +6,7 @@ using Newtonsoft.Json;
 /// Handles the league join reply: stores the league start time and resyncs the team list against
 /// the current heroes.
 /// </summary>
-public class NetworkHandlerLeagueStartJoin : NetworkHandler.Handler
+public class NetworkHandlerLeagueStartJoin : BaseHandler
 {
 	public class Data
 	{
@@ -15,12 +15,12 @@ public class NetworkHandlerLeagueStartJoin : NetworkHandler.Handler
 		public List<TeamInfo> TeamList { get; set; }
 	}
 
-	public class RootObject : NetworkHandler.ResponseFormat
+	public class RootObject : RootObjectBase
 	{
 		public Data Data { get; set; }
 	}
 
-	public bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
+	public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
 	{
 		try
 		{
@@ -31,7 +31,7 @@ public class NetworkHandlerLeagueStartJoin : NetworkHandler.Handler
 			{
 				return false;
 			}
-			if (rootObject.IsSuccess)
+			if (rootObject.IsSuccess())
 			{
 				rootObject.LogMessage(protocol.ToString());
 				GamePlayer.Instance.LeagueComponent.LeagueStartTime = rootObject.Data.LeagueStartTime;

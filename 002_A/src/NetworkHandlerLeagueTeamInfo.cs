@@ -4,14 +4,14 @@ using Newtonsoft.Json;
 /// <summary>
 /// Handles the league team info reply and raises LeagueTeamInfoMessage once the data is stored.
 /// </summary>
-public class NetworkHandlerLeagueTeamInfo : NetworkHandler.Handler
+public class NetworkHandlerLeagueTeamInfo : BaseHandler
 {
-	public class RootObject : NetworkHandler.ResponseFormat
+	public class RootObject : RootObjectBase
 	{
 		public LeagueTeamData Data { get;set; }
 	}
 
-	public bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
+	public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
 	{
 		try
 		{
@@ -22,7 +22,7 @@ public class NetworkHandlerLeagueTeamInfo : NetworkHandler.Handler
 			{
 				return false;
 			}
-			if (rootObject.IsSuccess)
+			if (rootObject.IsSuccess())
 			{
 				rootObject.LogMessage(protocol.ToString());
 				SyncTeamInfo(rootObject.Data);

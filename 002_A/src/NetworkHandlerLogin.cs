@@ -32,7 +32,7 @@ public class NetworkHandlerLogin
 		public AttendEvent SpecialAttend { get; set; }
 	}
 
-	public class RootObject : NetworkHandler.ResponseFormat
+	public class RootObject : RootObjectBase
 	{
 		public Data Data { get; set; }
 	}

@@ -6,7 +6,7 @@ using Newtonsoft.Json;
 /// Handles the growth package mission reward: reorders missions, adds the items, plays the reward
 /// sound and shows them.
 /// </summary>
-public class NetworkHandlerMissionGrowPackageReward : NetworkHandler.Handler
+public class NetworkHandlerMissionGrowPackageReward : BaseHandler
 {
 	public class Data
 	{
@@ -15,12 +15,12 @@ public class NetworkHandlerMissionGrowPackageReward : NetworkHandler.Handler
 		public List<CommonObjectInfo> NewObjectList { get; set; }
 	}
 
-	public class RootObject : NetworkHandler.ResponseFormat
+	public class RootObject : RootObjectBase
 	{
 		public Data Data { get; set; }
 	}
 
-	public bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
+	public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
 	{
 		try
 		{
@@ -31,7 +31,7 @@ public class NetworkHandlerMissionGrowPackageReward : NetworkHandler.Handler
 			{
 				return false;
 			}
-			if (rootObject.IsSuccess)
+			if (rootObject.IsSuccess())
 			{
 				// Missions are rearranged before the reward event fires, so listeners see the new
 				// order.

@@ -5,19 +5,19 @@ using System;
 /// <summary>
 /// Handles the hero mission reward; items are synced before hero missions are rearranged.
 /// </summary>
-public class NetworkHandlerMissionHeroReward : NetworkHandler.Handler
+public class NetworkHandlerMissionHeroReward : BaseHandler
 {
 	public class Data
 	{
 		public List<CommonObjectInfo> NewObjectList { get; set; }
 	}
 
-	public class RootObject : NetworkHandler.ResponseFormat
+	public class RootObject : RootObjectBase
 	{
 		public Data Data { get; set; }
 	}
 
-	public bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
+	public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
 	{
 		try
 		{
@@ -30,7 +30,7 @@ public class NetworkHandlerMissionHeroReward : NetworkHandler.Handler
 			{
 				return false;
 			}
-			if (rootObject.IsSuccess)
+			if (rootObject.IsSuccess())
 			{
 				GamePlayer.Instance.SyncCommonObjects(rootObject.Data.NewObjectList);
 				GamePlayer.Instance.MissionComponent.RearrangeHeroMissions();

@@ -23,19 +23,19 @@ public class RawMissionItem
 /// <summary>
 /// Handles the mission list reply: replaces mission state and raises GrowMissionListUpdatedMessage.
 /// </summary>
-public class NetworkHandlerMissionList : NetworkHandler.Handler
+public class NetworkHandlerMissionList : BaseHandler
 {
 	public class Data
 	{
 		public List<RawMissionItem> MissionList { get; set; }
 	}
 
-	public class RootObject : NetworkHandler.ResponseFormat
+	public class RootObject : RootObjectBase
 	{
 		public Data Data { get; set; }
 	}
 
-	public bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
+	public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
 	{
 		try
 		{
@@ -43,7 +43,7 @@ public class NetworkHandlerMissionList : NetworkHandler.Handler
 			jsonSerializerSettings.NullValueHandling = NullValueHandling.Ignore;
 			RootObject rootObject = JsonConvert.DeserializeObject<RootObject>(strMessage);
 			// There is no null check here; an empty reply throws and ends in the exception popup.
-			if (rootObject.IsSuccess)
+			if (rootObject.IsSuccess())
 			{
 				GamePlayer.Instance.MissionComponent.SyncData(rootObject.Data.MissionList, true);
 				// The extra false argument changes how this reply is logged compared with the

@@ -6,7 +6,7 @@ using Newtonsoft.Json;
 /// Handles a quest reward: marks the quest as rewarded, adds the items and raises
 /// QuestRewardMessage.
 /// </summary>
-public class NetworkHandlerMissionQuestReward : NetworkHandler.Handler
+public class NetworkHandlerMissionQuestReward : BaseHandler
 {
 	public class Data
 	{
@@ -15,12 +15,12 @@ public class NetworkHandlerMissionQuestReward : NetworkHandler.Handler
 		public int MissionId { get; set; }
 	}
 
-	public class RootObject : NetworkHandler.ResponseFormat
+	public class RootObject : RootObjectBase
 	{
 		public Data Data { get; set; }
 	}
 
-	public bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
+	public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
 	{
 		try
 		{
@@ -31,7 +31,7 @@ public class NetworkHandlerMissionQuestReward : NetworkHandler.Handler
 			{
 				return false;
 			}
-			if (rootObject.IsSuccess)
+			if (rootObject.IsSuccess())
 			{
 				// The indexer throws when MissionId is not in QuestMissionDic, which leads to the
 				// exception popup before any item is synced.

@@ -6,19 +6,19 @@ using Newtonsoft.Json;
 /// Handles a plain mission reward: reorders missions, adds the items and raises
 /// ReceiveMissionRewardMessage with no cutscene.
 /// </summary>
-public class NetworkHandlerMissionReward : NetworkHandler.Handler
+public class NetworkHandlerMissionReward : BaseHandler
 {
 	public class Data
 	{
 		public List<CommonObjectInfo> NewObjectList { get; set; }
 	}
 
-	public class RootObject : NetworkHandler.ResponseFormat
+	public class RootObject : RootObjectBase
 	{
 		public Data Data { get; set; }
 	}
 
-	public bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
+	public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
 	{
 		try
 		{
@@ -29,7 +29,7 @@ public class NetworkHandlerMissionReward : NetworkHandler.Handler
 			{
 				return false;
 			}
-			if (rootObject.IsSuccess)
+			if (rootObject.IsSuccess())
 			{
 				// Missions are rearranged before items sync and the event is raised.
 				GamePlayer.Instance.MissionComponent.RearrangeMissions();

@@ -6,7 +6,7 @@ using System;
 /// Handles a PvE area reward: records the claimed areas, adds the items and raises
 /// ReceivePvERewardMessage with the full Data.
 /// </summary>
-public class NetworkHandlerPVEAreaReward : NetworkHandler.Handler
+public class NetworkHandlerPVEAreaReward : BaseHandler
 {
 	public class Data
 	{
@@ -15,12 +15,12 @@ public class NetworkHandlerPVEAreaReward : NetworkHandler.Handler
 		public List<CommonObjectInfo> NewObjectList { get; set; }
 	}
 
-	public class RootObject : NetworkHandler.ResponseFormat
+	public class RootObject : RootObjectBase
 	{
 		public Data Data { get; set; }
 	}
 
-	public bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
+	public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
 	{
 		try
 		{
@@ -31,7 +31,7 @@ public class NetworkHandlerPVEAreaReward : NetworkHandler.Handler
 			{
 				return false;
 			}
-			if (rootObject.IsSuccess)
+			if (rootObject.IsSuccess())
 			{
 				rootObject.LogMessage(protocol.ToString(), true, true);
 				SoundEffectManager.Instance.PlayClip("sfx_reward");

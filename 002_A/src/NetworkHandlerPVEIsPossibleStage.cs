@@ -4,7 +4,7 @@ using Newtonsoft.Json;
 /// <summary>
 /// Handles the check for whether a PvE stage can be entered; on success it starts that stage.
 /// </summary>
-public class NetworkHandlerPVEIsPossibleStage : NetworkHandler.Handler
+public class NetworkHandlerPVEIsPossibleStage : BaseHandler
 {
 	public class Data
 	{
@@ -15,12 +15,12 @@ public class NetworkHandlerPVEIsPossibleStage : NetworkHandler.Handler
 		public int ResetCount { get; set; }
 	}
 
-	public class RootObject : NetworkHandler.ResponseFormat
+	public class RootObject : RootObjectBase
 	{
 		public Data Data { get; set; }
 	}
 
-	public bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
+	public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
 	{
 		try
 		{
@@ -28,7 +28,7 @@ public class NetworkHandlerPVEIsPossibleStage : NetworkHandler.Handler
 			jsonSerializerSettings.NullValueHandling = NullValueHandling.Ignore;
 			RootObject rootObject = JsonConvert.DeserializeObject<RootObject>(strMessage, jsonSerializerSettings);
 			// There is no null check; an empty reply throws and is caught below.
-			if (rootObject.IsSuccess)
+			if (rootObject.IsSuccess())
 			{
 				rootObject.LogMessage(protocol.ToString(), true, true);
 				// The loading indicator is left on after success; it is cleared only on error or

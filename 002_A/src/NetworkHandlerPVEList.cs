@@ -5,7 +5,7 @@ using Newtonsoft.Json;
 /// <summary>
 /// Handles the PvE list reply by passing the whole response object to the PvE component.
 /// </summary>
-public class NetworkHandlerPVEList : NetworkHandler.Handler
+public class NetworkHandlerPVEList : BaseHandler
 {
 	public class Data
 	{
@@ -14,12 +14,12 @@ public class NetworkHandlerPVEList : NetworkHandler.Handler
 		public List<AreaRewardRecord> PVEAreaReward { get; set; }
 	}
 
-	public class RootObject : NetworkHandler.ResponseFormat
+	public class RootObject : RootObjectBase
 	{
 		public Data Data { get; set; }
 	}
 
-	public bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
+	public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
 	{
 		try
 		{
@@ -30,7 +30,7 @@ public class NetworkHandlerPVEList : NetworkHandler.Handler
 			{
 				return false;
 			}
-			if (rootObject.IsSuccess)
+			if (rootObject.IsSuccess())
 			{
 				rootObject.LogMessage(protocol.ToString());
 				// The component gets the RootObject itself, with stage records and area rewards

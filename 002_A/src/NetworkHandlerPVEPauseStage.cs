@@ -6,7 +6,7 @@ using UnityEngine;
 /// Handles the reply to a stage pause request. Whatever the server answers, the battle is told to
 /// resume, so the pause never outlasts the round trip.
 /// </summary>
-public class NetworkHandlerPVEPauseStage : NetworkHandler
+public class NetworkHandlerPVEPauseStage : BaseHandler
 {
     public class Data
     {
@@ -15,12 +15,12 @@ public class NetworkHandlerPVEPauseStage : NetworkHandler
         public int PauseEnergy { get; set; }
     }
 
-    public class RootObject : BaseResponse
+    public class RootObject : RootObjectBase
     {
         public Data Data { get; set; }
     }
 
-    public bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
+    public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
     {
         try
         {
@@ -29,9 +29,9 @@ public class NetworkHandlerPVEPauseStage : NetworkHandler
             var rootObject = JsonConvert.DeserializeObject<RootObject>(strMessage, setting);
             // CheckError returns true when the response carries no error; the error branch
             // reparses the same text as ErrorObject.
-            if (rootObject.CheckError() == true)
+            if (rootObject.IsSuccess() == true)
             {
-                rootObject.VerboseDivergencies(protocol.ToString(), true, true);
+                rootObject.LogMessage(protocol.ToString(), true, true);
                 // On success the client leaves the battle scene and goes back to the previous
                 // scene.
                 SceneManager.Instance.GoPrevScene();

@@ -6,7 +6,7 @@ using UnityEngine;
 /// <summary>
 /// Handles the reply to a stage reset request by updating or creating the local stage record.
 /// </summary>
-public class NetworkHandlerPVEResetStage : NetworkHandler
+public class NetworkHandlerPVEResetStage : BaseHandler
 {
     public class Data
     {
@@ -16,21 +16,21 @@ public class NetworkHandlerPVEResetStage : NetworkHandler
         public int ResetDate { get; set; }
     }
 
-    public class RootObject : BaseResponse
+    public class RootObject : RootObjectBase
     {
         public Data Data { get; set; }
     }
 
-    public bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
+    public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
     {
         try
         {
             JsonSerializerSettings setting = new JsonSerializerSettings();
             setting.NullValueHandling = NullValueHandling.Ignore;
             var rootObject = JsonConvert.DeserializeObject<RootObject>(strMessage, setting);
-            if (rootObject.CheckError() == true)
+            if (rootObject.IsSuccess() == true)
             {
-                rootObject.VerboseDivergencies(protocol.ToString(), true, false);
+                rootObject.LogMessage(protocol.ToString(), true, false);
 
                 // Known stages keep their record object and only have the counters overwritten
                 // from the reply.

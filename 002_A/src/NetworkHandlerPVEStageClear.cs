@@ -8,7 +8,7 @@ using UnityEngine;
 /// Handles the reply to a stage clear: syncs the record, hero XP and rewards, and may start a
 /// tutorial or request an ad placement.
 /// </summary>
-public class NetworkHandlerPVEStageClear : NetworkHandler
+public class NetworkHandlerPVEStageClear : BaseHandler
 {
     /// <summary>
     /// Data reuses StageRecord's fields so the whole payload can be passed to SyncStageRecord
@@ -20,21 +20,21 @@ public class NetworkHandlerPVEStageClear : NetworkHandler
         public List<CommonObjectInfo> NewObjectList { get; set; }
     }
 
-    public class RootObject : BaseResponse
+    public class RootObject : RootObjectBase
     {
         public Data Data { get; set; }
     }
 
-    public bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
+    public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
     {
         try
         {
             JsonSerializerSettings setting = new JsonSerializerSettings();
             setting.NullValueHandling = NullValueHandling.Ignore;
             var rootObject = JsonConvert.DeserializeObject<RootObject>(strMessage, setting);
-            if (rootObject.CheckError() == true)
+            if (rootObject.IsSuccess() == true)
             {
-                rootObject.VerboseDivergencies(protocol.ToString(), true, true);
+                rootObject.LogMessage(protocol.ToString(), true, true);
 
                 GamePlayer.Instance.PVEComponent.SyncStageRecord(rootObject.Data.StageId, rootObject.Data);
 

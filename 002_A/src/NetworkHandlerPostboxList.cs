@@ -7,7 +7,7 @@ using Protocols.Chat;
 /// Handles the mailbox list reply by storing the mail and feeding the postbox popup if it is
 /// showing.
 /// </summary>
-public class NetworkHandlerPostboxList : NetworkHandler
+public class NetworkHandlerPostboxList : BaseHandler
 {
     public class Data
     {
@@ -15,12 +15,12 @@ public class NetworkHandlerPostboxList : NetworkHandler
         public List<PostBoxLastIdx> PostBoxLastIdx { get; set; }
     }
 
-    public class RootObject : BaseResponse
+    public class RootObject : RootObjectBase
     {
         public Data Data { get; set; }
     }
 
-    public bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
+    public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
     {
         try
         {
@@ -29,9 +29,9 @@ public class NetworkHandlerPostboxList : NetworkHandler
             // The settings built above are not passed here, so null values follow the serializer's
             // defaults.
             var root = JsonConvert.DeserializeObject<RootObject>(strMessage);
-            if (root.CheckError() == true)
+            if (root.IsSuccess() == true)
             {
-                root.VerboseDivergencies(protocol.ToString(), true, false);
+                root.LogMessage(protocol.ToString(), true, false);
 
                 // Last indices are stored before the list so the component has them when it
                 // processes the mail.

@@ -7,7 +7,7 @@ using UnityEngine;
 /// Handles the reply to claiming one mail, showing the reward cutscene that fits the mail type and
 /// then removing it locally.
 /// </summary>
-public class NetworkHandlerPostboxReceive : NetworkHandler
+public class NetworkHandlerPostboxReceive : BaseHandler
 {
     public class Data
     {
@@ -16,12 +16,12 @@ public class NetworkHandlerPostboxReceive : NetworkHandler
         public int RemovePostBoxIdx { get; set; }
     }
 
-    public class RootObject : BaseResponse
+    public class RootObject : RootObjectBase
     {
         public Data Data { get; set; }
     }
 
-    public bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
+    public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
     {
         try
         {
@@ -34,9 +34,9 @@ public class NetworkHandlerPostboxReceive : NetworkHandler
             {
                 return false;
             }
-            if (root.CheckError() == true)
+            if (root.IsSuccess() == true)
             {
-                root.VerboseDivergencies(protocol.ToString(), true, false);
+                root.LogMessage(protocol.ToString(), true, false);
 
                 // Runs while the mail still exists, since a raid invite is read from the mail
                 // itself before RemoveMail deletes it.

@@ -6,7 +6,7 @@ using UnityEngine;
 /// <summary>
 /// Handles the reply to claiming energy mail: removes the claimed mails and refreshes the postbox.
 /// </summary>
-public class NetworkHandlerPostboxReceiveEnergy : NetworkHandler
+public class NetworkHandlerPostboxReceiveEnergy : BaseHandler
 {
     public class Data
     {
@@ -18,12 +18,12 @@ public class NetworkHandlerPostboxReceiveEnergy : NetworkHandler
         public List<PostBoxLastIdx> PostBoxLastIdx { get; set; }
     }
 
-    public class RootObject : BaseResponse
+    public class RootObject : RootObjectBase
     {
         public Data Data { get; set; }
     }
 
-    public bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
+    public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
     {
         try
         {
@@ -37,9 +37,9 @@ public class NetworkHandlerPostboxReceiveEnergy : NetworkHandler
             {
                 return false;
             }
-            if (root.CheckError() == true)
+            if (root.IsSuccess() == true)
             {
-                root.VerboseDivergencies(protocol.ToString(), true, false);
+                root.LogMessage(protocol.ToString(), true, false);
 
                 // The index list comes from the server, so the local mailbox mirrors what the
                 // server actually removed.

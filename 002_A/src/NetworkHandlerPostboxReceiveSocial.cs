@@ -6,7 +6,7 @@ using UnityEngine;
 /// <summary>
 /// Handles the reply to claiming social-point mail; the flow matches the energy claim handler.
 /// </summary>
-public class NetworkHandlerPostboxReceiveSocial : NetworkHandler
+public class NetworkHandlerPostboxReceiveSocial : BaseHandler
 {
     public class Data
     {
@@ -18,12 +18,12 @@ public class NetworkHandlerPostboxReceiveSocial : NetworkHandler
         public List<PostBoxLastIdx> PostBoxLastIdx { get; set; }
     }
 
-    public class RootObject : BaseResponse
+    public class RootObject : RootObjectBase
     {
         public Data Data { get; set; }
     }
 
-    public bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
+    public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
     {
         try
         {
@@ -37,9 +37,9 @@ public class NetworkHandlerPostboxReceiveSocial : NetworkHandler
             {
                 return false;
             }
-            if (root.CheckError() == true)
+            if (root.IsSuccess() == true)
             {
-                root.VerboseDivergencies(protocol.ToString(), true, false);
+                root.LogMessage(protocol.ToString(), true, false);
 
                 // Removal uses the server's list, not the client's own selection.
                 GamePlayer.Instance.PostBoxComponent.RemoveMails(root.Data.RemovePostBoxIdxList);

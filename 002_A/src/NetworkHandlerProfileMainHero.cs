@@ -4,7 +4,7 @@ using UnityEngine;
 /// <summary>
 /// Handles the reply to changing the profile's main hero by sending the matching thumbnail update.
 /// </summary>
-public class NetworkHandlerProfileMainHero : NetworkHandler
+public class NetworkHandlerProfileMainHero : BaseHandler
 {
     public class Data
     {
@@ -13,12 +13,12 @@ public class NetworkHandlerProfileMainHero : NetworkHandler
         public HeroXpInfo HeroInfo { get; set; }
     }
 
-    public class RootObject : BaseResponse
+    public class RootObject : RootObjectBase
     {
         public Data Data { get; set; }
     }
 
-    public bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
+    public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
     {
         try
         {
@@ -31,9 +31,9 @@ public class NetworkHandlerProfileMainHero : NetworkHandler
             {
                 return false;
             }
-            if (root.CheckError() == true)
+            if (root.IsSuccess() == true)
             {
-                root.VerboseDivergencies(protocol.ToString(), true, false);
+                root.LogMessage(protocol.ToString(), true, false);
 
                 // A MainHeroIdx of 0 means there is no main hero, so the plain account thumbnail
                 // is shown instead of a hero and skin.

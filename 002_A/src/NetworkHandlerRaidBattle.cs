@@ -5,14 +5,14 @@ using UnityEngine;
 /// <summary>
 /// Handles the raid battle reply by storing the whole payload as the latest raid info.
 /// </summary>
-public class NetworkHandlerRaidBattle : NetworkHandler
+public class NetworkHandlerRaidBattle : BaseHandler
 {
-    public class RootObject : BaseResponse
+    public class RootObject : RootObjectBase
     {
         public RaidBattleReponse Data { get; set; }
     }
 
-    public bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
+    public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
     {
         try
         {
@@ -26,9 +26,9 @@ public class NetworkHandlerRaidBattle : NetworkHandler
             {
                 return false;
             }
-            if (root.CheckError() == true)
+            if (root.IsSuccess() == true)
             {
-                root.VerboseDivergencies(protocol.ToString(), true, false);
+                root.LogMessage(protocol.ToString(), true, false);
                 // The data is stored but no message is sent, so readers must pick up
                 // updatedRaidInfo on their own.
                 GamePlayer.Instance.RaidComponent.updatedRaidInfo = root.Data;

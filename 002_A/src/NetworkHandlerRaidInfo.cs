@@ -7,7 +7,7 @@ using UnityEngine;
 /// Handles raid info: stores the group and ranking under the raid number, then asks the UI to
 /// refresh that raid.
 /// </summary>
-public class NetworkHandlerRaidInfo : NetworkHandler
+public class NetworkHandlerRaidInfo : BaseHandler
 {
     public class Data
     {
@@ -16,12 +16,12 @@ public class NetworkHandlerRaidInfo : NetworkHandler
         public List<RaidRanking> GroupRanking { get; set; }
     }
 
-    public class RootObject : BaseResponse
+    public class RootObject : RootObjectBase
     {
         public Data Data { get; set; }
     }
 
-    public bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
+    public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
     {
         try
         {
@@ -34,9 +34,9 @@ public class NetworkHandlerRaidInfo : NetworkHandler
             {
                 return false;
             }
-            if (root.CheckError() == true)
+            if (root.IsSuccess() == true)
             {
-                root.VerboseDivergencies(protocol.ToString(), true, false);
+                root.LogMessage(protocol.ToString(), true, false);
                 // Group and ranking are stored before the refresh message so listeners read
                 // current data.
                 GamePlayer.Instance.RaidComponent.SetRaidGroup(root.Data.RaidNo, root.Data.GroupInfo);

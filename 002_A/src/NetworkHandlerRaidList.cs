@@ -6,7 +6,7 @@ using UnityEngine;
 /// Handles the raid list reply: syncs the current and previous raid lists, then tells the UI to
 /// update.
 /// </summary>
-public class NetworkHandlerRaidList : NetworkHandler
+public class NetworkHandlerRaidList : BaseHandler
 {
     public class Data
     {
@@ -18,12 +18,12 @@ public class NetworkHandlerRaidList : NetworkHandler
         public Dictionary<string, RaidGroupInfo> RaidListBeforeData { get; set; }
     }
 
-    public class RootObject : BaseResponse
+    public class RootObject : RootObjectBase
     {
         public Data Data { get; set; }
     }
 
-    public bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
+    public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
     {
         try
         {
@@ -36,9 +36,9 @@ public class NetworkHandlerRaidList : NetworkHandler
             {
                 return false;
             }
-            if (root.CheckError() == true)
+            if (root.IsSuccess() == true)
             {
-                root.VerboseDivergencies(protocol.ToString(), true, false);
+                root.LogMessage(protocol.ToString(), true, false);
                 // Both lists are passed together so the component can tell current raids from
                 // earlier ones.
                 GamePlayer.Instance.RaidComponent.SyncRaidList(root.Data.RaidList, root.Data.RaidListBeforeData);

@@ -7,7 +7,7 @@ using UnityEngine;
 /// Handles a raid reward claim: syncs the items, records the reward, and shows a clear or rate
 /// cutscene.
 /// </summary>
-public class NetworkHandlerRaidReward : NetworkHandler
+public class NetworkHandlerRaidReward : BaseHandler
 {
     public class Data
     {
@@ -16,12 +16,12 @@ public class NetworkHandlerRaidReward : NetworkHandler
         public RaidRewardInfo RewardInfo { get; set; }
     }
 
-    public class RootObject : BaseResponse
+    public class RootObject : RootObjectBase
     {
         public Data Data { get; set; }
     }
 
-    public bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
+    public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
     {
         try
         {
@@ -33,9 +33,9 @@ public class NetworkHandlerRaidReward : NetworkHandler
             {
                 return false;
             }
-            if (root.CheckError() == true)
+            if (root.IsSuccess() == true)
             {
-                root.VerboseDivergencies(protocol.ToString(), true, false);
+                root.LogMessage(protocol.ToString(), true, false);
                 // The reward objects are synced before the cutscene is chosen, so the inventory is
                 // updated whichever branch runs.
                 GamePlayer.Instance.SyncCommonObjects(root.Data.NewObjectList, 2);

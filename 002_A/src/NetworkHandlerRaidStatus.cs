@@ -2,14 +2,14 @@ using System;
 
 using Newtonsoft.Json;
 
-public class NetworkHandlerRaidStatus : IRuntimeNetworkHandler
+public class NetworkHandlerRaidStatus : BaseHandler
 {
 	public class Data
 	{
 		public long NowBossHP { get; set; }
 	}
 
-	public class RootObject : ResponseObject
+	public class RootObject : RootObjectBase
 	{
 		public Data Data { get; set; }
 	}
@@ -18,7 +18,7 @@ public class NetworkHandlerRaidStatus : IRuntimeNetworkHandler
 	/// Returns false only when the body deserializes to null or an exception is caught; a
 	/// server-reported failure is still handled here and returns true.
 	/// </summary>
-	public bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
+	public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
 	{
 		try
 		{
@@ -32,9 +32,9 @@ public class NetworkHandlerRaidStatus : IRuntimeNetworkHandler
 			if (resRootObj == null)
 				return false;
 
-			if (resRootObj.IsSucceed() == true)
+			if (resRootObj.IsSuccess() == true)
 			{
-				resRootObj.ParseError(protocol.ToString(), true, false);
+				resRootObj.LogMessage(protocol.ToString(), true, false);
 
 				// Data is read without a null check, so a success reply without Data lands in the
 				// catch block.
@@ -45,9 +45,9 @@ public class NetworkHandlerRaidStatus : IRuntimeNetworkHandler
 				// The failure body is parsed a second time as ErrorObject to get the result code,
 				// message and server time.
 				NetworkHandler.ErrorObject errObj = JsonConvert.DeserializeObject<NetworkHandler.ErrorObject>(strMessage);
-				NetworkHandler.ShowNetworkErrorMessage(protocol, errObj.ResultCode, errObj.ErrorMsg);
+				NetworkHandler.ShowNetworkErrorMessage(protocol, errObj.S, errObj.C);
 
-				GamePlayer.Instance.SyncServerTime(errObj.LastResTime);
+				GamePlayer.Instance.SyncServerTime(errObj.T);
 			}
 
 			SceneManager.Instance.ShowNetLoading(false, false, string.Empty);

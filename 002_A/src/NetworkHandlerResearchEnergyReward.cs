@@ -2,14 +2,14 @@ using System;
 
 using Newtonsoft.Json;
 
-public class NetworkHandlerResearchEnergyReward : IRuntimeNetworkHandler
+public class NetworkHandlerResearchEnergyReward : BaseHandler
 {
 	public class Data
 	{
 		public ResearchInfo ResearchInfo { get; set; }
 	}
 
-	public class RootObject : ResponseObject
+	public class RootObject : RootObjectBase
 	{
 		public Data Data { get; set; }
 	}
@@ -17,7 +17,7 @@ public class NetworkHandlerResearchEnergyReward : IRuntimeNetworkHandler
 	/// <summary>
 	/// Returns true whenever the reply was parsed, whether the server reported success or failure.
 	/// </summary>
-	public bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
+	public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
 	{
 		try
 		{
@@ -28,13 +28,13 @@ public class NetworkHandlerResearchEnergyReward : IRuntimeNetworkHandler
 			if (resRootObj == null)
 				return false;
 
-			if (resRootObj.IsSucceed() == true)
+			if (resRootObj.IsSuccess() == true)
 			{
 
 				// The lab state is synced before ParseError, so anything ParseError triggers
 				// already sees the new research info.
 				GamePlayer.Instance.ResearchLabComponent.Sync(resRootObj.Data.ResearchInfo);
-				resRootObj.ParseError(protocol.ToString(), true, false);
+				resRootObj.LogMessage(protocol.ToString(), true, false);
 
 				// Sent only after the sync, so listeners read the updated research state.
 				MessagingSystem.Instance.TriggerMessage(new ResearchEnergyReceiveMessage());
@@ -45,9 +45,9 @@ public class NetworkHandlerResearchEnergyReward : IRuntimeNetworkHandler
 				// A failed reply leaves the lab state untouched and only realigns the client clock
 				// with the server.
 				NetworkHandler.ErrorObject errObj = JsonConvert.DeserializeObject<NetworkHandler.ErrorObject>(strMessage);
-				NetworkHandler.ShowNetworkErrorMessage(protocol, errObj.ResultCode, errObj.ErrorMsg);
+				NetworkHandler.ShowNetworkErrorMessage(protocol, errObj.S, errObj.C);
 
-				GamePlayer.Instance.SyncServerTime(errObj.LastResTime);
+				GamePlayer.Instance.SyncServerTime(errObj.T);
 			}
 
 			SceneManager.Instance.ShowNetLoading(false, false, string.Empty);

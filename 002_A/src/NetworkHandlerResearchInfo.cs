@@ -2,14 +2,14 @@ using System;
 
 using Newtonsoft.Json;
 
-public class NetworkHandlerResearchInfo : IRuntimeNetworkHandler
+public class NetworkHandlerResearchInfo : BaseHandler
 {
 	public class Data
 	{
 		public ResearchInfo ResearchInfo { get; set; }
 	}
 
-	public class RootObject : ResponseObject
+	public class RootObject : RootObjectBase
 	{
 		public Data Data { get; set; }
 	}
@@ -17,7 +17,7 @@ public class NetworkHandlerResearchInfo : IRuntimeNetworkHandler
 	/// <summary>
 	/// Returns false only for a null parse result or a caught exception.
 	/// </summary>
-	public bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
+	public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
 	{
 		try
 		{
@@ -28,11 +28,11 @@ public class NetworkHandlerResearchInfo : IRuntimeNetworkHandler
 			if (resRootObj == null)
 				return false;
 
-			if (resRootObj.IsSucceed() == true)
+			if (resRootObj.IsSuccess() == true)
 			{
 				// Here ParseError runs before the sync, unlike the other research handlers; no
 				// message is sent afterwards, so screens must read the lab component themselves.
-				resRootObj.ParseError(protocol.ToString(), true, false);
+				resRootObj.LogMessage(protocol.ToString(), true, false);
 
 				// A success reply without Data throws here and falls to the catch block.
 				GamePlayer.Instance.ResearchLabComponent.Sync(resRootObj.Data.ResearchInfo);
@@ -43,9 +43,9 @@ public class NetworkHandlerResearchInfo : IRuntimeNetworkHandler
 				// On failure the lab state is left as it was; only the error is shown and the
 				// server time synced.
 				NetworkHandler.ErrorObject errObj = JsonConvert.DeserializeObject<NetworkHandler.ErrorObject>(strMessage);
-				NetworkHandler.ShowNetworkErrorMessage(protocol, errObj.ResultCode, errObj.ErrorMsg);
+				NetworkHandler.ShowNetworkErrorMessage(protocol, errObj.S, errObj.C);
 
-				GamePlayer.Instance.SyncServerTime(errObj.LastResTime);
+				GamePlayer.Instance.SyncServerTime(errObj.T);
 			}
 
 			SceneManager.Instance.ShowNetLoading(false, false, string.Empty);

@@ -2,14 +2,14 @@ using System;
 
 using Newtonsoft.Json;
 
-public class NetworkHandlerResearchLevelup : IRuntimeNetworkHandler
+public class NetworkHandlerResearchLevelup : BaseHandler
 {
 	public class Data
 	{
 		public ResearchInfo ResearchInfo { get; set; }
 	}
 
-	public class RootObject : ResponseObject
+	public class RootObject : RootObjectBase
 	{
 		public Data Data { get; set; }
 	}
@@ -17,7 +17,7 @@ public class NetworkHandlerResearchLevelup : IRuntimeNetworkHandler
 	/// <summary>
 	/// Returns true for any parsed reply, including a server-reported failure.
 	/// </summary>
-	public bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
+	public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
 	{
 		try
 		{
@@ -28,12 +28,12 @@ public class NetworkHandlerResearchLevelup : IRuntimeNetworkHandler
 			if (resRootObj == null)
 				return false;
 
-			if (resRootObj.IsSucceed() == true)
+			if (resRootObj.IsSuccess() == true)
 			{
 				// The sync comes before ParseError so the level-up is already applied when
 				// ParseError runs.
 				GamePlayer.Instance.ResearchLabComponent.Sync(resRootObj.Data.ResearchInfo);
-				resRootObj.ParseError(protocol.ToString(), true, false);
+				resRootObj.LogMessage(protocol.ToString(), true, false);
 
 				// This one is queued rather than triggered, unlike the other handlers here;
 				// listeners may run later than this method.
@@ -44,9 +44,9 @@ public class NetworkHandlerResearchLevelup : IRuntimeNetworkHandler
 			{
 				// On failure no lab state changes; only the error is shown and the clock resynced.
 				NetworkHandler.ErrorObject errObj = JsonConvert.DeserializeObject<NetworkHandler.ErrorObject>(strMessage);
-				NetworkHandler.ShowNetworkErrorMessage(protocol, errObj.ResultCode, errObj.ErrorMsg);
+				NetworkHandler.ShowNetworkErrorMessage(protocol, errObj.S, errObj.C);
 
-				GamePlayer.Instance.SyncServerTime(errObj.LastResTime);
+				GamePlayer.Instance.SyncServerTime(errObj.T);
 			}
 
 			SceneManager.Instance.ShowNetLoading(false, false, string.Empty);

@@ -2,14 +2,14 @@ using System;
 
 using Newtonsoft.Json;
 
-public class NetworkHandlerResearchReset : IRuntimeNetworkHandler
+public class NetworkHandlerResearchReset : BaseHandler
 {
 	public class Data
 	{
 		public ResearchInfo ResearchInfo { get; set; }
 	}
 
-	public class RootObject : ResponseObject
+	public class RootObject : RootObjectBase
 	{
 		public Data Data { get; set; }
 	}
@@ -17,7 +17,7 @@ public class NetworkHandlerResearchReset : IRuntimeNetworkHandler
 	/// <summary>
 	/// Returns false only for a null parse result or a caught exception.
 	/// </summary>
-	public bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
+	public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
 	{
 		try
 		{
@@ -28,13 +28,13 @@ public class NetworkHandlerResearchReset : IRuntimeNetworkHandler
 			if (resRootObj == null)
 				return false;
 
-			if (resRootObj.IsSucceed() == true)
+			if (resRootObj.IsSuccess() == true)
 			{
 				// The reset lab state replaces the client copy before ParseError and before the
 				// reset message.
 				GamePlayer.Instance.ResearchLabComponent.Sync(resRootObj.Data.ResearchInfo);
 
-				resRootObj.ParseError(protocol.ToString(), true, false);
+				resRootObj.LogMessage(protocol.ToString(), true, false);
 
 				// Listeners run after the sync, so they see the reset state.
 				MessagingSystem.Instance.TriggerMessage(new ResearchResetMessage());
@@ -43,9 +43,9 @@ public class NetworkHandlerResearchReset : IRuntimeNetworkHandler
 			{
 				// A failed reset changes nothing locally apart from the synced server time.
 				NetworkHandler.ErrorObject errObj = JsonConvert.DeserializeObject<NetworkHandler.ErrorObject>(strMessage);
-				NetworkHandler.ShowNetworkErrorMessage(protocol, errObj.ResultCode, errObj.ErrorMsg);
+				NetworkHandler.ShowNetworkErrorMessage(protocol, errObj.S, errObj.C);
 
-				GamePlayer.Instance.SyncServerTime(errObj.LastResTime);
+				GamePlayer.Instance.SyncServerTime(errObj.T);
 			}
 			SceneManager.Instance.ShowNetLoading(false, false, string.Empty);
 

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 using Newtonsoft.Json;
 
-public class NetworkHandlerResearchRuneChange : IRuntimeNetworkHandler
+public class NetworkHandlerResearchRuneChange : BaseHandler
 {
 	/// <summary>
 	/// Piece counts for one hero, keyed by int as the server sends them.
@@ -21,7 +21,7 @@ public class NetworkHandlerResearchRuneChange : IRuntimeNetworkHandler
 		public RunePieceInfo TargetHeroRunePiece { get; set; }
 	}
 
-	public class RootObject : ResponseObject
+	public class RootObject : RootObjectBase
 	{
 		public Data Data { get; set; }
 	}
@@ -29,7 +29,7 @@ public class NetworkHandlerResearchRuneChange : IRuntimeNetworkHandler
 	/// <summary>
 	/// Returns true for any parsed reply; false only on a null parse or an exception.
 	/// </summary>
-	public bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
+	public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
 	{
 		try
 		{
@@ -40,12 +40,12 @@ public class NetworkHandlerResearchRuneChange : IRuntimeNetworkHandler
 			if (resRootObj == null)
 				return false;
 
-			if (resRootObj.IsSucceed() == true)
+			if (resRootObj.IsSuccess() == true)
 			{
 				// The lab info is synced first, then both heroes' pieces, so the conversion
 				// message sees every change.
 				GamePlayer.Instance.ResearchLabComponent.Sync(resRootObj.Data.ResearchInfo);
-				resRootObj.ParseError(protocol.ToString(), true, false);
+				resRootObj.LogMessage(protocol.ToString(), true, false);
 
 				// Source and target are both required; a missing one throws and is reported
 				// through the catch block after the lab sync has already run.
@@ -61,9 +61,9 @@ public class NetworkHandlerResearchRuneChange : IRuntimeNetworkHandler
 			{
 				// On failure no pieces or lab state change.
 				NetworkHandler.ErrorObject errObj = JsonConvert.DeserializeObject<NetworkHandler.ErrorObject>(strMessage);
-				NetworkHandler.ShowNetworkErrorMessage(protocol, errObj.ResultCode, errObj.ErrorMsg);
+				NetworkHandler.ShowNetworkErrorMessage(protocol, errObj.S, errObj.C);
 
-				GamePlayer.Instance.SyncServerTime(errObj.LastResTime);
+				GamePlayer.Instance.SyncServerTime(errObj.T);
 			}
 
 			SceneManager.Instance.ShowNetLoading(false, false, string.Empty);

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 using Newtonsoft.Json;
 
-public class NetworkHandlerResearchRunePieceListAll : IRuntimeNetworkHandler
+public class NetworkHandlerResearchRunePieceListAll : BaseHandler
 {
 
 	public class Data
@@ -11,7 +11,7 @@ public class NetworkHandlerResearchRunePieceListAll : IRuntimeNetworkHandler
 		public Dictionary<int, Dictionary<int, int>> RunePieceList { get; set; }
 	}
 
-	public class RootObject : ResponseObject
+	public class RootObject : RootObjectBase
 	{
 		public Data Data { get; set; }
 	}
@@ -19,7 +19,7 @@ public class NetworkHandlerResearchRunePieceListAll : IRuntimeNetworkHandler
 	/// <summary>
 	/// Returns false only on a null parse result or an exception.
 	/// </summary>
-	public bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
+	public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
 	{
 		try
 		{
@@ -30,9 +30,9 @@ public class NetworkHandlerResearchRunePieceListAll : IRuntimeNetworkHandler
 			if (resRootObj == null)
 				return false;
 
-			if (resRootObj.IsSucceed() == true)
+			if (resRootObj.IsSuccess() == true)
 			{
-				resRootObj.ParseError(protocol.ToString(), true, false);
+				resRootObj.LogMessage(protocol.ToString(), true, false);
 
 				// No update message is sent here, unlike NetworkHandlerRunePieceList.
 				SyncRunePieceList(resRootObj.Data);
@@ -41,9 +41,9 @@ public class NetworkHandlerResearchRunePieceListAll : IRuntimeNetworkHandler
 			{
 				// On failure the piece state is left unchanged.
 				NetworkHandler.ErrorObject errObj = JsonConvert.DeserializeObject<NetworkHandler.ErrorObject>(strMessage);
-				NetworkHandler.ShowNetworkErrorMessage(protocol, errObj.ResultCode, errObj.ErrorMsg);
+				NetworkHandler.ShowNetworkErrorMessage(protocol, errObj.S, errObj.C);
 
-				GamePlayer.Instance.SyncServerTime(errObj.LastResTime);
+				GamePlayer.Instance.SyncServerTime(errObj.T);
 			}
 
 			SceneManager.Instance.ShowNetLoading(false, false, string.Empty);

@@ -2,7 +2,7 @@ using System;
 using Newtonsoft.Json;
 using System.Collections.Generic;
 
-public class NetworkHandlerRuneAssemble : IRuntimeNetworkHandler
+public class NetworkHandlerRuneAssemble : BaseHandler
 {
 	public class Data
 	{
@@ -15,7 +15,7 @@ public class NetworkHandlerRuneAssemble : IRuntimeNetworkHandler
 		public HeroInfo HeroInfo { get; set; } //장착할 히어로 정보
 	}
 
-	public class RootObject : ResponseObject
+	public class RootObject : RootObjectBase
 	{
 		public Data Data { get; set; }
 	}
@@ -23,7 +23,7 @@ public class NetworkHandlerRuneAssemble : IRuntimeNetworkHandler
 	/// <summary>
 	/// Returns true for any parsed reply, false only for a null parse or an exception.
 	/// </summary>
-	public bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
+	public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
 	{
 		try
 		{
@@ -34,9 +34,9 @@ public class NetworkHandlerRuneAssemble : IRuntimeNetworkHandler
 			if (resRootObj == null)
 				return false;
 
-			if (resRootObj.IsSucceed() == true)
+			if (resRootObj.IsSuccess() == true)
 			{
-				resRootObj.ParseError(protocol.ToString(), true, false);
+				resRootObj.LogMessage(protocol.ToString(), true, false);
 
 				GamePlayer gamePlayer = GamePlayer.Instance;
 				// Runes are added first so the ChangeRuneInfo calls below update entries that
@@ -78,9 +78,9 @@ public class NetworkHandlerRuneAssemble : IRuntimeNetworkHandler
 			{
 				// On failure the inventory and hero runes are untouched.
 				NetworkHandler.ErrorObject errObj = JsonConvert.DeserializeObject<NetworkHandler.ErrorObject>(strMessage);
-				NetworkHandler.ShowNetworkErrorMessage(protocol, errObj.ResultCode, errObj.ErrorMsg);
+				NetworkHandler.ShowNetworkErrorMessage(protocol, errObj.S, errObj.C);
 
-				GamePlayer.Instance.SyncServerTime(errObj.LastResTime);
+				GamePlayer.Instance.SyncServerTime(errObj.T);
 			}
 
 			SceneManager.Instance.ShowNetLoading(false, false, string.Empty);

@@ -1,7 +1,7 @@
 using System;
 using Newtonsoft.Json;
 
-public class NetworkHandlerRuneChange : IRuntimeNetworkHandler
+public class NetworkHandlerRuneChange : BaseHandler
 {
 	public class ChangeResult
 	{
@@ -15,7 +15,7 @@ public class NetworkHandlerRuneChange : IRuntimeNetworkHandler
 		public RuneInfo RuneInfo { get; set; } //변경할 룬 정보
 	}
 
-	public class RootObject : ResponseObject
+	public class RootObject : RootObjectBase
 	{
 		public Data Data { get; set; }
 	}
@@ -23,7 +23,7 @@ public class NetworkHandlerRuneChange : IRuntimeNetworkHandler
 	/// <summary>
 	/// Returns true for any parsed reply; false only for a null parse or an exception.
 	/// </summary>
-	public bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
+	public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
 	{
 		try
 		{
@@ -34,9 +34,9 @@ public class NetworkHandlerRuneChange : IRuntimeNetworkHandler
 			if (resRootObj == null)
 				return false;
 
-			if (resRootObj.IsSucceed() == true)
+			if (resRootObj.IsSuccess() == true)
 			{
-				resRootObj.ParseError(protocol.ToString(), true, false);
+				resRootObj.LogMessage(protocol.ToString(), true, false);
 				GamePlayer gamePlayer = GamePlayer.Instance;
 
 				// The inventory copy is updated whether or not the value changed.
@@ -62,9 +62,9 @@ public class NetworkHandlerRuneChange : IRuntimeNetworkHandler
 			{
 				// On failure the rune stays unchanged locally.
 				NetworkHandler.ErrorObject errObj = JsonConvert.DeserializeObject<NetworkHandler.ErrorObject>(strMessage);
-				NetworkHandler.ShowNetworkErrorMessage(protocol, errObj.ResultCode, errObj.ErrorMsg);
+				NetworkHandler.ShowNetworkErrorMessage(protocol, errObj.S, errObj.C);
 
-				GamePlayer.Instance.SyncServerTime(errObj.LastResTime);
+				GamePlayer.Instance.SyncServerTime(errObj.T);
 			}
 
 			SceneManager.Instance.ShowNetLoading(false, false, string.Empty);

@@ -4,14 +4,14 @@ using System.Collections.Generic;
 using Newtonsoft.Json;
 using UnityEngine;
 
-public class NetworkHandlerRuneList : IRuntimeNetworkHandler
+public class NetworkHandlerRuneList : BaseHandler
 {
 	public class Data
 	{
 		public Dictionary<string, List<RuneInfo>> RuneList { get; set; } //룬 타입별 
 	}
 
-	public class RootObject : ResponseObject
+	public class RootObject : RootObjectBase
 	{
 		public Data Data { get; set; }
 	}
@@ -19,7 +19,7 @@ public class NetworkHandlerRuneList : IRuntimeNetworkHandler
 	/// <summary>
 	/// Returns true for any parsed reply, false only for a null parse or an exception.
 	/// </summary>
-	public bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
+	public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
 	{
 		try
 		{
@@ -30,9 +30,9 @@ public class NetworkHandlerRuneList : IRuntimeNetworkHandler
 			if (resRootObj == null)
 				return false;
 
-			if (resRootObj.IsSucceed() == true)
+			if (resRootObj.IsSuccess() == true)
 			{
-				resRootObj.ParseError(protocol.ToString(), true, false);
+				resRootObj.LogMessage(protocol.ToString(), true, false);
 
 				GamePlayer gamePlayer = GamePlayer.Instance;
 				// The list is grouped by string key; no message is sent afterwards, so screens
@@ -43,9 +43,9 @@ public class NetworkHandlerRuneList : IRuntimeNetworkHandler
 			{
 				// On failure the local rune inventory stays as it was.
 				NetworkHandler.ErrorObject errObj = JsonConvert.DeserializeObject<NetworkHandler.ErrorObject>(strMessage);
-				NetworkHandler.ShowNetworkErrorMessage(protocol, errObj.ResultCode, errObj.ErrorMsg);
+				NetworkHandler.ShowNetworkErrorMessage(protocol, errObj.S, errObj.C);
 
-				GamePlayer.Instance.SyncServerTime(errObj.LastResTime);
+				GamePlayer.Instance.SyncServerTime(errObj.T);
 			}
 
 			SceneManager.Instance.ShowNetLoading(false, false, string.Empty);

@@ -3,14 +3,14 @@ using System.Collections.Generic;
 
 using Newtonsoft.Json;
 
-public class NetworkHandlerRunePieceList : IRuntimeNetworkHandler
+public class NetworkHandlerRunePieceList : BaseHandler
 {
 	public class Data
 	{
 		public Dictionary<int, Dictionary<int, int>> RunePieceList { get; set; }
 	}
 
-	public class RootObject : ResponseObject
+	public class RootObject : RootObjectBase
 	{
 		public Data Data { get; set; }
 	}
@@ -18,7 +18,7 @@ public class NetworkHandlerRunePieceList : IRuntimeNetworkHandler
 	/// <summary>
 	/// Returns true for any parsed reply, false only for a null parse or an exception.
 	/// </summary>
-	public bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
+	public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
 	{
 		try
 		{
@@ -29,9 +29,9 @@ public class NetworkHandlerRunePieceList : IRuntimeNetworkHandler
 			if (resRootObj == null)
 				return false;
 
-			if (resRootObj.IsSucceed() == true)
+			if (resRootObj.IsSuccess() == true)
 			{
-				resRootObj.ParseError(protocol.ToString(), true, false);
+				resRootObj.LogMessage(protocol.ToString(), true, false);
 
 				//데이타 싱크
 				SyncRunePieceList(resRootObj.Data);
@@ -43,9 +43,9 @@ public class NetworkHandlerRunePieceList : IRuntimeNetworkHandler
 			{
 				// On failure no piece counts change.
 				NetworkHandler.ErrorObject errObj = JsonConvert.DeserializeObject<NetworkHandler.ErrorObject>(strMessage);
-				NetworkHandler.ShowNetworkErrorMessage(protocol, errObj.ResultCode, errObj.ErrorMsg);
+				NetworkHandler.ShowNetworkErrorMessage(protocol, errObj.S, errObj.C);
 
-				GamePlayer.Instance.SyncServerTime(errObj.LastResTime);
+				GamePlayer.Instance.SyncServerTime(errObj.T);
 			}
 
 			SceneManager.Instance.ShowNetLoading(false, false, string.Empty);

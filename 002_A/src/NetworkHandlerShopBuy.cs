@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using Newtonsoft.Json;
 
-public class NetworkHandlerShopBuy : IRuntimeNetworkHandler
+public class NetworkHandlerShopBuy : BaseHandler
 {
 	public class Data
 	{
@@ -11,7 +11,7 @@ public class NetworkHandlerShopBuy : IRuntimeNetworkHandler
 		public int PriceAmount { get; set; }
 	}
 
-	public class RootObject : ResponseObject
+	public class RootObject : RootObjectBase
 	{
 		public Data Data { get; set; }
 	}
@@ -19,7 +19,7 @@ public class NetworkHandlerShopBuy : IRuntimeNetworkHandler
 	/// <summary>
 	/// Returns true for any parsed reply, false only for a null parse or an exception.
 	/// </summary>
-	public bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
+	public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
 	{
 		try
 		{
@@ -30,9 +30,9 @@ public class NetworkHandlerShopBuy : IRuntimeNetworkHandler
 			if (resRootObj == null)
 				return false;
 
-			if (resRootObj.IsSucceed() == true)
+			if (resRootObj.IsSuccess() == true)
 			{
-				resRootObj.ParseError(protocol.ToString(), true, false);
+				resRootObj.LogMessage(protocol.ToString(), true, false);
 
 				//데이타 싱크
 				GamePlayer.Instance.SyncCommonObjects(resRootObj.Data.NewObjectList, 1);
@@ -57,9 +57,9 @@ public class NetworkHandlerShopBuy : IRuntimeNetworkHandler
 				// On failure nothing is granted locally; only the error is shown and the time
 				// synced.
 				NetworkHandler.ErrorObject errObj = JsonConvert.DeserializeObject<NetworkHandler.ErrorObject>(strMessage);
-				NetworkHandler.ShowNetworkErrorMessage(protocol, errObj.ResultCode, errObj.ErrorMsg);
+				NetworkHandler.ShowNetworkErrorMessage(protocol, errObj.S, errObj.C);
 
-				GamePlayer.Instance.SyncServerTime(errObj.LastResTime);
+				GamePlayer.Instance.SyncServerTime(errObj.T);
 			}
 
 			SceneManager.Instance.ShowNetLoading(false, false, string.Empty);

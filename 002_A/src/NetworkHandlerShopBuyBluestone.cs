@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using Newtonsoft.Json;
 
-public class NetworkHandlerShopBuyBluestone : IRuntimeNetworkHandler
+public class NetworkHandlerShopBuyBluestone : BaseHandler
 {
     public class Data
     {
@@ -15,7 +15,7 @@ public class NetworkHandlerShopBuyBluestone : IRuntimeNetworkHandler
 		public List<CommonObjectInfo> NewObjectList { get; set; }
     }
 
-    public class RootObject : ResponseObject
+    public class RootObject : RootObjectBase
     {
         public Data Data { get; set; }
     }
@@ -23,7 +23,7 @@ public class NetworkHandlerShopBuyBluestone : IRuntimeNetworkHandler
     /// <summary>
     /// Returns true for any parsed reply, false only for a null parse or an exception.
     /// </summary>
-    public bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
+    public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
     {
         try
         {
@@ -34,9 +34,9 @@ public class NetworkHandlerShopBuyBluestone : IRuntimeNetworkHandler
             if (resRootObj == null)
                 return false;
 
-            if (resRootObj.IsSucceed() == true)
+            if (resRootObj.IsSuccess() == true)
             {
-                resRootObj.ParseError(protocol.ToString(), true, false);
+                resRootObj.LogMessage(protocol.ToString(), true, false);
 
 				// Receipt validation is reported complete only after a success reply, with the
 				// server's product, market and token values.
@@ -48,9 +48,9 @@ public class NetworkHandlerShopBuyBluestone : IRuntimeNetworkHandler
                 // popup is shown.
                 NPAManager.Instance.OnReceiptValidationCompleted(false, -1, string.Empty, string.Empty);
                 NetworkHandler.ErrorObject errObj = JsonConvert.DeserializeObject<NetworkHandler.ErrorObject>(strMessage);
-                NetworkHandler.ShowNetworkErrorMessage(protocol, errObj.ResultCode, errObj.ErrorMsg);
+                NetworkHandler.ShowNetworkErrorMessage(protocol, errObj.S, errObj.C);
 
-                GamePlayer.Instance.SyncServerTime(errObj.LastResTime);
+                GamePlayer.Instance.SyncServerTime(errObj.T);
             }
 
             SceneManager.Instance.ShowNetLoading(false, false, string.Empty);

@@ -1,7 +1,7 @@
 using System;
 using Newtonsoft.Json;
 
-public class NetworkHandlerShopBuyGrowPackage : IRuntimeNetworkHandler
+public class NetworkHandlerShopBuyGrowPackage : BaseHandler
 {
     public class Data
     {
@@ -10,7 +10,7 @@ public class NetworkHandlerShopBuyGrowPackage : IRuntimeNetworkHandler
 		public string StampToken { get; set; }
     }
 
-    public class RootObject : ResponseObject
+    public class RootObject : RootObjectBase
     {
         public Data Data { get; set; }
     }
@@ -18,7 +18,7 @@ public class NetworkHandlerShopBuyGrowPackage : IRuntimeNetworkHandler
     /// <summary>
     /// Returns true for any parsed reply, false only for a null parse or an exception.
     /// </summary>
-    public bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
+    public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
     {
         try
         {
@@ -29,10 +29,10 @@ public class NetworkHandlerShopBuyGrowPackage : IRuntimeNetworkHandler
             if (resRootObj == null)
                 return false;
 
-            if (resRootObj.IsSucceed() == true)
+            if (resRootObj.IsSuccess() == true)
             {
 
-				resRootObj.ParseError(protocol.ToString(), true, false);
+				resRootObj.LogMessage(protocol.ToString(), true, false);
 
 				// Validation success passes the server's product, market and token values back to
 				// NPAManager.
@@ -45,9 +45,9 @@ public class NetworkHandlerShopBuyGrowPackage : IRuntimeNetworkHandler
                 // the clock synced.
                 NPAManager.Instance.OnReceiptValidationCompleted(false, -1, string.Empty, string.Empty);
                 NetworkHandler.ErrorObject errObj = JsonConvert.DeserializeObject<NetworkHandler.ErrorObject>(strMessage);
-                NetworkHandler.ShowNetworkErrorMessage(protocol, errObj.ResultCode, errObj.ErrorMsg);
+                NetworkHandler.ShowNetworkErrorMessage(protocol, errObj.S, errObj.C);
 
-				GamePlayer.Instance.SyncServerTime(errObj.LastResTime);
+				GamePlayer.Instance.SyncServerTime(errObj.T);
             }
 
             SceneManager.Instance.ShowNetLoading(false, false, string.Empty);

@@ -7,9 +7,9 @@ using Assets.GameClient.Script.Base;
 /// Handles the reply to a shop product purchase: syncs granted objects and purchase counts, shows
 /// rewards, and reports the receipt result to NPAManager and Tapjoy.
 /// </summary>
-public class NetworkHandlerShopBuyProduct : AbstractNetworkHandler
+public class NetworkHandlerShopBuyProduct : BaseHandler
 {
-	public class RootObject : ResultMessageParentObject
+	public class RootObject : RootObjectBase
 	{
 		public Data Data { get; set; }
 	}
@@ -22,7 +22,7 @@ public class NetworkHandlerShopBuyProduct : AbstractNetworkHandler
 		public List<BuyListData> BuyList { get; set; }
 	}
 
-    public bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
+    public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
     {
 		try
 		{
@@ -35,9 +35,9 @@ public class NetworkHandlerShopBuyProduct : AbstractNetworkHandler
 			{
 				return false;
 			}
-			if (rootObject.IsResultSuccess())
+			if (rootObject.IsSuccess())
 			{
-				rootObject.PrintResultSuccessLogWithProtocol(protocol.ToString());
+				rootObject.LogMessage(protocol.ToString());
 				// Player objects are synced before any cutscene or message so listeners see the
 				// updated inventory.
 				GamePlayer.Instance.SyncCommonObjects(rootObject.Data.NewObjectList);

@@ -6,9 +6,9 @@ using System;
 /// Handles a random-draw purchase reply: syncs the drawn objects and tells the shop interface what
 /// was received.
 /// </summary>
-public class NetworkHandlerShopGacha : AbstractNetworkHandler
+public class NetworkHandlerShopGacha : BaseHandler
 {
-	public class RootObject : ResultMessageParentObject
+	public class RootObject : RootObjectBase
 	{
 		public Data Data { get; set; }
 	}
@@ -20,7 +20,7 @@ public class NetworkHandlerShopGacha : AbstractNetworkHandler
 		public int IsMileageItem { get; set; }
 	}
 	
-    public bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
+    public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
     {
 		try
 		{
@@ -33,9 +33,9 @@ public class NetworkHandlerShopGacha : AbstractNetworkHandler
 			{
 				return false;
 			}
-			if (rootObject.IsResultSuccess())
+			if (rootObject.IsSuccess())
 			{
-				rootObject.PrintResultSuccessLogWithProtocol(protocol.ToString());
+				rootObject.LogMessage(protocol.ToString());
 				// The extra argument 1 differs from the other sync calls; its meaning lives in
 				// SyncCommonObjects.
 				GamePlayer.Instance.SyncCommonObjects(rootObject.Data.NewObjectList, 1);

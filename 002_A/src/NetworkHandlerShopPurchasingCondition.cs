@@ -5,9 +5,9 @@ using System;
 /// Handles the reply carrying the player's progress figures that shop purchase conditions are
 /// checked against.
 /// </summary>
-public class NetworkHandlerShopPurchasingCondition : AbstractNetworkHandler
+public class NetworkHandlerShopPurchasingCondition : BaseHandler
 {
-	public class RootObject : ResultMessageParentObject
+	public class RootObject : RootObjectBase
 	{
 		public Data Data { get; set; }
 	}
@@ -27,7 +27,7 @@ public class NetworkHandlerShopPurchasingCondition : AbstractNetworkHandler
         public int LeagueStreakMatchWinTotal { get; set; }
 	}
 
-    public bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
+    public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
     {
 		try
 		{
@@ -40,9 +40,9 @@ public class NetworkHandlerShopPurchasingCondition : AbstractNetworkHandler
 			{
 				return false;
 			}
-			if (rootObject.IsResultSuccess())
+			if (rootObject.IsSuccess())
 			{
-				rootObject.PrintResultSuccessLogWithProtocol(protocol.ToString());
+				rootObject.LogMessage(protocol.ToString());
 				// Conditions are stored before the message fires so the interface reads the new
 				// values.
 				GamePlayer.Instance.ShopComponent.SyncPurchasingCondition(rootObject.Data);

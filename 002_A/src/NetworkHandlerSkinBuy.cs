@@ -6,9 +6,9 @@ using Newtonsoft.Json;
 /// Handles a hero skin purchase reply: adds the skin, refreshes the skin list and shows the
 /// acquisition cutscene.
 /// </summary>
-public class NetworkHandlerSkinBuy : AbstractNetworkHandler
+public class NetworkHandlerSkinBuy : BaseHandler
 {
-    public class RootObject : ResultMessageParentObject
+    public class RootObject : RootObjectBase
     {
         public Data Data { get; set; }
     }
@@ -19,7 +19,7 @@ public class NetworkHandlerSkinBuy : AbstractNetworkHandler
         public SkinData SkinInfo { get; set; }
     }
    
-    public bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
+    public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
     {
         try
         {
@@ -31,9 +31,9 @@ public class NetworkHandlerSkinBuy : AbstractNetworkHandler
                 return false;
             }
 
-            if (recvData.IsResultSuccess() == true)
+            if (recvData.IsSuccess() == true)
             {
-                recvData.PrintResultSuccessLogWithProtocol(protocol.ToString());
+                recvData.LogMessage(protocol.ToString());
                 GamePlayer.Instance.HeroesComponent.AddHeroSkin(recvData.Data.HeroIdx, recvData.Data.SkinInfo);
                 // Queued so the list refresh runs after the skin is added and this handler
                 // returns.

@@ -5,9 +5,9 @@ using Newtonsoft.Json;
 /// <summary>
 /// Handles a skin upgrade reply by replacing the stored skin data for the hero.
 /// </summary>
-public class NetworkHandlerSkinEnchant : AbstractNetworkHandler
+public class NetworkHandlerSkinEnchant : BaseHandler
 {
-    public class RootObject : ResultMessageParentObject
+    public class RootObject : RootObjectBase
     {
         public Data Data { get; set; }
     }
@@ -18,7 +18,7 @@ public class NetworkHandlerSkinEnchant : AbstractNetworkHandler
         public SkinData SkinInfo { get; set; }
     }
    
-    public bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
+    public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
     {
         try
         {
@@ -29,9 +29,9 @@ public class NetworkHandlerSkinEnchant : AbstractNetworkHandler
                 return false;
             }
 
-            if (recvData.IsResultSuccess() == true)
+            if (recvData.IsSuccess() == true)
             {
-                recvData.PrintResultSuccessLogWithProtocol(protocol.ToString());
+                recvData.LogMessage(protocol.ToString());
                 // Update rather than add: the skin is expected to already be owned.
                 GamePlayer.Instance.HeroesComponent.UpdateHeroSkin(recvData.Data.HeroIdx, recvData.Data.SkinInfo);
                 // Triggered immediately, after the stored skin is updated, so listeners read the

@@ -6,9 +6,9 @@ using Newtonsoft.Json;
 /// <summary>
 /// Handles the skin list of one hero, replacing the client's list for that hero.
 /// </summary>
-public class NetworkHandlerSkinList : AbstractNetworkHandler
+public class NetworkHandlerSkinList : BaseHandler
 {
-    public class RootObject : ResultMessageParentObject
+    public class RootObject : RootObjectBase
     {
         public Data Data { get; set; }
     }
@@ -19,7 +19,7 @@ public class NetworkHandlerSkinList : AbstractNetworkHandler
         public Dictionary<int, SkinData> SkinList { get; set; }
     }
 
-    public bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
+    public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
     {
         try
         {
@@ -30,9 +30,9 @@ public class NetworkHandlerSkinList : AbstractNetworkHandler
                 return false;
             }
 
-            if (recvData.IsResultSuccess() == true)
+            if (recvData.IsSuccess() == true)
             {
-                recvData.PrintResultSuccessLogWithProtocol(protocol.ToString());
+                recvData.LogMessage(protocol.ToString());
                 GamePlayer.Instance.HeroesComponent.SyncHeroSkinList(recvData.Data.HeroIndex, recvData.Data.SkinList);
             }
             else

@@ -6,9 +6,9 @@ using Newtonsoft.Json;
 /// <summary>
 /// Handles the skin lists of all heroes at once, keyed by hero index.
 /// </summary>
-public class NetworkHandlerSkinListAll : AbstractNetworkHandler
+public class NetworkHandlerSkinListAll : BaseHandler
 {
-    public class RootObject : ResultMessageParentObject
+    public class RootObject : RootObjectBase
     {
         public Data Data { get; set; }
     }
@@ -19,7 +19,7 @@ public class NetworkHandlerSkinListAll : AbstractNetworkHandler
         public Dictionary<int, Dictionary<int, SkinData>> SkinList { get; set; }
     }
    
-    public bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
+    public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
     {
         try
         {
@@ -30,9 +30,9 @@ public class NetworkHandlerSkinListAll : AbstractNetworkHandler
                 return false;
             }
 
-            if (recvData.IsResultSuccess() == true)
+            if (recvData.IsSuccess() == true)
             {
-                recvData.PrintResultSuccessLogWithProtocol(protocol.ToString());
+                recvData.LogMessage(protocol.ToString());
                 // Each hero's list is synced separately; heroes absent from the reply keep their
                 // current lists.
                 SyncSkinDict(recvData.Data.SkinList);

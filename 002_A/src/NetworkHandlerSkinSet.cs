@@ -6,9 +6,9 @@ using Assets.GameClient.Script.Base;
 /// <summary>
 /// Handles an equip or unequip skin reply for one hero.
 /// </summary>
-public class NetworkHandlerSkinSet : AbstractNetworkHandler
+public class NetworkHandlerSkinSet : BaseHandler
 {
-    public class RootObject : ResultMessageParentObject
+    public class RootObject : RootObjectBase
     {
         public Data Data { get; set; }
     }
@@ -18,7 +18,7 @@ public class NetworkHandlerSkinSet : AbstractNetworkHandler
         public HeroInfo HeroInfo { get; set; }
     }
    
-    public bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
+    public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
     {
         try
         {
@@ -29,9 +29,9 @@ public class NetworkHandlerSkinSet : AbstractNetworkHandler
                 return false;
             }
 
-            if (recvData.IsResultSuccess() == true)
+            if (recvData.IsSuccess() == true)
             {
-                recvData.PrintResultSuccessLogWithProtocol(protocol.ToString());
+                recvData.LogMessage(protocol.ToString());
 
                 PlayerHero playerHero;
                 // A hero not owned on the client is skipped silently, with no sound.

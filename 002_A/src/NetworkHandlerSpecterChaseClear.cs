@@ -6,9 +6,9 @@ using VALMEBEX.GameLogic.Data;
 /// <summary>
 /// Handles a challenge stage clear reply by storing the returned clear info.
 /// </summary>
-public class NetworkHandlerSpecterChaseClear : AbstractNetworkHandler
+public class NetworkHandlerSpecterChaseClear : BaseHandler
 {
-    public class RootObject : ResultMessageParentObject
+    public class RootObject : RootObjectBase
     {
         public Data Data { get; set; }
     }
@@ -17,7 +17,7 @@ public class NetworkHandlerSpecterChaseClear : AbstractNetworkHandler
         public StageProgressInfo ClearInfo { get; set; }
     }
 
-    public bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
+    public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
     {
         try
         {
@@ -31,9 +31,9 @@ public class NetworkHandlerSpecterChaseClear : AbstractNetworkHandler
                 return false;
             }
 
-            if (rootObject.IsResultSuccess() == true)
+            if (rootObject.IsSuccess() == true)
             {
-                rootObject.PrintResultSuccessLogWithProtocol(protocol.ToString());
+                rootObject.LogMessage(protocol.ToString());
                 // Only state is synced; no message is raised, so interfaces must read the
                 // component themselves.
                 GamePlayer.Instance.SpecterChaseComponent.SyncClearInfo(rootObject.Data.ClearInfo);

@@ -8,9 +8,9 @@ using VALMEBEX.GameLogic.Data;
 /// Handles the challenge mode list reply, which may carry a URL-escaped match setting before the
 /// JSON body.
 /// </summary>
-public class NetworkHandlerSpecterChaseList : AbstractNetworkHandler
+public class NetworkHandlerSpecterChaseList : BaseHandler
 {
-    public class RootObject : ResultMessageParentObject
+    public class RootObject : RootObjectBase
     {
         public Data Data { get; set; }
     }
@@ -24,7 +24,7 @@ public class NetworkHandlerSpecterChaseList : AbstractNetworkHandler
         public int SpecterResetTicket { get; set; }        
     }
 
-    public bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
+    public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
     {
         try
         {
@@ -68,9 +68,9 @@ public class NetworkHandlerSpecterChaseList : AbstractNetworkHandler
                 return false;
             }
 
-            if (rootObject.IsResultSuccess() == true)
+            if (rootObject.IsSuccess() == true)
             {               
-                rootObject.PrintResultSuccessLogWithProtocol(protocol.ToString());
+                rootObject.LogMessage(protocol.ToString());
                 GamePlayer.Instance.SpecterChaseComponent.SyncResetTicketCount(rootObject.Data.SpecterResetTicket);
                 GamePlayer.Instance.SpecterChaseComponent.SyncClearInfo(rootObject.Data.ClearList, rootObject.Data.EnemyGroupId);
                 // Team heroes are registered only when a match setting came with the reply.

@@ -5,9 +5,9 @@ using Newtonsoft.Json;
 /// <summary>
 /// Handles a revive reply; the result is forwarded to the challenge screen either way.
 /// </summary>
-public class NetworkHandlerSpecterChaseRebirth : AbstractNetworkHandler
+public class NetworkHandlerSpecterChaseRebirth : BaseHandler
 {
-    public class RootObject : ResultMessageParentObject
+    public class RootObject : RootObjectBase
     {
         public Data Data { get; set; }
     }
@@ -16,7 +16,7 @@ public class NetworkHandlerSpecterChaseRebirth : AbstractNetworkHandler
         public int RebirthStage {get; set;}
     }
 
-    public bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
+    public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
     {
         try
         {
@@ -33,9 +33,9 @@ public class NetworkHandlerSpecterChaseRebirth : AbstractNetworkHandler
             // Success and failure both raise the continue message, so the screen can close its
             // revive prompt.
             bool isSuccess = false;
-            if (rootObject.IsResultSuccess() == true)
+            if (rootObject.IsSuccess() == true)
             {
-                rootObject.PrintResultSuccessLogWithProtocol(protocol.ToString());             
+                rootObject.LogMessage(protocol.ToString());             
                 isSuccess = true;
             }
             else

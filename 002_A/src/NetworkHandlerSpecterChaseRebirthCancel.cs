@@ -5,13 +5,13 @@ using Newtonsoft.Json;
 /// <summary>
 /// Handles the reply to declining a revive; only the result status is read.
 /// </summary>
-public class NetworkHandlerSpecterChaseRebirthCancel : AbstractNetworkHandler
+public class NetworkHandlerSpecterChaseRebirthCancel : BaseHandler
 {
-    public class RootObject : ResultMessageParentObject
+    public class RootObject : RootObjectBase
     {
         
     }
-    public bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
+    public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
     {
         try
         {
@@ -27,9 +27,9 @@ public class NetworkHandlerSpecterChaseRebirthCancel : AbstractNetworkHandler
             }
 
             // No state changes or messages follow a success; only a log is written.
-            if (rootObject.IsResultSuccess() == true)
+            if (rootObject.IsSuccess() == true)
             {                
-                rootObject.PrintResultSuccessLogWithProtocol(protocol.ToString());
+                rootObject.LogMessage(protocol.ToString());
             }
             else
             {

@@ -6,9 +6,9 @@ using Newtonsoft.Json;
 /// <summary>
 /// Handles a challenge reset reply: stores the new enemy group and remaining reset tickets.
 /// </summary>
-public class NetworkHandlerSpecterChaseReset : AbstractNetworkHandler
+public class NetworkHandlerSpecterChaseReset : BaseHandler
 {
-    public class RootObject : ResultMessageParentObject
+    public class RootObject : RootObjectBase
     {
         public Data Data { get; set; }
     }
@@ -22,7 +22,7 @@ public class NetworkHandlerSpecterChaseReset : AbstractNetworkHandler
         public int SpecterResetTicket {get;set;}
     }
 
-    public bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
+    public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
     {
         try
         {
@@ -36,9 +36,9 @@ public class NetworkHandlerSpecterChaseReset : AbstractNetworkHandler
                 return false;
             }
 
-            if (rootObject.IsResultSuccess() == true)
+            if (rootObject.IsSuccess() == true)
             {                
-                rootObject.PrintResultSuccessLogWithProtocol(protocol.ToString());
+                rootObject.LogMessage(protocol.ToString());
                 // State is synced before the reset message fires so listeners see the new group
                 // and ticket count.
                 GamePlayer.Instance.SpecterChaseComponent.SyncReset(rootObject.Data.EnemyGroupId, rootObject.Data.SpecterResetTicket);

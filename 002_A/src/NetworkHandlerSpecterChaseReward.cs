@@ -7,9 +7,9 @@ using Newtonsoft.Json;
 /// Handles a challenge stage reward reply: grants objects, marks the reward taken and shows the
 /// reward cutscene.
 /// </summary>
-public class NetworkHandlerSpecterChaseReward : AbstractNetworkHandler
+public class NetworkHandlerSpecterChaseReward : BaseHandler
 {
-    public class RootObject : ResultMessageParentObject
+    public class RootObject : RootObjectBase
     {
         public Data Data { get; set; }
     }
@@ -19,7 +19,7 @@ public class NetworkHandlerSpecterChaseReward : AbstractNetworkHandler
         public int StageId {get; set;}
     }
 
-    public bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
+    public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
     {
         try
         {
@@ -33,9 +33,9 @@ public class NetworkHandlerSpecterChaseReward : AbstractNetworkHandler
                 return false;
             }
 
-            if (rootObject.IsResultSuccess() == true)
+            if (rootObject.IsSuccess() == true)
             {                
-                rootObject.PrintResultSuccessLogWithProtocol(protocol.ToString());
+                rootObject.LogMessage(protocol.ToString());
                 GamePlayer.Instance.SyncCommonObjects(rootObject.Data.NewObjectList);
                 // Objects are synced first, then the stage is marked rewarded, before any
                 // interface update.

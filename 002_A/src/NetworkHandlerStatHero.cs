@@ -6,9 +6,9 @@ using SimpleFramework;
 /// <summary>
 /// Handles the hero statistics reply and rebuilds the player's local hero history from it.
 /// </summary>
-public class NetworkHandlerStatHero : IHandleNetMessage
+public class NetworkHandlerStatHero : BaseHandler
 {
-    public class RootObject : NetworkHandler.DefaultMessage
+    public class RootObject : RootObjectBase
     {
         public GamePlayerHistory.StatHeroData Data
 		{
@@ -17,7 +17,7 @@ public class NetworkHandlerStatHero : IHandleNetMessage
 		}
     }
 
-    public bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
+    public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
     {
         try
         {
@@ -30,9 +30,9 @@ public class NetworkHandlerStatHero : IHandleNetMessage
             if (content == null)
                 return false;
 
-            if (content.IsResponseOK())
+            if (content.IsSuccess())
             {
-                content.PrintJson(protocol.ToString());
+                content.LogMessage(protocol.ToString());
 
                 SyncHeroHistory(content.Data);
 

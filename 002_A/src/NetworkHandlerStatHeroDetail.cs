@@ -8,7 +8,7 @@ using SimpleFramework;
 /// Handles the hero detail reply; the data goes straight to the UI message and is not stored on the
 /// player.
 /// </summary>
-public class NetworkHandlerStatHeroDetail : IHandleNetMessage
+public class NetworkHandlerStatHeroDetail : BaseHandler
 {
     /// <summary>
     /// Property names are lower case to match the JSON keys of each latest-match entry.
@@ -85,7 +85,7 @@ public class NetworkHandlerStatHeroDetail : IHandleNetMessage
         public Dictionary<int, HeroDetailHistoryInfo> Hero { get; set; }
     }
 
-    public class RootObject : NetworkHandler.DefaultMessage
+    public class RootObject : RootObjectBase
     {
         public RootObject()
         {
@@ -94,7 +94,7 @@ public class NetworkHandlerStatHeroDetail : IHandleNetMessage
         public Data Data { get; set; }
     }
 
-    public bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
+    public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
     {
         try
         {
@@ -105,9 +105,9 @@ public class NetworkHandlerStatHeroDetail : IHandleNetMessage
             if (content == null)
                 return false;
 
-            if (content.IsResponseOK())
+            if (content.IsSuccess())
             {
-                content.PrintJson(protocol.ToString());
+                content.LogMessage(protocol.ToString());
 
                 // TriggerMessage is used here, while some sibling handlers queue their message
                 // instead.

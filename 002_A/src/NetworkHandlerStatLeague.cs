@@ -9,7 +9,7 @@ using SimpleFramework;
 /// Handles the league statistics reply and stores the top lists and top-3 rewards on the player
 /// history.
 /// </summary>
-public class NetworkHandlerStatLeague : IHandleNetMessage
+public class NetworkHandlerStatLeague : BaseHandler
 {
     public class NetworkHandlerStatLeagueData
     {
@@ -33,7 +33,7 @@ public class NetworkHandlerStatLeague : IHandleNetMessage
         public GamePlayerHistory.Top3RewardInfo Top3Reward { get; set; }
     }
 	
-    public class RootObject : NetworkHandler.DefaultMessage
+    public class RootObject : RootObjectBase
     {
         public RootObject()
         {
@@ -42,7 +42,7 @@ public class NetworkHandlerStatLeague : IHandleNetMessage
         public NetworkHandlerStatLeagueData Data { get; set; }
     }
 
-    public bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
+    public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
     {
         try
         {
@@ -53,9 +53,9 @@ public class NetworkHandlerStatLeague : IHandleNetMessage
             if (content == null)
                 return false;
 
-            if (content.IsResponseOK())
+            if (content.IsSuccess())
             {
-                content.PrintJson(protocol.ToString());
+                content.LogMessage(protocol.ToString());
 
                 SyncLeagueHistory(content.Data);
 

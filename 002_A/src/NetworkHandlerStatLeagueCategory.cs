@@ -8,7 +8,7 @@ using SimpleFramework;
 /// Handles a request for the league top lists by category; the result is passed to the UI and not
 /// stored.
 /// </summary>
-public class NetworkHandlerStatLeagueCategory : IHandleNetMessage
+public class NetworkHandlerStatLeagueCategory : BaseHandler
 {
     public class NetworkHandlerStatLeagueData
     {
@@ -24,7 +24,7 @@ public class NetworkHandlerStatLeagueCategory : IHandleNetMessage
         public List<GamePlayerHistory.TopInfo> SkillTop { get; set; }
     }
 
-    public class RootObject : NetworkHandler.DefaultMessage
+    public class RootObject : RootObjectBase
     {
         public RootObject()
         {
@@ -33,7 +33,7 @@ public class NetworkHandlerStatLeagueCategory : IHandleNetMessage
         public NetworkHandlerStatLeagueData Data { get; set; }
     }
 
-    public bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
+    public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
     {
         try
         {
@@ -44,9 +44,9 @@ public class NetworkHandlerStatLeagueCategory : IHandleNetMessage
             if (content == null)
                 return false;
 
-            if (content.IsResponseOK())
+            if (content.IsSuccess())
             {
-                content.PrintJson(protocol.ToString());
+                content.LogMessage(protocol.ToString());
                 MessagingSystem.Instance.TriggerMessage(new StatLeagueTopCategoryMessage(content.Data));
             }
             else

@@ -7,14 +7,14 @@ using SimpleFramework;
 /// <summary>
 /// Handles the league top reward claim and adds the granted items to the player.
 /// </summary>
-public class NetworkHandlerStatLeagueTopReward : IHandleNetMessage
+public class NetworkHandlerStatLeagueTopReward : BaseHandler
 {
     public class NetworkHandlerStatLeagueData
     {
         public List<CommonObjectInfo> RewardList { get; set; }
     }
 
-    public class RootObject : NetworkHandler.DefaultMessage
+    public class RootObject : RootObjectBase
     {
         public RootObject()
         {
@@ -23,7 +23,7 @@ public class NetworkHandlerStatLeagueTopReward : IHandleNetMessage
         public NetworkHandlerStatLeagueData Data { get; set; }
     }
 
-    public bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
+    public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
     {
         try
         {
@@ -34,9 +34,9 @@ public class NetworkHandlerStatLeagueTopReward : IHandleNetMessage
             if (content == null)
                 return false;
 
-            if (content.IsResponseOK())
+            if (content.IsSuccess())
             {
-                content.PrintJson(protocol.ToString());
+                content.LogMessage(protocol.ToString());
 
                 // The rewards are synced before the message is queued, so listeners see the
                 // updated inventory.

@@ -7,9 +7,9 @@ using SimpleFramework;
 /// <summary>
 /// Handles the season statistics reply and rebuilds the season history in sorted form.
 /// </summary>
-public class NetworkHandlerStatSeason : IHandleNetMessage
+public class NetworkHandlerStatSeason : BaseHandler
 {
-    public class RootObject : NetworkHandler.DefaultMessage
+    public class RootObject : RootObjectBase
     {
         public GamePlayerHistory.StatSeasonData Data
 		{
@@ -18,7 +18,7 @@ public class NetworkHandlerStatSeason : IHandleNetMessage
 		}
     }
 
-    public bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
+    public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
     {
         try
         {
@@ -29,9 +29,9 @@ public class NetworkHandlerStatSeason : IHandleNetMessage
             if (content == null)
                 return false;
 
-            if (content.IsResponseOK())
+            if (content.IsSuccess())
             {
-                content.PrintJson(protocol.ToString());
+                content.LogMessage(protocol.ToString());
 
                 SyncStatSeasonHistory(content.Data);
 

@@ -7,9 +7,9 @@ using SimpleFramework;
 /// <summary>
 /// Handles the team statistics reply and stores history, favourite heroes and strategy cards.
 /// </summary>
-public class NetworkHandlerStatTeam : IHandleNetMessage
+public class NetworkHandlerStatTeam : BaseHandler
 {
-    public class RootObject : NetworkHandler.DefaultMessage
+    public class RootObject : RootObjectBase
     {
         public GamePlayerHistory.StatTeamData Data
 		{
@@ -18,7 +18,7 @@ public class NetworkHandlerStatTeam : IHandleNetMessage
 		}
     }
 
-    public bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
+    public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
     {
         try
         {
@@ -29,9 +29,9 @@ public class NetworkHandlerStatTeam : IHandleNetMessage
             if (content == null)
                 return false;
 
-            if (content.IsResponseOK())
+            if (content.IsSuccess())
             {
-                content.PrintJson(protocol.ToString());
+                content.LogMessage(protocol.ToString());
 
                 SyncStatTeamHistory(content.Data);
 

@@ -6,10 +6,10 @@ using System.Linq;
 /// <summary>
 /// Handles the team level-up reply and refreshes formation buffs for every team.
 /// </summary>
-public class NetworkHandlerTeamLevelUp : IHandleNetMessage
+public class NetworkHandlerTeamLevelUp : BaseHandler
 {
     #region CHILD_CLASS
-    public class RootObject : NetworkHandler.DefaultMessage
+    public class RootObject : RootObjectBase
     {
         public Data Data
         {
@@ -28,7 +28,7 @@ public class NetworkHandlerTeamLevelUp : IHandleNetMessage
     }
     #endregion
 
-    public bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
+    public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
     {
         try
         {
@@ -38,9 +38,9 @@ public class NetworkHandlerTeamLevelUp : IHandleNetMessage
             if (content == null)
                 return false;
 
-            if (content.IsResponseOK())
+            if (content.IsSuccess())
             {
-                content.PrintJson(protocol.ToString());
+                content.LogMessage(protocol.ToString());
 
                 // The first team in the list is taken as the main team for the player's own buff
                 // display; an empty list skips this step.

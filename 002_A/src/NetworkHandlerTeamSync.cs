@@ -7,10 +7,10 @@ using VALMEBEX.GameLogic.Data;
 /// <summary>
 /// Handles the team lineup sync and puts each team's five heroes into their slots.
 /// </summary>
-public class NetworkHandlerTeamSync : IHandleNetMessage
+public class NetworkHandlerTeamSync : BaseHandler
 {
     #region CHILD_CLASS
-    public class RootObject : NetworkHandler.DefaultMessage
+    public class RootObject : RootObjectBase
     {
         public Data Data
         {
@@ -29,7 +29,7 @@ public class NetworkHandlerTeamSync : IHandleNetMessage
     }
     #endregion
     
-    public bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
+    public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
     {
         try
         {
@@ -40,9 +40,9 @@ public class NetworkHandlerTeamSync : IHandleNetMessage
             if (content == null)
                 return false;
             
-            if (content.IsResponseOK())
+            if (content.IsSuccess())
             {
-                content.PrintJson(protocol.ToString());
+                content.LogMessage(protocol.ToString());
 
                 foreach (TeamInfo teamData in content.Data.TeamList)
                 {

@@ -4,9 +4,9 @@ using Newtonsoft.Json;
 /// <summary>
 /// Handles the reply to a team update; nothing is stored, only success or error feedback is given.
 /// </summary>
-public class NetworkHandlerTeamUpdate : IHandleNetMessage
+public class NetworkHandlerTeamUpdate : BaseHandler
 {
-    public bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
+    public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
     {
         try
         {
@@ -16,9 +16,9 @@ public class NetworkHandlerTeamUpdate : IHandleNetMessage
             if (content == null)
                 return false;
             
-            if (content.IsResponseOK())
+            if (content.IsSuccess())
             {
-                content.PrintJson(protocol.ToString());
+                content.LogMessage(protocol.ToString());
             }
             else
             {

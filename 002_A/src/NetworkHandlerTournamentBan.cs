@@ -6,14 +6,14 @@ using SimpleFramework;
 /// <summary>
 /// Handles the tournament ban reply and passes the resulting ban count to the UI.
 /// </summary>
-public class NetworkHandlerTournamentBan : IHandleNetMessage
+public class NetworkHandlerTournamentBan : BaseHandler
 {
     public class Data
     {
         public int BanCount { get; set; }
     }
 
-    public class RootObject : NetworkHandler.DefaultMessage
+    public class RootObject : RootObjectBase
     {
         public Data Data
         {
@@ -22,7 +22,7 @@ public class NetworkHandlerTournamentBan : IHandleNetMessage
         }
     }
 
-    public bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
+    public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
     {
         try
         {
@@ -33,9 +33,9 @@ public class NetworkHandlerTournamentBan : IHandleNetMessage
             if (content == null)
                 return false;
 
-            if (content.IsResponseOK())
+            if (content.IsSuccess())
             {
-                content.PrintJson(protocol.ToString());
+                content.LogMessage(protocol.ToString());
 
                 // A reply without Data throws here and is reported through the exception popup.
                 MessagingSystem.Instance.TriggerMessage(new TournamentBanReceiveMessage(content.Data.BanCount));

@@ -6,7 +6,7 @@ using Newtonsoft.Json;
 /// Handles the betting-list reply: stores the server's bet list, then tells the interface with the
 /// full reply data.
 /// </summary>
-public class NetworkHandlerTournamentBetList : NetworkHandler
+public class NetworkHandlerTournamentBetList : BaseHandler
 {
 	public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
 	{
@@ -22,9 +22,9 @@ public class NetworkHandlerTournamentBetList : NetworkHandler
 			{
 				result = false;
 			}
-			else if (rootObject.HasSucceeded())
+			else if (rootObject.IsSuccess())
 			{
-				rootObject.LogCurrency(protocol.ToString(), true, false);
+				rootObject.LogMessage(protocol.ToString(), true, false);
 				// The bet list is synced before the message is sent, so listeners read the updated
 				// component state.
 				GamePlayer.Instance.TournamentComponent.SyncBetList(rootObject.Data.BettingList);
@@ -81,7 +81,7 @@ public class NetworkHandlerTournamentBetList : NetworkHandler
 		}
 	}
 
-	public class RootObject : NetworkHandler.RootObject
+	public class RootObject : RootObjectBase
 	{
 		public NetworkHandlerTournamentBetList.Data Data
 		{

@@ -6,7 +6,7 @@ using Newtonsoft.Json;
 /// Handles the reply to placing a bet: updates the bet list and the remaining bet count, then
 /// notifies the interface.
 /// </summary>
-public class NetworkHandlerTournamentBetting : NetworkHandler
+public class NetworkHandlerTournamentBetting : BaseHandler
 {
 	public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
 	{
@@ -20,9 +20,9 @@ public class NetworkHandlerTournamentBetting : NetworkHandler
 			{
 				result = false;
 			}
-			else if (rootObject.HasSucceeded())
+			else if (rootObject.IsSuccess())
 			{
-				rootObject.LogCurrency(protocol.ToString(), true, false);
+				rootObject.LogMessage(protocol.ToString(), true, false);
 				// Both values come from the same reply so that the list and the count stay in
 				// step.
 				GamePlayer.Instance.TournamentComponent.SyncBetCount(rootObject.Data.BettingList, rootObject.Data.BettingCount);
@@ -76,7 +76,7 @@ public class NetworkHandlerTournamentBetting : NetworkHandler
 		}
 	}
 
-	public class RootObject : NetworkHandler.RootObject
+	public class RootObject : RootObjectBase
 	{
 		public NetworkHandlerTournamentBetting.Data Data
 		{

@@ -6,7 +6,7 @@ using Newtonsoft.Json;
 /// Handles the banned-hero list reply. Nothing is stored on the player; the list only goes to
 /// listeners.
 /// </summary>
-public class NetworkHandlerTournamentHeroList : NetworkHandler
+public class NetworkHandlerTournamentHeroList : BaseHandler
 {
 	public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
 	{
@@ -20,9 +20,9 @@ public class NetworkHandlerTournamentHeroList : NetworkHandler
 			{
 				result = false;
 			}
-			else if (rootObject.HasSucceeded())
+			else if (rootObject.IsSuccess())
 			{
-				rootObject.LogCurrency(protocol.ToString(), true, false);
+				rootObject.LogMessage(protocol.ToString(), true, false);
 				// A missing HeroList is passed on as null, because null values are ignored during
 				// deserialization.
 				MessagingSystem.Instance.TriggerMessage(new TournamentBannedHeroMessage(rootObject.Data.HeroList));
@@ -57,7 +57,7 @@ public class NetworkHandlerTournamentHeroList : NetworkHandler
 		}
 	}
 
-	public class RootObject : NetworkHandler.RootObject
+	public class RootObject : RootObjectBase
 	{
 		public NetworkHandlerTournamentHeroList.Data Data
 		{

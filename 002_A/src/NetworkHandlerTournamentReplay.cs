@@ -6,7 +6,7 @@ using Newtonsoft.Json;
 /// <summary>
 /// Handles the replay reply. The body is a MatchSetting, not the usual root object.
 /// </summary>
-public class NetworkHandlerTournamentReplay : NetworkHandler
+public class NetworkHandlerTournamentReplay : BaseHandler
 {
 	public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
 	{

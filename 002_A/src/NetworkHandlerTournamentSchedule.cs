@@ -7,7 +7,7 @@ using Newtonsoft.Json;
 /// Handles the tournament schedule reply and stores the whole Data block on the tournament
 /// component.
 /// </summary>
-public class NetworkHandlerTournamentSchedule : NetworkHandler
+public class NetworkHandlerTournamentSchedule : BaseHandler
 {
 	public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
 	{
@@ -21,9 +21,9 @@ public class NetworkHandlerTournamentSchedule : NetworkHandler
 			{
 				result = false;
 			}
-			else if (rootObject.HasSucceeded())
+			else if (rootObject.IsSuccess())
 			{
-				rootObject.LogCurrency(protocol.ToString(), true, false);
+				rootObject.LogMessage(protocol.ToString(), true, false);
 				GamePlayer.Instance.TournamentComponent.SyncSchedule(rootObject.Data);
 				// This success path does not hide the loading indicator, unlike the other
 				// handlers.
@@ -121,7 +121,7 @@ public class NetworkHandlerTournamentSchedule : NetworkHandler
 		}
 	}
 
-	public class RootObject : NetworkHandler.RootObject
+	public class RootObject : RootObjectBase
 	{
 		public NetworkHandlerTournamentSchedule.Data Data
 		{

@@ -6,7 +6,7 @@ using Newtonsoft.Json;
 /// Handles the schedule detail reply, which is a list of team infos synced onto the tournament
 /// component.
 /// </summary>
-public class NetworkHandlerTournamentScheduleDetail : NetworkHandler
+public class NetworkHandlerTournamentScheduleDetail : BaseHandler
 {
 	public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
 	{
@@ -20,9 +20,9 @@ public class NetworkHandlerTournamentScheduleDetail : NetworkHandler
 			{
 				result = false;
 			}
-			else if (rootObject.HasSucceeded())
+			else if (rootObject.IsSuccess())
 			{
-				rootObject.LogCurrency(protocol.ToString(), true, false);
+				rootObject.LogMessage(protocol.ToString(), true, false);
 				// Sync runs before the notification so that listeners see the new detail.
 				GamePlayer.Instance.TournamentComponent.SyncScheduleDetail(rootObject.Data);
 				MessagingSystem.Instance.TriggerMessage(new TournamentScheduleDetailMessage());
@@ -57,7 +57,7 @@ public class NetworkHandlerTournamentScheduleDetail : NetworkHandler
 		}
 	}
 
-	public class RootObject : NetworkHandler.RootObject
+	public class RootObject : RootObjectBase
 	{
 		public NetworkHandlerTournamentScheduleDetail.Data Data
 		{

@@ -6,7 +6,7 @@ using Newtonsoft.Json;
 /// Handles the reply to setting the team strategy, copying stance, target and cards onto the local
 /// player's info.
 /// </summary>
-public class NetworkHandlerTournamentSetStrategy : NetworkHandler
+public class NetworkHandlerTournamentSetStrategy : BaseHandler
 {
 	public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
 	{
@@ -20,9 +20,9 @@ public class NetworkHandlerTournamentSetStrategy : NetworkHandler
 			{
 				result = false;
 			}
-			else if (rootObject.HasSucceeded())
+			else if (rootObject.IsSuccess())
 			{
-				rootObject.LogCurrency(protocol.ToString(), true, false);
+				rootObject.LogMessage(protocol.ToString(), true, false);
 				TournamentSchedulePlayerInfoExtended myPlayerInfo = GamePlayer.Instance.TournamentComponent.GetMyPlayerInfo();
 				// Without local player info the fields are not updated, but the compare view is
 				// still closed.
@@ -120,7 +120,7 @@ public class NetworkHandlerTournamentSetStrategy : NetworkHandler
 		}
 	}
 
-	public class RootObject : NetworkHandler.RootObject
+	public class RootObject : RootObjectBase
 	{
 		public NetworkHandlerTournamentSetStrategy.Data Data
 		{

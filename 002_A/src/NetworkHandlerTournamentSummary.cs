@@ -4,7 +4,7 @@ using System.Linq;
 using Assets.GameClient.Script.Base;
 using Newtonsoft.Json;
 
-public class NetworkHandlerTournamentSummary : NetworkHandler
+public class NetworkHandlerTournamentSummary : BaseHandler
 {
 	public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
 	{
@@ -34,9 +34,9 @@ public class NetworkHandlerTournamentSummary : NetworkHandler
 				if (array.Length != 1)
 				{
 					NetworkHandlerTournamentSummary.RootObject rootObject = JsonConvert.DeserializeObject<NetworkHandlerTournamentSummary.RootObject>(array[1], jsonSerializerSettings);
-					if (rootObject.HasSucceeded())
+					if (rootObject.IsSuccess())
 					{
-						rootObject.LogCurrency(protocol.ToString(), true, false);
+						rootObject.LogMessage(protocol.ToString(), true, false);
 						GamePlayer.Instance.TournamentComponent.SyncRewardInfo(summary.MatchNo, rootObject.Data.TournamentRewardBonus);
 						this.ShowGoldRewardPopup(rootObject.Data.NewObjectList);
 						// Inside the tournament battle scene the result popup is shown; anywhere
@@ -161,7 +161,7 @@ public class NetworkHandlerTournamentSummary : NetworkHandler
 		}
 	}
 
-	public class RootObject : NetworkHandler.RootObject
+	public class RootObject : RootObjectBase
 	{
 		public NetworkHandlerTournamentSummary.Data Data
 		{

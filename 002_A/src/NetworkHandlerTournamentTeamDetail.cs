@@ -5,7 +5,7 @@ using Newtonsoft.Json;
 /// <summary>
 /// Handles the team detail reply by syncing the whole Data block and then notifying the interface.
 /// </summary>
-public class NetworkHandlerTournamentTeamDetail : NetworkHandler
+public class NetworkHandlerTournamentTeamDetail : BaseHandler
 {
 	public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
 	{
@@ -19,9 +19,9 @@ public class NetworkHandlerTournamentTeamDetail : NetworkHandler
 			{
 				result = false;
 			}
-			else if (rootObject.HasSucceeded())
+			else if (rootObject.IsSuccess())
 			{
-				rootObject.LogCurrency(protocol.ToString(), true, false);
+				rootObject.LogMessage(protocol.ToString(), true, false);
 				GamePlayer.Instance.TournamentComponent.SyncTeamDetail(rootObject.Data);
 				MessagingSystem.Instance.TriggerMessage(new TournamentTeamDetailMessage());
 				SceneManager.Instance.ShowNetLoading(false, false, string.Empty);
@@ -144,7 +144,7 @@ public class NetworkHandlerTournamentTeamDetail : NetworkHandler
 		}
 	}
 
-	public class RootObject : NetworkHandler.RootObject
+	public class RootObject : RootObjectBase
 	{
 		public NetworkHandlerTournamentTeamDetail.Data Data
 		{

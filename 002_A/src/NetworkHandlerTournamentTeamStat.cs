@@ -5,7 +5,7 @@ using Newtonsoft.Json;
 /// <summary>
 /// Handles the team stat reply; per-hero stats keyed by int are only passed on to listeners.
 /// </summary>
-public class NetworkHandlerTournamentTeamStat : NetworkHandler
+public class NetworkHandlerTournamentTeamStat : BaseHandler
 {
 	public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
 	{
@@ -19,9 +19,9 @@ public class NetworkHandlerTournamentTeamStat : NetworkHandler
 			{
 				result = false;
 			}
-			else if (rootObject.HasSucceeded())
+			else if (rootObject.IsSuccess())
 			{
-				rootObject.LogCurrency(protocol.ToString(), true, false);
+				rootObject.LogMessage(protocol.ToString(), true, false);
 				// Data.Team is not stored on the player component.
 				MessagingSystem.Instance.TriggerMessage(new TournamentTeamStatMessage(rootObject.Data.Team));
 				SceneManager.Instance.ShowNetLoading(false, false, string.Empty);
@@ -54,7 +54,7 @@ public class NetworkHandlerTournamentTeamStat : NetworkHandler
 		}
 	}
 
-	public class RootObject : NetworkHandler.RootObject
+	public class RootObject : RootObjectBase
 	{
 		public NetworkHandlerTournamentTeamStat.Data Data
 		{

@@ -4,7 +4,7 @@ using Newtonsoft.Json;
 /// <summary>
 /// Handles the tutorial starter item reply. The tutorial starts on success and also on error -3.
 /// </summary>
-public class NetworkHandlerTutorialStartItem : NetworkHandler
+public class NetworkHandlerTutorialStartItem : BaseHandler
 {
 	public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
 	{
@@ -14,10 +14,10 @@ public class NetworkHandlerTutorialStartItem : NetworkHandler
 			// Unlike the other handlers, there is no null check, so a null body throws and ends in
 			// the catch block.
 			NetworkHandlerTutorialStartItem.RootObject rootObject = JsonConvert.DeserializeObject<NetworkHandlerTutorialStartItem.RootObject>(strMessage);
-			if (rootObject.HasSucceeded())
+			if (rootObject.IsSuccess())
 			{
 				CommonUIManager.Instance.SetTutorialScreen(false);
-				rootObject.LogCurrency(protocol.ToString(), true, false);
+				rootObject.LogMessage(protocol.ToString(), true, false);
 				TutorialManager.Instance.OnStartTutorial();
 			}
 			else
@@ -51,7 +51,7 @@ public class NetworkHandlerTutorialStartItem : NetworkHandler
 	{
 	}
 
-	public class RootObject : NetworkHandler.RootObject
+	public class RootObject : RootObjectBase
 	{
 		public NetworkHandlerTutorialStartItem.Data Data
 		{

@@ -4,12 +4,12 @@ public class NetworkHandlerTutorialUpdate : BaseHandler
 	{
 	}
 
-	public class RootObject : BaseRootObject
+	public class RootObject : RootObjectBase
 	{
 		public Data Data { get; set; }
 	}
 
-	public bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
+	public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
 	{
 		try
 		{
