@@ -361,7 +361,7 @@ public class AccountCreateCutscene : CutsceneBase
 
         // The account is created with the stored nickname and the chosen team; the reply moves the
         // flow on through SignupNameMessage.
-        AccountRequest.CreateAccount(GamePlayer.Instance.PlayerName, selectedTeamId, NPAManager.Instance.qwNPSN, NPAManager.Instance.strNPToken);
+        SendManager.SendAuthSignup(GamePlayer.Instance.PlayerName, NPAManager.Instance.qwNPSN, NPAManager.Instance.strNPToken, selectedTeamId);
         TapjoyManager.TrackFunnelEvent(7);
     }
 

@@ -143,7 +143,7 @@ public class AreaRewardPopup : MonoBehaviour
         if (GamePlayer.Instance.CanReceiveItemList(RewardItems, false, out notReceivableItem))
         {
             SceneManager.Instance.ShowNetLoading(true);
-            GamePlayer.Instance.NetworkHandlerPVEReceiveArea(AreaTable.AreaId, StarCount);
+            SendManager.SendPVEAreaReward(AreaTable.AreaId, StarCount);
         }
         else
         {

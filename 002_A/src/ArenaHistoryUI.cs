@@ -38,7 +38,7 @@ public class ArenaHistoryUI : PanelBase
 		// The loading overlay is shown here and is expected to be cleared once the history
 		// response is handled.
 		SceneManager.Instance.ShowNetLoading(true);
-		NetworkManager.Instance.requestArenaHistory();
+		SendManager.SendArenaHistory();
 	}
 	private bool HandleArenaHistoryRefreshMessage(BaseMessage msg)
 	{

@@ -107,7 +107,7 @@ public class ArenaHistoryUnitUI : MonoBehaviour
 		GamePlayer.Instance.ArenaComponent.LevelUpDown = LevelUpDown;
 		GamePlayer.Instance.ArenaComponent.IsReplay = true;
 
-		NetworkManager.Instance.requestArenaVsData(VsAccountNo, BattleTime, 1);
+		SendManager.SendArenaReplay(VsAccountNo, BattleTime, 1);
 	}
 	public void UpdateBattleTime()
 	{

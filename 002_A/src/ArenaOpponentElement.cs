@@ -122,7 +122,7 @@ public class ArenaOpponentElement : MonoBehaviour
 		if (OpponentAccountNo != GamePlayer.Instance.AccountId)
 		{
 			SceneManager.Instance.ShowNetLoading(true);
-			NetworkManager.Instance.requestArenaTargetUserInfo(OpponentAccountNo);
+			SendManager.SendArenaRankingInfo(OpponentAccountNo);
 		}
 		else
 		{

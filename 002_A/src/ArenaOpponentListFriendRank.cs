@@ -11,7 +11,7 @@ public class ArenaOpponentListFriendRank : ArenaOpponentListRank
 	public override void Init()
 	{
 		SceneManager.Instance.ShowNetLoading(true);
-		NetworkManager.Instance.requestArenaFriendRanking();
+		SendManager.SendArenaRankingFriendList();
 	}
 
 	protected override bool HandleArenaRefreshRankingMessage(BaseMessage msg)
@@ -46,7 +46,7 @@ public class ArenaOpponentListFriendRank : ArenaOpponentListRank
 		if (null != lastAccountList && lastAccountList.Count > 0 && !WaitingMore && !NoMore)
 		{
 			SceneManager.Instance.ShowNetLoading(true);
-			NetworkManager.Instance.requestArenaFriendMoreRanking(lastAccountList);
+			SendManager.SendArenaRankingMore(lastAccountList);
 			WaitingMore = true;
 		}
 	}

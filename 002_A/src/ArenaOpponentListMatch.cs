@@ -118,7 +118,7 @@ public class ArenaOpponentListMatch : ArenaOpponentListCompoBase
 		if(GamePlayer.Instance.ArenaComponent.IsCoolTimeOk())
 		{
 			SceneManager.Instance.ShowNetLoading(true);
-			NetworkRequestMaker.arena_recommendteam();
+			SendManager.SendArenaRecommend();
 		}
 		else
 		{

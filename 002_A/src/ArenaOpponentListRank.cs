@@ -62,7 +62,7 @@ public class ArenaOpponentListRank : ArenaOpponentListCompoBase
 	public override void Init()
 	{
 		SceneManager.Instance.ShowNetLoading(true);
-		NetworkRequestMaker.arena_refresh_ranking();
+		SendManager.SendArenaRankingList();
 	}
 
 	#region Messages
@@ -145,7 +145,7 @@ public class ArenaOpponentListRank : ArenaOpponentListCompoBase
 		if(refreshedList != null && refreshedList.Count > 0 && WaitingMore == false && NoMore == false)
 		{
 			SceneManager.Instance.ShowNetLoading(true);
-			NetworkRequestMaker.arena_refresh_ranking_more(refreshedList);
+			SendManager.SendArenaRankingMore(refreshedList);
 			WaitingMore = true;
 		}
 	}

@@ -416,7 +416,7 @@ public class HeroInfoPopupSkillLevelUpUI : MonoBehaviour
         base.gameObject.SetActive(false);
         // The server receives a 1-based skill slot, while slot is 0-based in this class, as in the
         // "D3" icon path, which uses slot + 1.
-        NetworkLayer.GameServer.HeroSkillUpgradeReq(this.heroIndex, this.skillSlot + 1);
+        SendManager.SendHeroSkillUp(this.heroIndex, this.skillSlot + 1);
         SceneManager.Instance.ShowNetLoading(true, false, string.Empty);
     }
 }
@@ -521,7 +521,7 @@ public class HeroInfoPopupSkinUI : HeroInfoSkinTabBase
         if (!playerHero.IsSkinSynced)
         {
             SceneManager.Instance.ShowNetLoading(true, false, string.Empty);
-            NetworkLayer.GameServer.OptionListReq(this.SelectedHeroIndex);
+            SendManager.SendSkinList(this.SelectedHeroIndex);
         }
         this.RefreshCurrencies();
         this.RefreshSkinThumbList(playerHero, playerHero.HeroId, true);
@@ -564,14 +564,14 @@ public class HeroInfoPopupSkinUI : HeroInfoSkinTabBase
             {
                 int slot = hero.FindSkinIdxBySkinId(this.SelectedSkinId);
                 SceneManager.Instance.ShowNetLoading(true, false, string.Empty);
-                NetworkLayer.GameServer.SkinConfigReq(this.SelectedHeroIndex, slot);
+                SendManager.SendSkinSet(this.SelectedHeroIndex, slot);
             }
             else
             {
                 // When the selected skin is not owned, the option list is requested again rather
                 // than an equip request being sent.
                 SceneManager.Instance.ShowNetLoading(true, false, string.Empty);
-                NetworkLayer.GameServer.OptionListReq(this.SelectedHeroIndex);
+                SendManager.SendSkinList(this.SelectedHeroIndex);
                 DebugTools.LogError(string.Format("You Don't Have Skin[ {0} ] To Set", this.SelectedSkinId));
             }
         }
@@ -593,7 +593,7 @@ public class HeroInfoPopupSkinUI : HeroInfoSkinTabBase
     private void ConfirmSkinBuy()
     {
         SceneManager.Instance.ShowNetLoading(true, false, string.Empty);
-        NetworkLayer.GameServer.SkinBuyReq(this.SelectedHeroIndex, this.SelectedSkinId);
+        SendManager.SendSkinBuy(this.SelectedHeroIndex, this.SelectedSkinId);
     }
 
     protected override PlayerHero GetPlayerHero()

@@ -98,7 +98,7 @@ public class AttendEventPanel : PanelBase
         {
             // When attendance is still needed the days wait for AttendEventAttendMessage;
             // otherwise they show at once.
-            A.ic.byi();
+            SendManager.SendAttendEvent_Attend();
             SceneManager.Instance.ShowNetLoading(true, false, string.Empty);
         }
         else

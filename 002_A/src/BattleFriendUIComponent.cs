@@ -81,7 +81,7 @@ public class BattleFriendUIComponent : BattleLeagueUIComponent
             // Battle length is sent in seconds, converted from the summary's end frame.
             var ts = VALMEBEX.GameLogic.Services.TimeService.LogicFrameToTimeSpan(summary.EndFrame);
             var jsondata = JsonConvert.SerializeObject(summary);
-            WebSocketCommunicator.Instance.VerifyGameFriend(GamePlayer.Instance.FriendComponent.SelectedFriendId, (float)ts.TotalSeconds, WWW.EscapeURL(jsondata));
+            SendManager.SendFriendMissionBattle(GamePlayer.Instance.FriendComponent.SelectedFriendId, (float)ts.TotalSeconds, WWW.EscapeURL(jsondata));
         }
         else
         {

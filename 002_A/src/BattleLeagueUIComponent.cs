@@ -345,7 +345,7 @@ public class BattleLeagueUIComponent : BattleUIComponent
                 SceneManager.Instance.ShowNetLoading();
                 // The reply comes back as a LeagueSetSummaryMessage, handled in
                 // HandleLeagueSetSummaryMessage.
-                WebSocketCommunicator.Instance.LeagueSetSummary(metaData.DayOfWeek, metaData.HourIndex, metaData.Round);
+                SendManager.SendLeagueSetSummary(metaData.DayOfWeek, metaData.HourIndex, metaData.Round);
             }
         }
         else

@@ -243,7 +243,7 @@ public class BattleTournamentUIComponent : BattleUIComponent
         if (GamePlayer.Instance.TournamentComponent.IsRewardAvailable(metadata.MatchId) || isPlayerMatch)
         {
             SceneManager.Instance.ShowNetLoading();
-            NetworkRequestDispatcher.Instance.BattleResult(metadata.MatchId);
+            SendManager.SendTournamentSummary(metadata.MatchId);
         }
         else
         {

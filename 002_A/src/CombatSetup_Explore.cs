@@ -180,7 +180,7 @@ public class CombatSetup_Explore : CombatSetupBase
 			SetMatchSetting();
 			SoundEffectManager.Instance.PlayClip("sfx_click_movescene");
 			TapjoyManager.TrackTapjoyCustomEventPve(mOpponentTeamId, tactics.Order, tactics.InitialTargetHeroId);
-			GamePlayer.Instance.PVEComponent.SendPVEBattle(mOpponentTeamId);
+			SendManager.SendPVEIsPossibleStage(mOpponentTeamId);
 			SceneManager.Instance.ShowNetLoading(true);
 		}
 		else

@@ -307,7 +307,7 @@ public class ConquestDetailNew : MonoBehaviour
         {
             SceneManager.Instance.ShowNetLoading(true, false, string.Empty);
 
-            GameServerConnectionManager.Conquest.SendUserMessage_Conquest_StartConquest(ConquestIdx, SelectedHeroes, friendList);
+            SendManager.SendConquestSend(ConquestIdx, SelectedHeroes, friendList);
 
             var extraInfo = string.Format("{0};{1}", "토벌", TapjoyManager.GetCommonInfoString(true));
             TapjoyManager.TrackScenarioEvent(TapjoyManager.CustomEventScenarioCategory.Etc, GamePlayer.Instance.PlayerRank.ToString(), extraInfo);
@@ -357,7 +357,7 @@ public class ConquestDetailNew : MonoBehaviour
                 {
                     SceneManager.Instance.ShowNetLoading(true, false, string.Empty);
 
-                    GameServerConnectionManager.Conquest.SendUserMessage_Conquest_EndConquest(ConquestIdx);
+                    SendManager.SendConquestReward(ConquestIdx);
                 }
             }
             else
@@ -379,7 +379,7 @@ public class ConquestDetailNew : MonoBehaviour
                 {
                     SceneManager.Instance.ShowNetLoading(true, false, string.Empty);
 
-                    GameServerConnectionManager.Conquest.SendUserMessage_Conquest_EndConquest(ConquestIdx);
+                    SendManager.SendConquestReward(ConquestIdx);
                 }
                 else
                 {
@@ -390,7 +390,7 @@ public class ConquestDetailNew : MonoBehaviour
             {
                 SceneManager.Instance.ShowNetLoading(true, false, string.Empty);
 
-                GameServerConnectionManager.Conquest.SendUserMessage_Conquest_EndConquest(ConquestIdx);
+                SendManager.SendConquestReward(ConquestIdx);
             }
         }
     }

@@ -110,7 +110,7 @@ public class ConquestFriendsSelector : PanelBase
         {
             SceneManager.Instance.ShowNetLoading(true, false, string.Empty);
 
-            GameServerConnectionManager.Conquest.SendUserMessage_Conquest_GetFriend();
+            SendManager.SendConquestFriendList();
         }
     }
 

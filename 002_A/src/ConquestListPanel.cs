@@ -320,7 +320,7 @@ public class ConquestListPanel : MonoBehaviour
             // The loading overlay stays up until the server reply; the refresh then comes in
             // through the conquest messages.
             SceneManager.Instance.ShowNetLoading(true, false, string.Empty);
-            ConquestMgr.FinishConquestAll();
+            SendManager.SendConquestRewardAll();
         }
         else
         {

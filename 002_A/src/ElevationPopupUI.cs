@@ -306,7 +306,7 @@ public class ElevationPopupUI : PanelBase
 			string customEventInfo = string.Format("승급;{0};{1}", this.tapjoyCustomEventTrackString, TapjoyManager.GetCommonInfoString(false));
 			TapjoyManager.TrackItemEvent(TapjoyManager.CustomEventItemCategory.Equipment, GamePlayer.Instance.PlayerRank.ToString(), customEventInfo);
 			SoundEffectManager.Instance.PlayClip("sfx_ui_button_ok", true);
-			PacketSender.SendEquipmentElevation(this.BaseEquipmentIndex);
+			SendManager.SendEquipmentElevation(this.BaseEquipmentIndex);
 			// Loading overlay waits for EquipmentElevationCompleteMessage.
 			SceneManager.Instance.ShowNetLoading(true, false, string.Empty);
 		}

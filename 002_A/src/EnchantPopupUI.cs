@@ -814,7 +814,7 @@ public class EnchantPopupUI : ItemListComponent
 		TapjoyManager.PrepareTrackTapjoyCustomEventEnchant(mItemIndex, materials, mEnchantCost);
 
         SoundEffectManager.Instance.PlayClip("sfx_ui_button_ok");
-		A.ic.bui(mItemIndex, materials[0], materials[1], materials[2],
+		SendManager.SendEquipmentEnchant(mItemIndex, materials[0], materials[1], materials[2],
 			materials[3], materials[4]);
 
 		SceneManager.Instance.ShowNetLoading(true);

@@ -142,7 +142,7 @@ public class FormationBuffLevelUpPopup : PanelBase
 
 		SceneManager.Instance.ShowNetLoading(true);
 
-		PlayerNetManager.Instance.SendPlayerFormationBuffLevelUp(mPositionType);
+		SendManager.SendTeamLevelUp(mPositionType);
 		
 		gameObject.SetActive(false);
         SceneManager.Instance.UnregisterPanel(this);

@@ -159,7 +159,7 @@ public class ProfileThumb : MonoBehaviour
           {
             SetHeroThumb(MainHero.HeroId);
             MessagingSystem.Instance.AttachListener(typeof(RefreshSkinListMessage), new MessageHandlerDelegate(HandleRefreshSkinListMessage));
-            NetworkService.Instance.UpdateSkinList(MainHero.HeroIndex);
+            SendManager.SendSkinList(MainHero.HeroIndex);
           }
         }
         else

@@ -431,14 +431,14 @@ public partial class GamePlayer
 		// indicator is shown in that case.
 		if (!File.Exists(localJsonPath))
 		{
-			Network_Game.RequestLeagueBattle(CurrentMatchSetting.Metadata.DayOfWeek, CurrentMatchSetting.Metadata.HourIndex, CurrentMatchSetting.Metadata.Round);
+			SendManager.SendLeagueSetSummary(CurrentMatchSetting.Metadata.DayOfWeek, CurrentMatchSetting.Metadata.HourIndex, CurrentMatchSetting.Metadata.Round);
 			SceneManager.Instance.ShowNetLoading();
 		}
 	}
 
 	private void OnValidateTournamentResultFailed()
 	{
-		Network_Game.RequestTournamentBattle(CurrentMatchSetting.Metadata.MatchId);
+		SendManager.SendTournamentSummary(CurrentMatchSetting.Metadata.MatchId);
 		SceneManager.Instance.ShowNetLoading();
 	}
 
@@ -524,7 +524,7 @@ public partial class GamePlayer
 			int i = (int)slot - 1;
 			if (i < itemList.Count)
 				itemList[i] = itemIndex;
-			Network_Game.RequestItemWear(heroIndex, itemList);
+			SendManager.SendHeroSetEquipment(heroIndex, itemList);
 			SceneManager.Instance.ShowNetLoading();
 		}
 	}
@@ -546,7 +546,7 @@ public partial class GamePlayer
 				// Writing 0 into the slot marks it empty in the list sent to the server.
 				if (i < itemList.Count)
 					itemList[i] = 0;
-				Network_Game.RequestItemWear(item.EquipedHeroIndex, itemList);
+				SendManager.SendHeroSetEquipment(item.EquipedHeroIndex, itemList);
 				SceneManager.Instance.ShowNetLoading();
 			}
 		}
@@ -1346,7 +1346,7 @@ public partial class GamePlayer
 						}
 						
 						// 둘러보기 이벤트 - 모든 영웅 획득하기 갱신 신호
-						Network_Game.LoadAllEventList();
+						SendManager.SendMissionList();
 						GamePlayer.Instance.MissionComponent.InitNewHeroMissions(objectList[i].Idx);
 
 						string trackString = "{0};{1};{2}";

@@ -381,7 +381,7 @@ public class GamePlayerArena
 		if(IsValid())
 		{
 			SceneManager.Instance.ShowNetLoading(true, false, string.Empty);
-			ArenaProtocol.SendSetTeam(CreateTeamString(1), CreateTeamString(2), CreateTeamString(3));
+			SendManager.SendArenaSetTeam(CreateTeamString(1), CreateTeamString(2), CreateTeamString(3));
 		}
 	}
 	
@@ -395,7 +395,7 @@ public class GamePlayerArena
 				// otherwise. Exceptions are shown to the player and reported as false.
 				if(MyArenaInfo.BattleCoolDateTime < GamePlayer.Instance.serverTime)
 				{
-					ArenaProtocol.SendArenaBattle(opponentAccountNo, stance, opponentArenaRank, MyArenaInfo.ArenaRank,
+					SendManager.SendArenaBattle(opponentAccountNo, stance, opponentArenaRank, MyArenaInfo.ArenaRank,
 					                              CreateTeamString(1), CreateTeamString(2), CreateTeamString(3));
 					return true;
 				}
@@ -437,7 +437,7 @@ public class GamePlayerArena
 	{
 		++VsSetNo;
 		SceneManager.Instance.ShowNetLoading(true, false, string.Empty);
-		ArenaProtocol.SendNextSetReplay(VsAccountNo, VsBattleTime, VsSetNo);
+		SendManager.SendArenaReplay(VsAccountNo, VsBattleTime, VsSetNo);
 	}
 	
 	public IList<int> FindTeamHeroIndexList(int teamSequence)

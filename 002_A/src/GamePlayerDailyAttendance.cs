@@ -77,7 +77,7 @@ public class GamePlayerDailyAttendance {
 
 		int day = GetNextRewardDay();
 		if(day > 0) {
-			A.NetworkHandlerDailyAttendance.RequestReward(day);
+			SendManager.SendEventDailyAttendanceReward(day);
 		}
 	}
 

@@ -128,7 +128,7 @@ public class GamePlayerShop
             // the next hour changes.
             HeroConditionLoadedTime = DateTime.Now;
             // 결제 조건이 서버 시간과 미묘하게 차이나므로, 주기적으로 새로고침
-            NetworkService.RequestHeroBuyCondition();
+            SendManager.SendShopPurchasingCondition();
             // The loading overlay is shown here and must be hidden by whoever handles the
             // condition response.
             SceneManager.Instance.ShowNetLoading(true, false, string.Empty);

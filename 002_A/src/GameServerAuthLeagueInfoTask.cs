@@ -29,7 +29,7 @@ internal class GameServerAuthLeagueInfoTask : SessionTask
         JObject req = new JObject (
                           new JProperty ("d", day)
                       );
-        return CommunicationManager.nm_instance.SendLeagueGameMessage (Protocol.League, HandleMessage, "auth", "leagueinfo", req.ToString (Newtonsoft.Json.Formatting.None));
+        return SendManager.SendLeague(day, HandleMessage);
     }
 
     private bool HandleMessage (Protocol p, string strMessage, byte[] bytes)

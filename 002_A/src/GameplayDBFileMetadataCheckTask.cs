@@ -35,7 +35,7 @@ internal class GameplayDBFileMetadataCheckTask : SessionTask
                                                new Newtonsoft.Json.Linq.JProperty ("locale", lang)
                                            );
         
-        return CommunicationManager.nm_instance.SendMessage (Protocol.AuthRawData, HandleMessage, "meta", "info", req.ToString (Newtonsoft.Json.Formatting.None));
+        return SendManager.SendMetaInfo(HandleMessage, req.ToString (Newtonsoft.Json.Formatting.None));
     }
     
     private bool HandleMessage (Protocol p, string message, byte[] bytes)

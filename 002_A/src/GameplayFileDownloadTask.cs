@@ -86,7 +86,7 @@ internal class GameplayFileDownloadTask : SessionTask
     private int SendRequestFile ()
     {
         string param = DataFileManager.Instance.GetRawDataDownloadJsonString ();
-        return CommunicationManager.nm_instance.SendMessage (Protocol.AuthRawData, HandleRequestFileMessage, "meta", "rawdata", param);
+        return SendManager.SendMetaRawData(HandleRequestFileMessage, param);
     }
     
     private bool HandleRequestFileMessage (Protocol p, string message, byte[] bytes)

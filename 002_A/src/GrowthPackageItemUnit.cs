@@ -109,7 +109,7 @@ public class GrowthPackageItemUnit : MonoBehaviour
 					// Recorded before the request so the reply can be matched to this mission.
 					GamePlayer.Instance.MissionComponent.idProcessingMissionReward = MissionId;
 					SceneManager.Instance.ShowNetLoading(true, false, string.Empty);
-					NetworkManager.Instance.REQ_GrowMissionReceiveReward(MissionId);
+					SendManager.SendMissionGrowPackageReward(MissionId);
 				}
 				else
 				{

@@ -398,7 +398,7 @@ public class HeroInfoPopupBaseInfoUI : MonoBehaviour
 
     private void SendRecommendEquip(List<int> recommendedItemList)
     {
-        EquipRequest.SendEquipItems(this.playerHeroCache.HeroIndex, recommendedItemList);
+        SendManager.SendHeroSetEquipment(this.playerHeroCache.HeroIndex, recommendedItemList);
         SceneManager.Instance.ShowNetLoading(true);
     }
 
@@ -415,7 +415,7 @@ public class HeroInfoPopupBaseInfoUI : MonoBehaviour
             unEquipList.Add(0);
         }
 
-        EquipRequest.SendEquipItems(this.playerHeroCache.HeroIndex, unEquipList);
+        SendManager.SendHeroSetEquipment(this.playerHeroCache.HeroIndex, unEquipList);
         SceneManager.Instance.ShowNetLoading(true);
     }
 

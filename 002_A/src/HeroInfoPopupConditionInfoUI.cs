@@ -682,7 +682,7 @@ public class HeroInfoPopupConditionInfoUI : PanelBase
         Dictionary<int, CommonItemObject> commonItems = GamePlayer.Instance.InvenCommonItemComponent.GetInvenItems((int)CommonItemKind.CONDITION_RECOVERY_ITEM);
         // The inventory is read again at confirm time. The ConditionUpMessage reply later triggers
         // Init, which redraws the panel.
-        HeroRequest.ReqHeroConditionUp(currentHeroIndex, commonItems.Values.ElementAt(0).ObjectId);
+        SendManager.SendHeroConditionUp(currentHeroIndex, commonItems.Values.ElementAt(0).ObjectId);
     }
 
     void InitConditionRestoreButton()

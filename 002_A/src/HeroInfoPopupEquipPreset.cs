@@ -369,7 +369,7 @@ public class HeroInfoPopupEquipPreset : PanelBase
             }
         }
 
-        HeroProtocol.SendEquip(SelectedHeroIndex, list);
+        SendManager.SendHeroSetEquipment(SelectedHeroIndex, list);
         // The panel hides right away. The equip result arrives asynchronously behind the network
         // loading overlay.
         SceneManager.Instance.ShowNetLoading(true, false, string.Empty);

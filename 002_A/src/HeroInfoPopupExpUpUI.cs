@@ -264,7 +264,7 @@ public class HeroInfoPopupExpUpUI : PanelBase
             listOfObjectId.Remove (listOfObjectId.Length - 1, 1);    // Remove last ","
             listOfAmount.Remove (listOfAmount.Length - 1, 1);        // Remove last ","
         
-            HeroProtocol.SendLevelUp(currentHeroIndex, listOfObjectId.ToString(), listOfAmount.ToString());
+            SendManager.SendHeroExpUp(currentHeroIndex, listOfObjectId.ToString(), listOfAmount.ToString());
             SceneManager.Instance.ShowNetLoading (true, false, string.Empty);
 
             Hide();

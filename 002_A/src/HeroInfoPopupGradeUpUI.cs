@@ -203,7 +203,7 @@ public class HeroInfoPopupGradeUpUI : PanelBase
     private void OnConfirmCommon(int totalCost)
     {
         // The index is read for the request before it is cleared on the next line.
-        ISBus.QueryService().RequestHeroGradeUp(HeroIndex, totalCost);
+        SendManager.SendHeroGradeUp(HeroIndex, totalCost);
         HeroIndex = 0;
         SoundEffectManager.Instance.PlayClip("sfx_click", true);
         gameObject.SetActive(false);

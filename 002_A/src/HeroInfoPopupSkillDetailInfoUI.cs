@@ -248,7 +248,7 @@ public class HeroInfoPopupSkillDetailInfoUI : HeroInfoPopupSkillDetailCommon
         if (playerHeroCache != null)
         {
             // The server request uses a one-based skill slot.
-            ISBus.QueryService().RequestHeroSkillLevelupReq(playerHeroCache.HeroIndex, (selectedSkillSlot + 1));
+            SendManager.SendHeroSkillUp(playerHeroCache.HeroIndex, (selectedSkillSlot + 1));
             SceneManager.Instance.ShowNetLoading(true);
         }
     }

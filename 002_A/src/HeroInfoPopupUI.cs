@@ -1093,7 +1093,7 @@ public class HeroInfoPopupUI : PanelBase, IPoolableComponent
             // The loading overlay is shown before the request, to block input until the server
             // answers.
             SceneManager.Instance.ShowNetLoading(true);
-            NetworkService.Instance.RequestGradeUpCounterReduction(playerHeroCache.HeroIndex, remainCount);
+            SendManager.SendHeroGradeUp(playerHeroCache.HeroIndex, remainCount);
         }
         else
         {

@@ -77,7 +77,7 @@ public class HeroStatisticsUI : MonoBehaviour
 		// the rows keep what they showed before.
 		if (LastUpdateTime.AddSeconds(GlobalConstants.dwLeagueUpdateInterval) < GamePlayer.Instance.serverTime)
 		{
-			NetLobbyAPI.ReqStatHero();
+			SendManager.SendStatHero();
 			SceneManager.Instance.ShowNetLoading();
 			LastUpdateTime = GamePlayer.Instance.serverTime;
 			needUpdate = true;

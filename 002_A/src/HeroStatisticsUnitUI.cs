@@ -177,7 +177,7 @@ public class HeroStatisticsUnitUI : MonoBehaviour
         // Loading is shown first; the detail reply reaches HeroStatisticsUI through
         // StatHeroDetailMessage.
         SceneManager.Instance.ShowNetLoading();
-        NetLobbyAPI.ReqStatHeroDetail(mHeroIndex);
+        SendManager.SendStatHeroDetail(mHeroIndex);
     }
 
     // 드래그 시작

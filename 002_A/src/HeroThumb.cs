@@ -461,7 +461,7 @@ public class HeroThumb : MonoBehaviour
                 if (playerHeroCache != null && playerHeroCache.GradeUpStartTime > 0 && playerHeroCache.GetRequiredGradeUpTicketCount() == 0)
                 {
                     SceneManager.Instance.ShowNetLoading(true, false);
-                    PvpNetHandler.ReqCmdGradeUpEnd(playerHeroCache.HeroIndex);
+                    SendManager.SendHeroGradeUp(playerHeroCache.HeroIndex, 0);
                 }
                 else
                 {

@@ -42,7 +42,7 @@ public class HeroThumbDragDropHandler : MonoBehaviour
 				// include the swap.
 				GamePlayer.Instance.TeamComponent.SwapHeroesInTeam(currentMode.Value, src_position, dst_position);
 				SoundEffectManager.Instance.PlayClip("sfx_equip");
-				C2SChangeTeamHero.SendMessage(currentMode.Value, GamePlayer.Instance.TeamComponent.GetPlayerTeamHeroIndexes(currentMode.Value));
+				SendManager.SendTeamUpdate(currentMode.Value, GamePlayer.Instance.TeamComponent.GetPlayerTeamHeroIndexes(currentMode.Value));
 				SceneManager.Instance.ShowNetLoading ();
 				return true;
 			}
@@ -55,7 +55,7 @@ public class HeroThumbDragDropHandler : MonoBehaviour
 			int dst_position = Convert.ToInt32(pos) - 1;
 			GamePlayer.Instance.TeamComponent.SwapHeroesInTeam(currentMode.Value, src_position, dst_position);
 			SoundEffectManager.Instance.PlayClip("sfx_equip");
-			C2SChangeTeamHero.SendMessage(currentMode.Value, GamePlayer.Instance.TeamComponent.GetPlayerTeamHeroIndexes(currentMode.Value));
+			SendManager.SendTeamUpdate(currentMode.Value, GamePlayer.Instance.TeamComponent.GetPlayerTeamHeroIndexes(currentMode.Value));
 			SceneManager.Instance.ShowNetLoading ();
 			return true;
 		}

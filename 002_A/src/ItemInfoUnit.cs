@@ -329,13 +329,13 @@ public class ItemInfoUnit : MonoBehaviour
 
 		// Sells a single item through the batch sell request. The result arrives asynchronously,
 		// so the loading screen is shown until it does.
-		PlayerNetManager.Instance.RequestWorldEquipSell(itemList.ToArray());
+		SendManager.SendEquipmentSell(itemList.ToArray());
 		SceneManager.Instance.ShowNetLoading();
 	}
 
 	void LockItem(bool isLock)
 	{
-		PlayerNetManager.Instance.RequestWorldEquipLock(mItemIndex, isLock);
+		SendManager.SendEquipmentLock(mItemIndex, isLock);
 		SceneManager.Instance.ShowNetLoading();
 	}
 }

@@ -169,7 +169,7 @@ public class ItemSelectTicketPopup : PanelBase
     SceneManager.Instance.ShowNetLoading(true);
     // The mail index identifies which ticket the server consumes; the popup hides at once instead
     // of waiting for the reply.
-    NetworkService.Instance.SelectCashCardInven( mailIndex, this.selectedItem.Kind, this.selectedItem.ObjectId, this.selectedItem.Amount);
+    SendManager.SendPostboxReceive( mailIndex, this.selectedItem.Kind, this.selectedItem.ObjectId, this.selectedItem.Amount);
 
     Hide();
   }

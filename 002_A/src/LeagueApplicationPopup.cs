@@ -83,7 +83,7 @@ public class LeagueApplicationPopup : PanelBase
 
         Hide();
         SceneManager.Instance.ShowNetLoading(true, false);
-        NetworkHandler.Instance.NpcLeagueInfo_Request();
+        SendManager.SendLeagueInfo();
         
     }
 

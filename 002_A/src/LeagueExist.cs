@@ -220,7 +220,7 @@ public class LeagueExist : MonoBehaviour
 		if (battlePower < 1.0f)
 		{
 			SceneManager.Instance.ShowNetLoading(true, false);
-			NetworkHandler.Instance.NpcLeagueInfo_Request(EnemyTeamInfo.idAccount, EnemyTeamInfo.idNPC);
+			SendManager.SendLeagueTeamInfo(EnemyTeamInfo.idAccount, EnemyTeamInfo.idNPC, true);
 		}
 	}
 

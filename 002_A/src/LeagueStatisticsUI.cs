@@ -45,7 +45,7 @@ public class LeagueStatisticsUI : MonoBehaviour
 		// 최신 데이터로 정리해두고 접근한다.
 		if (LastUpdateTime.AddSeconds(GlobalConstants.dwLeagueUpdateInterval) < GamePlayer.Instance.serverTime)
 		{
-			NetLobbyAPI.ReqStatLeague();
+			SendManager.SendStatLeague();
 			SceneManager.Instance.ShowNetLoading();
 			LastUpdateTime = GamePlayer.Instance.serverTime;
 		}
@@ -123,6 +123,6 @@ public class LeagueStatisticsUI : MonoBehaviour
 		SceneManager.Instance.ShowConfirmPopup(10512, string.Empty, string.Empty);
 		// Marks the cached league data stale before requesting it again after a reward.
 		GamePlayer.Instance.HistoryComponent.statLeagueData.isSyncComplete = false;
-		NetLobbyAPI.ReqStatLeague();
+		SendManager.SendStatLeague();
 	}
 }

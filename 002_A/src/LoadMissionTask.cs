@@ -23,7 +23,7 @@ internal class LoadMissionTask : SessionTask
 	
     private int SendMissionList ()
     {
-        return CommunicationManager.nm_instance.SendLeagueGameMessage (Protocol.MissionList, HandleMessage, "mission", "list", "");
+        return SendManager.SendMissionList(HandleMessage);
     }
 	
     private bool HandleMessage (Protocol p, string strMessage, byte[] bytes)

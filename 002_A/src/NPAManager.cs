@@ -631,7 +631,7 @@ public class NPAManager : SingletonAsComponent<NPAManager>,
 				if (strPictureUrl.Length > 0 && CommunicationManager.Instance.IsLogin == true && GamePlayer.Instance.ProfileImageURL.Equals(strPictureUrl) == false)
                 {
 							
-					CommunicationManager.Instance.CS_CommerceUserProfileImageURLModify(strPictureUrl);
+					SendManager.SendAuthProfileImage(strPictureUrl);
 				}
 				SceneManager.Instance.ShowNetLoading(false);
 				SceneManager.SendMessage<SceneCommonAccountInfo>("OnFacebookGetUserInfo", null);
@@ -930,7 +930,7 @@ public class NPAManager : SingletonAsComponent<NPAManager>,
         // report. Both ids and the stamp token go to the game server for checking.
         int productId = IAPManager.Instance.GetProductIdByMarketId(marketId);
 
-        CommunicationManager.Instance.CS_CommerceIAPReceiptReport(productId, marketId, stampToken);
+        SendManager.SendShopBuyProduct(productId, marketId, stampToken);
     }
 
 

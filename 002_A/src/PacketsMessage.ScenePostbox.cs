@@ -232,7 +232,7 @@ public class ScenePostbox : PanelBase
 		{
 			SceneManager.Instance.ShowNetLoading();
 			GamePlayer.Instance.PostBoxComponent.ClearMailCategory(category);
-			InvokeManager.Instance.ReqMailList(category, 0);
+			SendManager.SendPostboxList(category, 0);
 		}
 		else
 		{
@@ -240,7 +240,7 @@ public class ScenePostbox : PanelBase
 			SceneManager.Instance.ShowNetLoading();
 			// Asks for the page that starts just below the lowest loaded index; with a tail index
 			// of 41 the request starts at 40.
-			InvokeManager.Instance.ReqMailList(category, TailIdx - 1);
+			SendManager.SendPostboxList(category, TailIdx - 1);
 		}
 		isWaitingList = true; //성공시에 이펙트가 있어서 성공시에 넣게 되면 성공시 이펙트도 나오기 전에 리프레쉬 쪽지 요청을 보내서 크래시 남.
 	}
@@ -397,7 +397,7 @@ public class ScenePostbox : PanelBase
 				if (mailList.Where(item => (item.Attachment.Sum(x => x.Amount) < leftEnergy)).Count() > 0)
 				{
 					SceneManager.Instance.ShowNetLoading();
-					InvokeManager.Instance.ReqReceiveAllEnergyMail();
+					SendManager.SendPostboxReceiveEnergy();
 				}
 				else
 				{
@@ -420,7 +420,7 @@ public class ScenePostbox : PanelBase
 				if (mailList.Where(item => (item.Attachment.Sum(x => x.Amount) < leftSocial)).Count() > 0)
 				{
 					SceneManager.Instance.ShowNetLoading();
-					InvokeManager.Instance.ReqReceiveAllSocialMail();
+					SendManager.SendPostboxReceiveSocial();
 				}
 				else
 				{

@@ -221,7 +221,7 @@ public class UnitMailList : MonoBehaviour
 			else
 			{
 				SceneManager.Instance.ShowNetLoading();
-				InvokeManager.Instance.ReqReceiveMail(Mail.Idx, 0, 0, 0);
+				SendManager.SendPostboxReceive(Mail.Idx, 0, 0, 0);
 			}
 		}
 	}

@@ -24,7 +24,7 @@ internal class RaidListTask : SessionTask
 
     private int SendRaidListReq()
     {
-        return NetworkRequest.Send(Protocol.RaidList, HandleMessage, "raid", "list", string.Empty);
+        return SendManager.SendRaidList(HandleMessage);
     }
 
     private bool HandleMessage(Protocol p, string strMessage, byte[] bytes)

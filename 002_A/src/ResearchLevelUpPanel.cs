@@ -243,7 +243,7 @@ public class ResearchLevelUpPanel : PanelBase
         // Shows the loading overlay before sending; the panel is hidden right away, without
         // waiting for the server reply.
         SceneManager.Instance.ShowNetLoading(true, false, string.Empty);
-        NetworkManager.Instance.SendUpgradeResearch(Type.ToString());
+        SendManager.SendResearchLevelup(Type.ToString());
         Hide();
     }
 

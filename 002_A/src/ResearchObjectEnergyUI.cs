@@ -76,7 +76,7 @@ public class ResearchObjectEnergyUI : ResearchObjectUI
         if (GamePlayer.Instance.ResearchLabComponent.CanReceiveEnergy(out energyReceiveTime))
         {
             SceneManager.Instance.ShowNetLoading(true, false, string.Empty);
-            NetworkManager.Instance.SendResearchGetEnergy();
+            SendManager.SendResearchEnergyReward();
         }
         else
         {

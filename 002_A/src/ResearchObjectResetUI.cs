@@ -66,7 +66,7 @@ public class ResearchObjectResetUI : ResearchObjectUI
     private void ConfirmReset()
     {
         SceneManager.Instance.ShowNetLoading(true, false, string.Empty);
-        NetworkManager.Instance.SendResetResearch();
+        SendManager.SendResearchReset();
     }
 
     public void OnResearchReset()

@@ -191,7 +191,7 @@ public class RuneAssemblePopup : PanelBase
         // The loading overlay stays up until the server reply is handled elsewhere; the popup
         // hides right away.
         SceneManager.Instance.ShowNetLoading(true, false);
-        NetCommon.SendRuneAssemble(currentHeroIndex, selectedRunePieceId, selectedSlotIndex);
+        SendManager.SendRuneAssemble(currentHeroIndex, selectedRunePieceId, selectedSlotIndex);
         Hide();
     }
 

@@ -103,6 +103,6 @@ public class RuneChangePopup : PanelBase
         Hide();
         SceneManager.Instance.ShowNetLoading(true, false);
 
-        NetCommon.SendRuneChange(selectedRuneIndex);
+        SendManager.SendRuneChange(selectedRuneIndex);
     }
 }

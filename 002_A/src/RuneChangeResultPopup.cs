@@ -89,6 +89,6 @@ public class RuneChangeResultPopup : PanelBase
         Hide();
         SceneManager.Instance.ShowNetLoading(true, false);
 
-        NetCommon.SendRuneChange(runeIndex);
+        SendManager.SendRuneChange(runeIndex);
     }
 }

@@ -141,7 +141,7 @@ public class RunePieceConversion_Result : PanelBase
     public void OnConfirmRunePieceConvert()
     {
         SceneManager.Instance.ShowNetLoading(true, false, string.Empty);
-        NetworkManager.Instance.SendInGameRunePieceStateChanged(sourceHeroIndex, selectedRunePieceId, targetInfo);
+        SendManager.SendResearchRuneChange(sourceHeroIndex, selectedRunePieceId, targetInfo);
 
         Hide();
     }

@@ -48,7 +48,7 @@ public class RunePieceCounts : MonoBehaviour
 		if( mHeroIndex != 0 )
 		{
 			SceneManager.Instance.ShowNetLoading(true);
-			NetworkService.Instance.RequestRunePiece( mHeroIndex );
+			SendManager.SendRunePieceList( mHeroIndex );
 		}
 	}
 

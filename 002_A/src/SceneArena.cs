@@ -68,7 +68,7 @@ public class SceneArena : SceneBase
         // The info arrives asynchronously; RefreshArenaInfo below first draws from data that is
         // already cached.
         SceneManager.Instance.ShowNetLoading(true);
-        PacketHandlerManager.SendArenaRequestMyArenaInfo();
+        SendManager.SendArenaTeam();
 
         // 의도 : 아레나 배틀끝나고 오면 승리/패배 수령 팝업을 보여주기
         if (SceneManager.Instance.PreviousSceneName.Contains("Battle") && !GamePlayer.Instance.ArenaComponent.IsReplay)

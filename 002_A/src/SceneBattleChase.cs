@@ -299,7 +299,7 @@ public class SceneBattleChase : SceneBattle
                 positions.AddRange(GamePlayer.Instance.SpecterChaseComponent.GetStageTeamHeroIndex(stage).Values);
                 
                 // The summary JSON is URL-escaped because it travels inside the request.
-                NetworkSender.Instance.SendSpecterChaseClear(stage, positions, WWW.EscapeURL(jsonBattleSummary));
+                SendManager.SendSpecterChaseClear(stage, positions, WWW.EscapeURL(jsonBattleSummary));
             }
         }
     }
@@ -319,7 +319,7 @@ public class SceneBattleChase : SceneBattle
             // SpecterChaseContinueMessage.
             SceneManager.Instance.ShowNetLoading(true, false, string.Empty);
 
-            NetworkSender.Instance.SendSpecterChaseContinue(GamePlayer.Instance.selectedStage, setting);
+            SendManager.SendSpecterChaseRebirth(GamePlayer.Instance.selectedStage, setting);
         }
     }
 
@@ -349,7 +349,7 @@ public class SceneBattleChase : SceneBattle
 
     public override void DenyContinue()
     {
-        NetworkSender.Instance.SendSpecterChaseGiveUp();
+        SendManager.SendSpecterChaseRebirthCancel();
         ProcessPrepreEndingAfterContinue();
     }
 

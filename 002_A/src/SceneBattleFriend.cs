@@ -66,7 +66,7 @@ public class SceneBattleFriend : SceneBattleLeague
             {
                 popup.Show();
 
-                NetworkSender.Instance.SendHeroInfo(GamePlayer.Instance.FriendComponent.SelectedFriendId);
+                SendManager.SendFriendTeamInfo(GamePlayer.Instance.FriendComponent.SelectedFriendId);
             });
         });
     }

@@ -250,7 +250,7 @@ public class SceneBattlePvE : SceneBattle
             string jsonBody = JsonConvert.SerializeObject(summary);
             using (var profiler = new SectionProfiler("NetworkSender.SendStageClearResult"))
             {
-                NetworkSender.SendStageClearResult(
+                SendManager.SendPVEStageClear(
                     GamePlayer.Instance.selectedStage,
                     (float)timeSpan.TotalSeconds,
                     appliedStrategyCards, heroIndexes,
@@ -281,7 +281,7 @@ public class SceneBattlePvE : SceneBattle
         
         // 이벤트 던전 정보기록
         var time = TimeService.LogicFrameToTimeSpan( SceneFrame );
-        NetworkSender.SendEventDungeonQuitResult( GamePlayer.Instance.selectedStage, (int)time.TotalSeconds);
+        SendManager.SendPVEPauseStage( GamePlayer.Instance.selectedStage, (int)time.TotalSeconds);
     }
 
     public override void GoToPrevScene()

@@ -57,7 +57,7 @@ public class SceneCollectionHeroInfoBBThread : MonoBehaviour
 
 	public void OnClickLike()
 	{
-		NetworkRequest.ReqHeroBoardVote(this.mThreadIndex);
+		SendManager.SendHeroBoardLike(this.mThreadIndex);
 		// Only rows marked here react to the next like result, because the board sends the result
 		// to every row.
 		this.hasClickedLike = true;
@@ -82,7 +82,7 @@ public class SceneCollectionHeroInfoBBThread : MonoBehaviour
 
 	public void OnClickDelete()
 	{
-		NetworkRequest.ReqHeroBoardDelete(this.mThreadIndex);
+		SendManager.SendHeroBoardDelete(this.mThreadIndex);
 		// The row is hidden immediately, without waiting for the server reply. The board only
 		// repositions the table when the delete message arrives.
 		base.gameObject.SetActive(false);

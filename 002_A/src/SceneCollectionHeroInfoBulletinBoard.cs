@@ -107,7 +107,7 @@ public class SceneCollectionHeroInfoBulletinBoard : MonoBehaviour
 		this.mHeroId = heroId;
 		if (heroId != 0)
 		{
-			NetworkRequest.ReqGetHeroBoardList(heroId, 0);
+			SendManager.SendHeroBoardList(heroId, 0);
 		}
 	}
 
@@ -160,7 +160,7 @@ public class SceneCollectionHeroInfoBulletinBoard : MonoBehaviour
 		// Symbols are stripped before sending, and the input is cleared whether or not the write
 		// succeeds.
 		string a = NGUIText.StripSymbols(this.content.value);
-		NetworkRequest.ReqCommentWrite(this.mHeroId, a);
+		SendManager.SendHeroBoardWrite(this.mHeroId, a);
 		this.content.value = string.Empty;
 		this.content.isSelected = false;
 	}

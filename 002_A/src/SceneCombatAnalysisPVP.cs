@@ -250,7 +250,7 @@ public class SceneCombatAnalysisPVP : SceneCombatAnalysis
 		}
 		else if(nextSummary.GetLeagueSetState() == LeagueSet.LeageSetState.SetFinish)
 		{
-			MainNetworkEntity.sendCGDungeonEnter(nextMatchDay,nextMatchHour,nextSetNo);
+			SendManager.SendLeagueSetSummary(nextMatchDay,nextMatchHour,nextSetNo);
 			SceneManager.Instance.ShowNetLoading(true);
 		}
 		else
@@ -267,7 +267,7 @@ public class SceneCombatAnalysisPVP : SceneCombatAnalysis
 		
 		if(GamePlayer.Instance.LeagueComponent.IsValidMatchSetting(matchDay,matchHour,setNo))
 		{
-			MainNetworkEntity.sendCGDungeonStart(matchDay,matchHour,setNo,0);
+			SendManager.SendLeagueReplay(matchDay,matchHour,setNo,0);
 			SceneManager.Instance.ShowNetLoading(true);
 		}
 		else
@@ -319,7 +319,7 @@ public class SceneCombatAnalysisPVP : SceneCombatAnalysis
 		{
 			if(GamePlayer.Instance.LeagueComponent.IsValidMatchSetting(latestFinishedSchedule.match_day, latestFinishedSchedule.match_hour, GlobalConstants.DefaultSetNo))
 			{
-				MainNetworkEntity.sendCGDungeonStart(latestFinishedSchedule.match_day, latestFinishedSchedule.match_hour, GlobalConstants.DefaultSetNo, 0);
+				SendManager.SendLeagueReplay(latestFinishedSchedule.match_day, latestFinishedSchedule.match_hour, GlobalConstants.DefaultSetNo, 0);
 				SceneManager.Instance.ShowNetLoading(true);
 			}
 			else

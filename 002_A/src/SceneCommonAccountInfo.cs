@@ -63,7 +63,7 @@ public class SceneCommonAccountInfo : PanelBase
         // up-to-date skins.
         if (GamePlayer.Instance.HeroesComponent.AnyHeroSkinNotSynced())
         {
-            CommunicationManager.Instance.SendHeroSkinSync();
+            SendManager.SendSkinListAll();
             SceneManager.Instance.ShowNetLoading();
         }
     }
@@ -324,7 +324,7 @@ public class SceneCommonAccountInfo : PanelBase
 
     void OnClickMyProfileImage()
     {
-        CommunicationManager.Instance.SendProfileThumbActiveHero(0, 0);
+        SendManager.SendProfileMainHero(0, 0);
         SceneManager.Instance.ShowNetLoading();
     }
 
@@ -361,7 +361,7 @@ public class SceneCommonAccountInfo : PanelBase
         // round trip and loading screen.
         if (heroIdx != GamePlayer.Instance.MainHeroIdx || skinIdx != GamePlayer.Instance.MainHeroSkinIdx)
         {
-            CommunicationManager.Instance.SendProfileThumbActiveHero(heroIdx, skinIdx);
+            SendManager.SendProfileMainHero(heroIdx, skinIdx);
             SceneManager.Instance.ShowNetLoading();
         }
     }

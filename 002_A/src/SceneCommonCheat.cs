@@ -41,7 +41,7 @@ public class SceneCommonCheat : PanelBase
         if (cheatLabel)
         {
             Command = cheatLabel.text;
-            CommunicationManager.Instance.SendCheat(Command);
+            SendManager.SendCheat(Command);
         }
         Hide();
     }

@@ -43,7 +43,7 @@ public class SceneCommonCoupon : PanelBase
         if (couponLabel)
         {
             Command = couponLabel.text;
-            CommunicationManager.Instance.SendCouponCode(Command);
+            SendManager.SendEventCoupon(Command);
         }
         Hide();
     }
@@ -67,7 +67,7 @@ public class SceneCommonCoupon : PanelBase
 			if (couponLabel)
 			{
 				Command = couponLabel.GetComponent<UIInput>().value;
-				CommunicationManager.Instance.SendCouponCode(Command);
+				SendManager.SendEventCoupon(Command);
 			}
 
 			Hide();

@@ -48,7 +48,7 @@ public class SceneCommonLeagueReplayResult : PanelBase
 			return false;
 
 		SceneManager.Instance.ShowNetLoading( );
-		LeagueService.Instance.cgReqSummary( Day, Hour, Set );
+		SendManager.SendLeagueSetSummary( Day, Hour, Set );
 		return true;
 	}
 

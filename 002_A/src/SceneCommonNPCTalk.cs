@@ -812,7 +812,7 @@ public class SceneCommonNPCTalk : MonoBehaviour
     {
         // Developer shortcut: sends a cheat command to update the tutorial, then asks the player
         // to confirm a re-login.
-        CheatConsoleService.SendCommand("tutorial update 10025");
+        SendManager.SendCheat("tutorial update 10025");
 
         SceneManager.Instance.ShowConfirmPopup("튜토리얼 스킵 완료","확인을 누르시면 다시 로그인합니다.",new EventDelegate(this, "CheatLogout"),string.Empty, null, CurrencyType.CURRENCY_NONE, 0);
     }

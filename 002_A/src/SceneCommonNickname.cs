@@ -117,7 +117,7 @@ public class SceneCommonNickname : MonoBehaviour
     public void ConfirmNickname()
     {
         // The player name is committed locally only when SignupNameMessage arrives, not here.
-        NetworkClient.Instance.SendRequest(new RequestSignupName(Nickname, NPAManager.Instance.qwNPSN, NPAManager.Instance.strNPToken));
+        SendManager.SendAuthSignup(Nickname, NPAManager.Instance.qwNPSN, NPAManager.Instance.strNPToken);
         SceneManager.Instance.ShowNetLoading(true, false, string.Empty);
 
         TapjoyManager.TrackFunnelEvent(TapjoyManager.CustomEventFunnelName.NickNameComplete);

@@ -56,7 +56,7 @@ public class SceneConquestNew : SceneBase
 			ResultPanel.gameObject.SetActive( false );
 		}
 		SceneManager.Instance.ShowNetLoading( true, false, string.Empty );
-		ConquestNetwork.RequestConquestInfo();
+		SendManager.SendConquestList();
 	}
 
 	void OnDestroy()

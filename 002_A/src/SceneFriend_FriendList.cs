@@ -47,7 +47,7 @@ public class SceneFriend_FriendList : MonoBehaviour
 		// The loading indicator is shown before the social request; the list built next uses
 		// cached friend data until FriendListMessage triggers a rebuild.
 		SceneManager.Instance.ShowNetLoading();
-		GamePacketSender.Singleton.ReqFriendSocial();
+		SendManager.SendFriendList();
 		
 		
 		SetSendAllButton();
@@ -234,7 +234,7 @@ public class SceneFriend_FriendList : MonoBehaviour
 		if(targetFriends.Count() < 1 ) return;
 		
 		SceneManager.Instance.ShowNetLoading();
-		GamePacketSender.Singleton.ReqFriendSendSocial(targetFriends);
+		SendManager.SendFriendSendSocial(targetFriends);
 	}
 	
 	public void OnFriendSendSocial(int count, int amount)

@@ -141,11 +141,11 @@ public class SceneFriend_Request : MonoBehaviour
 		{
 		case FriendRequestTab.FriendRequestTab_Received:
 			SceneManager.Instance.ShowNetLoading();
-			GamePacketSender.Singleton.ReqFriendRequestReceived();
+			SendManager.SendFriendReqReceiveList();
 			break;
 		case FriendRequestTab.FriendRequestTab_Send:
 			SceneManager.Instance.ShowNetLoading();
-			GamePacketSender.Singleton.ReqFriendRequestSend();
+			SendManager.SendFriendRequestList();
 			break;
 		case FriendRequestTab.FriendRequestTab_Recommend:
 			// On the recommend tab the visible button decides the request: recommendations when
@@ -433,7 +433,7 @@ public class SceneFriend_Request : MonoBehaviour
 	public void OnButtonRefreshRecommend()
 	{
 		SceneManager.Instance.ShowNetLoading();
-		GamePacketSender.Singleton.ReqFriendRecommend();
+		SendManager.SendFriendRecommmendList();
 	}
 	
 	public void OnButtonFindFriend()
@@ -442,7 +442,7 @@ public class SceneFriend_Request : MonoBehaviour
 		{
 			SceneManager.Instance.ShowNetLoading();
 			// The trimmed text is sent, so surrounding spaces never reach the search.
-			GamePacketSender.Singleton.ReqFriendFind(FindNameInput.value.Trim());
+			SendManager.SendFriendFind(FindNameInput.value.Trim());
 		}
 	}
 }

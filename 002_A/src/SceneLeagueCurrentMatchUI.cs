@@ -149,7 +149,7 @@ public class SceneLeagueCurrentMatchUI : MonoBehaviour
 		// draws with the current data.
 		if( enemyTeamInfo != null && enemyTeamInfo.NeedToUpdate() ) {
 			SceneManager.Instance.ShowNetLoading(true);
-			A1Network.Instance.SendLeagueTeamInfoPacket(enemyTeamInfo.idAccount, enemyTeamInfo.idNPC, false);
+			SendManager.SendLeagueTeamInfo(enemyTeamInfo.idAccount, enemyTeamInfo.idNPC, false);
 		}
 		
 		float myTeamBP = myTeamInfo == null ? 0 : myTeamInfo.GetTeamBattlepower();

@@ -189,7 +189,7 @@ public class SceneLeagueGameScore_MatchUI : PanelBase
             SceneManager.Instance.ShowNetLoading(true);
 
             // 서버에서 보내지 않은 최초 승패 지급받기 요청
-            FriendshipTrophyManager.ReqLeagueBonusInfo(dayList, hourList, setList);
+            SendManager.SendLeagueBonusInfo(dayList, hourList, setList);
         }
     }
 

@@ -187,12 +187,12 @@ public void OnButtonInteraction()
 		else if( GamePlayer.Instance.LeagueComponent.CanReceiveLatestRewards(Day, Hour, Set)
 				&& GamePlayer.Instance.LeagueComponent.IsValidMatchSetting(Day, Hour, Set) )
 		{							
-			CommunicationManager.Instance.SendGetLeagueSummary(Day, Hour, Set, SummaryFlag.Both);
+			SendManager.SendLeagueSetSummary(Day, Hour, Set, SummaryFlag.Both);
 			SceneManager.Instance.ShowNetLoading(true, false);
 		}
 		else
 		{
-			CommunicationManager.Instance.SendGetLeagueSummary(Day, Hour, Set, SummaryFlag.Interaction);
+			SendManager.SendLeagueSetSummary(Day, Hour, Set, SummaryFlag.Interaction);
 			SceneManager.Instance.ShowNetLoading(true, false);
 		}			
 	}	

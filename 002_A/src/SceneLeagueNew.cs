@@ -286,7 +286,7 @@ public partial class SceneLeagueNew : SceneBase
 					{						
 						int idAccount = GamePlayer.Instance.LeagueComponent.cLeagueTeams[schedule.VS_TEAM_NO].idAccount;
 						int idNPC = GamePlayer.Instance.LeagueComponent.cLeagueTeams[schedule.VS_TEAM_NO].idNPC;
-						CommunicationManager.Instance.SendGetLeagueMatchTeam(idAccount,idNPC,true);
+						SendManager.SendLeagueTeamInfo(idAccount,idNPC,true);
 						SceneManager.Instance.ShowNetLoading(true, false);
 					}
 					
@@ -331,7 +331,7 @@ public partial class SceneLeagueNew : SceneBase
 		{						
 			TapjoyManager.TrackScenarioEvent(TapjoyManager.CustomEventScenarioCategory.League, GamePlayer.Instance.PlayerRank.ToString(), "상세보기-리플레이;" + TapjoyManager.GetCommonInfoString());
 			SceneManager.Instance.ShowNetLoading(true, false);					
-			CommunicationManager.Instance.SendGetLeagueSummary(arg.day,arg.hour,arg.set, SummaryFlag.Both);
+			SendManager.SendLeagueSetSummary(arg.day,arg.hour,arg.set, SummaryFlag.Both);
 			return;
 		}
 		
@@ -349,7 +349,7 @@ public partial class SceneLeagueNew : SceneBase
 					{						
 						int idAccount = GamePlayer.Instance.LeagueComponent.cLeagueTeams[schedule.VS_TEAM_NO].idAccount;
 						int idNPC = GamePlayer.Instance.LeagueComponent.cLeagueTeams[schedule.VS_TEAM_NO].idNPC;
-						CommunicationManager.Instance.SendGetLeagueMatchTeam(idAccount,idNPC,true);
+						SendManager.SendLeagueTeamInfo(idAccount,idNPC,true);
 						SceneManager.Instance.ShowNetLoading(true, false);
 						SceneManager.Instance.ShowPopup<TeamComparePanel>(
 							PopupType.TeamCompareLeague,
@@ -400,7 +400,7 @@ public partial class SceneLeagueNew : SceneBase
 					}
 					else 
 					{
-						CommunicationManager.Instance.SendGetLeagueSummary(arg.day, arg.hour, arg.set, SummaryFlag.Interaction);
+						SendManager.SendLeagueSetSummary(arg.day, arg.hour, arg.set, SummaryFlag.Interaction);
 						SceneManager.Instance.ShowNetLoading(true, false);
 					}
 					return;
@@ -426,7 +426,7 @@ public partial class SceneLeagueNew : SceneBase
 		if (CommunicationManager.Instance.IsConnectServer && !GamePlayer.Instance.LeagueComponent.waitingUpdate
 			|| GamePlayer.Instance.LeagueComponent.NeedToUpdateLeague() )
 		{
-			CommunicationManager.Instance.SendGetLeague( GamePlayer.Instance.AccountId, 0 );
+			SendManager.SendLeague(0);
 			// Marked waiting so repeated checks while connected do not resend until the response
 			// arrives.
 			GamePlayer.Instance.LeagueComponent.waitingUpdate = true;

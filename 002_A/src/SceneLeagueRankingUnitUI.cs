@@ -197,7 +197,7 @@ public class SceneLeagueRankingUnitUI : MonoBehaviour
 				int idAccount = GamePlayer.Instance.LeagueComponent.cLeagueTeams[teamId].idAccount;
 				int idNPC = GamePlayer.Instance.LeagueComponent.cLeagueTeams[teamId].idNPC;
 
-				NetworkLobbyManager.LeagueTeamInfoRequest(idAccount, idNPC, true);
+				SendManager.SendLeagueTeamInfo(idAccount, idNPC, true);
 				SceneManager.Instance.ShowNetLoading(true);
 				// The listener is attached after the request is sent; it detaches itself on the
 				// first reply.

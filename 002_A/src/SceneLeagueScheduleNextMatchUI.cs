@@ -136,7 +136,7 @@ public class SceneLeagueScheduleNextMatchUI : MonoBehaviour
 		if (enemyTeamInfo != null && enemyTeamInfo.NeedToUpdate(false))
 		{
 			SceneManager.Instance.ShowNetLoading(true, false, string.Empty);
-			NetModule.Instance.SendLeagueRoundMemberInfoReqMessage(enemyTeamInfo.idAccount, enemyTeamInfo.idNPC, false);
+			SendManager.SendLeagueTeamInfo(enemyTeamInfo.idAccount, enemyTeamInfo.idNPC, false);
 		}
 
 		// A missing team counts as 0 battle power.
@@ -266,7 +266,7 @@ public class SceneLeagueScheduleNextMatchUI : MonoBehaviour
 			int idNPC = GamePlayer.Instance.LeagueComponent.cLeagueTeams[OpponentLeagueTeamId].idNPC;
 			// The request passes true where SetTeamUIs passes false, matching the NeedToUpdate
 			// argument just above.
-			NetModule.Instance.SendLeagueRoundMemberInfoReqMessage(idAccount, idNPC, true);
+			SendManager.SendLeagueTeamInfo(idAccount, idNPC, true);
 			SceneManager.Instance.ShowNetLoading(true, false, string.Empty);
 		}
 

@@ -187,6 +187,6 @@ public class SceneMailContent : MonoBehaviour
 	{
 		// Shows the loading overlay first; the reply is handled elsewhere.
 		SceneManager.Instance.ShowNetLoading(true, false, string.Empty);
-		NetworkLayer.Instance.MailReceive(this.ReceivingMail.Idx, 0, 0, 0);
+		SendManager.SendPostboxReceive(this.ReceivingMail.Idx, 0, 0, 0);
 	}
 }

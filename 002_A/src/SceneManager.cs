@@ -806,7 +806,7 @@ public class SceneManager : SingletonAsComponent<SceneManager>
         GamePlayer.Instance.RaidComponent.TargetRaidId = raidNo;
         // The raid info request is sent before the scene change, and the target raid id is stored
         // first so the reply and the new scene can read it.
-        SendManager.SendRaidInfo(false);
+        SendManager.SendRaidInfo(raidNo);
         Instance.ChangeScene(SceneType.SceneRaid.ToString());
     }
 

@@ -216,7 +216,7 @@ public class SceneRaid : SceneBase
 			if (!groupInfo.IsTrainingRaid)
 			{
 				SceneManager.Instance.ShowNetLoading(true, false);
-				CGNetwork.RequestRaidInfo(SelectedRaidNo);
+				SendManager.SendRaidInfo(SelectedRaidNo);
 			}
 			else
 			{
@@ -255,7 +255,7 @@ public class SceneRaid : SceneBase
 			{
                 TapjoyManager.TrackScenarioEvent(TapjoyManager.CustomEventScenarioCategory.Raid, GamePlayer.Instance.PlayerRank.ToString(), "입장;" + TapjoyManager.GetCommonInfoString(false));
                 SceneManager.Instance.ShowNetLoading(true, false);
-				CGNetwork.RequestRaidStart(raidNo);
+				SendManager.SendRaidStatus(raidNo);
 			}
 		}
 	}
@@ -286,7 +286,7 @@ public class SceneRaid : SceneBase
 				// and the flag is cleared so it is sent once.
 				if (isReturnedAfterBattle)
 				{
-					CGNetwork.RequestRaidBattleEnd(isReturnedAfterBattle);
+					SendManager.SendRaidList();
 					isReturnedAfterBattle = false;
 				}
 				SoundEffectManager.Instance.PlayClip("sfx_click_closepopup", true);
@@ -339,7 +339,7 @@ public class SceneRaid : SceneBase
 		if (GamePlayer.Instance.RaidComponent.TargetRaidId != int.MinValue)
 		{
 			SceneManager.Instance.ShowNetLoading(true, false);
-			CGNetwork.RequestRaidInfo(GamePlayer.Instance.RaidComponent.TargetRaidId);
+			SendManager.SendRaidInfo(GamePlayer.Instance.RaidComponent.TargetRaidId);
 			GamePlayer.Instance.RaidComponent.TargetRaidId = int.MinValue;
 		}		
 	}

@@ -55,7 +55,7 @@ public class SceneSpecterChase : SceneBase
 		// The list request is sent before Init builds the units; the units exist before any reply
 		// can be handled because Init runs in this same frame.
 		SceneManager.Instance.ShowNetLoading(true);
-		request_protocol(cs_specter_stage_list_request.create());
+		SendManager.SendSpecterChaseList();
 
 		if (CheatButtonGroup)
 		{
@@ -159,7 +159,7 @@ public class SceneSpecterChase : SceneBase
 	private bool HandleCheatMessage(BaseMessage msg)
 	{
 		SceneManager.Instance.ShowNetLoading(true);
-		request_protocol(cs_specter_stage_list_request.create());
+		SendManager.SendSpecterChaseList();
 		return true;
 	}
 
@@ -315,7 +315,7 @@ public class SceneSpecterChase : SceneBase
 	{
 		tempMatchSetting = null;
 
-		request_protocol(cs_specter_stage_cancel_continue.create());
+		SendManager.SendSpecterChaseRebirthCancel();
 	}
 
 	private void SetResetTicketCount()
@@ -386,7 +386,7 @@ public class SceneSpecterChase : SceneBase
 	public void OnClickCheatTicket()
 	{
 		SceneManager.Instance.ShowNetLoading(true);
-		request_protocol(cs_peek_message.create("TOWN SPECTER_RESET_TICKET 1"));
+		SendManager.SendCheat("TOWN SPECTER_RESET_TICKET 1");
 	}
 
 	public void OnClickCheatClear()
@@ -395,19 +395,19 @@ public class SceneSpecterChase : SceneBase
 
 		var stageId = GamePlayer.Instance.SpecterChaseComponent.GetCurrentStage();
 
-		request_protocol(cs_peek_message.create("SPECTER STAGE_CLEAR " + stageId));
+		SendManager.SendCheat("SPECTER STAGE_CLEAR " + stageId);
 	}
 
 	public void OnClickCheatInit()
 	{
 		SceneManager.Instance.ShowNetLoading(true);
-		request_protocol(cs_peek_message.create("SPECTER RESET_ALL"));
+		SendManager.SendCheat("SPECTER RESET_ALL");
 		SceneManager.Instance.ChangeScene("SceneMain");
 	}
 
 	private void ConfirmReset()
 	{
 		SceneManager.Instance.ShowNetLoading(true);
-		request_protocol(cs_specter_stage_reset_request.create());
+		SendManager.SendSpecterChaseReset();
 	}
 }

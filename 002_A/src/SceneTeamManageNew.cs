@@ -55,13 +55,13 @@ public class SceneTeamManageNew : SceneBase
 		// overlay stays up while the request runs.
 		int[] playerTeamHeroIndexes = GamePlayer.Instance.TeamComponent.GetPlayerTeamHeroIndexes(MatchTypes.LeagueAttack);
 		SceneManager.Instance.ShowNetLoading(isShow: true);
-		NetServiceUIHelper.RequestCopyTeam(MatchTypes.Story, playerTeamHeroIndexes);
+		SendManager.SendTeamUpdate(MatchTypes.Story, playerTeamHeroIndexes);
 	}
 
 	private void ProcessSyncToLeagueTeam()
 	{
 		int[] playerTeamHeroIndexes = GamePlayer.Instance.TeamComponent.GetPlayerTeamHeroIndexes(MatchTypes.Story);
 		SceneManager.Instance.ShowNetLoading(isShow: true);
-		NetServiceUIHelper.RequestCopyTeam(MatchTypes.LeagueAttack, playerTeamHeroIndexes);
+		SendManager.SendTeamUpdate(MatchTypes.LeagueAttack, playerTeamHeroIndexes);
 	}
 }

@@ -126,7 +126,7 @@ public class SceneTournament : SceneBase
 		else
 		{
 			SceneManager.Instance.ShowNetLoading(true);
-			GamePlayer.Instance.TournamentComponent.SQ_BAN();
+			SendManager.SendTournamentHeroList();
 
 			// The ban popup needs the match number before the ban reply calls its Init. Init
 			// rejects 0.
@@ -177,7 +177,7 @@ public class SceneTournament : SceneBase
 
 		SceneManager.Instance.ShowNetLoading(true);
 
-		GamePlayer.Instance.TournamentComponent.RequestGetTimeTable();
+		SendManager.SendTournamentScheduleDetail();
 	}
 
 	void OnClickMatchInteractionInternal()
@@ -194,14 +194,14 @@ public class SceneTournament : SceneBase
 				if (selectedMatchStatus != MatchStatus.RewardAfterTime)
 				{
 					SceneManager.Instance.ShowNetLoading(true);
-					GamePlayer.Instance.TournamentComponent.SQ_REWARDTOURNAMENT(GamePlayer.Instance.LeagueComponent.TournamentNo, selectedMatchNo);
+					SendManager.SendTournamentReward(GamePlayer.Instance.LeagueComponent.TournamentNo, selectedMatchNo);
 				}
 			}
 			else if (targetMatchInfo.Player.ContainsValue(GamePlayer.Instance.TournamentComponent.MyTournamentPlayerIdx) == true)
 			{
 				SceneManager.Instance.ShowNetLoading(true);
 
-				GamePlayer.Instance.TournamentComponent.SQ_OPPONENT();
+				SendManager.SendTournamentTeamDetail();
 			}
 			else
 			{
@@ -217,7 +217,7 @@ public class SceneTournament : SceneBase
 	private void SendTournamentSchedule()
 	{
 		SceneManager.Instance.ShowNetLoading(true);
-		GamePlayer.Instance.TournamentComponent.SQ_TOURNAMENTSCHEDULE();
+		SendManager.SendTournamentRivalGet();
 	}
 
 	private void SetNoti()

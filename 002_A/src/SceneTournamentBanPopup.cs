@@ -145,7 +145,7 @@ public class SceneTournamentBanPopup : PanelBase
         if (opponentInfo.IsNPC == 0)
         {
             SceneManager.Instance.ShowNetLoading(true);
-            GamePlayer.Instance.TournamentComponent.HQ_MMR(opponentInfo.Idx);
+            SendManager.SendTournamentTeamStat(opponentInfo.Idx);
         }
 		
 		TournamentScheduleMatchExtended tempInfo;
@@ -254,7 +254,7 @@ public class SceneTournamentBanPopup : PanelBase
 		
 		
 		SceneManager.Instance.ShowNetLoading(true);
-		GamePlayer.Instance.TournamentComponent.QQ_HEROBAN(GamePlayer.Instance.LeagueComponent.TournamentNo, GamePlayer.Instance.TournamentComponent.GetBanSelectedHeroes());
+		SendManager.SendTournamentBan(GamePlayer.Instance.LeagueComponent.TournamentNo, GamePlayer.Instance.TournamentComponent.GetBanSelectedHeroes());
 	}
 
 	/// <summary>

@@ -89,7 +89,7 @@ public class SceneTournamentBetting : PanelBase
 	{
 		SceneManager.Instance.ShowNetLoading(true);
 
-		NetClient.Instance.SendReqTournamentBetList(GamePlayer.Instance.LeagueComponent.TournamentNo);
+		SendManager.SendTournamentBetList(GamePlayer.Instance.LeagueComponent.TournamentNo);
 
 		LabelVote.text = string.Empty;
 		LabelVoteAgain.text = string.Empty;
@@ -473,7 +473,7 @@ public class SceneTournamentBetting : PanelBase
 	public void OnVoteClicked()
 	{
 		SceneManager.Instance.ShowNetLoading(true);
-		NetClient.Instance.SendReqTournamentBet(GamePlayer.Instance.LeagueComponent.TournamentNo, betSelected, betSelected2);
+		SendManager.SendTournamentBetting(GamePlayer.Instance.LeagueComponent.TournamentNo, betSelected, betSelected2);
 	}
 
     public void OnClickReset()

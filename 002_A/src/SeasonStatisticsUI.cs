@@ -46,7 +46,7 @@ public class SeasonStatisticsUI : MonoBehaviour
         // enables within the interval reuse the data already shown.
         if(this.LastUpdateTime.AddSeconds(GlobalConstants.dwLeagueUpdateInterval) < GamePlayer.Instance.serverTime)
         {
-            NetworkHandlerStatSeason.SendStatSeason();
+            SendManager.SendStatSeason();
             SceneManager.Instance.ShowNetLoading(true);
             // Stamped when the request is sent, not when the reply arrives, so a lost reply still
             // blocks a resend until the interval passes.

@@ -97,7 +97,7 @@ public class SellSelectedPopup : MonoBehaviour
         // Sends the request only when something is selected; the popup closes either way.
         if ( mSelectedItemIndex != null && mSelectedItemIndex.Count > 0 )
         {
-            LobbySendProtocol.RequestSellEquip(mSelectedItemIndex.ToArray());
+            SendManager.SendEquipmentSell(mSelectedItemIndex.ToArray());
             SceneManager.Instance.ShowNetLoading(true);
         }
         gameObject.SetActive(false);

@@ -148,7 +148,7 @@ public class SetFormationTypeUI : MonoBehaviour
             GamePlayer.Instance.TeamComponent.ChangeFormationType(mMatchType, formation);
 
             int[] team_index = GamePlayer.Instance.TeamComponent.GetPlayerTeamHeroIndexes(mMatchType);
-            NetworkClient.Instance.SendRequest(new RequestSetFormation(mMatchType, (int)formation, team_index));
+            SendManager.SendTeamSync(mMatchType, (int)formation, team_index);
 
             SceneManager.Instance.ShowNetLoading(true, true, string.Empty);
         }

@@ -279,7 +279,7 @@ public class ShopBuyPopup : PanelBase {
 			return;
 		}
 
-		LobbyRequest.RequestShopBuy(ProductId);
+		SendManager.SendShopBuy(ProductId);
 		// The net-loading indicator is shown after the request is sent.
 		SceneManager.Instance.ShowNetLoading(true);
 

@@ -103,7 +103,7 @@ public class ShopBuyPopupCash : ShopBuyPopup
         // shortfall branch.
         if (shopTable != null && GamePlayer.Instance.CheckMyCurrency(CurrencyType.CURRENCY_CASH, shopTable.PriceAmount))
         {
-            Global.Packet.SendShopBuy(shopTable.ShopId);
+            SendManager.SendShopBuy(shopTable.ShopId);
             // The loading overlay is shown after the packet is sent, the reverse of the conquest
             // and refill flows.
             SceneManager.Instance.ShowNetLoading(true, false);
@@ -150,7 +150,7 @@ public class ShopBuyPopupCash : ShopBuyPopup
             if (finishCost > 0 && GamePlayer.Instance.CheckMyCurrency(CurrencyType.CURRENCY_CASH, finishCost))
             {
                 SceneManager.Instance.ShowNetLoading(true, false);
-                Global.Packet.SendConquestFinishByCash(ConquestIdx);
+                SendManager.SendConquestDone(ConquestIdx, true);
             }
             else if (finishCost > 0)
             {
@@ -160,7 +160,7 @@ public class ShopBuyPopupCash : ShopBuyPopup
             else
             {
                 SceneManager.Instance.ShowNetLoading(true, false);
-                Global.Packet.SendConquestFinish(ConquestIdx);
+                SendManager.SendConquestDone(ConquestIdx, false);
             }
         }
     }
@@ -202,7 +202,7 @@ public class ShopBuyPopupCash : ShopBuyPopup
         if (finishCost > 0 && GamePlayer.Instance.CheckMyCurrency(CurrencyType.CURRENCY_CASH, finishCost))
         {
             SceneManager.Instance.ShowNetLoading(true, false);
-            Global.Packet.SendExploreCountRefill(StageId); //탐험 회수 구매
+            SendManager.SendPVEResetStage(StageId); //탐험 회수 구매
         }
         else if (finishCost == 0)  //무료 리필 가능 횟수 남아있습니다
         {
@@ -245,7 +245,7 @@ public class ShopBuyPopupCash : ShopBuyPopup
         {
             if (GamePlayer.Instance.CheckMyCurrency(CurrencyType.CURRENCY_CASH, shopTable.PriceAmount))
             {
-                Global.Packet.SendShopBuy(shopTable.ShopId);
+                SendManager.SendShopBuy(shopTable.ShopId);
                 SceneManager.Instance.ShowNetLoading(true, false);
             }
             else
@@ -284,7 +284,7 @@ public class ShopBuyPopupCash : ShopBuyPopup
         {
             if (GamePlayer.Instance.CheckMyCurrency(CurrencyType.CURRENCY_CASH, shopTable.PriceAmount))
             {
-                Global.Packet.SendShopBuy(shopTable.ShopId);
+                SendManager.SendShopBuy(shopTable.ShopId);
                 SceneManager.Instance.ShowNetLoading(true, false);
             }
             else
@@ -333,7 +333,7 @@ public class ShopBuyPopupCash : ShopBuyPopup
         if (GamePlayer.Instance.CheckMyCurrency(CurrencyType.CURRENCY_CASH, ProductPrice))
         {
             SceneManager.Instance.ShowNetLoading(true, false);
-            Global.Packet.SendResearchUpgrade(ResearchType.ToString());
+            SendManager.SendResearchLevelup(ResearchType.ToString());
         }
         else
         {

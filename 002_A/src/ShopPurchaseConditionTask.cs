@@ -22,7 +22,7 @@ internal class ShopPurchaseConditionTask : SessionTask
 
     private int SendShopPurchaseCondition()
     {
-        return NetworkRequest.Send(Protocol.ShopPurchasingCondition, HandleMessage, "shop", "purchasing_condition", string.Empty);
+        return SendManager.SendShopPurchasingCondition(HandleMessage);
     }
 
     private bool HandleMessage(Protocol p, string strMessage, byte[] bytes)

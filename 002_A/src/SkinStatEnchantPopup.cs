@@ -119,6 +119,6 @@ public class SkinStatEnchantPopup : PanelBase
         Hide();
         SceneManager.Instance.ShowNetLoading(true, false, string.Empty);
 
-        GameServerProtocol.Instance.sendSkinEnchant(HeroIndex, SkinIdx, Slot);
+        SendManager.SendSkinEnchant(HeroIndex, SkinIdx, Slot);
     }
 }

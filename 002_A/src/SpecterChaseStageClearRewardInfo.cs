@@ -225,6 +225,6 @@ public class SpecterChaseStageClearRewardInfo : MonoBehaviour
 	public void OnClickReceiveReward()
 	{
 		SceneManager.Instance.ShowNetLoading(true);
-		SceneBase.request_protocol(cs_specter_stage_get_clear_reward.create(CurrentSelectedStageId));
+		SendManager.SendSpecterChaseReward(CurrentSelectedStageId);
 	}
 }

@@ -159,7 +159,7 @@ public class StatLeagueTop3UI : MonoBehaviour
             }
 
             // mType is the 1-based type the reward request expects.
-            NetworkHandlerStatLeagueReward.SendStatLeagueReward(this.mType);
+            SendManager.SendStatLeagueTopReward(this.mType);
             MessagingSystem.Instance.AttachListener(typeof(StatLeagueReward), HandleStatLeagueReward);
             SceneManager.Instance.ShowNetLoading(true);
         }

@@ -172,7 +172,7 @@ public class StatLeagueTopPopup : PanelBase
 
         if(this.Type != GamePlayerHistory.StatLeagueData.TopStatisticsTypes.Max)
         {
-            NetworkHandlerStatLeagueCategory.SendStatLeagueCategory(this.Type.ToString(), this.TotalPageCount * this.ListCount);
+            SendManager.SendStatLeagueCategory(this.Type.ToString(), this.TotalPageCount * this.ListCount);
             SceneManager.Instance.ShowNetLoading(true);
         }
     }

@@ -55,7 +55,7 @@ public class TeamAnalysisSchedulePanel : SceneLeagueScheduleUI
         this.CheckToAddMatchUnits();
         if (this.NeedToUpdate())
         {
-            NetworkManager.Instance.SendLeagueSchedule(this.TeamNo);
+            SendManager.SendLeagueSchedule(this.TeamNo);
             SceneManager.Instance.ShowNetLoading(true, false, string.Empty);
         }
         // Draws straight away from the cached schedule. SyncSchedule redraws when the server reply
@@ -105,7 +105,7 @@ public class TeamAnalysisSchedulePanel : SceneLeagueScheduleUI
     {
         if (GamePlayer.Instance.LeagueComponent.IsValidMatchSetting(arg.day, arg.hour, arg.set))
         {
-            NetworkManager.Instance.SendLeagueSchedule(arg.day, arg.hour, arg.set, this.TeamNo);
+            SendManager.SendLeagueSchedule(this.TeamNo, arg.day, arg.hour, arg.set);
             SceneManager.Instance.ShowNetLoading(true, false, string.Empty);
         }
         else

@@ -77,7 +77,7 @@ public class TeamAnalysisStatisticsPanel : MonoBehaviour
 
         SeasonStat.Init(0, 0, null, true);
 
-        NguiConnection.Instance.LeagueCheckTeamTask(teamNo);
+        SendManager.SendLeagueCheckTeam(teamNo);
         SceneManager.Instance.ShowNetLoading(true);
     }
 

@@ -184,7 +184,7 @@ public partial class TeamComparePanel : PanelBase
 
                 int targetHeroId = tactics.InitialTargetHeroId;
 
-                WebFrontManager.RequestSetLeagueData(Day, Hour, SetNo, card1CodeChange, card1Change,
+                SendManager.SendLeagueSetStrategy(Day, Hour, SetNo, card1CodeChange, card1Change,
                                                                        card2CodeChange, card2Change,
                                                                        targetHeroId, (int)tactics.Order);
                 // The loading indicator is shown right after the request; hiding it is left to the
@@ -206,7 +206,7 @@ public partial class TeamComparePanel : PanelBase
 
                 int targetHeroId = tactics.InitialTargetHeroId;
 
-                WebFrontManager.RequestSetTournamentData(card1CodeChange, card1Change, card2CodeChange, card2Change, targetHeroId, (int)tactics.Order);
+                SendManager.SendTournamentSetStrategy(card1CodeChange, card1Change, card2CodeChange, card2Change, targetHeroId, (int)tactics.Order);
                 SceneManager.Instance.ShowNetLoading(true);
             }
         }

@@ -57,7 +57,7 @@ public class TeamManageDragDropHandler : HeroThumbDragDropHandler
 			{
 				GamePlayer.Instance.TeamComponent.SwapHeroesInTeam(currentMode.Value, playerTeamHeroPosition, playerTeamHeroPosition2);
 				SoundEffectManager.Instance.PlayClip("sfx_equip");
-				NetServiceUIHelper.RequestSaveTeam(currentMode.Value, GamePlayer.Instance.TeamComponent.GetPlayerTeamHeroIndexes(currentMode.Value));
+				SendManager.SendTeamUpdate(currentMode.Value, GamePlayer.Instance.TeamComponent.GetPlayerTeamHeroIndexes(currentMode.Value));
 				SceneManager.Instance.ShowNetLoading(true, true);
 				return true;
 			}
@@ -81,7 +81,7 @@ public class TeamManageDragDropHandler : HeroThumbDragDropHandler
 			// answers.
 			GamePlayer.Instance.TeamComponent.SwapHeroesInTeam(currentMode.Value, playerTeamHeroPosition3, slotPosition);
 			SoundEffectManager.Instance.PlayClip("sfx_equip");
-			NetServiceUIHelper.RequestSaveTeam(currentMode.Value, GamePlayer.Instance.TeamComponent.GetPlayerTeamHeroIndexes(currentMode.Value));
+			SendManager.SendTeamUpdate(currentMode.Value, GamePlayer.Instance.TeamComponent.GetPlayerTeamHeroIndexes(currentMode.Value));
 			SceneManager.Instance.ShowNetLoading(true, true);
 			return true;
 		}

@@ -102,7 +102,7 @@ public class TeamManagePanel : PanelBase
 		// the response.
 		if (GamePlayer.Instance.MissionComponent.bLoaded == false && TutorialManager.Instance.IsMetaActive("not_load_missionlist") == false)
 		{
-			NetworkClient.Instance.RequestMissionList();
+			SendManager.SendMissionList();
 			SceneManager.Instance.ShowNetLoading(true);
 		}			
 		else
@@ -137,7 +137,7 @@ public class TeamManagePanel : PanelBase
 		{
 			SceneManager.Instance.ShowNetLoading(true);
 
-			NetworkClient.Instance.RequestTournamentSchedule();
+			SendManager.SendTournamentRivalGet();
 
 			// Waits each frame until the schedule message sets the flag; if no message ever
 			// arrives, the coroutine never gets past this loop.
@@ -151,7 +151,7 @@ public class TeamManagePanel : PanelBase
 			if (GamePlayer.Instance.TournamentComponent.IsMyMatchTournamentHeroBanFinished())
 			{
 				SceneManager.Instance.ShowNetLoading(true);
-				NetworkClient.Instance.RequestTournamentOpponentTeam();
+				SendManager.SendTournamentTeamDetail();
 
 				while (GamePlayer.Instance.TournamentComponent.OpponentTeamHeroInfo.Count <= 0)
 				{

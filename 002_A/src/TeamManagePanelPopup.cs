@@ -145,7 +145,7 @@ public class TeamManagePanelPopup : PanelBase
 
 		if (GamePlayer.Instance.MissionComponent.bLoaded == false && TutorialManager.Instance.IsMetaActive("not_load_missionlist") == false)
 		{
-			NetworkClient.Instance.RequestMissionList();
+			SendManager.SendMissionList();
 			SceneManager.Instance.ShowNetLoading(true);
 		}			
 		else

@@ -53,7 +53,7 @@ public class TeamManagePopupDragDropHandler : HeroThumbDragDropHandler
 				{
 					SoundEffectManager.Instance.PlayClip("sfx_equip");
 
-					NetworkClient.Instance.RequestSetTeam(currentMatchType, GamePlayer.Instance.TeamComponent.GetPlayerTeamHeroIndexes(currentMatchType));
+					SendManager.SendTeamUpdate(currentMatchType, GamePlayer.Instance.TeamComponent.GetPlayerTeamHeroIndexes(currentMatchType));
 
 					SceneManager.Instance.ShowNetLoading(true, true);
 
@@ -81,7 +81,7 @@ public class TeamManagePopupDragDropHandler : HeroThumbDragDropHandler
 
 				SoundEffectManager.Instance.PlayClip("sfx_equip");
 
-				NetworkClient.Instance.RequestSetTeam(currentMatchType, GamePlayer.Instance.TeamComponent.GetPlayerTeamHeroIndexes(currentMatchType));
+				SendManager.SendTeamUpdate(currentMatchType, GamePlayer.Instance.TeamComponent.GetPlayerTeamHeroIndexes(currentMatchType));
 
 				SceneManager.Instance.ShowNetLoading(true, true);
 
@@ -125,7 +125,7 @@ public class TeamManagePopupDragDropHandler : HeroThumbDragDropHandler
 
 				SoundEffectManager.Instance.PlayClip("sfx_equip");
 
-				NetworkClient.Instance.RequestSetTeam(currentMatchType, GamePlayer.Instance.TeamComponent.GetPlayerTeamHeroIndexes(currentMatchType));
+				SendManager.SendTeamUpdate(currentMatchType, GamePlayer.Instance.TeamComponent.GetPlayerTeamHeroIndexes(currentMatchType));
 
 				SceneManager.Instance.ShowNetLoading(true, true);
 
@@ -205,7 +205,7 @@ public class TeamManagePopupDragDropHandler : HeroThumbDragDropHandler
 
 			SoundEffectManager.Instance.PlayClip("sfx_equip");
 
-			NetworkClient.Instance.RequestSetTeam(currentMatchType, GamePlayer.Instance.TeamComponent.GetPlayerTeamHeroIndexes(currentMatchType));
+			SendManager.SendTeamUpdate(currentMatchType, GamePlayer.Instance.TeamComponent.GetPlayerTeamHeroIndexes(currentMatchType));
 
 			SceneManager.Instance.ShowNetLoading(true, true);
 

@@ -79,7 +79,7 @@ public class TeamStatisticsUI : MonoBehaviour
         // send only after dwLeagueUpdateInterval seconds have passed.
         if (LastUpdateTime.AddSeconds(GlobalConstants.dwLeagueUpdateInterval) < GamePlayer.Instance.serverTime)
         {
-            A.ic.bwh();
+            SendManager.SendStatTeam();
             SceneManager.Instance.ShowNetLoading(true, false, string.Empty);
 
             // The time is stamped at request time, so a reply that never arrives still holds back

@@ -56,6 +56,6 @@ public class TournamentMatchStatusUnit : MonoBehaviour
     public void OnClickReceiveReward()
     {
         SceneManager.Instance.ShowNetLoading(true, false, string.Empty);
-        TournamentNetwork.RequestReceiveMatchReward(mMatchNo);
+        SendManager.SendTournamentReward(GamePlayer.Instance.LeagueComponent.TournamentNo, mMatchNo);
     }
 }

@@ -496,7 +496,7 @@ public class TutorialManager
             {
                 CommonUIManager.Instance.SetTutorialScreen(true);
                 SceneManager.Instance.ShowNetLoading(true);
-                CommunicationManager.Instance.SyncTutorialStartPacket(idTutorial);
+                SendManager.SendTutorialStartItem(idTutorial);
             }
             else
             {
@@ -814,7 +814,7 @@ public class TutorialManager
             // expected to be set and this branch advances locally.
             if (!IsCompletePacketReceived)
             {
-                CommunicationManager.Instance.SyncTutorialFinishPacket(currentId);
+                SendManager.SendTutorialUpdate(currentId);
                 SceneManager.Instance.ShowNetLoading(true);
             }
             else
@@ -824,7 +824,7 @@ public class TutorialManager
         }
         else if (currentId >= 10000 && tutorial.step[currentStep].complete && !IsCompletePacketReceived )
         {
-            CommunicationManager.Instance.SyncTutorialFinishPacket(currentId);
+            SendManager.SendTutorialUpdate(currentId);
             SceneManager.Instance.ShowNetLoading(true);
         }
         else

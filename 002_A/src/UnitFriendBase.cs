@@ -240,7 +240,7 @@ public class UnitFriendBase : MonoBehaviour
 	{
 		SceneManager.Instance.ShowNetLoading(true);
 
-		ApiProtocol.RemoveFriend(FriendAccountNo);
+		SendManager.SendFriendRemove(FriendAccountNo);
 	}
 
 	/// <summary>

@@ -64,7 +64,7 @@ public class UnitFriendRequest	: UnitFriendBase
 	{
 		SceneManager.Instance.ShowNetLoading(true);
 
-		ApiProtocol.AddFriend(FriendAccountNo);
+		SendManager.SendFriendRequest(FriendAccountNo);
 	}
 
 	/// <summary>
@@ -74,7 +74,7 @@ public class UnitFriendRequest	: UnitFriendBase
 	{
 		SceneManager.Instance.ShowNetLoading(true);
 
-		ApiProtocol.AcceptFriend(FriendAccountNo);
+		SendManager.SendFriendAccept(FriendAccountNo);
 	}
 
 	/// <summary>

@@ -264,7 +264,7 @@ public class UnitMission : MonoBehaviour
             // reward.
             GamePlayer.Instance.MissionComponent.idProcessingMissionReward = MissionId;
             GamePlayer.Instance.MissionComponent.idProcessingMissionHero = 0;
-            GameContext.Network.RequestMissionReward(MissionId);
+            SendManager.SendMissionReward(MissionId);
             SceneManager.Instance.ShowNetLoading();
         }
     }

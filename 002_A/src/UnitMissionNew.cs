@@ -201,11 +201,11 @@ public class UnitMissionNew : MonoBehaviour
         // request.
         if (heroIndex > 0)
         {
-            GameContext.Network.RequestHeroMissionReward(missionId, heroIndex);
+            SendManager.SendMissionHeroReward(missionId, heroIndex);
         }
         else
         {
-            GameContext.Network.RequestMissionReward(missionId);
+            SendManager.SendMissionReward(missionId);
         }
         SceneManager.Instance.ShowNetLoading();
     }

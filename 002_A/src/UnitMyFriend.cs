@@ -104,7 +104,7 @@ public class UnitMyFriend : UnitFriendBase
 	{
 		SceneManager.Instance.ShowNetLoading(true);
 
-		ApiProtocol.SendSocial(FriendAccountNo);
+		SendManager.SendFriendSendSocial(new int[] { FriendAccountNo });
 	}
 
 	/// <summary>
@@ -140,6 +140,6 @@ public class UnitMyFriend : UnitFriendBase
 		// The selected id is stored before the request, so the profile response can be matched to
 		// this friend.
 		GamePlayer.Instance.FriendComponent.SelectedFriendId = FriendAccountNo;
-		ApiProtocol.GetSimpleProfile(FriendAccountNo);
+		SendManager.SendFriendInfo(FriendAccountNo);
 	}
 }

@@ -641,7 +641,7 @@ public class UnitRaidBattleList : MonoBehaviour
             SceneManager.Instance.ShowNetLoading(true, false);
             // The clear-boss reward is requested with the None state, and the rank reward with
             // RaidRankReward. The loading overlay stays up until the response.
-            NetworkLayer.SendRaidRewardReq(Battle.RaidNo, (int)RaidRankRewardState.RaidRankRewardState_None);
+            SendManager.SendRaidReward(Battle.RaidNo, (int)RaidRankRewardState.RaidRankRewardState_None);
         }
         else
         {
@@ -676,7 +676,7 @@ public class UnitRaidBattleList : MonoBehaviour
         if (GamePlayer.Instance.CanReceiveItemList(itemList, false, out errorItem))
         {
             SceneManager.Instance.ShowNetLoading(true, false);
-            NetworkLayer.SendRaidRewardReq(Battle.RaidNo, (int)RaidRankRewardState.RaidRankReward);
+            SendManager.SendRaidReward(Battle.RaidNo, (int)RaidRankRewardState.RaidRankReward);
         }
         else
         {
