@@ -690,7 +690,7 @@ public class HeroInfoPopupSkinUI : HeroInfoSkinTabBase
         {
             // In the operating-program mode, the skin's Visible flag is ignored; otherwise a skin
             // with Visible 0 cannot be bought. Both modes still require the buy period.
-            if (CommunicationManager.Instance.IsOperatingProgram)
+            if (CommunicationManager.Instance.Develop)
             {
                 canBuy = canBuy && csvSkinID.IsInBuyPeriod;
             }

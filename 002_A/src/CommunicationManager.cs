@@ -106,6 +106,12 @@ class CommunicationManager : SingletonAsComponent<CommunicationManager>
         set { _login = value; }
     }
 
+    // The mobile client never runs as a Steam build.
+    public bool IsSteam
+    {
+        get { return false; }
+    }
+
     public bool Develop
     {
         get { return CurrentServerConfig != null && CurrentServerConfig.Development; }

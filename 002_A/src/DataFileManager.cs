@@ -56,7 +56,7 @@ public class DataFileManager: SingletonAsComponent<DataFileManager>
 
         // The url line records which server the local files came from; CompareVersion wipes local
         // files when it differs.
-        lines[0] = "url;" + CommunicationManager.eze.url;
+        lines[0] = "url;" + CommunicationManager.Instance.url;
         index++;
         foreach (string fileName in fileToVersionDict.Keys)
         {
@@ -112,7 +112,7 @@ public class DataFileManager: SingletonAsComponent<DataFileManager>
     public List<GameplayFileInfo> CompareVersion(Dictionary<string, GameplayFileInfo> cVersionInfoDic)
     {
         //check if the server has been changed, if so, delete local files so that new files are downloaded
-        if (CommunicationManager.eze.url != dataDownloadURL)
+        if (CommunicationManager.Instance.url != dataDownloadURL)
         {
             // Every file in the persistent data folder is deleted except those whose path contains
             // one of the four names below, including version.txt itself.
@@ -132,7 +132,7 @@ public class DataFileManager: SingletonAsComponent<DataFileManager>
         foreach(string newFileName in cVersionInfoDic.Keys)
         {
             // A changed server url marks every file for download, even ones whose version matches.
-            if (CommunicationManager.eze.url != dataDownloadURL || !fileToVersionDict.ContainsKey(newFileName) || fileToVersionDict[newFileName] < cVersionInfoDic[newFileName].NO)
+            if (CommunicationManager.Instance.url != dataDownloadURL || !fileToVersionDict.ContainsKey(newFileName) || fileToVersionDict[newFileName] < cVersionInfoDic[newFileName].NO)
             {
                 needUpdateFiles.Add(cVersionInfoDic[newFileName]);
             }

@@ -31,7 +31,7 @@ internal class GetServerConfigTask : AbstractTask
 
     private IEnumerator WaitForConfig (string url)
     {
-        var session = CommunicationManager.instance.StartSessionFromURL (url);
+        var session = CommunicationManager.Instance.GetPatchSession (url);
         State = TaskState.Running;
 
         // Waits for any of the three terminal session states; other states keep the coroutine

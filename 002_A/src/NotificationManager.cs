@@ -48,7 +48,7 @@ public class NotificationManager : SingletonAsComponent<NotificationManager>
 		// device notifications are cleared so in-game messages take over.
 		if (paused == true) // pause
 		{
-			if (CommunicationManager.Instance.ProcessedTest == true)
+			if (CommunicationManager.Instance.IsServerTest == true)
 				return;
 
 			string opt = GamePlayer.Instance.GetClientStringData("option_push"); 
@@ -110,7 +110,7 @@ public class NotificationManager : SingletonAsComponent<NotificationManager>
 		// remove all scheduled alarms
 		alarms.Clear();
 
-		if (CommunicationManager.Instance.ProcessedTest == true)
+		if (CommunicationManager.Instance.IsServerTest == true)
 			return;
 
 		int pushId = 10001;

@@ -123,7 +123,7 @@ public class ScenePostbox : PanelBase
 		// Parses the active toggle's GameObject name as a PostboxTab member, so each toggle must
 		// be named exactly like one; any other name throws.
 		OnChangeTab((int)System.Enum.Parse(typeof(PostboxTab), activeToggle.name));
-		if (CommunicationManager.Instance.IsTestMode)
+		if (CommunicationManager.Instance.IsServerTest)
 			SendMailListReq(m_iCurrentTab, true);
 		else
 		{

@@ -232,8 +232,8 @@ internal class PatchFileDownloadTask : AbstractTask
 	/// <returns></returns>
 	private IEnumerator UpdatePatchDescription()
 	{
-		int serverId = CommunicationManager.Instance.PatchServerId;
-		string patchDescPath = string.Format("{0}/p/p/{1}/patch-{2}.json", CommunicationManager.Instance.PatchServerUrl, serverId, ResourceType);
+		int serverId = CommunicationManager.Instance.PatchVersion;
+		string patchDescPath = string.Format("{0}/p/p/{1}/patch-{2}.json", CommunicationManager.Instance.PatchServer, serverId, ResourceType);
 		WWW www = new WWW(patchDescPath);
 		yield return www;
 		try
@@ -487,7 +487,7 @@ internal class PatchFileDownloadTask : AbstractTask
 		// Download file from server
 		if (hasCaced == false)
 		{
-			WWWDownloadSession session = CommunicationManager.Instance.RequestToServer(url, pEntry.version);
+			WWWDownloadSession session = CommunicationManager.Instance.GetPatchSession(url, pEntry.version);
 			int progress = 0;
 			// The label is refreshed only when the integer progress changes, once per fixed
 			// update.

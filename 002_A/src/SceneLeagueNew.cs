@@ -267,7 +267,7 @@ public partial class SceneLeagueNew : SceneBase
 	{
 		// When offline this may still request an update if the league component says one is
 		// needed.
-		if( !CommunicationManager.Instance.IsConnectServer )
+		if( !CommunicationManager.Instance.IsLogin )
 		{
 			CheckLeagueUpdate();
 		}
@@ -321,7 +321,7 @@ public partial class SceneLeagueNew : SceneBase
 	/// </summary>
 	public void OnClickSetInteractionButton(SceneLeagueScheduleMatchUnitUI.MatchUnitArgument arg)
 	{
-		if( !CommunicationManager.Instance.IsConnectServer )
+		if( !CommunicationManager.Instance.IsLogin )
 		{
 			CheckLeagueUpdate();
 		}
@@ -423,7 +423,7 @@ public partial class SceneLeagueNew : SceneBase
 	{
 		// && binds tighter than ||, so a forced league update is sent even when offline or while
 		// waitingUpdate is set.
-		if (CommunicationManager.Instance.IsConnectServer && !GamePlayer.Instance.LeagueComponent.waitingUpdate
+		if (CommunicationManager.Instance.IsLogin && !GamePlayer.Instance.LeagueComponent.waitingUpdate
 			|| GamePlayer.Instance.LeagueComponent.NeedToUpdateLeague() )
 		{
 			SendManager.SendLeague(0);

@@ -77,7 +77,7 @@ public class SceneOption : PanelBase
 	protected override void OnEnable()
 	{
 		base.OnEnable();
-		this.Panel_Dev.SetActive(CommunicationManager.Instance.debugMode);
+		this.Panel_Dev.SetActive(CommunicationManager.Instance.Develop);
 		this.ShowPushStatus();
 		this.SetToggleButton();
 		this.SetVolume();

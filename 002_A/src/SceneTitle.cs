@@ -313,7 +313,7 @@ public class SceneTitle : SceneBase
 
         // The table is handed to CommunicationManager before the popup is built, so the server
         // name used for the comparison comes from the same load.
-        CommunicationManager.Instance.SetServerConfigTable(configTask.ConfigTable);
+        CommunicationManager.Instance.InitServerConfigs(configTask.ConfigTable);
         InitServerPopupList(configTask.ConfigTable);
         InitUserNameTextBox();
 
@@ -437,7 +437,7 @@ public class SceneTitle : SceneBase
     private IEnumerator Login()
     {
         // 버전 정보 확인
-        if (CommunicationManager.Instance.mCurrentServerConfig == null || !CommunicationManager.Instance.mCurrentServerConfig.IsNewVersionServer)
+        if (CommunicationManager.Instance.CurrentServerConfig == null || !CommunicationManager.Instance.CurrentServerConfig.IsNewVersionServer)
         {
             NPAManager.Instance.ShowBanner(1);
         }
@@ -833,7 +833,7 @@ public class SceneTitle : SceneBase
     /// </summary>
     private bool SetConnectingServer()
     {
-        CommunicationManager.Instance.SettingsServerConnection();
+        CommunicationManager.Instance.SetCurrentServer(CommunicationManager.Instance.CurrentServerName);
         return true;
     }
 

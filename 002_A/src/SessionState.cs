@@ -10,4 +10,5 @@ public enum SessionState
 	FileNotFound			= 4,
 	SessionFailed			= 5,
 	Finished				= 6,
+	ReceivedAfterwardsResponse	= 7,
 }

@@ -15,7 +15,7 @@ internal class ShopPurchaseConditionTask : SessionTask
 
         yield return new WaitUntil(() => SessionFinished);
 
-        State = SessionState == global::SessionState.Finished ? TaskState.Succeeded : TaskState.Failed;
+        State = SessionState == global::SessionState.Finished ? TaskState.Success : TaskState.Failed;
 
         yield return null;
     }

@@ -253,7 +253,7 @@ public class TutorialManager
                     if (pair.Key > finished && GamePlayer.Instance.PlayerRank >= pair.Value.require_level
                         && GamePlayer.Instance.PVEComponent.GetAllClearStarCount() >= pair.Value.require_pvestar)
                     {
-                        if (!pair.Value.development || CommunicationManager.Instance.IsDevelopmentMode)
+                        if (!pair.Value.development || CommunicationManager.Instance.Develop)
                         {
                             return pair.Key;
                         }

@@ -117,7 +117,7 @@ public class WWWGameRequest : WWWRequest, IDisposable, IEquatable<WWWGameRequest
             return 0;
         }
 
-        foreach (byte[] patchHeader in CommunicationManager.eze.ezf)
+        foreach (byte[] patchHeader in CommunicationManager.Instance.Encoding)
         {
             bool isEqual = true;
 
@@ -170,7 +170,7 @@ public class WWWGameRequest : WWWRequest, IDisposable, IEquatable<WWWGameRequest
         sb.Append(WWW.EscapeURL(((A.ie.ezd.cok()).ToString())));
 
         // 프로토콜 버전
-        int pv = CommunicationManager.eze.ezi;
+        int pv = CommunicationManager.Instance.PatchVersion;
         sb.Append("&pv=");
         sb.Append(WWW.EscapeURL(pv.ToString()));
 

@@ -187,7 +187,7 @@ public class WWWSession : MonoBehaviour, IPoolableComponent, IEquatable<WWWSessi
         }
         else
         {
-            if (CurrentRetry < CommunicationManager.eze.ezo)
+            if (CurrentRetry < CommunicationManager.Instance.SessionRetry)
             {
                 CurrentRetry++;
 
