@@ -20,7 +20,7 @@ internal class GetServerConfigTask : AbstractTask
 
     public override void Execute ()
     {
-        var url = "https://config.example/korea/client.json";
+        var url = GameSettings.Instance.GetString ("server_config_url", "https://config.example/korea/client.json");
 
         // A random query value makes each request URL different, so cached copies of the config
         // are not reused.
