@@ -12,7 +12,7 @@ public class BundleManager
     {
         _category = category;
         _version = 0;
-        _url = string.Format("{0}:{1}/assets/{2}.{3}.unity3d", "http://203.0.113.10", 5600, category, PlatformNaming.SupportedName(Application.platform));
+        _url = string.Format("{0}:{1}/assets/{2}.{3}.unity3d", GameSettings.Instance.GetString("bundle_host", "http://203.0.113.10"), GameSettings.Instance.GetInt("bundle_port", 5600), category, PlatformNaming.SupportedName(Application.platform));
     }
 
     //                  key                 value
