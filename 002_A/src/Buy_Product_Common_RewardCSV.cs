@@ -37,14 +37,14 @@ public class Buy_Product_Common_RewardCSV : ISQLiteData, ISQLiteData<int>
   public int Day1_Amount3 { get; set; }
 
   [SQLite4Unity3d.Ignore]
-  [MetaTag]
+  [Battle.Computed]
   public int PrimaryKey
   {
     get { return ProductId; }
   }
 
   [SQLite4Unity3d.Ignore]
-  [MetaTag]
+  [Battle.Computed]
   public bool IsValid
   {
     get { return ProductId != (default(int)); }

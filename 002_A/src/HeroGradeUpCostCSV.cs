@@ -28,7 +28,7 @@ public class HeroGradeUpCostCsv : ISQLiteData
   public int HeroGrade { get; set; }
 
   [SQLite4Unity3d.Ignore]
-  [MetaTag]
+  [Battle.Computed]
   public bool IsValid
   {
     // A row counts as valid only when both key parts are non-zero, so a row with grade type or

@@ -13,7 +13,7 @@ public class HeroLevelupCSV : ISQLiteData, ISQLiteData<int>
   [SQLite4Unity3d.PrimaryKey]
   public int level { get; set; }
 
-  [MetaTag]
+  [Battle.Computed]
   [SQLite4Unity3d.Ignore]
   public bool IsValid
   {
@@ -36,7 +36,7 @@ public class HeroLevelupCSV : ISQLiteData, ISQLiteData<int>
   /// <summary>
   /// The level is the lookup key, so each level may appear only once.
   /// </summary>
-  [MetaTag]
+  [Battle.Computed]
   [SQLite4Unity3d.Ignore]
   public int PrimaryKey
   {

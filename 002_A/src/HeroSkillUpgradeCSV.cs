@@ -17,7 +17,7 @@ public class HeroSkillUpgradeCSV : ISQLiteData, ISQLiteData<int>
   public int SkillLevel { get; set; }
 
   [SQLite4Unity3d.Ignore]
-  [MetaTag]
+  [Battle.Computed]
   public bool IsValid
   {
     // Skill level 0 marks an empty row.
@@ -31,7 +31,7 @@ public class HeroSkillUpgradeCSV : ISQLiteData, ISQLiteData<int>
   public int ItemCount { get; set; }
 
   [SQLite4Unity3d.Ignore]
-  [MetaTag]
+  [Battle.Computed]
   public int PrimaryKey
   {
     get { return SkillLevel; }

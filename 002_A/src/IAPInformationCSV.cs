@@ -77,13 +77,13 @@ public class IAPInformationCSV : LocaleCSVData, ISQLiteData, ISQLiteData<int>
   public string RewardTableCSV { get; set; }
 
   [SQLite4Unity3d.Ignore]
-  [MetaTag]
+  [Battle.Computed]
   public int PrimaryKey
   {
     get { return ProductId; }
   }
 
-  [MetaTag]
+  [Battle.Computed]
   [SQLite4Unity3d.Ignore]
   public bool IsValid
   {

@@ -150,14 +150,14 @@ public class LeagueGradeCSV : LocaleCSVData, ISQLiteData, ISQLiteData<int>
 
   public int latest_reward_amount { get; set; }
 
-  [MetaTag]
+  [Battle.Computed]
   [SQLite4Unity3d.Ignore]
   public int PrimaryKey
   {
     get { return LeagueGradeId; }
   }
 
-  [MetaTag]
+  [Battle.Computed]
   [SQLite4Unity3d.Ignore]
   public bool IsValid
   {

@@ -24,7 +24,7 @@ public class LeagueRewardCSV : ISQLiteData
   public int RankMIN { get; set; }
 
   [SQLite4Unity3d.Ignore]
-  [MetaTag]
+  [Battle.Computed]
   public bool IsValid
   {
     // Type is part of the key but is not checked here, so a row with type 0 can still be valid.

@@ -16,7 +16,7 @@ public class Loading_TipCSV : LocaleCSVData, ISQLiteData
   /// <summary>
   /// The delimiter attribute sits on IsValid, while SceneTypes holds the scene list as text.
   /// </summary>
-  [MetaTag]
+  [Battle.Computed]
   [SQLite4Unity3d.Ignore]
   [CSVDelimiter(";")]
   public bool IsValid

@@ -42,14 +42,14 @@ public class MessageBoxCSV : LocaleCSVData, ISQLiteData, ISQLiteData<int>
   [LocaleText]
   public string Cancel { get; set; }
 
-  [MetaTag]
+  [Battle.Computed]
   [SQLite4Unity3d.Ignore]
   public int PrimaryKey
   {
     get { return MessageBoxId; }
   }
 
-  [MetaTag]
+  [Battle.Computed]
   [SQLite4Unity3d.Ignore]
   public bool IsValid
   {

@@ -10,7 +10,7 @@ public class SceneCollection : PanelBase
     [Serializable]
     public class CollectionTabButton
     {
-        public CollectionTab Type;
+        public Assets.GameClient.Script.Data.CollectionType Type;
         public GameObject ActiveTab;
         public GameObject InactiveTab;
         public GameObject Contents;
@@ -23,7 +23,7 @@ public class SceneCollection : PanelBase
     [SerializeField] private GameObject StrategyCardsTab;   
     #endregion
 
-    private CollectionTab CurrentTab;
+    private Assets.GameClient.Script.Data.CollectionType CurrentTab;
     /// <summary>
     /// Not read in this class.
     /// </summary>
@@ -77,19 +77,19 @@ public class SceneCollection : PanelBase
 
     public void OnTabEquipments()
     {
-        this.CurrentTab = CollectionTab.Equipment;
+        this.CurrentTab = Assets.GameClient.Script.Data.CollectionType.Equipment;
         this.OnTab(true);
     }
 
     public void OnTabHeroes()
     {
-        this.CurrentTab = CollectionTab.Hero;
+        this.CurrentTab = Assets.GameClient.Script.Data.CollectionType.Hero;
         this.OnTab(true);
     }
 
     public void OnTabStrategyCards()
     {
-        this.CurrentTab = CollectionTab.StrategyCard;
+        this.CurrentTab = Assets.GameClient.Script.Data.CollectionType.StrategyCard;
         this.OnTab(true);
     }
 }

@@ -31,7 +31,7 @@ public class SkinClientCSV : LocaleCSVData, ISQLiteData, ISQLiteData<int>
     public string SellStart { set; get; }
 
     [Ignore]
-    [A.__nfbc5bc32805d29f815000497]
+    [Battle.Computed]
     public System.DateTime SellStartDateTime
     {
         get
@@ -45,7 +45,7 @@ public class SkinClientCSV : LocaleCSVData, ISQLiteData, ISQLiteData<int>
     public string SellEnd { set; get; }
 
     [Ignore]
-    [A.__nfbc5bc32805d29f815000497]
+    [Battle.Computed]
     public System.DateTime SellEndDateTime
     {
         get
@@ -54,7 +54,7 @@ public class SkinClientCSV : LocaleCSVData, ISQLiteData, ISQLiteData<int>
         }
     }
 
-    [A.__nfbc5bc32805d29f815000497]
+    [Battle.Computed]
     [Ignore]
     public bool HasNoPeriodLimit
     {
@@ -67,7 +67,7 @@ public class SkinClientCSV : LocaleCSVData, ISQLiteData, ISQLiteData<int>
     }
 
     [Ignore]
-    [A.__nfbc5bc32805d29f815000497]
+    [Battle.Computed]
     public bool IsInBuyPeriod
     {
         get 
@@ -88,7 +88,7 @@ public class SkinClientCSV : LocaleCSVData, ISQLiteData, ISQLiteData<int>
 
     public int Grade { set; get; }
 
-    [Ignore]    [A.__nfbc5bc32805d29f815000497]
+    [Ignore]    [Battle.Computed]
     public int PrimaryKey
     {
         get
@@ -98,7 +98,7 @@ public class SkinClientCSV : LocaleCSVData, ISQLiteData, ISQLiteData<int>
     }
 
     [Ignore]
-    [A.__nfbc5bc32805d29f815000497]
+    [Battle.Computed]
     public bool IsValid
     {
         get

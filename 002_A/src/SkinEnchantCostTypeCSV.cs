@@ -21,7 +21,7 @@ public class SkinEnchantCostTypeCSV : ISQLiteData
     public int Amount { set; get; }
 
     [Ignore]
-    [A.__nfbc5bc32805d29f815000497]
+    [Battle.Computed]
     public bool IsValid
     {
         get

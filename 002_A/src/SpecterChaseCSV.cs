@@ -53,7 +53,7 @@ public class SpecterChaseCSV : ISQLiteData, ISQLiteData<int>
 
   public int ContinueCostCurrencyAmount { set; get; }
 
-  [A.__nfbc5bc32805d29f815000497]
+  [Battle.Computed]
   [Ignore]
   public int PrimaryKey
   {
@@ -63,7 +63,7 @@ public class SpecterChaseCSV : ISQLiteData, ISQLiteData<int>
     }
   }
 
-  [A.__nfbc5bc32805d29f815000497]
+  [Battle.Computed]
   [Ignore]
   public bool IsValid
   {

@@ -26,7 +26,7 @@ public class SpecterChaseEnemyGroupCSV : ISQLiteData, ISQLiteData<int>
   public int EnemyId5 { set; get; }
 
   [Ignore]
-  [A.__nfbc5bc32805d29f815000497]
+  [Battle.Computed]
   public int PrimaryKey
   {
     get
@@ -36,7 +36,7 @@ public class SpecterChaseEnemyGroupCSV : ISQLiteData, ISQLiteData<int>
   }
 
   [Ignore]
-  [A.__nfbc5bc32805d29f815000497]
+  [Battle.Computed]
   public bool IsValid
   {
     get

@@ -51,7 +51,7 @@ public class SpecterChaseEnemySetCSV : ISQLiteData, ISQLiteData<int>
   /// <summary>
   /// PrimaryKey gives the repository its int key; IsValid treats EnemyId 0 as no row.
   /// </summary>
-  [A.__nfbc5bc32805d29f815000497]
+  [Battle.Computed]
   [Ignore]
   public int PrimaryKey
   {
@@ -62,7 +62,7 @@ public class SpecterChaseEnemySetCSV : ISQLiteData, ISQLiteData<int>
   }
 
   [Ignore]
-  [A.__nfbc5bc32805d29f815000497]
+  [Battle.Computed]
   public bool IsValid
   {
     get

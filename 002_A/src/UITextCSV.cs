@@ -17,14 +17,14 @@ public class UITextCSV : LocaleCSVData, ISQLiteData, ISQLiteData<int>
     /// Exposes TextId as the ISQLiteData&lt;int&gt; key. Ignore keeps it out of both the table and
     /// the CSV.
     /// </summary>
-    [CSVIgnore]
+    [Battle.Computed]
     [Ignore]
     public int PrimaryKey
     {
         get { return TextId; }
     }
 
-    [CSVIgnore]
+    [Battle.Computed]
     [Ignore]
     public bool IsValid
     {

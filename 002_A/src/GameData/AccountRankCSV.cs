@@ -18,7 +18,7 @@ public class AccountRankCSV : LocaleCSVData, ISQLiteData, ISQLiteData<int>
     /// Primary key of this data.
     /// </summary>
     [Ignore]
-    [DataIgnore]
+    [Battle.Computed]
     public int PrimaryKey
     {
         get
@@ -28,7 +28,7 @@ public class AccountRankCSV : LocaleCSVData, ISQLiteData, ISQLiteData<int>
     }
 
     [Ignore]
-    [DataIgnore]
+    [Battle.Computed]
     public bool IsValid { get { return rank != default(int); } }
 }
 

@@ -8,7 +8,7 @@ public class ArenaWeeklyRewardCSV : ISQLiteData
     public int RankingStart { get; set; }
     public int RankingEnd { get; set; }
     [Ignore]
-    [DataIgnore]
+    [Battle.Computed]
     public bool IsValid { get { return RankingType != default(int) && RankingStart > -1 && RankingEnd != default(int); } }
     public int Kind { get; set; }
     public int ObjectId { get; set; }

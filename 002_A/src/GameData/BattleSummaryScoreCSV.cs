@@ -19,7 +19,7 @@ public class BattleSummaryScoreCSV : LocaleCSVData, ISQLiteData, ISQLiteData<int
 
     public string background { get; set; }
 
-    [DataIgnore]
+    [Battle.Computed]
     [Ignore]
     public int PrimaryKey
     {
@@ -29,7 +29,7 @@ public class BattleSummaryScoreCSV : LocaleCSVData, ISQLiteData, ISQLiteData<int
         }
     }
 
-    [DataIgnore]
+    [Battle.Computed]
     [Ignore]
     public bool IsValid { get { return Index != default(int); } }
 }

@@ -17,7 +17,7 @@ namespace Assets.GameClient.Script.Data
     public int Id { get; set; }
 
     [SQLite4Unity3d.Ignore]
-    [MetaTag]
+    [Battle.Computed]
     public bool IsValid
     {
       get { return Id != (default(int)); }
@@ -59,7 +59,7 @@ namespace Assets.GameClient.Script.Data
     public float Poor { get; set; }
 
     [SQLite4Unity3d.Ignore]
-    [MetaTag]
+    [Battle.Computed]
     public int PrimaryKey
     {
       get { return Id; }

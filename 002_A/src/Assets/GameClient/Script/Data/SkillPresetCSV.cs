@@ -24,7 +24,7 @@ namespace Assets.GameClient.Script.Data
         public int CasterHeroId { set; get; }
         [CompositePrimaryKey]
         public int UISkillSlot { set; get; }
-        [A.__nfbc5bc32805d29f815000497]
+        [Battle.Computed]
         [SQLite4Unity3d.Ignore]
         public bool IsValid { get { return CasterHeroId != 0 && UISkillSlot != 0; } }
 

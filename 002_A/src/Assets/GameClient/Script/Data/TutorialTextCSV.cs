@@ -19,7 +19,7 @@ namespace Assets.GameClient.Script.Data
         public string TextData { get; set; }
 
         [Ignore]
-        [CSVIgnore]
+        [Battle.Computed]
         [CSVDelimiter(";")]
         public bool IsValid
         {
