@@ -255,7 +255,7 @@ public class AccountCreateCutscene : CutsceneBase
         // straight to the hero display.
         if (string.IsNullOrEmpty(GamePlayer.Instance.PlayerName))
         {
-            CommonUIManager.Instance.ShowNPCTalk(StringTable.Instance.GetString(110000), 1, true, false, 0.5f, true, false, 0, string.Empty, 0, "SFX/Voice/account_voice_yuria_1");
+            CommonUIManager.Instance.ShowNPCTalk(GameData.UITextRepository.Instance.GetText(110000), 1, true, false, 0.5f, true, false, 0, string.Empty, 0, "SFX/Voice/account_voice_yuria_1");
         } else
         {
             DelayedNextStep = AccountCreateStep.DisplayHeroes;
@@ -265,25 +265,25 @@ public class AccountCreateCutscene : CutsceneBase
     // 유리아와 대사 한 줄
     void ProcessPrologueDialog2()
     {
-        CommonUIManager.Instance.ShowNPCTalk(StringTable.Instance.GetString(110001), 1, true, false, 0.0f, true, false, 0, string.Empty, 0, "SFX/Voice/account_voice_yuria_2");
+        CommonUIManager.Instance.ShowNPCTalk(GameData.UITextRepository.Instance.GetText(110001), 1, true, false, 0.0f, true, false, 0, string.Empty, 0, "SFX/Voice/account_voice_yuria_2");
     }
 
     // 레나와 대사 한 줄
     void ProcessPrologueDialog3()
     {
-        CommonUIManager.Instance.ShowNPCTalk(StringTable.Instance.GetString(110002), 2, false, true, 0.5f, true, false, 0, string.Empty, 0, "SFX/Voice/account_voice_lena_3");
+        CommonUIManager.Instance.ShowNPCTalk(GameData.UITextRepository.Instance.GetText(110002), 2, false, true, 0.5f, true, false, 0, string.Empty, 0, "SFX/Voice/account_voice_lena_3");
     }
 
     // 레나와 대사 한 줄
     void ProcessPrologueDialog4()
     {
-        CommonUIManager.Instance.ShowNPCTalk(StringTable.Instance.GetString(110003), 2, false, false,0.0f, true, false, 0, string.Empty, 0, "SFX/Voice/account_voice_lena_4");
+        CommonUIManager.Instance.ShowNPCTalk(GameData.UITextRepository.Instance.GetText(110003), 2, false, false,0.0f, true, false, 0, string.Empty, 0, "SFX/Voice/account_voice_lena_4");
     }
 
     // 레나와 대사 한 줄
     void ProcessPrologueDialog5()
     {
-        CommonUIManager.Instance.ShowNPCTalk(StringTable.Instance.GetString(110004), 2, false, false, 0.0f, true, false, 0, string.Empty, 0, "SFX/Voice/account_voice_lena_5");
+        CommonUIManager.Instance.ShowNPCTalk(GameData.UITextRepository.Instance.GetText(110004), 2, false, false, 0.0f, true, false, 0, string.Empty, 0, "SFX/Voice/account_voice_lena_5");
     }
 
     // 닉네임 설정창 표시
@@ -379,7 +379,7 @@ public class AccountCreateCutscene : CutsceneBase
     /// </summary>
     IEnumerator Login()
     {
-        MessagingSystem.Instance.TriggerMessage(new TitleLabelChangeMessage(SystemStringTable.Instance.GetString(1000011)));
+        MessagingSystem.Instance.TriggerMessage(new TitleLabelChangeMessage(GameData.UITextRepository.Instance.GetText(1000011)));
         GameServerLoginTask gameServerLoginTask = TaskManager.CreateTask<GameServerLoginTask>();
         gameServerLoginTask.Execute();
         yield return new WaitUntil(() => { return gameServerLoginTask.State == TaskState.Success; });
@@ -387,7 +387,7 @@ public class AccountCreateCutscene : CutsceneBase
         DebugTools.Log("GameServer Login Success");
         gameServerLoginTask.Stop();
 
-        MessagingSystem.Instance.TriggerMessage(new TitleLabelChangeMessage(SystemStringTable.Instance.GetString(1000012)));
+        MessagingSystem.Instance.TriggerMessage(new TitleLabelChangeMessage(GameData.UITextRepository.Instance.GetText(1000012)));
         ProfileImageDownloadTask profileImageTask = TaskManager.CreateTask<ProfileImageDownloadTask>();
         profileImageTask.Execute();
         yield return new WaitUntil(() => { return profileImageTask.State == TaskState.Success; });
@@ -395,7 +395,7 @@ public class AccountCreateCutscene : CutsceneBase
         DebugTools.Log("ProfileImage Load Success");
         profileImageTask.Stop();
 
-        MessagingSystem.Instance.TriggerMessage(new TitleLabelChangeMessage(SystemStringTable.Instance.GetString(1000013)));
+        MessagingSystem.Instance.TriggerMessage(new TitleLabelChangeMessage(GameData.UITextRepository.Instance.GetText(1000013)));
         GameServerAuthGameInfoTask gameServerAuthGameTask = TaskManager.CreateTask<GameServerAuthGameInfoTask>();
         gameServerAuthGameTask.Execute();
         yield return new WaitUntil(() => { return gameServerAuthGameTask.State == TaskState.Success; });
@@ -403,7 +403,7 @@ public class AccountCreateCutscene : CutsceneBase
         DebugTools.Log("GameServer Sync Gameplay Info Success");
         gameServerAuthGameTask.Stop();
 
-        MessagingSystem.Instance.TriggerMessage(new TitleLabelChangeMessage(SystemStringTable.Instance.GetString(1000014)));
+        MessagingSystem.Instance.TriggerMessage(new TitleLabelChangeMessage(GameData.UITextRepository.Instance.GetText(1000014)));
         LoadMissionTask loadMissionInProgressTask = TaskManager.CreateTask<LoadMissionTask>();
         loadMissionInProgressTask.Execute();
         yield return new WaitUntil(() => { return loadMissionInProgressTask.State == TaskState.Success; });
@@ -411,7 +411,7 @@ public class AccountCreateCutscene : CutsceneBase
         DebugTools.Log("Load Mission List which in Progress Success");
         loadMissionInProgressTask.Stop();
 
-        MessagingSystem.Instance.TriggerMessage(new TitleLabelChangeMessage(SystemStringTable.Instance.GetString(1000015)));
+        MessagingSystem.Instance.TriggerMessage(new TitleLabelChangeMessage(GameData.UITextRepository.Instance.GetText(1000015)));
         GameServerAuthLeagueInfoTask gameServerAuthLeagueInfoTask = TaskManager.CreateTask<GameServerAuthLeagueInfoTask>();
         gameServerAuthLeagueInfoTask.Execute();
         yield return new WaitUntil(() => { return gameServerAuthLeagueInfoTask.State == TaskState.Success; });
@@ -419,7 +419,7 @@ public class AccountCreateCutscene : CutsceneBase
         DebugTools.Log("Load League Success");
         gameServerAuthLeagueInfoTask.Stop();
 
-        MessagingSystem.Instance.TriggerMessage(new TitleLabelChangeMessage(SystemStringTable.Instance.GetString(1000016)));
+        MessagingSystem.Instance.TriggerMessage(new TitleLabelChangeMessage(GameData.UITextRepository.Instance.GetText(1000016)));
         RaidListTask raidListTask = TaskManager.CreateTask<RaidListTask>();
         raidListTask.Execute();
         yield return new WaitUntil(() => { return raidListTask.State == TaskState.Success; });
@@ -435,7 +435,7 @@ public class AccountCreateCutscene : CutsceneBase
         DebugTools.Log("Auth Sync Success");
         gameServerAuthSyncTask.Stop();
 
-        MessagingSystem.Instance.TriggerMessage(new TitleLabelChangeMessage(SystemStringTable.Instance.GetString(1000018)));
+        MessagingSystem.Instance.TriggerMessage(new TitleLabelChangeMessage(GameData.UITextRepository.Instance.GetText(1000018)));
 
         CompleteLogin();
         yield return null;

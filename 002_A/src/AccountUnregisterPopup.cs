@@ -26,9 +26,9 @@ public class AccountUnregisterPopup : PanelBase
 
     private void SetTexts()
     {
-        string word = GameContext.Locale.TextTable.GetText(WordIndex);
+        string word = GameData.UITextRepository.Instance.GetText(WordIndex);
         Title.text = word;
-        Instruction.text = string.Format(GameContext.Locale.TextTable.GetText(100501), word);
+        Instruction.text = string.Format(GameData.UITextRepository.Instance.GetText(100501), word);
         UnregisterWord.text = word;
         // The input is cleared on every enable so an earlier entry never carries over.
         Input.value = string.Empty;
@@ -40,7 +40,7 @@ public class AccountUnregisterPopup : PanelBase
         {
             string value = Input.value;
             // Exact, case-sensitive match against the current locale's text.
-            if (value.Equals(GameContext.Locale.TextTable.GetText(WordIndex)))
+            if (value.Equals(GameData.UITextRepository.Instance.GetText(WordIndex)))
             {
                 NPAManager.Instance.UnregisterService();
                 Hide();

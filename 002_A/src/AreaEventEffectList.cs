@@ -138,7 +138,7 @@ public class AreaEventEffectList : MonoBehaviour
                     // shown as it is, with a fixed fallback when empty.
                     if (int.TryParse(eventData.UIText1, out boxId))
                     {
-                        SpecialItem.SetValueText(LString.Instance.GetText(boxId));
+                        SpecialItem.SetValueText(GameData.UITextRepository.Instance.GetText(boxId));
                     }
                     else if(string.IsNullOrEmpty(eventData.UIText1))
                     {

@@ -91,23 +91,23 @@ public class AreaEventTagUI : MonoBehaviour
         if (exploreEvent.EnergyDownRate > 0.0f)
         {
             // "#0.#" keeps one optional decimal, so 1.5 becomes "1.5" and 2.0 becomes "2".
-            return string.Format(StringTable.GetString(71000), string.Format("{0:#0.#}", exploreEvent.EnergyDownRate));
+            return string.Format(GameData.UITextRepository.Instance.GetText(71000), string.Format("{0:#0.#}", exploreEvent.EnergyDownRate));
         }
         else if (exploreEvent.GoldUpRate > 0.0f)
         {
-            return string.Format(StringTable.GetString(71001), string.Format("{0:#0.#}", exploreEvent.GoldUpRate));
+            return string.Format(GameData.UITextRepository.Instance.GetText(71001), string.Format("{0:#0.#}", exploreEvent.GoldUpRate));
         }
         else if (exploreEvent.TownXPUpRate > 0.0f)
         {
-            return string.Format(StringTable.GetString(71002), string.Format("{0:#0.#}", exploreEvent.TownXPUpRate));
+            return string.Format(GameData.UITextRepository.Instance.GetText(71002), string.Format("{0:#0.#}", exploreEvent.TownXPUpRate));
         }
         else if (exploreEvent.HeroXPUpRate > 0.0f)
         {
-            return string.Format(StringTable.GetString(71003), string.Format("{0:#0.#}", exploreEvent.HeroXPUpRate));
+            return string.Format(GameData.UITextRepository.Instance.GetText(71003), string.Format("{0:#0.#}", exploreEvent.HeroXPUpRate));
         }
         else if (exploreEvent.ItemDropUpRate > 0.0f)
         {
-            return string.Format(StringTable.GetString(71004), string.Format("{0:#0.#}", exploreEvent.ItemDropUpRate));
+            return string.Format(GameData.UITextRepository.Instance.GetText(71004), string.Format("{0:#0.#}", exploreEvent.ItemDropUpRate));
         }
 
         return string.Empty;

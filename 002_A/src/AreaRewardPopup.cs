@@ -102,7 +102,7 @@ public class AreaRewardPopup : MonoBehaviour
             else if (!ableTOReceive)
                 textTableId = 10208;
 
-            ReceiveInfo.text = StringTable.GetString(textTableId, rewardStar.ToString());
+            ReceiveInfo.text = GameData.UITextRepository.Instance.GetText(textTableId, rewardStar.ToString());
             NGUIService.AlignObjectsPositionWidth(0, 0, Icon_Alert, ReceiveInfo);
 
             // The star text here uses restStars as its denominator, not the last threshold as

@@ -20,10 +20,10 @@ public class ArenaDefenseInfoPopup : PanelBase
 	{
 		if(null != info)
 		{
-			DefenseCount.text = string.Format(GameDataUtility.GetUIText(90030), info.DefenseWinCount);
+			DefenseCount.text = string.Format(GameData.UITextRepository.Instance.GetText(90030), info.DefenseWinCount);
 			// A rank change of zero shows "-" instead of a formatted number.
-			RankChange.text = info.ChangeRank == 0 ? "-" : string.Format(GameDataUtility.GetUIText(90031), info.ChangeRank);
-			MedalCount.text = string.Format(GameDataUtility.GetUIText(90032), info.RewardMedal);
+			RankChange.text = info.ChangeRank == 0 ? "-" : string.Format(GameData.UITextRepository.Instance.GetText(90031), info.ChangeRank);
+			MedalCount.text = string.Format(GameData.UITextRepository.Instance.GetText(90032), info.RewardMedal);
 
 			// At most one of the arrows is shown. When the change is zero, neither is shown.
 			RankUp.SetActive(info.ChangeRank > 0);

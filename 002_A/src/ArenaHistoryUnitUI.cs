@@ -115,12 +115,12 @@ public class ArenaHistoryUnitUI : MonoBehaviour
 		// Shows the largest non-zero unit: days, then hours, then minutes. Under one minute it
 		// falls back to text 11010.
 		System.TimeSpan span = GamePlayer.Instance.serverTime - BattleDateTime;
-		BattleTimeText.text = GameDataUtility.GetUIText(11011
+		BattleTimeText.text = GameData.UITextRepository.Instance.GetText(11011
 			, string.Format("({0})",
-			(span.Days > 0 ? string.Format("{0}{1}", span.Days, GameDataUtility.GetUIText(11004)) :
-			span.Hours > 0 ? string.Format("{0}{1}", span.Hours, GameDataUtility.GetUIText(11000)) :
-			span.Minutes > 0 ? string.Format("{0}{1}", span.Minutes, GameDataUtility.GetUIText(11001)) :
-			GameDataUtility.GetUIText(11010))));
+			(span.Days > 0 ? string.Format("{0}{1}", span.Days, GameData.UITextRepository.Instance.GetText(11004)) :
+			span.Hours > 0 ? string.Format("{0}{1}", span.Hours, GameData.UITextRepository.Instance.GetText(11000)) :
+			span.Minutes > 0 ? string.Format("{0}{1}", span.Minutes, GameData.UITextRepository.Instance.GetText(11001)) :
+			GameData.UITextRepository.Instance.GetText(11010))));
 		var localPos = BattleTimeText.transform.localPosition;
 		// Puts the time label 10 units to the right of the name's current width, so it is moved
 		// each time it updates.

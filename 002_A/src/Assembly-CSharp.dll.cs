@@ -121,13 +121,13 @@ public class HeroInfoPopupSkillDetailItemUI : MonoBehaviour
         string areaText = string.Empty;
         if (range > 0f)
         {
-            areaText = areaText + string.Format("{0} : {1}m", DataCenter.Localize(0x4272), range.ToString());
+            areaText = areaText + string.Format("{0} : {1}m", GameData.UITextRepository.Instance.GetText(0x4272), range.ToString());
         }
         if (width > 0f)
         {
             // The comma separator appears only when a range was written first, so a width alone
             // reads without a leading ", ".
-            areaText = areaText + string.Format("{0}{1} : {2}m", (range > 0f) ? ", " : string.Empty, DataCenter.Localize(0x4273), width.ToString());
+            areaText = areaText + string.Format("{0}{1} : {2}m", (range > 0f) ? ", " : string.Empty, GameData.UITextRepository.Instance.GetText(0x4273), width.ToString());
         }
         string effectTypeText = GameDataUtility.GetSkillEffectTypeLocalString(data);
         string areaTag = (areaText.Length > 0) ? (" [fed201](" + areaText + ")[-]") : string.Empty;
@@ -151,12 +151,12 @@ public class HeroInfoPopupSkillDetailItemUI : MonoBehaviour
         SkillInfoCSV skillInfoCSV = SkillInfo.instance.GetSkillInfoCSV(this.mSkillId);
         if ((data != null) && (skillInfoCSV != null))
         {
-            this.SkillLevel.text = DataCenter.Localize(this.skillLevelTextPrefixId) + this.mSkillLevel;
+            this.SkillLevel.text = GameData.UITextRepository.Instance.GetText(this.skillLevelTextPrefixId) + this.mSkillLevel;
             this.SkillName.text = skillInfoCSV.LocalName;
             // CoolTimeByLevel is scaled by 333333 into TimeSpan ticks (100 ns each), so one unit
             // is about 1/30 s: a value of 90 becomes 29,999,970 ticks, shown as "3.0" seconds.
             TimeSpan span = new TimeSpan((long) (data.CoolTimeByLevel.GetValuePerLevel(this.mSkillLevel) * 333333L));
-            this.SkillCooltime.text = span.TotalSeconds.ToString("F1") + " " + DataCenter.Localize(0x2afa);
+            this.SkillCooltime.text = span.TotalSeconds.ToString("F1") + " " + GameData.UITextRepository.Instance.GetText(0x2afa);
             this.SkillType.text = GameDataUtility.GetSkillTypeLocalString(data.SkillType);
             if (this.SkillDescription != null)
             {
@@ -195,15 +195,15 @@ public class HeroInfoPopupSkillDetailItemUI : MonoBehaviour
             // shows that one, and neither leaves the label empty.
             if ((physicalAmount > 0f) && (magicalAmount > 0f))
             {
-                damageTypeText = string.Format("({0}{1}[-], {2}{3}[-])", new object[] { physicalColorTag, DataCenter.Localize(0x426c), magicColorTag, DataCenter.Localize(0x426d) });
+                damageTypeText = string.Format("({0}{1}[-], {2}{3}[-])", new object[] { physicalColorTag, GameData.UITextRepository.Instance.GetText(0x426c), magicColorTag, GameData.UITextRepository.Instance.GetText(0x426d) });
             }
             else if (physicalAmount > 0f)
             {
-                damageTypeText = string.Format("{0}({1})[-]", physicalColorTag, DataCenter.Localize(0x426c));
+                damageTypeText = string.Format("{0}({1})[-]", physicalColorTag, GameData.UITextRepository.Instance.GetText(0x426c));
             }
             else if (magicalAmount > 0f)
             {
-                damageTypeText = string.Format("{0}({1})[-]", magicColorTag, DataCenter.Localize(0x426d));
+                damageTypeText = string.Format("{0}({1})[-]", magicColorTag, GameData.UITextRepository.Instance.GetText(0x426d));
             }
             this.SkillDamageType.text = damageTypeText;
             Vector3 localPosition = this.SkillDamageType.transform.localPosition;
@@ -709,7 +709,7 @@ public class HeroInfoPopupSkinUI : HeroInfoSkinTabBase
         SkinClientCSV csvSkinID = SkinInfo.instance.GetCsvSkinID(this.SelectedSkinId);
         NGUIService.SetUISprite("NewGameUI", GameDataUtility.GetCurrencyIconName((CurrencyType) csvSkinID.PriceCurrencyType), this.CurrencyIcon, false);
         bool isSatisfied = GamePlayer.Instance.CheckMyCurrency((CurrencyType) csvSkinID.PriceCurrencyType, csvSkinID.PriceAmount);
-        this.BuyLabel.text = DataCenter.Localize(0x4312);
+        this.BuyLabel.text = GameData.UITextRepository.Instance.GetText(0x4312);
         this.BuyLabel.color = !isSatisfied ? new Color32(140, 0x9c, 0xac, 0xff) : new Color32(200, 250, 0x75, 0xff);
         this.BuyLabel.effectColor = !isSatisfied ? new Color32(0, 0, 0, 0xff) : new Color32(0x15, 0x3d, 12, 0xff);
         this.CurrencyAmount.text = string.Format("{0}{1}", GameDataUtility.GetResourceColorTag(isSatisfied), csvSkinID.PriceAmount.ToString("N0"));

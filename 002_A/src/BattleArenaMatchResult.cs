@@ -45,7 +45,7 @@ public class BattleArenaMatchResult : PanelBase
 
         public void SetChangeAmount(int rankChange)
         {
-            ChangeAmount.text = Toast.Format(10542, GamePlayer.Instance.ArenaComponent.LevelUpDown.ToString());
+            ChangeAmount.text = GameData.UITextRepository.Instance.GetText(10542, GamePlayer.Instance.ArenaComponent.LevelUpDown.ToString());
         }
     }
     [SerializeField] RankChange RankChangeUp;
@@ -121,11 +121,11 @@ public class BattleArenaMatchResult : PanelBase
 
         //승/패 텍스트 (박스에 텍스트)
         if(winCount == 0)
-            ResultText.text = Toast.Format(90131, loseCount.ToString());
+            ResultText.text = GameData.UITextRepository.Instance.GetText(90131, loseCount.ToString());
         else if (loseCount == 0)
-            ResultText.text = Toast.Format(90130, winCount.ToString());
+            ResultText.text = GameData.UITextRepository.Instance.GetText(90130, winCount.ToString());
         else
-            ResultText.text = Toast.Format(90126, winCount.ToString(), loseCount.ToString());
+            ResultText.text = GameData.UITextRepository.Instance.GetText(90126, winCount.ToString(), loseCount.ToString());
 
         //랭크 상승/하락 표시
 
@@ -142,7 +142,7 @@ public class BattleArenaMatchResult : PanelBase
         NGUIService.AlignObjectsPositionWidth(0, 10, EarnedMedalAlignObjects[0], EarnedMedalAlignObjects[1]);
 
         // "N0" adds group separators, e.g. 12345 becomes 12,345 in an en-US culture.
-        EarnedMeal.text = Toast.Format(90129, GamePlayer.Instance.ArenaComponent.EarnedMedal.ToString("N0"));
+        EarnedMeal.text = GameData.UITextRepository.Instance.GetText(90129, GamePlayer.Instance.ArenaComponent.EarnedMedal.ToString("N0"));
     }
 
     /// <summary>

@@ -37,7 +37,7 @@ public class BattleChaseContinuePopup : MonoBehaviour
 
         if (rule != null)
         {
-            ContinueInfo.text = Toast.Format(104017, rule.ContinueCostCurrencyAmount.ToString());
+            ContinueInfo.text = GameData.UITextRepository.Instance.GetText(104017, rule.ContinueCostCurrencyAmount.ToString());
 
             var meEnough = GamePlayer.Instance.CheckMyCurrency((Assets.GameClient.Script.Base.CurrencyType)rule.ContinueCostCurrencyType, rule.ContinueCostCurrencyAmount);
             // Exactly one of the enabled or disabled buttons shows, depending on whether the

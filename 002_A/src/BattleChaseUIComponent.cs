@@ -38,7 +38,7 @@ public class BattleChaseUIComponent : BattleUIComponent
 
 		SpecterChaseTable table = SpecterChaseCSVRepository.Instance.Find(GamePlayer.Instance.selectedStage);
 
-		UI_Title.text = (table != null) ? Toast.Format(table.team_name_id) : string.Empty;
+		UI_Title.text = (table != null) ? GameData.UITextRepository.Instance.GetText(table.team_name_id) : string.Empty;
 
 		// 아군 정보 초기화.
 		int idxPortrait = 0;
@@ -152,7 +152,7 @@ public class BattleChaseUIComponent : BattleUIComponent
         SpecterChaseTable table = SpecterChaseCSVRepository.Instance.Find(GamePlayer.Instance.selectedStage);
 
         // Specter 경우에는 해당 팀 이름이 적힌다
-        areaName = Toast.Format(103001) + " : " + ((table != null) ? Toast.Format(table.team_name_id) : string.Empty);
+        areaName = GameData.UITextRepository.Instance.GetText(103001) + " : " + ((table != null) ? GameData.UITextRepository.Instance.GetText(table.team_name_id) : string.Empty);
 
         StartCoroutine(ShowBossWarningUIPanel(actor.HeroId, areaName));
 	}

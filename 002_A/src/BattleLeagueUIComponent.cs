@@ -152,7 +152,7 @@ public class BattleLeagueUIComponent : BattleUIComponent
                 NGUIService.SetLeagueGradeText(
                     LeagueGradeTitle,
                     GamePlayer.Instance.LeagueComponent.currentGrade,
-                    StringTable.Instance.GetString(10568)
+                    GameData.UITextRepository.Instance.GetText(10568)
                     );
 
                 NGUIService.SetLeagueGradeIcon(
@@ -165,13 +165,13 @@ public class BattleLeagueUIComponent : BattleUIComponent
                 // A SeasonId of -1 selects a separate info string with no day or hour.
                 if (GamePlayer.Instance.CurrentMatchSetting.Metadata.SeasonId == -1)
                 {
-                    this.GameInfo.text = StringTable.Instance.GetString(10569);
+                    this.GameInfo.text = GameData.UITextRepository.Instance.GetText(10569);
                 }
                 else
                 {
                     var hour = GamePlayer.Instance.CurrentMatchSetting.Metadata.HourIndex;
                     var dayOfWeek = GameDataUtility.GetWeekDayString((DayOfWeek)GamePlayer.Instance.CurrentMatchSetting.Metadata.DayOfWeek);
-                    this.GameInfo.text = StringTable.Instance.GetString(10570, new string[] { league.league_name, dayOfWeek, hour.ToString() });
+                    this.GameInfo.text = GameData.UITextRepository.Instance.GetText(10570, new string[] { league.league_name, dayOfWeek, hour.ToString() });
                 }
             }
             else

@@ -47,7 +47,7 @@ public class ChallengeInfo : MonoBehaviour
             {
                 case ChallengeType.HeroType:
                 {
-                    StringBuilder strBuilder = new StringBuilder(CommonTable.Instance.GetString(10210));
+                    StringBuilder strBuilder = new StringBuilder(GameData.UITextRepository.Instance.GetText(10210));
                     // With an empty list "???" is shown in place of the values.
                     if (table.ChallengableHeroTypes.Count > 0)
                     {
@@ -63,12 +63,12 @@ public class ChallengeInfo : MonoBehaviour
                         strBuilder.AppendFormat(" : ???");
                     }
                         
-                    ChallegeInfoLabel.text = CommonTable.Instance.GetString(10204, strBuilder.ToString());
+                    ChallegeInfoLabel.text = GameData.UITextRepository.Instance.GetText(10204, strBuilder.ToString());
                     break;
                 }
                 case ChallengeType.Gender:
                 {
-                    StringBuilder strBuilder = new StringBuilder(CommonTable.Instance.GetString(10211));
+                    StringBuilder strBuilder = new StringBuilder(GameData.UITextRepository.Instance.GetText(10211));
                     if (table.ChallengableGenders.Count > 0)
                     {
                         strBuilder.AppendFormat(" : {0}", GetChallengeGender(table.ChallengableGenders[0]));
@@ -81,12 +81,12 @@ public class ChallengeInfo : MonoBehaviour
                     {
                         strBuilder.AppendFormat(" : ???");
                     }
-                    ChallegeInfoLabel.text = CommonTable.Instance.GetString(10204, strBuilder.ToString());
+                    ChallegeInfoLabel.text = GameData.UITextRepository.Instance.GetText(10204, strBuilder.ToString());
                     break;
                 }
                 case ChallengeType.Grade:
                 {
-                    StringBuilder strBuilder = new StringBuilder(CommonTable.Instance.GetString(10212));
+                    StringBuilder strBuilder = new StringBuilder(GameData.UITextRepository.Instance.GetText(10212));
                     if (table.ChallengableGrades.Count > 0)
                     {
                         strBuilder.AppendFormat(" : {0}", table.ChallengableGrades[0]);
@@ -99,12 +99,12 @@ public class ChallengeInfo : MonoBehaviour
                     {
                         strBuilder.AppendFormat(" : ???");
                     }
-                    ChallegeInfoLabel.text = CommonTable.Instance.GetString(10204, strBuilder.ToString());
+                    ChallegeInfoLabel.text = GameData.UITextRepository.Instance.GetText(10204, strBuilder.ToString());
                     break;
                 }
                 case ChallengeType.HeroId:
                 {
-                    StringBuilder strBuilder = new StringBuilder(CommonTable.Instance.GetString(10213));
+                    StringBuilder strBuilder = new StringBuilder(GameData.UITextRepository.Instance.GetText(10213));
                     if (table.ChallengeHeroIds.Count > 0)
                     {
                         HeroClientCSV csv = GameClientTable.Hero.GetValue(table.ChallengeHeroIds[0]);
@@ -123,7 +123,7 @@ public class ChallengeInfo : MonoBehaviour
                     }
                     // Hero-id restrictions use a different outer format string from the other
                     // restriction types.
-                    ChallegeInfoLabel.text = CommonTable.Instance.GetString(10205, strBuilder.ToString());
+                    ChallegeInfoLabel.text = GameData.UITextRepository.Instance.GetText(10205, strBuilder.ToString());
                     break;
                 }
                 default:
@@ -144,9 +144,9 @@ public class ChallengeInfo : MonoBehaviour
         switch(gender)
         {
             case Gender.Male:
-                return CommonTable.Instance.GetString(10110);
+                return GameData.UITextRepository.Instance.GetText(10110);
             case Gender.Female:
-                return CommonTable.Instance.GetString(10111);
+                return GameData.UITextRepository.Instance.GetText(10111);
             default:
                 return string.Empty;
         }

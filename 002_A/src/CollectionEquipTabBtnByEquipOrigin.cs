@@ -68,7 +68,7 @@ public class CollectionEquipTabBtnByEquipOrigin : MonoBehaviour
     {
         this.HeroType = heroType;
         this.OriginType = origin;
-        this.EquipmentOriginType.text = LocalizationManager.Instance.GetString(31001, this.GetEquipmentOriginTypeTextId(origin));
+        this.EquipmentOriginType.text = GameData.UITextRepository.Instance.GetText(31001, this.GetEquipmentOriginTypeTextId(origin));
         this.SelectedFrame.SetActive(false);
         this.SetSortDirection(sortDescending);
     }
@@ -107,6 +107,6 @@ public class CollectionEquipTabBtnByEquipOrigin : MonoBehaviour
                 break;
         }
 
-        return LocalizationManager.Instance.GetString(textId);
+        return GameData.UITextRepository.Instance.GetText(textId);
     }
 }

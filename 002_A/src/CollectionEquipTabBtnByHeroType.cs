@@ -59,7 +59,7 @@ public class CollectionEquipTabBtnByHeroType : MonoBehaviour
     {
         this.HeroType = heroType;
         NGUIService.SetHeroClassUISprite(this.ClassIcon, heroType, true);
-        this.ClassName.text = GameDataUtility.GetItemHeroTypeColorTag(heroType) + LocalizationManager.Instance.GetString(31001, GameDataUtility.GetHeroTypeString(heroType)) + "[-]";
+        this.ClassName.text = GameDataUtility.GetItemHeroTypeColorTag(heroType) + GameData.UITextRepository.Instance.GetText(31001, GameDataUtility.GetHeroTypeString(heroType)) + "[-]";
 
         this.FoldedArrow.SetActive(true);
         this.ExpandedArrow.SetActive(false);

@@ -26,7 +26,7 @@ public class CollectionHeroAllPage : MonoBehaviour
 
     public void Init(int grade)
     {
-        Title.text = LocalizationManager.Instance.GetString(31027, grade.ToString());
+        Title.text = GameData.UITextRepository.Instance.GetText(31027, grade.ToString());
         foreach (CollectionHeroAllThumb thumb in HeroList.Values)
         {
             thumb.gameObject.SetActive(false);

@@ -46,7 +46,7 @@ public class CollectionStrategyCardTabBtn : MonoBehaviour
     {
         this.CardType = cardType;
         // The colour's text goes into the format string 31011.
-        this.CardName.text = LocalizationManager.Instance.GetString(31011, GameDataUtility.GetCollectionCardTypeText(cardType));
+        this.CardName.text = GameData.UITextRepository.Instance.GetText(31011, GameDataUtility.GetCollectionCardTypeText(cardType));
 
         this.Selected.SetActive(false);
     }

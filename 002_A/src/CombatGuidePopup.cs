@@ -67,31 +67,31 @@ public class CombatGuidePopup : MonoBehaviour
         switch (type)
         {
             case CombatGuideUtility.PvESetupGuideTargetType.CardNotSet:
-                DescText.text = StringTableManager.GetString(100110);
+                DescText.text = GameData.UITextRepository.Instance.GetText(100110);
                 break;
             case CombatGuideUtility.PvESetupGuideTargetType.FormationUpgradeRemain:
-                DescText.text = StringTableManager.GetString(100111);
+                DescText.text = GameData.UITextRepository.Instance.GetText(100111);
                 break;
             case CombatGuideUtility.PvESetupGuideTargetType.LowestConditionExist:
-                DescText.text = StringTableManager.GetString(100112);
+                DescText.text = GameData.UITextRepository.Instance.GetText(100112);
                 break;
             case CombatGuideUtility.PvESetupGuideTargetType.UnequipSlotFound:
-                DescText.text = StringTableManager.GetString(100113);
+                DescText.text = GameData.UITextRepository.Instance.GetText(100113);
                 break;
             case CombatGuideUtility.PvESetupGuideTargetType.NotMatchAttackType:
-                DescText.text = StringTableManager.GetString(100114);
+                DescText.text = GameData.UITextRepository.Instance.GetText(100114);
                 break;
             case CombatGuideUtility.PvESetupGuideTargetType.HeroGradeUpNotice:
-                DescText.text = StringTableManager.GetString(100115);
+                DescText.text = GameData.UITextRepository.Instance.GetText(100115);
                 break;
             case CombatGuideUtility.PvESetupGuideTargetType.TooManyTargeting:
-                DescText.text = StringTableManager.GetString(100116);
+                DescText.text = GameData.UITextRepository.Instance.GetText(100116);
                 break;
             case CombatGuideUtility.PvESetupGuideTargetType.EnchantZeroFound:
-                DescText.text = StringTableManager.GetString(100117);
+                DescText.text = GameData.UITextRepository.Instance.GetText(100117);
                 break;
             case CombatGuideUtility.PvESetupGuideTargetType.CanMakeRune:
-                DescText.text = StringTableManager.GetString(100118);
+                DescText.text = GameData.UITextRepository.Instance.GetText(100118);
                 break;
         }
     }
@@ -115,12 +115,12 @@ public class CombatGuidePopup : MonoBehaviour
             case CombatGuideUtility.PvESetupGuideTargetType.HeroGradeUpNotice:
             case CombatGuideUtility.PvESetupGuideTargetType.EnchantZeroFound:
             case CombatGuideUtility.PvESetupGuideTargetType.CanMakeRune:
-                ButtonOKText.text = StringTableManager.GetString(100141);
+                ButtonOKText.text = GameData.UITextRepository.Instance.GetText(100141);
                 break;
 
             case CombatGuideUtility.PvESetupGuideTargetType.CardNotSet:
             case CombatGuideUtility.PvESetupGuideTargetType.TooManyTargeting:
-                ButtonOKText.text = StringTableManager.GetString(100140);
+                ButtonOKText.text = GameData.UITextRepository.Instance.GetText(100140);
                 break;
         }
     }
@@ -150,37 +150,37 @@ public class CombatGuidePopup : MonoBehaviour
         switch (type)
         {
             case CombatGuideUtility.LeagueSetupGuideTargetType.Win1Lose1:
-                DescText.text = StringTableManager.GetString(101121);
+                DescText.text = GameData.UITextRepository.Instance.GetText(101121);
                 break;
             case CombatGuideUtility.LeagueSetupGuideTargetType.TooManyTargeting:
-                DescText.text = StringTableManager.GetString(101116);
+                DescText.text = GameData.UITextRepository.Instance.GetText(101116);
                 break;
             case CombatGuideUtility.LeagueSetupGuideTargetType.FormationUpgradeRemain:
-                DescText.text = StringTableManager.GetString(101111);
+                DescText.text = GameData.UITextRepository.Instance.GetText(101111);
                 break;
             case CombatGuideUtility.LeagueSetupGuideTargetType.LowestConditionExist:
-                DescText.text = StringTableManager.GetString(101112);
+                DescText.text = GameData.UITextRepository.Instance.GetText(101112);
                 break;
             case CombatGuideUtility.LeagueSetupGuideTargetType.UnequipSlotFound:
-                DescText.text = StringTableManager.GetString(101113);
+                DescText.text = GameData.UITextRepository.Instance.GetText(101113);
                 break;
             case CombatGuideUtility.LeagueSetupGuideTargetType.NotMatchAttackType:
-                DescText.text = StringTableManager.GetString(101114);
+                DescText.text = GameData.UITextRepository.Instance.GetText(101114);
                 break;
             case CombatGuideUtility.LeagueSetupGuideTargetType.HeroGradeUpNotice:
-                DescText.text = StringTableManager.GetString(101115);
+                DescText.text = GameData.UITextRepository.Instance.GetText(101115);
                 break;
             case CombatGuideUtility.LeagueSetupGuideTargetType.CardNotSet:
-                DescText.text = StringTableManager.GetString(101122);
+                DescText.text = GameData.UITextRepository.Instance.GetText(101122);
                 break;
             case CombatGuideUtility.LeagueSetupGuideTargetType.TargetingNotSet:
-                DescText.text = StringTableManager.GetString(101123);
+                DescText.text = GameData.UITextRepository.Instance.GetText(101123);
                 break;
             case CombatGuideUtility.LeagueSetupGuideTargetType.EnchantZeroFound:
-                DescText.text = StringTableManager.GetString(101117);
+                DescText.text = GameData.UITextRepository.Instance.GetText(101117);
                 break;
             case CombatGuideUtility.LeagueSetupGuideTargetType.CanMakeRune:
-                DescText.text = StringTableManager.GetString(101118);
+                DescText.text = GameData.UITextRepository.Instance.GetText(101118);
                 break;
         }
     }
@@ -198,7 +198,7 @@ public class CombatGuidePopup : MonoBehaviour
             case CombatGuideUtility.LeagueSetupGuideTargetType.TooManyTargeting:
             case CombatGuideUtility.LeagueSetupGuideTargetType.CardNotSet:
             case CombatGuideUtility.LeagueSetupGuideTargetType.TargetingNotSet:
-                ButtonOKText.text = StringTableManager.GetString(100140);
+                ButtonOKText.text = GameData.UITextRepository.Instance.GetText(100140);
                 break;
 
             case CombatGuideUtility.LeagueSetupGuideTargetType.FormationUpgradeRemain:
@@ -208,7 +208,7 @@ public class CombatGuidePopup : MonoBehaviour
             case CombatGuideUtility.LeagueSetupGuideTargetType.HeroGradeUpNotice:
             case CombatGuideUtility.LeagueSetupGuideTargetType.EnchantZeroFound:
             case CombatGuideUtility.LeagueSetupGuideTargetType.CanMakeRune:
-                ButtonOKText.text = StringTableManager.GetString(100141);
+                ButtonOKText.text = GameData.UITextRepository.Instance.GetText(100141);
                 break;
         }
     }
@@ -234,43 +234,43 @@ public class CombatGuidePopup : MonoBehaviour
         switch (type)
         {
             case CombatGuideUtility.PvEResultGuideTargetType.CardNotUsed:
-                DescText.text = StringTableManager.GetString(102124);
+                DescText.text = GameData.UITextRepository.Instance.GetText(102124);
                 break;
             case CombatGuideUtility.PvEResultGuideTargetType.TargetingNotUsed:
-                DescText.text = StringTableManager.GetString(102125);
+                DescText.text = GameData.UITextRepository.Instance.GetText(102125);
                 break;
             case CombatGuideUtility.PvEResultGuideTargetType.FormationUpgradeRemain:
-                DescText.text = StringTableManager.GetString(102111);
+                DescText.text = GameData.UITextRepository.Instance.GetText(102111);
                 break;
             case CombatGuideUtility.PvEResultGuideTargetType.LowestConditionExist:
-                DescText.text = StringTableManager.GetString(102112);
+                DescText.text = GameData.UITextRepository.Instance.GetText(102112);
                 break;
             case CombatGuideUtility.PvEResultGuideTargetType.UnequipSlotFound:
-                DescText.text = StringTableManager.GetString(102113);
+                DescText.text = GameData.UITextRepository.Instance.GetText(102113);
                 break;
             case CombatGuideUtility.PvEResultGuideTargetType.NotMatchAttackType:
-                DescText.text = StringTableManager.GetString(102114);
+                DescText.text = GameData.UITextRepository.Instance.GetText(102114);
                 break;
             case CombatGuideUtility.PvEResultGuideTargetType.HeroGradeUpNotice:
-                DescText.text = StringTableManager.GetString(102115);
+                DescText.text = GameData.UITextRepository.Instance.GetText(102115);
                 break;
             case CombatGuideUtility.PvEResultGuideTargetType.DieTooFast:
-                DescText.text = StringTableManager.GetString(102126);
+                DescText.text = GameData.UITextRepository.Instance.GetText(102126);
                 break;
             case CombatGuideUtility.PvEResultGuideTargetType.EnemyDefenceSkillExist:
-                DescText.text = StringTableManager.GetString(102127);
+                DescText.text = GameData.UITextRepository.Instance.GetText(102127);
                 break;
             case CombatGuideUtility.PvEResultGuideTargetType.EnemySummonSkillExist:
-                DescText.text = StringTableManager.GetString(102128);
+                DescText.text = GameData.UITextRepository.Instance.GetText(102128);
                 break;
             case CombatGuideUtility.PvEResultGuideTargetType.EnemyThornSkillExist:
-                DescText.text = StringTableManager.GetString(102129);
+                DescText.text = GameData.UITextRepository.Instance.GetText(102129);
                 break;
             case CombatGuideUtility.PvEResultGuideTargetType.EnchantZeroFound:
-                DescText.text = StringTableManager.GetString(102117);
+                DescText.text = GameData.UITextRepository.Instance.GetText(102117);
                 break;
             case CombatGuideUtility.PvEResultGuideTargetType.CanMakeRune:
-                DescText.text = StringTableManager.GetString(102118);
+                DescText.text = GameData.UITextRepository.Instance.GetText(102118);
                 break;
         }
     }
@@ -289,7 +289,7 @@ public class CombatGuidePopup : MonoBehaviour
             case CombatGuideUtility.PvEResultGuideTargetType.EnemyDefenceSkillExist:
             case CombatGuideUtility.PvEResultGuideTargetType.EnemyThornSkillExist:
             case CombatGuideUtility.PvEResultGuideTargetType.EnemySummonSkillExist:
-                ButtonOKText.text = StringTableManager.GetString(100142);
+                ButtonOKText.text = GameData.UITextRepository.Instance.GetText(100142);
                 break;
 
             case CombatGuideUtility.PvEResultGuideTargetType.FormationUpgradeRemain:
@@ -299,7 +299,7 @@ public class CombatGuidePopup : MonoBehaviour
             case CombatGuideUtility.PvEResultGuideTargetType.HeroGradeUpNotice:
             case CombatGuideUtility.PvEResultGuideTargetType.EnchantZeroFound:
             case CombatGuideUtility.PvEResultGuideTargetType.CanMakeRune:
-                ButtonOKText.text = StringTableManager.GetString(100141);
+                ButtonOKText.text = GameData.UITextRepository.Instance.GetText(100141);
                 break;
         }
     }

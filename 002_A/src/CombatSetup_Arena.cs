@@ -99,7 +99,7 @@ public class CombatSetup_Arena : CombatSetupBase
 
 	private void SetFormationDisable()
 	{
-		FormationDisableMessage.text = Language.Get(90109);
+		FormationDisableMessage.text = GameData.UITextRepository.Instance.GetText(90109);
 
 		NGUIService.AlignObjectsPositionWidth(0f, 0f, new UIWidget[] { FormationDisableAlignWidgets[0], FormationDisableAlignWidgets[1] });
 	}
@@ -175,7 +175,7 @@ public class CombatSetup_Arena : CombatSetupBase
 
 			// The team label nests two localized strings, with the team number inside the inner
 			// one. For team 2 the number "2" goes into 90008, and that result goes into 90018.
-			ArenaTeamName.text = Language.Get(90018, new string[] { Language.Get(90008, new string[] { currentArenaTeam.ToString() }) });
+			ArenaTeamName.text = GameData.UITextRepository.Instance.GetText(90018, new string[] { GameData.UITextRepository.Instance.GetText(90008, new string[] { currentArenaTeam.ToString() }) });
 			NextTeamButton.SetActive(teamNo != 3);
 			StartCombatButton.SetActive(teamNo == 3);
 		}

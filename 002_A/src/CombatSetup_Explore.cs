@@ -125,7 +125,7 @@ public class CombatSetup_Explore : CombatSetupBase
 
 
 		// stageData is dereferenced even when it is null, so an unknown stage id throws here.
-		EnemyTeamInfo.TeamName.text = Language.Get(stageData.team_name_id);
+		EnemyTeamInfo.TeamName.text = GameData.UITextRepository.Instance.GetText(stageData.team_name_id);
 		EnemyTeamInfo.TeamPower.text = GameDataUtility.GetNumberString(GameDataUtility.GetEnemyTeamBattlePower(enemyCommand, stageData.formations[0]));
 
 		NGUIService.AlignObjectsPositionWidth(0f, 0f, new UIWidget[] { EnemyTeamInfo.TeamPowerAlignWidgets[0], EnemyTeamInfo.TeamPowerAlignWidgets[1] });

@@ -94,7 +94,7 @@ public class CombatSetup_Raid : CombatSetupBase
 
 	private void SetFormationDisable()
 	{
-		FormationDisableMessage.text = Language.Get(10006);
+		FormationDisableMessage.text = GameData.UITextRepository.Instance.GetText(10006);
 
 		NGUIService.AlignObjectsPositionWidth(0f, 0f, new UIWidget[] { FormationDisableAlignWidgets[0], FormationDisableAlignWidgets[1] });
 	}
@@ -106,7 +106,7 @@ public class CombatSetup_Raid : CombatSetupBase
 		// returns null and the next line throws.
 		RaidBattleInfo battleInfo = groupInfo.List.Find(battle => battle.BossNum == groupInfo.LastBossNum);
 
-		RaidBattleCountRemain.text = string.Format(Language.Get(15110), battleInfo.BattleCount, battleInfo.MaxBattleCount);
+		RaidBattleCountRemain.text = string.Format(GameData.UITextRepository.Instance.GetText(15110), battleInfo.BattleCount, battleInfo.MaxBattleCount);
 
 		NGUIService.AlignObjectsPositionWidth(0f, 0f, new UIWidget[] { StartButtonAlignWidgets[0], StartButtonAlignWidgets[1], StartButtonAlignWidgets[2] });
 	}

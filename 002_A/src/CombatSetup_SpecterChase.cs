@@ -138,7 +138,7 @@ public class CombatSetup_SpecterChase : CombatSetupBase
 
     private void SetEnemyTeamInfo()
     {
-        EnemyTeamInfo.TeamName.text = LocalizedText.Get(stageTable.team_name_id);
+        EnemyTeamInfo.TeamName.text = GameData.UITextRepository.Instance.GetText(stageTable.team_name_id);
         var enemyList = GamePlayer.Instance.SpecterChaseComponent.GetStageEnemyList(stageTable.StageId);
         var teamSetting = SpecterChaseTeamBuilder.GetSpecterChaseTeamSetting(stageTable.StageId, GamePlayer.Instance.SpecterChaseComponent.EnemyGroupId);
         // A fresh random generator is built for each call, so the shown enemy power is worked out
@@ -338,7 +338,7 @@ public class CombatSetup_SpecterChase : CombatSetupBase
                 if (index >= 0)
                 {
                     // The label shows the slot from 1, so index 0 is shown as 1.
-                    thumb.SetSpecialText(LocalizedText.Get(104016, (index + 1).ToString()));
+                    thumb.SetSpecialText(GameData.UITextRepository.Instance.GetText(104016, (index + 1).ToString()));
                 }
                 else
                 {

@@ -41,7 +41,7 @@ public class ConquestFriend : MonoBehaviour
         FriendIndex = friendInfo.AccountNo;
         Name.text = friendInfo.UserName;
         // Text id 80000 is the rank format string, with the rank as {0}.
-        Rank.text = string.Format(Language.Get(CommonString.Text, 80000), friendInfo.Rank);
+        Rank.text = string.Format(GameData.UITextRepository.Instance.GetText(80000), friendInfo.Rank);
         NGUIService.SetLeagueGradeFrame(LeagueGrade, friendInfo.LeagueGrade);
         IsSelected.gameObject.SetActive(isSelected);
 

@@ -316,7 +316,7 @@ public class ConquestFriendsSelector : PanelBase
             TimeSpan result = new TimeSpan(0, totalMinutes < 0 ? 0 : totalMinutes, 0);
             // Only the largest nonzero unit is shown (days, then hours, then minutes), with text
             // 11010 when everything is zero.
-            ConquestTime.text = ConquestTable == null ? "?" : string.Format("{0}", (result.Days > 0) ? string.Format("{0}{1}", result.Days, Language.Get(CommonString.Text, 11004)) : (result.Hours > 0) ? string.Format("{0}{1}", result.Hours, Language.Get(CommonString.Text, 11000)) : (result.Minutes > 0) ? string.Format("{0}{1}", result.Minutes, Language.Get(CommonString.Text, 11001)) : Language.Get(CommonString.Text, 11010));
+            ConquestTime.text = ConquestTable == null ? "?" : string.Format("{0}", (result.Days > 0) ? string.Format("{0}{1}", result.Days, GameData.UITextRepository.Instance.GetText(11004)) : (result.Hours > 0) ? string.Format("{0}{1}", result.Hours, GameData.UITextRepository.Instance.GetText(11000)) : (result.Minutes > 0) ? string.Format("{0}{1}", result.Minutes, GameData.UITextRepository.Instance.GetText(11001)) : GameData.UITextRepository.Instance.GetText(11010));
         }
 
         if (ConquestTimeProgressBar)

@@ -81,11 +81,11 @@ public class ConquestInfo
         {
             if (IsRun)
             {
-                return GlobalStringTable.Instance.GetString(21000);
+                return GameData.UITextRepository.Instance.GetText(21000);
             }
             else
             {
-                return GlobalStringTable.Instance.GetString(21001);
+                return GameData.UITextRepository.Instance.GetText(21001);
             }
         }
         else
@@ -114,26 +114,26 @@ public class ConquestInfo
                     // under a minute uses a separate string.
                     if (originalDuration.Days > 0)
                     {
-                        originalDurationString = string.Format("{0}{1}", originalDuration.Days, GlobalStringTable.Instance.GetString(11004));
+                        originalDurationString = string.Format("{0}{1}", originalDuration.Days, GameData.UITextRepository.Instance.GetText(11004));
                     }
                     else if (originalDuration.Hours > 0)
                     {
-                        originalDurationString = string.Format("{0}{1}", originalDuration.Hours, GlobalStringTable.Instance.GetString(11000));
+                        originalDurationString = string.Format("{0}{1}", originalDuration.Hours, GameData.UITextRepository.Instance.GetText(11000));
                     }
                     else if (originalDuration.Minutes > 0)
                     {
-                        originalDurationString = string.Format("{0}{1}", originalDuration.Minutes, GlobalStringTable.Instance.GetString(11001));
+                        originalDurationString = string.Format("{0}{1}", originalDuration.Minutes, GameData.UITextRepository.Instance.GetText(11001));
                     }
                     else
                     {
-                        originalDurationString = GlobalStringTable.Instance.GetString(11010);
+                        originalDurationString = GameData.UITextRepository.Instance.GetText(11010);
                     }
 
                     return string.Format("{0}/{1}", GameDataUtility.GetLeftTimeString(EndTime - GamePlayer.Instance.serverTime,false,false,false), originalDurationString);
                 }
                 return GameDataUtility.GetLeftTimeString(EndTime - GamePlayer.Instance.serverTime,false,false,false);
             }
-            return GlobalStringTable.Instance.GetString(21007);
+            return GameData.UITextRepository.Instance.GetText(21007);
         }
         else
         {
@@ -144,19 +144,19 @@ public class ConquestInfo
 
                 if (originalDuration.Days > 0)
                 {
-                    originalDurationString = string.Format("{0}{1}", originalDuration.Days, GlobalStringTable.Instance.GetString(11004));
+                    originalDurationString = string.Format("{0}{1}", originalDuration.Days, GameData.UITextRepository.Instance.GetText(11004));
                 }
                 else if (originalDuration.Hours > 0)
                 {
-                    originalDurationString = string.Format("{0}{1}", originalDuration.Hours, GlobalStringTable.Instance.GetString(11000));
+                    originalDurationString = string.Format("{0}{1}", originalDuration.Hours, GameData.UITextRepository.Instance.GetText(11000));
                 }
                 else if (originalDuration.Minutes > 0)
                 {
-                    originalDurationString = string.Format("{0}{1}", originalDuration.Minutes, GlobalStringTable.Instance.GetString(11001));
+                    originalDurationString = string.Format("{0}{1}", originalDuration.Minutes, GameData.UITextRepository.Instance.GetText(11001));
                 }
                 else
                 {
-                    originalDurationString = GlobalStringTable.Instance.GetString(11010);
+                    originalDurationString = GameData.UITextRepository.Instance.GetText(11010);
                 }
 
                 return originalDurationString;

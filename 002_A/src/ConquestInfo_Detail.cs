@@ -250,7 +250,7 @@ public class ConquestInfo_Detail : MonoBehaviour
             AdditionalStr = string.Format("[FFC800](+{0})", Additional.ToString("N0"));
         }
 
-        HeroExp.text = string.Format(TextTable.Get(21006), string.Format("{0}{1}", (ConquestTable.HeroExp + Additional).ToString("N0"), AdditionalStr));
+        HeroExp.text = string.Format(GameData.UITextRepository.Instance.GetText(21006), string.Format("{0}{1}", (ConquestTable.HeroExp + Additional).ToString("N0"), AdditionalStr));
     }
     
     void Update()

@@ -235,7 +235,7 @@ public class ConquestListUnitNew : MonoBehaviour
             Time_Open.text = ConquestInfo.GetOpenEndString();
             
             // A row that has not started wraps its duration in text entry 21008.
-            Time_Duration.text = ConquestInfo.IsStarted == true ? ConquestInfo.GetDurationString(false, ConquestTable) : string.Format(TextTable.Get(21008), ConquestInfo.GetDurationString(false, ConquestTable));
+            Time_Duration.text = ConquestInfo.IsStarted == true ? ConquestInfo.GetDurationString(false, ConquestTable) : string.Format(GameData.UITextRepository.Instance.GetText(21008), ConquestInfo.GetDurationString(false, ConquestTable));
         }
         else
         {

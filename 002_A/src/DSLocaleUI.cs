@@ -10,7 +10,7 @@ public class DSLocaleUI : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-		string locale = DSLocale.GetString(localeTextIndex);
+		string locale = GameData.UITextRepository.Instance.GetText(localeTextIndex);
 		// An empty lookup leaves the existing label text as it is.
 		if (!string.IsNullOrEmpty (locale))
 		{

@@ -33,7 +33,7 @@ public class DailyAttendancePopup : PanelBase
 
 	void Awake()
 	{
-		InfoText.Init(0f, 0f, ClientStringDataTable.Instance.GetString(18002), false);
+		InfoText.Init(0f, 0f, GameData.UITextRepository.Instance.GetText(18002), false);
 	}
 
 	/// <summary>

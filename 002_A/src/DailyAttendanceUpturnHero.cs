@@ -64,11 +64,11 @@ public class DailyAttendanceUpturnHero : MonoBehaviour
 		// as 3.
 		if (seasonId == GamePlayer.Instance.LeagueComponent.idSeason)
 		{
-			SeasonLabel.text = ClientStringDataTable.Instance.GetString(18011);
+			SeasonLabel.text = GameData.UITextRepository.Instance.GetText(18011);
 		}
 		else
 		{
-			SeasonLabel.text = string.Format(ClientStringDataTable.Instance.GetString(18012), seasonId % 100);
+			SeasonLabel.text = string.Format(GameData.UITextRepository.Instance.GetText(18012), seasonId % 100);
 		}
 	}
 
@@ -100,6 +100,6 @@ public class DailyAttendanceUpturnHero : MonoBehaviour
 		}
 
 		// "N0" rounds the multiplier to a whole number with group separators, so 1.5 shows as "2".
-		MultleLabel.text = string.Format(ClientStringDataTable.Instance.GetString(18013), multiple.ToString("N0"));
+		MultleLabel.text = string.Format(GameData.UITextRepository.Instance.GetText(18013), multiple.ToString("N0"));
 	}
 }

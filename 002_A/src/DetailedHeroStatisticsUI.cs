@@ -55,9 +55,9 @@ public class DetailedHeroStatisticsUI : PanelBase
 
                     if (matchInfo != null)
                     {
-                        RecentSet[i].text = string.Format(StringTableManager.Instance.GetText(30019), GetMatchTimeString(matchInfo.match, matchInfo.set));
+                        RecentSet[i].text = string.Format(GameData.UITextRepository.Instance.GetText(30019), GetMatchTimeString(matchInfo.match, matchInfo.set));
                         // A negative join shows "-"; 1 and any other value pick the two texts.
-                        RecentSetJoined[i].text = matchInfo.join < 0 ? "-" : StringTableManager.Instance.GetText(matchInfo.join == 1 ? 30051 : 30052);
+                        RecentSetJoined[i].text = matchInfo.join < 0 ? "-" : GameData.UITextRepository.Instance.GetText(matchInfo.join == 1 ? 30051 : 30052);
                     }
                 }
             }

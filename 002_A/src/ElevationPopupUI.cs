@@ -224,7 +224,7 @@ public class ElevationPopupUI : PanelBase
 				ItemIconUI itemIconUI = this.CreateMaterialItemIcon(this.BaseMaterialGrid.gameObject);
 				itemIconUI.Init(commonObjectTableCSV.Grade, commonObjectTableCSV.IconName, commonObjectTableCSV.Name, usableItemAmount, false, 0, false, string.Empty, true);
 				itemIconUI.AddTooltipHandler(commonObjectTableCSV.Kind, commonObjectTableCSV.ObjectId, usableItemAmount);
-				string text = LocalizationManager.Instance.GetText(10026, new string[]
+				string text = GameData.UITextRepository.Instance.GetText(10026, new string[]
 				{
 					itemData.ElevationMaterialCount[i].ToString()
 				});

@@ -63,14 +63,14 @@ public class EnchantMaterialUnitUI : ItemIconUI
 				{
 					// Missing hero rows fall back to the localized text 10022.
 					HeroClientCSV heroClientCSV = HeroClientTable.Instance.Find(itemData.SpecialOptionHeroId);
-					this.HeroOption.text = LocalizationManager.Instance.GetText(10021, new string[]
+					this.HeroOption.text = GameData.UITextRepository.Instance.GetText(10021, new string[]
 					{
-						(heroClientCSV != null) ? heroClientCSV.localname : LocalizationManager.Instance.GetText(10022)
+						(heroClientCSV != null) ? heroClientCSV.localname : GameData.UITextRepository.Instance.GetText(10022)
 					});
 				}
 				else if (itemData.HasHeroTypeOption())
 				{
-					this.HeroOption.text = LocalizationManager.Instance.GetText(10021, new string[]
+					this.HeroOption.text = GameData.UITextRepository.Instance.GetText(10021, new string[]
 					{
 						GameDataUtility.GetHeroTypeString(itemData.SpecialOptionHeroType)
 					});
@@ -98,9 +98,9 @@ public class EnchantMaterialUnitUI : ItemIconUI
 			// If the lookup above failed, itemData is null here and this line throws into the
 			// catch.
 			this.EnchantExclusive.gameObject.SetActive(itemData.Origin == ItemOrigin.EnchantOnly);
-			this.EnchantExclusive.text = LocalizationManager.Instance.GetText(10033);
+			this.EnchantExclusive.text = GameData.UITextRepository.Instance.GetText(10033);
 			this.LimitBreakExclusive.gameObject.SetActive(itemData.LimitBreak);
-			this.LimitBreakExclusive.text = LocalizationManager.Instance.GetText(10034);
+			this.LimitBreakExclusive.text = GameData.UITextRepository.Instance.GetText(10034);
 		}
 		catch
 		{

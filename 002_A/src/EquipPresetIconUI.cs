@@ -31,7 +31,7 @@ public class EquipPresetIconUI : MonoBehaviour
 				
 				SkinClientCSV skincsv = TableUtil.GetClientTable().GetData<SkinClientCSV>(equipHero.HeroId);
 				
-				EquipedHeroName.text = PELocalization.GetString(17412, skincsv.localname);
+				EquipedHeroName.text = GameData.UITextRepository.Instance.GetText(17412, skincsv.localname);
 				
 				DisabledIcon.SetActive(true);
 			}

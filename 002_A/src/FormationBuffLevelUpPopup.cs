@@ -58,13 +58,13 @@ public class FormationBuffLevelUpPopup : PanelBase
 		
 		int index = (int)type;
 		
-		Title.text = string.Format(csv.Title, PELocalization.GetString(GlobalConstants.FormationBuffNameTextId[index]));
+		Title.text = string.Format(csv.Title, GameData.UITextRepository.Instance.GetText(GlobalConstants.FormationBuffNameTextId[index]));
 		
 		InfoText.text = csv.Contents;
 		OkText.text = csv.Ok;
 		CancelText.text = csv.Cancel;
 		
-		RequirementInfoText.text = PELocalization.GetString(10738);
+		RequirementInfoText.text = GameData.UITextRepository.Instance.GetText(10738);
 		
 		int curFormationBuffId = 0;
 				
@@ -88,8 +88,8 @@ public class FormationBuffLevelUpPopup : PanelBase
 			{
 				// Each requirement shows needed versus owned, colored by whether the player meets
 				// it; the cost comes from the current level, the total level from the next one.
-				TotalSpentPointsNeeded.text = PELocalization.GetString(10739, "[FFA200]", nextFormationBuff.FormationTotalLevel.ToString(), GameDataUtility.GetResourceColorTag(nextFormationBuff.FormationTotalLevel <= GamePlayer.Instance.TotalFormationBuffLevel), GamePlayer.Instance.TotalFormationBuffLevel.ToString());
-				RequiredPoints.text = PELocalization.GetString(10740, "[FFA200]", curFormationBuff.CostAmount.ToString(), GameDataUtility.GetResourceColorTag((curFormationBuff.CostAmount <= GamePlayer.Instance.FormationBuffLevelUpPoint)), GamePlayer.Instance.FormationBuffLevelUpPoint.ToString());
+				TotalSpentPointsNeeded.text = GameData.UITextRepository.Instance.GetText(10739, "[FFA200]", nextFormationBuff.FormationTotalLevel.ToString(), GameDataUtility.GetResourceColorTag(nextFormationBuff.FormationTotalLevel <= GamePlayer.Instance.TotalFormationBuffLevel), GamePlayer.Instance.TotalFormationBuffLevel.ToString());
+				RequiredPoints.text = GameData.UITextRepository.Instance.GetText(10740, "[FFA200]", curFormationBuff.CostAmount.ToString(), GameDataUtility.GetResourceColorTag((curFormationBuff.CostAmount <= GamePlayer.Instance.FormationBuffLevelUpPoint)), GamePlayer.Instance.FormationBuffLevelUpPoint.ToString());
 			}
 			else
 			{
@@ -114,10 +114,10 @@ public class FormationBuffLevelUpPopup : PanelBase
 			{
 				BuffText.Text.gameObject.SetActive(type == BuffText.buffType);
 				
-				BuffText.Text.text = PELocalization.GetString(GlobalConstants.FormationBuffNameTextId[index]) + " Lv." + data.FormationBuffLevel;
+				BuffText.Text.text = GameData.UITextRepository.Instance.GetText(GlobalConstants.FormationBuffNameTextId[index]) + " Lv." + data.FormationBuffLevel;
 			}
 			
-			unit.Value.text = PELocalization.GetString(GlobalConstants.FormationBuffValueTextId[index], data.BuffValue1.ToString("N0"));
+			unit.Value.text = GameData.UITextRepository.Instance.GetText(GlobalConstants.FormationBuffValueTextId[index], data.BuffValue1.ToString("N0"));
 		}
 		else
 		{
@@ -125,7 +125,7 @@ public class FormationBuffLevelUpPopup : PanelBase
 			{
 				BuffText.Text.gameObject.SetActive(type == BuffText.buffType);
 				
-				BuffText.Text.text = PELocalization.GetString(GlobalConstants.FormationBuffNameTextId[index]) + " Lv.Max";
+				BuffText.Text.text = GameData.UITextRepository.Instance.GetText(GlobalConstants.FormationBuffNameTextId[index]) + " Lv.Max";
 			}
 			
 			unit.Value.text = string.Empty;

@@ -79,10 +79,10 @@ public class FormationBuffUI: MonoBehaviour
 	void Init()
 	{
 		if (Title != null)
-			Title.text = PELocalization.GetString(10737, GamePlayer.Instance.TotalFormationBuffLevel.ToString());
+			Title.text = GameData.UITextRepository.Instance.GetText(10737, GamePlayer.Instance.TotalFormationBuffLevel.ToString());
 	
 		if (Points != null)
-			Points.text = PELocalization.GetString(17043, GamePlayer.Instance.FormationBuffLevelUpPoint.ToString());
+			Points.text = GameData.UITextRepository.Instance.GetText(17043, GamePlayer.Instance.FormationBuffLevelUpPoint.ToString());
 	
 		SetBuffInformation();
 	}
@@ -112,8 +112,8 @@ public class FormationBuffUI: MonoBehaviour
 				// NextId 0 marks the top level.
 				string levelStrTag = " Lv." + (data.NextId != 0 ? data.FormationBuffLevel.ToString() : "Max");
 				
-				string descriptionStr = PELocalization.GetString(GlobalConstants.FormationBuffNameTextId[index]) + levelStrTag;
-				string valueStr = PELocalization.GetString(GlobalConstants.FormationBuffValueTextId[index], data.BuffValue1.ToString("N0"));
+				string descriptionStr = GameData.UITextRepository.Instance.GetText(GlobalConstants.FormationBuffNameTextId[index]) + levelStrTag;
+				string valueStr = GameData.UITextRepository.Instance.GetText(GlobalConstants.FormationBuffValueTextId[index], data.BuffValue1.ToString("N0"));
 				
 				unit.DescriptionText.text = descriptionStr;
 				unit.ValueText.text = valueStr;

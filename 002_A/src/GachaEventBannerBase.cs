@@ -25,10 +25,10 @@ public class GachaEventBannerBase : EventBannerTexture
         EventTask task = GamePlayer.Instance.EventComponent.TryGetEvent(EventId);
 
         // Both ends use the format string 22112 and the current locale's culture.
-        string time = string.Format("{0} - {1}", task.StartLocalTime.ToString(Global.StringTable.Instance.GetText(22112), DSLocaleManager.Instance.GetCultureInfo())
-                                               , task.EndLocalTime.ToString(Global.StringTable.Instance.GetText(22112), DSLocaleManager.Instance.GetCultureInfo()));
+        string time = string.Format("{0} - {1}", task.StartLocalTime.ToString(GameData.UITextRepository.Instance.GetText(22112), DSLocaleManager.Instance.GetCultureInfo())
+                                               , task.EndLocalTime.ToString(GameData.UITextRepository.Instance.GetText(22112), DSLocaleManager.Instance.GetCultureInfo()));
 
-        EventTime.text = string.Format(Global.StringTable.Instance.GetText(22111), time);
+        EventTime.text = string.Format(GameData.UITextRepository.Instance.GetText(22111), time);
     }
 
     public virtual void OnTouch() { }

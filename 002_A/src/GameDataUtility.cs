@@ -50,13 +50,13 @@ public class GameDataUtility
 
     public static string GetWeekDayString(DayOfWeek dayOfWeek) {
         string[] dayString = new string[] { 
-            TextTable.Instance.GetText(90500),
-            TextTable.Instance.GetText(90501),
-            TextTable.Instance.GetText(90502),
-            TextTable.Instance.GetText(90503),
-            TextTable.Instance.GetText(90504),
-            TextTable.Instance.GetText(90505),
-            TextTable.Instance.GetText(90506)
+            GameData.UITextRepository.Instance.GetText(90500),
+            GameData.UITextRepository.Instance.GetText(90501),
+            GameData.UITextRepository.Instance.GetText(90502),
+            GameData.UITextRepository.Instance.GetText(90503),
+            GameData.UITextRepository.Instance.GetText(90504),
+            GameData.UITextRepository.Instance.GetText(90505),
+            GameData.UITextRepository.Instance.GetText(90506)
         }; 
         // The array is indexed by the DayOfWeek value, where Sunday is 0. Text 90500 therefore
         // fills Sunday's slot and 90506 Saturday's.
@@ -160,7 +160,7 @@ public class GameDataUtility
     {
         string conditionText = string.Empty;
 
-        string[] conditionName = { TextTable.Instance.GetText(17050), TextTable.Instance.GetText(17051), TextTable.Instance.GetText(17052), TextTable.Instance.GetText(17053), TextTable.Instance.GetText(17054) };
+        string[] conditionName = { GameData.UITextRepository.Instance.GetText(17050), GameData.UITextRepository.Instance.GetText(17051), GameData.UITextRepository.Instance.GetText(17052), GameData.UITextRepository.Instance.GetText(17053), GameData.UITextRepository.Instance.GetText(17054) };
         int[] skillCoolPercent = { 60, 80, 100, 120, 140 };
 
         // Conditions outside 1 to 5 give an empty string, not the grey tag.
@@ -291,7 +291,7 @@ public class GameDataUtility
         if (enchantCount > 0)
         {
             statText.AppendFormat( "{0}(+{1})[-]", 
-                                   TextTable.Instance.GetText(12004),
+                                   GameData.UITextRepository.Instance.GetText(12004),
                                    itemData.DefaultEnchantStatPower(enchantCount));
         }
 
@@ -311,7 +311,7 @@ public class GameDataUtility
         if (enchantCount > 0 && bShowAdded)
         {
             statText.AppendFormat( "{0}(+{1})[-]",
-                                   TextTable.Instance.GetText(12004),
+                                   GameData.UITextRepository.Instance.GetText(12004),
                                    cosOpData.DefaultEnchantStatPower(enchantCount));
         }
 
@@ -353,7 +353,7 @@ public class GameDataUtility
 
             string suffixSpecialOptionColor = flag2 ? GetItemHeroTypeColorTag(itemData.SpecialOptionHeroType) : prefixNormalUncolored;
             line = line + suffixSpecialOptionColor;
-            line = line + String.Format(" ({0} {1})", GetHeroTypeString(itemData.SpecialOptionHeroType), TextTable.Instance.GetText(12007));
+            line = line + String.Format(" ({0} {1})", GetHeroTypeString(itemData.SpecialOptionHeroType), GameData.UITextRepository.Instance.GetText(12007));
             decoratedOptions.Add(line);
         }
         else if (itemData.IsForAHero())
@@ -372,7 +372,7 @@ public class GameDataUtility
 
                 string suffixSpecialOptionColor = flag3 ? prefixHighlightColored : prefixNormalUncolored;
                 line = line + suffixSpecialOptionColor;
-                line = line + String.Format(" ({0} {1})", (data2 == null) ? "???" : data2.localname, TextTable.Instance.GetText(12777));
+                line = line + String.Format(" ({0} {1})", (data2 == null) ? "???" : data2.localname, GameData.UITextRepository.Instance.GetText(12777));
                 decoratedOptions.Add(line);
             }
         }
@@ -384,7 +384,7 @@ public class GameDataUtility
             string line = String.Format("{0}{1}{2}", 
                                             bHiddenEnabled ? prefixNormalColored : prefixNormalUncolored, 
                                             GetItemStatString(itemData.HiddenStat, bHiddenEnabled), 
-                                            TextTable.Instance.GetText(12051));
+                                            GameData.UITextRepository.Instance.GetText(12051));
             decoratedOptions.Add(line);
         }
         return decoratedOptions;
@@ -400,57 +400,57 @@ public class GameDataUtility
         switch (type)
         {
             case ItemStatType.None:
-                return bTool ? TextTable.Instance.GetText(12030) : string.Empty;
-            case ItemStatType.Constitution: return TextTable.Instance.GetText(12031);
-            case ItemStatType.RatioCon: return TextTable.Instance.GetText(12031);
-            case ItemStatType.Str: return TextTable.Instance.GetText(12032);
-            case ItemStatType.RatioStr: return TextTable.Instance.GetText(12032);
-            case ItemStatType.Int: return TextTable.Instance.GetText(12033);
-            case ItemStatType.RatioInt: return TextTable.Instance.GetText(12033);
-            case ItemStatType.Agi: return TextTable.Instance.GetText(12034);
-            case ItemStatType.RatioAgi: return TextTable.Instance.GetText(12034);
-            case ItemStatType.Wil: return TextTable.Instance.GetText(12035);
-            case ItemStatType.RatioWil: return TextTable.Instance.GetText(12035);
-            case ItemStatType.Critical: return TextTable.Instance.GetText(12036);
-            case ItemStatType.Evasion: return TextTable.Instance.GetText(12037);
-            case ItemStatType.Hitratio: return TextTable.Instance.GetText(12038);
-            case ItemStatType.HealAdd: return TextTable.Instance.GetText(12039);
-            case ItemStatType.SpirDrain: return TextTable.Instance.GetText(12040);
-            case ItemStatType.SpirDraRedu: return TextTable.Instance.GetText(12041);
-            case ItemStatType.MseAttackRatio: return TextTable.Instance.GetText(12042);
-            case ItemStatType.CriticalRedu: return TextTable.Instance.GetText(12043);
-            case ItemStatType.CoolTimeRate: return TextTable.Instance.GetText(12044);
-            case ItemStatType.BuffDurationRatio: return TextTable.Instance.GetText(12045);
-            case ItemStatType.CriticalDamageRatio: return TextTable.Instance.GetText(12046);
-            case ItemStatType.CriticalDamageReduRatio: return TextTable.Instance.GetText(12047);
-            case ItemStatType.CriticalRatio: return TextTable.Instance.GetText(12036);
-            case ItemStatType.ReinforceMaxHp: return TextTable.Instance.GetText(12050);
+                return bTool ? GameData.UITextRepository.Instance.GetText(12030) : string.Empty;
+            case ItemStatType.Constitution: return GameData.UITextRepository.Instance.GetText(12031);
+            case ItemStatType.RatioCon: return GameData.UITextRepository.Instance.GetText(12031);
+            case ItemStatType.Str: return GameData.UITextRepository.Instance.GetText(12032);
+            case ItemStatType.RatioStr: return GameData.UITextRepository.Instance.GetText(12032);
+            case ItemStatType.Int: return GameData.UITextRepository.Instance.GetText(12033);
+            case ItemStatType.RatioInt: return GameData.UITextRepository.Instance.GetText(12033);
+            case ItemStatType.Agi: return GameData.UITextRepository.Instance.GetText(12034);
+            case ItemStatType.RatioAgi: return GameData.UITextRepository.Instance.GetText(12034);
+            case ItemStatType.Wil: return GameData.UITextRepository.Instance.GetText(12035);
+            case ItemStatType.RatioWil: return GameData.UITextRepository.Instance.GetText(12035);
+            case ItemStatType.Critical: return GameData.UITextRepository.Instance.GetText(12036);
+            case ItemStatType.Evasion: return GameData.UITextRepository.Instance.GetText(12037);
+            case ItemStatType.Hitratio: return GameData.UITextRepository.Instance.GetText(12038);
+            case ItemStatType.HealAdd: return GameData.UITextRepository.Instance.GetText(12039);
+            case ItemStatType.SpirDrain: return GameData.UITextRepository.Instance.GetText(12040);
+            case ItemStatType.SpirDraRedu: return GameData.UITextRepository.Instance.GetText(12041);
+            case ItemStatType.MseAttackRatio: return GameData.UITextRepository.Instance.GetText(12042);
+            case ItemStatType.CriticalRedu: return GameData.UITextRepository.Instance.GetText(12043);
+            case ItemStatType.CoolTimeRate: return GameData.UITextRepository.Instance.GetText(12044);
+            case ItemStatType.BuffDurationRatio: return GameData.UITextRepository.Instance.GetText(12045);
+            case ItemStatType.CriticalDamageRatio: return GameData.UITextRepository.Instance.GetText(12046);
+            case ItemStatType.CriticalDamageReduRatio: return GameData.UITextRepository.Instance.GetText(12047);
+            case ItemStatType.CriticalRatio: return GameData.UITextRepository.Instance.GetText(12036);
+            case ItemStatType.ReinforceMaxHp: return GameData.UITextRepository.Instance.GetText(12050);
 
-            case ItemStatType.ExtraStat: return TextTable.Instance.GetText(12053);
-            case ItemStatType.SkillCoolUnder4: return TextTable.Instance.GetText(12054);
-            case ItemStatType.AdditionalAstralSkillValue: return TextTable.Instance.GetText(12055);
-            case ItemStatType.HitCountIncrease: return TextTable.Instance.GetText(12056);
-            case ItemStatType.Slow: return TextTable.Instance.GetText(12057);
-            case ItemStatType.ExtraGage: return TextTable.Instance.GetText(12058);
-            case ItemStatType.RatioStrRedu: return TextTable.Instance.GetText(12059);
-            case ItemStatType.RatioIntRedu: return TextTable.Instance.GetText(12060);
-            case ItemStatType.Miss: return TextTable.Instance.GetText(12061);
-            case ItemStatType.TotalSlow: return TextTable.Instance.GetText(12062);
-            case ItemStatType.IntStun: return TextTable.Instance.GetText(12063);
+            case ItemStatType.ExtraStat: return GameData.UITextRepository.Instance.GetText(12053);
+            case ItemStatType.SkillCoolUnder4: return GameData.UITextRepository.Instance.GetText(12054);
+            case ItemStatType.AdditionalAstralSkillValue: return GameData.UITextRepository.Instance.GetText(12055);
+            case ItemStatType.HitCountIncrease: return GameData.UITextRepository.Instance.GetText(12056);
+            case ItemStatType.Slow: return GameData.UITextRepository.Instance.GetText(12057);
+            case ItemStatType.ExtraGage: return GameData.UITextRepository.Instance.GetText(12058);
+            case ItemStatType.RatioStrRedu: return GameData.UITextRepository.Instance.GetText(12059);
+            case ItemStatType.RatioIntRedu: return GameData.UITextRepository.Instance.GetText(12060);
+            case ItemStatType.Miss: return GameData.UITextRepository.Instance.GetText(12061);
+            case ItemStatType.TotalSlow: return GameData.UITextRepository.Instance.GetText(12062);
+            case ItemStatType.IntStun: return GameData.UITextRepository.Instance.GetText(12063);
 
-            case ItemStatType.AttackEnergy: return TextTable.Instance.GetText(12064);
-            case ItemStatType.StealSoul: return TextTable.Instance.GetText(12065);
-            case ItemStatType.DamageReflection: return TextTable.Instance.GetText(12066);
-            case ItemStatType.ChainLightning: return TextTable.Instance.GetText(12067);
-            case ItemStatType.EvasionDmgCanceled: return TextTable.Instance.GetText(12068);
-            case ItemStatType.ReinforceWorldMoveSpeed: return TextTable.Instance.GetText(12069);
-            case ItemStatType.ReinforceEncounterRate: return TextTable.Instance.GetText(12070);
-            case ItemStatType.ReinforceActiveAP: return TextTable.Instance.GetText(12071);
-            case ItemStatType.ReinforceActiveHonor: return TextTable.Instance.GetText(12072);
-            case ItemStatType.ReinforceHeavenTicket: return TextTable.Instance.GetText(12073);
-            case ItemStatType.ExtraRatio1: return TextTable.Instance.GetText(12074);
-            case ItemStatType.ExtraRatio2: return TextTable.Instance.GetText(12075);
-            case ItemStatType.ExtraRatio3: return TextTable.Instance.GetText(12076);
+            case ItemStatType.AttackEnergy: return GameData.UITextRepository.Instance.GetText(12064);
+            case ItemStatType.StealSoul: return GameData.UITextRepository.Instance.GetText(12065);
+            case ItemStatType.DamageReflection: return GameData.UITextRepository.Instance.GetText(12066);
+            case ItemStatType.ChainLightning: return GameData.UITextRepository.Instance.GetText(12067);
+            case ItemStatType.EvasionDmgCanceled: return GameData.UITextRepository.Instance.GetText(12068);
+            case ItemStatType.ReinforceWorldMoveSpeed: return GameData.UITextRepository.Instance.GetText(12069);
+            case ItemStatType.ReinforceEncounterRate: return GameData.UITextRepository.Instance.GetText(12070);
+            case ItemStatType.ReinforceActiveAP: return GameData.UITextRepository.Instance.GetText(12071);
+            case ItemStatType.ReinforceActiveHonor: return GameData.UITextRepository.Instance.GetText(12072);
+            case ItemStatType.ReinforceHeavenTicket: return GameData.UITextRepository.Instance.GetText(12073);
+            case ItemStatType.ExtraRatio1: return GameData.UITextRepository.Instance.GetText(12074);
+            case ItemStatType.ExtraRatio2: return GameData.UITextRepository.Instance.GetText(12075);
+            case ItemStatType.ExtraRatio3: return GameData.UITextRepository.Instance.GetText(12076);
             default:
                 return string.Empty;
         }
@@ -481,25 +481,25 @@ public class GameDataUtility
             case ItemStatType.Evasion:
             case ItemStatType.Hitratio:
             case ItemStatType.HealAdd:
-                sbStat.Append(TextTable.Instance.GetText(12020));
+                sbStat.Append(GameData.UITextRepository.Instance.GetText(12020));
                 break;
             case ItemStatType.SpirDrain:
             case ItemStatType.SpirDraRedu:
-                sbStat.Append(TextTable.Instance.GetText(12024));
+                sbStat.Append(GameData.UITextRepository.Instance.GetText(12024));
                 break;
             case ItemStatType.MseAttackRatio:
-                sbStat.Append(TextTable.Instance.GetText(12021));
+                sbStat.Append(GameData.UITextRepository.Instance.GetText(12021));
                 break;
             case ItemStatType.CoolTimeRate:
             case ItemStatType.BuffDurationRatio:
-                sbStat.Append(TextTable.Instance.GetText(12022));
+                sbStat.Append(GameData.UITextRepository.Instance.GetText(12022));
                 break;
             case ItemStatType.CriticalDamageRatio:
             case ItemStatType.CriticalDamageReduRatio:
-                sbStat.Append(TextTable.Instance.GetText(12023));
+                sbStat.Append(GameData.UITextRepository.Instance.GetText(12023));
                 break;
             case ItemStatType.ExtraStat:
-                sbStat.Append(TextTable.Instance.GetText(12020));
+                sbStat.Append(GameData.UITextRepository.Instance.GetText(12020));
                 break;
             case ItemStatType.SkillCoolUnder4:
             case ItemStatType.AdditionalAstralSkillValue:
@@ -516,19 +516,19 @@ public class GameDataUtility
             case ItemStatType.DamageReflection:
             case ItemStatType.ChainLightning:
             case ItemStatType.EvasionDmgCanceled:
-                sbStat.Append(TextTable.Instance.GetText(12023));
+                sbStat.Append(GameData.UITextRepository.Instance.GetText(12023));
                 break;
             case ItemStatType.ReinforceWorldMoveSpeed:
             case ItemStatType.ReinforceEncounterRate:
             case ItemStatType.ReinforceActiveAP:
             case ItemStatType.ReinforceActiveHonor:
             case ItemStatType.ReinforceHeavenTicket:
-                sbStat.Append(TextTable.Instance.GetText(12020));
+                sbStat.Append(GameData.UITextRepository.Instance.GetText(12020));
                 break;
             case ItemStatType.ExtraRatio1:
             case ItemStatType.ExtraRatio2:
             case ItemStatType.ExtraRatio3:
-                sbStat.Append(TextTable.Instance.GetText(12023));
+                sbStat.Append(GameData.UITextRepository.Instance.GetText(12023));
                 break;
 
             default:
@@ -592,25 +592,25 @@ public class GameDataUtility
             case ItemStatType.Evasion:
             case ItemStatType.Hitratio:
             case ItemStatType.HealAdd:
-                sbStat.Append(TextTable.Instance.GetText(12020));
+                sbStat.Append(GameData.UITextRepository.Instance.GetText(12020));
                 break;
             case ItemStatType.SpirDrain:
             case ItemStatType.SpirDraRedu:
-                sbStat.Append(TextTable.Instance.GetText(12024));
+                sbStat.Append(GameData.UITextRepository.Instance.GetText(12024));
                 break;
             case ItemStatType.MseAttackRatio:
-                sbStat.Append(TextTable.Instance.GetText(12021));
+                sbStat.Append(GameData.UITextRepository.Instance.GetText(12021));
                 break;
             case ItemStatType.CoolTimeRate:
             case ItemStatType.BuffDurationRatio:
-                sbStat.Append(TextTable.Instance.GetText(12022));
+                sbStat.Append(GameData.UITextRepository.Instance.GetText(12022));
                 break;
             case ItemStatType.CriticalDamageRatio:
             case ItemStatType.CriticalDamageReduRatio:
-                sbStat.Append(TextTable.Instance.GetText(12023));
+                sbStat.Append(GameData.UITextRepository.Instance.GetText(12023));
                 break;
             case ItemStatType.ExtraStat:
-                sbStat.Append(TextTable.Instance.GetText(12020));
+                sbStat.Append(GameData.UITextRepository.Instance.GetText(12020));
                 break;
             case ItemStatType.SkillCoolUnder4:
             case ItemStatType.AdditionalAstralSkillValue:
@@ -627,19 +627,19 @@ public class GameDataUtility
             case ItemStatType.DamageReflection:
             case ItemStatType.ChainLightning:
             case ItemStatType.EvasionDmgCanceled:
-                sbStat.Append(TextTable.Instance.GetText(12023));
+                sbStat.Append(GameData.UITextRepository.Instance.GetText(12023));
                 break;
             case ItemStatType.ReinforceWorldMoveSpeed:
             case ItemStatType.ReinforceEncounterRate:
             case ItemStatType.ReinforceActiveAP:
             case ItemStatType.ReinforceActiveHonor:
             case ItemStatType.ReinforceHeavenTicket:
-                sbStat.Append(TextTable.Instance.GetText(12020));
+                sbStat.Append(GameData.UITextRepository.Instance.GetText(12020));
                 break;
             case ItemStatType.ExtraRatio1:
             case ItemStatType.ExtraRatio2:
             case ItemStatType.ExtraRatio3:
-                sbStat.Append(TextTable.Instance.GetText(12023));
+                sbStat.Append(GameData.UITextRepository.Instance.GetText(12023));
                 break;
         }
 
@@ -653,14 +653,14 @@ public class GameDataUtility
     {
         switch (type)
         {
-            case VALMEBEX.GameLogic.Character.HeroTypes.HT_None: return TextTable.Instance.GetText(10100);
-            case VALMEBEX.GameLogic.Character.HeroTypes.HT_Guardian: return TextTable.Instance.GetText(10101);
-            case VALMEBEX.GameLogic.Character.HeroTypes.HT_Physical: return TextTable.Instance.GetText(10102);
-            case VALMEBEX.GameLogic.Character.HeroTypes.HT_Magical: return TextTable.Instance.GetText(10103);
-            case VALMEBEX.GameLogic.Character.HeroTypes.HT_Support: return TextTable.Instance.GetText(10104);
-            case VALMEBEX.GameLogic.Character.HeroTypes.HT_ControlType: return TextTable.Instance.GetText(10105);
-            case VALMEBEX.GameLogic.Character.HeroTypes.HT_Special: return TextTable.Instance.GetText(10106);
-            case VALMEBEX.GameLogic.Character.HeroTypes.HT_All: return TextTable.Instance.GetText(10107);
+            case VALMEBEX.GameLogic.Character.HeroTypes.HT_None: return GameData.UITextRepository.Instance.GetText(10100);
+            case VALMEBEX.GameLogic.Character.HeroTypes.HT_Guardian: return GameData.UITextRepository.Instance.GetText(10101);
+            case VALMEBEX.GameLogic.Character.HeroTypes.HT_Physical: return GameData.UITextRepository.Instance.GetText(10102);
+            case VALMEBEX.GameLogic.Character.HeroTypes.HT_Magical: return GameData.UITextRepository.Instance.GetText(10103);
+            case VALMEBEX.GameLogic.Character.HeroTypes.HT_Support: return GameData.UITextRepository.Instance.GetText(10104);
+            case VALMEBEX.GameLogic.Character.HeroTypes.HT_ControlType: return GameData.UITextRepository.Instance.GetText(10105);
+            case VALMEBEX.GameLogic.Character.HeroTypes.HT_Special: return GameData.UITextRepository.Instance.GetText(10106);
+            case VALMEBEX.GameLogic.Character.HeroTypes.HT_All: return GameData.UITextRepository.Instance.GetText(10107);
             default:
                 return string.Empty;
         }
@@ -869,10 +869,10 @@ public class GameDataUtility
     {
         switch (origin)
         {
-            case ItemOrigin.PvpArea: return TextTable.Instance.GetText(31002);
-            case ItemOrigin.RaidBoss: return TextTable.Instance.GetText(31003);
-            case ItemOrigin.Inside: return TextTable.Instance.GetText(31004);
-            case ItemOrigin.Outside: return TextTable.Instance.GetText(31005);
+            case ItemOrigin.PvpArea: return GameData.UITextRepository.Instance.GetText(31002);
+            case ItemOrigin.RaidBoss: return GameData.UITextRepository.Instance.GetText(31003);
+            case ItemOrigin.Inside: return GameData.UITextRepository.Instance.GetText(31004);
+            case ItemOrigin.Outside: return GameData.UITextRepository.Instance.GetText(31005);
             default:
                 return string.Empty;
         }
@@ -927,7 +927,7 @@ public class GameDataUtility
                 break;
         }
         // Colours without a text id look up text 0.
-        return TextTable.Instance.GetText(msgIndex);
+        return GameData.UITextRepository.Instance.GetText(msgIndex);
     }
 
     public static string GetCardUsableString(StrategyCardInfoCSV cardInfo)
@@ -1264,7 +1264,7 @@ public class GameDataUtility
         {
             if (projectileSkill.ProjectileType == ProjectileTypes.Straight ||
                 projectileSkill.ProjectileType == ProjectileTypes.Parabolic)
-                sb.Append(string.Format("[e47138]{0}\n", TextTable.Instance.GetText(90400)));
+                sb.Append(string.Format("[e47138]{0}\n", GameData.UITextRepository.Instance.GetText(90400)));
         }
 
         var enableTimedSkill = skill as EnableTimedAreaSkillData;
@@ -1272,7 +1272,7 @@ public class GameDataUtility
         {
             if (enableTimedSkill.Shape == ShapeTypes.Circle)
             {
-                sb.Append(string.Format("[e47138]{0}: ", TextTable.Instance.GetText(90401)));
+                sb.Append(string.Format("[e47138]{0}: ", GameData.UITextRepository.Instance.GetText(90401)));
                 sb.Append(GlobalConstants.FmWhiteStringTag);
                 // The displayed size is Width doubled. For example, a Width of 1.5 is shown as
                 // "3".
@@ -1282,15 +1282,15 @@ public class GameDataUtility
 
             if (enableTimedSkill.Shape == ShapeTypes.Magic)
             {
-                sb.Append(string.Format("[e47138]{0}: ", TextTable.Instance.GetText(90402)));
+                sb.Append(string.Format("[e47138]{0}: ", GameData.UITextRepository.Instance.GetText(90402)));
                 sb.Append(GlobalConstants.FmWhiteStringTag);
                 // A casting time of zero shows the fixed text 90403 instead of "0" seconds.
                 if (enableTimedSkill.CastingTime == 0)
-                    sb.Append(string.Format("{0}\n", TextTable.Instance.GetText(90403)));
+                    sb.Append(string.Format("{0}\n", GameData.UITextRepository.Instance.GetText(90403)));
                 else
                 {
                     sb.Append(TimeService.LogicFrameToSecondText(enableTimedSkill.CastingTime));
-                    sb.Append(string.Format("[e47138]{0}\n", TextTable.Instance.GetText(11002)));
+                    sb.Append(string.Format("[e47138]{0}\n", GameData.UITextRepository.Instance.GetText(11002)));
                 }
             }
         }
@@ -1298,10 +1298,10 @@ public class GameDataUtility
         var chainableSkill = skill as ChainableSkillData;
         if (chainableSkill != null)
         {
-            sb.Append(string.Format("[e47138]{0}: ", TextTable.Instance.GetText(90404)));
+            sb.Append(string.Format("[e47138]{0}: ", GameData.UITextRepository.Instance.GetText(90404)));
             sb.Append(GlobalConstants.FmWhiteStringTag);
             sb.Append(string.Format("{0}m\n", chainableSkill.ChainDistaceLimit));
-            sb.Append(string.Format("[e47138]{0}: ", TextTable.Instance.GetText(90405)));
+            sb.Append(string.Format("[e47138]{0}: ", GameData.UITextRepository.Instance.GetText(90405)));
             sb.Append(GlobalConstants.FmWhiteStringTag);
             sb.Append(chainableSkill.ChainEffectAmountRate.ToString("P0"));
             sb.Append("\n");
@@ -1338,7 +1338,7 @@ public class GameDataUtility
 
                     if (count != 0)
                     {
-                        sb.Append(string.Format("[e47138]{0}: {1}{2} [e47138] {3}\n", TextTable.Instance.GetText(90406), GlobalConstants.FmWhiteStringTag, count, TextTable.Instance.GetText(90407)));
+                        sb.Append(string.Format("[e47138]{0}: {1}{2} [e47138] {3}\n", GameData.UITextRepository.Instance.GetText(90406), GlobalConstants.FmWhiteStringTag, count, GameData.UITextRepository.Instance.GetText(90407)));
                     }
                 }
             }
@@ -1353,7 +1353,7 @@ public class GameDataUtility
         {
             if (projectileSkill.ProjectileType == ProjectileTypes.Straight ||
                 projectileSkill.ProjectileType == ProjectileTypes.Parabolic)
-                sb.Append(string.Format("[e47138]{0}\n", TextTable.Instance.GetText(90400)));
+                sb.Append(string.Format("[e47138]{0}\n", GameData.UITextRepository.Instance.GetText(90400)));
         }
 
         var enableTimedSkill = skill as EnableTimedAreaSkillData;
@@ -1362,7 +1362,7 @@ public class GameDataUtility
         {
             if (enableTimedSkill.Shape == ShapeTypes.Circle && compareEnableTimedSkill.Shape == ShapeTypes.Circle)
             {
-                sb.Append(string.Format("[e47138]{0}: ", TextTable.Instance.GetText(90401)));
+                sb.Append(string.Format("[e47138]{0}: ", GameData.UITextRepository.Instance.GetText(90401)));
                 sb.Append(GetColorTagComparedToPrevLevelValue(enableColorDiff && enableTimedSkill.Width != compareEnableTimedSkill.Width));
                 sb.Append((enableTimedSkill.Width * 2f).ToString("G"));
                 sb.Append("[e47138] m\n");
@@ -1370,17 +1370,17 @@ public class GameDataUtility
 
             if (enableTimedSkill.Shape == ShapeTypes.Magic && compareEnableTimedSkill.Shape == ShapeTypes.Magic)
             {
-                sb.Append(string.Format("[e47138]{0}: ", TextTable.Instance.GetText(90402)));
+                sb.Append(string.Format("[e47138]{0}: ", GameData.UITextRepository.Instance.GetText(90402)));
                 if (enableTimedSkill.CastingTime == 0)
                 {
                     sb.Append(GetColorTagComparedToPrevLevelValue(enableColorDiff && enableTimedSkill.CastingTime != compareEnableTimedSkill.CastingTime));
-                    sb.Append(string.Format("{0}\n", TextTable.Instance.GetText(90403)));
+                    sb.Append(string.Format("{0}\n", GameData.UITextRepository.Instance.GetText(90403)));
                 }
                 else
                 {
                     sb.Append(GetColorTagComparedToPrevLevelValue(enableColorDiff && enableTimedSkill.CastingTime != compareEnableTimedSkill.CastingTime));
                     sb.Append(TimeService.LogicFrameToSecondText(enableTimedSkill.CastingTime));
-                    sb.Append(string.Format("[e47138]{0}\n", TextTable.Instance.GetText(11002)));
+                    sb.Append(string.Format("[e47138]{0}\n", GameData.UITextRepository.Instance.GetText(11002)));
                 }
             }
         }
@@ -1389,10 +1389,10 @@ public class GameDataUtility
         var compareChainableSkill = comparedSkill as ChainableSkillData;
         if (chainableSkill != null && compareChainableSkill != null)
         {
-            sb.Append(string.Format("[e47138]{0}: ", TextTable.Instance.GetText(90404)));
+            sb.Append(string.Format("[e47138]{0}: ", GameData.UITextRepository.Instance.GetText(90404)));
             sb.Append(GetColorTagComparedToPrevLevelValue(enableColorDiff && chainableSkill.ChainDistaceLimit != compareChainableSkill.ChainDistaceLimit));
             sb.Append(string.Format("{0}m\n", chainableSkill.ChainDistaceLimit));
-            sb.Append(string.Format("[e47138]{0}: ", TextTable.Instance.GetText(90405)));
+            sb.Append(string.Format("[e47138]{0}: ", GameData.UITextRepository.Instance.GetText(90405)));
             sb.Append(GetColorTagComparedToPrevLevelValue(enableColorDiff && chainableSkill.ChainEffectAmountRate != compareChainableSkill.ChainEffectAmountRate));
             sb.Append(chainableSkill.ChainEffectAmountRate.ToString("P0"));
             sb.Append("\n");
@@ -1426,7 +1426,7 @@ public class GameDataUtility
 
                     if (count != 0)
                     {
-                        sb.Append(string.Format("[e47138]{0}: {1}{2} [e47138] {3}\n", TextTable.Instance.GetText(90406), GlobalConstants.FmWhiteStringTag, count, TextTable.Instance.GetText(90407)));
+                        sb.Append(string.Format("[e47138]{0}: {1}{2} [e47138] {3}\n", GameData.UITextRepository.Instance.GetText(90406), GlobalConstants.FmWhiteStringTag, count, GameData.UITextRepository.Instance.GetText(90407)));
                     }
                 }
             }
@@ -1436,10 +1436,10 @@ public class GameDataUtility
         // appears only for a change, and with no highlight when enableColorDiff is false.
         if (skill.Cooldown != comparedSkill.Cooldown)
         {
-            sb.Append(string.Format("[e47138]{0}: ", TextTable.Instance.GetText(90408)));
+            sb.Append(string.Format("[e47138]{0}: ", GameData.UITextRepository.Instance.GetText(90408)));
             sb.Append(GetColorTagComparedToPrevLevelValue(enableColorDiff));
             sb.Append(skill.Cooldown.TotalSeconds.ToString("F1"));
-            sb.Append(string.Format("[e47138]{0}\n", TextTable.Instance.GetText(11002)));
+            sb.Append(string.Format("[e47138]{0}\n", GameData.UITextRepository.Instance.GetText(11002)));
         }
     }
     
@@ -1458,7 +1458,7 @@ public class GameDataUtility
         var addPassive = logicEffect as AddPassivePassiveEffectData;
 
         sb.Append("[e47138]");
-        sb.Append(string.Format("{0}: ", TextTable.Instance.GetText(90409)));
+        sb.Append(string.Format("{0}: ", GameData.UITextRepository.Instance.GetText(90409)));
         sb.Append(GlobalConstants.FmWhiteStringTag);  
 
         string triggerConditionText = string.Empty;
@@ -1474,11 +1474,11 @@ public class GameDataUtility
                 // the text.
                 if (addPassive.ExecutionData.TriggerExpression.Contains("KillerHero"))
                 {
-                    triggerConditionText = TextTable.Instance.GetText(90411);
+                    triggerConditionText = GameData.UITextRepository.Instance.GetText(90411);
                 }
                 else if (addPassive.ExecutionData.TriggerExpression.Contains("TargetHero"))
                 {
-                    triggerConditionText = TextTable.Instance.GetText(90412);
+                    triggerConditionText = GameData.UITextRepository.Instance.GetText(90412);
                 }
                 else
                 {
@@ -1488,11 +1488,11 @@ public class GameDataUtility
             case PassiveTriggerEvents.HeroCount:
                 if (addPassive.ExecutionData.TriggerExpression.Contains("TeamSide_EnemyTeam"))
                 {
-                    triggerConditionText = TextTable.Instance.GetText(90413);
+                    triggerConditionText = GameData.UITextRepository.Instance.GetText(90413);
                 }
                 else if (addPassive.ExecutionData.TriggerExpression.Contains("TeamSide_MyTeam"))
                 {
-                    triggerConditionText = TextTable.Instance.GetText(90414);
+                    triggerConditionText = GameData.UITextRepository.Instance.GetText(90414);
                 }
                 else
                 {
@@ -1502,11 +1502,11 @@ public class GameDataUtility
             case PassiveTriggerEvents.Hit:
                 if (addPassive.ExecutionData.TriggerExpression.Contains("AttackerHero"))
                 {
-                    triggerConditionText = TextTable.Instance.GetText(90415);
+                    triggerConditionText = GameData.UITextRepository.Instance.GetText(90415);
                 }
                 else if (addPassive.ExecutionData.TriggerExpression.Contains("TargetHero"))
                 {
-                    triggerConditionText = TextTable.Instance.GetText(90416);
+                    triggerConditionText = GameData.UITextRepository.Instance.GetText(90416);
                 }
                 else
                 {
@@ -1514,10 +1514,10 @@ public class GameDataUtility
                 }
                 break;
             case PassiveTriggerEvents.Spawn:
-                triggerConditionText = TextTable.Instance.GetText(90417);
+                triggerConditionText = GameData.UITextRepository.Instance.GetText(90417);
                 break;
             case PassiveTriggerEvents.ActionOff:
-                triggerConditionText = TextTable.Instance.GetText(90418);
+                triggerConditionText = GameData.UITextRepository.Instance.GetText(90418);
                 break;
 
             default:
@@ -1577,7 +1577,7 @@ public class GameDataUtility
 
         // The trigger text and the nested effect lines fill the two placeholders of template
         // 90410. The nested lines keep their own trailing newlines.
-        sb.Append(TextTable.Instance.GetText(90410, new string[] { triggerConditionText, content }));
+        sb.Append(GameData.UITextRepository.Instance.GetText(90410, new string[] { triggerConditionText, content }));
     }
 
     private static void GetSummonEffectString(StringBuilder sb, SkillTableData skill, SkillTableData prevLevelSkill, KeyValuePair<SkillEventTypes, PassivePair> pair, KeyValuePair<SkillEventTypes, PassivePair> prevPair, PassiveEffectData logicEffect, PassiveEffectData prevLevelEffect)
@@ -1586,19 +1586,19 @@ public class GameDataUtility
         var prevLevelSummon = prevLevelEffect as SummonPassiveEffectData;
 
         sb.Append("[98b952]");
-        sb.Append(TextTable.Instance.GetText(90419));
+        sb.Append(GameData.UITextRepository.Instance.GetText(90419));
         sb.Append(" (");
         // The previous-level effect is read unchecked here and in the other effect texts. The
         // previous effect must be of the same type as the shown one.
         sb.Append(GetColorTagComparedToPrevLevelValue(summon.Duration != prevLevelSummon.Duration));
-        sb.Append(TimeService.LogicFrameToSecondText(summon.Duration) + TextTable.Instance.GetText(11002));
-        sb.Append(string.Format("[98b952]): {0}\n", TextTable.Instance.GetText(90420)));
+        sb.Append(TimeService.LogicFrameToSecondText(summon.Duration) + GameData.UITextRepository.Instance.GetText(11002));
+        sb.Append(string.Format("[98b952]): {0}\n", GameData.UITextRepository.Instance.GetText(90420)));
 
-        sb.Append(string.Format("     [98b952]{0}: ", TextTable.Instance.GetText(90421)));
+        sb.Append(string.Format("     [98b952]{0}: ", GameData.UITextRepository.Instance.GetText(90421)));
         sb.Append(GetColorTagComparedToPrevLevelValue(summon.Level != prevLevelSummon.Level) + summon.Level);
-        sb.Append(string.Format("[98b952]{0} ", TextTable.Instance.GetText(90422)));
+        sb.Append(string.Format("[98b952]{0} ", GameData.UITextRepository.Instance.GetText(90422)));
         sb.Append(GetColorTagComparedToPrevLevelValue(summon.Count != prevLevelSummon.Count) + summon.Count);
-        sb.Append(string.Format("[98b952]{0}", TextTable.Instance.GetText(90423)));
+        sb.Append(string.Format("[98b952]{0}", GameData.UITextRepository.Instance.GetText(90423)));
         sb.Append("\n");
     }
 
@@ -1615,15 +1615,15 @@ public class GameDataUtility
             // The radius number is shown only for effects under Skill_Start. Splash effects under
             // any other event get only the text 90425.
             if (pair.Key == SkillEventTypes.Skill_Start)
-                sb.Append(TextTable.Instance.GetText(90424) + " " + radius.ToString("G") + "m ");
+                sb.Append(GameData.UITextRepository.Instance.GetText(90424) + " " + radius.ToString("G") + "m ");
             else
-                sb.Append(TextTable.Instance.GetText(90425) + " ");
+                sb.Append(GameData.UITextRepository.Instance.GetText(90425) + " ");
         }
 
         if (dmg.DamageType == DamageTypes.Physic)
-            sb.Append(string.Format("{0}: ", TextTable.Instance.GetText(90426)));
+            sb.Append(string.Format("{0}: ", GameData.UITextRepository.Instance.GetText(90426)));
         else if (dmg.DamageType == DamageTypes.Magic)
-            sb.Append(string.Format("{0}: ", TextTable.Instance.GetText(90427)));
+            sb.Append(string.Format("{0}: ", GameData.UITextRepository.Instance.GetText(90427)));
 
         if (pair.Value.DataType == EffectApplyTypes.OverTimeEach)
         {
@@ -1634,7 +1634,7 @@ public class GameDataUtility
             // a TimeIntervalPassivePair as well, because its Interval and TotalCount are read
             // without a check.
             if (timeIntervalPair != null)
-                sb.Append(TextTable.Instance.GetText(90428, new string[] { GetColorTagComparedToPrevLevelValue(timeIntervalPair.Interval != prevTimeIntervalPair.Interval) + TimeService.LogicFrameToSecondText(timeIntervalPair.Interval), GetColorTagComparedToPrevLevelValue(dmg.Amount != prevLevelDmg.Amount) + dmg.Amount, GetColorTagComparedToPrevLevelValue(timeIntervalPair.TotalCount != prevTimeIntervalPair.TotalCount) + timeIntervalPair.TotalCount }));
+                sb.Append(GameData.UITextRepository.Instance.GetText(90428, new string[] { GetColorTagComparedToPrevLevelValue(timeIntervalPair.Interval != prevTimeIntervalPair.Interval) + TimeService.LogicFrameToSecondText(timeIntervalPair.Interval), GetColorTagComparedToPrevLevelValue(dmg.Amount != prevLevelDmg.Amount) + dmg.Amount, GetColorTagComparedToPrevLevelValue(timeIntervalPair.TotalCount != prevTimeIntervalPair.TotalCount) + timeIntervalPair.TotalCount }));
             else
                 sb.Append(dmg.Amount.ToString());
         }
@@ -1655,7 +1655,7 @@ public class GameDataUtility
 
         if (dmg.Penetration > 0f)
         {
-            sb.Append(string.Format(" [e47138]({0}: ", TextTable.Instance.GetText(90429)));
+            sb.Append(string.Format(" [e47138]({0}: ", GameData.UITextRepository.Instance.GetText(90429)));
             sb.Append(GetColorTagComparedToPrevLevelValue(dmg.Penetration != prevLevelDmg.Penetration));
             sb.Append(dmg.Penetration.ToString());
             sb.Append("[e47138])");
@@ -1663,7 +1663,7 @@ public class GameDataUtility
 
         if (dmg.LifeSteal > 0f)
         {
-            sb.Append(string.Format(" [e47138]({0}: ", TextTable.Instance.GetText(90430)));
+            sb.Append(string.Format(" [e47138]({0}: ", GameData.UITextRepository.Instance.GetText(90430)));
             sb.Append(GetColorTagComparedToPrevLevelValue(dmg.LifeSteal != prevLevelDmg.LifeSteal));
             sb.Append(dmg.LifeSteal.ToString());
             sb.Append("[e47138])");
@@ -1671,14 +1671,14 @@ public class GameDataUtility
 
         if (dmg.IsTrueDamage)
         {
-            sb.Append(string.Format("[e47138] ({0})", TextTable.Instance.GetText(90431)));
+            sb.Append(string.Format("[e47138] ({0})", GameData.UITextRepository.Instance.GetText(90431)));
         }
 
         if (dmg.ProportionalDamageSource != ProportionSourceTypes.None)
         {
             sb.Append("\n[e47138]");
-            sb.Append(string.Format("{0}: [faf0e6]", TextTable.Instance.GetText(90432)));
-            sb.Append(TextTable.Instance.GetText(90433, new string[] { GetProportionalDamageSourceString(dmg.ProportionalDamageSource), GetColorTagComparedToPrevLevelValue(dmg.ProportionalDamageValue != prevLevelDmg.ProportionalDamageValue), dmg.ProportionalDamageValue.ToString("P0") }));
+            sb.Append(string.Format("{0}: [faf0e6]", GameData.UITextRepository.Instance.GetText(90432)));
+            sb.Append(GameData.UITextRepository.Instance.GetText(90433, new string[] { GetProportionalDamageSourceString(dmg.ProportionalDamageSource), GetColorTagComparedToPrevLevelValue(dmg.ProportionalDamageValue != prevLevelDmg.ProportionalDamageValue), dmg.ProportionalDamageValue.ToString("P0") }));
         }
 
         var hitCount = GetSkillHitCount(skill);
@@ -1689,10 +1689,10 @@ public class GameDataUtility
         if (hitCount != 1 && prevHitCount != 1)
         {
             sb.Append("\n");
-            sb.Append(string.Format("[e47138]{0}: ", TextTable.Instance.GetText(90406)));
+            sb.Append(string.Format("[e47138]{0}: ", GameData.UITextRepository.Instance.GetText(90406)));
             sb.Append(GetColorTagComparedToPrevLevelValue(hitCount != prevHitCount));
             sb.Append(hitCount);
-            sb.Append(string.Format("[e47138] {0}", TextTable.Instance.GetText(90407)));
+            sb.Append(string.Format("[e47138] {0}", GameData.UITextRepository.Instance.GetText(90407)));
 
             var newAreaHitInterval = GetAreaSkillHitInterval(skill);
             var prevAreaHitInterval = GetAreaSkillHitInterval(prevLevelSkill);
@@ -1702,10 +1702,10 @@ public class GameDataUtility
             if (newAreaHitInterval != 0 && prevAreaHitInterval != 0)
             {
                 sb.Append("\n");
-                sb.Append(string.Format("[e47138]{0}: ", TextTable.Instance.GetText(90434)));
+                sb.Append(string.Format("[e47138]{0}: ", GameData.UITextRepository.Instance.GetText(90434)));
                 sb.Append(GetColorTagComparedToPrevLevelValue(newAreaHitInterval != prevAreaHitInterval));
                 sb.Append(TimeService.LogicFrameToSecondText(newAreaHitInterval));
-                sb.Append(string.Format("[e47138] {0}", TextTable.Instance.GetText(11002)));
+                sb.Append(string.Format("[e47138] {0}", GameData.UITextRepository.Instance.GetText(11002)));
             }
         }
 
@@ -1715,7 +1715,7 @@ public class GameDataUtility
         if (designatedMultiplier != null)
         {
             sb.Append("\n");
-            sb.Append(TextTable.Instance.GetText(90435, new string[] { GetHeroTypeString(designatedMultiplier.HeroType), designatedMultiplier.Multiplier.ToString() }));
+            sb.Append(GameData.UITextRepository.Instance.GetText(90435, new string[] { GetHeroTypeString(designatedMultiplier.HeroType), designatedMultiplier.Multiplier.ToString() }));
         }
 
         sb.Append("[-]");
@@ -1744,13 +1744,13 @@ public class GameDataUtility
         var prevLevelGain = prevLevelEffect as GainLifePassiveEffectData;
 
         sb.Append("[259fdf]");
-        sb.Append(string.Format("{0}:", TextTable.Instance.GetText(90436)));
+        sb.Append(string.Format("{0}:", GameData.UITextRepository.Instance.GetText(90436)));
         if (pair.Value.DataType == EffectApplyTypes.OverTimeEach)
         {
             var timeIntervalPair = pair.Value as TimeIntervalPassivePair;
             var prevTimeIntervalPair = prevPair.Value as TimeIntervalPassivePair;
             if (timeIntervalPair != null)
-                sb.Append(TextTable.Instance.GetText(90428, new string[] { GetColorTagComparedToPrevLevelValue(timeIntervalPair.Interval != prevTimeIntervalPair.Interval) + TimeService.LogicFrameToSecondText(timeIntervalPair.Interval), GetColorTagComparedToPrevLevelValue(gain.Amount != prevLevelGain.Amount) + gain.Amount, GetColorTagComparedToPrevLevelValue(timeIntervalPair.TotalCount != prevTimeIntervalPair.TotalCount) + timeIntervalPair.TotalCount }));
+                sb.Append(GameData.UITextRepository.Instance.GetText(90428, new string[] { GetColorTagComparedToPrevLevelValue(timeIntervalPair.Interval != prevTimeIntervalPair.Interval) + TimeService.LogicFrameToSecondText(timeIntervalPair.Interval), GetColorTagComparedToPrevLevelValue(gain.Amount != prevLevelGain.Amount) + gain.Amount, GetColorTagComparedToPrevLevelValue(timeIntervalPair.TotalCount != prevTimeIntervalPair.TotalCount) + timeIntervalPair.TotalCount }));
             else
             {
                 sb.Append(GetColorTagComparedToPrevLevelValue(gain.Amount != prevLevelGain.Amount));
@@ -1782,13 +1782,13 @@ public class GameDataUtility
         var prevLevelLifeSteal = prevLevelEffect as LifeStealPassiveEffectData;
 
         sb.Append("[259fdf]");
-        sb.Append(string.Format("{0}:", TextTable.Instance.GetText(90436)));
+        sb.Append(string.Format("{0}:", GameData.UITextRepository.Instance.GetText(90436)));
         if (pair.Value.DataType == EffectApplyTypes.OverTimeEach)
         {
             var timeIntervalPair = pair.Value as TimeIntervalPassivePair;
             var prevTimeIntervalPair = prevPair.Value as TimeIntervalPassivePair;
             if (timeIntervalPair != null)
-                sb.Append(TextTable.Instance.GetText(90428, new string[] { GetColorTagComparedToPrevLevelValue(timeIntervalPair.Interval != prevTimeIntervalPair.Interval) + TimeService.LogicFrameToSecondText(timeIntervalPair.Interval), GetColorTagComparedToPrevLevelValue(lifeSteal.Amount != prevLevelLifeSteal.Amount) + lifeSteal.Amount, GetColorTagComparedToPrevLevelValue(timeIntervalPair.TotalCount != prevTimeIntervalPair.TotalCount) + timeIntervalPair.TotalCount }));
+                sb.Append(GameData.UITextRepository.Instance.GetText(90428, new string[] { GetColorTagComparedToPrevLevelValue(timeIntervalPair.Interval != prevTimeIntervalPair.Interval) + TimeService.LogicFrameToSecondText(timeIntervalPair.Interval), GetColorTagComparedToPrevLevelValue(lifeSteal.Amount != prevLevelLifeSteal.Amount) + lifeSteal.Amount, GetColorTagComparedToPrevLevelValue(timeIntervalPair.TotalCount != prevTimeIntervalPair.TotalCount) + timeIntervalPair.TotalCount }));
             else
             {
                 sb.Append(GetColorTagComparedToPrevLevelValue(lifeSteal.Amount != prevLevelLifeSteal.Amount));
@@ -1824,7 +1824,7 @@ public class GameDataUtility
         var prevLevelStatChange = prevLevelEffect as StatChangePassiveEffectData;
 
         sb.Append("[98b952]");
-        sb.Append(TextTable.Instance.GetText(90419));
+        sb.Append(GameData.UITextRepository.Instance.GetText(90419));
         // A duration of Int32.MaxValue means no duration, and the whole bracketed part is left
         // out.
         if (statChange.Duration < Int32.MaxValue)
@@ -1834,9 +1834,9 @@ public class GameDataUtility
             // Durations of 1200 logic frames or more are replaced by the fixed text 90437 instead
             // of a seconds value.
             if (statChange.Duration >= 1200)
-                sb.Append(TextTable.Instance.GetText(90437));
+                sb.Append(GameData.UITextRepository.Instance.GetText(90437));
             else
-                sb.Append(TimeService.LogicFrameToSecondText(statChange.Duration) + TextTable.Instance.GetText(11002));
+                sb.Append(TimeService.LogicFrameToSecondText(statChange.Duration) + GameData.UITextRepository.Instance.GetText(11002));
             sb.Append("[98b952])");
         }
 
@@ -1903,15 +1903,15 @@ public class GameDataUtility
             return;
 
         sb.Append("[98b952]");
-        sb.Append(TextTable.Instance.GetText(90419));
+        sb.Append(GameData.UITextRepository.Instance.GetText(90419));
         if (statusAdd.Duration < Int32.MaxValue)
         {
             sb.Append(" (");
             sb.Append(GetColorTagComparedToPrevLevelValue(statusAdd.Duration != prevLevelStatusAdd.Duration));
             if (statusAdd.Duration >= 1200)
-                sb.Append(TextTable.Instance.GetText(90437));
+                sb.Append(GameData.UITextRepository.Instance.GetText(90437));
             else
-                sb.Append(TimeService.LogicFrameToSecondText(statusAdd.Duration) + TextTable.Instance.GetText(11002));
+                sb.Append(TimeService.LogicFrameToSecondText(statusAdd.Duration) + GameData.UITextRepository.Instance.GetText(11002));
             sb.Append("[98b952])");
         }
 
@@ -1921,7 +1921,7 @@ public class GameDataUtility
         // literal "%", not as a fraction formatted with P0.
         if (statusAdd.Probability < 100) // 확률이 100이 아니면
         {
-            sb.Append(string.Format("({0}: ", TextTable.Instance.GetText(90438)));
+            sb.Append(string.Format("({0}: ", GameData.UITextRepository.Instance.GetText(90438)));
             sb.Append(GetColorTagComparedToPrevLevelValue(statusAdd.Probability != prevLevelStatusAdd.Probability));
             sb.Append(statusAdd.Probability.ToString());
             sb.Append("%[98b952])");
@@ -1936,7 +1936,7 @@ public class GameDataUtility
         var statRemove = logicEffect as StatRemovePassiveEffectData;
 
         sb.Append("[98b952]");
-        sb.Append(TextTable.Instance.GetText(90439, new string[] { GetStatusString(statRemove.TargetStatus) }));
+        sb.Append(GameData.UITextRepository.Instance.GetText(90439, new string[] { GetStatusString(statRemove.TargetStatus) }));
         sb.Append("[-]");
         sb.Append("\n");
     }
@@ -1946,7 +1946,7 @@ public class GameDataUtility
         var knockBack = logicEffect as KnockBackPassiveEffectData;
         var prevLevelKnockBack = prevLevelEffect as KnockBackPassiveEffectData;
 
-        sb.Append(string.Format("[98b952]{0}(", TextTable.Instance.GetText(90440)));
+        sb.Append(string.Format("[98b952]{0}(", GameData.UITextRepository.Instance.GetText(90440)));
         sb.Append(GetColorTagComparedToPrevLevelValue(knockBack.Distance != prevLevelKnockBack.Distance));
         sb.Append(knockBack.Distance.ToString());
         sb.Append("m" + "[98b952])[-]");
@@ -1968,39 +1968,39 @@ public class GameDataUtility
             {
                 string content = string.Empty;
 
-                content += string.Format("[98b952]{0} (", TextTable.Instance.GetText(90419));
+                content += string.Format("[98b952]{0} (", GameData.UITextRepository.Instance.GetText(90419));
                 if (modifySkill.Duration < Int32.MaxValue)
                 {
                     content += GetColorTagComparedToPrevLevelValue(modifySkill.Duration != prevLevelModifySkill.Duration);
                     if (modifySkill.Duration >= 1200)
-                        content += TextTable.Instance.GetText(90437);
+                        content += GameData.UITextRepository.Instance.GetText(90437);
                     else
-                        content += TimeService.LogicFrameToSecondText(modifySkill.Duration) + TextTable.Instance.GetText(11002);
+                        content += TimeService.LogicFrameToSecondText(modifySkill.Duration) + GameData.UITextRepository.Instance.GetText(11002);
                     content += "[98b952])";
                 }
                 content += ": ";
                 switch (slot)
                 {
                     case SkillSlots.BasicAction:
-                        content += TextTable.Instance.GetText(90441);
+                        content += GameData.UITextRepository.Instance.GetText(90441);
                         break;
                     case SkillSlots.Spear:
-                        content += TextTable.Instance.GetText(90442);
+                        content += GameData.UITextRepository.Instance.GetText(90442);
                         break;
                     case SkillSlots.FullBurst:
-                        content += TextTable.Instance.GetText(90443);
+                        content += GameData.UITextRepository.Instance.GetText(90443);
                         break;
                     case SkillSlots.Ultimate:
-                        content += TextTable.Instance.GetText(90444);
+                        content += GameData.UITextRepository.Instance.GetText(90444);
                         break;
                     default:
                         break;
                 }
 
                 if (modifySkill.Amount > 0)
-                    content += string.Format(" {0}: ", TextTable.Instance.GetText(90445));
+                    content += string.Format(" {0}: ", GameData.UITextRepository.Instance.GetText(90445));
                 else
-                    content += string.Format(" {0}: ", TextTable.Instance.GetText(90446));
+                    content += string.Format(" {0}: ", GameData.UITextRepository.Instance.GetText(90446));
                 content += GetColorTagComparedToPrevLevelValue(modifySkill.Amount != prevLevelModifySkill.Amount);
                 // "D" requires an integral type. Amount is formatted as an integer magnitude
                 // because the sign is already expressed by text 90445 or 90446.
@@ -2020,26 +2020,26 @@ public class GameDataUtility
                 string content = string.Empty;
 
                 if (slot == SkillSlots.BasicAction)
-                    content = TextTable.Instance.GetText(90441);
+                    content = GameData.UITextRepository.Instance.GetText(90441);
                 else if (slot == SkillSlots.Spear)
-                    content = TextTable.Instance.GetText(90442);
+                    content = GameData.UITextRepository.Instance.GetText(90442);
                 else if (slot == SkillSlots.FullBurst)
-                    content = TextTable.Instance.GetText(90443);
+                    content = GameData.UITextRepository.Instance.GetText(90443);
                 else if (slot == SkillSlots.Ultimate)
-                    content = TextTable.Instance.GetText(90444);
+                    content = GameData.UITextRepository.Instance.GetText(90444);
 
                 // A negative amount selects text 90447 and any other amount selects 90448. Only
                 // the magnitude, in frames converted to seconds, is shown, and the highlight
                 // compares magnitudes.
                 if (modifySkill.Amount < 0)
-                    content += string.Format(" {0}: ", TextTable.Instance.GetText(90447));
+                    content += string.Format(" {0}: ", GameData.UITextRepository.Instance.GetText(90447));
                 else
-                    content += string.Format(" {0}: ", TextTable.Instance.GetText(90448));
+                    content += string.Format(" {0}: ", GameData.UITextRepository.Instance.GetText(90448));
                 var prevAmount = Math.Abs(prevLevelModifySkill.Amount);
                 var amount = Math.Abs(modifySkill.Amount);
                 content += GetColorTagComparedToPrevLevelValue(prevAmount != amount);
                 content += TimeService.LogicFrameToSecondText(amount);
-                content += string.Format("[98b952]{0}", TextTable.Instance.GetText(11002));
+                content += string.Format("[98b952]{0}", GameData.UITextRepository.Instance.GetText(11002));
 
                 contents.Add(content);
             }
@@ -2054,19 +2054,19 @@ public class GameDataUtility
                 string content = string.Empty;
 
                 if (slot == SkillSlots.BasicAction)
-                    content = TextTable.Instance.GetText(90441);
+                    content = GameData.UITextRepository.Instance.GetText(90441);
                 else if (slot == SkillSlots.Spear)
-                    content = TextTable.Instance.GetText(90442);
+                    content = GameData.UITextRepository.Instance.GetText(90442);
                 else if (slot == SkillSlots.FullBurst)
-                    content = TextTable.Instance.GetText(90443);
+                    content = GameData.UITextRepository.Instance.GetText(90443);
                 else if (slot == SkillSlots.Ultimate)
-                    content = TextTable.Instance.GetText(90444);
+                    content = GameData.UITextRepository.Instance.GetText(90444);
 
-                content += string.Format(" {0}: ", TextTable.Instance.GetText(90449));
+                content += string.Format(" {0}: ", GameData.UITextRepository.Instance.GetText(90449));
 
                 // Template 90450 receives an empty duration when the duration is unlimited
                 // (Int32.MaxValue).
-                content += TextTable.Instance.GetText(90450, new string[] { (modifySkill.Duration < Int32.MaxValue) ? GetColorTagComparedToPrevLevelValue(modifySkill.Duration != prevLevelModifySkill.Duration) + TimeService.LogicFrameToSecondText(modifySkill.Duration) : string.Empty, GetColorTagComparedToPrevLevelValue(modifySkill.Amount != prevLevelModifySkill.Amount), TimeService.LogicFrameToSecondText(modifySkill.Amount) });
+                content += GameData.UITextRepository.Instance.GetText(90450, new string[] { (modifySkill.Duration < Int32.MaxValue) ? GetColorTagComparedToPrevLevelValue(modifySkill.Duration != prevLevelModifySkill.Duration) + TimeService.LogicFrameToSecondText(modifySkill.Duration) : string.Empty, GetColorTagComparedToPrevLevelValue(modifySkill.Amount != prevLevelModifySkill.Amount), TimeService.LogicFrameToSecondText(modifySkill.Amount) });
 
                 contents.Add(content);
             }
@@ -2147,18 +2147,18 @@ public class GameDataUtility
     {
         switch (heroStatTypes)
         {
-            case HeroStatTypes.IncreasePhysicDamage: return TextTable.Instance.GetText(90451);
-            case HeroStatTypes.IncreaseMagicDamage: return TextTable.Instance.GetText(90452);
-            case HeroStatTypes.PhysicResistance: return TextTable.Instance.GetText(90453);
-            case HeroStatTypes.MagicResistance: return TextTable.Instance.GetText(90454);
-            case HeroStatTypes.CC_Persistence: return TextTable.Instance.GetText(90455);
-            case HeroStatTypes.IncreaseDamage: return TextTable.Instance.GetText(90456);
-            case HeroStatTypes.IncreaseHit: return TextTable.Instance.GetText(90457);
-            case HeroStatTypes.IncreaseCriticalChance: return TextTable.Instance.GetText(90458);
-            case HeroStatTypes.CurrentHP: return TextTable.Instance.GetText(90459);
-            case HeroStatTypes.AttackSpeed: return TextTable.Instance.GetText(90460);
-            case HeroStatTypes.CriticalAvoidanceChance: return TextTable.Instance.GetText(90461);
-            case HeroStatTypes.MoveSpeed: return TextTable.Instance.GetText(90462);
+            case HeroStatTypes.IncreasePhysicDamage: return GameData.UITextRepository.Instance.GetText(90451);
+            case HeroStatTypes.IncreaseMagicDamage: return GameData.UITextRepository.Instance.GetText(90452);
+            case HeroStatTypes.PhysicResistance: return GameData.UITextRepository.Instance.GetText(90453);
+            case HeroStatTypes.MagicResistance: return GameData.UITextRepository.Instance.GetText(90454);
+            case HeroStatTypes.CC_Persistence: return GameData.UITextRepository.Instance.GetText(90455);
+            case HeroStatTypes.IncreaseDamage: return GameData.UITextRepository.Instance.GetText(90456);
+            case HeroStatTypes.IncreaseHit: return GameData.UITextRepository.Instance.GetText(90457);
+            case HeroStatTypes.IncreaseCriticalChance: return GameData.UITextRepository.Instance.GetText(90458);
+            case HeroStatTypes.CurrentHP: return GameData.UITextRepository.Instance.GetText(90459);
+            case HeroStatTypes.AttackSpeed: return GameData.UITextRepository.Instance.GetText(90460);
+            case HeroStatTypes.CriticalAvoidanceChance: return GameData.UITextRepository.Instance.GetText(90461);
+            case HeroStatTypes.MoveSpeed: return GameData.UITextRepository.Instance.GetText(90462);
             // Stat types without a text entry are shown by their enum name.
             default: return Enum.GetName(typeof(HeroStatTypes), heroStatTypes);
         }
@@ -2168,29 +2168,29 @@ public class GameDataUtility
     {
         switch (heroStatus)
         {
-            case HeroStatus.Dead: return TextTable.Instance.GetText(90463);
-            case HeroStatus.StopMovement: return TextTable.Instance.GetText(90464);
-            case HeroStatus.DisableAttack: return TextTable.Instance.GetText(90465);
-            case HeroStatus.DisableSpear: return TextTable.Instance.GetText(90466);
-            case HeroStatus.DisableBlast: return TextTable.Instance.GetText(90467);
-            case HeroStatus.DisableAstral: return TextTable.Instance.GetText(90468);
-            case HeroStatus.ReverseMoveDirection: return TextTable.Instance.GetText(90469);
-            case HeroStatus.Fear: return TextTable.Instance.GetText(90470);
-            case HeroStatus.Stun: return TextTable.Instance.GetText(90471);
-            case HeroStatus.DisableStealth: return TextTable.Instance.GetText(90472);
-            case HeroStatus.Invincible: return TextTable.Instance.GetText(90473);
-            case HeroStatus.Absorption: return TextTable.Instance.GetText(90474);
-            case HeroStatus.Vision_True: return TextTable.Instance.GetText(90475);
-            case HeroStatus.Vision_X: return TextTable.Instance.GetText(90476);
-            case HeroStatus.Provocation: return TextTable.Instance.GetText(90477);
-            case HeroStatus.Armor: return TextTable.Instance.GetText(90478);
-            case HeroStatus.Silence: return TextTable.Instance.GetText(90479);
-            case HeroStatus.Freeze: return TextTable.Instance.GetText(90480);
-            case HeroStatus.Bind: return TextTable.Instance.GetText(90481);
-            case HeroStatus.Immune: return TextTable.Instance.GetText(90482);
-            case HeroStatus.Blind: return TextTable.Instance.GetText(90483);
-            case HeroStatus.Sleep: return TextTable.Instance.GetText(90484);
-            case HeroStatus.Unstoppable: return TextTable.Instance.GetText(90485);
+            case HeroStatus.Dead: return GameData.UITextRepository.Instance.GetText(90463);
+            case HeroStatus.StopMovement: return GameData.UITextRepository.Instance.GetText(90464);
+            case HeroStatus.DisableAttack: return GameData.UITextRepository.Instance.GetText(90465);
+            case HeroStatus.DisableSpear: return GameData.UITextRepository.Instance.GetText(90466);
+            case HeroStatus.DisableBlast: return GameData.UITextRepository.Instance.GetText(90467);
+            case HeroStatus.DisableAstral: return GameData.UITextRepository.Instance.GetText(90468);
+            case HeroStatus.ReverseMoveDirection: return GameData.UITextRepository.Instance.GetText(90469);
+            case HeroStatus.Fear: return GameData.UITextRepository.Instance.GetText(90470);
+            case HeroStatus.Stun: return GameData.UITextRepository.Instance.GetText(90471);
+            case HeroStatus.DisableStealth: return GameData.UITextRepository.Instance.GetText(90472);
+            case HeroStatus.Invincible: return GameData.UITextRepository.Instance.GetText(90473);
+            case HeroStatus.Absorption: return GameData.UITextRepository.Instance.GetText(90474);
+            case HeroStatus.Vision_True: return GameData.UITextRepository.Instance.GetText(90475);
+            case HeroStatus.Vision_X: return GameData.UITextRepository.Instance.GetText(90476);
+            case HeroStatus.Provocation: return GameData.UITextRepository.Instance.GetText(90477);
+            case HeroStatus.Armor: return GameData.UITextRepository.Instance.GetText(90478);
+            case HeroStatus.Silence: return GameData.UITextRepository.Instance.GetText(90479);
+            case HeroStatus.Freeze: return GameData.UITextRepository.Instance.GetText(90480);
+            case HeroStatus.Bind: return GameData.UITextRepository.Instance.GetText(90481);
+            case HeroStatus.Immune: return GameData.UITextRepository.Instance.GetText(90482);
+            case HeroStatus.Blind: return GameData.UITextRepository.Instance.GetText(90483);
+            case HeroStatus.Sleep: return GameData.UITextRepository.Instance.GetText(90484);
+            case HeroStatus.Unstoppable: return GameData.UITextRepository.Instance.GetText(90485);
             // Statuses without a text entry are shown by their enum name.
             default: return Enum.GetName(typeof(HeroStatus), heroStatus);
         }
@@ -2201,17 +2201,17 @@ public class GameDataUtility
         switch (type)
         {
             case ProportionSourceTypes.TargetNowHP:
-                return TextTable.Instance.GetText(90486);
+                return GameData.UITextRepository.Instance.GetText(90486);
             case ProportionSourceTypes.TargetMaxHP:
-                return TextTable.Instance.GetText(90487);
+                return GameData.UITextRepository.Instance.GetText(90487);
             case ProportionSourceTypes.TargetLostHP:
-                return TextTable.Instance.GetText(90488);
+                return GameData.UITextRepository.Instance.GetText(90488);
             case ProportionSourceTypes.InflictorNowHP:
-                return TextTable.Instance.GetText(90489);
+                return GameData.UITextRepository.Instance.GetText(90489);
             case ProportionSourceTypes.InflictorMaxHP:
-                return TextTable.Instance.GetText(90490);
+                return GameData.UITextRepository.Instance.GetText(90490);
             case ProportionSourceTypes.InflictorLostHP:
-                return TextTable.Instance.GetText(90491);
+                return GameData.UITextRepository.Instance.GetText(90491);
             default:
                 return string.Empty;
         }
@@ -2228,11 +2228,11 @@ public class GameDataUtility
             // seconds use two digits. Zero parts are left out. For example, 1 day 2 hours 3
             // minutes 4 seconds gives 1, 2, 03 and 04, each followed by its unit text.
             return string.Format("{0}{1}{2}{3}{4}",
-                                  (span.Duration().Days > 0) ? string.Format("{0:0}", span.Days) + TextTable.Instance.GetText(11004) : string.Empty,
-                                  (span.Duration().Hours > 0) ? string.Format("{0:0}", span.Hours) + TextTable.Instance.GetText(11000) : string.Empty,
-                                  (span.Duration().Minutes > 0) ? string.Format("{0:00}", span.Minutes) + TextTable.Instance.GetText(11001) : string.Empty,
-                                  (span.Duration().Seconds > 0) ? string.Format("{0:00}", span.Seconds) + TextTable.Instance.GetText(11002) : string.Empty,
-                                  showLastText ? TextTable.Instance.GetText(showAfter ? 11012 : 11007) : string.Empty
+                                  (span.Duration().Days > 0) ? string.Format("{0:0}", span.Days) + GameData.UITextRepository.Instance.GetText(11004) : string.Empty,
+                                  (span.Duration().Hours > 0) ? string.Format("{0:0}", span.Hours) + GameData.UITextRepository.Instance.GetText(11000) : string.Empty,
+                                  (span.Duration().Minutes > 0) ? string.Format("{0:00}", span.Minutes) + GameData.UITextRepository.Instance.GetText(11001) : string.Empty,
+                                  (span.Duration().Seconds > 0) ? string.Format("{0:00}", span.Seconds) + GameData.UITextRepository.Instance.GetText(11002) : string.Empty,
+                                  showLastText ? GameData.UITextRepository.Instance.GetText(showAfter ? 11012 : 11007) : string.Empty
                 );
         }
         else
@@ -2242,25 +2242,25 @@ public class GameDataUtility
             if (span.Duration().Days > 0)
             {
                 return string.Format("{0}{1}{2}",
-                                    (span.Duration().Days > 0) ? string.Format("{0:0}", span.Days) + TextTable.Instance.GetText(11004) : string.Empty,
-                                    (span.Duration().Hours > 0) ? string.Format("{0:00}", span.Hours) + TextTable.Instance.GetText(11000) : string.Empty,
-                                    showLastText ? TextTable.Instance.GetText(showAfter ? 11012 : 11007) : string.Empty);
+                                    (span.Duration().Days > 0) ? string.Format("{0:0}", span.Days) + GameData.UITextRepository.Instance.GetText(11004) : string.Empty,
+                                    (span.Duration().Hours > 0) ? string.Format("{0:00}", span.Hours) + GameData.UITextRepository.Instance.GetText(11000) : string.Empty,
+                                    showLastText ? GameData.UITextRepository.Instance.GetText(showAfter ? 11012 : 11007) : string.Empty);
             }
 
             if (span.Duration().Hours > 0)
             {
                 return string.Format("{0}{1}{2}",
-                                    (span.Duration().Hours > 0) ? string.Format("{0:0}", span.Hours) + TextTable.Instance.GetText(11000) : string.Empty,
-                                    (span.Duration().Minutes > 0) ? string.Format("{0:00}", span.Minutes) + TextTable.Instance.GetText(11001) : string.Empty,
-                                    showLastText ? TextTable.Instance.GetText(showAfter ? 11012 : 11007) : string.Empty);
+                                    (span.Duration().Hours > 0) ? string.Format("{0:0}", span.Hours) + GameData.UITextRepository.Instance.GetText(11000) : string.Empty,
+                                    (span.Duration().Minutes > 0) ? string.Format("{0:00}", span.Minutes) + GameData.UITextRepository.Instance.GetText(11001) : string.Empty,
+                                    showLastText ? GameData.UITextRepository.Instance.GetText(showAfter ? 11012 : 11007) : string.Empty);
             }
 
             // Under an hour, minutes are unpadded and seconds use two digits. For example, 5
             // minutes 7 seconds gives 5 and 07.
             return string.Format("{0}{1}{2}",
-                                (span.Duration().Minutes > 0) ? string.Format("{0:0}", span.Minutes) + TextTable.Instance.GetText(11001) : string.Empty,
-                                (span.Duration().Seconds > 0) ? string.Format("{0:00}", span.Seconds) + TextTable.Instance.GetText(11002) : string.Empty,
-                                showLastText ? TextTable.Instance.GetText(showAfter ? 11012 : 11007) : string.Empty);
+                                (span.Duration().Minutes > 0) ? string.Format("{0:0}", span.Minutes) + GameData.UITextRepository.Instance.GetText(11001) : string.Empty,
+                                (span.Duration().Seconds > 0) ? string.Format("{0:00}", span.Seconds) + GameData.UITextRepository.Instance.GetText(11002) : string.Empty,
+                                showLastText ? GameData.UITextRepository.Instance.GetText(showAfter ? 11012 : 11007) : string.Empty);
         }
     }
 
@@ -2344,21 +2344,21 @@ public class GameDataUtility
     public static string GetSkillEffectTypeLocalString(SkillData skillData)
     {
         if (skillData is ProjectileSkillData)
-            return TextTable.Instance.GetText(90492);
+            return GameData.UITextRepository.Instance.GetText(90492);
         if (skillData is AreaSkillData)
-            return TextTable.Instance.GetText(90493);
+            return GameData.UITextRepository.Instance.GetText(90493);
         if (skillData is ChargeSkillData || skillData is DamagingChargeSkillData)
-            return TextTable.Instance.GetText(90494);
+            return GameData.UITextRepository.Instance.GetText(90494);
 
         if (skillData is TeleportSkillData)
-            return TextTable.Instance.GetText(90495);
+            return GameData.UITextRepository.Instance.GetText(90495);
         if (skillData is TrapSkillData)
-            return TextTable.Instance.GetText(90496);
+            return GameData.UITextRepository.Instance.GetText(90496);
 
-        string blink = TextTable.Instance.GetText(90497);
+        string blink = GameData.UITextRepository.Instance.GetText(90497);
         // Skills not matched above get text 90497, followed by 90498 only when the target side is
         // an enemy in range.
-        string traceTarget = skillData.TargetSide == TargetSide.EnemyInRange ? TextTable.Instance.GetText(90498) : string.Empty;
+        string traceTarget = skillData.TargetSide == TargetSide.EnemyInRange ? GameData.UITextRepository.Instance.GetText(90498) : string.Empty;
 
         return blink + traceTarget;
     }
@@ -2432,13 +2432,13 @@ public class GameDataUtility
         switch (type)
         {
             case RuneType.Physical:
-                return TextTable.Instance.GetText(90350);
+                return GameData.UITextRepository.Instance.GetText(90350);
             case RuneType.Magical:
-                return TextTable.Instance.GetText(90351);
+                return GameData.UITextRepository.Instance.GetText(90351);
             case RuneType.PhysicalAndMagical:
-                return TextTable.Instance.GetText(90352);
+                return GameData.UITextRepository.Instance.GetText(90352);
             case RuneType.Special:
-                return TextTable.Instance.GetText(90353);
+                return GameData.UITextRepository.Instance.GetText(90353);
             default:
                 return string.Empty;
         }
@@ -2449,11 +2449,11 @@ public class GameDataUtility
         switch (grade)
         {
             case RuneGrade.First:
-                return TextTable.Instance.GetText(17115);
+                return GameData.UITextRepository.Instance.GetText(17115);
             case RuneGrade.Second:
-                return TextTable.Instance.GetText(17116);
+                return GameData.UITextRepository.Instance.GetText(17116);
             case RuneGrade.Third:
-                return TextTable.Instance.GetText(17117);
+                return GameData.UITextRepository.Instance.GetText(17117);
             default:
                 return string.Empty;
         }
@@ -2492,7 +2492,7 @@ public class GameDataUtility
         }
         else
         {
-            strTextColor = TextTable.Instance.GetText(50999);
+            strTextColor = GameData.UITextRepository.Instance.GetText(50999);
         }
 
         // An empty colour text from the table falls back to the shared white tag.
@@ -2502,7 +2502,7 @@ public class GameDataUtility
     public static string GetCurrencyTextColorTag(int currencyType)
     {
         // Each currency's colour text id is 51000 plus the currency type value.
-        return TextTable.Instance.GetText(51000 + currencyType);
+        return GameData.UITextRepository.Instance.GetText(51000 + currencyType);
     }
 
     public static string GetCardColorSpriteName(CardColor color, bool isBig, string folder = "CBT_Base")
@@ -2562,7 +2562,7 @@ public class GameDataUtility
                     // Hero rewards are named from the skin table using the object id. A missing
                     // entry shows "?", and the amount follows text 10300 in brackets.
                     SkinClientCSV skin = SkinClientTableCSV.Instance.GetSkinInfo(temp.Keys.ElementAt(i).Value);
-                    strRewards += string.Format("{0}({1}){2}", skin != null ? skin.localname : "?", TextTable.Instance.GetText(10300) + temp[temp.Keys.ElementAt(i)], i < temp.Keys.Count - 1 ? ", " : string.Empty);
+                    strRewards += string.Format("{0}({1}){2}", skin != null ? skin.localname : "?", GameData.UITextRepository.Instance.GetText(10300) + temp[temp.Keys.ElementAt(i)], i < temp.Keys.Count - 1 ? ", " : string.Empty);
                 }
                 break;
 
@@ -2598,7 +2598,7 @@ public class GameDataUtility
 
     public static void ShowRefundPolicyWebView()
     {
-        string title = TextTable.Instance.GetText(22132);
+        string title = GameData.UITextRepository.Instance.GetText(22132);
         string url = ClientAppConfiguration.Instance.GetValue("CancellationUrl");
         NPAManager.Instance.ShowWebView(title, url, false);
     }
@@ -2641,41 +2641,41 @@ public class GameDataUtility
     public static string ToSkillTypeLocalString(SkillTypes skillType) {
         switch (skillType) {
             case SkillTypes.Attack:
-                return TextTable.Instance.GetText(90300);
+                return GameData.UITextRepository.Instance.GetText(90300);
             case SkillTypes.BoundAttack:
-                return TextTable.Instance.GetText(90301);
+                return GameData.UITextRepository.Instance.GetText(90301);
             case SkillTypes.AreaAttack:
-                return TextTable.Instance.GetText(90302);
+                return GameData.UITextRepository.Instance.GetText(90302);
             case SkillTypes.StunAttack:
-                return TextTable.Instance.GetText(90303);
+                return GameData.UITextRepository.Instance.GetText(90303);
             case SkillTypes.Push:
-                return TextTable.Instance.GetText(90304);
+                return GameData.UITextRepository.Instance.GetText(90304);
             case SkillTypes.Pull:
-                return TextTable.Instance.GetText(90305);
+                return GameData.UITextRepository.Instance.GetText(90305);
             case SkillTypes.LifeSteal:
-                return TextTable.Instance.GetText(90306);
+                return GameData.UITextRepository.Instance.GetText(90306);
             case SkillTypes.Heal:
-                return TextTable.Instance.GetText(90307);
+                return GameData.UITextRepository.Instance.GetText(90307);
             case SkillTypes.Buff:
-                return TextTable.Instance.GetText(90308);
+                return GameData.UITextRepository.Instance.GetText(90308);
             case SkillTypes.Debuff:
-                return TextTable.Instance.GetText(90309);
+                return GameData.UITextRepository.Instance.GetText(90309);
             case SkillTypes.BuffStatus:
-                return TextTable.Instance.GetText(90310);
+                return GameData.UITextRepository.Instance.GetText(90310);
             case SkillTypes.DebuffStatus:
-                return TextTable.Instance.GetText(90311);
+                return GameData.UITextRepository.Instance.GetText(90311);
             case SkillTypes.Lazy:
-                return TextTable.Instance.GetText(90312);
+                return GameData.UITextRepository.Instance.GetText(90312);
             case SkillTypes.UseOnly:
-                return TextTable.Instance.GetText(90313);
+                return GameData.UITextRepository.Instance.GetText(90313);
             case SkillTypes.Summon:
-                return TextTable.Instance.GetText(90314);
+                return GameData.UITextRepository.Instance.GetText(90314);
             case SkillTypes.Assemble:
-                return TextTable.Instance.GetText(90315);
+                return GameData.UITextRepository.Instance.GetText(90315);
             case SkillTypes.Teleport:
-                return TextTable.Instance.GetText(90316);
+                return GameData.UITextRepository.Instance.GetText(90316);
             case SkillTypes.AttackDebuff:
-                return TextTable.Instance.GetText(90317);
+                return GameData.UITextRepository.Instance.GetText(90317);
             default: return string.Empty;
         }
     }

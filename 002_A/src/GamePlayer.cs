@@ -922,7 +922,7 @@ public partial class GamePlayer
 	public string GetEnergyTimeString()
 	{
 		if (CurrentEnergy >= MaxEnergy)
-			return Localization.Get(10622);
+			return GameData.UITextRepository.Instance.GetText(10622);
 
 		var baseTime = TimeService.UnixTimeStampToServerTime(NextEnergyIncreaseTimestamp);
 
@@ -936,7 +936,7 @@ public partial class GamePlayer
 		while (baseTime.AddMinutes(i * GlobalConstants.dwEnergyInterval) < serverTime) i++;
 
 		if (CurrentEnergy >= MaxEnergy)
-			return Localization.Get(10622);
+			return GameData.UITextRepository.Instance.GetText(10622);
 
 		var currTime = baseTime.AddMinutes(i * GlobalConstants.dwEnergyInterval);
 

@@ -449,18 +449,18 @@ public partial class GamePlayerMission
                 var missionRecord = DataManager.Instance.MissionTable.GetItem(missionId);
                 if (missionRecord != null)
                 {
-                    string senderName = L.Instance.Get(25000);
+                    string senderName = GameData.UITextRepository.Instance.GetText(25000);
 
                     if (missionRecord.Category == MissionCategory.Daily)
                     {
-                        senderName = L.Instance.Get(25001);
+                        senderName = GameData.UITextRepository.Instance.GetText(25001);
                     }
                     else if (missionRecord.Category == MissionCategory.Weekly)
                     {
-                        senderName = L.Instance.Get(25002);
+                        senderName = GameData.UITextRepository.Instance.GetText(25002);
                     }
 
-                    GameLogic.Instance.QueueMessage(L.Instance.Get(25003, new string[] { senderName, missionRecord.Title, }), true);
+                    GameLogic.Instance.QueueMessage(GameData.UITextRepository.Instance.GetText(25003, new string[] { senderName, missionRecord.Title, }), true);
                 }
 
                 OnPlayerMissionCompleted();
@@ -495,7 +495,7 @@ public partial class GamePlayerMission
                         var heroRecord = DataManager.Instance.HeroClientTable.GetItem(playerHero.HeroId);
                         if (heroRecord != null)
                         {
-                            GameLogic.Instance.QueueMessage(L.Instance.Get(25004, new string[] { heroRecord.localname, }), true);
+                            GameLogic.Instance.QueueMessage(GameData.UITextRepository.Instance.GetText(25004, new string[] { heroRecord.localname, }), true);
                         }
                     }
 

@@ -566,9 +566,9 @@ public class GamePlayerPVE
 						}
 					}
 				}
-				result = string.Format("{0} {1}" + StringTable.GetString(11003), 
-					table.repeatValues[num2].ToString() + StringTable.GetString(11004), 
-					(((!(table.keepTime == 0)) ? num3 : 0)).ToString() + StringTable.GetString(11005));
+				result = string.Format("{0} {1}" + GameData.UITextRepository.Instance.GetText(11003), 
+					table.repeatValues[num2].ToString() + GameData.UITextRepository.Instance.GetText(11004), 
+					(((!(table.keepTime == 0)) ? num3 : 0)).ToString() + GameData.UITextRepository.Instance.GetText(11005));
 			}
 			else if (table.repeatType == PVEAreaTable.eRepeatType.EveryWeek)
 			{
@@ -616,7 +616,7 @@ public class GamePlayerPVE
 				// Offset can be negative when the next repeat day falls early next week; only the
 				// weekday name of t2 is shown.
 				t2 = t2.AddDays((double)(table.repeatValues[num4] - (int)GamePlayer.Instance.serverTime.DayOfWeek));
-				result = string.Format("{0} {1}" + StringTable.GetString(11005) + StringTable.GetString(11003), 
+				result = string.Format("{0} {1}" + GameData.UITextRepository.Instance.GetText(11005) + GameData.UITextRepository.Instance.GetText(11003), 
 					(!flag) ? t2.ToString("dddd", CultureInfo.GetCultureInfo("ko-KR")) : GamePlayer.Instance.serverTime.ToString("dddd", CultureInfo.GetCultureInfo("ko-KR")), 
 					num5.ToString());
 			}
@@ -633,8 +633,8 @@ public class GamePlayerPVE
 						break;
 					}
 				}
-				result = string.Format("{0}{1}" + StringTable.GetString(11005) + StringTable.GetString(11003), 
-					(num6 > GamePlayer.Instance.serverTime.Hour) ? string.Empty : StringTable.GetString(11006), 
+				result = string.Format("{0}{1}" + GameData.UITextRepository.Instance.GetText(11005) + GameData.UITextRepository.Instance.GetText(11003), 
+					(num6 > GamePlayer.Instance.serverTime.Hour) ? string.Empty : GameData.UITextRepository.Instance.GetText(11006), 
 					num6.ToString());
 			}
 		}

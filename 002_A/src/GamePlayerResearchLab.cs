@@ -413,16 +413,16 @@ public class GamePlayerResearchLab
 
 		// This assumes RewardTimeList has at least one entry. The hours are joined with "/", each
 		// followed by the localized hour suffix.
-		string hourText = string.Format("{0}{1}", table.RewardTimeList[0], LocalizeManager.Instance.GetText(LocalizeKey._11005));
+		string hourText = string.Format("{0}{1}", table.RewardTimeList[0], GameData.UITextRepository.Instance.GetText(11005));
 		if(1 < table.RewardTimeList.Count)
 		{
 			for(int i = 1; i < table.RewardTimeList.Count; ++i)
 			{
-				hourText = string.Format("{0}/{1}{2}", hourText, table.RewardTimeList[i], LocalizeManager.Instance.GetText(LocalizeKey._11005));
+				hourText = string.Format("{0}/{1}{2}", hourText, table.RewardTimeList[i], GameData.UITextRepository.Instance.GetText(11005));
 			}
 		}
 
-		return string.Format(LocalizeManager.Instance.GetText(LocalizeKey._23008), hourText, table.RewardTimeList.Count);
+		return string.Format(GameData.UITextRepository.Instance.GetText(23008), hourText, table.RewardTimeList.Count);
 	}
 
     public float GetAdditionalHeroExpForStageClear()

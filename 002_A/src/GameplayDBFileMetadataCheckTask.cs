@@ -67,7 +67,7 @@ internal class GameplayDBFileMetadataCheckTask : SessionTask
         // DataFileManager.
         if (string.IsNullOrEmpty (metaDataInfo.RawDataURL)) {
             VALMEBEX.Core.Diagnostics.FMLogger.Error ("sqlite db url not found from metadata.");
-            SceneManager.Instance.ShowConfirmPopup (StringTable.GetString (1000021), StringTable.GetString (1000034));
+            SceneManager.Instance.ShowConfirmPopup (GameData.UITextRepository.Instance.GetText(1000021), GameData.UITextRepository.Instance.GetText(1000034));
             return false;
         }
 
@@ -76,7 +76,7 @@ internal class GameplayDBFileMetadataCheckTask : SessionTask
 
         if (metaDataInfo.RawDataInfo == null) {
             VALMEBEX.Core.Diagnostics.FMLogger.Error ("rdm fileinfo not found from metadata.");
-            SceneManager.Instance.ShowConfirmPopup (StringTable.GetString (1000021), StringTable.GetString (1000034));
+            SceneManager.Instance.ShowConfirmPopup (GameData.UITextRepository.Instance.GetText(1000021), GameData.UITextRepository.Instance.GetText(1000034));
             return false;
         }
 

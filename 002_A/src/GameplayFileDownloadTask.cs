@@ -97,7 +97,7 @@ internal class GameplayFileDownloadTask : SessionTask
             RootObject result = Newtonsoft.Json.JsonConvert.DeserializeObject<RootObject> (message);
             if (result == null) {
                 VALMEBEX.Core.Diagnostics.FMLogger.Error ("meta/rawdata result parsing fail.");
-                SceneManager.Instance.ShowConfirmPopup (StringTable.GetString (1000021), StringTable.GetString (1000035));
+                SceneManager.Instance.ShowConfirmPopup (GameData.UITextRepository.Instance.GetText(1000021), GameData.UITextRepository.Instance.GetText(1000035));
                 return false;
             }
             if (result.Data == null) {

@@ -61,7 +61,7 @@ public class GrowthPackageItemUnit : MonoBehaviour
         GetConditionInComplete.text = data.Title;
         GetCondition.gameObject.SetActive(isCompleted);
         GetConditionInComplete.gameObject.SetActive(!isCompleted);
-		ConditionStatus.text = ClientStringDataTable.Instance.GetString(100210, data.GoalCount.ToString());
+		ConditionStatus.text = GameData.UITextRepository.Instance.GetText(100210, data.GoalCount.ToString());
 
 		if (data.RewardList.Count > 0)
 		{

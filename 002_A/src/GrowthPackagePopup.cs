@@ -344,7 +344,7 @@ public partial class GrowthPackagePopup : PanelBase
                 break;
         }
 
-        return GameDB.Instance.GetText(descriptionTextId);
+        return GameData.UITextRepository.Instance.GetText(descriptionTextId);
     }
 
     public void SetPurchaseViewString(GrowthPackageType TabType)
@@ -367,7 +367,7 @@ public partial class GrowthPackagePopup : PanelBase
             strPrice = iapInfoData.AOS_PriceText;
         }
 
-        CashRewardsDescription.text = GameDB.Instance.GetText(textid, strPrice);
+        CashRewardsDescription.text = GameData.UITextRepository.Instance.GetText(textid, strPrice);
         PurchaseCost.text = strPrice;
     }
 

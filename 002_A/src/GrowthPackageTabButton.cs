@@ -121,11 +121,11 @@ public class GrowthPackageTabButton : MonoBehaviour
         // is passed as the text argument.
         if (maxReached)
         {
-            text = GameDB.Instance.GetText((int)TextKey.COMMON_GROWTH_PACKAGE_COMPLETED);
+            text = GameData.UITextRepository.Instance.GetText((int)TextKey.COMMON_GROWTH_PACKAGE_COMPLETED);
         }
         else
         {
-            text = GameDB.Instance.GetText(conditionid, count.ToString());
+            text = GameData.UITextRepository.Instance.GetText(conditionid, count.ToString());
         }
 
         ActiveConditionState.text = text;

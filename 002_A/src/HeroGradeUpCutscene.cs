@@ -83,7 +83,7 @@ public class HeroGradeUpCutscene : CutsceneBase
 			int runeSlot = HeroGradeUpCsvRepository.Instance.FindHeroRuneSlotCount(playerHero.Grade);
 			int maxSkillLevel = HeroGradeUpCsvRepository.Instance.FindHeroSkillLevelLimit(playerHero.Grade);
 			// Text 24001 takes the skill level cap first, then the rune slot count.
-			GradeUpRewardLabel.text = ClientCsv.LocalTextCsvTable.Instance.Format(24001, new string[] { maxSkillLevel.ToString(), runeSlot.ToString() });
+			GradeUpRewardLabel.text = GameData.UITextRepository.Instance.GetText(24001, new string[] { maxSkillLevel.ToString(), runeSlot.ToString() });
 		}
 		else
 		{

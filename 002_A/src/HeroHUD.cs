@@ -326,11 +326,11 @@ public class HeroHUD : MonoBehaviour
 			this.sb.Append(GameDataUtility.GetStatusString(status));
 			if (immune)
 			{
-				this.sb.Append(ScriptLocalization.Get("Text_Immune"));
+				this.sb.Append(GameData.UITextRepository.Instance.GetText("Text_Immune"));
 			}
 			else if (resist)
 			{
-				this.sb.Append(ScriptLocalization.Get("Text_Resist"));
+				this.sb.Append(GameData.UITextRepository.Instance.GetText("Text_Resist"));
 			}
 			else
 			{
@@ -372,7 +372,7 @@ public class HeroHUD : MonoBehaviour
 	public void HideStatusHUD(HeroStatus status, bool isMyTeam)
 	{
 		this.sb.Remove(0, this.sb.Length);
-		this.sb.Append(ScriptLocalization.Get("Text_DoseFree", new string[]
+		this.sb.Append(GameData.UITextRepository.Instance.GetText("Text_DoseFree", new string[]
 		{
 			GameDataUtility.GetStatusString(status)
 		}));
@@ -415,7 +415,7 @@ public class HeroHUD : MonoBehaviour
 	public void ShowSmallDamageIgnore(long value, bool isMyTeam)
 	{
 		this.sb.Remove(0, this.sb.Length);
-		this.sb.Append(ScriptLocalization.Get("Status_Ignore", new string[]
+		this.sb.Append(GameData.UITextRepository.Instance.GetText("Status_Ignore", new string[]
 		{
 			GameDataUtility.GetStatusString(HeroStatus.SmallDamageCut),
 			value.ToString()
@@ -440,7 +440,7 @@ public class HeroHUD : MonoBehaviour
 	public void ShowBuffText(bool isMyTeam, HeroStatTypes statType)
 	{
 		this.sb.Remove(0, this.sb.Length);
-		this.sb.Append(ScriptLocalization.Get("Status_Rise", new string[]
+		this.sb.Append(GameData.UITextRepository.Instance.GetText("Status_Rise", new string[]
 		{
 			GameDataUtility.GetStatString(statType)
 		}));
@@ -457,7 +457,7 @@ public class HeroHUD : MonoBehaviour
 	public void ShowDebuffText(bool isMyTeam, HeroStatTypes statType)
 	{
 		this.sb.Remove(0, this.sb.Length);
-		this.sb.Append(ScriptLocalization.Get("Status_Reduce", new string[]
+		this.sb.Append(GameData.UITextRepository.Instance.GetText("Status_Reduce", new string[]
 		{
 			GameDataUtility.GetStatString(statType)
 		}));

@@ -125,7 +125,7 @@ public class HeroInfoPopupBaseInfoUI : MonoBehaviour
                 {
                     VALMEBEX.GameLogic.Data.DamageEffectData data = logic as VALMEBEX.GameLogic.Data.DamageEffectData;
 
-                    AttackType.text = string.Format("({0} {1})", TextTable.Instance.GetText(17001), TextTable.Instance.GetText(data.DamageType == DamageTypes.eSingle ? 17004 : 17005));
+                    AttackType.text = string.Format("({0} {1})", GameData.UITextRepository.Instance.GetText(17001), GameData.UITextRepository.Instance.GetText(data.DamageType == DamageTypes.eSingle ? 17004 : 17005));
                     // Colour index 0 is for single-target damage and 1 for all other types, so
                     // AttackTypeColor needs at least two entries.
                     AttackType.color = this.AttackTypeColor[data.DamageType == DamageTypes.eSingle ? 0 : 1];

@@ -138,21 +138,21 @@ public class HeroInfoPopupConditionInfoUI : PanelBase
 
     void SetCurrentConditionText()
     {
-        string currentConditionText = LocalizeDataTable.Instance.GetText(17055, GameDataUtility.GetConditionColorText(playerHero.ConditionStep, false));
+        string currentConditionText = GameData.UITextRepository.Instance.GetText(17055, GameDataUtility.GetConditionColorText(playerHero.ConditionStep, false));
         currentConditionText += "\n";
-        currentConditionText += LocalizeDataTable.Instance.GetText(17056, GameDataUtility.GetConditionPercentText(playerHero.ConditionStep, true));
+        currentConditionText += GameData.UITextRepository.Instance.GetText(17056, GameDataUtility.GetConditionPercentText(playerHero.ConditionStep, true));
 
         // League takes priority over tournament. DrawGraph only sets the tournament value when no
         // upcoming league match was found.
         if (nextLeagueCondition > 0)
         {
             currentConditionText += "\n";
-            currentConditionText += LocalizeDataTable.Instance.GetText(17057, GameDataUtility.GetConditionColorText(nextLeagueCondition, true));
+            currentConditionText += GameData.UITextRepository.Instance.GetText(17057, GameDataUtility.GetConditionColorText(nextLeagueCondition, true));
         }
         else if (nextTournamentCondition > 0)
         {
             currentConditionText += "\n";
-            currentConditionText += LocalizeDataTable.Instance.GetText(17058, GameDataUtility.GetConditionColorText(nextTournamentCondition, true));
+            currentConditionText += GameData.UITextRepository.Instance.GetText(17058, GameDataUtility.GetConditionColorText(nextTournamentCondition, true));
         }
 
         ConditionDescLabel.text = currentConditionText;
@@ -171,7 +171,7 @@ public class HeroInfoPopupConditionInfoUI : PanelBase
             // separately from Hour. For example, 14:05 gives "오후 02:05".
             string startTimeString = string.Format("{0}.{1}.{2} {3} {4}분", potionStartDT.Year, potionStartDT.Month, potionStartDT.Day, potionStartDT.Hour < 12 ? "오전" : "오후", potionStartDT.ToString("hh:mm"));
             string endTimeString = string.Format("{0}.{1}.{2} {3} {4}분", endDT.Year, endDT.Month, endDT.Day, endDT.Hour < 12 ? "오전" : "오후", endDT.ToString("hh:mm"));
-            string effectText = LocalizeDataTable.Instance.GetText(17059, startTimeString, playerHero.ConditionBuff.ToString(), endTimeString);
+            string effectText = GameData.UITextRepository.Instance.GetText(17059, startTimeString, playerHero.ConditionBuff.ToString(), endTimeString);
             PotionEffectLabel.text = effectText;
         }
         else

@@ -73,7 +73,7 @@ public class HeroInfoPopupGradeUpUI : PanelBase
         UserHeroStatData heroStat = VALMEBEX.GameLogic.Data.HeroStatRepository.Instance.Find(playerHero.HeroId, playerHero.Grade, playerHero.Level);
 
         int nextGrade = playerHero.Grade + 1;
-        GradeUpLevelText.text = DxxTools.TR.Format(17042, new string[] { nextGrade.ToString() });
+        GradeUpLevelText.text = GameData.UITextRepository.Instance.GetText(17042, new string[] { nextGrade.ToString() });
 
         HeroGradeUpCostCsv costCsv = HeroGradeUpCostCsvRepository.Instance.Find(type, playerHero.Grade);
 
@@ -117,7 +117,7 @@ public class HeroInfoPopupGradeUpUI : PanelBase
         bool hasEnoughItem = GamePlayer.Instance.InvenCommonItemComponent.GetUsableItemAmount(9, gradeUpData.MaterialObjectId) >= gradeUpData.MaterialAmount;
         ItemAmount.text = itemAmount.ToString();
         ItemAmount.color = (hasEnoughItem == true) ? Color.white : Color.red;
-        ItemRequiredAmount.text = DxxTools.TR.Format(17041, new string[] { gradeUpData.MaterialAmount.ToString() });
+        ItemRequiredAmount.text = GameData.UITextRepository.Instance.GetText(17041, new string[] { gradeUpData.MaterialAmount.ToString() });
 
         bool hasEnoughCurrency = GamePlayer.Instance.CheckMyCurrency((CurrencyType)gradeUpData.CurrencyObjectId, gradeUpData.CurrencyAmount);
         // costColor already starts with the color tag, so each label ends up with the tag twice
@@ -135,7 +135,7 @@ public class HeroInfoPopupGradeUpUI : PanelBase
         // Minutes = tickets × seconds per ticket / 60, truncated. For example, 5 tickets at 90
         // seconds each is 450 / 60 = 7.
         int duration = (gradeUpData.MaterialAmount * timePerGradeUpTicket) / 60;
-        GradeUpDuration.text = duration.ToString() + " " + DxxTools.TR.Get(11000);
+        GradeUpDuration.text = duration.ToString() + " " + GameData.UITextRepository.Instance.GetText(11000);
 
         // Instant grade-up needs both the material and the currency; the normal button is blocked
         // only by a lack of currency.

@@ -97,7 +97,7 @@ public class HeroInfoPopupItemIconUI : ItemIconUI
             }
             RecommendedItemExist.gameObject.SetActive(hasItemToReplace);
         }
-        EquipPart.text = DxxTools.TR.Get((uint)GlobalConstants.EquipSlotStringId[itemSlot]);
+        EquipPart.text = GameData.UITextRepository.Instance.GetText((int)GlobalConstants.EquipSlotStringId[itemSlot]);
         return hasItemToReplace;
     }
 

@@ -175,7 +175,7 @@ public class HeroInfoPopupSkillDetailInfoUI : HeroInfoPopupSkillDetailCommon
                 SkillUpgradeItemName.text = commonObjectData.Name;
                 SkillUpgradeItemCurrentAmount.text = itemCount.ToString();
                 SkillUpgradeItemCurrentAmount.color = (hasEnoughItem == true) ? Color.white : Color.red;
-                SkillUpgradeItemRequiredAmount.text = DxxTools.TR.Format(17041, new string[] { skillUpgradeCSV.ItemCount.ToString() });
+                SkillUpgradeItemRequiredAmount.text = GameData.UITextRepository.Instance.GetText(17041, new string[] { skillUpgradeCSV.ItemCount.ToString() });
             }
 
             hasEnoughCurrency = GamePlayer.Instance.CheckMyCurrency(Assets.GameClient.Script.Base.CurrencyType.CURRENCY_GOLD, skillUpgradeCSV.CostGold);
@@ -215,8 +215,8 @@ public class HeroInfoPopupSkillDetailInfoUI : HeroInfoPopupSkillDetailCommon
 
             hasEnoughGrade = playerHero.Grade >= requirementHeroGrade;
 
-            RequiredHeroGradeEnoughLabel.text = DxxTools.TR.Format(17044, new string[] { requirementHeroGrade.ToString() });
-            RequiredHeroGradeNotEnoughLabel.text = DxxTools.TR.Format(17044, new string[] { requirementHeroGrade.ToString() });
+            RequiredHeroGradeEnoughLabel.text = GameData.UITextRepository.Instance.GetText(17044, new string[] { requirementHeroGrade.ToString() });
+            RequiredHeroGradeNotEnoughLabel.text = GameData.UITextRepository.Instance.GetText(17044, new string[] { requirementHeroGrade.ToString() });
             RequiredHeroGradeEnoughLabel.gameObject.SetActive(hasEnoughGrade);
             RequiredHeroGradeNotEnoughLabel.gameObject.SetActive(!hasEnoughGrade);
         }

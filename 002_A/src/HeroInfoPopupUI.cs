@@ -579,7 +579,7 @@ public class HeroInfoPopupUI : PanelBase, IPoolableComponent
         {
             updateGradeUpTime = true;
 
-            HeroLevelText.text = StringTableService.GetString(10302);
+            HeroLevelText.text = GameData.UITextRepository.Instance.GetText(10302);
             return;
         }
         else
@@ -609,7 +609,7 @@ public class HeroInfoPopupUI : PanelBase, IPoolableComponent
         if (!equalLevelExp)
 		{
             HeroExpGaugeAnim.barAnimation = false;            
-            HeroLevelText.text = (playerHero.Level >= HeroMaxLevel) ? StringTableService.GetString(10302) : StringTableService.GetString(10301, playerHero.Level.ToString());
+            HeroLevelText.text = (playerHero.Level >= HeroMaxLevel) ? GameData.UITextRepository.Instance.GetText(10302) : GameData.UITextRepository.Instance.GetText(10301, playerHero.Level.ToString());
             // P0 formats a rounded whole percent. For example, 0.256 becomes 26 %.
             HeroExpRate.text = expRatio.ToString("P0");
             HeroExpGaugeAnim.value = expRatio;
@@ -635,7 +635,7 @@ public class HeroInfoPopupUI : PanelBase, IPoolableComponent
             // counts up during the animation.
             currentLoopLevel = beforeLevel;
 
-            HeroLevelText.text = StringTableService.GetString(10301, currentLoopLevel.ToString());
+            HeroLevelText.text = GameData.UITextRepository.Instance.GetText(10301, currentLoopLevel.ToString());
             HeroExpGaugeAnim.value = expRatio;
 
             StartCoroutine(PlayGaugeEffect());
@@ -708,20 +708,20 @@ public class HeroInfoPopupUI : PanelBase, IPoolableComponent
             // 3725 s gives "1h 2m 5s" in the table's unit words.
             if (remainSpan.Days > 0)
             {
-                coolTimeString += remainSpan.Days.ToString() + StringTableService.GetString(11004) + " ";
+                coolTimeString += remainSpan.Days.ToString() + GameData.UITextRepository.Instance.GetText(11004) + " ";
             }
 
             if (remainSpan.Hours > 0)
             {
-                coolTimeString += remainSpan.Hours.ToString() + StringTableService.GetString(11000) + " ";
+                coolTimeString += remainSpan.Hours.ToString() + GameData.UITextRepository.Instance.GetText(11000) + " ";
             }
 
             if (remainSpan.Minutes > 0)
             {
-                coolTimeString += remainSpan.Minutes.ToString() + StringTableService.GetString(11001) + " ";
+                coolTimeString += remainSpan.Minutes.ToString() + GameData.UITextRepository.Instance.GetText(11001) + " ";
             }
 
-            coolTimeString += remainSpan.Seconds.ToString() + StringTableService.GetString(11002) + " " + StringTableService.GetString(11007);
+            coolTimeString += remainSpan.Seconds.ToString() + GameData.UITextRepository.Instance.GetText(11002) + " " + GameData.UITextRepository.Instance.GetText(11007);
         }
         else
         {
@@ -935,14 +935,14 @@ public class HeroInfoPopupUI : PanelBase, IPoolableComponent
     public void OnExpGaugeLoopUp()
     {
         currentLoopLevel += 1;
-        HeroLevelText.text = StringTableService.GetString(10301, currentLoopLevel.ToString());
+        HeroLevelText.text = GameData.UITextRepository.Instance.GetText(10301, currentLoopLevel.ToString());
     }
 
     public void OnExpGaugeLoopEnd()
     {
         // By the time the loop ends, beforeLevel already holds the new level, saved when the
         // animation started, so this shows the final level.
-        HeroLevelText.text = StringTableService.GetString(10301, beforeLevel.ToString());
+        HeroLevelText.text = GameData.UITextRepository.Instance.GetText(10301, beforeLevel.ToString());
 
         HeroExpGaugeAnim.barAnimation = false;
 
@@ -955,7 +955,7 @@ public class HeroInfoPopupUI : PanelBase, IPoolableComponent
             if (beforeLevel == HeroMaxLevel)
             {
                 LevelUpEffect.OnLevelLoopUp();
-                HeroLevelText.text = StringTableService.GetString(10302);
+                HeroLevelText.text = GameData.UITextRepository.Instance.GetText(10302);
             }
         }
     }

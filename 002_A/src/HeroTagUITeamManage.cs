@@ -109,7 +109,7 @@ public class HeroTagUITeamManage : HeroTagUIBase
             float num = (!tagStatDic.ContainsKey(array[i])) ? 0f : (tagStatDic[array[i]] * 100f);
             // Both labels get the same text; only their visibility shows whether the bonus is
             // active.
-            string label = LocalizationManager.Instance.GetLabel(17207, LocalizationManager.Instance.GetLabel(array2[i], num.ToString()));
+            string label = GameData.UITextRepository.Instance.GetText(17207, GameData.UITextRepository.Instance.GetText(array2[i], num.ToString()));
             TagBuffLabels[i].ActivatedLabel.text = label;
             TagBuffLabels[i].NotActivatedLabel.text = label;
         }

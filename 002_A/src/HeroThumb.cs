@@ -611,11 +611,11 @@ public class HeroThumb : MonoBehaviour
             levelLabel.gameObject.SetActive(true);
             if (bIsMax)
             {
-                levelLabel.text = LocalizationManager.Instance.GetText(10302);
+                levelLabel.text = GameData.UITextRepository.Instance.GetText(10302);
             }
             else
             {
-                StringBuilder builder = new StringBuilder(LocalizationManager.Instance.GetText( 10301, new string[] { level.ToString() }));
+                StringBuilder builder = new StringBuilder(GameData.UITextRepository.Instance.GetText( 10301, new string[] { level.ToString() }));
                 levelLabel.text = builder.ToString();
             }
         }
@@ -637,7 +637,7 @@ public class HeroThumb : MonoBehaviour
         else
         {
             levelLabel.gameObject.SetActive(true);
-            StringBuilder builder = new StringBuilder(LocalizationManager.Instance.GetText(10301, new string[] { level.ToString() }));
+            StringBuilder builder = new StringBuilder(GameData.UITextRepository.Instance.GetText(10301, new string[] { level.ToString() }));
             levelLabel.text = builder.ToString();
         }
     }

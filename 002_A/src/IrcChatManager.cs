@@ -340,7 +340,7 @@ public class IrcChatManager : MonoBehaviour, IrcClient.IListConsumer<ChannelInfo
 
 		if (e.Data.Type == ReceiveType.ChannelNotice)
 		{
-			string msg = string.Format(TextManager.Instance.GetString(40005), e.Data.Message);
+			string msg = string.Format(GameData.UITextRepository.Instance.GetText(40005), e.Data.Message);
 
 			HandleChatLog(ChatType.Default, msg);
 		}
@@ -397,18 +397,18 @@ public class IrcChatManager : MonoBehaviour, IrcClient.IListConsumer<ChannelInfo
 				message = rgtag.Replace(message, string.Empty);
 				if (senderNick == GamePlayer.Instance.PlayerName)
 				{
-					chat = TextManager.Instance.GetString(40000, senderNick) + TextManager.Instance.GetString(40002, message);
+					chat = GameData.UITextRepository.Instance.GetText(40000, senderNick) + GameData.UITextRepository.Instance.GetText(40002, message);
 				}
 				else
 				{
-					chat = TextManager.Instance.GetString(40001, senderNick, senderNick) + TextManager.Instance.GetString(40002, message);
+					chat = GameData.UITextRepository.Instance.GetText(40001, senderNick, senderNick) + GameData.UITextRepository.Instance.GetText(40002, message);
 				}
 				break;
 
 			case eChatMessage.eChatMessage_LeagueOpen:
 				string dateTime = message.Substring(0, 4);
 				string leagueName = message.Substring(4);
-				chat = string.Format(TextManager.Instance.GetString(40010), dateTime, leagueName);
+				chat = string.Format(GameData.UITextRepository.Instance.GetText(40010), dateTime, leagueName);
 				break;
 
 			case eChatMessage.eChatMessage_LeagueMatchPrepare:
@@ -417,12 +417,12 @@ public class IrcChatManager : MonoBehaviour, IrcClient.IListConsumer<ChannelInfo
 				{
 					string leagueDate = pairedLeagueInfo[0].Substring(0, 4);
 					string leagueName1 = pairedLeagueInfo[0].Substring(4);
-					chat = string.Format(TextManager.Instance.GetString(40011), leagueDate, leagueName1, pairedLeagueInfo[1], pairedLeagueInfo[2], pairedLeagueInfo[3]);
+					chat = string.Format(GameData.UITextRepository.Instance.GetText(40011), leagueDate, leagueName1, pairedLeagueInfo[1], pairedLeagueInfo[2], pairedLeagueInfo[3]);
 				}
 				break;
 
 			case eChatMessage.eChatMessage_LeagueMatchSetPrepare:
-				chat = string.Format(TextManager.Instance.GetString(40012));
+				chat = string.Format(GameData.UITextRepository.Instance.GetText(40012));
 				break;
 
 			case eChatMessage.eChatMessage_LeagueMatchStart:
@@ -431,14 +431,14 @@ public class IrcChatManager : MonoBehaviour, IrcClient.IListConsumer<ChannelInfo
 				{
 					string leagueDate = pairedLeagueInfo2[0].Substring(0, 4);
 					string leagueName1 = pairedLeagueInfo2[0].Substring(4);
-					chat = string.Format(TextManager.Instance.GetString(40013), leagueDate, leagueName1, pairedLeagueInfo2[1], pairedLeagueInfo2[2], pairedLeagueInfo2[3]);
+					chat = string.Format(GameData.UITextRepository.Instance.GetText(40013), leagueDate, leagueName1, pairedLeagueInfo2[1], pairedLeagueInfo2[2], pairedLeagueInfo2[3]);
 				}
 				break;
 
 			case eChatMessage.eChatMessage_LeaugeFinish:
 				string dateTime3 = message.Substring(0, 4);
 				string leagueName3 = message.Substring(4);
-				chat = string.Format(TextManager.Instance.GetString(40014), dateTime3, leagueName3);
+				chat = string.Format(GameData.UITextRepository.Instance.GetText(40014), dateTime3, leagueName3);
 				break;
 
 			case eChatMessage.eChatMessage_RaidStart:
@@ -468,11 +468,11 @@ public class IrcChatManager : MonoBehaviour, IrcClient.IListConsumer<ChannelInfo
 				break;
 
 			case eChatMessage.eChatMessage_ChannelJoin:
-				chat = TextManager.Instance.GetString(40050, message);
+				chat = GameData.UITextRepository.Instance.GetText(40050, message);
 				break;
 
 			case eChatMessage.eChatMessage_ServerPush:
-				chat = TextManager.Instance.GetString(40060, message);
+				chat = GameData.UITextRepository.Instance.GetText(40060, message);
 				break;
 		}
 
@@ -513,7 +513,7 @@ public class IrcChatManager : MonoBehaviour, IrcClient.IListConsumer<ChannelInfo
 
 			ItemData itemCsv = ItemDataRepository.Instance.Find(itemId);
 
-			chat = string.Format(TextManager.Instance.GetString(textId), color, senderNick, tmpSenderNick, itemId, GlobalConstants.GradeColorInString[(int)itemCsv.Grade - 1], (int)itemCsv.Grade, itemCsv.LocalEquipName);
+			chat = string.Format(GameData.UITextRepository.Instance.GetText(textId), color, senderNick, tmpSenderNick, itemId, GlobalConstants.GradeColorInString[(int)itemCsv.Grade - 1], (int)itemCsv.Grade, itemCsv.LocalEquipName);
 		}
 		return chat;
 	}
@@ -534,7 +534,7 @@ public class IrcChatManager : MonoBehaviour, IrcClient.IListConsumer<ChannelInfo
 			string color = (senderNick == GamePlayer.Instance.PlayerName) ? PlayerColor : OtherPlayerColor;
 			string tmpSenderNick = (senderNick == GamePlayer.Instance.PlayerName) ? senderNick : "<u>" + senderNick + "</u>";
 
-			chat = string.Format(TextManager.Instance.GetString(textId), color, senderNick, tmpSenderNick, heroId, GlobalConstants.GradeColorInString[grade - 1], grade, heroCsv.localname);
+			chat = string.Format(GameData.UITextRepository.Instance.GetText(textId), color, senderNick, tmpSenderNick, heroId, GlobalConstants.GradeColorInString[grade - 1], grade, heroCsv.localname);
 		}
 		return chat;
 	}

@@ -189,7 +189,7 @@ public class ItemInfoBase : ItemBasicInfo
 				consumeType == ObjectKind.KIND_HERO_SKILL_UPGRADE_MATERIAL ||
 				consumeType == ObjectKind.KIND_HERO_MAX_LEVEL_UP ||
 				consumeType == ObjectKind.KIND_HERO_CONDITION_UP ) {
-				ItemPossessCount.text += LocalizeTable.Instance.ClientFormatCsvInfo.GetString(12052, new string[]{ GamePlayer.Instance.InvenCommonItemComponent.GetUsableItemAmount( csvData.Kind, csvData.ObjectId ).ToString()});
+				ItemPossessCount.text += GameData.UITextRepository.Instance.GetText(12052, new string[]{ GamePlayer.Instance.InvenCommonItemComponent.GetUsableItemAmount( csvData.Kind, csvData.ObjectId ).ToString()});
 			}
 		}
 		
@@ -238,10 +238,10 @@ public class ItemInfoBase : ItemBasicInfo
 			int currExp = 0;
 			float enchantValue = equipItem.GetEnchantGaugeValue( 0, 0, out currExp);
 			
-			ItemEnchantCount.text = string.Format(LocalizeTable.Instance.ClientFormatCsvInfo.GetString(12048), equipItem.EnchantCount.ToString(), equipItem.EnchantCountMax.ToString());
+			ItemEnchantCount.text = string.Format(GameData.UITextRepository.Instance.GetText(12048), equipItem.EnchantCount.ToString(), equipItem.EnchantCountMax.ToString());
 			// At the cap, a fixed string replaces the percentage, since the gauge value no longer
 			// means progress.
-			ItemEnchantPercent.text = (equipItem.EnchantCount == equipItem.EnchantCountMax) ? LocalizeTable.Instance.ClientFormatCsvInfo.GetString(10302) : enchantValue.ToString("P1");
+			ItemEnchantPercent.text = (equipItem.EnchantCount == equipItem.EnchantCountMax) ? GameData.UITextRepository.Instance.GetText(10302) : enchantValue.ToString("P1");
 
 			ItemEnchantExpGauge.barAnimation = gaugeAnimation;
 			if (gaugeAnimation) {
@@ -403,7 +403,7 @@ public class ItemInfoBase : ItemBasicInfo
 
 					ItemSetEffectCounts[appliedStatsCount].gameObject.SetActive(true);
 					ItemSetEffectCounts[appliedStatsCount].text =
-						GameDataUtility.GetSetTextColorTag(statApplied) + LocalizeTable.Instance.ClientFormatCsvInfo.GetString(12049, new string[] { setEffectMinimumItemCount.ToString() });
+						GameDataUtility.GetSetTextColorTag(statApplied) + GameData.UITextRepository.Instance.GetText(12049, new string[] { setEffectMinimumItemCount.ToString() });
 					ItemSetEffects[appliedStatsCount].text =
 						GameDataUtility.GetSetTextColorTag(statApplied) + GameDataUtility.GetItemStatString(setData.ItemOptions[i]);
 				}

@@ -35,7 +35,7 @@ public class ItemInfoCollection : ItemInfoBase
 				// Unlike the base class, this has no bound check, so the label array must hold
 				// every enabled option of any set.
 				ItemSetEffectCounts[appliedStatsCount].gameObject.SetActive(true);
-				ItemSetEffectCounts[appliedStatsCount].text = LocalizeTable.Instance.ClientFormatCsvInfo.GetString(12049, new string[] { setEffectMinimumItemCount.ToString() });
+				ItemSetEffectCounts[appliedStatsCount].text = GameData.UITextRepository.Instance.GetText(12049, new string[] { setEffectMinimumItemCount.ToString() });
 				ItemSetEffects[appliedStatsCount].text = GameDataUtility.GetItemStatString(setData.ItemOptions[i]);
 				
 				appliedStatsCount++;

@@ -45,7 +45,7 @@ public class ItemInfoSelectTicket : ItemInfoBase
 			SetItemOwnedNotifier.gameObject.SetActive(true);
 
 			ItemSetName.text = setData.SetName;
-			SetItemOwnedNotifier.text = GameContext.Text.Strings.Format(14003, setData.SetName);
+			SetItemOwnedNotifier.text = GameData.UITextRepository.Instance.GetText(14003, setData.SetName);
 
 			SetItemPartsIconBack.ForEach(obj => obj.gameObject.SetActive(true));
 			SetItemPartsIcon.ForEach(obj => obj.gameObject.SetActive(true));

@@ -63,8 +63,8 @@ public class LeagueApplicationPopup : PanelBase
 
     private void SetTexts() 
     {
-        Greeting.text = GameDB.Instance.GetText((int)TextKey.LEAGUE_APPLICATION_GREETING);
-        Reward_Text.text = GameDB.Instance.GetText((int)TextKey.LEAGUE_APPLICATION_REWARD);
+        Greeting.text = GameData.UITextRepository.Instance.GetText((int)TextKey.LEAGUE_APPLICATION_GREETING);
+        Reward_Text.text = GameData.UITextRepository.Instance.GetText((int)TextKey.LEAGUE_APPLICATION_REWARD);
     }
 
     public void OnClickApply()

@@ -157,7 +157,7 @@ public class LeagueExist : MonoBehaviour
 		int rank = GamePlayer.Instance.LeagueComponent.GetTeamStanding(idEnemyTeam);
         // A rank of 0 or less is shown as a dash.
         EnemyRank.text = rank > 0 ?
-            string.Format(GameDB.Instance.GetText((int)TextKey.LEAGUE_RANK_FORMAT), rank) : "-";
+            string.Format(GameData.UITextRepository.Instance.GetText((int)TextKey.LEAGUE_RANK_FORMAT), rank) : "-";
 	}
 
 	private void SetEnemyThumbBattlePower(int idEnemyTeam)
@@ -202,7 +202,7 @@ public class LeagueExist : MonoBehaviour
 		}
 		else if(leftSpan.TotalSeconds <= 0.1f)
 		{
-			LeftTime.text = GameDB.Instance.GetText((int) TextKey.LEAGUE_LEAGUE_PERIOD_ELAPSED);
+			LeftTime.text = GameData.UITextRepository.Instance.GetText((int) TextKey.LEAGUE_LEAGUE_PERIOD_ELAPSED);
 		}
 	}
 

@@ -102,8 +102,8 @@ public class LeagueNotExist : MonoBehaviour
 			return;
 		}
 
-		Text.text = Global.GetString(ID);
-		Text2.text = Global.GetString(ID2);
+		Text.text = GameData.UITextRepository.Instance.GetText(ID);
+		Text2.text = GameData.UITextRepository.Instance.GetText(ID2);
 	}
 
 	void SetResultLabel()
@@ -152,7 +152,7 @@ public class LeagueNotExist : MonoBehaviour
 				}
 			}
 
-			LeagueResultText.text = Global.GetString(ResultID);
+			LeagueResultText.text = GameData.UITextRepository.Instance.GetText(ResultID);
 		}
 		else if (State == GamePlayerLeague.LeagueState.eLeagueWaitingJoin)
 		{

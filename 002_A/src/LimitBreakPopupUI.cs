@@ -40,9 +40,9 @@ public class LimitBreakPopupUI : PanelBase {
 				BaseItem.name = "item_" + 6.ToString() + "_" + data.ItemId + "_0";
 				BaseItem.InitEquipItem(equip);
 				ItemName.text = data.LocalEquipName;
-				PopupDesc.text = GameContext.Text.Strings.Format(10040, curMaxEnchant.ToString());
-				MaxEnchantPrev.text = GameContext.Text.Strings.Format(10041, prevMaxEnchant.ToString());
-				MaxEnchantCurrent.text = GameContext.Text.Strings.Format(10041, curMaxEnchant.ToString());
+				PopupDesc.text = GameData.UITextRepository.Instance.GetText(10040, curMaxEnchant.ToString());
+				MaxEnchantPrev.text = GameData.UITextRepository.Instance.GetText(10041, prevMaxEnchant.ToString());
+				MaxEnchantCurrent.text = GameData.UITextRepository.Instance.GetText(10041, curMaxEnchant.ToString());
 			}
 		}
 

@@ -93,7 +93,7 @@ public class MarathonEventShopUI : PanelBase
 
         SceneManager.Instance.ShowReceivedObjectsCutscenes(message.NewObjectList,
                                                   10910,
-                                                  csv != null ? csv.localname : StringTableManager.Instance.GetString(10213));
+                                                  csv != null ? csv.localname : GameData.UITextRepository.Instance.GetText(10213));
       }
       else if (message.NewObjectList.Any(item => item.Kind == (int)ObjectKind.KIND_ENERGYBELT))
       {

@@ -40,7 +40,7 @@ public class MarathonEventUI : MonoBehaviour
         if (eventDrop != null)
           limitAmount = string.Format("{0}~{1}", eventDrop.min, eventDrop.max);
         
-        RewardAmount.text = StringTableManager.Instance.GetString(72001, new string[]{limitAmount});
+        RewardAmount.text = GameData.UITextRepository.Instance.GetText(72001, new string[]{limitAmount});
       }
       
       // 아이템 아이콘

@@ -62,8 +62,8 @@ public class MileageInfoPanel : PanelBase
 
 		// After every reward has been received, the label shows a fixed text instead of the count.
 		MileagePointLabel.text = GamePlayer.Instance.EventComponent.IsReceivedAllMileageItem() ?
-			StringTable.Get( 22105 ) :
-			string.Format(StringTable.Get( 22100 ), GamePlayer.Instance.GachaMileageCount);
+			GameData.UITextRepository.Instance.GetText( 22105 ) :
+			string.Format(GameData.UITextRepository.Instance.GetText( 22100 ), GamePlayer.Instance.GachaMileageCount);
 	}
 
 	void SetMileageEndTimeLabel()
@@ -72,13 +72,13 @@ public class MileageInfoPanel : PanelBase
 			return;
 		
 		DateTime MileageEndTime = GetMileageEndTime();
-		MileageEndTimeLabel.text = string.Format(StringTable.Get(22103), 
-			MileageEndTime.ToString(StringTable.Get(22104), DSLocaleManager.Instance.GetCultureInfo()));
+		MileageEndTimeLabel.text = string.Format(GameData.UITextRepository.Instance.GetText(22103), 
+			MileageEndTime.ToString(GameData.UITextRepository.Instance.GetText(22104), DSLocaleManager.Instance.GetCultureInfo()));
 	}
 
 	void SetWarning()
 	{
-		MileageWarningLabel.text = StringTable.Get(22123);
+		MileageWarningLabel.text = GameData.UITextRepository.Instance.GetText(22123);
 	}
 	
 	// 월말 23시 59분 59초 고정

@@ -107,7 +107,7 @@ public class MyLeagueInfo : MonoBehaviour
 
 		int currentRank = GamePlayer.Instance.LeagueComponent.GetMyLastRank();
 		// A rank of 0 or less is treated as unranked and shown as a dash.
-		MyRankInLeague.text = currentRank > 0 ? string.Format(Global.GetString(10603), currentRank) : "-";
+		MyRankInLeague.text = currentRank > 0 ? string.Format(GameData.UITextRepository.Instance.GetText(10603), currentRank) : "-";
 	}
 
 	public void MsgClicked()

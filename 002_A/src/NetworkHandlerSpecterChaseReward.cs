@@ -46,7 +46,7 @@ public class NetworkHandlerSpecterChaseReward : AbstractNetworkHandler
                 var data = SpecterChaseCSVRepository.Instance.Find(rootObject.Data.StageId);
                 if(data != null)
                 {
-                    teamName = TableCSVDatabase.Instance.GetLocalizedText(data.team_name_id);
+                    teamName = GameData.UITextRepository.Instance.GetText(data.team_name_id);
                 }
                 // 28002 is the tip string index passed to the cutscene, as with the shop handler's
                 // index.

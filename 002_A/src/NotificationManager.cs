@@ -239,7 +239,7 @@ public class NotificationManager : SingletonAsComponent<NotificationManager>
 		if (bExist == true)
 		{
 			finishTime = GetMannerTime(finishTime);
-			NPAManager.Instance.RegisterLocalPush(CONQUEST_PUSH_ID, finishTime, LocalizationManager.Instance.GetString(18500));
+			NPAManager.Instance.RegisterLocalPush(CONQUEST_PUSH_ID, finishTime, GameData.UITextRepository.Instance.GetText(18500));
 		}
 	}
 
@@ -251,7 +251,7 @@ public class NotificationManager : SingletonAsComponent<NotificationManager>
 			DateTime curTime = GamePlayer.Instance.serverTime;
 			DateTime fullChargeTime = curTime.AddSeconds(sec);
 			fullChargeTime = GetMannerTime(fullChargeTime);
-			NPAManager.Instance.RegisterLocalPush(ENERGY_PUSH_ID, fullChargeTime, LocalizationManager.Instance.GetString(18501));
+			NPAManager.Instance.RegisterLocalPush(ENERGY_PUSH_ID, fullChargeTime, GameData.UITextRepository.Instance.GetText(18501));
 		}
 	}
 
@@ -277,7 +277,7 @@ public class NotificationManager : SingletonAsComponent<NotificationManager>
 			    curTime = new DateTime(curTime.Year, curTime.Month, curTime.Day, 12, 0, 0);
 		    }
 
-			NPAManager.Instance.RegisterLocalPush(RESEARCH_PUSH_ID, curTime, LocalizationManager.Instance.GetString(18502));
+			NPAManager.Instance.RegisterLocalPush(RESEARCH_PUSH_ID, curTime, GameData.UITextRepository.Instance.GetText(18502));
 		}
 	}
 
@@ -313,7 +313,7 @@ public class NotificationManager : SingletonAsComponent<NotificationManager>
 		{
 		case NotificationType.LeagueStart:
 			// The alarm fires at :45, so the next hour is shown, and 8:45 announces 9.
-			message = LocalizationManager.Instance.GetString(18503, (hour+1).ToString());
+			message = GameData.UITextRepository.Instance.GetText(18503, (hour+1).ToString());
 			break;
 		}
 

@@ -41,7 +41,7 @@ public class QuestCompletePopup : PanelBase
 			}
 		}
 		MissionTable missionTable = MissionTable.GetMissionTable(questId);
-		this.QuestCompleteLabel.text = string.Format(Global.GetString(70110), missionTable.Title);
+		this.QuestCompleteLabel.text = string.Format(GameData.UITextRepository.Instance.GetText(70110), missionTable.Title);
 		SoundEffectManager.Instance.PlayClip(this.SoundName, true);
 		this.Show();
 	}

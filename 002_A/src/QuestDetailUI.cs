@@ -121,7 +121,7 @@ public class QuestDetailUI : MonoBehaviour
 
 	private void SetChapter()
 	{
-		this.Chapter.text = string.Format(Global.GetString(70112), (this.MissionTable == null) ? 0 : this.MissionTable.SortingOrder);
+		this.Chapter.text = string.Format(GameData.UITextRepository.Instance.GetText(70112), (this.MissionTable == null) ? 0 : this.MissionTable.SortingOrder);
 	}
 
 	private void SetTitle()
@@ -150,13 +150,13 @@ public class QuestDetailUI : MonoBehaviour
 		}
 		else
 		{
-			this.Progress.text = string.Format(Global.GetString(70203), num2, goalCount);
+			this.Progress.text = string.Format(GameData.UITextRepository.Instance.GetText(70203), num2, goalCount);
 		}
 	}
 
 	private void SetGoal()
 	{
-		this.Goal.text = string.Format(Global.GetString(70115), this.MissionTable.QuestGoal);
+		this.Goal.text = string.Format(GameData.UITextRepository.Instance.GetText(70115), this.MissionTable.QuestGoal);
 	}
 
 	private void SetDescription()

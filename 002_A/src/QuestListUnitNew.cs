@@ -108,13 +108,13 @@ public class QuestListUnitNew : MonoBehaviour
 		string text = string.Empty;
 		if (info.MissionId == GamePlayer.Instance.MissionComponent.CurrentQuestId)
 		{
-			text = Global.GetString(70113);
+			text = GameData.UITextRepository.Instance.GetText(70113);
 		}
 		else
 		{
-			text = (info.IsCompleted ? Global.GetString(70114) : string.Empty);
+			text = (info.IsCompleted ? GameData.UITextRepository.Instance.GetText(70114) : string.Empty);
 		}
-		this.ChapterLabel.text = string.Format("{0}{1}", string.Format(Global.GetString(70112), table.SortingOrder), text);
+		this.ChapterLabel.text = string.Format("{0}{1}", string.Format(GameData.UITextRepository.Instance.GetText(70112), table.SortingOrder), text);
 	}
 
 	private void SetChapterLabelEffect(bool bSelect)

@@ -124,19 +124,19 @@ public class RaidInfoRankingUI : MonoBehaviour {
         float playerSum = GamePlayer.Instance.RaidComponent.GetRaidTrainingRecordSum(groupInfo.GroupRaidId);
         int playerTrialCount = GamePlayer.Instance.RaidComponent.GetRaidTrainingRecordCount(groupInfo.GroupRaidId);
         var item = NGUITools.AddChild(this.grid.gameObject, BasePrefab);
-        title = string.Format(GameServices.Localization.Texts.GetText(15310), playerTrialCount); // 개인 기여도 (%1회 시도)
+        title = string.Format(GameData.UITextRepository.Instance.GetText(15310), playerTrialCount); // 개인 기여도 (%1회 시도)
         value = string.Format("{0}({1})", playerSum.ToString("N0"), GetTrainingRecordValueString(playerSum, maxSum));
         UnitRaidRank.InitForTraining(item, title, value, false);
 
         float playerMax = GamePlayer.Instance.RaidComponent.GetRaidTrainingRecordMax(groupInfo.GroupRaidId);
         var item2 = NGUITools.AddChild(this.grid.gameObject, BasePrefab);
-        title = string.Format(GameServices.Localization.Texts.GetText(15311)); // 개인 최대기여도
+        title = string.Format(GameData.UITextRepository.Instance.GetText(15311)); // 개인 최대기여도
         value = string.Format("{0}({1})", playerMax.ToString("N0"), GetTrainingRecordValueString(playerMax, maxSum));
         UnitRaidRank.InitForTraining(item2, title, value, true);
 
         float playerRecent = GamePlayer.Instance.RaidComponent.GetRaidTrainingRecordRecent(groupInfo.GroupRaidId);
         var item3 = NGUITools.AddChild(this.grid.gameObject, BasePrefab);
-        title = string.Format(GameServices.Localization.Texts.GetText(15312)); // 최근 기여도
+        title = string.Format(GameData.UITextRepository.Instance.GetText(15312)); // 최근 기여도
         value = string.Format("{0}({1})", playerRecent.ToString("N0"), GetTrainingRecordValueString(playerRecent, maxSum));
         UnitRaidRank.InitForTraining(item3, title, value, false);
     }

@@ -76,19 +76,19 @@ public class RaidRankRewardInfoPanel : MonoBehaviour
 	{
 		if (Text1)
 		{
-			Text1.text = Lang.Instance.GetText(15300);
+			Text1.text = GameData.UITextRepository.Instance.GetText(15300);
 		}
 
 		if (Text2)
 		{
-			Text2.text = Lang.Instance.GetText(15301);
+			Text2.text = GameData.UITextRepository.Instance.GetText(15301);
 		}
 
 		if (Text3)
 		{
             // The end time is split into a weekday name in the player's culture and an hour in
             // 24-hour form.
-            Text3.text = string.Format(Lang.Instance.GetText(15302), raidGroupInfo.EndDateLocalTime.ToString("dddd", DSLocaleManager.Instance.GetCultureInfo()), raidGroupInfo.EndDateLocalTime.ToString("HH"));
+            Text3.text = string.Format(GameData.UITextRepository.Instance.GetText(15302), raidGroupInfo.EndDateLocalTime.ToString("dddd", DSLocaleManager.Instance.GetCultureInfo()), raidGroupInfo.EndDateLocalTime.ToString("HH"));
         }
 	}
 	void SetBossNameList(RaidGroupInfo groupInfo)
@@ -113,7 +113,7 @@ public class RaidRankRewardInfoPanel : MonoBehaviour
 				continue;
 			}
 
-			BossNameList[i].text = string.Format(Lang.Instance.GetText(15200), i + 1);
+			BossNameList[i].text = string.Format(GameData.UITextRepository.Instance.GetText(15200), i + 1);
 
 			// Labels beyond the table's boss count always get the not-cleared colours, even on
 			// success.

@@ -79,7 +79,7 @@ public class RankUpCutscene : CutsceneBase
     		return;
     	}
     	
-    	EnergyLabel.text = string.Format(PELocalization.GetString(24000), csv.energy.ToString("N0"));
+    	EnergyLabel.text = string.Format(GameData.UITextRepository.Instance.GetText(24000), csv.energy.ToString("N0"));
     }
     
     void SetContentInfoList(AccountRankCSV csv)

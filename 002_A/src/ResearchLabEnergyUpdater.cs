@@ -73,7 +73,7 @@ public class ResearchLabEnergyUpdater : MonoBehaviour {
         // A level missing from the master table shows an empty label.
         if (MasterDataTable.EnergyResearchTable.TryGetValue(level, out EnergyTable))
         {
-            EnergyLabel.text = string.Format(TextUtility.Text(23009), EnergyTable.BonusEnergy);
+            EnergyLabel.text = string.Format(GameData.UITextRepository.Instance.GetText(23009), EnergyTable.BonusEnergy);
         }
         else
         {
@@ -108,7 +108,7 @@ public class ResearchLabEnergyUpdater : MonoBehaviour {
         // 取得できる時刻が取得可能を示す値だったら
         if(time == GamePlayer.Instance.ResearchLabComponent.InvalidEnergyReceiveTime)
         {
-            return TextUtility.Text(23007);
+            return GameData.UITextRepository.Instance.GetText(23007);
         }
 
         TimeSpan span = time - GamePlayer.Instance.serverTime;
@@ -116,11 +116,11 @@ public class ResearchLabEnergyUpdater : MonoBehaviour {
         // 60分以上だったら
         if (span.Hours > 0)
         {
-            return string.Format(TextUtility.Text(23006), string.Format("{0}:{1}", span.Hours.ToString("D2"), span.Minutes.ToString("D2")));
+            return string.Format(GameData.UITextRepository.Instance.GetText(23006), string.Format("{0}:{1}", span.Hours.ToString("D2"), span.Minutes.ToString("D2")));
         }
         else
         {
-            return string.Format(TextUtility.Text(23006), string.Format("{0}:{1}", span.Minutes.ToString("D2"), span.Seconds.ToString("D2")));
+            return string.Format(GameData.UITextRepository.Instance.GetText(23006), string.Format("{0}:{1}", span.Minutes.ToString("D2"), span.Seconds.ToString("D2")));
         }
     }
 

@@ -57,17 +57,17 @@ public class ResearchLevelUpEffectUI : MonoBehaviour
         switch (type)
         {
             case GamePlayerResearchLab.ResearchType.hero:
-                EffectTypeList[0].text = TableTextController.GetTextById(23201);
-                EffectTypeList[1].text = TableTextController.GetTextById(23202);
+                EffectTypeList[0].text = GameData.UITextRepository.Instance.GetText(23201);
+                EffectTypeList[1].text = GameData.UITextRepository.Instance.GetText(23202);
                 break;
             case GamePlayerResearchLab.ResearchType.equip:
-                EffectTypeList[0].text = TableTextController.GetTextById(23203);
+                EffectTypeList[0].text = GameData.UITextRepository.Instance.GetText(23203);
                 break;
             case GamePlayerResearchLab.ResearchType.energy:
-                EffectTypeList[0].text = TableTextController.GetTextById(23204);
+                EffectTypeList[0].text = GameData.UITextRepository.Instance.GetText(23204);
                 break;
             case GamePlayerResearchLab.ResearchType.rune:
-                EffectTypeList[0].text = TableTextController.GetTextById(23205);
+                EffectTypeList[0].text = GameData.UITextRepository.Instance.GetText(23205);
                 break;
         }
         // Reposition after toggling rows so the grid closes the gap left by a hidden label.
@@ -113,7 +113,7 @@ public class ResearchLevelUpEffectUI : MonoBehaviour
                         {
                             // Each entry is prefixed with a newline, so the text starts with an
                             // extra "\n".
-                            labelText = string.Format("{0}\n{1}", labelText, string.Format(TableTextController.GetTextById(23206), GameDataUtility.GetRuneGradeString(one.Key), one.Value));
+                            labelText = string.Format("{0}\n{1}", labelText, string.Format(GameData.UITextRepository.Instance.GetText(23206), GameDataUtility.GetRuneGradeString(one.Key), one.Value));
                         }
                     }
                     // Drops that leading newline; with no qualifying grade the label stays empty.

@@ -93,7 +93,7 @@ public class ResearchLevelUpPanel : PanelBase
                 textNo = 23104;
                 break;
         }
-        ResearchTypeLabel.text = TableTextController.GetTextById(textNo);
+        ResearchTypeLabel.text = GameData.UITextRepository.Instance.GetText(textNo);
     }
 
     private void RefreshResearchTypeIcon()
@@ -127,7 +127,7 @@ public class ResearchLevelUpPanel : PanelBase
 
         int currentLevel = GamePlayer.Instance.ResearchLabComponent.GetResearchLevel(Type);
 
-        ResearchLevelLabel.text = string.Format(TableTextController.GetTextById(23000), currentLevel);
+        ResearchLevelLabel.text = string.Format(GameData.UITextRepository.Instance.GetText(23000), currentLevel);
     }
 
     private void RefreshDescription()
@@ -140,18 +140,18 @@ public class ResearchLevelUpPanel : PanelBase
         {
             case GamePlayerResearchLab.ResearchType.hero:
 
-                descriptionString = TableTextController.GetTextById(23231);
+                descriptionString = GameData.UITextRepository.Instance.GetText(23231);
                 break;
             case GamePlayerResearchLab.ResearchType.equip:
-                descriptionString = TableTextController.GetTextById(23232);
+                descriptionString = GameData.UITextRepository.Instance.GetText(23232);
                 break;
             case GamePlayerResearchLab.ResearchType.energy:
                 // The energy description carries the energy-collect interval in hours as format
                 // argument {0}.
-                descriptionString = string.Format(TableTextController.GetTextById(23233), GamePlayer.Instance.ResearchLabComponent.GetEnergyGetHours());
+                descriptionString = string.Format(GameData.UITextRepository.Instance.GetText(23233), GamePlayer.Instance.ResearchLabComponent.GetEnergyGetHours());
                 break;
             case GamePlayerResearchLab.ResearchType.rune:
-                descriptionString = TableTextController.GetTextById(23234);
+                descriptionString = GameData.UITextRepository.Instance.GetText(23234);
                 break;
         }
 

@@ -109,7 +109,7 @@ public class ResearchLevelUpRequirementUI : MonoBehaviour
     private void SetRankLabel(int rankLimit, bool bOk)
     {
         // Text 23003 takes the required rank as {0} and the player's current rank as {1}.
-        RankLabel.text = string.Format(TableTextController.GetTextById(23003), rankLimit, GamePlayer.Instance.PlayerRank);
+        RankLabel.text = string.Format(GameData.UITextRepository.Instance.GetText(23003), rankLimit, GamePlayer.Instance.PlayerRank);
         SetLabelColor(RankLabel, bOk);
     }
 
@@ -120,7 +120,7 @@ public class ResearchLevelUpRequirementUI : MonoBehaviour
 
     private void SetLevelSumLabel(int sumLimit, int currentSum, bool bOk)
     {
-        LevelSumLabel.text = string.Format(TableTextController.GetTextById(23004), sumLimit, currentSum);
+        LevelSumLabel.text = string.Format(GameData.UITextRepository.Instance.GetText(23004), sumLimit, currentSum);
         SetLabelColor(LevelSumLabel, bOk);
     }
 
@@ -133,7 +133,7 @@ public class ResearchLevelUpRequirementUI : MonoBehaviour
     {
         // Text 23010 takes the required points as {0} and the current points as {1}. The value
         // label and the caption both use the result colour.
-        PointValue.text = string.Format(TableTextController.GetTextById(23010), req, current);
+        PointValue.text = string.Format(GameData.UITextRepository.Instance.GetText(23010), req, current);
         SetLabelColor(PointValue, bOk);
 
         SetLabelColor(PointLabel, bOk);

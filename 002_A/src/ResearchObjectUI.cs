@@ -156,7 +156,7 @@ public class ResearchObjectUI : MonoBehaviour
         if (Type == GamePlayerResearchLab.ResearchType.none) { return; }
 
         int currentLevel = GamePlayer.Instance.ResearchLabComponent.GetResearchLevel(Type);
-        LevelLabel.text = string.Format(TableTextController.GetTextById(23000), currentLevel);
+        LevelLabel.text = string.Format(GameData.UITextRepository.Instance.GetText(23000), currentLevel);
     }
 
     public virtual void RefreshUpgradable()

@@ -115,9 +115,9 @@ public class RuneAssemblePopup : PanelBase
                 ResultRune = item.GetComponent<RuneSlot>();
             }
             ResultRune.Init(false, 0, false);
-            Info2.Init(0, 0, LocalizationManager.Instance.GetText(17121), false);
-            AvailableRuneStats.Init(0, 0, LocalizationManager.Instance.GetText(17122), true);
-            ResultRuneName.text = LocalizationManager.Instance.GetText(17123);
+            Info2.Init(0, 0, GameData.UITextRepository.Instance.GetText(17121), false);
+            AvailableRuneStats.Init(0, 0, GameData.UITextRepository.Instance.GetText(17122), true);
+            ResultRuneName.text = GameData.UITextRepository.Instance.GetText(17123);
             SetButton(0, false);
             Show();
         }

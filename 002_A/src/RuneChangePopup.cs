@@ -61,7 +61,7 @@ public class RuneChangePopup : PanelBase
             BaseRune.InitOwned(selectedHero, runeSlotIndex);
             ResultRune.InitUnknownResult(runeItem.RuneId);
 
-            AvailableRuneStatText1.text = LocalizationManager.Instance.GetText(17131, baseRuneCsv.Name, GameDataUtility.GetItemStatName(statType));
+            AvailableRuneStatText1.text = GameData.UITextRepository.Instance.GetText(17131, baseRuneCsv.Name, GameDataUtility.GetItemStatName(statType));
             // The last argument picks the fractional format when the stat step is 0.01 or larger.
             AvailableRuneStatValue.text = GameDataUtility.GetItemStatRangeString(statType, baseRuneCsv.StatMinValue, baseRuneCsv.StatMaxValue, false, false, baseRuneCsv.StatStepUnit >= 0.01);
 

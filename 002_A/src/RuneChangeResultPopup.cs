@@ -58,9 +58,9 @@ public class RuneChangeResultPopup : PanelBase
             SelectedFrame[0].SetActive(!isImproved);
             SelectedFrame[1].SetActive(isImproved);
 
-            AvailableRuneStatText1.text = LocalizationManager.Instance.GetText(17131, baseRuneCsv.Name, GameDataUtility.GetItemStatName(statType));
+            AvailableRuneStatText1.text = GameData.UITextRepository.Instance.GetText(17131, baseRuneCsv.Name, GameDataUtility.GetItemStatName(statType));
             AvailableRuneStatValue.text = GameDataUtility.GetItemStatRangeString(statType, baseRuneCsv.StatMinValue, baseRuneCsv.StatMaxValue, false, false, baseRuneCsv.StatStepUnit >= 0.01);
-            Info.Init(0, 0, LocalizationManager.Instance.GetText(17136), false);
+            Info.Init(0, 0, GameData.UITextRepository.Instance.GetText(17136), false);
 
             RuneCostCsv costcsv = RuneCostTableManager.Instance.GetChangeCost(baseRuneCsv.RuneGrade);
             // Retry is offered only when the hero can afford the next change cost in that cost's

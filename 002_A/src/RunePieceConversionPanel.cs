@@ -116,7 +116,7 @@ public class RunePieceConversionPanel : PanelBase
     {
         sourceHeroIndex = heroIndex;
         selectedRunePieceId = 0;
-        ResearchLevel.text = UIString.instance.GetString(23000, GamePlayer.Instance.ResearchLabComponent.RuneResearchLevel.ToString());
+        ResearchLevel.text = GameData.UITextRepository.Instance.GetText(23000, GamePlayer.Instance.ResearchLabComponent.RuneResearchLevel.ToString());
 
         RunePieceTable.Init(heroIndex);
         TargetSelector.Init();

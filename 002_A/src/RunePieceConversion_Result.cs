@@ -54,7 +54,7 @@ public class RunePieceConversion_Result : PanelBase
         this.targetInfo = targetInfo;
         this.selectedRunePieceId = runePieceId;
 
-        InfoText.text = UIString.instance.GetString(17148);
+        InfoText.text = GameData.UITextRepository.Instance.GetText(17148);
 
         OkCancelButton.SetActive(true);
         ConfirmButton.SetActive(false);
@@ -69,7 +69,7 @@ public class RunePieceConversion_Result : PanelBase
         this.targetInfo = targetInfo;
         this.selectedRunePieceId = runePieceId;
 
-        InfoText.text = UIString.instance.GetString(17150);
+        InfoText.text = GameData.UITextRepository.Instance.GetText(17150);
 
         OkCancelButton.SetActive(false);
         ConfirmButton.SetActive(true);
@@ -95,24 +95,24 @@ public class RunePieceConversion_Result : PanelBase
         Source.InitHeroTarger(hero.HeroIndex);
         Source.DisableInteraction();
         HeroClientCSV heroInfo = CommonObjectManager.Instance.GetHeroInfo(hero.HeroId);
-        SourceName.text = UIString.instance.GetString(17149, heroInfo.localname);
+        SourceName.text = GameData.UITextRepository.Instance.GetText(17149, heroInfo.localname);
 
         switch (targetInfo.TargetType)
         {
             case RunePieceConversionTargetHeroUnit.RunePieceConversionTargetType.Random:
                 Target.InitRandomTarget();
-                TargetName.text = UIString.instance.GetString(17144);
+                TargetName.text = GameData.UITextRepository.Instance.GetText(17144);
                 break;
             case RunePieceConversionTargetHeroUnit.RunePieceConversionTargetType.Class:
                 Target.InitClassTarget(targetInfo.HeroType);
-                TargetName.text = UIString.instance.GetString(17145);
+                TargetName.text = GameData.UITextRepository.Instance.GetText(17145);
                 break;
             case RunePieceConversionTargetHeroUnit.RunePieceConversionTargetType.Hero:
                 Target.InitHeroTarger(targetInfo.HeroIdx);
                 // Precondition: for a Hero target, HeroIdx belongs to an owned hero.
                 PlayerHero TargetHero = GamePlayer.Instance.HeroesComponent.FindPlayerHero(targetInfo.HeroIdx);
                 HeroClientCSV TargetHeroInfo = CommonObjectManager.Instance.GetHeroInfo(TargetHero.HeroId);
-                TargetName.text = UIString.instance.GetString(17149, TargetHeroInfo.localname);
+                TargetName.text = GameData.UITextRepository.Instance.GetText(17149, TargetHeroInfo.localname);
                 break;
         }
 

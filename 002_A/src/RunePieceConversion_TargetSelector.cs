@@ -65,13 +65,13 @@ public class RunePieceConversion_TargetSelector : MonoBehaviour
         // equal to the threshold counts as unlocked.
         int classChoiceLevel = RuneResearchTableManager.Instance.GetMaxReseachLevelForClassChoice();
         bool enableClassChoice = GamePlayer.Instance.ResearchLabComponent.RuneResearchLevel >= classChoiceLevel;
-        string levelText = UIString.instance.GetString(17147, classChoiceLevel.ToString());
+        string levelText = GameData.UITextRepository.Instance.GetText(17147, classChoiceLevel.ToString());
         EnableClassChoiceResearchLevel.text = enableClassChoice ? levelText : string.Empty;
         EnableClassChoiceResearchLevelDisabled.text = enableClassChoice ? string.Empty : levelText;
 
         int heroChoiceLevel = RuneResearchTableManager.Instance.GetMaxReseachLevelForHeroChoice();
         bool enableHeroChoice = GamePlayer.Instance.ResearchLabComponent.RuneResearchLevel >= heroChoiceLevel;
-        string heroChoiceLevelText = UIString.instance.GetString(17147, heroChoiceLevel.ToString());
+        string heroChoiceLevelText = GameData.UITextRepository.Instance.GetText(17147, heroChoiceLevel.ToString());
         EnableHeroChoiceResearchLevel.text = enableHeroChoice ? heroChoiceLevelText : string.Empty;
         EnableHeroChoiceResearchLevelDisabled.text = enableHeroChoice ? string.Empty : heroChoiceLevelText;
     }

@@ -121,7 +121,7 @@ public class SceneCollectionEquipInfo : PanelBase
 		}
 		
 		itemInfo.Init(mEquipmentId, currentEnchantCount, true);
-		EnchantCount.text = ScriptLocalization.Get(31043, new string[] { currentEnchantCount.ToString(), maxEnchantCount.ToString() });
+		EnchantCount.text = GameData.UITextRepository.Instance.GetText(31043, new string[] { currentEnchantCount.ToString(), maxEnchantCount.ToString() });
 	}
 	#endregion
 
@@ -309,7 +309,7 @@ public class SceneCollectionEquipInfo : PanelBase
 						itemIconUI.Init(tableItem.Grade, tableItem.IconName, tableItem.Name, inventoryCount, false, 0, false, string.Empty, true);
 						itemIconUI.name = string.Format("item_{0}_{1}_{2}", (int)itemKey.Key, itemKey.Value, inventoryCount);
 
-						string countLabel = ScriptLocalization.Get(10026, new string[] { materialData.ElevationMaterialCount[idx].ToString() });
+						string countLabel = GameData.UITextRepository.Instance.GetText(10026, new string[] { materialData.ElevationMaterialCount[idx].ToString() });
 						// A held count equal to the required count counts as enough; only the
 						// label for the current state stays visible.
 						if (inventoryCount >= materialData.ElevationMaterialCount[idx])

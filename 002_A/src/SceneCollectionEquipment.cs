@@ -264,6 +264,6 @@ public partial class SceneCollectionEquipment : MonoBehaviour
                 break;
         }
 
-        return ScriptLocalization.Get(localId);
+        return GameData.UITextRepository.Instance.GetText(localId);
     }
 }

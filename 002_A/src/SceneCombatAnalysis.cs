@@ -1162,12 +1162,12 @@ public class SceneCombatAnalysis : PanelBase
 		if (timeSpan.Minutes > 0)
 		{
 			return string.Format ("{0} {1}",
-			                      string.Format ("{0}{1}", timeSpan.Minutes.ToString (), StringTable.Instance.GetString (11001)),
-			                      string.Format ("{0}{1}", timeSpan.Seconds.ToString (), StringTable.Instance.GetString (11002)));
+			                      string.Format ("{0}{1}", timeSpan.Minutes.ToString (), GameData.UITextRepository.Instance.GetText(11001)),
+			                      string.Format ("{0}{1}", timeSpan.Seconds.ToString (), GameData.UITextRepository.Instance.GetText(11002)));
 		}
 		else
 		{
-			return string.Format ("{0}{1}", timeSpan.Seconds.ToString (), StringTable.Instance.GetString (11002));
+			return string.Format ("{0}{1}", timeSpan.Seconds.ToString (), GameData.UITextRepository.Instance.GetText(11002));
 		}
 	}
 

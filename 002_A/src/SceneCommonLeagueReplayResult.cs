@@ -116,42 +116,42 @@ public class SceneCommonLeagueReplayResult : PanelBase
 
 		if ( bonusInfo.Result == 1 )
 		{
-			ResultText[0].text = StringTable.GetString( 10711, new string[] { StringTable.GetString( 10712, new string[] { league.reward_setwin.ToString( ), ( resultKillTeamBonus > 0 ? ( " + " + resultKillTeamBonus.ToString( ) + " " ) : " " ) } ) } );
+			ResultText[0].text = GameData.UITextRepository.Instance.GetText( 10711, new string[] { GameData.UITextRepository.Instance.GetText( 10712, new string[] { league.reward_setwin.ToString( ), ( resultKillTeamBonus > 0 ? ( " + " + resultKillTeamBonus.ToString( ) + " " ) : " " ) } ) } );
 		}
 		else
 		{
-			ResultText[0].text = StringTable.GetString( 10711, new string[] { StringTable.GetString( 10713, new string[] { league.reward_setlose.ToString( ), ( resultKillTeamBonus > 0 ? ( " + " + resultKillTeamBonus.ToString( ) + " " ) : " " ) } ) } );
+			ResultText[0].text = GameData.UITextRepository.Instance.GetText( 10711, new string[] { GameData.UITextRepository.Instance.GetText( 10713, new string[] { league.reward_setlose.ToString( ), ( resultKillTeamBonus > 0 ? ( " + " + resultKillTeamBonus.ToString( ) + " " ) : " " ) } ) } );
 		}
 
 		// Result 0 shows kills and any other result shows survivors, matching the choice passed to
 		// GetResultKillOrLive.
 		if ( bonusInfo.Result == 0 )
 		{
-			ResultText[1].text = StringTable.GetString( 10715, new string[] { bonusInfo.KillHero.ToString( ), arriveKillerBonus.ToString( ) } );
+			ResultText[1].text = GameData.UITextRepository.Instance.GetText( 10715, new string[] { bonusInfo.KillHero.ToString( ), arriveKillerBonus.ToString( ) } );
 		}
 		else
 		{
-			ResultText[1].text = StringTable.GetString( 10714, new string[] { bonusInfo.LiveHero.ToString( ), arriveKillerBonus.ToString( ) } );
+			ResultText[1].text = GameData.UITextRepository.Instance.GetText( 10714, new string[] { bonusInfo.LiveHero.ToString( ), arriveKillerBonus.ToString( ) } );
 		}
 
-		ResultText[2].text = StringTable.GetString( 10716, new string[] { bonusInfo.PlayTime.ToString( ), playTimeBonus.ToString( ) } );
+		ResultText[2].text = GameData.UITextRepository.Instance.GetText( 10716, new string[] { bonusInfo.PlayTime.ToString( ), playTimeBonus.ToString( ) } );
 
 		string useCardCountString;
 		// A count of zero shows only the card line, a card count of zero shows only the count
 		// line, and otherwise both are joined with a slash.
 		if ( bonusInfo.UseCount == 0 )
 		{
-			useCardCountString = StringTable.GetString( 10717, new string[] { bonusInfo.UseCard.ToString( ) } );
+			useCardCountString = GameData.UITextRepository.Instance.GetText( 10717, new string[] { bonusInfo.UseCard.ToString( ) } );
 		}
 		else
 		{
 			if ( bonusInfo.UseCard == 0 )
-				useCardCountString = StringTable.GetString( 10721, new string[] { bonusInfo.UseCount.ToString( ) } );
+				useCardCountString = GameData.UITextRepository.Instance.GetText( 10721, new string[] { bonusInfo.UseCount.ToString( ) } );
 			else
 			{
-				useCardCountString = StringTable.GetString( 10717, new string[] { bonusInfo.UseCard.ToString( ) } );
+				useCardCountString = GameData.UITextRepository.Instance.GetText( 10717, new string[] { bonusInfo.UseCard.ToString( ) } );
 				useCardCountString += "/";
-				useCardCountString += StringTable.GetString( 10721, new string[] { bonusInfo.UseCount.ToString( ) } );
+				useCardCountString += GameData.UITextRepository.Instance.GetText( 10721, new string[] { bonusInfo.UseCount.ToString( ) } );
 			}
 		}
 		// The two card bonuses are shown as one highlighted sum in NGUI colour markup.
@@ -159,9 +159,9 @@ public class SceneCommonLeagueReplayResult : PanelBase
 		ResultText[3].text = useCardCountString;
 		// The top-kill label key is 10570 plus HeroMaxKill; an empty string hides the bonus suffix
 		// for that count.
-		ResultText[4].text = StringTable.GetString( 10570 + bonusInfo.HeroMaxKill );
+		ResultText[4].text = GameData.UITextRepository.Instance.GetText( 10570 + bonusInfo.HeroMaxKill );
 		if ( string.IsNullOrEmpty( ResultText[4].text ) == false )
-			ResultText[4].text += StringTable.GetString( 10718, new string[] { maxKillBonus.ToString( ) } );
+			ResultText[4].text += GameData.UITextRepository.Instance.GetText( 10718, new string[] { maxKillBonus.ToString( ) } );
 
 		// Base reward plus the result share plus every slot. With win 100, result share 20 and
 		// slots holding 10 and 5, the total is 135.
@@ -171,7 +171,7 @@ public class SceneCommonLeagueReplayResult : PanelBase
 			totalReward += bonus[i];
 		}
 
-		TotalText.text = StringTable.GetString( 10720, new string[] { totalReward.ToString( ) } );
+		TotalText.text = GameData.UITextRepository.Instance.GetText( 10720, new string[] { totalReward.ToString( ) } );
 	}
 
 	public void Init( int day, int hour, int set )

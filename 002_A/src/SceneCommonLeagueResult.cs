@@ -118,36 +118,36 @@ public class SceneCommonLeagueResult : SceneBattleResultBase
 
         // 승무패 텍스트
         if (info.Result == 1)
-            ResultText[0].text = LocalizeModule.Text.GetText(10712, data.reward_setwin.ToString(), (resultBonus > 0 ? " + " + resultBonus + " " : " "));
+            ResultText[0].text = GameData.UITextRepository.Instance.GetText(10712, data.reward_setwin.ToString(), (resultBonus > 0 ? " + " + resultBonus + " " : " "));
         else
-            ResultText[0].text = LocalizeModule.Text.GetText(10713, data.reward_setlose.ToString(), (resultBonus > 0 ? " + " + resultBonus + " " : " "));
+            ResultText[0].text = GameData.UITextRepository.Instance.GetText(10713, data.reward_setlose.ToString(), (resultBonus > 0 ? " + " + resultBonus + " " : " "));
 
         // 생사 텍스트
         if (info.Result == 0)
         {
-            HeroBonusTitleText.text = LocalizeModule.Text.GetText(10715);
-            ResultText[1].text = LocalizeModule.Text.GetText(10722, info.KillHero.ToString(), heroDetailBonus.ToString());
+            HeroBonusTitleText.text = GameData.UITextRepository.Instance.GetText(10715);
+            ResultText[1].text = GameData.UITextRepository.Instance.GetText(10722, info.KillHero.ToString(), heroDetailBonus.ToString());
         }
         else
         {
-            HeroBonusTitleText.text = LocalizeModule.Text.GetText(10714);
-            ResultText[1].text = LocalizeModule.Text.GetText(10722, info.LiveHero.ToString(), heroDetailBonus.ToString());
+            HeroBonusTitleText.text = GameData.UITextRepository.Instance.GetText(10714);
+            ResultText[1].text = GameData.UITextRepository.Instance.GetText(10722, info.LiveHero.ToString(), heroDetailBonus.ToString());
         }
 
         // 전투시간 텍스트
-        ResultText[2].text = LocalizeModule.Text.GetText(10716, info.PlayTime.ToString(), playTimeBonus.ToString());
+        ResultText[2].text = GameData.UITextRepository.Instance.GetText(10716, info.PlayTime.ToString(), playTimeBonus.ToString());
 
         // 스킬사용 텍스트
         var bonusText = "";
         if (info.UseCount == 0)
-            bonusText = LocalizeModule.Text.GetText(10717, info.UseCard.ToString());
+            bonusText = GameData.UITextRepository.Instance.GetText(10717, info.UseCard.ToString());
         else if (info.UseCard == 0)
-            bonusText = LocalizeModule.Text.GetText(10721, info.UseCount.ToString());
+            bonusText = GameData.UITextRepository.Instance.GetText(10721, info.UseCount.ToString());
         else
         {
-            bonusText = LocalizeModule.Text.GetText(10717, info.UseCard.ToString());
+            bonusText = GameData.UITextRepository.Instance.GetText(10717, info.UseCard.ToString());
             bonusText += "/";
-            bonusText += LocalizeModule.Text.GetText(10721, info.UseCount.ToString());
+            bonusText += GameData.UITextRepository.Instance.GetText(10721, info.UseCount.ToString());
         }
         // Card and count bonuses are shown together as one sum in the skill-use line.
         bonusText += string.Format(" [FFD322](+ {0})[-]", useCardBonus + useCountBonus);
@@ -166,7 +166,7 @@ public class SceneCommonLeagueResult : SceneBattleResultBase
             CombatAnalysis_HeroTitle.SetHeroTitle(KillTitle.gameObject, BattleSummaryScoreCategory.KillCountScore, killCountScore.TitleName[info.HeroMaxKill - constant.Value[0]]);
             
             if (killCountBonus > 0)
-                ResultText[4].text += LocalizeModule.Text.GetText(10718, killCountBonus.ToString());
+                ResultText[4].text += GameData.UITextRepository.Instance.GetText(10718, killCountBonus.ToString());
         }
 
         // Base reward is the win or lose amount by result, and resultBonus is added once more on

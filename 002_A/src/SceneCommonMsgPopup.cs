@@ -140,7 +140,7 @@ public class SceneCommonMsgPopup : PanelBase
 			//confirm
 			if ( this.boxType == MessageBoxType.eType_ConfirmOnly )
 			{
-				confirmButton.ButtonLabel.text = String.IsNullOrEmpty( confirmText ) ? ( messageBoxCSV == null ? StringTable.GetString( StringTable.eStrKey.Common_OK ) : messageBoxCSV.Ok ) : confirmText;
+				confirmButton.ButtonLabel.text = String.IsNullOrEmpty( confirmText ) ? ( messageBoxCSV == null ? GameData.UITextRepository.Instance.GetText( StringTable.eStrKey.Common_OK ) : messageBoxCSV.Ok ) : confirmText;
 
 				// 									clear.
 				confirmButton.ButtonObject.onClick.Clear( );

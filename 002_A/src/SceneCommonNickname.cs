@@ -42,11 +42,11 @@ public class SceneCommonNickname : MonoBehaviour
     {
         // Starts from a string-table default, which is what OnEnable shows if the panel is
         // re-enabled before the player types anything.
-        Nickname = StringTableManager.Instance.GetString(10050);
+        Nickname = GameData.UITextRepository.Instance.GetText(10050);
         if( nicknameLabel )
         {
             nicknameLabel.text = Nickname;
-            nicknameLabel.gameObject.GetComponent<UIInput>().defaultText = StringTableManager.Instance.GetString(10051);
+            nicknameLabel.gameObject.GetComponent<UIInput>().defaultText = GameData.UITextRepository.Instance.GetText(10051);
         }
         if (ParentUI)
         {

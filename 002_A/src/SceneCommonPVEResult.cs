@@ -150,13 +150,13 @@ public class SceneCommonPVEResult : SceneBattleResultBase
     IEnumerator ShowFirstDefeatTalk()
     {
         yield return new WaitForSeconds(2.0f);
-        CommonUIManager.Instance.ShowNPCTalk(DataBunch.Get(100001), 1, true, true);
+        CommonUIManager.Instance.ShowNPCTalk(GameData.UITextRepository.Instance.GetText(100001), 1, true, true);
     }
 
     IEnumerator ShowDefeat5TimesTalk()
     {
         yield return new WaitForSeconds(2.0f);
-        CommonUIManager.Instance.ShowNPCTalk(DataBunch.Get(100004), 1, true, true);
+        CommonUIManager.Instance.ShowNPCTalk(GameData.UITextRepository.Instance.GetText(100004), 1, true, true);
     }
 
     private void TrackEvent()
@@ -715,7 +715,7 @@ public class SceneCommonPVEResult : SceneBattleResultBase
         }
         else if (Win && bReserveNot3Star)
         {
-            CommonUIManager.Instance.ShowNPCTalk(DataBunch.Get(100002), 1, true, true);
+            CommonUIManager.Instance.ShowNPCTalk(GameData.UITextRepository.Instance.GetText(100002), 1, true, true);
             bReserveNot3Star = false;
             requiredNewTouch = true;
         }

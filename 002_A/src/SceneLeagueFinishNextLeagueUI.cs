@@ -120,12 +120,12 @@ public class SceneLeagueFinishNextLeagueUI : MonoBehaviour
         {
             // Requirement text is blanked at the top league, but the colour below is still
             // applied.
-            PromotionRequiredRank.text = (nextGradeLeagueCSV == null || nextGradeLeagueCSV.open == 0) ? string.Empty : string.Format(NpcMessageTableCSV.GetMessage(10541), currentGradeLeagueCSV.league_name, currentGradeLeagueCSV.promotion);
+            PromotionRequiredRank.text = (nextGradeLeagueCSV == null || nextGradeLeagueCSV.open == 0) ? string.Empty : string.Format(GameData.UITextRepository.Instance.GetText(10541), currentGradeLeagueCSV.league_name, currentGradeLeagueCSV.promotion);
             PromotionRequiredRank.color = bRankCondition ? PromotionSuccesColor : PromotionFailColor;
         }
         if (PromotionRequiredBattlepower)
         {
-            PromotionRequiredBattlepower.text = (nextGradeLeagueCSV == null || nextGradeLeagueCSV.open == 0) ? string.Empty : string.Format(NpcMessageTableCSV.GetMessage(10540), nextGradeLeagueCSV.min_team_power.ToString("N0"));
+            PromotionRequiredBattlepower.text = (nextGradeLeagueCSV == null || nextGradeLeagueCSV.open == 0) ? string.Empty : string.Format(GameData.UITextRepository.Instance.GetText(10540), nextGradeLeagueCSV.min_team_power.ToString("N0"));
             PromotionRequiredBattlepower.color = bBattlePowerCondition ? PromotionSuccesColor : PromotionFailColor;
         }
     }
@@ -145,7 +145,7 @@ public class SceneLeagueFinishNextLeagueUI : MonoBehaviour
             int message_msgId = (bRankCondition && bBattlePowerCondition) ? 10593 : 10594;
             // On success the message names the league being entered; on failure it names the
             // league the team stays in.
-            NPCDescription.text = string.Format(NpcMessageTableCSV.GetMessage(message_msgId), (bRankCondition && bBattlePowerCondition) ? nextGradeLeagueCSV.league_name : currentGradeLeagueCSV.league_name);
+            NPCDescription.text = string.Format(GameData.UITextRepository.Instance.GetText(message_msgId), (bRankCondition && bBattlePowerCondition) ? nextGradeLeagueCSV.league_name : currentGradeLeagueCSV.league_name);
 
             if (IsSuccess)
                 IsSuccess.SetActive(bRankCondition && bBattlePowerCondition);

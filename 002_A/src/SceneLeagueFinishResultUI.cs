@@ -25,16 +25,16 @@ public class SceneLeagueFinishResultUI : MonoBehaviour
     {
         // 리그 등수 보상.
         LeagueGradeCSV LeagueCSV = LeagueGradeTableCSV.GetDataByType(leagueGrade);
-        TitleLeagueName.text = string.Format("< {0} >", NpcMessageTableCSV.GetMessage(30022, LeagueCSV.league_name));
+        TitleLeagueName.text = string.Format("< {0} >", GameData.UITextRepository.Instance.GetText(30022, LeagueCSV.league_name));
 
         // 시즌 정보.
         string year = season.Substring(0, 4);
         string month = season.Substring(4, 2);
-        string seasonMessage = NpcMessageTableCSV.GetMessage(30021, year, month);
-        TitleSeason.text = NpcMessageTableCSV.GetMessage(10625, seasonMessage);
+        string seasonMessage = GameData.UITextRepository.Instance.GetText(30021, year, month);
+        TitleSeason.text = GameData.UITextRepository.Instance.GetText(10625, seasonMessage);
 
         // Content 설명.
-        LeagueEndText_LeagueName.text = NpcMessageTableCSV.GetMessage(10640, LeagueCSV.league_name);
+        LeagueEndText_LeagueName.text = GameData.UITextRepository.Instance.GetText(10640, LeagueCSV.league_name);
 
         // 보상 설명.
         List<LeagueRewardTable> rewardTable = RewardsTableCSV.GetLeagueRewardTableByLeagueType(leagueGrade);
@@ -49,12 +49,12 @@ public class SceneLeagueFinishResultUI : MonoBehaviour
             // a different kind. The message needs both.
             CommonItemObject goldItem = rewardInfo.ItemList.Find(gold => gold.Kind == 2 && gold.ObjectId == 1);
             CommonItemObject otherItem = rewardInfo.ItemList.Find(other => other.Kind != 2);
-            LeagueEndText_LeagueReward.text = NpcMessageTableCSV.GetMessage(10641, finalRank.ToString(), goldItem.Amount.ToString(), GameDataUtility.GetItemName(otherItem), otherItem.Amount.ToString());
+            LeagueEndText_LeagueReward.text = GameData.UITextRepository.Instance.GetText(10641, finalRank.ToString(), goldItem.Amount.ToString(), GameDataUtility.GetItemName(otherItem), otherItem.Amount.ToString());
         }
         else
         {
             // With no matching reward row only the rank is reported.
-            LeagueEndText_LeagueReward.text = NpcMessageTableCSV.GetMessage(10642, finalRank.ToString());
+            LeagueEndText_LeagueReward.text = GameData.UITextRepository.Instance.GetText(10642, finalRank.ToString());
         }
     }
 

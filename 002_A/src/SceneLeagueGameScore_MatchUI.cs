@@ -204,14 +204,14 @@ public class SceneLeagueGameScore_MatchUI : PanelBase
         if (MyThumb)
             MyThumb.SetProfileImage(MyTeamInfo);
         if (MyLeagueRank)
-            MyLeagueRank.text = string.Format(NpcMessageTableCSV.GetMessage(10542), MyTeamInfo.dwLastOrder);
+            MyLeagueRank.text = string.Format(GameData.UITextRepository.Instance.GetText(10542), MyTeamInfo.dwLastOrder);
         if (MyName)
             MyName.text = GamePlayer.Instance.PlayerName;
 
         if (EnemyThumb)
             EnemyThumb.SetProfileImage(EnemyTeamInfo);
         if (EnemyLeagueRank)
-            EnemyLeagueRank.text = string.Format(NpcMessageTableCSV.GetMessage(10542), EnemyTeamInfo.dwLastOrder);
+            EnemyLeagueRank.text = string.Format(GameData.UITextRepository.Instance.GetText(10542), EnemyTeamInfo.dwLastOrder);
         if (IsEnemyNPC)
             IsEnemyNPC.SetActive(EnemyTeamInfo.idNPC > 0);
         if (EnemyName)
@@ -229,7 +229,7 @@ public class SceneLeagueGameScore_MatchUI : PanelBase
 
         if (data != null)
         {
-            LeagueTitleLabel.text = NpcMessageTableCSV.GetMessage(30022, data.league_name);
+            LeagueTitleLabel.text = GameData.UITextRepository.Instance.GetText(30022, data.league_name);
         }
         else
         {
@@ -243,7 +243,7 @@ public class SceneLeagueGameScore_MatchUI : PanelBase
         {
             // Only the last two digits are shown, e.g. season 201805 displays as 5.
             int displaySeason = GamePlayer.Instance.LeagueComponent.idSeason % 100;
-            SeasonLabel.text = string.Format("- {0} -", NpcMessageTableCSV.GetMessage(30026, displaySeason.ToString()));
+            SeasonLabel.text = string.Format("- {0} -", GameData.UITextRepository.Instance.GetText(30026, displaySeason.ToString()));
         }
     }
 
@@ -259,7 +259,7 @@ public class SceneLeagueGameScore_MatchUI : PanelBase
 
         if (MyGameScoreLabel)
         {
-            MyGameScoreLabel.text = string.Format(NpcMessageTableCSV.GetMessage(30023), winCount, loseCount);
+            MyGameScoreLabel.text = string.Format(GameData.UITextRepository.Instance.GetText(30023), winCount, loseCount);
             SetLabelColor(MyGameScoreLabel, (winCount > loseCount));
         }
 
@@ -267,7 +267,7 @@ public class SceneLeagueGameScore_MatchUI : PanelBase
         {
             // The opponent's score is the mirror of the player's: their wins are the player's
             // losses.
-            EnemyGameScoreLabel.text = string.Format(NpcMessageTableCSV.GetMessage(30023), loseCount, winCount);
+            EnemyGameScoreLabel.text = string.Format(GameData.UITextRepository.Instance.GetText(30023), loseCount, winCount);
             SetLabelColor(EnemyGameScoreLabel, (winCount < loseCount));
         }
 

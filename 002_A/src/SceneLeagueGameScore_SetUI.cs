@@ -79,7 +79,7 @@ public bool InitResultSet(int day, int hour, int set, int gameOrder)
 void SetMatchOrderNunber( int gameOrder )
 {
 	if( MatchSetNumberLabel == null ) return;
-	MatchSetNumberLabel.text = string.Format(StringManager.Instance.GetString(10563),gameOrder);
+	MatchSetNumberLabel.text = string.Format(GameData.UITextRepository.Instance.GetText(10563),gameOrder);
 }
 
 public void SetResult(LeagueSetRewardBonusInfo bonus)
@@ -103,14 +103,14 @@ void SetBonusGrid(LeagueSetRewardBonusInfo bonus)
 		{
 			// Result 1 counts as a win; every other value, including 0, is drawn as a loss.
 			int id = bonus.Result == 1 ? SceneLeagueScheduleSetUnitUI.LeagueSetWinTextId : SceneLeagueScheduleSetUnitUI.LeagueSetLoseTextId;						
-			SetResultLabel.text = StringManager.Instance.GetString( id );
+			SetResultLabel.text = GameData.UITextRepository.Instance.GetText( id );
 			SetResultLabel.gradientTop = bonus.Result == 1 ? SceneLeagueScheduleSetUnitUI.ResultTextColor_Win_Top : SceneLeagueScheduleSetUnitUI.ResultTextColor_Lose_Top;
 			SetResultLabel.gradientBottom = bonus.Result == 1 ? SceneLeagueScheduleSetUnitUI.ResultTextColor_Win_Bottom : SceneLeagueScheduleSetUnitUI.ResultTextColor_Lose_Bottom;
 			SetResultLabel.effectColor = bonus.Result == 1 ? SceneLeagueScheduleSetUnitUI.ResultBorderColor_Win : SceneLeagueScheduleSetUnitUI.ResultBorderColor_Lose;		
 		}			
 		if( AliveHeroCount )
 		{		
-			AliveHeroCount.text = string.Format(StringManager.Instance.GetString(10562),bonus.LiveHero,bonus.RivalLiveHero);
+			AliveHeroCount.text = string.Format(GameData.UITextRepository.Instance.GetText(10562),bonus.LiveHero,bonus.RivalLiveHero);
 		}
 		if( BattleDuration )
 		{
@@ -122,7 +122,7 @@ void SetBonusGrid(LeagueSetRewardBonusInfo bonus)
 			// The label is shown only for two kills or more, but its text is set even when hidden.
 			MultiKill.gameObject.SetActive(bonus.HeroMaxKill > 1);
 			// The string id is offset by the kill count; a max kill of 3 reads string 10573.
-			MultiKill.text = StringManager.Instance.GetString(10570+bonus.HeroMaxKill);
+			MultiKill.text = GameData.UITextRepository.Instance.GetText(10570+bonus.HeroMaxKill);
 		}
 		if( CardActivated )
 		{

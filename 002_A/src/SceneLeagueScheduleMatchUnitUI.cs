@@ -162,17 +162,17 @@ public class SceneLeagueScheduleMatchUnitUI : MonoBehaviour
 
             if (Rank)
             {
-                Rank.text = GameUtil.GetText(10542, new string[] { teamInfo.dwLastOrder.ToString() });
+                Rank.text = GameData.UITextRepository.Instance.GetText(10542, new string[] { teamInfo.dwLastOrder.ToString() });
             }
 
             if (WinCount)
             {
-                WinCount.text = string.Format(GameUtil.GetText(10519), teamInfo.dwMatchWin);
+                WinCount.text = string.Format(GameData.UITextRepository.Instance.GetText(10519), teamInfo.dwMatchWin);
             }
 
             if (LoseCount)
             {
-                LoseCount.text = string.Format(GameUtil.GetText(10520), teamInfo.dwMatchLose);
+                LoseCount.text = string.Format(GameData.UITextRepository.Instance.GetText(10520), teamInfo.dwMatchLose);
             }
 		}
 
@@ -222,7 +222,7 @@ public class SceneLeagueScheduleMatchUnitUI : MonoBehaviour
     {
         if (MatchOrderLabel)
         {
-            MatchOrderLabel.text = string.Format(GameUtil.GetText(10503), schedule.match_order);
+            MatchOrderLabel.text = string.Format(GameData.UITextRepository.Instance.GetText(10503), schedule.match_order);
         }
     }
 
@@ -267,7 +267,7 @@ public class SceneLeagueScheduleMatchUnitUI : MonoBehaviour
 				vsMatchLostCount = vsMatchList.Count(match => match.IsMatchLost() && match.IsAllSetRewarded());
 				// Example: 2 counted wins and 1 counted loss are passed as arguments 0 and 1 of
 				// text 30023.
-				vsRecordText = string.Format(GameUtil.GetText(30023), vsMatchWonCount, vsMatchLostCount);
+				vsRecordText = string.Format(GameData.UITextRepository.Instance.GetText(30023), vsMatchWonCount, vsMatchLostCount);
 
 				VsMatchRecordLabel.applyGradient = true;
 				// A 0-0 record is drawn in grey, any other record in the gold to red gradient.
@@ -299,7 +299,7 @@ public class SceneLeagueScheduleMatchUnitUI : MonoBehaviour
         if(!useForTeamAnalysis && GamePlayer.Instance.LeagueComponent.CanReceiveLatestRewards(matchInfo.match_day, matchInfo.match_hour, GlobalConstants.DefaultSetNo))
         {
             // 레벨 보상이 확인되지 않았을 때
-            MatchStatus.text = GameUtil.GetText(10527);
+            MatchStatus.text = GameData.UITextRepository.Instance.GetText(10527);
             MatchStatus.fontSize = 22;
         }
         else
@@ -345,7 +345,7 @@ public class SceneLeagueScheduleMatchUnitUI : MonoBehaviour
                 }
                 break;
             }
-            MatchStatus.text = GameUtil.GetText(statusTextId);
+            MatchStatus.text = GameData.UITextRepository.Instance.GetText(statusTextId);
             MatchStatus.fontSize = 28;
         }
     }

@@ -173,7 +173,7 @@ public class SceneLeagueScheduleNextMatchUI : MonoBehaviour
     {
         if (MatchOrderLabel)
         {
-            MatchOrderLabel.text = string.Format(GameUtil.GetText(10503), schedule.match_order);
+            MatchOrderLabel.text = string.Format(GameData.UITextRepository.Instance.GetText(10503), schedule.match_order);
         }
     }
 
@@ -195,7 +195,7 @@ public class SceneLeagueScheduleNextMatchUI : MonoBehaviour
 				vsMatchLostCount = vsMatchList.Count(sch => sch.IsMatchLost() && sch.IsAllSetRewarded());
 			}
 			
-			GameScoreLabel.text = string.Format(GameUtil.GetText(30023), vsMatchWonCount, vsMatchLostCount);
+			GameScoreLabel.text = string.Format(GameData.UITextRepository.Instance.GetText(30023), vsMatchWonCount, vsMatchLostCount);
 
 			GameScoreLabel.applyGradient = true;
 			// A 0-0 record is drawn grey, otherwise in the gold to red gradient.

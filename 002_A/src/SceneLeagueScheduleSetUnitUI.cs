@@ -272,7 +272,7 @@ public class SceneLeagueScheduleSetUnitUI : MonoBehaviour
         }
 
         // 텍스트 설정.
-        MatchResult.text = StringTableManager.Instance.GetText(resultTextId);
+        MatchResult.text = GameData.UITextRepository.Instance.GetText(resultTextId);
         // 텍스트 그라데이션 및 테두리 색상을 변경.
         MatchResult.gradientTop = resultTextGradientTop;
         MatchResult.gradientBottom = resultTextGradientBottom;
@@ -396,7 +396,7 @@ public class SceneLeagueScheduleSetUnitUI : MonoBehaviour
         // 텍스트 설정.
         if (ButtonText)
         {
-            ButtonText.text = StringTableManager.Instance.GetText(TextId);
+            ButtonText.text = GameData.UITextRepository.Instance.GetText(TextId);
             ButtonText.color = TextColor;
             ButtonText.effectColor = TextBorderColor;
         }

@@ -22,8 +22,8 @@ public class SceneLeagueTournamentInfoUI : PanelBase
         // its format slot.
         int index = (lastRank <= GlobalConstants.dwLeagueRankForTournament) ? 10585 : 10584;
 
-        Text.text = string.Format(StringTableManager.Instance.GetText(index), lastRank);
-        StartTime.text = StringTableManager.Instance.GetText(10586);
+        Text.text = string.Format(GameData.UITextRepository.Instance.GetText(index), lastRank);
+        StartTime.text = GameData.UITextRepository.Instance.GetText(10586);
     }
 
     public void OnButtonTournament()

@@ -422,7 +422,7 @@ public class SceneShop : SceneBase
 			var heroData = DataTable.SkinClientCSV.GetData(NewObjectList.Find(item => item.Kind == 1).ObjectId);
 			// Uses the first hero's skin name as the title, with a fallback string when no skin
 			// data is found.
-			SceneManager.Instance.ShowReceivedObjectsCutscenes(NewObjectList, 10910, (heroData != null ? heroData.localname : StringTable.GetString(10213)));
+			SceneManager.Instance.ShowReceivedObjectsCutscenes(NewObjectList, 10910, (heroData != null ? heroData.localname : GameData.UITextRepository.Instance.GetText(10213)));
 		}
 		else
 		{
@@ -567,12 +567,12 @@ public class SceneShop : SceneBase
 	#region Tooltip_delegators
 	public void ShowTreasureGachaTooltip()
 	{
-		CommonUIManager.Instance.ShowTooltip(StringTable.GetString(22200));
+		CommonUIManager.Instance.ShowTooltip(GameData.UITextRepository.Instance.GetText(22200));
 	}
 
 	public void ShowMileageInfoTooltip()
 	{
-		CommonUIManager.Instance.ShowTooltip(StringTable.GetString(22201));
+		CommonUIManager.Instance.ShowTooltip(GameData.UITextRepository.Instance.GetText(22201));
 	}
 
 	private void ShowShopBuy(int shopId)

@@ -244,7 +244,7 @@ public class SceneTitle : SceneBase
         btnInputUsername.SetActive(true);
         btnLogout.SetActive(true);
 
-        StatusLabel.text = NDUITable.GetText((uint)TextKey.UI_LOAD_SERVERCONFIG);
+        StatusLabel.text = GameData.UITextRepository.Instance.GetText((int)TextKey.UI_LOAD_SERVERCONFIG);
 
         StartCoroutine(LoadServerConfig());
     }
@@ -281,7 +281,7 @@ public class SceneTitle : SceneBase
             btnLogout.SetActive(false);
         }        
         
-        StatusLabel.text = NDUITable.GetText((uint)TextKey.UI_LOAD_SERVERCONFIG2);
+        StatusLabel.text = GameData.UITextRepository.Instance.GetText((int)TextKey.UI_LOAD_SERVERCONFIG2);
 
         StartCoroutine(LoadServerConfig());
     }
@@ -319,7 +319,7 @@ public class SceneTitle : SceneBase
 
         StatusLabel.text = string.Empty;
 
-        MainLabel.text = NDUITable.GetText((uint)TextKey.UI_START_BTN);
+        MainLabel.text = GameData.UITextRepository.Instance.GetText((int)TextKey.UI_START_BTN);
 
         UICamera.BlockInteraction = false;
 
@@ -334,8 +334,8 @@ public class SceneTitle : SceneBase
     {
         task.Stop();
 
-        string message = NDUITable.GetText((uint)TextKey.UI_CONNECTION_SERVER_FAIL);
-        string title = NDUITable.GetText((uint)TextKey.UI_ERROR);
+        string message = GameData.UITextRepository.Instance.GetText((int)TextKey.UI_CONNECTION_SERVER_FAIL);
+        string title = GameData.UITextRepository.Instance.GetText((int)TextKey.UI_ERROR);
         SceneManager.Instance.ShowConfirmPopup(message, title, new EventDelegate(this.StartLoadServerConfig), string.Empty);
         // Failed tasks are stopped and destroyed. Successful tasks in this class are only stopped.
         Destroy(task);
@@ -441,7 +441,7 @@ public class SceneTitle : SceneBase
         {
             NPAManager.Instance.ShowBanner(1);
         }
-        StatusLabel.text = NDUITable.GetText((uint)TextKey.UI_AUTHORIZE);
+        StatusLabel.text = GameData.UITextRepository.Instance.GetText((int)TextKey.UI_AUTHORIZE);
 
         // The steps below run strictly in order. Each one must succeed before the next starts, and
         // any failure stops the chain through LoginProcessFailed.
@@ -463,7 +463,7 @@ public class SceneTitle : SceneBase
         }
 
         // meta 파일 체크
-        StatusLabel.text = NDUITable.GetText((uint)TextKey.UI_CHECK_DATA_UPDATE);
+        StatusLabel.text = GameData.UITextRepository.Instance.GetText((int)TextKey.UI_CHECK_DATA_UPDATE);
 
         var checkMetadataTask = TaskManager.CreateTask<GameplayDBFileMetadataCheckTask>();
         checkMetadataTask.Execute();
@@ -483,7 +483,7 @@ public class SceneTitle : SceneBase
         }
 
         // DB 파일 다운로드 task
-        StatusLabel.text = NDUITable.GetText((uint)TextKey.UI_NEW_DATA_DOWNLOAD);
+        StatusLabel.text = GameData.UITextRepository.Instance.GetText((int)TextKey.UI_NEW_DATA_DOWNLOAD);
 
         var downloadDB_Task = TaskManager.CreateTask<GameplayDBDownloadTask>();
         downloadDB_Task.Execute();
@@ -542,7 +542,7 @@ public class SceneTitle : SceneBase
         // 파일 다운로드가 끝나면 게임서버와 통신해서 인증요청함
         // //////////////////////////////////////////////////////////////////////////////
 
-        StatusLabel.text = NDUITable.GetText((uint)TextKey.UI_PLAYER_SYNC);
+        StatusLabel.text = GameData.UITextRepository.Instance.GetText((int)TextKey.UI_PLAYER_SYNC);
 
         // Platform sign-in runs only after the data and patch downloads have completed.
         var npaAuthTask = TaskManager.CreateTask<NPAAuthTask>();
@@ -562,11 +562,11 @@ public class SceneTitle : SceneBase
             yield break;
         }
 
-        StatusLabel.text = NDUITable.GetText((uint)TextKey.UI_LOAD_GAMEPLAY_DATA);
+        StatusLabel.text = GameData.UITextRepository.Instance.GetText((int)TextKey.UI_LOAD_GAMEPLAY_DATA);
 
         if (!LoadGameplayFile())
         {
-            StatusLabel.text = NDUITable.GetText((uint)TextKey.UI_NOT_EXIST_FILE);
+            StatusLabel.text = GameData.UITextRepository.Instance.GetText((int)TextKey.UI_NOT_EXIST_FILE);
             RecoverLoginProcess();
             yield break;
         }
@@ -574,7 +574,7 @@ public class SceneTitle : SceneBase
         // IAP Product 정보 받기
 		RequestIAPProductInfo();
 
-        StatusLabel.text = NDUITable.GetText((uint)TextKey.UI_GAME_SERVER_COMM);
+        StatusLabel.text = GameData.UITextRepository.Instance.GetText((int)TextKey.UI_GAME_SERVER_COMM);
 
         var authTask = TaskManager.CreateTask<GameServerAuthTask>();
         authTask.Execute();
@@ -620,7 +620,7 @@ public class SceneTitle : SceneBase
             yield break;
         }
 
-        StatusLabel.text = NDUITable.GetText((uint)TextKey.UI_GAME_LOGIN);
+        StatusLabel.text = GameData.UITextRepository.Instance.GetText((int)TextKey.UI_GAME_LOGIN);
 
         var loginTask = TaskManager.CreateTask<GameServerLoginTask>();
         loginTask.Execute();
@@ -639,7 +639,7 @@ public class SceneTitle : SceneBase
             yield break;
         }
 
-        StatusLabel.text = NDUITable.GetText((uint)TextKey.UI_LOAD_PROFILE);
+        StatusLabel.text = GameData.UITextRepository.Instance.GetText((int)TextKey.UI_LOAD_PROFILE);
 
         var imageDlTask = TaskManager.CreateTask<ProfileImageDownloadTask>();
         imageDlTask.Execute();
@@ -651,7 +651,7 @@ public class SceneTitle : SceneBase
         DebugTools.Log("ProfileImage Load Success");
         imageDlTask.Stop();
 
-        StatusLabel.text = NDUITable.GetText((uint)TextKey.UI_GAME_INFO_SYNC);
+        StatusLabel.text = GameData.UITextRepository.Instance.GetText((int)TextKey.UI_GAME_INFO_SYNC);
 
         var syncTask = TaskManager.CreateTask<GameServerAuthGameInfoTask>();
         syncTask.Execute();
@@ -661,7 +661,7 @@ public class SceneTitle : SceneBase
         DebugTools.Log("GameServer Sync Gameplay Info Success");
         syncTask.Stop();
 
-        StatusLabel.text = NDUITable.GetText((uint)TextKey.UI_MISSION_INFO_LOAD);
+        StatusLabel.text = GameData.UITextRepository.Instance.GetText((int)TextKey.UI_MISSION_INFO_LOAD);
 
         var loadMissionTask = TaskManager.CreateTask<LoadMissionTask>();
         loadMissionTask.Execute();
@@ -680,7 +680,7 @@ public class SceneTitle : SceneBase
             yield break;
         }
 
-        StatusLabel.text =  NDUITable.GetText((uint)TextKey.UI_LOAD_LEAGUE);
+        StatusLabel.text =  GameData.UITextRepository.Instance.GetText((int)TextKey.UI_LOAD_LEAGUE);
 
         var leagueTask = TaskManager.CreateTask<GameServerAuthLeagueInfoTask>();
         leagueTask.Execute();
@@ -703,7 +703,7 @@ public class SceneTitle : SceneBase
         DebugTools.Log("Load League Success");
         leagueTask.Stop();
 
-        StatusLabel.text = NDUITable.GetText((uint)TextKey.UI_RAID_INFO_LOAD);
+        StatusLabel.text = GameData.UITextRepository.Instance.GetText((int)TextKey.UI_RAID_INFO_LOAD);
 
         var raidTask = TaskManager.CreateTask<RaidListTask>();
         raidTask.Execute();
@@ -721,7 +721,7 @@ public class SceneTitle : SceneBase
         DebugTools.Log("Auth Sync Success");
         gameServerAuthSyncTask.Stop();
 
-        StatusLabel.text = NDUITable.GetText((uint)TextKey.UI_COMPLETE);
+        StatusLabel.text = GameData.UITextRepository.Instance.GetText((int)TextKey.UI_COMPLETE);
 
         var shopPurchaseTask = TaskManager.CreateTask<ShopPurchaseConditionTask>();
         shopPurchaseTask.Execute();
@@ -731,7 +731,7 @@ public class SceneTitle : SceneBase
         DebugTools.Log("Shop Purchase Condition Success");
         shopPurchaseTask.Stop();
 
-        StatusLabel.text = NDUITable.GetText((uint)TextKey.UI_ENTER_GAME);
+        StatusLabel.text = GameData.UITextRepository.Instance.GetText((int)TextKey.UI_ENTER_GAME);
 
         CompleteLogin();
 
@@ -932,21 +932,21 @@ public class SceneTitle : SceneBase
         hackMessages.Clear();
         hackURLs.Clear();
 
-        hackMessages.Add(0xE0191017, NDUITable.GetText((uint)TextKey.UI_HACKTYPE_ROOT)); // 루팅
-        hackMessages.Add(0xE0191015, NDUITable.GetText((uint)TextKey.UI_HACKTYPE_XPOSED)); // 솔티 (Xposed API Detected)
-        hackMessages.Add(0xE019100B, NDUITable.GetText((uint)TextKey.UI_HACKTYPE_ADBDEBUG)); // ADB 개발자 디버그
-        hackMessages.Add(0xE0191019, NDUITable.GetText((uint)TextKey.UI_HACKTYPE_MOCKLOCATION)); // 가짜 위치 앱
-        hackMessages.Add(0xE0191016, NDUITable.GetText((uint)TextKey.UI_HACKTYPE_SUBSTRATE)); // Substrate 발견
-        hackMessages.Add(0xE0191018, NDUITable.GetText((uint)TextKey.UI_HACKTYPE_DEBUG)); // Debug 모듈 로드
-        hackMessages.Add(0xE019100E, NDUITable.GetText((uint)TextKey.UI_HACKTYPE_BUSYBEX)); // BusyBox 사용
+        hackMessages.Add(0xE0191017, GameData.UITextRepository.Instance.GetText((int)TextKey.UI_HACKTYPE_ROOT)); // 루팅
+        hackMessages.Add(0xE0191015, GameData.UITextRepository.Instance.GetText((int)TextKey.UI_HACKTYPE_XPOSED)); // 솔티 (Xposed API Detected)
+        hackMessages.Add(0xE019100B, GameData.UITextRepository.Instance.GetText((int)TextKey.UI_HACKTYPE_ADBDEBUG)); // ADB 개발자 디버그
+        hackMessages.Add(0xE0191019, GameData.UITextRepository.Instance.GetText((int)TextKey.UI_HACKTYPE_MOCKLOCATION)); // 가짜 위치 앱
+        hackMessages.Add(0xE0191016, GameData.UITextRepository.Instance.GetText((int)TextKey.UI_HACKTYPE_SUBSTRATE)); // Substrate 발견
+        hackMessages.Add(0xE0191018, GameData.UITextRepository.Instance.GetText((int)TextKey.UI_HACKTYPE_DEBUG)); // Debug 모듈 로드
+        hackMessages.Add(0xE019100E, GameData.UITextRepository.Instance.GetText((int)TextKey.UI_HACKTYPE_BUSYBEX)); // BusyBox 사용
 
-        hackURLs.Add(0xE0191017, NDUITable.GetText((uint)TextKey.UI_HACKTYPE_ROOT_URL)); // 루팅
-        hackURLs.Add(0xE0191015, NDUITable.GetText((uint)TextKey.UI_HACKTYPE_XPOSED_URL)); // 솔티 (Xposed API Detected)
-        hackURLs.Add(0xE019100B, NDUITable.GetText((uint)TextKey.UI_HACKTYPE_ADBDEBUG_URL)); // ADB 개발자 디버그
-        hackURLs.Add(0xE0191019, NDUITable.GetText((uint)TextKey.UI_HACKTYPE_ADBDEBUG_URL)); // 가짜 위치 앱
-        hackURLs.Add(0xE0191016, NDUITable.GetText((uint)TextKey.UI_HACKTYPE_SUBSTRATE_URL)); // Substrate 발견
-        hackURLs.Add(0xE0191018, NDUITable.GetText((uint)TextKey.UI_HACKTYPE_ETC_URL)); // Debug 모듈 로드
-        hackURLs.Add(0xE019100E, NDUITable.GetText((uint)TextKey.UI_HACKTYPE_ETC_URL)); // BusyBox 사용
+        hackURLs.Add(0xE0191017, GameData.UITextRepository.Instance.GetText((int)TextKey.UI_HACKTYPE_ROOT_URL)); // 루팅
+        hackURLs.Add(0xE0191015, GameData.UITextRepository.Instance.GetText((int)TextKey.UI_HACKTYPE_XPOSED_URL)); // 솔티 (Xposed API Detected)
+        hackURLs.Add(0xE019100B, GameData.UITextRepository.Instance.GetText((int)TextKey.UI_HACKTYPE_ADBDEBUG_URL)); // ADB 개발자 디버그
+        hackURLs.Add(0xE0191019, GameData.UITextRepository.Instance.GetText((int)TextKey.UI_HACKTYPE_ADBDEBUG_URL)); // 가짜 위치 앱
+        hackURLs.Add(0xE0191016, GameData.UITextRepository.Instance.GetText((int)TextKey.UI_HACKTYPE_SUBSTRATE_URL)); // Substrate 발견
+        hackURLs.Add(0xE0191018, GameData.UITextRepository.Instance.GetText((int)TextKey.UI_HACKTYPE_ETC_URL)); // Debug 모듈 로드
+        hackURLs.Add(0xE019100E, GameData.UITextRepository.Instance.GetText((int)TextKey.UI_HACKTYPE_ETC_URL)); // BusyBox 사용
     }
 
     public void OnHackDetected(string codeInfo)
@@ -976,8 +976,8 @@ public class SceneTitle : SceneBase
             // Kept in a field because OnAskForInfo runs later, from the message box button, and
             // has no other way to know which link belongs to this detection.
             strHackURL = hackURLs[code];
-            SceneManager.Instance.ShowMessageBox(MessageBoxType.eType_OkCancel, NDUITable.GetText((uint)TextKey.UI_HACK_DETECTED), hackMessages[code], null, string.Empty,
-                new EventDelegate(new EventDelegate.Callback(OnAskForInfo)), NDUITable.GetText((uint)TextKey.UI_MOREINFO), new EventDelegate(new EventDelegate.Callback(OnHackExit)), NDUITable.GetText((uint)TextKey.UI_QUIT));
+            SceneManager.Instance.ShowMessageBox(MessageBoxType.eType_OkCancel, GameData.UITextRepository.Instance.GetText((int)TextKey.UI_HACK_DETECTED), hackMessages[code], null, string.Empty,
+                new EventDelegate(new EventDelegate.Callback(OnAskForInfo)), GameData.UITextRepository.Instance.GetText((int)TextKey.UI_MOREINFO), new EventDelegate(new EventDelegate.Callback(OnHackExit)), GameData.UITextRepository.Instance.GetText((int)TextKey.UI_QUIT));
         }
         else
         {
@@ -988,8 +988,8 @@ public class SceneTitle : SceneBase
             // The code is printed in decimal. For example, code 26 with info "abc" shows
             // "code:26\n\ninfo:abc\n".
             string msg = string.Format("code:{0}\n\ninfo:{1}\n", code, info);
-            SceneManager.Instance.ShowMessageBox(MessageBoxType.eType_OkCancel, NDUITable.GetText((uint)TextKey.UI_HACK_DETECTED), msg, null, string.Empty,
-                new EventDelegate(new EventDelegate.Callback(OnAskForInfo)), NDUITable.GetText((uint)TextKey.UI_MOREINFO), new EventDelegate(new EventDelegate.Callback(OnHackExit)), NDUITable.GetText((uint)TextKey.UI_QUIT));
+            SceneManager.Instance.ShowMessageBox(MessageBoxType.eType_OkCancel, GameData.UITextRepository.Instance.GetText((int)TextKey.UI_HACK_DETECTED), msg, null, string.Empty,
+                new EventDelegate(new EventDelegate.Callback(OnAskForInfo)), GameData.UITextRepository.Instance.GetText((int)TextKey.UI_MOREINFO), new EventDelegate(new EventDelegate.Callback(OnHackExit)), GameData.UITextRepository.Instance.GetText((int)TextKey.UI_QUIT));
         }
     }
 

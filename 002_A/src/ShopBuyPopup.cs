@@ -380,13 +380,13 @@ public class ShopBuyPopup : PanelBase {
 	protected void SetBuyTitle(int titleId)
 	{
 		if(this.BuyTitleLabel)
-			this.BuyTitleLabel.text = Table.GetText(titleId);
+			this.BuyTitleLabel.text = GameData.UITextRepository.Instance.GetText(titleId);
 	}
 	
 	protected void SetBuyLabel(int labelId)
 	{
 		if(this.BuyLabel)
-			this.BuyLabel.text = Table.GetText(labelId);
+			this.BuyLabel.text = GameData.UITextRepository.Instance.GetText(labelId);
 	}
 	
 	private void SetProductByHero(int heroId)
@@ -413,10 +413,10 @@ public class ShopBuyPopup : PanelBase {
 			this.ItemIcon.gameObject.SetActive(false);
 		
 		if(this.BuyTitleLabel)
-			this.BuyTitleLabel.text = Table.GetText(22301);
+			this.BuyTitleLabel.text = GameData.UITextRepository.Instance.GetText(22301);
 		
 		if(this.BuyLabel)
-			this.BuyLabel.text = Table.GetText(22302);
+			this.BuyLabel.text = GameData.UITextRepository.Instance.GetText(22302);
 		
 		VALMEBEX.GameLogic.Data.HeroSetting setting = new VALMEBEX.GameLogic.Data.HeroSetting();
 		setting.HeroId = heroId;

@@ -128,7 +128,7 @@ public class ShopBuyPopupCash : ShopBuyPopup
             finishCost = conquestInfo.GetFinishCost();
 
         SetupPriceContents(CurrencyType.CURRENCY_CASH, finishCost);
-        SetContentName(Global.StringTable.Instance.GetText(22307));
+        SetContentName(GameData.UITextRepository.Instance.GetText(22307));
         SetBuyTitle(22307);
         SetBuyLabel(22308);
 
@@ -177,7 +177,7 @@ public class ShopBuyPopupCash : ShopBuyPopup
         if (finishCost > 0)
         {
             SetupPriceContentsForCash(finishCost);
-            SetContentName(Global.StringTable.Instance.GetText(22311));
+            SetContentName(GameData.UITextRepository.Instance.GetText(22311));
             SetBuyTitle(22309);
             SetBuyLabel(22310);
 
@@ -228,7 +228,7 @@ public class ShopBuyPopupCash : ShopBuyPopup
         SetupPriceContentsForCash(shopTable.PriceAmount);
 
         // String 22312 takes the ticket amount from the shop row as its {0}.
-        SetContentName(string.Format(Global.StringTable.Instance.GetText(22312), shopTable.Amount));
+        SetContentName(string.Format(GameData.UITextRepository.Instance.GetText(22312), shopTable.Amount));
         SetBuyTitle(22313);
         SetBuyLabel(22314);
 
@@ -267,7 +267,7 @@ public class ShopBuyPopupCash : ShopBuyPopup
         SetupPriceContentsForCash(shopTable.PriceAmount);
 
         // String 22315 takes the expansion amount from the shop row as its {0}.
-        SetContentName(string.Format(Global.StringTable.Instance.GetText(22315), shopTable.Amount));
+        SetContentName(string.Format(GameData.UITextRepository.Instance.GetText(22315), shopTable.Amount));
         SetBuyTitle(22316);
         SetBuyLabel(22317);
 
@@ -316,7 +316,7 @@ public class ShopBuyPopupCash : ShopBuyPopup
         int priceAmount = needCount * shopTable.PriceAmount;
 
         SetupPriceContentsForCash(priceAmount);
-        SetContentName(Global.StringTable.Instance.GetText(22318));
+        SetContentName(GameData.UITextRepository.Instance.GetText(22318));
         SetBuyTitle(22319);
         SetBuyLabel(22320);
 

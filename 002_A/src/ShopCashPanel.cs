@@ -74,9 +74,9 @@ public class ShopCashPanel : MonoBehaviour
     private void SetTexts()
     {
         if (WarningText)
-            WarningText.text = Global.StringTable.Instance.GetText(22130);
+            WarningText.text = GameData.UITextRepository.Instance.GetText(22130);
         if (CheckWarningDetailText)
-            CheckWarningDetailText.text = Global.StringTable.Instance.GetText(22131);
+            CheckWarningDetailText.text = GameData.UITextRepository.Instance.GetText(22131);
 
         // Places the detail text 10 units after the warning text, so it runs after both labels are
         // set.

@@ -61,6 +61,6 @@ public class ShopMagicStonePanel : ShopHeroPanel
 	
 	public void OnClickMagicStoneToolTip()
 	{
-		CommonUIManager.Instance.ShowTooltip( StringTable.Get(22202) );
+		CommonUIManager.Instance.ShowTooltip( GameData.UITextRepository.Instance.GetText(22202) );
 	}
 }

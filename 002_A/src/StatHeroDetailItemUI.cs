@@ -33,12 +33,12 @@ public class StatHeroDetailItemUI : MonoBehaviour
         NGUIService.SetLeagueGradeIcon(this.LeagueIcon, info.LeagueGrade, "NewGameUI", "CBT_Icon");
         // The season string is read as four characters, then two (e.g. "202403" gives "2024" and
         // "03"), so it must be at least six characters long.
-        this.Season.text = StringTableManager.Instance.GetString(30021, info.Season.Substring(0, 4), info.Season.Substring(4, 2));
+        this.Season.text = GameData.UITextRepository.Instance.GetText(30021, info.Season.Substring(0, 4), info.Season.Substring(4, 2));
         NGUIService.SetLeagueGradeText(this.League, info.LeagueGrade);
 
-        this.SetJoin.text = info.TotalSet + StringTableManager.Instance.GetString(30003);
-        this.FirstKill.text = info.FirstKill + StringTableManager.Instance.GetString(30002);
-        this.PentaKill.text = info.FiveKill + StringTableManager.Instance.GetString(30002);
+        this.SetJoin.text = info.TotalSet + GameData.UITextRepository.Instance.GetText(30003);
+        this.FirstKill.text = info.FirstKill + GameData.UITextRepository.Instance.GetText(30002);
+        this.PentaKill.text = info.FiveKill + GameData.UITextRepository.Instance.GetText(30002);
         // Averages divide by TotalSet in float, so a zero set count shows as NaN or infinity
         // rather than throwing.
         this.KillAvg.text = ((float)info.Kill / info.TotalSet).ToString("N2");
@@ -47,7 +47,7 @@ public class StatHeroDetailItemUI : MonoBehaviour
         this.AttackAvg.text = ((float)info.Attack / info.TotalSet).ToString("N0");
         this.DefenceAvg.text = ((float)info.Defence / info.TotalSet).ToString("N0");
         this.HealAvg.text = ((float)info.Heal / info.TotalSet).ToString("N0");
-        this.SkillAvg.text = (((float)info.Skill / info.TotalSet)).ToString("N2") + StringTableManager.Instance.GetString(30002);
+        this.SkillAvg.text = (((float)info.Skill / info.TotalSet)).ToString("N2") + GameData.UITextRepository.Instance.GetText(30002);
     }
 
     public void Init(NetworkHandlerStatHeroDetail.HeroDetailHistoryLastSeasonInfo info)
@@ -58,20 +58,20 @@ public class StatHeroDetailItemUI : MonoBehaviour
         {
             NGUIService.SetLeagueGradeIcon(this.LeagueIcon, info.FirstJoinLeague, "NewGameUI", "CBT_Icon");
             // For past seasons, the league shown is the first one joined, not the latest.
-            this.Season.text = StringTableManager.Instance.GetString(30018, info.TotalSeason.ToString());
+            this.Season.text = GameData.UITextRepository.Instance.GetText(30018, info.TotalSeason.ToString());
 
             LeagueGradeCSV leagueGradeCSV;
             TableManager.Instance.TryGetLeagueGradeCSV(info.FirstJoinLeague, out leagueGradeCSV);
-            this.League.text = StringTableManager.Instance.GetString(30022, leagueGradeCSV == null ? "Unknown" : leagueGradeCSV.league_name);
+            this.League.text = GameData.UITextRepository.Instance.GetText(30022, leagueGradeCSV == null ? "Unknown" : leagueGradeCSV.league_name);
             // Per-season figures divide by TotalSeason; e.g. 150 sets over 2 seasons shows "75.0".
-            this.SetJoin.text = ((float)info.TotalSet / info.TotalSeason).ToString("N1") + StringTableManager.Instance.GetString(30003);
-            this.FirstKill.text = ((float)info.FirstKill / info.TotalSeason).ToString("N1") + StringTableManager.Instance.GetString(30002);
-            this.PentaKill.text = ((float)info.FiveKill / info.TotalSeason).ToString("N1") + StringTableManager.Instance.GetString(30002);
+            this.SetJoin.text = ((float)info.TotalSet / info.TotalSeason).ToString("N1") + GameData.UITextRepository.Instance.GetText(30003);
+            this.FirstKill.text = ((float)info.FirstKill / info.TotalSeason).ToString("N1") + GameData.UITextRepository.Instance.GetText(30002);
+            this.PentaKill.text = ((float)info.FiveKill / info.TotalSeason).ToString("N1") + GameData.UITextRepository.Instance.GetText(30002);
             this.KillAvg.text = ((float)info.Kill / info.TotalSet).ToString("N2");
             this.AttackAvg.text = ((float)info.Attack / info.TotalSet).ToString("N0");
             this.DefenceAvg.text = ((float)info.Defence / info.TotalSet).ToString("N0");
             this.HealAvg.text = ((float)info.Heal / info.TotalSet).ToString("N0");
-            this.SkillAvg.text = (((float)info.Skill / info.TotalSet)).ToString("N2") + StringTableManager.Instance.GetString(30002);
+            this.SkillAvg.text = (((float)info.Skill / info.TotalSet)).ToString("N2") + GameData.UITextRepository.Instance.GetText(30002);
         }
         else
         {

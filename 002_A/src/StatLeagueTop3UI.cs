@@ -31,7 +31,7 @@ public class StatLeagueTop3UI : MonoBehaviour
 
     public void Init(List<GamePlayerHistory.TopInfo> infoList, int type, int unitTextId, bool shortenNumber)
     {
-        this.StatisticsName.text = StringTableManager.Instance.GetString(GlobalConstants.LeagueStatisticsFieldNameId[type]);
+        this.StatisticsName.text = GameData.UITextRepository.Instance.GetText(GlobalConstants.LeagueStatisticsFieldNameId[type]);
         // mType is stored 1-based so that 0 means not initialised; OnClickStatCategory depends on
         // this.
         this.mType = type + 1;
@@ -123,7 +123,7 @@ public class StatLeagueTop3UI : MonoBehaviour
             // Removes the trailing comma; e.g. ranks 1 and 3 give "1,3".
             rankString = rankString.Substring(0, rankString.Length - 1);
 
-            this.RewardTitle.text = StringTableManager.Instance.GetString(30042, StringTableManager.Instance.GetString(GlobalConstants.LeagueStatisticsFieldNameId[type]), rankString);
+            this.RewardTitle.text = GameData.UITextRepository.Instance.GetText(30042, GameData.UITextRepository.Instance.GetText(GlobalConstants.LeagueStatisticsFieldNameId[type]), rankString);
             this.RewardUI.Init(this.rewardList);
         }
         else

@@ -79,7 +79,7 @@ public class StatLeagueTop3UnitUI : MonoBehaviour
             // in a string-table format; e.g. 2,500,000,000 becomes the number 2,500,000 in that
             // format.
             if(shortenNumber && info.value >= 1000000000)
-                this.StatValue.text = StringTableManager.Instance.GetString(30005, GameDataUtility.GetNumberString(info.value / 1000));
+                this.StatValue.text = GameData.UITextRepository.Instance.GetText(30005, GameDataUtility.GetNumberString(info.value / 1000));
             else
                 this.StatValue.text = GameDataUtility.GetNumberString(info.value);
 
@@ -91,7 +91,7 @@ public class StatLeagueTop3UnitUI : MonoBehaviour
                 this.StatValue.text += " ";
                 Vector3 originalLocalPos = this.StatText.transform.localPosition;
                 this.StatText.transform.localPosition = new Vector3(this.StatValue.transform.localPosition.x + (float)this.StatValue.width, originalLocalPos.y, originalLocalPos.z);
-                this.StatText.text = StringTableManager.Instance.GetString(unitTextId);
+                this.StatText.text = GameData.UITextRepository.Instance.GetText(unitTextId);
             }
             else
                 this.StatText.text = string.Empty;
@@ -104,7 +104,7 @@ public class StatLeagueTop3UnitUI : MonoBehaviour
     {
         if(this.Rank)
         {
-            this.Rank.text = StringTableManager.Instance.GetString(30001, rank.ToString());
+            this.Rank.text = GameData.UITextRepository.Instance.GetText(30001, rank.ToString());
         }
         this.Init(info, unitTextId, shortenNumber);
     }

@@ -114,7 +114,7 @@ public class StatLeagueTopPopup : PanelBase
         if(this.Title)
         {
             if(type < GlobalConstants.LeagueStatisticsFieldNameId.Length)
-                this.Title.text = string.Format(StringTableManager.Instance.GetString(30068), StringTableManager.Instance.GetString(GlobalConstants.LeagueStatisticsFieldNameId[type]), (this.TotalPageCount * this.ListCount));
+                this.Title.text = string.Format(GameData.UITextRepository.Instance.GetText(30068), GameData.UITextRepository.Instance.GetText(GlobalConstants.LeagueStatisticsFieldNameId[type]), (this.TotalPageCount * this.ListCount));
             else
                 this.Title.text = string.Empty;
         }
@@ -122,7 +122,7 @@ public class StatLeagueTopPopup : PanelBase
         if(this.TitleDesc)
         {
             if(type < GlobalConstants.LeagueStatisticsFieldTextId.Length)
-                this.TitleDesc.text = StringTableManager.Instance.GetString(GlobalConstants.LeagueStatisticsFieldTextId[type]);
+                this.TitleDesc.text = GameData.UITextRepository.Instance.GetText(GlobalConstants.LeagueStatisticsFieldTextId[type]);
             else
                 this.TitleDesc.text = string.Empty;
         }

@@ -71,9 +71,9 @@ public partial class TargetingSettingPopup : PanelBase
         ParentScene = parent;
 
         TitleStringList.Clear();
-        TitleStringList.Add(LocalizationManager.Instance.GetLogTextByKey(90201));
-        TitleStringList.Add(LocalizationManager.Instance.GetLogTextByKey(90202));
-        TitleStringList.Add(LocalizationManager.Instance.GetLogTextByKey(90203));
+        TitleStringList.Add(GameData.UITextRepository.Instance.GetText(90201));
+        TitleStringList.Add(GameData.UITextRepository.Instance.GetText(90202));
+        TitleStringList.Add(GameData.UITextRepository.Instance.GetText(90203));
     }
 
 	protected override void OnEnable()

@@ -109,7 +109,7 @@ public class TeamStatCategory : MonoBehaviour
 		if (isSkill) 
 		{
 			// "N0" formats with group separators and no decimals.
-			ret = string.Format("/ {0}{1}", StringTable.GetString(17030), current.ToString("N0"));
+			ret = string.Format("/ {0}{1}", GameData.UITextRepository.Instance.GetText(17030), current.ToString("N0"));
 		}
 		else
 		{

@@ -154,7 +154,7 @@ public class TodayLegendaryPanel : PanelBase {
 		if (evTask != null)
 		{
 			System.DateTime t = evTask.EndLocalTime;
-			EndTime.text = string.Format(StringTable.GetString(22103), t.ToString(StringTable.GetString(22104), DSLocaleManager.Instance.GetCultureInfo()));
+			EndTime.text = string.Format(GameData.UITextRepository.Instance.GetText(22103), t.ToString(GameData.UITextRepository.Instance.GetText(22104), DSLocaleManager.Instance.GetCultureInfo()));
 		}
 		else
 		{

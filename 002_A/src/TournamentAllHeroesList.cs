@@ -258,7 +258,7 @@ public partial class TournamentAllHeroesList : MonoBehaviour
             // Three or more bans already used blocks any further selection, shown as a tooltip.
             if (myTeamInfo.BanCount >= 3)
             {
-                CommonUIManager.Instance.ShowTooltip(Localization.Get(10806));
+                CommonUIManager.Instance.ShowTooltip(GameData.UITextRepository.Instance.GetText(10806));
                 return;
             }
 
@@ -268,7 +268,7 @@ public partial class TournamentAllHeroesList : MonoBehaviour
 			int banableHeroCount = OpponentHeroList.Count - 4 - 5;
             if( banableHeroCount < 0 )
             {
-                CommonUIManager.Instance.ShowTooltip(Localization.Get(10805));
+                CommonUIManager.Instance.ShowTooltip(GameData.UITextRepository.Instance.GetText(10805));
                 return;
             }
 

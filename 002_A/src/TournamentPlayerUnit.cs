@@ -102,7 +102,7 @@ public class TournamentPlayerUnit : MonoBehaviour
                 PlayerName.text = playerInfo.TEAM_NAME;
                 if (PlayerRank != null)
                 {
-                    PlayerRank.text = Localization.Get(10826, playerInfo.Idx.ToString());
+                    PlayerRank.text = GameData.UITextRepository.Instance.GetText(10826, playerInfo.Idx.ToString());
                 }
 
                 if (TeamPower.IsNotNull())

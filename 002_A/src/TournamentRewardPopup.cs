@@ -34,10 +34,10 @@ public class TournamentRewardPopup : PanelBase
         try
         {
             LeagueGradeCSV leagueCsv = LeagueGradeCSVDao.Instance.FindLeagueGrade(GamePlayer.Instance.LeagueComponent.currentGrade);
-            Title.text = Localization.Get(10802, leagueCsv.league_name);
+            Title.text = GameData.UITextRepository.Instance.GetText(10802, leagueCsv.league_name);
             NGUIService.SetLeagueGradeIcon(LeagueIcon, GamePlayer.Instance.LeagueComponent.currentGrade, "NewGameUI", "CBT_Icon");
             NGUIService.SetLeagueGradeText(LeagueName, GamePlayer.Instance.LeagueComponent.currentGrade, "{0}");
-            LeagueName.text = Localization.Get(30022, LeagueName.text);
+            LeagueName.text = GameData.UITextRepository.Instance.GetText(30022, LeagueName.text);
 
             List<TournamentRewardCsvExt> list = TournamentRewardCsvDao.Instance.FindRewardList(GamePlayer.Instance.LeagueComponent.currentGrade);
             if (RewardList.Count < list.Count)
@@ -70,7 +70,7 @@ public class TournamentRewardPopup : PanelBase
             RewardGrid.Reposition();
             ScrollView.ResetPosition();
 
-            InformationText.text = Localization.Get(10814);
+            InformationText.text = GameData.UITextRepository.Instance.GetText(10814);
             // Needs at least two align widgets.
             NGUIService.AlignObjectsPositionWidth(0, 0, InformationTextAlignObjects[0], InformationTextAlignObjects[1]);
 

@@ -848,7 +848,7 @@ public class TutorialManager
         // %name% in the dialogue text is replaced with the player's name.
         strText = strText.Replace("%name%", GamePlayer.Instance.PlayerName);
         CommonUIManager.Instance.ShowNPCTalk(strText, idNPC, npc_leftside, npc_clear, delay, bRemoveScreen, false, idNPCBack,
-                                             (this.currentId >= 10000) ? TextDataManager.Instance.GetText(100000) : string.Empty, subType, sound);
+                                             (this.currentId >= 10000) ? GameData.UITextRepository.Instance.GetText(100000) : string.Empty, subType, sound);
     }
 
     /// <summary>

@@ -120,7 +120,7 @@ public class UnitAreaList : MonoBehaviour
 		// 0/0.
 		if (num == num2)
 		{
-			this.StarCount.text = StringTableManager.Instance.GetString(10209);
+			this.StarCount.text = GameData.UITextRepository.Instance.GetText(10209);
 			this.StarCount.gradientTop = this.StarCountTopColor_Complete;
 			this.StarCount.gradientBottom = this.StarCountBottomColor_Complete;
 			this.StarCount.effectColor = this.StarCountOutline_Complete;

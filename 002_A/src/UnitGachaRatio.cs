@@ -54,7 +54,7 @@ public class UnitGachaRatio : MonoBehaviour
     {
 		if (csv == null)	return;
 
-        GradeLabel.text = StringTable.Format(22213, csv.Grade.ToString());
+        GradeLabel.text = GameData.UITextRepository.Instance.GetText(22213, csv.Grade.ToString());
         // Grade is 1-based, so grade 1 reads GradeColor[0]; a grade of 0 or one past the table's
         // length would throw.
         GradeLabel.color = GlobalConstants.GradeColor[csv.Grade-1];

@@ -62,9 +62,9 @@ public class UnitIAPBase : MonoBehaviour
         
         // The labels are still filled when the banner is hidden.
         EventTitleLabel.text = table.EventTitle;
-        EventTimeLabel.text = string.Format(Global.StringTable.Instance.GetText( 22121),
-                                            table.EventStart.ToString(Global.StringTable.Instance.GetText( 22122)),
-                                            table.EventEnd.ToString(Global.StringTable.Instance.GetText( 22122)));
+        EventTimeLabel.text = string.Format(GameData.UITextRepository.Instance.GetText( 22121),
+                                            table.EventStart.ToString(GameData.UITextRepository.Instance.GetText( 22122)),
+                                            table.EventEnd.ToString(GameData.UITextRepository.Instance.GetText( 22122)));
     }
 
     /// <summary>

@@ -25,19 +25,19 @@ public class UnitIAPList : UnitIAPBase
     private void SetBonus(IAPInformationTable table)
     {
         this.BonusObject.SetActive(table.BonusAmount > 0);
-        this.BonusAmountLabel.text = string.Format("+ {0}", Global.StringTable.Instance.GetText(22120, table.BonusAmount.ToString("N0")));
+        this.BonusAmountLabel.text = string.Format("+ {0}", GameData.UITextRepository.Instance.GetText(22120, table.BonusAmount.ToString("N0")));
     }
 
     private void SetAmountLabel(IAPInformationTable table)
     {
         if (GoodsAmountLabel)
-            GoodsAmountLabel.text = (table.Goods.Amount > 0) ? Global.StringTable.Instance.GetText(22120, table.Goods.Amount.ToString("N0")) : string.Empty;
+            GoodsAmountLabel.text = (table.Goods.Amount > 0) ? GameData.UITextRepository.Instance.GetText(22120, table.Goods.Amount.ToString("N0")) : string.Empty;
 
         if (table.BonusAmount > 0)
         {
             // Goods.Amount already includes the bonus, so the struck-through pre-bonus amount is
             // total minus bonus, e.g. 6600 − 600 = 6000.
-            BeforeAmountLabel.text = string.Format("[s]{0}[-]", Global.StringTable.Instance.GetText(22120, (table.Goods.Amount - table.BonusAmount).ToString("N0")));
+            BeforeAmountLabel.text = string.Format("[s]{0}[-]", GameData.UITextRepository.Instance.GetText(22120, (table.Goods.Amount - table.BonusAmount).ToString("N0")));
         }
         else
         {

@@ -109,12 +109,12 @@ public class UnitIAPPackageList : UnitIAPBase
             case IAPInformationTable.IAPRepeatType.Week: RepeatTextID = 22126; break;
             case IAPInformationTable.IAPRepeatType.Month: RepeatTextID = 22127; break;
         }
-		RepeatLabel.text = String.Format(StringTable.Get(RepeatTextID), table.RepeatCount);
+		RepeatLabel.text = String.Format(GameData.UITextRepository.Instance.GetText(RepeatTextID), table.RepeatCount);
 
         RepeatCountCompleted.SetActive((table.RepeatType != IAPInformationTable.IAPRepeatType.None)
             && table.RepeatCount <= GamePlayer.Instance.ShopComponent.GetGroupPurchasedCountByProductID(ProductId));
 
-        RepeatCountCompletedLabel.text = StringTable.Get(22128);
+        RepeatCountCompletedLabel.text = GameData.UITextRepository.Instance.GetText(22128);
 
         // Packages without a repeat limit always show the button; limited ones show it only while
         // they can be bought.

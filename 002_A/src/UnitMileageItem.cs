@@ -88,7 +88,7 @@ public class UnitMileageItem : MonoBehaviour {
 			return;
 		}
 		// A count of zero or less leaves the label empty.
-		MileageLabel.text = mileageCount > 0 ? string.Format(DragonDefender.StringTable.GetString(22102), mileageCount) : string.Empty;
+		MileageLabel.text = mileageCount > 0 ? string.Format(GameData.UITextRepository.Instance.GetText(22102), mileageCount) : string.Empty;
 	}
 
 	private void SetAcquired(bool isReceived)

@@ -110,7 +110,7 @@ public class UnitRaidRankReward : MonoBehaviour {
             return;
 
         // Bounds are shown as whole percents, e.g. 0.1 and 0.25 become "10%" and "25%".
-        RangeLabel.text = string.Format(TextUtility.Text(RangeTextStringId), rewardTable.RangeMin.ToString("P0"), rewardTable.RangeMax.ToString("P0"));
+        RangeLabel.text = string.Format(GameData.UITextRepository.Instance.GetText(RangeTextStringId), rewardTable.RangeMin.ToString("P0"), rewardTable.RangeMax.ToString("P0"));
     }
 
     private void SetRewardList(RaidRewardTable rewardTable)

@@ -73,8 +73,8 @@ public class UnitShopList : MonoBehaviour
         {
             buttonUiTableKey = 22010;
         }
-        ButtonName.text = Language.Get(buttonUiTableKey);
-        ButtonName_Dis.text = Language.Get(buttonUiTableKey);
+        ButtonName.text = GameData.UITextRepository.Instance.GetText(buttonUiTableKey);
+        ButtonName_Dis.text = GameData.UITextRepository.Instance.GetText(buttonUiTableKey);
 
         // 제한 세팅
         bool bShopRestrictionOk = RestrictionUI.Init(ShopTable);
@@ -247,8 +247,8 @@ public class UnitShopList : MonoBehaviour
 
         // 동일
         int buttonUiTableKey = 22010;
-        ButtonName.text = Language.Get(buttonUiTableKey);
-        ButtonName_Dis.text = Language.Get(buttonUiTableKey);
+        ButtonName.text = GameData.UITextRepository.Instance.GetText(buttonUiTableKey);
+        ButtonName_Dis.text = GameData.UITextRepository.Instance.GetText(buttonUiTableKey);
 
         // 이름 세팅
         SetName(GachaTable.Name);

@@ -99,7 +99,7 @@ public class UnitShopList_Restriction : MonoBehaviour
         {
             // The label text is set even when the panel is being hidden. IsShopItemHero keeps its
             // value from the last Init with a table.
-            NoRestrictionLabel.text = (IsShopItemHero) ? Language.Get(22012) : Language.Get(22013);
+            NoRestrictionLabel.text = (IsShopItemHero) ? GameData.UITextRepository.Instance.GetText(22012) : GameData.UITextRepository.Instance.GetText(22013);
         }
     }
 }

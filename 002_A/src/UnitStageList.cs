@@ -79,7 +79,7 @@ public class UnitStageList : MonoBehaviour
 			{
 				for (int j = 0; j < this.TeamNameList.Length; j++)
 				{
-					this.TeamNameList[j].text = StringTableManager.Instance.GetString(pVEStageTable.team_name_id);
+					this.TeamNameList[j].text = GameData.UITextRepository.Instance.GetText(pVEStageTable.team_name_id);
 				}
 			}
 			// Remaining plays equal maxPlayCount minus the recorded PlayCount. For example, 5

@@ -45,6 +45,21 @@ namespace GameData
 			}
 		}
 
+		/// <summary>
+		/// The UI text with this id, its {0}, {1}… filled with args. An id with no row gives the
+		/// placeholder that DefaultLocaleText builds.
+		/// </summary>
+		public string GetText(int textId, params object[] args)
+		{
+			UITextCSV csv;
+			OnTheFly(textId);
+			if (!dataTable.TryGetValue(textId, out csv))
+				return DefaultLocaleText(new UITextCSV { TextId = textId }, "Contents");
+			if (args == null || args.Length == 0)
+				return csv.Contents;
+			return string.Format(csv.Contents, args);
+		}
+
 		public static UITextRepository Instance
 		{
 			get {
