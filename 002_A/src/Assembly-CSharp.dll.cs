@@ -1,6 +1,5 @@
 using Assets.GameClient.Script.Base;
 using Network;
-using Protocol;
 using System;
 using System.Collections.Generic;
 using System.Net.Sockets;

@@ -1,63 +1,6 @@
 using System.Collections.Generic;
 using VALMEBEX.GameLogic.Data;
 
-/// <summary>
-/// Enchant limits for one enchant type, keyed by enchant step 1 through 25.
-/// </summary>
-public class EnchantTable
-{
-	public int EnchantTypeId { get; set; }
-	/// <summary>
-	/// Always holds exactly 25 entries once built by Translate; a missing column reads as 0 rather
-	/// than an absent key.
-	/// </summary>
-	public Dictionary<int, int> MaxTable { get; set; }
-
-	public EnchantTable()
-	{
-		MaxTable = new Dictionary<int, int>();
-	}
-}
-
-/// <summary>
-/// Flat database row; each EnchantN column becomes MaxTable[N].
-/// </summary>
-public class EnchantTableCSV : ISQLiteData<int>
-{
-	[SQLite4Unity3d.PrimaryKey]
-	public int EnchantTypeId { get; set; }
-	public int Enchant1 { get; set; }
-	public int Enchant2 { get; set; }
-	public int Enchant3 { get; set; }
-	public int Enchant4 { get; set; }
-	public int Enchant5 { get; set; }
-	public int Enchant6 { get; set; }
-	public int Enchant7 { get; set; }
-	public int Enchant8 { get; set; }
-	public int Enchant9 { get; set; }
-	public int Enchant10 { get; set; }
-	public int Enchant11 { get; set; }
-	public int Enchant12 { get; set; }
-	public int Enchant13 { get; set; }
-	public int Enchant14 { get; set; }
-	public int Enchant15 { get; set; }
-	public int Enchant16 { get; set; }
-	public int Enchant17 { get; set; }
-	public int Enchant18 { get; set; }
-	public int Enchant19 { get; set; }
-	public int Enchant20 { get; set; }
-	public int Enchant21 { get; set; }
-	public int Enchant22 { get; set; }
-	public int Enchant23 { get; set; }
-	public int Enchant24 { get; set; }
-	public int Enchant25 { get; set; }
-
-	[SQLite4Unity3d.Ignore]
-	public int PrimaryKey { get { return EnchantTypeId; } }
-	[SQLite4Unity3d.Ignore]
-	public bool IsValid { get { return !(EnchantTypeId == 0); } }
-}
-
 public class EnchantTableSQLiteRepository : SQLiteRepository<int, EnchantTableCSV, EnchantTable>
 {
 	private EnchantTableSQLiteRepository() {}

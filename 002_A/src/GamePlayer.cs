@@ -657,7 +657,7 @@ public partial class GamePlayer
         SyncFormationBuff(root.Data.TeamList);
 	}
 
-	public void SyncUserInfo(string protocolName, UserInfo userInfo, bool trackForTapjoy = false)
+	public void SyncUserInfo(string protocolName, TcpJson.UserInfo userInfo, bool trackForTapjoy = false)
 	{
         if (userInfo == null)
             return;

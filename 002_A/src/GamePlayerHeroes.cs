@@ -228,7 +228,7 @@ public class GamePlayerHeroes
 		{
 			RuneSetting rune = null;
 			if (playerHero.TryGetRune(i, out rune))
-				setting.RuneTable.Add((RuneSlot)i, rune);
+				setting.RuneTable.Add((VALMEBEX.GameLogic.Items.RuneSlot)i, rune);
 		}
 
 		return setting;

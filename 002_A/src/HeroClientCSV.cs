@@ -49,9 +49,9 @@ public class HeroClientCSV : LocaleCSVData, ISQLiteData<int>
 	public bool IsValid { get { return !(HeroId == 0); } }
 }
 
-public class HeroDataRepository : LocaleCSVRepository<int, HeroClientCSV>
+public class HeroClientCSVRepository : LocaleCSVRepository<int, HeroClientCSV>
 {
-	private HeroDataRepository() { }
+	private HeroClientCSVRepository() { }
 
 	public ICollection<HeroClientCSV> HeroItems
 	{
@@ -73,7 +73,7 @@ public class HeroDataRepository : LocaleCSVRepository<int, HeroClientCSV>
 		}
 	}
 
-	public static HeroDataRepository Instance { get { return Nested.instance; } }
+	public static HeroClientCSVRepository Instance { get { return Nested.instance; } }
 
 	/// <summary>
 	/// Selects the locale row by HeroId; empty for other row types.
@@ -98,6 +98,6 @@ public class HeroDataRepository : LocaleCSVRepository<int, HeroClientCSV>
 	private class Nested
 	{
 		static Nested() { }
-		static internal readonly HeroDataRepository instance = new HeroDataRepository();
+		static internal readonly HeroClientCSVRepository instance = new HeroClientCSVRepository();
 	}
 }

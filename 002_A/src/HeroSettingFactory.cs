@@ -55,7 +55,7 @@ internal static class HeroSettingFactory
 				RuneStatData value = runeData.Value;
 				RuneSetting value2 = new RuneSetting(info.HeroId, key, (VALMEBEX.GameLogic.Items.ItemStatType)value.statType, value.value, RuneGrade.None);
 				// Add throws on a duplicate slot, so RuneTable must not already hold these slots.
-				heroSetting.RuneTable.Add((RuneSlot)key, value2);
+				heroSetting.RuneTable.Add((VALMEBEX.GameLogic.Items.RuneSlot)key, value2);
 			}
 		}
 		else
@@ -89,7 +89,7 @@ internal static class HeroSettingFactory
 				if (runeCsv != null)
 				{
 					RuneSetting value3 = new RuneSetting(info.HeroId, list[i], (VALMEBEX.GameLogic.Items.ItemStatType)runeCsv.Stat, runeInfo.RuneStatValue, (RuneGrade)runeInfo.RuneGrade);
-					heroSetting.RuneTable.Add((RuneSlot)(i + 1), value3);
+					heroSetting.RuneTable.Add((VALMEBEX.GameLogic.Items.RuneSlot)(i + 1), value3);
 				}
 			}
 		}

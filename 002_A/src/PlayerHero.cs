@@ -670,14 +670,14 @@ public partial class PlayerHero
 
         var data = new BattleRune(HeroId, runeIndex, (ItemStatType)runeCsv.Stat, runeInfo.RuneStatValue, (RuneGrade)runeCsv.RuneGrade);
 
-        heroLogic.EquipRune((RuneSlot)runeSlot, data);
+        heroLogic.EquipRune((VALMEBEX.GameLogic.Items.RuneSlot)runeSlot, data);
 
         OnPropertyChanged();
     }
 
     public void UnequipRune(int runeSlot)
     {
-        var slot = (RuneSlot)runeSlot;
+        var slot = (VALMEBEX.GameLogic.Items.RuneSlot)runeSlot;
 
         heroLogic.UnequipRune(slot);
 
@@ -692,7 +692,7 @@ public partial class PlayerHero
     {
         var slot = heroLogic.FindRuneSlotBy(runeIndex);
 
-        if (slot != RuneSlot.PassiveSlotNone)
+        if (slot != VALMEBEX.GameLogic.Items.RuneSlot.PassiveSlotNone)
         {
             EquipRune((int)slot, runeIndex);
         }
@@ -700,7 +700,7 @@ public partial class PlayerHero
 
     public bool TryGetRune(int runeSlot, out BattleRune rune)
     {
-        var slot = (RuneSlot)runeSlot;
+        var slot = (VALMEBEX.GameLogic.Items.RuneSlot)runeSlot;
 
         return heroLogic.TryGetRune(slot, out rune);
     }

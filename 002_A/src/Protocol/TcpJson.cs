@@ -1,4 +1,4 @@
-namespace Protocol {
+namespace TcpJson {
     /// <summary>
     /// Hero state in the login reply. The constructor assigns nothing, so both collections stay
     /// null until they are set.
