@@ -73,7 +73,7 @@ public class ArenaTeamInfoUI : MonoBehaviour
         Name.text = GamePlayer.Instance.PlayerName;
         TeamPower.text = GamePlayer.Instance.ArenaComponent.TotalTeamPower.ToString("N0");
         ProfileThumb.SetMyThumb();
-        Rank.text = GamePlayer.Instance.ArenaComponent.MyArenaInfo != null ? StrParser.ParseDecText(10542, "현재{0}위", GamePlayer.Instance.ArenaComponent.MyArenaInfo.ArenaRank.ToString("N0")) : string.Empty;
+        Rank.text = GamePlayer.Instance.ArenaComponent.MyArenaInfo != null ? GameData.UITextRepository.Instance.GetText(10542, GamePlayer.Instance.ArenaComponent.MyArenaInfo.ArenaRank.ToString("N0")) : string.Empty;
 
         SetMyArenaTeamList();
 
@@ -108,7 +108,7 @@ public class ArenaTeamInfoUI : MonoBehaviour
     public void Init(ArenaInfoValue teamInfo)
     {
         Name.text = teamInfo.UserName;
-        Rank.text = StrParser.ParseDecText(10603, "{0}위", teamInfo.ArenaRank.ToString());
+        Rank.text = GameData.UITextRepository.Instance.GetText(10603, teamInfo.ArenaRank.ToString());
         // An empty image URL falls back to the hero-based thumbnail.
         if (string.IsNullOrEmpty(teamInfo.ProfileImageURL))
         {

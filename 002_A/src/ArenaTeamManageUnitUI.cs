@@ -122,7 +122,7 @@ public class ArenaTeamManageUnitUI : MonoBehaviour
         Graph.SetActive(currentView == CurrentView.Graph);
 
         InitSquad();
-        TeamName.text = StrParser.ParseDecText(90018, "{0} {1}", StrParser.ParseDecText(90008, "{0}팀", teamNo.ToString()));
+        TeamName.text = GameData.UITextRepository.Instance.GetText(90018, GameData.UITextRepository.Instance.GetText(90008, teamNo.ToString()));
 
         if (TeamPower)
         {

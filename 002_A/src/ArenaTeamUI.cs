@@ -138,7 +138,7 @@ public class ArenaTeamUI : MonoBehaviour
 
     private void SetTeamName(int teamIndex)
     {
-        TeamName.text = StrParser.ParseDecText(90008, "{0}팀", teamIndex.ToString());
+        TeamName.text = GameData.UITextRepository.Instance.GetText(90008, teamIndex.ToString());
     }
 
     /// <summary>

@@ -68,7 +68,7 @@ public class BannedHeroPopup : PanelBase
 				}
 			}
 
-			Info.Init(0, 0, GameDB.TranslationData.Instance.GetTooltipTranslation(10834), false);
+			Info.Init(0, 0, GameData.UITextRepository.Instance.GetText(10834), false);
 		}
 		catch
 		{

@@ -140,7 +140,7 @@ public class BattlePVEUIComponent : BattleUIComponent {
 			// The remaining count is shown as 11 minus the repeats done, so a RepeatCount of 1
 			// displays 10.
 			int repeatCount = 11 - GamePlayer.Instance.PVEComponent.RepeatCount;
-			StageRepeatRemainCount.text = A.gh.eyx.bct(10230, new string[] { repeatCount.ToString() });
+			StageRepeatRemainCount.text = GameData.UITextRepository.Instance.GetText(10230, new string[] { repeatCount.ToString() });
 		}
         
         // Cooldown overlay starts hidden and the button effect shown, matching the "available"

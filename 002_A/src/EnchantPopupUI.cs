@@ -237,8 +237,8 @@ public class EnchantPopupUI : ItemListComponent
 
 		// 재료 초기화
 		SelectedMaterialIndex.Clear();
-		EnchantInfo1.text = A.gh.eyx.bct(10031);
-		EnchantInfo2.text = A.gh.eyx.bct(10032);
+		EnchantInfo1.text = GameData.UITextRepository.Instance.GetText(10031);
+		EnchantInfo2.text = GameData.UITextRepository.Instance.GetText(10032);
 
 		if (BaseItemIcon == null)
 		{
@@ -429,7 +429,7 @@ public class EnchantPopupUI : ItemListComponent
 
 		if (estimatedEnchantCount == item.EnchantCountMax + limitBreakCount)
 		{
-			EnchantPercent.text = A.gh.eyx.bct(10302);
+			EnchantPercent.text = GameData.UITextRepository.Instance.GetText(10302);
 		}
 		else
 		{
@@ -441,7 +441,7 @@ public class EnchantPopupUI : ItemListComponent
 
 		if (additionalXP == 0 && forceUpdate == false)
 		{
-			EnchantCount.text = string.Format(A.gh.eyx.bct(12048), item.EnchantCount.ToString(), (item.EnchantCountMax + limitBreakCount).ToString());
+			EnchantCount.text = string.Format(GameData.UITextRepository.Instance.GetText(12048), item.EnchantCount.ToString(), (item.EnchantCountMax + limitBreakCount).ToString());
 			currentEstimatedEnchantCount = estimatedEnchantCount;
 		}
         else
@@ -461,7 +461,7 @@ public class EnchantPopupUI : ItemListComponent
 				currentEstimatedEnchantCount--;
 			}
 
-			EnchantCount.text = string.Format(A.gh.eyx.bct(12048), currentEstimatedEnchantCount.ToString(), (item.EnchantCountMax + limitBreakCount).ToString());
+			EnchantCount.text = string.Format(GameData.UITextRepository.Instance.GetText(12048), currentEstimatedEnchantCount.ToString(), (item.EnchantCountMax + limitBreakCount).ToString());
         }
 
 		float oldValue = EnchantGauge.value;
@@ -698,7 +698,7 @@ public class EnchantPopupUI : ItemListComponent
     {
 		currentEstimatedEnchantCount = previousEnchantCount;
         int maxEnchantCount = currentMaxEnchantCount + GetLimitBreakCount();
-		EnchantCount.text = string.Format(A.gh.eyx.bct(12048), currentEstimatedEnchantCount.ToString(), (maxEnchantCount).ToString());
+		EnchantCount.text = string.Format(GameData.UITextRepository.Instance.GetText(12048), currentEstimatedEnchantCount.ToString(), (maxEnchantCount).ToString());
     }
 
     public void OnEstimatedEnchantCountLabelLoopUp()
@@ -708,7 +708,7 @@ public class EnchantPopupUI : ItemListComponent
             currentEstimatedEnchantCount = (int)currentMaxEnchantCount;
 
         int maxEnchantCount = currentMaxEnchantCount + GetLimitBreakCount();
-        EnchantCount.text = string.Format(A.gh.eyx.bct(12048), currentEstimatedEnchantCount.ToString(), (maxEnchantCount).ToString());
+        EnchantCount.text = string.Format(GameData.UITextRepository.Instance.GetText(12048), currentEstimatedEnchantCount.ToString(), (maxEnchantCount).ToString());
     }
 
     public void OnEstimatedEnchantCountLabelLoopDown()
@@ -721,7 +721,7 @@ public class EnchantPopupUI : ItemListComponent
 		}
 
 		int maxEnchantCount = currentMaxEnchantCount + GetLimitBreakCount();
-		EnchantCount.text = string.Format(A.gh.eyx.bct(12048), currentEstimatedEnchantCount.ToString(), (maxEnchantCount).ToString());
+		EnchantCount.text = string.Format(GameData.UITextRepository.Instance.GetText(12048), currentEstimatedEnchantCount.ToString(), (maxEnchantCount).ToString());
     }
 
 	public void OnClickSelectedMaterial()

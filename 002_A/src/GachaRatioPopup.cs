@@ -41,10 +41,10 @@ public class GachaRatioPopup : PanelBase
         RefreshList();
 
         NormalDisplay.SetActive(false == IsOnTodayLegend);
-        NormalInfo.text = TableManager.Instance.GetBaseString(22210);
+        NormalInfo.text = GameData.UITextRepository.Instance.GetText(22210);
         TodayLegendDispay.SetActive(IsOnTodayLegend);
-        TodayLegendInfoUp.text = TableManager.Instance.GetBaseString(22211);
-        TodayLegendInfoDown.text = TableManager.Instance.GetBaseString(22212);
+        TodayLegendInfoUp.text = GameData.UITextRepository.Instance.GetText(22211);
+        TodayLegendInfoDown.text = GameData.UITextRepository.Instance.GetText(22212);
     }
 
     private void CheckTodayLegend(string kind)

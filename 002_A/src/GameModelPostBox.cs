@@ -111,7 +111,7 @@ public class Mail
 		if(TitleWordId!=0)
 		{
 			string retText = string.Empty;
-			retText = ReplaceMailStrings( DataManager.DataManagerText.instance.GetTextMessage(TitleWordId));
+			retText = ReplaceMailStrings( GameData.UITextRepository.Instance.GetText(TitleWordId));
 			return retText;
 		}
 		else
@@ -125,7 +125,7 @@ public class Mail
 		if(CommentWordId!=0)
 		{
 			string retText = string.Empty;
-			retText = ReplaceMailStrings( DataManager.DataManagerText.instance.GetTextMessage(CommentWordId) );
+			retText = ReplaceMailStrings( GameData.UITextRepository.Instance.GetText(CommentWordId) );
 			return retText;
 		}
 		else
@@ -239,7 +239,7 @@ public class Mail
 				}
 
 
-				string replaceText = DataManager.DataManagerText.instance.GetTextMessage(replaceWordId);
+				string replaceText = GameData.UITextRepository.Instance.GetText(replaceWordId);
 
 
 				// A single-item template takes only {0}; multi-item templates also take {1}, the
@@ -278,7 +278,7 @@ public class Mail
 		//유통기한 글자
 		if (DeleteTime == 0)
 		{
-			return string.Format("{0} {1}", DataManager.DataManagerText.instance.GetTextMessage(14000), DataManager.DataManagerText.instance.GetTextMessage(14001));
+			return string.Format("{0} {1}", GameData.UITextRepository.Instance.GetText(14000), GameData.UITextRepository.Instance.GetText(14001));
 		}
 		DateTime deleteTime = VALMEBEX.GameLogic.Services.TimeService.UnixTimeStampToServerTime((int)DeleteTime);
 		TimeSpan leftTime = deleteTime - GamePlayer.Instance.serverTime;
@@ -286,11 +286,11 @@ public class Mail
 		// Shows days and hours from 24 hours up, seconds only under one minute, and otherwise
 		// hours (when non-zero) plus minutes. For 26h30m left this gives "1 day 2 hours".
 		if (leftTime.TotalHours >= 24.0)
-			return string.Format("{0} {1}", DataManager.DataManagerText.instance.GetTextMessage(14000), (string.Format("{0}{1} {2}{3}", leftTime.Days.ToString(), DataManager.DataManagerText.instance.GetTextMessage(11004), leftTime.Hours.ToString(), DataManager.DataManagerText.instance.GetTextMessage(11000))));
+			return string.Format("{0} {1}", GameData.UITextRepository.Instance.GetText(14000), (string.Format("{0}{1} {2}{3}", leftTime.Days.ToString(), GameData.UITextRepository.Instance.GetText(11004), leftTime.Hours.ToString(), GameData.UITextRepository.Instance.GetText(11000))));
 		else if (leftTime.TotalMinutes < 1.0)
-			return string.Format("{0} {1}", DataManager.DataManagerText.instance.GetTextMessage(14000), (string.Format("{0}{1}", leftTime.Seconds.ToString(), DataManager.DataManagerText.instance.GetTextMessage(11003))));
+			return string.Format("{0} {1}", GameData.UITextRepository.Instance.GetText(14000), (string.Format("{0}{1}", leftTime.Seconds.ToString(), GameData.UITextRepository.Instance.GetText(11003))));
 		else
-			return string.Format("{0} {1}", DataManager.DataManagerText.instance.GetTextMessage(14000), (string.Format("{0}{1}", (leftTime.Hours > 0 ? string.Format("{0}{1} ", leftTime.Hours.ToString(), DataManager.DataManagerText.instance.GetTextMessage(11000)) : string.Empty), (string.Format("{0}{1}", leftTime.Minutes.ToString(), DataManager.DataManagerText.instance.GetTextMessage(11001))))));
+			return string.Format("{0} {1}", GameData.UITextRepository.Instance.GetText(14000), (string.Format("{0}{1}", (leftTime.Hours > 0 ? string.Format("{0}{1} ", leftTime.Hours.ToString(), GameData.UITextRepository.Instance.GetText(11000)) : string.Empty), (string.Format("{0}{1}", leftTime.Minutes.ToString(), GameData.UITextRepository.Instance.GetText(11001))))));
     }
 
 	public bool TryReceive()

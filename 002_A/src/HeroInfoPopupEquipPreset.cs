@@ -97,8 +97,8 @@ public class HeroInfoPopupEquipPreset : PanelBase
 
     void SetLables()
     {
-        Title.text = GameClientTable.LocalizationRemoveEscapeSequence(IsSaveMode ? 17400 : 17401);
-        Desc.text = GameClientTable.LocalizationRemoveEscapeSequence(IsSaveMode ? 17410 : 17411);
+        Title.text = GameData.UITextRepository.Instance.GetText(IsSaveMode ? 17400 : 17401);
+        Desc.text = GameData.UITextRepository.Instance.GetText(IsSaveMode ? 17410 : 17411);
     }
 
     void SetArrow()

@@ -452,7 +452,7 @@ public class HeroInfoPopupExpUpUI : PanelBase
 
         int nextLevelExp = (tempHeroLevelUpTable.ExpForGrade[playerHero.Grade] - tempCurrentExp);
         // Clamped so the cap case, where the back bar is full, never shows a negative value.
-        ExpLeft.text = Mathf.Clamp(nextLevelExp, 0, int.MaxValue).ToString() + GameClientTable.LocalizationRemoveEscapeSequence(11007);    // 11007 : 경험치 남음
+        ExpLeft.text = Mathf.Clamp(nextLevelExp, 0, int.MaxValue).ToString() + GameData.UITextRepository.Instance.GetText(11007);    // 11007 : 경험치 남음
         // Setting the same value would not fire the slider animation. ForceUpdate is called so the
         // loop and end callbacks still run.
         if (oldValue == ExpBackGauge.value && isInit == false)

@@ -87,8 +87,8 @@ public class HeroLevelLabelUpdater : MonoBehaviour
     {
         // At max level the fixed text replaces the number, whatever level is passed.
         if (GamePlayer.Instance.HeroesComponent.IsHeroMaxLevel(HeroIndex))
-            return A.gh.eyx.bct(10302);
-        return A.gh.eyx.bct(10301, new string[]{level.ToString()});
+            return GameData.UITextRepository.Instance.GetText(10302);
+        return GameData.UITextRepository.Instance.GetText(10301, new string[]{level.ToString()});
     }
 
     /// <summary>

@@ -80,7 +80,7 @@ public class LeagueInfoDisplay : MonoBehaviour
         {
             // Only the last two digits of the season id are shown, for example 2103 becomes "3".
             int remainder = GamePlayer.Instance.LeagueComponent.idSeason % 100;
-            LeagueGradeAndSeason.text = StringTableRepository.Instance.GetData(30022, currentGrade.league_name) + " " + StringTableRepository.Instance.GetData(30026, remainder.ToString());
+            LeagueGradeAndSeason.text = GameData.UITextRepository.Instance.GetText(30022, currentGrade.league_name) + " " + GameData.UITextRepository.Instance.GetText(30026, remainder.ToString());
         }
     }
 
@@ -89,7 +89,7 @@ public class LeagueInfoDisplay : MonoBehaviour
         LeagueGradeCSV nextGrade = Instance_LeagueGrade.Instance.GetLeagueGradeData( GamePlayer.Instance.LeagueComponent.currentGrade+1);
         
         // Shows the next grade only when it exists and is open; otherwise string 10521 is shown.
-        NextGradeLabel.text = nextGrade != null && nextGrade.open != 0 ? StringTableRepository.Instance.GetData(10565, nextGrade.league_name) : StringTableRepository.Instance.GetData(10521);
+        NextGradeLabel.text = nextGrade != null && nextGrade.open != 0 ? GameData.UITextRepository.Instance.GetText(10565, nextGrade.league_name) : GameData.UITextRepository.Instance.GetText(10521);
     }
 
     private void SetNextGradeRequirement()
@@ -98,7 +98,7 @@ public class LeagueInfoDisplay : MonoBehaviour
         LeagueGradeCSV nextGrade = Instance_LeagueGrade.Instance.GetLeagueGradeData( GamePlayer.Instance.LeagueComponent.currentGrade+1);
         // currentGrade is read without a null check, so it must exist whenever the next grade is
         // open.
-        NextGradeRequirementLabel.text = nextGrade != null && nextGrade.open != 0 ? string.Format(StringTableRepository.Instance.GetData(10566),  currentGrade.promotion, nextGrade.min_team_power  ) : string.Empty;
+        NextGradeRequirementLabel.text = nextGrade != null && nextGrade.open != 0 ? string.Format(GameData.UITextRepository.Instance.GetText(10566),  currentGrade.promotion, nextGrade.min_team_power  ) : string.Empty;
     }
 
     private void SetCurrentRecord()
@@ -115,12 +115,12 @@ public class LeagueInfoDisplay : MonoBehaviour
             int winMatch  = myTeamInfo.dwMatchWin;
             int loseMatch = myTeamInfo.dwMatchLose;
 
-            CurrentWinMatch.text = string.Format(StringTableRepository.Instance.GetData(10519), winMatch);
-            CurrentLoseMatch.text  = string.Format(StringTableRepository.Instance.GetData(10520), loseMatch);
+            CurrentWinMatch.text = string.Format(GameData.UITextRepository.Instance.GetText(10519), winMatch);
+            CurrentLoseMatch.text  = string.Format(GameData.UITextRepository.Instance.GetText(10520), loseMatch);
 
             var rankInLeague = GamePlayer.Instance.LeagueComponent.GetMyLastRank();
             // Ranks of 0 or below are shown as "-".
-            MyRankInLeague.text = rankInLeague > 0 ? string.Format(StringTableRepository.Instance.GetData(10603), rankInLeague) : "-";
+            MyRankInLeague.text = rankInLeague > 0 ? string.Format(GameData.UITextRepository.Instance.GetText(10603), rankInLeague) : "-";
             // Spaces the labels 10 apart after their text changes, since their widths depend on
             // the text.
             NGUIService.AlignObjectsPositionWidth(0.0f, 10, CurrentLabel, MyRankInLeague, CurrentWinMatch, CurrentLoseMatch);

@@ -65,14 +65,14 @@ public class LeagueMatchResultIconUI : MonoBehaviour
 			// has to re-enable it.
 			ResultSprite.enabled = false;
 			NGUIService.SetUISprite("NewGameUI" , MatchStatusSprName_Ready , ResultSprite);
-			ResultText.text = FMED.GetV1Text( MatchStatusTextId_Ready );
+			ResultText.text = GameData.UITextRepository.Instance.GetText( MatchStatusTextId_Ready );
             ResultText.gradientTop = MatchStatucTextGrad_ReadyTop;
             ResultText.gradientBottom = MatchStatucTextGrad_ReadyBottom;
             ResultText.effectColor = MatchStatucText_Border_NotReady;
             break;
 		case LeagueHour.MatchState.MatchPlaying:
 			NGUIService.SetUISprite("NewGameUI" , MatchStatusSprName_Playing , ResultSprite);
-			ResultText.text = FMED.GetV1Text( MatchStatusTextId_Playing );
+			ResultText.text = GameData.UITextRepository.Instance.GetText( MatchStatusTextId_Playing );
             ResultText.gradientTop = MatchStatucTextGrad_PlayingTop;
             ResultText.gradientBottom = MatchStatucTextGrad_PlayingBottom;
             ResultText.effectColor = MatchStatucText_Border_Normal;
@@ -89,17 +89,17 @@ public class LeagueMatchResultIconUI : MonoBehaviour
 				// below.
 				if(winSetCount == matchInfo.GetTotalSetCount()){// 완승
 					NGUIService.SetUISprite("NewGameUI" , MatchStatusSprName_Victory , ResultSprite);
-					ResultText.text = FMED.GetV1Text( MatchStatusTextId_Victory );
+					ResultText.text = GameData.UITextRepository.Instance.GetText( MatchStatusTextId_Victory );
 	                ResultText.gradientTop = MatchStatucTextGrad_VictoryTop;
 	                ResultText.gradientBottom = MatchStatucTextGrad_VictoryBottom;
 				}else if(winSetCount > halfSetCount){// 승리
 					NGUIService.SetUISprite("NewGameUI" , MatchStatusSprName_Win , ResultSprite);
-					ResultText.text = FMED.GetV1Text( MatchStatusTextId_Win );
+					ResultText.text = GameData.UITextRepository.Instance.GetText( MatchStatusTextId_Win );
 	                ResultText.gradientTop = MatchStatucTextGrad_WinTop;
 	                ResultText.gradientBottom = MatchStatucTextGrad_WinBottom;
 				}else{
 					NGUIService.SetUISprite("NewGameUI" , MatchStatusSprName_Lose , ResultSprite);
-					ResultText.text = FMED.GetV1Text( MatchStatusTextId_Lose );
+					ResultText.text = GameData.UITextRepository.Instance.GetText( MatchStatusTextId_Lose );
 	                ResultText.gradientTop = MatchStatucTextGrad_LoseTop;
 	                ResultText.gradientBottom = MatchStatucTextGrad_LoseBottom;
 				}
@@ -108,7 +108,7 @@ public class LeagueMatchResultIconUI : MonoBehaviour
 	            ResultText.effectColor = MatchStatucText_Border_Normal;
 			}else{
 				NGUIService.SetUISprite("NewGameUI" , MatchStatusSprName_Etc , ResultSprite);
-				ResultText.text = FMED.GetV1Text( MatchStatusTextId_Etc );
+				ResultText.text = GameData.UITextRepository.Instance.GetText( MatchStatusTextId_Etc );
                 ResultText.gradientTop = MatchStatucTextGrad_EtcTop;
                 ResultText.gradientBottom = MatchStatucTextGrad_EtcBottom;
                 ResultText.effectColor = MatchStatucText_Border_Normal;

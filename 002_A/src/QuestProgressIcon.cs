@@ -65,7 +65,7 @@ public class QuestProgressIcon : MonoBehaviour
 
 	void SetChapterLabel(int sorting)
 	{
-		TargetChapter.text = string.Format(StringTable.Instance.ReplaceString(70111), sorting);
+		TargetChapter.text = string.Format(GameData.UITextRepository.Instance.GetText(70111), sorting);
 	}
 
 	void SetIcon(MissionInfo info)

@@ -97,7 +97,7 @@ public class QuestProgressUI : MonoBehaviour
 		}
 		else
 		{
-			QuestTargetLabel.text = string.Format(StringTable.Instance.ReplaceString(70200), table.SortingOrder);
+			QuestTargetLabel.text = string.Format(GameData.UITextRepository.Instance.GetText(70200), table.SortingOrder);
 		}
 	}
 
@@ -137,7 +137,7 @@ public class QuestProgressUI : MonoBehaviour
 			RewardLabel_Up.text		= heroData.role;
 			RewardLabel_Up.color	= Color.white;
 
-			RewardLabel_Down.text	= string.Format(StringTable.Instance.ReplaceString(70201), heroData.localname);
+			RewardLabel_Down.text	= string.Format(GameData.UITextRepository.Instance.GetText(70201), heroData.localname);
 		}
 		else
 		{
@@ -158,7 +158,7 @@ public class QuestProgressUI : MonoBehaviour
 			if(bIsLast)
 			{
 				NGUIService.SetUISprite(LastOrderSpriteAtlas, LastOrderSpriteName, ItemIcon, false);
-				RewardLabel_Up.text	= StringTable.Instance.ReplaceString(LastOrderTextId);
+				RewardLabel_Up.text	= GameData.UITextRepository.Instance.GetText(LastOrderTextId);
 			}
 			else
 			{
@@ -172,14 +172,14 @@ public class QuestProgressUI : MonoBehaviour
 			// The amount is added only above 1, so single rewards show the bare name.
 			if(obj.Amount > 1)
 			{
-				cnt = string.Format("{0} {1}", data.Name, StringTable.Instance.ReplaceString(22120, obj.Amount.ToString()));
+				cnt = string.Format("{0} {1}", data.Name, GameData.UITextRepository.Instance.GetText(22120, obj.Amount.ToString()));
 			}
 			else
 			{
 				cnt = data.Name;
 			}
 
-			RewardLabel_Down.text	= string.Format(StringTable.Instance.ReplaceString(70201), cnt);
+			RewardLabel_Down.text	= string.Format(GameData.UITextRepository.Instance.GetText(70201), cnt);
 		}
 		else
 		{
@@ -195,7 +195,7 @@ public class QuestProgressUI : MonoBehaviour
 
 		// Shows "current of total", using the sorting order as position and the quest count as
 		// total, which assumes orders run 1 to count.
-		ProgressLabel.text = string.Format(StringTable.Instance.ReplaceString(70202), currentSortingOrder, count);
+		ProgressLabel.text = string.Format(GameData.UITextRepository.Instance.GetText(70202), currentSortingOrder, count);
 	}
 
 	bool HandleQuestRewardMessage(BaseMessage msg)

@@ -46,7 +46,7 @@ public class SceneCombatAnalysisPVE : SceneCombatAnalysis
 		if(isMyTeam)
 			name = GamePlayer.Instance.PlayerName;
 		else
-			name = TableUtil.FindStringTable(stageTable.team_name_id);
+			name = GameData.UITextRepository.Instance.GetText(stageTable.team_name_id);
 
 		label.text = name;
 	}
@@ -88,7 +88,7 @@ public class SceneCombatAnalysisPVE : SceneCombatAnalysis
 				GamePlayer.Instance.EventComponent.TryGetEventDungeon(stageTable.idArea,false, out areaTable);
 
 			panelCommonInfo.FindChild("Title").GetComponent<UILabel>().text = 
-				string.Format("{0} / {1}", areaTable != null ? areaTable.AreaName : string.Empty, TableUtil.FindStringTable(stageTable.team_name_id));
+				string.Format("{0} / {1}", areaTable != null ? areaTable.AreaName : string.Empty, GameData.UITextRepository.Instance.GetText(stageTable.team_name_id));
 		}
 	}
 

@@ -116,7 +116,7 @@ public class SceneCombatAnalysisPVP : SceneCombatAnalysis
 			// Only the last two digits of the season id are shown, e.g. 2307 shows as 7.
 			var seasonNumber = GamePlayer.Instance.LeagueComponent.idSeason % 100;
 			panelCommonInfo.FindChild("Title").GetComponent<UILabel>().text = 
-				string.Format(TableUtil.FindStringTable(10700), matchOrder, leagueGrade.league_name, seasonNumber);
+				string.Format(GameData.UITextRepository.Instance.GetText(10700), matchOrder, leagueGrade.league_name, seasonNumber);
 		}
 	}
 

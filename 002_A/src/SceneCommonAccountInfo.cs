@@ -123,10 +123,10 @@ public class SceneCommonAccountInfo : PanelBase
     private void SetMyInfo()
     {
         nickNameLabel.text = GamePlayer.Instance.PlayerName;
-        rankLabel.text = string.Format("{0} {1}", StringTableCSV.Instance.GetStringData(10620), GamePlayer.Instance.PlayerRank);
-        expLabel.text = string.Format("{0} {1}", StringTableCSV.Instance.GetStringData(10621), GamePlayer.Instance.GetAccountXP());
+        rankLabel.text = string.Format("{0} {1}", GameData.UITextRepository.Instance.GetText(10620), GamePlayer.Instance.PlayerRank);
+        expLabel.text = string.Format("{0} {1}", GameData.UITextRepository.Instance.GetText(10621), GamePlayer.Instance.GetAccountXP());
         
-        npsnLabel.text = StringTableCSV.Instance.GetStringData(10613, NPAManager.Instance.strNPACode);
+        npsnLabel.text = GameData.UITextRepository.Instance.GetText(10613, NPAManager.Instance.strNPACode);
 
         // The build date comes from the assembly version: Build is days since 2000-01-01 and
         // Revision is seconds since midnight divided by two. For example, Build 100 and Revision
@@ -178,8 +178,8 @@ public class SceneCommonAccountInfo : PanelBase
         NotConnectedStringId = 10060;
         ConnectedStringId = 10061;
 
-        GameCenterLabel_NotConnected.text = StringTableCSV.Instance.GetStringData(NotConnectedStringId);
-        GameCenterLabel_Connected.text = StringTableCSV.Instance.GetStringData(ConnectedStringId);
+        GameCenterLabel_NotConnected.text = GameData.UITextRepository.Instance.GetText(NotConnectedStringId);
+        GameCenterLabel_Connected.text = GameData.UITextRepository.Instance.GetText(ConnectedStringId);
     }
 
     public void OnClickConnectGameCenter()

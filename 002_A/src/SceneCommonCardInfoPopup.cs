@@ -45,7 +45,7 @@ public class SceneCommonCardInfoPopup : PanelBase
         }
 
         // csv is dereferenced here even though it may be null above.
-        weeklyUseCount.text = StringTableCSV.Instance.GetStringData(13133, count.ToString(), csv.WeeklyUseCount.ToString());
+        weeklyUseCount.text = GameData.UITextRepository.Instance.GetText(13133, count.ToString(), csv.WeeklyUseCount.ToString());
 
         Show();
     }

@@ -174,12 +174,12 @@ public class SceneFriend_FriendList : MonoBehaviour
 				MaxFriendCount = 30;
 			}
 
-			FriendCount.text = string.Format(TableManager.GetLanguage(80001), FriendList.Count(), MaxFriendCount);
+			FriendCount.text = string.Format(GameData.UITextRepository.Instance.GetText(80001), FriendList.Count(), MaxFriendCount);
 		}
 		
 		if(TabDescription)
 		{
-			TabDescription.text = TableManager.GetLanguage(80030);
+			TabDescription.text = GameData.UITextRepository.Instance.GetText(80030);
 		}
 	}
 

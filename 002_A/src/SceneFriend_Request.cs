@@ -213,7 +213,7 @@ public class SceneFriend_Request : MonoBehaviour
 						maxFriendCount = 30;
 					}
 
-					countString = string.Format(TableManager.GetLanguage(80002), friendCount, maxFriendCount);
+					countString = string.Format(GameData.UITextRepository.Instance.GetText(80002), friendCount, maxFriendCount);
 					break;
 				}
 			case FriendRequestTab.FriendRequestTab_Send:
@@ -225,7 +225,7 @@ public class SceneFriend_Request : MonoBehaviour
 						maxFriendCount = 30;
 					}
 
-					countString = string.Format(TableManager.GetLanguage(80003), friendCount, maxFriendCount);
+					countString = string.Format(GameData.UITextRepository.Instance.GetText(80003), friendCount, maxFriendCount);
 					break;
 				}
 			case FriendRequestTab.FriendRequestTab_Recommend:
@@ -254,13 +254,13 @@ public class SceneFriend_Request : MonoBehaviour
 					int maxFriendCount = DBConstManager.Instance.StaticData.GetDBConstInt("Max_Friend_Request", 0);
 					// Unlike the count label, this shows the raw constant with no fallback, so a
 					// missing value prints 0.
-					countString = string.Format(TableManager.GetLanguage(80031), maxFriendCount);
+					countString = string.Format(GameData.UITextRepository.Instance.GetText(80031), maxFriendCount);
 					break;
 				}
 			case FriendRequestTab.FriendRequestTab_Send:
 				{
 					int maxFriendCount = DBConstManager.Instance.StaticData.GetDBConstInt("Max_Friend_Request", 0);
-					countString = string.Format(TableManager.GetLanguage(80032), maxFriendCount);
+					countString = string.Format(GameData.UITextRepository.Instance.GetText(80032), maxFriendCount);
 					break;
 				}
 			default:
@@ -404,7 +404,7 @@ public class SceneFriend_Request : MonoBehaviour
 	{
 		if(FindNameInput)
 		{
-			FindNameInput.defaultText = TableManager.GetLanguage(80040);
+			FindNameInput.defaultText = GameData.UITextRepository.Instance.GetText(80040);
 		}
 	}
 	

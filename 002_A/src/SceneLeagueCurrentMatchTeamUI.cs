@@ -205,17 +205,17 @@ public class SceneLeagueCurrentMatchTeamUI : MonoBehaviour
 		}
 		// The rank is passed to the localized text as a string argument, not formatted with
 		// string.Format as the records are.
-		LeagueRankLabel.text = FMED.GetV1Text( 10542 , rank.ToString() );
+		LeagueRankLabel.text = GameData.UITextRepository.Instance.GetText( 10542 , rank.ToString() );
 	}
 	void SetLeagueRecord( int win, int lose )
 	{
 		if(LeagueMatchWin != null)
 		{
-			LeagueMatchWin.text = string.Format( FMED.GetV1Text( 10519 ), win);
+			LeagueMatchWin.text = string.Format( GameData.UITextRepository.Instance.GetText( 10519 ), win);
 		}
 		if(LeagueMatchLose != null)
 		{
-			LeagueMatchLose.text = string.Format( FMED.GetV1Text( 10520 ), lose);
+			LeagueMatchLose.text = string.Format( GameData.UITextRepository.Instance.GetText( 10520 ), lose);
 		}
 	}
 	void SetBattlePower( float battlePower )

@@ -193,12 +193,12 @@ public class SceneLeagueCurrentMatchUI : MonoBehaviour
 	void SetLeagueMatchLabel()
 	{
 		LeagueHour selectedHour = GamePlayer.Instance.LeagueComponent.GetSchedule(SelectedLeaugeDay, SelectedLeagueHour);
-		MatchLabel.text = FMED.GetV1Text(10503, selectedHour == null ? "?" : selectedHour.match_order.ToString());
+		MatchLabel.text = GameData.UITextRepository.Instance.GetText(10503, selectedHour == null ? "?" : selectedHour.match_order.ToString());
 	}
 	
 	void SetTodayMatchLabel()
 	{
-		TodayMatchLabel.text = string.Format( FMED.GetV1Text( 10501 ), SelectedLeagueHour );
+		TodayMatchLabel.text = string.Format( GameData.UITextRepository.Instance.GetText( 10501 ), SelectedLeagueHour );
 	}
 	
     void SetSelectedHourDisplay()

@@ -95,7 +95,7 @@ public class SceneLeagueRaidInfoUI : PanelBase
 		if (StartTimeLabel == null)
 			return;
 		
-		StartTimeLabel.text = ClientTableManager.Instance.GetGlobalText(10587);
+		StartTimeLabel.text = GameData.UITextRepository.Instance.GetText(10587);
 	}
 	
 	void SetStartTime(DateTime startTime)
@@ -103,7 +103,7 @@ public class SceneLeagueRaidInfoUI : PanelBase
 		if (StartTimeLabel == null)
 			return;
 		
-		StartTimeLabel.text = string.Format(ClientTableManager.Instance.GetGlobalText(15100), string.Format("{0} {1}", startTime.ToString("dddd", DSLocaleManager.Instance.GetCultureInfo()), startTime.ToString("HH:mm", DSLocaleManager.Instance.GetCultureInfo())));
+		StartTimeLabel.text = string.Format(GameData.UITextRepository.Instance.GetText(15100), string.Format("{0} {1}", startTime.ToString("dddd", DSLocaleManager.Instance.GetCultureInfo()), startTime.ToString("HH:mm", DSLocaleManager.Instance.GetCultureInfo())));
 	}
 
 	public void OnButtonGoRaid()

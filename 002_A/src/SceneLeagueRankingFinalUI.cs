@@ -42,12 +42,12 @@ public class SceneLeagueRankingFinalUI : MonoBehaviour
 	void SetLeagueResultLabels()
 	{
 		// Rank text uses the last recorded rank, the same value the reward lookup uses.
-		FinalRank.text = string.Format(ClientTableManager.Instance.GetGlobalText(10542), GamePlayer.Instance.LeagueComponent.GetMyLastRank());
+		FinalRank.text = string.Format(GameData.UITextRepository.Instance.GetText(10542), GamePlayer.Instance.LeagueComponent.GetMyLastRank());
 		LeagueTeamInfo teamInfo;
 		if (GamePlayer.Instance.LeagueComponent.TryGetMyTeamInfo(out teamInfo))
 		{
-			MatchRecord_Win.text  = string.Format(ClientTableManager.Instance.GetGlobalText(10519), teamInfo.dwMatchWin);
-			MatchRecord_Lose.text = string.Format(ClientTableManager.Instance.GetGlobalText(10520), teamInfo.dwMatchLose);
+			MatchRecord_Win.text  = string.Format(GameData.UITextRepository.Instance.GetText(10519), teamInfo.dwMatchWin);
+			MatchRecord_Lose.text = string.Format(GameData.UITextRepository.Instance.GetText(10520), teamInfo.dwMatchLose);
 		}
 		else
 		{

@@ -191,7 +191,7 @@ public class SceneLeagueRankingUI : MonoBehaviour
 				}
 
 				var rankPopUpObj = NGUITools.AddChild(RankPopups, gameObjToInst);
-				rankPopUpObj.transform.FindChild("label_rank").GetComponent<UILabel>().text = ClientTableManager.Instance.GetGlobalText(10603, rank.ToString());
+				rankPopUpObj.transform.FindChild("label_rank").GetComponent<UILabel>().text = GameData.UITextRepository.Instance.GetText(10603, rank.ToString());
 
 				// A popup with no matching node stays at its default position.
 				if (GraphNodeParent.childCount > index)
@@ -221,15 +221,15 @@ public class SceneLeagueRankingUI : MonoBehaviour
 				? 10582
 				: 10581;
 
-			var text1 = string.Format(ClientTableManager.Instance.GetGlobalText(nGUIText), nextLeagueGradeCSV.league_name);
-			var text2 = string.Format(ClientTableManager.Instance.GetGlobalText(10583), leagueGradeCSV.promotion, nextLeagueGradeCSV.min_team_power.ToString("N0"));
+			var text1 = string.Format(GameData.UITextRepository.Instance.GetText(nGUIText), nextLeagueGradeCSV.league_name);
+			var text2 = string.Format(GameData.UITextRepository.Instance.GetText(10583), leagueGradeCSV.promotion, nextLeagueGradeCSV.min_team_power.ToString("N0"));
 
 			UITooltip.Show(string.Format("{0}\n{1}", text1, text2));
 		}
 		else
 		{
 			// Used when either grade row is missing or the next grade is not open.
-			UITooltip.Show(ClientTableManager.Instance.GetGlobalText(13020));
+			UITooltip.Show(GameData.UITextRepository.Instance.GetText(13020));
 		}
 	}
 

@@ -537,7 +537,7 @@ public class SceneMain : SceneBase
     {
         if(CheckAssistant_Login())
         {
-            string msg = string.Format(TableDataManager.Instance.FindLocalizeString(100150).localize, GamePlayer.Instance.PlayerName);
+            string msg = string.Format(GameData.UITextRepository.Instance.GetText(100150), GamePlayer.Instance.PlayerName);
 
             CommonUIManager.Instance.ShowNPCTalk(msg);
             // Updating the last login time here keeps the welcome-back talk from repeating on the
@@ -640,7 +640,7 @@ public class SceneMain : SceneBase
             case Assistant_LeagueKind.Result:
                 {
                     int unCheckedCount = GamePlayer.Instance.LeagueComponent.GetCheckResultCount();
-                    return string.Format(TableDataManager.Instance.FindLocalizeString(100160).localize, GamePlayer.Instance.PlayerName, unCheckedCount);
+                    return string.Format(GameData.UITextRepository.Instance.GetText(100160), GamePlayer.Instance.PlayerName, unCheckedCount);
                 }
             case Assistant_LeagueKind.RankChange:
                 {
@@ -655,20 +655,20 @@ public class SceneMain : SceneBase
                     // direction reads entry 100173. A change larger than the table covers looks up
                     // an entry that may not exist.
                     int rankChangeIndex = 100170 + Math.Abs(changedRanking);
-                    string rankChange = string.Format(TableDataManager.Instance.FindLocalizeString(100163).localize, TableDataManager.Instance.FindLocalizeString(rankChangeIndex).localize);
-                    return string.Format(TableDataManager.Instance.FindLocalizeString(textIndex).localize, GamePlayer.Instance.PlayerName, previousRank, rankChange);
+                    string rankChange = string.Format(GameData.UITextRepository.Instance.GetText(100163), GameData.UITextRepository.Instance.GetText(rankChangeIndex));
+                    return string.Format(GameData.UITextRepository.Instance.GetText(textIndex), GamePlayer.Instance.PlayerName, previousRank, rankChange);
                 }
             case Assistant_LeagueKind.Tournament:
                 {
                     int myRank = GamePlayer.Instance.LeagueComponent.GetMyLastRank();
-                    return string.Format(TableDataManager.Instance.FindLocalizeString(100164).localize, GamePlayer.Instance.PlayerName, myRank);
+                    return string.Format(GameData.UITextRepository.Instance.GetText(100164), GamePlayer.Instance.PlayerName, myRank);
                 }
             case Assistant_LeagueKind.GradeUp:
                 {
                     int myRank = GamePlayer.Instance.LeagueComponent.GetMyLastRank();
                     LeagueGradeCSV data = LeagueGradeCSVTable.Instance.FindByGrade(GamePlayer.Instance.LeagueComponent.currentGrade);
                     LeagueGradeCSV nextData = LeagueGradeCSVTable.Instance.FindByGrade(GamePlayer.Instance.LeagueComponent.currentGrade + 1);
-                    return string.Format(TableDataManager.Instance.FindLocalizeString(100165).localize,
+                    return string.Format(GameData.UITextRepository.Instance.GetText(100165),
                         GamePlayer.Instance.PlayerName, myRank, nextData.league_name, data.promotion);
                 }
         }

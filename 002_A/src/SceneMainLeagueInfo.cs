@@ -110,14 +110,14 @@ public class SceneMainLeagueInfo : PanelBase {
             // Grade 1 has no previous grade, so its rank requirement is left blank.
             if (LeagueGradeTable.TryGetData(leagueGrade - 1, out prevLeague))
             {
-                prevLeagueRankRequirement.text = string.Format(NsDbTextMgr.GetDbTextValue(10541), prevLeague.league_name, prevLeague.promotion);
+                prevLeagueRankRequirement.text = string.Format(GameData.UITextRepository.Instance.GetText(10541), prevLeague.league_name, prevLeague.promotion);
             }
             else
             {
                 prevLeagueRankRequirement.text = string.Empty;
             }
 
-            teamPowerRequirement.text = NsDbTextMgr.GetDbTextValue(10540, new string[] { leagueData.min_team_power.ToString() });
+            teamPowerRequirement.text = GameData.UITextRepository.Instance.GetText(10540, new string[] { leagueData.min_team_power.ToString() });
 
             winReward.text = leagueData.reward_setwin.ToString();
             winRewardEnergy.text = leagueData.Match_win_reward_amount.ToString();

@@ -19,11 +19,11 @@ public class SceneMainLeagueInfoRankingUnitUI : MonoBehaviour {
         // A single rank uses one text template; a range uses the other with min and max.
         if (reward.RankMin == reward.RankMax)
         {
-            Ranking.text = NsDbTextMgr.GetDbTextValue(10542, new string[] { reward.RankMin.ToString() });
+            Ranking.text = GameData.UITextRepository.Instance.GetText(10542, new string[] { reward.RankMin.ToString() });
         }
         else
         {
-            Ranking.text = NsDbTextMgr.GetDbTextValue(10543, new string[] { reward.RankMin.ToString(), reward.RankMax.ToString() });
+            Ranking.text = GameData.UITextRepository.Instance.GetText(10543, new string[] { reward.RankMin.ToString(), reward.RankMax.ToString() });
         }
 
         int iconIndex = 0;

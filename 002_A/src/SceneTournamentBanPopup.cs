@@ -201,7 +201,7 @@ public class SceneTournamentBanPopup : PanelBase
         // How many time we can change hero
         int banLimit = 3 - banCount;
 
-        BanChangeLeft.text = GameDB.TranslationData.Instance.GetTooltipTranslation(10804, banLimit.ToString(), 3.ToString());
+        BanChangeLeft.text = GameData.UITextRepository.Instance.GetText(10804, banLimit.ToString(), 3.ToString());
         BanChangeLeftDisabled.text = BanChangeLeft.text;
 
         // Check current ban counts
@@ -216,7 +216,7 @@ public class SceneTournamentBanPopup : PanelBase
 		// Once 3 changes are used, the slots can no longer be edited.
 		if (playerInfo.BanCount >= 3)
 		{
-			CommonUIManager.Instance.ShowTooltip(GameDB.TranslationData.Instance.GetTooltipTranslation(10806));
+			CommonUIManager.Instance.ShowTooltip(GameData.UITextRepository.Instance.GetText(10806));
 			return;
 		}
 
@@ -342,7 +342,7 @@ public class SceneTournamentBanPopup : PanelBase
             }
         }
 
-		BannedHeroInfo.Init(0, 0, GameDB.TranslationData.Instance.GetTooltipTranslation(10845), false);
+		BannedHeroInfo.Init(0, 0, GameData.UITextRepository.Instance.GetText(10845), false);
 	}
 
 	public override void Hide()

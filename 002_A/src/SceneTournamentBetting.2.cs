@@ -320,11 +320,11 @@ public class SceneTournamentBetting : PanelBase
 		if (!isBettingEnded)
 		{
 			// 3 is the vote total, the same one OnReceiveBetResult subtracts from.
-			LabelVote.text = TidyHelperUtil.GetInstance.rthc.bct(10855, new string[] {
+			LabelVote.text = GameData.UITextRepository.Instance.GetText(10855, new string[] {
 					GamePlayer.Instance.TournamentComponent.BetCountRemain.ToString(),
 					3.ToString()
 				});
-			LabelVoteAgain.text = TidyHelperUtil.GetInstance.rthc.bct(10856, new string[] {
+			LabelVoteAgain.text = GameData.UITextRepository.Instance.GetText(10856, new string[] {
 					GamePlayer.Instance.TournamentComponent.BetCountRemain.ToString(),
 					3.ToString()
 				});
@@ -348,7 +348,7 @@ public class SceneTournamentBetting : PanelBase
 			{
 				HighlightedInfo.gameObject.SetActive(false);
 				NormalInfo.gameObject.SetActive(!tournamentEnded);
-				NormalInfo.text = TidyHelperUtil.GetInstance.rthc.bct(10810);
+				NormalInfo.text = GameData.UITextRepository.Instance.GetText(10810);
 			}
 		}
 		else
@@ -361,7 +361,7 @@ public class SceneTournamentBetting : PanelBase
 			NormalInfo.gameObject.SetActive(GamePlayer.Instance.TournamentComponent.BetCountRemain <= 0);
 			if (GamePlayer.Instance.TournamentComponent.BetCountRemain <= 0)
 			{
-				NormalInfo.text = TidyHelperUtil.GetInstance.rthc.bct(10810);
+				NormalInfo.text = GameData.UITextRepository.Instance.GetText(10810);
 			}
 		}
 	}
@@ -529,7 +529,7 @@ public class SceneTournamentBetting : PanelBase
 		ButtonVoteAgain.SetActive(false);
 		HighlightedInfo.gameObject.SetActive(true);
 		NormalInfo.gameObject.SetActive(false);
-		HighlightedInfo.text = TidyHelperUtil.GetInstance.rthc.bct(10859);
+		HighlightedInfo.text = GameData.UITextRepository.Instance.GetText(10859);
 
 
 		while (true)
@@ -547,7 +547,7 @@ public class SceneTournamentBetting : PanelBase
 				}
 				HighlightedInfo.gameObject.SetActive(false);
 				NormalInfo.gameObject.SetActive(true);
-				NormalInfo.text = TidyHelperUtil.GetInstance.rthc.bct(10860);
+				NormalInfo.text = GameData.UITextRepository.Instance.GetText(10860);
 
 				break;
 			}
@@ -611,19 +611,19 @@ public class SceneTournamentBetting : PanelBase
 
 		if (winner == currentBet && second == currentBet2)
 		{
-			HighlightedInfo.text = TidyHelperUtil.GetInstance.rthc.bct(10861);
+			HighlightedInfo.text = GameData.UITextRepository.Instance.GetText(10861);
 		}
 		else if (winner == currentBet && second != currentBet2)
 		{
-			HighlightedInfo.text = TidyHelperUtil.GetInstance.rthc.bct(10862);
+			HighlightedInfo.text = GameData.UITextRepository.Instance.GetText(10862);
 		}
 		else if (winner != currentBet && second == currentBet2)
 		{
-			HighlightedInfo.text = TidyHelperUtil.GetInstance.rthc.bct(10863);
+			HighlightedInfo.text = GameData.UITextRepository.Instance.GetText(10863);
 		}
 		else if (winner != currentBet && second != currentBet2)
 		{
-			NormalInfo.text = TidyHelperUtil.GetInstance.rthc.bct(10864);
+			NormalInfo.text = GameData.UITextRepository.Instance.GetText(10864);
 		}
 	}
 }

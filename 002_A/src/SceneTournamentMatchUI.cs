@@ -105,12 +105,12 @@ public class SceneTournamentMatchUI : MonoBehaviour
 			{
 				if (GamePlayer.Instance.TournamentComponent.IsMatchTournamentHeroBanFinished(firstMatchInRound.MatchNo))
 				{
-					CurrentState.text = TidyHelperUtil.GetInstance.rthc.bct(10819);
+					CurrentState.text = GameData.UITextRepository.Instance.GetText(10819);
 
 					int nextMatchTimeHour = firstMatchInRound.MatchTime.Hour;
 					// The window ends at the match hour. For a match at 20, it reads 19 to 20.
 					int prevHour = nextMatchTimeHour - 1;
-					CurrentStateDuration.text = TidyHelperUtil.GetInstance.rthc.bct(10818,
+					CurrentStateDuration.text = GameData.UITextRepository.Instance.GetText(10818,
 						new string[] { prevHour.ToString(), nextMatchTimeHour.ToString() });
 
 					TimeSpan remainTime = firstMatchInRound.MatchTime - GamePlayer.Instance.serverTime;
@@ -118,12 +118,12 @@ public class SceneTournamentMatchUI : MonoBehaviour
 				}
 				else
 				{
-					CurrentState.text = TidyHelperUtil.GetInstance.rthc.bct(10811); // 1시간전부터 영웅밴 들어감
+					CurrentState.text = GameData.UITextRepository.Instance.GetText(10811); // 1시간전부터 영웅밴 들어감
 
 					// 첫 번째 라운드의 경우
 					if (currentRound == 1)
                     {
-						CurrentStateDuration.text = TidyHelperUtil.GetInstance.rthc.bct(10827);
+						CurrentStateDuration.text = GameData.UITextRepository.Instance.GetText(10827);
 					}
 					else
                     {
@@ -131,7 +131,7 @@ public class SceneTournamentMatchUI : MonoBehaviour
 						// at 20, it reads 18 to 19.
 						int nextMatchTimeHour = firstMatchInRound.MatchTime.Hour - 1;
 						int prevHour = nextMatchTimeHour - 1;
-						CurrentStateDuration.text = TidyHelperUtil.GetInstance.rthc.bct(10818,
+						CurrentStateDuration.text = GameData.UITextRepository.Instance.GetText(10818,
 							new string[] { prevHour.ToString(), nextMatchTimeHour.ToString() });
                     }
 
@@ -144,19 +144,19 @@ public class SceneTournamentMatchUI : MonoBehaviour
 			}
 			else
 			{
-				CurrentState.text = TidyHelperUtil.GetInstance.rthc.bct(10808);
+				CurrentState.text = GameData.UITextRepository.Instance.GetText(10808);
 				CurrentStateDuration.text = string.Empty;
-				NextMatchTime.text = TidyHelperUtil.GetInstance.rthc.bct(10808);
+				NextMatchTime.text = GameData.UITextRepository.Instance.GetText(10808);
 			}
 		}
 		else
 		{
-			CurrentState.text = TidyHelperUtil.GetInstance.rthc.bct(10808);
+			CurrentState.text = GameData.UITextRepository.Instance.GetText(10808);
 			CurrentStateDuration.text = string.Empty;
-			NextMatchTime.text = TidyHelperUtil.GetInstance.rthc.bct(10808);
+			NextMatchTime.text = GameData.UITextRepository.Instance.GetText(10808);
 		}
 
-		TextWithIcon.Init(0, 0, TidyHelperUtil.GetInstance.rthc.bct(10817),false);
+		TextWithIcon.Init(0, 0, GameData.UITextRepository.Instance.GetText(10817),false);
 
 		// 전체 리스트
 		foreach (var keyPair in GamePlayer.Instance.TournamentComponent.MatchInfo)

@@ -20,7 +20,7 @@ public class SeasonMVPPortrait : MonoBehaviour
 		if (heroIndex != 0)
 		{
 			SetHeroTexture(heroIndex);
-			Value.text = string.Format("{0} {1}", count, CsvController.GetSystemText(30065));
+			Value.text = string.Format("{0} {1}", count, GameData.UITextRepository.Instance.GetText(30065));
 		}
 		else
 		{
@@ -33,7 +33,7 @@ public class SeasonMVPPortrait : MonoBehaviour
 		if (heroIndex != 0)
 		{
 			SetHeroTexture(heroIndex);
-			Value.text = CsvController.GetSystemText(30021, year.ToString(), week.ToString());
+			Value.text = GameData.UITextRepository.Instance.GetText(30021, year.ToString(), week.ToString());
 		}
 		else
 		{

@@ -345,13 +345,13 @@ public class SellFilterPopup : PanelBase {
         if (missedCategory != null)
         {
             StringBuilder sb = new StringBuilder();
-            sb.Append(StringTableRepository.Instance.GetData(missedCategory[0]));
+            sb.Append(GameData.UITextRepository.Instance.GetText(missedCategory[0]));
 
             if (missedCategory.Count > 1)
             {
                 for (int i = 1; i < missedCategory.Count; ++i)
                 {
-                    sb.AppendFormat(", {0}", StringTableRepository.Instance.GetData(missedCategory[i]));
+                    sb.AppendFormat(", {0}", GameData.UITextRepository.Instance.GetText(missedCategory[i]));
                 }
             }
 

@@ -172,12 +172,12 @@ public class ShopGachaPanel : MonoBehaviour
 
     public void OnClickTreasureGachaTooltip()
     {
-        CommonUIManager.Instance.ShowTooltip(TableManager.Instance.GetBaseString(22200));
+        CommonUIManager.Instance.ShowTooltip(GameData.UITextRepository.Instance.GetText(22200));
     }
 
     public void OnClickMileagePointTooltip()
     {
-        CommonUIManager.Instance.ShowTooltip(TableManager.Instance.GetBaseString(22201));
+        CommonUIManager.Instance.ShowTooltip(GameData.UITextRepository.Instance.GetText(22201));
     }
 
     public void OnClickOpenMileageButton()

@@ -67,7 +67,7 @@ public class SkinStatEnchantPopup : PanelBase
 
     private void SetStatLabel(UILabel statCategory, UILabel valueLabel, VALMEBEX.GameLogic.Data.SkinOptionData optionData, int enchantCount)
     {
-        statCategory.text = string.Format(TR.Value(85), GameDataUtility.GetItemStatName(optionData.OptionType));
+        statCategory.text = string.Format(GameData.UITextRepository.Instance.GetText(85), GameDataUtility.GetItemStatName(optionData.OptionType));
         valueLabel.text = GameDataUtility.GetSkinStatText(optionData, enchantCount);
     }
 
@@ -107,7 +107,7 @@ public class SkinStatEnchantPopup : PanelBase
 
     private void SetCurrencyDesc(string objName)
     {
-        CurrencyDescription.text = TR.Value(119, objName);
+        CurrencyDescription.text = GameData.UITextRepository.Instance.GetText(119, objName);
     }
     
     /// <summary>

@@ -18,7 +18,7 @@ public class SkinStatListBase : MonoBehaviour
 
     protected void SetStatLabels(VALMEBEX.GameLogic.Data.SkinOptionData optionData, int enchantCount)
     {
-        StatType.text = string.Format(TR.Value(85), GameDataUtility.GetItemStatName(optionData.OptionType));
+        StatType.text = string.Format(GameData.UITextRepository.Instance.GetText(85), GameDataUtility.GetItemStatName(optionData.OptionType));
         StatValue.text = GameDataUtility.GetSkinStatText(optionData, enchantCount, true);
     }
 
@@ -26,7 +26,7 @@ public class SkinStatListBase : MonoBehaviour
     {
         // At the cap the label switches to a text entry, otherwise it reads "count/max", e.g.
         // "2/5".
-        EnchantLevel.text = enchantCount == maxEnchantCount ? TR.Value(87) : string.Format("{0}/{1}", enchantCount, maxEnchantCount);
+        EnchantLevel.text = enchantCount == maxEnchantCount ? GameData.UITextRepository.Instance.GetText(87) : string.Format("{0}/{1}", enchantCount, maxEnchantCount);
     }
 
     public void Hide()

@@ -93,7 +93,7 @@ public class SkinStatListUnit : SkinStatListBase
 
     private void ShowMaxEnchantLabel(bool bShow)
     {
-        MaxEncahntLabel.text = TR.Value(88);
+        MaxEncahntLabel.text = GameData.UITextRepository.Instance.GetText(88);
         MaxEncahntLabel.gameObject.SetActive(bShow);
     }
 

@@ -103,9 +103,9 @@ public class SkinThumb : MonoBehaviour
     private void SetLabel(bool bIsCurrentEquip)
     {
         if (bIsCurrentEquip)
-            InfoLabel.text = TR.Value(82);
+            InfoLabel.text = GameData.UITextRepository.Instance.GetText(82);
         else if (IsPurchased)
-            InfoLabel.text = TR.Value(81);
+            InfoLabel.text = GameData.UITextRepository.Instance.GetText(81);
         else
         {
             SkinClientCSV csv = SkinClientCSVReader.Instance.Find(SkinId);
@@ -117,7 +117,7 @@ public class SkinThumb : MonoBehaviour
                 NoTimeLimit = csv.HasNoPeriodLimit;
 
                 if (csv.HasNoPeriodLimit)
-                    InfoLabel.text = TR.Value(85);
+                    InfoLabel.text = GameData.UITextRepository.Instance.GetText(85);
                 else
                 {
                     SellStartTime = csv.SellStartDateTime;
@@ -141,7 +141,7 @@ public class SkinThumb : MonoBehaviour
             InfoLabel.text = GameDataUtility.GetLeftTimeString(timeSpan, false, false, true);
         }
         else
-            InfoLabel.text = TR.Value(84);
+            InfoLabel.text = GameData.UITextRepository.Instance.GetText(84);
     }
 
     public void SetSelected(bool bIsSelected)

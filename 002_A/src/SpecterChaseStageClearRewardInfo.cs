@@ -113,12 +113,12 @@ public class SpecterChaseStageClearRewardInfo : MonoBehaviour
 
 	private void SetInfo(SpecterChaseTable table, bool isLocked, bool isCompleted, bool isRewardAvailable)
 	{
-		HeroCount.text = Tr.ts(104014, table.UsableHeroCount.ToString());
+		HeroCount.text = GameData.UITextRepository.Instance.GetText(104014, table.UsableHeroCount.ToString());
 		
 		// Grade picks a colour by grade minus one, so MinimumUsableHeroGrade must be from 1 up to
 		// the colour array length. For example, grade 3 uses GradeColorInString[2].
-		var hgrade = string.Format("[{0}]{1}{2}[-]", GlobalConstants.GradeColorInString[table.MinimumUsableHeroGrade - 1], table.MinimumUsableHeroGrade, Tr.ts(10212));
-		MinHeroGrade.text = Tr.ts(104009, hgrade);
+		var hgrade = string.Format("[{0}]{1}{2}[-]", GlobalConstants.GradeColorInString[table.MinimumUsableHeroGrade - 1], table.MinimumUsableHeroGrade, GameData.UITextRepository.Instance.GetText(10212));
+		MinHeroGrade.text = GameData.UITextRepository.Instance.GetText(104009, hgrade);
 		
 		foreach (var iter in HeroClassIcons)
 		{

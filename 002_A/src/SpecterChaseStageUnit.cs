@@ -126,11 +126,11 @@ public class SpecterChaseStageUnit : MonoBehaviour
 			// Completed sets the same text on every label, including the hidden ones.
 			if (status == SpecterChaseStageStatus.Completed)
 			{
-				iter.Text.text = Tr.ts(104023);
+				iter.Text.text = GameData.UITextRepository.Instance.GetText(104023);
 			}
 			else
 			{
-				iter.Text.text = (iter.Status == status) ? Tr.ts(table.team_name_id) : string.Empty;
+				iter.Text.text = (iter.Status == status) ? GameData.UITextRepository.Instance.GetText(table.team_name_id) : string.Empty;
 			}			
 		}
 

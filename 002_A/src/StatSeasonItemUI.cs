@@ -97,8 +97,8 @@ public class StatSeasonItemUI : MonoBehaviour
                 // The text for thisSeason is appended after the year and season label, so it only
                 // ever shows for the current season.
                 season.text =
-                    A.gh.eyx.bct(30021, new string[] { year.ToString(), seasonCount.ToString() }) +
-                    (thisSeason ? A.gh.eyx.bct(30027) : string.Empty);
+                    GameData.UITextRepository.Instance.GetText(30021, new string[] { year.ToString(), seasonCount.ToString() }) +
+                    (thisSeason ? GameData.UITextRepository.Instance.GetText(30027) : string.Empty);
             }
 
             if (trophy != null)
@@ -113,12 +113,12 @@ public class StatSeasonItemUI : MonoBehaviour
 
             if (ranking != null)
             {
-                ranking.text = A.gh.eyx.bct(30001, new string[] { info.Ranking.ToString() });
+                ranking.text = GameData.UITextRepository.Instance.GetText(30001, new string[] { info.Ranking.ToString() });
             }
                 
             if (result != null)
             {
-                result.text = A.gh.eyx.bct(30023, new string[] { 
+                result.text = GameData.UITextRepository.Instance.GetText(30023, new string[] { 
                     info.Win.ToString(),
                     info.Lose.ToString()
                 });
@@ -160,7 +160,7 @@ public class StatSeasonItemUI : MonoBehaviour
             if (avgSkillCount != null)
             {
                 // The text for 30002 follows the two-decimal skill average as its unit.
-                avgSkillCount.text = info.AvgSkill.ToString("F2") + A.gh.eyx.bct(30002);
+                avgSkillCount.text = info.AvgSkill.ToString("F2") + GameData.UITextRepository.Instance.GetText(30002);
             }
         }
     }

@@ -15,14 +15,14 @@ public class StatTeamItemUI : MonoBehaviour
     /// </summary>
     public void Init(int titleTextId, int itemValue, int unitTextId)
     {
-        title.text = A.gh.eyx.bct(titleTextId);
+        title.text = GameData.UITextRepository.Instance.GetText(titleTextId);
         value.text = GameDataUtility.GetNumberString(itemValue);
-        unitText.text = A.gh.eyx.bct(unitTextId);
+        unitText.text = GameData.UITextRepository.Instance.GetText(unitTextId);
     }
 
     public void Init(int titleTextId, string itemValueText, string unitString)
     {
-        title.text = A.gh.eyx.bct(titleTextId);
+        title.text = GameData.UITextRepository.Instance.GetText(titleTextId);
         value.text = itemValueText;
         unitText.text = unitString;
     }

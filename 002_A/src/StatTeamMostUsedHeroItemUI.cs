@@ -27,7 +27,7 @@ public class StatTeamMostUsedHeroItemUI : MonoBehaviour
         Name.text = (heroInfo != null) ? heroInfo.localname : string.Empty;
         Count.text = joinCount.ToString();
         // The leading space keeps the unit apart from the count before realignment.
-        UnitText.text = " " + A.gh.eyx.bct(30002);
+        UnitText.text = " " + GameData.UITextRepository.Instance.GetText(30002);
 
         NGUIService.AlignObjectsPositionWidth(0f, 0f, Count, UnitText);
     }

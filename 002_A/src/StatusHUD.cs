@@ -60,7 +60,7 @@ public class StatusHUD : HUDTextOverride
 	/// </summary>
 	public void AddEvaded(int depth)
     {
-        Add(LocaleStringRepository.Instance.GetLocaleString(10019), EvadeColor, depth);
+        Add(GameData.UITextRepository.Instance.GetText(10019), EvadeColor, depth);
     }
 
     /// <summary>

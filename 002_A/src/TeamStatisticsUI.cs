@@ -119,12 +119,12 @@ public class TeamStatisticsUI : MonoBehaviour
         }
         else
         {
-            heroName = A.gh.eyx.bct(30069);
+            heroName = GameData.UITextRepository.Instance.GetText(30069);
         }
 
         // The text for 30067 is used as a format string, with the count as {0}.
         string unitText = string.Format(
-            A.gh.eyx.bct(30067),
+            GameData.UITextRepository.Instance.GetText(30067),
             statTeam.MaxFiveKill != null ? statTeam.MaxFiveKill.Count : 0
         );
 

@@ -20,10 +20,10 @@ public class Top3RewardInfoUI : PanelBase
         if (currentType != type)
         {
             currentType = type;
-            Title.text = A.gh.eyx.bct(30041, new[] { 
-                A.gh.eyx.bct(GlobalConstants.LeagueStatisticsFieldNameId[(int)type]) 
+            Title.text = GameData.UITextRepository.Instance.GetText(30041, new[] { 
+                GameData.UITextRepository.Instance.GetText(GlobalConstants.LeagueStatisticsFieldNameId[(int)type]) 
             });
-            Text.text = A.gh.eyx.bct(GlobalConstants.LeagueStatisticsFieldTextId[(int)type]);
+            Text.text = GameData.UITextRepository.Instance.GetText(GlobalConstants.LeagueStatisticsFieldTextId[(int)type]);
 
             // Reward types are offset by one from the statistics types, so type 0 maps to
             // LeagueRewardType 1.

@@ -209,7 +209,7 @@ public class UnitFriendBase : MonoBehaviour
 	{
 		if (PlayerRank)
 		{
-			PlayerRank.text = string.Format(GameSupport.GetCurrentLanguageString(80000), info.Rank);
+			PlayerRank.text = string.Format(GameData.UITextRepository.Instance.GetText(80000), info.Rank);
 		}
 
 		if (PlayerName)
@@ -265,7 +265,7 @@ public class UnitFriendBase : MonoBehaviour
 	{
 		if (RemoveLabel)
 		{
-			RemoveLabel.text = GameSupport.GetCurrentLanguageString(80052);
+			RemoveLabel.text = GameData.UITextRepository.Instance.GetText(80052);
 		}
 	}
 

@@ -115,7 +115,7 @@ public class UnitFriendRequest	: UnitFriendBase
 			// 보낸 요청.
 			if (Tab == SceneFriend_Request.FriendRequestTab.FriendRequestTab_Send)
 			{
-				RemoveLabel.text = GameSupport.GetCurrentLanguageString(80051);
+				RemoveLabel.text = GameData.UITextRepository.Instance.GetText(80051);
 			}
 			// 다른 경우.
 			else
@@ -129,12 +129,12 @@ public class UnitFriendRequest	: UnitFriendBase
 			// 받은 요청.
 			if (Tab == SceneFriend_Request.FriendRequestTab.FriendRequestTab_Received)
 			{
-				AcceptLabel.text = GameSupport.GetCurrentLanguageString(80050);
+				AcceptLabel.text = GameData.UITextRepository.Instance.GetText(80050);
 			}
 			// 보낸 요청, 추천 친구
 			else
 			{
-				AcceptLabel.text = GameSupport.GetCurrentLanguageString(80054);
+				AcceptLabel.text = GameData.UITextRepository.Instance.GetText(80054);
 			}
 		}
 	}

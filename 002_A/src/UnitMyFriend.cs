@@ -114,7 +114,7 @@ public class UnitMyFriend : UnitFriendBase
 	{
 		if (RemoveLabel)
 		{
-			RemoveLabel.text = GameSupport.GetCurrentLanguageString(80053);
+			RemoveLabel.text = GameData.UITextRepository.Instance.GetText(80053);
 		}
 	}
 

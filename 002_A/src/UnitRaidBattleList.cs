@@ -191,11 +191,11 @@ public class UnitRaidBattleList : MonoBehaviour
                 // Formats as the English weekday name and a zero-padded time, for example "Monday
                 // 09:05".
                 var datetime = string.Format("{0} {1}:{2}", date.DayOfWeek.ToString(), date.Hour.ToString("D2"), date.Minute.ToString("D2"));
-                SetRaidLeftTimeLabel(string.Format(Datas.getArString(15114), datetime));
+                SetRaidLeftTimeLabel(string.Format(GameData.UITextRepository.Instance.GetText(15114), datetime));
             }
             else
             {
-                SetRaidLeftTimeLabel(Datas.getArString(15114));
+                SetRaidLeftTimeLabel(GameData.UITextRepository.Instance.GetText(15114));
             }
         }
         else
@@ -261,7 +261,7 @@ public class UnitRaidBattleList : MonoBehaviour
         // once no time is left.
         int arKey = (GroupInfo.IsEnded() == false) ? 15000 : 15001;
         RaidLeftTimeLabel.text = (span.TotalSeconds > 0) ?
-            string.Format(Datas.getArString(arKey), GameDataUtility.GetLeftTimeString(span, false, false, true)) : string.Empty;
+            string.Format(GameData.UITextRepository.Instance.GetText(arKey), GameDataUtility.GetLeftTimeString(span, false, false, true)) : string.Empty;
 
         RaidLeftTimeLabel.color = (GroupInfo.IsEnded() == false)?
             RaidLeftTime_Playing : RaidLeftTime_Delete;
@@ -304,19 +304,19 @@ public class UnitRaidBattleList : MonoBehaviour
                 var leagueData = Table.FindLeagueGrade(leagueIndex);
                 if (leagueData != null)
                 {
-                    if (SummonInfoLeagueName) SummonInfoLeagueName.text = string.Format(Datas.getArString(15120), leagueData.league_name);
-                    if (SummonInfoLeagueOrder) SummonInfoLeagueOrder.text = string.Format(Datas.getArString(15200), BossNum);
+                    if (SummonInfoLeagueName) SummonInfoLeagueName.text = string.Format(GameData.UITextRepository.Instance.GetText(15120), leagueData.league_name);
+                    if (SummonInfoLeagueOrder) SummonInfoLeagueOrder.text = string.Format(GameData.UITextRepository.Instance.GetText(15200), BossNum);
                 }
                 else if (GroupInfo.IsTrainingRaid == true)
                 {
-                    if (SummonInfoLeagueName) SummonInfoLeagueName.text = Datas.getArString(15103);
-                    if (SummonInfoLeagueOrder) SummonInfoLeagueOrder.text = string.Format(Datas.getArString(15200), BossNum);
+                    if (SummonInfoLeagueName) SummonInfoLeagueName.text = GameData.UITextRepository.Instance.GetText(15103);
+                    if (SummonInfoLeagueOrder) SummonInfoLeagueOrder.text = string.Format(GameData.UITextRepository.Instance.GetText(15200), BossNum);
                 }
             }
             else
             {
                 string title = string.Empty;
-                title = string.Format(Datas.getArString(15112), GroupInfo.List[0].RaidTypeInfo, BossNum, groupData.BossCount);
+                title = string.Format(GameData.UITextRepository.Instance.GetText(15112), GroupInfo.List[0].RaidTypeInfo, BossNum, groupData.BossCount);
                 SummonInfo.text = title;
             }
         }
@@ -483,7 +483,7 @@ public class UnitRaidBattleList : MonoBehaviour
             var arKey = (GroupInfo.IsTrainingRaid) ?
                 15115 : 15116;
 
-            TeamCompareLabel.text = Datas.getArString(arKey);
+            TeamCompareLabel.text = GameData.UITextRepository.Instance.GetText(arKey);
             if (Battle != null && Battle.BattleCount > 0)
             {
                 TeamCompareLabel.color = TeamCompareOkLabel;
@@ -561,12 +561,12 @@ public class UnitRaidBattleList : MonoBehaviour
             // shows 0 of max in red.
             if (Battle.IsRaiding() || Battle.IsNotReady())
             {
-                BattleCountLabel.text = string.Format(Datas.getArString(15110), Battle.BattleCount, Battle.MaxBattleCount);
+                BattleCountLabel.text = string.Format(GameData.UITextRepository.Instance.GetText(15110), Battle.BattleCount, Battle.MaxBattleCount);
                 isZero = (Battle.BattleCount == 0);
             }
             else
             {
-                BattleCountLabel.text = string.Format(Datas.getArString(15110), 0, Battle.MaxBattleCount);
+                BattleCountLabel.text = string.Format(GameData.UITextRepository.Instance.GetText(15110), 0, Battle.MaxBattleCount);
                 isZero = true;
             }
         }
@@ -577,7 +577,7 @@ public class UnitRaidBattleList : MonoBehaviour
             int maxCount = (EnemyTable != null) ?
                 EnemyTable.Battlecount : 0;
 
-            BattleCountLabel.text = string.Format(Datas.getArString(15110), maxCount, maxCount);
+            BattleCountLabel.text = string.Format(GameData.UITextRepository.Instance.GetText(15110), maxCount, maxCount);
             isZero = false;
         }
 
@@ -595,7 +595,7 @@ public class UnitRaidBattleList : MonoBehaviour
         if (Battle != null && Battle.IsRaiding() && Battle.BattleCount < Battle.MaxBattleCount)
         {
             BattleCountRechargeTime.text =
-                string.Format(Datas.getArString(15111),
+                string.Format(GameData.UITextRepository.Instance.GetText(15111),
                 GameDataUtility.GetLeftTimeString(
                 Battle.GetNextChargeUpTime() - GamePlayer.Instance.serverTime, true, false, true));
         }

@@ -133,21 +133,21 @@ public class UnitRaidGroupList : MonoBehaviour
                     // has passed.
                     if (GroupInfo.EndDateServerTime > GamePlayer.Instance.serverTime)
                     {
-                        SummonLeague.text = string.Format(Datas.getArString(15120), leagueData.league_name);
+                        SummonLeague.text = string.Format(GameData.UITextRepository.Instance.GetText(15120), leagueData.league_name);
                     }
                     else
                     {
-                        SummonLeague.text = Datas.getArString(15106);
+                        SummonLeague.text = GameData.UITextRepository.Instance.GetText(15106);
                     }
                 }
                 else if (IsTraining == true)
                 {
-                    SummonInfo.text = Datas.getArString(15103);
+                    SummonInfo.text = GameData.UITextRepository.Instance.GetText(15103);
                 }
             }
             else
             {
-                SummonInfo.text = Datas.getArString(15100, GroupInfo.List[0].RaidTypeInfo);
+                SummonInfo.text = GameData.UITextRepository.Instance.GetText(15100, GroupInfo.List[0].RaidTypeInfo);
             }
         }
     }
@@ -196,12 +196,12 @@ public class UnitRaidGroupList : MonoBehaviour
         {
             // Training groups show their summed damage instead of a rank.
             long totalDamage = GamePlayer.Instance.RaidComponent.GetRaidTrainingRecordSum(GroupInfo.GroupRaidId);
-            MyGroupRank.text = string.Format(Datas.getArString(15104), totalDamage.ToString("N0"));
+            MyGroupRank.text = string.Format(GameData.UITextRepository.Instance.GetText(15104), totalDamage.ToString("N0"));
         }
         else
         {
             // A ranking of 0 is shown as "-".
-            MyGroupRank.text = Datas.getArString(15101, 
+            MyGroupRank.text = GameData.UITextRepository.Instance.GetText(15101, 
 				                (GroupInfo.GroupMyRanking == 0) ? "-" : GroupInfo.GroupMyRanking.ToString() );
         }
     }
@@ -221,7 +221,7 @@ public class UnitRaidGroupList : MonoBehaviour
             // Shows text 15107 once the group is cleared or its end time has passed. Otherwise it
             // counts down.
             EndTimeLabel.text = (GroupInfo.IsSuccess() == true || leftTime.TotalSeconds < 0) ?
-                Datas.getArString(15107) : GameDataUtility.GetLeftTimeString(leftTime, false, false, true);
+                GameData.UITextRepository.Instance.GetText(15107) : GameDataUtility.GetLeftTimeString(leftTime, false, false, true);
         }
     }
 
@@ -239,7 +239,7 @@ public class UnitRaidGroupList : MonoBehaviour
             // LastBossNum is the boss the group has reached, and it counts as cleared only once
             // killed. For example, 3 still alive shows 2 cleared, and 3 killed shows 3.
             var killedBossCount = (GroupInfo.IsLastBossKilled() == true) ? GroupInfo.LastBossNum : GroupInfo.LastBossNum - 1;
-            ClearBossLabel.text = string.Format(Datas.getArString(15102), killedBossCount, GroupInfo.GroupBossCount);
+            ClearBossLabel.text = string.Format(GameData.UITextRepository.Instance.GetText(15102), killedBossCount, GroupInfo.GroupBossCount);
             // The count turns grey once the whole group is cleared.
             ClearBossLabel.color = (GroupInfo.IsSuccess() == false) ?
                 ClearCount_Raiding : ClearCount_Success;
