@@ -42,7 +42,7 @@ public class ReservedWordRepository : VALMEBEX.GameLogic.Data.IDataRepository
       var contents = VALMEBEX.Core.IO.TextFileHelper.Load(filePath, System.Text.Encoding.UTF8);
       // The file is stored encrypted and has to be decrypted with the CSV key before it can be
       // read line by line.
-      string decrypted = VALMEBEX.Core.IO.StringCipher.Decrypt(contents, RepositoryManager.ProtectKey.CSVKey);
+      string decrypted = VALMEBEX.Core.IO.StringCipher.Decrypt(contents, "dkfdntmxhxlq123");
       var sr = new System.IO.StringReader(decrypted);
       string line;
       while ((line = sr.ReadLine()) != null)

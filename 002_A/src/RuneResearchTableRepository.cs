@@ -76,7 +76,7 @@ public class RuneResearchTableRepository : SQLiteRepository<int, Research_RuneCS
         // The ascending order matters: the unlock detection below compares each row with the one
         // before it.
         const string sqlQuery = "select * from Research_RuneCSV order by ResearchLevel asc";
-        var csvList = ClientRepositoryManager.Instance.FindBySql<Research_RuneCSV>(sqlQuery);
+        var csvList = Battle.SqliteStore.Instance.RunSelectCommand<Research_RuneCSV>(sqlQuery);
         if (csvList == null)
         {
             return;
