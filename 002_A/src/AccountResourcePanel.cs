@@ -1,12 +1,8 @@
 using UnityEngine;
 using Assets.GameClient.Script.Base;
 using System;
-using Assets.HG;
 using Assets.GameClient.Script;
-using Assets.GameClient.Script.Base.Message;
 using DG.Tweening;
-using Assets.GameClient.Network;
-using Assets.GameClient.Network.AcaRpcService;
 
 /// <summary>
 /// Shared top bar showing energy, social points, gold and cash. Subscribes to mission events and

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using Assets.GameClient.Script.Base;
-using Assets.GameClient.Script.GameData.SettingTable;
 
 
 /// <summary>

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using GameClient;
-using NGUI_Test;
 using UnityEngine;
 
 public class ArenaRankingRewardPopup : PanelBase

@@ -1,5 +1,4 @@
 using Assets.GameClient.Script.Base;
-using Network;
 using System;
 using System.Collections.Generic;
 using System.Net.Sockets;

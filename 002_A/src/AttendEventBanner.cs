@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using GALTABEX.Forthnight.Utility;
 
 public class AttendEventBanner : EventBannerTexture
 {

@@ -1,7 +1,5 @@
 using UnityEngine;
 
-using GALTABEX.Forthnight;
-using GALTABEX.Forthnight.Utility;
 
 /// <summary>
 /// Sent by AttendEventBanner once its image has been handled, which starts the panel's day display.

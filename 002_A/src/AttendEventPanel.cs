@@ -2,8 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 
-using GALTABEX.Forthnight;
-using GALTABEX.Forthnight.Utility;
 
 public class AttendEventPanel : PanelBase
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using GameDB;
 
 /// <summary>
 /// Shows the final banned heroes of both players in a match, at most once per popup instance.

@@ -2,7 +2,6 @@ using VALMEBEX.GameLogic.Data;
 using VALMEBEX.GameLogic.Logic;
 using VALMEBEX.GameLogic.Replay;
 using VALMEBEX.GameLogic;
-using FM.LitJson;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using GameRule = VALMEBEX.GameLogic.Common.GameRule;
 
 /// <summary>
 /// Popup shown after an arena set. It shows up to three rounds as win/lose shields, plus the rank

@@ -1,5 +1,4 @@
 using UnityEngine;
-using GameRule = VALMEBEX.GameLogic.Common.GameRule;
 
 // 아레나 이벤트 팝업
 public class BattleArenaPopup : PanelBase

@@ -1,5 +1,4 @@
 using UnityEngine;
-using GameRule = VALMEBEX.GameLogic.Common.GameRule;
 
 /// <summary>
 /// Arena HUD with both teams' portraits, the match number, team names and the replay pause menu.

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System.Linq;
-using GameRule = VALMEBEX.GameLogic.Common.GameRule;
 
 /// <summary>
 /// Chase HUD with the team title, portraits with ace markers, stars and the continue popup.

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UI;
 using VALMEBEX.Core.NMath;
 using VALMEBEX.GameLogic.Data;
 using VALMEBEX.GameLogic.Items;

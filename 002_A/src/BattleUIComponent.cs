@@ -1,4 +1,3 @@
-using FM;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -10,13 +9,9 @@ using VALMEBEX.GameLogic;
 using VALMEBEX.GameLogic.Cards;
 using VALMEBEX.GameLogic.Data;
 using VALMEBEX.GameLogic.Logic;
-using VALMEBEX.GameLogic.Logic.Actions;
 using VALMEBEX.GameLogic.Replay;
 using VALMEBEX.GameLogic.Services;
 using VALMEBEX.GameLogic.Teams;
-using VALMEBEX.GameLogic.TimeControls;
-using VALMEBEX.GameLogic.Transactions;
-using VALMEBEX.GameLogic.Transactions.Actions;
 
 using Assets.GameClient.Script.Base;
 

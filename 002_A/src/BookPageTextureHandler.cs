@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using Assets.GameClient.Scripts.UI;
 
 public class BookPageTextureHandler : MonoBehaviour
 {

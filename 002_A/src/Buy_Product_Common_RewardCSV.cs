@@ -13,7 +13,7 @@ public class Buy_Product_Common_RewardCSV : ISQLiteData, ISQLiteData<int>
   {
   }
 
-  [SQLite4Unity3d.PrimaryKey]
+  [SQLite.PrimaryKey]
   public int ProductId { get; set; }
 
   public int IsDaily { get; set; }
@@ -36,14 +36,14 @@ public class Buy_Product_Common_RewardCSV : ISQLiteData, ISQLiteData<int>
 
   public int Day1_Amount3 { get; set; }
 
-  [SQLite4Unity3d.Ignore]
+  [SQLite.Ignore]
   [Battle.Computed]
   public int PrimaryKey
   {
     get { return ProductId; }
   }
 
-  [SQLite4Unity3d.Ignore]
+  [SQLite.Ignore]
   [Battle.Computed]
   public bool IsValid
   {

@@ -1,6 +1,4 @@
 using UnityEngine;
-using EffectSystem.Utility;
-using EffectSystem.Resource;
 using EffectSystem.Core;
 using EffectSystem.CameraSystem;
 

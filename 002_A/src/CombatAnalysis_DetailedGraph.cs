@@ -1,5 +1,4 @@
 using UnityEngine;
-using VALMEBEX.GameLogic.CombatAnalysis;
 using System.Collections.Generic;
 
 /// <summary>

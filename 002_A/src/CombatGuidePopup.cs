@@ -4,8 +4,6 @@ using System.Text;
 using UnityEngine;
 using VALMEBEX.GameLogic;
 using VALMEBEX.GameLogic.Data;
-using VALMEBEX.GameLogic.PVE;
-using VALMEBEX.GameLogic.League;
 using DG.Tweening;
 
 public class CombatGuidePopup : MonoBehaviour

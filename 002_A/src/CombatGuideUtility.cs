@@ -3,26 +3,14 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 
-using FM;
 
 using VALMEBEX.GameLogic.Data;
 using VALMEBEX.GameLogic.Items;
 using VALMEBEX.GameLogic.Character;
 
 
-using Assets.Scripts;
-using Assets.Scripts.App;
-using Assets.Scripts.Objects;
-using Assets.Scripts.Game;
-using Assets.Scripts.Game.Battle;
-using Assets.Scripts.Object.Character;
 
 using Assets.GameClient.Script.Base;
-using Assets.GameClient.Script.Object.Character;
-using Assets.GameClient.Script.Object.Character.State;
-using Assets.GameClient.Script.Game.BossRaid;
-using Assets.GameClient.Script.Login;
-using Assets.GameClient.Script.Game.Tournament;
 
 public partial class CombatGuideUtility
 {

@@ -1,13 +1,9 @@
-using VALMEBEX.GameLogic.Actor;
 using VALMEBEX.GameLogic.Character;
 using VALMEBEX.GameLogic.Cards;
 using VALMEBEX.GameLogic.Logic;
-using VALMEBEX.GameLogic.Simulation;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using VALMEBEX.Polymorph.EntitySystem;
-using VALMEBEX.GameLogic.UI;
 using GameData;
 using System.IO;
 

@@ -1,5 +1,5 @@
 using VALMEBEX.GameLogic.Data;
-using SQLite4Unity3d;
+using SQLite;
 using System.Collections.Generic;
 
 /// <summary>

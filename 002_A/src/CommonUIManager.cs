@@ -1,11 +1,8 @@
 using UnityEngine;
-using Assets.GameClient.UI.Scene.Common;
 using Assets.GameClient.Script.Data;
 using Assets.GameClient.Script.Base;
 using VALMEBEX.GameLogic.Data;
 using VALMEBEX.GameLogic.Character;
-using Assets.GameClient.Script.UI.NGUI.UIWidget;
-using Ph_Ex;
 
 /// <summary>
 /// Shared overlay panels are spawned from the pool on first use and parented under the current

@@ -1,6 +1,3 @@
-using VALMEBEX.GameLogic.View;
-using VALMEBEX.GameLogic.View.Actor;
-using FM.Sound;
 using UnityEngine;
 
 /// <summary>

@@ -1,6 +1,6 @@
 using VALMEBEX.GameLogic.Data;
 using Assets.GameClient.Script.Data;
-using SQLite4Unity3d;
+using SQLite;
 
 /// <summary>
 /// Raw conquest row. For Daily stages, ReopenTime holds a day-of-week number, not minutes.

@@ -1,5 +1,4 @@
 using UnityEngine;
-using FM.MainGame.Script;
 using VALMEBEX.GameLogic.Data;
 
 public class ConquestDetailHeroSlot : MonoBehaviour {

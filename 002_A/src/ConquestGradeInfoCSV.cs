@@ -1,4 +1,4 @@
-using SQLite4Unity3d;
+using SQLite;
 using VALMEBEX.GameLogic.Data;
 
 /// <summary>

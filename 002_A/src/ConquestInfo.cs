@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Assets.GameClient.Script.Core.GamePlayer.Substance;
 
 #region Item Info List
 /// <summary>

@@ -4,7 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 
-using SPWrapper;
 
 /// <summary>
 /// Expedition list with two tabs. It rebuilds on every conquest message and selects the first unit

@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 
-using SPWrapper;
 
 /// <summary>
 /// One row in the expedition list. Rows are pooled and reused by calling SetConquest; a null info

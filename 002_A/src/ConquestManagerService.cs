@@ -1,6 +1,5 @@
 using UnityEngine;
 using VALMEBEX.GameLogic.Data;
-using VALMEBEX.GameLogic.Module;
 
 class ConquestSendMessage : BaseMessage {
 

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using VALMEBEX.GameLogic.Heroes;
 
 /// <summary>
 /// Two-phase conquest result cutscene. The first phase pages through conquest thumbnails five at a

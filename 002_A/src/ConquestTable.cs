@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using FM;
 using VALMEBEX.GameLogic;
 using VALMEBEX.GameLogic.Character;
 using VALMEBEX.GameLogic.Data;

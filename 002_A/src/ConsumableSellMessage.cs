@@ -1,4 +1,3 @@
-using ClientCommon;
 
 /// <summary>
 /// 소비품을 판매했을 때의 메세지 클래스

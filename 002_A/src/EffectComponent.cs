@@ -1,4 +1,3 @@
-using mythologyengine;
 using UnityEngine;
 
 /// <summary>

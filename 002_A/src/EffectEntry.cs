@@ -1,11 +1,4 @@
-using VALMEBEX.GameLogic.Component;
 using VALMEBEX.GameLogic.Logic;
-using VALMEBEX.GameLogic.Service;
-using VALMEBEX.GameLogic.View;
-using VALMEBEX.GameLogic.View.Actor;
-using VALMEBEX.GameLogic.View.Cinematic;
-using VALMEBEX.GameLogic.View.UI;
-using VALMEBEX.GameLogic.View.UI.Hud;
 using System;
 using System.Collections;
 using System.Collections.Generic;

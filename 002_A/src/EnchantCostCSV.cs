@@ -1,9 +1,8 @@
 using System.Collections.Generic;
-using FM;
 using VALMEBEX.GameLogic;
 using VALMEBEX.GameLogic.Data;
 using VALMEBEX.GameLogic.Character;
-using SQLite4Unity3d;
+using SQLite;
 
 /// <summary>
 /// Crafting or enchant cost, keyed by (EnchantLevel, EquipmentGrade).

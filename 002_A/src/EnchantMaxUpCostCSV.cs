@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using VALMEBEX.GameLogic.Data;
 using VALMEBEX.GameLogic.Character;
 using VALMEBEX.GameLogic;
-using SQLite4Unity3d;
+using SQLite;
 
 /// <summary>
 /// Cost to raise the enchant limit, keyed by (EquipmentGrade, EnchantMax).

@@ -1,7 +1,7 @@
 using VALMEBEX.GameLogic.Data;
 using VALMEBEX.GameLogic.Character;
 using VALMEBEX.GameLogic;
-using SQLite4Unity3d;
+using SQLite;
 
 /// <summary>
 /// Twenty-five enchant columns for each enchant type, named Enchant1 through Enchant25. Type id 0

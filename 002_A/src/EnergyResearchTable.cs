@@ -14,9 +14,9 @@ public class EnergyResearchTable : ResearchTable
 
 public class Research_EnergyCSV : ISQLiteData<int>
 {
-	[SQLite4Unity3d.PrimaryKey]
+	[SQLite.PrimaryKey]
 	public int ResearchLevel { get; set; }
-	[SQLite4Unity3d.Ignore]
+	[SQLite.Ignore]
 	public bool IsValid { get { return ResearchLevel != 0; } }
 
 	public int AccountRank { get; set; }
@@ -26,7 +26,7 @@ public class Research_EnergyCSV : ISQLiteData<int>
 	public string RewardTime { get; set; }
 	public int RewardDuration { get; set; }
 
-	[SQLite4Unity3d.Ignore]
+	[SQLite.Ignore]
 	public int PrimaryKey { get { return ResearchLevel; } }
 }
 

@@ -1,4 +1,3 @@
-using Assets.HG;
 using System;
 using UnityEngine;
 

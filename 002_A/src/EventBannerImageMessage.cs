@@ -1,5 +1,4 @@
 using UnityEngine;
-using App.EventBanner;
 
 public class EventBannerImageMessage : BaseMessage
 {

@@ -74,14 +74,14 @@ public class EventDropCSVRepository : SQLiteRepository<int, EventDropCSV>
 
 public class EventDropCSV : ISQLiteData<int>
 {
-	[SQLite4Unity3d.PrimaryKey]
+	[SQLite.PrimaryKey]
 	public int energy { get; set; }
 	public int min { get; set; }
 	public int max { get; set; }
 
-	[SQLite4Unity3d.Ignore]
+	[SQLite.Ignore]
 	public int PrimaryKey { get { return energy; } }
 
-	[SQLite4Unity3d.Ignore]
+	[SQLite.Ignore]
 	public bool IsValid { get { return !(energy == 0); } }
 }

@@ -1,4 +1,3 @@
-using VALMEBEX.GameLogic.View.Actor;
 using System.Collections.Generic;
 
 /// <summary>

@@ -1,9 +1,3 @@
-using VALMEBEX.GameLogic.View;
-using VALMEBEX.GameLogic.View.Actor;
-using VALMEBEX.GameLogic.View.Cinematic;
-using VALMEBEX.GameLogic.View.UI;
-using VALMEBEX.GameLogic.View.UI.Hud;
-using FM.Sound;
 using System;
 using UnityEngine;
 

@@ -30,7 +30,7 @@ public class GachaPriceTable
 
 public class GachaPriceCSV : LocaleCSVData, ISQLiteData<int>
 {
-	[SQLite4Unity3d.PrimaryKey]
+	[SQLite.PrimaryKey]
 	public int GachaId { get; set; }
 	public string GachaKind { get; set; }
 	public int GachaNumber { get; set; }
@@ -47,9 +47,9 @@ public class GachaPriceCSV : LocaleCSVData, ISQLiteData<int>
 	public string IconBg { get; set; }
 	public int BannerTag { get; set; }
 
-	[SQLite4Unity3d.Ignore]
+	[SQLite.Ignore]
 	public int PrimaryKey{ get { return GachaId; } }
-	[SQLite4Unity3d.Ignore]
+	[SQLite.Ignore]
 	public bool IsValid { get { return !(GachaId == 0); } }
 }
 

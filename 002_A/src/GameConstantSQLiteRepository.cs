@@ -7,14 +7,14 @@ using VALMEBEX.GameLogic.Data;
 /// </summary>
 public class GameConstantCSV : ISQLiteData<string>
 {
-	[SQLite4Unity3d.PrimaryKey]
+	[SQLite.PrimaryKey]
 	public string Name { get; set; }
 	public string Value { get; set; }
 
-	[SQLite4Unity3d.Ignore]
+	[SQLite.Ignore]
 	public bool IsValid { get { return !string.IsNullOrEmpty(Name); } }
 
-	[SQLite4Unity3d.Ignore]
+	[SQLite.Ignore]
 	public string PrimaryKey { get { return Name; } }
 }
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using AI;
 using Assets.GameClient.Script.Base;
 using DG.Tweening;
 using VALMEBEX.GameLogic.Cards;

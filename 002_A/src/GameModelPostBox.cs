@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Newtonsoft.Json;
-using FM;
 using VALMEBEX.GameLogic;
 
 public class Mail

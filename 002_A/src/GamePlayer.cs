@@ -6,7 +6,6 @@ using System.Linq;
 using System.Linq.Expressions;
 using VALMEBEX.GameLogic;
 using VALMEBEX.GameLogic.Data;
-using VALMEBEX.GameLogic.Network;
 using VALMEBEX.GameLogic.Services;
 using VALMEBEX.GameLogic.Logic;
 using VALMEBEX.GameLogic.Character;
@@ -15,7 +14,6 @@ using UnityEngine;
 using DG.Tweening;
 using Assets.GameClient.Script.Base;
 using Newtonsoft.Json;
-using Script.SceneBattleEvent;
 
 public partial class GamePlayer
 {

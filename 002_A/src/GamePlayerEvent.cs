@@ -3,7 +3,6 @@ using VALMEBEX.GameLogic.Character;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using TapFish.Scripts.Module.Game.Logic;
 
 
 #region EventTask

@@ -2,11 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-using SimpleDB;
 
 using A;
 
-using STORM;
 
 using VALMEBEX.GameLogic.Items;
 using VALMEBEX.GameLogic.Data;

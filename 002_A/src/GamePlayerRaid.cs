@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-using FM;
 using VALMEBEX.GameLogic;
 using VALMEBEX.GameLogic.Data;
 using VALMEBEX.GameLogic.Services;

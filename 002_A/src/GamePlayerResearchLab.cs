@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using VALMEBEX.GameLogic.Data;
-using FM;
 using VALMEBEX.GameLogic;
 using VALMEBEX.GameLogic.Services;
 using VALMEBEX.GameLogic.Items;

@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using Assets.GameClient.Lobby.World;
-using VALMEBEX.GameLogic.Halpers;
 using VALMEBEX.GameLogic.Items;
 using UnityEngine;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using VALMEBEX.GameLogic.Halpers;
 using VALMEBEX.GameLogic.Data;
 using VALMEBEX.GameLogic.Services;
 using UnityEngine;

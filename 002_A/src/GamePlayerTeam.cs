@@ -1,12 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using FM.Battle;
 using VALMEBEX.Core.NMath;
 using VALMEBEX.GameLogic.Character;
 using VALMEBEX.GameLogic.Data;
-using VALMEBEX.GameLogic.World;
-using FM.GameService.world;
 
 /// <summary>
 /// Holds the player's line-ups per category (story and league) plus a per-category cache of slot

@@ -1,4 +1,3 @@
-using Assets.GameClient.Script.Utility;
 using System.Collections;
 using System.Collections.Generic;
 using VALMEBEX.GameLogic;

@@ -1,5 +1,4 @@
 using System.Collections;
-using Assets.GameClient.Script.Utility;
 using UnityEngine;
 
 /// <summary>

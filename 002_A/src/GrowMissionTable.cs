@@ -16,7 +16,7 @@ public class GrowMissionTable : MissionTable
 /// </summary>
 public class GrowMissionCSV : LocaleCSVData, ISQLiteData<int>
 {
-	[SQLite4Unity3d.PrimaryKey]
+	[SQLite.PrimaryKey]
 	public int MissionId { get; set; }
 	public int SortingOrder { get; set; }
 	[LocaleText]
@@ -43,10 +43,10 @@ public class GrowMissionCSV : LocaleCSVData, ISQLiteData<int>
 	public int RewardObjectId3 { get; set; }
 	public int RewardAmount3 { get; set; }
 
-	[SQLite4Unity3d.Ignore]
+	[SQLite.Ignore]
 	public bool IsValid { get { return !(MissionId == 0); } }
 
-	[SQLite4Unity3d.Ignore]
+	[SQLite.Ignore]
 	public int PrimaryKey { get { return MissionId; } }
 }
 

@@ -6,7 +6,7 @@ using VALMEBEX.GameLogic.Data;
 /// </summary>
 public class HelpInfoCSV : LocaleCSVData, ISQLiteData<int>
 {
-	[SQLite4Unity3d.PrimaryKey]
+	[SQLite.PrimaryKey]
 	public int Id { get; set; }
 	public int TitleId { get; set; }
 	[LocaleText]
@@ -20,13 +20,13 @@ public class HelpInfoCSV : LocaleCSVData, ISQLiteData<int>
 	[LocaleText]
 	public string ContentsText { get; set; }
 
-	[SQLite4Unity3d.Ignore]
+	[SQLite.Ignore]
 	public int PrimaryKey { get { return Id; } }
 
 	/// <summary>
 	/// Id 0 marks an invalid row.
 	/// </summary>
-	[SQLite4Unity3d.Ignore]
+	[SQLite.Ignore]
 	public bool IsValid { get { return !(Id == 0); } }
 }
 

@@ -3,7 +3,6 @@ using System.Linq;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using VALMEBEX.Core.NumberExtension;
 using VALMEBEX.Core.NMath;
 using VALMEBEX.Core.Diagnostics;
 using VALMEBEX.GameLogic;

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using VALMEBEX.Core;
-using VALMEBEX.GameLogic.Material;
-using FM.ResourceManagement;
 using Object = UnityEngine.Object;
 using VALMEBEX.GameLogic.Character;
 using VALMEBEX.GameLogic.Data;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using Assets.GameClient.Script.Base;
-using VALMEBEX.Core.Common;
 using UnityEngine;
 using VALMEBEX.GameLogic.Data;
 
@@ -18,7 +17,7 @@ public class HeroClientCSV : LocaleCSVData, ISQLiteData<int>
 		GradeUpType = 1;
 	}
 
-	[SQLite4Unity3d.PrimaryKey]
+	[SQLite.PrimaryKey]
 	public int HeroId { get; set; }
 
 	public string StringId { get; set; }
@@ -43,9 +42,9 @@ public class HeroClientCSV : LocaleCSVData, ISQLiteData<int>
 	[LocaleText]
 	public string role { get; set; }
 
-	[SQLite4Unity3d.Ignore]
+	[SQLite.Ignore]
 	public int PrimaryKey { get { return HeroId; } }
-	[SQLite4Unity3d.Ignore]
+	[SQLite.Ignore]
 	public bool IsValid { get { return !(HeroId == 0); } }
 }
 

@@ -27,7 +27,7 @@ public class HeroGradeUpCostCsv : ISQLiteData
   [CompositePrimaryKey]
   public int HeroGrade { get; set; }
 
-  [SQLite4Unity3d.Ignore]
+  [SQLite.Ignore]
   [Battle.Computed]
   public bool IsValid
   {

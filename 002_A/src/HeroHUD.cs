@@ -1,13 +1,11 @@
 using System;
 using System.Collections;
 using System.Text;
-using FM;
 using VALMEBEX.Core;
 using VALMEBEX.Core.NMath;
 using VALMEBEX.GameLogic.Character;
 using VALMEBEX.GameLogic.Data;
 using VALMEBEX.GameLogic.Logic;
-using FM.ServiceManagment;
 using UnityEngine;
 
 /// <summary>

@@ -5,11 +5,9 @@ using System.Linq;
 using Assets.GameClient.Script.Base;
 
 using VALMEBEX.GameLogic.Data;
-using VALMEBEX.GameLogic.GamePacket;
 using VALMEBEX.GameLogic.Items;
 using VALMEBEX.GameLogic.Skills;
 
-using GameTables;
 
 using UnityEngine;
 

@@ -1,4 +1,3 @@
-using GameTables;
 
 using UnityEngine;
 

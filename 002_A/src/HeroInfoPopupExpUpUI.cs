@@ -4,8 +4,6 @@ using UnityEngine;
 
 using A;
 using Assets.GameClient.Script.Base;
-using VALMEBEX.GameLogic.Damages;
-using FM.Math.Misc;
 using VALMEBEX.GameLogic.Character;
 using VALMEBEX.GameLogic.Data;
 

@@ -1,8 +1,6 @@
 using Assets.GameClient.Script.Base;
-using Assets.GameClient.Script.UI.Hero;
 using VALMEBEX.GameLogic.Character;
 using VALMEBEX.GameLogic.Data;
-using VALMEBEX.GameLogic.Events.EventValues;
 using System.Collections.Generic;
 using Thinksquirrel.CoreGame;
 using UnityEngine;

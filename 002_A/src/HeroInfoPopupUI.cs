@@ -1,5 +1,4 @@
 using Assets.GameClient.Script.Base;
-using VALMEBEX.GameLogic.Context;
 using VALMEBEX.GameLogic.Data;
 using VALMEBEX.GameLogic.Items;
 using VALMEBEX.GameLogic.Services;

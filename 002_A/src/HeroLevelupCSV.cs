@@ -10,11 +10,11 @@ public class HeroLevelupCSV : ISQLiteData, ISQLiteData<int>
   {
   }
 
-  [SQLite4Unity3d.PrimaryKey]
+  [SQLite.PrimaryKey]
   public int level { get; set; }
 
   [Battle.Computed]
-  [SQLite4Unity3d.Ignore]
+  [SQLite.Ignore]
   public bool IsValid
   {
     // A row with level 0 counts as empty.
@@ -37,7 +37,7 @@ public class HeroLevelupCSV : ISQLiteData, ISQLiteData<int>
   /// The level is the lookup key, so each level may appear only once.
   /// </summary>
   [Battle.Computed]
-  [SQLite4Unity3d.Ignore]
+  [SQLite.Ignore]
   public int PrimaryKey
   {
     get { return level; }

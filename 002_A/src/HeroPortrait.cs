@@ -2,16 +2,9 @@ using UnityEngine;
 using System;
 using System.Collections;
 
-using VALMEBEX.GameLogic.World;
 using VALMEBEX.GameLogic.Actions;
 using VALMEBEX.GameLogic.Logic;
-using VALMEBEX.GameLogic.Helper;
-using VALMEBEX.GameLogic.Condition;
-using VALMEBEX.GameLogic.Mod;
-using VALMEBEX.GameLogic.MetaData;
 using VALMEBEX.GameLogic.Character;
-using VALMEBEX.GameLogic.Characters;
-using VALMEBEX.GameLogic.CSV;
 using System.Collections.Generic;
 
 public class HeroPortrait : MonoBehaviour

@@ -1,6 +1,5 @@
 using VALMEBEX.GameLogic.Character;
 using VALMEBEX.GameLogic.Logic;
-using VALMEBEX.GameLogic.UI;
 using UnityEngine;
 
 public class HeroPortraitChaseContinue : HeroPortrait

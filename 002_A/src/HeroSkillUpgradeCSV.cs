@@ -13,10 +13,10 @@ public class HeroSkillUpgradeCSV : ISQLiteData, ISQLiteData<int>
   /// <summary>
   /// One cost row per skill level; the level is also the lookup key.
   /// </summary>
-  [SQLite4Unity3d.PrimaryKey]
+  [SQLite.PrimaryKey]
   public int SkillLevel { get; set; }
 
-  [SQLite4Unity3d.Ignore]
+  [SQLite.Ignore]
   [Battle.Computed]
   public bool IsValid
   {
@@ -30,7 +30,7 @@ public class HeroSkillUpgradeCSV : ISQLiteData, ISQLiteData<int>
 
   public int ItemCount { get; set; }
 
-  [SQLite4Unity3d.Ignore]
+  [SQLite.Ignore]
   [Battle.Computed]
   public int PrimaryKey
   {

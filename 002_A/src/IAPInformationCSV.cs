@@ -10,7 +10,7 @@ public class IAPInformationCSV : LocaleCSVData, ISQLiteData, ISQLiteData<int>
   {
   }
 
-  [SQLite4Unity3d.PrimaryKey]
+  [SQLite.PrimaryKey]
   public int ProductId { get; set; }
 
   /// <summary>
@@ -76,7 +76,7 @@ public class IAPInformationCSV : LocaleCSVData, ISQLiteData, ISQLiteData<int>
 
   public string RewardTableCSV { get; set; }
 
-  [SQLite4Unity3d.Ignore]
+  [SQLite.Ignore]
   [Battle.Computed]
   public int PrimaryKey
   {
@@ -84,7 +84,7 @@ public class IAPInformationCSV : LocaleCSVData, ISQLiteData, ISQLiteData<int>
   }
 
   [Battle.Computed]
-  [SQLite4Unity3d.Ignore]
+  [SQLite.Ignore]
   public bool IsValid
   {
     get { return ProductId != (default(int)); }

@@ -1,5 +1,4 @@
 using System;
-using DataStorage.Data.Scriptable;
 
 /// <summary>
 /// 인앱결제 판매 정보

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using DataStorage.Data.Scriptable;
 
 /// <summary>
 /// 인앱 결제 확률형 지급 정보

@@ -1,7 +1,6 @@
 using UnityEngine;
 using VALMEBEX.GameLogic.Logic;
 using VALMEBEX.GameLogic.Data;
-using Loader = PELSARA.ScriptableObjectLoader;
 
 /// <summary>
 /// In battle sub scene.

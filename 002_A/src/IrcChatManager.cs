@@ -1,4 +1,3 @@
-using VALMEBEX.GameBalance;
 using VALMEBEX.GameLogic.Data;
 using System;
 using System.Collections.Generic;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using FM;
 using VALMEBEX.GameLogic.Character;
 using VALMEBEX.GameLogic.Data;
 using UnityEngine;

@@ -1,4 +1,3 @@
-using FM;
 using VALMEBEX.GameLogic.Data;
 using VALMEBEX.GameLogic.Items;
 using UnityEngine;

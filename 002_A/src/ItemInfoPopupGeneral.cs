@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using VALMEBEX.GameLogic.Data;
 using VALMEBEX.GameLogic.Items;
-using FM.NGUIExtension;
 
 /// <summary>
 /// Popup that shows one item's details through a lazily created ItemInfoBase child; equipment and

@@ -3,7 +3,6 @@ using System.Linq;
 using System.Collections.Generic;
 using VALMEBEX.GameLogic.Data;
 using VALMEBEX.GameLogic.Items;
-using FM.NGUIExtension;
 
 /// <summary>
 /// Set-item view for selection tickets: a piece counts as owned when the inventory holds any equip

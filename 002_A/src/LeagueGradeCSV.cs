@@ -10,7 +10,7 @@ public class LeagueGradeCSV : LocaleCSVData, ISQLiteData, ISQLiteData<int>
   {
   }
 
-  [SQLite4Unity3d.PrimaryKey]
+  [SQLite.PrimaryKey]
   public int LeagueGradeId { get; set; }
 
   /// <summary>
@@ -151,14 +151,14 @@ public class LeagueGradeCSV : LocaleCSVData, ISQLiteData, ISQLiteData<int>
   public int latest_reward_amount { get; set; }
 
   [Battle.Computed]
-  [SQLite4Unity3d.Ignore]
+  [SQLite.Ignore]
   public int PrimaryKey
   {
     get { return LeagueGradeId; }
   }
 
   [Battle.Computed]
-  [SQLite4Unity3d.Ignore]
+  [SQLite.Ignore]
   public bool IsValid
   {
     get { return LeagueGradeId != (default(int)); }

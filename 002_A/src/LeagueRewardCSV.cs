@@ -23,7 +23,7 @@ public class LeagueRewardCSV : ISQLiteData
   [CompositePrimaryKey]
   public int RankMIN { get; set; }
 
-  [SQLite4Unity3d.Ignore]
+  [SQLite.Ignore]
   [Battle.Computed]
   public bool IsValid
   {

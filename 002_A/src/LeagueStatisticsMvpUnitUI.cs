@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Assets.GameClient.Cleint.Scripts.DataTableSerialization;
-using Define;
 using UnityEngine;
 
 public class LeagueStatisticsMvpUnitUI : MonoBehaviour

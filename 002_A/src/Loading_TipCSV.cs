@@ -10,14 +10,14 @@ public class Loading_TipCSV : LocaleCSVData, ISQLiteData
   {
   }
 
-  [SQLite4Unity3d.PrimaryKey]
+  [SQLite.PrimaryKey]
   public int LoadingId { get; set; }
 
   /// <summary>
   /// The delimiter attribute sits on IsValid, while SceneTypes holds the scene list as text.
   /// </summary>
   [Battle.Computed]
-  [SQLite4Unity3d.Ignore]
+  [SQLite.Ignore]
   [CSVDelimiter(";")]
   public bool IsValid
   {

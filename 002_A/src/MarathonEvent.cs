@@ -1,5 +1,4 @@
 using VALMEBEX.GameLogic.Services;
-using TapFish.Scripts.Module.Game.Logic;
 
 // 마라톤
 // 서버 데이터에 따라 슬로우, class명을 보고 구분.

@@ -6,7 +6,6 @@ using UnityEngine;
 
 using Assets.GameClient.Script.Base;
 using VALMEBEX.GameLogic.Data;
-using FM.GameProtocol;
 
 using CurrencyType = Assets.GameClient.Script.Base.CurrencyType;
 

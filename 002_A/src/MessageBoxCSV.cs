@@ -10,7 +10,7 @@ public class MessageBoxCSV : LocaleCSVData, ISQLiteData, ISQLiteData<int>
   {
   }
 
-  [SQLite4Unity3d.PrimaryKey]
+  [SQLite.PrimaryKey]
   public int MessageBoxId { get; set; }
 
   /// <summary>
@@ -43,14 +43,14 @@ public class MessageBoxCSV : LocaleCSVData, ISQLiteData, ISQLiteData<int>
   public string Cancel { get; set; }
 
   [Battle.Computed]
-  [SQLite4Unity3d.Ignore]
+  [SQLite.Ignore]
   public int PrimaryKey
   {
     get { return MessageBoxId; }
   }
 
   [Battle.Computed]
-  [SQLite4Unity3d.Ignore]
+  [SQLite.Ignore]
   public bool IsValid
   {
     // Id 0 marks an empty row.

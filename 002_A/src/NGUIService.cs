@@ -2,13 +2,9 @@ using System.Collections.Generic;
 using UnityEngine;
 using System;
 using Assets.GameClient.Script.Base;
-using Assets.GameClient.Script.Core.Resource;
-using Assets.GameClient.Script.Manager;
 using VALMEBEX.GameLogic;
 using VALMEBEX.GameLogic.Character;
 using VALMEBEX.GameLogic.Data;
-using VALMEBEX.GameLogic.Inventory;
-using Assets.GameClient.Script.Core.Atlas;
 
 /// <summary>
 /// NGUI 관련함수들은 몰아주기 위한 서비스 클래스

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using SimpleJSON;
 using NPA;
 using CodeStage.AntiCheat.ObscuredTypes;
-using Assets.GameClient.Script.Service;
 using AssemblyCSharp.NPA;
 using Assets.GameClient.Script.Base;
 

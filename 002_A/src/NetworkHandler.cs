@@ -2,7 +2,6 @@ using VALMEBEX.GameLogic.Data;
 
 using UnityEngine;
 
-using ServerData;
 
 public class NetworkHandler
 {

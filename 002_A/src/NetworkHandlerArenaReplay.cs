@@ -1,5 +1,4 @@
 using Assets.GameClient.Script.Network.Handlers;
-using Assets.GameClient.Script.Network.Handlers.Data;
 using VALMEBEX.Core.IO;
 using VALMEBEX.GameLogic.Data;
 using Newtonsoft.Json;

@@ -1,5 +1,4 @@
 using Assets.GameClient.Script.Network.Handlers;
-using Assets.GameClient.Script.Network.Handlers.Data;
 using Newtonsoft.Json;
 using System.Collections.Generic;
 

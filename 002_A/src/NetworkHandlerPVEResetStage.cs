@@ -1,6 +1,5 @@
 using System;
 using Newtonsoft.Json;
-using Protocols.Game;
 using UnityEngine;
 
 /// <summary>

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Newtonsoft.Json;
-using Protocols.Game;
 using UnityEngine;
 
 /// <summary>

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Newtonsoft.Json;
 using UnityEngine;
-using Protocols.Chat;
 
 /// <summary>
 /// Handles the mailbox list reply by storing the mail and feeding the postbox popup if it is

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Newtonsoft.Json;
-using Protocols.Chat;
 using UnityEngine;
 
 /// <summary>

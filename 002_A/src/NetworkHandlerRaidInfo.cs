@@ -1,5 +1,4 @@
 using Newtonsoft.Json;
-using Protocols.Game;
 using System.Collections.Generic;
 using UnityEngine;
 

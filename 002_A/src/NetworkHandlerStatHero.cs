@@ -1,7 +1,6 @@
 using System;
 using Newtonsoft.Json;
 
-using SimpleFramework;
 
 /// <summary>
 /// Handles the hero statistics reply and rebuilds the player's local hero history from it.

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Newtonsoft.Json;
 
-using SimpleFramework;
 
 /// <summary>
 /// Handles the hero detail reply; the data goes straight to the UI message and is not stored on the

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Newtonsoft.Json;
 
 
-using SimpleFramework;
 
 /// <summary>
 /// Handles the league statistics reply and stores the top lists and top-3 rewards on the player

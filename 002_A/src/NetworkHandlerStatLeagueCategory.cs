@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Newtonsoft.Json;
 
-using SimpleFramework;
 
 /// <summary>
 /// Handles a request for the league top lists by category; the result is passed to the UI and not

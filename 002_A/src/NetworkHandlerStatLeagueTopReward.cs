@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Newtonsoft.Json;
 
-using SimpleFramework;
 
 /// <summary>
 /// Handles the league top reward claim and adds the granted items to the player.

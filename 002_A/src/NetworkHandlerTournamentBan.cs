@@ -1,7 +1,6 @@
 using System;
 using Newtonsoft.Json;
 
-using SimpleFramework;
 
 /// <summary>
 /// Handles the tournament ban reply and passes the resulting ban count to the UI.

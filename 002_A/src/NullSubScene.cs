@@ -1,4 +1,3 @@
-using Loader = PELSARA.ScriptableObjectLoader;
 
 /// <summary>
 /// Null sub scene.

@@ -1,5 +1,4 @@
 using CodeStage.AntiCheat.ObscuredTypes;
-using VALMEBEX.GameLogic.Effects;
 using System;
 using UnityEngine;
 

@@ -3,10 +3,9 @@ using System.Collections;
 using System.Collections.Generic;
 using VALMEBEX.GameLogic.Data;
 using VALMEBEX.Core;
-using SQLite4Unity3d;
+using SQLite;
 using UnityEngine;
 
-using Table = VALMEBEX.GameLogic.Data.Table;
 
 /// <summary>
 /// Stage CSV

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using VALMEBEX.GameLogic.Data;
-using FMTable = VALMEBEX.GameLogic.Data.Table;
 
 /// <summary>
 /// Stage csv의 정보를 담은 자료구조

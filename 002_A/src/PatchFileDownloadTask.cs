@@ -6,12 +6,10 @@ using System.Collections.Generic;
 
 using UnityEngine;
 
-using Assets.PatchScript;
 
 using Assets.GameClient.Script;
 using Assets.GameClient.Script.Data;
 
-using yIRC;
 
 /// <summary>
 /// Startup task that fetches the patch description, reconciles it with the saved patch history,

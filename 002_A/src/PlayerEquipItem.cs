@@ -1,4 +1,3 @@
-using FM.Localization;
 using VALMEBEX.GameLogic.Data;
 using VALMEBEX.GameLogic.Items;
 using System;

@@ -1,4 +1,3 @@
-using VALMEBEX.GameLogic.Effects;
 using System;
 using UnityEngine;
 

@@ -1,7 +1,4 @@
-using Assets.Script.GameLogic;
-using Assets.Script.GameLogic.Utility;
 using VALMEBEX.GameLogic.Data;
-using Teldetec.Framework.Stage;
 using System;
 using System.Collections;
 using System.Collections.Generic;

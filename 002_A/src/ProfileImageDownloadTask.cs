@@ -1,7 +1,6 @@
 #define LOCAL_MODE
 using System.Collections;
 
-using yIRC;
 using UnityEngine;
 
 using Assets.GameClient.Script;

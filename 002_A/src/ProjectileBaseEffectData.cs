@@ -1,6 +1,5 @@
 using VALMEBEX.GameLogic;
 using VALMEBEX.GameLogic.Skills;
-using GameLogic.Effects;
 using System;
 using UnityEngine;
 

@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
-using Tweening;
 using VALMEBEX.GameLogic.Logic;
 using VALMEBEX.GameLogic.Skills;
-using FM.Platform;
 using UnityEngine;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using GameFramework;
 
 internal partial class PvEShowCardSubScene : SubScene
 {

@@ -1,5 +1,4 @@
 using VALMEBEX.GameLogic.Data;
-using Fm.GameLogic.Net.WebCommon;
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -1,5 +1,5 @@
 using VALMEBEX.GameLogic.Data;
-using SQLite4Unity3d;
+using SQLite;
 
 /// <summary>
 /// CSVData의 Mission 관련된 정보를 가짐 

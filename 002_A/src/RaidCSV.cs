@@ -1,4 +1,4 @@
-using SQLite4Unity3d;
+using SQLite;
 using VALMEBEX.GameLogic.Data;
 
 /// <summary>
@@ -8,7 +8,7 @@ public class RaidCSV : VALMEBEX.GameLogic.Data.ISQLiteData, VALMEBEX.GameLogic.D
 {
     [PrimaryKey]
     public int RaidGroupId { get; set; }
-    [SQLite4Unity3d.IgnoreAttribute]
+    [SQLite.IgnoreAttribute]
     [CreateOnLoadAttribute( CreateOnLoad.Lifecycle.RUNTIME_STATIC, CreateOnLoad.Hierarchy.PARENT_SECOND_ONLY )]
     public bool IsValid { get { return RaidGroupId != 0; } }
 

@@ -1,4 +1,3 @@
-using VALMEBEX.GameLogic.BattleManagement;
 using VALMEBEX.GameLogic.Logic;
 
 /// <summary> 레이드 SubScene

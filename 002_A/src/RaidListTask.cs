@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using GameContents;
 using Protocols;
 using UnityEngine;
 

@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using System.Linq;
-using GameDB;
 
 public class RaidRankRewardInfoPanel : MonoBehaviour
 {

@@ -1,5 +1,5 @@
 using VALMEBEX.GameLogic.Data;
-using SQLite4Unity3d;
+using SQLite;
 
 /// <summary>
 /// 레이드 보상 CSV

@@ -26,9 +26,9 @@ public class ResearchEquipTable : ResearchTable
 /// </summary>
 public class Research_EquipCSV : ISQLiteData<int>
 {
-	[SQLite4Unity3d.PrimaryKey]
+	[SQLite.PrimaryKey]
 	public int ResearchLevel { get; set; }
-	[SQLite4Unity3d.Ignore]
+	[SQLite.Ignore]
 	public bool IsValid { get { return ResearchLevel != 0; } }
 
 	public int AccountRank { get; set; }
@@ -36,7 +36,7 @@ public class Research_EquipCSV : ISQLiteData<int>
 	public int UpgradePoint { get; set; }
 	public float EnchantBonusExp { get; set; }
 
-	[SQLite4Unity3d.Ignore]
+	[SQLite.Ignore]
 	public int PrimaryKey { get { return ResearchLevel; } }
 }
 

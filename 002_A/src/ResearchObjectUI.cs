@@ -1,4 +1,3 @@
-using VALMEBEX.GameLogic.Animation;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

@@ -66,14 +66,14 @@ public class ResearchHeroTable : ResearchTable
 /// </summary>
 public class Research_HeroCSV : ISQLiteData<int>
 {
-	[SQLite4Unity3d.PrimaryKey]
+	[SQLite.PrimaryKey]
 	public int ResearchLevel
 	{
 		get;
 		set;
 	}
 
-	[SQLite4Unity3d.Ignore]
+	[SQLite.Ignore]
 	public bool IsValid { get { return ResearchLevel != 0; } }
 
 	public int AccountRank
@@ -102,7 +102,7 @@ public class Research_HeroCSV : ISQLiteData<int>
 		set;
 	}
 
-	[SQLite4Unity3d.Ignore]
+	[SQLite.Ignore]
 	public int PrimaryKey { get { return ResearchLevel; } }
 }
 

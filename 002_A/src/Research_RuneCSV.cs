@@ -1,5 +1,5 @@
 using VALMEBEX.GameLogic.Data;
-using SQLite4Unity3d;
+using SQLite;
 using UnityEngine;
 public class Research_RuneCSV : ISQLiteData<int>
 {

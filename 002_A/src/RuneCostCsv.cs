@@ -1,5 +1,5 @@
 using VALMEBEX.GameLogic.Data;
-using SQLite4Unity3d;
+using SQLite;
 
 /// <summary>
 /// 룬 강화 비용 정보 CSV

@@ -1,6 +1,5 @@
 using UnityEngine;
 using VALMEBEX.GameLogic.Data;
-using VALMEBEX.GameLogic.Heroes;
 using VALMEBEX.GameLogic.Items;
 using System.Collections.Generic;
 

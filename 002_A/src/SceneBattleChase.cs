@@ -1,4 +1,3 @@
-using MellemexGames.ShineBattleCore;
 using System;
 using UnityEngine;
 using System.Collections;

@@ -1,4 +1,3 @@
-using MellemexGames.ShineBattleCore;
 using System;
 using System.Collections;
 using VALMEBEX.GameLogic.Data;

@@ -6,11 +6,8 @@ using Newtonsoft.Json;
 using UnityEngine;
 
 using A;
-using Assets.GameClient.Script.Background;
 using Assets.GameClient.Script.Data;
-using VALMEBEX.Core.AssemblyExtension.Extensions;
 using VALMEBEX.Core.Diagnostics;
-using VALMEBEX.GameLogic.BattleManagement;
 using VALMEBEX.GameLogic.Character;
 using VALMEBEX.GameLogic.Data;
 using VALMEBEX.GameLogic.Logic;

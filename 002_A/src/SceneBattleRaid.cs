@@ -7,9 +7,7 @@ using A;
 using VALMEBEX.GameLogic.Data;
 using VALMEBEX.GameLogic.Logic;
 using VALMEBEX.GameLogic.Character;
-using Assets.GameClient.Script.Background;
 using Assets.GameClient.Script.Data;
-using VALMEBEX.GameLogic.BattleManagement;
 using System.Collections;
 
 /// <summary>

@@ -1,16 +1,12 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using VALMEBEX.BackEnd.Network;
 using VALMEBEX.Core;
 using VALMEBEX.Core.Diagnostics;
 using VALMEBEX.GameLogic;
-using VALMEBEX.GameLogic.Enums;
 using VALMEBEX.GameLogic.Services;
 
 
-using VALMEBEX.UI;
-using VALMEBEX.Utils;
 using UnityEngine;
 
 public partial class SceneBattleResultBase : MonoBehaviour

@@ -1,15 +1,9 @@
 using System;
-using Assets.Scripts.GameLogic.Data;
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using btmsg;
-using We.Data.Datatable;
-using GameClient.Localization;
-using GameClient.Tables;
 using Assets.GameClient.Script.Base;
 using Assets.GameClient.Script.Data;
-using Client.Messaging;
 using VALMEBEX.GameLogic.Character;
 using VALMEBEX.GameLogic.Data;
 

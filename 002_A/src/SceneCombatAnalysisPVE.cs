@@ -1,5 +1,4 @@
 using UnityEngine;
-using MTDelegates;
 using Newtonsoft.Json;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using UnityEngine;
-using VALMEBEX.GameLogic.Core;
 using VALMEBEX.GameLogic.Logic;
 using VALMEBEX.GameLogic.Data;
 

@@ -1,8 +1,6 @@
 using UnityEngine;
 
-using Assets.GameClient.Messages;
 using Assets.GameClient.Script.Base;
-using Assets.GameClient.Script.Contents.Gamemode.League;
 using Assets.GameClient.Script.Data;
 
 

@@ -1,11 +1,8 @@
 using System;
 using UnityEngine;
-using Shared;
-using VALMEBEX.GameLogic.Core;
 using VALMEBEX.GameLogic.Logic;
 using VALMEBEX.GameLogic.Data;
 using Assets.GameClient.Script.Base;
-using Assets.GameClient.Script.Components;
 using Assets.GameClient.Script.Data;
 
 /// <summary>

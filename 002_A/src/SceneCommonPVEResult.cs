@@ -1,5 +1,4 @@
 using A;
-using Assets.GameClient.Battle.SessionObject.Match;
 using Assets.GameClient.Script.Base;
 using DG.Tweening;
 using VALMEBEX.GameLogic.Data;

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using VALMEBEX.GameLogic.Data;
 using VALMEBEX.GameLogic.Logic;
-using Valdemex.LEGS.Model.Mps;
 
 public class SceneCommonSpecterChaseResult : SceneBattleResultBase
 

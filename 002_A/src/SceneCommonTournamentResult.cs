@@ -1,7 +1,6 @@
 using UnityEngine;
 using VALMEBEX.GameLogic.Data;
 using VALMEBEX.GameLogic.Logic;
-using Valdemex.LEGS.Model.Mps;
 
 public class SceneCommonTournamentResult : SceneCommonLeagueResult
 {

@@ -1,7 +1,6 @@
 using System.Linq;
 using UnityEngine;
 using VALMEBEX.Core.Diagnostics;
-using VALMEBEX.Core.Messaging.Logging;
 using Assets.GameClient.Script.Base;
 
 /// <summary>

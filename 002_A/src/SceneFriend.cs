@@ -1,6 +1,5 @@
 using UnityEngine;
 using DG.Tweening;
-using GameDataCommon;
 using System;
 
 public class SceneFriend : PanelBase

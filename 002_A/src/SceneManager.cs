@@ -8,7 +8,6 @@ using UnityEngine.SceneManagement;
 using Prime31.TransitionKit;
 using Assets.GameClient.Script.Base;
 using Assets.GameClient.Script.Data;
-using Assets.GameClient.Script.UI.Scene;
 using VALMEBEX.Core.Diagnostics;
 
 public class SceneManager : SingletonAsComponent<SceneManager>

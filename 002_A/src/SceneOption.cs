@@ -1,5 +1,3 @@
-using Assets.Script.Common;
-using Assets.Script.GameLogic;
 using System;
 using UnityEngine;
 

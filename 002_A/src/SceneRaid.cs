@@ -1,4 +1,3 @@
-using NLibCs;
 using UnityEngine;
 
 using DG.Tweening;

@@ -3,9 +3,7 @@ using System.Linq;
 using System.Collections.Generic;
 using UnityEngine;
 
-using VALMEBEX.GameLogic.GameData;
 using VALMEBEX.GameLogic.Data;
-using Assets.GameClient.Script.Common;
 using Assets.GameClient.Script.Base;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using UnityEngine;
-using GameDB;
 
 public class SceneTournament : SceneBase 
 {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using GameDB;
 
 /// <summary>
 /// Sent whenever the pending ban selection changes, so the count and slots are redrawn.

@@ -1,4 +1,3 @@
-using Assets.GameClient.Network;
 using VALMEBEX.GameLogic.Character;
 using System;
 using System.Collections;

@@ -1,5 +1,4 @@
 using GameDataEnum = Assets.GameClient.Script.Base;
-using Assets.GameClient.Script.Base.Data.GameData.Database.DatabaseTable;
 
 using UnityEngine;
 using System;

@@ -1,6 +1,5 @@
 using VALMEBEX.GameLogic.Logic;
 using VALMEBEX.GameLogic.Cards;
-using FM; 
 using System.Collections.Generic;
 #region Show Card SubScene
 

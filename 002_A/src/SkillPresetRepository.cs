@@ -1,6 +1,6 @@
 using UnityEngine;
 using VALMEBEX.GameLogic.Data;
-using SQLite4Unity3d;
+using SQLite;
 using System.Collections.Generic;
 using Assets.GameClient.Script.Data;
 

@@ -1,5 +1,5 @@
 using VALMEBEX.GameLogic.Data;
-using SQLite4Unity3d;
+using SQLite;
 
 /// <summary>
 /// Skin row with localized names; SellStart and SellEnd are kept as text and parsed when read.

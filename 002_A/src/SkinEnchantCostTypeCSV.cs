@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using VALMEBEX.GameLogic.Data;
-using SQLite4Unity3d;
+using SQLite;
 
 /// <summary>
 /// Cost row keyed by the pair EnchantCostTypeId and EnchantLevel; GenerateKey gives that same pair

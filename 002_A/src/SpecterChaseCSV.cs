@@ -1,5 +1,5 @@
 using VALMEBEX.GameLogic.Data;
-using SQLite4Unity3d;
+using SQLite;
 
 /// <summary>
 /// Stage row; RunDay and AllowedHeroClass are strings, while SpecterChaseTable holds them as lists.

@@ -1,5 +1,5 @@
 using VALMEBEX.GameLogic.Data;
-using SQLite4Unity3d;
+using SQLite;
 
 /// <summary>
 /// Enemy group row: GroupId and Stage pick the group, and EnemyId1 to EnemyId5 are ids in the enemy

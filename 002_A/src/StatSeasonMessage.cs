@@ -1,5 +1,3 @@
-using Define;
-using Asset;
 
 /// <summary>
 /// Empty message sent when season statistics arrive.

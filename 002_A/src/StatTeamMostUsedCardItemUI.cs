@@ -1,7 +1,5 @@
 using UnityEngine;
 
-using GALTABEX.Forthnight;
-using GALTABEX.Forthnight.Utility;
 
 public class StatTeamMostUsedCardItemUI : MonoBehaviour
 {

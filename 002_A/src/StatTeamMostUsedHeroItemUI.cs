@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using GALTABEX.Forthnight;
 
 public class StatTeamMostUsedHeroItemUI : MonoBehaviour
 {

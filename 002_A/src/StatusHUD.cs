@@ -1,9 +1,6 @@
 using UnityEngine;
-using VALMEBEX.GameLogic.Actor;
 using VALMEBEX.GameLogic.Character;
-using VALMEBEX.Polymorph.EntitySystem;
 using VALMEBEX.GameLogic.Logic;
-using VALMEBEX.GameLogic.Simulation;
 using VALMEBEX.GameLogic.Data;
 using GameData;
 

@@ -2,7 +2,6 @@ using System;
 using System.Text;
 using UnityEngine;
 using System.Collections.Generic;
-using AccountServer;
 using DG.Tweening;
 using VALMEBEX.GameLogic.Data;
 using TapjoyUnity;

@@ -1,6 +1,4 @@
-using VALMEBEX.GameLogic.Effects;
 using VALMEBEX.GameLogic;
-using GameLogic.Effects;
 using System;
 using UnityEngine;
 

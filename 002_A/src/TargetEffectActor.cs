@@ -1,5 +1,4 @@
 using UnityEngine;
-using Pool;
 
 /// <summary>
 /// Pooled hit effect that sizes and places itself on its target when it starts; Spawned and

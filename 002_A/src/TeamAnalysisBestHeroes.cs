@@ -1,4 +1,3 @@
-using FM;
 using VALMEBEX.Core.NMath;
 using VALMEBEX.GameLogic.Data;
 using VALMEBEX.GameLogic.Items;

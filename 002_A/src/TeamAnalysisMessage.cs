@@ -1,8 +1,6 @@
 using VALMEBEX.GameLogic;
-using VALMEBEX.GameLogic.CBT;
 using VALMEBEX.GameLogic.Data;
 using VALMEBEX.GameLogic.Cards;
-using VALMEBEX.GameLogic.Heroes;
 
 /// <summary>
 /// Message types with no payload, used only as signals.

@@ -1,5 +1,4 @@
 using Assets.GameClient.Script.Base;
-using FM;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

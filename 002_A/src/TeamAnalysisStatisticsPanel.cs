@@ -2,10 +2,8 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using VALMEBEX.GameLogic;
-using VALMEBEX.GameLogic.CBT;
 using VALMEBEX.GameLogic.Cards;
 using VALMEBEX.GameLogic.Data;
-using VALMEBEX.GameLogic.Heroes;
 
 /// <summary>
 /// Shows one team's season record plus its five most used heroes and strategy cards, filled in when

@@ -1,10 +1,6 @@
 using UnityEngine;
-using FM;
 using VALMEBEX.GameLogic;
-using VALMEBEX.GameLogic.CBT;
 using VALMEBEX.GameLogic.Data;
-using VALMEBEX.GameLogic.League;
-using FM.NetworkMessages;
 
 /// <summary>
 /// Full screen analysis of one team, switchable between the own-team and opponent views, with

@@ -1,9 +1,7 @@
 using UnityEngine;
 using VALMEBEX.GameLogic;
 using VALMEBEX.GameLogic.Cards;
-using VALMEBEX.GameLogic.CBT;
 using VALMEBEX.GameLogic.Data;
-using VALMEBEX.GameLogic.League;
 using Assets.GameClient.Script.Base;
 
 /// <summary>

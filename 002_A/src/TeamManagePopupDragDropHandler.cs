@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using VALMEBEX.GameLogic.Data;
 using VALMEBEX.GameLogic.Character;
-using Assets.GameClient.Script.Common;
 using Assets.GameClient.Script.Data;
 using UnityEngine;
 using Assets.GameClient.Script.Base;

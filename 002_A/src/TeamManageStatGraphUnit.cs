@@ -1,5 +1,4 @@
 using UnityEngine;
-using Extensions;
 
 /// <summary>
 /// One team member's four stat bars.

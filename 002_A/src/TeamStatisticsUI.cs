@@ -1,8 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using GALTABEX.Forthnight;
-using GALTABEX.Forthnight.Utility;
 
 /// <summary>
 /// Empty marker message; receiving it is the cue for TeamStatisticsUI to rebuild its view.

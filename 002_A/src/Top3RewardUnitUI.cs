@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-using GALTABEX.Forthnight;
 
 public class Top3RewardUnitUI : MonoBehaviour
 {

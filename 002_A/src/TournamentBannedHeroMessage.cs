@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using GameDB;
 
 /// <summary>
 /// Carries the ban rows from the server so they can be merged into the tournament component.

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 
 using VALMEBEX.GameLogic.Data;
-using SQLite4Unity3d;
+using SQLite;
 
 /// <summary>
 /// Tournament reward row keyed by league grade and rank, with up to three reward slots.

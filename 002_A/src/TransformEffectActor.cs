@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Pool;
 
 /// <summary>
 /// Base for effects made of particles, trails, animators and animations whose playback speed

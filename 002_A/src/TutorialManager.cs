@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Assets.GameClient.Script.Data;
-using BattleSimulator;
 using VALMEBEX.GameLogic.Data;
 using VALMEBEX.GameLogic.Services;
 using UnityEngine;

@@ -2,13 +2,9 @@ using UnityEngine;
 using System.Collections;
 using DG.Tweening;
 
-using FM;
-using FM.MainGame.Script;
 
-using Assets.GameClient.Script.Core;
 using Assets.GameClient.Script.Data;
 using VALMEBEX.GameLogic.Data;
-using VALMEBEX.GameLogic.Module;
 
 public partial class TutorialPanel : MonoBehaviour
 {

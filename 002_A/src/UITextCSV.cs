@@ -1,10 +1,10 @@
 using VALMEBEX.GameLogic.Data;
 using GameData;
-using SQLite4Unity3d;
+using SQLite;
 
 public class UITextCSV : LocaleCSVData, ISQLiteData, ISQLiteData<int>
 {
-    [SQLite4Unity3d.PrimaryKey]
+    [SQLite.PrimaryKey]
     public int TextId { get; set; }
 
     [LocaleTextDesc("Contents")]

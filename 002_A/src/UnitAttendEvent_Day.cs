@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections;
 
-using GALTABEX.Forthnight;
-using GALTABEX.Forthnight.Utility;
 
 public class UnitAttendEvent_Day : MonoBehaviour
 {

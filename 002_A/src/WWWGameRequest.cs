@@ -1,5 +1,4 @@
 using VALMEBEX.Core.IO;
-using FM.Exceptions;
 using Ionic.Zlib;
 using System;
 using System.Collections.Generic;

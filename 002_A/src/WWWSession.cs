@@ -1,4 +1,3 @@
-using FM.Exceptions;
 using System;
 using System.Collections;
 using UnityEngine;

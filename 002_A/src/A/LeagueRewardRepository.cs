@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using VALMEBEX.GameLogic.Data;
-using DataStorage.Data.Scriptable;
 
 namespace A
 {

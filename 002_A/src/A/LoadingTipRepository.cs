@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using DataStorage.Data.Scriptable;
 using VALMEBEX.GameLogic.Data;
 
 namespace A

@@ -1,5 +1,5 @@
 using VALMEBEX.GameLogic.Data;
-using SQLite4Unity3d;
+using SQLite;
 
 /// <summary>
 /// Localized starter team row; TeamId 0 marks a row as invalid.

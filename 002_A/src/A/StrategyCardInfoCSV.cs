@@ -1,6 +1,6 @@
 using System.Linq;
 
-using SQLite4Unity3d;
+using SQLite;
 using VALMEBEX.GameLogic.Character;
 using System.Collections.Generic;
 using VALMEBEX.GameLogic.Data;

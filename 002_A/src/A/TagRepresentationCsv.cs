@@ -1,6 +1,5 @@
-using SQLite4Unity3d;
+using SQLite;
 using VALMEBEX.GameLogic.Character;
-using VALMEBEX.GameLogic.RunModes;
 using VALMEBEX.GameLogic.Data;
 
 /// <summary>

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 
 using VALMEBEX.GameLogic.Data;
-using SQLite4Unity3d;
+using SQLite;
 
 /// <summary>
 /// Tournament expectation reward keyed by rank, grade and vote type together.

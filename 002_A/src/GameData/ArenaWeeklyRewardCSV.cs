@@ -1,6 +1,6 @@
 using VALMEBEX.GameLogic.Data;
 using GameData;
-using SQLite4Unity3d;
+using SQLite;
 
 public class ArenaWeeklyRewardCSV : ISQLiteData
 {

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using VALMEBEX.GameLogic.Data;
 using GameData;
-using SQLite4Unity3d;
+using SQLite;
 
 public class BattleSummaryScoreCSV : LocaleCSVData, ISQLiteData, ISQLiteData<int>
 {

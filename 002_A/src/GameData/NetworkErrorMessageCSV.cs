@@ -1,7 +1,6 @@
-using SQLite4Unity3d;
+using SQLite;
 using UnityEngine;
 using VALMEBEX.GameLogic.Data;
-using VALMEBEX.GameLogic.Net;
 
 /// <summary>
 /// Network error row keyed by MessageId. Both category names and the message are localized.

@@ -1,4 +1,4 @@
-using SQLite4Unity3d;
+using SQLite;
 using UnityEngine;
 using VALMEBEX;
 using VALMEBEX.GameLogic.Data;

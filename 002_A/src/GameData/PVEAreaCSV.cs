@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using SQLite4Unity3d;
+using SQLite;
 using VALMEBEX.GameLogic.Data;
 using VALMEBEX.GameLogic.Character;
 using System.Collections;

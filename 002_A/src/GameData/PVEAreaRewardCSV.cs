@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using SQLite4Unity3d;
+using SQLite;
 using UnityEngine;
 using VALMEBEX.GameLogic.Data;
 

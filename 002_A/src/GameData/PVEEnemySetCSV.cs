@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
-using SQLite4Unity3d;
+using SQLite;
 using VALMEBEX.GameLogic.Data;
 
 /// <summary>

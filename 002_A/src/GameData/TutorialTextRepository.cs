@@ -5,7 +5,7 @@ namespace GameData
 
     // === TutorialTextCSV Original Data Interface === //
     using Assets.GameClient.Script.Data;
-    using SQLite4Unity3d;
+    using SQLite;
     
     /// <summary>
     /// TutorialTextCSV 원본 데이터로부터 Locale 가능한 데이터를 생성하는 구조를 가진 클래스

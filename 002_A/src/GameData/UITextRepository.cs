@@ -3,7 +3,7 @@ using VALMEBEX.GameLogic.Data;
 namespace GameData
 {
     // === UITextCSV Original Data Interface === //
-    using SQLite4Unity3d;
+    using SQLite;
     public class UITextRepository : LocaleCSVRepository<int, UITextCSV> 
 	{
 		private UITextRepository()

@@ -1,4 +1,3 @@
-using LoaderPlus;
 
 using UnityEngine;
 

@@ -1,5 +1,4 @@
 using System;
-using LoaderPlus;
 
 namespace EffectSystem.CameraSystem
 {

@@ -1,5 +1,4 @@
 using System;
-using LoaderPlus;
 using UnityEngine;
 
 using EffectSystem.Core;

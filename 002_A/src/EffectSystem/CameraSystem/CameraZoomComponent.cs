@@ -1,5 +1,4 @@
 using UnityEngine;
-using Effect;
 using EffectSystem.Core;
 using UnitySteerLib;
 

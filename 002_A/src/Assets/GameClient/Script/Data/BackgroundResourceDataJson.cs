@@ -1,6 +1,6 @@
 using VALMEBEX.GameLogic.Data;
 using LitJson;
-using SQLite4Unity3d;
+using SQLite;
 
 namespace Assets.GameClient.Script.Data
 {

@@ -1,10 +1,8 @@
-using FM;
 using VALMEBEX.GameLogic.Character;
 using VALMEBEX.GameLogic.Cards;
 using VALMEBEX.GameLogic.Data;
 using Assets.GameClient.Script.Base;
-using VALMEBEX.GameLogic.EquipItems;
-using SQLite4Unity3d;
+using SQLite;
 
 
 namespace Assets.GameClient.Script.Data

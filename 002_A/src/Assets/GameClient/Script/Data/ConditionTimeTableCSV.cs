@@ -1,7 +1,6 @@
-using FM;
 using VALMEBEX.GameLogic.Character;
 using VALMEBEX.GameLogic.Data;
-using SQLite4Unity3d;
+using SQLite;
 
 
 namespace Assets.GameClient.Script.Data

@@ -8,9 +8,9 @@ namespace Assets.GameClient.Script.Data
 	/// </summary>
 	public class GachaRatioCSV : ISQLiteData<int>
 	{
-		[SQLite4Unity3d.PrimaryKey]
+		[SQLite.PrimaryKey]
 		public int Grade { get; set; }
-		[SQLite4Unity3d.Ignore]
+		[SQLite.Ignore]
 		public bool IsValid { get { return Grade != 0; } }
 
 		public float CashGacha_1 { get; set; }
@@ -18,7 +18,7 @@ namespace Assets.GameClient.Script.Data
 		public float TodayLegend_1 { get; set; }
 		public float TodayLegend_11 { get; set; }
 
-		[SQLite4Unity3d.Ignore]
+		[SQLite.Ignore]
 		public int PrimaryKey { get { return Grade; } }
 	}
 

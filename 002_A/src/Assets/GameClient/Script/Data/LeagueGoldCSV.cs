@@ -13,10 +13,10 @@ namespace Assets.GameClient.Script.Data
     {
     }
 
-    [SQLite4Unity3d.PrimaryKey]
+    [SQLite.PrimaryKey]
     public int Id { get; set; }
 
-    [SQLite4Unity3d.Ignore]
+    [SQLite.Ignore]
     [Battle.Computed]
     public bool IsValid
     {
@@ -58,7 +58,7 @@ namespace Assets.GameClient.Script.Data
 
     public float Poor { get; set; }
 
-    [SQLite4Unity3d.Ignore]
+    [SQLite.Ignore]
     [Battle.Computed]
     public int PrimaryKey
     {

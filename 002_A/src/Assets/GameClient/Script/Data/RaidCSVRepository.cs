@@ -1,5 +1,5 @@
 using VALMEBEX.GameLogic.Data;
-using SQLite4Unity3d;
+using SQLite;
 using UnityEngine;
 using VALMEBEX.Core;
 
@@ -34,10 +34,9 @@ public class RaidEnemyTable
 namespace Assets.GameClient.Script.Data
 {
 	using VALMEBEX.GameLogic.Data;
-	using SQLite4Unity3d;
+	using SQLite;
 	using UnityEngine;
 
-	using Table = VALMEBEX.GameLogic.Data.Table;
 
 	public class RaidEnemyCSV : ISQLiteData, ISQLiteData<int>
 	{

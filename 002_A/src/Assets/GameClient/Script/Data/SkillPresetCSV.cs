@@ -1,5 +1,5 @@
 using UnityEngine;
-using SQLite4Unity3d;
+using SQLite;
 using VALMEBEX.GameLogic.Data;
 using VALMEBEX.Core;
 using VALMEBEX.GameLogic.Character;
@@ -25,7 +25,7 @@ namespace Assets.GameClient.Script.Data
         [CompositePrimaryKey]
         public int UISkillSlot { set; get; }
         [Battle.Computed]
-        [SQLite4Unity3d.Ignore]
+        [SQLite.Ignore]
         public bool IsValid { get { return CasterHeroId != 0 && UISkillSlot != 0; } }
 
         public string BattleGroundName { set; get; }

@@ -2,7 +2,7 @@ namespace Assets.GameClient.Script.Data
 {
     using VALMEBEX.GameLogic.Data;
     using GameData;
-    using SQLite4Unity3d;
+    using SQLite;
 
     /// <summary>
     /// TutorialId and StepId together key a row. TextData is the localized column.

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using FM;
 using VALMEBEX.GameLogic;
 using VALMEBEX.GameLogic.Data;
 using VALMEBEX.GameLogic.Character;
