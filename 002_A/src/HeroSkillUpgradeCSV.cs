@@ -13,11 +13,11 @@ public class HeroSkillUpgradeCSV : ISQLiteData, ISQLiteData<int>
   /// <summary>
   /// One cost row per skill level; the level is also the lookup key.
   /// </summary>
-  [SQLite4Unity3d.PrimaryKey]
+  [SQLite.PrimaryKey]
   public int SkillLevel { get; set; }
 
-  [SQLite4Unity3d.Ignore]
-  [MetaTag]
+  [SQLite.Ignore]
+  [Battle.Computed]
   public bool IsValid
   {
     // Skill level 0 marks an empty row.
@@ -30,8 +30,8 @@ public class HeroSkillUpgradeCSV : ISQLiteData, ISQLiteData<int>
 
   public int ItemCount { get; set; }
 
-  [SQLite4Unity3d.Ignore]
-  [MetaTag]
+  [SQLite.Ignore]
+  [Battle.Computed]
   public int PrimaryKey
   {
     get { return SkillLevel; }

@@ -10,7 +10,7 @@ public class IAPInformationCSV : LocaleCSVData, ISQLiteData, ISQLiteData<int>
   {
   }
 
-  [SQLite4Unity3d.PrimaryKey]
+  [SQLite.PrimaryKey]
   public int ProductId { get; set; }
 
   /// <summary>
@@ -76,15 +76,15 @@ public class IAPInformationCSV : LocaleCSVData, ISQLiteData, ISQLiteData<int>
 
   public string RewardTableCSV { get; set; }
 
-  [SQLite4Unity3d.Ignore]
-  [MetaTag]
+  [SQLite.Ignore]
+  [Battle.Computed]
   public int PrimaryKey
   {
     get { return ProductId; }
   }
 
-  [MetaTag]
-  [SQLite4Unity3d.Ignore]
+  [Battle.Computed]
+  [SQLite.Ignore]
   public bool IsValid
   {
     get { return ProductId != (default(int)); }

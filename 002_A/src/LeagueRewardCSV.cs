@@ -23,8 +23,8 @@ public class LeagueRewardCSV : ISQLiteData
   [CompositePrimaryKey]
   public int RankMIN { get; set; }
 
-  [SQLite4Unity3d.Ignore]
-  [MetaTag]
+  [SQLite.Ignore]
+  [Battle.Computed]
   public bool IsValid
   {
     // Type is part of the key but is not checked here, so a row with type 0 can still be valid.

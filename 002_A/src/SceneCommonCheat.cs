@@ -1,4 +1,3 @@
-using Assets.GameClient.Script.Extensions;
 using UnityEngine;
 
 /// <summary>
@@ -41,7 +40,7 @@ public class SceneCommonCheat : PanelBase
         if (cheatLabel)
         {
             Command = cheatLabel.text;
-            CommunicationManager.Instance.SendCheat(Command);
+            SendManager.SendCheat(Command);
         }
         Hide();
     }

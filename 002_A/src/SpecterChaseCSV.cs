@@ -1,5 +1,5 @@
 using VALMEBEX.GameLogic.Data;
-using SQLite4Unity3d;
+using SQLite;
 
 /// <summary>
 /// Stage row; RunDay and AllowedHeroClass are strings, while SpecterChaseTable holds them as lists.
@@ -53,7 +53,7 @@ public class SpecterChaseCSV : ISQLiteData, ISQLiteData<int>
 
   public int ContinueCostCurrencyAmount { set; get; }
 
-  [A.__nfbc5bc32805d29f815000497]
+  [Battle.Computed]
   [Ignore]
   public int PrimaryKey
   {
@@ -63,7 +63,7 @@ public class SpecterChaseCSV : ISQLiteData, ISQLiteData<int>
     }
   }
 
-  [A.__nfbc5bc32805d29f815000497]
+  [Battle.Computed]
   [Ignore]
   public bool IsValid
   {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using VALMEBEX.GameLogic.Data;
 using VALMEBEX.GameLogic.Character;
-using Assets.GameClient.Script.Common;
 using Assets.GameClient.Script.Data;
 using UnityEngine;
 using Assets.GameClient.Script.Base;
@@ -53,7 +52,7 @@ public class TeamManagePopupDragDropHandler : HeroThumbDragDropHandler
 				{
 					SoundEffectManager.Instance.PlayClip("sfx_equip");
 
-					NetworkClient.Instance.RequestSetTeam(currentMatchType, GamePlayer.Instance.TeamComponent.GetPlayerTeamHeroIndexes(currentMatchType));
+					SendManager.SendTeamUpdate(currentMatchType, GamePlayer.Instance.TeamComponent.GetPlayerTeamHeroIndexes(currentMatchType));
 
 					SceneManager.Instance.ShowNetLoading(true, true);
 
@@ -81,7 +80,7 @@ public class TeamManagePopupDragDropHandler : HeroThumbDragDropHandler
 
 				SoundEffectManager.Instance.PlayClip("sfx_equip");
 
-				NetworkClient.Instance.RequestSetTeam(currentMatchType, GamePlayer.Instance.TeamComponent.GetPlayerTeamHeroIndexes(currentMatchType));
+				SendManager.SendTeamUpdate(currentMatchType, GamePlayer.Instance.TeamComponent.GetPlayerTeamHeroIndexes(currentMatchType));
 
 				SceneManager.Instance.ShowNetLoading(true, true);
 
@@ -125,7 +124,7 @@ public class TeamManagePopupDragDropHandler : HeroThumbDragDropHandler
 
 				SoundEffectManager.Instance.PlayClip("sfx_equip");
 
-				NetworkClient.Instance.RequestSetTeam(currentMatchType, GamePlayer.Instance.TeamComponent.GetPlayerTeamHeroIndexes(currentMatchType));
+				SendManager.SendTeamUpdate(currentMatchType, GamePlayer.Instance.TeamComponent.GetPlayerTeamHeroIndexes(currentMatchType));
 
 				SceneManager.Instance.ShowNetLoading(true, true);
 
@@ -205,7 +204,7 @@ public class TeamManagePopupDragDropHandler : HeroThumbDragDropHandler
 
 			SoundEffectManager.Instance.PlayClip("sfx_equip");
 
-			NetworkClient.Instance.RequestSetTeam(currentMatchType, GamePlayer.Instance.TeamComponent.GetPlayerTeamHeroIndexes(currentMatchType));
+			SendManager.SendTeamUpdate(currentMatchType, GamePlayer.Instance.TeamComponent.GetPlayerTeamHeroIndexes(currentMatchType));
 
 			SceneManager.Instance.ShowNetLoading(true, true);
 

@@ -1,4 +1,3 @@
-using FM.Exceptions;
 using System;
 using System.Collections;
 using UnityEngine;
@@ -187,7 +186,7 @@ public class WWWSession : MonoBehaviour, IPoolableComponent, IEquatable<WWWSessi
         }
         else
         {
-            if (CurrentRetry < CommunicationManager.eze.ezo)
+            if (CurrentRetry < CommunicationManager.Instance.SessionRetry)
             {
                 CurrentRetry++;
 
