@@ -154,7 +154,7 @@ class CommunicationManager : SingletonAsComponent<CommunicationManager>
         {
             if (CurrentServerConfig != null)   // network setting
             {
-                return AppInfo.Instance.IsIos() ? CurrentServerConfig.AppVersion.IOS : CurrentServerConfig.AppVersion.AOS;
+                return ApplicationInfo.IsIos() ? CurrentServerConfig.AppVersion.IOS : CurrentServerConfig.AppVersion.AOS;
             }
 
             return 0;
@@ -174,7 +174,7 @@ class CommunicationManager : SingletonAsComponent<CommunicationManager>
 
     public bool IsOldPatch()
     {
-        return this.MiniumVersionOfOldServer != -1 && AppInfo.Instance.GetApplicationVersion() >= this.MiniumVersionOfOldServer;
+        return this.MiniumVersionOfOldServer != -1 && ApplicationInfo.ApplicationVersion() >= this.MiniumVersionOfOldServer;
     }
 
     public bool IsServerLive
@@ -184,7 +184,7 @@ class CommunicationManager : SingletonAsComponent<CommunicationManager>
             if (CurrentServerConfig == null)
                 return false;
 
-            bool result = AppInfo.Instance.IsIos() ? CurrentServerConfig.IsLive.IOS : CurrentServerConfig.IsLive.AOS;
+            bool result = ApplicationInfo.IsIos() ? CurrentServerConfig.IsLive.IOS : CurrentServerConfig.IsLive.AOS;
 
             return result;
         }
@@ -337,7 +337,7 @@ class CommunicationManager : SingletonAsComponent<CommunicationManager>
                 {
                     int version = item.Value.AppVersion.GetVersion();
 
-                    if (version != -1 && AppInfo.Instance.GetApplicationVersion() == version)
+                    if (version != -1 && ApplicationInfo.ApplicationVersion() == version)
                     {
                         matched = true;
                         CurrentServerName = item.Key;

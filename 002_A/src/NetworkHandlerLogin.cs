@@ -27,7 +27,7 @@ public class NetworkHandlerLogin
 		/// </summary>
 		public Newtonsoft.Json.Linq.JObject DenyFeatureList { get; set; }
 
-		public IRCInfo IRCInfo { get; set; }
+		public A.ChatServerInfo IRCInfo { get; set; }
 
 		public AttendEvent SpecialAttend { get; set; }
 	}

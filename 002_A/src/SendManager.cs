@@ -42,14 +42,23 @@ public static class SendManager
 	public static int SendLogin(Func<Protocol, string, byte[], bool> handler) { return Send(Protocol.Login, "auth", "gamelogin", null, handler); }
 	public static int SendAuthGameInfo(Func<Protocol, string, byte[], bool> handler) { return Send(Protocol.AuthGameInfo, "auth", "gameinfo", null, handler); }
 	public static int SendAuthSync(Func<Protocol, string, byte[], bool> handler) { return Send(Protocol.AuthSync, "auth", "sync", null, handler); }
-	public static int SendAuthSignup(string nickname, ulong npsn, string token, int teamId = 0) { return Send(Protocol.AuthSignup, "auth", "signup", new { nickname = nickname, npsn = npsn, token = token, teamId = teamId }); }
+	public static int SendAuthSignup(string nickname, ulong npsn, string token, int teamId = 0) { return Send(Protocol.AuthSignup, "auth", "signup", new { nickname = nickname, team = teamId, npsn = npsn, token = token }); }
 	public static int SendAuthProfileImage(string url) { return Send(Protocol.AuthProfileImage, "auth", "profile_image", new { url = url }, new NetworkHandlerEmpty().HandleMessage); }
 	public static int SendProfileMainHero(int heroIndex, int skinIdx) { return Send(Protocol.ProfileMainHero, "auth", "profile_main_hero", new { heroIndex = heroIndex, skinIdx = skinIdx }); }
 
 	// Team
-	public static int SendTeamUpdate(MatchTypes matchType, IEnumerable<int> heroIndexes) { return Send(Protocol.TeamUpdate, "team", "update", new { matchType = (int)matchType, heroIndexes = heroIndexes }); }
-	public static int SendTeamLevelUp(FormationBuffPositionType positionType) { return Send(Protocol.TeamLevelUp, "team", "level_up", new { positionType = (int)positionType }); }
-	public static int SendTeamSync(MatchTypes matchType, int formation, int teamIndex) { return Send(Protocol.TeamSync, "team", "sync", new { matchType = (int)matchType, formation = formation, teamIndex = teamIndex }); }
+	public static int SendTeamUpdate(MatchTypes matchType, IList<int> heroIndexes)
+	{
+		var team = new Dictionary<string, object>();
+		team["MatchType"] = matchType.ToString();
+		for (int i = 0; i < heroIndexes.Count; i++)
+		{
+			team["HeroIdx" + (i + 1)] = heroIndexes[i];
+		}
+		return Send(Protocol.TeamUpdate, "team", "update", team);
+	}
+	public static int SendTeamLevelUp(FormationBuffPositionType positionType) { return Send(Protocol.TeamLevelUp, "team", "level_up", new { positionType = positionType.ToString() }); }
+	public static int SendTeamSync(MatchTypes matchType, int formation, int teamIndex) { return Send(Protocol.TeamSync, "team", "sync", new { MatchType = matchType.ToString(), FormationTypeId = formation, teamIndex = teamIndex }); }
 
 	// League
 	public static int SendLeague(int day, Func<Protocol, string, byte[], bool> handler = null) { return Send(Protocol.League, "auth", "leagueinfo", new { d = day }, handler); }
@@ -76,7 +85,7 @@ public static class SendManager
 	public static int SendEquipmentLock(int itemIndex, bool isLock) { return Send(Protocol.EquipmentLock, "equipment", "lock", new { itemIndex = itemIndex, isLock = isLock }); }
 
 	// Hero, rune, skin
-	public static int SendHeroExpUp(int heroIndex, string objectIds, string amounts) { return Send(Protocol.HeroExpUp, "hero", "exp_up", new { heroIndex = heroIndex, objectIds = objectIds, amounts = amounts }); }
+	public static int SendHeroExpUp(int heroIndex, string objectIds, string amounts) { return Send(Protocol.HeroExpUp, "hero", "exp_up", new { heroIdx = heroIndex, itemIdx = objectIds, count = amounts }); }
 	public static int SendHeroSkillUp(int heroIndex, int skillSlot) { return Send(Protocol.HeroSkillUp, "hero", "skill_up", new { heroIndex = heroIndex, skillSlot = skillSlot }); }
 	public static int SendHeroGradeUp(int heroIndex, int count) { return Send(Protocol.HeroGradeUp, "hero", "grade_up", new { heroIndex = heroIndex, count = count }); }
 	public static int SendHeroConditionUp(int heroIndex, int objectId) { return Send(Protocol.HeroConditionUp, "hero", "condition_up", new { heroIndex = heroIndex, objectId = objectId }); }
@@ -97,7 +106,7 @@ public static class SendManager
 	public static int SendPostboxReceive(int mailIdx, int kind, int objectId, int amount) { return Send(Protocol.PostboxReceive, "postbox", "receive", new { mailIdx = mailIdx, kind = kind, objectId = objectId, amount = amount }); }
 	public static int SendPostboxReceiveEnergy() { return Send(Protocol.PostboxReceiveEnergy, "postbox", "receive_energy", null); }
 	public static int SendPostboxReceiveSocial() { return Send(Protocol.PostboxReceiveSocial, "postbox", "receive_social", null); }
-	public static int SendShopBuy(int shopId) { return Send(Protocol.ShopBuy, "shop", "buy", new { shopId = shopId }); }
+	public static int SendShopBuy(int shopId) { return Send(Protocol.ShopBuy, "shop", "buy", new { id = shopId }); }
 	public static int SendShopPurchasingCondition(Func<Protocol, string, byte[], bool> handler = null) { return Send(Protocol.ShopPurchasingCondition, "shop", "purchasing_condition", null, handler); }
 	public static int SendShopBuyProduct(int productId, string marketId, string stampToken) { return Send(Protocol.ShopBuyProduct, "shop", "buy_product", new { productId = productId, marketId = marketId, stampToken = stampToken }); }
 
@@ -161,8 +170,8 @@ public static class SendManager
 	public static int SendArenaReplay(int accountNo, int battleTime, int setNo) { return Send(Protocol.ArenaReplay, "arena", "replay", new { accountNo = accountNo, battleTime = battleTime, setNo = setNo }); }
 
 	// Tutorial, hero board, research
-	public static int SendTutorialUpdate(int tutorialId) { return Send(Protocol.TutorialUpdate, "tutorial", "update", new { tutorialId = tutorialId }); }
-	public static int SendTutorialStartItem(int tutorialId) { return Send(Protocol.TutorialStartItem, "tutorial", "start_item", new { tutorialId = tutorialId }); }
+	public static int SendTutorialUpdate(int tutorialId) { return Send(Protocol.TutorialUpdate, "tutorial", "update", new { id = tutorialId }); }
+	public static int SendTutorialStartItem(int tutorialId) { return Send(Protocol.TutorialStartItem, "tutorial", "start_item", new { id = tutorialId }); }
 	public static int SendHeroBoardList(int heroId, int lastIdx) { return Send(Protocol.HeroBoardList, "heroboard", "list", new { heroId = heroId, lastIdx = lastIdx }); }
 	public static int SendHeroBoardWrite(int heroId, string text) { return Send(Protocol.HeroBoardWrite, "heroboard", "write", new { heroId = heroId, text = text }); }
 	public static int SendHeroBoardDelete(int threadIdx) { return Send(Protocol.HeroBoardDelete, "heroboard", "delete", new { threadIdx = threadIdx }); }

@@ -163,11 +163,11 @@ public class WWWGameRequest : WWWRequest, IDisposable, IEquatable<WWWGameRequest
 
         // 플랫폼 정보
         sb.Append("os=");
-        sb.Append(WWW.EscapeURL(A.ie.ezd.con()));
+        sb.Append(WWW.EscapeURL(ApplicationInfo.OSName()));
 
         // 클라이언트 버전
         sb.Append("&av=");
-        sb.Append(WWW.EscapeURL(((A.ie.ezd.cok()).ToString())));
+        sb.Append(WWW.EscapeURL(((ApplicationInfo.ApplicationVersion()).ToString())));
 
         // 프로토콜 버전
         int pv = CommunicationManager.Instance.PatchVersion;

@@ -31,7 +31,7 @@ public class WWWSession : MonoBehaviour, IPoolableComponent, IEquatable<WWWSessi
             {
                 DebugTools.Log(string.Format("WWWSession State: {0}", value.ToString()));
                 state = value;
-                if (state == SessionState.Finished || state == SessionState.SessionFailed)
+                if (state == SessionState.Finished || state == SessionState.SessionFailed || state == SessionState.ReceivedAfterwardsResponse)
                 {
                     MessagingSystem.Instance.QueueMessage(new SessionFinishedMessage(SessionId, state));
                 }
