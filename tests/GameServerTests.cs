@@ -1,0 +1,138 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using System.Net;
+using System.Net.Http;
+using System.Net.Sockets;
+using System.Security.Cryptography;
+using System.Text;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+public class GameServerTests : IDisposable
+{
+	private const string DefaultKey = "REPLACE_WITH_32_CHAR_DEFAULT_KEY";
+	private readonly GameServer.Server server;
+	private readonly HttpClient http = new HttpClient();
+
+	public GameServerTests()
+	{
+		string root = AppContext.BaseDirectory;
+		while (!File.Exists(Path.Combine(root, "Game.sln")))
+		{
+			root = Path.GetDirectoryName(root);
+		}
+		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+		probe.Start();
+		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+		probe.Stop();
+		server = new GameServer.Server(Path.Combine(root, "stubs", "GameServer", "settings.json"),
+			"port=" + port, "dbOutput=" + Path.Combine(Path.GetTempPath(), "gameserver-test-" + port, "csvdb.db"));
+		server.Start();
+	}
+
+	public void Dispose()
+	{
+		server.Stop();
+	}
+
+	private string Post(string page, int protocol, string category, string action, string json)
+	{
+		var form = new FormUrlEncodedContent(new Dictionary<string, string> {
+			{ "protocol", protocol.ToString() }, { "category", category }, { "action", action }, { "json", json } });
+		return http.PostAsync(server.Address + "/" + page, form).Result.Content.ReadAsStringAsync().Result;
+	}
+
+	// The wire format of /work/wt/wire.md, read here without the server's code: Base64(IV || AES-256-CBC(zlib(json))).
+	private static JObject Decode(string body, string key)
+	{
+		byte[] all = Convert.FromBase64String(body);
+		byte[] keyBytes = new byte[32];
+		Encoding.UTF8.GetBytes(key).CopyTo(keyBytes, 0);
+		using (Aes aes = Aes.Create())
+		{
+			aes.Key = keyBytes;
+			byte[] zipped = aes.DecryptCbc(new ReadOnlySpan<byte>(all, 16, all.Length - 16), all[..16], PaddingMode.PKCS7);
+			using (var reader = new StreamReader(new ZLibStream(new MemoryStream(zipped), CompressionMode.Decompress), Encoding.UTF8))
+			{
+				return JObject.Parse(reader.ReadToEnd().Split('\x01')[0]);
+			}
+		}
+	}
+
+	private static uint Crc32(byte[] bytes)
+	{
+		uint crc = 0xFFFFFFFF;
+		foreach (byte b in bytes)
+		{
+			crc ^= b;
+			for (int i = 0; i < 8; i++)
+			{
+				crc = (crc & 1) != 0 ? (crc >> 1) ^ 0xEDB88320 : crc >> 1;
+			}
+		}
+		return ~crc;
+	}
+
+	[Fact]
+	public void AuthHandsOutAKeyThatLoginAndSignupRepliesAreReadWith()
+	{
+		JObject early = Decode(Post("g.php", 10001, "auth", "gamelogin", "{}"), DefaultKey);
+		Assert.NotEqual(0, (int)early["S"]);
+
+		JObject auth = Decode(Post("g.php", 10000, "auth", "login", "{\"npsn\":\"77\",\"token\":\"t\"}"), DefaultKey);
+		Assert.Equal(0, (int)auth["S"]);
+		string key = (string)auth["Data"]["LoginKey"];
+		Assert.Equal(32, key.Length);
+		Assert.Equal(1001, (int)auth["Data"]["AccountNo"]);
+		Assert.False((bool)auth["Data"]["isSignUp"]);
+
+		JObject signup = Decode(Post("g.php", 10006, "auth", "signup", "{\"nickname\":\"Nova\",\"team\":2}"), key);
+		Assert.Equal("Nova", (string)signup["Data"]["Nickname"]);
+
+		JObject login = Decode(Post("g.php", 10001, "auth", "gamelogin", "{}"), key);
+		Assert.Equal(0, (int)login["S"]);
+		Assert.Equal("Nova", (string)login["Data"]["Nickname"]);
+		Assert.Equal(key, (string)login["LoginKey"]);
+
+		JObject sync = Decode(Post("g.php", 10003, "auth", "sync", "{}"), key);
+		Assert.Equal(5, ((JArray)sync["Data"]["HeroList"]).Count);
+		Assert.Equal(1006, (int)sync["Data"]["HeroList"][0]["HeroId"]);
+
+		JObject again = Decode(Post("g.php", 10006, "auth", "signup", "{\"nickname\":\"Other\",\"team\":1}"), key);
+		Assert.NotEqual(0, (int)again["S"]);
+		Assert.NotNull(again["C"]["ErrorMsg"]);
+	}
+
+	[Fact]
+	public void ShopBuySpendsTheCurrencyUntilItRunsOut()
+	{
+		string key = (string)Decode(Post("g.php", 10000, "auth", "login", "{}"), DefaultKey)["Data"]["LoginKey"];
+		int gold = 5000;
+		for (int i = 0; i < 5; i++)
+		{
+			JObject buy = Decode(Post("g.php", 80000, "shop", "buy", "{\"id\":5}"), key);
+			Assert.Equal(0, (int)buy["S"]);
+			gold -= 1000;
+			Assert.Equal(gold, (int)buy["UserInfo"]["Gold"]);
+		}
+		JObject broke = Decode(Post("g.php", 80000, "shop", "buy", "{\"id\":5}"), key);
+		Assert.Equal(GameServer.Account.ErrorNotEnough, (int)broke["S"]);
+		Assert.Equal(GameServer.Account.ErrorUnknownId, (int)Decode(Post("g.php", 80000, "shop", "buy", "{\"id\":999}"), key)["S"]);
+	}
+
+	[Fact]
+	public void MetaListsTheGameplayFilesAndTheDatabase()
+	{
+		JObject info = JObject.Parse(Post("meta.php", 10002, "meta", "info", "{\"locale\":\"default\"}"));
+		byte[] db = http.GetByteArrayAsync((string)info["Data"]["RawDataURL"]).Result;
+		Assert.Equal(Crc32(db).ToString("x8"), (string)info["Data"]["RawDataCRC"]);
+		JArray files = (JArray)info["Data"]["RawDataInfo"];
+		Assert.NotEmpty(files);
+		string numbers = string.Join(",", files.Select(f => (string)f["NO"]));
+		JObject raw = JObject.Parse(Post("meta.php", 10002, "meta", "rawdata", "{\"l\":\"" + numbers + "\"}"));
+		Assert.Equal(files.Count, ((JArray)raw["Data"]["RawData"]).Count);
+	}
+}
