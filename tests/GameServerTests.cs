@@ -16,6 +16,7 @@ public class GameServerTests : IDisposable
 	private const string DefaultKey = "REPLACE_WITH_32_CHAR_DEFAULT_KEY";
 	private readonly GameServer.Server server;
 	private readonly HttpClient http = new HttpClient();
+	private readonly string dbDir;
 
 	public GameServerTests()
 	{
@@ -28,14 +29,15 @@ public class GameServerTests : IDisposable
 		probe.Start();
 		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
 		probe.Stop();
-		server = new GameServer.Server(Path.Combine(root, "stubs", "GameServer", "settings.json"),
-			"port=" + port, "dbOutput=" + Path.Combine(Path.GetTempPath(), "gameserver-test-" + port, "csvdb.db"));
+		dbDir = Path.Combine(Path.GetTempPath(), "gameserver-test-" + port);
+		server = new GameServer.Server(Path.Combine(root, "stubs", "GameServer", "settings.json"), "port=" + port, "dbOutput=" + Path.Combine(dbDir, "csvdb.db"));
 		server.Start();
 	}
 
 	public void Dispose()
 	{
 		server.Stop();
+		Directory.Delete(dbDir, true);
 	}
 
 	private string Post(string page, int protocol, string category, string action, string json)
