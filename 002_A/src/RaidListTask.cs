@@ -17,14 +17,14 @@ internal class RaidListTask : SessionTask
 
         yield return new WaitUntil(() => SessionFinished);
 
-        State = SessionState == global::SessionState.Finished ? TaskState.Succeeded : TaskState.Failed;
+        State = SessionState == global::SessionState.Finished ? TaskState.Success : TaskState.Failed;
 
         yield return null;
     }
 
     private int SendRaidListReq()
     {
-        return NetworkRequest.Send(Protocol.RaidList, HandleMessage, "raid", "list", string.Empty);
+        return SendManager.SendRaidList(HandleMessage);
     }
 
     private bool HandleMessage(Protocol p, string strMessage, byte[] bytes)

@@ -253,7 +253,7 @@ public class TutorialManager
                     if (pair.Key > finished && GamePlayer.Instance.PlayerRank >= pair.Value.require_level
                         && GamePlayer.Instance.PVEComponent.GetAllClearStarCount() >= pair.Value.require_pvestar)
                     {
-                        if (!pair.Value.development || CommunicationManager.Instance.IsDevelopmentMode)
+                        if (!pair.Value.development || CommunicationManager.Instance.Develop)
                         {
                             return pair.Key;
                         }
@@ -496,7 +496,7 @@ public class TutorialManager
             {
                 CommonUIManager.Instance.SetTutorialScreen(true);
                 SceneManager.Instance.ShowNetLoading(true);
-                CommunicationManager.Instance.SyncTutorialStartPacket(idTutorial);
+                SendManager.SendTutorialStartItem(idTutorial);
             }
             else
             {
@@ -814,7 +814,7 @@ public class TutorialManager
             // expected to be set and this branch advances locally.
             if (!IsCompletePacketReceived)
             {
-                CommunicationManager.Instance.SyncTutorialFinishPacket(currentId);
+                SendManager.SendTutorialUpdate(currentId);
                 SceneManager.Instance.ShowNetLoading(true);
             }
             else
@@ -824,7 +824,7 @@ public class TutorialManager
         }
         else if (currentId >= 10000 && tutorial.step[currentStep].complete && !IsCompletePacketReceived )
         {
-            CommunicationManager.Instance.SyncTutorialFinishPacket(currentId);
+            SendManager.SendTutorialUpdate(currentId);
             SceneManager.Instance.ShowNetLoading(true);
         }
         else
@@ -848,7 +848,7 @@ public class TutorialManager
         // %name% in the dialogue text is replaced with the player's name.
         strText = strText.Replace("%name%", GamePlayer.Instance.PlayerName);
         CommonUIManager.Instance.ShowNPCTalk(strText, idNPC, npc_leftside, npc_clear, delay, bRemoveScreen, false, idNPCBack,
-                                             (this.currentId >= 10000) ? TextDataManager.Instance.GetText(100000) : string.Empty, subType, sound);
+                                             (this.currentId >= 10000) ? GameData.UITextRepository.Instance.GetText(100000) : string.Empty, subType, sound);
     }
 
     /// <summary>

@@ -104,7 +104,7 @@ public class UnitMyFriend : UnitFriendBase
 	{
 		SceneManager.Instance.ShowNetLoading(true);
 
-		ApiProtocol.SendSocial(FriendAccountNo);
+		SendManager.SendFriendSendSocial(new int[] { FriendAccountNo });
 	}
 
 	/// <summary>
@@ -114,7 +114,7 @@ public class UnitMyFriend : UnitFriendBase
 	{
 		if (RemoveLabel)
 		{
-			RemoveLabel.text = GameSupport.GetCurrentLanguageString(80053);
+			RemoveLabel.text = GameData.UITextRepository.Instance.GetText(80053);
 		}
 	}
 
@@ -140,6 +140,6 @@ public class UnitMyFriend : UnitFriendBase
 		// The selected id is stored before the request, so the profile response can be matched to
 		// this friend.
 		GamePlayer.Instance.FriendComponent.SelectedFriendId = FriendAccountNo;
-		ApiProtocol.GetSimpleProfile(FriendAccountNo);
+		SendManager.SendFriendInfo(FriendAccountNo);
 	}
 }
