@@ -1,13 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.IO.Compression;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Net.Sockets;
-using System.Security.Cryptography;
-using System.Text;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -47,21 +44,11 @@ public class GameServerTests : IDisposable
 		return http.PostAsync(server.Address + "/" + page, form).Result.Content.ReadAsStringAsync().Result;
 	}
 
-	// The wire format of /work/wt/wire.md, read here without the server's code: Base64(IV || AES-256-CBC(zlib(json))).
+	// The reply decoding of WWWGameRequest.DecodeReceived (steps 2-4), with the client's own StringCipher and Ionic.Zlib.
 	private static JObject Decode(string body, string key)
 	{
-		byte[] all = Convert.FromBase64String(body);
-		byte[] keyBytes = new byte[32];
-		Encoding.UTF8.GetBytes(key).CopyTo(keyBytes, 0);
-		using (Aes aes = Aes.Create())
-		{
-			aes.Key = keyBytes;
-			byte[] zipped = aes.DecryptCbc(new ReadOnlySpan<byte>(all, 16, all.Length - 16), all[..16], PaddingMode.PKCS7);
-			using (var reader = new StreamReader(new ZLibStream(new MemoryStream(zipped), CompressionMode.Decompress), Encoding.UTF8))
-			{
-				return JObject.Parse(reader.ReadToEnd().Split('\x01')[0]);
-			}
-		}
+		byte[] zipped = VALMEBEX.Core.IO.StringCipher.AESDecrypt256(body, key);
+		return JObject.Parse(Ionic.Zlib.ZlibStream.UncompressString(zipped).Split('\x01')[0]);
 	}
 
 	private static uint Crc32(byte[] bytes)
