@@ -414,7 +414,7 @@ public class NPAManager : SingletonAsComponent<NPAManager>,
 				ApplicationInfo.SetNPACode(strNPACode);
 
 				TapjoyManager.SetNPACode(strNPACode);
-					TapjoyManager.TrackFunnelEvent(TapjoyFunnelEventType.Login);
+					TapjoyManager.TrackFunnelEvent(TapjoyManager.FunnelStep.Login);
 				AdjustManager.TrackEvent(AdjustEventType.Login);
 				
 					// This local shadows the qwNPSN property; the property is assigned only
@@ -456,9 +456,9 @@ public class NPAManager : SingletonAsComponent<NPAManager>,
 
 					int pushAgree = npResult.resultJson["result"]["pushAgree"].AsInt;
 					if (pushAgree == 1)
-						TapjoyManager.SetCohortVariable (TapjoyCohortVariableType.ALLOW_PUSH, "Agree");
+						TapjoyManager.SetCohortVariable (TapjoyManager.CohortVariableIndexType.ALLOW_PUSH, "Agree");
 					else
-						TapjoyManager.SetCohortVariable (TapjoyCohortVariableType.ALLOW_PUSH, "Disagree");
+						TapjoyManager.SetCohortVariable (TapjoyManager.CohortVariableIndexType.ALLOW_PUSH, "Disagree");
 
 					// A guest sees the data-loss warning until it is accepted once.
 					// ConfirmGuestLogin stores 1 under this key, so the check is per device, not

@@ -168,7 +168,7 @@ internal class PatchFileDownloadTask : AbstractTask
 			patchState == PatchState.ProceedPatch ||
 			patchState == PatchState.LoadPatch);
 
-		TapjoyManager.TrackFunnelEvent(TJEVENT.PUSH_PATCH_DOWNLOAD_FINISH);
+		TapjoyManager.TrackFunnelEvent(TapjoyManager.FunnelStep.PatchDownloadStart);
 		yield return StartCoroutine(UpdatePatch());
 		yield return new WaitUntil(() =>
 			patchState == PatchState.PatchComplete ||

@@ -21,7 +21,7 @@ public class SceneBattlePrologueRaid : SceneBattleRaid
 
             TutorialManager.Instance.SetCurrentTutorialId(9001);
 
-            TapjoyManager.TrackFunnelEvent((int)YGPublic.TJ_FUNNEL_ID.PROLOGUE_RAID_BEGIN);
+            TapjoyManager.TrackFunnelEvent(TapjoyManager.FunnelStep.PrologueRaid);
         }
         catch (Exception e)
         {

@@ -120,7 +120,7 @@ public class SceneCommonNickname : MonoBehaviour
         NetworkClient.Instance.SendRequest(new RequestSignupName(Nickname, NPAManager.Instance.qwNPSN, NPAManager.Instance.strNPToken));
         SceneManager.Instance.ShowNetLoading(true, false, string.Empty);
 
-        TapjoyManager.TrackFunnelEvent(TapjoyManager.CustomEventFunnelName.NickNameComplete);
+        TapjoyManager.TrackFunnelEvent(TapjoyManager.FunnelStep.NickNameComplete);
         AdjustManager.TrackEvent(AdjustEventType.CreateNickName);
     }
     private bool HandleSignupNameMessage(BaseMessage msg)

@@ -190,31 +190,31 @@ public class SceneCommonPVEResult : SceneBattleResultBase
         // funnel event
         if (tutorialId == 10010 && stageId == 100101)      // complete 1-1
         {
-            TapjoyManager.TrackFunnelEvent(TapjoyManager.TapjoyFunnelEventType.ChapterClear1_1);
+            TapjoyManager.TrackFunnelEvent(TapjoyManager.FunnelStep.ChapterClear1_1);
 
             AdjustManager.TrackEvent(AdjustEventType.StageComplete_1_1);
         }
         else if (tutorialId == 10011 && stageId == 100102)     // complete 1-2
         {
-            TapjoyManager.TrackFunnelEvent(TapjoyManager.TapjoyFunnelEventType.ChapterClear1_2);
+            TapjoyManager.TrackFunnelEvent(TapjoyManager.FunnelStep.ChapterClear1_2);
         }
         else if (tutorialId == 10012 && stageId == 100103)     // complete 1-3
         {
-            TapjoyManager.TrackFunnelEvent(TapjoyManager.TapjoyFunnelEventType.ChapterClear1_3);
+            TapjoyManager.TrackFunnelEvent(TapjoyManager.FunnelStep.ChapterClear1_3);
         }
         else if (finishedTutorialId == 10025 && stageId == 100110)    // complete 1-10
         {
-            TapjoyManager.TrackFunnelEvent(TapjoyManager.TapjoyFunnelEventType.ChapterClear1_10);
+            TapjoyManager.TrackFunnelEvent(TapjoyManager.FunnelStep.ChapterClear1_10);
 
             AdjustManager.TrackEvent(AdjustEventType.StageComplete_1_10);
         }
         else if (finishedTutorialId == 10025 && stageId == 100201)     // complete 2-1
         {
-            TapjoyManager.TrackFunnelEvent(TapjoyManager.TapjoyFunnelEventType.ChapterClear2_1);
+            TapjoyManager.TrackFunnelEvent(TapjoyManager.FunnelStep.ChapterClear2_1);
         }
         else if (finishedTutorialId == 10025 && stageId == 100210)     // complete 2-10
         {
-            TapjoyManager.TrackFunnelEvent(TapjoyManager.TapjoyFunnelEventType.ChapterClear2_10);
+            TapjoyManager.TrackFunnelEvent(TapjoyManager.FunnelStep.ChapterClear2_10);
         }
     }
 

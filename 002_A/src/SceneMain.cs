@@ -168,7 +168,7 @@ public class SceneMain : SceneBase
     {
         CheckTopLeftButtonsVisible();
         InitMenusState();
-        TapjoyManager.TrackFunnelEvent(TapjoyManager.FunnelEvent.OPEN_LOBBY);// 트랙킹 - 로비 열기
+        TapjoyManager.TrackFunnelEvent(TapjoyManager.FunnelStep.TutorialComplete);// 트랙킹 - 로비 열기
         return true;
     }
 

@@ -83,6 +83,39 @@ public class TapjoyManager : SingletonAsComponent<TapjoyManager>
     };
 
     /// <summary>
+    /// The funnel steps the game reports: each is the one-based index of its entry in FunnelEventStrings.
+    /// </summary>
+    public static class FunnelStep
+    {
+        public const int PatchDownloadStart = 2;
+        public const int Login = 3;
+        public const int PrologueRaid = 5;
+        public const int NickNameComplete = 6;
+        public const int ChapterClear1_1 = 9;
+        public const int ChapterClear1_2 = 11;
+        public const int ChapterClear1_3 = 14;
+        public const int TutorialComplete = 17;
+        public const int ChapterClear1_10 = 18;
+        public const int ChapterClear2_1 = 19;
+        public const int ChapterClear2_10 = 20;
+        public const int FunnelEvent_Rank07 = 21;
+        public const int FunnelEvent_Rank10LeagueReq = 22;
+        public const int FunnelEvent_Rank15TourReq = 23;
+        public const int FunnelEvent_Rank20 = 24;
+        public const int FunnelEvent_Rank30TimeReq = 25;
+    }
+
+    /// <summary>
+    /// Cohort variable indexes (1 is the first-mission clear, set by GamePlayerMission).
+    /// </summary>
+    public static class CohortVariableIndexType
+    {
+        public const int ALLOW_PUSH = 2;
+        public const int SHOP = 3;
+        public const int SHOP_BEGINNER = 4;
+    }
+
+    /// <summary>
     /// Each member's name is passed as the placement name, so renaming a member changes which
     /// placement is requested. Max is the "not found" sentinel returned by GetPlacementType.
     /// </summary>
