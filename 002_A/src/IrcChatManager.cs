@@ -61,7 +61,7 @@ public class IrcChatManager : MonoBehaviour, IrcClient.IListConsumer<ChannelInfo
 	/// <summary>
 	/// 채팅 종류별 경로 관리
 	/// </summary>
-	private Dictionary<ChatType, IrcInfo> IrcInfoDict = new Dictionary<ChatType, IrcInfo>();
+	private Dictionary<ChatType, A.ChatServerInfo> IrcInfoDict = new Dictionary<ChatType, A.ChatServerInfo>();
 
 	/// <summary>
 	/// yirc에서 채널별 채팅 종류 확인용
@@ -118,7 +118,7 @@ public class IrcChatManager : MonoBehaviour, IrcClient.IListConsumer<ChannelInfo
 
 	#region SetIRCInfo
 
-	public void SetIRCInfo(ChatType type, IrcInfo ircInfo)
+	public void SetIRCInfo(ChatType type, A.ChatServerInfo ircInfo)
 	{
 		if (IrcInfoDict.ContainsKey(type))
 		{
@@ -154,7 +154,7 @@ public class IrcChatManager : MonoBehaviour, IrcClient.IListConsumer<ChannelInfo
 				IrcClientDict.Remove(type);
 			}
 
-			IrcInfo info = null;
+			A.ChatServerInfo info = null;
 			if (!IrcInfoDict.TryGetValue(type, out info))
 			{
 				return false;
@@ -201,7 +201,7 @@ public class IrcChatManager : MonoBehaviour, IrcClient.IListConsumer<ChannelInfo
 	/// <param name="type">Type.</param>
 	private IrcClient GetIrcClientForInit(ChatType type)
 	{
-		IrcInfo info = null;
+		A.ChatServerInfo info = null;
 		IrcInfoDict.TryGetValue(type, out info);
 
 		var enumerable = IrcInfoDict.Where(x => x.Value.server == info.server && x.Value.port == info.port && x.Key != type);
@@ -222,7 +222,7 @@ public class IrcChatManager : MonoBehaviour, IrcClient.IListConsumer<ChannelInfo
 	/// </summary>
 	/// <returns>The new irc client.</returns>
 	/// <param name="ircInfo">Irc info.</param>
-	private IrcClient CreateNewIrcClient(IrcInfo ircInfo)
+	private IrcClient CreateNewIrcClient(A.ChatServerInfo ircInfo)
 	{
 		if (ircInfo == null)
 		{
@@ -554,7 +554,7 @@ public class IrcChatManager : MonoBehaviour, IrcClient.IListConsumer<ChannelInfo
 			return;
 		}
 
-		IrcInfo info = null;
+		A.ChatServerInfo info = null;
 		if (!IrcInfoDict.TryGetValue(type, out info))
 		{
 			return;
@@ -675,7 +675,7 @@ public class IrcChatManager : MonoBehaviour, IrcClient.IListConsumer<ChannelInfo
 			return;
 		}
 
-		IrcInfo info = null;
+		A.ChatServerInfo info = null;
 		IrcInfoDict.TryGetValue(ChatType.Default, out info);
 
 		irc.SendMessage(SendType.Message, info.channel, message);
