@@ -4,7 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 
-using SPWrapper;
 
 /// <summary>
 /// Expedition list with two tabs. It rebuilds on every conquest message and selects the first unit
@@ -320,7 +319,7 @@ public class ConquestListPanel : MonoBehaviour
             // The loading overlay stays up until the server reply; the refresh then comes in
             // through the conquest messages.
             SceneManager.Instance.ShowNetLoading(true, false, string.Empty);
-            ConquestMgr.FinishConquestAll();
+            SendManager.SendConquestRewardAll();
         }
         else
         {

@@ -61,7 +61,7 @@ public class GrowthPackageItemUnit : MonoBehaviour
         GetConditionInComplete.text = data.Title;
         GetCondition.gameObject.SetActive(isCompleted);
         GetConditionInComplete.gameObject.SetActive(!isCompleted);
-		ConditionStatus.text = ClientStringDataTable.Instance.GetString(100210, data.GoalCount.ToString());
+		ConditionStatus.text = GameData.UITextRepository.Instance.GetText(100210, data.GoalCount.ToString());
 
 		if (data.RewardList.Count > 0)
 		{
@@ -109,7 +109,7 @@ public class GrowthPackageItemUnit : MonoBehaviour
 					// Recorded before the request so the reply can be matched to this mission.
 					GamePlayer.Instance.MissionComponent.idProcessingMissionReward = MissionId;
 					SceneManager.Instance.ShowNetLoading(true, false, string.Empty);
-					NetworkManager.Instance.REQ_GrowMissionReceiveReward(MissionId);
+					SendManager.SendMissionGrowPackageReward(MissionId);
 				}
 				else
 				{

@@ -27,8 +27,8 @@ public class HeroGradeUpCostCsv : ISQLiteData
   [CompositePrimaryKey]
   public int HeroGrade { get; set; }
 
-  [SQLite4Unity3d.Ignore]
-  [MetaTag]
+  [SQLite.Ignore]
+  [Battle.Computed]
   public bool IsValid
   {
     // A row counts as valid only when both key parts are non-zero, so a row with grade type or

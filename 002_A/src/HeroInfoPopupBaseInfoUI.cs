@@ -5,11 +5,9 @@ using System.Linq;
 using Assets.GameClient.Script.Base;
 
 using VALMEBEX.GameLogic.Data;
-using VALMEBEX.GameLogic.GamePacket;
 using VALMEBEX.GameLogic.Items;
 using VALMEBEX.GameLogic.Skills;
 
-using GameTables;
 
 using UnityEngine;
 
@@ -125,7 +123,7 @@ public class HeroInfoPopupBaseInfoUI : MonoBehaviour
                 {
                     VALMEBEX.GameLogic.Data.DamageEffectData data = logic as VALMEBEX.GameLogic.Data.DamageEffectData;
 
-                    AttackType.text = string.Format("({0} {1})", TextTable.Instance.GetText(17001), TextTable.Instance.GetText(data.DamageType == DamageTypes.eSingle ? 17004 : 17005));
+                    AttackType.text = string.Format("({0} {1})", GameData.UITextRepository.Instance.GetText(17001), GameData.UITextRepository.Instance.GetText(data.DamageType == DamageTypes.eSingle ? 17004 : 17005));
                     // Colour index 0 is for single-target damage and 1 for all other types, so
                     // AttackTypeColor needs at least two entries.
                     AttackType.color = this.AttackTypeColor[data.DamageType == DamageTypes.eSingle ? 0 : 1];
@@ -398,7 +396,7 @@ public class HeroInfoPopupBaseInfoUI : MonoBehaviour
 
     private void SendRecommendEquip(List<int> recommendedItemList)
     {
-        EquipRequest.SendEquipItems(this.playerHeroCache.HeroIndex, recommendedItemList);
+        SendManager.SendHeroSetEquipment(this.playerHeroCache.HeroIndex, recommendedItemList);
         SceneManager.Instance.ShowNetLoading(true);
     }
 
@@ -415,7 +413,7 @@ public class HeroInfoPopupBaseInfoUI : MonoBehaviour
             unEquipList.Add(0);
         }
 
-        EquipRequest.SendEquipItems(this.playerHeroCache.HeroIndex, unEquipList);
+        SendManager.SendHeroSetEquipment(this.playerHeroCache.HeroIndex, unEquipList);
         SceneManager.Instance.ShowNetLoading(true);
     }
 

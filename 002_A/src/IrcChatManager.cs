@@ -1,4 +1,3 @@
-using VALMEBEX.GameBalance;
 using VALMEBEX.GameLogic.Data;
 using System;
 using System.Collections.Generic;
@@ -61,7 +60,7 @@ public class IrcChatManager : MonoBehaviour, IrcClient.IListConsumer<ChannelInfo
 	/// <summary>
 	/// 채팅 종류별 경로 관리
 	/// </summary>
-	private Dictionary<ChatType, IrcInfo> IrcInfoDict = new Dictionary<ChatType, IrcInfo>();
+	private Dictionary<ChatType, A.ChatServerInfo> IrcInfoDict = new Dictionary<ChatType, A.ChatServerInfo>();
 
 	/// <summary>
 	/// yirc에서 채널별 채팅 종류 확인용
@@ -118,7 +117,7 @@ public class IrcChatManager : MonoBehaviour, IrcClient.IListConsumer<ChannelInfo
 
 	#region SetIRCInfo
 
-	public void SetIRCInfo(ChatType type, IrcInfo ircInfo)
+	public void SetIRCInfo(ChatType type, A.ChatServerInfo ircInfo)
 	{
 		if (IrcInfoDict.ContainsKey(type))
 		{
@@ -154,7 +153,7 @@ public class IrcChatManager : MonoBehaviour, IrcClient.IListConsumer<ChannelInfo
 				IrcClientDict.Remove(type);
 			}
 
-			IrcInfo info = null;
+			A.ChatServerInfo info = null;
 			if (!IrcInfoDict.TryGetValue(type, out info))
 			{
 				return false;
@@ -201,7 +200,7 @@ public class IrcChatManager : MonoBehaviour, IrcClient.IListConsumer<ChannelInfo
 	/// <param name="type">Type.</param>
 	private IrcClient GetIrcClientForInit(ChatType type)
 	{
-		IrcInfo info = null;
+		A.ChatServerInfo info = null;
 		IrcInfoDict.TryGetValue(type, out info);
 
 		var enumerable = IrcInfoDict.Where(x => x.Value.server == info.server && x.Value.port == info.port && x.Key != type);
@@ -222,7 +221,7 @@ public class IrcChatManager : MonoBehaviour, IrcClient.IListConsumer<ChannelInfo
 	/// </summary>
 	/// <returns>The new irc client.</returns>
 	/// <param name="ircInfo">Irc info.</param>
-	private IrcClient CreateNewIrcClient(IrcInfo ircInfo)
+	private IrcClient CreateNewIrcClient(A.ChatServerInfo ircInfo)
 	{
 		if (ircInfo == null)
 		{
@@ -340,7 +339,7 @@ public class IrcChatManager : MonoBehaviour, IrcClient.IListConsumer<ChannelInfo
 
 		if (e.Data.Type == ReceiveType.ChannelNotice)
 		{
-			string msg = string.Format(TextManager.Instance.GetString(40005), e.Data.Message);
+			string msg = string.Format(GameData.UITextRepository.Instance.GetText(40005), e.Data.Message);
 
 			HandleChatLog(ChatType.Default, msg);
 		}
@@ -397,18 +396,18 @@ public class IrcChatManager : MonoBehaviour, IrcClient.IListConsumer<ChannelInfo
 				message = rgtag.Replace(message, string.Empty);
 				if (senderNick == GamePlayer.Instance.PlayerName)
 				{
-					chat = TextManager.Instance.GetString(40000, senderNick) + TextManager.Instance.GetString(40002, message);
+					chat = GameData.UITextRepository.Instance.GetText(40000, senderNick) + GameData.UITextRepository.Instance.GetText(40002, message);
 				}
 				else
 				{
-					chat = TextManager.Instance.GetString(40001, senderNick, senderNick) + TextManager.Instance.GetString(40002, message);
+					chat = GameData.UITextRepository.Instance.GetText(40001, senderNick, senderNick) + GameData.UITextRepository.Instance.GetText(40002, message);
 				}
 				break;
 
 			case eChatMessage.eChatMessage_LeagueOpen:
 				string dateTime = message.Substring(0, 4);
 				string leagueName = message.Substring(4);
-				chat = string.Format(TextManager.Instance.GetString(40010), dateTime, leagueName);
+				chat = string.Format(GameData.UITextRepository.Instance.GetText(40010), dateTime, leagueName);
 				break;
 
 			case eChatMessage.eChatMessage_LeagueMatchPrepare:
@@ -417,12 +416,12 @@ public class IrcChatManager : MonoBehaviour, IrcClient.IListConsumer<ChannelInfo
 				{
 					string leagueDate = pairedLeagueInfo[0].Substring(0, 4);
 					string leagueName1 = pairedLeagueInfo[0].Substring(4);
-					chat = string.Format(TextManager.Instance.GetString(40011), leagueDate, leagueName1, pairedLeagueInfo[1], pairedLeagueInfo[2], pairedLeagueInfo[3]);
+					chat = string.Format(GameData.UITextRepository.Instance.GetText(40011), leagueDate, leagueName1, pairedLeagueInfo[1], pairedLeagueInfo[2], pairedLeagueInfo[3]);
 				}
 				break;
 
 			case eChatMessage.eChatMessage_LeagueMatchSetPrepare:
-				chat = string.Format(TextManager.Instance.GetString(40012));
+				chat = string.Format(GameData.UITextRepository.Instance.GetText(40012));
 				break;
 
 			case eChatMessage.eChatMessage_LeagueMatchStart:
@@ -431,14 +430,14 @@ public class IrcChatManager : MonoBehaviour, IrcClient.IListConsumer<ChannelInfo
 				{
 					string leagueDate = pairedLeagueInfo2[0].Substring(0, 4);
 					string leagueName1 = pairedLeagueInfo2[0].Substring(4);
-					chat = string.Format(TextManager.Instance.GetString(40013), leagueDate, leagueName1, pairedLeagueInfo2[1], pairedLeagueInfo2[2], pairedLeagueInfo2[3]);
+					chat = string.Format(GameData.UITextRepository.Instance.GetText(40013), leagueDate, leagueName1, pairedLeagueInfo2[1], pairedLeagueInfo2[2], pairedLeagueInfo2[3]);
 				}
 				break;
 
 			case eChatMessage.eChatMessage_LeaugeFinish:
 				string dateTime3 = message.Substring(0, 4);
 				string leagueName3 = message.Substring(4);
-				chat = string.Format(TextManager.Instance.GetString(40014), dateTime3, leagueName3);
+				chat = string.Format(GameData.UITextRepository.Instance.GetText(40014), dateTime3, leagueName3);
 				break;
 
 			case eChatMessage.eChatMessage_RaidStart:
@@ -468,11 +467,11 @@ public class IrcChatManager : MonoBehaviour, IrcClient.IListConsumer<ChannelInfo
 				break;
 
 			case eChatMessage.eChatMessage_ChannelJoin:
-				chat = TextManager.Instance.GetString(40050, message);
+				chat = GameData.UITextRepository.Instance.GetText(40050, message);
 				break;
 
 			case eChatMessage.eChatMessage_ServerPush:
-				chat = TextManager.Instance.GetString(40060, message);
+				chat = GameData.UITextRepository.Instance.GetText(40060, message);
 				break;
 		}
 
@@ -513,7 +512,7 @@ public class IrcChatManager : MonoBehaviour, IrcClient.IListConsumer<ChannelInfo
 
 			ItemData itemCsv = ItemDataRepository.Instance.Find(itemId);
 
-			chat = string.Format(TextManager.Instance.GetString(textId), color, senderNick, tmpSenderNick, itemId, GlobalConstants.GradeColorInString[(int)itemCsv.Grade - 1], (int)itemCsv.Grade, itemCsv.LocalEquipName);
+			chat = string.Format(GameData.UITextRepository.Instance.GetText(textId), color, senderNick, tmpSenderNick, itemId, GlobalConstants.GradeColorInString[(int)itemCsv.Grade - 1], (int)itemCsv.Grade, itemCsv.LocalEquipName);
 		}
 		return chat;
 	}
@@ -534,7 +533,7 @@ public class IrcChatManager : MonoBehaviour, IrcClient.IListConsumer<ChannelInfo
 			string color = (senderNick == GamePlayer.Instance.PlayerName) ? PlayerColor : OtherPlayerColor;
 			string tmpSenderNick = (senderNick == GamePlayer.Instance.PlayerName) ? senderNick : "<u>" + senderNick + "</u>";
 
-			chat = string.Format(TextManager.Instance.GetString(textId), color, senderNick, tmpSenderNick, heroId, GlobalConstants.GradeColorInString[grade - 1], grade, heroCsv.localname);
+			chat = string.Format(GameData.UITextRepository.Instance.GetText(textId), color, senderNick, tmpSenderNick, heroId, GlobalConstants.GradeColorInString[grade - 1], grade, heroCsv.localname);
 		}
 		return chat;
 	}
@@ -554,7 +553,7 @@ public class IrcChatManager : MonoBehaviour, IrcClient.IListConsumer<ChannelInfo
 			return;
 		}
 
-		IrcInfo info = null;
+		A.ChatServerInfo info = null;
 		if (!IrcInfoDict.TryGetValue(type, out info))
 		{
 			return;
@@ -675,7 +674,7 @@ public class IrcChatManager : MonoBehaviour, IrcClient.IListConsumer<ChannelInfo
 			return;
 		}
 
-		IrcInfo info = null;
+		A.ChatServerInfo info = null;
 		IrcInfoDict.TryGetValue(ChatType.Default, out info);
 
 		irc.SendMessage(SendType.Message, info.channel, message);

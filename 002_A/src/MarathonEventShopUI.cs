@@ -6,7 +6,6 @@ using UnityEngine;
 
 using Assets.GameClient.Script.Base;
 using VALMEBEX.GameLogic.Data;
-using FM.GameProtocol;
 
 using CurrencyType = Assets.GameClient.Script.Base.CurrencyType;
 
@@ -93,7 +92,7 @@ public class MarathonEventShopUI : PanelBase
 
         SceneManager.Instance.ShowReceivedObjectsCutscenes(message.NewObjectList,
                                                   10910,
-                                                  csv != null ? csv.localname : StringTableManager.Instance.GetString(10213));
+                                                  csv != null ? csv.localname : GameData.UITextRepository.Instance.GetText(10213));
       }
       else if (message.NewObjectList.Any(item => item.Kind == (int)ObjectKind.KIND_ENERGYBELT))
       {

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using SimpleJSON;
 using NPA;
 using CodeStage.AntiCheat.ObscuredTypes;
-using Assets.GameClient.Script.Service;
 using AssemblyCSharp.NPA;
 using Assets.GameClient.Script.Base;
 
@@ -414,7 +413,7 @@ public class NPAManager : SingletonAsComponent<NPAManager>,
 				ApplicationInfo.SetNPACode(strNPACode);
 
 				TapjoyManager.SetNPACode(strNPACode);
-					TapjoyManager.TrackFunnelEvent(TapjoyFunnelEventType.Login);
+					TapjoyManager.TrackFunnelEvent(TapjoyManager.FunnelStep.Login);
 				AdjustManager.TrackEvent(AdjustEventType.Login);
 				
 					// This local shadows the qwNPSN property; the property is assigned only
@@ -456,9 +455,9 @@ public class NPAManager : SingletonAsComponent<NPAManager>,
 
 					int pushAgree = npResult.resultJson["result"]["pushAgree"].AsInt;
 					if (pushAgree == 1)
-						TapjoyManager.SetCohortVariable (TapjoyCohortVariableType.ALLOW_PUSH, "Agree");
+						TapjoyManager.SetCohortVariable (TapjoyManager.CohortVariableIndexType.ALLOW_PUSH, "Agree");
 					else
-						TapjoyManager.SetCohortVariable (TapjoyCohortVariableType.ALLOW_PUSH, "Disagree");
+						TapjoyManager.SetCohortVariable (TapjoyManager.CohortVariableIndexType.ALLOW_PUSH, "Disagree");
 
 					// A guest sees the data-loss warning until it is accepted once.
 					// ConfirmGuestLogin stores 1 under this key, so the check is per device, not
@@ -631,7 +630,7 @@ public class NPAManager : SingletonAsComponent<NPAManager>,
 				if (strPictureUrl.Length > 0 && CommunicationManager.Instance.IsLogin == true && GamePlayer.Instance.ProfileImageURL.Equals(strPictureUrl) == false)
                 {
 							
-					CommunicationManager.Instance.CS_CommerceUserProfileImageURLModify(strPictureUrl);
+					SendManager.SendAuthProfileImage(strPictureUrl);
 				}
 				SceneManager.Instance.ShowNetLoading(false);
 				SceneManager.SendMessage<SceneCommonAccountInfo>("OnFacebookGetUserInfo", null);
@@ -930,7 +929,7 @@ public class NPAManager : SingletonAsComponent<NPAManager>,
         // report. Both ids and the stamp token go to the game server for checking.
         int productId = IAPManager.Instance.GetProductIdByMarketId(marketId);
 
-        CommunicationManager.Instance.CS_CommerceIAPReceiptReport(productId, marketId, stampToken);
+        SendManager.SendShopBuyProduct(productId, marketId, stampToken);
     }
 
 

@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using GameContents;
 using Protocols;
 using UnityEngine;
 
@@ -17,14 +16,14 @@ internal class RaidListTask : SessionTask
 
         yield return new WaitUntil(() => SessionFinished);
 
-        State = SessionState == global::SessionState.Finished ? TaskState.Succeeded : TaskState.Failed;
+        State = SessionState == global::SessionState.Finished ? TaskState.Success : TaskState.Failed;
 
         yield return null;
     }
 
     private int SendRaidListReq()
     {
-        return NetworkRequest.Send(Protocol.RaidList, HandleMessage, "raid", "list", string.Empty);
+        return SendManager.SendRaidList(HandleMessage);
     }
 
     private bool HandleMessage(Protocol p, string strMessage, byte[] bytes)

@@ -267,7 +267,7 @@ public partial class SceneLeagueNew : SceneBase
 	{
 		// When offline this may still request an update if the league component says one is
 		// needed.
-		if( !CommunicationManager.Instance.IsConnectServer )
+		if( !CommunicationManager.Instance.IsLogin )
 		{
 			CheckLeagueUpdate();
 		}
@@ -286,7 +286,7 @@ public partial class SceneLeagueNew : SceneBase
 					{						
 						int idAccount = GamePlayer.Instance.LeagueComponent.cLeagueTeams[schedule.VS_TEAM_NO].idAccount;
 						int idNPC = GamePlayer.Instance.LeagueComponent.cLeagueTeams[schedule.VS_TEAM_NO].idNPC;
-						CommunicationManager.Instance.SendGetLeagueMatchTeam(idAccount,idNPC,true);
+						SendManager.SendLeagueTeamInfo(idAccount,idNPC,true);
 						SceneManager.Instance.ShowNetLoading(true, false);
 					}
 					
@@ -321,7 +321,7 @@ public partial class SceneLeagueNew : SceneBase
 	/// </summary>
 	public void OnClickSetInteractionButton(SceneLeagueScheduleMatchUnitUI.MatchUnitArgument arg)
 	{
-		if( !CommunicationManager.Instance.IsConnectServer )
+		if( !CommunicationManager.Instance.IsLogin )
 		{
 			CheckLeagueUpdate();
 		}
@@ -331,7 +331,7 @@ public partial class SceneLeagueNew : SceneBase
 		{						
 			TapjoyManager.TrackScenarioEvent(TapjoyManager.CustomEventScenarioCategory.League, GamePlayer.Instance.PlayerRank.ToString(), "상세보기-리플레이;" + TapjoyManager.GetCommonInfoString());
 			SceneManager.Instance.ShowNetLoading(true, false);					
-			CommunicationManager.Instance.SendGetLeagueSummary(arg.day,arg.hour,arg.set, SummaryFlag.Both);
+			SendManager.SendLeagueSetSummary(arg.day,arg.hour,arg.set, SummaryFlag.Both);
 			return;
 		}
 		
@@ -349,7 +349,7 @@ public partial class SceneLeagueNew : SceneBase
 					{						
 						int idAccount = GamePlayer.Instance.LeagueComponent.cLeagueTeams[schedule.VS_TEAM_NO].idAccount;
 						int idNPC = GamePlayer.Instance.LeagueComponent.cLeagueTeams[schedule.VS_TEAM_NO].idNPC;
-						CommunicationManager.Instance.SendGetLeagueMatchTeam(idAccount,idNPC,true);
+						SendManager.SendLeagueTeamInfo(idAccount,idNPC,true);
 						SceneManager.Instance.ShowNetLoading(true, false);
 						SceneManager.Instance.ShowPopup<TeamComparePanel>(
 							PopupType.TeamCompareLeague,
@@ -400,7 +400,7 @@ public partial class SceneLeagueNew : SceneBase
 					}
 					else 
 					{
-						CommunicationManager.Instance.SendGetLeagueSummary(arg.day, arg.hour, arg.set, SummaryFlag.Interaction);
+						SendManager.SendLeagueSetSummary(arg.day, arg.hour, arg.set, SummaryFlag.Interaction);
 						SceneManager.Instance.ShowNetLoading(true, false);
 					}
 					return;
@@ -423,10 +423,10 @@ public partial class SceneLeagueNew : SceneBase
 	{
 		// && binds tighter than ||, so a forced league update is sent even when offline or while
 		// waitingUpdate is set.
-		if (CommunicationManager.Instance.IsConnectServer && !GamePlayer.Instance.LeagueComponent.waitingUpdate
+		if (CommunicationManager.Instance.IsLogin && !GamePlayer.Instance.LeagueComponent.waitingUpdate
 			|| GamePlayer.Instance.LeagueComponent.NeedToUpdateLeague() )
 		{
-			CommunicationManager.Instance.SendGetLeague( GamePlayer.Instance.AccountId, 0 );
+			SendManager.SendLeague(0);
 			// Marked waiting so repeated checks while connected do not resend until the response
 			// arrives.
 			GamePlayer.Instance.LeagueComponent.waitingUpdate = true;

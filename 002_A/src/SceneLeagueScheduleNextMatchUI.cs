@@ -136,7 +136,7 @@ public class SceneLeagueScheduleNextMatchUI : MonoBehaviour
 		if (enemyTeamInfo != null && enemyTeamInfo.NeedToUpdate(false))
 		{
 			SceneManager.Instance.ShowNetLoading(true, false, string.Empty);
-			NetModule.Instance.SendLeagueRoundMemberInfoReqMessage(enemyTeamInfo.idAccount, enemyTeamInfo.idNPC, false);
+			SendManager.SendLeagueTeamInfo(enemyTeamInfo.idAccount, enemyTeamInfo.idNPC, false);
 		}
 
 		// A missing team counts as 0 battle power.
@@ -173,7 +173,7 @@ public class SceneLeagueScheduleNextMatchUI : MonoBehaviour
     {
         if (MatchOrderLabel)
         {
-            MatchOrderLabel.text = string.Format(GameUtil.GetText(10503), schedule.match_order);
+            MatchOrderLabel.text = string.Format(GameData.UITextRepository.Instance.GetText(10503), schedule.match_order);
         }
     }
 
@@ -195,7 +195,7 @@ public class SceneLeagueScheduleNextMatchUI : MonoBehaviour
 				vsMatchLostCount = vsMatchList.Count(sch => sch.IsMatchLost() && sch.IsAllSetRewarded());
 			}
 			
-			GameScoreLabel.text = string.Format(GameUtil.GetText(30023), vsMatchWonCount, vsMatchLostCount);
+			GameScoreLabel.text = string.Format(GameData.UITextRepository.Instance.GetText(30023), vsMatchWonCount, vsMatchLostCount);
 
 			GameScoreLabel.applyGradient = true;
 			// A 0-0 record is drawn grey, otherwise in the gold to red gradient.
@@ -266,7 +266,7 @@ public class SceneLeagueScheduleNextMatchUI : MonoBehaviour
 			int idNPC = GamePlayer.Instance.LeagueComponent.cLeagueTeams[OpponentLeagueTeamId].idNPC;
 			// The request passes true where SetTeamUIs passes false, matching the NeedToUpdate
 			// argument just above.
-			NetModule.Instance.SendLeagueRoundMemberInfoReqMessage(idAccount, idNPC, true);
+			SendManager.SendLeagueTeamInfo(idAccount, idNPC, true);
 			SceneManager.Instance.ShowNetLoading(true, false, string.Empty);
 		}
 

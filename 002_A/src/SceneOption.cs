@@ -1,5 +1,3 @@
-using Assets.Script.Common;
-using Assets.Script.GameLogic;
 using System;
 using UnityEngine;
 
@@ -77,7 +75,7 @@ public class SceneOption : PanelBase
 	protected override void OnEnable()
 	{
 		base.OnEnable();
-		this.Panel_Dev.SetActive(CommunicationManager.Instance.debugMode);
+		this.Panel_Dev.SetActive(CommunicationManager.Instance.Develop);
 		this.ShowPushStatus();
 		this.SetToggleButton();
 		this.SetVolume();

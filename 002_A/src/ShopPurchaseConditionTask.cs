@@ -15,14 +15,14 @@ internal class ShopPurchaseConditionTask : SessionTask
 
         yield return new WaitUntil(() => SessionFinished);
 
-        State = SessionState == global::SessionState.Finished ? TaskState.Succeeded : TaskState.Failed;
+        State = SessionState == global::SessionState.Finished ? TaskState.Success : TaskState.Failed;
 
         yield return null;
     }
 
     private int SendShopPurchaseCondition()
     {
-        return NetworkRequest.Send(Protocol.ShopPurchasingCondition, HandleMessage, "shop", "purchasing_condition", string.Empty);
+        return SendManager.SendShopPurchasingCondition(HandleMessage);
     }
 
     private bool HandleMessage(Protocol p, string strMessage, byte[] bytes)

@@ -1,5 +1,4 @@
 using VALMEBEX.Core.IO;
-using FM.Exceptions;
 using Ionic.Zlib;
 using System;
 using System.Collections.Generic;
@@ -117,7 +116,7 @@ public class WWWGameRequest : WWWRequest, IDisposable, IEquatable<WWWGameRequest
             return 0;
         }
 
-        foreach (byte[] patchHeader in CommunicationManager.eze.ezf)
+        foreach (byte[] patchHeader in CommunicationManager.Instance.Encoding)
         {
             bool isEqual = true;
 
@@ -163,14 +162,14 @@ public class WWWGameRequest : WWWRequest, IDisposable, IEquatable<WWWGameRequest
 
         // 플랫폼 정보
         sb.Append("os=");
-        sb.Append(WWW.EscapeURL(A.ie.ezd.con()));
+        sb.Append(WWW.EscapeURL(ApplicationInfo.OSName()));
 
         // 클라이언트 버전
         sb.Append("&av=");
-        sb.Append(WWW.EscapeURL(((A.ie.ezd.cok()).ToString())));
+        sb.Append(WWW.EscapeURL(((ApplicationInfo.ApplicationVersion()).ToString())));
 
         // 프로토콜 버전
-        int pv = CommunicationManager.eze.ezi;
+        int pv = CommunicationManager.Instance.PatchVersion;
         sb.Append("&pv=");
         sb.Append(WWW.EscapeURL(pv.ToString()));
 
