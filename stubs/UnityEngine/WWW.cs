@@ -46,29 +46,42 @@ namespace UnityEngine
 		public WWW(string url, byte[] postData, Dictionary<string, string> headers)
 		{
 			this.url = url;
-			HttpRequestMessage message = new HttpRequestMessage(postData == null ? HttpMethod.Get : HttpMethod.Post, url);
-			if (postData != null) message.Content = new ByteArrayContent(postData);
-			if (headers != null)
-				foreach (KeyValuePair<string, string> h in headers)
-				{
-					if (h.Key.Equals("Content-Type", StringComparison.OrdinalIgnoreCase) && message.Content != null)
-						message.Content.Headers.TryAddWithoutValidation(h.Key, h.Value);
-					else
-						message.Headers.TryAddWithoutValidation(h.Key, h.Value);
-				}
-			try
-			{
-				request = client.SendAsync(message);
-				body = request.ContinueWith(t => t.Result.Content.ReadAsByteArrayAsync()).Unwrap();
-			}
-			catch (Exception e)
-			{
-				body = Task.FromException<byte[]>(e);
-			}
+			body = Start(url, postData, headers, out request);
 			EngineLoop.AddRequest(this);
 		}
 
-		private WWW(string url, int version) : this(url) { cacheVersion = version; }
+		private static Task<byte[]> Start(string url, byte[] postData, Dictionary<string, string> headers, out Task<HttpResponseMessage> request)
+		{
+			request = null;
+			try
+			{
+				HttpRequestMessage message = new HttpRequestMessage(postData == null ? HttpMethod.Get : HttpMethod.Post, url);
+				if (postData != null) message.Content = new ByteArrayContent(postData);
+				if (headers != null)
+					foreach (KeyValuePair<string, string> h in headers)
+					{
+						if (h.Key.Equals("Content-Type", StringComparison.OrdinalIgnoreCase) && message.Content != null)
+							message.Content.Headers.TryAddWithoutValidation(h.Key, h.Value);
+						else
+							message.Headers.TryAddWithoutValidation(h.Key, h.Value);
+					}
+				request = client.SendAsync(message);
+				return request.ContinueWith(t => t.Result.Content.ReadAsByteArrayAsync()).Unwrap();
+			}
+			catch (Exception e)
+			{
+				return Task.FromException<byte[]>(e);
+			}
+		}
+
+		// a cached url/version is read from the cache: no request, done on the next frame
+		private WWW(string url, int version)
+		{
+			this.url = url;
+			cacheVersion = version;
+			body = Caching.IsVersionCached(url, version) ? Task.FromResult(new byte[0]) : Start(url, null, null, out request);
+			EngineLoop.AddRequest(this);
+		}
 
 		// downloads the bundle; its assets are blank placeholders
 		public static WWW LoadFromCacheOrDownload(string url, int version) { return new WWW(url, version); }
@@ -78,7 +91,9 @@ namespace UnityEngine
 
 		void IPendingRequest.Complete()
 		{
-			if (body.IsCompletedSuccessfully)
+			if (body.IsCompletedSuccessfully && request == null)
+				bytesValue = body.Result;
+			else if (body.IsCompletedSuccessfully)
 			{
 				HttpResponseMessage r = request.Result;
 				bytesValue = body.Result;
