@@ -7,6 +7,7 @@
 //   EngineLoop.StepSeconds        the fixed step (1/30 s)
 //   EngineLoop.SceneComponents    the one hook: scene name -> the component types of its "UI Root" (set by the player)
 //   EngineLoop.LoadScene(name)    loads a scene at once (SceneManager.LoadScene waits for the end of the frame)
+//   EngineLoop.Reset()            forgets everything (tests call it first, and share xunit's [Collection("Engine")] so they never run at once)
 // Web answers: a frame waits for the answers of requests still pending, so an answer always arrives
 // on the frame after its request, whatever the network's speed.
 // Placeholders: scene files and prefabs are not written; objects standing for them are marked isPlaceholder
