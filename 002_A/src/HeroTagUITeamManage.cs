@@ -1,7 +1,6 @@
 using VALMEBEX.GameLogic.Data;
 using VALMEBEX.GameLogic.Items;
 using VALMEBEX.GameLogic.Logic;
-using NGUI.Meow;
 using System;
 using System.Collections.Generic;
 using System.Linq;

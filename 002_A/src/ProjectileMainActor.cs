@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Tweening;
 using VALMEBEX.GameLogic.Logic;
 using VALMEBEX.GameLogic.Skills;
 using FM.Platform;

@@ -1,7 +1,6 @@
 using UnityEngine;
 
 using NLibCs;
-using NGUI;
 using VALMEBEX.GameLogic.Data;
 
 public class RaidUpturnPopup : MonoBehaviour 

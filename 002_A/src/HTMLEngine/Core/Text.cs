@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using BestHTTP;
 using HTMLEngine.Core;
 
 namespace HTMLEngine.Core

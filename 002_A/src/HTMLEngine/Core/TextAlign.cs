@@ -1,5 +1,4 @@
 using UnityEngine;
-using BestHTTP;
 using HTMLEngine.Core;
 
 namespace HTMLEngine.Core
