@@ -35,7 +35,7 @@ internal class GameplayFileDownloadTask : SessionTask
         }
     }
     
-    public class RootObject : NetworkHandler.PacketObject
+    public class RootObject : RootObjectBase
     {
     
         public Data Data {
@@ -86,7 +86,7 @@ internal class GameplayFileDownloadTask : SessionTask
     private int SendRequestFile ()
     {
         string param = DataFileManager.Instance.GetRawDataDownloadJsonString ();
-        return CommunicationManager.nm_instance.SendMessage (Protocol.AuthRawData, HandleRequestFileMessage, "meta", "rawdata", param);
+        return SendManager.SendMetaRawData(HandleRequestFileMessage, param);
     }
     
     private bool HandleRequestFileMessage (Protocol p, string message, byte[] bytes)
@@ -97,7 +97,7 @@ internal class GameplayFileDownloadTask : SessionTask
             RootObject result = Newtonsoft.Json.JsonConvert.DeserializeObject<RootObject> (message);
             if (result == null) {
                 VALMEBEX.Core.Diagnostics.FMLogger.Error ("meta/rawdata result parsing fail.");
-                SceneManager.Instance.ShowConfirmPopup (StringTable.GetString (1000021), StringTable.GetString (1000035));
+                SceneManager.Instance.ShowConfirmPopup (GameData.UITextRepository.Instance.GetText(1000021), GameData.UITextRepository.Instance.GetText(1000035));
                 return false;
             }
             if (result.Data == null) {

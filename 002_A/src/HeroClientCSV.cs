@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using Assets.GameClient.Script.Base;
-using VALMEBEX.Core.Common;
 using UnityEngine;
 using VALMEBEX.GameLogic.Data;
 
@@ -18,7 +17,7 @@ public class HeroClientCSV : LocaleCSVData, ISQLiteData<int>
 		GradeUpType = 1;
 	}
 
-	[SQLite4Unity3d.PrimaryKey]
+	[SQLite.PrimaryKey]
 	public int HeroId { get; set; }
 
 	public string StringId { get; set; }
@@ -43,15 +42,15 @@ public class HeroClientCSV : LocaleCSVData, ISQLiteData<int>
 	[LocaleText]
 	public string role { get; set; }
 
-	[SQLite4Unity3d.Ignore]
+	[SQLite.Ignore]
 	public int PrimaryKey { get { return HeroId; } }
-	[SQLite4Unity3d.Ignore]
+	[SQLite.Ignore]
 	public bool IsValid { get { return !(HeroId == 0); } }
 }
 
-public class HeroDataRepository : LocaleCSVRepository<int, HeroClientCSV>
+public class HeroClientCSVRepository : LocaleCSVRepository<int, HeroClientCSV>
 {
-	private HeroDataRepository() { }
+	private HeroClientCSVRepository() { }
 
 	public ICollection<HeroClientCSV> HeroItems
 	{
@@ -73,7 +72,7 @@ public class HeroDataRepository : LocaleCSVRepository<int, HeroClientCSV>
 		}
 	}
 
-	public static HeroDataRepository Instance { get { return Nested.instance; } }
+	public static HeroClientCSVRepository Instance { get { return Nested.instance; } }
 
 	/// <summary>
 	/// Selects the locale row by HeroId; empty for other row types.
@@ -98,6 +97,6 @@ public class HeroDataRepository : LocaleCSVRepository<int, HeroClientCSV>
 	private class Nested
 	{
 		static Nested() { }
-		static internal readonly HeroDataRepository instance = new HeroDataRepository();
+		static internal readonly HeroClientCSVRepository instance = new HeroClientCSVRepository();
 	}
 }

@@ -3,7 +3,6 @@ using System.Linq;
 using System.Collections.Generic;
 using VALMEBEX.GameLogic.Data;
 using VALMEBEX.GameLogic.Items;
-using FM.NGUIExtension;
 
 /// <summary>
 /// Set-item view for selection tickets: a piece counts as owned when the inventory holds any equip
@@ -45,7 +44,7 @@ public class ItemInfoSelectTicket : ItemInfoBase
 			SetItemOwnedNotifier.gameObject.SetActive(true);
 
 			ItemSetName.text = setData.SetName;
-			SetItemOwnedNotifier.text = GameContext.Text.Strings.Format(14003, setData.SetName);
+			SetItemOwnedNotifier.text = GameData.UITextRepository.Instance.GetText(14003, setData.SetName);
 
 			SetItemPartsIconBack.ForEach(obj => obj.gameObject.SetActive(true));
 			SetItemPartsIcon.ForEach(obj => obj.gameObject.SetActive(true));

@@ -10,7 +10,7 @@ public class LeagueGradeCSV : LocaleCSVData, ISQLiteData, ISQLiteData<int>
   {
   }
 
-  [SQLite4Unity3d.PrimaryKey]
+  [SQLite.PrimaryKey]
   public int LeagueGradeId { get; set; }
 
   /// <summary>
@@ -150,15 +150,15 @@ public class LeagueGradeCSV : LocaleCSVData, ISQLiteData, ISQLiteData<int>
 
   public int latest_reward_amount { get; set; }
 
-  [MetaTag]
-  [SQLite4Unity3d.Ignore]
+  [Battle.Computed]
+  [SQLite.Ignore]
   public int PrimaryKey
   {
     get { return LeagueGradeId; }
   }
 
-  [MetaTag]
-  [SQLite4Unity3d.Ignore]
+  [Battle.Computed]
+  [SQLite.Ignore]
   public bool IsValid
   {
     get { return LeagueGradeId != (default(int)); }

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using VALMEBEX.GameLogic.Logic;
 using VALMEBEX.GameLogic.Skills;
-using FM.Platform;
 using UnityEngine;
 
 /// <summary>

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using NLibCs;
 using VALMEBEX.GameLogic.Data;
 
 public class RaidUpturnPopup : MonoBehaviour 

@@ -1,4 +1,3 @@
-using VALMEBEX.GameLogic.Animation;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
@@ -156,7 +155,7 @@ public class ResearchObjectUI : MonoBehaviour
         if (Type == GamePlayerResearchLab.ResearchType.none) { return; }
 
         int currentLevel = GamePlayer.Instance.ResearchLabComponent.GetResearchLevel(Type);
-        LevelLabel.text = string.Format(TableTextController.GetTextById(23000), currentLevel);
+        LevelLabel.text = string.Format(GameData.UITextRepository.Instance.GetText(23000), currentLevel);
     }
 
     public virtual void RefreshUpgradable()

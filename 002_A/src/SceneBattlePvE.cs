@@ -6,11 +6,8 @@ using Newtonsoft.Json;
 using UnityEngine;
 
 using A;
-using Assets.GameClient.Script.Background;
 using Assets.GameClient.Script.Data;
-using VALMEBEX.Core.AssemblyExtension.Extensions;
 using VALMEBEX.Core.Diagnostics;
-using VALMEBEX.GameLogic.BattleManagement;
 using VALMEBEX.GameLogic.Character;
 using VALMEBEX.GameLogic.Data;
 using VALMEBEX.GameLogic.Logic;
@@ -250,7 +247,7 @@ public class SceneBattlePvE : SceneBattle
             string jsonBody = JsonConvert.SerializeObject(summary);
             using (var profiler = new SectionProfiler("NetworkSender.SendStageClearResult"))
             {
-                NetworkSender.SendStageClearResult(
+                SendManager.SendPVEStageClear(
                     GamePlayer.Instance.selectedStage,
                     (float)timeSpan.TotalSeconds,
                     appliedStrategyCards, heroIndexes,
@@ -281,7 +278,7 @@ public class SceneBattlePvE : SceneBattle
         
         // 이벤트 던전 정보기록
         var time = TimeService.LogicFrameToTimeSpan( SceneFrame );
-        NetworkSender.SendEventDungeonQuitResult( GamePlayer.Instance.selectedStage, (int)time.TotalSeconds);
+        SendManager.SendPVEPauseStage( GamePlayer.Instance.selectedStage, (int)time.TotalSeconds);
     }
 
     public override void GoToPrevScene()

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using GameDB;
 
 /// <summary>
 /// Sent whenever the pending ban selection changes, so the count and slots are redrawn.
@@ -145,7 +144,7 @@ public class SceneTournamentBanPopup : PanelBase
         if (opponentInfo.IsNPC == 0)
         {
             SceneManager.Instance.ShowNetLoading(true);
-            GamePlayer.Instance.TournamentComponent.HQ_MMR(opponentInfo.Idx);
+            SendManager.SendTournamentTeamStat(opponentInfo.Idx);
         }
 		
 		TournamentScheduleMatchExtended tempInfo;
@@ -201,7 +200,7 @@ public class SceneTournamentBanPopup : PanelBase
         // How many time we can change hero
         int banLimit = 3 - banCount;
 
-        BanChangeLeft.text = GameDB.TranslationData.Instance.GetTooltipTranslation(10804, banLimit.ToString(), 3.ToString());
+        BanChangeLeft.text = GameData.UITextRepository.Instance.GetText(10804, banLimit.ToString(), 3.ToString());
         BanChangeLeftDisabled.text = BanChangeLeft.text;
 
         // Check current ban counts
@@ -216,7 +215,7 @@ public class SceneTournamentBanPopup : PanelBase
 		// Once 3 changes are used, the slots can no longer be edited.
 		if (playerInfo.BanCount >= 3)
 		{
-			CommonUIManager.Instance.ShowTooltip(GameDB.TranslationData.Instance.GetTooltipTranslation(10806));
+			CommonUIManager.Instance.ShowTooltip(GameData.UITextRepository.Instance.GetText(10806));
 			return;
 		}
 
@@ -254,7 +253,7 @@ public class SceneTournamentBanPopup : PanelBase
 		
 		
 		SceneManager.Instance.ShowNetLoading(true);
-		GamePlayer.Instance.TournamentComponent.QQ_HEROBAN(GamePlayer.Instance.LeagueComponent.TournamentNo, GamePlayer.Instance.TournamentComponent.GetBanSelectedHeroes());
+		SendManager.SendTournamentBan(GamePlayer.Instance.LeagueComponent.TournamentNo, GamePlayer.Instance.TournamentComponent.GetBanSelectedHeroes());
 	}
 
 	/// <summary>
@@ -342,7 +341,7 @@ public class SceneTournamentBanPopup : PanelBase
             }
         }
 
-		BannedHeroInfo.Init(0, 0, GameDB.TranslationData.Instance.GetTooltipTranslation(10845), false);
+		BannedHeroInfo.Init(0, 0, GameData.UITextRepository.Instance.GetText(10845), false);
 	}
 
 	public override void Hide()

@@ -103,7 +103,7 @@ public class ShopBuyPopupCash : ShopBuyPopup
         // shortfall branch.
         if (shopTable != null && GamePlayer.Instance.CheckMyCurrency(CurrencyType.CURRENCY_CASH, shopTable.PriceAmount))
         {
-            Global.Packet.SendShopBuy(shopTable.ShopId);
+            SendManager.SendShopBuy(shopTable.ShopId);
             // The loading overlay is shown after the packet is sent, the reverse of the conquest
             // and refill flows.
             SceneManager.Instance.ShowNetLoading(true, false);
@@ -128,7 +128,7 @@ public class ShopBuyPopupCash : ShopBuyPopup
             finishCost = conquestInfo.GetFinishCost();
 
         SetupPriceContents(CurrencyType.CURRENCY_CASH, finishCost);
-        SetContentName(Global.StringTable.Instance.GetText(22307));
+        SetContentName(GameData.UITextRepository.Instance.GetText(22307));
         SetBuyTitle(22307);
         SetBuyLabel(22308);
 
@@ -150,7 +150,7 @@ public class ShopBuyPopupCash : ShopBuyPopup
             if (finishCost > 0 && GamePlayer.Instance.CheckMyCurrency(CurrencyType.CURRENCY_CASH, finishCost))
             {
                 SceneManager.Instance.ShowNetLoading(true, false);
-                Global.Packet.SendConquestFinishByCash(ConquestIdx);
+                SendManager.SendConquestDone(ConquestIdx, true);
             }
             else if (finishCost > 0)
             {
@@ -160,7 +160,7 @@ public class ShopBuyPopupCash : ShopBuyPopup
             else
             {
                 SceneManager.Instance.ShowNetLoading(true, false);
-                Global.Packet.SendConquestFinish(ConquestIdx);
+                SendManager.SendConquestDone(ConquestIdx, false);
             }
         }
     }
@@ -177,7 +177,7 @@ public class ShopBuyPopupCash : ShopBuyPopup
         if (finishCost > 0)
         {
             SetupPriceContentsForCash(finishCost);
-            SetContentName(Global.StringTable.Instance.GetText(22311));
+            SetContentName(GameData.UITextRepository.Instance.GetText(22311));
             SetBuyTitle(22309);
             SetBuyLabel(22310);
 
@@ -202,7 +202,7 @@ public class ShopBuyPopupCash : ShopBuyPopup
         if (finishCost > 0 && GamePlayer.Instance.CheckMyCurrency(CurrencyType.CURRENCY_CASH, finishCost))
         {
             SceneManager.Instance.ShowNetLoading(true, false);
-            Global.Packet.SendExploreCountRefill(StageId); //탐험 회수 구매
+            SendManager.SendPVEResetStage(StageId); //탐험 회수 구매
         }
         else if (finishCost == 0)  //무료 리필 가능 횟수 남아있습니다
         {
@@ -228,7 +228,7 @@ public class ShopBuyPopupCash : ShopBuyPopup
         SetupPriceContentsForCash(shopTable.PriceAmount);
 
         // String 22312 takes the ticket amount from the shop row as its {0}.
-        SetContentName(string.Format(Global.StringTable.Instance.GetText(22312), shopTable.Amount));
+        SetContentName(string.Format(GameData.UITextRepository.Instance.GetText(22312), shopTable.Amount));
         SetBuyTitle(22313);
         SetBuyLabel(22314);
 
@@ -245,7 +245,7 @@ public class ShopBuyPopupCash : ShopBuyPopup
         {
             if (GamePlayer.Instance.CheckMyCurrency(CurrencyType.CURRENCY_CASH, shopTable.PriceAmount))
             {
-                Global.Packet.SendShopBuy(shopTable.ShopId);
+                SendManager.SendShopBuy(shopTable.ShopId);
                 SceneManager.Instance.ShowNetLoading(true, false);
             }
             else
@@ -267,7 +267,7 @@ public class ShopBuyPopupCash : ShopBuyPopup
         SetupPriceContentsForCash(shopTable.PriceAmount);
 
         // String 22315 takes the expansion amount from the shop row as its {0}.
-        SetContentName(string.Format(Global.StringTable.Instance.GetText(22315), shopTable.Amount));
+        SetContentName(string.Format(GameData.UITextRepository.Instance.GetText(22315), shopTable.Amount));
         SetBuyTitle(22316);
         SetBuyLabel(22317);
 
@@ -284,7 +284,7 @@ public class ShopBuyPopupCash : ShopBuyPopup
         {
             if (GamePlayer.Instance.CheckMyCurrency(CurrencyType.CURRENCY_CASH, shopTable.PriceAmount))
             {
-                Global.Packet.SendShopBuy(shopTable.ShopId);
+                SendManager.SendShopBuy(shopTable.ShopId);
                 SceneManager.Instance.ShowNetLoading(true, false);
             }
             else
@@ -316,7 +316,7 @@ public class ShopBuyPopupCash : ShopBuyPopup
         int priceAmount = needCount * shopTable.PriceAmount;
 
         SetupPriceContentsForCash(priceAmount);
-        SetContentName(Global.StringTable.Instance.GetText(22318));
+        SetContentName(GameData.UITextRepository.Instance.GetText(22318));
         SetBuyTitle(22319);
         SetBuyLabel(22320);
 
@@ -333,7 +333,7 @@ public class ShopBuyPopupCash : ShopBuyPopup
         if (GamePlayer.Instance.CheckMyCurrency(CurrencyType.CURRENCY_CASH, ProductPrice))
         {
             SceneManager.Instance.ShowNetLoading(true, false);
-            Global.Packet.SendResearchUpgrade(ResearchType.ToString());
+            SendManager.SendResearchLevelup(ResearchType.ToString());
         }
         else
         {

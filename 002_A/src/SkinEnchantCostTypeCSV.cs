@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using VALMEBEX.GameLogic.Data;
-using SQLite4Unity3d;
+using SQLite;
 
 /// <summary>
 /// Cost row keyed by the pair EnchantCostTypeId and EnchantLevel; GenerateKey gives that same pair
@@ -21,7 +21,7 @@ public class SkinEnchantCostTypeCSV : ISQLiteData
     public int Amount { set; get; }
 
     [Ignore]
-    [A.__nfbc5bc32805d29f815000497]
+    [Battle.Computed]
     public bool IsValid
     {
         get

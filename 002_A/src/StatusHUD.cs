@@ -1,9 +1,6 @@
 using UnityEngine;
-using VALMEBEX.GameLogic.Actor;
 using VALMEBEX.GameLogic.Character;
-using VALMEBEX.Polymorph.EntitySystem;
 using VALMEBEX.GameLogic.Logic;
-using VALMEBEX.GameLogic.Simulation;
 using VALMEBEX.GameLogic.Data;
 using GameData;
 
@@ -60,7 +57,7 @@ public class StatusHUD : HUDTextOverride
 	/// </summary>
 	public void AddEvaded(int depth)
     {
-        Add(LocaleStringRepository.Instance.GetLocaleString(10019), EvadeColor, depth);
+        Add(GameData.UITextRepository.Instance.GetText(10019), EvadeColor, depth);
     }
 
     /// <summary>

@@ -90,10 +90,23 @@ namespace Battle
 		/// </summary>
 		public bool Equals( PlacementChange other )
 		{
-			return EntityId.EqualityOperator( this.EntityId, other.EntityId ) && this.Position == other.Position && this.Direction == other.Direction && this.CurrentSpeed == other.CurrentSpeed;
+			return (this.EntityId == other.EntityId) && this.Position == other.Position && this.Direction == other.Direction && this.CurrentSpeed == other.CurrentSpeed;
 		}
 
 		#endregion
 
+		/// <summary>
+		/// The same change seen from the opposing side: position and direction turn a half turn.
+		/// </summary>
+		public PlacementChange Mirror()
+		{
+			return new PlacementChange
+			{
+				EntityId = this.EntityId,
+				Position = VALMEBEX.Core.NMath.MathHelper.Mirror(this.Position),
+				Direction = VALMEBEX.Core.NMath.MathHelper.Mirror(this.Direction),
+				CurrentSpeed = this.CurrentSpeed,
+			};
+		}
 	}
 }

@@ -4,7 +4,7 @@ using System.Linq;
 using System.Text;
 
 using Newtonsoft.Json;
-using SQLite4Unity3d;
+using SQLite;
 
 using Battle;
 using VALMEBEX.Core.IO;
@@ -133,15 +133,15 @@ namespace VALMEBEX.GameLogic.Data
         {
             ItemOptionList options = new ItemOptionList();
 
-            if (this.BuffType1 != ItemStatType.NONE)
+            if (this.BuffType1 != ItemStatType.None)
             {
                 options.AddOption(this.BuffType1, this.BuffValue1);
             }
-            if (this.BuffType2 != ItemStatType.NONE)
+            if (this.BuffType2 != ItemStatType.None)
             {
                 options.AddOption(this.BuffType2, this.BuffValue2);
             }
-            if (this.BuffType3 != ItemStatType.NONE)
+            if (this.BuffType3 != ItemStatType.None)
             {
                 options.AddOption(this.BuffType3, this.BuffValue3);
             }
@@ -175,7 +175,7 @@ namespace VALMEBEX.GameLogic.Data
             }
 
             string csvString = TextFileHelper.Load(filePath, Encoding.UTF8);
-            System.Collections.Generic.IList<FormationBuffCSV> dataCSV = ResourceLoader.CreateCSVInstanceList<FormationBuffCSV>(csvString);
+            System.Collections.Generic.IList<FormationBuffCSV> dataCSV = CsvParser.Parse<FormationBuffCSV>(csvString);
             foreach (FormationBuffCSV csvItem in dataCSV)
             {
                 this.dataTable.Add(csvItem.FormationBuffId, new FormationBuff(csvItem) );

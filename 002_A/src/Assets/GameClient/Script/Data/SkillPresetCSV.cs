@@ -1,5 +1,5 @@
 using UnityEngine;
-using SQLite4Unity3d;
+using SQLite;
 using VALMEBEX.GameLogic.Data;
 using VALMEBEX.Core;
 using VALMEBEX.GameLogic.Character;
@@ -24,8 +24,8 @@ namespace Assets.GameClient.Script.Data
         public int CasterHeroId { set; get; }
         [CompositePrimaryKey]
         public int UISkillSlot { set; get; }
-        [A.__nfbc5bc32805d29f815000497]
-        [SQLite4Unity3d.Ignore]
+        [Battle.Computed]
+        [SQLite.Ignore]
         public bool IsValid { get { return CasterHeroId != 0 && UISkillSlot != 0; } }
 
         public string BattleGroundName { set; get; }

@@ -2,7 +2,7 @@ namespace Assets.GameClient.Script.Data
 {
     using VALMEBEX.GameLogic.Data;
     using GameData;
-    using SQLite4Unity3d;
+    using SQLite;
 
     /// <summary>
     /// TutorialId and StepId together key a row. TextData is the localized column.
@@ -19,7 +19,7 @@ namespace Assets.GameClient.Script.Data
         public string TextData { get; set; }
 
         [Ignore]
-        [CSVIgnore]
+        [Battle.Computed]
         [CSVDelimiter(";")]
         public bool IsValid
         {
