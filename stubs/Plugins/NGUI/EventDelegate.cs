@@ -54,11 +54,13 @@ public class EventDelegate
 		mMethodName = methodName;
 		mCallback = null;
 		mMethod = null;
+		// The most derived method of that name; one returning void before one that returns a value.
 		for (Type t = target != null ? target.GetType() : null; t != null && mMethod == null; t = t.BaseType)
 		{
 			foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 			{
-				if (m.Name == methodName && m.ReturnType == typeof(void)) { mMethod = m; break; }
+				if (m.Name != methodName || m.IsGenericMethodDefinition) continue;
+				if (mMethod == null || (m.ReturnType == typeof(void) && mMethod.ReturnType != typeof(void))) mMethod = m;
 			}
 		}
 		if (mMethod == null)
