@@ -380,8 +380,14 @@ public class SpringPanel : MonoBehaviour
 			enabled = false;
 		}
 		UIScrollView sv = GetComponent<UIScrollView>();
-		if (sv != null) sv.MoveRelative(after - before);
-		else transform.localPosition = after;
+		if (sv != null)
+		{
+			sv.MoveRelative(after - before);
+			return;
+		}
+		transform.localPosition = after;
+		UIPanel panel = GetComponent<UIPanel>();
+		if (panel != null) panel.clipOffset = new Vector2(panel.clipOffset.x - (after.x - before.x), panel.clipOffset.y - (after.y - before.y));
 	}
 }
 
