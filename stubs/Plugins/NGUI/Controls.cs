@@ -141,7 +141,6 @@ public class UIInput : MonoBehaviour
 	public UILabel label;
 	public List<EventDelegate> onSubmit = new List<EventDelegate>();
 	public List<EventDelegate> onChange = new List<EventDelegate>();
-	public int characterLimit = 0;
 
 	[SerializeField] string mValue = "";
 	string mDefaultText = "";
@@ -160,7 +159,6 @@ public class UIInput : MonoBehaviour
 		set
 		{
 			string v = value ?? "";
-			if (characterLimit > 0 && v.Length > characterLimit) v = v.Substring(0, characterLimit);
 			if (v == mValue) return;
 			mValue = v;
 			UpdateLabel();

@@ -88,7 +88,6 @@ public class UITable : MonoBehaviour
 	public int columns = 1;
 	public Vector2 padding = Vector2.zero;
 	public bool hideInactive = true;
-	public bool sortAlphabetically = false;
 
 	void Start()
 	{
@@ -103,7 +102,6 @@ public class UITable : MonoBehaviour
 			Transform c = transform.GetChild(i);
 			if (!hideInactive || c.gameObject.activeSelf) list.Add(c);
 		}
-		if (sortAlphabetically) list.Sort((a, b) => string.CompareOrdinal(a.name, b.name));
 
 		int cols = columns > 0 ? columns : 1;
 		int rows = (list.Count + cols - 1) / cols;
@@ -192,7 +190,6 @@ public class UIScrollView : MonoBehaviour
 
 	public Movement movement = Movement.Vertical;
 	public bool restrictWithinPanel = true;
-	public OnDragNotification onDragStarted;
 	public OnDragNotification onDragFinished;
 	/// <summary>Runs when a drag ends with the end of the content in view.</summary>
 	public OnDragNotification onHitBottom;
@@ -254,11 +251,7 @@ public class UIScrollView : MonoBehaviour
 	public void Drag()
 	{
 		if (!enabled || !gameObject.activeInHierarchy || UICamera.currentTouch == null) return;
-		if (!mDragging)
-		{
-			mDragging = true;
-			if (onDragStarted != null) onDragStarted();
-		}
+		mDragging = true;
 		Vector2 d = UICamera.currentTouch.delta;
 		if (movement == Movement.Horizontal) d.y = 0f;
 		else if (movement == Movement.Vertical) d.x = 0f;

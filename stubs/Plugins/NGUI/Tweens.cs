@@ -22,9 +22,6 @@ public class UITweener : MonoBehaviour
 	float mDirection = 1f;
 	float mDelayLeft = -1f;
 
-	/// <summary>How far the tween is, 0 (from) to 1 (to).</summary>
-	public float tweenFactor { get { return mFactor; } set { mFactor = Mathf.Clamp01(value); } }
-
 	void OnEnable()
 	{
 		if (mDelayLeft < 0f) mDelayLeft = delay;
@@ -103,13 +100,8 @@ public class TweenPosition : UITweener
 {
 	public Vector3 from;
 	public Vector3 to;
-	public bool worldSpace = false;
 
-	public Vector3 value
-	{
-		get { return worldSpace ? transform.position : transform.localPosition; }
-		set { if (worldSpace) transform.position = value; else transform.localPosition = value; }
-	}
+	public Vector3 value { get { return transform.localPosition; } set { transform.localPosition = value; } }
 
 	protected override void OnUpdate(float factor, bool isFinished) { value = from * (1f - factor) + to * factor; }
 }

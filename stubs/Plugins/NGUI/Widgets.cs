@@ -198,7 +198,6 @@ public class UIPanel : UIRect
 	public override float alpha { get { return mAlpha; } set { mAlpha = Mathf.Clamp01(value); } }
 
 	public float width { get { return GetViewSize().x; } }
-	public float height { get { return GetViewSize().y; } }
 
 	/// <summary>The visible size: the clip region when the panel clips, else the screen.</summary>
 	public Vector2 GetViewSize()
