@@ -17,6 +17,9 @@ public class UIButton : MonoBehaviour
 	/// <summary>A disabled button ignores taps.</summary>
 	public bool isEnabled { get { return mIsEnabled && enabled; } set { mIsEnabled = value; } }
 
+	/// <summary>NGUI turns the object's collider off with isEnabled: then no touch reaches the object.</summary>
+	internal bool colliderEnabled { get { return mIsEnabled; } }
+
 	public string normalSprite
 	{
 		get { return mNormalSprite; }

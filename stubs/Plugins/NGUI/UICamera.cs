@@ -45,7 +45,7 @@ public class UICamera : MonoBehaviour
 		return mRayHit;
 	}
 
-	/// <summary>Taps the object as a touch would: OnPress(true), OnPress(false), then OnClick (UIButton.onClick, UIEventTrigger.onClick, UIToggle and the game's own OnClick handlers all hear it). False when input is blocked or the object is inactive.</summary>
+	/// <summary>Taps the object as a touch would: OnPress(true), OnPress(false), then OnClick (UIButton.onClick, UIEventTrigger.onClick, UIToggle and the game's own OnClick handlers all hear it). False when input is blocked, the object is inactive or its button is disabled.</summary>
 	public static bool Tap(GameObject go)
 	{
 		if (!Begin(go)) return false;
@@ -107,6 +107,9 @@ public class UICamera : MonoBehaviour
 	static bool Begin(GameObject go)
 	{
 		if (go == null || BlockInteraction || !go.activeInHierarchy) return false;
+		// A disabled button turns its object's collider off: no touch reaches the object.
+		UIButton button = go.GetComponent<UIButton>();
+		if (button != null && !button.colliderEnabled) return false;
 		hoveredObject = go;
 		currentTouch = new MouseOrTouch { current = go, pressed = go, pos = new Vector2(Screen.width * 0.5f, Screen.height * 0.5f) };
 		return true;
