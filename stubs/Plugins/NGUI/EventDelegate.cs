@@ -31,10 +31,6 @@ public class EventDelegate
 	public EventDelegate(Callback call) { Set(call); }
 	public EventDelegate(MonoBehaviour target, string methodName) { Set(target, methodName); }
 
-	public MonoBehaviour target { get { return mTarget; } }
-	public string methodName { get { return mMethodName; } }
-	public bool isValid { get { return mCallback != null || (mMethod != null && (mMethod.IsStatic || mTarget != null)); } }
-
 	/// <summary>One slot for each parameter of the named method, filled by the caller before Execute.</summary>
 	public Parameter[] parameters
 	{
