@@ -210,4 +210,38 @@ public class DataFileManager: SingletonAsComponent<DataFileManager>
         JObject jsonObject = new JObject(new JProperty("l", string.Join(",", strs.ToArray())));
         return jsonObject.ToString(Formatting.None);
     }
+
+    /// <summary>
+    /// Loads the gameplay data saved under rootPath: opens the table database (csvdb.db) that the
+    /// repositories read on the fly, and reads the gameplay files that fill their repositories
+    /// directly (named after their row class, e.g. "SpecterChaseCSV.csv") and the reserved words.
+    /// </summary>
+    /// <returns>false when the table database is missing.</returns>
+    public bool LoadGameplayData(string rootPath)
+    {
+        string dbPath = Path.Combine(rootPath, GlobalConstants.DBFileName);
+        if (!File.Exists(dbPath))
+        {
+            Debug.LogError("gameplay database not found: " + dbPath);
+            return false;
+        }
+        Battle.SqliteStore.Instance.Open(dbPath);
+
+        LoadGameplayFile(rootPath, typeof(EventDropCSV), EventDropCSVRepository.Instance.Load);
+        LoadGameplayFile(rootPath, typeof(PlatformAchievementCSV), PlatformAchievementCSVRepository.Instance.Load);
+        LoadGameplayFile(rootPath, typeof(SelectTicketCSV), SelectTicketCSVRepository.Instance.Load);
+        LoadGameplayFile(rootPath, typeof(SpecterChaseCSV), SpecterChaseCSVRepository.Instance.Load);
+        LoadGameplayFile(rootPath, typeof(SpecterChaseEnemyGroupCSV), SpecterChaseEnemyGroupTableRepository.Instance.Load);
+
+        if (File.Exists(Path.Combine(rootPath, "reserved_kr.csv")))
+            ReservedWordRepository.Instance.Load(rootPath);
+        return true;
+    }
+
+    private static void LoadGameplayFile(string rootPath, Type rowType, Action<string> load)
+    {
+        string filePath = Path.Combine(rootPath, rowType.Name + ".csv");
+        if (File.Exists(filePath))
+            load(filePath);
+    }
 }

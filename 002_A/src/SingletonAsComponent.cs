@@ -17,7 +17,7 @@ public class SingletonAsComponent<T> : MonoBehaviour where T : SingletonAsCompon
 		{
 			if (__Instance == null)
 			{
-				T[] managers = Object.FindObjectsOfType(typeof(T)) as T[];
+				T[] managers = Object.FindObjectsOfType<T>();
 				if (managers != null && managers.Length > 0)
 				{
 					__Instance = managers[0];
