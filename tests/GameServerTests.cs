@@ -113,8 +113,12 @@ public class GameServerTests : IDisposable
 	}
 
 	[Fact]
-	public void MetaListsTheGameplayFilesAndTheDatabase()
+	public void TheLoginDownloadsAreServed()
 	{
+		PatchDescription patch = PatchDescription.Read(http.GetStringAsync(server.Address + "/p/p/EXID/patch-android.json").Result);
+		Assert.NotNull(patch);
+		Assert.Empty(patch.entries);
+
 		JObject info = JObject.Parse(Post("meta.php", 10002, "meta", "info", "{\"locale\":\"default\"}"));
 		byte[] db = http.GetByteArrayAsync((string)info["Data"]["RawDataURL"]).Result;
 		Assert.Equal(Crc32(db).ToString("x8"), (string)info["Data"]["RawDataCRC"]);
