@@ -4,8 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using SimpleJSON;
 using NPA;
-using CodeStage.AntiCheat.ObscuredTypes;
-using AssemblyCSharp.NPA;
 using Assets.GameClient.Script.Base;
 
 public class NPAManager : SingletonAsComponent<NPAManager>,

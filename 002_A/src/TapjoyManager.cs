@@ -471,7 +471,7 @@ public class TapjoyManager : SingletonAsComponent<TapjoyManager>
     {
         // Teams that are missing count as score 0, so the string always has the same number of
         // fields.
-        var pvpTeam = GamePlayer.Instance.TeamComponent.GetMyBattleTeam(MatchTypes.PVP_1);
+        var pvpTeam = GamePlayer.Instance.TeamComponent.GetMyBattleTeam(MatchTypes.PvE);
         var raidTeam = GamePlayer.Instance.TeamComponent.GetMyBattleTeam(MatchTypes.Raid);
 
         int pvpTeamScore = (pvpTeam != null) ? pvpTeam.Score : 0;
