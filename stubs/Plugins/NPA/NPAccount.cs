@@ -325,14 +325,14 @@ namespace NPA
 		public void ShowBanner(string group, INPBannerListener listener)
 		{
 			Debug.Log("NPA ShowBanner " + group);
-			Post(listener.OnBannerDismiss);
+			SdkCallbacks.Post(listener.OnBannerDismiss);
 		}
 
 		public void ShowNotice(INPOnCloseListener listener)
 		{
 			Debug.Log("NPA ShowNotice");
 			NPCloseResult closeResult = new NPCloseResult("notice");
-			Post(() => listener.OnClose(closeResult));
+			SdkCallbacks.Post(() => listener.OnClose(closeResult));
 		}
 
 		public void ShowPlate(int plateType, NPCSInfo csInfo)
@@ -376,42 +376,7 @@ namespace NPA
 			}
 			Debug.Log("NPA " + tag + ": " + json.ToString(Formatting.None));
 			NPResult npResult = new NPResult(tag, JSONNode.Wrap(json));
-			Post(() => listener.OnResult(npResult));
-		}
-
-		private static void Post(Action callback)
-		{
-			NPACallbacks.Post(callback);
-		}
-	}
-
-	/// <summary>
-	/// Runs the SDK's answers on the main thread, one frame after the request.
-	/// </summary>
-	internal class NPACallbacks : MonoBehaviour
-	{
-		private static NPACallbacks runner;
-		private List<Action> pending = new List<Action>();
-
-		internal static void Post(Action callback)
-		{
-			if (runner == null)
-			{
-				GameObject go = new GameObject("NPACallbacks");
-				DontDestroyOnLoad(go);
-				runner = go.AddComponent<NPACallbacks>();
-			}
-			runner.pending.Add(callback);
-		}
-
-		private void Update()
-		{
-			List<Action> callbacks = pending;
-			pending = new List<Action>();
-			foreach (Action callback in callbacks)
-			{
-				callback();
-			}
+			SdkCallbacks.Post(() => listener.OnResult(npResult));
 		}
 	}
 }

@@ -1,6 +1,5 @@
 // Stand-in for the Tapjoy Unity SDK (TapjoyUnity): calls are accepted and logged; connect and placement requests are answered, with no content to show.
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 
 namespace TapjoyUnity
@@ -17,7 +16,7 @@ namespace TapjoyUnity
 		public static void Connect(string sdkKey)
 		{
 			Debug.Log("Tapjoy Connect");
-			TapjoyCallbacks.Post(() =>
+			SdkCallbacks.Post(() =>
 			{
 				IsConnected = true;
 				if (OnConnectSuccess != null)
@@ -105,7 +104,7 @@ namespace TapjoyUnity
 
 		public void RequestContent()
 		{
-			TapjoyCallbacks.Post(() =>
+			SdkCallbacks.Post(() =>
 			{
 				if (OnRequestSuccess != null)
 				{
@@ -127,36 +126,6 @@ namespace TapjoyUnity
 		public void ShowContent()
 		{
 			Debug.Log("Tapjoy ShowContent " + name + ": no content");
-		}
-	}
-
-	/// <summary>
-	/// Runs the SDK's answers on the main thread, one frame after the call.
-	/// </summary>
-	internal class TapjoyCallbacks : MonoBehaviour
-	{
-		private static TapjoyCallbacks runner;
-		private List<Action> pending = new List<Action>();
-
-		internal static void Post(Action callback)
-		{
-			if (runner == null)
-			{
-				GameObject go = new GameObject("TapjoyCallbacks");
-				DontDestroyOnLoad(go);
-				runner = go.AddComponent<TapjoyCallbacks>();
-			}
-			runner.pending.Add(callback);
-		}
-
-		private void Update()
-		{
-			List<Action> callbacks = pending;
-			pending = new List<Action>();
-			foreach (Action callback in callbacks)
-			{
-				callback();
-			}
 		}
 	}
 }
