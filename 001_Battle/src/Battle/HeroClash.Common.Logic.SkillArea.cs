@@ -12,7 +12,7 @@ namespace Battle
     /// Base for an area of effect spawned by a skill. Each instance takes a fresh entity id and
     /// keeps the caster and skill it was built from.
     /// </summary>
-    public abstract class SkillArea
+    public abstract partial class SkillArea
     {
 
         #region Fields

@@ -39,10 +39,10 @@ namespace Battle
         {
             get
             {
-                AreaSkillData area = this.mDesign as AreaSkillData;
-                if (area != null && area.Shape == ShapeTypes.Circle)
+                AreaSkill area = this as AreaSkill;
+                if (area != null)
                 {
-                    return area.GetAreaScalePerLevelOne(this.Level);
+                    return area.Shape == ShapeTypes.EntireMap ? float.MaxValue : area.Width;
                 }
                 ProjectileSkill2 projectile = this as ProjectileSkill2;
                 return projectile != null ? projectile.SplashRadius : 0f;
