@@ -219,3 +219,82 @@ namespace Battle
         }
     }
 }
+
+namespace Battle
+{
+    using VALMEBEX.GameLogic.Data;
+    using VALMEBEX.GameLogic.Items;
+
+    internal static class SkinOptionCalculator
+    {
+        /// <summary>
+        /// A skin option's value: its default plus one enchant increase per enchant.
+        /// </summary>
+        internal static float cpi(SkinOptionData option, int enchantCount)
+        {
+            return option.OptionDefault + option.OptionEnchantIncrease * enchantCount;
+        }
+    }
+
+    internal static class RuneTypeResolver
+    {
+        /// <summary>
+        /// Attack runes raise damage, defence runes hit points and resistances, the rest are utility.
+        /// </summary>
+        internal static RuneType cpw(ItemStatType statType)
+        {
+            switch (statType)
+            {
+                case ItemStatType.None:
+                    return RuneType.None;
+                case ItemStatType.PhysicalAttackAbsolute:
+                case ItemStatType.PhysicalAttackProportion:
+                case ItemStatType.MagicAttackAbsolute:
+                case ItemStatType.MagicAttackProportion:
+                case ItemStatType.CriticalChanceAbsolute:
+                case ItemStatType.CriticalPowerAbsolute:
+                case ItemStatType.PhysicalPenetrationAbsolute:
+                case ItemStatType.MagicPenetrationAbsolute:
+                case ItemStatType.AttackSpeedProportion:
+                case ItemStatType.AttackSpeedAbsolute:
+                    return RuneType.Attack;
+                case ItemStatType.MaxHitPointAbsolute:
+                case ItemStatType.MaxHitPointProportion:
+                case ItemStatType.ArmorAbsolute:
+                case ItemStatType.ArmorProportion:
+                case ItemStatType.MagicResistAbsolute:
+                case ItemStatType.MagicResistProportion:
+                case ItemStatType.EvadeChanceAbsolute:
+                case ItemStatType.EvadeChanceProportion:
+                    return RuneType.Defense;
+            }
+            return RuneType.Utility;
+        }
+    }
+
+    public partial class PowerStats
+    {
+        /// <summary>
+        /// The hero's ratings from its current stats: attack from its attacks and critical hits,
+        /// defence from armour, resistance and evasion, hit points from its maximum.
+        /// </summary>
+        private void MergeOverride(Hero2 hero)
+        {
+            HeroStats stat = hero.CurrentStat;
+            this.AttackPower = (int)((stat.PhysicalAttack + stat.MagicAttack) * (PowerMultipliers.fullMultiplier + stat.CriticalChance * stat.CriticalPower));
+            this.DefencePower = (int)((stat.Armor + stat.MagicResist) * PowerMultipliers.reducedMultiplier * (PowerMultipliers.unitMultiplier + stat.EvadeChance));
+            this.HitPointPower = (int)(stat.MaxHitPoint * PowerMultipliers.smallBonus);
+            this.SkillPower = stat.MagicAttack * PowerMultipliers.minorBonus;
+            this.TotalPower = this.AttackPower + this.DefencePower + this.HitPointPower;
+        }
+    }
+
+    public partial class Inventory
+    {
+        public ItemInstance GetItem(ItemSlot slot)
+        {
+            ItemInstance item;
+            return this.items.TryGetValue(slot, out item) ? item : null;
+        }
+    }
+}
