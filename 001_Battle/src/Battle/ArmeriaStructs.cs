@@ -274,6 +274,14 @@ namespace Battle
         {
         }
 
+        public void AddRange(IEnumerable<ItemOption> options)
+        {
+            foreach (var option in options)
+            {
+                this.Add(option);
+            }
+        }
+
         /// <summary>
         /// Appends the option, so options keep the positions they were added at.
         /// </summary>

@@ -12,6 +12,18 @@ namespace Battle
 	/// </summary>
 	public class BlankRecord
 	{
+		/// <summary>
+		/// The other team's side, as the viewer of a mirrored replay sees it.
+		/// </summary>
+		public static TeamSide Mirror(TeamSide side)
+		{
+			switch (side)
+			{
+				case TeamSide.Left: return TeamSide.Right;
+				case TeamSide.Right: return TeamSide.Left;
+				default: return side;
+			}
+		}
 	}
 
 	/// <summary>
@@ -74,7 +86,7 @@ namespace Battle
 		/// <summary>
 		/// Damage aimed only at allies, or healing aimed only at enemies, is a data slip.
 		/// </summary>
-		internal static void CheckSynergyParams(string source, int skillId, TargetSide side, IList<LogicEffectData> effects)
+		internal static void CheckSynergyParams(string source, int skillId, TargetSide side, IEnumerable<LogicEffectData> effects)
 		{
 			if (effects == null)
 				return;
