@@ -53,19 +53,6 @@ namespace Battle
 
 		public float SkillPower {get; private set;}
 		#endregion
-
-		/// <summary>
-		/// Overwrites the ratings with the hero's own stats: attack, defence and hit points, and
-		/// their sum.
-		/// </summary>
-		internal void MergeOverride(Hero2 hero)
-		{
-			var stat = hero.DefaultStat;
-			this.AttackPower = (int)((stat.PhysicalAttack + stat.MagicAttack) * PowerMultipliers.unitMultiplier);
-			this.DefencePower = (int)((stat.Armor + stat.MagicResist) * PowerMultipliers.unitMultiplier);
-			this.HitPointPower = (int)(stat.MaxHitPoint * PowerMultipliers.unitMultiplier);
-			this.TotalPower = this.AttackPower + this.DefencePower + this.HitPointPower;
-		}
 	}
 
 	public static class PowerMultipliers

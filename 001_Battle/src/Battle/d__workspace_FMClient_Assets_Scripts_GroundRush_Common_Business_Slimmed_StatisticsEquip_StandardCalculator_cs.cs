@@ -12,18 +12,6 @@ namespace Battle
 	/// </summary>
 	public partial class BlankRecord
 	{
-		/// <summary>
-		/// The other team's side, as the viewer of a mirrored replay sees it.
-		/// </summary>
-		public static TeamSide Mirror(TeamSide side)
-		{
-			switch (side)
-			{
-				case TeamSide.Left: return TeamSide.Right;
-				case TeamSide.Right: return TeamSide.Left;
-				default: return side;
-			}
-		}
 	}
 
 	/// <summary>
