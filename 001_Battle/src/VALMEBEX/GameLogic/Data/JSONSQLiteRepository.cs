@@ -22,10 +22,9 @@ namespace VALMEBEX.GameLogic.Data
 	/// Base repository that keeps whole objects as JSON text in SQLite and deserializes them into
 	/// dataTable on demand.
 	/// </summary>
-	public abstract class JSONSQLiteRepository<TKey, Tjson, TValue> : IDataRepository
+	public abstract class JSONSQLiteRepository<TKey, Tjson, TValue> : KeyedRepository<TKey, TValue>, IDataRepository
 		where Tjson : IJsonSQLiteData<TKey>, new()
 	{
-		protected IDictionary<TKey, TValue> dataTable;
 		protected bool onTheFlyCompleted;
 
 		public JSONSQLiteRepository()
@@ -34,7 +33,7 @@ namespace VALMEBEX.GameLogic.Data
 			this.onTheFlyCompleted = false;
 		}
 
-		public virtual void OnTheFly(TKey key)
+		public override void OnTheFly(TKey key)
 		{
 			// Entries already cached are never reloaded, even if the database row has changed.
 			if (this.dataTable.ContainsKey(key) == true)
@@ -58,7 +57,7 @@ namespace VALMEBEX.GameLogic.Data
 		/// <summary>
 		/// 모든 데이터를 로드한다.
 		/// </summary>
-		public virtual void OnTheFly()
+		public override void OnTheFly()
 		{
 			if (this.onTheFlyCompleted == true)
 				return;
@@ -85,31 +84,6 @@ namespace VALMEBEX.GameLogic.Data
 			}
 
 			this.onTheFlyCompleted = true;
-		}
-
-		/// <summary>
-		/// Loads the key on demand; null (the default) when it is missing.
-		/// </summary>
-		public TValue Find(TKey key)
-		{
-			TValue data;
-			TryGetValue(key, out data);
-			return data;
-		}
-
-		public bool TryGetValue(TKey key, out TValue data)
-		{
-			OnTheFly(key);
-			return dataTable.TryGetValue(key, out data);
-		}
-
-		public IEnumerable<TKey> Ids
-		{
-			get
-			{
-				OnTheFly();
-				return dataTable.Keys;
-			}
 		}
 
 		public bool HasData
@@ -174,10 +148,9 @@ namespace VALMEBEX.GameLogic.Data
 	/// Variant whose in-memory key differs from the stored key; the two Translate methods must map
 	/// keys to each other in both directions.
 	/// </summary>
-	public abstract class JSONSQLiteRepository<TjsonKey, Tjson, TValueKey, TValue> : IDataRepository
+	public abstract class JSONSQLiteRepository<TjsonKey, Tjson, TValueKey, TValue> : KeyedRepository<TValueKey, TValue>, IDataRepository
 		where Tjson : IJsonSQLiteData<TjsonKey>, new()
 	{
-		protected IDictionary<TValueKey, TValue> dataTable;
 		protected bool onTheFlyCompleted;
 
 		public JSONSQLiteRepository()
@@ -186,7 +159,7 @@ namespace VALMEBEX.GameLogic.Data
 			this.onTheFlyCompleted = false;
 		}
 
-		public virtual void OnTheFly(TValueKey key)
+		public override void OnTheFly(TValueKey key)
 		{
 			if (this.dataTable.ContainsKey(key) == true)
 				return;
@@ -208,7 +181,7 @@ namespace VALMEBEX.GameLogic.Data
 		/// <summary>
 		/// 모든 데이터를 로드한다.
 		/// </summary>
-		public virtual void OnTheFly()
+		public override void OnTheFly()
 		{
 			if (this.onTheFlyCompleted == true)
 				return;
@@ -236,31 +209,6 @@ namespace VALMEBEX.GameLogic.Data
 		}
 
 		public abstract TValueKey TranslateJsonKeyToTValueKey(TjsonKey key);
-
-		/// <summary>
-		/// Loads the key on demand; null (the default) when it is missing.
-		/// </summary>
-		public TValue Find(TValueKey key)
-		{
-			TValue data;
-			TryGetValue(key, out data);
-			return data;
-		}
-
-		public bool TryGetValue(TValueKey key, out TValue data)
-		{
-			OnTheFly(key);
-			return dataTable.TryGetValue(key, out data);
-		}
-
-		public IEnumerable<TValueKey> Ids
-		{
-			get
-			{
-				OnTheFly();
-				return dataTable.Keys;
-			}
-		}
 
 		public bool HasData
 		{

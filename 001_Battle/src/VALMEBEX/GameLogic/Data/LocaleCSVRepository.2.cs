@@ -6,7 +6,7 @@ using Newtonsoft.Json;
 
 namespace VALMEBEX.GameLogic.Data
 {
-	public abstract partial class LocaleCSVRepository<TKey, TValue> : IDataRepository, ISQLiteRepository, ILocaleCSVRepository<TValue>
+	public abstract partial class LocaleCSVRepository<TKey, TValue> : KeyedRepository<TKey, TValue>, IDataRepository, ISQLiteRepository, ILocaleCSVRepository<TValue>
 		where TValue : LocaleCSVData, ISQLiteData<TKey>, new()
 	{
 		protected bool onTheFlyCompleted;
@@ -14,7 +14,6 @@ namespace VALMEBEX.GameLogic.Data
 		protected string localeSuffix;
 		protected List<string> localeColumns;
 
-		protected IDictionary<TKey, TValue> dataTable;
 
 		#region constructors
 
@@ -39,7 +38,7 @@ namespace VALMEBEX.GameLogic.Data
 
 		#region IDataRepository
 
-		public virtual void OnTheFly(TKey key)
+		public override void OnTheFly(TKey key)
 		{
 			// A key already cached is never reloaded, so a later locale change does not reach rows
 			// loaded earlier.
@@ -56,7 +55,7 @@ namespace VALMEBEX.GameLogic.Data
 			}
 		}
 
-		public virtual void OnTheFly()
+		public override void OnTheFly()
 		{
 			// The flag is set only after a non-null list has been walked; a null list leaves it
 			// false so the next call retries.
@@ -154,7 +153,7 @@ namespace VALMEBEX.GameLogic.Data
 		#endregion ILocaleCSVRepository
 	}
 
-	public abstract partial class LocaleCSVRepository<TKey, Tcsv, TValue> : IDataRepository, ISQLiteRepository, ILocaleCSVRepository<Tcsv>
+	public abstract partial class LocaleCSVRepository<TKey, Tcsv, TValue> : KeyedRepository<TKey, TValue>, IDataRepository, ISQLiteRepository, ILocaleCSVRepository<Tcsv>
 		where Tcsv : LocaleCSVData, ISQLiteData<TKey>, new()
 	{
 		protected bool onTheFlyCompleted;
@@ -162,7 +161,6 @@ namespace VALMEBEX.GameLogic.Data
 		protected string localeSuffix;
 		protected List<string> localeColumns;
 
-		protected IDictionary<TKey, TValue> dataTable;
 
 		public abstract TValue Translate(Tcsv csv);
 
@@ -189,7 +187,7 @@ namespace VALMEBEX.GameLogic.Data
 
 		#region IDataRepository
 
-		public virtual void OnTheFly(TKey key)
+		public override void OnTheFly(TKey key)
 		{
 			if (dataTable.ContainsKey(key) == true)
 				return;
@@ -208,7 +206,7 @@ namespace VALMEBEX.GameLogic.Data
 			}
 		}
 
-		public virtual void OnTheFly()
+		public override void OnTheFly()
 		{
 			if (onTheFlyCompleted == true)
 				return;

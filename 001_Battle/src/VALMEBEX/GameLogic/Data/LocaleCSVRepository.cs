@@ -315,31 +315,6 @@ namespace VALMEBEX.GameLogic.Data
 		public virtual void CheckValidity()
 		{
 		}
-
-		/// <summary>
-		/// Loads the key on demand; null (the default) when it is missing.
-		/// </summary>
-		public TValue Find(TKey key)
-		{
-			TValue data;
-			TryGetValue(key, out data);
-			return data;
-		}
-
-		public bool TryGetValue(TKey key, out TValue data)
-		{
-			OnTheFly(key);
-			return dataTable.TryGetValue(key, out data);
-		}
-
-		public IEnumerable<TKey> Ids
-		{
-			get
-			{
-				OnTheFly();
-				return dataTable.Keys;
-			}
-		}
 	}
 
 	public abstract partial class LocaleCSVRepository<TKey, Tcsv, TValue>
@@ -368,30 +343,6 @@ namespace VALMEBEX.GameLogic.Data
 
 		public virtual void CheckValidity()
 		{
-		}
-		/// <summary>
-		/// Loads the key on demand; null (the default) when it is missing.
-		/// </summary>
-		public TValue Find(TKey key)
-		{
-			TValue data;
-			TryGetValue(key, out data);
-			return data;
-		}
-
-		public bool TryGetValue(TKey key, out TValue data)
-		{
-			OnTheFly(key);
-			return dataTable.TryGetValue(key, out data);
-		}
-
-		public IEnumerable<TKey> Ids
-		{
-			get
-			{
-				OnTheFly();
-				return dataTable.Keys;
-			}
 		}
 	}
 }

@@ -77,11 +77,10 @@ namespace VALMEBEX.GameLogic.Data
 	/// Keyed cache. Each row is stored under its own PrimaryKey, so a key maps to at most one
 	/// value.
 	/// </summary>
-	public abstract class SQLiteRepository<TKey, TValue> : IDataRepository, ISQLiteRepository 
+	public abstract class SQLiteRepository<TKey, TValue> : KeyedRepository<TKey, TValue>, IDataRepository, ISQLiteRepository 
 		where TValue : class, ISQLiteData<TKey>, new()
 	{
 		protected bool onTheFlyCompleted;
-		protected IDictionary<TKey,TValue> dataTable;
 
 		protected SQLiteRepository()
 		{
@@ -94,7 +93,7 @@ namespace VALMEBEX.GameLogic.Data
 			get { return dataTable != null && dataTable.Count > 0; }
 		}
 
-		public virtual void OnTheFly(TKey key)
+		public override void OnTheFly(TKey key)
 		{
 			// An entry already cached for this key is kept and no query is made. Invalid or
 			// missing rows are never cached, so asking for them queries the store each time.
@@ -111,7 +110,7 @@ namespace VALMEBEX.GameLogic.Data
 			}
 		}
 
-		public virtual void OnTheFly()
+		public override void OnTheFly()
 		{
 			if (onTheFlyCompleted)
 				return;
@@ -136,31 +135,6 @@ namespace VALMEBEX.GameLogic.Data
 			onTheFlyCompleted = true;
 		}
 
-		/// <summary>
-		/// Loads the key on demand; null (the default) when it is missing.
-		/// </summary>
-		public TValue Find(TKey key)
-		{
-			TValue data;
-			TryGetValue(key, out data);
-			return data;
-		}
-
-		public bool TryGetValue(TKey key, out TValue data)
-		{
-			OnTheFly(key);
-			return dataTable.TryGetValue(key, out data);
-		}
-
-		public IEnumerable<TKey> Ids
-		{
-			get
-			{
-				OnTheFly();
-				return dataTable.Keys;
-			}
-		}
-
 		public virtual void CheckValidity()
 		{
 			throw new NotImplementedException();
@@ -176,11 +150,10 @@ namespace VALMEBEX.GameLogic.Data
 	/// Keyed cache whose rows are read as Tcsv and stored as TValue through Translate. TValue has
 	/// no constraint, so Translate alone decides what gets stored.
 	/// </summary>
-	public abstract class SQLiteRepository<TKey, Tcsv, TValue> : IDataRepository, ISQLiteRepository 
+	public abstract class SQLiteRepository<TKey, Tcsv, TValue> : KeyedRepository<TKey, TValue>, IDataRepository, ISQLiteRepository 
 		where Tcsv : class, ISQLiteData<TKey>, new()
 	{
 		protected bool onTheFlyCompleted;
-		protected IDictionary<TKey,TValue> dataTable;
 
 		protected SQLiteRepository()
 		{
@@ -193,7 +166,7 @@ namespace VALMEBEX.GameLogic.Data
 			get { return dataTable != null && dataTable.Count > 0; }
 		}
 
-		public virtual void OnTheFly(TKey key)
+		public override void OnTheFly(TKey key)
 		{
 			if( dataTable.ContainsKey( key ) )
 				return;
@@ -208,7 +181,7 @@ namespace VALMEBEX.GameLogic.Data
 			}
 		}
 
-		public virtual void OnTheFly()
+		public override void OnTheFly()
 		{
 			if (onTheFlyCompleted)
 				return;
@@ -236,30 +209,6 @@ namespace VALMEBEX.GameLogic.Data
 
 		public abstract TValue Translate( Tcsv csv );
 
-		/// <summary>
-		/// Loads the key on demand; null (the default) when it is missing.
-		/// </summary>
-		public TValue Find(TKey key)
-		{
-			TValue data;
-			TryGetValue(key, out data);
-			return data;
-		}
-
-		public bool TryGetValue(TKey key, out TValue data)
-		{
-			OnTheFly(key);
-			return dataTable.TryGetValue(key, out data);
-		}
-
-		public IEnumerable<TKey> Ids
-		{
-			get
-			{
-				OnTheFly();
-				return dataTable.Keys;
-			}
-		}
 
 		public virtual void CheckValidity()
 		{
