@@ -65,7 +65,7 @@ namespace Tests
 			var cards = Fresh<CardDataRepository>();
 			cards.Load(File_("CardDataJson.json"));
 			Assert.Equal(2, cards.Ids.Count());
-			Assert.IsType<RandomDamageAbilityData>(cards.Find(2).CardAbilityData.Single());
+			Assert.IsType<DamageEffectData>(cards.Find(2).CardAbilityData.Single().LogicEffects.Single());
 
 			var grounds = Fresh<BattleGroundDataRepository>();
 			grounds.Load(File_("BattleGroundDataJson.json"));
