@@ -204,6 +204,10 @@ namespace Battle
                 {
                     card.Refresh();
                 }
+                foreach (Card card in team.Slots.Where(c => c.TriggerType == CardTriggerType.Passive && c.IsCastable).ToList())
+                {
+                    card.Cast(EntityId.Invalid);
+                }
             }
             if (this.BattleTick != null)
             {
@@ -706,18 +710,25 @@ namespace Battle
             return this._reuseCool >= this._intervalToReuse;
         }
 
+        /// <summary>
+        /// One frame of cool-down: the card waits (status None) until the cool time has passed,
+        /// then can be cast again.
+        /// </summary>
         public void Refresh()
         {
             if (this._reuseCool < this._intervalToReuse)
             {
                 this._reuseCool++;
             }
+            this.Status = this.IsReady() ? (this.Status == CardStatus.Castable ? CardStatus.Castable : CardStatus.NotCasted) : CardStatus.None;
         }
 
+        /// <summary>
+        /// The card was used: its cool time starts again.
+        /// </summary>
         public void Commit()
         {
             this._reuseCool = 0;
-            this.Status = CardStatus.NotCasted;
         }
 
         public int GetCount()
@@ -733,18 +744,25 @@ namespace Battle
             return this._reuseCool >= this._intervalToReuse;
         }
 
+        /// <summary>
+        /// One frame of cool-down: the card waits (status None) until the cool time has passed,
+        /// then can be cast again.
+        /// </summary>
         public void Refresh()
         {
             if (this._reuseCool < this._intervalToReuse)
             {
                 this._reuseCool++;
             }
+            this.Status = this.IsReady() ? (this.Status == CardStatus.Castable ? CardStatus.Castable : CardStatus.NotCasted) : CardStatus.None;
         }
 
+        /// <summary>
+        /// The card was used: its cool time starts again.
+        /// </summary>
         public void Commit()
         {
             this._reuseCool = 0;
-            this.Status = CardStatus.NotCasted;
         }
 
         public int GetCount()
@@ -764,6 +782,10 @@ namespace Battle
             if (string.IsNullOrEmpty(condition) || condition == "Always")
             {
                 return true;
+            }
+            if (condition == "BattleStarted")
+            {
+                return battle.GameState == GameStates.InProgress;
             }
             string[] parts = condition.Split(':');
             float rate = parts.Length > 1 ? float.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture) : 0f;

@@ -168,6 +168,12 @@ namespace Battle
                 }
                 return;
             }
+            StatChangeEffect statChange = effect as StatChangeEffect;
+            if (statChange != null)
+            {
+                effect.Target.ChangeStat(statChange);
+                return;
+            }
             TargetStatusEffect removal = effect as TargetStatusEffect;
             if (removal != null)
             {
@@ -368,6 +374,80 @@ namespace Battle
             {
                 this.statusManager.Remove(status);
             }
+        }
+    }
+}
+
+namespace Battle
+{
+    using System.Linq;
+    using VALMEBEX.GameLogic.Character;
+    using VALMEBEX.GameLogic.Skills;
+
+    internal partial class StatTracker
+    {
+        /// <summary>
+        /// A stat change for its duration (frames): Add adds the amount, DefaultStatMultiply adds
+        /// amount times the default stat, ModifiedStatMultiply amount times the stat as changed.
+        /// </summary>
+        public void Add(StatChangeEffect effect)
+        {
+            this._relatedSkillIds.Add(new TimedEffect<StatChangeEffect>(effect, effect.Duration));
+            this.Recalculate();
+            if (this._statChanged != null)
+            {
+                this._statChanged(this, new StatChangedEventArgs(this.owner.EntityId, effect.StatType, effect.Amount, effect.SourceId));
+            }
+        }
+
+        public void Tick()
+        {
+            if (this._relatedSkillIds.Count == 0)
+            {
+                return;
+            }
+            foreach (var change in this._relatedSkillIds)
+            {
+                change.Tick();
+            }
+            if (this._relatedSkillIds.RemoveWhere(c => c.IsExpired) > 0)
+            {
+                this.Recalculate();
+            }
+        }
+
+        private void Recalculate()
+        {
+            HeroStats current = (HeroStats)this.DefaultStat.Clone();
+            foreach (var change in this._relatedSkillIds.Select(c => c.Value).OrderBy(c => c.EvalType))
+            {
+                float value = current[change.StatType];
+                switch (change.EvalType)
+                {
+                    case EvaluationType.Add: value += change.Amount; break;
+                    case EvaluationType.DefaultStatMultiply: value += change.Amount * this.DefaultStat[change.StatType]; break;
+                    case EvaluationType.ModifiedStatMultiply: value += change.Amount * value; break;
+                }
+                current[change.StatType] = value;
+            }
+            this.CurrentStat = current;
+        }
+    }
+
+    public partial class Hero2
+    {
+        internal void ChangeStat(StatChangeEffect effect)
+        {
+            this.statTracker.Add(effect);
+            this.MovingEntity.MaxSpeed = this.CurrentStat.MaxSpeed;
+            this.hitPoint = System.Math.Min(this.hitPoint, this.MaxHitPoint);
+        }
+
+        internal void TickStats()
+        {
+            this.statTracker.Tick();
+            this.MovingEntity.MaxSpeed = this.CurrentStat.MaxSpeed;
+            this.hitPoint = System.Math.Min(this.hitPoint, this.MaxHitPoint);
         }
     }
 }

@@ -188,6 +188,7 @@ namespace Battle
             }
             this.statusManager.Tick();
             this.targetTracker.Tick();
+            this.TickStats();
             foreach (SkillSlots slot in this.cooldowns.Keys.ToList())
             {
                 if (this.cooldowns[slot] > 0)

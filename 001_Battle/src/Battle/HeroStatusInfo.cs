@@ -8,7 +8,7 @@ using VALMEBEX.GameLogic.Logic;
 
 namespace Battle
 {
-  internal class StatTracker
+  internal partial class StatTracker
   {
     private Dictionary<HeroStatTypes, List<StatChangeEffect>> _relatedStatusSkillIncientLevel;
     private HashSet<TimedEffect<StatChangeEffect>> _relatedSkillIds;

@@ -1,0 +1,156 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Battle;
+using VALMEBEX.Core.NMath;
+using VALMEBEX.GameLogic.Character;
+using VALMEBEX.GameLogic.Data;
+using VALMEBEX.GameLogic.Logic;
+using VALMEBEX.GameLogic.Replay;
+using Xunit;
+
+namespace Tests
+{
+	public class BattleTests
+	{
+		private static readonly object loadLock = new object();
+		private static bool loaded;
+
+		/// <summary>
+		/// The shipped tables of 002_A/Data/db, read through the repositories' file loaders.
+		/// </summary>
+		internal static void LoadData()
+		{
+			lock (loadLock)
+			{
+				if (loaded)
+				{
+					return;
+				}
+				string dir = AppContext.BaseDirectory;
+				while (!Directory.Exists(Path.Combine(dir, "002_A", "Data", "db")))
+				{
+					dir = Path.GetDirectoryName(dir);
+				}
+				string db = Path.Combine(dir, "002_A", "Data", "db");
+				HeroDataRepository.Instance.Load(Path.Combine(db, "HeroDataJson.json"));
+				SkillDataRepository.Instance.Load(Path.Combine(db, "SkillDataJSON.json"));
+				TargetingRuleCache.Instance.Load(Path.Combine(db, "TargetingRuleCacheJson.json"));
+				HeroStatRepository.Instance.Load(Path.Combine(db, "HeroGradeUpCsv.csv"), Path.Combine(db, "HeroStatTableCSV.csv"));
+				FormationRepository.Instance.Load(Path.Combine(db, "FormationJson.json"));
+				BattleGroundDataRepository.Instance.Load(Path.Combine(db, "BattleGroundDataJson.json"));
+				CardDataRepository.Instance.Load(Path.Combine(db, "CardDataJson.json"));
+				loaded = true;
+			}
+		}
+
+		private static TeamSetting Team(int teamId, int[] heroIds, params int[] cards)
+		{
+			var team = new TeamSetting { TeamId = teamId, TeamName = "Team" + teamId, Formation = FormationTypes.Two_Three };
+			for (int i = 0; i < heroIds.Length; i++)
+			{
+				team.DeployHeroSetting(i, new HeroSetting { HeroId = heroIds[i], HeroIndex = teamId * 10 + i, Grade = 5, Level = 10 });
+			}
+			foreach (int card in cards)
+			{
+				team.StrategyCards.Add(card);
+			}
+			return team;
+		}
+
+		internal static MatchSetting Setting(MatchTypes type = MatchTypes.Arena)
+		{
+			LoadData();
+			var metadata = new MatchMetadata { SeasonId = 3, User1Account = 11, User2Account = 22, BattleTime = 1700000000 };
+			return new MatchSetting(metadata, type, "Default",
+				Team(1, new[] { 1001, 1002, 1003, 1004 }, 1, 2),
+				Team(2, new[] { 1001, 1002, 1003 }, 2));
+		}
+
+		[Fact]
+		public void PlainBattleRunsToAWinnerWithStats()
+		{
+			var battle = new PlainBattle(Setting());
+			Vector2Holder start = new Vector2Holder(battle);
+			MatchResult result = battle.Run();
+
+			Assert.Equal(GameStates.Finished, battle.GameState);
+			Assert.Equal(TeamSide.Left, result.Winner);
+			Assert.True(battle.RightTeam.IsEmpty);
+			Assert.True(start.AnyMoved(battle));
+			Assert.Equal(3, result.RightTeam.Heroes.Count(h => h.IsDead));
+			Assert.True(result.LeftTeam.Heroes.Sum(h => h.TotalAttackGiven) > 0);
+			Assert.True(result.LeftTeam.Heroes.Sum(h => h.KillCount) == 3);
+			Assert.True(result.EndFrame > 0 && result.EndFrame < BattleBase.TimeLimitSeconds * result.FramePerSecond);
+		}
+
+		[Fact]
+		public void ReplayOfControlsGivesTheSameResult()
+		{
+			var live = new ReplayBattle(Setting());
+			EntityId enemy = live.RightTeam.Members.Last().EntityId;
+			while (!live.IsFinished)
+			{
+				if (live.CurrentFrame == 30)
+				{
+					live.SetTarget(live.LeftTeam.Members.ToDictionary(h => h.EntityId, h => enemy), 150);
+					Assert.True(live.HardCastCard(1, live.LeftTeam.Members.First().EntityId));
+				}
+				live.Update();
+			}
+			BattleControlReplay replay = live.Replay;
+			Assert.Equal(2, replay.ControlSnapshots[30].SetTargets.Count + replay.ControlSnapshots[30].HardCastCards.Count);
+
+			var again = new ReplayBattle(replay.MatchSetting);
+			while (!again.IsFinished)
+			{
+				again.ApplyControls(replay);
+				again.Update();
+			}
+			Assert.Equal(live.BattleSummary.EndFrame, again.BattleSummary.EndFrame);
+			Assert.Equal(live.BattleSummary.Winner, again.BattleSummary.Winner);
+			Assert.Equal(live.LeftTeam.Members.Select(h => h.HitPoint), again.LeftTeam.Members.Select(h => h.HitPoint));
+			Assert.Equal(live.Controller.Frames.Last().PlacementChanges, again.Controller.Frames.Last().PlacementChanges);
+
+			var plain = new PlainBattle(replay.MatchSetting).Run();
+			Assert.NotEqual(live.LeftTeam.Members.Select(h => h.HitPoint), plain.LeftTeam.Heroes.Select(h => h.HitPoint));
+		}
+
+		[Fact]
+		public void MersenneTwisterMatchesTheReferenceSequence()
+		{
+			// MT19937 with seed 5489: 3499211612, 581869302, 3890346734 (genrand_int32), halved by Next.
+			var mt = new MersenneTwister(5489);
+			Assert.Equal(3499211612u >> 1, (uint)mt.Next());
+			Assert.Equal(581869302u >> 1, (uint)mt.Next());
+			Assert.Equal(3890346734u >> 1, (uint)mt.Next());
+		}
+
+		[Fact]
+		public void LeagueSeedIsTheSha256OfTheMetadata()
+		{
+			var metadata = MatchMetadata.CreateLeagueMetadata(1, 2, 3, 4, 5, 6);
+			var a = new MatchSetting(metadata, MatchTypes.League, "Default", null, null);
+			var b = new MatchSetting(MatchMetadata.CreateLeagueMetadata(1, 2, 3, 4, 5, 6), MatchTypes.League, "Default", null, null);
+			Assert.Equal(a.RandomSeed, b.RandomSeed);
+			byte[] hash = System.Security.Cryptography.SHA256.HashData(System.Text.Encoding.UTF8.GetBytes(string.Format("{0}{1}{2}{3}{4}{5}", 1, 3, 4, 5, 2, 6)));
+			Assert.Equal(BitConverter.ToInt32(hash, 0), a.RandomSeed);
+		}
+
+		private class Vector2Holder
+		{
+			private readonly Dictionary<EntityId, UnityEngine.Vector2> positions;
+
+			internal Vector2Holder(BattleBase battle)
+			{
+				this.positions = battle.LeftTeam.Members.Concat(battle.RightTeam.Members).ToDictionary(h => h.EntityId, h => h.Position);
+			}
+
+			internal bool AnyMoved(BattleBase battle)
+			{
+				return battle.LeftTeam.Members.Any(h => (h.Position - this.positions[h.EntityId]).magnitude > 1f);
+			}
+		}
+	}
+}
