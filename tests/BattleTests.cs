@@ -107,14 +107,57 @@ namespace Tests
 			{
 				again.ApplyControls(replay);
 				again.Update();
+				if (again.CurrentFrame == 31)
+				{
+					// The replayed controls took hold: the lock on the chosen enemy and the card's attack buff.
+					Assert.All(again.LeftTeam.ActiveMembers, h => Assert.Equal(enemy, h.Target.EntityId));
+					Assert.All(again.LeftTeam.ActiveMembers, h => Assert.True(h.CurrentStat.PhysicalAttack > h.DefaultStat.PhysicalAttack || h.DefaultStat.PhysicalAttack == 0));
+				}
 			}
 			Assert.Equal(live.BattleSummary.EndFrame, again.BattleSummary.EndFrame);
 			Assert.Equal(live.BattleSummary.Winner, again.BattleSummary.Winner);
 			Assert.Equal(live.LeftTeam.Members.Select(h => h.HitPoint), again.LeftTeam.Members.Select(h => h.HitPoint));
 			Assert.Equal(live.Controller.Frames.Last().PlacementChanges, again.Controller.Frames.Last().PlacementChanges);
+			Assert.Contains(again.BattleSummary.LeftTeam.StrategyCardUsed, u => u.Key == 1 && u.Value == 30);
+		}
 
-			var plain = new PlainBattle(replay.MatchSetting).Run();
-			Assert.NotEqual(live.LeftTeam.Members.Select(h => h.HitPoint), plain.LeftTeam.Heroes.Select(h => h.HitPoint));
+		[Fact]
+		public void TurnBattleMovesOnlyTheHeroWhoseTurnItIs()
+		{
+			var battle = new TurnBattle(Setting(MatchTypes.Arena));
+			Hero2 knight = battle.LeftTeam.Members.First(h => h.HeroId == 1001);
+			var others = battle.LivingEntities.Where(h => h != knight).ToDictionary(h => h, h => h.Position);
+			for (int i = 0; i < 10; i++)
+			{
+				battle.Update();
+			}
+			Assert.Equal(others.Keys.Select(h => h.Position), others.Values);
+
+			battle.QueueAction(knight.HeroId, BehaviorTypes.NormalAttack01);
+			do
+			{
+				battle.Update();
+			}
+			while (battle.CurrentFrame < 2000 && !battle.AllUnitsIdle || battle.CurrentFrame < 12);
+			Assert.Equal(1, battle.TurnCount);
+			Assert.Equal(others.Keys.Select(h => h.Position), others.Values);
+			Assert.Contains(battle.RightTeam.Members, h => h.HitPoint < h.MaxHitPoint);
+			Assert.Equal(BehaviorTypes.Idle, knight.CurrentBehavior);
+		}
+
+		[Fact]
+		public void ChaseBattleContinuesFromTheSavedPlacement()
+		{
+			MatchSetting setting = Setting(MatchTypes.Chase);
+			setting.Metadata.ContinueCount = 2;
+			setting.Metadata.ContinuePosition = new Dictionary<int, UnityEngine.Vector2> { { 10, new UnityEngine.Vector2(1, 1) } };
+			setting.Metadata.ContinueDirection = new Dictionary<int, UnityEngine.Vector2>();
+			var battle = new ChaseBattle(setting);
+			Assert.Equal(new UnityEngine.Vector2(1, 1), battle.LeftTeam.Members.First(h => h.HeroIndex == 10).Position);
+			MatchResult result = battle.Run();
+			Assert.Equal(2, result.ContinueCount);
+			Assert.NotEqual(TeamSide.None, result.Winner);
+			Assert.Throws<InvalidOperationException>(() => new ChaseBattle(Setting(MatchTypes.Arena)));
 		}
 
 		[Fact]

@@ -187,8 +187,16 @@ namespace Battle
         /// </summary>
         protected void UpdateFrame(int frame)
         {
+            this.UpdateFrame(frame, this.LivingEntities.ToList());
+        }
+
+        /// <summary>
+        /// The frame step with only the given heroes acting.
+        /// </summary>
+        protected void UpdateFrame(int frame, IList<Hero2> actors)
+        {
             this.Engaged = true;
-            foreach (Hero2 hero in this.LivingEntities.ToList())
+            foreach (Hero2 hero in actors)
             {
                 hero.UpdateFrame(frame);
                 this.LogicEffectProcessor.Resolve(this);
@@ -366,6 +374,7 @@ namespace Battle
             {
                 hero.AddStatus(status, int.MaxValue);
             }
+            hero.RatePower();
             return hero;
         }
 
@@ -563,37 +572,38 @@ namespace Battle
         }
 
         /// <summary>
-        /// Heroes act only while a turn runs: the battle waits, frame by frame, for a pending
-        /// action, then runs frames until every unit is idle again.
+        /// A turn is one hero's queued action: only that hero acts, frame by frame, until it and
+        /// every other unit are idle again; between turns nothing moves and the clock runs on.
         /// </summary>
         protected override void OnFrameUpdated(int frame)
         {
-            if (this.HasPendingAction && frame >= this._pendingActionFrame)
+            if (!this._actionQueued && this.HasPendingAction && frame >= this._pendingActionFrame)
             {
-                Hero2 hero = this.ActiveEntities.FirstOrDefault(h => h.HeroId == this._pendingActionId);
+                Hero2 hero = this.ActiveEntities.FirstOrDefault(h => h.HeroId == this._pendingActionId && !h.IsDead);
                 if (hero != null)
                 {
                     hero.MoveCommandQueue.Enqueue(this._pendingBehavior);
+                    this._actor = hero;
+                    this._actionQueued = true;
+                    this._actionIndex++;
                 }
                 this._pendingActionId = 0;
                 this._pendingBehavior = BehaviorTypes.None;
-                this._actionQueued = true;
-                this._actionIndex++;
             }
-            if (!this._actionQueued && frame < TimeLimitSeconds * this.GameTime.FramePerSecond)
-            {
-                return;
-            }
-            this.UpdateFrame(frame);
+            var actors = this._actionQueued && !this._actor.IsDead ? new List<Hero2> { this._actor } : new List<Hero2>();
+            this.UpdateFrame(frame, actors);
             this._lastFrame = frame;
-            if (this.AllUnitsIdle)
+            if (this._actionQueued && (this._actor.IsDead || this.AllUnitsIdle))
             {
                 this._actionQueued = false;
             }
         }
 
+        private Hero2 _actor;
+
         /// <summary>
-        /// Queues one hero's action for the next turn.
+        /// Queues one hero's action (a skill behaviour such as NormalAttack01 or UseSkill_01) as the
+        /// next turn.
         /// </summary>
         public void QueueAction(int heroId, BehaviorTypes behavior)
         {
@@ -602,9 +612,14 @@ namespace Battle
             this._pendingActionFrame = Math.Max(this._lastFrame + 1, this.CurrentFrame);
         }
 
+        public int TurnCount
+        {
+            get { return this._actionIndex; }
+        }
+
         private bool IsEffectProcessThread(Hero2 hero)
         {
-            return hero.Token;
+            return hero.Token || hero.IsDead;
         }
     }
 

@@ -18,6 +18,7 @@ namespace Battle
         private readonly Dictionary<SkillSlots, int> cooldowns = new Dictionary<SkillSlots, int>();
         private readonly Dictionary<SkillSlots, BehaviorTypes> slotBehaviors = new Dictionary<SkillSlots, BehaviorTypes>();
         private SkillSlots castingSlot;
+        private BehaviorTypes commanded;
         private int castingHitIndex;
 
         /// <summary>
@@ -228,6 +229,16 @@ namespace Battle
                 return;
             }
 
+            if (this.commanded == BehaviorTypes.None && this.MoveCommandQueue.Count > 0)
+            {
+                this.commanded = this.MoveCommandQueue.Dequeue();
+            }
+            if (this.commanded != BehaviorTypes.None)
+            {
+                this.RunCommand();
+                return;
+            }
+
             SkillSlots ready = this.ReadySkill(this.Target);
             if (ready != VALMEBEX.GameLogic.Character.SkillSlots.None)
             {
@@ -238,6 +249,37 @@ namespace Battle
                 && this.DistanceTo(this.Target) > this.GetAIProperty(AIProperty.ThreatDistance))
             {
                 this.ChangeBehavior(BehaviorTypes.Idle);
+                return;
+            }
+            SkillState normalAttack;
+            if (this.skillBook.Skills.TryGetValue(VALMEBEX.GameLogic.Character.SkillSlots.NormalAttack, out normalAttack) && this.DistanceTo(this.Target) <= normalAttack.Range)
+            {
+                // In reach: the hero waits for its next attack where it stands.
+                this.ChangeBehavior(BehaviorTypes.Idle);
+                return;
+            }
+            this.MoveTowards(this.Target.Position, BehaviorTypes.Seek);
+        }
+
+        /// <summary>
+        /// A commanded skill is cast as soon as its target is in range, cool time or not; until
+        /// then the hero closes in. A behaviour the hero has no skill for is dropped.
+        /// </summary>
+        private void RunCommand()
+        {
+            SkillSlots slot = this.slotBehaviors.FirstOrDefault(p => p.Value == this.commanded).Key;
+            SkillState skill;
+            if (slot == VALMEBEX.GameLogic.Character.SkillSlots.None || !this.skillBook.Skills.TryGetValue(slot, out skill))
+            {
+                this.commanded = BehaviorTypes.None;
+                this.ChangeBehavior(BehaviorTypes.Idle);
+                return;
+            }
+            bool selfCast = (skill.TargetSide & (TargetSide.Enemy | TargetSide.Enemy_TeamInvoker)) == 0;
+            if (selfCast || this.DistanceTo(this.Target) <= skill.Range)
+            {
+                this.commanded = BehaviorTypes.None;
+                this.StartSkill(slot);
                 return;
             }
             this.MoveTowards(this.Target.Position, BehaviorTypes.Seek);
@@ -458,8 +500,54 @@ namespace Battle
             float halfWidth = this.battle.GroundWidth / 2 - this.BodyRadius;
             float halfHeight = this.battle.GroundHeight / 2 - this.BodyRadius;
             next = new Vector2(Mathf.Clamp(next.x, -halfWidth, halfWidth), Mathf.Clamp(next.y, -halfHeight, halfHeight));
+            if (this.Blocked(next))
+            {
+                // Blocked: the hero sidesteps (left first, then right) around the body in its way.
+                Vector2 side = step * AngleConverter.Perpendicular(offset.normalized);
+                if (!this.Blocked(this.Position + side))
+                {
+                    next = this.Position + side;
+                }
+                else if (!this.Blocked(this.Position - side))
+                {
+                    next = this.Position - side;
+                }
+                else
+                {
+                    this.Velocity = Vector2.zero;
+                    return;
+                }
+                next = new Vector2(Mathf.Clamp(next.x, -halfWidth, halfWidth), Mathf.Clamp(next.y, -halfHeight, halfHeight));
+            }
             this.Velocity = next - this.Position;
             this.Position = next;
+        }
+
+        /// <summary>
+        /// Bodies don't pass through each other: a step that brings this hero closer to a living
+        /// hero it already touches is not taken.
+        /// </summary>
+        private bool Blocked(Vector2 next)
+        {
+            foreach (Hero2 other in this.battle.BodyEntities)
+            {
+                if (other == this)
+                {
+                    continue;
+                }
+                float contact = this.BodyRadius + other.BodyRadius;
+                float after = (other.Position - next).magnitude;
+                if (after < contact && after < (other.Position - this.Position).magnitude)
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
+        internal void RatePower()
+        {
+            this.powerStats = new PowerStats(this);
         }
 
         /// <summary>

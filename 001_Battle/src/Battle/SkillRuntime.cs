@@ -262,14 +262,24 @@ namespace Battle
         }
 
         /// <summary>
-        /// The player's aim: the aimed hero when the rule could pick it, else the rule's own choice.
+        /// The player's aim: the rule's own choice, with the aimed hero put first when the rule
+        /// could pick it (it takes the place of the rule's last pick).
         /// </summary>
         protected bool FindTargetsFor(BattleBase battle, out ICollection<EntityId> targetIds, EntityId aimedId)
         {
             Hero2 invoker = this.Invoker(battle);
             IList<Hero2> allowed = this.TargetingRule == null ? new List<Hero2>() : new TargetSelectorWide(this.TargetingRule).Select(battle, this.InvokerTeam, invoker);
             Hero2 aimed = allowed.FirstOrDefault(h => h.EntityId == aimedId);
-            targetIds = aimed != null ? new List<EntityId> { aimed.EntityId } : this.FindTargets(battle, invoker);
+            var picked = this.FindTargets(battle, invoker).ToList();
+            if (aimed != null && !picked.Contains(aimed.EntityId))
+            {
+                picked.Insert(0, aimed.EntityId);
+                if (picked.Count > this.TargetingRule.SelectCount)
+                {
+                    picked.RemoveAt(picked.Count - 1);
+                }
+            }
+            targetIds = picked;
             return targetIds.Count > 0;
         }
 
