@@ -13,7 +13,7 @@ public class Buy_Product_Common_RewardCSV : ISQLiteData, ISQLiteData<int>
   {
   }
 
-  [SQLite4Unity3d.PrimaryKey]
+  [SQLite.PrimaryKey]
   public int ProductId { get; set; }
 
   public int IsDaily { get; set; }
@@ -36,15 +36,15 @@ public class Buy_Product_Common_RewardCSV : ISQLiteData, ISQLiteData<int>
 
   public int Day1_Amount3 { get; set; }
 
-  [SQLite4Unity3d.Ignore]
-  [MetaTag]
+  [SQLite.Ignore]
+  [Battle.Computed]
   public int PrimaryKey
   {
     get { return ProductId; }
   }
 
-  [SQLite4Unity3d.Ignore]
-  [MetaTag]
+  [SQLite.Ignore]
+  [Battle.Computed]
   public bool IsValid
   {
     get { return ProductId != (default(int)); }

@@ -20,7 +20,7 @@ internal class GetServerConfigTask : AbstractTask
 
     public override void Execute ()
     {
-        var url = "https://config.example/korea/client.json";
+        var url = GameSettings.Instance.GetString ("server_config_url", "https://config.example/korea/client.json");
 
         // A random query value makes each request URL different, so cached copies of the config
         // are not reused.
@@ -31,7 +31,7 @@ internal class GetServerConfigTask : AbstractTask
 
     private IEnumerator WaitForConfig (string url)
     {
-        var session = CommunicationManager.instance.StartSessionFromURL (url);
+        var session = CommunicationManager.Instance.GetPatchSession (url);
         State = TaskState.Running;
 
         // Waits for any of the three terminal session states; other states keep the coroutine

@@ -1,5 +1,4 @@
 using Assets.GameClient.Script.Network.Handlers;
-using Assets.GameClient.Script.Network.Handlers.Data;
 using VALMEBEX.Core.IO;
 using VALMEBEX.GameLogic.Data;
 using Newtonsoft.Json;
@@ -8,8 +7,8 @@ using Newtonsoft.Json;
 /// Handles a match-setting reply. The payload is read straight into MatchSetting, without the
 /// RootObject wrapper the other handlers use.
 /// </summary>
-public class NetworkHandlerArenaReplay : HandlerBase {
-  public bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes) {
+public class NetworkHandlerArenaReplay : BaseHandler {
+  public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes) {
     try
     {
       var setting = new JsonSerializerSettings

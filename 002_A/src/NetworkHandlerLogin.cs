@@ -27,12 +27,12 @@ public class NetworkHandlerLogin
 		/// </summary>
 		public Newtonsoft.Json.Linq.JObject DenyFeatureList { get; set; }
 
-		public IRCInfo IRCInfo { get; set; }
+		public A.ChatServerInfo IRCInfo { get; set; }
 
 		public AttendEvent SpecialAttend { get; set; }
 	}
 
-	public class RootObject : NetworkHandler.ResponseFormat
+	public class RootObject : RootObjectBase
 	{
 		public Data Data { get; set; }
 	}

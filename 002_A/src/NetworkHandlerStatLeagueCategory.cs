@@ -2,13 +2,12 @@ using System;
 using System.Collections.Generic;
 using Newtonsoft.Json;
 
-using SimpleFramework;
 
 /// <summary>
 /// Handles a request for the league top lists by category; the result is passed to the UI and not
 /// stored.
 /// </summary>
-public class NetworkHandlerStatLeagueCategory : IHandleNetMessage
+public class NetworkHandlerStatLeagueCategory : BaseHandler
 {
     public class NetworkHandlerStatLeagueData
     {
@@ -24,7 +23,7 @@ public class NetworkHandlerStatLeagueCategory : IHandleNetMessage
         public List<GamePlayerHistory.TopInfo> SkillTop { get; set; }
     }
 
-    public class RootObject : NetworkHandler.DefaultMessage
+    public class RootObject : RootObjectBase
     {
         public RootObject()
         {
@@ -33,7 +32,7 @@ public class NetworkHandlerStatLeagueCategory : IHandleNetMessage
         public NetworkHandlerStatLeagueData Data { get; set; }
     }
 
-    public bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
+    public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
     {
         try
         {
@@ -44,9 +43,9 @@ public class NetworkHandlerStatLeagueCategory : IHandleNetMessage
             if (content == null)
                 return false;
 
-            if (content.IsResponseOK())
+            if (content.IsSuccess())
             {
-                content.PrintJson(protocol.ToString());
+                content.LogMessage(protocol.ToString());
                 MessagingSystem.Instance.TriggerMessage(new StatLeagueTopCategoryMessage(content.Data));
             }
             else

@@ -1,5 +1,5 @@
 using VALMEBEX.GameLogic.Data;
-using SQLite4Unity3d;
+using SQLite;
 
 /// <summary>
 /// Enemy group row: GroupId and Stage pick the group, and EnemyId1 to EnemyId5 are ids in the enemy
@@ -26,7 +26,7 @@ public class SpecterChaseEnemyGroupCSV : ISQLiteData, ISQLiteData<int>
   public int EnemyId5 { set; get; }
 
   [Ignore]
-  [A.__nfbc5bc32805d29f815000497]
+  [Battle.Computed]
   public int PrimaryKey
   {
     get
@@ -36,7 +36,7 @@ public class SpecterChaseEnemyGroupCSV : ISQLiteData, ISQLiteData<int>
   }
 
   [Ignore]
-  [A.__nfbc5bc32805d29f815000497]
+  [Battle.Computed]
   public bool IsValid
   {
     get

@@ -1,7 +1,5 @@
 using UnityEngine;
 
-using GALTABEX.Forthnight;
-using GALTABEX.Forthnight.Utility;
 
 public class StatTeamItemUI : MonoBehaviour
 {
@@ -15,14 +13,14 @@ public class StatTeamItemUI : MonoBehaviour
     /// </summary>
     public void Init(int titleTextId, int itemValue, int unitTextId)
     {
-        title.text = A.gh.eyx.bct(titleTextId);
+        title.text = GameData.UITextRepository.Instance.GetText(titleTextId);
         value.text = GameDataUtility.GetNumberString(itemValue);
-        unitText.text = A.gh.eyx.bct(unitTextId);
+        unitText.text = GameData.UITextRepository.Instance.GetText(unitTextId);
     }
 
     public void Init(int titleTextId, string itemValueText, string unitString)
     {
-        title.text = A.gh.eyx.bct(titleTextId);
+        title.text = GameData.UITextRepository.Instance.GetText(titleTextId);
         value.text = itemValueText;
         unitText.text = unitString;
     }

@@ -13,11 +13,11 @@ namespace Assets.GameClient.Script.Data
     {
     }
 
-    [SQLite4Unity3d.PrimaryKey]
+    [SQLite.PrimaryKey]
     public int Id { get; set; }
 
-    [SQLite4Unity3d.Ignore]
-    [MetaTag]
+    [SQLite.Ignore]
+    [Battle.Computed]
     public bool IsValid
     {
       get { return Id != (default(int)); }
@@ -58,8 +58,8 @@ namespace Assets.GameClient.Script.Data
 
     public float Poor { get; set; }
 
-    [SQLite4Unity3d.Ignore]
-    [MetaTag]
+    [SQLite.Ignore]
+    [Battle.Computed]
     public int PrimaryKey
     {
       get { return Id; }
