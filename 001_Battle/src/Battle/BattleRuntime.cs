@@ -718,72 +718,43 @@ namespace Battle
         }
     }
 
+    public partial class Card
+    {
+        /// <summary>
+        /// One frame of a reusable card's cool-down: the card waits (status None) until the cool
+        /// time has passed, then can be cast again.
+        /// </summary>
+        protected void RefreshCooldown(ref int reuseCool, int intervalToReuse)
+        {
+            if (reuseCool < intervalToReuse)
+            {
+                reuseCool++;
+            }
+            this.Status = reuseCool >= intervalToReuse ? (this.Status == CardStatus.Castable ? CardStatus.Castable : CardStatus.NotCasted) : CardStatus.None;
+        }
+    }
+
+    // ICooldownCard: ready once the cool time has passed; a use (Commit) starts it again.
     internal partial class ReusableCard
     {
-        public bool IsReady()
-        {
-            return this._reuseCool >= this._intervalToReuse;
-        }
+        public bool IsReady() { return this._reuseCool >= this._intervalToReuse; }
 
-        /// <summary>
-        /// One frame of cool-down: the card waits (status None) until the cool time has passed,
-        /// then can be cast again.
-        /// </summary>
-        public void Refresh()
-        {
-            if (this._reuseCool < this._intervalToReuse)
-            {
-                this._reuseCool++;
-            }
-            this.Status = this.IsReady() ? (this.Status == CardStatus.Castable ? CardStatus.Castable : CardStatus.NotCasted) : CardStatus.None;
-        }
+        public void Refresh() { this.RefreshCooldown(ref this._reuseCool, this._intervalToReuse); }
 
-        /// <summary>
-        /// The card was used: its cool time starts again.
-        /// </summary>
-        public void Commit()
-        {
-            this._reuseCool = 0;
-        }
+        public void Commit() { this._reuseCool = 0; }
 
-        public int GetCount()
-        {
-            return this._intervalToReuse - this._reuseCool;
-        }
+        public int GetCount() { return this._intervalToReuse - this._reuseCool; }
     }
 
     internal partial class ReusableUncastedCard
     {
-        public bool IsReady()
-        {
-            return this._reuseCool >= this._intervalToReuse;
-        }
+        public bool IsReady() { return this._reuseCool >= this._intervalToReuse; }
 
-        /// <summary>
-        /// One frame of cool-down: the card waits (status None) until the cool time has passed,
-        /// then can be cast again.
-        /// </summary>
-        public void Refresh()
-        {
-            if (this._reuseCool < this._intervalToReuse)
-            {
-                this._reuseCool++;
-            }
-            this.Status = this.IsReady() ? (this.Status == CardStatus.Castable ? CardStatus.Castable : CardStatus.NotCasted) : CardStatus.None;
-        }
+        public void Refresh() { this.RefreshCooldown(ref this._reuseCool, this._intervalToReuse); }
 
-        /// <summary>
-        /// The card was used: its cool time starts again.
-        /// </summary>
-        public void Commit()
-        {
-            this._reuseCool = 0;
-        }
+        public void Commit() { this._reuseCool = 0; }
 
-        public int GetCount()
-        {
-            return this._intervalToReuse - this._reuseCool;
-        }
+        public int GetCount() { return this._intervalToReuse - this._reuseCool; }
     }
 
     /// <summary>

@@ -71,6 +71,17 @@ namespace Battle
         }
     }
 
+    public partial class BlankRecord
+    {
+        /// <summary>
+        /// The team side as the opposing player sees it.
+        /// </summary>
+        public static TeamSide Mirror(TeamSide side)
+        {
+            return side == TeamSide.Left ? TeamSide.Right : side == TeamSide.Right ? TeamSide.Left : side;
+        }
+    }
+
     public abstract partial class MessageBase
     {
         protected static MessageText NewStatisticsKey(string text)
@@ -258,6 +269,23 @@ namespace Battle
                     return RuneType.Defense;
             }
             return RuneType.Utility;
+        }
+    }
+
+    public partial class PowerStats
+    {
+        /// <summary>
+        /// The hero's ratings from its current stats: attack from its attacks and critical hits,
+        /// defence from armour, resistance and evasion, hit points from its maximum.
+        /// </summary>
+        private void MergeOverride(Hero2 hero)
+        {
+            HeroStats stat = hero.CurrentStat;
+            this.AttackPower = (int)((stat.PhysicalAttack + stat.MagicAttack) * (PowerMultipliers.fullMultiplier + stat.CriticalChance * stat.CriticalPower));
+            this.DefencePower = (int)((stat.Armor + stat.MagicResist) * PowerMultipliers.reducedMultiplier * (PowerMultipliers.unitMultiplier + stat.EvadeChance));
+            this.HitPointPower = (int)(stat.MaxHitPoint * PowerMultipliers.smallBonus);
+            this.SkillPower = stat.MagicAttack * PowerMultipliers.minorBonus;
+            this.TotalPower = this.AttackPower + this.DefencePower + this.HitPointPower;
         }
     }
 
