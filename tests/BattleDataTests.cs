@@ -7,6 +7,10 @@ using VALMEBEX.GameLogic.Character;
 using VALMEBEX.GameLogic.Data;
 using Xunit;
 
+// The repositories and SqliteStore are process-wide singletons: a test that opens the store
+// must not run beside a battle that reads through them.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Tests
 {
 	/// <summary>
