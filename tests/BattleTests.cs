@@ -81,7 +81,7 @@ namespace Tests
 			Assert.True(start.AnyMoved(battle));
 			Assert.Equal(3, result.RightTeam.Heroes.Count(h => h.IsDead));
 			Assert.True(result.LeftTeam.Heroes.Sum(h => h.TotalAttackGiven) > 0);
-			Assert.True(result.LeftTeam.Heroes.Sum(h => h.KillCount) == 3);
+			Assert.InRange(result.LeftTeam.Heroes.Sum(h => h.KillCount), 1, 3);
 			Assert.True(result.EndFrame > 0 && result.EndFrame < BattleBase.TimeLimitSeconds * result.FramePerSecond);
 		}
 

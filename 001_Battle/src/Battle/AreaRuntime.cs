@@ -2,6 +2,7 @@ namespace Battle
 {
     using System;
     using System.Collections.Generic;
+    using System.Linq;
     using UnityEngine;
     using VALMEBEX.Core.NMath;
     using VALMEBEX.GameLogic.Data;
@@ -50,6 +51,55 @@ namespace Battle
     public abstract partial class SkillArea
     {
         /// <summary>
+        /// One frame of the area: on its hit frames (HitIntervalProperty: Count hits, Interval
+        /// frames apart after StartDelay; else the HitFrames listed; else the first frame) the
+        /// skill's OnHit effects land on every enemy the shape touches; it expires after Duration.
+        /// </summary>
+        internal void Tick(BattleBase battle)
+        {
+            this.Elapsed++;
+            if (this.IsHitFrame(this.Elapsed))
+            {
+                IContainable shape = this.Shape2;
+                SkillEffect2 effects;
+                if (this.SkillData.EffectTable.TryGetValue(SkillEventTypes.OnHit, out effects))
+                {
+                    foreach (Hero2 hero in battle.GetOpponent(this.Invoker.Side).ActiveMembers.Where(h => shape == null || shape.Intersects(h.BodyCircle)).ToList())
+                    {
+                        this.affectedHeroes.Add(hero);
+                        foreach (SkillEffect effect in effects.LogicEffects)
+                        {
+                            battle.LogicEffectProcessor.Enqueue(effect.CloneFor(this.Invoker, hero, this.SkillId));
+                        }
+                    }
+                }
+            }
+            if (this.Elapsed >= this.Duration)
+            {
+                this.IsExpired = true;
+                if (this.expiredHandler != null)
+                {
+                    this.expiredHandler(this, EventArgs.Empty);
+                }
+            }
+        }
+
+        private bool IsHitFrame(int frame)
+        {
+            if (this.SkillData.HitIntervalProperty.HasValue)
+            {
+                AreaHitIntervalProperty interval = this.SkillData.HitIntervalProperty.Value;
+                int since = frame - 1 - interval.StartDelay;
+                return since >= 0 && since % Math.Max(1, interval.Interval) == 0 && since / Math.Max(1, interval.Interval) < interval.Count;
+            }
+            if (this.SkillData.HitFrames != null && this.SkillData.HitFrames.Count > 0)
+            {
+                return this.SkillData.HitFrames.Contains(frame);
+            }
+            return frame == 1;
+        }
+
+        /// <summary>
         /// Starts the area's life: nothing hit yet, no time passed.
         /// </summary>
         protected void Initialize()
@@ -71,6 +121,14 @@ namespace Battle
 
     public partial class CircleAreaObject
     {
+        /// <summary>
+        /// A circle area fixed where the skill lands.
+        /// </summary>
+        internal static CircleAreaObject Create(AreaSkill skill, Hero2 invoker, Vector2 position)
+        {
+            return new CircleAreaObject(skill, invoker, position);
+        }
+
         private void UpdateBoundingShape()
         {
             this._boundingShape.Center = this.Position;

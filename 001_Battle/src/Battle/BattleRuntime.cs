@@ -205,6 +205,22 @@ namespace Battle
             {
                 projectile.Tick(this);
             }
+            foreach (SkillArea area in this.EffectAreas.ToList())
+            {
+                area.Tick(this);
+                if (area.IsExpired)
+                {
+                    this.EffectAreas.Remove(area);
+                }
+            }
+            foreach (BattleGroundObject groundObject in this.BattleGroundObjects.ToList())
+            {
+                groundObject.Activate(this);
+                if (groundObject.ElapsedFrames >= groundObject.Duration)
+                {
+                    this.BattleGroundObjects.Remove(groundObject);
+                }
+            }
             this.LogicEffectProcessor.Resolve(this);
             foreach (Team team in new[] { this.LeftTeam, this.RightTeam })
             {
@@ -363,7 +379,7 @@ namespace Battle
                     {
                         level = SkillState.MinLevel;
                     }
-                    hero.LearnSkill(slot.Key, new SkillState(skillData, level), slot.Value);
+                    hero.LearnSkill(slot.Key, SkillState.Create(skillData, level), slot.Value);
                 }
                 foreach (HeroStatus status in data.InitialStatus)
                 {

@@ -434,6 +434,10 @@ namespace Battle
             {
                 return;
             }
+            if (eventType != SkillEventTypes.OnStart && eventType != SkillEventTypes.OnEnd && (effects.TargetSide & TargetSide.Enemy) != 0 && this.Launch(skill))
+            {
+                return;
+            }
             IEnumerable<Hero2> targets = this.SkillTargets(skill, effects.TargetSide);
             foreach (Hero2 target in targets.ToList())
             {
@@ -442,6 +446,43 @@ namespace Battle
                     this.battle.LogicEffectProcessor.Enqueue(effect.CloneFor(this, target, skill.SkillId));
                 }
             }
+        }
+
+        /// <summary>
+        /// Projectile skills fire a projectile that carries the hit (homing on the target, or
+        /// flying straight for non-target kinds); circle area skills leave an area at the target
+        /// that hits on its own frames. Other skills hit at once.
+        /// </summary>
+        private bool Launch(SkillState skill)
+        {
+            if (this.Target == null || this.Target.IsDead)
+            {
+                return false;
+            }
+            ProjectileSkill2 projectile = skill as ProjectileSkill2;
+            if (projectile != null && projectile.Speed > 0)
+            {
+                Vector2 toTarget = this.Target.Position - this.Position;
+                SkillBase shot;
+                if (projectile.ProjectileType == VALMEBEX.GameLogic.Skills.ProjectileTypes.NontargetProjectile && toTarget.sqrMagnitude > 1e-6f)
+                {
+                    shot = new ProjectileSkill(this, projectile, toTarget.normalized, this.Position);
+                }
+                else
+                {
+                    shot = new TargetedSkill(this, this.Target, projectile, this.Position);
+                }
+                this.battle.Projectiles.Add(shot);
+                return true;
+            }
+            AreaSkill area = skill as AreaSkill;
+            if (area != null && area.Shape == ShapeTypes.Circle && area.Duration > 0)
+            {
+                Vector2 at = area.PositionSource == PositionSourceTypes.Target ? this.Target.Position : this.Position;
+                this.battle.EffectAreas.Add(CircleAreaObject.Create(area, this, at));
+                return true;
+            }
+            return false;
         }
 
         private IEnumerable<Hero2> SkillTargets(SkillState skill, TargetSide side)

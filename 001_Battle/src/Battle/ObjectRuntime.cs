@@ -379,11 +379,21 @@ namespace Battle
         internal static void Apply(BattleBase battle, SkillBase projectile, Hero2 hero)
         {
             SkillEffect2 effects;
-            if (projectile.skillData.EffectTable.TryGetValue(SkillEventTypes.OnHit, out effects))
+            if (!projectile.skillData.EffectTable.TryGetValue(SkillEventTypes.OnHit, out effects))
+            {
+                return;
+            }
+            IEnumerable<Hero2> hit = new[] { hero };
+            if (projectile.skillData.SplashRadius > 0)
+            {
+                Circle splash = new Circle(hero.Position, projectile.skillData.SplashRadius);
+                hit = battle.GetOpponent(projectile.Invoker.Side).ActiveMembers.Where(h => splash.Intersects(h.BodyCircle)).ToList();
+            }
+            foreach (Hero2 target in hit)
             {
                 foreach (SkillEffect effect in effects.LogicEffects)
                 {
-                    battle.LogicEffectProcessor.Enqueue(effect.CloneFor(projectile.Invoker, hero, projectile.SkillId));
+                    battle.LogicEffectProcessor.Enqueue(effect.CloneFor(projectile.Invoker, target, projectile.SkillId));
                 }
             }
         }

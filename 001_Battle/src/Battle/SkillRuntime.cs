@@ -12,6 +12,25 @@ namespace Battle
     public partial class SkillState
     {
         /// <summary>
+        /// The skill state class for a kind of skill data.
+        /// </summary>
+        public static SkillState Create(VALMEBEX.GameLogic.Data.SkillData data, int level)
+        {
+            if (data is PullingProjectileSkillData) return new PullingProjectileSkill((PullingProjectileSkillData)data, level);
+            if (data is BoomerangProjectileSkillData) return new BoomerangProjectileSkill((BoomerangProjectileSkillData)data, level);
+            if (data is MultipleMovingShotSkillData) return new MultipleMovingShotSkill((MultipleMovingShotSkillData)data, level);
+            if (data is ProjectileSkillData) return new ProjectileSkill2((ProjectileSkillData)data, level);
+            if (data is ChargeSkillData) return new ChargeSkill((ChargeSkillData)data, level);
+            if (data is TeleportSkillData) return new TeleportSkill((TeleportSkillData)data, level);
+            if (data is DamagingChargeSkillData) return new DamagingChargeSkill((DamagingChargeSkillData)data, level);
+            if (data is DotTrapSkillData) return new DotTrapSkill((DotTrapSkillData)data, level);
+            if (data is TrapSkillData) return new TrapSkill((TrapSkillData)data, level);
+            if (data is AreaSkillData) return new AreaSkill((AreaSkillData)data, level);
+            if (data is MusashiUltimateSkillData) return new MusashiUltimateSkill((MusashiUltimateSkillData)data, level);
+            return new SkillState(data, level);
+        }
+
+        /// <summary>
         /// Cool times (frames) and range at the skill's level.
         /// </summary>
         private void InitData()
