@@ -165,35 +165,20 @@ namespace Battle
 
     internal partial class FanSkillArea
     {
-        private Vector2 cwr()
-        {
-            return this.Origin;
-        }
-
-        private Vector2 cxe()
+        private Vector2 GetFixedDirection()
         {
             return this.fixedDirection;
         }
 
-        private Vector2 cws()
-        {
-            return this.PositionSourceUnit.Position;
-        }
-
-        private Vector2 cxf()
+        private Vector2 GetTrackedDirection()
         {
             return this.PositionSourceUnit.Direction;
-        }
-
-        private void cwo()
-        {
-            this.Initialize();
         }
 
         /// <summary>
         /// Rebuilds the fan where the area now is and faces.
         /// </summary>
-        private void cxb()
+        private void UpdateFanShape()
         {
             this.fanArea = new Fan(this.Position, this.SkillData.Width, this.Direction, MathHelper.DegreeToRadian(this.SkillData.FanAngle));
         }

@@ -81,17 +81,17 @@ namespace Battle
                 VALMEBEX.Core.NMath.MathHelper.DegreeToRadian(skillDef.FanAngle));
 
             // Assign the function to compute the position.
-            this.GetPosition = this.cwr;
+            this.GetPosition = this.GetOriginPosition;
 
             // Assign the function to compute the direction.
-            this.getDirection = this.cxe;
+            this.getDirection = this.GetFixedDirection;
 
             // Called only after fanArea and both delegates are assigned; running it earlier would
             // see null delegates.
-            this.cwo();
+            this.Initialize();
 
             // Keeps the same call order as the unit-following constructor.
-            this.cxb();
+            this.UpdateFanShape();
         }
 
         // Constructor used when the fan area follows a character.
@@ -113,16 +113,16 @@ namespace Battle
                 VALMEBEX.Core.NMath.MathHelper.DegreeToRadian(skillDef.FanAngle));
 
             // Assign the function to compute the position.
-            this.GetPosition = this.cws;
+            this.GetPosition = this.GetSourceUnitPosition;
 
             // Assign the function to compute the direction.
-            this.getDirection = this.cxf;
+            this.getDirection = this.GetTrackedDirection;
 
             // Called after the delegates are set, as in the world-position constructor.
-            this.cwo();
+            this.Initialize();
 
             // Also follows the delegate setup, so both constructors initialise in the same order.
-            this.cxb();
+            this.UpdateFanShape();
         }
 
         // The rectangle shape is not used by a fan area.
