@@ -2,8 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 
-using GALTABEX.Forthnight;
-using GALTABEX.Forthnight.Utility;
 
 public class AttendEventPanel : PanelBase
 {
@@ -98,7 +96,7 @@ public class AttendEventPanel : PanelBase
         {
             // When attendance is still needed the days wait for AttendEventAttendMessage;
             // otherwise they show at once.
-            A.ic.byi();
+            SendManager.SendAttendEvent_Attend();
             SceneManager.Instance.ShowNetLoading(true, false, string.Empty);
         }
         else

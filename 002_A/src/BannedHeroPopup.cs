@@ -1,5 +1,4 @@
 using UnityEngine;
-using GameDB;
 
 /// <summary>
 /// Shows the final banned heroes of both players in a match, at most once per popup instance.
@@ -68,7 +67,7 @@ public class BannedHeroPopup : PanelBase
 				}
 			}
 
-			Info.Init(0, 0, GameDB.TranslationData.Instance.GetTooltipTranslation(10834), false);
+			Info.Init(0, 0, GameData.UITextRepository.Instance.GetText(10834), false);
 		}
 		catch
 		{

@@ -2,11 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-using SimpleDB;
 
 using A;
 
-using STORM;
 
 using VALMEBEX.GameLogic.Items;
 using VALMEBEX.GameLogic.Data;
@@ -228,7 +226,7 @@ public class GamePlayerHeroes
 		{
 			RuneSetting rune = null;
 			if (playerHero.TryGetRune(i, out rune))
-				setting.RuneTable.Add((RuneSlot)i, rune);
+				setting.RuneTable.Add((VALMEBEX.GameLogic.Items.RuneSlot)i, rune);
 		}
 
 		return setting;

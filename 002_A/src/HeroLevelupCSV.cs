@@ -10,11 +10,11 @@ public class HeroLevelupCSV : ISQLiteData, ISQLiteData<int>
   {
   }
 
-  [SQLite4Unity3d.PrimaryKey]
+  [SQLite.PrimaryKey]
   public int level { get; set; }
 
-  [MetaTag]
-  [SQLite4Unity3d.Ignore]
+  [Battle.Computed]
+  [SQLite.Ignore]
   public bool IsValid
   {
     // A row with level 0 counts as empty.
@@ -36,8 +36,8 @@ public class HeroLevelupCSV : ISQLiteData, ISQLiteData<int>
   /// <summary>
   /// The level is the lookup key, so each level may appear only once.
   /// </summary>
-  [MetaTag]
-  [SQLite4Unity3d.Ignore]
+  [Battle.Computed]
+  [SQLite.Ignore]
   public int PrimaryKey
   {
     get { return level; }

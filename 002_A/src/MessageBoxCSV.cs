@@ -10,7 +10,7 @@ public class MessageBoxCSV : LocaleCSVData, ISQLiteData, ISQLiteData<int>
   {
   }
 
-  [SQLite4Unity3d.PrimaryKey]
+  [SQLite.PrimaryKey]
   public int MessageBoxId { get; set; }
 
   /// <summary>
@@ -42,15 +42,15 @@ public class MessageBoxCSV : LocaleCSVData, ISQLiteData, ISQLiteData<int>
   [LocaleText]
   public string Cancel { get; set; }
 
-  [MetaTag]
-  [SQLite4Unity3d.Ignore]
+  [Battle.Computed]
+  [SQLite.Ignore]
   public int PrimaryKey
   {
     get { return MessageBoxId; }
   }
 
-  [MetaTag]
-  [SQLite4Unity3d.Ignore]
+  [Battle.Computed]
+  [SQLite.Ignore]
   public bool IsValid
   {
     // Id 0 marks an empty row.

@@ -1,4 +1,3 @@
-using Assets.GameClient.Script.Extensions;
 using UnityEngine;
 
 public class SceneCommonCoupon : PanelBase
@@ -43,7 +42,7 @@ public class SceneCommonCoupon : PanelBase
         if (couponLabel)
         {
             Command = couponLabel.text;
-            CommunicationManager.Instance.SendCouponCode(Command);
+            SendManager.SendEventCoupon(Command);
         }
         Hide();
     }
@@ -67,7 +66,7 @@ public class SceneCommonCoupon : PanelBase
 			if (couponLabel)
 			{
 				Command = couponLabel.GetComponent<UIInput>().value;
-				CommunicationManager.Instance.SendCouponCode(Command);
+				SendManager.SendEventCoupon(Command);
 			}
 
 			Hide();

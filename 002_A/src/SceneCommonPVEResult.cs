@@ -1,5 +1,4 @@
 using A;
-using Assets.GameClient.Battle.SessionObject.Match;
 using Assets.GameClient.Script.Base;
 using DG.Tweening;
 using VALMEBEX.GameLogic.Data;
@@ -150,13 +149,13 @@ public class SceneCommonPVEResult : SceneBattleResultBase
     IEnumerator ShowFirstDefeatTalk()
     {
         yield return new WaitForSeconds(2.0f);
-        CommonUIManager.Instance.ShowNPCTalk(DataBunch.Get(100001), 1, true, true);
+        CommonUIManager.Instance.ShowNPCTalk(GameData.UITextRepository.Instance.GetText(100001), 1, true, true);
     }
 
     IEnumerator ShowDefeat5TimesTalk()
     {
         yield return new WaitForSeconds(2.0f);
-        CommonUIManager.Instance.ShowNPCTalk(DataBunch.Get(100004), 1, true, true);
+        CommonUIManager.Instance.ShowNPCTalk(GameData.UITextRepository.Instance.GetText(100004), 1, true, true);
     }
 
     private void TrackEvent()
@@ -190,31 +189,31 @@ public class SceneCommonPVEResult : SceneBattleResultBase
         // funnel event
         if (tutorialId == 10010 && stageId == 100101)      // complete 1-1
         {
-            TapjoyManager.TrackFunnelEvent(TapjoyManager.TapjoyFunnelEventType.ChapterClear1_1);
+            TapjoyManager.TrackFunnelEvent(TapjoyManager.FunnelStep.ChapterClear1_1);
 
             AdjustManager.TrackEvent(AdjustEventType.StageComplete_1_1);
         }
         else if (tutorialId == 10011 && stageId == 100102)     // complete 1-2
         {
-            TapjoyManager.TrackFunnelEvent(TapjoyManager.TapjoyFunnelEventType.ChapterClear1_2);
+            TapjoyManager.TrackFunnelEvent(TapjoyManager.FunnelStep.ChapterClear1_2);
         }
         else if (tutorialId == 10012 && stageId == 100103)     // complete 1-3
         {
-            TapjoyManager.TrackFunnelEvent(TapjoyManager.TapjoyFunnelEventType.ChapterClear1_3);
+            TapjoyManager.TrackFunnelEvent(TapjoyManager.FunnelStep.ChapterClear1_3);
         }
         else if (finishedTutorialId == 10025 && stageId == 100110)    // complete 1-10
         {
-            TapjoyManager.TrackFunnelEvent(TapjoyManager.TapjoyFunnelEventType.ChapterClear1_10);
+            TapjoyManager.TrackFunnelEvent(TapjoyManager.FunnelStep.ChapterClear1_10);
 
             AdjustManager.TrackEvent(AdjustEventType.StageComplete_1_10);
         }
         else if (finishedTutorialId == 10025 && stageId == 100201)     // complete 2-1
         {
-            TapjoyManager.TrackFunnelEvent(TapjoyManager.TapjoyFunnelEventType.ChapterClear2_1);
+            TapjoyManager.TrackFunnelEvent(TapjoyManager.FunnelStep.ChapterClear2_1);
         }
         else if (finishedTutorialId == 10025 && stageId == 100210)     // complete 2-10
         {
-            TapjoyManager.TrackFunnelEvent(TapjoyManager.TapjoyFunnelEventType.ChapterClear2_10);
+            TapjoyManager.TrackFunnelEvent(TapjoyManager.FunnelStep.ChapterClear2_10);
         }
     }
 
@@ -715,7 +714,7 @@ public class SceneCommonPVEResult : SceneBattleResultBase
         }
         else if (Win && bReserveNot3Star)
         {
-            CommonUIManager.Instance.ShowNPCTalk(DataBunch.Get(100002), 1, true, true);
+            CommonUIManager.Instance.ShowNPCTalk(GameData.UITextRepository.Instance.GetText(100002), 1, true, true);
             bReserveNot3Star = false;
             requiredNewTouch = true;
         }

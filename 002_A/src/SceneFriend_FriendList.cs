@@ -47,7 +47,7 @@ public class SceneFriend_FriendList : MonoBehaviour
 		// The loading indicator is shown before the social request; the list built next uses
 		// cached friend data until FriendListMessage triggers a rebuild.
 		SceneManager.Instance.ShowNetLoading();
-		GamePacketSender.Singleton.ReqFriendSocial();
+		SendManager.SendFriendList();
 		
 		
 		SetSendAllButton();
@@ -174,12 +174,12 @@ public class SceneFriend_FriendList : MonoBehaviour
 				MaxFriendCount = 30;
 			}
 
-			FriendCount.text = string.Format(TableManager.GetLanguage(80001), FriendList.Count(), MaxFriendCount);
+			FriendCount.text = string.Format(GameData.UITextRepository.Instance.GetText(80001), FriendList.Count(), MaxFriendCount);
 		}
 		
 		if(TabDescription)
 		{
-			TabDescription.text = TableManager.GetLanguage(80030);
+			TabDescription.text = GameData.UITextRepository.Instance.GetText(80030);
 		}
 	}
 
@@ -234,7 +234,7 @@ public class SceneFriend_FriendList : MonoBehaviour
 		if(targetFriends.Count() < 1 ) return;
 		
 		SceneManager.Instance.ShowNetLoading();
-		GamePacketSender.Singleton.ReqFriendSendSocial(targetFriends);
+		SendManager.SendFriendSendSocial(targetFriends);
 	}
 	
 	public void OnFriendSendSocial(int count, int amount)

@@ -8,7 +8,6 @@ using UnityEngine.SceneManagement;
 using Prime31.TransitionKit;
 using Assets.GameClient.Script.Base;
 using Assets.GameClient.Script.Data;
-using Assets.GameClient.Script.UI.Scene;
 using VALMEBEX.Core.Diagnostics;
 
 public class SceneManager : SingletonAsComponent<SceneManager>
@@ -806,7 +805,7 @@ public class SceneManager : SingletonAsComponent<SceneManager>
         GamePlayer.Instance.RaidComponent.TargetRaidId = raidNo;
         // The raid info request is sent before the scene change, and the target raid id is stored
         // first so the reply and the new scene can read it.
-        SendManager.SendRaidInfo(false);
+        SendManager.SendRaidInfo(raidNo);
         Instance.ChangeScene(SceneType.SceneRaid.ToString());
     }
 

@@ -1,8 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using GALTABEX.Forthnight;
-using GALTABEX.Forthnight.Utility;
 
 /// <summary>
 /// Empty marker message; receiving it is the cue for TeamStatisticsUI to rebuild its view.
@@ -79,7 +77,7 @@ public class TeamStatisticsUI : MonoBehaviour
         // send only after dwLeagueUpdateInterval seconds have passed.
         if (LastUpdateTime.AddSeconds(GlobalConstants.dwLeagueUpdateInterval) < GamePlayer.Instance.serverTime)
         {
-            A.ic.bwh();
+            SendManager.SendStatTeam();
             SceneManager.Instance.ShowNetLoading(true, false, string.Empty);
 
             // The time is stamped at request time, so a reply that never arrives still holds back
@@ -119,12 +117,12 @@ public class TeamStatisticsUI : MonoBehaviour
         }
         else
         {
-            heroName = A.gh.eyx.bct(30069);
+            heroName = GameData.UITextRepository.Instance.GetText(30069);
         }
 
         // The text for 30067 is used as a format string, with the count as {0}.
         string unitText = string.Format(
-            A.gh.eyx.bct(30067),
+            GameData.UITextRepository.Instance.GetText(30067),
             statTeam.MaxFiveKill != null ? statTeam.MaxFiveKill.Count : 0
         );
 

@@ -1,6 +1,6 @@
 using VALMEBEX.GameLogic.Data;
 using GameData;
-using SQLite4Unity3d;
+using SQLite;
 
 public class AccountRankCSV : LocaleCSVData, ISQLiteData, ISQLiteData<int>
 {
@@ -18,7 +18,7 @@ public class AccountRankCSV : LocaleCSVData, ISQLiteData, ISQLiteData<int>
     /// Primary key of this data.
     /// </summary>
     [Ignore]
-    [DataIgnore]
+    [Battle.Computed]
     public int PrimaryKey
     {
         get
@@ -28,7 +28,7 @@ public class AccountRankCSV : LocaleCSVData, ISQLiteData, ISQLiteData<int>
     }
 
     [Ignore]
-    [DataIgnore]
+    [Battle.Computed]
     public bool IsValid { get { return rank != default(int); } }
 }
 
