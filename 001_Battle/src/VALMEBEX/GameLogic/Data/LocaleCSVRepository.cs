@@ -286,22 +286,10 @@ namespace VALMEBEX.GameLogic.Data
 
 	/// <summary>
 	/// The members of the keyed locale repositories (LocaleCSVRepository.2.cs) that their
-	/// subclasses override or call.
+	/// subclasses override.
 	/// </summary>
 	public abstract partial class LocaleCSVRepository<TKey, TValue>
 	{
-		public virtual void OnTheFly(System.Linq.Expressions.Expression<Func<TValue, bool>> predicate)
-		{
-			var csv = SqliteStore.Instance.Query(predicate);
-
-			if (csv != null && csv.IsValid && this.dataTable.ContainsKey(csv.PrimaryKey) == false)
-			{
-				this.ApplyLocale(csv);
-
-				this.dataTable.Add(csv.PrimaryKey, csv);
-			}
-		}
-
 		public virtual string LocaleQuery(LocaleCSVData sourceCSV)
 		{
 			return string.Empty;
@@ -319,18 +307,6 @@ namespace VALMEBEX.GameLogic.Data
 
 	public abstract partial class LocaleCSVRepository<TKey, Tcsv, TValue>
 	{
-		public virtual void OnTheFly(System.Linq.Expressions.Expression<Func<Tcsv, bool>> predicate)
-		{
-			var csv = SqliteStore.Instance.Query(predicate);
-
-			if (csv != null && csv.IsValid && this.dataTable.ContainsKey(csv.PrimaryKey) == false)
-			{
-				this.ApplyLocale(csv);
-
-				this.dataTable.Add(csv.PrimaryKey, this.Translate(csv));
-			}
-		}
-
 		public virtual string LocaleQuery(LocaleCSVData sourceCSV)
 		{
 			return string.Empty;
