@@ -52,26 +52,6 @@ namespace Battle
             return IsOpen ? _connection.Query<T>(query, args) : null;
         }
 
-        public T Query<T>(Expression<Func<T, bool>> predicate) where T : new()
-        {
-            return FindFirst(predicate);
-        }
-
-        public List<T> Get<T>() where T : new()
-        {
-            return Query<T>();
-        }
-
-        public T Get<T>(object primaryKey) where T : new()
-        {
-            return Find<T>(primaryKey);
-        }
-
-        public T Get<T>(Expression<Func<T, bool>> predicate) where T : new()
-        {
-            return FindFirst(predicate);
-        }
-
         public T Find<T>(object primaryKey) where T : new()
         {
             return IsOpen ? _connection.Find<T>(primaryKey) : default(T);
@@ -80,21 +60,6 @@ namespace Battle
         public T FindFirst<T>(Expression<Func<T, bool>> predicate) where T : new()
         {
             return IsOpen ? _connection.Table<T>().Where(predicate).FirstOrDefault() : default(T);
-        }
-
-        public List<T> GetData<T>() where T : new()
-        {
-            return Query<T>();
-        }
-
-        public T GetDataTableByPrimaryKey<T>(object primaryKey) where T : new()
-        {
-            return Find<T>(primaryKey);
-        }
-
-        public List<T> RunSelectCommand<T>(string query) where T : new()
-        {
-            return Query<T>(query);
         }
 
         /// <summary>

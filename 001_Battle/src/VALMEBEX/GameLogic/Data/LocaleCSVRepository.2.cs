@@ -47,7 +47,7 @@ namespace VALMEBEX.GameLogic.Data
 
 			// A missing or invalid row is not cached, so each later call for that key queries the
 			// store again.
-			var csv = Battle.SqliteStore.Instance.GetDataTableByPrimaryKey<TValue>(key);
+			var csv = Battle.SqliteStore.Instance.Find<TValue>(key);
 			if (csv != null && csv.IsValid == true)
 			{
 				ApplyLocale(csv);
@@ -62,7 +62,7 @@ namespace VALMEBEX.GameLogic.Data
 			if (onTheFlyCompleted == true)
 				return;
 
-			var csvList = Battle.SqliteStore.Instance.GetData<TValue>();
+			var csvList = Battle.SqliteStore.Instance.Query<TValue>();
 			if (csvList == null)
 				return;
 
@@ -118,7 +118,7 @@ namespace VALMEBEX.GameLogic.Data
 			if (string.IsNullOrEmpty(query) == true)
 				return;
 
-			var localeCSVList = Battle.SqliteStore.Instance.RunSelectCommand<TValue>(query);
+			var localeCSVList = Battle.SqliteStore.Instance.Query<TValue>(query);
 			if (localeCSVList != null)
 			{
 				var localeCSV = localeCSVList.FirstOrDefault();
@@ -192,7 +192,7 @@ namespace VALMEBEX.GameLogic.Data
 			if (dataTable.ContainsKey(key) == true)
 				return;
 
-			var csv = Battle.SqliteStore.Instance.GetDataTableByPrimaryKey<Tcsv>(key);
+			var csv = Battle.SqliteStore.Instance.Find<Tcsv>(key);
 			if (csv != null && csv.IsValid == true)
 			{
 				// Localizing has to happen before Translate, because the translated value is built
@@ -211,7 +211,7 @@ namespace VALMEBEX.GameLogic.Data
 			if (onTheFlyCompleted == true)
 				return;
 
-			var csvList = Battle.SqliteStore.Instance.GetData<Tcsv>();
+			var csvList = Battle.SqliteStore.Instance.Query<Tcsv>();
 			if (csvList == null)
 				return;
 
@@ -253,7 +253,7 @@ namespace VALMEBEX.GameLogic.Data
 			if (string.IsNullOrEmpty(query) == true)
 				return;
 
-			var localeCSVList = Battle.SqliteStore.Instance.RunSelectCommand<Tcsv>(query);
+			var localeCSVList = Battle.SqliteStore.Instance.Query<Tcsv>(query);
 			if (localeCSVList != null)
 			{
 				var localeCSV = localeCSVList.FirstOrDefault();

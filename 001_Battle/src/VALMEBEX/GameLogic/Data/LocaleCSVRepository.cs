@@ -101,7 +101,7 @@ namespace VALMEBEX.GameLogic.Data
 
 		public virtual void OnTheFly(System.Linq.Expressions.Expression<Func<TValue, bool>> predicate)
 		{
-			var csv = SqliteStore.Instance.Query(predicate);
+			var csv = SqliteStore.Instance.FindFirst(predicate);
 
 			if (csv != null && csv.IsValid)
 			{

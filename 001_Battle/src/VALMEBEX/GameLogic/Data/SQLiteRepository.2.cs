@@ -33,7 +33,7 @@ namespace VALMEBEX.GameLogic.Data
 			if (onTheFlyCompleted)
 				return;
 
-			var source = SqliteStore.Instance.Get<TValue>();
+			var source = SqliteStore.Instance.Query<TValue>();
 
 			// A null source leaves onTheFlyCompleted false, so the next call will query the store
 			// again.
@@ -59,7 +59,7 @@ namespace VALMEBEX.GameLogic.Data
 		{
 			// Single-row load by predicate. It runs even after a full load and adds the row only
 			// if it is valid and not already in the list.
-			var data = SqliteStore.Instance.Get( predicate );
+			var data = SqliteStore.Instance.FindFirst( predicate );
 			if (null != data && data.IsValid)
 			{
 				if (!dataList.Contains( data) )
@@ -100,7 +100,7 @@ namespace VALMEBEX.GameLogic.Data
 			if( dataTable.ContainsKey( key ) )
 				return;
 
-			var data = SqliteStore.Instance.Get<TValue>( (object)key );
+			var data = SqliteStore.Instance.Find<TValue>( (object)key );
 			if( null != data && data.IsValid )
 			{
 				// The row is stored under data.PrimaryKey, not the requested key. If the two
@@ -115,7 +115,7 @@ namespace VALMEBEX.GameLogic.Data
 			if (onTheFlyCompleted)
 				return;
 
-			var source = SqliteStore.Instance.Get<TValue>();
+			var source = SqliteStore.Instance.Query<TValue>();
 
 			if (source == null)
 				return;
@@ -171,7 +171,7 @@ namespace VALMEBEX.GameLogic.Data
 			if( dataTable.ContainsKey( key ) )
 				return;
 
-			var data = SqliteStore.Instance.Get<Tcsv>( (object)key );
+			var data = SqliteStore.Instance.Find<Tcsv>( (object)key );
 			if( null != data && data.IsValid )
 			{
 				// Translate runs only for valid rows, and its result is stored as is, even when it
@@ -186,7 +186,7 @@ namespace VALMEBEX.GameLogic.Data
 			if (onTheFlyCompleted)
 				return;
 
-			var source = SqliteStore.Instance.Get<Tcsv>();
+			var source = SqliteStore.Instance.Query<Tcsv>();
 
 			if (source == null)
 				return;
