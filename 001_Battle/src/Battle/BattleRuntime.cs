@@ -187,8 +187,16 @@ namespace Battle
         /// </summary>
         protected void UpdateFrame(int frame)
         {
+            this.UpdateFrame(frame, this.LivingEntities.ToList());
+        }
+
+        /// <summary>
+        /// The frame step with only the given heroes acting.
+        /// </summary>
+        protected void UpdateFrame(int frame, IList<Hero2> actors)
+        {
             this.Engaged = true;
-            foreach (Hero2 hero in this.LivingEntities.ToList())
+            foreach (Hero2 hero in actors)
             {
                 hero.UpdateFrame(frame);
                 this.LogicEffectProcessor.Resolve(this);
@@ -197,12 +205,32 @@ namespace Battle
             {
                 projectile.Tick(this);
             }
+            foreach (SkillArea area in this.EffectAreas.ToList())
+            {
+                area.Tick(this);
+                if (area.IsExpired)
+                {
+                    this.EffectAreas.Remove(area);
+                }
+            }
+            foreach (BattleGroundObject groundObject in this.BattleGroundObjects.ToList())
+            {
+                groundObject.Activate(this);
+                if (groundObject.ElapsedFrames >= groundObject.Duration)
+                {
+                    this.BattleGroundObjects.Remove(groundObject);
+                }
+            }
             this.LogicEffectProcessor.Resolve(this);
             foreach (Team team in new[] { this.LeftTeam, this.RightTeam })
             {
                 foreach (ICooldownCard card in team.Slots.OfType<ICooldownCard>())
                 {
                     card.Refresh();
+                }
+                foreach (Card card in team.Slots.Where(c => c.TriggerType == CardTriggerType.Passive && c.IsCastable).ToList())
+                {
+                    card.Cast(EntityId.Invalid);
                 }
             }
             if (this.BattleTick != null)
@@ -351,7 +379,7 @@ namespace Battle
                     {
                         level = SkillState.MinLevel;
                     }
-                    hero.LearnSkill(slot.Key, new SkillState(skillData, level), slot.Value);
+                    hero.LearnSkill(slot.Key, SkillState.Create(skillData, level), slot.Value);
                 }
                 foreach (HeroStatus status in data.InitialStatus)
                 {
@@ -362,6 +390,7 @@ namespace Battle
             {
                 hero.AddStatus(status, int.MaxValue);
             }
+            hero.RatePower();
             return hero;
         }
 
@@ -559,37 +588,38 @@ namespace Battle
         }
 
         /// <summary>
-        /// Heroes act only while a turn runs: the battle waits, frame by frame, for a pending
-        /// action, then runs frames until every unit is idle again.
+        /// A turn is one hero's queued action: only that hero acts, frame by frame, until it and
+        /// every other unit are idle again; between turns nothing moves and the clock runs on.
         /// </summary>
         protected override void OnFrameUpdated(int frame)
         {
-            if (this.HasPendingAction && frame >= this._pendingActionFrame)
+            if (!this._actionQueued && this.HasPendingAction && frame >= this._pendingActionFrame)
             {
-                Hero2 hero = this.ActiveEntities.FirstOrDefault(h => h.HeroId == this._pendingActionId);
+                Hero2 hero = this.ActiveEntities.FirstOrDefault(h => h.HeroId == this._pendingActionId && !h.IsDead);
                 if (hero != null)
                 {
                     hero.MoveCommandQueue.Enqueue(this._pendingBehavior);
+                    this._actor = hero;
+                    this._actionQueued = true;
+                    this._actionIndex++;
                 }
                 this._pendingActionId = 0;
                 this._pendingBehavior = BehaviorTypes.None;
-                this._actionQueued = true;
-                this._actionIndex++;
             }
-            if (!this._actionQueued && frame < TimeLimitSeconds * this.GameTime.FramePerSecond)
-            {
-                return;
-            }
-            this.UpdateFrame(frame);
+            var actors = this._actionQueued && !this._actor.IsDead ? new List<Hero2> { this._actor } : new List<Hero2>();
+            this.UpdateFrame(frame, actors);
             this._lastFrame = frame;
-            if (this.AllUnitsIdle)
+            if (this._actionQueued && (this._actor.IsDead || this.AllUnitsIdle))
             {
                 this._actionQueued = false;
             }
         }
 
+        private Hero2 _actor;
+
         /// <summary>
-        /// Queues one hero's action for the next turn.
+        /// Queues one hero's action (a skill behaviour such as NormalAttack01 or UseSkill_01) as the
+        /// next turn.
         /// </summary>
         public void QueueAction(int heroId, BehaviorTypes behavior)
         {
@@ -598,9 +628,14 @@ namespace Battle
             this._pendingActionFrame = Math.Max(this._lastFrame + 1, this.CurrentFrame);
         }
 
+        public int TurnCount
+        {
+            get { return this._actionIndex; }
+        }
+
         private bool IsEffectProcessThread(Hero2 hero)
         {
-            return hero.Token;
+            return hero.Token || hero.IsDead;
         }
     }
 
@@ -699,58 +734,43 @@ namespace Battle
         }
     }
 
+    public partial class Card
+    {
+        /// <summary>
+        /// One frame of a reusable card's cool-down: the card waits (status None) until the cool
+        /// time has passed, then can be cast again.
+        /// </summary>
+        protected void RefreshCooldown(ref int reuseCool, int intervalToReuse)
+        {
+            if (reuseCool < intervalToReuse)
+            {
+                reuseCool++;
+            }
+            this.Status = reuseCool >= intervalToReuse ? (this.Status == CardStatus.Castable ? CardStatus.Castable : CardStatus.NotCasted) : CardStatus.None;
+        }
+    }
+
+    // ICooldownCard: ready once the cool time has passed; a use (Commit) starts it again.
     internal partial class ReusableCard
     {
-        public bool IsReady()
-        {
-            return this._reuseCool >= this._intervalToReuse;
-        }
+        public bool IsReady() { return this._reuseCool >= this._intervalToReuse; }
 
-        public void Refresh()
-        {
-            if (this._reuseCool < this._intervalToReuse)
-            {
-                this._reuseCool++;
-            }
-        }
+        public void Refresh() { this.RefreshCooldown(ref this._reuseCool, this._intervalToReuse); }
 
-        public void Commit()
-        {
-            this._reuseCool = 0;
-            this.Status = CardStatus.NotCasted;
-        }
+        public void Commit() { this._reuseCool = 0; }
 
-        public int GetCount()
-        {
-            return this._intervalToReuse - this._reuseCool;
-        }
+        public int GetCount() { return this._intervalToReuse - this._reuseCool; }
     }
 
     internal partial class ReusableUncastedCard
     {
-        public bool IsReady()
-        {
-            return this._reuseCool >= this._intervalToReuse;
-        }
+        public bool IsReady() { return this._reuseCool >= this._intervalToReuse; }
 
-        public void Refresh()
-        {
-            if (this._reuseCool < this._intervalToReuse)
-            {
-                this._reuseCool++;
-            }
-        }
+        public void Refresh() { this.RefreshCooldown(ref this._reuseCool, this._intervalToReuse); }
 
-        public void Commit()
-        {
-            this._reuseCool = 0;
-            this.Status = CardStatus.NotCasted;
-        }
+        public void Commit() { this._reuseCool = 0; }
 
-        public int GetCount()
-        {
-            return this._intervalToReuse - this._reuseCool;
-        }
+        public int GetCount() { return this._intervalToReuse - this._reuseCool; }
     }
 
     /// <summary>
@@ -764,6 +784,10 @@ namespace Battle
             if (string.IsNullOrEmpty(condition) || condition == "Always")
             {
                 return true;
+            }
+            if (condition == "BattleStarted")
+            {
+                return battle.GameState == GameStates.InProgress;
             }
             string[] parts = condition.Split(':');
             float rate = parts.Length > 1 ? float.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture) : 0f;

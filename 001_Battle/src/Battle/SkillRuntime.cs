@@ -12,6 +12,25 @@ namespace Battle
     public partial class SkillState
     {
         /// <summary>
+        /// The skill state class for a kind of skill data.
+        /// </summary>
+        public static SkillState Create(VALMEBEX.GameLogic.Data.SkillData data, int level)
+        {
+            if (data is PullingProjectileSkillData) return new PullingProjectileSkill((PullingProjectileSkillData)data, level);
+            if (data is BoomerangProjectileSkillData) return new BoomerangProjectileSkill((BoomerangProjectileSkillData)data, level);
+            if (data is MultipleMovingShotSkillData) return new MultipleMovingShotSkill((MultipleMovingShotSkillData)data, level);
+            if (data is ProjectileSkillData) return new ProjectileSkill2((ProjectileSkillData)data, level);
+            if (data is ChargeSkillData) return new ChargeSkill((ChargeSkillData)data, level);
+            if (data is TeleportSkillData) return new TeleportSkill((TeleportSkillData)data, level);
+            if (data is DamagingChargeSkillData) return new DamagingChargeSkill((DamagingChargeSkillData)data, level);
+            if (data is DotTrapSkillData) return new DotTrapSkill((DotTrapSkillData)data, level);
+            if (data is TrapSkillData) return new TrapSkill((TrapSkillData)data, level);
+            if (data is AreaSkillData) return new AreaSkill((AreaSkillData)data, level);
+            if (data is MusashiUltimateSkillData) return new MusashiUltimateSkill((MusashiUltimateSkillData)data, level);
+            return new SkillState(data, level);
+        }
+
+        /// <summary>
         /// Cool times (frames) and range at the skill's level.
         /// </summary>
         private void InitData()
@@ -39,10 +58,10 @@ namespace Battle
         {
             get
             {
-                AreaSkillData area = this.mDesign as AreaSkillData;
-                if (area != null && area.Shape == ShapeTypes.Circle)
+                AreaSkill area = this as AreaSkill;
+                if (area != null)
                 {
-                    return area.GetAreaScalePerLevelOne(this.Level);
+                    return area.Shape == ShapeTypes.EntireMap ? float.MaxValue : area.Width;
                 }
                 ProjectileSkill2 projectile = this as ProjectileSkill2;
                 return projectile != null ? projectile.SplashRadius : 0f;
@@ -262,14 +281,24 @@ namespace Battle
         }
 
         /// <summary>
-        /// The player's aim: the aimed hero when the rule could pick it, else the rule's own choice.
+        /// The player's aim: the rule's own choice, with the aimed hero put first when the rule
+        /// could pick it (it takes the place of the rule's last pick).
         /// </summary>
         protected bool FindTargetsFor(BattleBase battle, out ICollection<EntityId> targetIds, EntityId aimedId)
         {
             Hero2 invoker = this.Invoker(battle);
             IList<Hero2> allowed = this.TargetingRule == null ? new List<Hero2>() : new TargetSelectorWide(this.TargetingRule).Select(battle, this.InvokerTeam, invoker);
             Hero2 aimed = allowed.FirstOrDefault(h => h.EntityId == aimedId);
-            targetIds = aimed != null ? new List<EntityId> { aimed.EntityId } : this.FindTargets(battle, invoker);
+            var picked = this.FindTargets(battle, invoker).ToList();
+            if (aimed != null && !picked.Contains(aimed.EntityId))
+            {
+                picked.Insert(0, aimed.EntityId);
+                if (picked.Count > this.TargetingRule.SelectCount)
+                {
+                    picked.RemoveAt(picked.Count - 1);
+                }
+            }
+            targetIds = picked;
             return targetIds.Count > 0;
         }
 
