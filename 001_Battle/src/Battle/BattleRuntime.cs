@@ -233,6 +233,11 @@ namespace Battle
                     card.Cast(EntityId.Invalid);
                 }
             }
+            if (frame % this.GameTime.FramePerSecond == 0)
+            {
+                this.BattleSummary.LeftTeam.HitPointByFrame[frame] = this.LeftTeam.ActiveMembers.Sum(h => h.HitPoint);
+                this.BattleSummary.RightTeam.HitPointByFrame[frame] = this.RightTeam.ActiveMembers.Sum(h => h.HitPoint);
+            }
             if (this.BattleTick != null)
             {
                 this.BattleTick(this, EventArgs.Empty);
@@ -301,9 +306,9 @@ namespace Battle
                 stats.TeamScore = team.ActiveMembers.Count();
             }
             this.GameState = GameStates.Finished;
-            if (this.BattleEnded != null)
+            if (this.BattleStarted != null)
             {
-                this.BattleEnded(this, new CardEventArgs(0));
+                this.BattleStarted(this, new GameStateEventArgs(this.GameState));
             }
         }
 
@@ -414,14 +419,6 @@ namespace Battle
             return stats;
         }
 
-        internal void OnDamageDealt(DamageEffect effect, long attackPower, long damage)
-        {
-            if (this.DamageDealt != null)
-            {
-                this.DamageDealt(this, new KillEventArgs(this.CurrentFrame, effect.Invoker.EntityId, effect.Target.EntityId));
-            }
-        }
-
         internal void OnHeroDied(Hero2 hero, Hero2 killer)
         {
             HeroBattleStats stats = this.GetHeroStats(hero);
@@ -438,6 +435,10 @@ namespace Battle
                 {
                     killerStats.KillLog.Add(new KeyValuePair<int, string>(this.CurrentFrame, hero.EntityId.ToString()));
                 }
+            }
+            if (this.DamageDealt != null)
+            {
+                this.DamageDealt(this, new KillEventArgs(this.CurrentFrame, killer == null ? EntityId.Invalid : killer.EntityId, hero.EntityId));
             }
             if (this.DamageEvaded != null)
             {

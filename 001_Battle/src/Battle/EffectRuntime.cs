@@ -274,7 +274,6 @@ namespace Battle
             {
                 invoker.GainLife((long)(damage * effect.LifeSteal));
             }
-            battle.OnDamageDealt(effect, attackPower, damage);
             if (this.skillCast != null)
             {
                 this.skillCast(this, new DamageDealtEventArgs(effect, attackPower, damage));

@@ -131,17 +131,11 @@ namespace Battle
         }
 
         /// <summary>
-        /// A summoner that falls takes its dependent summons with it: their records end, so the
-        /// summoned heroes stop acting (Hero2.IsActionable).
+        /// A summoner that is killed takes its dependent summons with it: their records end, so
+        /// the summoned heroes stop acting (Hero2.IsActionable).
         /// </summary>
         private void OnDamageDealt(object sender, KillEventArgs e)
         {
-            BattleBase battle = sender as BattleBase;
-            Hero2 target = battle == null ? null : battle.FindHero(e.TargetId);
-            if (target == null || !target.IsDead)
-            {
-                return;
-            }
             this.summons.RemoveWhere(s => s.Value.SummonerId == e.TargetId && !s.Value.IsIndependent);
         }
     }
