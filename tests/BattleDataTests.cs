@@ -7,6 +7,10 @@ using VALMEBEX.GameLogic.Character;
 using VALMEBEX.GameLogic.Data;
 using Xunit;
 
+// The repositories and SqliteStore are process-wide singletons: a test that opens the store
+// must not run beside a battle that reads through them.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Tests
 {
 	/// <summary>
@@ -65,7 +69,7 @@ namespace Tests
 			var cards = Fresh<CardDataRepository>();
 			cards.Load(File_("CardDataJson.json"));
 			Assert.Equal(2, cards.Ids.Count());
-			Assert.IsType<RandomDamageAbilityData>(cards.Find(2).CardAbilityData.Single());
+			Assert.IsType<DamageEffectData>(cards.Find(2).CardAbilityData.Single().LogicEffects.Single());
 
 			var grounds = Fresh<BattleGroundDataRepository>();
 			grounds.Load(File_("BattleGroundDataJson.json"));
