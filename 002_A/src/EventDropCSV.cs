@@ -21,7 +21,7 @@ public class EventDropCSVRepository : SQLiteRepository<int, EventDropCSV>
 		dataTable.Clear();
 
 		string csvText = TextFileHelper.Load(filePath, Encoding.UTF8);
-		IList<EventDropCSV> datas = CSVParser.Convert<EventDropCSV>(csvText);
+		IList<EventDropCSV> datas = Battle.CsvParser.Parse<EventDropCSV>(csvText);
 		foreach (EventDropCSV data in datas)
 		{
 			// Rows with energy 0 are skipped, matching IsValid.

@@ -1,4 +1,3 @@
-using Assets.GameClient.Script.Network.Handlers;
 using Newtonsoft.Json;
 
 /// <summary>

@@ -26,7 +26,7 @@ public class PlatformAchievementCSVRepository : SQLiteRepository<int, PlatformAc
         }
 
         var allText = TextFileHelper.Load(filePath, System.Text.Encoding.UTF8);
-        var list = CSVImporter.ListFromString<PlatformAchievementCSV>(allText);
+        var list = Battle.CsvParser.Parse<PlatformAchievementCSV>(allText);
         foreach (var data in list)
         {
             dataTable.Add(data.Id, data);

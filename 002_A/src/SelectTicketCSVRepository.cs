@@ -21,8 +21,7 @@ public class SelectTicketCSVRepository : SQLiteRepository<SelectTicketCSV>, IDat
         dataList.Clear();
         var contents = TextFileHelper.Load(filePath, System.Text.Encoding.UTF8);
 
-        CSVLoader<SelectTicketCSV> loader = new CSVLoader<SelectTicketCSV>();
-        var csvList = loader.Read(contents);
+        var csvList = Battle.CsvParser.Parse<SelectTicketCSV>(contents);
 
         dataList = csvList.ToList();
         // Marks the data as loaded so the OnTheFly call in GetSelectableItemList does not load it

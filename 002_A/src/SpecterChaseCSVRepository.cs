@@ -26,7 +26,7 @@ public class SpecterChaseCSVRepository : SQLiteRepository<int, SpecterChaseCSV, 
 
         var csv = TextFileHelper.Load(filePath, Encoding.UTF8);
 
-        var tables = csv.LoadCSV<SpecterChaseCSV>();
+        var tables = Battle.CsvParser.Parse<SpecterChaseCSV>(csv);
 
         foreach (var data in tables)
         {

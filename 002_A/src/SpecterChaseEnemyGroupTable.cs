@@ -49,7 +49,7 @@ public class SpecterChaseEnemyGroupTableRepository :
 
         string sqlText = TextFileHelper.Load(filePath, System.Text.Encoding.UTF8);
 
-        IList<SpecterChaseEnemyGroupCSV> csvs = SQLiteExtensions.TranslateBySerializer<SpecterChaseEnemyGroupCSV>(sqlText);
+        IList<SpecterChaseEnemyGroupCSV> csvs = Battle.CsvParser.Parse<SpecterChaseEnemyGroupCSV>(sqlText);
 
         foreach (SpecterChaseEnemyGroupCSV csv in csvs)
         {
