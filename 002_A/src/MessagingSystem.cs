@@ -42,7 +42,10 @@ public class MessagingSystem : SingletonAsComponent<MessagingSystem>
 		List<MessageHandlerDelegate> handlers;
 		if (type == null || !listenerDict.TryGetValue(type.Name, out handlers))
 			return false;
-		return handlers.Remove(handler);
+		bool removed = handlers.Remove(handler);
+		if (handlers.Count == 0)
+			listenerDict.Remove(type.Name);
+		return removed;
 	}
 
 	public bool DetachAllListener(Type type)
