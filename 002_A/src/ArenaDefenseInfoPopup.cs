@@ -16,7 +16,7 @@ public class ArenaDefenseInfoPopup : PanelBase
 	/// <summary>
 	/// A null info does nothing, and the popup stays hidden.
 	/// </summary>
-	public void ShowDefenseInfo(ARENAHISTORYSINGLE info)
+	public void ShowDefenseInfo(A.ArenaRankRewardInfo info)
 	{
 		if(null != info)
 		{

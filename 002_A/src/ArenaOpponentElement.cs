@@ -24,7 +24,7 @@ public class ArenaOpponentElement : MonoBehaviour
 	{
 	}
 
-	public void Init(ARENARANKINFOLIST rankingInfo)
+	public void Init(A.ArenaRankerInfo rankingInfo)
 	{
 		if(null == rankingInfo)
 			return;
@@ -57,7 +57,7 @@ public class ArenaOpponentElement : MonoBehaviour
 	/// <summary>
 	/// Unlike the ranking overload, this one has no null check on teamInfo.
 	/// </summary>
-	public void Init(ARENATEAMINFO teamInfo)
+	public void Init(A.ArenaOpponentInfo teamInfo)
 	{
 		OpponentAccountNo		= teamInfo.AccountNo;
 		ArenaTeamList			= teamInfo.ArenaTeamList;

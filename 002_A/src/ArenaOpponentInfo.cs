@@ -9,7 +9,7 @@ public class ArenaOpponentInfo : PanelBase
 {
 	[SerializeField]	private ArenaTeamInfoUI		TeamUI = null;
 
-	public void Init(ARENATEAMINFO teamInfo)
+	public void Init(A.ArenaOpponentInfo teamInfo)
 	{
 		Show();
 

@@ -17,7 +17,7 @@ public class ArenaOpponentListFriendRank : ArenaOpponentListRank
 	protected override bool HandleArenaRefreshRankingMessage(BaseMessage msg)
 	{
 		// Init Grid
-		List<ARENARANKINFOLIST>	list			= null;
+		List<A.ArenaRankerInfo>	list			= null;
 		if (GamePlayer.Instance.ArenaComponent.TryGetArenaRankingList(GamePlayerArena.ArenaMode.Friend, out list))
 		{
 			// The second argument is true for a fresh list and false for appending a further page.
@@ -29,7 +29,7 @@ public class ArenaOpponentListFriendRank : ArenaOpponentListRank
 
 	protected override bool HandleArenaRefreshRankingMoreMessage(BaseMessage msg)
 	{
-		List<ARENARANKINFOLIST>	list			= null;
+		List<A.ArenaRankerInfo>	list			= null;
 		if (GamePlayer.Instance.ArenaComponent.TryGetArenaRankingList(GamePlayerArena.ArenaMode.Friend, out list))
 		{
 			InitList(list, false);

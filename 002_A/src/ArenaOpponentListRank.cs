@@ -12,9 +12,9 @@ internal class ArenaRefreshRankingMessage : BaseMessage
 
 internal class ArenaRefreshRankingMoreMessage : BaseMessage
 {
-	public List<GameClient.AccountArenaRankerInfo> Rankings { get; private set; }
+	public List<A.ArenaRankerInfo> Rankings { get; private set; }
 
-	public ArenaRefreshRankingMoreMessage(List<GameClient.AccountArenaRankerInfo> rankings)
+	public ArenaRefreshRankingMoreMessage(List<A.ArenaRankerInfo> rankings)
 	{
 		Rankings = rankings;
 	}
@@ -72,7 +72,7 @@ public class ArenaOpponentListRank : ArenaOpponentListCompoBase
 	/// </summary>
 	protected virtual bool HandleArenaRefreshRankingMessage(BaseMessage msg)
 	{
-		List<AccountArenaRankerInfo> rankingList;
+		List<A.ArenaRankerInfo> rankingList;
 		if(GamePlayer.Instance.ArenaComponent.TryGetArenaRankingList(GamePlayerArena.ArenaMode.Vs3on3, out rankingList))
 		{
 			InitList(rankingList, true);
@@ -82,7 +82,7 @@ public class ArenaOpponentListRank : ArenaOpponentListCompoBase
 
 	protected virtual bool HandleArenaRefreshRankingMoreMessage(BaseMessage msg)
 	{
-		List<AccountArenaRankerInfo> rankingList;
+		List<A.ArenaRankerInfo> rankingList;
 		if(GamePlayer.Instance.ArenaComponent.TryGetArenaRankingList(GamePlayerArena.ArenaMode.Vs3on3, out rankingList))
 		{
 			InitList(rankingList, false);
@@ -100,7 +100,7 @@ public class ArenaOpponentListRank : ArenaOpponentListCompoBase
 	/// <summary>
 	/// A null list skips filling, so every element is hidden.
 	/// </summary>
-	protected void InitList(List<AccountArenaRankerInfo> rankingList, bool resetPosition)
+	protected void InitList(List<A.ArenaRankerInfo> rankingList, bool resetPosition)
 	{
 		int index = 0;
 

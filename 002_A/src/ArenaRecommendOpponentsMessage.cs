@@ -7,12 +7,12 @@ using Assets.GameClient.Script.Network.Handlers;
 /// </summary>
 public class ArenaRecommendOpponentsMessage : BaseMessage
 {
-	public ArenaRecommendOpponentsMessage(List<ARENATEAMINFO> teams)
+	public ArenaRecommendOpponentsMessage(List<A.ArenaOpponentInfo> teams)
 	{
 		TeamList = teams;
 	}
 
-	public List<ARENATEAMINFO> TeamList
+	public List<A.ArenaOpponentInfo> TeamList
 	{
 		get;
 		private set;

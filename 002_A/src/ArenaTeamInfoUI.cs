@@ -105,7 +105,7 @@ public class ArenaTeamInfoUI : MonoBehaviour
     /// Shows another player's teams; team power is summed here from the received hero lists instead
     /// of read from the local arena component.
     /// </summary>
-    public void Init(ArenaInfoValue teamInfo)
+    public void Init(A.ArenaOpponentInfo teamInfo)
     {
         Name.text = teamInfo.UserName;
         Rank.text = GameData.UITextRepository.Instance.GetText(10603, teamInfo.ArenaRank.ToString());

@@ -69,13 +69,13 @@ public class ConquestResultPanel : PanelBase
     //현재 페이지
     public int CurrentPageNum;
     //Result 리스트(Succes, Reward)
-    List<ConquestResultData> ResultList = new List<ConquestResultData>();
+    List<A.ConquestRewardResult> ResultList = new List<A.ConquestRewardResult>();
     List<int> ResultConquestIdList = new List<int>();
     //보상 아이템 리스트
     List<CommonObjectInfo> RewardList = new List<CommonObjectInfo>();
     //영웅 경험치
     List<HeroLevelExpInfo> HeroLevelExpInfoList = new List<HeroLevelExpInfo>();
-    List<IncHeroExp> HeroList = new List<IncHeroExp>();
+    List<GameData.HeroData> HeroList = new List<GameData.HeroData>();
 
     //사운드
     string FirstPhaseSoundName { get { return GetFirstPhaseSoundName(); } }
@@ -122,7 +122,7 @@ public class ConquestResultPanel : PanelBase
     /// 정복지 결과 1개
     /// </summary>
     /// <param name="result"></param>
-    public void SetupSingleResult(ConquestResultData result)
+    public void SetupSingleResult(A.ConquestRewardResult result)
     {
         // Clearing first prevents results of an earlier showing from being combined with this one.
         ClearResult();
@@ -137,7 +137,7 @@ public class ConquestResultPanel : PanelBase
     /// 정복지 결과 다수
     /// </summary>
     /// <param name="resultList"></param>
-    public void SetupMultipleResults(List<ConquestResultData> resultList)
+    public void SetupMultipleResults(List<A.ConquestRewardResult> resultList)
     {
         ClearResult();
 

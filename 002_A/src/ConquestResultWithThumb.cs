@@ -42,7 +42,7 @@ public class ConquestResultWithThumb : MonoBehaviour
     /// <param name="data"></param>
     /// <param name="conquestId"></param>
     /// <param name="bIsSingleResult"></param>
-    public void Init(ConquestResultData data, int conquestId, bool bIsSingleResult)
+    public void Init(A.ConquestRewardResult data, int conquestId, bool bIsSingleResult)
     {
         // A null data means this slot has nothing to show on the current page; the slot stays
         // hidden.

@@ -33,13 +33,13 @@ public class FriendInfoPopup : PanelBase
 	private UIGrid BackThumbGrid;
 	private FriendInfo friendInfo;
 	private TeamSetting enemyTeamSetting;
-	private S_TEAM_INFO teamInfo;
+	private A.TeamInfo teamInfo;
 
 	/// <summary>
 	/// Does nothing if SelectedFriendId isn't among my friends. In that case the popup keeps its
 	/// previous contents.
 	/// </summary>
-	public void Init(S_TEAM_INFO _teamInfo)
+	public void Init(A.TeamInfo _teamInfo)
 	{
 		this.teamInfo = _teamInfo;
 		if (GamePlayer.Instance.FriendComponent.TryGetMyFriendInfo(GamePlayer.Instance.FriendComponent.SelectedFriendId, out this.friendInfo))

@@ -766,7 +766,7 @@ public partial class GamePlayer
 		PostBoxComponent.SetPostboxLastIdx(postBox);
 	}
 
-	public void SyncEventTasks(IDictionary<int, EventTaskInfo> eventMap)
+	public void SyncEventTasks(IDictionary<int, A.EventInfo> eventMap)
 	{
 		if (eventMap == null)
 			return;
@@ -774,7 +774,7 @@ public partial class GamePlayer
 		EventComponent.SyncEventTasks(eventMap);
 	}
 
-	public void SyncHeroInfo(HeroSyncInfo syncInfo)
+	public void SyncHeroInfo(TcpJson.HeroSync syncInfo)
 	{
 		if (syncInfo == null)
 			return;
@@ -786,7 +786,7 @@ public partial class GamePlayer
 		}
 	}
 
-	public void SyncRankUp(RankUpInfo rankUpInfo)
+	public void SyncRankUp(TcpJson.RankUpResult rankUpInfo)
 	{
         if (rankUpInfo == null)
             return;
@@ -1094,7 +1094,7 @@ public partial class GamePlayer
 		return true;
 	}
 
-	public void UpdatePlayerHeroCondition(HeroInfo heroInfo)
+	public void UpdatePlayerHeroCondition(GameData.HeroData heroInfo)
 	{
 		if (heroInfo == null)
 			return;

@@ -28,7 +28,7 @@ public class GamePlayerArena
 	
 	public GamePlayerArena()
 	{
-		ArenaRankingListDic = new Dictionary<ArenaMode, List<ArenaRankingInfo>>();
+		ArenaRankingListDic = new Dictionary<ArenaMode, List<A.ArenaRankerInfo>>();
 		
 		ArenaRankingUpdateDic = new Dictionary<ArenaMode, DateTime>();
 		
@@ -36,7 +36,7 @@ public class GamePlayerArena
 		
 		BattleHistory = new List<ArenaBattleHistory>();
 		
-		CurrentEnemyTeamList = new List<ArenaTEAMINFO>();
+		CurrentEnemyTeamList = new List<A.ArenaOpponentInfo>();
 		
 		arenaTeamTable   = new Dictionary<int, BattleTeam>();
 		teamCacheTable   = new Dictionary<int, GamePlayerTeam.TeamCache>();
@@ -52,13 +52,13 @@ public class GamePlayerArena
 	
 	private int NextReqAccountSize = 10;
 	private int RankingListUpdateInterval = 1;
-	private Dictionary<ArenaMode, List<ArenaRankingInfo>> ArenaRankingListDic;
+	private Dictionary<ArenaMode, List<A.ArenaRankerInfo>> ArenaRankingListDic;
 	private Dictionary<ArenaMode, DateTime> ArenaRankingUpdateDic;
 	/// <summary>
 	/// Replaces any list already held for the mode; a null list is stored as is and later skipped
 	/// by the readers.
 	/// </summary>
-	public void SetArenaRankingList(ArenaMode mode, List<ArenaRankingInfo> list)
+	public void SetArenaRankingList(ArenaMode mode, List<A.ArenaRankerInfo> list)
 	{			
 		if(ArenaRankingListDic.ContainsKey(mode))
 		{
@@ -68,7 +68,7 @@ public class GamePlayerArena
 		ArenaRankingListDic.Add(mode, list);
 	}
 	
-	public bool TryGetArenaRankingList(ArenaMode mode, out List<ArenaRankingInfo> list)
+	public bool TryGetArenaRankingList(ArenaMode mode, out List<A.ArenaRankerInfo> list)
 	{
 		return ArenaRankingListDic.TryGetValue(mode, out list);
 	}
@@ -77,7 +77,7 @@ public class GamePlayerArena
 	/// Only updates entries already present in some mode's list, matched by AccountNo; accounts not
 	/// already listed are ignored. One account may be updated in several modes.
 	/// </summary>
-	public void UpdateArenaRankingList(List<ArenaRankingInfo> moreList)
+	public void UpdateArenaRankingList(List<A.ArenaRankerInfo> moreList)
 	{
 		if(null == moreList)
 		{
@@ -95,7 +95,7 @@ public class GamePlayerArena
 			{
 				// Find same rank account.
 				var rankingInfo = moreList[i];
-				var itr = oldList.Find(delegate(ArenaRankingInfo x) { return x.AccountNo == rankingInfo.AccountNo; });
+				var itr = oldList.Find(delegate(A.ArenaRankerInfo x) { return x.AccountNo == rankingInfo.AccountNo; });
 				if(null != itr)
 				{
 					// Replace more accurate info.
@@ -172,7 +172,7 @@ public class GamePlayerArena
 	public int LevelUpDown { get; set; }
 	public bool IsReplay { get; set; }
 	public int EarnedMedal { get; set; }
-	public void SetBattleResult(Pt5156 result)
+	public void SetBattleResult(A.ArenaBattleResult result)
 	{
 		this.VsAccountNo = result.TargetAccountNo;
 		this.VsBattleTime = result.BattleTime;
@@ -299,16 +299,16 @@ public class GamePlayerArena
 	}
 	
 	
-	private List<ArenaTEAMINFO> CurrentEnemyTeamList;
+	private List<A.ArenaOpponentInfo> CurrentEnemyTeamList;
 	
-	public void SyncRecommendTeam(List<ArenaTEAMINFO> RecommendTeamList)
+	public void SyncRecommendTeam(List<A.ArenaOpponentInfo> RecommendTeamList)
 	{
 		CurrentEnemyTeamList.Clear();
 		if(null != RecommendTeamList)
 			CurrentEnemyTeamList.AddRange(RecommendTeamList);
 	}
 	
-	public List<ArenaTEAMINFO> GetRecommendTeamList()
+	public List<A.ArenaOpponentInfo> GetRecommendTeamList()
 	{
 		return CurrentEnemyTeamList;
 	}
@@ -687,7 +687,7 @@ public class GamePlayerArena
 	/// Team i of the list becomes team i + 1. A team whose hero order already matches is kept
 	/// untouched, so its cache is not rebuilt.
 	/// </summary>
-	public void SyncArenaTeam(List<List<teamHeroInfo>> teamList)
+	public void SyncArenaTeam(List<List<A.HeroSlotInfo>> teamList)
 	{
 		for(int i = 0; i < teamList.Count; ++i)
 		{

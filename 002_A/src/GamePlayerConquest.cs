@@ -36,7 +36,7 @@ public class GamePlayerConquest {
 	/// Replaces all state. A null list leaves everything empty, and a duplicate Idx makes Add
 	/// throw.
 	/// </summary>
-	public void SyncConquestInfo(List<ConquestRawInfo> list) {
+	public void SyncConquestInfo(List<A.ConquestInfo> list) {
 		Clear();
 		if (list == null) return;
 
@@ -55,7 +55,7 @@ public class GamePlayerConquest {
 	/// Only known entries are updated. An unknown Idx is ignored, and the hero cache is still
 	/// rebuilt.
 	/// </summary>
-	public void UpdateConquestInfoOnSend(ConquestRawInfo rawInfo) {
+	public void UpdateConquestInfoOnSend(A.ConquestInfo rawInfo) {
 		ConquestInfo updateInfo = ConvertRawToInfo(rawInfo);
 		if (updateInfo != null) {
 			if (ConquestDictionary.ContainsKey(rawInfo.Idx)) {
@@ -71,7 +71,7 @@ public class GamePlayerConquest {
 		HeroesInConquest = GetHeroIdxOnConquest();
 	}
 
-	ConquestInfo ConvertRawToInfo(ConquestRawInfo rawInfo) {
+	ConquestInfo ConvertRawToInfo(A.ConquestInfo rawInfo) {
 		if (rawInfo == null) return null;
 		ConquestInfo info = new ConquestInfo();
 		info.ConquestId = rawInfo.ConquestId;

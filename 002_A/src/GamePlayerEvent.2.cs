@@ -228,7 +228,7 @@ public class GamePlayerEvent
 	/// A full resync: every task and type-specific entry except marathon data is dropped and
 	/// rebuilt from this payload. A null payload keeps the current state.
 	/// </summary>
-	public void SyncEventTasks(IDictionary<int, ET.GameEvent> rawTaskDic)
+	public void SyncEventTasks(IDictionary<int, A.EventInfo> rawTaskDic)
 	{
 		if(rawTaskDic == null)
 			return;
@@ -285,7 +285,7 @@ public class GamePlayerEvent
 		}
 	}
 
-	void SaveEventTask(int idEvent, string eventType, ET.GameEvent rawTask)
+	void SaveEventTask(int idEvent, string eventType, A.EventInfo rawTask)
 	{
 		if(EventTaskDictionary.ContainsKey(idEvent))
 		{

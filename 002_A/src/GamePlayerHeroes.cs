@@ -54,7 +54,7 @@ public class GamePlayerHeroes
         return hero;
     }
     
-	public void SyncPlayerHeroExp(HeroInfo info)
+	public void SyncPlayerHeroExp(GameData.HeroData info)
 	{
 		if (info == null) return;
 
@@ -65,7 +65,7 @@ public class GamePlayerHeroes
 		}
 	}
 
-	public void SyncPlayerHeroExp(List<HeroInfo> infoList)
+	public void SyncPlayerHeroExp(List<GameData.HeroData> infoList)
 	{
 		if (infoList == null) return;
 
@@ -242,7 +242,7 @@ public class GamePlayerHeroes
 		foreach (var heroInfo in root.Data.HeroList)
 		{
 			PlayerHero playerHero = new PlayerHero(heroInfo);
-			HeroGradeUpInfo gradeUpInfo;
+			GameData.GradeUpInfo gradeUpInfo;
 			// Grade-up progress is keyed by the hero's Idx and applied before the hero is stored.
 			if (root.Data.HeroGradeUpProgress != null && root.Data.HeroGradeUpProgress.TryGetValue(heroInfo.Idx, out gradeUpInfo))
 			{
@@ -253,7 +253,7 @@ public class GamePlayerHeroes
 	}
 	
 	[System.ObsoleteAttribute("HeroLogic을 새로 만들어야 하는 경우는 로그인/새로 영웅이 생겼을 때로만 제한한다")]
-	public void CreateAndAdd(HeroInfo heroInfo)
+	public void CreateAndAdd(GameData.HeroData heroInfo)
 	{
 		if (heroInfo == null) return;
 
@@ -365,7 +365,7 @@ public class GamePlayerHeroes
         return 0;
     }
 
-    public float GetExpRatio(HeroInfo info)
+    public float GetExpRatio(GameData.HeroData info)
     {
         if (info == null)
             return 0;
@@ -471,7 +471,7 @@ public class GamePlayerHeroes
         return playerHeroTable.Values.Any(hero => !hero.IsRunePiecesSynced);
     }
 
-    public void SyncHeroSkinList(int heroIndex, Dictionary<int, HeroSkinInfo> dict)
+    public void SyncHeroSkinList(int heroIndex, Dictionary<int, GameData.HeroSkin> dict)
     {
         if (playerHeroTable.ContainsKey(heroIndex))
         {
@@ -496,7 +496,7 @@ public class GamePlayerHeroes
         }
     }
 
-    public void AddHeroSkin(int heroIndex, HeroSkinInfo info)
+    public void AddHeroSkin(int heroIndex, GameData.HeroSkin info)
     {
         var hero = FindPlayerHero(heroIndex);
         if (hero != null)
@@ -505,7 +505,7 @@ public class GamePlayerHeroes
         }
     }
 
-    public void UpdateHeroSkin(int heroIndex, HeroSkinInfo info)
+    public void UpdateHeroSkin(int heroIndex, GameData.HeroSkin info)
     {
         var hero = FindPlayerHero(heroIndex);
         if (hero != null)

@@ -20,7 +20,7 @@ public class GamePlayerPVE
 	/// May hold several entries for the same area and star threshold, since sync without clearing
 	/// appends.
 	/// </summary>
-	public List<AreaReward> cAreaRewards = new List<AreaReward>();
+	public List<GameData.AreaStar> cAreaRewards = new List<GameData.AreaStar>();
 	public bool ShowSpecialFirst;
 	public int LoseCount;
 	public GamePlayerPVE()
@@ -111,7 +111,7 @@ public class GamePlayerPVE
 	/// <summary>
 	/// Appends without removing duplicates; pass bClear true for a full replace.
 	/// </summary>
-	public void SyncAreaRewards(IList<AreaReward> areaRewardList, bool bClear)
+	public void SyncAreaRewards(IList<GameData.AreaStar> areaRewardList, bool bClear)
 	{
 		if (bClear)
 		{
@@ -717,7 +717,7 @@ public class GamePlayerPVE
 		}
 		for (int i = 0; i < this.cAreaRewards.Count; i++)
 		{
-			AreaReward areaReward = this.cAreaRewards[i];
+			GameData.AreaStar areaReward = this.cAreaRewards[i];
 			if (areaReward.AreaId == table.AreaId)
 			{
 				if (areaReward.Star == stars)

@@ -367,7 +367,7 @@ public class GamePlayerRaid
         return false;
     }
 
-    public void OnReceiveRaidReward(int raidNo, RaidRewardInfo rewardInfo)
+    public void OnReceiveRaidReward(int raidNo, A.ClearRateRewardInfo rewardInfo)
     {
         if (rewardInfo == null)
             return;

@@ -247,7 +247,7 @@ public class GamePlayerResearchLab
         LastRunePieceChangeTime = new DateTime(0);
     }
 
-	public void Sync(ResearchLabInfo info)
+	public void Sync(A.GrowthLevelInfo info)
 	{
 		// Clear runs first so a null info leaves default level 1 values. It also empties the rune
 		// counts so the Adds below cannot hit duplicate keys.

@@ -10,16 +10,16 @@ public class GamePlayerRuneInventory
     /// <summary>
     /// 룬의 인덱스를 키로 하여, 룬정보를 담아둔 딕셔너리.
     /// </summary>
-    private Dictionary<int, ScenRuneInfo> RuneInfoDic = new Dictionary<int, ScenRuneInfo>();
+    private Dictionary<int, A.RuneSlotInfo> RuneInfoDic = new Dictionary<int, A.RuneSlotInfo>();
 
     /// <summary>
     /// 너무 복잡해서 간소화 하기 위한 수단이거니 하고 봐주십쇼..
     /// 
-    /// 기존 : Dictionary<type, List<ScenRuneInfo>> => Dictionary<index, ScenRuneInfo> 로 변경.
+    /// 기존 : Dictionary<type, List<A.RuneSlotInfo>> => Dictionary<index, A.RuneSlotInfo> 로 변경.
     /// ??	 : 룬 교환 후 정보 변경 요청을 했을 때, 인덱스를 기준으로 정보를 검색하기 위함.
     /// </summary>
     /// <param name="runeList"></param>
-    public void SyncRuneList(Dictionary<string, List<ScenRuneInfo>> runeList)
+    public void SyncRuneList(Dictionary<string, List<A.RuneSlotInfo>> runeList)
     {
         // The previous contents are dropped first, so a null list leaves the inventory empty
         // rather than holding stale runes.
@@ -45,7 +45,7 @@ public class GamePlayerRuneInventory
     /// 외적인 요소에 의해 룬이 추가.(특별한 행동에 의한 추가가 아님)
     /// </summary>
     /// <param name="runeInfoDic"></param>
-    public void AddRune(Dictionary<string, ScenRuneInfo> runeInfoDic)
+    public void AddRune(Dictionary<string, A.RuneSlotInfo> runeInfoDic)
     {
         // Each incoming rune overwrites any stored rune with the same Idx. The string keys of the
         // argument are ignored.
@@ -59,7 +59,7 @@ public class GamePlayerRuneInventory
     /// 인자로 받은 물건이 인덱스를 기준으로 실제 관리하고 있던 물건과 대치됨.
     /// </summary>
     /// <param name="runeInfo"></param>
-    public void ChangeRuneInfo(ScenRuneInfo runeInfo)
+    public void ChangeRuneInfo(A.RuneSlotInfo runeInfo)
     {
         // The stored rune is replaced, not merged, so fields missing from the new object are lost.
         if (RuneInfoDic.ContainsKey(runeInfo.Idx))
@@ -87,9 +87,9 @@ public class GamePlayerRuneInventory
     /// <param name="grade"></param>
     /// <param name="type"></param>
     /// <returns></returns>
-    public List<ScenRuneInfo> GetRuneInfos(int heroId, RuneGrade grade, RuneType type, bool includeEquipped = false)
+    public List<A.RuneSlotInfo> GetRuneInfos(int heroId, RuneGrade grade, RuneType type, bool includeEquipped = false)
     {
-        List<ScenRuneInfo> runeInfos = new List<ScenRuneInfo>();
+        List<A.RuneSlotInfo> runeInfos = new List<A.RuneSlotInfo>();
 
         // Results follow dictionary enumeration order, not index or grade order.
         foreach(var runeInfoPair in RuneInfoDic)

@@ -9,7 +9,7 @@ using System.Linq;
 public class GamePlayerSpecterChase
 {
     #region Stage
-    private Dictionary<int, SpecterChaseStageInfo> ClearedStageInfo = new Dictionary<int, SpecterChaseStageInfo>();
+    private Dictionary<int, A.ClearInfo> ClearedStageInfo = new Dictionary<int, A.ClearInfo>();
     #endregion
 
     #region Stage Team
@@ -91,7 +91,7 @@ public class GamePlayerSpecterChase
     /// </summary>
     /// <param name="clearList">스테이지 클리어 정보</param>
     /// <param name="enemyGroupId">적 그룹 아이디</param>
-    public void SyncClearInfo(List<SpecterChaseClearData> clearList, int enemyGroupId)
+    public void SyncClearInfo(List<A.ClearInfo> clearList, int enemyGroupId)
     {
         if (clearList != null)
         {
@@ -114,7 +114,7 @@ public class GamePlayerSpecterChase
                 }
                 else
                 {
-                    var data = new SpecterChaseStageInfo();
+                    var data = new A.ClearInfo();
                     data.ClearDate = clearInfo.ClearDate;
                     data.IsReward = clearInfo.IsReward;
 
@@ -138,7 +138,7 @@ public class GamePlayerSpecterChase
     /// Certificate 단일 데이터 동기화 : 인증 통신 등 다른 통신 시에도 모두 공유되므로, 주의 해서 사용해야함
     /// </summary>
     /// <param name="clearInfo"></param>
-    public void SyncClearInfo(SpecterChaseStageInfo clearInfo)
+    public void SyncClearInfo(A.ClearInfo clearInfo)
     {
         if (clearInfo != null)
         {
@@ -146,7 +146,7 @@ public class GamePlayerSpecterChase
             // selectedStage must be set to the cleared stage before this call.
             int stageId = GamePlayer.Instance.selectedStage;
 
-            SpecterChaseStageInfo stageInfo;
+            A.ClearInfo stageInfo;
             if (ClearedStageInfo.TryGetValue(stageId, out stageInfo))
             {
                 // For an existing stage the passed object itself is stored, not a copy as in the
@@ -155,7 +155,7 @@ public class GamePlayerSpecterChase
             }
             else
             {
-                SpecterChaseStageInfo result = new SpecterChaseStageInfo();
+                A.ClearInfo result = new A.ClearInfo();
                 result.ClearDate = clearInfo.ClearDate;
                 result.IsReward = clearInfo.IsReward;
                 result.JoinHero = new List<int>();
@@ -416,7 +416,7 @@ public class GamePlayerSpecterChase
 
         var slotIndex = new Dictionary<int, int>();
 
-        SpecterChaseStageInfo stageInfo;
+        A.ClearInfo stageInfo;
         if (ClearedStageInfo.TryGetValue(stageId, out stageInfo) == true)
         {
             var i = 0;

@@ -17,8 +17,8 @@ public class GamePlayerTournament
 	public Dictionary<int, TournamentScheduleMatchExtended> MatchInfo = new Dictionary<int, TournamentScheduleMatchExtended>();
 	public Dictionary<int, int> TournamentPlayerTeamPower = new Dictionary<int, int>();
 
-	public List<TournamentTeamHero> OpponentTeamHeroInfo = new List<TournamentTeamHero>();
-	public List<PlayerHeroData> OpponentAllHeroes = new List<PlayerHeroData>();
+	public List<A.HeroSlotInfo> OpponentTeamHeroInfo = new List<A.HeroSlotInfo>();
+	public List<GameData.HeroData> OpponentAllHeroes = new List<GameData.HeroData>();
 
 	private int betCount;
 	private int myIdx;
@@ -53,7 +53,7 @@ public class GamePlayerTournament
 	{
 		TeamSetting opponentTeamSetting = null;
 		TournamentSchedulePlayerInfoExtended opponentInfo = GetMyOpponentInfo();
-		List<TournamentTeamHero> opponentHeroInfo = GamePlayer.Instance.TournamentComponent.OpponentTeamHeroInfo;
+		List<A.HeroSlotInfo> opponentHeroInfo = GamePlayer.Instance.TournamentComponent.OpponentTeamHeroInfo;
 		if (opponentInfo != null && opponentHeroInfo != null)
 		{
 			List<HeroSetting> heroSettings = new List<HeroSetting>();
@@ -61,7 +61,7 @@ public class GamePlayerTournament
 			foreach (TournamentTeamHero heroInfo in opponentHeroInfo)
 			{
 				HeroSetting heroSetting = null;
-				PlayerHeroData hero = heroInfo.HeroData;
+				GameData.HeroData hero = heroInfo.HeroData;
 				// A banned hero keeps its slot as a null HeroSetting so the remaining heroes keep
 				// their positions.
 				if (!bannedHeroIds.Contains(hero.HeroId))	// 상대 팀 밴당한 캐릭 예외 처리
@@ -253,7 +253,7 @@ public class GamePlayerTournament
 		}
 	}
 
-	public void SyncHeroList(List<PlayerHeroData> heroList)
+	public void SyncHeroList(List<GameData.HeroData> heroList)
 	{
 		// Appends; ResetOpponentAllHeroes must be called before a fresh sync.
 		OpponentAllHeroes.AddRange(heroList);

@@ -5,7 +5,7 @@ using VALMEBEX.GameLogic.Items;
 
 internal static class HeroSettingFactory
 {
-	public static HeroSetting ToHeroSetting(HeroData info, Dictionary<int, RuneStatData> runeDataMap = null)
+	public static HeroSetting ToHeroSetting(HeroData info, Dictionary<int, A.StatValueInfo> runeDataMap = null)
 	{
 		HeroSetting heroSetting = new HeroSetting
 		{
@@ -49,10 +49,10 @@ internal static class HeroSettingFactory
 		// rune index.
 		if (runeDataMap != null)
 		{
-			foreach (KeyValuePair<int, RuneStatData> runeData in runeDataMap)
+			foreach (KeyValuePair<int, A.StatValueInfo> runeData in runeDataMap)
 			{
 				int key = runeData.Key;
-				RuneStatData value = runeData.Value;
+				A.StatValueInfo value = runeData.Value;
 				RuneSetting value2 = new RuneSetting(info.HeroId, key, (VALMEBEX.GameLogic.Items.ItemStatType)value.statType, value.value, RuneGrade.None);
 				// Add throws on a duplicate slot, so RuneTable must not already hold these slots.
 				heroSetting.RuneTable.Add((VALMEBEX.GameLogic.Items.RuneSlot)key, value2);

@@ -60,7 +60,7 @@ public class IrcChatManager : MonoBehaviour, IrcClient.IListConsumer<ChannelInfo
 	/// <summary>
 	/// 채팅 종류별 경로 관리
 	/// </summary>
-	private Dictionary<ChatType, IrcInfo> IrcInfoDict = new Dictionary<ChatType, IrcInfo>();
+	private Dictionary<ChatType, A.ChatServerInfo> IrcInfoDict = new Dictionary<ChatType, A.ChatServerInfo>();
 
 	/// <summary>
 	/// yirc에서 채널별 채팅 종류 확인용
@@ -117,7 +117,7 @@ public class IrcChatManager : MonoBehaviour, IrcClient.IListConsumer<ChannelInfo
 
 	#region SetIRCInfo
 
-	public void SetIRCInfo(ChatType type, IrcInfo ircInfo)
+	public void SetIRCInfo(ChatType type, A.ChatServerInfo ircInfo)
 	{
 		if (IrcInfoDict.ContainsKey(type))
 		{
@@ -153,7 +153,7 @@ public class IrcChatManager : MonoBehaviour, IrcClient.IListConsumer<ChannelInfo
 				IrcClientDict.Remove(type);
 			}
 
-			IrcInfo info = null;
+			A.ChatServerInfo info = null;
 			if (!IrcInfoDict.TryGetValue(type, out info))
 			{
 				return false;
@@ -200,7 +200,7 @@ public class IrcChatManager : MonoBehaviour, IrcClient.IListConsumer<ChannelInfo
 	/// <param name="type">Type.</param>
 	private IrcClient GetIrcClientForInit(ChatType type)
 	{
-		IrcInfo info = null;
+		A.ChatServerInfo info = null;
 		IrcInfoDict.TryGetValue(type, out info);
 
 		var enumerable = IrcInfoDict.Where(x => x.Value.server == info.server && x.Value.port == info.port && x.Key != type);
@@ -221,7 +221,7 @@ public class IrcChatManager : MonoBehaviour, IrcClient.IListConsumer<ChannelInfo
 	/// </summary>
 	/// <returns>The new irc client.</returns>
 	/// <param name="ircInfo">Irc info.</param>
-	private IrcClient CreateNewIrcClient(IrcInfo ircInfo)
+	private IrcClient CreateNewIrcClient(A.ChatServerInfo ircInfo)
 	{
 		if (ircInfo == null)
 		{
@@ -553,7 +553,7 @@ public class IrcChatManager : MonoBehaviour, IrcClient.IListConsumer<ChannelInfo
 			return;
 		}
 
-		IrcInfo info = null;
+		A.ChatServerInfo info = null;
 		if (!IrcInfoDict.TryGetValue(type, out info))
 		{
 			return;
@@ -674,7 +674,7 @@ public class IrcChatManager : MonoBehaviour, IrcClient.IListConsumer<ChannelInfo
 			return;
 		}
 
-		IrcInfo info = null;
+		A.ChatServerInfo info = null;
 		IrcInfoDict.TryGetValue(ChatType.Default, out info);
 
 		irc.SendMessage(SendType.Message, info.channel, message);

@@ -13,9 +13,9 @@ public class LeagueCheckTeamMessage : BaseMessage
 /// </summary>
 public class LeagueScheduleMessage : BaseMessage
 {
-    public ScheduleResponse schedule;
+    public GameData.LeagueSchedule schedule;
 
-    public LeagueScheduleMessage(ScheduleResponse scheduleObj)
+    public LeagueScheduleMessage(GameData.LeagueSchedule scheduleObj)
     {
         this.schedule = scheduleObj;
     }

@@ -6,11 +6,11 @@ partial class LeagueSetSummaryMessage: BaseMessage
 	/// Day, hour and set that receivers compare against their own row to decide whether the summary
 	/// applies to them.
 	/// </summary>
-	public LeagueSetTimeInfo TimeInfo = null;
+	public A.LeagueScheduleInfo TimeInfo = null;
 	public List<CommonObjectInfo> RewardList = null;
 	
 	public LeagueSetSummaryMessage(
-		LeagueSetTimeInfo timeInfo,
+		A.LeagueScheduleInfo timeInfo,
 		ResLeaguePVPSummary_Packet.LeaguePVPSummary summary,
 	    List<CommonObjectInfo> objList)
 	{

@@ -1201,7 +1201,7 @@ public class NPAManager : SingletonAsComponent<NPAManager>,
 	{
 		// Error texts are keyed by code plus 100000000, so error 5 looks up 100000005. A missing
 		// row falls back to a generic message.
-		NetworkErrorMessageCSV msgData = NetworkErrorMessageInfoAccessor.Instance.Get(errorCode + 100000000);
+		NetworkErrorMessageCSV msgData = GameData.NetworkErrorMessageRepository.Instance.Find(errorCode + 100000000);
 
 		if (msgData != null)
 			SceneManager.Instance.ShowToyErrorPopup(title, msgData.Message, errorCode);

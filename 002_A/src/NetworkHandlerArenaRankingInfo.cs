@@ -8,7 +8,7 @@ public class NetworkHandlerArenaRankingInfo : BaseHandler
 {
     public class RootObject : RootObjectBase
     {
-        public ArenaRecommendData Data { get; set; }
+        public A.ArenaOpponentInfo Data { get; set; }
     }
 
     public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)

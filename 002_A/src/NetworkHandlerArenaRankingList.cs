@@ -20,7 +20,7 @@ public class NetworkHandlerArenaRankingList : BaseHandler
         /// ArenaRank is deserialized but not used by this handler.
         /// </summary>
         public int ArenaRank { get; set; }
-        public List<ArenaRankingInfo> ArenaRankingList { get; set; }
+        public List<A.ArenaRankerInfo> ArenaRankingList { get; set; }
     }
 
     public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)

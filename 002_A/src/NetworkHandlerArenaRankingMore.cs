@@ -16,7 +16,7 @@ public class NetworkHandlerArenaRankingMore : BaseHandler
 
     public class Data
     {
-        public List<ArenaRankingInfo> ArenaRankingList { get; set; }
+        public List<A.ArenaRankerInfo> ArenaRankingList { get; set; }
     }
 
     public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)

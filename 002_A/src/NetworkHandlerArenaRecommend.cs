@@ -22,7 +22,7 @@ public class NetworkHandlerArenaRecommend : BaseHandler
         public int BattleCoolTime { get; set; }
         public int Ticket { get; set; }
         public int TicketPerDay { get; set; }
-        public List<ArenaRecommendData> ArenaRecommendList { get; set; }
+        public List<A.ArenaOpponentInfo> ArenaRecommendList { get; set; }
     }
 
     public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)

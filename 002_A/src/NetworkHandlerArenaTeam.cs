@@ -11,10 +11,10 @@ public class NetworkHandlerArenaTeam : BaseHandler {
   /// Derives from ArenaInfo so the whole payload can be stored as MyArenaInfo.
   /// </summary>
   public class Data : ArenaInfo {
-    public List<List<NonHostileHero>> ArenaTeamList { get; set; }
-    public List<RecommendInfo> ArenaRecommendList { get; set; }
+    public List<List<GameData.HeroData>> ArenaTeamList { get; set; }
+    public List<A.ArenaOpponentInfo> ArenaRecommendList { get; set; }
     public ArenaWeeklyRewardCSV WeeklyRewardInfo { get; set; }
-    public DefenseInfo DefenseInfo { get; set; }
+    public A.ArenaRankRewardInfo DefenseInfo { get; set; }
   }
 
   public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes) {

@@ -9,15 +9,15 @@ using UnityEngine;
 /// </summary>
 public class NetworkHandlerAuthGameInfo  {
   public class Data {
-    public List<Item> Inventory { get; set; }
-    public List<NonHostileEquipment> EquipmentInventory { get; set; }
+    public List<GameData.InventoryItem> Inventory { get; set; }
+    public List<GameData.EquipmentData> EquipmentInventory { get; set; }
     /// <summary>
     /// Runes are grouped under string keys, and each key holds a list of runes.
     /// </summary>
-    public Dictionary<string, List<NonHostileRune>> RuneList { get; set; }
+    public Dictionary<string, List<A.RuneSlotInfo>> RuneList { get; set; }
     public List<StageRecord> PVERecord { get; set; }
-    public List<AreaReward> PVEAreaReward { get; set; }
-    public ResearchInfo ResearchInfo { get; set; }
+    public List<GameData.AreaStar> PVEAreaReward { get; set; }
+    public A.GrowthLevelInfo ResearchInfo { get; set; }
     public List<ConquestInfo> ConquestList { get; set; }
   }
 

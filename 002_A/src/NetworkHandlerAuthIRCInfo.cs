@@ -6,7 +6,7 @@ using Newtonsoft.Json;
 /// </summary>
 public class NetworkHandlerAuthIRCInfo : BaseHandler {
   public class Data {
-    public IrcInfo IRCInfo { get; set; }
+    public A.ChatServerInfo IRCInfo { get; set; }
   }
 
   public class RootObject : RootObjectBase {

@@ -41,12 +41,12 @@ public class NetworkHandlerAuthSync {
 
     public int AccountNo { get; set; }
 
-    public List<NonHostileHero> HeroList { get; set; } //히어로
+    public List<GameData.HeroData> HeroList { get; set; } //히어로
     /// <summary>
     /// Upgrade progress keyed by an int.
     /// </summary>
-    public Dictionary<int, UpgradeProgress> HeroGradeUpProgress { get; set; }
-    public List<NonHostileTeam> TeamList { get; set; } //팀
+    public Dictionary<int, GameData.GradeUpInfo> HeroGradeUpProgress { get; set; }
+    public List<TcpJson.FormationInfo> TeamList { get; set; } //팀
     public List<FriendInfo> FriendList { get; set; } // 친구리스트
     public List<FriendInfo> FriendReceiptList { get; set; } // 친구 신청리스트
     public List<StrategyCardUnlock> StrategycardList { get; set; } //보유 전략카드

@@ -67,9 +67,9 @@ public class NetworkHandlerEquipmentElevation : BaseHandler
 	public class Data
 	{
 		public int EquipmentIdx { get; set; }
-		public List<EquipmentInventory> EquipmentInventory { get; set; }
+		public List<GameData.EquipmentData> EquipmentInventory { get; set; }
 		public CostInfo CostInfo { get; set; }
-		public List<EquipmentElevationResult> Inventory { get; set; }
+		public List<GameData.InventoryItem> Inventory { get; set; }
 	}
 
 	public class RootObject : RootObjectBase

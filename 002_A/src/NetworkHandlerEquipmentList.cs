@@ -59,7 +59,7 @@ public class NetworkHandlerEquipmentList : BaseHandler
 	
 	public class Data
 	{
-		public List<EquipmentInventory> EquipmentInventory { get; set; }
+		public List<GameData.EquipmentData> EquipmentInventory { get; set; }
 	}
 
 	public class RootObject : RootObjectBase

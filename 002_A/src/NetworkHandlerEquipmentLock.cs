@@ -60,7 +60,7 @@ public class NetworkHandlerEquipmentLock : BaseHandler
 	
 	public class Data
 	{
-		public List<EquipmentInventory> EquipmentInventory { get; set; }
+		public List<GameData.EquipmentData> EquipmentInventory { get; set; }
 	}
 
 	public class RootObject : RootObjectBase

@@ -53,7 +53,7 @@ public class NetworkHandlerEquipmentSell : BaseHandler
 	{
 		public int GainGold { get; set; }
 		public int GainMagicStonePoint { get; set; }
-		public List<EquipmentInventory> EquipmentInventory { get; set; }
+		public List<GameData.EquipmentData> EquipmentInventory { get; set; }
 	}
 
 	public class RootObject : RootObjectBase

@@ -12,7 +12,7 @@ public class NetworkHandlerFriendTeamInfo : BaseHandler
 
     public class Data
     {
-        public MyLeagueTeamInfo LeagueTeamInfo { get; set; }
+        public A.TeamInfo LeagueTeamInfo { get; set; }
     }
 
     public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)

@@ -12,7 +12,7 @@ public class NetworkHandlerHeroConditionUp : BaseHandler
 
     public class Data
     {
-        public PlayerHeroInfo HeroInfo { get; set; }
+        public GameData.HeroData HeroInfo { get; set; }
     }
 
     public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)

@@ -13,11 +13,11 @@ public class NetworkHandlerHeroExpUp : BaseHandler
 
     public class Data
     {
-        public PlayerHeroInfo HeroInfo { get; set; }
+        public GameData.HeroData HeroInfo { get; set; }
         /// <summary>
         /// Inventory is received but not applied here.
         /// </summary>
-        public List<ItemInventoryInfo> Inventory { get; set; }
+        public List<GameData.InventoryItem> Inventory { get; set; }
     }
 
     public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)

@@ -14,9 +14,9 @@ public class NetworkHandlerHeroGradeUp : BaseHandler
 
     public class Data
     {
-        public PlayerHeroInfo HeroInfo { get; set; }
-        public List<ItemInventoryInfo> Inventory { get; set; }
-        public PlayerHeroGradeUpInfo GradeUpInfo { get; set; }
+        public GameData.HeroData HeroInfo { get; set; }
+        public List<GameData.InventoryItem> Inventory { get; set; }
+        public GameData.GradeUpInfo GradeUpInfo { get; set; }
         public RepairCost CostInfo { get; set; }
     }
 
@@ -43,7 +43,7 @@ public class NetworkHandlerHeroGradeUp : BaseHandler
                     // Sync runs before the null check below, so SyncGradeUp also receives a null
                     // GradeUpInfo.
                     hero.SyncGradeUp(root.Data.GradeUpInfo);
-                    // The condition comes from HeroInfo, which is always read here. A missing
+                    // The condition comes from GameData.HeroData, which is always read here. A missing
                     // HeroInfo throws at the lookup above.
                     hero.SyncCondition(root.Data.HeroInfo);
 

@@ -11,7 +11,7 @@ public class NetworkHandlerHeroList : BaseHandler
         /// PlayerInfo is deserialized directly as Data. Fields the reply leaves null keep their
         /// defaults, because of Ignore.
         /// </summary>
-        public PlayerInfo Data { get; set; }
+        public TcpJson.HeroSync Data { get; set; }
     }
 
     public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)

@@ -12,8 +12,8 @@ public class NetworkHandlerHeroReleaseRune : BaseHandler
 
     public class Data
     {
-        public PlayerHeroInfo HeroInfo { get; set; }
-        public InventoryRuneInfo RuneInfo { get; set; }
+        public GameData.HeroData HeroInfo { get; set; }
+        public A.RuneSlotInfo RuneInfo { get; set; }
         /// <summary>
         /// RuneSlot is received but not used here.
         /// </summary>

@@ -10,7 +10,7 @@ public class NetworkHandlerHeroSetEquipment : BaseHandler
 {
     public class Data
     {
-        public HeroInfo HeroInfo { get; set; }
+        public GameData.HeroData HeroInfo { get; set; }
     }
 
     public class RootObject : RootObjectBase

@@ -9,8 +9,8 @@ public class NetworkHandlerHeroSetRune : BaseHandler
 {
     public class Data
     {
-        public HeroInfo HeroInfo { get; set; }
-        public RuneInfo RuneInfo { get; set; }
+        public GameData.HeroData HeroInfo { get; set; }
+        public A.RuneSlotInfo RuneInfo { get; set; }
         public int RuneSlot { get; set; }
     }
 

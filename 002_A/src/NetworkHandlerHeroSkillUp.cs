@@ -9,8 +9,8 @@ public class NetworkHandlerHeroSkillUp : BaseHandler
 {
     public class Data
     {
-        public HeroInfo HeroInfo { get; set; }
-        public List<InventoryItem> Inventory { get; set; }
+        public GameData.HeroData HeroInfo { get; set; }
+        public List<GameData.InventoryItem> Inventory { get; set; }
     }
 
     public class RootObject : RootObjectBase

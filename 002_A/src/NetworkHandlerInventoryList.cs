@@ -9,7 +9,7 @@ public class NetworkHandlerInventoryList : BaseHandler
 {
     public class Data
     {
-        public List<InventoryItem> Inventory { get; set; }
+        public List<GameData.InventoryItem> Inventory { get; set; }
     }
 
     public class RootObject : RootObjectBase

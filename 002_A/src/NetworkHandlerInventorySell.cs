@@ -10,7 +10,7 @@ public class NetworkHandlerInventorySell : BaseHandler
     public class Data
     {
         public CurrencyInfo GainCurrency { get; set; }
-        public List<InventoryItem> Inventory { get; set; }
+        public List<GameData.InventoryItem> Inventory { get; set; }
     }
 
     public class RootObject : RootObjectBase

@@ -56,8 +56,8 @@ public class NetworkHandlerLeague : BaseHandler
 		public List<LeagueTeam> LeagueTeam { get; set; }
 		public StandingHistory StandingHistory { get; set; }
         public List<StandingTeam> LastStanding { get; set; }
-        public Schedule Schedule { get; set; }
-        public List<DayReward> LeagueReward { get; set; }
+        public GameData.LeagueSchedule Schedule { get; set; }
+        public List<A.LeagueRewardInfo> LeagueReward { get; set; }
         public LeagueMatchTeam NextMatchTeam { get; set; }
         public int TournamentNo { get; set; }
         public bool TournamentReward { get; set; }
@@ -65,7 +65,7 @@ public class NetworkHandlerLeague : BaseHandler
         public int PlayerIdx { get; set; }
         public LeagueRaidInfo RaidInfo { get; set; }
         public float SeasonMaxPower { get; set; }
-        public VALMEBEX.GameLogic.Data.IRCInfo LeagueIRCInfo { get; set; }
+        public A.ChatServerInfo LeagueIRCInfo { get; set; }
         public int LeagueStartTime { get; set; }
 }
 

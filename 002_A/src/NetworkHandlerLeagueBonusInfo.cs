@@ -9,7 +9,7 @@ public class NetworkHandlerLeagueBonusInfo : BaseHandler
 {
     public class Data
     {
-        public Dictionary<int, Dictionary<int, Dictionary<int, BonusCard>>> LeagueRewardBonus { get; set; }
+        public Dictionary<int, Dictionary<int, Dictionary<int, A.LeagueRewardBonusInfo>>> LeagueRewardBonus { get; set; }
     }
 
     public class RootObject : RootObjectBase

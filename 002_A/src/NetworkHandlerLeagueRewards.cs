@@ -11,7 +11,7 @@ public class NetworkHandlerLeagueRewards : BaseHandler
     public class Data
     {
         public List<CommonObjectInfo> NewObjectList { get; set; }
-        public List<DayReward> LeagueReward { get; set; }
+        public List<A.LeagueRewardInfo> LeagueReward { get; set; }
     }
 
     public class RootObject : RootObjectBase

@@ -8,7 +8,7 @@ public class NetworkHandlerLeagueSchedule : BaseHandler
 {
     public class Data
     {
-        public Schedule Schedule { get; set; }
+        public GameData.LeagueSchedule Schedule { get; set; }
     }
 
     public class RootObject : RootObjectBase

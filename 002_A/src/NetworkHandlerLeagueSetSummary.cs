@@ -13,9 +13,9 @@ public class NetworkHandlerLeagueSetSummary : BaseHandler
 	{
 		public List<CommonObjectInfo> NewObjectList { get; set; }
 
-		public LeagueRewardBonus LeagueRewardBonus { get; set; }
+		public A.LeagueRewardBonusInfo LeagueRewardBonus { get; set; }
 
-		public LeagueSetMatchInfo MatchInfo { get; set; }
+		public A.LeagueScheduleInfo MatchInfo { get; set; }
 	}
 
 	public class RootObject : RootObjectBase

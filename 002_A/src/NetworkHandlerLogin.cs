@@ -18,7 +18,7 @@ public class NetworkHandlerLogin
 
 		public List<DailyAttendance> DailyAttendance { get; set; }
 
-		public LeagueSeasonInfo LastSeason { get; set; }
+		public A.LeagueSeasonInfo LastSeason { get; set; }
 
 		public List<Mail> PostBoxLoginOpen { get; set; }
 
@@ -27,7 +27,7 @@ public class NetworkHandlerLogin
 		/// </summary>
 		public Newtonsoft.Json.Linq.JObject DenyFeatureList { get; set; }
 
-		public IRCInfo IRCInfo { get; set; }
+		public A.ChatServerInfo IRCInfo { get; set; }
 
 		public AttendEvent SpecialAttend { get; set; }
 	}

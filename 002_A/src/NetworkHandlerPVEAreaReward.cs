@@ -10,7 +10,7 @@ public class NetworkHandlerPVEAreaReward : BaseHandler
 {
 	public class Data
 	{
-		public List<AreaRewardRecord> PVEAreaReward { get; set; }
+		public List<GameData.AreaStar> PVEAreaReward { get; set; }
 
 		public List<CommonObjectInfo> NewObjectList { get; set; }
 	}
@@ -59,7 +59,7 @@ public class NetworkHandlerPVEAreaReward : BaseHandler
 	/// <summary>
 	/// Appends records to cAreaRewards without checking for duplicates; a null list is skipped.
 	/// </summary>
-	private void SynAreaReward(List<AreaRewardRecord> rewards)
+	private void SynAreaReward(List<GameData.AreaStar> rewards)
 	{
 		if (rewards == null)
 		{

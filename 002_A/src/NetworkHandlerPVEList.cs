@@ -11,7 +11,7 @@ public class NetworkHandlerPVEList : BaseHandler
 	{
 		public List<StageRecord> PVERecord { get; set; }
 
-		public List<AreaRewardRecord> PVEAreaReward { get; set; }
+		public List<GameData.AreaStar> PVEAreaReward { get; set; }
 	}
 
 	public class RootObject : RootObjectBase

@@ -15,7 +15,7 @@ public class NetworkHandlerPVEStageClear : BaseHandler
     /// </summary>
     public class Data : StageRecord
     {
-        public List<HeroXpInfo> RewardHeroXP { get; set; }
+        public List<GameData.HeroData> RewardHeroXP { get; set; }
         public List<CommonObjectInfo> NewObjectList { get; set; }
     }
 
@@ -84,7 +84,7 @@ public class NetworkHandlerPVEStageClear : BaseHandler
     /// <summary>
     /// Heroes not found on the player are skipped, and a null list does nothing.
     /// </summary>
-    public void UpdateHeroList(List<HeroXpInfo> heroInfoList)
+    public void UpdateHeroList(List<GameData.HeroData> heroInfoList)
     {
         if (null == heroInfoList)
             return;

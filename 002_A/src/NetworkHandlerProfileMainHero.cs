@@ -10,7 +10,7 @@ public class NetworkHandlerProfileMainHero : BaseHandler
     {
         public int MainHeroIdx { get; set; }
         public int MainHeroSkinIdx { get; set; }
-        public HeroXpInfo HeroInfo { get; set; }
+        public GameData.HeroData HeroInfo { get; set; }
     }
 
     public class RootObject : RootObjectBase

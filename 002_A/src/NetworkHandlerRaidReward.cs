@@ -12,7 +12,7 @@ public class NetworkHandlerRaidReward : BaseHandler
     {
         public int RaidNo { get; set; }
         public List<CommonObjectInfo> NewObjectList { get; set; }
-        public RaidRewardInfo RewardInfo { get; set; }
+        public A.ClearRateRewardInfo RewardInfo { get; set; }
     }
 
     public class RootObject : RootObjectBase

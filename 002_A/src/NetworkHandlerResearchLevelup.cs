@@ -6,7 +6,7 @@ public class NetworkHandlerResearchLevelup : BaseHandler
 {
 	public class Data
 	{
-		public ResearchInfo ResearchInfo { get; set; }
+		public A.GrowthLevelInfo ResearchInfo { get; set; }
 	}
 
 	public class RootObject : RootObjectBase

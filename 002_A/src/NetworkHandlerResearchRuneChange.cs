@@ -16,7 +16,7 @@ public class NetworkHandlerResearchRuneChange : BaseHandler
 
 	public class Data
 	{
-		public ResearchInfo ResearchInfo { get; set; }
+		public A.GrowthLevelInfo ResearchInfo { get; set; }
 		public RunePieceInfo SourceHeroRunePiece { get; set; }
 		public RunePieceInfo TargetHeroRunePiece { get; set; }
 	}

@@ -10,9 +10,9 @@ public class NetworkHandlerRuneAssemble : BaseHandler
 		/// Keyed by string; each entry is both added to the inventory and used to update the hero's
 		/// slot.
 		/// </summary>
-		public Dictionary<string, RuneInfo> RuneInfo { get; set; }
+		public Dictionary<string, A.RuneSlotInfo> RuneInfo { get; set; }
 		public int RuneSlot { get; set; } //장착시킬 룬 슬롯 ID
-		public HeroInfo HeroInfo { get; set; } //장착할 히어로 정보
+		public GameData.HeroData HeroInfo { get; set; } //장착할 히어로 정보
 	}
 
 	public class RootObject : RootObjectBase
@@ -48,7 +48,7 @@ public class NetworkHandlerRuneAssemble : BaseHandler
 				// step is skipped.
 				PlayerHero hero = gamePlayer.HeroesComponent.FindPlayerHero(resRootObj.Data.HeroInfo.Idx);
 
-				foreach (KeyValuePair<string, RuneInfo> kv in resRootObj.Data.RuneInfo)
+				foreach (KeyValuePair<string, A.RuneSlotInfo> kv in resRootObj.Data.RuneInfo)
 				{
 					gamePlayer.RuneInventoryComponent.ChangeRuneInfo(kv.Value);
 

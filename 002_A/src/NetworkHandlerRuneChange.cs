@@ -12,7 +12,7 @@ public class NetworkHandlerRuneChange : BaseHandler
 	public class Data
 	{
 		public ChangeResult ChangeResult { get; set; }
-		public RuneInfo RuneInfo { get; set; } //변경할 룬 정보
+		public A.RuneSlotInfo RuneInfo { get; set; } //변경할 룬 정보
 	}
 
 	public class RootObject : RootObjectBase

@@ -8,7 +8,7 @@ public class NetworkHandlerRuneList : BaseHandler
 {
 	public class Data
 	{
-		public Dictionary<string, List<RuneInfo>> RuneList { get; set; } //룬 타입별 
+		public Dictionary<string, List<A.RuneSlotInfo>> RuneList { get; set; } //룬 타입별 
 	}
 
 	public class RootObject : RootObjectBase

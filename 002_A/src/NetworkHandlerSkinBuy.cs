@@ -16,7 +16,7 @@ public class NetworkHandlerSkinBuy : BaseHandler
     public class Data
     {
         public int HeroIdx { get; set; }
-        public SkinData SkinInfo { get; set; }
+        public GameData.HeroSkin SkinInfo { get; set; }
     }
    
     public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)

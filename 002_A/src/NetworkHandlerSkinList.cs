@@ -16,7 +16,7 @@ public class NetworkHandlerSkinList : BaseHandler
     public class Data
     {
         public int HeroIndex { get; set; }
-        public Dictionary<int, SkinData> SkinList { get; set; }
+        public Dictionary<int, GameData.HeroSkin> SkinList { get; set; }
     }
 
     public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)

@@ -16,7 +16,7 @@ public class NetworkHandlerSkinListAll : BaseHandler
     public class Data
     {
         // key : heroIdx
-        public Dictionary<int, Dictionary<int, SkinData>> SkinList { get; set; }
+        public Dictionary<int, Dictionary<int, GameData.HeroSkin>> SkinList { get; set; }
     }
    
     public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
@@ -61,7 +61,7 @@ public class NetworkHandlerSkinListAll : BaseHandler
     /// <summary>
     /// Syncs every hero entry in turn; a null dictionary throws and lands in the caller's catch.
     /// </summary>
-    void SyncSkinDict(Dictionary<int, Dictionary<int, SkinData>> dict)
+    void SyncSkinDict(Dictionary<int, Dictionary<int, GameData.HeroSkin>> dict)
     {
         foreach(var data in dict)
         {

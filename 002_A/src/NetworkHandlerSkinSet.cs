@@ -15,7 +15,7 @@ public class NetworkHandlerSkinSet : BaseHandler
 
     public class Data
     {
-        public HeroInfo HeroInfo { get; set; }
+        public GameData.HeroData HeroInfo { get; set; }
     }
    
     public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)

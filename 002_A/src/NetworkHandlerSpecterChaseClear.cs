@@ -14,7 +14,7 @@ public class NetworkHandlerSpecterChaseClear : BaseHandler
     }
     public class Data
     {
-        public StageProgressInfo ClearInfo { get; set; }
+        public A.StageClearInfo ClearInfo { get; set; }
     }
 
     public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)

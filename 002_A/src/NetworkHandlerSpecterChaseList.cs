@@ -16,7 +16,7 @@ public class NetworkHandlerSpecterChaseList : BaseHandler
     }
     public class Data
     {
-        public List<StageProgressInfo> ClearList { get; set; }
+        public List<A.StageClearInfo> ClearList { get; set; }
         // 첫 도착? 1이면 첫 도착, 0이면 재입장
         public int SpecterInit { get; set; }
         // 현재 단계 서버가 알고 있음.

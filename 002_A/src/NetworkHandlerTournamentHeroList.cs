@@ -50,7 +50,7 @@ public class NetworkHandlerTournamentHeroList : BaseHandler
 
 	public class Data
 	{
-		public List<HeroInfo> HeroList
+		public List<GameData.HeroData> HeroList
 		{
 			get;
 			set;

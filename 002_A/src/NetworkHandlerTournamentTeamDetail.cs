@@ -56,7 +56,7 @@ public class NetworkHandlerTournamentTeamDetail : BaseHandler
 			set;
 		}
 
-		public List<HeroInfoPacket> HeroList
+		public List<A.HeroSlotInfo> HeroList
 		{
 			get;
 			set;

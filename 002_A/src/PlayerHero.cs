@@ -32,9 +32,9 @@ public partial class PlayerHero
     /// Builds the hero from server data. The caches are sized to the five item slots and three
     /// skill slots that their getters fill by position.
     /// </summary>
-    public PlayerHero(Protocol.HeroInfo heroInfo)
+    public PlayerHero(GameData.HeroData heroInfo)
     {
-        SkinDict = new Dictionary<int, Protocol.SkinInfo>();
+        SkinDict = new Dictionary<int, GameData.HeroSkin>();
 
         heroLogic = Protocol.HeroAdapter.ToBattleHero(HeroSettingFactory.ToHeroSetting(heroInfo));
 
@@ -62,7 +62,7 @@ public partial class PlayerHero
         // default skin.
         if (heroInfo.SkinIdx != 0)
         {
-            SkinDict.Add(heroInfo.SkinIdx, new Protocol.SkinInfo(heroInfo.SkinIdx, heroInfo.SkinId, heroInfo.SkinOptionEnchant1, heroInfo.SkinOptionEnchant2, heroInfo.SkinOptionEnchant3));
+            SkinDict.Add(heroInfo.SkinIdx, new GameData.HeroSkin(heroInfo.SkinIdx, heroInfo.SkinId, heroInfo.SkinOptionEnchant1, heroInfo.SkinOptionEnchant2, heroInfo.SkinOptionEnchant3));
         }
 
         IsDirty = false;
@@ -213,7 +213,7 @@ public partial class PlayerHero
     /// Copies the server's condition state and schedules the next local recalculation for the next
     /// matching time strictly after the current server time.
     /// </summary>
-    public void SyncCondition(Protocol.HeroInfo heroInfo)
+    public void SyncCondition(GameData.HeroData heroInfo)
     {
         ConditionBuff = heroInfo.ConditionBuff;
         ConditionBuffEndTime = heroInfo.ConditionBuffEndTime;
@@ -427,7 +427,7 @@ public partial class PlayerHero
     /// Null info means the server has no grade-up in progress, which is taken to mean it finished,
     /// so the grade is applied here. Otherwise the state is set from the remaining time.
     /// </summary>
-    public void SyncGradeUp(Protocol.GradeUpInfo gradeUpInfo)
+    public void SyncGradeUp(GameData.GradeUpInfo gradeUpInfo)
     {
         if (gradeUpInfo == null)
         {
@@ -654,7 +654,7 @@ public partial class PlayerHero
     /// </summary>
     public void EquipRune(int runeSlot, int runeIndex)
     {
-        Protocol.RuneInfo runeInfo = GamePlayer.Instance.RuneInventoryComponent.GetRuneInfo(runeIndex);
+        A.RuneSlotInfo runeInfo = GamePlayer.Instance.RuneInventoryComponent.GetRuneInfo(runeIndex);
 
         if (runeInfo == null)
         {
@@ -800,7 +800,7 @@ public partial class PlayerHero
 
     #region Skin
 
-    private Dictionary<int, Protocol.SkinInfo> SkinDict;
+    private Dictionary<int, GameData.HeroSkin> SkinDict;
 
     public bool IsSkinSynced { get; set; }
 
@@ -893,7 +893,7 @@ public partial class PlayerHero
     /// </summary>
     public void AddSkin(int idx, int skinId, int enchantCount1 = 0, int enchantCount2 = 0, int enchantCount3 = 0)
     {
-        var info = new Protocol.SkinInfo(idx, skinId, enchantCount1, enchantCount2, enchantCount3);
+        var info = new GameData.HeroSkin(idx, skinId, enchantCount1, enchantCount2, enchantCount3);
 
         if (SkinDict.ContainsKey(idx))
         {
@@ -907,7 +907,7 @@ public partial class PlayerHero
     /// A null list clears owned skins. A non-null list only adds or updates and never removes skins
     /// that are not listed.
     /// </summary>
-    public void SyncSkinList(Dictionary<int, Protocol.SkinInfo> dict)
+    public void SyncSkinList(Dictionary<int, GameData.HeroSkin> dict)
     {
 
         if (dict != null)
@@ -925,7 +925,7 @@ public partial class PlayerHero
         IsSkinSynced = true;
     }
 
-    public void AddSkin(Protocol.SkinInfo info)
+    public void AddSkin(GameData.HeroSkin info)
     {
         if (SkinDict.ContainsKey(info.SkinIdx))
         {
@@ -939,7 +939,7 @@ public partial class PlayerHero
     /// Reapplies the equipped skin only when its stored info actually changed, so an identical sync
     /// raises no event.
     /// </summary>
-    public void UpdateSkin(Protocol.SkinInfo info)
+    public void UpdateSkin(GameData.HeroSkin info)
     {
         var bChangeEquipSkin = false;
 

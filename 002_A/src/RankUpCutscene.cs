@@ -37,7 +37,7 @@ public class RankUpCutscene : CutsceneBase
     /// A null rankUpInfo only hides the cutscene; otherwise it is activated before the coroutine
     /// starts, because StartCoroutine needs an active object.
     /// </summary>
-    public void ShowRankUpCutscene(AccountRankUpInfo rankUpInfo)
+    public void ShowRankUpCutscene(TcpJson.RankUpResult rankUpInfo)
     {
         if (rankUpInfo == null)
         {

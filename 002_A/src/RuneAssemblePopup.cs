@@ -178,7 +178,7 @@ public class RuneAssemblePopup : PanelBase
             // a slot that already holds a rune of the same type.
             if (selectedHero.RuneCount((RuneType)cotcsv.Option1) >= 3)
             {
-                RuneInfo runeinfo = selectedHero.GetEquippedRuneInfo(selectedSlotIndex);
+                A.RuneSlotInfo runeinfo = selectedHero.GetEquippedRuneInfo(selectedSlotIndex);
 
                 if (runeinfo == null || runeinfo.RuneType != cotcsv.Option1)
                 {

@@ -26,7 +26,7 @@ public class RuneAssembleResultPopup : PanelBase
             }
 
             PlayerHero selectedHero = GamePlayer.Instance.HeroesComponent.FindPlayerHero(heroIndex);
-            RuneInfo equippedRuneItem = null;
+            A.RuneSlotInfo equippedRuneItem = null;
             int slotIndex = 0;
             int runeId = 0;
             if(selectedHero.TryGetRuneIndex(runeSlot, out slotIndex)) {

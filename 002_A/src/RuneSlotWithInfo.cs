@@ -21,7 +21,7 @@ public class RuneSlotWithInfo : RuneSlot
 	/// </summary>
 	public override void InitOwned( PlayerHero playerHero, int slotIndex )
 	{
-		InventoryRuneInfo inventoryRuneInfo = null;
+		A.RuneSlotInfo inventoryRuneInfo = null;
 		int runeIndex = 0;
 		int runeId = 0;
 		if( playerHero.TryGetRuneIndex( slotIndex, out runeIndex ) )

@@ -12,12 +12,12 @@ internal class ArenaRefreshInfoMessage : BaseMessage
 
 internal class ArenaShowRankDetailMessage : BaseMessage
 {
-    public ArenaShowRankDetailMessage(ArenaInfoValue rank)
+    public ArenaShowRankDetailMessage(A.ArenaOpponentInfo rank)
     {
         Ranking = rank;
     }
 
-    public ArenaInfoValue Ranking { get; private set; }
+    public A.ArenaOpponentInfo Ranking { get; private set; }
 }
 
 internal class ArenaShowMyRankDetailMessage : BaseMessage
@@ -30,12 +30,12 @@ public class ShowArenaTeamManageMessage : BaseMessage
 
 public class ShowDefenseInfoMessage : BaseMessage
 {
-    public ShowDefenseInfoMessage(ArenaRecordInfoValue info)
+    public ShowDefenseInfoMessage(A.ArenaRankRewardInfo info)
     {
         DefenseInfo = info;
     }
 
-    public ArenaRecordInfoValue DefenseInfo { get; set; }
+    public A.ArenaRankRewardInfo DefenseInfo { get; set; }
 }
 
 /// <summary>

@@ -44,7 +44,7 @@ public abstract class SceneBattle : SceneBase
     public virtual BattleActorComponent ActorComponent { get { return actorComponent; } }
     public virtual BattleCameraComponent CameraComponent { get { return cameraComponent; } }
 
-    public RankUpInfo ReservedRankUpInfo { get; set; }
+    public TcpJson.RankUpResult ReservedRankUpInfo { get; set; }
 
     public int CardUsedCount { get; protected set; }
     public int TargetingUsedCount { get; protected set; }

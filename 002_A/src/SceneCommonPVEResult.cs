@@ -38,7 +38,7 @@ public class SceneCommonPVEResult : SceneBattleResultBase
 
     public int waveCount { get; private set; }
     public int completeQuestId { get; private set; }
-    public RankUpInformation rankUpInfo { get; private set; }
+    public TcpJson.RankUpResult rankUpInfo { get; private set; }
     PVEStageTable stageTable;
 
     [SerializeField]
@@ -100,7 +100,7 @@ public class SceneCommonPVEResult : SceneBattleResultBase
 
 
 
-    public void Init(BattleSummary summary, IEnumerable<CommonObjectInfo> rewards, int stageId, int waveCount, int completeQuestId, RankUpInformation rankUpInfo)
+    public void Init(BattleSummary summary, IEnumerable<CommonObjectInfo> rewards, int stageId, int waveCount, int completeQuestId, TcpJson.RankUpResult rankUpInfo)
     {
         if (summary == null)
             throw new ArgumentNullException("summary");

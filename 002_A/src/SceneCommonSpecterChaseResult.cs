@@ -20,7 +20,7 @@ public class SceneCommonSpecterChaseResult : SceneBattleResultBase
     }
 
     public void Init(EventBattleSummary summary, IEnumerable<CommonObjectInfo> rewards,
-        int stageId, SpecterChaseTopRankParam rankUpInfo)
+        int stageId, TcpJson.RankUpResult rankUpInfo)
     {
         if (summary == null)
             throw new System.ArgumentNullException("summary");

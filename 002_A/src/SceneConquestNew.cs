@@ -2,22 +2,22 @@ using UnityEngine;
 
 class ConquestResultMessage : BaseMessage
 {
-	public ConquestResultMessage( ConquestResultData data )
+	public ConquestResultMessage( A.ConquestRewardResult data )
 	{
 		Result = data;
 	}
 
-	public ConquestResultData Result { get; private set; }
+	public A.ConquestRewardResult Result { get; private set; }
 }
 
 class ConquestResultAllMessage : BaseMessage
 {
-	public ConquestResultAllMessage( System.Collections.Generic.List<ConquestResultData> list )
+	public ConquestResultAllMessage( System.Collections.Generic.List<A.ConquestRewardResult> list )
 	{
 		ResultList = list;
 	}
 
-	public System.Collections.Generic.List<ConquestResultData> ResultList { get; set; }
+	public System.Collections.Generic.List<A.ConquestRewardResult> ResultList { get; set; }
 }
 
 public class SceneConquestNew : SceneBase

@@ -82,7 +82,7 @@ void SetMatchOrderNunber( int gameOrder )
 	MatchSetNumberLabel.text = string.Format(GameData.UITextRepository.Instance.GetText(10563),gameOrder);
 }
 
-public void SetResult(LeagueSetRewardBonusInfo bonus)
+public void SetResult(A.LeagueRewardBonusInfo bonus)
 {
 	SetBonusGrid(bonus);
 	SetTotalGold(bonus);
@@ -93,7 +93,7 @@ public void SetResult(LeagueSetRewardBonusInfo bonus)
 /// The grid is hidden when there is no bonus, but Reposition and the gold icons still run so stale
 /// icons are switched off.
 /// </summary>
-void SetBonusGrid(LeagueSetRewardBonusInfo bonus)
+void SetBonusGrid(A.LeagueRewardBonusInfo bonus)
 {
 	if( ResultBonusGrid == null ) return;
 	ResultBonusGrid.gameObject.SetActive(bonus != null);
@@ -133,7 +133,7 @@ void SetBonusGrid(LeagueSetRewardBonusInfo bonus)
 	SetAdditionalGoldIconList( bonus != null ? bonus.GoldRateInfo : null );
 }
 
-void SetTotalGold(LeagueSetRewardBonusInfo bonus)
+void SetTotalGold(A.LeagueRewardBonusInfo bonus)
 {
 	if( TotalGold == null ) return;
 	TotalGold.gameObject.SetActive( bonus != null );	
@@ -142,7 +142,7 @@ void SetTotalGold(LeagueSetRewardBonusInfo bonus)
 	TotalGold.text = GamePlayer.Instance.LeagueComponent.GetRewardGold(Day,Hour,Set).ToString("N0");
 }
 
-void SetButton(LeagueSetRewardBonusInfo bonus)
+void SetButton(A.LeagueRewardBonusInfo bonus)
 {
 	SceneLeagueScheduleSetUnitUI.SetupButton(Button,ButtonText,Day,Hour,Set,SetInfo,false);	
 }

@@ -18,7 +18,7 @@ public class SetRewardRecord
 	}
 
 	//멤버십 추가 골드
-	public LeagueBonusInfo BonusInfo
+	public A.LeagueRewardBonusInfo BonusInfo
 	{
 		get;
 		set;

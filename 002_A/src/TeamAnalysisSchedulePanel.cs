@@ -63,7 +63,7 @@ public class TeamAnalysisSchedulePanel : SceneLeagueScheduleUI
         base.SelectedDay = day;
     }
 
-    public void SyncSchedule(ScheduleResponse scheduleObj)
+    public void SyncSchedule(GameData.LeagueSchedule scheduleObj)
     {
         if (scheduleObj != null)
         {

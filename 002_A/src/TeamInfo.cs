@@ -11,7 +11,7 @@ public class TeamInfo
 		set;
 	}
 
-	public List<HeroInfoPacket> HERO_LIST
+	public List<A.HeroSlotInfo> HERO_LIST
 	{
 		get;
 		set;

@@ -168,7 +168,7 @@ namespace A
 		private int idx;
 		private string success;
 		private List<CommonObjectInfo> reward;
-		private List<gp> rewardHeroXp;
+		private List<GameData.HeroData> rewardHeroXp;
 
 		public ConquestRewardResult()
 		{
@@ -201,7 +201,7 @@ namespace A
 			}
 		}
 
-		public List<gp> RewardHeroXP {
+		public List<GameData.HeroData> RewardHeroXP {
 			get {
 				return rewardHeroXp;
 			}

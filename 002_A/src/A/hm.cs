@@ -137,11 +137,11 @@ namespace A
 	{
 		#region Property
 		private int slot;
-		private gp heroData;
+		private GameData.HeroData heroData;
 		/// <summary>
 		/// Rune data keyed by int; null until assigned.
 		/// </summary>
-		private Dictionary<int, hz> runeData;
+		private Dictionary<int, A.RuneSlotInfo> runeData;
 
 		public HeroSlotInfo()
 		{
@@ -156,7 +156,7 @@ namespace A
 			}
 		}
 
-		public gp HeroData {
+		public GameData.HeroData HeroData {
 			get {
 				return heroData;
 			}
@@ -165,7 +165,7 @@ namespace A
 			}
 		}
 
-		public Dictionary<int, hz> RuneData {
+		public Dictionary<int, A.RuneSlotInfo> RuneData {
 			get {
 				return runeData;
 			}

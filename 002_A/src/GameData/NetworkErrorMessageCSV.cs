@@ -53,6 +53,15 @@ public class NetworkErrorMessageRepository : LocaleCSVRepository<int, NetworkErr
 
 	#endregion Singleton.Class
 
+	/// <summary>
+	/// The message for the error code of a reply to protocol; the table keys its messages by the
+	/// error code alone.
+	/// </summary>
+	public NetworkErrorMessageCSV Find(Protocol protocol, int errorCode)
+	{
+		return Find(errorCode);
+	}
+
 	#region Overriding
 
 	public override string LocaleQuery(LocaleCSVData sourceCSV)

@@ -5,13 +5,13 @@ namespace TcpJson {
     /// </summary>
     public class HeroSync
     {
-        private System.Collections.Generic.List<HeroInfo2> heroList;
+        private System.Collections.Generic.List<GameData.HeroData> heroList;
         /// <summary>
         /// Keyed by int. The property names give no other meaning to the key.
         /// </summary>
-        private System.Collections.Generic.Dictionary<int, GradeUpProgress> heroGradeUpProgress;
+        private System.Collections.Generic.Dictionary<int, GameData.GradeUpInfo> heroGradeUpProgress;
         public HeroSync() { }
-        public System.Collections.Generic.List<HeroInfo2> HeroList
+        public System.Collections.Generic.List<GameData.HeroData> HeroList
         {
             get
             {
@@ -22,7 +22,7 @@ namespace TcpJson {
                 heroList = value;
             }
         }
-        public System.Collections.Generic.Dictionary<int, GradeUpProgress> HeroGradeUpProgress
+        public System.Collections.Generic.Dictionary<int, GameData.GradeUpInfo> HeroGradeUpProgress
         {
             get
             {
@@ -105,7 +105,7 @@ namespace TcpJson {
         /// A dictionary, so each int key holds only one EventTaskInfo. A repeated key overwrites
         /// the earlier one or throws, depending on how it is filled.
         /// </summary>
-        private System.Collections.Generic.Dictionary<int, EventTaskInfo> eventTask;
+        private System.Collections.Generic.Dictionary<int, A.EventInfo> eventTask;
         private HeroSync sync;
         /// <summary>
         /// Can be null. Each consumer decides whether that means no rank change.
@@ -171,7 +171,7 @@ namespace TcpJson {
                 postBoxLastIdx = value;
             }
         }
-        public System.Collections.Generic.Dictionary<int, EventTaskInfo> EventTask
+        public System.Collections.Generic.Dictionary<int, A.EventInfo> EventTask
         {
             get
             {
