@@ -18,7 +18,7 @@ public class NetworkHandlerLogin
 
 		public List<DailyAttendance> DailyAttendance { get; set; }
 
-		public LeagueSeasonInfo LastSeason { get; set; }
+		public A.LeagueSeasonInfo LastSeason { get; set; }
 
 		public List<Mail> PostBoxLoginOpen { get; set; }
 
