@@ -78,7 +78,7 @@ public class GameServerTests : IDisposable
 		Assert.Equal(1001, (int)auth["Data"]["AccountNo"]);
 		Assert.False((bool)auth["Data"]["isSignUp"]);
 
-		JObject signup = Decode(Post("g.php", 10006, "auth", "signup", "{\"nickname\":\"Nova\",\"teamId\":2}"), key);
+		JObject signup = Decode(Post("g.php", 10006, "auth", "signup", "{\"nickname\":\"Nova\",\"team\":2}"), key);
 		Assert.Equal("Nova", (string)signup["Data"]["Nickname"]);
 
 		JObject login = Decode(Post("g.php", 10001, "auth", "gamelogin", "{}"), key);
@@ -90,7 +90,7 @@ public class GameServerTests : IDisposable
 		Assert.Equal(5, ((JArray)sync["Data"]["HeroList"]).Count);
 		Assert.Equal(1006, (int)sync["Data"]["HeroList"][0]["HeroId"]);
 
-		JObject again = Decode(Post("g.php", 10006, "auth", "signup", "{\"nickname\":\"Other\",\"teamId\":1}"), key);
+		JObject again = Decode(Post("g.php", 10006, "auth", "signup", "{\"nickname\":\"Other\",\"team\":1}"), key);
 		Assert.NotEqual(0, (int)again["S"]);
 		Assert.NotNull(again["C"]["ErrorMsg"]);
 	}
@@ -102,14 +102,14 @@ public class GameServerTests : IDisposable
 		int gold = 5000;
 		for (int i = 0; i < 5; i++)
 		{
-			JObject buy = Decode(Post("g.php", 80000, "shop", "buy", "{\"shopId\":5}"), key);
+			JObject buy = Decode(Post("g.php", 80000, "shop", "buy", "{\"id\":5}"), key);
 			Assert.Equal(0, (int)buy["S"]);
 			gold -= 1000;
 			Assert.Equal(gold, (int)buy["UserInfo"]["Gold"]);
 		}
-		JObject broke = Decode(Post("g.php", 80000, "shop", "buy", "{\"shopId\":5}"), key);
+		JObject broke = Decode(Post("g.php", 80000, "shop", "buy", "{\"id\":5}"), key);
 		Assert.Equal(GameServer.Account.ErrorNotEnough, (int)broke["S"]);
-		Assert.Equal(GameServer.Account.ErrorUnknownId, (int)Decode(Post("g.php", 80000, "shop", "buy", "{\"shopId\":999}"), key)["S"]);
+		Assert.Equal(GameServer.Account.ErrorUnknownId, (int)Decode(Post("g.php", 80000, "shop", "buy", "{\"id\":999}"), key)["S"]);
 	}
 
 	[Fact]
