@@ -12,7 +12,7 @@ namespace Battle
     /// Base for an area of effect spawned by a skill. Each instance takes a fresh entity id and
     /// keeps the caster and skill it was built from.
     /// </summary>
-    public abstract class SkillArea
+    public abstract partial class SkillArea
     {
 
         #region Fields
@@ -93,7 +93,7 @@ namespace Battle
 
             // The id is taken before the Duration check, so a constructor that throws on zero
             // Duration has still drawn one id from the counter.
-            this.EntityId = EntityTypeCounter.Instance.buj(BattleEntityType.BattleObject);
+            this.EntityId = EntityTypeCounter.Instance.GenerateEntityId(BattleEntityType.BattleObject);
             this.Invoker = caster;
             this.SkillData = skill;
             // int.MaxValue means no limit until a subclass narrows it.
