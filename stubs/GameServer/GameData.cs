@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
+using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using SQLite;
 
@@ -45,9 +46,10 @@ namespace GameServer
 					{
 						// {id: data} tables have the columns id and data (the data as JSON text).
 						List<Dictionary<string, string>> rows = new List<Dictionary<string, string>>();
-						foreach (JProperty p in JObject.Parse(File.ReadAllText(file, Encoding.UTF8)).Properties())
+						JsonTextReader reader = new JsonTextReader(new StringReader(File.ReadAllText(file, Encoding.UTF8))) { DateParseHandling = DateParseHandling.None, FloatParseHandling = FloatParseHandling.Decimal };
+						foreach (JProperty p in JObject.Load(reader).Properties())
 						{
-							rows.Add(new Dictionary<string, string> { { "id", p.Name }, { "data", p.Value.ToString(Newtonsoft.Json.Formatting.None) } });
+							rows.Add(new Dictionary<string, string> { { "id", p.Name }, { "data", p.Value.ToString(Formatting.None) } });
 						}
 						Tables[table] = rows;
 					}
@@ -97,7 +99,10 @@ namespace GameServer
 					{
 						continue;
 					}
-					db.Execute(string.Format("CREATE TABLE \"{0}\" ({1})", table.Key, string.Join(", ", columns.Select(c => "\"" + c + "\""))));
+					// The first column is the primary key when its cells are all set and differ (an id; not HeroStatTableCSV's HeroId).
+					string first = columns[0];
+					bool key = table.Value.All(r => r[first].Length > 0) && table.Value.Select(r => r[first]).Distinct().Count() == table.Value.Count;
+					db.Execute(string.Format("CREATE TABLE \"{0}\" ({1})", table.Key, string.Join(", ", columns.Select(c => "\"" + c + "\"" + (key && c == first ? " PRIMARY KEY" : string.Empty)))));
 					string insert = string.Format("INSERT INTO \"{0}\" VALUES ({1})", table.Key, string.Join(", ", columns.Select(c => "?")));
 					foreach (Dictionary<string, string> row in table.Value)
 					{
