@@ -87,8 +87,8 @@ public class GameServerTests : IDisposable
 		Assert.Equal(key, (string)login["LoginKey"]);
 
 		JObject sync = Decode(Post("g.php", 10003, "auth", "sync", "{}"), key);
-		Assert.Equal(5, ((JArray)sync["Data"]["HeroList"]).Count);
-		Assert.Equal(1006, (int)sync["Data"]["HeroList"][0]["HeroId"]);
+		Assert.Equal(new[] { 1001, 1003, 1004 }, sync["Data"]["HeroList"].Select(h => (int)h["HeroId"]));
+		Assert.Equal(5, (int)sync["Data"]["HeroList"][0]["Grade"]);
 
 		JObject again = Decode(Post("g.php", 10006, "auth", "signup", "{\"nickname\":\"Other\",\"team\":1}"), key);
 		Assert.NotEqual(0, (int)again["S"]);
