@@ -6,12 +6,10 @@ using System.Collections.Generic;
 
 using UnityEngine;
 
-using Assets.PatchScript;
 
 using Assets.GameClient.Script;
 using Assets.GameClient.Script.Data;
 
-using yIRC;
 
 /// <summary>
 /// Startup task that fetches the patch description, reconciles it with the saved patch history,
@@ -168,7 +166,7 @@ internal class PatchFileDownloadTask : AbstractTask
 			patchState == PatchState.ProceedPatch ||
 			patchState == PatchState.LoadPatch);
 
-		TapjoyManager.TrackFunnelEvent(TJEVENT.PUSH_PATCH_DOWNLOAD_FINISH);
+		TapjoyManager.TrackFunnelEvent(TapjoyManager.FunnelStep.PatchDownloadStart);
 		yield return StartCoroutine(UpdatePatch());
 		yield return new WaitUntil(() =>
 			patchState == PatchState.PatchComplete ||

@@ -1,4 +1,3 @@
-using FM.Exceptions;
 using System;
 using System.Collections;
 using UnityEngine;
@@ -31,7 +30,7 @@ public class WWWSession : MonoBehaviour, IPoolableComponent, IEquatable<WWWSessi
             {
                 DebugTools.Log(string.Format("WWWSession State: {0}", value.ToString()));
                 state = value;
-                if (state == SessionState.Finished || state == SessionState.SessionFailed)
+                if (state == SessionState.Finished || state == SessionState.SessionFailed || state == SessionState.ReceivedAfterwardsResponse)
                 {
                     MessagingSystem.Instance.QueueMessage(new SessionFinishedMessage(SessionId, state));
                 }
