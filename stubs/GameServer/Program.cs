@@ -22,8 +22,8 @@ namespace GameServer
 		private Thread thread;
 
 		public string Address { get; private set; }
-		public GameData Data { get; private set; }
-		public Account Account { get; private set; }
+		private GameData Data { get; set; }
+		private Account Account { get; set; }
 
 		/// <summary>Reads the settings JSON (paths in it are relative to its folder); overrides are "name=value" pairs.</summary>
 		public Server(string settingsPath, params string[] overrides)
