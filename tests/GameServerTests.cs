@@ -66,7 +66,7 @@ public class GameServerTests : IDisposable
 	}
 
 	[Fact]
-	public void AuthHandsOutAKeyThatLoginAndSignupRepliesAreReadWith()
+	public void AuthAndLoginHandOutTheKeysTheNextRepliesAreReadWith()
 	{
 		JObject early = Decode(Post("g.php", 10001, "auth", "gamelogin", "{}"), DefaultKey);
 		Assert.NotEqual(0, (int)early["S"]);
@@ -84,7 +84,8 @@ public class GameServerTests : IDisposable
 		JObject login = Decode(Post("g.php", 10001, "auth", "gamelogin", "{}"), key);
 		Assert.Equal(0, (int)login["S"]);
 		Assert.Equal("Nova", (string)login["Data"]["Nickname"]);
-		Assert.Equal(key, (string)login["LoginKey"]);
+		Assert.NotEqual(key, (string)login["LoginKey"]);
+		key = (string)login["LoginKey"];
 
 		JObject sync = Decode(Post("g.php", 10003, "auth", "sync", "{}"), key);
 		Assert.Equal(new[] { 1001, 1003, 1004 }, sync["Data"]["HeroList"].Select(h => (int)h["HeroId"]));
