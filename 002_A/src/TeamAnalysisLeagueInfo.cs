@@ -79,7 +79,7 @@ public class TeamAnalysisLeagueInfo : PanelBase
 
     public enum LeagueInfoPopupType
     {
-        GameData.LeagueSchedule,
+        Schedule,
         Statistics
     }
 }
