@@ -93,7 +93,7 @@ public class UIToggle : MonoBehaviour
 	public static UIToggle GetActiveToggle(int group)
 	{
 		foreach (UIToggle t in list)
-			if (t != null && t.group == group && t.mIsActive) return t;
+			if (t != null && t.group == group && t.value) return t;
 		return null;
 	}
 

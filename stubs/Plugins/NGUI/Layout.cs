@@ -1,6 +1,7 @@
 // Stand-in for NGUI's layout and scrolling (UIGrid, UITable, UIWrapContent, UIScrollView, UICenterOnChild, SpringPanel, UIAnchor, UIFollowTarget): children are placed and scrolled by their local positions.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 /// <summary>Places its children in cells of a fixed size, row by row (or column by column).</summary>
@@ -142,15 +143,18 @@ public class UIWrapContent : MonoBehaviour
 	void OnEnable()
 	{
 		mPanel = NGUITools.FindInParents<UIPanel>(gameObject);
-		SortAlphabetically();
+		SortBasedOnScrollMovement();
 	}
 
-	/// <summary>Lines the children up by name, itemSize apart.</summary>
-	public void SortAlphabetically()
+	/// <summary>Lines the children up itemSize apart, in the order they stand along the scroll axis.</summary>
+	public void SortBasedOnScrollMovement()
 	{
 		List<Transform> list = new List<Transform>();
 		for (int i = 0; i < transform.childCount; ++i) list.Add(transform.GetChild(i));
-		list.Sort((a, b) => string.CompareOrdinal(a.name, b.name));
+		// Ties keep the children's order (a stable sort).
+		list = horizontal
+			? list.OrderBy(t => t.localPosition.x).ToList()
+			: list.OrderByDescending(t => t.localPosition.y).ToList();
 		for (int i = 0; i < list.Count; ++i)
 			list[i].localPosition = horizontal ? new Vector3(i * itemSize, 0f, 0f) : new Vector3(0f, -i * itemSize, 0f);
 		WrapContent();
@@ -214,10 +218,10 @@ public class UIScrollView : MonoBehaviour
 	/// <summary>The content's bounds in the scroll view's space.</summary>
 	public Bounds bounds { get { return NGUIMath.CalculateRelativeWidgetBounds(transform, transform); } }
 
+	/// <summary>The item shows or hides itself (UpdateVisible) each time the content moves.</summary>
 	public void RegisterItem(UIScrollViewItem item)
 	{
 		if (item != null && !mItems.Contains(item)) mItems.Add(item);
-		if (item != null) item.UpdateVisible();
 	}
 
 	public void UnregisterItem(UIScrollViewItem item)
