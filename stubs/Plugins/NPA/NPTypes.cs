@@ -107,13 +107,13 @@ namespace NPA
 	/// <summary>Customer-service fields shown on the help plate.</summary>
 	public class NPCSInfo
 	{
-		private readonly Dictionary<string, string> fields = new Dictionary<string, string>();
+		private readonly Dictionary<string, object> fields = new Dictionary<string, object>();
 
-		public string this[string key]
+		public object this[string key]
 		{
 			get
 			{
-				string value;
+				object value;
 				return fields.TryGetValue(key, out value) ? value : null;
 			}
 			set { fields[key] = value; }
@@ -122,7 +122,7 @@ namespace NPA
 		public override string ToString()
 		{
 			List<string> parts = new List<string>();
-			foreach (KeyValuePair<string, string> kv in fields)
+			foreach (KeyValuePair<string, object> kv in fields)
 			{
 				parts.Add(kv.Key + "=" + kv.Value);
 			}
