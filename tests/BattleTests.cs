@@ -41,13 +41,14 @@ namespace Tests
 				FormationRepository.Instance.Load(Path.Combine(db, "FormationJson.json"));
 				BattleGroundDataRepository.Instance.Load(Path.Combine(db, "BattleGroundDataJson.json"));
 				CardDataRepository.Instance.Load(Path.Combine(db, "CardDataJson.json"));
+				FormationBuffRepository.Instance.Load(Path.Combine(db, "FormationBuffCSV.csv"));
 				loaded = true;
 			}
 		}
 
 		private static TeamSetting Team(int teamId, int[] heroIds, params int[] cards)
 		{
-			var team = new TeamSetting { TeamId = teamId, TeamName = "Team" + teamId, Formation = FormationTypes.Two_Three };
+			var team = new TeamSetting { TeamId = teamId, TeamName = "Team" + teamId, Formation = FormationTypes.Two_Three, FormationBuffFront = teamId == 1 ? 1 : 0 };
 			for (int i = 0; i < heroIds.Length; i++)
 			{
 				team.DeployHeroSetting(i, new HeroSetting { HeroId = heroIds[i], HeroIndex = teamId * 10 + i, Grade = 5, Level = 10 });
@@ -73,6 +74,9 @@ namespace Tests
 		{
 			var battle = new PlainBattle(Setting());
 			Vector2Holder start = new Vector2Holder(battle);
+			// The left team's level 1 front buff: +100 hit points on the two front slots only.
+			Assert.Equal(new long[] { 100, 100, 0, 0 }, battle.LeftTeam.Members.Select(h => h.MaxHitPoint - h.DefaultStat.MaxHitPoint));
+			Assert.All(battle.LeftTeam.Members, h => Assert.Equal(h.MaxHitPoint, h.HitPoint));
 			MatchResult result = battle.Run();
 
 			Assert.Equal(GameStates.Finished, battle.GameState);

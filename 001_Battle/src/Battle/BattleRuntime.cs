@@ -338,6 +338,15 @@ namespace Battle
                 team.MemberMap[slot.Key] = hero;
             }
 
+            team.ApplyFormationBuffs();
+            if (team.InitialOrder != HeroOrder.None)
+            {
+                foreach (Hero2 hero in team.Members)
+                {
+                    hero.GiveOrder(team.InitialOrder, int.MaxValue);
+                }
+            }
+
             foreach (int cardId in setting.StrategyCards)
             {
                 CardData data = CardDataRepository.Instance.Find(cardId);
@@ -664,6 +673,30 @@ namespace Battle
         {
             int value;
             return this.positionByPositionType.TryGetValue(positionType, out value) ? value : 0;
+        }
+
+        /// <summary>
+        /// The formation buff of each position (its level from the setting) raises the stats of
+        /// the heroes standing there; the Common buff raises everyone's.
+        /// </summary>
+        internal void ApplyFormationBuffs()
+        {
+            foreach (var pair in this.positionByPositionType)
+            {
+                FormationBuff buff = pair.Value > 0 ? FormationBuffRepository.Instance.FindByPositionAndLevel(pair.Key, pair.Value) : null;
+                if (buff == null)
+                {
+                    continue;
+                }
+                IEnumerable<Hero2> heroes = pair.Key == FormationBuffPositionType.Common ? this.Members : this.GetHeroesByPositionType(pair.Key);
+                foreach (Hero2 hero in heroes.Where(h => h != null).ToList())
+                {
+                    foreach (ItemOption option in buff.GetBuffOptions())
+                    {
+                        hero.AddStatBonus(option.StatType, option.Value, buff.FormationBuffId);
+                    }
+                }
+            }
         }
 
         public Hero2 GetHero(int slot)

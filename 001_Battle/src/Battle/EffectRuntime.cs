@@ -442,11 +442,52 @@ namespace Battle
             this.hitPoint = System.Math.Min(this.hitPoint, this.MaxHitPoint);
         }
 
+        /// <summary>
+        /// An item-style bonus for the whole battle: an Absolute option adds its value to the stat,
+        /// a Proportion option adds that percentage of the default stat; options with no hero stat
+        /// are ignored. A hero at full health stays at full health.
+        /// </summary>
+        internal void AddStatBonus(VALMEBEX.GameLogic.Items.ItemStatType type, float value, int sourceId)
+        {
+            HeroStatTypes stat;
+            bool proportion;
+            if (!ItemStats.TryMap(type, out stat, out proportion))
+            {
+                return;
+            }
+            bool full = this.hitPoint >= this.MaxHitPoint;
+            var effect = new StatChangeEffect(stat, proportion ? EvaluationType.DefaultStatMultiply : EvaluationType.Add, proportion ? value / 100f : value, int.MaxValue);
+            effect.SourceId = sourceId;
+            this.ChangeStat(effect);
+            if (full)
+            {
+                this.hitPoint = this.MaxHitPoint;
+            }
+        }
+
         internal void TickStats()
         {
             this.statTracker.Tick();
             this.MovingEntity.MaxSpeed = this.CurrentStat.MaxSpeed;
             this.hitPoint = System.Math.Min(this.hitPoint, this.MaxHitPoint);
+        }
+    }
+
+    internal static class ItemStats
+    {
+        /// <summary>
+        /// The hero stat an item stat type raises, and whether its value is a percentage.
+        /// </summary>
+        internal static bool TryMap(VALMEBEX.GameLogic.Items.ItemStatType type, out HeroStatTypes stat, out bool proportion)
+        {
+            string name = type.ToString();
+            proportion = name.EndsWith("Proportion", System.StringComparison.Ordinal);
+            string statName = name.Replace("Absolute", string.Empty).Replace("Proportion", string.Empty);
+            if (statName == "MaxMoveSpeed")
+            {
+                statName = "MaxSpeed";
+            }
+            return System.Enum.TryParse(statName, out stat) && stat != HeroStatTypes.None && stat != HeroStatTypes.Max;
         }
     }
 }

@@ -173,6 +173,11 @@ namespace Battle
 
     public partial class Hero2
     {
+        internal void GiveOrder(HeroOrder order, int duration)
+        {
+            this.orderTracker.SetOrder(order, duration);
+        }
+
         internal void ResetCooldown(SkillSlots slot)
         {
             if (this.cooldowns.ContainsKey(slot))
