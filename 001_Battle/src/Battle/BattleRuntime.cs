@@ -50,6 +50,19 @@ namespace Battle
             this.LeftTeam = this.CreateTeam(setting.LeftTeam, TeamSide.Left);
             this.RightTeam = this.CreateTeam(setting.RightTeam, TeamSide.Right);
 
+            foreach (Team team in new[] { this.LeftTeam, this.RightTeam })
+            {
+                // The team's initial target names an enemy hero id that every member starts on.
+                Hero2 first = this.GetOpponent(team.Side).Members.FirstOrDefault(h => h.HeroId == team.InitialTarget);
+                if (team.InitialTarget > 0 && first != null)
+                {
+                    foreach (Hero2 hero in team.Members)
+                    {
+                        hero.AimAt(first);
+                    }
+                }
+            }
+
             MatchResult summary = new MatchResult();
             summary.MatchNo = setting.Metadata.MatchId;
             summary.FramePerSecond = this.GameTime.FramePerSecond;

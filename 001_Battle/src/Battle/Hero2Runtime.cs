@@ -165,6 +165,11 @@ namespace Battle
             return BehaviorTypes.None;
         }
 
+        internal void AimAt(Hero2 target)
+        {
+            this.Target = target;
+        }
+
         internal void LockTarget(Hero2 target, int duration)
         {
             this.targetTracker.Lock(target, duration);
