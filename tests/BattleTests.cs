@@ -137,7 +137,7 @@ namespace Tests
 			}
 			Assert.Equal(others.Keys.Select(h => h.Position), others.Values);
 
-			battle.QueueAction(knight.HeroId, BehaviorTypes.NormalAttack01);
+			battle.QueueAction(knight.EntityId, BehaviorTypes.NormalAttack01);
 			do
 			{
 				battle.Update();

@@ -618,7 +618,7 @@ namespace Battle
         {
             if (!this._actionQueued && this.HasPendingAction && frame >= this._pendingActionFrame)
             {
-                Hero2 hero = this.ActiveEntities.FirstOrDefault(h => h.HeroId == this._pendingActionId && !h.IsDead);
+                Hero2 hero = this.ActiveEntities.FirstOrDefault(h => h.EntityId.UniqueId == this._pendingActionId && !h.IsDead);
                 if (hero != null)
                 {
                     hero.MoveCommandQueue.Enqueue(this._pendingBehavior);
@@ -644,9 +644,9 @@ namespace Battle
         /// Queues one hero's action (a skill behaviour such as NormalAttack01 or UseSkill_01) as the
         /// next turn.
         /// </summary>
-        public void QueueAction(int heroId, BehaviorTypes behavior)
+        public void QueueAction(EntityId heroId, BehaviorTypes behavior)
         {
-            this._pendingActionId = heroId;
+            this._pendingActionId = heroId.UniqueId;
             this._pendingBehavior = behavior;
             this._pendingActionFrame = Math.Max(this._lastFrame + 1, this.CurrentFrame);
         }
