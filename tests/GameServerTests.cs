@@ -66,7 +66,7 @@ public class GameServerTests : IDisposable
 	}
 
 	[Fact]
-	public void AuthHandsOutAKeyThatLoginAndSignupRepliesAreReadWith()
+	public void AuthAndLoginHandOutTheKeysTheNextRepliesAreReadWith()
 	{
 		JObject early = Decode(Post("g.php", 10001, "auth", "gamelogin", "{}"), DefaultKey);
 		Assert.NotEqual(0, (int)early["S"]);
@@ -78,19 +78,20 @@ public class GameServerTests : IDisposable
 		Assert.Equal(1001, (int)auth["Data"]["AccountNo"]);
 		Assert.False((bool)auth["Data"]["isSignUp"]);
 
-		JObject signup = Decode(Post("g.php", 10006, "auth", "signup", "{\"nickname\":\"Nova\",\"teamId\":2}"), key);
+		JObject signup = Decode(Post("g.php", 10006, "auth", "signup", "{\"nickname\":\"Nova\",\"team\":2}"), key);
 		Assert.Equal("Nova", (string)signup["Data"]["Nickname"]);
 
 		JObject login = Decode(Post("g.php", 10001, "auth", "gamelogin", "{}"), key);
 		Assert.Equal(0, (int)login["S"]);
 		Assert.Equal("Nova", (string)login["Data"]["Nickname"]);
-		Assert.Equal(key, (string)login["LoginKey"]);
+		Assert.NotEqual(key, (string)login["LoginKey"]);
+		key = (string)login["LoginKey"];
 
 		JObject sync = Decode(Post("g.php", 10003, "auth", "sync", "{}"), key);
-		Assert.Equal(5, ((JArray)sync["Data"]["HeroList"]).Count);
-		Assert.Equal(1006, (int)sync["Data"]["HeroList"][0]["HeroId"]);
+		Assert.Equal(new[] { 1001, 1003, 1004 }, sync["Data"]["HeroList"].Select(h => (int)h["HeroId"]));
+		Assert.Equal(5, (int)sync["Data"]["HeroList"][0]["Grade"]);
 
-		JObject again = Decode(Post("g.php", 10006, "auth", "signup", "{\"nickname\":\"Other\",\"teamId\":1}"), key);
+		JObject again = Decode(Post("g.php", 10006, "auth", "signup", "{\"nickname\":\"Other\",\"team\":1}"), key);
 		Assert.NotEqual(0, (int)again["S"]);
 		Assert.NotNull(again["C"]["ErrorMsg"]);
 	}
@@ -102,19 +103,23 @@ public class GameServerTests : IDisposable
 		int gold = 5000;
 		for (int i = 0; i < 5; i++)
 		{
-			JObject buy = Decode(Post("g.php", 80000, "shop", "buy", "{\"shopId\":5}"), key);
+			JObject buy = Decode(Post("g.php", 80000, "shop", "buy", "{\"id\":5}"), key);
 			Assert.Equal(0, (int)buy["S"]);
 			gold -= 1000;
 			Assert.Equal(gold, (int)buy["UserInfo"]["Gold"]);
 		}
-		JObject broke = Decode(Post("g.php", 80000, "shop", "buy", "{\"shopId\":5}"), key);
+		JObject broke = Decode(Post("g.php", 80000, "shop", "buy", "{\"id\":5}"), key);
 		Assert.Equal(GameServer.Account.ErrorNotEnough, (int)broke["S"]);
-		Assert.Equal(GameServer.Account.ErrorUnknownId, (int)Decode(Post("g.php", 80000, "shop", "buy", "{\"shopId\":999}"), key)["S"]);
+		Assert.Equal(GameServer.Account.ErrorUnknownId, (int)Decode(Post("g.php", 80000, "shop", "buy", "{\"id\":999}"), key)["S"]);
 	}
 
 	[Fact]
-	public void MetaListsTheGameplayFilesAndTheDatabase()
+	public void TheLoginDownloadsAreServed()
 	{
+		PatchDescription patch = PatchDescription.Read(http.GetStringAsync(server.Address + "/p/p/EXID/patch-android.json").Result);
+		Assert.NotNull(patch);
+		Assert.Empty(patch.entries);
+
 		JObject info = JObject.Parse(Post("meta.php", 10002, "meta", "info", "{\"locale\":\"default\"}"));
 		byte[] db = http.GetByteArrayAsync((string)info["Data"]["RawDataURL"]).Result;
 		Assert.Equal(Crc32(db).ToString("x8"), (string)info["Data"]["RawDataCRC"]);

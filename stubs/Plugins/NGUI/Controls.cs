@@ -17,6 +17,9 @@ public class UIButton : MonoBehaviour
 	/// <summary>A disabled button ignores taps.</summary>
 	public bool isEnabled { get { return mIsEnabled && enabled; } set { mIsEnabled = value; } }
 
+	/// <summary>NGUI turns the object's collider off with isEnabled: then no touch reaches the object.</summary>
+	internal bool colliderEnabled { get { return mIsEnabled; } }
+
 	public string normalSprite
 	{
 		get { return mNormalSprite; }
@@ -141,7 +144,6 @@ public class UIInput : MonoBehaviour
 	public UILabel label;
 	public List<EventDelegate> onSubmit = new List<EventDelegate>();
 	public List<EventDelegate> onChange = new List<EventDelegate>();
-	public int characterLimit = 0;
 
 	[SerializeField] string mValue = "";
 	string mDefaultText = "";
@@ -160,7 +162,6 @@ public class UIInput : MonoBehaviour
 		set
 		{
 			string v = value ?? "";
-			if (characterLimit > 0 && v.Length > characterLimit) v = v.Substring(0, characterLimit);
 			if (v == mValue) return;
 			mValue = v;
 			UpdateLabel();
