@@ -31,10 +31,6 @@ public class EventDelegate
 	public EventDelegate(Callback call) { Set(call); }
 	public EventDelegate(MonoBehaviour target, string methodName) { Set(target, methodName); }
 
-	public MonoBehaviour target { get { return mTarget; } }
-	public string methodName { get { return mMethodName; } }
-	public bool isValid { get { return mCallback != null || (mMethod != null && (mMethod.IsStatic || mTarget != null)); } }
-
 	/// <summary>One slot for each parameter of the named method, filled by the caller before Execute.</summary>
 	public Parameter[] parameters
 	{
@@ -54,11 +50,13 @@ public class EventDelegate
 		mMethodName = methodName;
 		mCallback = null;
 		mMethod = null;
+		// The most derived method of that name; one returning void before one that returns a value.
 		for (Type t = target != null ? target.GetType() : null; t != null && mMethod == null; t = t.BaseType)
 		{
 			foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 			{
-				if (m.Name == methodName && m.ReturnType == typeof(void)) { mMethod = m; break; }
+				if (m.Name != methodName || m.IsGenericMethodDefinition) continue;
+				if (mMethod == null || (m.ReturnType == typeof(void) && mMethod.ReturnType != typeof(void))) mMethod = m;
 			}
 		}
 		if (mMethod == null)
