@@ -40,7 +40,7 @@ public partial class BattleLogicComponent : MonoBehaviour
         get { return Battle.Metadata != null ? Battle.Metadata.LastFrame : int.MaxValue; }
     }
     [HideInInspector]
-    public BattleSummary Summary { get { return Battle.BattleSummary; } }
+    public Battle.MatchResult Summary { get { return Battle.BattleSummary; } }
     [HideInInspector]
     public IEnumerable<Hero> AllHeroes { get { return Battle.AllHeroes; } }
 

@@ -24,7 +24,7 @@ public class CombatAnalysis_DetailedGraph : MonoBehaviour {
 	}
 	
     // Call When PopUp Appears
-    public void ShowDetailedGraph( CombatSummary summary, List<Vector2> leftTeamHP, List<Vector2> rightTeamHP, int frameModifyingConstant, int totalModifiedFrameToDisplay, bool IsLeftMine ) 
+    public void ShowDetailedGraph( Battle.MatchResult summary, List<Vector2> leftTeamHP, List<Vector2> rightTeamHP, int frameModifyingConstant, int totalModifiedFrameToDisplay, bool IsLeftMine ) 
 	{
 		base.gameObject.SetActive(true);
 		if (TimeHPGraph_Big) 

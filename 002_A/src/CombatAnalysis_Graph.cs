@@ -27,7 +27,7 @@ public partial class CombatAnalysis_Graph : MonoBehaviour {
     /// couple of frames later by a coroutine. Returns without touching anything if the graph or
     /// either series is unassigned.
     /// </summary>
-    public void SetTimeHPGraph(LeagueBattleSummary summary, List<Vector2> leftTeamHP, List<Vector2> rightTeamHP, int frameModifyingConstant, int totalModifiedFrameToDisplay, bool IsLeftMine) {
+    public void SetTimeHPGraph(Battle.MatchResult summary, List<Vector2> leftTeamHP, List<Vector2> rightTeamHP, int frameModifyingConstant, int totalModifiedFrameToDisplay, bool IsLeftMine) {
 		if(TimeHPGraph == null || LeftTeamHPSeries == null || RightTeamHPSeries == null)
 			return;
 
@@ -123,7 +123,7 @@ public partial class CombatAnalysis_Graph : MonoBehaviour {
 	/// Point i is shown only if a hero of the team died within sample i; indices beyond the created
 	/// point objects are skipped.
 	/// </summary>
-	void ShowEachTeamDeadPoint( WMG_Series series, TeamSummary teamSummary )
+	void ShowEachTeamDeadPoint( WMG_Series series, Battle.TeamBattleStats teamSummary )
 	{
 		if(series == null)
 			return;
@@ -141,12 +141,12 @@ public partial class CombatAnalysis_Graph : MonoBehaviour {
 	/// Sample n covers logic frames in the range ((n-1)*interval, n*interval], e.g. with interval
 	/// 300, sample 2 covers frames 301 to 600. Sample 0 covers frames up to 0.
 	/// </summary>
-	bool ShowEachDeadPoint(int frame, TeamSummary team)
+	bool ShowEachDeadPoint(int frame, Battle.TeamBattleStats team)
 	{
 		int frameBefore10Sec = frame * ModifedTimeInterval;
 		int frameBegining = (frame -1) * ModifedTimeInterval;
 
-		foreach(HeroSummary h in team.Heroes)
+		foreach(Battle.HeroBattleStats h in team.Heroes)
 		{
 			if(! h.Dead)
 				continue;
@@ -160,7 +160,7 @@ public partial class CombatAnalysis_Graph : MonoBehaviour {
 		return false;
 	}
 
-	void SetTimeLabel(LeagueBattleSummary summary)
+	void SetTimeLabel(Battle.MatchResult summary)
 	{
 		if(TimeLabel)
 			TimeLabel.text = VALMEBEX.GameLogic.Services.TimeService.GetMatchFormatTimeString(VALMEBEX.GameLogic.Services.TimeService.LogicFrameToTimeSpan(summary.EndFrame));

@@ -25,7 +25,7 @@ public partial class CombatAnalysis_Hero : MonoBehaviour {
     /// Passing a null summary clears the thumbnail and hides the gauges; titles and markers are
     /// still applied from the other arguments.
     /// </summary>
-    public void SetCombatAnalysisHero(HeroSummary heroSummary, bool isBest, bool isWorst, IEnumerable<BattleSummaryScoreCategory> normalTitleList, Dictionary<BattleSummaryScoreCategory, string> totalTitleList, float ADMax) {
+    public void SetCombatAnalysisHero(Battle.HeroBattleStats heroSummary, bool isBest, bool isWorst, IEnumerable<BattleSummaryScoreCategory> normalTitleList, Dictionary<BattleSummaryScoreCategory, string> totalTitleList, float ADMax) {
 		SetHeroThumb(heroSummary);
 		SetBest(isBest);
 		SetWorst(isWorst);
@@ -37,7 +37,7 @@ public partial class CombatAnalysis_Hero : MonoBehaviour {
 		HeroSummary = heroSummary;
 	}
 
-    void SetHeroThumb(HeroSummary heroSummary) {
+    void SetHeroThumb(Battle.HeroBattleStats heroSummary) {
 		if(HeroThumbParent == null)
 			return;
 
@@ -158,7 +158,7 @@ public partial class CombatAnalysis_Hero : MonoBehaviour {
 		sprite.fillAmount = ratio;
 	}
 
-	void SetGauges(HeroSummary heroSummay, float ADMax) {
+	void SetGauges(Battle.HeroBattleStats heroSummay, float ADMax) {
         if(heroSummay != null) {
             float attack = heroSummay.PhysicalAttack + heroSummay.MagicAttack;
             float defense = heroSummay.PhysicalDamageReduced + heroSummay.MagicDamageReduced;

@@ -19,12 +19,12 @@ public class CombatAnalysis_MVP : MonoBehaviour {
 	/// <summary>
 	/// heroSummary must not be null when Thumb is assigned; its fields are read without a check.
 	/// </summary>
-	public void SetMVP(HeroSummary heroSummary, bool isLeftTeam) {
+	public void SetMVP(Battle.HeroBattleStats heroSummary, bool isLeftTeam) {
 		SetHeroThumb(heroSummary);
 		SetLeftOrRight(isLeftTeam);
 	}
 
-	void SetHeroThumb(HeroSummary heroSummary) {
+	void SetHeroThumb(Battle.HeroBattleStats heroSummary) {
 		if(Thumb == null)
 			return;
 

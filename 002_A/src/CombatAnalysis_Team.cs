@@ -20,7 +20,7 @@ public class CombatAnalysis_Team : MonoBehaviour {
 	Dictionary<int, List<BattleSummaryScoreCategory>> TeamNegativeNormalTitleList;
     Dictionary<int, Dictionary<BattleSummaryScoreCategory, string>> TeamTotalTitleList;
 
-	public void SetCombatAnalysisTeam(TeamSummary thisTeamSummary, float ADMax, bool win, Dictionary<int, int> teamRecordScore, Dictionary<int, List<BattleSummaryScoreCategory>> teamPositiveNormalTitleList, Dictionary<int, List<BattleSummaryScoreCategory>> teamNegativeNormalTitleList, Dictionary<int, Dictionary<BattleSummaryScoreCategory, string>> teamTotalTitleList) {
+	public void SetCombatAnalysisTeam(Battle.TeamBattleStats thisTeamSummary, float ADMax, bool win, Dictionary<int, int> teamRecordScore, Dictionary<int, List<BattleSummaryScoreCategory>> teamPositiveNormalTitleList, Dictionary<int, List<BattleSummaryScoreCategory>> teamNegativeNormalTitleList, Dictionary<int, Dictionary<BattleSummaryScoreCategory, string>> teamTotalTitleList) {
 		TeamRecordScore = teamRecordScore;
 		TeamPositiveNormalTitleList = teamPositiveNormalTitleList;
 		TeamNegativeNormalTitleList = teamNegativeNormalTitleList;
@@ -61,28 +61,28 @@ public class CombatAnalysis_Team : MonoBehaviour {
         SetGauge(TeamDefenseGauge, defense / Mathf.Max(defense, ADMax));
 	}
 
-    float GetTeamAttack(TeamSummary teamSummary) {
+    float GetTeamAttack(Battle.TeamBattleStats teamSummary) {
 		// Sums are accumulated in int before being returned as float.
 		int result = 0;
 
-		foreach(HeroSummary hero in teamSummary.Heroes) {
+		foreach(Battle.HeroBattleStats hero in teamSummary.Heroes) {
 			result += hero.PhysicalAttack + hero.MagicAttack;
 		}
 
 		return result;
 	}
 
-    float GetTeamDamageReduced(TeamSummary teamSummary) {
+    float GetTeamDamageReduced(Battle.TeamBattleStats teamSummary) {
 		int result = 0;
 
-		foreach(HeroSummary hero in teamSummary.Heroes) {
+		foreach(Battle.HeroBattleStats hero in teamSummary.Heroes) {
 			result += hero.PhysicalDamageReduced + hero.MagicDamageReduced;
 		}
 
 		return result;
 	}
 
-	void SetHeroes(TeamSummary thisTeamSummary, float ADMax) {
+	void SetHeroes(Battle.TeamBattleStats thisTeamSummary, float ADMax) {
 		// Computed once for the team so each card only compares its UniqueId.
 		int bestUniqueId = GetTeamBestHeroUniqueId();
 		int worstUniqueId = GetTeamWorstHeroUniqueId();
@@ -105,7 +105,7 @@ public class CombatAnalysis_Team : MonoBehaviour {
 				continue;
 
 			if(i < thisTeamSummary.Heroes.Count) {
-				HeroSummary selectedHeroSummary = thisTeamSummary.Heroes.ElementAt(i);
+				Battle.HeroBattleStats selectedHeroSummary = thisTeamSummary.Heroes.ElementAt(i);
 
 				IEnumerable<BattleSummaryScoreCategory> normalTitle = GetHeroNormalTitle(selectedHeroSummary.UniqueId);
 

@@ -8,7 +8,7 @@ public class CombatAnalysis_TeamCardList : MonoBehaviour
 {
     [SerializeField]
     private GameObject[] CardListParent;
-    public void SetTeamCardList(CombatTeamSummary teamSummary)
+    public void SetTeamCardList(Battle.TeamBattleStats teamSummary)
     {
         if (CardListParent == null)
             return;

@@ -20,7 +20,7 @@ public class CombatAnalysis_UsedCardTimeLineHandler : MonoBehaviour {
     /// Clears previous columns, then builds mine and the opponent's; the first call is drawn as the
     /// left side regardless of which team is actually left.
     /// </summary>
-    public void SetUsedCardTimeLines(CombatSummary summary, int frameModifyingConstant, bool isLeftMine)
+    public void SetUsedCardTimeLines(Battle.MatchResult summary, int frameModifyingConstant, bool isLeftMine)
     {
         NGUIService.DestroyAllChildUI(this.transform);
         var myTeamSummary = isLeftMine ? summary.LeftTeam : summary.RightTeam;
@@ -30,7 +30,7 @@ public class CombatAnalysis_UsedCardTimeLineHandler : MonoBehaviour {
         var oppTeamSummary = !isLeftMine ? summary.LeftTeam : summary.RightTeam;
         CreateTeamLines(oppTeamSummary, summary.FramePerSecond * frameModifyingConstant, false);
     }
-    private void CreateTeamLines(CombatTeamSummary teamSummary, int modifiedFramePerSecond, bool isLeftTeam)
+    private void CreateTeamLines(Battle.TeamBattleStats teamSummary, int modifiedFramePerSecond, bool isLeftTeam)
     {
         var cardTimePrefab = ResourceWrapper.Load<GameObject>("Prefab/UI/Scene/SceneCombatAnalysis/CombatAnalysis_UsedCardTimeLine");
         //we need to organize the cards to be contained in all the frames starting from each second up to modified frame per second

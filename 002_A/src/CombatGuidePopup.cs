@@ -332,7 +332,7 @@ public class CombatGuidePopup : MonoBehaviour
     {
         if (PvESetupType != CombatGuideUtility.PvESetupGuideTargetType.None)
         {
-            int power = GamePlayer.Instance.TeamComponent.GetMyTeamTotalBattlePower(MatchTypes.PVE);
+            int power = GamePlayer.Instance.TeamComponent.GetMyTeamTotalBattlePower(MatchTypes.PvE);
             // Stores the team's total PvE battle power as a string in client data. The last
             // argument is passed as true for every key written here.
             GamePlayer.Instance.SetClientStringData("Guide_PvE", power.ToString(), true);
@@ -344,7 +344,7 @@ public class CombatGuidePopup : MonoBehaviour
         }
         else if (PvEResultType != CombatGuideUtility.PvEResultGuideTargetType.None)
         {
-            int power = GamePlayer.Instance.TeamComponent.GetMyTeamTotalBattlePower(MatchTypes.PVE);
+            int power = GamePlayer.Instance.TeamComponent.GetMyTeamTotalBattlePower(MatchTypes.PvE);
             GamePlayer.Instance.SetClientStringData("Guide_PvE", power.ToString(), true);
         }
     }
@@ -361,14 +361,14 @@ public class CombatGuidePopup : MonoBehaviour
             switch (PvESetupType)
             {
                 case CombatGuideUtility.PvESetupGuideTargetType.FormationUpgradeRemain:
-                    SceneManager.Instance.ShowTeamManagePopup(MatchTypes.PVE, TeamEditMode.EDIT_FORMATION);
+                    SceneManager.Instance.ShowTeamManagePopup(MatchTypes.PvE, TeamEditMode.EDIT_FORMATION);
                     break;
                 // For these types the OK button only closes the popup; no other popup is opened.
                 case CombatGuideUtility.PvESetupGuideTargetType.CardNotSet:
                 case CombatGuideUtility.PvESetupGuideTargetType.TooManyTargeting:
                     break;
                 default:
-                    SceneManager.Instance.ShowTeamManagePopup(MatchTypes.PVE, TeamEditMode.NORMAL);
+                    SceneManager.Instance.ShowTeamManagePopup(MatchTypes.PvE, TeamEditMode.NORMAL);
                     break;
             }
         }
@@ -424,7 +424,7 @@ public class CombatGuidePopup : MonoBehaviour
                 case CombatGuideUtility.PvEResultGuideTargetType.HeroGradeUpNotice:
                 case CombatGuideUtility.PvEResultGuideTargetType.EnchantZeroFound:
                 case CombatGuideUtility.PvEResultGuideTargetType.CanMakeRune:
-                    SceneManager.Instance.ShowTeamManagePopup(MatchTypes.PVE, TeamEditMode.NORMAL);
+                    SceneManager.Instance.ShowTeamManagePopup(MatchTypes.PvE, TeamEditMode.NORMAL);
                     break;
             }
         }

@@ -459,7 +459,7 @@ public partial class CombatGuideUtility
     /// Call this after each stage battle, before asking for a result tip. It replaces the previous
     /// battle's counts and summary.
     /// </summary>
-    public void SetPvEResultParam(int cardUsedCount, int targetingUsedCount, Battle_Summary summary)
+    public void SetPvEResultParam(int cardUsedCount, int targetingUsedCount, Battle.MatchResult summary)
     {
         CardUsedCount = cardUsedCount;
         TargetingUsedCount = targetingUsedCount;

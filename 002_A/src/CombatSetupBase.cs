@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using VALMEBEX.GameLogic.Data;
 
 /// <summary>
 /// Shared base for the story, arena and raid pre-battle screens. Subclasses call Init(teamId,
@@ -300,7 +301,7 @@ public class CombatSetupBase : PanelBase
         MyTeamInfo.TeamName.text = GamePlayer.Instance.PlayerName;
         // Power is always taken for PVE_NORMAL whatever the match type. Arena overrides this
         // method.
-        MyTeamInfo.TeamPower.text = GameDataUtility.GetNumberString(GamePlayer.Instance.TeamComponent.GetMyTeamTotalBattlePower(MatchTypes.PVE_NORMAL));
+        MyTeamInfo.TeamPower.text = GameDataUtility.GetNumberString(GamePlayer.Instance.TeamComponent.GetMyTeamTotalBattlePower(MatchTypes.PvE));
 
         // Assumes TeamPowerAlignWidgets has at least two entries; fewer throws IndexOutOfRange.
         NGUIService.AlignObjectsPositionWidth(0f, 0f, new UIWidget[] { MyTeamInfo.TeamPowerAlignWidgets[0], MyTeamInfo.TeamPowerAlignWidgets[1] });
@@ -337,7 +338,7 @@ public class CombatSetupBase : PanelBase
     /** 버튼 바인드 : 팀 편성 버튼 클릭 */
     public virtual void OnClickTeamManage()
     {
-        SceneManager.Instance.ShowTeamManagePopup(MatchTypes.PVE_NORMAL);
+        SceneManager.Instance.ShowTeamManagePopup(MatchTypes.PvE);
     }
 
     /** 버튼 바인드 : 비교 버튼 클릭 */

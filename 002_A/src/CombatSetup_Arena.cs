@@ -48,7 +48,7 @@ public class CombatSetup_Arena : CombatSetupBase
 	public void Init(int teamId)
 	{
 
-		Init(teamId, MatchTypes.ARENA);
+		Init(teamId, MatchTypes.Arena);
 
 		// The loop selects tab 1. As a side effect, that fires ArenaCombatSetupTeamChanged and
 		// rebuilds the analysis panel for team 1.

@@ -65,15 +65,15 @@ public class CombatSetup_Explore : CombatSetupBase
 
 	public void Init(int teamId)
 	{
-		Init(teamId, MatchTypes.PVE_NORMAL);
+		Init(teamId, MatchTypes.PvE);
 
 		SetPveCards();
 
-		cardSelect.Open(MatchTypes.PVE_NORMAL, teamId);
+		cardSelect.Open(MatchTypes.PvE, teamId);
 
-		SetFormation.Init(MatchTypes.PVE_NORMAL);
-		FormationBuffInfo.Init(MatchTypes.PVE_NORMAL);
-		ComparePopup.SetParameter(MatchTypes.PVE_NORMAL, teamId);
+		SetFormation.Init(MatchTypes.PvE);
+		FormationBuffInfo.Init(MatchTypes.PvE);
+		ComparePopup.SetParameter(MatchTypes.PvE, teamId);
 
 		SetEnemyTeamInfo();
 

@@ -18,18 +18,18 @@ public class CombatSetup_Raid : CombatSetupBase
 
 	public void Init(int teamId)
 	{
-		Init(teamId, MatchTypes.RAID);
+		Init(teamId, MatchTypes.Raid);
 
 		// Reloaded here because the base Awake has already set this same texture. Keeps raid
 		// independent of Awake order.
 		BackgroundTexture.mainTexture = ResourceWrapper.Load<Texture>("Textures/Background/BattleSettingBG");
 
 		SetPveCards();
-		cardSelect.Open(MatchTypes.PVE_NORMAL, teamId);
+		cardSelect.Open(MatchTypes.PvE, teamId);
 
-		SetFormation.Init(MatchTypes.PVE_NORMAL);
-		FormationBuffInfo.Init(MatchTypes.PVE_NORMAL);
-		ComparePopup.SetParameter(MatchTypes.RAID, teamId);
+		SetFormation.Init(MatchTypes.PvE);
+		FormationBuffInfo.Init(MatchTypes.PvE);
+		ComparePopup.SetParameter(MatchTypes.Raid, teamId);
 
 		SetEnemyTeamInfo();
 		SetFormationDisable();

@@ -106,10 +106,10 @@ public class CombatSetup_SpecterChase : CombatSetupBase
         // 팀 정보 초기화
         GamePlayer.Instance.SpecterChaseComponent.ResetCurrentStageTeam();
 
-        ComparePopup.SetParameter(MatchTypes.SpecterChase, stageId);
+        ComparePopup.SetParameter(MatchTypes.Chase, stageId);
 
         // Common Init
-        Init(stageId, MatchTypes.SpecterChase);
+        Init(stageId, MatchTypes.Chase);
 
         // Enemy Team 정보 구성
         SetEnemyTeamInfo();

@@ -251,7 +251,7 @@ public class CombatTool : MonoBehaviour {
 
     public void StartCombatScene(CombatTypes combatType)
     {
-        GamePlayer.Instance.CurrentMatchSetting.MatchType = VALMEBEX.GameLogic.Data.MatchTypes.PVE;
+        GamePlayer.Instance.CurrentMatchSetting.MatchType = VALMEBEX.GameLogic.Data.MatchTypes.PvE;
         GamePlayer.Instance.CurrentMatchSetting.BattleGroundName = "Tool";
         StartCombatScene();
     }

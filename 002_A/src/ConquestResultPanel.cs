@@ -177,7 +177,7 @@ public class ConquestResultPanel : PanelBase
         Show();
 
         //보상 합치기
-        foreach (ConquestResultData resultData in ResultList)
+        foreach (A.ConquestRewardResult resultData in ResultList)
         {
             if (resultData.Reward != null)
             {

@@ -5,13 +5,13 @@ using System.Collections.Generic;
 /// </summary>
 internal class FriendInfoMessage : BaseMessage
 {
-	public Dictionary<int, S_BASIC_HERO_INFO> List
+	public Dictionary<int, FriendDetailInfo> List
 	{
 		get;
 		set;
 	}
 
-	public FriendInfoMessage(Dictionary<int, S_BASIC_HERO_INFO> list)
+	public FriendInfoMessage(Dictionary<int, FriendDetailInfo> list)
 	{
 		this.List = list;
 	}

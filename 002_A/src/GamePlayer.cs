@@ -324,7 +324,7 @@ public partial class GamePlayer
 		CurrentMatchSetting = setting;
 		switch (setting.MatchType)
 		{
-			case MatchTypes.ARENA:
+			case MatchTypes.Arena:
 				// When the local player is on the right team, the sides are swapped so the player
 				// is shown as the left team.
 				if (CurrentMatchSetting.RightTeam.AccountId == GamePlayer.Instance.AccountId)
@@ -333,7 +333,7 @@ public partial class GamePlayer
 				}
 				SceneManager.Instance.ChangeScene("SceneBattleArena");
 				break;
-			case MatchTypes.LEAGUE:
+			case MatchTypes.League:
 				// League matches the player's team took part in are re-simulated locally and
 				// checked against the server's winner before replay. Other league matches are
 				// replayed without that check.
@@ -360,7 +360,7 @@ public partial class GamePlayer
 					SceneManager.Instance.ChangeScene("SceneBattleLeague");
 				}
 				break;
-			case MatchTypes.TOURNAMENT:
+			case MatchTypes.Tournament:
 				int wonTeamIdx = Instance.TournamentComponent.FindMatchWinnerIdx(CurrentMatchSetting.Metadata.MatchId);
 				if (IsMatchResultEqualsServer(wonTeamIdx))
 				{
@@ -779,7 +779,7 @@ public partial class GamePlayer
 		if (syncInfo == null)
 			return;
 
-		foreach (HeroInfo hero in syncInfo.HeroList)
+		foreach (GameData.HeroData hero in syncInfo.HeroList)
 		{
 			if (!HeroesComponent.HasHero(hero.Idx))
 				HeroesComponent.CreateAndAdd(hero);
@@ -1192,7 +1192,7 @@ public partial class GamePlayer
 			return false;
 		}
 
-		BattleTeam team = TeamComponent.GetMyBattleTeam(MatchTypes.PVE);
+		BattleTeam team = TeamComponent.GetMyBattleTeam(MatchTypes.PvE);
 		if (team == null)
 			return false;
 
@@ -1731,7 +1731,7 @@ public partial class GamePlayer
 
 	public Dictionary<int, PlayerHero> GetHeroesNotInTeam(MatchTypes type)
 	{
-		if (type == MatchTypes.NONE)
+		if (type == MatchTypes.None)
 			return null;
 
 		var play = new Dictionary<int, PlayerHero>();
@@ -1750,7 +1750,7 @@ public partial class GamePlayer
 
 	public int GetBattlePower(int heroIndex)
 	{
-		return GetBattlePower(MatchTypes.NONE, heroIndex);
+		return GetBattlePower(MatchTypes.None, heroIndex);
 	}
 
 	public int GetBattlePower(MatchTypes matchType, int heroIndex)
@@ -1762,7 +1762,7 @@ public partial class GamePlayer
 		// own total.
 		if (TeamComponent.TryGetBattlePower(matchType, heroIndex, out totalPower))
 			return totalPower;
-		else if (matchType == MatchTypes.ARENA && ArenaComponent.IsInArenaTeam(heroIndex, out query))
+		else if (matchType == MatchTypes.Arena && ArenaComponent.IsInArenaTeam(heroIndex, out query))
 			return ArenaComponent.GetHeroBattlePower(heroIndex);
 
 		PlayerHero hero = HeroesComponent.FindPlayerHero(heroIndex);

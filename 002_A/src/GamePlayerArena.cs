@@ -313,7 +313,7 @@ public class GamePlayerArena
 		return CurrentEnemyTeamList;
 	}
 	
-	public ArenaTEAMINFO GetRecommendTeam(int accountNo)
+	public A.ArenaOpponentInfo GetRecommendTeam(int accountNo)
 	{
 		var enemyTeam = CurrentEnemyTeamList.Find(e => e.AccountNo == accountNo);
 		return enemyTeam;

@@ -6,7 +6,6 @@ using System.Linq;
 using UnityEngine;
 
 using VALMEBEX.GameLogic.Items;
-using VALMEBEX.GameLogic.Constants;
 using VALMEBEX.GameLogic.Data;
 
 /// <summary>
@@ -25,7 +24,7 @@ public class GamePlayerInvenEquip
 	}
 
 	// 장비 인벤 동기
-	public void SyncEquipInven(List<FMProtocol.EquipInfo> equips)
+	public void SyncEquipInven(List<GameData.EquipmentData> equips)
 	{
 		equipItemDict.Clear();
 

@@ -6,7 +6,6 @@ using System.Linq;
 using UnityEngine;
 
 using VALMEBEX.GameLogic.Data;
-using VALMEBEX.GameLogic.Constants;
 
 /// <summary>
 /// Value type compared field by field; two infos are equal only when all five fields match.
@@ -90,7 +89,7 @@ public class CommonItemObject
 	/// </summary>
 	public CommonItemObject()
 	{
-		Kind = (int)FMProtocol.UsableType.Invalid;
+		Kind = (int)UsableType.Invalid;
 		ObjectId = InvalidObjectId;
 		Amount = 0;
 	}
@@ -113,7 +112,7 @@ public class CommonItemObject
 		}
 		else
 		{
-			Kind = (int)FMProtocol.UsableType.Invalid;
+			Kind = (int)UsableType.Invalid;
 			ObjectId = InvalidObjectId;
 			Amount = 0;
 		}
@@ -134,7 +133,7 @@ public class CommonItemObject
 	/// </summary>
 	public bool ShowHighGrade()
 	{
-		if (Kind == (int)FMProtocol.UsableType.UsableItem)
+		if (Kind == (int)UsableType.UsableItem)
 		{
 			VALMEBEX.GameLogic.Data.ItemData itemData = VALMEBEX.GameLogic.Data.ItemDataRepository.Instance.Find(ObjectId);
 
@@ -169,7 +168,7 @@ public class GamePlayerInvenCommonItem
 	}
 
 	// 인벤토리 동기
-	public void SyncUsableInven(List<FMProtocol.UsableItemInfo> usables, bool bClear)
+	public void SyncUsableInven(List<GameData.InventoryItem> usables, bool bClear)
 	{
 		if (bClear)
 			cCommonItemDic.Clear();

@@ -132,7 +132,7 @@ public class GamePlayerRuneInventory
         return runeInfos;
     }
 
-    public ScenRuneInfo GetRuneInfo(int runeIndex)
+    public A.RuneSlotInfo GetRuneInfo(int runeIndex)
     {
         if (RuneInfoDic.ContainsKey(runeIndex))
         {

@@ -318,7 +318,7 @@ public class GamePlayerTeam
             teamCacheTable[TeamCategory.PVE].UpdateCache(teamTable[TeamCategory.PVE]);
 	    }
 	   
-	    if (IsHeroInTeam(MatchTypes.LEAGUE_PVP, playerHero.HeroIndex))
+	    if (IsHeroInTeam(MatchTypes.League, playerHero.HeroIndex))
 	    {
 	        teamTable[TeamCategory.LEAGUE].UpdateTotalBattlePower();
             teamCacheTable[TeamCategory.LEAGUE].UpdateCache(teamTable[TeamCategory.LEAGUE]);
@@ -495,7 +495,7 @@ public class GamePlayerTeam
 		int [] heroIndexes = GetPlayerTeamHeroIndexes(MatchTypes.COMPETITION_PVE);
 		for (int i = 0; i < Team.MAX_TEAM_COUNT; ++i)
 		{
-			ChangePlayerTeamHero(MatchTypes.LEAGUE_PVP, i, heroIndexes[i]);
+			ChangePlayerTeamHero(MatchTypes.League, i, heroIndexes[i]);
 		}
 	}
 
@@ -593,10 +593,10 @@ public class GamePlayerTeam
 
 		switch(matchType)
 		{
-			case MatchTypes.NONE :
+			case MatchTypes.None :
 				return TeamCategory.NONE;
 				
-			case MatchTypes.LEAGUE_PVP:
+			case MatchTypes.League:
 			case MatchTypes.CHAMPIONS_LEAGUE:
 				return TeamCategory.LEAGUE;
 

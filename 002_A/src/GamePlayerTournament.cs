@@ -58,7 +58,7 @@ public class GamePlayerTournament
 		{
 			List<HeroSetting> heroSettings = new List<HeroSetting>();
 			List<int> bannedHeroIds = GetBannedHeroes();
-			foreach (TournamentTeamHero heroInfo in opponentHeroInfo)
+			foreach (A.HeroSlotInfo heroInfo in opponentHeroInfo)
 			{
 				HeroSetting heroSetting = null;
 				GameData.HeroData hero = heroInfo.HeroData;

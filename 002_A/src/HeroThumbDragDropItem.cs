@@ -18,7 +18,7 @@ public class HeroThumbDragDropItem : UIDragDropItem
 	/// </summary>
 	protected override void OnDragDropStart()
 	{
-		if (matchType != MatchTypes.MT_NONE)
+		if (matchType != MatchTypes.None)
 		{
 			HeroThumbDragDropHandler.currentMode = matchType;
 		}

@@ -43,7 +43,7 @@ public class HeroThumbListUtility
 		return null;
 	}
 
-	public static void AddHeroDragDropItemComponent(HeroThumb thumb, HeroThumbDragDropHandler mainHandler, GameObject dragPanel, [Optional][DefaultParameterValue(MatchTypes.MT_NONE)] MatchTypes _matchType)
+	public static void AddHeroDragDropItemComponent(HeroThumb thumb, HeroThumbDragDropHandler mainHandler, GameObject dragPanel, [Optional][DefaultParameterValue(MatchTypes.None)] MatchTypes _matchType)
 	{
 		if (thumb != null)
 			thumb.MatchType = _matchType;
@@ -67,7 +67,7 @@ public class HeroThumbListUtility
 	/// <summary>
 	/// Same rules as the HeroThumb overload, for round thumbs.
 	/// </summary>
-	public static void AddHeroDragDropItemComponent(HeroThumbRound thumb, HeroThumbDragDropHandler mainHandler, GameObject dragPanel, [Optional][DefaultParameterValue(MatchTypes.MT_NONE)] MatchTypes _matchType)
+	public static void AddHeroDragDropItemComponent(HeroThumbRound thumb, HeroThumbDragDropHandler mainHandler, GameObject dragPanel, [Optional][DefaultParameterValue(MatchTypes.None)] MatchTypes _matchType)
 	{
 		if (thumb != null)
 			thumb.MatchType = _matchType;

@@ -59,7 +59,7 @@ public class HeroThumbRound : MonoBehaviour
 			mSkinId = -1;
 			mFrameId = frameId;
 			mShowClass = false;
-			mMatchType = MatchTypes.MT_NONE;
+			mMatchType = MatchTypes.None;
 
 			Portrait.gameObject.SetActive(false);
 
@@ -71,7 +71,7 @@ public class HeroThumbRound : MonoBehaviour
 		}
 	}
 
-	public void Init(int heroId, int skinId, int frameId, bool showClass, [Optional][DefaultParameterValue(MatchTypes.MT_NONE)] MatchTypes matchType, bool enableInteraction = false)
+	public void Init(int heroId, int skinId, int frameId, bool showClass, [Optional][DefaultParameterValue(MatchTypes.None)] MatchTypes matchType, bool enableInteraction = false)
 	{
 		try
 		{

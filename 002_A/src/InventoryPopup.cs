@@ -506,7 +506,7 @@ public class InventoryPopup : ItemListComponent
 	/// Shows message 10405 when the gain is null or stringifies to empty; otherwise shows 10404
 	/// with the gain text.
 	/// </summary>
-	public void OnInvenSell(Gain gain)
+	public void OnInvenSell(GainInfo gain)
 	{
 		if (gain != null && !string.IsNullOrEmpty(gain.Stringify()))
 		{

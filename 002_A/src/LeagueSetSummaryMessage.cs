@@ -11,7 +11,7 @@ partial class LeagueSetSummaryMessage: BaseMessage
 	
 	public LeagueSetSummaryMessage(
 		A.LeagueScheduleInfo timeInfo,
-		ResLeaguePVPSummary_Packet.LeaguePVPSummary summary,
+		Battle.MatchResult summary,
 	    List<CommonObjectInfo> objList)
 	{
 		TimeInfo = timeInfo;

@@ -68,7 +68,7 @@ public class NetworkHandlerEquipmentElevation : BaseHandler
 	{
 		public int EquipmentIdx { get; set; }
 		public List<GameData.EquipmentData> EquipmentInventory { get; set; }
-		public CostInfo CostInfo { get; set; }
+		public RepairCost CostInfo { get; set; }
 		public List<GameData.InventoryItem> Inventory { get; set; }
 	}
 

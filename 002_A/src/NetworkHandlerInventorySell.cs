@@ -9,7 +9,7 @@ public class NetworkHandlerInventorySell : BaseHandler
 {
     public class Data
     {
-        public CurrencyInfo GainCurrency { get; set; }
+        public GainInfo GainCurrency { get; set; }
         public List<GameData.InventoryItem> Inventory { get; set; }
     }
 

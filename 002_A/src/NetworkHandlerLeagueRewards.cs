@@ -40,7 +40,7 @@ public class NetworkHandlerLeagueRewards : BaseHandler
                 SoundEffectManager.Instance.PlayClip("sfx_cash");
                 // LeagueReward must be non-null here; a missing list throws and lands in the
                 // exception popup.
-                foreach (DayReward leagueReward in dummy.Data.LeagueReward)
+                foreach (A.LeagueRewardInfo leagueReward in dummy.Data.LeagueReward)
                 {
                     MessagingSystem.Instance.TriggerMessage(new LeagueSetStrategyUpdateMessage(leagueReward.Day, leagueReward.Hour, leagueReward.Set));
                 }

@@ -33,12 +33,12 @@ public class NetworkHandlerLeagueSetSummary : BaseHandler
 			// Part 0 holds the battle summary and part 1 the standard response; a reply with no
 			// separator has only part 0.
 			string[] array = strMessage.Split((char)2);
-			LeagueBattleSummary sqlBattleSummary = null;
+			Battle.MatchResult sqlBattleSummary = null;
 			// A bad battle summary is only logged and stays null, so the reward result in part 1
 			// is still applied.
 			try
 			{
-				sqlBattleSummary = JsonConvert.DeserializeObject<LeagueBattleSummary>(array[0], jsonSerializerSettings);
+				sqlBattleSummary = JsonConvert.DeserializeObject<Battle.MatchResult>(array[0], jsonSerializerSettings);
 			}
 			catch (Exception ex)
 			{

@@ -154,7 +154,7 @@ public class NetworkHandlerTournamentSummary : BaseHandler
 			set;
 		}
 
-		public TournamentRewardInfo TournamentRewardBonus
+		public TournamentBonusInfo TournamentRewardBonus
 		{
 			get;
 			set;

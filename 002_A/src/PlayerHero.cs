@@ -723,7 +723,7 @@ public partial class PlayerHero
         return heroLogic.Equips.DoForEachEquippedRune;
     }
 
-    public Protocol.RuneInfo GetEquippedRuneInfo(int slot)
+    public A.RuneSlotInfo GetEquippedRuneInfo(int slot)
     {
         var runeIndex = 0;
         if (TryGetRuneIndex(slot, out runeIndex))
@@ -821,7 +821,7 @@ public partial class PlayerHero
     /// Looks up by skin id, not by index. An equipped or default skin that is not in the dictionary
     /// gets FirstOrDefault's default rather than DefaultInfo.
     /// </summary>
-    public Protocol.SkinInfo GetSkinEnchantInfo(int skinId)
+    public GameData.HeroSkin GetSkinEnchantInfo(int skinId)
     {
         if (HasSkin(skinId))
         {

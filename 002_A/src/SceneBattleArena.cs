@@ -28,7 +28,7 @@ public class SceneBattleArena : SceneBattle
         {
             // Only arena match settings are expected here, even though the logic side is set up
             // through the league path.
-            DebugTools.Assert(matchSetting.MatchType == MatchTypes.ARENA, "Assert!");
+            DebugTools.Assert(matchSetting.MatchType == MatchTypes.Arena, "Assert!");
 
             LogicComponent.InitializeLeague(this, matchSetting);
             BackgroundComponent.Initialize(this, matchSetting, false);

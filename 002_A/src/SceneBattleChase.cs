@@ -364,7 +364,7 @@ public class SceneBattleChase : SceneBattle
 
         Debug.LogError("GamePlayer.Instance.selectedStage [" + GamePlayer.Instance.selectedStage + "]의 SpecterChase 정보가 없습니다.");
 
-        return GetDefaultBackgroundId(MatchTypes.SPECTER_CHASE);
+        return GetDefaultBackgroundId(MatchTypes.Chase);
     }
 
     public override string GetDirectionId()
@@ -377,6 +377,6 @@ public class SceneBattleChase : SceneBattle
 
         Debug.LogError("GamePlayer.Instance.selectedStage [" + GamePlayer.Instance.selectedStage + "]의 SpecterChase 정보가 없습니다.");
 
-        return GetDefaultDirectionId(MatchTypes.SPECTER_CHASE);
+        return GetDefaultDirectionId(MatchTypes.Chase);
     }
 }

@@ -28,7 +28,7 @@ public class SceneBattleFriend : SceneBattleLeague
     {
         try
         {
-            DebugTools.Assert(matchSetting.MatchType == MatchTypes.LEAGUE, "Assert!");
+            DebugTools.Assert(matchSetting.MatchType == MatchTypes.League, "Assert!");
 
             LogicComponent.InitializeLeague(this, matchSetting);
             BackgroundComponent.Initialize(this, matchSetting, false);

@@ -23,7 +23,7 @@ public class SceneBattleLeague : SceneBattle
     {
         try
         {
-            DebugTools.Assert(matchSetting.MatchType == MatchTypes.LEAGUE, "Assert!");
+            DebugTools.Assert(matchSetting.MatchType == MatchTypes.League, "Assert!");
 
             LogicComponent.InitializeLeague(this, matchSetting);
             BackgroundComponent.Initialize(this, matchSetting, false);
@@ -93,7 +93,7 @@ public class SceneBattleLeague : SceneBattle
 
         Debug.LogError("GamePlayer.Instance.LeagueComponent.currentGrade [" + GamePlayer.Instance.LeagueComponent.currentGrade + "]의 LeagueGradeCSV 정보가 없습니다.");
 
-        return GetDefaultBackgroundId(MatchTypes.LEAGUE);
+        return GetDefaultBackgroundId(MatchTypes.League);
     }
 
     public override string GetDirectionId()
@@ -111,6 +111,6 @@ public class SceneBattleLeague : SceneBattle
 
         Debug.LogError("GamePlayer.Instance.LeagueComponent.currentGrade [" + GamePlayer.Instance.LeagueComponent.currentGrade + "]의 LeagueGradeCSV 정보가 없습니다.");
 
-        return GetDefaultDirectionId(MatchTypes.LEAGUE);
+        return GetDefaultDirectionId(MatchTypes.League);
     }
 }

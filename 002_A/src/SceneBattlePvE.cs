@@ -135,7 +135,7 @@ public class SceneBattlePvE : SceneBattle
             PrevHeroExpDic = new Dictionary<int, KeyValuePair<int, float>>();
         PrevHeroExpDic.Clear();
 
-        int[] playerTeamHeroIndexes = GamePlayer.Instance.TeamComponent.GetPlayerTeamHeroIndexes(MatchTypes.PVE);
+        int[] playerTeamHeroIndexes = GamePlayer.Instance.TeamComponent.GetPlayerTeamHeroIndexes(MatchTypes.PvE);
         if (playerTeamHeroIndexes == null)
         {
             return;
@@ -305,7 +305,7 @@ public class SceneBattlePvE : SceneBattle
         if (CSVManager.Instance.TryGetPVEStageData(GamePlayer.Instance.selectedStage, out pveStageData)) return pveStageData.mapId;
 
         Debug.LogError("GamePlayer.Instance.selectedStage [" + GamePlayer.Instance.selectedStage + "]의 PVEStage 정보가 없습니다.");
-        return GetDefaultBackgroundId(MatchTypes.PVE);
+        return GetDefaultBackgroundId(MatchTypes.PvE);
     }
 
     public override string GetDirectionId()
@@ -314,7 +314,7 @@ public class SceneBattlePvE : SceneBattle
         if (CSVManager.Instance.TryGetPVEStageData(GamePlayer.Instance.selectedStage, out pveStageData)) return pveStageData.directionId;
 
         Debug.LogError("GamePlayer.Instance.selectedStage [" + GamePlayer.Instance.selectedStage + "]의 PVEStage 정보가 없습니다.");
-        return GetDefaultDirectionId(MatchTypes.PVE);
+        return GetDefaultDirectionId(MatchTypes.PvE);
     }
 
     public void OnClickCancelRepeat()

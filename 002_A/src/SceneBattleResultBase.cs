@@ -96,7 +96,7 @@ public partial class SceneBattleResultBase : MonoBehaviour
     protected bool isLeftMyTeam = true;
     private int firstKillFrame = int.MaxValue;
 
-    public virtual void Init(BattleSummary summary)
+    public virtual void Init(Battle.MatchResult summary)
     {
         LeftTeamAnalysis.gameObject.SetActive(false);
         this.bTouchBlocked = true;
@@ -199,7 +199,7 @@ public partial class SceneBattleResultBase : MonoBehaviour
         isLeftMyTeam = !GamePlayer.Instance.TeamSwapped;
     }
 
-    protected BattleSummaryTeam GetMyTeamSummary()
+    protected Battle.TeamBattleStats GetMyTeamSummary()
     {
         if (this.isLeftMyTeam)
         {
@@ -209,7 +209,7 @@ public partial class SceneBattleResultBase : MonoBehaviour
         return this.battleSummary.RightTeam;
     }
 
-    protected BattleSummaryTeam GetEnemyTeamSummary()
+    protected Battle.TeamBattleStats GetEnemyTeamSummary()
     {
         if (this.isLeftMyTeam)
         {
@@ -332,7 +332,7 @@ public partial class SceneBattleResultBase : MonoBehaviour
         }
     }
 
-    private float GetTeamMaxTotalAttackGiven(BattleSummaryTeam teamSummary)
+    private float GetTeamMaxTotalAttackGiven(Battle.TeamBattleStats teamSummary)
     {
         var maximum = 0f;
         foreach (var hero in teamSummary.Heroes)
@@ -342,7 +342,7 @@ public partial class SceneBattleResultBase : MonoBehaviour
         return maximum;
     }
 
-    private float GetTeamMaxTotalDamageReduced(BattleSummaryTeam teamSummary)
+    private float GetTeamMaxTotalDamageReduced(Battle.TeamBattleStats teamSummary)
     {
         var maximum = 0f;
         foreach (var hero in teamSummary.Heroes)
@@ -352,7 +352,7 @@ public partial class SceneBattleResultBase : MonoBehaviour
         return maximum;
     }
 
-    private float GetTeamMaxHealGiven(BattleSummaryTeam teamSummary)
+    private float GetTeamMaxHealGiven(Battle.TeamBattleStats teamSummary)
     {
         var maximum = 0f;
         foreach (var hero in teamSummary.Heroes)
@@ -362,7 +362,7 @@ public partial class SceneBattleResultBase : MonoBehaviour
         return maximum;
     }
 
-    private float GetTeamMaxTotalSkillSuccessExceptNormal(BattleSummaryTeam teamSummary)
+    private float GetTeamMaxTotalSkillSuccessExceptNormal(Battle.TeamBattleStats teamSummary)
     {
         var maximum = 0f;
         foreach (var hero in teamSummary.Heroes)
@@ -378,7 +378,7 @@ public partial class SceneBattleResultBase : MonoBehaviour
         this.CalculateForNormalTitle(this.GetEnemyTeamSummary(), ref this.rightTeamPositiveNormalTitleList, ref this.rightTeamNegativeNormalTitleList, ref this.rightTeamRecordScore);
     }
 
-    private void CalculateForNormalTitle(BattleSummaryTeam teamSummary 
+    private void CalculateForNormalTitle(Battle.TeamBattleStats teamSummary 
         , ref Dictionary<int, List<BattleSummaryScoreCategory>> teamPositiveNormalTitleList
         , ref Dictionary<int, List<BattleSummaryScoreCategory>> teamNegativeNormalTitleList
         , ref Dictionary<int, int> teamNormalTitleScore
@@ -479,7 +479,7 @@ public partial class SceneBattleResultBase : MonoBehaviour
         }
     }
 
-    private void CalculateForTotalTitle(BattleSummaryTeam teamSummary
+    private void CalculateForTotalTitle(Battle.TeamBattleStats teamSummary
         , Dictionary<int, List<BattleSummaryScoreCategory>> teamNormalPosTitleList
         , Dictionary<int, List<BattleSummaryScoreCategory>> teamNormalNegTitleList
         , Dictionary<int, int> teamScore

@@ -157,7 +157,7 @@ public class SceneCombatAnalysis : PanelBase
 		}
 	}
 
-	public IEnumerator InitScene (BattleSummary summary = null)
+	public IEnumerator InitScene (Battle.MatchResult summary = null)
 	{
 		// Waits one frame so Start has already found the child panels before the analysis and UI
 		// setup use them.
@@ -212,14 +212,14 @@ public class SceneCombatAnalysis : PanelBase
 			rightTeamPositiveNormalTitleList.Clear ();
 			rightTeamNegativeNormalTitleList.Clear ();
 
-			foreach (BattleSummary.Hero m in battleSummary.LeftTeam.Heroes)
+			foreach (Battle.HeroBattleStats m in battleSummary.LeftTeam.Heroes)
 			{
 				leftTeamRecordScore.Add (m.UniqueId, 0);
 				leftTeamPositiveNormalTitleList.Add (m.UniqueId, new List<BattleSummaryScoreCategory> ());
 				leftTeamNegativeNormalTitleList.Add (m.UniqueId, new List<BattleSummaryScoreCategory> ());
 			}
 
-			foreach (BattleSummary.Hero m in battleSummary.RightTeam.Heroes)
+			foreach (Battle.HeroBattleStats m in battleSummary.RightTeam.Heroes)
 			{
 				rightTeamRecordScore.Add (m.UniqueId, 0);
 				rightTeamPositiveNormalTitleList.Add (m.UniqueId, new List<BattleSummaryScoreCategory> ());
@@ -255,7 +255,7 @@ public class SceneCombatAnalysis : PanelBase
 		// left team
 		leftTeamRecordInfo.InitValues ();
 
-		foreach (BattleSummary.Hero heroSummary in battleSummary.LeftTeam.Heroes)
+		foreach (Battle.HeroBattleStats heroSummary in battleSummary.LeftTeam.Heroes)
 		{
 			leftTeamRecordInfo.PhysicalAttackRecordSum += heroSummary.PhysicalAttack;
 			leftTeamRecordInfo.MagicAttackRecordSum += heroSummary.MagicAttack;
@@ -268,7 +268,7 @@ public class SceneCombatAnalysis : PanelBase
 		// right team
 		rightTeamRecordInfo.InitValues ();
 
-		foreach (BattleSummary.Hero heroSummary in battleSummary.RightTeam.Heroes)
+		foreach (Battle.HeroBattleStats heroSummary in battleSummary.RightTeam.Heroes)
 		{
 			rightTeamRecordInfo.PhysicalAttackRecordSum += heroSummary.PhysicalAttack;
 			rightTeamRecordInfo.MagicAttackRecordSum += heroSummary.MagicAttack;
@@ -290,13 +290,13 @@ public class SceneCombatAnalysis : PanelBase
 		float rightMinDamageReducedRecord = Single.MaxValue;
 
 		// respectively compute for team on worst attack given and mitigated
-		foreach (BattleSummary.Hero heroSummary in battleSummary.LeftTeam.Heroes)
+		foreach (Battle.HeroBattleStats heroSummary in battleSummary.LeftTeam.Heroes)
 		{
 			leftMinAttackGivenRecord = Math.Min (heroSummary.GetTotalAttackGiven (), leftMinAttackGivenRecord);
 			leftMinDamageReducedRecord = Math.Min (heroSummary.GetTotalDamageReduced (), leftMinDamageReducedRecord);
 		}
 
-		foreach (BattleSummary.Hero heroSummary in battleSummary.RightTeam.Heroes)
+		foreach (Battle.HeroBattleStats heroSummary in battleSummary.RightTeam.Heroes)
 		{
 			rightMinAttackGivenRecord = Math.Min (heroSummary.GetTotalAttackGiven (), rightMinAttackGivenRecord);
 			rightMinDamageReducedRecord = Math.Min (heroSummary.GetTotalDamageReduced (), rightMinDamageReducedRecord);
@@ -309,14 +309,14 @@ public class SceneCombatAnalysis : PanelBase
 
 		// check for first kill information which will be used to compute normal title total team.
 		firstKillFrame = int.MaxValue;
-		foreach (BattleSummary.Hero heroSummary in battleSummary.LeftTeam.Heroes)
+		foreach (Battle.HeroBattleStats heroSummary in battleSummary.LeftTeam.Heroes)
 		{
 			if (heroSummary.IsDead && heroSummary.DeadLogicFrame < firstKillFrame)
 			{
 				firstKillFrame = heroSummary.DeadLogicFrame;
 			}
 		}
-		foreach (BattleSummary.Hero heroSummary in battleSummary.RightTeam.Heroes)
+		foreach (Battle.HeroBattleStats heroSummary in battleSummary.RightTeam.Heroes)
 		{
 			if (heroSummary.IsDead && heroSummary.DeadLogicFrame < firstKillFrame)
 			{
@@ -325,9 +325,9 @@ public class SceneCombatAnalysis : PanelBase
 		}
 	}
 
-	private void CalculateForNormalTitle (BattleSummary.Team teamSummary, ref Dictionary<int, List<BattleSummaryScoreCategory>> teamPositiveNormalTitleList, ref Dictionary<int, List<BattleSummaryScoreCategory>> teamNegativeNormalTitleList, ref Dictionary<int, int> teamNormalTitleScore)
+	private void CalculateForNormalTitle (Battle.TeamBattleStats teamSummary, ref Dictionary<int, List<BattleSummaryScoreCategory>> teamPositiveNormalTitleList, ref Dictionary<int, List<BattleSummaryScoreCategory>> teamNegativeNormalTitleList, ref Dictionary<int, int> teamNormalTitleScore)
 	{
-		foreach (BattleSummary.Hero heroSummary in teamSummary.Heroes)
+		foreach (Battle.HeroBattleStats heroSummary in teamSummary.Heroes)
 		{
 			// Calculate max attack give in team
 			if (heroSummary.GetTotalAttackGiven () == GetTeamMaxTotalAttackGiven (teamSummary) && heroSummary.GetTotalAttackGiven () > 0)
@@ -442,11 +442,11 @@ public class SceneCombatAnalysis : PanelBase
 		}
 	}
 
-	private float GetTeamMaxTotalAttackGiven (BattleSummary.Team teamSummary)
+	private float GetTeamMaxTotalAttackGiven (Battle.TeamBattleStats teamSummary)
 	{
 		float maxAttackGiven = 0.0f;
 		
-		foreach (BattleSummary.Hero heroSummary in teamSummary.Heroes)
+		foreach (Battle.HeroBattleStats heroSummary in teamSummary.Heroes)
 		{
 			maxAttackGiven = Math.Max (heroSummary.GetTotalAttackGiven (), maxAttackGiven);
 		}
@@ -454,11 +454,11 @@ public class SceneCombatAnalysis : PanelBase
 		return maxAttackGiven;
 	}
 
-	private float GetTeamMaxTotalDamageReduced (BattleSummary.Team teamSummary)
+	private float GetTeamMaxTotalDamageReduced (Battle.TeamBattleStats teamSummary)
 	{
 		float maxDamageReduced = 0.0f;
 
-		foreach (BattleSummary.Hero heroSummary in teamSummary.Heroes)
+		foreach (Battle.HeroBattleStats heroSummary in teamSummary.Heroes)
 		{
 			maxDamageReduced = Math.Max (heroSummary.GetTotalDamageReduced (), maxDamageReduced);
 		}
@@ -466,11 +466,11 @@ public class SceneCombatAnalysis : PanelBase
 		return maxDamageReduced;
 	}
 
-	private float GetTeamMaxHealGiven (BattleSummary.Team teamSummary)
+	private float GetTeamMaxHealGiven (Battle.TeamBattleStats teamSummary)
 	{
 		float maxHealGiven = 0.0f;
 
-		foreach (BattleSummary.Hero heroSummary in teamSummary.Heroes)
+		foreach (Battle.HeroBattleStats heroSummary in teamSummary.Heroes)
 		{
 			maxHealGiven = Math.Max (heroSummary.HealGiven, maxHealGiven);
 		}
@@ -478,11 +478,11 @@ public class SceneCombatAnalysis : PanelBase
 		return maxHealGiven;
 	}
 
-	private float GetTeamMaxTotalSkillSuccessExceptNormal (BattleSummary.Team teamSummary)
+	private float GetTeamMaxTotalSkillSuccessExceptNormal (Battle.TeamBattleStats teamSummary)
 	{
 		float maxTotalSkillSuccessExceptNormal = 0.0f;
 
-		foreach (BattleSummary.Hero heroSummary in teamSummary.Heroes)
+		foreach (Battle.HeroBattleStats heroSummary in teamSummary.Heroes)
 		{
 			maxTotalSkillSuccessExceptNormal = Math.Max (heroSummary.GetTotalSkillSuccessExceptNormal (), maxTotalSkillSuccessExceptNormal);
 		}
@@ -503,7 +503,7 @@ public class SceneCombatAnalysis : PanelBase
 		                         ref rightTeamRecordScore);
 	}
 
-	private void CalculateForTotalTitle (BattleSummary.Team teamSummary, 
+	private void CalculateForTotalTitle (Battle.TeamBattleStats teamSummary, 
 	                                     Dictionary<int, List<BattleSummaryScoreCategory>> teamNormalPosTitleList, 
 	                                     Dictionary<int, List<BattleSummaryScoreCategory>> teamNormalNegTitleList, 
 	                                     ref Dictionary<int, int> teamScore, 
@@ -514,7 +514,7 @@ public class SceneCombatAnalysis : PanelBase
 		// score map must already hold a key for every hero.
 		totalTitleList.Clear ();
 
-		foreach (BattleSummary.Hero heroSummary in teamSummary.Heroes)
+		foreach (Battle.HeroBattleStats heroSummary in teamSummary.Heroes)
 		{
 			// Calculate Survival score.
 			BattleSummaryScoreTable table = BattleSummaryScoreDic.GetBattleSummaryScore (BattleSummaryScoreCategory.Survival);
@@ -716,7 +716,7 @@ public class SceneCombatAnalysis : PanelBase
 		return uniqueId;
 	}
 
-	private long GetTeamHpSanp (BattleSummary.Team teamSummary, int currentFrame)
+	private long GetTeamHpSanp (Battle.TeamBattleStats teamSummary, int currentFrame)
 	{
 		if (teamSummary == null) return 0;
 		
@@ -768,8 +768,8 @@ public class SceneCombatAnalysis : PanelBase
 	{
 		SetupTimeHPGraph ();
 
-		BattleSummary.Team myTeamSummary = GetMyTeamSummary ();
-		BattleSummary.Team enemyTeamSummary = GetEnemyTeamSummary ();
+		Battle.TeamBattleStats myTeamSummary = GetMyTeamSummary ();
+		Battle.TeamBattleStats enemyTeamSummary = GetEnemyTeamSummary ();
 		
 		this.LeftTeam.SetCombatAnalysisTeam (myTeamSummary, teamRecordMaxForAttackNDefence, IsMyWin (), (isLeftMyTeam) ? leftTeamRecordScore : rightTeamRecordScore, (isLeftMyTeam) ? leftTeamPositiveNormalTitleList : rightTeamPositiveNormalTitleList, (isLeftMyTeam) ? leftTeamNegativeNormalTitleList : rightTeamNegativeNormalTitleList, (isLeftMyTeam) ? leftTeamTotalTitleList : rightTeamTotalTitleList);
 		this.RightTeam.SetCombatAnalysisTeam (enemyTeamSummary, teamRecordMaxForAttackNDefence, !IsMyWin (), (isLeftMyTeam) ? rightTeamRecordScore : leftTeamRecordScore, (isLeftMyTeam) ? rightTeamPositiveNormalTitleList : leftTeamPositiveNormalTitleList, (isLeftMyTeam) ? rightTeamNegativeNormalTitleList : leftTeamNegativeNormalTitleList, (isLeftMyTeam) ? rightTeamTotalTitleList : leftTeamTotalTitleList);
@@ -797,7 +797,7 @@ public class SceneCombatAnalysis : PanelBase
 		int enemyTeamBestHeroUniqueId = GetEnemyTeamBestHeroUniqueId ();
 		int enemyRecordScore = enemyTeamRecordScore[enemyTeamBestHeroUniqueId];
 
-		BattleSummary.Hero mvpHero;
+		Battle.HeroBattleStats mvpHero;
 		bool isMyTeamPlayer;
 		// A tie in best score goes to the enemy hero, because only a strictly higher score from my
 		// side wins the MVP.
@@ -918,9 +918,9 @@ public class SceneCombatAnalysis : PanelBase
 		return GetEnemyTeamHeroNegativeTitleList (GetEnemyTeamWorstHeroUniqueId ());
 	}
 
-	private BattleSummary.Hero GetMyTeamHeroSummary (int uniqueId)
+	private Battle.HeroBattleStats GetMyTeamHeroSummary (int uniqueId)
 	{
-		foreach (BattleSummary.Hero heroSummary in GetMyTeamSummary ().Heroes)
+		foreach (Battle.HeroBattleStats heroSummary in GetMyTeamSummary ().Heroes)
 		{
 			if (heroSummary.UniqueId == uniqueId)
 			{
@@ -931,9 +931,9 @@ public class SceneCombatAnalysis : PanelBase
 		return null;
 	}
 	
-	private BattleSummary.Hero GetEnemyTeamHeroSummary (int uniqueId)
+	private Battle.HeroBattleStats GetEnemyTeamHeroSummary (int uniqueId)
 	{
-		foreach (BattleSummary.Hero heroSummary in GetEnemyTeamSummary ().Heroes)
+		foreach (Battle.HeroBattleStats heroSummary in GetEnemyTeamSummary ().Heroes)
 		{
 			if (heroSummary.UniqueId == uniqueId)
 			{
@@ -974,7 +974,7 @@ public class SceneCombatAnalysis : PanelBase
 		}
 	}
 
-	private BattleSummary.Team GetMyTeamSummary ()
+	private Battle.TeamBattleStats GetMyTeamSummary ()
 	{
 		if (battleSummary == null)
 		{
@@ -988,7 +988,7 @@ public class SceneCombatAnalysis : PanelBase
 		return battleSummary.RightTeam;
 	}
 	
-	private BattleSummary.Team GetEnemyTeamSummary ()
+	private Battle.TeamBattleStats GetEnemyTeamSummary ()
 	{
 		if (battleSummary == null)
 		{
@@ -1093,7 +1093,7 @@ public class SceneCombatAnalysis : PanelBase
         
 		// First throws if the id is not in that team. Ids come from the hero list slots, which are
 		// filled from the same team summary.
-		BattleSummary.Hero heroSummary = (isMyTeam) ? GetMyTeamSummary ().Heroes.First (x => x.UniqueId == uniqueId) : GetEnemyTeamSummary ().Heroes.First (x => x.UniqueId == uniqueId);
+		Battle.HeroBattleStats heroSummary = (isMyTeam) ? GetMyTeamSummary ().Heroes.First (x => x.UniqueId == uniqueId) : GetEnemyTeamSummary ().Heroes.First (x => x.UniqueId == uniqueId);
 		
 		List<BattleSummaryScoreCategory> normalPositiveTitleList = (isMyTeam) ? GetMyTeamHeroPositiveTitleList (uniqueId) : GetEnemyTeamHeroPositiveTitleList (uniqueId);
 		
@@ -1122,7 +1122,7 @@ public class SceneCombatAnalysis : PanelBase
 	}
 
 	// Summary values
-	private void SetupSummaryValues (Transform trRoot, BattleSummary.Hero heroSummary)
+	private void SetupSummaryValues (Transform trRoot, Battle.HeroBattleStats heroSummary)
 	{
 		// physical attakc
 		trRoot.FindChild ("PhysicalAttack/value").GetComponent<UILabel> ().text = GameDataUtility.GetNumberString (heroSummary.PhysicalAttack);
@@ -1278,7 +1278,7 @@ public class SceneCombatAnalysis : PanelBase
 	}
 	
 	// Setup Hero List of Each Team.
-	private void SetupHeroList (Transform trRoot, BattleSummary.Team teamSummary, bool isMyTeam, int selectedHeroUniqueId)
+	private void SetupHeroList (Transform trRoot, Battle.TeamBattleStats teamSummary, bool isMyTeam, int selectedHeroUniqueId)
 	{
 		if (trRoot == null)
 		{

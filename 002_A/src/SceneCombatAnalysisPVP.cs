@@ -33,7 +33,7 @@ public class SceneCombatAnalysisPVP : SceneCombatAnalysis
 			return;
 	
 		// A missing or blank file name, or no file on disk, leaves battleSummary untouched.
-		battleSummary = JsonConvert.DeserializeObject<GameData.GClientSummary>(File.OpenText(Path.Combine(Application.persistentDataPath, targetSummaryFileName+".json")).ReadToEnd());
+		battleSummary = JsonConvert.DeserializeObject<Battle.MatchResult>(File.OpenText(Path.Combine(Application.persistentDataPath, targetSummaryFileName+".json")).ReadToEnd());
 	}
 	public override void DecideIsLeftMine()
 	{
@@ -283,7 +283,7 @@ public class SceneCombatAnalysisPVP : SceneCombatAnalysis
 		setNo = set;
 	}
 
-	public void OnReceiveSetSummary(GameData.GClientSummary summary)
+	public void OnReceiveSetSummary(Battle.MatchResult summary)
 	{
 		if(summary != null)
 		{
@@ -296,7 +296,7 @@ public class SceneCombatAnalysisPVP : SceneCombatAnalysis
 		}
 	}
 
-	private void CacheSummaryFileIfDoesNotExists(GameData.GClientSummary summary)
+	private void CacheSummaryFileIfDoesNotExists(Battle.MatchResult summary)
 	{
 		if(summary != null)
 		{

@@ -56,7 +56,7 @@ public class SceneCommonArenaResult : SceneBattleResultBase
     /// Base Init must run first so battleSummary is set before Win, SetupUI and DrawHeroUnits read
     /// it.
     /// </summary>
-    public void Init(string myTeamName, string enemyTeamName, BattleSummary summary)
+    public void Init(string myTeamName, string enemyTeamName, Battle.MatchResult summary)
     {
         Init(summary);
 

@@ -51,7 +51,7 @@ public class SceneCommonLeagueResult : SceneBattleResultBase
     /// Day, hour and set are stored before SetupLeagueUI because GetRewardBonusInfo looks the
     /// reward up by them.
     /// </summary>
-    public void Init(int day, int hour, int set, BattleSummary summary)
+    public void Init(int day, int hour, int set, Battle.MatchResult summary)
     {
         Init(summary);
 
@@ -178,7 +178,7 @@ public class SceneCommonLeagueResult : SceneBattleResultBase
     /// <summary>
     /// Virtual so a subclass can supply the bonus info from elsewhere.
     /// </summary>
-    protected virtual RewardBonusInfo GetRewardBonusInfo()
+    protected virtual A.LeagueRewardBonusInfo GetRewardBonusInfo()
     {
         return GamePlayer.Instance.LeagueComponent.GetRewardBonusInfo(Day, Hour, Set);
     }

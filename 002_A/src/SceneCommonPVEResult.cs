@@ -100,7 +100,7 @@ public class SceneCommonPVEResult : SceneBattleResultBase
 
 
 
-    public void Init(BattleSummary summary, IEnumerable<CommonObjectInfo> rewards, int stageId, int waveCount, int completeQuestId, TcpJson.RankUpResult rankUpInfo)
+    public void Init(Battle.MatchResult summary, IEnumerable<CommonObjectInfo> rewards, int stageId, int waveCount, int completeQuestId, TcpJson.RankUpResult rankUpInfo)
     {
         if (summary == null)
             throw new ArgumentNullException("summary");

@@ -19,7 +19,7 @@ public class SceneCommonSpecterChaseResult : SceneBattleResultBase
     {
     }
 
-    public void Init(EventBattleSummary summary, IEnumerable<CommonObjectInfo> rewards,
+    public void Init(Battle.MatchResult summary, IEnumerable<CommonObjectInfo> rewards,
         int stageId, TcpJson.RankUpResult rankUpInfo)
     {
         if (summary == null)

@@ -9,7 +9,7 @@ public class SceneCommonTournamentResult : SceneCommonLeagueResult
     /// </summary>
     protected override bool Win { get { return (battleSummary != null && battleSummary.Winner == (GamePlayer.Instance.TeamSwapped ? TeamSide.Right : TeamSide.Left)); } }
 
-    public override void Init(EventBattleSummary summary)
+    public override void Init(Battle.MatchResult summary)
     {
         base.Init(summary);
         // League UI must be set up before SetupUI runs; null means no rewards are shown on this
@@ -20,7 +20,7 @@ public class SceneCommonTournamentResult : SceneCommonLeagueResult
         resultAnimator.Play(Win ? "League_Win" : "League_Defeat");
     }
 
-    protected override RewardBonusInfo GetRewardBonusInfo()
+    protected override A.LeagueRewardBonusInfo GetRewardBonusInfo()
     {
         // Bonus info is looked up by this battle's match number in the tournament data.
         return GamePlayer.Instance.TournamentComponent.FindRewardBonusInfo(battleSummary.MatchNo);

@@ -1235,7 +1235,7 @@ public class SceneManager : SingletonAsComponent<SceneManager>
         EnchantPopup.Init(itemIndex, true);
     }
 
-    public void ShowCombatAnalysisPVE(int stageId, battleSummaryNormal battleSummary)
+    public void ShowCombatAnalysisPVE(int stageId, Battle.MatchResult battleSummary)
     {
         GameObject obj = null;
         if (TryGetUIUnderUIRoot("Prefab/UI/Scene/SceneCombatAnalysis", "Panel_CombatAnalysisPVE", out obj))
@@ -1431,7 +1431,7 @@ public class SceneManager : SingletonAsComponent<SceneManager>
         }
     }
 
-    public void ShowCombatAnalysisPVP(int day, int hour, int setNo, battleSummaryNormal summary = null)
+    public void ShowCombatAnalysisPVP(int day, int hour, int setNo, Battle.MatchResult summary = null)
     {
         GameObject obj;
         if (TryGetUIUnderUIRoot("Prefab/UI/Scene/SceneCombatAnalysis", "Panel_CombatAnalysisPVP", out obj))

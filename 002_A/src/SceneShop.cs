@@ -1,5 +1,4 @@
 using Assets.GameClient.Script.Base;
-using DragonDefender;
 using Hive.Nosql;
 using System.Collections;
 using System.Collections.Generic;

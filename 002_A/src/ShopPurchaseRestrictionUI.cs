@@ -1,4 +1,3 @@
-using DragonDefender;
 using UnityEngine;
 
 public class ShopPurchaseRestrictionUI : MonoBehaviour {

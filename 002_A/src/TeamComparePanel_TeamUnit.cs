@@ -79,7 +79,7 @@ public class TeamComparePanel_TeamUnit : MonoBehaviour
                     copyThumb.SetHeroEnableInteraction(playerHero, HeroThumb.HeroThumbType.TeamManage, TeamSide.LEFT, false, true);
                     // Ban marks appear only in tournament matches while bans are meant to be
                     // shown. Any other case clears a mark left from an earlier refresh.
-                    if (matchType == MatchTypes.TOURNAMENT &&
+                    if (matchType == MatchTypes.Tournament &&
                         GamePlayer.Instance.TournamentComponent.NeedToShowBan)
                     {
                         List<int> bannedList = GamePlayer.Instance.TournamentComponent.GetBannedHeroes();
@@ -129,19 +129,19 @@ public class TeamComparePanel_TeamUnit : MonoBehaviour
         this.gameObject.SetActive(true);
         teamName.text = GamePlayer.Instance.PlayerName;
 
-        if (matchType == MatchTypes.LEAGUE)
+        if (matchType == MatchTypes.League)
         {
             TeamPower.gameObject.SetActive(true);
             Info.gameObject.SetActive(false);
             ButtonTeamAnalysis.SetActive(true);
         }
-        else if (matchType == MatchTypes.PVE)
+        else if (matchType == MatchTypes.PvE)
         {
             TeamPower.gameObject.SetActive(true);
             Info.gameObject.SetActive(false);
             ButtonTeamAnalysis.SetActive(true);
         }
-        else if ((matchType & MatchTypes.RAID) == matchType)
+        else if ((matchType & MatchTypes.Raid) == matchType)
         {
             TeamPower.gameObject.SetActive(false);
             Info.gameObject.SetActive(true);
@@ -156,7 +156,7 @@ public class TeamComparePanel_TeamUnit : MonoBehaviour
                 Info.text = raidinfo.MyDamage.ToString("N0");
             }
         }
-        else if ((matchType & MatchTypes.TOURNAMENT) == matchType)
+        else if ((matchType & MatchTypes.Tournament) == matchType)
         {
             TeamPower.gameObject.SetActive(true);
             Info.gameObject.SetActive(false);

@@ -46,7 +46,7 @@ public class TeamCompare_Detail : MonoBehaviour
     /// </summary>
     public void SetParameter(int day, int hour, int setNo)
     {
-        MatchType = MatchTypes.LEAGUE;
+        MatchType = MatchTypes.League;
         OpponentId = null;
         Day = day;
         Hour = hour;
@@ -97,17 +97,17 @@ public class TeamCompare_Detail : MonoBehaviour
             float maximumSkillUseCount = 1.0f;
             float accountSkillUseCount = 1.0f;
 
-            if (MatchType == MatchTypes.LEAGUE)
+            if (MatchType == MatchTypes.League)
             {
                 maximumSkillUseCount = CalculateSkillUseCountForLeagueTeam(false);
                 accountSkillUseCount = CalculateSkillUseCountForLeagueTeam(true);
             }
-            else if (MatchType == MatchTypes.PVE)
+            else if (MatchType == MatchTypes.PvE)
             {
                 maximumSkillUseCount = CalculateSkillUseCountForPveTeam(false);
                 accountSkillUseCount = CalculateSkillUseCountForPveTeam(true);
             }
-            else if (MatchType == MatchTypes.ARENA)
+            else if (MatchType == MatchTypes.Arena)
             {
                 maximumSkillUseCount = CalculateSkillUseCountForArenaTeam(0, 0, false);
                 accountSkillUseCount = CalculateSkillUseCountForArenaTeam(0, 0, true);
@@ -128,7 +128,7 @@ public class TeamCompare_Detail : MonoBehaviour
     {
         float useCount = 0;
 
-        if (mode == MatchTypes.ARENA)
+        if (mode == MatchTypes.Arena)
         {
             IList<int> indexes;
             GamePlayer.Instance.ArenaComponent.TryGetTeamIndex(0, out indexes);
@@ -144,7 +144,7 @@ public class TeamCompare_Detail : MonoBehaviour
                 }
             }
         }
-        else if (mode == MatchTypes.SPECTER_CHASE)
+        else if (mode == MatchTypes.Chase)
         {
             IDictionary<int, int> specterChaseTeamHeroIndex = GamePlayer.Instance.SpecterChaseComponent.GetStageTeamHeroIndex(OpponentId.Value);
             foreach (KeyValuePair<int, int> slotHeroIndex in specterChaseTeamHeroIndex)

@@ -6,11 +6,11 @@ using System.Collections.Generic;
 /// </summary>
 class TournamentBannedHeroMessage : BaseMessage
 {
-	public TournamentBannedHeroMessage(List<r_tournament_team> heroes)
+	public TournamentBannedHeroMessage(List<GameData.HeroData> heroes)
 	{
 		BannedHeroes = heroes;
 	}
-	public List<r_tournament_team> BannedHeroes
+	public List<GameData.HeroData> BannedHeroes
 	{
 		get; private set;
 	}

@@ -10,7 +10,7 @@ public class TournamentScheduleMatchExtended : TournamentScheduleMatchInfo
     public int winnerIdx;
     public DateTime MatchTime;
 
-    public HDInfo BonusInfo;
+    public TournamentBonusInfo BonusInfo;
 
     public TournamentScheduleMatchExtended(TournamentScheduleMatchInfo info)
     {

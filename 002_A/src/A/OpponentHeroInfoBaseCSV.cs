@@ -4,7 +4,7 @@ using SQLite;
 /// <summary>
 /// Localized starter team row; TeamId 0 marks a row as invalid.
 /// </summary>
-public class StarterTeamCsv : LocaleCSVData, ISQLiteData
+public class StarterTeamCsv : LocaleCSVData, ISQLiteData, ISQLiteData<int>
 {
 	[PrimaryKey]
 	public int TeamId { get; set; }

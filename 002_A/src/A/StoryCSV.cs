@@ -6,7 +6,7 @@ using VALMEBEX.GameLogic.Data;
 /// <summary>
 /// Localized story dialogue line; StoryId 0 marks a row as invalid.
 /// </summary>
-public class StoryCSV : LocaleCSVData, ISQLiteData
+public class StoryCSV : LocaleCSVData, ISQLiteData, ISQLiteData<int>
 {
 	[PrimaryKey]
 	public int StoryId { get; set; }

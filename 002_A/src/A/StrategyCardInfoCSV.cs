@@ -8,7 +8,7 @@ using VALMEBEX.GameLogic.Data;
 /// <summary>
 /// Localized strategy card row; StrategyCardId 0 marks a row as invalid.
 /// </summary>
-public class StrategyCardInfoCSV : LocaleCSVData, ISQLiteData
+public class StrategyCardInfoCSV : LocaleCSVData, ISQLiteData, ISQLiteData<int>
 {
 	[PrimaryKey]
 	public int StrategyCardId { get; set; }

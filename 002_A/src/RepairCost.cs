@@ -1,0 +1,6 @@
+/// <summary>
+/// The cost part of an elevation or grade-up reply.
+/// </summary>
+public class RepairCost
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// One team of the last league standing in the league reply.
+/// </summary>
+public class StandingTeam
+{
+}
