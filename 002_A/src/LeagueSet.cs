@@ -4,6 +4,18 @@ using System;
 public partial class LeagueSet
 {
 	/// <summary>
+	/// State of a set: a played set, drawn or with a winner, counts as finished.
+	/// </summary>
+	public enum LeageSetState
+	{
+		SetNotPlayed,
+		SetPlaying,
+		SetFinish,
+		SetPlayedDraw = SetFinish,
+		SetPlayedResult = SetFinish,
+	}
+
+	/// <summary>
 	/// A new set starts with TIME and WIN at 0, no card list, TARGET_HERO at -1 and the player
 	/// stance.
 	/// </summary>

@@ -2,10 +2,8 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using Assets.GameClient.Script.Data;
-using VALMEBEX.GameLogic.Table;
 using VALMEBEX.GameLogic.Character;
 using VALMEBEX.GameLogic.Data;
-using Assets.GameClient.Script.Common;
 using Assets.GameClient.Script.Base;
 
 /// <summary>
@@ -213,7 +211,7 @@ public class TeamManagePanel : PanelBase
 		const int minPosition = -219;
 
 		// Formations not listed below leave every slot false, so all five sit at -219.
-		bool[] bMaxPosition = new bool[Def.TEAM_HERO_NUMBER] { false, false, false, false, false }; // true or false
+		bool[] bMaxPosition = new bool[GlobalConstants.dwTeamHeroSize] { false, false, false, false, false }; // true or false
 
 		switch (leagueFormation)
 		{
@@ -247,7 +245,7 @@ public class TeamManagePanel : PanelBase
 			break;
 		}
 
-		for (int loop = 0; loop < Def.TEAM_HERO_NUMBER; ++loop)
+		for (int loop = 0; loop < GlobalConstants.dwTeamHeroSize; ++loop)
 		{
 			int dwNewYPos = (bMaxPosition[loop] == true) ? maxPosition : minPosition;
 			// Only Y changes; the X set in the scene is kept.
@@ -259,7 +257,7 @@ public class TeamManagePanel : PanelBase
 		// Same layout rules as the league team, applied to the PvE team.
 		var pvpFormation = GamePlayer.Instance.TeamComponent.GetFormationType(MatchTypes.PvE);
 
-		bool[] bMaxPositionV = new bool[Def.TEAM_HERO_NUMBER] { false, false, false, false, false }; // true or false
+		bool[] bMaxPositionV = new bool[GlobalConstants.dwTeamHeroSize] { false, false, false, false, false }; // true or false
 
 		switch (pvpFormation)
 		{
@@ -293,9 +291,9 @@ public class TeamManagePanel : PanelBase
 			break;
 		}
 
-		for (int loop = 0; loop < Def.TEAM_HERO_NUMBER; ++loop)
+		for (int loop = 0; loop < GlobalConstants.dwTeamHeroSize; ++loop)
 		{
-			// Assumes both position arrays hold at least Def.TEAM_HERO_NUMBER entries.
+			// Assumes both position arrays hold at least GlobalConstants.dwTeamHeroSize entries.
 			int dwNewYPos = (bMaxPositionV[loop] == true) ? maxPosition : minPosition;
 			PVETeamHeroPositions[loop].localPosition = new Vector3(PVETeamHeroPositions[loop].localPosition.x, dwNewYPos, 0.0f);
 		}

@@ -2,10 +2,8 @@ using UnityEngine;
 using System.Linq;
 using System.Collections.Generic;
 using VALMEBEX.GameLogic.Data;
-using VALMEBEX.GameLogic.Table;
 using VALMEBEX.GameLogic.Character;
 using VALMEBEX.GameLogic.Logic;
-using Assets.GameClient.Script.Common;
 using Assets.GameClient.Script.Data;
 using Assets.GameClient.Script.Base;
 
@@ -247,7 +245,7 @@ public class TeamManagePanelPopup : PanelBase
 		}
 
 		int[] heroIndexes = GamePlayer.Instance.TeamComponent.GetPlayerTeamHeroIndexes(matchType);
-		for (int loop = 0; loop < Def.TEAM_HERO_NUMBER; ++loop)
+		for (int loop = 0; loop < GlobalConstants.dwTeamHeroSize; ++loop)
 		{
 			PlayerHero hero;
 			// Empty or unknown team slots are skipped and keep whatever thumb they showed before.
