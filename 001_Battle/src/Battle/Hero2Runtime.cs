@@ -18,6 +18,7 @@ namespace Battle
         private readonly Dictionary<SkillSlots, int> cooldowns = new Dictionary<SkillSlots, int>();
         private readonly Dictionary<SkillSlots, BehaviorTypes> slotBehaviors = new Dictionary<SkillSlots, BehaviorTypes>();
         private SkillSlots castingSlot;
+        private BehaviorTypes commanded;
         private int castingHitIndex;
 
         /// <summary>
@@ -141,7 +142,7 @@ namespace Battle
             this.cooldowns[slot] = skill.StartCoolTime;
             BehaviorTypes behavior = SlotBehavior(slot);
             this.slotBehaviors[slot] = behavior;
-            if (slot == SkillSlots.NormalAttack)
+            if (slot == VALMEBEX.GameLogic.Character.SkillSlots.NormalAttack)
             {
                 skill.MarkNormalAttack();
             }
@@ -152,14 +153,14 @@ namespace Battle
         {
             switch (slot)
             {
-                case SkillSlots.NormalAttack: return BehaviorTypes.NormalAttack01;
-                case SkillSlots.Active01: return BehaviorTypes.UseSkill_01;
-                case SkillSlots.Active02: return BehaviorTypes.UseSkill_02;
-                case SkillSlots.Active03: return BehaviorTypes.UseSkill_03;
-                case SkillSlots.Active04: return BehaviorTypes.UseSkill_04;
-                case SkillSlots.Active05: return BehaviorTypes.UseSkill_05;
-                case SkillSlots.Active06: return BehaviorTypes.UseSkill_06;
-                case SkillSlots.Ultimate: return BehaviorTypes.UseSkill_Ult;
+                case VALMEBEX.GameLogic.Character.SkillSlots.NormalAttack: return BehaviorTypes.NormalAttack01;
+                case VALMEBEX.GameLogic.Character.SkillSlots.Active01: return BehaviorTypes.UseSkill_01;
+                case VALMEBEX.GameLogic.Character.SkillSlots.Active02: return BehaviorTypes.UseSkill_02;
+                case VALMEBEX.GameLogic.Character.SkillSlots.Active03: return BehaviorTypes.UseSkill_03;
+                case VALMEBEX.GameLogic.Character.SkillSlots.Active04: return BehaviorTypes.UseSkill_04;
+                case VALMEBEX.GameLogic.Character.SkillSlots.Active05: return BehaviorTypes.UseSkill_05;
+                case VALMEBEX.GameLogic.Character.SkillSlots.Active06: return BehaviorTypes.UseSkill_06;
+                case VALMEBEX.GameLogic.Character.SkillSlots.Ultimate: return BehaviorTypes.UseSkill_Ult;
             }
             return BehaviorTypes.None;
         }
@@ -188,6 +189,7 @@ namespace Battle
             }
             this.statusManager.Tick();
             this.targetTracker.Tick();
+            this.TickStats();
             foreach (SkillSlots slot in this.cooldowns.Keys.ToList())
             {
                 if (this.cooldowns[slot] > 0)
@@ -200,7 +202,7 @@ namespace Battle
                 this.updated(this, EventArgs.Empty);
             }
 
-            if (this.castingSlot != SkillSlots.None)
+            if (this.castingSlot != VALMEBEX.GameLogic.Character.SkillSlots.None)
             {
                 this.ContinueSkill();
                 return;
@@ -227,8 +229,18 @@ namespace Battle
                 return;
             }
 
+            if (this.commanded == BehaviorTypes.None && this.MoveCommandQueue.Count > 0)
+            {
+                this.commanded = this.MoveCommandQueue.Dequeue();
+            }
+            if (this.commanded != BehaviorTypes.None)
+            {
+                this.RunCommand();
+                return;
+            }
+
             SkillSlots ready = this.ReadySkill(this.Target);
-            if (ready != SkillSlots.None)
+            if (ready != VALMEBEX.GameLogic.Character.SkillSlots.None)
             {
                 this.StartSkill(ready);
                 return;
@@ -237,6 +249,37 @@ namespace Battle
                 && this.DistanceTo(this.Target) > this.GetAIProperty(AIProperty.ThreatDistance))
             {
                 this.ChangeBehavior(BehaviorTypes.Idle);
+                return;
+            }
+            SkillState normalAttack;
+            if (this.skillBook.Skills.TryGetValue(VALMEBEX.GameLogic.Character.SkillSlots.NormalAttack, out normalAttack) && this.DistanceTo(this.Target) <= normalAttack.Range)
+            {
+                // In reach: the hero waits for its next attack where it stands.
+                this.ChangeBehavior(BehaviorTypes.Idle);
+                return;
+            }
+            this.MoveTowards(this.Target.Position, BehaviorTypes.Seek);
+        }
+
+        /// <summary>
+        /// A commanded skill is cast as soon as its target is in range, cool time or not; until
+        /// then the hero closes in. A behaviour the hero has no skill for is dropped.
+        /// </summary>
+        private void RunCommand()
+        {
+            SkillSlots slot = this.slotBehaviors.FirstOrDefault(p => p.Value == this.commanded).Key;
+            SkillState skill;
+            if (slot == VALMEBEX.GameLogic.Character.SkillSlots.None || !this.skillBook.Skills.TryGetValue(slot, out skill))
+            {
+                this.commanded = BehaviorTypes.None;
+                this.ChangeBehavior(BehaviorTypes.Idle);
+                return;
+            }
+            bool selfCast = (skill.TargetSide & (TargetSide.Enemy | TargetSide.Enemy_TeamInvoker)) == 0;
+            if (selfCast || this.DistanceTo(this.Target) <= skill.Range)
+            {
+                this.commanded = BehaviorTypes.None;
+                this.StartSkill(slot);
                 return;
             }
             this.MoveTowards(this.Target.Position, BehaviorTypes.Seek);
@@ -301,8 +344,8 @@ namespace Battle
         {
             SkillSlots[] order =
             {
-                SkillSlots.Ultimate, SkillSlots.Active06, SkillSlots.Active05, SkillSlots.Active04,
-                SkillSlots.Active03, SkillSlots.Active02, SkillSlots.Active01, SkillSlots.NormalAttack,
+                VALMEBEX.GameLogic.Character.SkillSlots.Ultimate, VALMEBEX.GameLogic.Character.SkillSlots.Active06, VALMEBEX.GameLogic.Character.SkillSlots.Active05, VALMEBEX.GameLogic.Character.SkillSlots.Active04,
+                VALMEBEX.GameLogic.Character.SkillSlots.Active03, VALMEBEX.GameLogic.Character.SkillSlots.Active02, VALMEBEX.GameLogic.Character.SkillSlots.Active01, VALMEBEX.GameLogic.Character.SkillSlots.NormalAttack,
             };
             float distance = this.DistanceTo(target);
             foreach (SkillSlots slot in order)
@@ -312,7 +355,7 @@ namespace Battle
                 {
                     continue;
                 }
-                if (slot == SkillSlots.NormalAttack ? this.HasStatus(HeroStatus.DisableNormalAttack) || this.HasStatus(HeroStatus.Blind) : this.HasStatus(HeroStatus.Silence))
+                if (slot == VALMEBEX.GameLogic.Character.SkillSlots.NormalAttack ? this.HasStatus(HeroStatus.DisableNormalAttack) || this.HasStatus(HeroStatus.Blind) : this.HasStatus(HeroStatus.Silence))
                 {
                     continue;
                 }
@@ -322,7 +365,7 @@ namespace Battle
                     return slot;
                 }
             }
-            return SkillSlots.None;
+            return VALMEBEX.GameLogic.Character.SkillSlots.None;
         }
 
         private void StartSkill(SkillSlots slot)
@@ -370,7 +413,7 @@ namespace Battle
                     this.ApplySkillEvent(skill, SkillEventTypes.OnHit);
                 }
                 this.ApplySkillEvent(skill, SkillEventTypes.OnEnd);
-                this.castingSlot = SkillSlots.None;
+                this.castingSlot = VALMEBEX.GameLogic.Character.SkillSlots.None;
                 this.ChangeBehavior(BehaviorTypes.Idle);
                 if (this.skillFinished != null)
                 {
@@ -391,6 +434,10 @@ namespace Battle
             {
                 return;
             }
+            if (eventType != SkillEventTypes.OnStart && eventType != SkillEventTypes.OnEnd && (effects.TargetSide & TargetSide.Enemy) != 0 && this.Launch(skill))
+            {
+                return;
+            }
             IEnumerable<Hero2> targets = this.SkillTargets(skill, effects.TargetSide);
             foreach (Hero2 target in targets.ToList())
             {
@@ -399,6 +446,43 @@ namespace Battle
                     this.battle.LogicEffectProcessor.Enqueue(effect.CloneFor(this, target, skill.SkillId));
                 }
             }
+        }
+
+        /// <summary>
+        /// Projectile skills fire a projectile that carries the hit (homing on the target, or
+        /// flying straight for non-target kinds); circle area skills leave an area at the target
+        /// that hits on its own frames. Other skills hit at once.
+        /// </summary>
+        private bool Launch(SkillState skill)
+        {
+            if (this.Target == null || this.Target.IsDead)
+            {
+                return false;
+            }
+            ProjectileSkill2 projectile = skill as ProjectileSkill2;
+            if (projectile != null && projectile.Speed > 0)
+            {
+                Vector2 toTarget = this.Target.Position - this.Position;
+                SkillBase shot;
+                if (projectile.ProjectileType == VALMEBEX.GameLogic.Skills.ProjectileTypes.NontargetProjectile && toTarget.sqrMagnitude > 1e-6f)
+                {
+                    shot = new ProjectileSkill(this, projectile, toTarget.normalized, this.Position);
+                }
+                else
+                {
+                    shot = new TargetedSkill(this, this.Target, projectile, this.Position);
+                }
+                this.battle.Projectiles.Add(shot);
+                return true;
+            }
+            AreaSkill area = skill as AreaSkill;
+            if (area != null && area.Shape == ShapeTypes.Circle && area.Duration > 0)
+            {
+                Vector2 at = area.PositionSource == PositionSourceTypes.Target ? this.Target.Position : this.Position;
+                this.battle.EffectAreas.Add(CircleAreaObject.Create(area, this, at));
+                return true;
+            }
+            return false;
         }
 
         private IEnumerable<Hero2> SkillTargets(SkillState skill, TargetSide side)
@@ -457,8 +541,54 @@ namespace Battle
             float halfWidth = this.battle.GroundWidth / 2 - this.BodyRadius;
             float halfHeight = this.battle.GroundHeight / 2 - this.BodyRadius;
             next = new Vector2(Mathf.Clamp(next.x, -halfWidth, halfWidth), Mathf.Clamp(next.y, -halfHeight, halfHeight));
+            if (this.Blocked(next))
+            {
+                // Blocked: the hero sidesteps (left first, then right) around the body in its way.
+                Vector2 side = step * AngleConverter.Perpendicular(offset.normalized);
+                if (!this.Blocked(this.Position + side))
+                {
+                    next = this.Position + side;
+                }
+                else if (!this.Blocked(this.Position - side))
+                {
+                    next = this.Position - side;
+                }
+                else
+                {
+                    this.Velocity = Vector2.zero;
+                    return;
+                }
+                next = new Vector2(Mathf.Clamp(next.x, -halfWidth, halfWidth), Mathf.Clamp(next.y, -halfHeight, halfHeight));
+            }
             this.Velocity = next - this.Position;
             this.Position = next;
+        }
+
+        /// <summary>
+        /// Bodies don't pass through each other: a step that brings this hero closer to a living
+        /// hero it already touches is not taken.
+        /// </summary>
+        private bool Blocked(Vector2 next)
+        {
+            foreach (Hero2 other in this.battle.BodyEntities)
+            {
+                if (other == this)
+                {
+                    continue;
+                }
+                float contact = this.BodyRadius + other.BodyRadius;
+                float after = (other.Position - next).magnitude;
+                if (after < contact && after < (other.Position - this.Position).magnitude)
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
+        internal void RatePower()
+        {
+            this.powerStats = new PowerStats(this);
         }
 
         /// <summary>
@@ -481,7 +611,7 @@ namespace Battle
                 return;
             }
             this.statusManager.Add(HeroStatus.Dead, int.MaxValue);
-            this.castingSlot = SkillSlots.None;
+            this.castingSlot = VALMEBEX.GameLogic.Character.SkillSlots.None;
             this.Target = null;
             this.ChangeBehavior(BehaviorTypes.Dead);
             this.battle.OnHeroDied(this, attacker);

@@ -10,7 +10,7 @@ namespace Battle
 	/// <summary>
 	/// Empty record type with no members; it serializes to an empty JSON object.
 	/// </summary>
-	public class BlankRecord
+	public partial class BlankRecord
 	{
 	}
 
@@ -74,7 +74,7 @@ namespace Battle
 		/// <summary>
 		/// Damage aimed only at allies, or healing aimed only at enemies, is a data slip.
 		/// </summary>
-		internal static void CheckSynergyParams(string source, int skillId, TargetSide side, IList<LogicEffectData> effects)
+		internal static void CheckSynergyParams(string source, int skillId, TargetSide side, IEnumerable<LogicEffectData> effects)
 		{
 			if (effects == null)
 				return;

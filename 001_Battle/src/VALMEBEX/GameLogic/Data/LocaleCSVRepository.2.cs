@@ -6,7 +6,7 @@ using Newtonsoft.Json;
 
 namespace VALMEBEX.GameLogic.Data
 {
-	public abstract partial class LocaleCSVRepository<TKey, TValue> : IDataRepository, ISQLiteRepository, ILocaleCSVRepository<TValue>
+	public abstract partial class LocaleCSVRepository<TKey, TValue> : KeyedRepository<TKey, TValue>, IDataRepository, ISQLiteRepository, ILocaleCSVRepository<TValue>
 		where TValue : LocaleCSVData, ISQLiteData<TKey>, new()
 	{
 		protected bool onTheFlyCompleted;
@@ -14,7 +14,6 @@ namespace VALMEBEX.GameLogic.Data
 		protected string localeSuffix;
 		protected List<string> localeColumns;
 
-		protected IDictionary<TKey, TValue> dataTable;
 
 		#region constructors
 
@@ -39,7 +38,7 @@ namespace VALMEBEX.GameLogic.Data
 
 		#region IDataRepository
 
-		public virtual void OnTheFly(TKey key)
+		public override void OnTheFly(TKey key)
 		{
 			// A key already cached is never reloaded, so a later locale change does not reach rows
 			// loaded earlier.
@@ -48,7 +47,7 @@ namespace VALMEBEX.GameLogic.Data
 
 			// A missing or invalid row is not cached, so each later call for that key queries the
 			// store again.
-			var csv = Battle.SqliteStore.Instance.GetDataTableByPrimaryKey<TValue>(key);
+			var csv = Battle.SqliteStore.Instance.Find<TValue>(key);
 			if (csv != null && csv.IsValid == true)
 			{
 				ApplyLocale(csv);
@@ -56,14 +55,14 @@ namespace VALMEBEX.GameLogic.Data
 			}
 		}
 
-		public virtual void OnTheFly()
+		public override void OnTheFly()
 		{
 			// The flag is set only after a non-null list has been walked; a null list leaves it
 			// false so the next call retries.
 			if (onTheFlyCompleted == true)
 				return;
 
-			var csvList = Battle.SqliteStore.Instance.GetData<TValue>();
+			var csvList = Battle.SqliteStore.Instance.Query<TValue>();
 			if (csvList == null)
 				return;
 
@@ -119,7 +118,7 @@ namespace VALMEBEX.GameLogic.Data
 			if (string.IsNullOrEmpty(query) == true)
 				return;
 
-			var localeCSVList = Battle.SqliteStore.Instance.RunSelectCommand<TValue>(query);
+			var localeCSVList = Battle.SqliteStore.Instance.Query<TValue>(query);
 			if (localeCSVList != null)
 			{
 				var localeCSV = localeCSVList.FirstOrDefault();
@@ -154,7 +153,7 @@ namespace VALMEBEX.GameLogic.Data
 		#endregion ILocaleCSVRepository
 	}
 
-	public abstract partial class LocaleCSVRepository<TKey, Tcsv, TValue> : IDataRepository, ISQLiteRepository, ILocaleCSVRepository<Tcsv>
+	public abstract partial class LocaleCSVRepository<TKey, Tcsv, TValue> : KeyedRepository<TKey, TValue>, IDataRepository, ISQLiteRepository, ILocaleCSVRepository<Tcsv>
 		where Tcsv : LocaleCSVData, ISQLiteData<TKey>, new()
 	{
 		protected bool onTheFlyCompleted;
@@ -162,7 +161,6 @@ namespace VALMEBEX.GameLogic.Data
 		protected string localeSuffix;
 		protected List<string> localeColumns;
 
-		protected IDictionary<TKey, TValue> dataTable;
 
 		public abstract TValue Translate(Tcsv csv);
 
@@ -189,12 +187,12 @@ namespace VALMEBEX.GameLogic.Data
 
 		#region IDataRepository
 
-		public virtual void OnTheFly(TKey key)
+		public override void OnTheFly(TKey key)
 		{
 			if (dataTable.ContainsKey(key) == true)
 				return;
 
-			var csv = Battle.SqliteStore.Instance.GetDataTableByPrimaryKey<Tcsv>(key);
+			var csv = Battle.SqliteStore.Instance.Find<Tcsv>(key);
 			if (csv != null && csv.IsValid == true)
 			{
 				// Localizing has to happen before Translate, because the translated value is built
@@ -208,12 +206,12 @@ namespace VALMEBEX.GameLogic.Data
 			}
 		}
 
-		public virtual void OnTheFly()
+		public override void OnTheFly()
 		{
 			if (onTheFlyCompleted == true)
 				return;
 
-			var csvList = Battle.SqliteStore.Instance.GetData<Tcsv>();
+			var csvList = Battle.SqliteStore.Instance.Query<Tcsv>();
 			if (csvList == null)
 				return;
 
@@ -255,7 +253,7 @@ namespace VALMEBEX.GameLogic.Data
 			if (string.IsNullOrEmpty(query) == true)
 				return;
 
-			var localeCSVList = Battle.SqliteStore.Instance.RunSelectCommand<Tcsv>(query);
+			var localeCSVList = Battle.SqliteStore.Instance.Query<Tcsv>(query);
 			if (localeCSVList != null)
 			{
 				var localeCSV = localeCSVList.FirstOrDefault();
