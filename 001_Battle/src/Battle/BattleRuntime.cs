@@ -50,6 +50,19 @@ namespace Battle
             this.LeftTeam = this.CreateTeam(setting.LeftTeam, TeamSide.Left);
             this.RightTeam = this.CreateTeam(setting.RightTeam, TeamSide.Right);
 
+            foreach (Team team in new[] { this.LeftTeam, this.RightTeam })
+            {
+                // The team's initial target names an enemy hero id that every member starts on.
+                Hero2 first = this.GetOpponent(team.Side).Members.FirstOrDefault(h => h.HeroId == team.InitialTarget);
+                if (team.InitialTarget > 0 && first != null)
+                {
+                    foreach (Hero2 hero in team.Members)
+                    {
+                        hero.AimAt(first);
+                    }
+                }
+            }
+
             MatchResult summary = new MatchResult();
             summary.MatchNo = setting.Metadata.MatchId;
             summary.FramePerSecond = this.GameTime.FramePerSecond;
@@ -338,6 +351,15 @@ namespace Battle
                 team.MemberMap[slot.Key] = hero;
             }
 
+            team.ApplyFormationBuffs();
+            if (team.InitialOrder != HeroOrder.None)
+            {
+                foreach (Hero2 hero in team.Members)
+                {
+                    hero.GiveOrder(team.InitialOrder, int.MaxValue);
+                }
+            }
+
             foreach (int cardId in setting.StrategyCards)
             {
                 CardData data = CardDataRepository.Instance.Find(cardId);
@@ -596,7 +618,7 @@ namespace Battle
         {
             if (!this._actionQueued && this.HasPendingAction && frame >= this._pendingActionFrame)
             {
-                Hero2 hero = this.ActiveEntities.FirstOrDefault(h => h.HeroId == this._pendingActionId && !h.IsDead);
+                Hero2 hero = this.ActiveEntities.FirstOrDefault(h => h.EntityId.UniqueId == this._pendingActionId && !h.IsDead);
                 if (hero != null)
                 {
                     hero.MoveCommandQueue.Enqueue(this._pendingBehavior);
@@ -622,9 +644,9 @@ namespace Battle
         /// Queues one hero's action (a skill behaviour such as NormalAttack01 or UseSkill_01) as the
         /// next turn.
         /// </summary>
-        public void QueueAction(int heroId, BehaviorTypes behavior)
+        public void QueueAction(EntityId heroId, BehaviorTypes behavior)
         {
-            this._pendingActionId = heroId;
+            this._pendingActionId = heroId.UniqueId;
             this._pendingBehavior = behavior;
             this._pendingActionFrame = Math.Max(this._lastFrame + 1, this.CurrentFrame);
         }
@@ -664,6 +686,30 @@ namespace Battle
         {
             int value;
             return this.positionByPositionType.TryGetValue(positionType, out value) ? value : 0;
+        }
+
+        /// <summary>
+        /// The formation buff of each position (its level from the setting) raises the stats of
+        /// the heroes standing there; the Common buff raises everyone's.
+        /// </summary>
+        internal void ApplyFormationBuffs()
+        {
+            foreach (var pair in this.positionByPositionType)
+            {
+                FormationBuff buff = pair.Value > 0 ? FormationBuffRepository.Instance.FindByPositionAndLevel(pair.Key, pair.Value) : null;
+                if (buff == null)
+                {
+                    continue;
+                }
+                IEnumerable<Hero2> heroes = pair.Key == FormationBuffPositionType.Common ? this.Members : this.GetHeroesByPositionType(pair.Key);
+                foreach (Hero2 hero in heroes.Where(h => h != null).ToList())
+                {
+                    foreach (ItemOption option in buff.GetBuffOptions())
+                    {
+                        hero.AddStatBonus(option.StatType, option.Value, buff.FormationBuffId);
+                    }
+                }
+            }
         }
 
         public Hero2 GetHero(int slot)
