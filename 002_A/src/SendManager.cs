@@ -47,10 +47,14 @@ public static class SendManager
 	public static int SendProfileMainHero(int heroIndex, int skinIdx) { return Send(Protocol.ProfileMainHero, "auth", "profile_main_hero", new { heroIndex = heroIndex, skinIdx = skinIdx }); }
 
 	// Team
-	public static int SendTeamUpdate(MatchTypes matchType, IList<int> heroIndexes)
+	public static int SendTeamUpdate(MatchTypes matchType, IList<int> heroIndexes, int formationTypeId = -1)
 	{
 		var team = new Dictionary<string, object>();
 		team["MatchType"] = matchType.ToString();
+		if (formationTypeId >= 0)
+		{
+			team["FormationTypeId"] = formationTypeId;
+		}
 		for (int i = 0; i < heroIndexes.Count; i++)
 		{
 			team["HeroIdx" + (i + 1)] = heroIndexes[i];
@@ -58,7 +62,6 @@ public static class SendManager
 		return Send(Protocol.TeamUpdate, "team", "update", team);
 	}
 	public static int SendTeamLevelUp(FormationBuffPositionType positionType) { return Send(Protocol.TeamLevelUp, "team", "level_up", new { positionType = positionType.ToString() }); }
-	public static int SendTeamSync(MatchTypes matchType, int formation, int teamIndex) { return Send(Protocol.TeamSync, "team", "sync", new { MatchType = matchType.ToString(), FormationTypeId = formation, teamIndex = teamIndex }); }
 
 	// League
 	public static int SendLeague(int day, Func<Protocol, string, byte[], bool> handler = null) { return Send(Protocol.League, "auth", "leagueinfo", new { d = day }, handler); }

@@ -148,7 +148,7 @@ public class SetFormationTypeUI : MonoBehaviour
             GamePlayer.Instance.TeamComponent.ChangeFormationType(mMatchType, formation);
 
             int[] team_index = GamePlayer.Instance.TeamComponent.GetPlayerTeamHeroIndexes(mMatchType);
-            SendManager.SendTeamSync(mMatchType, (int)formation, team_index);
+            SendManager.SendTeamUpdate(mMatchType, team_index, (int)formation);
 
             SceneManager.Instance.ShowNetLoading(true, true, string.Empty);
         }
