@@ -99,7 +99,7 @@ internal class PatchFileDownloadTask : AbstractTask
 		if (message != null)
 		{
 			DebugTools.Log("Patch Success");
-			// The popup closing is the only place that sets PatchComplete, so UpdatePatch
+			// When bundles were downloaded, the popup closing sets PatchComplete, so UpdatePatch
 			// finishing by itself does not end the task.
 			SavePatchHistory();
 			patchState = PatchState.PatchComplete;
@@ -168,6 +168,12 @@ internal class PatchFileDownloadTask : AbstractTask
 
 		TapjoyManager.TrackFunnelEvent(TJEVENT.PUSH_PATCH_DOWNLOAD_FINISH);
 		yield return StartCoroutine(UpdatePatch());
+		// With nothing to update no patch popup is shown, so loading the cached bundles completes the patch.
+		if (patchState == PatchState.LoadPatch)
+		{
+			SavePatchHistory();
+			patchState = PatchState.PatchComplete;
+		}
 		yield return new WaitUntil(() =>
 			patchState == PatchState.PatchComplete ||
 			patchState == PatchState.DownloadPatchFailed);
@@ -188,6 +194,7 @@ internal class PatchFileDownloadTask : AbstractTask
 	private void ProceedToDownloadPatch()
 	{
 		patchState = PatchState.ProceedPatch;
+		SceneManager.Instance.ShowPatchPopup();
 	}
 
 	/// <summary>
@@ -231,7 +238,8 @@ internal class PatchFileDownloadTask : AbstractTask
 	private IEnumerator UpdatePatchDescription()
 	{
 		int serverId = CommunicationManager.Instance.PatchVersion;
-		string patchDescPath = string.Format("{0}/p/p/{1}/patch-{2}.json", CommunicationManager.Instance.PatchServer, serverId, ResourceType);
+		patchURL = string.Format("{0}/p/p/{1}", CommunicationManager.Instance.PatchServer, serverId);
+		string patchDescPath = string.Format("{0}/patch-{1}.json", patchURL, ResourceType);
 		WWW www = new WWW(patchDescPath);
 		yield return www;
 		try
@@ -356,7 +364,7 @@ internal class PatchFileDownloadTask : AbstractTask
 		int total = PatchHistory.Instance.entries.Count;
 
 		// 일단 Cartoon 파일을 받는다.	
-		if (!HasCartoonDownloaded())
+		if (PatchHistory.Instance.entries.Exists(m_predicateHEntryLatest) && !HasCartoonDownloaded())
 		{
 			yield return StartCoroutine(LoadPatchEntry(0,
 				PatchHistory.Instance.entries.Find(
