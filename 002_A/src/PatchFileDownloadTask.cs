@@ -166,7 +166,7 @@ internal class PatchFileDownloadTask : AbstractTask
 			patchState == PatchState.ProceedPatch ||
 			patchState == PatchState.LoadPatch);
 
-		TapjoyManager.TrackFunnelEvent(TJEVENT.PUSH_PATCH_DOWNLOAD_FINISH);
+		TapjoyManager.TrackFunnelEvent(TapjoyManager.FunnelStep.PatchDownloadStart);
 		yield return StartCoroutine(UpdatePatch());
 		// With nothing to update no patch popup is shown, so loading the cached bundles completes the patch.
 		if (patchState == PatchState.LoadPatch)

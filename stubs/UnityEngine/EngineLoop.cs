@@ -7,6 +7,7 @@
 //   EngineLoop.StepSeconds        the fixed step (1/30 s)
 //   EngineLoop.SceneComponents    the one hook: scene name -> the component types of its "UI Root" (set by the player)
 //   EngineLoop.LoadScene(name)    loads a scene at once (SceneManager.LoadScene waits for the end of the frame)
+//   EngineLoop.Reset()            forgets everything (tests call it first, and share xunit's [Collection("Engine")] so they never run at once)
 // Web answers: a frame waits for the answers of requests still pending, so an answer always arrives
 // on the frame after its request, whatever the network's speed.
 // Placeholders: scene files and prefabs are not written; objects standing for them are marked isPlaceholder
@@ -76,8 +77,14 @@ namespace UnityEngine
 		public static bool IsPlaceholder(GameObject go) { return go != null && go.isPlaceholder; }
 
 		// Forgets every object, coroutine and timer and sets the clock to zero (for tests).
+		// The cleared objects count as destroyed (== null), so statics holding them make new ones.
 		public static void Reset()
 		{
+			foreach (GameObject go in objects)
+			{
+				go.destroyed = true;
+				foreach (Component c in go.components) c.destroyed = true;
+			}
 			objects.Clear(); coroutines.Clear(); invokes.Clear(); destroyQueue.Clear(); startQueue.Clear();
 			requests.Clear(); sceneLoads.Clear();
 			time = unscaledTime = 0; deltaTime = 0f; frameCount = 0; activeScene = string.Empty; quitRequested = false;

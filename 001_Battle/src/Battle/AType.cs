@@ -186,7 +186,7 @@ namespace Battle
     { public LockedFacingAi(int a, HeroStats b) : base(a, b) { } }
     public class HitSkill : AreaSkillAction
     { public HitSkill(Hero2 a, SkillState b, IDictionary<string, int> c) : base(a, b, c)
-        { hitValue = GetParameter("Hit"); } private int hitValue;}
+        { hitValue = GetActionFrame("Hit"); } private int hitValue;}
     public class AreaSkillRunner : SkillAction
     { public AreaSkillRunner(Hero2 a, SkillState b, IDictionary<string, int> c) : base(a, b, c)
         { areaSkill = b as AreaSkill; if (areaSkill == null) { throw new ArgumentException("areaSkill 형식만 등록할 수 있습니다.", "skill"); }
@@ -236,7 +236,8 @@ namespace Battle
             // This subscription is made in the constructor and is not removed in the shown code,
             // so the handler lives as long as the Updated source keeps it.
             Updated += OnUpdated;
-        } private bool eventRaised;}
+        } private bool eventRaised;
+        private void OnUpdated(object sender, EventArgs e) { eventRaised = true; } }
     class ReactiveAi : Hero2
     { public ReactiveAi(int a, HeroStats b) : base(a, b)
         { } private bool reacted;}
@@ -568,31 +569,31 @@ namespace Battle
     /// Each handler is bound to one owner at construction. InvokerId and SourceId are read-only
     /// from outside.
     /// </summary>
-    abstract class StatusHandler
+    abstract partial class StatusHandler
     { public abstract void Apply(StatusEffect effect); protected StatusHandler(Hero2 a) { owner = a; } protected Hero2 Owner { get { return owner; } } public EntityId InvokerId { get { return invokerId; } } public int SourceId { get { return sourceId; } } private Hero2 owner; private EntityId invokerId; private int sourceId; }
-    class KnockbackHandler : StatusHandler
+    partial class KnockbackHandler : StatusHandler
     {
         public KnockbackHandler(Hero2 a) : base(a) { }
     }
-        class PullingHandler : StatusHandler
+        partial class PullingHandler : StatusHandler
         {
             public PullingHandler(Hero2 a) : base(a) { } }
-        class CharmedHandler : StatusHandler
+        partial class CharmedHandler : StatusHandler
         {
             public CharmedHandler(Hero2 a) : base(a) { } }
-        class FearHandler : StatusHandler
+        partial class FearHandler : StatusHandler
         {
             public FearHandler(Hero2 a) : base(a) { } }
-        class TauntedHandler : StatusHandler
+        partial class TauntedHandler : StatusHandler
         {
             public TauntedHandler(Hero2 a) : base(a) { } }
-        class DeadHandler : StatusHandler
+        partial class DeadHandler : StatusHandler
         {
             public DeadHandler(Hero2 a) : base(a) { } }
-        class PolymorphHandler : StatusHandler
+        partial class PolymorphHandler : StatusHandler
         {
             public PolymorphHandler(Hero2 a) : base(a) { } }
-        class ThornsHandler : StatusHandler
+        partial class ThornsHandler : StatusHandler
         {
             public ThornsHandler(Hero2 a) : base(a) { } }
     class StatusComparer : Comparer<TimedEffect<HeroStatus>>
