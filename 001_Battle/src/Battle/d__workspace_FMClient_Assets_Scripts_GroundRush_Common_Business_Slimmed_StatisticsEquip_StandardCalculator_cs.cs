@@ -74,7 +74,7 @@ namespace Battle
 		/// <summary>
 		/// Damage aimed only at allies, or healing aimed only at enemies, is a data slip.
 		/// </summary>
-		internal static void CheckSynergyParams(string source, int skillId, TargetSide side, IList<LogicEffectData> effects)
+		internal static void CheckSynergyParams(string source, int skillId, TargetSide side, IEnumerable<LogicEffectData> effects)
 		{
 			if (effects == null)
 				return;

@@ -101,7 +101,7 @@ namespace VALMEBEX.GameLogic.Data
 
 		public virtual void OnTheFly(System.Linq.Expressions.Expression<Func<TValue, bool>> predicate)
 		{
-			var csv = SqliteStore.Instance.Query(predicate);
+			var csv = SqliteStore.Instance.FindFirst(predicate);
 
 			if (csv != null && csv.IsValid)
 			{
@@ -286,22 +286,10 @@ namespace VALMEBEX.GameLogic.Data
 
 	/// <summary>
 	/// The members of the keyed locale repositories (LocaleCSVRepository.2.cs) that their
-	/// subclasses override or call.
+	/// subclasses override.
 	/// </summary>
 	public abstract partial class LocaleCSVRepository<TKey, TValue>
 	{
-		public virtual void OnTheFly(System.Linq.Expressions.Expression<Func<TValue, bool>> predicate)
-		{
-			var csv = SqliteStore.Instance.Query(predicate);
-
-			if (csv != null && csv.IsValid && this.dataTable.ContainsKey(csv.PrimaryKey) == false)
-			{
-				this.ApplyLocale(csv);
-
-				this.dataTable.Add(csv.PrimaryKey, csv);
-			}
-		}
-
 		public virtual string LocaleQuery(LocaleCSVData sourceCSV)
 		{
 			return string.Empty;
@@ -314,48 +302,11 @@ namespace VALMEBEX.GameLogic.Data
 
 		public virtual void CheckValidity()
 		{
-		}
-
-		/// <summary>
-		/// Loads the key on demand; null (the default) when it is missing.
-		/// </summary>
-		public TValue Find(TKey key)
-		{
-			TValue data;
-			TryGetValue(key, out data);
-			return data;
-		}
-
-		public bool TryGetValue(TKey key, out TValue data)
-		{
-			OnTheFly(key);
-			return dataTable.TryGetValue(key, out data);
-		}
-
-		public IEnumerable<TKey> Ids
-		{
-			get
-			{
-				OnTheFly();
-				return dataTable.Keys;
-			}
 		}
 	}
 
 	public abstract partial class LocaleCSVRepository<TKey, Tcsv, TValue>
 	{
-		public virtual void OnTheFly(System.Linq.Expressions.Expression<Func<Tcsv, bool>> predicate)
-		{
-			var csv = SqliteStore.Instance.Query(predicate);
-
-			if (csv != null && csv.IsValid && this.dataTable.ContainsKey(csv.PrimaryKey) == false)
-			{
-				this.ApplyLocale(csv);
-
-				this.dataTable.Add(csv.PrimaryKey, this.Translate(csv));
-			}
-		}
-
 		public virtual string LocaleQuery(LocaleCSVData sourceCSV)
 		{
 			return string.Empty;
@@ -368,30 +319,6 @@ namespace VALMEBEX.GameLogic.Data
 
 		public virtual void CheckValidity()
 		{
-		}
-		/// <summary>
-		/// Loads the key on demand; null (the default) when it is missing.
-		/// </summary>
-		public TValue Find(TKey key)
-		{
-			TValue data;
-			TryGetValue(key, out data);
-			return data;
-		}
-
-		public bool TryGetValue(TKey key, out TValue data)
-		{
-			OnTheFly(key);
-			return dataTable.TryGetValue(key, out data);
-		}
-
-		public IEnumerable<TKey> Ids
-		{
-			get
-			{
-				OnTheFly();
-				return dataTable.Keys;
-			}
 		}
 	}
 }

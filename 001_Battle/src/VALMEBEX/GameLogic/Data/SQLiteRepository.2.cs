@@ -33,7 +33,7 @@ namespace VALMEBEX.GameLogic.Data
 			if (onTheFlyCompleted)
 				return;
 
-			var source = SqliteStore.Instance.Get<TValue>();
+			var source = SqliteStore.Instance.Query<TValue>();
 
 			// A null source leaves onTheFlyCompleted false, so the next call will query the store
 			// again.
@@ -59,7 +59,7 @@ namespace VALMEBEX.GameLogic.Data
 		{
 			// Single-row load by predicate. It runs even after a full load and adds the row only
 			// if it is valid and not already in the list.
-			var data = SqliteStore.Instance.Get( predicate );
+			var data = SqliteStore.Instance.FindFirst( predicate );
 			if (null != data && data.IsValid)
 			{
 				if (!dataList.Contains( data) )
@@ -77,11 +77,10 @@ namespace VALMEBEX.GameLogic.Data
 	/// Keyed cache. Each row is stored under its own PrimaryKey, so a key maps to at most one
 	/// value.
 	/// </summary>
-	public abstract class SQLiteRepository<TKey, TValue> : IDataRepository, ISQLiteRepository 
+	public abstract class SQLiteRepository<TKey, TValue> : KeyedRepository<TKey, TValue>, IDataRepository, ISQLiteRepository 
 		where TValue : class, ISQLiteData<TKey>, new()
 	{
 		protected bool onTheFlyCompleted;
-		protected IDictionary<TKey,TValue> dataTable;
 
 		protected SQLiteRepository()
 		{
@@ -94,14 +93,14 @@ namespace VALMEBEX.GameLogic.Data
 			get { return dataTable != null && dataTable.Count > 0; }
 		}
 
-		public virtual void OnTheFly(TKey key)
+		public override void OnTheFly(TKey key)
 		{
 			// An entry already cached for this key is kept and no query is made. Invalid or
 			// missing rows are never cached, so asking for them queries the store each time.
 			if( dataTable.ContainsKey( key ) )
 				return;
 
-			var data = SqliteStore.Instance.Get<TValue>( (object)key );
+			var data = SqliteStore.Instance.Find<TValue>( (object)key );
 			if( null != data && data.IsValid )
 			{
 				// The row is stored under data.PrimaryKey, not the requested key. If the two
@@ -111,12 +110,12 @@ namespace VALMEBEX.GameLogic.Data
 			}
 		}
 
-		public virtual void OnTheFly()
+		public override void OnTheFly()
 		{
 			if (onTheFlyCompleted)
 				return;
 
-			var source = SqliteStore.Instance.Get<TValue>();
+			var source = SqliteStore.Instance.Query<TValue>();
 
 			if (source == null)
 				return;
@@ -136,31 +135,6 @@ namespace VALMEBEX.GameLogic.Data
 			onTheFlyCompleted = true;
 		}
 
-		/// <summary>
-		/// Loads the key on demand; null (the default) when it is missing.
-		/// </summary>
-		public TValue Find(TKey key)
-		{
-			TValue data;
-			TryGetValue(key, out data);
-			return data;
-		}
-
-		public bool TryGetValue(TKey key, out TValue data)
-		{
-			OnTheFly(key);
-			return dataTable.TryGetValue(key, out data);
-		}
-
-		public IEnumerable<TKey> Ids
-		{
-			get
-			{
-				OnTheFly();
-				return dataTable.Keys;
-			}
-		}
-
 		public virtual void CheckValidity()
 		{
 			throw new NotImplementedException();
@@ -176,11 +150,10 @@ namespace VALMEBEX.GameLogic.Data
 	/// Keyed cache whose rows are read as Tcsv and stored as TValue through Translate. TValue has
 	/// no constraint, so Translate alone decides what gets stored.
 	/// </summary>
-	public abstract class SQLiteRepository<TKey, Tcsv, TValue> : IDataRepository, ISQLiteRepository 
+	public abstract class SQLiteRepository<TKey, Tcsv, TValue> : KeyedRepository<TKey, TValue>, IDataRepository, ISQLiteRepository 
 		where Tcsv : class, ISQLiteData<TKey>, new()
 	{
 		protected bool onTheFlyCompleted;
-		protected IDictionary<TKey,TValue> dataTable;
 
 		protected SQLiteRepository()
 		{
@@ -193,12 +166,12 @@ namespace VALMEBEX.GameLogic.Data
 			get { return dataTable != null && dataTable.Count > 0; }
 		}
 
-		public virtual void OnTheFly(TKey key)
+		public override void OnTheFly(TKey key)
 		{
 			if( dataTable.ContainsKey( key ) )
 				return;
 
-			var data = SqliteStore.Instance.Get<Tcsv>( (object)key );
+			var data = SqliteStore.Instance.Find<Tcsv>( (object)key );
 			if( null != data && data.IsValid )
 			{
 				// Translate runs only for valid rows, and its result is stored as is, even when it
@@ -208,12 +181,12 @@ namespace VALMEBEX.GameLogic.Data
 			}
 		}
 
-		public virtual void OnTheFly()
+		public override void OnTheFly()
 		{
 			if (onTheFlyCompleted)
 				return;
 
-			var source = SqliteStore.Instance.Get<Tcsv>();
+			var source = SqliteStore.Instance.Query<Tcsv>();
 
 			if (source == null)
 				return;
@@ -236,30 +209,6 @@ namespace VALMEBEX.GameLogic.Data
 
 		public abstract TValue Translate( Tcsv csv );
 
-		/// <summary>
-		/// Loads the key on demand; null (the default) when it is missing.
-		/// </summary>
-		public TValue Find(TKey key)
-		{
-			TValue data;
-			TryGetValue(key, out data);
-			return data;
-		}
-
-		public bool TryGetValue(TKey key, out TValue data)
-		{
-			OnTheFly(key);
-			return dataTable.TryGetValue(key, out data);
-		}
-
-		public IEnumerable<TKey> Ids
-		{
-			get
-			{
-				OnTheFly();
-				return dataTable.Keys;
-			}
-		}
 
 		public virtual void CheckValidity()
 		{
