@@ -30,6 +30,7 @@ public class NetworkHandlerAuth {
 		public string Nickname { get; set; }
 		public string LoginKey { get; set; }
 		public string RawDataURL { get; set; }
+		public string RawDataCRC { get; set; }
 		public List<GameplayFileInfo> RawDataInfo { get; set; }
 		public long LastLogin { get; set; }
 		public List<BuyListData> BuyList { get; set; }

@@ -61,7 +61,7 @@ internal class GameplayDBFileMetadataCheckTask : SessionTask
         }
     }
 
-    private bool CheckMetadata (GameplayDBFileMetadataPacket metaDataInfo)
+    private bool CheckMetadata (NetworkHandlerAuth.Data metaDataInfo)
     {
         // Without a database URL nothing can be fetched, so the task fails before touching
         // DataFileManager.

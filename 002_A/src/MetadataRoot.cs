@@ -1,16 +1,8 @@
-using System.Collections.Generic;
-
 /// <summary>
-/// The meta/info reply (GameplayDBFileMetadataCheckTask): where csvdb.db is, its CRC, and the gameplay files with their versions.
+/// The meta/info reply (GameplayDBFileMetadataCheckTask): where csvdb.db is, its CRC, and the gameplay files with their
+/// versions, in the fields the Auth reply's Data also carries.
 /// </summary>
 public class MetadataRoot : RootObjectBase
 {
-	public GameplayDBFileMetadataPacket Data { get; set; }
-}
-
-public class GameplayDBFileMetadataPacket
-{
-	public string RawDataURL { get; set; }
-	public string RawDataCRC { get; set; }
-	public List<GameplayFileInfo> RawDataInfo { get; set; }
+	public NetworkHandlerAuth.Data Data { get; set; }
 }
