@@ -462,7 +462,7 @@ public class CommonUIManager : SingletonAsComponent<CommonUIManager>
 		// The clicked widget's name encodes the item, for example "x_3_1001_5" gives kind 3, id
 		// 1001 and amount 5. Fields after the fourth are ignored.
 		string spriteName = UICamera.currentTouch.current.name;
-		DebugTools.Log( "GameData.InventoryItem Clicked = " + spriteName );
+		DebugTools.Log( "Item Clicked = " + spriteName );
         
         // Tutorial 중에는 평상시 버튼을 누르지 못하게 합니다.
         if (TutorialManager.Instance.GetCurrentTutorialId() > 0)

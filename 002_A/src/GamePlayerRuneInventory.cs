@@ -15,7 +15,7 @@ public class GamePlayerRuneInventory
     /// <summary>
     /// 너무 복잡해서 간소화 하기 위한 수단이거니 하고 봐주십쇼..
     /// 
-    /// 기존 : Dictionary<type, List<A.RuneSlotInfo>> => Dictionary<index, A.RuneSlotInfo> 로 변경.
+    /// 기존 : Dictionary<type, List<ScenRuneInfo>> => Dictionary<index, ScenRuneInfo> 로 변경.
     /// ??	 : 룬 교환 후 정보 변경 요청을 했을 때, 인덱스를 기준으로 정보를 검색하기 위함.
     /// </summary>
     /// <param name="runeList"></param>

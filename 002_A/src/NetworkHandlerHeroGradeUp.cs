@@ -43,7 +43,7 @@ public class NetworkHandlerHeroGradeUp : BaseHandler
                     // Sync runs before the null check below, so SyncGradeUp also receives a null
                     // GradeUpInfo.
                     hero.SyncGradeUp(root.Data.GradeUpInfo);
-                    // The condition comes from GameData.HeroData, which is always read here. A missing
+                    // The condition comes from HeroInfo, which is always read here. A missing
                     // HeroInfo throws at the lookup above.
                     hero.SyncCondition(root.Data.HeroInfo);
 

@@ -375,7 +375,7 @@ public class SceneLeagueScheduleUI : MonoBehaviour
     }
 
     /// <summary>
-    /// Get GameData.LeagueSchedule, 경기가 아예 없어서 null이 떨어지기도 한다.
+    /// Get Schedule, 경기가 아예 없어서 null이 떨어지기도 한다.
     /// 오버라이드해서 각 모드별 정보 반환.
     /// </summary>
     protected virtual LeagueHour GetSchedule(int day, int hour)

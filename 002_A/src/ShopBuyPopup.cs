@@ -355,7 +355,7 @@ public class ShopBuyPopup : PanelBase {
 	{
 		if(this.ItemIcon == null)
 		{
-			// GameData.InventoryItem, hero and card views are instantiated lazily under ProductParent once and
+			// Item, hero and card views are instantiated lazily under ProductParent once and
 			// reused; each setter hides the other views.
 			GameObject orgIcon = ResourceWrapper.Load<GameObject>(this.IconPrefPath) as GameObject;	
 			GameObject icon = NGUITools.AddChild(this.ProductParent, orgIcon);

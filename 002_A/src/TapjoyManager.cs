@@ -379,7 +379,7 @@ public class TapjoyManager : SingletonAsComponent<TapjoyManager>
     {
         string action = CustomEventItemCategoryText[(int)cat];
         Tapjoy.TrackEvent("Item", action, param1, param2);
-        DebugTools.Log("TrackEvent: GameData.InventoryItem, " + action + ", " + param1 + ", " + param2);
+        DebugTools.Log("TrackEvent: Item, " + action + ", " + param1 + ", " + param2);
     }
 
     /// <summary>
