@@ -1,0 +1,6 @@
+/// <summary>
+/// How a visual's animation is played.
+/// </summary>
+public enum AnimationPlayType
+{
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Where a condition effect is shown.
+/// </summary>
+public enum ConditionEffectTypes
+{
+	Body,
+}

@@ -1,0 +1,10 @@
+/// <summary>
+/// Easing curves of effect motion.
+/// </summary>
+public enum EaseTypes
+{
+	Linear,
+	QuadOut,
+	QuartOut,
+	Curve,
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Target kind of a target effect.
+/// </summary>
+public enum EffectTargetType
+{
+}
