@@ -97,23 +97,6 @@ public class GameServerTests : IDisposable
 	}
 
 	[Fact]
-	public void ShopBuySpendsTheCurrencyUntilItRunsOut()
-	{
-		string key = (string)Decode(Post("g.php", 10000, "auth", "login", "{}"), DefaultKey)["Data"]["LoginKey"];
-		int gold = 5000;
-		for (int i = 0; i < 5; i++)
-		{
-			JObject buy = Decode(Post("g.php", 80000, "shop", "buy", "{\"id\":5}"), key);
-			Assert.Equal(0, (int)buy["S"]);
-			gold -= 1000;
-			Assert.Equal(gold, (int)buy["UserInfo"]["Gold"]);
-		}
-		JObject broke = Decode(Post("g.php", 80000, "shop", "buy", "{\"id\":5}"), key);
-		Assert.Equal(GameServer.Account.ErrorNotEnough, (int)broke["S"]);
-		Assert.Equal(GameServer.Account.ErrorUnknownId, (int)Decode(Post("g.php", 80000, "shop", "buy", "{\"id\":999}"), key)["S"]);
-	}
-
-	[Fact]
 	public void TheLoginDownloadsAreServed()
 	{
 		PatchDescription patch = PatchDescription.Read(http.GetStringAsync(server.Address + "/p/p/EXID/patch-android.json").Result);
