@@ -337,7 +337,7 @@ public partial class BattleActorComponent : MonoBehaviour
 
     }
 
-    public void ApplyLogicUpdate(FullSnapshot fullSnapshot)
+    public void ApplyLogicUpdate(Battle.FrameChanges fullSnapshot)
     {
         if (fullSnapshot == null)
         {
@@ -366,7 +366,7 @@ public partial class BattleActorComponent : MonoBehaviour
         ProcessBuffChangesSnapshot(fullSnapshot);
     }
 
-    private void ProcessPlacementChangeSnapshot(FullSnapshot fullSnapshot)
+    private void ProcessPlacementChangeSnapshot(Battle.FrameChanges fullSnapshot)
     {
         foreach (var placementChange in fullSnapshot.PlacementChanges)
         {
@@ -376,7 +376,7 @@ public partial class BattleActorComponent : MonoBehaviour
         }
     }
 
-    private void ProcessTargetChangeSnapshot(FullSnapshot fullSnapshot)
+    private void ProcessTargetChangeSnapshot(Battle.FrameChanges fullSnapshot)
     {
         
         foreach (var targetChanges in fullSnapshot.TargetChanges)
@@ -389,7 +389,7 @@ public partial class BattleActorComponent : MonoBehaviour
         }
     }
 
-    private void ProcessSkillDestChangeSnapshot(FullSnapshot fullSnapshot)
+    private void ProcessSkillDestChangeSnapshot(Battle.FrameChanges fullSnapshot)
     {
         foreach (var skillDestChanges in fullSnapshot.SkillDestChanges)
         {
@@ -399,7 +399,7 @@ public partial class BattleActorComponent : MonoBehaviour
         }
     }
 
-    private void ProcessStatChangeSnapshot(FullSnapshot fullSnapshot)
+    private void ProcessStatChangeSnapshot(Battle.FrameChanges fullSnapshot)
     {
         foreach (var statChanges in fullSnapshot.StatChanges)
         {
@@ -409,7 +409,7 @@ public partial class BattleActorComponent : MonoBehaviour
         }
     }
 
-    private void ProcessBehaviorChangeSnapshot(FullSnapshot fullSnapshot)
+    private void ProcessBehaviorChangeSnapshot(Battle.FrameChanges fullSnapshot)
     {
         foreach (var behaviorChanges in fullSnapshot.BehaviorChanges)
         {
@@ -419,7 +419,7 @@ public partial class BattleActorComponent : MonoBehaviour
         }
     }
 
-    private void ProcessPassiveExecutionTriggerdSnapshot(FullSnapshot fullSnapshot)
+    private void ProcessPassiveExecutionTriggerdSnapshot(Battle.FrameChanges fullSnapshot)
     {
         foreach (var snapshot in fullSnapshot.PassiveExecutionTriggerdSnapshots)
         {
@@ -429,7 +429,7 @@ public partial class BattleActorComponent : MonoBehaviour
         }
     }
 
-    private void ProcessSkillActionCancelledSnapshot(FullSnapshot fullSnapshot)
+    private void ProcessSkillActionCancelledSnapshot(Battle.FrameChanges fullSnapshot)
     {
         foreach (var snapshot in fullSnapshot.SkillActionCancelledSnapshots)
         {
@@ -439,7 +439,7 @@ public partial class BattleActorComponent : MonoBehaviour
         }
     }
 
-    private void ProcessStatusAddedSnapshot(FullSnapshot fullSnapshot)
+    private void ProcessStatusAddedSnapshot(Battle.FrameChanges fullSnapshot)
     {
         foreach (var statusAdded in fullSnapshot.StatusAddedSnapshots)
         {
@@ -449,7 +449,7 @@ public partial class BattleActorComponent : MonoBehaviour
         }
     }
 
-    private void ProcessStatusRemovedSnapshot(FullSnapshot fullSnapshot)
+    private void ProcessStatusRemovedSnapshot(Battle.FrameChanges fullSnapshot)
     {
         foreach (var statusRemoved in fullSnapshot.StatusRemovedSnapshots)
         {
@@ -459,7 +459,7 @@ public partial class BattleActorComponent : MonoBehaviour
         }
     }
 
-    private void ProcessLogicEffectHitSnapshot(FullSnapshot fullSnapshot)
+    private void ProcessLogicEffectHitSnapshot(Battle.FrameChanges fullSnapshot)
     {
         foreach (var effectHit in fullSnapshot.LogicEffectHitSnapshots)
         {
@@ -500,7 +500,7 @@ public partial class BattleActorComponent : MonoBehaviour
         }
     }
 
-    private void ProcessHitPointChangesSnapshot(FullSnapshot fullSnapshot)
+    private void ProcessHitPointChangesSnapshot(Battle.FrameChanges fullSnapshot)
     {
         foreach (var hpChanges in fullSnapshot.HitPointChangeSnapshots)
         {
@@ -510,7 +510,7 @@ public partial class BattleActorComponent : MonoBehaviour
         }
     }
 
-    private void ProcessGameObjectCreatedSnapshot(FullSnapshot fullSnapshot)
+    private void ProcessGameObjectCreatedSnapshot(Battle.FrameChanges fullSnapshot)
     {
         foreach (var goCreated in fullSnapshot.GameObjectCreatedSnapshots)
         {
@@ -577,7 +577,7 @@ public partial class BattleActorComponent : MonoBehaviour
         }
     }
 
-    private void ProcessGameObjectRemovedSnapshot(FullSnapshot fullSnapshot)
+    private void ProcessGameObjectRemovedSnapshot(Battle.FrameChanges fullSnapshot)
     {
         foreach (var goCreated in fullSnapshot.GameObjectRemovedSnapshots)
         {
@@ -596,7 +596,7 @@ public partial class BattleActorComponent : MonoBehaviour
         }
     }
 
-    private void ProcessSummonHeroSnapshot(FullSnapshot fullSnapshot)
+    private void ProcessSummonHeroSnapshot(Battle.FrameChanges fullSnapshot)
     {
         foreach (var summonSnapshot in fullSnapshot.SummonHeroSnapshots)
         {
@@ -604,7 +604,7 @@ public partial class BattleActorComponent : MonoBehaviour
         }
     }
 
-    private void ProcessUnSummonHeroSnapshot(FullSnapshot fullSnapshot)
+    private void ProcessUnSummonHeroSnapshot(Battle.FrameChanges fullSnapshot)
     {
         foreach (var snapshot in fullSnapshot.UnSummonHeroSnapshots)
         {
@@ -634,7 +634,7 @@ public partial class BattleActorComponent : MonoBehaviour
         }
     }
 
-    private void ProcessBuffChangesSnapshot(FullSnapshot fullSnapshot)
+    private void ProcessBuffChangesSnapshot(Battle.FrameChanges fullSnapshot)
     {
         foreach (var buffChange in fullSnapshot.BuffChanges)
         {
@@ -719,7 +719,7 @@ public partial class BattleActorComponent : MonoBehaviour
 
     public void GenerateCameraFollowEventsForSnapshot(int currentLogicFrame)
     {
-        FullSnapshot snapshot = Parent.LogicComponent.GetSnapshot(currentLogicFrame);
+        Battle.FrameChanges snapshot = Parent.LogicComponent.GetSnapshot(currentLogicFrame);
 
         if (snapshot == null)
             return;

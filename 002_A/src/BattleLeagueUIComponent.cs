@@ -241,7 +241,7 @@ public class BattleLeagueUIComponent : BattleUIComponent
     /// Card UI rows follow the display side, not the logic side, so a used card's team is flipped
     /// when TeamSwapped is set.
     /// </summary>
-    public override void SetCardUIForReplay(BattleSnapshot snapshot)
+    public override void SetCardUIForReplay(Battle.FrameChanges snapshot)
     {
         foreach (var snap in snapshot.StrategyCardSnapshots)
         {

@@ -201,7 +201,7 @@ public partial class BattleLogicComponent : MonoBehaviour
         sim.ChangeChaseHeroes();
     }
 
-    public BattleSnapshot GetSnapshot(int frame)
+    public Battle.FrameChanges GetSnapshot(int frame)
     {
         return battle.OnGetSnapshot(frame);
     }

@@ -190,7 +190,7 @@ public class BattlePVEUIComponent : BattleUIComponent {
         }
     }
 
-    public override void ApplyLogicUpdate(FullBattleSnapshot fullSnapshot)
+    public override void ApplyLogicUpdate(Battle.FrameChanges fullSnapshot)
 	{
 		base.ApplyLogicUpdate(fullSnapshot);
 

@@ -150,7 +150,7 @@ public class BattleRaidUIComponent : BattleUIComponent
 
     }
 
-    public override void ApplyLogicUpdate(BattleSnapshot fullSnapshot)
+    public override void ApplyLogicUpdate(Battle.FrameChanges fullSnapshot)
     {
         base.ApplyLogicUpdate(fullSnapshot);
 
@@ -288,9 +288,9 @@ public class BattleRaidUIComponent : BattleUIComponent
         }
     }
 
-    public override void ProcessKillUI(IEnumerable<KillSnapshot> killSnapshots)
+    public override void ProcessKillUI(IEnumerable<Battle.KillInfo> killSnapshots)
     {
-        foreach (KillSnapshot kill in killSnapshots)
+        foreach (Battle.KillInfo kill in killSnapshots)
         {
             var heroKiller = this.Parent.ActorComponent.GetActor(kill.KillerId);
             var heroTarget = this.Parent.ActorComponent.GetActor(kill.TargetId);

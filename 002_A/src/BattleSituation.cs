@@ -7,7 +7,7 @@ public class BattleSituation {
   /// Kill events always win over skill events; only the first kill is used, with skill id 45 for
   /// it.
   /// </summary>
-  public static FocusEventInfo GetFocusEventInfo(A.BattleRecordSnapshot snapshot, GetSkillId GetSkillId) {
+  public static FocusEventInfo GetFocusEventInfo(Battle.FrameChanges snapshot, GetSkillId GetSkillId) {
     foreach(var k in snapshot.KillSnapshots) {
       return new FocusEventInfo(FocusEventType.Kill, k.KillerId, k.TargetId, 45);
     }

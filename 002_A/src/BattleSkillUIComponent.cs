@@ -60,7 +60,7 @@ public class BattleSkillUIComponent : BattleUIComponent
         this.SkillInfoGroup.ResetToBeginning();
     }
 
-    protected override void actor_UltimateSkillUsed(object sender, UltimateSkillUsedEventArgs e)
+    protected override void actor_UltimateSkillUsed(object sender, Battle.SkillEventArgs e)
     {
         base.actor_UltimateSkillUsed(sender, e);
     }
@@ -235,7 +235,7 @@ public class BattleSkillUIComponent : BattleUIComponent
     /// <summary>
     /// The preview shows no kill notifications.
     /// </summary>
-    public override void ProcessKillUI(IEnumerable<KillSnapshot> killSnapshots)
+    public override void ProcessKillUI(IEnumerable<Battle.KillInfo> killSnapshots)
     {
     }
 }

@@ -147,7 +147,7 @@ public class BattleTournamentUIComponent : BattleUIComponent
         }
     }
 
-    public override void SetCardUIForReplay(BattleSnapshot snapshot)
+    public override void SetCardUIForReplay(Battle.FrameChanges snapshot)
     {
         foreach (StrategyCardSnapshot cardSnapshot in snapshot.StrategyCardSnapshots)
         {

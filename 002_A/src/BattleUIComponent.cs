@@ -439,10 +439,10 @@ public class BattleUIComponent : MonoBehaviour {
 
 	internal virtual HeroPortrait FindPortraitFromHeroId(TeamSide side, int heroId) { return null; }
 
-	private void ApplyKillInfoToPortrait(IEnumerable<KillSnapshot> killSnapshots){
+	private void ApplyKillInfoToPortrait(IEnumerable<Battle.KillInfo> killSnapshots){
 		if (killSnapshots == null)
 			return;
-		foreach (KillSnapshot kill in killSnapshots) {
+		foreach (Battle.KillInfo kill in killSnapshots) {
 			var killer = FindPortrait(kill.KillerId);
 			if (killer != null)
 				killer.IncreaseKillCount();
@@ -761,7 +761,7 @@ public class BattleUIComponent : MonoBehaviour {
 		}
 	}
 
-	public void ShowCardAnimation(VALMEBEX.GameLogic.Replay.CardUsedSnapshot cardSnapshot) {
+	public void ShowCardAnimation(Battle.CardUsage cardSnapshot) {
 		// The zoom card marks every target in its group with a crosshair for 90 frames.
 		if (cardSnapshot.StrategyCardId == 45003) { // 45003 is camerazoom card
 		    foreach (var id in cardSnapshot.GroupInfo.Ids) {
@@ -784,7 +784,7 @@ public class BattleUIComponent : MonoBehaviour {
 	}
 
 
-	public void ShowCounteredCardAnimation(VALMEBEX.GameLogic.Replay.CardUsedSnapshot cancelledCard, VALMEBEX.GameLogic.Replay.CardUsedSnapshot counterCard)
+	public void ShowCounteredCardAnimation(Battle.CardUsage cancelledCard, Battle.CardUsage counterCard)
 	{
 		bool bLeftTeam = IsPresentationalLeftTeam(counterCard.UsedTeam);
 		var animator = GetCardAnimator(counterCard.UsedTeam);
@@ -797,7 +797,7 @@ public class BattleUIComponent : MonoBehaviour {
 		}
 	}
 
-	public void PlayCardEndAnimation(VALMEBEX.GameLogic.Replay.CardUsedSnapshot cardSnapshot)
+	public void PlayCardEndAnimation(Battle.CardUsage cardSnapshot)
 	{
 		var animator = GetCardAnimator(cardSnapshot.UsedTeam);
 		if (animator != null)
@@ -847,8 +847,8 @@ public class BattleUIComponent : MonoBehaviour {
 	#endregion
 
 	#region KillNotify
-	public virtual void ProcessKillUI(IEnumerable<KillSnapshot> killSnapshots) {
-		foreach (VALMEBEX.GameLogic.Replay.KillSnapshot snapshot in killSnapshots) {
+	public virtual void ProcessKillUI(IEnumerable<Battle.KillInfo> killSnapshots) {
+		foreach (Battle.KillInfo snapshot in killSnapshots) {
 			HeroActor killerActor = Parent.ActorComponent.GetActor(snapshot.KillerId);
 			HeroActor killedActor = Parent.ActorComponent.GetActor(snapshot.TargetId);
 			if (killerActor != null && killedActor != null){
@@ -970,7 +970,7 @@ public class BattleUIComponent : MonoBehaviour {
 		return waitingTime;
 	}
 
-	protected virtual void actor_UltimateSkillUsed (object sender, SkillIdEvent e) {
+	protected virtual void actor_UltimateSkillUsed (object sender, Battle.SkillEventArgs e) {
 		HeroActor actor = sender as HeroActor;
 		if (actor != null) {
 			StartCoroutine (ShowUltimateSkillNotifyPanel (actor, e.SkillId));

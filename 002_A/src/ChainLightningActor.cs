@@ -34,7 +34,7 @@ public class ChainLightningActor : ActorBase
 
     }
 
-    private void Caster_BehaviorChanged(object sender, BehaviorChangedEventArgs e)
+    private void Caster_BehaviorChanged(object sender, Battle.BehaviorEventArgs e)
     {
         if (e.Behavior != VALMEBEX.GameLogic.Character.BehaviorTypes.ChainCombat)
         {

@@ -252,7 +252,7 @@ public class ElevationPopupUI : PanelBase
 		if (VALMEBEX.GameLogic.Data.ItemDataRepository.Instance.TryGetValue(resultItemId, out itemData))
 		{
 			this.ResultItemName.text = GameDataUtility.GetItemGradeColorTag(itemData.Grade) + itemData.LocalEquipName;
-			ItemStat itemStat = new ItemStat(itemData.DefaultStatType, EnchantStatPerCount.CalcValue(itemData, 0));
+			Battle.ItemOption itemStat = new Battle.ItemOption(itemData.DefaultStatType, EnchantStatPerCount.CalcValue(itemData, 0));
 			this.ResultItemProperty.text = GameDataUtility.GetItemStatString(itemStat, false);
 			this.NewItem.name = "item_" + 6 + "_" + itemData.ItemId + "_0";
 			this.NewItem.Init((int)itemData.Grade, itemData.IconName, itemData.LocalEquipName, string.Empty, false, 0, false, string.Empty, true);

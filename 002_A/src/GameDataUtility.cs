@@ -283,7 +283,7 @@ public class GameDataUtility
         
         if (itemData == null) return string.Empty;
 
-        ItemStatData baseOption = new ItemStatData(itemData.DefaultStatType, itemData.DefaultStatPower(enchantCount));
+        Battle.ItemOption baseOption = new Battle.ItemOption(itemData.DefaultStatType, itemData.DefaultStatPower(enchantCount));
         statText.Append(GetItemStatString(baseOption));
         // The enchant bonus is appended only for a positive enchant count, after text 12004, in
         // the form "(+n)".
@@ -305,7 +305,7 @@ public class GameDataUtility
             
         StringBuilder statText = new StringBuilder();
         
-        ItemStatData baseOption = new ItemStatData(cosOpData.OptionType, cosOpData.DefaultStatPower(enchantCount));
+        Battle.ItemOption baseOption = new Battle.ItemOption(cosOpData.OptionType, cosOpData.DefaultStatPower(enchantCount));
         statText.Append(GetItemStatString(baseOption));
         if (enchantCount > 0 && bShowAdded)
         {
@@ -329,7 +329,7 @@ public class GameDataUtility
         string prefixHighlightColored = "[FFC000]";
 
         int totalStatCount = 0;
-        ItemStatData itemStatData;
+        Battle.ItemOption itemStatData;
         // Stats are listed from index 1, so the entry at index 0 is not part of this list.
         for (int i = 1; i < itemData.ItemStats.Count; ++i)
         {
@@ -389,7 +389,7 @@ public class GameDataUtility
         return decoratedOptions;
     }
 
-    public static string GetItemStatString(ItemStatData itemOption, bool bDecorated = false)
+    public static string GetItemStatString(Battle.ItemOption itemOption, bool bDecorated = false)
     {
         return GetItemStatString(itemOption.StatType, itemOption.StatValue, false, bDecorated, true);
     }
@@ -1211,51 +1211,51 @@ public class GameDataUtility
         return TrimedSkillEffectString(sb);
     }
 
-    private static void GetLogicEffectString(StringBuilder sb, SkillTableData skill, SkillTableData prevLevelSkill, KeyValuePair<SkillEventTypes, PassivePair> pair, KeyValuePair<SkillEventTypes, PassivePair> prevPair, PassiveEffectData passiveEffect, PassiveEffectData prevPassiveEffect)
+    private static void GetLogicEffectString(StringBuilder sb, VALMEBEX.GameLogic.Data.SkillData skill, VALMEBEX.GameLogic.Data.SkillData prevLevelSkill, KeyValuePair<SkillEventTypes, VALMEBEX.GameLogic.Data.SkillAbilityData> pair, KeyValuePair<SkillEventTypes, VALMEBEX.GameLogic.Data.SkillAbilityData> prevPair, VALMEBEX.GameLogic.Data.LogicEffectData passiveEffect, VALMEBEX.GameLogic.Data.LogicEffectData prevPassiveEffect)
     {
-        if (passiveEffect is DamagePassiveEffectData)
+        if (passiveEffect is VALMEBEX.GameLogic.Data.DamageEffectData)
         {
             GetDamageEffectString(sb, skill, prevLevelSkill, pair, prevPair, passiveEffect, prevPassiveEffect);
         }
-        else if (passiveEffect is GainLifePassiveEffectData)
+        else if (passiveEffect is VALMEBEX.GameLogic.Data.GainLifeEffectData)
         {
             GetGainLifeEffectString(sb, skill, prevLevelSkill, pair, prevPair, passiveEffect, prevPassiveEffect);
         }
-        else if (passiveEffect is LifeStealPassiveEffectData)
+        else if (passiveEffect is VALMEBEX.GameLogic.Data.LifeStealEffectData)
         {
             GetLifeStealEffectString(sb, skill, prevLevelSkill, pair, prevPair, passiveEffect, prevPassiveEffect);
         }
-        else if (passiveEffect is StatChangePassiveEffectData)
+        else if (passiveEffect is VALMEBEX.GameLogic.Data.StatChangeEffectData)
         {
             GetStatChangeEffectString(sb, skill, prevLevelSkill, pair, prevPair, passiveEffect, prevPassiveEffect);
         }
-        else if (passiveEffect is StatusAddPassiveEffectData)
+        else if (passiveEffect is VALMEBEX.GameLogic.Data.StatusAddEffectData)
         {
             GetStatusAddEffectString(sb, passiveEffect, prevPassiveEffect);
         }
-        else if (passiveEffect is StatRemovePassiveEffectData)
+        else if (passiveEffect is VALMEBEX.GameLogic.Data.StatusRemoveEffectData)
         {
             GetStatRemoveEffectString(sb, skill, prevLevelSkill, pair, prevPair, passiveEffect, prevPassiveEffect);
         }
-        else if (passiveEffect is KnockBackPassiveEffectData)
+        else if (passiveEffect is VALMEBEX.GameLogic.Data.KnockBackEffectData)
         {
             GetKnockBackEffectString(sb, skill, prevLevelSkill, pair, prevPair, passiveEffect, prevPassiveEffect);
         }
-        else if (passiveEffect is ModifySkillPropertyPassiveEffectData)
+        else if (passiveEffect is VALMEBEX.GameLogic.Data.ModifySkillEffectData)
         {
             GetModifySkillEffectString(sb, skill, prevLevelSkill, pair, prevPair, passiveEffect, prevPassiveEffect);
         }
-        else if (passiveEffect is SummonPassiveEffectData)
+        else if (passiveEffect is VALMEBEX.GameLogic.Data.SummonEffectData)
         {
             GetSummonEffectString(sb, skill, prevLevelSkill, pair, prevPair, passiveEffect, prevPassiveEffect);
         }
-        else if (passiveEffect is AddPassivePassiveEffectData)
+        else if (passiveEffect is VALMEBEX.GameLogic.Data.AddPassiveEffectData)
         {
             GetAddPassiveEffectString(sb, skill, prevLevelSkill, pair, prevPair, passiveEffect, prevPassiveEffect);
         }
     }
 
-    private static void GetSkillDataString(StringBuilder sb, int heroId, SkillTableData skill)
+    private static void GetSkillDataString(StringBuilder sb, int heroId, VALMEBEX.GameLogic.Data.SkillData skill)
     {
         ProjectileSkillTableData projectileSkill = skill as ProjectileSkillTableData;
 
@@ -1344,7 +1344,7 @@ public class GameDataUtility
         }
     }
 
-    private static void GetSkillDataString(StringBuilder sb, int heroId, SkillTableData skill, SkillTableData comparedSkill, bool enableColorDiff)
+    private static void GetSkillDataString(StringBuilder sb, int heroId, VALMEBEX.GameLogic.Data.SkillData skill, VALMEBEX.GameLogic.Data.SkillData comparedSkill, bool enableColorDiff)
     {
         ProjectileSkillTableData projectileSkill = skill as ProjectileSkillTableData;
 
@@ -1451,10 +1451,10 @@ public class GameDataUtility
         return sb.ToString();
     }
 
-    private static void GetAddPassiveEffectString(StringBuilder sb, SkillTableData skill, SkillTableData prevLevelSkill, KeyValuePair<SkillEventTypes, PassivePair> pair,
-        KeyValuePair<SkillEventTypes, PassivePair> prevPair, PassiveEffectData logicEffect, PassiveEffectData prevLevelEffect)
+    private static void GetAddPassiveEffectString(StringBuilder sb, VALMEBEX.GameLogic.Data.SkillData skill, VALMEBEX.GameLogic.Data.SkillData prevLevelSkill, KeyValuePair<SkillEventTypes, VALMEBEX.GameLogic.Data.SkillAbilityData> pair,
+        KeyValuePair<SkillEventTypes, VALMEBEX.GameLogic.Data.SkillAbilityData> prevPair, VALMEBEX.GameLogic.Data.LogicEffectData logicEffect, VALMEBEX.GameLogic.Data.LogicEffectData prevLevelEffect)
     {
-        var addPassive = logicEffect as AddPassivePassiveEffectData;
+        var addPassive = logicEffect as VALMEBEX.GameLogic.Data.AddPassiveEffectData;
 
         sb.Append("[e47138]");
         sb.Append(string.Format("{0}: ", GameData.UITextRepository.Instance.GetText(90409)));
@@ -1532,39 +1532,39 @@ public class GameDataUtility
             var nextLevelPassive = S_PassiveTableRepos.GetPassiveEffectInfoSafe(execRelayEffect, skill.Level);
             var prevLevelPassive = S_PassiveTableRepos.GetPassiveEffectInfoSafe(execRelayEffect, prevLevelSkill.Level);
 
-            if (nextLevelPassive is DamagePassiveEffectData)
+            if (nextLevelPassive is VALMEBEX.GameLogic.Data.DamageEffectData)
             {
                 GetDamageEffectString(addParts, skill, prevLevelSkill, pair, prevPair, nextLevelPassive, prevLevelPassive);
             }
-            else if (nextLevelPassive is GainLifePassiveEffectData)
+            else if (nextLevelPassive is VALMEBEX.GameLogic.Data.GainLifeEffectData)
             {
                 GetGainLifeEffectString(addParts, skill, prevLevelSkill, pair, prevPair, nextLevelPassive, prevLevelPassive);
             }
-            else if (nextLevelPassive is StatChangePassiveEffectData)
+            else if (nextLevelPassive is VALMEBEX.GameLogic.Data.StatChangeEffectData)
             {
                 GetStatChangeEffectString(addParts, skill, prevLevelSkill, pair, prevPair, nextLevelPassive, prevLevelPassive);
             }
-            else if (nextLevelPassive is StatusAddPassiveEffectData)
+            else if (nextLevelPassive is VALMEBEX.GameLogic.Data.StatusAddEffectData)
             {
                 GetStatusAddEffectString(addParts, nextLevelPassive, prevLevelPassive);
             }
-            else if (nextLevelPassive is StatRemovePassiveEffectData)
+            else if (nextLevelPassive is VALMEBEX.GameLogic.Data.StatusRemoveEffectData)
             {
                 GetStatRemoveEffectString(addParts, skill, prevLevelSkill, pair, prevPair, nextLevelPassive, prevLevelPassive);
             }
-            else if (nextLevelPassive is KnockBackPassiveEffectData)
+            else if (nextLevelPassive is VALMEBEX.GameLogic.Data.KnockBackEffectData)
             {
                 GetKnockBackEffectString(addParts, skill, prevLevelSkill, pair, prevPair, nextLevelPassive, prevLevelPassive);
             }
-            else if (nextLevelPassive is ModifySkillPropertyPassiveEffectData)
+            else if (nextLevelPassive is VALMEBEX.GameLogic.Data.ModifySkillEffectData)
             {
                 GetModifySkillEffectString(addParts, skill, prevLevelSkill, pair, prevPair, nextLevelPassive, prevLevelPassive);
             }
-            else if (nextLevelPassive is SummonPassiveEffectData)
+            else if (nextLevelPassive is VALMEBEX.GameLogic.Data.SummonEffectData)
             {
                 GetSummonEffectString(addParts, skill, prevLevelSkill, pair, prevPair, nextLevelPassive, prevLevelPassive);
             }
-            else if (nextLevelPassive is AddPassivePassiveEffectData)
+            else if (nextLevelPassive is VALMEBEX.GameLogic.Data.AddPassiveEffectData)
             {
                 // This can recurse. A passive that adds another passive nests its text inside the
                 // outer template.
@@ -1579,10 +1579,10 @@ public class GameDataUtility
         sb.Append(GameData.UITextRepository.Instance.GetText(90410, new string[] { triggerConditionText, content }));
     }
 
-    private static void GetSummonEffectString(StringBuilder sb, SkillTableData skill, SkillTableData prevLevelSkill, KeyValuePair<SkillEventTypes, PassivePair> pair, KeyValuePair<SkillEventTypes, PassivePair> prevPair, PassiveEffectData logicEffect, PassiveEffectData prevLevelEffect)
+    private static void GetSummonEffectString(StringBuilder sb, VALMEBEX.GameLogic.Data.SkillData skill, VALMEBEX.GameLogic.Data.SkillData prevLevelSkill, KeyValuePair<SkillEventTypes, VALMEBEX.GameLogic.Data.SkillAbilityData> pair, KeyValuePair<SkillEventTypes, VALMEBEX.GameLogic.Data.SkillAbilityData> prevPair, VALMEBEX.GameLogic.Data.LogicEffectData logicEffect, VALMEBEX.GameLogic.Data.LogicEffectData prevLevelEffect)
     {
-        var summon = logicEffect as SummonPassiveEffectData;
-        var prevLevelSummon = prevLevelEffect as SummonPassiveEffectData;
+        var summon = logicEffect as VALMEBEX.GameLogic.Data.SummonEffectData;
+        var prevLevelSummon = prevLevelEffect as VALMEBEX.GameLogic.Data.SummonEffectData;
 
         sb.Append("[98b952]");
         sb.Append(GameData.UITextRepository.Instance.GetText(90419));
@@ -1601,10 +1601,10 @@ public class GameDataUtility
         sb.Append("\n");
     }
 
-    private static void GetDamageEffectString(StringBuilder sb, SkillTableData skill, SkillTableData prevLevelSkill, KeyValuePair<SkillEventTypes, PassivePair> pair, KeyValuePair<SkillEventTypes, PassivePair> prevPair, PassiveEffectData logicEffect, PassiveEffectData prevLevelEffect)
+    private static void GetDamageEffectString(StringBuilder sb, VALMEBEX.GameLogic.Data.SkillData skill, VALMEBEX.GameLogic.Data.SkillData prevLevelSkill, KeyValuePair<SkillEventTypes, VALMEBEX.GameLogic.Data.SkillAbilityData> pair, KeyValuePair<SkillEventTypes, VALMEBEX.GameLogic.Data.SkillAbilityData> prevPair, VALMEBEX.GameLogic.Data.LogicEffectData logicEffect, VALMEBEX.GameLogic.Data.LogicEffectData prevLevelEffect)
     {
-        var dmg = logicEffect as DamagePassiveEffectData;
-        var prevLevelDmg = prevLevelEffect as DamagePassiveEffectData;
+        var dmg = logicEffect as VALMEBEX.GameLogic.Data.DamageEffectData;
+        var prevLevelDmg = prevLevelEffect as VALMEBEX.GameLogic.Data.DamageEffectData;
 
         sb.Append("[e47138]");
 
@@ -1721,7 +1721,7 @@ public class GameDataUtility
         sb.Append("\n");
     }
 
-    private static float GetSplashRadius(SkillTableData skill)
+    private static float GetSplashRadius(VALMEBEX.GameLogic.Data.SkillData skill)
     {
         var enableTimedAreaSkill = skill as EnableTimedAreaProjectileSkillData;
         if (enableTimedAreaSkill != null)
@@ -1737,10 +1737,10 @@ public class GameDataUtility
         return 0f;
     }
 
-    private static void GetGainLifeEffectString(StringBuilder sb, SkillTableData skill, SkillTableData prevLevelSkill, KeyValuePair<SkillEventTypes, PassivePair> pair, KeyValuePair<SkillEventTypes, PassivePair> prevPair, PassiveEffectData logicEffect, PassiveEffectData prevLevelEffect)
+    private static void GetGainLifeEffectString(StringBuilder sb, VALMEBEX.GameLogic.Data.SkillData skill, VALMEBEX.GameLogic.Data.SkillData prevLevelSkill, KeyValuePair<SkillEventTypes, VALMEBEX.GameLogic.Data.SkillAbilityData> pair, KeyValuePair<SkillEventTypes, VALMEBEX.GameLogic.Data.SkillAbilityData> prevPair, VALMEBEX.GameLogic.Data.LogicEffectData logicEffect, VALMEBEX.GameLogic.Data.LogicEffectData prevLevelEffect)
     {
-        var gain = logicEffect as GainLifePassiveEffectData;
-        var prevLevelGain = prevLevelEffect as GainLifePassiveEffectData;
+        var gain = logicEffect as VALMEBEX.GameLogic.Data.GainLifeEffectData;
+        var prevLevelGain = prevLevelEffect as VALMEBEX.GameLogic.Data.GainLifeEffectData;
 
         sb.Append("[259fdf]");
         sb.Append(string.Format("{0}:", GameData.UITextRepository.Instance.GetText(90436)));
@@ -1775,10 +1775,10 @@ public class GameDataUtility
         sb.Append("\n");
     }
 
-    private static void GetLifeStealEffectString(StringBuilder sb, SkillTableData skill, SkillTableData prevLevelSkill, KeyValuePair<SkillEventTypes, PassivePair> pair, KeyValuePair<SkillEventTypes, PassivePair> prevPair, PassiveEffectData logicEffect, PassiveEffectData prevLevelEffect)
+    private static void GetLifeStealEffectString(StringBuilder sb, VALMEBEX.GameLogic.Data.SkillData skill, VALMEBEX.GameLogic.Data.SkillData prevLevelSkill, KeyValuePair<SkillEventTypes, VALMEBEX.GameLogic.Data.SkillAbilityData> pair, KeyValuePair<SkillEventTypes, VALMEBEX.GameLogic.Data.SkillAbilityData> prevPair, VALMEBEX.GameLogic.Data.LogicEffectData logicEffect, VALMEBEX.GameLogic.Data.LogicEffectData prevLevelEffect)
     {
-        var lifeSteal = logicEffect as LifeStealPassiveEffectData;
-        var prevLevelLifeSteal = prevLevelEffect as LifeStealPassiveEffectData;
+        var lifeSteal = logicEffect as VALMEBEX.GameLogic.Data.LifeStealEffectData;
+        var prevLevelLifeSteal = prevLevelEffect as VALMEBEX.GameLogic.Data.LifeStealEffectData;
 
         sb.Append("[259fdf]");
         sb.Append(string.Format("{0}:", GameData.UITextRepository.Instance.GetText(90436)));
@@ -1813,14 +1813,14 @@ public class GameDataUtility
         sb.Append("\n");
     }
 
-    private static void GetStatChangeEffectString(StringBuilder sb, SkillTableData skill, SkillTableData prevLevelSkill, KeyValuePair<SkillEventTypes, PassivePair> pair, KeyValuePair<SkillEventTypes, PassivePair> prevPair, PassiveEffectData logicEffect, PassiveEffectData prevLevelEffect)
+    private static void GetStatChangeEffectString(StringBuilder sb, VALMEBEX.GameLogic.Data.SkillData skill, VALMEBEX.GameLogic.Data.SkillData prevLevelSkill, KeyValuePair<SkillEventTypes, VALMEBEX.GameLogic.Data.SkillAbilityData> pair, KeyValuePair<SkillEventTypes, VALMEBEX.GameLogic.Data.SkillAbilityData> prevPair, VALMEBEX.GameLogic.Data.LogicEffectData logicEffect, VALMEBEX.GameLogic.Data.LogicEffectData prevLevelEffect)
     {
-        var statChange = logicEffect as StatChangePassiveEffectData;
+        var statChange = logicEffect as VALMEBEX.GameLogic.Data.StatChangeEffectData;
         // Move speed changes are left out of the tooltip entirely, with no line and no newline.
         if (statChange.StatType == HeroStatTypes.MoveSpeed)
             return;
 
-        var prevLevelStatChange = prevLevelEffect as StatChangePassiveEffectData;
+        var prevLevelStatChange = prevLevelEffect as VALMEBEX.GameLogic.Data.StatChangeEffectData;
 
         sb.Append("[98b952]");
         sb.Append(GameData.UITextRepository.Instance.GetText(90419));
@@ -1892,10 +1892,10 @@ public class GameDataUtility
         }
     }
 
-    private static void GetStatusAddEffectString(StringBuilder sb, PassiveEffectData logicEffect, PassiveEffectData prevLevelEffect)
+    private static void GetStatusAddEffectString(StringBuilder sb, VALMEBEX.GameLogic.Data.LogicEffectData logicEffect, VALMEBEX.GameLogic.Data.LogicEffectData prevLevelEffect)
     {
-        var statusAdd = logicEffect as StatusAddPassiveEffectData;
-        var prevLevelStatusAdd = prevLevelEffect as StatusAddPassiveEffectData;
+        var statusAdd = logicEffect as VALMEBEX.GameLogic.Data.StatusAddEffectData;
+        var prevLevelStatusAdd = prevLevelEffect as VALMEBEX.GameLogic.Data.StatusAddEffectData;
 
         // Disable-skill statuses produce no line at all.
         if (IsDisableSkillStatus(statusAdd.ChangedStatus))
@@ -1930,9 +1930,9 @@ public class GameDataUtility
         sb.Append("\n");
     }
 
-    private static void GetStatRemoveEffectString(StringBuilder sb, SkillTableData skill, SkillTableData prevLevelSkill, KeyValuePair<SkillEventTypes, PassivePair> pair, KeyValuePair<SkillEventTypes, PassivePair> prevPair, PassiveEffectData logicEffect, PassiveEffectData prevLevelEffect)
+    private static void GetStatRemoveEffectString(StringBuilder sb, VALMEBEX.GameLogic.Data.SkillData skill, VALMEBEX.GameLogic.Data.SkillData prevLevelSkill, KeyValuePair<SkillEventTypes, VALMEBEX.GameLogic.Data.SkillAbilityData> pair, KeyValuePair<SkillEventTypes, VALMEBEX.GameLogic.Data.SkillAbilityData> prevPair, VALMEBEX.GameLogic.Data.LogicEffectData logicEffect, VALMEBEX.GameLogic.Data.LogicEffectData prevLevelEffect)
     {
-        var statRemove = logicEffect as StatRemovePassiveEffectData;
+        var statRemove = logicEffect as VALMEBEX.GameLogic.Data.StatusRemoveEffectData;
 
         sb.Append("[98b952]");
         sb.Append(GameData.UITextRepository.Instance.GetText(90439, new string[] { GetStatusString(statRemove.TargetStatus) }));
@@ -1940,10 +1940,10 @@ public class GameDataUtility
         sb.Append("\n");
     }
 
-    private static void GetKnockBackEffectString(StringBuilder sb, SkillTableData skill, SkillTableData prevLevelSkill, KeyValuePair<SkillEventTypes, PassivePair> pair, KeyValuePair<SkillEventTypes, PassivePair> prevPair, PassiveEffectData logicEffect, PassiveEffectData prevLevelEffect)
+    private static void GetKnockBackEffectString(StringBuilder sb, VALMEBEX.GameLogic.Data.SkillData skill, VALMEBEX.GameLogic.Data.SkillData prevLevelSkill, KeyValuePair<SkillEventTypes, VALMEBEX.GameLogic.Data.SkillAbilityData> pair, KeyValuePair<SkillEventTypes, VALMEBEX.GameLogic.Data.SkillAbilityData> prevPair, VALMEBEX.GameLogic.Data.LogicEffectData logicEffect, VALMEBEX.GameLogic.Data.LogicEffectData prevLevelEffect)
     {
-        var knockBack = logicEffect as KnockBackPassiveEffectData;
-        var prevLevelKnockBack = prevLevelEffect as KnockBackPassiveEffectData;
+        var knockBack = logicEffect as VALMEBEX.GameLogic.Data.KnockBackEffectData;
+        var prevLevelKnockBack = prevLevelEffect as VALMEBEX.GameLogic.Data.KnockBackEffectData;
 
         sb.Append(string.Format("[98b952]{0}(", GameData.UITextRepository.Instance.GetText(90440)));
         sb.Append(GetColorTagComparedToPrevLevelValue(knockBack.Distance != prevLevelKnockBack.Distance));
@@ -1952,11 +1952,11 @@ public class GameDataUtility
         sb.Append("\n");
     }
 
-    private static void GetModifySkillEffectString(StringBuilder sb, SkillTableData skill, SkillTableData prevLevelSkill, KeyValuePair<SkillEventTypes, PassivePair> pair, KeyValuePair<SkillEventTypes, PassivePair> prevPair, PassiveEffectData logicEffect, PassiveEffectData prevLevelEffect)
+    private static void GetModifySkillEffectString(StringBuilder sb, VALMEBEX.GameLogic.Data.SkillData skill, VALMEBEX.GameLogic.Data.SkillData prevLevelSkill, KeyValuePair<SkillEventTypes, VALMEBEX.GameLogic.Data.SkillAbilityData> pair, KeyValuePair<SkillEventTypes, VALMEBEX.GameLogic.Data.SkillAbilityData> prevPair, VALMEBEX.GameLogic.Data.LogicEffectData logicEffect, VALMEBEX.GameLogic.Data.LogicEffectData prevLevelEffect)
     {
         sb.Append("[98b952]");
-        var modifySkill = logicEffect as ModifySkillPropertyPassiveEffectData;
-        var prevLevelModifySkill = prevLevelEffect as ModifySkillPropertyPassiveEffectData;
+        var modifySkill = logicEffect as VALMEBEX.GameLogic.Data.ModifySkillEffectData;
+        var prevLevelModifySkill = prevLevelEffect as VALMEBEX.GameLogic.Data.ModifySkillEffectData;
 
         // Range changes are written once per applied slot, with the sign choosing the wording. The
         // distance is shown as a magnitude in whole metres.
@@ -2077,7 +2077,7 @@ public class GameDataUtility
         sb.Append("\n");
     }
 
-    private static int GetSkillHitCount(SkillTableData skill)
+    private static int GetSkillHitCount(VALMEBEX.GameLogic.Data.SkillData skill)
     {
         var enableTimed = skill as EnableTimedAreaSkillData;
         if (enableTimed != null)
@@ -2127,7 +2127,7 @@ public class GameDataUtility
         return 1;
     }
 
-    private static int GetAreaSkillHitInterval(SkillTableData skill)
+    private static int GetAreaSkillHitInterval(VALMEBEX.GameLogic.Data.SkillData skill)
     {
         var enableTimedAreaSkill = skill as EnableTimedAreaSkillData;
         if (enableTimedAreaSkill != null)

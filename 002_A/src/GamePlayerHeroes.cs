@@ -224,7 +224,7 @@ public class GamePlayerHeroes
 		// Rune slots 1 through 9; slots with no rune are left out of RuneTable.
 		for (int i = 1; i < 10; ++i)
 		{
-			RuneSetting rune = null;
+			Battle.RuneStat rune = null;
 			if (playerHero.TryGetRune(i, out rune))
 				setting.RuneTable.Add((VALMEBEX.GameLogic.Items.RuneSlot)i, rune);
 		}

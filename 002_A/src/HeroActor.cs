@@ -60,9 +60,9 @@ public class HeroActor : CombatActor {
 
     #region event
     public event EventHandler<StatusAddedEventArgs> StatusAdded;
-    public event EventHandler<StatusRemovedEventArgs> StatusRemoved;
-    public event EventHandler<UltimateSkillUsedEventArgs> UltimateSkillUsed;
-    public event EventHandler<BehaviorChangedEventArgs> BehaviorChanged;
+    public event EventHandler<Battle.StatusChangedEventArgs> StatusRemoved;
+    public event EventHandler<Battle.SkillEventArgs> UltimateSkillUsed;
+    public event EventHandler<Battle.BehaviorEventArgs> BehaviorChanged;
 
     private void OnStatusAdded(StatusAddedEventArgs args) {
         // The delegate is copied first, so a handler unsubscribing between the check and the call
@@ -73,22 +73,22 @@ public class HeroActor : CombatActor {
         }
     }
 
-    private void OnStatusRemoved(StatusRemovedEventArgs args) {
-        EventHandler<StatusRemovedEventArgs> handler = StatusRemoved;
+    private void OnStatusRemoved(Battle.StatusChangedEventArgs args) {
+        EventHandler<Battle.StatusChangedEventArgs> handler = StatusRemoved;
         if (handler != null) {
             handler(this, args);
         }
     }
 
-    private void OnUltimateSkillUsed(UltimateSkillUsedEventArgs args) {
-        EventHandler<UltimateSkillUsedEventArgs> handler = UltimateSkillUsed;
+    private void OnUltimateSkillUsed(Battle.SkillEventArgs args) {
+        EventHandler<Battle.SkillEventArgs> handler = UltimateSkillUsed;
         if (handler != null) {
             handler(this, args);
         }
     }
 
-    private void OnBehaviorChanged(BehaviorChangedEventArgs args) {
-        EventHandler<BehaviorChangedEventArgs> handler = BehaviorChanged;
+    private void OnBehaviorChanged(Battle.BehaviorEventArgs args) {
+        EventHandler<Battle.BehaviorEventArgs> handler = BehaviorChanged;
         if (handler != null) {
             handler(this, args);
         }
@@ -178,7 +178,7 @@ public class HeroActor : CombatActor {
         set {
             if (currentBehavior != value) {
                 currentBehavior = value;
-                OnBehaviorChanged(new BehaviorChangedEventArgs { Behavior = value });
+                OnBehaviorChanged(new Battle.BehaviorEventArgs { Behavior = value });
             }
         }
     }
@@ -524,7 +524,7 @@ public class HeroActor : CombatActor {
     #endregion
 
     #region log execute methods
-    public void ChangePosition(MovingSnapshot snapshot) {
+    public void ChangePosition(Battle.PlacementChange snapshot) {
         CurrentMoveSpeed = snapshot.CurrentSpeed;
 
         if (canUpdatePlacement)
@@ -623,10 +623,10 @@ public class HeroActor : CombatActor {
 
         TempEffect.StatusEffectManager.RemoveEffect(this, snapshot.Status);
 
-        OnStatusRemoved(new StatusRemovedEventArgs(snapshot.EntityId, snapshot.Status));
+        OnStatusRemoved(new Battle.StatusChangedEventArgs(snapshot.EntityId, snapshot.Status));
     }
 
-    public void ChangeStat(ChangedStatSnapshot snapshot) {
+    public void ChangeStat(Battle.StatChangeInfo snapshot) {
         switch (snapshot.StatType) {
             case HeroStatTypes.MaxHitPoint: {
                     long newMaxHit = Convert.ToInt64(snapshot.Amount);
@@ -658,7 +658,7 @@ public class HeroActor : CombatActor {
         }
     }
 
-    public void ChangeBuff(BuffSnapshot snapshot) {
+    public void ChangeBuff(Battle.BuffStatKey snapshot) {
         if (snapshot.BuffType == BuffTypes.Buff && HeroHud != null) {
             HeroHud.ShowBuffText(this.Team == TeamSide.Ally, snapshot.StatType);
         }
@@ -675,7 +675,7 @@ public class HeroActor : CombatActor {
         SkillDestination = new Vector3(targetPos.x, 0, targetPos.y);
     }
 
-    public void ChangeHitPoint(HealedSnapshot snapshot) {
+    public void ChangeHitPoint(Battle.DamageInfo snapshot) {
         if (HeroHud == null)
             return;
         bool showForAlly = (this.Team == TeamSide.Ally);
@@ -769,7 +769,7 @@ public class HeroActor : CombatActor {
         if (CurrentBehavior != BehaviorTypes.UltimateSkill && behavior == BehaviorTypes.UltimateSkill) {
             SkillSlots ultimateSlot = behavior.GetSkillSlotByBehavior();
             if (skillIdTable != null && skillIdTable.ContainsKey(ultimateSlot)) {
-                OnUltimateSkillUsed(new UltimateSkillUsedEventArgs(EntityId, skillIdTable[ultimateSlot], SkillTypes.Active));
+                OnUltimateSkillUsed(new Battle.SkillEventArgs(EntityId, skillIdTable[ultimateSlot], SkillTypes.Active));
             }
         }
 

@@ -47,7 +47,7 @@ public class HeroInfoPopupGradeUpStatUI : MonoBehaviour
     /// Single-column form: the max value is passed as an empty string, so each row shows only the
     /// current value.
     /// </summary>
-    public void Init(int heroId, UserHeroStatData heroStat)
+    public void Init(int heroId, Battle.HeroStats heroStat)
     {
         List<HeroInfoPopupDetailStatInfo> detailStatItemList = new List<HeroInfoPopupDetailStatInfo>();
         detailStatItemList.Add(new HeroInfoPopupDetailStatInfo(ItemStatType.HP, heroStat.MaxHitPoint.ToString(), true, string.Empty));
@@ -69,7 +69,7 @@ public class HeroInfoPopupGradeUpStatUI : MonoBehaviour
     /// Two-value form: each row gets the current value and the matching value from maxStat, in the
     /// same format.
     /// </summary>
-    public void Init(int heroId, UserHeroStatData heroStat, UserHeroStatData maxStat)
+    public void Init(int heroId, Battle.HeroStats heroStat, Battle.HeroStats maxStat)
     {
         List<HeroInfoPopupDetailStatInfo> detailStatItemList = new List<HeroInfoPopupDetailStatInfo>();
         detailStatItemList.Add(new HeroInfoPopupDetailStatInfo(ItemStatType.HP, heroStat.MaxHitPoint.ToString(), true, maxStat.MaxHitPoint.ToString()));

@@ -70,7 +70,7 @@ public class HeroInfoPopupGradeUpUI : PanelBase
         // When the hero has no client entry, grade-up type 1 is used.
         int type = (heroClientCsv != null) ? heroClientCsv.GradeUpType : 1;
 
-        UserHeroStatData heroStat = VALMEBEX.GameLogic.Data.HeroStatRepository.Instance.Find(playerHero.HeroId, playerHero.Grade, playerHero.Level);
+        Battle.HeroStats heroStat = VALMEBEX.GameLogic.Data.HeroStatRepository.Instance.Find(playerHero.HeroId, playerHero.Grade, playerHero.Level);
 
         int nextGrade = playerHero.Grade + 1;
         GradeUpLevelText.text = GameData.UITextRepository.Instance.GetText(17042, new string[] { nextGrade.ToString() });
@@ -82,15 +82,15 @@ public class HeroInfoPopupGradeUpUI : PanelBase
         if (costCsv != null)
         {
             // The next grade is previewed at level 1, and also at that grade's max level.
-            UserHeroStatData nextGradeStat = VALMEBEX.GameLogic.Data.HeroStatRepository.Instance.Find(playerHero.HeroId, nextGrade, 1);
-            UserHeroStatData nextGradeMaxStat = VALMEBEX.GameLogic.Data.HeroStatRepository.Instance.Find(playerHero.HeroId, nextGrade, HeroGradeUpCsvRepository.Instance.FindHeroMaxLevel(nextGrade));
+            Battle.HeroStats nextGradeStat = VALMEBEX.GameLogic.Data.HeroStatRepository.Instance.Find(playerHero.HeroId, nextGrade, 1);
+            Battle.HeroStats nextGradeMaxStat = VALMEBEX.GameLogic.Data.HeroStatRepository.Instance.Find(playerHero.HeroId, nextGrade, HeroGradeUpCsvRepository.Instance.FindHeroMaxLevel(nextGrade));
 
             Init(playerHero.HeroId, playerHero.HeroIndex, heroStat, nextGradeStat, nextGradeMaxStat, costCsv);
             return;
         }
     }
 
-    public void Init(int heroId, int heroIndex, UserHeroStatData heroStat, UserHeroStatData nextGradeInitialStat, UserHeroStatData nextGradeMaxStat, HeroGradeUpCostCsv gradeUpData)
+    public void Init(int heroId, int heroIndex, Battle.HeroStats heroStat, Battle.HeroStats nextGradeInitialStat, Battle.HeroStats nextGradeMaxStat, HeroGradeUpCostCsv gradeUpData)
     {
         HeroIndex = heroIndex;
 

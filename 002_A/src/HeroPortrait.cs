@@ -216,7 +216,7 @@ public class HeroPortrait : MonoBehaviour
         }
     }
 
-    protected void actor_StatusAdded(object sender, StateEventArgs e)
+    protected void actor_StatusAdded(object sender, Battle.StatusChangedEventArgs e)
     {
         currentShowingStatus = e.Status;
 
@@ -256,7 +256,7 @@ public class HeroPortrait : MonoBehaviour
         }
     }
 
-    protected void actor_StatusRemoved(object sender, StateChangedEventArgs e)
+    protected void actor_StatusRemoved(object sender, Battle.StatusChangedEventArgs e)
     {
         if (e.Status == HeroStatus.Dead)
         {

@@ -53,7 +53,7 @@ internal static class HeroSettingFactory
 			{
 				int key = runeData.Key;
 				A.StatValueInfo value = runeData.Value;
-				RuneSetting value2 = new RuneSetting(info.HeroId, key, (VALMEBEX.GameLogic.Items.ItemStatType)value.statType, value.value, RuneGrade.None);
+				Battle.RuneStat value2 = new Battle.RuneStat(info.HeroId, key, (VALMEBEX.GameLogic.Items.ItemStatType)value.statType, value.value, RuneGrade.None);
 				// Add throws on a duplicate slot, so RuneTable must not already hold these slots.
 				heroSetting.RuneTable.Add((VALMEBEX.GameLogic.Items.RuneSlot)key, value2);
 			}
@@ -88,7 +88,7 @@ internal static class HeroSettingFactory
 				RuneCsv runeCsv = CsvDataManager.Instance.GetRuneCsv(runeInfo.RuneId);
 				if (runeCsv != null)
 				{
-					RuneSetting value3 = new RuneSetting(info.HeroId, list[i], (VALMEBEX.GameLogic.Items.ItemStatType)runeCsv.Stat, runeInfo.RuneStatValue, (RuneGrade)runeInfo.RuneGrade);
+					Battle.RuneStat value3 = new Battle.RuneStat(info.HeroId, list[i], (VALMEBEX.GameLogic.Items.ItemStatType)runeCsv.Stat, runeInfo.RuneStatValue, (RuneGrade)runeInfo.RuneGrade);
 					heroSetting.RuneTable.Add((VALMEBEX.GameLogic.Items.RuneSlot)(i + 1), value3);
 				}
 			}

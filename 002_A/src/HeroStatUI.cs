@@ -35,7 +35,7 @@ public class HeroStatUI : MonoBehaviour
 	[SerializeField]
 	private HeroStatUnit evadeHeroStatUnit;
 
-	public void Init(HeroStatInfo heroStat)
+	public void Init(Battle.HeroStats heroStat)
 	{
 		InitGrade(heroStat.Grade);
 		levelHeroStatUnit.Init("Level", heroStat.Level.ToString(), string.Empty);
@@ -53,7 +53,7 @@ public class HeroStatUI : MonoBehaviour
 	/// <summary>
 	/// Same rows as Init, each also given the max-level value and tinted orange.
 	/// </summary>
-	public void InitForMaxLevelUp(HeroStatInfo heroStat, HeroStatInfo maxStat)
+	public void InitForMaxLevelUp(Battle.HeroStats heroStat, Battle.HeroStats maxStat)
 	{
 		InitGrade(heroStat.Grade);
 		Color color = new Color32(255, 127, 0, 255);

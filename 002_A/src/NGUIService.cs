@@ -218,7 +218,7 @@ static class NGUIService
                     // the next 3, and so on. The "[-]\n" separator is added only before the second
                     // and later entries, so the text never starts with a line break.
                     int optionCount = 2;
-                    foreach (ItemStat item in findSetData.ItemOptions)
+                    foreach (Battle.ItemOption item in findSetData.ItemOptions)
                     {
                         if (optionCount != 2)
                             setInfoString += "[-]\n";

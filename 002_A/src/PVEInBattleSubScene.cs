@@ -16,7 +16,7 @@ internal class PVEInBattleSubScene : SubScene
 		parent = parentScene;
 		// Subscribes in the constructor through MainScene, which reads parent, so parent must be
 		// assigned first.
-		MainScene.LogicComponent.Battle.CardAvailable += new EventHandler<CardAvailableEventArgs>(Battle_CardAvailable);
+		MainScene.LogicComponent.Battle.CardAvailable += new EventHandler<Battle.CardEventArgs>(Battle_CardAvailable);
 	}
 
 	public override SceneBattle MainScene {
@@ -72,7 +72,7 @@ internal class PVEInBattleSubScene : SubScene
 			return;
 		}
 
-		SnapshotData snapshotData = MainScene.LogicComponent.GetSnapshot (CurrentFrame);
+		Battle.FrameChanges snapshotData = MainScene.LogicComponent.GetSnapshot (CurrentFrame);
 		if (snapshotData != null) {
 			// Snapshot is not applied here; the show-card state applies it after the card
 			// presentation.
@@ -96,7 +96,7 @@ internal class PVEInBattleSubScene : SubScene
 	/// <summary>
 	/// Marks the card as usable on the hero side when the battle logic reports it available.
 	/// </summary>
-	protected void Battle_CardAvailable(object sender, CardAvailableEventArgs e)
+	protected void Battle_CardAvailable(object sender, Battle.CardEventArgs e)
 	{
 		int cardId = e.CardId;
 		MainScene.UIComponent.SetCardAvailable(cardId, TeamSide.Hero);

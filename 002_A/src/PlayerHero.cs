@@ -668,7 +668,7 @@ public partial class PlayerHero
             return;
         }
 
-        var data = new BattleRune(HeroId, runeIndex, (ItemStatType)runeCsv.Stat, runeInfo.RuneStatValue, (RuneGrade)runeCsv.RuneGrade);
+        var data = new Battle.RuneStat(HeroId, runeIndex, (ItemStatType)runeCsv.Stat, runeInfo.RuneStatValue, (RuneGrade)runeCsv.RuneGrade);
 
         heroLogic.EquipRune((VALMEBEX.GameLogic.Items.RuneSlot)runeSlot, data);
 
@@ -698,7 +698,7 @@ public partial class PlayerHero
         }
     }
 
-    public bool TryGetRune(int runeSlot, out BattleRune rune)
+    public bool TryGetRune(int runeSlot, out Battle.RuneStat rune)
     {
         var slot = (VALMEBEX.GameLogic.Items.RuneSlot)runeSlot;
 
@@ -707,8 +707,8 @@ public partial class PlayerHero
 
     public bool TryGetRuneIndex(int runeSlot, out int runeIndex)
     {
-        BattleRune BattleRune = null;
-        if (TryGetRune(runeSlot, out BattleRune))
+        Battle.RuneStat BattleRune = null;
+        if (TryGetRune(runeSlot, out Battle.RuneStat))
         {
             runeIndex = BattleRune.RuneIndex;
             return true;
@@ -718,7 +718,7 @@ public partial class PlayerHero
         return false;
     }
 
-    public IEnumerable<BattleRune> GetRuneList()
+    public IEnumerable<Battle.RuneStat> GetRuneList()
     {
         return heroLogic.Equips.DoForEachEquippedRune;
     }

@@ -21,7 +21,7 @@ public partial class PopupTactics : MonoBehaviour
     /// Left team is "Mine" and any other side is "Enemy"; the animation and the matching end
     /// animation are chosen from this side.
     /// </summary>
-    public void PlayAnimation(EffectCardSnapshot snapshot, VALMEBEX.GameLogic.Logic.TeamSide teamSide)
+    public void PlayAnimation(Battle.CardUsage snapshot, VALMEBEX.GameLogic.Logic.TeamSide teamSide)
     {
         this.effectCardSnapshot = snapshot;
 
@@ -40,7 +40,7 @@ public partial class PopupTactics : MonoBehaviour
         endAnimName = CreateEndAnimationName(teamSide, false);
     }
 
-    public void PlayCounterAnimation(EffectCardSnapshot cancelled, EffectCardSnapshot counter, VALMEBEX.GameLogic.Logic.TeamSide teamSide)
+    public void PlayCounterAnimation(Battle.CardUsage cancelled, Battle.CardUsage counter, VALMEBEX.GameLogic.Logic.TeamSide teamSide)
     {
         this.CardUI.Init(cancelled.StrategyCardId);
         this.CounterCardUI.Init(counter.StrategyCardId);
@@ -79,7 +79,7 @@ public partial class PopupTactics : MonoBehaviour
     /// The appear name ends in a colour index: Red 1, Blue 2, Green 3, Gold 4, any other colour 0.
     /// For example, a left-team Blue card gives "TacticsPopup_MineAppear2".
     /// </summary>
-    string CreateAnimationName(EffectCardSnapshot snapshot, VALMEBEX.GameLogic.Logic.TeamSide teamSide)
+    string CreateAnimationName(Battle.CardUsage snapshot, VALMEBEX.GameLogic.Logic.TeamSide teamSide)
     {
         var sb = new StringBuilder();
         sb.Append("TacticsPopup_");
@@ -122,7 +122,7 @@ public partial class PopupTactics : MonoBehaviour
     /// index, for example "TacticsPopup_EnemyCounter_Red1". These names must match the Animator
     /// state names.
     /// </summary>
-    string CreateCounterAnimationName(EffectCardSnapshot snapshot, VALMEBEX.GameLogic.Logic.TeamSide teamSide)
+    string CreateCounterAnimationName(Battle.CardUsage snapshot, VALMEBEX.GameLogic.Logic.TeamSide teamSide)
     {
         var sb = new StringBuilder();
         sb.Append("TacticsPopup_");

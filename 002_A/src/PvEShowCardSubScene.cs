@@ -6,8 +6,8 @@ internal partial class PvEShowCardSubScene : SubScene
 	
 	public PvEShowCardSubScene(SceneBattle parentScene){
 		parent = parentScene;		
-		snapshot = default(SnapshotData);
-		usedCardQueue = new Queue<StrategyCardMessageData>();
+		snapshot = default(Battle.FrameChanges);
+		usedCardQueue = new Queue<Battle.CardUsage>();
 	}
 	
 	public override SceneBattle MainScene {
@@ -19,7 +19,7 @@ internal partial class PvEShowCardSubScene : SubScene
 	public override void Enter ()
 	{
 		base.Enter ();
-		snapshot = default(SnapshotData);
+		snapshot = default(Battle.FrameChanges);
 		// Enter may run many times on the same instance, so the previous visit's snapshot and
 		// queue are cleared.
 		usedCardQueue.Clear();
@@ -33,7 +33,7 @@ internal partial class PvEShowCardSubScene : SubScene
 		DebugTools.Log ("ShowCard SubScene Enter= " + CurrentFrame);
 		if (snapshot != null) {
 			MainScene.CameraComponent.CameraController.MainCameraHolder.shakeComponent.Stop();
-			foreach(StrategyCardMessageData m in snapshot.StrategyCardSnapshots)
+			foreach(Battle.CardUsage m in snapshot.StrategyCardSnapshots)
 			{
 				usedCardQueue.Enqueue(m);
 			}
@@ -62,7 +62,7 @@ internal partial class PvEShowCardSubScene : SubScene
 	private void PlayCardAnimationAndEffect()
 	{
 		if (usedCardQueue.Count > 0) {
-			StrategyCardMessageData data = usedCardQueue.Dequeue();
+			Battle.CardUsage data = usedCardQueue.Dequeue();
 				MainScene.PlayActivatedCardEffect (data,false);
 		}
 	}
@@ -82,7 +82,7 @@ internal partial class PvEShowCardSubScene : SubScene
 			{
 				break;
 			}
-			snapshot = default(SnapshotData);
+			snapshot = default(Battle.FrameChanges);
 			base.Advance ();
 		}
 	}

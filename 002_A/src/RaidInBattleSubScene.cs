@@ -56,7 +56,7 @@ class RaidInBattleSubScene : InBattleSubScene
         }
     }
 
-    private void Battle_CardAvailable(object sender, A.CardAvailableEventArgs e)
+    private void Battle_CardAvailable(object sender, Battle.CardEventArgs e)
     {
         int cardId = e.CardId;
         MainScene.UIComponent.SetCardAvailable(cardId, TeamSide.Left);

@@ -599,7 +599,7 @@ public abstract class SceneBattle : SceneBase
         CardUsedCount++;
     }
 
-    public void PlayActivatedCardEffect(CardActivationSnapshot snapshot, bool playAnimation)
+    public void PlayActivatedCardEffect(Battle.CardUsage snapshot, bool playAnimation)
     {
         int frame = 0;
         var casterHeroActor = new List<HeroActor>();
@@ -653,7 +653,7 @@ public abstract class SceneBattle : SceneBase
         StartCoroutine(WaitForCardEffectEnd(frame, snapshot, playAnimation));
     }
 
-    IEnumerator WaitForCardEffectEnd(int cardEffectFrame, CardActivationSnapshot cardSnapshot, bool playAnimation)
+    IEnumerator WaitForCardEffectEnd(int cardEffectFrame, Battle.CardUsage cardSnapshot, bool playAnimation)
     {
         // The wait scales with playback speed, so at speed 2 a card effect ends in half the real
         // time.
