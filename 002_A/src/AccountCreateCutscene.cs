@@ -450,7 +450,7 @@ public class AccountCreateCutscene : CutsceneBase
 
         // The Naver Cafe home opens only when the stored Show_Cafe preference is greater than
         // zero.
-        var showCafe = LocalPreferences.Instance.GetInt("Show_Cafe", 0);
+        var showCafe = GameConstantSQLiteRepository.Instance.GetInt("Show_Cafe", 0);
         if (showCafe > 0)
         {
             IGLink gLink = GLink.sharedInstance();

@@ -81,7 +81,7 @@ public class DailyBlueStoneShopPopup : PanelBase
 		string str2 = GamePlayer.Instance.GetClientStringData(OpenPopupCheckKey);
 		// Compares against the saved date string in the same ToShortDateString format.
 		bool conditionSelect = str2 != str;
-		int configDailyBluestoneBuySuggestMaxRank = ConfigDataRepository.Instance.GetInt("DailyBluestoneBuySuggestMaxRank", 0);
+		int configDailyBluestoneBuySuggestMaxRank = GameConstantSQLiteRepository.Instance.GetInt("DailyBluestoneBuySuggestMaxRank", 0);
 		// A config value of 0 turns off the rank limit; otherwise only ranks at or below the value
 		// qualify.
 		bool conditionMaxRank = configDailyBluestoneBuySuggestMaxRank == 0 || GamePlayer.Instance.PlayerRank <= configDailyBluestoneBuySuggestMaxRank;

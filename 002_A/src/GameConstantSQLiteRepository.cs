@@ -28,6 +28,21 @@ public class GameConstantSQLiteRepository : SQLiteRepository<string, GameConstan
 
 	static public GameConstantSQLiteRepository Instance { get { return Nested.instance; } }
 
+	/// <summary>The constant as a number; a missing or non-numeric constant gives defaultValue.</summary>
+	public int GetInt(string name, int defaultValue = 0)
+	{
+		GameConstantCSV csv = Find(name);
+		int value;
+		return csv != null && int.TryParse(csv.Value, System.Globalization.NumberStyles.Integer, System.Globalization.CultureInfo.InvariantCulture, out value) ? value : defaultValue;
+	}
+
+	public float GetFloat(string name, float defaultValue = 0f)
+	{
+		GameConstantCSV csv = Find(name);
+		float value;
+		return csv != null && float.TryParse(csv.Value, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out value) ? value : defaultValue;
+	}
+
 	class Nested
 	{
 		static Nested() { }

@@ -49,7 +49,7 @@ public partial class GamePlayer
 			// int.MinValue means "not yet read"; the stored prefs value is read once and cached,
 			// and a missing key gives 0, which converts as the Unix epoch.
 			if (_ValidBattleSummaryTimestamp == int.MinValue)
-				_ValidBattleSummaryTimestamp = MyPrefs.PrefKeyCache.GetInt("ValidSummaryTimeStamp", 0);
+				_ValidBattleSummaryTimestamp = PlayerPrefs.GetInt("ValidSummaryTimeStamp", 0);
 			return TimeService.UnixTimeStampToServerTime(_ValidBattleSummaryTimestamp);
 		}
 	}
@@ -59,7 +59,7 @@ public partial class GamePlayer
 		{
 			// Same lazy read as ValidBattleSummaryTime, against its own prefs key and cache field.
 			if (_ValidMatchSettingTimeStamp == int.MinValue)
-				_ValidMatchSettingTimeStamp = MyPrefs.PrefKeyCache.GetInt("ValidMatchSettingTimeStamp", 0);
+				_ValidMatchSettingTimeStamp = PlayerPrefs.GetInt("ValidMatchSettingTimeStamp", 0);
 			return TimeService.UnixTimeStampToServerTime(_ValidMatchSettingTimeStamp);
 		}
 	}
@@ -619,9 +619,9 @@ public partial class GamePlayer
 
 		// A positive interval in prefs replaces the global energy interval. A missing key or 0
 		// keeps the current value.
-		if (MyPrefs.PrefKeyCache.GetInt("EnergyInterval", 0) > 0)
+		if (PlayerPrefs.GetInt("EnergyInterval", 0) > 0)
 		{
-			GlobalConstants.dwEnergyInterval = MyPrefs.PrefKeyCache.GetInt("EnergyInterval", 0);
+			GlobalConstants.dwEnergyInterval = PlayerPrefs.GetInt("EnergyInterval", 0);
 		}
 	}
 

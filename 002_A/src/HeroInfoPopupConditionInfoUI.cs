@@ -649,7 +649,7 @@ public class HeroInfoPopupConditionInfoUI : PanelBase
             return;
         }
 
-        int maxCondition = CommonCodeDataTable.GetIntCommonCodeValue("HalfCondition", 0);
+        int maxCondition = GameConstantSQLiteRepository.Instance.GetInt("HalfCondition", 0);
 
         // If the rank threshold is missing, an error popup is shown but the flow continues to the
         // confirm popup.

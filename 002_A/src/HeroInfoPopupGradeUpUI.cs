@@ -131,7 +131,7 @@ public class HeroInfoPopupGradeUpUI : PanelBase
         NGUIService.AlignObjectsPositionWidth(0, 0, new UIWidget[] { CurrencyIconInstant, CurrencyCostInstant });
         NGUIService.AlignObjectsPositionWidth(0, 0, new UIWidget[] { CurrencyIcon, CurrencyCost });
         
-        int timePerGradeUpTicket = ConfigCSVRepository.Instance.GetConfigInt("TimePerGradeUpTicket", 0);
+        int timePerGradeUpTicket = GameConstantSQLiteRepository.Instance.GetInt("TimePerGradeUpTicket", 0);
         // Minutes = tickets × seconds per ticket / 60, truncated. For example, 5 tickets at 90
         // seconds each is 450 / 60 = 7.
         int duration = (gradeUpData.MaterialAmount * timePerGradeUpTicket) / 60;
@@ -186,7 +186,7 @@ public class HeroInfoPopupGradeUpUI : PanelBase
             if (costCsv == null)
                 return;
 
-            int timePerGradeUpTicket = ConfigCSVRepository.Instance.GetConfigInt("TimePerGradeUpTicket", 0);
+            int timePerGradeUpTicket = GameConstantSQLiteRepository.Instance.GetInt("TimePerGradeUpTicket", 0);
             int totalCost = (costCsv.MaterialAmount * timePerGradeUpTicket) / 60;
             OnConfirmCommon(totalCost);
         }

@@ -682,7 +682,7 @@ public class HeroInfoPopupUI : PanelBase, IPoolableComponent
         if (gradeUpCost == null)
             return;
 
-        int timePerGradeUpTicket = GameServerConfig.Instance.GetIntDefaultValue("TimePerGradeUpTicket", 0);
+        int timePerGradeUpTicket = GameConstantSQLiteRepository.Instance.GetInt("TimePerGradeUpTicket", 0);
 
         // Total duration in seconds is tickets × minutes per ticket × 60. For example, 10 tickets
         // × 30 min gives 18000 s.

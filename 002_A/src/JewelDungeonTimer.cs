@@ -38,7 +38,7 @@ public class JewelDungeonTimer : MonoBehaviour
     LastUpdate = Time.time;
 
     // With a missing config value the rank needed is 0, so every player passes the check.
-    int needRank = GameConfigRepository.Instance.GetInt("Main_Specialdungeon_Button", 0);
+    int needRank = GameConstantSQLiteRepository.Instance.GetInt("Main_Specialdungeon_Button", 0);
     if (GamePlayer.Instance.PlayerRank >= needRank)
     {
       int leftTime = 0;

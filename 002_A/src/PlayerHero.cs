@@ -164,19 +164,19 @@ public partial class PlayerHero
     /// </summary>
     private void InitConstants()
     {
-        if (Protocol.ConstTableAdaptor.Instance.GetInt("HalfCondition", 0) > 0)
+        if (GameConstantSQLiteRepository.Instance.GetInt("HalfCondition", 0) > 0)
         {
-            GlobalConstants.HalfConditionRank = Protocol.ConstTableAdaptor.Instance.GetInt("HalfCondition", 0);
+            GlobalConstants.HalfConditionRank = GameConstantSQLiteRepository.Instance.GetInt("HalfCondition", 0);
         }
 
-        if (Protocol.ConstTableAdaptor.Instance.GetInt("FullCondition", 0) > 0)
+        if (GameConstantSQLiteRepository.Instance.GetInt("FullCondition", 0) > 0)
         {
-            GlobalConstants.FullConditionRank = Protocol.ConstTableAdaptor.Instance.GetInt("FullCondition", 0);
+            GlobalConstants.FullConditionRank = GameConstantSQLiteRepository.Instance.GetInt("FullCondition", 0);
         }
 
-        if (Protocol.ConstTableAdaptor.Instance.GetInt("StartConditionHour", 0) > 0)
+        if (GameConstantSQLiteRepository.Instance.GetInt("StartConditionHour", 0) > 0)
         {
-            GlobalConstants.ConditionStartFullHour = Protocol.ConstTableAdaptor.Instance.GetInt("StartConditionHour", 0);
+            GlobalConstants.ConditionStartFullHour = GameConstantSQLiteRepository.Instance.GetInt("StartConditionHour", 0);
         }
     }
 
@@ -419,7 +419,7 @@ public partial class PlayerHero
         // Remaining time is kept at 0 or more so an overdue grade-up yields 0 rather than a
         // negative count. Any part of a ticket rounds up.
         var minutes = Mathf.Max(0, remains) / 60.0f;
-        var minutesPerTicket = Protocol.ConstTableAdaptor.Instance.GetInt("TimePerGradeUpTicket", 0);
+        var minutesPerTicket = GameConstantSQLiteRepository.Instance.GetInt("TimePerGradeUpTicket", 0);
         return (int)Mathf.Ceil(minutes / minutesPerTicket);
     }
 

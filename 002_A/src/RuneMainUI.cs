@@ -257,7 +257,7 @@ public partial class RuneMainUI : MonoBehaviour
 	/// </summary>
 	public void OnClickRunePieceChange()
 	{
-		int unlock_rank = GameClientTable.MainLogic.GetValueAsInt( "Main_Research_Button" );
+		int unlock_rank = GameConstantSQLiteRepository.Instance.GetInt( "Main_Research_Button" );
 		if( GamePlayer.Instance.PlayerRank < unlock_rank )
 		{
 			SceneManager.Instance.ShowConfirmPopup( 10602, unlock_rank.ToString(), string.Empty );

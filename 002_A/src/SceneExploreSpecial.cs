@@ -195,19 +195,19 @@ public class SceneExploreSpecial : SceneBase
 		switch (type)
 		{
 			case AreaType.Daily:
-				openrank		= GameData.ConfigManager.Constants.GetInt("Special_DailyDungeon_Open_Rank", 0);
+				openrank		= GameConstantSQLiteRepository.Instance.GetInt("Special_DailyDungeon_Open_Rank", 0);
 				break;
 			case AreaType.Jewel:
-				openrank		= GameData.ConfigManager.Constants.GetInt("Special_TreasureDungeon_Open_Rank", 0);
+				openrank		= GameConstantSQLiteRepository.Instance.GetInt("Special_TreasureDungeon_Open_Rank", 0);
 				break;
 			case AreaType.Hero:
-				openrank		= GameData.ConfigManager.Constants.GetInt("Special_HeroDungeon_Open_Rank", 0);
+				openrank		= GameConstantSQLiteRepository.Instance.GetInt("Special_HeroDungeon_Open_Rank", 0);
 				break;
 			case AreaType.Skill:
-				openrank		= GameData.ConfigManager.Constants.GetInt("Special_SkillDungeon_Open_Rank", 0);
+				openrank		= GameConstantSQLiteRepository.Instance.GetInt("Special_SkillDungeon_Open_Rank", 0);
 				break;
 			case AreaType.Challenge:
-				openrank		= GameData.ConfigManager.Constants.GetInt("Special_ChallengeDungeon_Open_Rank", 0);
+				openrank		= GameConstantSQLiteRepository.Instance.GetInt("Special_ChallengeDungeon_Open_Rank", 0);
 				break;
 		}
 

@@ -597,7 +597,7 @@ public class SceneTitle : SceneBase
                 // to account creation.
                 if(string.IsNullOrEmpty(GamePlayer.Instance.PlayerName))
                 {
-                    if (AssetBundleManager.GetConfigInt("SkipPrologue", 0) > 0)
+                    if (GameConstantSQLiteRepository.Instance.GetInt("SkipPrologue", 0) > 0)
                     {
                         SceneManager.Instance.ChangeScene("SceneAccountCreate", false);
                     }
@@ -772,7 +772,7 @@ public class SceneTitle : SceneBase
 
         // The "Show_Cafe" config value must be above 0 to open the GLink home. A null shared
         // instance skips it.
-        if (AssetBundleManager.GetConfigInt("Show_Cafe", 0) > 0)
+        if (GameConstantSQLiteRepository.Instance.GetInt("Show_Cafe", 0) > 0)
         {
             IGLink OnLinker = GLink.sharedInstance();
             if (OnLinker != null)

@@ -46,11 +46,11 @@ public class SpecialDungeonAreaUnit : MonoBehaviour
 		// None maps to text id 0 and rank 0, so it never shows as rank-locked.
 		SpecialAreaNameTextIdDic.Add(AreaType.None, 0);
 
-		SpecialAreaOpenRankDic.Add(AreaType.Daily, GameData.ConfigManager.Constants.GetInt("Special_DailyDungeon_Open_Rank", 0));
-		SpecialAreaOpenRankDic.Add(AreaType.Jewel, GameData.ConfigManager.Constants.GetInt("Special_TreasureDungeon_Open_Rank", 0));
-		SpecialAreaOpenRankDic.Add(AreaType.Hero, GameData.ConfigManager.Constants.GetInt("Special_HeroDungeon_Open_Rank", 0));
-		SpecialAreaOpenRankDic.Add(AreaType.Skill, GameData.ConfigManager.Constants.GetInt("Special_SkillDungeon_Open_Rank", 0));
-		SpecialAreaOpenRankDic.Add(AreaType.Challenge, GameData.ConfigManager.Constants.GetInt("Special_ChallengeDungeon_Open_Rank", 0));
+		SpecialAreaOpenRankDic.Add(AreaType.Daily, GameConstantSQLiteRepository.Instance.GetInt("Special_DailyDungeon_Open_Rank", 0));
+		SpecialAreaOpenRankDic.Add(AreaType.Jewel, GameConstantSQLiteRepository.Instance.GetInt("Special_TreasureDungeon_Open_Rank", 0));
+		SpecialAreaOpenRankDic.Add(AreaType.Hero, GameConstantSQLiteRepository.Instance.GetInt("Special_HeroDungeon_Open_Rank", 0));
+		SpecialAreaOpenRankDic.Add(AreaType.Skill, GameConstantSQLiteRepository.Instance.GetInt("Special_SkillDungeon_Open_Rank", 0));
+		SpecialAreaOpenRankDic.Add(AreaType.Challenge, GameConstantSQLiteRepository.Instance.GetInt("Special_ChallengeDungeon_Open_Rank", 0));
 		SpecialAreaOpenRankDic.Add(AreaType.None, 0);
 	}
 

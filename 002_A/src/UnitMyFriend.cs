@@ -37,20 +37,20 @@ public class UnitMyFriend : UnitFriendBase
 		{
 			// With the "Friend_Battle_Open" setting on, the info and remove buttons are shown;
 			// with it off, only the no-battle remove button is shown.
-			InfoButton.SetActive(UserSetting.GetInt("Friend_Battle_Open", 0) > 0);
+			InfoButton.SetActive(GameConstantSQLiteRepository.Instance.GetInt("Friend_Battle_Open", 0) > 0);
 		}
 
 		if (RemoveButton != null)
 		{
-			RemoveButton.SetActive(UserSetting.GetInt("Friend_Battle_Open", 0) > 0);
+			RemoveButton.SetActive(GameConstantSQLiteRepository.Instance.GetInt("Friend_Battle_Open", 0) > 0);
 		}
 
 		if (RemoveButton_NoBattle != null)
 		{
-			RemoveButton_NoBattle.SetActive(UserSetting.GetInt("Friend_Battle_Open", 0) <= 0);
+			RemoveButton_NoBattle.SetActive(GameConstantSQLiteRepository.Instance.GetInt("Friend_Battle_Open", 0) <= 0);
 		}
 
-		if (UserSetting.GetInt("Friend_Battle_Open", 0) > 0)
+		if (GameConstantSQLiteRepository.Instance.GetInt("Friend_Battle_Open", 0) > 0)
 		{
 			// Moves the last-login label only in one direction, so once moved it stays at x = 102
 			// on that object even if the setting later turns off.
