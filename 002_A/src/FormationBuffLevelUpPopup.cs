@@ -54,7 +54,7 @@ public class FormationBuffLevelUpPopup : PanelBase
 	{
 		mPositionType = type;
 		
-		MessageBoxCSV csv = TableUtil.GetMessageBoxTable().GetData(10324);
+		MessageBoxCSV csv = GameData.MessageBoxRepository.Instance.Find(10324);
 		
 		int index = (int)type;
 		

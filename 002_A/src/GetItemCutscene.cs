@@ -47,10 +47,10 @@ public class GetItemCutscene : CutsceneBase
 	/// </summary>
 	public void ShowGetItemCutscene(int messageboxId, string messageArg, List<CommonObjectInfo> itemList)
 	{
-		MessageBoxCSV messageCSV = ClientCsv.MessageBoxCsvTable.Instance.Find(messageboxId);
+		MessageBoxCSV messageCSV = GameData.MessageBoxRepository.Instance.Find(messageboxId);
 		if (messageCSV == null)
 		{
-			messageCSV = ClientCsv.MessageBoxCsvTable.Instance.Find(10005);
+			messageCSV = GameData.MessageBoxRepository.Instance.Find(10005);
 		}
 
 		ShowGetItemCutscene(messageCSV.Title, string.Format(messageCSV.Contents, messageArg), itemList);

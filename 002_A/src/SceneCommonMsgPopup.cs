@@ -129,7 +129,7 @@ public class SceneCommonMsgPopup : PanelBase
 			if ( confirmButton == null || okButton == null || cancelButton == null )
 				throw new NullReferenceException( );
 
-			MessageBoxCSV messageBoxCSV = CustomTableService.GetMessageBoxBase( StringTable.eStrKey.Pop_Message_Ok );
+			MessageBoxCSV messageBoxCSV = GameData.MessageBoxRepository.Instance.Find( (int)TextKey.Pop_Message_Ok );
 
          if ( this.closeButton )
          {
@@ -140,7 +140,7 @@ public class SceneCommonMsgPopup : PanelBase
 			//confirm
 			if ( this.boxType == MessageBoxType.eType_ConfirmOnly )
 			{
-				confirmButton.ButtonLabel.text = String.IsNullOrEmpty( confirmText ) ? ( messageBoxCSV == null ? GameData.UITextRepository.Instance.GetText( StringTable.eStrKey.Common_OK ) : messageBoxCSV.Ok ) : confirmText;
+				confirmButton.ButtonLabel.text = String.IsNullOrEmpty( confirmText ) ? ( messageBoxCSV == null ? GameData.UITextRepository.Instance.GetText( (int)TextKey.Common_OK ) : messageBoxCSV.Ok ) : confirmText;
 
 				// 									clear.
 				confirmButton.ButtonObject.onClick.Clear( );
@@ -248,7 +248,7 @@ public class SceneCommonMsgPopup : PanelBase
 		catch
 		{
 			SceneManager.Instance.ShowConfirmPopup(
-				StringTable.eStrKey.Pop_Title_SystemError,
+				(int)TextKey.Pop_Title_SystemError,
 				string.Empty,
 				string.Empty,
 				null, null,

@@ -53,4 +53,7 @@ public enum TextKey
 	UI_QUIT = 1100047,
 	UI_RAID_INFO_LOAD = 1100048,
 	UI_START_BTN = 1100049,
+	Common_OK = 1100050,
+	Pop_Message_Ok = 1100051,
+	Pop_Title_SystemError = 1100052,
 }
