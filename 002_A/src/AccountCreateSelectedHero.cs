@@ -36,7 +36,7 @@ public class AccountCreateSelectedHero : MonoBehaviour
 		// Without a Thumb assigned, the call does nothing, so the slot keeps its current state.
 		if( Thumb )
 		{
-			HeroClientCSV csv = DBManager.GetInstance().GetHeroCSV( heroId );
+			HeroClientCSV csv = HeroClientCSVRepository.Instance.Find( heroId );
 			
 			Init( csv );
 		}

@@ -185,7 +185,7 @@ public class BattleChaseUIComponent : BattleUIComponent
         UILabel areaTxt = panel.transform.FindChild("CharacterTxt/PlaceTxt").GetComponent<UILabel>();
         UILabel characterTxt = panel.transform.FindChild("CharacterTxt/CharacterName").GetComponent<UILabel>();
 
-        HeroClientCSV data = CsvTableManager.Instance.HeroClientRepository.Find(heroId);
+        HeroClientCSV data = HeroClientCSVRepository.Instance.Find(heroId);
         characterTxt.text = (data != null) ? data.localname : string.Empty;
 
         areaTxt.text = areaName;

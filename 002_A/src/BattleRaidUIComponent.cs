@@ -89,7 +89,7 @@ public class BattleRaidUIComponent : BattleUIComponent
 
     private void InitializeRaidBossHpSlider(HeroSetting setting, SpawnedUnit bossHero)
     {
-        HeroClientCSV hero = CsvDataManager.Instance.HeroTable.FindClone(setting.HeroId);
+        HeroClientCSV hero = HeroClientCSVRepository.Instance.Find(setting.HeroId);
 
         if (hero == null)
         {
@@ -297,8 +297,8 @@ public class BattleRaidUIComponent : BattleUIComponent
 
             if (heroKiller != null && heroTarget != null)
             {
-                var killerHero = CsvDataManager.Instance.HeroTable.Find(heroKiller.HeroId);
-                var targetHero = CsvDataManager.Instance.HeroTable.Find(heroTarget.HeroId);
+                var killerHero = HeroClientCSVRepository.Instance.Find(heroKiller.HeroId);
+                var targetHero = HeroClientCSVRepository.Instance.Find(heroTarget.HeroId);
 
                 if (killerHero != null && targetHero != null)
                 {

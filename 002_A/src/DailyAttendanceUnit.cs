@@ -72,7 +72,7 @@ public class DailyAttendanceUnit : ItemIconUI	// 고정 크기의 Unit UI 이므
 		if(objKind == ObjectKind.KIND_HERO)
 		{
 			// Missing table rows give an empty name rather than throwing.
-			itemName = CSVHero.Instance.GetFromkey(objectId) != null ? CSVHero.Instance.GetFromkey(objectId).localname : string.Empty;
+			itemName = HeroClientCSVRepository.Instance.Find(objectId) != null ? HeroClientCSVRepository.Instance.Find(objectId).localname : string.Empty;
 		}
 		else if (objKind == ObjectKind.KIND_STRATEGYCARD)
 		{

@@ -34,7 +34,7 @@ public class DetailedHeroStatisticsUI : PanelBase
             // 영웅 이미지
             heroThumb.Init(hero.Key, 0, 0);
 
-            var heroClientCsv = HeroClientTable.Instance.FindById(hero.Key);
+            var heroClientCsv = HeroClientCSVRepository.Instance.Find(hero.Key);
 
             // UI 5칸을 모두 비워주며 초기화 이후 index가 유효하다면 유효한 값 집어넣어준다.
             for (int i = RecentSet.Length - 1; i >= 0; i--)

@@ -62,7 +62,7 @@ public class EnchantMaterialUnitUI : ItemIconUI
 				if (itemData.IsForAHero())
 				{
 					// Missing hero rows fall back to the localized text 10022.
-					HeroClientCSV heroClientCSV = HeroClientTable.Instance.Find(itemData.SpecialOptionHeroId);
+					HeroClientCSV heroClientCSV = HeroClientCSVRepository.Instance.Find(itemData.SpecialOptionHeroId);
 					this.HeroOption.text = GameData.UITextRepository.Instance.GetText(10021, new string[]
 					{
 						(heroClientCSV != null) ? heroClientCSV.localname : GameData.UITextRepository.Instance.GetText(10022)

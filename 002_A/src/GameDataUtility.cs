@@ -357,7 +357,7 @@ public class GameDataUtility
         }
         else if (itemData.IsForAHero())
         {
-            HeroClientCSV data2 = HeroClientTableCSV.Instance.GetHeroInfo(heroId);
+            HeroClientCSV data2 = HeroClientCSVRepository.Instance.Find(heroId);
             // The option for a specific hero is active only for that hero's id, or when no hero is
             // chosen.
             bool flag3 = flag || (data2 != null && data2.HeroId == itemData.SpecialOptionHeroId);
@@ -2290,7 +2290,7 @@ public class GameDataUtility
         // string.
         if ( pair.Key == (int) ObjectKind.KIND_HERO )
         {
-            HeroClientCSV heroData = HeroClientTableCSV.Instance.GetHeroInfo(pair.Value);
+            HeroClientCSV heroData = HeroClientCSVRepository.Instance.Find(pair.Value);
             return heroData != null ? heroData.localname : string.Empty;
         }
 

@@ -492,7 +492,7 @@ public partial class GamePlayerMission
 
                     if (playerHero != null)
                     {
-                        var heroRecord = DataManager.Instance.HeroClientTable.GetItem(playerHero.HeroId);
+                        var heroRecord = HeroClientCSVRepository.Instance.Find(playerHero.HeroId);
                         if (heroRecord != null)
                         {
                             GameLogic.Instance.QueueMessage(GameData.UITextRepository.Instance.GetText(25004, new string[] { heroRecord.localname, }), true);

@@ -99,7 +99,7 @@ public class GetHeroCutscene : CutsceneBase
 
 	void InitHeroActor(int heroId)
 	{
-		HeroClientCSV heroCSV = ClientCsv.HeroClientCsvTable.Instance.Find(heroId);
+		HeroClientCSV heroCSV = HeroClientCSVRepository.Instance.Find(heroId);
 		SkinClientCSV skinCSV = ClientCsv.SkinClientCsvTable.Instance.FindDefaultByHeroId(heroId);
 
 		string path = "Prefab_Hero/" + skinCSV.modelPrefabName;
@@ -153,13 +153,13 @@ public class GetHeroCutscene : CutsceneBase
 
 	void InitLabel(int heroId)
 	{
-		HeroClientCSV heroCSV = ClientCsv.HeroClientCsvTable.Instance.Find(heroId);
+		HeroClientCSV heroCSV = HeroClientCSVRepository.Instance.Find(heroId);
 		HeroName.text = heroCSV.localname;
 	}
 
 	void InitGradeStar(int heroId)
 	{
-		HeroClientCSV heroCSV = ClientCsv.HeroClientCsvTable.Instance.Find(heroId);
+		HeroClientCSV heroCSV = HeroClientCSVRepository.Instance.Find(heroId);
 		// Grade is 1-based: default_grade 3 lights GradeStar[2]. A grade of 0 or above the array
 		// length throws.
 		GradeStar[heroCSV.default_grade - 1].SetActive(true);
@@ -167,7 +167,7 @@ public class GetHeroCutscene : CutsceneBase
 
 	void InitCameraByHeroSize(int heroId)
 	{
-		HeroClientCSV heroCSV = ClientCsv.HeroClientCsvTable.Instance.Find(heroId);
+		HeroClientCSV heroCSV = HeroClientCSVRepository.Instance.Find(heroId);
 
 		// shadowSize 3 or more picks the large camera animation; an unknown hero falls back to
 		// small.

@@ -78,7 +78,7 @@ public class GetSkinCutscene : CutsceneBase
 		HeroActor heroActor = ActorFactory.CreateHeroActor(
 			gameObject, skinCSV.HeroId, skinCSV.SkinId, gameObject.name, skinCSV.animationTag);
 
-		HeroClientCSV heroCsv = ClientCsv.HeroClientCsvTable.Instance.Find(skinCSV.HeroId);
+		HeroClientCSV heroCsv = HeroClientCSVRepository.Instance.Find(skinCSV.HeroId);
 
 		// Heroes with a table scale above 1 go under the big root so they fit the frame.
 		GameObject heroRoot = (heroCsv.scale > 1f) ? BigSizeHeroRoot : NormalSizeHeroRoot;

@@ -101,7 +101,7 @@ public class HeroInfoPopupBaseInfoUI : MonoBehaviour
             return;
         }
 
-        HeroClientCSV heroClientCSV = HeroClientTable.Instance.Find(playerHero.HeroId);
+        HeroClientCSV heroClientCSV = HeroClientCSVRepository.Instance.Find(playerHero.HeroId);
         if (heroClientCSV != null)
         {
             Characteristics.text = heroClientCSV.characteristics;

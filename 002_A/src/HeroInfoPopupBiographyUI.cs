@@ -25,7 +25,7 @@ public class HeroInfoPopupBiographyUI : MonoBehaviour
     /// </summary>
     public void Init(int heroId)
     {
-        HeroClientCSV heroClientCSV = HeroClientTable.Instance.Find(heroId);
+        HeroClientCSV heroClientCSV = HeroClientCSVRepository.Instance.Find(heroId);
         if (heroClientCSV != null)
         {
             this.Biography.text = heroClientCSV.story;

@@ -66,7 +66,7 @@ public class HeroInfoPopupGradeUpUI : PanelBase
     {
         Show();
 
-        HeroClientCSV heroClientCsv = HeroClientCsvRepository.Instance.Find(playerHero.HeroId);
+        HeroClientCSV heroClientCsv = HeroClientCSVRepository.Instance.Find(playerHero.HeroId);
         // When the hero has no client entry, grade-up type 1 is used.
         int type = (heroClientCsv != null) ? heroClientCsv.GradeUpType : 1;
 
@@ -179,7 +179,7 @@ public class HeroInfoPopupGradeUpUI : PanelBase
         {
             PlayerHero playerHero = GamePlayer.Instance.HeroesComponent.FindPlayerHero(HeroIndex);
 
-            HeroClientCSV heroClientCsv = HeroClientCsvRepository.Instance.Find(playerHero.HeroId);
+            HeroClientCSV heroClientCsv = HeroClientCSVRepository.Instance.Find(playerHero.HeroId);
             int type = (heroClientCsv != null) ? heroClientCsv.GradeUpType : 1;
 
             HeroGradeUpCostCsv costCsv = HeroGradeUpCostCsvRepository.Instance.Find(type, playerHero.Grade);

@@ -674,7 +674,7 @@ public class HeroInfoPopupUI : PanelBase, IPoolableComponent
         // start.
         System.TimeSpan remainTime = GamePlayer.Instance.serverTime - gradeUpTime;
 
-        HeroClientCSV heroClientTable = DataManager.CSVDataManager.Instance.HeroClientRepository.GetTable(playerHeroCache.HeroId);
+        HeroClientCSV heroClientTable = HeroClientCSVRepository.Instance.Find(playerHeroCache.HeroId);
         if (heroClientTable == null)
             return;
 

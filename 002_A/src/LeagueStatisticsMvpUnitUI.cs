@@ -40,7 +40,7 @@ public class LeagueStatisticsMvpUnitUI : MonoBehaviour
             if (GamePlayer.Instance.HeroesComponent.TryGetPlayerHero(heroIndex, out defaultHero))
             {
                 HeroClientCSV heroClientData;
-                CsvController.Instance.Heroes.GetClientData(defaultHero.HeroId, out heroClientData);
+                HeroClientCSVRepository.Instance.TryGetValue(defaultHero.HeroId, out heroClientData);
                 SkinClientCSV Skin = CsvController.Instance.Heroes.GetDefaultSkin(defaultHero.HeroId);
                 // Without client data or a skin, the portrait and name keep whatever they showed
                 // before.

@@ -270,7 +270,7 @@ public partial class PlayerHero
         }
 
         // 스타터 영웅이 아니고 생성 후 3시간 이내일 시 최상.
-        HeroClientCSV data = CSVHero.Instance.GetHeroClientCSV(HeroId);
+        HeroClientCSV data = HeroClientCSVRepository.Instance.Find(HeroId);
         if (data != null)
         {
             if (data.is_starter <= 0)
@@ -392,7 +392,7 @@ public partial class PlayerHero
     /// </summary>
     public int GetRequiredGradeUpTicketCount()
     {
-        HeroClientCSV data = CSVHero.Instance.GetHeroClientCSV(HeroId);
+        HeroClientCSV data = HeroClientCSVRepository.Instance.Find(HeroId);
 
         HeroGradeUpCostCsv gradeUpCostCsv = CSVHeroGradeUpCost.Instance.GetHeroGradeUpCostCsv(data.GradeUpType, Grade);
         // No cost row for this grade means there is nothing to wait for, which callers treat as

@@ -211,7 +211,7 @@ public class QuestDetailUI : MonoBehaviour
 				}
 				else if (commonItemObject.Kind == 1)
 				{
-					HeroClientCSV heroData = HeroClientTable.Instance.GetInfo(commonItemObject.ObjectId);
+					HeroClientCSV heroData = HeroClientCSVRepository.Instance.Find(commonItemObject.ObjectId);
 					if (heroData != null)
 					{
 						this.RewardItemName.text = heroData.localname;

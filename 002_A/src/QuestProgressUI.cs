@@ -121,7 +121,7 @@ public class QuestProgressUI : MonoBehaviour
 
 	void SetRewardHero(int heroId)
 	{
-		HeroClientCSV	heroData	= GameDataManager.Instance.HeroDataTable.GetHeroClientCSV(heroId);
+		HeroClientCSV	heroData	= HeroClientCSVRepository.Instance.Find(heroId);
 		SkinClientCSV	skinData	= GameDataManager.Instance.HeroSkinDataTable.GetHeroSkinClientCSVByHeroID(heroId);
 		VALMEBEX.GameLogic.Data.HeroData				heroInfo	= VALMEBEX.GameLogic.Data.HeroDataRepository.Instance.Find(heroId);
 

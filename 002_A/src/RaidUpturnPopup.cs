@@ -44,7 +44,7 @@ public class RaidUpturnPopup : MonoBehaviour
 				Thumb.mainTexture = ResourceWrapper.Load<Texture>("Textures/HeroUI/" + table.textureDir + "/" + "large_thumb");
 				HeroName.text = table.localname;
 
-				HeroClientCSV heroClient = GameDBManager.Instance.GetHeroClientCSV(upturnHero.HeroId);
+				HeroClientCSV heroClient = HeroClientCSVRepository.Instance.Find(upturnHero.HeroId);
 				CollectionText.text = heroClient != null ? heroClient.CollectionHeroGet : string.Empty;
 
 				HeroData heroData = HeroDataRepository.Instance.Find(upturnHero.HeroId);

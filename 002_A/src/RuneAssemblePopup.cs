@@ -100,7 +100,7 @@ public class RuneAssemblePopup : PanelBase
         try
         {
             PlayerHero selectedHero = GamePlayer.Instance.HeroesComponent.FindPlayerHero(heroIndex);
-            HeroClientCSV heroClientData = HeroClientTableManager.Instance.GetHeroClientData(selectedHero.HeroId);
+            HeroClientCSV heroClientData = HeroClientCSVRepository.Instance.Find(selectedHero.HeroId);
             RunePieceTable.Init(heroIndex);
 
             AvailableRuneStatsGroup.SetActive(false);

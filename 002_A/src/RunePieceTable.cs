@@ -20,7 +20,7 @@ public class RunePieceTable : MonoBehaviour
 	public void Init( int heroIndex )
 	{
 		var playerHero = GamePlayer.Instance.HeroesComponent.FindPlayerHero( heroIndex );
-		var heroClientCSV = HeroClientTableCSVRepository.Instance.GetHeroClientCSV( playerHero.HeroId );
+		var heroClientCSV = HeroClientCSVRepository.Instance.Find( playerHero.HeroId );
 
 		Title.text = R.GetString( "Heroes_WithoutParam" , heroClientCSV.localname);
 		SetRunePieces( playerHero );

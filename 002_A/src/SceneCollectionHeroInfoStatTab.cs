@@ -63,7 +63,7 @@ public class SceneCollectionHeroInfoStatTab : MonoBehaviour
             return;
         }
 
-        HeroClientCSV hero = ClientTables.Instance.GetHeroClientTable().FindData(heroId);
+        HeroClientCSV hero = HeroClientCSVRepository.Instance.Find(heroId);
         if (hero == null)
         {
             gameObject.SetActive(false);

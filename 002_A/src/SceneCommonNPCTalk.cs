@@ -287,7 +287,7 @@ public class SceneCommonNPCTalk : MonoBehaviour
         }
         else
         {
-            HeroClientCSV classCache = TableManager.Instance.heroClientCSV.GetByid(idNPC);
+            HeroClientCSV classCache = HeroClientCSVRepository.Instance.Find(idNPC);
 
             if( classCache != null )
                 label.text = classCache.localname;

@@ -419,7 +419,7 @@ public class ShopBuyPopup : PanelBase {
 		
 		VALMEBEX.GameLogic.Data.HeroSetting setting = new VALMEBEX.GameLogic.Data.HeroSetting();
 		setting.HeroId = heroId;
-		HeroClientCSV heroTable = GameDataManager.Instance.GetHeroClientCSV(heroId);
+		HeroClientCSV heroTable = HeroClientCSVRepository.Instance.Find(heroId);
 		// The hero preview uses the table's default grade. heroTable is not null-checked.
 		setting.Grade = heroTable.default_grade;
 		this.HeroThumb.SetHero(setting, HeroThumb.HeroThumbType.Brief, VALMEBEX.GameLogic.Logic.TeamSide.LEFT, true); 

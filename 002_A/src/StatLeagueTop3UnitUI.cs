@@ -67,7 +67,7 @@ public class StatLeagueTop3UnitUI : MonoBehaviour
             if(this.HeroName)
             {
                 this.HeroName.gameObject.SetActive(true);
-                var heroclient = TableManager.Instance.GetHeroClientData(info.heroid);
+                var heroclient = HeroClientCSVRepository.Instance.Find(info.heroid);
                 this.HeroName.text = heroclient != null ? heroclient.localname : string.Empty;
                 this.HeroName.color = myInfo ? Color.yellow : Color.white;
             }

@@ -116,7 +116,7 @@ public partial class TutorialPanel : MonoBehaviour
 					thumbTexture.mainTexture = ResourceWrapper.Load(imagepath, typeof(Texture)) as Texture;
 				}
 				
-				HeroClientCSV heroInfo = CSVManager.Instance.HeroClientCSV.GetHero(step.npc_id);
+				HeroClientCSV heroInfo = HeroClientCSVRepository.Instance.Find(step.npc_id);
 				if (heroInfo != null)
 				{
 					titleLabel.text = heroInfo.localname;

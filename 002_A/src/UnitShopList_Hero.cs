@@ -8,7 +8,7 @@ public class UnitShopList_Hero : HeroThumbLarge
 
     public void Show(int heroId)
     {
-        HeroClientCSV csv = HeroClientCSVReader.Instance.GetHeroClientData(heroId);
+        HeroClientCSV csv = HeroClientCSVRepository.Instance.Find(heroId);
         if (csv == null)
         {
             // Without a client CSV the thumbnail shows the raw hero id as text, and the upturn
