@@ -39,7 +39,7 @@ internal class LoadMissionTask : SessionTask
                 // Store the fresh login key before syncing, matching the league info task.
                 CommunicationManager.login_key = result.LoginKey;
                 GamePlayer.Instance.MissionComponent.SyncData (result.Data.MissionList, true);
-                GamePlayer.Instance.SyncMissionNode (result.Mission, false);
+                GamePlayer.Instance.SyncMissionNode (result.Mission, false, false);
                 // Listeners are told only after both the mission list and the mission nodes are
                 // synced.
                 MessagingSystem.Instance.TriggerMessage(new GrowMissionListUpdatedMessage());

@@ -88,7 +88,7 @@ public class NetworkHandlerLeague : BaseHandler
             
 			if (true == dummy.IsSuccess())
 			{
-				dummy.Log (protocol.ToString ());
+				dummy.LogMessage (protocol.ToString ());
 
                 // Syncs state before notifying, so listeners read the updated league data.
                 GamePlayer.Instance.LeagueComponent.SyncData(dummy);

@@ -28,7 +28,7 @@ public class NetworkHandlerLeagueSchedule : BaseHandler
             
 			if (true == dummy.IsSuccess())
 			{
-				dummy.Log (protocol.ToString ());
+				dummy.LogMessage (protocol.ToString ());
 
                 // Schedule may be null if the field is absent, since null values are ignored.
                 MessagingSystem.Instance.TriggerMessage(new LeagueScheduleMessage(dummy.Data.Schedule));

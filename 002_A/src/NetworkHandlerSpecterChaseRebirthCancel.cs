@@ -20,7 +20,7 @@ public class NetworkHandlerSpecterChaseRebirthCancel : BaseHandler
                 NullValueHandling = NullValueHandling.Ignore
             };
             // Parsed as the base type, so the nested RootObject is not used.
-            ResultMessageParentObject rootObject = JsonConvert.DeserializeObject<ResultMessageParentObject>(strMessage, jsonSettings);
+            RootObjectBase rootObject = JsonConvert.DeserializeObject<RootObjectBase>(strMessage, jsonSettings);
             if (rootObject == null)
             {
                 return false;

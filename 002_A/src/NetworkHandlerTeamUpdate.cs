@@ -12,7 +12,7 @@ public class NetworkHandlerTeamUpdate : BaseHandler
         {
             // The base DefaultMessage is enough here because the reply carries no payload that is
             // read.
-            var content = JsonConvert.DeserializeObject<NetworkHandler.DefaultMessage>(strMessage.Trim());
+            var content = JsonConvert.DeserializeObject<RootObjectBase>(strMessage.Trim());
             if (content == null)
                 return false;
             

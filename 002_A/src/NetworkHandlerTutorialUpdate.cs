@@ -18,7 +18,7 @@ public class NetworkHandlerTutorialUpdate : BaseHandler
 			NetworkHandlerTutorialUpdate.RootObject sCurrentMessage = Newtonsoft.Json.JsonConvert.DeserializeObject<NetworkHandlerTutorialUpdate.RootObject>(strMessage);
 			if (sCurrentMessage.IsSuccess())
 			{
-				sCurrentMessage.PrintResult(protocol.ToString());
+				sCurrentMessage.LogMessage(protocol.ToString());
 				TutorialManager.Instance.IsCompletePacketReceived = true;
 				TutorialManager.Instance.OnCompletePacketReceived();
 			}

@@ -10,7 +10,7 @@ class TaskManager : SingletonAsComponent<TaskManager>
         where T  : AbstractTask
     {
         // Every task gets a new GameObject of its own, named after the task type.
-        T task = new GameObject(typeof(T).ToString()).TryAddComponent<T>();
+        T task = GameObjectService.TryAddComponent<T>(new GameObject(typeof(T).ToString()));
         return task;
     }
 
