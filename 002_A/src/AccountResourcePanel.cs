@@ -448,7 +448,7 @@ public class AccountResourcePanel : MonoBehaviour, IPoolableComponent
     }
 
     //refreshMessage Callback
-    public void ProcessChatMessage(AcaRpcService.ChatType type, string chatMessage)
+    public void ProcessChatMessage(ChatType type, string chatMessage)
     {
         // Messages that arrive while the panel is inactive are dropped, including announcements.
         if (!isActiveAndEnabled)
@@ -457,7 +457,7 @@ public class AccountResourcePanel : MonoBehaviour, IPoolableComponent
         if (GameObjectService.IsComponenetUpdatable<SceneCommonChat>(chatPanel))
             chatPanel.RefreshChatLog(type); // Refresh base on type
         // Notify-type messages also create the announcement panel if needed and show the text.
-        if (type == AcaRpcService.ChatType.Notify)
+        if (type == ChatType.Notify)
         {
             CreateAnnouncement();
             if (GameObjectService.IsComponenetUpdatable<SceneCommonAnnounce>(announcement))

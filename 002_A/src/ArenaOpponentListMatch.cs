@@ -1,6 +1,4 @@
 using System.Linq;
-using GameClient;
-using NGUI_Test;
 using UnityEngine;
 
 /// <summary>

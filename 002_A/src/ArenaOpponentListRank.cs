@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using GameClient;
-using NGUI_Test;
 using UnityEngine;
 
 #region Messages

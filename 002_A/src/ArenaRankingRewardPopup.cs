@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using GameClient;
 using UnityEngine;
 
 public class ArenaRankingRewardPopup : PanelBase

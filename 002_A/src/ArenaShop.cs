@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System.Linq;
-using GameClient;
 using Assets.GameClient.Script.Base;
 
 /// <summary>

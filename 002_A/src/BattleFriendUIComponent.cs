@@ -4,7 +4,6 @@ using System;
 using VALMEBEX.GameLogic.Logic;
 using Newtonsoft.Json;
 using VALMEBEX.GameLogic.Data;
-using Assets.GameClient.Script.Scenes;
 
 
 /// <summary>

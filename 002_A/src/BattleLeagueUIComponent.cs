@@ -1,6 +1,5 @@
 using UnityEngine;
 using Assets.GameClient.Script.Base;
-using Assets.GameClient.Script.Scenes;
 using A;
 using VALMEBEX.GameLogic.Logic;
 using System;

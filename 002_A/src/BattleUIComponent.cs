@@ -459,7 +459,7 @@ public class BattleUIComponent : MonoBehaviour {
 	#endregion
 	
 	#region Strategy Card
-	public virtual void SetCardUIForReplay(TransactionStartSnapshot snapshot) {
+	public virtual void SetCardUIForReplay(Battle.FrameChanges snapshot) {
 
     }
 

@@ -1,4 +1,3 @@
-using Assets.GameClient.Core;
 using VALMEBEX.GameLogic.Data;
 using System.Text;
 using UnityEngine;

@@ -7,10 +7,10 @@ using System.Collections.Generic;
 /// </summary>
 internal class ConquestRefreshMessage : BaseMessage
 {
-    public ConquestRefreshMessage(List<Protocols.Conquest> list)
+    public ConquestRefreshMessage(List<ConquestInfo> list)
     {
         ConquestList = list;
     }
 
-    public List<Protocols.Conquest> ConquestList { get; private set; }
+    public List<ConquestInfo> ConquestList { get; private set; }
 }

@@ -24,7 +24,7 @@ public static class DebugTools
         throw new Exception();
     }
 
-    public static void DumpToFile(App.Model.BattleReplay battle)
+    public static void DumpToFile(VALMEBEX.GameLogic.Replay.ReplayData battle)
     {
         if (battle.BattleSummary != null)
         {

@@ -2,7 +2,6 @@ using Assets.GameClient.Script.Base;
 using VALMEBEX.GameLogic.Data;
 using VALMEBEX.GameLogic.Items;
 using System;
-using Thinksquirrel.CoreGame;
 using UnityEngine;
 
 /// <summary>

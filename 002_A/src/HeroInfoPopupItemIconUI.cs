@@ -3,7 +3,6 @@ using VALMEBEX.GameLogic.Data;
 using VALMEBEX.GameLogic.Items;
 using System;
 using System.Collections.Generic;
-using Thinksquirrel.CoreGame;
 using UnityEngine;
 
 /// <summary>

@@ -2,7 +2,6 @@ using Assets.GameClient.Script.Base;
 using VALMEBEX.GameLogic.Character;
 using VALMEBEX.GameLogic.Data;
 using System.Collections.Generic;
-using Thinksquirrel.CoreGame;
 using UnityEngine;
 
 /// <summary>

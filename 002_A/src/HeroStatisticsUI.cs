@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using System;
 using UnityEngine;
-using Define;
-using Asset;
 
 /// <summary>
 /// Record panel listing one row per owned hero, paged over three stat groups; each page keeps its

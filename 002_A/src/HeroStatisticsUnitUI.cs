@@ -1,6 +1,4 @@
 using UnityEngine;
-using Define;
-using Asset;
 
 /// <summary>
 /// One hero row. It shows page 1 or the shared page 2/3 layout, highlights values equal to the

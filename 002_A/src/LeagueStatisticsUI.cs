@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using System;
 using UnityEngine;
-using Define;
-using Asset;
 
 /// <summary>
 /// Empty message sent when league statistics arrive.

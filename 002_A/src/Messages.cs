@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using JsonFx.Json;
 using VALMEBEX.GameLogic.Data;
 using Assets.GameClient.Script.Base;
 

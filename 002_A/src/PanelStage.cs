@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Assets.GameClient.Core;
 using Assets.GameClient.Script.Base;
 using UnityEngine;
 

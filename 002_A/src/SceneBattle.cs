@@ -8,7 +8,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityWeld.Binding;
 
 public abstract class SceneBattle : SceneBase
 {

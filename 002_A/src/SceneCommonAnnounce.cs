@@ -1,4 +1,3 @@
-using Assets.GameClient.Script.Extensions;
 using UnityEngine;
 
 /// <summary>

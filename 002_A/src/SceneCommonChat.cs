@@ -1,5 +1,4 @@
 using Assets.GameClient.Script.Base;
-using Assets.GameClient.Script.Extensions;
 using UnityEngine;
 
 /// <summary>

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using GameDataCommon;
 using System.Linq;
 using Assets.GameClient.Script.Base;
 

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using DG.Tweening;
-using VALMEBEX.GameLogic.Component;
 using System.Linq;
 
 /// <summary>

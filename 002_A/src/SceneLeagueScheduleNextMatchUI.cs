@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using VALMEBEX.GameLogic.Component;
 using System.Linq;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using Assets.GameClient.Script.Base;
-using Hive.Nosql;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;

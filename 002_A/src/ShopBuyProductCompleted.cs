@@ -1,4 +1,3 @@
-using JsonFx.Json;
 
 /// <summary>
 /// Carries no data; a receiver only learns that a purchase finished.

@@ -1,4 +1,3 @@
-using JsonFx.Json;
 
 /// <summary>
 /// Asks the package panel to open the reward popup for ProductId.

@@ -1,6 +1,5 @@
 using UnityEngine;
 using VALMEBEX.GameLogic.Logic;
-using JsonFx.Json;
 using System.Collections.Generic;
 using VALMEBEX.GameLogic.Data;
 using System.Linq;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using EffectSystem.Core;
-using UnitySteerLib;
 
 namespace EffectSystem.CameraSystem
 {
