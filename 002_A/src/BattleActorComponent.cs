@@ -671,7 +671,7 @@ public partial class BattleActorComponent : MonoBehaviour
         {
             foreach (var actor in LeftTeamActors)
             {
-                actor.PlayBehavior(VALMEBEX.GameLogic.Character.BehaviorTypes.idle, VALMEBEX.GameLogic.Actions.ActionState.None);//Idle
+                actor.PlayBehavior(VALMEBEX.GameLogic.Character.BehaviorTypes.idle, VALMEBEX.GameLogic.Actions.ActionState.Default);//Idle
                 actor.Show();
             }
         }
@@ -679,7 +679,7 @@ public partial class BattleActorComponent : MonoBehaviour
         {
             foreach (var actor in RightTeamActors)
             {
-                actor.PlayBehavior(VALMEBEX.GameLogic.Character.BehaviorTypes.idle, VALMEBEX.GameLogic.Actions.ActionState.None);//Idle
+                actor.PlayBehavior(VALMEBEX.GameLogic.Character.BehaviorTypes.idle, VALMEBEX.GameLogic.Actions.ActionState.Default);//Idle
                 actor.Show();
             }
         }
@@ -708,7 +708,7 @@ public partial class BattleActorComponent : MonoBehaviour
         var actor = GetActor(heroId);
         if (actor != null && actor.EffectRepository != null)
         {
-            var skillData = actor.EffectRepository.GetSkillEffectData(behavior, VALMEBEX.GameLogic.Actions.ActionState.None);
+            var skillData = actor.EffectRepository.GetSkillEffectData(behavior, VALMEBEX.GameLogic.Actions.ActionState.Default);
             if (skillData != null)
                 return skillData.SkillId;
         }

@@ -14,7 +14,7 @@ public class BattleSituation {
 
     foreach(var b in snapshot.BehaviorChanges) {
       // Ult
-      if(b.Behavior == BehaviorTypes.BtwnQSkill && b.ActionState == VALMEBEX.GameLogic.Actions.ActionState.None) {
+      if(b.Behavior == BehaviorTypes.BtwnQSkill && b.ActionState == VALMEBEX.GameLogic.Actions.ActionState.Default) {
         // Skill events have no target, so the target is EntityId.Invalid.
         return new FocusEventInfo(FocusEventType.UltSkill, b.EntityId, VALMEBEX.GameLogic.Logic.EntityId.Invalid, GetSkillId(b.EntityId, BehaviorTypes.BtwnQSkill));
       }
@@ -22,7 +22,7 @@ public class BattleSituation {
         b.Behavior == BehaviorTypes.BtwnEskill ||
         b.Behavior == BehaviorTypes.Eskill ||
         b.Behavior == BehaviorTypes.BtwnRSkill) {
-        if(b.ActionState == VALMEBEX.GameLogic.Actions.ActionState.None) {
+        if(b.ActionState == VALMEBEX.GameLogic.Actions.ActionState.Default) {
           return new FocusEventInfo(FocusEventType.Skill, b.EntityId, VALMEBEX.GameLogic.Logic.EntityId.Invalid, GetSkillId(b.EntityId, b.Behavior));
         }
       }

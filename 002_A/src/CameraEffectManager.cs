@@ -53,7 +53,7 @@ internal class CameraEffectManager
         // the same sequence both times.
         foreach (var ha in heroActorsList)
         {
-            if (ha.Team == TeamSide.Player)
+            if (ha.Team == TeamSide.Left)
             {
                 leftTeamCount++;
             }
@@ -74,7 +74,7 @@ internal class CameraEffectManager
 
         foreach (var ha in heroActorsList)
         {
-            var isLeft = ha.Team == TeamSide.Player;
+            var isLeft = ha.Team == TeamSide.Left;
 
             var startFrame = isLeft ? leftStFrame : rightStFrame;
             // A negative team start frame turns off appearance entries for that team.

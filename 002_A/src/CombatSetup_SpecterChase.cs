@@ -255,7 +255,7 @@ public class CombatSetup_SpecterChase : CombatSetupBase
             if (thumb != null)
             {
                 thumb.gameObject.SetActive(true);
-                thumb.SetHeroEnableInteraction(hero, HeroThumb.HeroThumbType.TeamManage, TeamSide.Invalid, false, true);                
+                thumb.SetHeroEnableInteraction(hero, HeroThumb.HeroThumbType.TeamManage, TeamSide.None, false, true);                
                 
                 if ( stageTable.IsHeroClassAllowed(hero.HeroType) == false )
                 {

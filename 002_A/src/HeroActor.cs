@@ -437,7 +437,7 @@ public class HeroActor : CombatActor {
 
         ShaderRemapper.RemapChildrenShaders(this.transform);
 
-        Appearance.SetPropertyBool(ConditionEffectData.MyTeamPropertyName, Team == TeamSide.Ally, true, true);
+        Appearance.SetPropertyBool(ConditionEffectData.MyTeamPropertyName, Team == TeamSide.Left, true, true);
 
         this.OffsetLayer.localPosition = this.EffectRepository.DefaultOffset;
 
@@ -545,7 +545,7 @@ public class HeroActor : CombatActor {
     }
 
     private string FindAnimationName(BehaviorTypes behavior) {
-        return FindAnimationName(behavior, ActionState.None);
+        return FindAnimationName(behavior, ActionState.Default);
     }
 
     private string FindAnimationName(BehaviorTypes behavior, ActionState actionState) {
@@ -598,10 +598,10 @@ public class HeroActor : CombatActor {
         // the popup names Control instead of the incoming status.
         if (snapshot.HasImmune || snapshot.HasResisted) {
             if (heroStatusList.Contains(HeroStatus.Control)) {
-                HeroHud.ShowStatusImmuneOrResistHUD(HeroStatus.Control, snapshot.HasImmune, snapshot.HasResisted, this.Team == TeamSide.Ally);
+                HeroHud.ShowStatusImmuneOrResistHUD(HeroStatus.Control, snapshot.HasImmune, snapshot.HasResisted, this.Team == TeamSide.Left);
             }
             else {
-                HeroHud.ShowStatusImmuneOrResistHUD(snapshot.Status, snapshot.HasImmune, snapshot.HasResisted, this.Team == TeamSide.Ally);
+                HeroHud.ShowStatusImmuneOrResistHUD(snapshot.Status, snapshot.HasImmune, snapshot.HasResisted, this.Team == TeamSide.Left);
             }
         }
         else {
@@ -613,7 +613,7 @@ public class HeroActor : CombatActor {
             OnStatusAdded(new StatusAddedEventArgs(snapshot));
 
             if (!snapshot.ReduceRate.EpsilonEqual(0)) {
-                HeroHud.ShowStatusReducedHUD(snapshot.Status, snapshot.ReduceRate, this.Team == TeamSide.Ally);
+                HeroHud.ShowStatusReducedHUD(snapshot.Status, snapshot.ReduceRate, this.Team == TeamSide.Left);
             }
         }
     }
@@ -642,7 +642,7 @@ public class HeroActor : CombatActor {
                     CurrentHitPoint = Math.Min(Math.Max(1, CurrentHitPoint), MaxHitPoint);
 
                     if (HeroHud != null) {
-                        HeroHud.SetHitPoint(gapHit, HitPointRate, false, snapshot.SourceId, this.Team == TeamSide.Ally);
+                        HeroHud.SetHitPoint(gapHit, HitPointRate, false, snapshot.SourceId, this.Team == TeamSide.Left);
                         HeroHud.CreateHPGrid(newMaxHit);
                     }
                     break;
@@ -660,10 +660,10 @@ public class HeroActor : CombatActor {
 
     public void ChangeBuff(Battle.BuffStatKey snapshot) {
         if (snapshot.BuffType == BuffTypes.Buff && HeroHud != null) {
-            HeroHud.ShowBuffText(this.Team == TeamSide.Ally, snapshot.StatType);
+            HeroHud.ShowBuffText(this.Team == TeamSide.Left, snapshot.StatType);
         }
         if (snapshot.BuffType == BuffTypes.Debuff && HeroHud != null) {
-            HeroHud.ShowDebuffText(this.Team == TeamSide.Ally, snapshot.StatType);
+            HeroHud.ShowDebuffText(this.Team == TeamSide.Left, snapshot.StatType);
         }
     }
 
@@ -678,7 +678,7 @@ public class HeroActor : CombatActor {
     public void ChangeHitPoint(Battle.DamageInfo snapshot) {
         if (HeroHud == null)
             return;
-        bool showForAlly = (this.Team == TeamSide.Ally);
+        bool showForAlly = (this.Team == TeamSide.Left);
 
         if (snapshot.IsEvaded) {
             HeroHud.ShowEvaded(showForAlly);
@@ -797,7 +797,7 @@ public class HeroActor : CombatActor {
         TempEffect.CancelHeroActorEffects(this);
     }
 
-    public void PlayBehavior(BehaviorTypes behavior, ActionState actionState = ActionState.None) {
+    public void PlayBehavior(BehaviorTypes behavior, ActionState actionState = ActionState.Default) {
         PlayBehavior(behavior, actionState, 1.0f);
     }
 
@@ -977,7 +977,7 @@ public class HeroActor : CombatActor {
 
             SkillVisualData commonEvd = null;
             if (inheritCommon) {
-                commonEvd = HeroVisualDataCategory.IsMonster(HeroId) ? VisualDataManager.MonsterCommonEffectData.GetSkillEffectData(skillED.SkillType, ActionState.None) : null;
+                commonEvd = HeroVisualDataCategory.IsMonster(HeroId) ? VisualDataManager.MonsterCommonEffectData.GetSkillEffectData(skillED.SkillType, ActionState.Default) : null;
 
                 if (commonEvd != null) {
                     AddPassiveEffects(sourceActor, commonEvd, duration, triggerTypes);
@@ -987,7 +987,7 @@ public class HeroActor : CombatActor {
 
 
             if (inheritCommon) {
-                commonEvd = VisualDataManager.HeroCommonEffectData.GetSkillEffectData(skillED.SkillType, ActionState.None);
+                commonEvd = VisualDataManager.HeroCommonEffectData.GetSkillEffectData(skillED.SkillType, ActionState.Default);
                 if (commonEvd != null) {
                     AddPassiveEffects(sourceActor, commonEvd, duration, triggerTypes);
                 }
@@ -1181,7 +1181,7 @@ public class HeroActor : CombatActor {
             bool inheritCommon = !skillED.DontInheritCommon;
             SkillVisualData commonEvd = null;
             if (inheritCommon) {
-                commonEvd = HeroVisualDataCategory.IsMonster(HeroId) ? VisualDataManager.MonsterCommonEffectData.GetSkillEffectData(skillED.SkillType, ActionState.None) : null;
+                commonEvd = HeroVisualDataCategory.IsMonster(HeroId) ? VisualDataManager.MonsterCommonEffectData.GetSkillEffectData(skillED.SkillType, ActionState.Default) : null;
 
                 if (commonEvd != null) {
                     AddPassiveEffect(sourceActor, commonEvd, duration);
@@ -1190,7 +1190,7 @@ public class HeroActor : CombatActor {
             }
 
             if (inheritCommon) {
-                commonEvd = VisualDataManager.HeroCommonEffectData.GetSkillEffectData(skillED.SkillType, ActionState.None);
+                commonEvd = VisualDataManager.HeroCommonEffectData.GetSkillEffectData(skillED.SkillType, ActionState.Default);
                 if (commonEvd != null) {
                     AddPassiveEffect(sourceActor, commonEvd, duration);
                 }

@@ -203,13 +203,13 @@ public class HeroHUD : MonoBehaviour
 
 	public void SetColorByTeam(TeamSide team)
 	{
-		if (team == TeamSide.First)
+		if (team == TeamSide.Left)
 		{
 			this.UI_Name.color = Color.green;
 			NGUIService.SetUISprite("BattleUI", "Battle_Base/HeroBattle_Gauge_02", this.UI_HitPointBar, false);
 			NGUIService.SetUISprite("BattleUI", "Battle_Base/HeroBattle_Gauge_06", this.UI_HitPointSprite, false);
 		}
-		else if (team == TeamSide.Second)
+		else if (team == TeamSide.Right)
 		{
 			this.UI_Name.color = Color.red;
 			NGUIService.SetUISprite("BattleUI", "Battle_Base/HeroBattle_Gauge_03", this.UI_HitPointBar, false);

@@ -92,7 +92,7 @@ public class HeroThumb : MonoBehaviour
     public static string NormalShader = "Unlit/Transparent Colored";
     public static string DeadShader = "Hidden/Grayscale Effect";
     private PlayerHero playerHeroCache = null;
-    private TeamSide teamSide = TeamSide.Players;
+    private TeamSide teamSide = TeamSide.Left;
     private bool isPressed = false;
     private bool isMoved = false;
     //计时器
@@ -108,7 +108,7 @@ public class HeroThumb : MonoBehaviour
     {
 
         // Enemy thumbs never show the hold nudge, even when a drag item is attached.
-        if (teamSide == TeamSide.Enemies)
+        if (teamSide == TeamSide.Right)
         {
             return;
         }
@@ -359,11 +359,11 @@ public class HeroThumb : MonoBehaviour
         {
             if (enableInteration)
             {
-                SetHeroEnableInteraction(hero, thumbType, TeamSide.Players, hideCondition);
+                SetHeroEnableInteraction(hero, thumbType, TeamSide.Left, hideCondition);
             }
             else
             {
-                SetHeroDisableInteraction(hero, thumbType, TeamSide.Players, hideCondition);
+                SetHeroDisableInteraction(hero, thumbType, TeamSide.Left, hideCondition);
             }
             return true;
         }
@@ -448,7 +448,7 @@ public class HeroThumb : MonoBehaviour
             return;
         }
 
-        if (teamSide == TeamSide.Players)
+        if (teamSide == TeamSide.Left)
         {
             // In the arena the conquest check is skipped; elsewhere, a hero that is away on
             // conquest ignores the tap.
@@ -478,7 +478,7 @@ public class HeroThumb : MonoBehaviour
             // Enemy heroes can only be picked during team setup, and only while they are not
             // banned. BannedIcon must be assigned for TeamManage thumbs, because activeSelf is
             // read without a null check.
-            if (teamSide == TeamSide.Enemies && !BannedIcon.activeSelf)
+            if (teamSide == TeamSide.Right && !BannedIcon.activeSelf)
             {
                 MessagingSystem.Instance.TriggerMessage(new HeroThumbClickedMessage(heroIndex, heroId, teamSide));
             }

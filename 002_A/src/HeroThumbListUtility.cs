@@ -27,7 +27,7 @@ public class HeroThumbListUtility
 		child.name = hero.HeroIndex.ToString();
 		HeroThumb heroThumb = child.GetComponent<HeroThumb>();
 		bool enable_interaction = false;
-		heroThumb.SetHeroEnableInteraction(hero, HeroThumb.HeroThumbType.TeamManage, TeamSide.MY_TEAM, enable_interaction);
+		heroThumb.SetHeroEnableInteraction(hero, HeroThumb.HeroThumbType.TeamManage, TeamSide.Left, enable_interaction);
 		heroThumb.SetVisibleOnConquest(GamePlayer.Instance.ConquestComponent.IsHeroOnConquest(hero.HeroIndex));
 		AddHeroDragDropItemComponent(heroThumb, mainHandler, dragPanel, matchType);
 		return heroThumb;

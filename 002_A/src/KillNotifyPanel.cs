@@ -106,7 +106,7 @@ internal class KillNotifyPanel : MonoBehaviour, IPoolableComponent
 	{
 		// Blue always shows the first team's hero: for example, a first-team killer goes on blue
 		// and the hero killed goes on red.
-		if (teamSide == TeamSide.FirstTeam) {
+		if (teamSide == TeamSide.Left) {
 			if (blueTexture != null) {
 				blueTexture.mainTexture = killerTexture;
 			}
@@ -125,7 +125,7 @@ internal class KillNotifyPanel : MonoBehaviour, IPoolableComponent
 		string animationName;
 		// The animation name is colour plus size: the second team gives Kill_Blue_, every other
 		// side gives Kill_Red_.
-		if (teamSide == TeamSide.SecondTeam) {
+		if (teamSide == TeamSide.Right) {
 			animationName = "Kill_Blue_";
 		} else {
 			animationName = "Kill_Red_";

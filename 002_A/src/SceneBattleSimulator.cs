@@ -158,7 +158,7 @@ public class SceneBattleSimulator : SceneBase
                     Level = 1,
                     Grade = hero.default_grade
                 };
-                ht.SetHero(hs, HeroThumb.HeroThumbType.Normal, VALMEBEX.GameLogic.Logic.TeamSide.ENEMY, true);
+                ht.SetHero(hs, HeroThumb.HeroThumbType.Normal, VALMEBEX.GameLogic.Logic.TeamSide.Right, true);
                 ht.SetSpecialText(hero.localname);
             }
 

@@ -332,7 +332,7 @@ public class SceneTournamentBanPopup : PanelBase
             {
 				// Find returns null if the hero is not in the opponent list.
 				var heroInfo = heroList.Find(v => v.HeroId == banHeroIdList[thumbidx]);
-                CurrentBannedHeroes[thumbidx].SetHero(HeroSettingFactory.ToHeroSetting(heroInfo, null), HeroThumb.HeroThumbType.TeamManage, VALMEBEX.GameLogic.Logic.TeamSide.NONE, true);
+                CurrentBannedHeroes[thumbidx].SetHero(HeroSettingFactory.ToHeroSetting(heroInfo, null), HeroThumb.HeroThumbType.TeamManage, VALMEBEX.GameLogic.Logic.TeamSide.None, true);
                 CurrentBannedHeroes[thumbidx].SetVisibleHeroBan(true);
             }
             else

@@ -422,7 +422,7 @@ public class ShopBuyPopup : PanelBase {
 		HeroClientCSV heroTable = HeroClientCSVRepository.Instance.Find(heroId);
 		// The hero preview uses the table's default grade. heroTable is not null-checked.
 		setting.Grade = heroTable.default_grade;
-		this.HeroThumb.SetHero(setting, HeroThumb.HeroThumbType.Brief, VALMEBEX.GameLogic.Logic.TeamSide.LEFT, true); 
+		this.HeroThumb.SetHero(setting, HeroThumb.HeroThumbType.Brief, VALMEBEX.GameLogic.Logic.TeamSide.Left, true); 
 		SetTriggerForHeroThumb(this.HeroThumb.GetComponent<UIEventTrigger>());
 		
 		SetFrameAnchorTarget(this.HeroThumb.gameObject);

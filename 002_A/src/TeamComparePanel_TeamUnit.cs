@@ -75,7 +75,7 @@ public class TeamComparePanel_TeamUnit : MonoBehaviour
 
                     HeroThumb copyThumb = thumb.GetComponent<HeroThumb>();
                     SetHeroSlot(HeroPositions[i], true);
-                    copyThumb.SetHeroEnableInteraction(playerHero, HeroThumb.HeroThumbType.TeamManage, TeamSide.LEFT, false, true);
+                    copyThumb.SetHeroEnableInteraction(playerHero, HeroThumb.HeroThumbType.TeamManage, TeamSide.Left, false, true);
                     // Ban marks appear only in tournament matches while bans are meant to be
                     // shown. Any other case clears a mark left from an earlier refresh.
                     if (matchType == MatchTypes.Tournament &&
@@ -225,7 +225,7 @@ public class TeamComparePanel_TeamUnit : MonoBehaviour
 
                         if (script != null)
                         {
-                            script.SetHero(heroSettings[slotIndex], HeroThumb.HeroThumbType.TeamManage, TeamSide.RIGHT, false);
+                            script.SetHero(heroSettings[slotIndex], HeroThumb.HeroThumbType.TeamManage, TeamSide.Right, false);
                         }
                     }
                 }
@@ -304,7 +304,7 @@ public class TeamComparePanel_TeamUnit : MonoBehaviour
                 if (script != null)
                 {
                     script.heroId = heroSetting.HeroId;
-                    script.SetHero(heroSetting, HeroThumb.HeroThumbType.TeamManage, TeamSide.RIGHT, false);
+                    script.SetHero(heroSetting, HeroThumb.HeroThumbType.TeamManage, TeamSide.Right, false);
                     script.SetVisibleHeroBan(bannedHeros.Contains(heroSetting.HeroId));
                 }
 
@@ -387,7 +387,7 @@ public class TeamComparePanel_TeamUnit : MonoBehaviour
 
                         if (script != null)
                         {
-                            script.SetHero(heroSetting, HeroThumb.HeroThumbType.TeamManage, TeamSide.RIGHT, false);
+                            script.SetHero(heroSetting, HeroThumb.HeroThumbType.TeamManage, TeamSide.Right, false);
                         }
 
                         // Check Ace
