@@ -248,7 +248,7 @@ public class BattlePVEUIComponent : BattleUIComponent {
 		}
 	}
 	
-	internal override HeroPortrait FindPortrait(EntityId id)
+	internal override HeroPortrait FindPortrait(VALMEBEX.GameLogic.Logic.EntityId id)
 	{
 		// Allies are searched first; an id not in either team returns null.
 		for(int i = 0; i < AllyPortraits.Length; ++i)

@@ -24,7 +24,7 @@ public static class DebugTools
         throw new Exception();
     }
 
-    public static void DumpToFile(VALMEBEX.GameLogic.Replay.ReplayData battle)
+    public static void DumpToFile(Battle.BattleBase battle)
     {
         if (battle.BattleSummary != null)
         {

@@ -59,12 +59,12 @@ public class HeroActor : CombatActor {
     #endregion
 
     #region event
-    public event EventHandler<StatusAddedEventArgs> StatusAdded;
+    public event EventHandler<Battle.StatusAddedEventArgs> StatusAdded;
     public event EventHandler<Battle.StatusChangedEventArgs> StatusRemoved;
     public event EventHandler<Battle.SkillEventArgs> UltimateSkillUsed;
     public event EventHandler<Battle.BehaviorEventArgs> BehaviorChanged;
 
-    private void OnStatusAdded(StatusAddedEventArgs args) {
+    private void OnStatusAdded(Battle.StatusAddedEventArgs args) {
         // The delegate is copied first, so a handler unsubscribing between the check and the call
         // cannot cause a null call.
         EventHandler<StatusAddedEventArgs> handler = StatusAdded;

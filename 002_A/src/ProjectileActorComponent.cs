@@ -73,7 +73,7 @@ public class ProjectileActorComponent : MonoBehaviour
 	/// <summary>
 	/// スキルより論理Projectileを作成する
 	/// </summary>
-	public void CreateLogicProjectiles(EntityId entityId, ProjectileSkill skill, HeroActor source, HeroActor target)
+	public void CreateLogicProjectiles(EntityId entityId, Battle.ProjectileSkill skill, HeroActor source, HeroActor target)
 	{
 
 		// Projectileは1スキルに1つだけのはずなのでとりあえず先頭要素だけ参ると
@@ -119,7 +119,7 @@ public class ProjectileActorComponent : MonoBehaviour
 	/// <summary>
 	/// 論理プロジェクタイル用のオプション生成
 	/// </summary>
-	private ProjectileEffectOption CreateLogicProjectileOption(HeroActor sourceActor, ProjectileSkill skill)
+	private ProjectileEffectOption CreateLogicProjectileOption(HeroActor sourceActor, Battle.ProjectileSkill skill)
 	{
 		// 表示ロジックで余分な処理は入らない前提なので渡すものだけ
 		ProjectileEffectOption option = new ProjectileEffectOption(0, -1);
