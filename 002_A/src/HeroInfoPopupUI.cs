@@ -674,7 +674,7 @@ public class HeroInfoPopupUI : PanelBase, IPoolableComponent
         // start.
         System.TimeSpan remainTime = GamePlayer.Instance.serverTime - gradeUpTime;
 
-        HeroClientCSV heroClientTable = DataManager.CSVDataManager.Instance.HeroClientRepository.GetTable(playerHeroCache.HeroId);
+        HeroClientCSV heroClientTable = HeroClientCSVRepository.Instance.Find(playerHeroCache.HeroId);
         if (heroClientTable == null)
             return;
 
@@ -682,7 +682,7 @@ public class HeroInfoPopupUI : PanelBase, IPoolableComponent
         if (gradeUpCost == null)
             return;
 
-        int timePerGradeUpTicket = GameServerConfig.Instance.GetIntDefaultValue("TimePerGradeUpTicket", 0);
+        int timePerGradeUpTicket = GameConstantSQLiteRepository.Instance.GetInt("TimePerGradeUpTicket", 0);
 
         // Total duration in seconds is tickets × minutes per ticket × 60. For example, 10 tickets
         // × 30 min gives 18000 s.

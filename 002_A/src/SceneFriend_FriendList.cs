@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using GameDataCommon;
 using System.Linq;
 using Assets.GameClient.Script.Base;
 
@@ -167,7 +166,7 @@ public class SceneFriend_FriendList : MonoBehaviour
 		if(FriendCount)
 		{
 			IEnumerable<FriendInfo> FriendList = GamePlayer.Instance.FriendComponent.GetMyFriendList();
-			int MaxFriendCount = DBConstManager.Instance.StaticData.GetDBConstInt("Max_Friend_Count", 0);
+			int MaxFriendCount = GameConstantSQLiteRepository.Instance.GetInt("Max_Friend_Count", 0);
 			// A missing or zero Max_Friend_Count constant falls back to 30, for example "12/30".
 			if( MaxFriendCount == 0 )
 			{
