@@ -16,6 +16,7 @@ public partial class BattleLogicComponent : MonoBehaviour
     bool isTeamSwapped;
     bool isLeague;
     BattleControlReplay loadedControlReplay;
+    A.BattleSimulator battle;
 
     /// <summary>
     /// 전투 미리보기, 분석 기능 사용시 이전 프레임이 때로는 필요합니다.
@@ -37,12 +38,12 @@ public partial class BattleLogicComponent : MonoBehaviour
     public int LastFrame
     {
         // With no metadata, int.MaxValue makes every frame count as before the last frame.
-        get { return Battle.Metadata != null ? Battle.Metadata.LastFrame : int.MaxValue; }
+        get { return Battle.BattleHistory != null ? Battle.BattleHistory.LastFrame : int.MaxValue; }
     }
     [HideInInspector]
     public Battle.MatchResult Summary { get { return Battle.BattleSummary; } }
     [HideInInspector]
-    public IEnumerable<Hero> AllHeroes { get { return Battle.AllHeroes; } }
+    public IEnumerable<Battle.Hero2> AllHeroes { get { return Battle.AllHeroes; } }
 
     /// <summary>
     /// 전장씬에서 리플레이를 재생중일 경우에만 유효
@@ -209,7 +210,7 @@ public partial class BattleLogicComponent : MonoBehaviour
     public void UpdateBattle()
     {
         // Once the game is over, the battle does not advance further.
-        if (battle.GameState == GameStates.GameOver)
+        if (battle.GameState == GameStates.Finished)
         {
             return;
         }
@@ -269,9 +270,9 @@ public partial class BattleLogicComponent : MonoBehaviour
 
     void SwapSnapshotIfNecessary()
     {
-        if (isLeague && isTeamSwapped && battle.BattleHistory.SnapshotTable.ContainsKey(battle.Frame))
+        if (isLeague && isTeamSwapped && battle.BattleHistory.Frames.Contains(battle.Frame))
         {
-            battle.BattleHistory.SnapshotTable[battle.Frame].SwapLeftAndRight();
+            battle.BattleHistory.Frames[battle.Frame].SwapLeftAndRight();
         }
     }
 
@@ -287,14 +288,14 @@ public partial class BattleLogicComponent : MonoBehaviour
 
     public int GetWaitTimeInLogicFrame(int cardId)
     {
-        foreach (StrategyCard card in battle.LeftTeam.StrategyCardList)
+        foreach (Battle.Card card in battle.LeftTeam.Slots)
         {
-            if (card.StrategyCardId == cardId)
+            if (card.Id == cardId)
             {
-                ActiveCard aCard = card as ActiveCard;
+                Battle.ICooldownCard aCard = card as Battle.ICooldownCard;
                 if (aCard != null)
                 {
-                    return aCard.GetWaitTime();
+                    return aCard.GetCount();
                 }
             }
         }
@@ -308,20 +309,20 @@ public partial class BattleLogicComponent : MonoBehaviour
     /// </summary>
     public int GetCardWaitFrame(int cardIndex)
     {
-        if (cardIndex >= battle.LeftTeam.StrategyCardList.Count)
+        if (cardIndex >= battle.LeftTeam.Slots.Count)
         {
             return 0;
         }
 
         int index = 0;
-        foreach (StrategyCard card in battle.LeftTeam.StrategyCardList)
+        foreach (Battle.Card card in battle.LeftTeam.Slots)
         {
             if (index == cardIndex)
             {
-                ActiveCard aCard = card as ActiveCard;
+                Battle.ICooldownCard aCard = card as Battle.ICooldownCard;
                 if (aCard != null)
                 {
-                    return aCard.GetWaitTime();
+                    return aCard.GetCount();
                 }
             }
 
@@ -350,11 +351,11 @@ public partial class BattleLogicComponent : MonoBehaviour
 
     public IList<EntityId> FindPvEEnemyIds()
     {
-        return (from h in Battle.RightTeam.HeroList select h.EntityId).ToList();
+        return (from h in Battle.RightTeam.Members select h.EntityId).ToList();
     }
 
     public IList<EntityId> FindPvEAllyIds()
     {
-        return (from h in Battle.LeftTeam.HeroList select h.EntityId).ToList();
+        return (from h in Battle.LeftTeam.Members select h.EntityId).ToList();
     }
 }
