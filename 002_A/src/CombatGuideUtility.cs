@@ -114,21 +114,21 @@ public partial class CombatGuideUtility
     /// </summary>
     private CombatGuideUtility()
     {
-        if (GameInfo.Instance.GameConfig.GetInt("RankForFormationCheckOnGuide", 0) > 0)
+        if (GameConstantSQLiteRepository.Instance.GetInt("RankForFormationCheckOnGuide", 0) > 0)
         {
-            RankForFormationCheckOnGuide = GameInfo.Instance.GameConfig.GetInt("RankForFormationCheckOnGuide", 0);
+            RankForFormationCheckOnGuide = GameConstantSQLiteRepository.Instance.GetInt("RankForFormationCheckOnGuide", 0);
         }
-        if (GameInfo.Instance.GameConfig.GetInt("PointForFormationCheckOnGuide", 0) > 0)
+        if (GameConstantSQLiteRepository.Instance.GetInt("PointForFormationCheckOnGuide", 0) > 0)
         {
-            PointForFormationCheckOnGuide = GameInfo.Instance.GameConfig.GetInt("PointForFormationCheckOnGuide", 0);
+            PointForFormationCheckOnGuide = GameConstantSQLiteRepository.Instance.GetInt("PointForFormationCheckOnGuide", 0);
         }
-        if (GameInfo.Instance.GameConfig.GetFloat("BattlePowerCompareRatio") > 0.0f)
+        if (GameConstantSQLiteRepository.Instance.GetFloat("BattlePowerCompareRatio") > 0.0f)
         {
-            BattlePowerCompareRatio = GameInfo.Instance.GameConfig.GetFloat("BattlePowerCompareRatio");
+            BattlePowerCompareRatio = GameConstantSQLiteRepository.Instance.GetFloat("BattlePowerCompareRatio");
         }
-        if (GameInfo.Instance.GameConfig.GetInt("UnequipCheckCount", 0) > 0)
+        if (GameConstantSQLiteRepository.Instance.GetInt("UnequipCheckCount", 0) > 0)
         {
-            UnequipCheckCount = GameInfo.Instance.GameConfig.GetInt("UnequipCheckCount", 0);
+            UnequipCheckCount = GameConstantSQLiteRepository.Instance.GetInt("UnequipCheckCount", 0);
         }
     }
 

@@ -26,6 +26,33 @@ public class GameConstantSQLiteRepository : SQLiteRepository<string, GameConstan
 		dataTable = new Dictionary<string, GameConstantCSV>(StringComparer.OrdinalIgnoreCase);
 	}
 
+	/// <summary>
+	/// The constant's text, or null when the table has no such name.
+	/// </summary>
+	public string GetString(string name)
+	{
+		GameConstantCSV csv = Find(name);
+		return csv == null ? null : csv.Value;
+	}
+
+	/// <summary>
+	/// The constant as a whole number, or defaultValue when it is missing or not a number.
+	/// </summary>
+	public int GetInt(string name, int defaultValue)
+	{
+		int value;
+		return int.TryParse(GetString(name), out value) ? value : defaultValue;
+	}
+
+	/// <summary>
+	/// The constant as a number, or defaultValue when it is missing or not a number.
+	/// </summary>
+	public float GetFloat(string name, float defaultValue = 0f)
+	{
+		float value;
+		return float.TryParse(GetString(name), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out value) ? value : defaultValue;
+	}
+
 	static public GameConstantSQLiteRepository Instance { get { return Nested.instance; } }
 
 	class Nested

@@ -194,11 +194,11 @@ public partial class GamePlayerMission
             mission.IsReward = item.IsReward.Equals("Y");
             
             // pdf에서 종류를 확인하여 넣어준다
-            var missionRecord = DataManager.Instance.MissionTable.GetItem(missionId);
+            var missionRecord = MissionCSVRepository.Instance.Find(missionId);
             // Not in the mission table: kept only if the grow table has it, otherwise dropped.
             if (missionRecord == null)
             {
-                var growRecord = DataManager.Instance.GrowMissionTable.GetItem(missionId);
+                var growRecord = GrowMissionSQLiteRepository.Instance.Find(missionId);
                 if (growRecord != null)
                 {
                     if (GrowMissionDic.ContainsKey(missionId)) 
@@ -446,7 +446,7 @@ public partial class GamePlayerMission
             // when bTicker is set.
             if (bTicker && bAlreadyComplete == false)
             {
-                var missionRecord = DataManager.Instance.MissionTable.GetItem(missionId);
+                var missionRecord = MissionCSVRepository.Instance.Find(missionId);
                 if (missionRecord != null)
                 {
                     string senderName = GameData.UITextRepository.Instance.GetText(25000);
@@ -492,7 +492,7 @@ public partial class GamePlayerMission
 
                     if (playerHero != null)
                     {
-                        var heroRecord = DataManager.Instance.HeroClientTable.GetItem(playerHero.HeroId);
+                        var heroRecord = HeroClientCSVRepository.Instance.Find(playerHero.HeroId);
                         if (heroRecord != null)
                         {
                             GameLogic.Instance.QueueMessage(GameData.UITextRepository.Instance.GetText(25004, new string[] { heroRecord.localname, }), true);
@@ -537,9 +537,9 @@ public partial class GamePlayerMission
     {
         Dictionary<int, MissionInfo> missionDic = new Dictionary<int, MissionInfo>();  
 
-        foreach(int missionId in DataManager.Instance.MissionTable.Keys)
+        foreach(int missionId in MissionCSVRepository.Instance.Keys)
         {
-            var missionRecord = DataManager.Instance.MissionTable.GetItem(missionId);
+            var missionRecord = MissionCSVRepository.Instance.Find(missionId);
             
             if (missionRecord != null && missionRecord.IsHero == true)
             {
@@ -566,7 +566,7 @@ public partial class GamePlayerMission
         // 다음 미션을 생성해준다.
         if (idProcessingMissionReward > 0)
         {
-            List<int> nextMissionIds = DataManager.Instance.MissionTable.GetNextIds(idProcessingMissionReward);
+            List<int> nextMissionIds = MissionCSVRepository.Instance.GetNextIds(idProcessingMissionReward);
             
             if (nextMissionIds != null)
             {
@@ -610,7 +610,7 @@ public partial class GamePlayerMission
     private void RegisterQuestsFromCSV()
     {
         // Copied into a new list so the table's own collection is not handed out or changed.
-        var questIds = new List<int>(DataManager.Instance.MissionTable.GetQuestIds());
+        var questIds = new List<int>(MissionCSVRepository.Instance.GetQuestIds());
 
         if (questIds != null && questIds.Count > 0)
         {
@@ -639,14 +639,14 @@ public partial class GamePlayerMission
     {
         // Returns null when CurrentQuestId is not in the table, and the SortingOrder read below
         // needs it.
-        var currentRecord = DataManager.Instance.MissionTable.GetItem(CurrentQuestId);
+        var currentRecord = MissionCSVRepository.Instance.Find(CurrentQuestId);
 
         foreach (var questInfo in QuestMissionDic)
         {
             if (questInfo.Value.IsCompleted || questInfo.Value.IsReward)
                 continue;
 
-            var record = DataManager.Instance.MissionTable.GetItem(questInfo.Key);
+            var record = MissionCSVRepository.Instance.Find(questInfo.Key);
             if (record == null)
                 continue;
 
@@ -671,7 +671,7 @@ public partial class GamePlayerMission
             {
                 Dictionary<int, MissionInfo> missionDic = HeroMissionDic[idProcessingMissionHero];
             
-                List<int> nextMissionIds = DataManager.Instance.MissionTable.GetNextIds(idProcessingMissionReward);
+                List<int> nextMissionIds = MissionCSVRepository.Instance.GetNextIds(idProcessingMissionReward);
                 
                 if (nextMissionIds != null)
                 {
@@ -821,7 +821,7 @@ public partial class GamePlayerMission
             if (item.IsCompleted)
                 continue;
 
-            var missionRecord = DataManager.Instance.MissionTable.GetItem(item.MissionId);
+            var missionRecord = MissionCSVRepository.Instance.Find(item.MissionId);
             if (missionRecord == null)
                 continue;
 
@@ -852,7 +852,7 @@ public partial class GamePlayerMission
 
         foreach (var item in PlayerMissionDic)
         {
-            var missionRecord = DataManager.Instance.MissionTable.GetItem(item.Key);
+            var missionRecord = MissionCSVRepository.Instance.Find(item.Key);
             if (missionRecord == null)
                 continue;
 
@@ -886,7 +886,7 @@ public partial class GamePlayerMission
     {
         foreach (var item in PlayerMissionDic)
         {
-            var missionRecord = DataManager.Instance.MissionTable.GetItem(item.Key);
+            var missionRecord = MissionCSVRepository.Instance.Find(item.Key);
 
             if (missionRecord == null)
                 continue;
@@ -914,7 +914,7 @@ public partial class GamePlayerMission
         {
             foreach(var item in GrowMissionDic)
             {
-                var data = DataManager.Instance.GrowMissionTable.GetItem(item.Key);
+                var data = GrowMissionSQLiteRepository.Instance.Find(item.Key);
                 
                 if (data != null)
                 {
@@ -926,7 +926,7 @@ public partial class GamePlayerMission
         {
             foreach (var item in PlayerMissionDic)
             {
-                var missionRecord = DataManager.Instance.MissionTable.GetItem(item.Key);
+                var missionRecord = MissionCSVRepository.Instance.Find(item.Key);
                 if (missionRecord == null)
                     continue;
 

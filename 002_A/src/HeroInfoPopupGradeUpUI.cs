@@ -75,7 +75,7 @@ public class HeroInfoPopupGradeUpUI : PanelBase
         int nextGrade = playerHero.Grade + 1;
         GradeUpLevelText.text = GameData.UITextRepository.Instance.GetText(17042, new string[] { nextGrade.ToString() });
 
-        HeroGradeUpCostCsv costCsv = HeroGradeUpCostCsvRepository.Instance.Find(type, playerHero.Grade);
+        HeroGradeUpCostCsv costCsv = A.HeroGradeUpCostRepository.Instance.Find(type, playerHero.Grade);
 
         // If there is no cost row for this type and grade, the popup is shown but its fields are
         // not filled.
@@ -182,7 +182,7 @@ public class HeroInfoPopupGradeUpUI : PanelBase
             HeroClientCSV heroClientCsv = HeroClientCsvRepository.Instance.Find(playerHero.HeroId);
             int type = (heroClientCsv != null) ? heroClientCsv.GradeUpType : 1;
 
-            HeroGradeUpCostCsv costCsv = HeroGradeUpCostCsvRepository.Instance.Find(type, playerHero.Grade);
+            HeroGradeUpCostCsv costCsv = A.HeroGradeUpCostRepository.Instance.Find(type, playerHero.Grade);
             if (costCsv == null)
                 return;
 

@@ -509,7 +509,7 @@ public class HeroInfoPopupUI : PanelBase, IPoolableComponent
         float expRatio = 0f;
 		if (playerHero.Level < HeroMaxLevel)
 		{
-			HeroLevelupTable table = DataManager.CSVDataManager.Instance.HeroLevelupRepository.GetTable(playerHero.Level + 1);
+			HeroLevelupTable table = HeroLevelupRepository.Instance.Find(playerHero.Level + 1);
 			if (table != null)
 			{
                 // Fill is current XP over the XP the next level needs at this grade. For example,
@@ -674,11 +674,11 @@ public class HeroInfoPopupUI : PanelBase, IPoolableComponent
         // start.
         System.TimeSpan remainTime = GamePlayer.Instance.serverTime - gradeUpTime;
 
-        HeroClientCSV heroClientTable = DataManager.CSVDataManager.Instance.HeroClientRepository.GetTable(playerHeroCache.HeroId);
+        HeroClientCSV heroClientTable = HeroClientCSVRepository.Instance.Find(playerHeroCache.HeroId);
         if (heroClientTable == null)
             return;
 
-        HeroGradeUpCostCsv gradeUpCost = DataManager.CSVDataManager.Instance.HeroGradeUpCostRepository.GetTable(heroClientTable.GradeUpType, playerHeroCache.Grade);
+        HeroGradeUpCostCsv gradeUpCost = A.HeroGradeUpCostRepository.Instance.Find(heroClientTable.GradeUpType, playerHeroCache.Grade);
         if (gradeUpCost == null)
             return;
 

@@ -108,6 +108,37 @@ public class MissionCSVRepository : VALMEBEX.GameLogic.Data.LocaleCSVRepository<
 		}
 	}
 
+	/// <summary>
+	/// The missions that follow the given one (their PrevMissionId), or null when none does.
+	/// </summary>
+	public List<int> GetNextIds(int missionId)
+	{
+		List<int> ids = null;
+		foreach (int id in Keys)
+		{
+			if (dataTable[id].PrevMissionId != missionId)
+				continue;
+			if (ids == null)
+				ids = new List<int>();
+			ids.Add(id);
+		}
+		return ids;
+	}
+
+	/// <summary>
+	/// The ids of the quest missions.
+	/// </summary>
+	public List<int> GetQuestIds()
+	{
+		List<int> ids = new List<int>();
+		foreach (int id in Keys)
+		{
+			if (dataTable[id].Category == MissionCategory.Quest)
+				ids.Add(id);
+		}
+		return ids;
+	}
+
 	public static MissionCSVRepository Instance
 	{
 		get { return Nested.instance; }

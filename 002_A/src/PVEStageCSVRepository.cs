@@ -256,6 +256,21 @@ public class PVEStageCSVRepository : SQLiteRepository<int, PVEStageCSV, global::
 	}
 
 	/// <summary>
+	/// The ids of the stages in one area, in key order.
+	/// </summary>
+	public List<int> GetStageIds(int idArea)
+	{
+		List<int> ids = new List<int>();
+		foreach (int id in Keys)
+		{
+			if (dataTable[id].idArea == idArea)
+				ids.Add(id);
+		}
+		ids.Sort();
+		return ids;
+	}
+
+	/// <summary>
 	/// Created on first use of Nested; the nested class holds off creating it until then.
 	/// </summary>
 	public static PVEStageCSVRepository Instance

@@ -394,7 +394,7 @@ public partial class PlayerHero
     {
         HeroClientCSV data = CSVHero.Instance.GetHeroClientCSV(HeroId);
 
-        HeroGradeUpCostCsv gradeUpCostCsv = CSVHeroGradeUpCost.Instance.GetHeroGradeUpCostCsv(data.GradeUpType, Grade);
+        HeroGradeUpCostCsv gradeUpCostCsv = A.HeroGradeUpCostRepository.Instance.Find(data.GradeUpType, Grade);
         // No cost row for this grade means there is nothing to wait for, which callers treat as
         // finished.
         if (gradeUpCostCsv == null)

@@ -111,7 +111,7 @@ public class SceneBattlePvE : SceneBattle
 
             // The cooldown is in seconds, 10 if the constant is missing; it becomes frames by
             // multiplying by 30, so 10 seconds gives 300 frames.
-            ChangeTargetCooltime = ConstantCSVManager.Instance.GetInt("ChangeTargetCoolTime", 10);
+            ChangeTargetCooltime = GameConstantSQLiteRepository.Instance.GetInt("ChangeTargetCoolTime", 10);
             ChangeTargetAvailableFrame = 0;
 
             if (targetingSettingPopup)

@@ -63,7 +63,7 @@ public class SceneCollectionHeroInfoStatTab : MonoBehaviour
             return;
         }
 
-        HeroClientCSV hero = ClientTables.Instance.GetHeroClientTable().FindData(heroId);
+        HeroClientCSV hero = HeroClientCSVRepository.Instance.Find(heroId);
         if (hero == null)
         {
             gameObject.SetActive(false);
@@ -139,7 +139,7 @@ public class SceneCollectionHeroInfoStatTab : MonoBehaviour
     {
         // Looked up by the starting grade and the current grade minus one; a missing row means
         // there is no further grade-up, and dashes are shown.
-        HeroGradeUpCostCsv gradeUpCost = ClientTables.Instance.GetHeroGradeUpCostTable().FindData(defaultGrade, currentGrade - 1);
+        HeroGradeUpCostCsv gradeUpCost = A.HeroGradeUpCostRepository.Instance.Find(defaultGrade, currentGrade - 1);
         if (gradeUpCost != null)
         {
             TicketCost.text = gradeUpCost.MaterialAmount.ToString("N0");

@@ -167,7 +167,7 @@ public class SceneFriend_FriendList : MonoBehaviour
 		if(FriendCount)
 		{
 			IEnumerable<FriendInfo> FriendList = GamePlayer.Instance.FriendComponent.GetMyFriendList();
-			int MaxFriendCount = DBConstManager.Instance.StaticData.GetDBConstInt("Max_Friend_Count", 0);
+			int MaxFriendCount = GameConstantSQLiteRepository.Instance.GetInt("Max_Friend_Count", 0);
 			// A missing or zero Max_Friend_Count constant falls back to 30, for example "12/30".
 			if( MaxFriendCount == 0 )
 			{

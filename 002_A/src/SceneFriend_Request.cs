@@ -207,7 +207,7 @@ public class SceneFriend_Request : MonoBehaviour
 			case FriendRequestTab.FriendRequestTab_Received:
 				{
 					int friendCount =  GamePlayer.Instance.FriendComponent.GetReqReceivedCount();
-					int maxFriendCount = DBConstManager.Instance.StaticData.GetDBConstInt("Max_Friend_Request", 0);
+					int maxFriendCount = GameConstantSQLiteRepository.Instance.GetInt("Max_Friend_Request", 0);
 					if( maxFriendCount == 0 )
 					{
 						maxFriendCount = 30;
@@ -219,7 +219,7 @@ public class SceneFriend_Request : MonoBehaviour
 			case FriendRequestTab.FriendRequestTab_Send:
 				{
 					int friendCount = GamePlayer.Instance.FriendComponent.GetReqSendCount();
-					int maxFriendCount = DBConstManager.Instance.StaticData.GetDBConstInt("Max_Friend_Request", 0);
+					int maxFriendCount = GameConstantSQLiteRepository.Instance.GetInt("Max_Friend_Request", 0);
 					if( maxFriendCount == 0 )
 					{
 						maxFriendCount = 30;
@@ -251,7 +251,7 @@ public class SceneFriend_Request : MonoBehaviour
 			{
 			case FriendRequestTab.FriendRequestTab_Received:
 				{
-					int maxFriendCount = DBConstManager.Instance.StaticData.GetDBConstInt("Max_Friend_Request", 0);
+					int maxFriendCount = GameConstantSQLiteRepository.Instance.GetInt("Max_Friend_Request", 0);
 					// Unlike the count label, this shows the raw constant with no fallback, so a
 					// missing value prints 0.
 					countString = string.Format(GameData.UITextRepository.Instance.GetText(80031), maxFriendCount);
@@ -259,7 +259,7 @@ public class SceneFriend_Request : MonoBehaviour
 				}
 			case FriendRequestTab.FriendRequestTab_Send:
 				{
-					int maxFriendCount = DBConstManager.Instance.StaticData.GetDBConstInt("Max_Friend_Request", 0);
+					int maxFriendCount = GameConstantSQLiteRepository.Instance.GetInt("Max_Friend_Request", 0);
 					countString = string.Format(GameData.UITextRepository.Instance.GetText(80032), maxFriendCount);
 					break;
 				}

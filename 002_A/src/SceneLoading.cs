@@ -107,7 +107,7 @@ public class SceneLoading : SceneBase
 
         // Rolls 0..99 against GeneralLoadingPercent; with the default of 100 the general tip is
         // always chosen.
-        if (UnityEngine.Random.Range(0, 100) < StaticTableManager.Instance.GameDefineTable.GetInt("GeneralLoadingPercent", 100))
+        if (UnityEngine.Random.Range(0, 100) < GameConstantSQLiteRepository.Instance.GetInt("GeneralLoadingPercent", 100))
         {
             return 0;
         }
@@ -117,21 +117,21 @@ public class SceneLoading : SceneBase
         int sum = 0;
         Dictionary<int, int> loading_category = new Dictionary<int, int>();
 
-        int SpecialLoadingImageCount = StaticTableManager.Instance.GameDefineTable.GetInt("SpecialLoadingImageCount", 0);
+        int SpecialLoadingImageCount = GameConstantSQLiteRepository.Instance.GetInt("SpecialLoadingImageCount", 0);
         for (int j = 1; j <= SpecialLoadingImageCount; ++j)
         {
             sum += 100;
             loading_category.Add(j, sum);
         }
 
-        int GodPassLoadingPercent = StaticTableManager.Instance.GameDefineTable.GetInt("GodPassLoadingPercent", 100);
+        int GodPassLoadingPercent = GameConstantSQLiteRepository.Instance.GetInt("GodPassLoadingPercent", 100);
         if (GodPassLoadingPercent > 0)
         {
             sum += GodPassLoadingPercent;
             loading_category.Add(100, sum);
         }
 
-        int MileageLoadingPercent = StaticTableManager.Instance.GameDefineTable.GetInt("MileageLoadingPercent", 100);
+        int MileageLoadingPercent = GameConstantSQLiteRepository.Instance.GetInt("MileageLoadingPercent", 100);
         if (MileageLoadingPercent > 0)
         {
             sum += MileageLoadingPercent;

@@ -105,7 +105,7 @@ public class TutorialManager
         IsCompletePacketReceived = false;
         CurrentLeagueSet = 0;
 
-        CompleteTutorialId = GameConstantCsvRepository.Instance.GetIntValueWithKey("CompleteTutorialId", 10025);
+        CompleteTutorialId = GameConstantSQLiteRepository.Instance.GetInt("CompleteTutorialId", 10025);
     }
 
     /// <summary>
@@ -369,9 +369,9 @@ public class TutorialManager
                     int lockedRank = 10;
                     // A constant of 0 or less, or a missing one, keeps the built-in default rank.
                     // The same pattern applies to each unlock below.
-                    if (GameConstantCsvRepository.Instance.GetIntValueWithKey("Main_Conquest_Button", 0) > 0)
+                    if (GameConstantSQLiteRepository.Instance.GetInt("Main_Conquest_Button", 0) > 0)
                     {
-                        lockedRank = GameConstantCsvRepository.Instance.GetIntValueWithKey("Main_Conquest_Button", 0);
+                        lockedRank = GameConstantSQLiteRepository.Instance.GetInt("Main_Conquest_Button", 0);
                     }
 
                     return GamePlayer.Instance.PlayerRank >= lockedRank;
@@ -379,9 +379,9 @@ public class TutorialManager
             case "research":
                 {
                     int lockedRank = 15;
-                    if (GameConstantCsvRepository.Instance.GetIntValueWithKey("Main_Research_Button", 0) > 0)
+                    if (GameConstantSQLiteRepository.Instance.GetInt("Main_Research_Button", 0) > 0)
                     {
-                        lockedRank = GameConstantCsvRepository.Instance.GetIntValueWithKey("Main_Research_Button", 0);
+                        lockedRank = GameConstantSQLiteRepository.Instance.GetInt("Main_Research_Button", 0);
                     }
 
                     return GamePlayer.Instance.PlayerRank >= lockedRank;
@@ -389,9 +389,9 @@ public class TutorialManager
             case "arena":
                 {
                     int lockedRank = 40;
-                    if (GameConstantCsvRepository.Instance.GetIntValueWithKey("Main_Arena_Button", 0) > 0)
+                    if (GameConstantSQLiteRepository.Instance.GetInt("Main_Arena_Button", 0) > 0)
                     {
-                        lockedRank = GameConstantCsvRepository.Instance.GetIntValueWithKey("Main_Arena_Button", 0);
+                        lockedRank = GameConstantSQLiteRepository.Instance.GetInt("Main_Arena_Button", 0);
                     }
 
                     return GamePlayer.Instance.PlayerRank >= lockedRank;
@@ -399,9 +399,9 @@ public class TutorialManager
             case "special_dungeon":
                 {
                     int lockedRank = 13;
-                    if (GameConstantCsvRepository.Instance.GetIntValueWithKey("Main_Specialdungeon_Button", 0) > 0)
+                    if (GameConstantSQLiteRepository.Instance.GetInt("Main_Specialdungeon_Button", 0) > 0)
                     {
-                        lockedRank = GameConstantCsvRepository.Instance.GetIntValueWithKey("Main_Specialdungeon_Button", 0);
+                        lockedRank = GameConstantSQLiteRepository.Instance.GetInt("Main_Specialdungeon_Button", 0);
                     }
 
                     return GamePlayer.Instance.PlayerRank >= lockedRank;

@@ -25,6 +25,35 @@ namespace A
       get { return costTable != null && costTable.Count > 0; }
     }
 
+    public override void OnTheFly()
+    {
+      if (onTheFlyCompleted)
+        return;
+
+      var source = Battle.SqliteStore.Instance.Query<HeroGradeUpCostCsv>();
+      if (source == null)
+        return;
+
+      foreach (var data in source)
+      {
+        if (data != null && data.IsValid && !costTable.ContainsKey(data.GenerateKey()))
+          costTable.Add(data.GenerateKey(), data);
+      }
+
+      onTheFlyCompleted = true;
+    }
+
+    /// <summary>
+    /// The cost of raising a hero of this grade-up type from the given grade, or null.
+    /// </summary>
+    public HeroGradeUpCostCsv Find(int gradeUpType, int heroGrade)
+    {
+      OnTheFly();
+      HeroGradeUpCostCsv data;
+      costTable.TryGetValue(new KeyValuePair<int, int>(gradeUpType, heroGrade), out data);
+      return data;
+    }
+
     public static HeroGradeUpCostRepository Instance
     {
       get { return Holder.instance; }
