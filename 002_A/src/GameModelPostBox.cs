@@ -159,7 +159,7 @@ public class Mail
 						int eLevel;
 						LeagueGradeCSV upgradeCsv;
 						if( int.TryParse (WordOptionList[i].Value, out eLevel) && 
-							CSVManager.Instance.csvEloUpgrade.TryGetData(eLevel, out upgradeCsv))
+							A.LeagueGradeRepository.Instance.TryGetValue(eLevel, out upgradeCsv))
 						{
 							text = text.Replace (replaceKeyword, upgradeCsv.league_name);
 						}
@@ -170,8 +170,8 @@ public class Mail
 						HeroClientCSV heroTable;
 
 						if(int.TryParse(WordOptionList[i].Value, out raidId) &&
-							CSVManager.Instance.RaidEnemyTable.TryGetData(raidId, out raidEnemyData) &&
-							CSVManager.Instance.HeroTable.TryGetData(raidEnemyData.EnemySetting.HeroId, out heroTable)) {
+							Assets.GameClient.Script.Data.RaidEnemyCSVRepository.Instance.TryGetValue(raidId, out raidEnemyData) &&
+							HeroClientCSVRepository.Instance.TryGetValue(raidEnemyData.EnemySetting.HeroId, out heroTable)) {
 							// Produces "level name", e.g. level 30 with hero name X gives "30 X".
 							text = text.Replace(replaceKeyword, string.Format("{0} {1}",raidEnemyData.EnemySetting.Level, heroTable.localname));
 						}
@@ -187,7 +187,7 @@ public class Mail
 						int conquestId;
 						ConquestTable conquest;
 						
-						if(int.TryParse(WordOptionList[i].Value, out conquestId) && CSVManager.Instance.ConquestTable.TryGetData(conquestId, out conquest))
+						if(int.TryParse(WordOptionList[i].Value, out conquestId) && Assets.GameClient.Script.Data.DataRepository.ConquestRepository.Instance.TryGetValue(conquestId, out conquest))
 						{
 							text = text.Replace(replaceKeyword, conquest.Name);
 						}

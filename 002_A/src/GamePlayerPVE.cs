@@ -200,7 +200,7 @@ public class GamePlayerPVE
 			PVEStageTable pVEStageTable = PVEStageCSVRepository.Instance.Find(key);
 			if (pVEStageTable != null)
 			{
-				PVEAreaTable pVEAreaTable = PVEAreaRepository.Instance.Find(pVEStageTable.idArea);
+				PVEAreaTable pVEAreaTable = GameData.PVEAreaRepository.Instance.Find(pVEStageTable.idArea);
 				if (pVEAreaTable != null && pVEAreaTable.isNormalArea)
 				{
 					num += this.GetStageClearStar(key);
@@ -224,7 +224,7 @@ public class GamePlayerPVE
 			PVEStageTable pVEStageTable2 = PVEStageCSVRepository.Instance.Find(current);
 			if (pVEStageTable != null && pVEStageTable2 != null)
 			{
-				PVEAreaTable pVEAreaTable = PVEAreaRepository.Instance.Find(pVEStageTable2.idArea);
+				PVEAreaTable pVEAreaTable = GameData.PVEAreaRepository.Instance.Find(pVEStageTable2.idArea);
 				if (pVEAreaTable != null && pVEAreaTable.isNormalArea)
 				{
 					num += this.GetStageClearStar(current);
@@ -310,7 +310,7 @@ public class GamePlayerPVE
 	public bool IsNormalAreaOpened(int idArea)
 	{
 		PVEAreaTable pVEAreaTable;
-		if (!PVEAreaRepository.Instance.TryGetValue(idArea, out pVEAreaTable))
+		if (!GameData.PVEAreaRepository.Instance.TryGetValue(idArea, out pVEAreaTable))
 		{
 			return false;
 		}
@@ -379,7 +379,7 @@ public class GamePlayerPVE
 
 	public bool IsSpecialAreaOpened(int idArea)
 	{
-		PVEAreaTable pVEAreaTable = PVEAreaRepository.Instance.Find(idArea);
+		PVEAreaTable pVEAreaTable = GameData.PVEAreaRepository.Instance.Find(idArea);
 		return pVEAreaTable != null && this.IsSpecialAreaOpened(pVEAreaTable);
 	}
 
@@ -395,7 +395,7 @@ public class GamePlayerPVE
 	private bool CheckSpecialAreaTime(int idArea)
 	{
 		PVEAreaTable pVEAreaTable;
-		if (!PVEAreaRepository.Instance.TryGetValue(idArea, out pVEAreaTable))
+		if (!GameData.PVEAreaRepository.Instance.TryGetValue(idArea, out pVEAreaTable))
 		{
 			return GamePlayer.Instance.EventComponent.TryGetEventDungeon(idArea, true, out pVEAreaTable);
 		}
@@ -647,7 +647,7 @@ public class GamePlayerPVE
 	/// </summary>
 	public bool IsAnySpecialAreaOpened()
 	{
-		List<KeyValuePair<int, PVEAreaTable>> areaTableListByType = PVEAreaRepository.Instance.Ids.Select(id => new KeyValuePair<int, PVEAreaTable>(id, PVEAreaRepository.Instance.Find(id))).ToList();
+		List<KeyValuePair<int, PVEAreaTable>> areaTableListByType = GameData.PVEAreaRepository.Instance.Ids.Select(id => new KeyValuePair<int, PVEAreaTable>(id, GameData.PVEAreaRepository.Instance.Find(id))).ToList();
 		if (areaTableListByType != null && areaTableListByType.Count > 0)
 		{
 			for (int i = 0; i < areaTableListByType.Count; i++)
@@ -684,7 +684,7 @@ public class GamePlayerPVE
 
 	public bool HasAreaRewardToReceive(int areaId)
 	{
-		PVEAreaTable pVEAreaTable = PVEAreaRepository.Instance.Find(areaId);
+		PVEAreaTable pVEAreaTable = GameData.PVEAreaRepository.Instance.Find(areaId);
 		if (pVEAreaTable == null)
 		{
 			return false;
@@ -741,7 +741,7 @@ public class GamePlayerPVE
 
 	public bool IsAreaBlind(int idArea)
 	{
-		PVEAreaTable pVEAreaTable = PVEAreaRepository.Instance.Find(idArea);
+		PVEAreaTable pVEAreaTable = GameData.PVEAreaRepository.Instance.Find(idArea);
 		return this.IsAreaBlind(pVEAreaTable);
 	}
 
@@ -854,7 +854,7 @@ public class GamePlayerPVE
 			PVEStageTable pVEStageTable = PVEStageCSVRepository.Instance.Find(current.Value.StageId);
 			if (pVEStageTable != null)
 			{
-				PVEAreaTable pVEAreaTable = PVEAreaRepository.Instance.Find(pVEStageTable.idArea);
+				PVEAreaTable pVEAreaTable = GameData.PVEAreaRepository.Instance.Find(pVEStageTable.idArea);
 				if (pVEAreaTable != null && pVEAreaTable.isNormalArea)
 				{
 					if (current.Value.StageId > num)
@@ -869,7 +869,7 @@ public class GamePlayerPVE
 
 	public bool HasNormalAreaRewardToReceive()
 	{
-		IEnumerable<PVEAreaTable> values = PVEAreaRepository.Instance.Tables;
+		IEnumerable<PVEAreaTable> values = GameData.PVEAreaRepository.Instance.Tables;
 		foreach (PVEAreaTable current in values)
 		{
 			if (current.isNormalArea)

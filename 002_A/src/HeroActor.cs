@@ -386,8 +386,8 @@ public class HeroActor : CombatActor {
 
         this.SkinId = heroSetting.SkinId;
         // prepare visual data
-        HeroClientCSV heroClient = CSVManager.HeroSheet.GetHero(HeroId);
-        SkinClientCSV skinCSV = Assets.Script.Serialization.CSVManager.SkinSheet.GetSkin(heroSetting.SkinId);
+        HeroClientCSV heroClient = HeroClientCSVRepository.Instance.Find(HeroId);
+        SkinClientCSV skinCSV = SkinClientRepository.Instance.Find(heroSetting.SkinId);
         if (heroClient == null || skinCSV == null)
             throw new ArgumentException("heroClient or skinCSV not found : " + HeroId);
 

@@ -509,7 +509,7 @@ public class HeroInfoPopupUI : PanelBase, IPoolableComponent
         float expRatio = 0f;
 		if (playerHero.Level < HeroMaxLevel)
 		{
-			HeroLevelupTable table = HeroLevelupRepository.Instance.Find(playerHero.Level + 1);
+			HeroLevelupTable table = A.HeroLevelupRepository.Instance.Find(playerHero.Level + 1);
 			if (table != null)
 			{
                 // Fill is current XP over the XP the next level needs at this grade. For example,

@@ -525,7 +525,7 @@ public class IrcChatManager : MonoBehaviour, IrcClient.IListConsumer<ChannelInfo
 		string chat = string.Empty;
 
 		string[] args = message.Split(',');
-		if (args.Length == 2 && int.TryParse(args[0], out heroId) && CSVManager.Instance.FindHeroClientCSV(heroId, out heroCsv))
+		if (args.Length == 2 && int.TryParse(args[0], out heroId) && HeroClientCSVRepository.Instance.TryGetValue(heroId, out heroCsv))
 		{
 			int grade = 1;
 			int.TryParse(args[1], out grade);

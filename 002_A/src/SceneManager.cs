@@ -825,7 +825,7 @@ public class SceneManager : SingletonAsComponent<SceneManager>
     public void ShowOkCancelPopup(int TextCSVId, EventDelegate okFunc = null, EventDelegate cancelFunc = null, List<CommonItemObject> ItemList = null, CurrencyType currencyType = CurrencyType.CURRENCY_NONE, int currencyAmount = 0,
         Dictionary<CurrencyType, int> currencyDict = null, bool showCloseButton = false, bool forceCreateNew = false)
     {
-        MessageBoxCSV csv = CSVManager.Instance.GetMessageBoxCSV(TextCSVId);
+        MessageBoxCSV csv = GameData.MessageBoxRepository.Instance.Find(TextCSVId);
         // caller must set currentUIRoot before calling
         ShowOkCancelPopup(csv == null ? "메시지창 오류" : csv.Title,
             csv == null ? "MessageBoxId를 찾는데 실패했습니다 : " + TextCSVId : csv.Contents,
@@ -839,7 +839,7 @@ public class SceneManager : SingletonAsComponent<SceneManager>
     public void ShowOkCancelPopup(int TextCSVId, string arg1, string arg2, EventDelegate okFunc = null, EventDelegate cancelFunc = null, List<CommonItemObject> ItemList = null, CurrencyType currencyType = CurrencyType.CURRENCY_NONE, int currencyAmount = 0,
         Dictionary<CurrencyType, int> currencyDict = null)
     {
-        MessageBoxCSV csv = CSVManager.Instance.GetMessageBoxCSV(TextCSVId);
+        MessageBoxCSV csv = GameData.MessageBoxRepository.Instance.Find(TextCSVId);
 
         string message = string.Empty;
         if (csv != null)
@@ -886,7 +886,7 @@ public class SceneManager : SingletonAsComponent<SceneManager>
     public void ShowConfirmPopup(int TextCSVId, string arg1 = "", string arg2 = "", EventDelegate confirmFunc = null, List<CommonItemObject> ItemList = null, CurrencyType currencyType = CurrencyType.CURRENCY_NONE,
         int currencyAmount = 0, Dictionary<CurrencyType, int> currencyDict = null)
     {
-        MessageBoxCSV csv = CSVManager.Instance.GetMessageBoxCSV(TextCSVId);
+        MessageBoxCSV csv = GameData.MessageBoxRepository.Instance.Find(TextCSVId);
         string message = string.Empty;
         if (csv != null)
         {
@@ -1342,7 +1342,7 @@ public class SceneManager : SingletonAsComponent<SceneManager>
     {
         // If message box 11000 exists it is used with the error text as its argument; otherwise a
         // hard-coded notice is shown.
-        MessageBoxCSV csv = CSVManager.Instance.GetMessageBoxCSV(11000);
+        MessageBoxCSV csv = GameData.MessageBoxRepository.Instance.Find(11000);
         if (csv != null)
         {
             ShowConfirmPopup(11000, error.S.ToString());

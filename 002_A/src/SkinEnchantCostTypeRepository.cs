@@ -43,6 +43,17 @@ public class SkinEnchantCostTypeRepository : SQLiteRepository, IDataRepository
         this.onTheFlyCompleted = true;
     }
 
+    /// <summary>
+    /// The cost row for this (cost type, enchant count) key, or null.
+    /// </summary>
+    public SkinEnchantCostTypeCSV Find(KeyValuePair<int, int> key)
+    {
+        OnTheFly();
+        SkinEnchantCostTypeCSV csv;
+        costTable.TryGetValue(key, out csv);
+        return csv;
+    }
+
     public bool HasData
     {
         get { return costTable != null && costTable.Count > 0; }

@@ -42,7 +42,7 @@ public class SkinStatEnchantPopup : PanelBase
             int currentEnchantCount = pHero.GetSkinEnchantCount(skinData.SkinId, Slot);
             // The cost row is keyed by the option's cost type and the current enchant count, so
             // the price can change with each level.
-            SkinEnchantCostTypeCSV costData = CSVManager.Instance.SkinEnchantCostTypeCSV.FindBySkinEnchantCost(new KeyValuePair<int, int>(option.OptionEnchantCostTypeId, currentEnchantCount));
+            SkinEnchantCostTypeCSV costData = SkinEnchantCostTypeRepository.Instance.Find(new KeyValuePair<int, int>(option.OptionEnchantCostTypeId, currentEnchantCount));
 
             //내 스탯
             SetStatLabel(CurrentStatCategory, CurrentStatValue, option, currentEnchantCount);

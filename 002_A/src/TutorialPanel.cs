@@ -94,7 +94,7 @@ public partial class TutorialPanel : MonoBehaviour
 			{
 				thumbSprite.gameObject.SetActive(true);
 				thumbTexture.gameObject.SetActive(false);
-				NpcInfoCSV npcInfo = CSVManager.Instance.NpcInfoCSV.GetNpcInfo(step.npc_id);
+				NpcInfoCSV npcInfo = GameData.NpcInfoRepository.Instance.Find(step.npc_id);
 				// An unknown NPC id falls back to the unknown-NPC entry, so npcInfo is not null
 				// when its name is read.
 				if (npcInfo == null)
@@ -109,14 +109,14 @@ public partial class TutorialPanel : MonoBehaviour
 			{
 				thumbSprite.gameObject.SetActive(false);
 				thumbTexture.gameObject.SetActive(true);
-				SkinClientCSV skinInfo = CSVManager.Instance.SkinClientCSV.GetHeroSkin(step.npc_id);
+				SkinClientCSV skinInfo = SkinClientRepository.Instance.Find(HeroSetting.GetDefaultSkinId(step.npc_id));
 				if (skinInfo != null)
 				{
 					string imagepath = "Textures/HeroUI/" + skinInfo.textureDir + "/thumb";
 					thumbTexture.mainTexture = ResourceWrapper.Load(imagepath, typeof(Texture)) as Texture;
 				}
 				
-				HeroClientCSV heroInfo = CSVManager.Instance.HeroClientCSV.GetHero(step.npc_id);
+				HeroClientCSV heroInfo = HeroClientCSVRepository.Instance.Find(step.npc_id);
 				if (heroInfo != null)
 				{
 					titleLabel.text = heroInfo.localname;

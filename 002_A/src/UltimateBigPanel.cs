@@ -86,7 +86,7 @@ internal class UltimateBigPanel : MonoBehaviour, IPoolableComponent
     /// <param name="skillId">Skill identifier.</param>
     void SetSkillName(int skillId)
     {
-        var SkillInfoCSV = CSVManager.Instance.GetCSV<SkillInfoCSVGateway>().GetCSV(skillId);
+        var SkillInfoCSV = SkillInfoRepository.Instance.Find(skillId);
         textLabel.text = (SkillInfoCSV != null) ? SkillInfoCSV.LocalName : string.Empty;
     }
 
@@ -109,7 +109,7 @@ internal class UltimateBigPanel : MonoBehaviour, IPoolableComponent
     /// <param name="skinId">Skin identifier.</param>
     void SetPortrait(int skinId)
     {
-        var SkinClientCSV = CSVManager.Instance.GetCSV<SkinClientCSVGateway>().GetCSV(skinId);
+        var SkinClientCSV = SkinClientRepository.Instance.Find(skinId);
         // An unknown skin leaves the portrait untouched; Despawned has already cleared it on
         // reuse.
         if (SkinClientCSV != null)

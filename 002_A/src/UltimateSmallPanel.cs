@@ -64,7 +64,7 @@ internal class UltimateSmallPanel : MonoBehaviour, IPoolableComponent
     /// <param name="skillId">Skill identifier.</param>
     void SetSkillName(int skillId)
     {
-        var SkillInfoCSV = CSVManager.Instance.GetCSV<SkillInfoCSVGateway>().GetCSV(skillId);
+        var SkillInfoCSV = SkillInfoRepository.Instance.Find(skillId);
         // A skill with no localized row shows an empty label rather than a stale one.
         textLabel.text = (SkillInfoCSV != null) ? SkillInfoCSV.LocalName : string.Empty;
     }
