@@ -99,7 +99,7 @@ public partial class CombatAnalysis_Hero : MonoBehaviour {
 
 		if(normalTitleList != null) {
 			foreach(BattleSummaryScoreCategory key in normalTitleList) {
-				BattleSummaryScoreTable table = GameDataManager.Tables.BattleSummaryScoreTable.GetValue(key);
+				BattleSummaryScoreTable table = GameData.BattleSummaryScoreRepository.Instance.Find((int)key);
 				if(table == null)
 					continue;
 
@@ -114,7 +114,7 @@ public partial class CombatAnalysis_Hero : MonoBehaviour {
 
 		if(totalTitleList != null) {
 			foreach(KeyValuePair<BattleSummaryScoreCategory, string> pair in totalTitleList) {
-				BattleSummaryScoreTable table = GameDataManager.Tables.BattleSummaryScoreTable.GetValue(pair.Key);
+				BattleSummaryScoreTable table = GameData.BattleSummaryScoreRepository.Instance.Find((int)pair.Key);
 				if(table == null)
 					continue;
 

@@ -106,7 +106,7 @@ public class CombatAnalysis_HeroTitle : MonoBehaviour {
 
 	public void OnTouchTitle()
 	{
-		BattleSummaryScoreTable table = GameDataManager.Tables.BattleSummaryScoreTable.GetValue(TitleCategory);
+		BattleSummaryScoreTable table = GameData.BattleSummaryScoreRepository.Instance.Find((int)TitleCategory);
 		if(table != null)
 			CommonUIManager.Instance.ShowTooltip(table.description);
 		else
@@ -117,7 +117,7 @@ public class CombatAnalysis_HeroTitle : MonoBehaviour {
 	/// Re-reads the table for the stored category and refreshes name, colour and sprite.
 	/// </summary>
 	public void ResetUsingExistValue() {
-		BattleSummaryScoreTable table = GameDataManager.Tables.BattleSummaryScoreTable.GetValue(TitleCategory);
+		BattleSummaryScoreTable table = GameData.BattleSummaryScoreRepository.Instance.Find((int)TitleCategory);
 
 		SetTitleName(table, TitleCategory);
 		SetTitleSprite(table, IsLeftTeam);

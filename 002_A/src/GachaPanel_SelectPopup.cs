@@ -53,7 +53,7 @@ public class GachaPanel_SelectPopup : PanelBase
     /// </summary>
     private void RefreshList()
     {
-        var gachaList = TableManager.Instance.GachaPriceTable.GetSelectedKind(SelectedKind);
+        var gachaList = GachaPriceSQLiteRepository.Instance.GetSelectedKind(SelectedKind);
         int count = gachaList.Count();
         // Grows the pool only when this kind needs more rows than already exist.
         if (count > GachaList.Count)

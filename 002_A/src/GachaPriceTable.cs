@@ -121,6 +121,22 @@ public class GachaPriceSQLiteRepository : LocaleCSVRepository<int, GachaPriceCSV
 		}
 	}
 
+	/// <summary>
+	/// The price rows of one gacha kind.
+	/// </summary>
+	public IEnumerable<GachaPriceTable> GetSelectedKind(string kind)
+	{
+		return Items.Where(item => item.GachaKind == kind);
+	}
+
+	/// <summary>
+	/// Every gacha kind, once each, in table order.
+	/// </summary>
+	public IEnumerable<string> GetAllKind()
+	{
+		return Items.Select(item => item.GachaKind).Distinct();
+	}
+
 	public static GachaPriceSQLiteRepository Instance { get { return Nested.instance; } }
 
 	class Nested

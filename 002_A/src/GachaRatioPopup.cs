@@ -49,7 +49,7 @@ public class GachaRatioPopup : PanelBase
 
     private void CheckTodayLegend(string kind)
     {
-        var gachaList = TableManager.Instance.GachaPriceTable.GetSelectedKind(kind);
+        var gachaList = GachaPriceSQLiteRepository.Instance.GetSelectedKind(kind);
         foreach (var element in gachaList)
         {
             if (GamePlayer.Instance.EventComponent.IsGachaOnTodayLegendary(element.GachaId))
@@ -63,7 +63,7 @@ public class GachaRatioPopup : PanelBase
 
     private void RefreshList()
     {
-        var ratioList = TableManager.Instance.GachaRatioCSVTable.GetTable();
+        var ratioList = Assets.GameClient.Script.Data.GachaRatioSQLiteRepository.Instance.Ids.Select(Assets.GameClient.Script.Data.GachaRatioSQLiteRepository.Instance.Find);
 
         int count = ratioList.Count();
         // Rebuilds when either the grid children or the tracked rows disagree with the table size.

@@ -391,7 +391,7 @@ public partial class SceneBattleResultBase : MonoBehaviour
             if (hero.TotalAttackGiven == this.GetTeamMaxTotalAttackGiven(teamSummary) && hero.TotalAttackGiven > 0)
             {
                 teamPositiveNormalTitleList[hero.HeroUniqueId].Add(BattleSummaryScoreCategory.MaxAttackGivenInTeam);
-                BattleSummaryScoreTable maxAttackGivenInTeamTable = CSBattleSummaryTable.Instance.GetData(BattleSummaryScoreCategory.MaxAttackGivenInTeam);
+                BattleSummaryScoreTable maxAttackGivenInTeamTable = GameData.BattleSummaryScoreRepository.Instance.Find((int)BattleSummaryScoreCategory.MaxAttackGivenInTeam);
                 if (maxAttackGivenInTeamTable != null)
                 {
                     // Value[0] is added as is. Negative titles use the same addition, so any
@@ -402,7 +402,7 @@ public partial class SceneBattleResultBase : MonoBehaviour
             if (hero.TotalDamageReduced == this.GetTeamMaxTotalDamageReduced(teamSummary) && hero.TotalDamageReduced > 0)
             {
                 teamPositiveNormalTitleList[hero.HeroUniqueId].Add(BattleSummaryScoreCategory.MaxDamageReducedInTeam);
-                BattleSummaryScoreTable maxDamageReducedInTeamTable = CSBattleSummaryTable.Instance.GetData(BattleSummaryScoreCategory.MaxDamageReducedInTeam);
+                BattleSummaryScoreTable maxDamageReducedInTeamTable = GameData.BattleSummaryScoreRepository.Instance.Find((int)BattleSummaryScoreCategory.MaxDamageReducedInTeam);
                 if (maxDamageReducedInTeamTable != null)
                 {
                     teamNormalTitleScore[hero.HeroUniqueId] += maxDamageReducedInTeamTable.Value[0];
@@ -411,7 +411,7 @@ public partial class SceneBattleResultBase : MonoBehaviour
             if (hero.HealGiven == this.GetTeamMaxHealGiven(teamSummary) && hero.HealGiven > 0)
             {
                 teamPositiveNormalTitleList[hero.HeroUniqueId].Add(BattleSummaryScoreCategory.MaxHealGivenInTeam);
-                BattleSummaryScoreTable maxHealGivenInTeamTable = CSBattleSummaryTable.Instance.GetData(BattleSummaryScoreCategory.MaxHealGivenInTeam);
+                BattleSummaryScoreTable maxHealGivenInTeamTable = GameData.BattleSummaryScoreRepository.Instance.Find((int)BattleSummaryScoreCategory.MaxHealGivenInTeam);
                 if (maxHealGivenInTeamTable != null)
                 {
                     teamNormalTitleScore[hero.HeroUniqueId] += maxHealGivenInTeamTable.Value[0];
@@ -420,7 +420,7 @@ public partial class SceneBattleResultBase : MonoBehaviour
             if (hero.SpecialSkillSuccessCount == this.GetTeamMaxTotalSkillSuccessExceptNormal(teamSummary) && hero.SpecialSkillSuccessCount > 0)
             {
                 teamPositiveNormalTitleList[hero.HeroUniqueId].Add(BattleSummaryScoreCategory.MaxSpecialSkillUsedInTeam);
-                BattleSummaryScoreTable MaxSpecialSkillUsedInTeamTable = CSBattleSummaryTable.Instance.GetData(BattleSummaryScoreCategory.MaxSpecialSkillUsedInTeam);
+                BattleSummaryScoreTable MaxSpecialSkillUsedInTeamTable = GameData.BattleSummaryScoreRepository.Instance.Find((int)BattleSummaryScoreCategory.MaxSpecialSkillUsedInTeam);
                 if (MaxSpecialSkillUsedInTeamTable != null)
                 {
                     teamNormalTitleScore[hero.HeroUniqueId] += MaxSpecialSkillUsedInTeamTable.Value[0];
@@ -432,7 +432,7 @@ public partial class SceneBattleResultBase : MonoBehaviour
             if (hero.KillLog.Count > 0 && hero.KillLog[0].Key == this.firstKillFrame)
             {
                 teamPositiveNormalTitleList[hero.HeroUniqueId].Add(BattleSummaryScoreCategory.FirstKillInBothTeam);
-                BattleSummaryScoreTable firstKillInBothTeamTable = CSBattleSummaryTable.Instance.GetData(BattleSummaryScoreCategory.FirstKillInBothTeam);
+                BattleSummaryScoreTable firstKillInBothTeamTable = GameData.BattleSummaryScoreRepository.Instance.Find((int)BattleSummaryScoreCategory.FirstKillInBothTeam);
                 if (firstKillInBothTeamTable != null)
                 {
                     teamNormalTitleScore[hero.HeroUniqueId] += firstKillInBothTeamTable.Value[0];
@@ -444,7 +444,7 @@ public partial class SceneBattleResultBase : MonoBehaviour
             if (hero.TotalAttackGiven == this.worstAttackGivenRecordValue)
             {
                 teamNegativeNormalTitleList[hero.HeroUniqueId].Add(BattleSummaryScoreCategory.MinAttackGivenInBothTeam);
-                BattleSummaryScoreTable minAttackGivenInBothTeamTable = CSBattleSummaryTable.Instance.GetData(BattleSummaryScoreCategory.MinAttackGivenInBothTeam);
+                BattleSummaryScoreTable minAttackGivenInBothTeamTable = GameData.BattleSummaryScoreRepository.Instance.Find((int)BattleSummaryScoreCategory.MinAttackGivenInBothTeam);
                 if (minAttackGivenInBothTeamTable != null)
                 {
                     teamNormalTitleScore[hero.HeroUniqueId] += minAttackGivenInBothTeamTable.Value[0];
@@ -453,14 +453,14 @@ public partial class SceneBattleResultBase : MonoBehaviour
             if (hero.TotalDamageReduced == this.worstDamageReducedRecordValue)
             {
                 teamNegativeNormalTitleList[hero.HeroUniqueId].Add(BattleSummaryScoreCategory.MinDamageReducedInBothTeam);
-                BattleSummaryScoreTable minDamageReducedInBothTeamTable = CSBattleSummaryTable.Instance.GetData(BattleSummaryScoreCategory.MinDamageReducedInBothTeam);
+                BattleSummaryScoreTable minDamageReducedInBothTeamTable = GameData.BattleSummaryScoreRepository.Instance.Find((int)BattleSummaryScoreCategory.MinDamageReducedInBothTeam);
                 if (minDamageReducedInBothTeamTable != null)
                 {
                     teamNormalTitleScore[hero.HeroUniqueId] += minDamageReducedInBothTeamTable.Value[0];
                 }
             }
 
-            BattleSummaryScoreTable shamedDeadTable = CSBattleSummaryTable.Instance.GetData(BattleSummaryScoreCategory.ShamedDeadTimeLimitInSecond);
+            BattleSummaryScoreTable shamedDeadTable = GameData.BattleSummaryScoreRepository.Instance.Find((int)BattleSummaryScoreCategory.ShamedDeadTimeLimitInSecond);
             if (null != shamedDeadTable)
             {
                 // The table value is in seconds and DeadLogicFrame is in frames, so it is scaled
@@ -469,7 +469,7 @@ public partial class SceneBattleResultBase : MonoBehaviour
                 if (hero.IsDead && hero.DeadLogicFrame < shamedDeadTable.Value[0] * battleSummary.FramePerSecond)
                 {
                     teamNegativeNormalTitleList[hero.HeroUniqueId].Add(BattleSummaryScoreCategory.KilledBeforeShamedDeadTimeLimit);
-                    BattleSummaryScoreTable killedBeforeShamedDeadTimeLimitTable = CSBattleSummaryTable.Instance.GetData(BattleSummaryScoreCategory.KilledBeforeShamedDeadTimeLimit);
+                    BattleSummaryScoreTable killedBeforeShamedDeadTimeLimitTable = GameData.BattleSummaryScoreRepository.Instance.Find((int)BattleSummaryScoreCategory.KilledBeforeShamedDeadTimeLimit);
                     if (killedBeforeShamedDeadTimeLimitTable != null)
                     {
                         teamNormalTitleScore[hero.HeroUniqueId] += killedBeforeShamedDeadTimeLimitTable.Value[0];
@@ -496,7 +496,7 @@ public partial class SceneBattleResultBase : MonoBehaviour
                 totalTitleList.Add(hero.HeroUniqueId, new Dictionary<BattleSummaryScoreCategory, string>());
             }
 
-            BattleSummaryScoreTable survivalInformation = CSBattleSummaryTable.Instance.GetData(BattleSummaryScoreCategory.Survival);
+            BattleSummaryScoreTable survivalInformation = GameData.BattleSummaryScoreRepository.Instance.Find((int)BattleSummaryScoreCategory.Survival);
             // Only heroes still alive at the end get the Survival score and title.
             if (null != survivalInformation && hero.IsDead == false)
             {
@@ -511,8 +511,8 @@ public partial class SceneBattleResultBase : MonoBehaviour
                 totalTitleList[hero.HeroUniqueId].Add(BattleSummaryScoreCategory.Survival, survivalInformation.TitleName[0]);
             }
 
-            BattleSummaryScoreTable killConstant = CSBattleSummaryTable.Instance.GetData(BattleSummaryScoreCategory.KillCountScoreStartConstant);
-            BattleSummaryScoreTable killCount = CSBattleSummaryTable.Instance.GetData(BattleSummaryScoreCategory.KillCountScore);
+            BattleSummaryScoreTable killConstant = GameData.BattleSummaryScoreRepository.Instance.Find((int)BattleSummaryScoreCategory.KillCountScoreStartConstant);
+            BattleSummaryScoreTable killCount = GameData.BattleSummaryScoreRepository.Instance.Find((int)BattleSummaryScoreCategory.KillCountScore);
             if (killConstant != null && killCount != null)
             {
                 int constantValue = killConstant.Value[0];

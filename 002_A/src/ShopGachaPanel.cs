@@ -114,7 +114,7 @@ public class ShopGachaPanel : MonoBehaviour
     /// </summary>
     private void RefreshGachaKindList()
     {
-        var kindList = new List<string>(TableManager.Instance.GachaPriceTable.GetAllKind());
+        var kindList = new List<string>(GachaPriceSQLiteRepository.Instance.GetAllKind());
 
         int count = kindList.Count;
         // If the prefab fails to load the grid stays empty and GetChild below throws for any kind.

@@ -16,7 +16,7 @@ public class UnitGachaKind : UnitGachaBase
 
         SelectedKind = kind;
 
-        var list = TableManager.Instance.GachaPriceTable.GetSelectedKind(kind);
+        var list = GachaPriceSQLiteRepository.Instance.GetSelectedKind(kind);
         // A kind with no price rows hides its tile.
         if (list.Count() < 1)
         {

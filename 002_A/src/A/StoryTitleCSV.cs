@@ -7,7 +7,7 @@ using VALMEBEX.GameLogic.Data;
 /// Localized chapter title row spanning StartStoryId to EndStoryId; StoryTitleId 0 marks a row as
 /// invalid.
 /// </summary>
-public class StoryTitleCSV : LocaleCSVData, ISQLiteData
+public class StoryTitleCSV : LocaleCSVData, ISQLiteData, ISQLiteData<int>
 {
 	[PrimaryKey]
 	public int StoryTitleId { get; set; }

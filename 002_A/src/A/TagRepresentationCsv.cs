@@ -5,7 +5,7 @@ using VALMEBEX.GameLogic.Data;
 /// <summary>
 /// Localized tag row with active and disabled icon names; Id 0 marks a row as invalid.
 /// </summary>
-public class TagRepresentationCsv : LocaleCSVData, ISQLiteData
+public class TagRepresentationCsv : LocaleCSVData, ISQLiteData, ISQLiteData<int>
 {
 	[PrimaryKey]
 	public int Id { get; set; }

@@ -41,7 +41,7 @@ public class TeamStatGradeTable
 /// Raw stat grade row; the gradient colors stay strings here and become Color in
 /// TeamStatGradeTable.
 /// </summary>
-public class TeamStatGradeCSV : ISQLiteData
+public class TeamStatGradeCSV : ISQLiteData, ISQLiteData<int>
 {
 	[PrimaryKey]
 	public int StatGradeId { get; set; }

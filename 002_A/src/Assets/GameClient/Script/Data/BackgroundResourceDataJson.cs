@@ -1,5 +1,4 @@
 using VALMEBEX.GameLogic.Data;
-using LitJson;
 using SQLite;
 
 namespace Assets.GameClient.Script.Data

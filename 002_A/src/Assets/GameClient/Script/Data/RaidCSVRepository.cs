@@ -22,9 +22,9 @@ public class RaidEnemyTable
     /// <summary>
     /// The DefaultValue attributes are metadata only; they do not set the property.
     /// </summary>
-    [System.ComponentModel.DefaultValue(FormationTypes.FormationA)]
+    [System.ComponentModel.DefaultValue(FormationTypes.Two_Three)]
     public VALMEBEX.GameLogic.Data.FormationTypes PlayerFormation{ get; set; }
-    [System.ComponentModel.DefaultValue( FormationTypes.Reentrant )]
+    [System.ComponentModel.DefaultValue( FormationTypes.Raid_Boss )]
     public VALMEBEX.GameLogic.Data.FormationTypes BossFormation { get; set; }
 
 	public RaidEnemyTable()
