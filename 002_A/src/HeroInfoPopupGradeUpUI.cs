@@ -2,7 +2,6 @@ using Assets.GameClient.Script.Base;
 using VALMEBEX.GameLogic.Data;
 using VALMEBEX.GameLogic.Items;
 using System;
-using Thinksquirrel.CoreGame;
 using UnityEngine;
 
 /// <summary>
@@ -66,7 +65,7 @@ public class HeroInfoPopupGradeUpUI : PanelBase
     {
         Show();
 
-        HeroClientCSV heroClientCsv = HeroClientCsvRepository.Instance.Find(playerHero.HeroId);
+        HeroClientCSV heroClientCsv = HeroClientCSVRepository.Instance.Find(playerHero.HeroId);
         // When the hero has no client entry, grade-up type 1 is used.
         int type = (heroClientCsv != null) ? heroClientCsv.GradeUpType : 1;
 
@@ -131,7 +130,7 @@ public class HeroInfoPopupGradeUpUI : PanelBase
         NGUIService.AlignObjectsPositionWidth(0, 0, new UIWidget[] { CurrencyIconInstant, CurrencyCostInstant });
         NGUIService.AlignObjectsPositionWidth(0, 0, new UIWidget[] { CurrencyIcon, CurrencyCost });
         
-        int timePerGradeUpTicket = ConfigCSVRepository.Instance.GetConfigInt("TimePerGradeUpTicket", 0);
+        int timePerGradeUpTicket = GameConstantSQLiteRepository.Instance.GetInt("TimePerGradeUpTicket", 0);
         // Minutes = tickets × seconds per ticket / 60, truncated. For example, 5 tickets at 90
         // seconds each is 450 / 60 = 7.
         int duration = (gradeUpData.MaterialAmount * timePerGradeUpTicket) / 60;
@@ -179,14 +178,14 @@ public class HeroInfoPopupGradeUpUI : PanelBase
         {
             PlayerHero playerHero = GamePlayer.Instance.HeroesComponent.FindPlayerHero(HeroIndex);
 
-            HeroClientCSV heroClientCsv = HeroClientCsvRepository.Instance.Find(playerHero.HeroId);
+            HeroClientCSV heroClientCsv = HeroClientCSVRepository.Instance.Find(playerHero.HeroId);
             int type = (heroClientCsv != null) ? heroClientCsv.GradeUpType : 1;
 
             HeroGradeUpCostCsv costCsv = A.HeroGradeUpCostRepository.Instance.Find(type, playerHero.Grade);
             if (costCsv == null)
                 return;
 
-            int timePerGradeUpTicket = ConfigCSVRepository.Instance.GetConfigInt("TimePerGradeUpTicket", 0);
+            int timePerGradeUpTicket = GameConstantSQLiteRepository.Instance.GetInt("TimePerGradeUpTicket", 0);
             int totalCost = (costCsv.MaterialAmount * timePerGradeUpTicket) / 60;
             OnConfirmCommon(totalCost);
         }
