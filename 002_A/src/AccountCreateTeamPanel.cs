@@ -108,7 +108,7 @@ public class AccountCreateTeamPanel : MonoBehaviour
 	/// </summary>
 	private void SetSelectedHeroByTeam(int teamId)
 	{
-		StarterTeamCsvExt		csv			= DataTableManager.TableStarterTeam.GetStarterTeamCsv(teamId);
+		StarterTeamCsvExt		csv			= A._J_StarterTeamCsvRepositories.instance.Find(teamId);
 		for (int i = 0; i < HeroThumbList.Count; ++i) {
 			int					heroId		= StarterHeroList[i];
 			HeroThumbList[i].SetSelected( csv.HeroId.Contains( heroId ) );

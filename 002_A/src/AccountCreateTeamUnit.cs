@@ -69,7 +69,7 @@ public class AccountCreateTeamUnit : MonoBehaviour
 
 	public void InitTeam(int startTeamId)
 	{
-		StarterTeamCsvExt	csv				= DataTableManager.TableStarterTeam.GetStarterTeamCsv(startTeamId);
+		StarterTeamCsvExt	csv				= A._J_StarterTeamCsvRepositories.instance.Find(startTeamId);
 
 		InitTeam(csv);
 	}

@@ -132,7 +132,7 @@ public class BattleSkillUIComponent : BattleUIComponent
                 var actionData = characterData.GetSkillActionDataDictionary();
                 if (actionData.ContainsKey(slot))
                 {
-                    var skillInfo = CsvDataManager.Instance.SkillTable.FindClone(actionData[slot].SkillId);
+                    var skillInfo = SkillInfoRepository.Instance.Find(actionData[slot].SkillId);
                     if (skillInfo != null)
                     {
                         skillName = skillInfo.LocalName;

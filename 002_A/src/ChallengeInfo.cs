@@ -106,13 +106,13 @@ public class ChallengeInfo : MonoBehaviour
                     StringBuilder strBuilder = new StringBuilder(GameData.UITextRepository.Instance.GetText(10213));
                     if (table.ChallengeHeroIds.Count > 0)
                     {
-                        HeroClientCSV csv = GameClientTable.Hero.GetValue(table.ChallengeHeroIds[0]);
+                        HeroClientCSV csv = HeroClientCSVRepository.Instance.Find(table.ChallengeHeroIds[0]);
                         // A hero id with no client entry appears as an empty name between the
                         // commas.
                         strBuilder.AppendFormat(" : {0}", (csv != null ? csv.localname : string.Empty));
                         for (int index = 1; index < table.ChallengeHeroIds.Count; index++)
                         {
-                            HeroClientCSV csv2 = GameClientTable.Hero.GetValue(table.ChallengeHeroIds[index]);
+                            HeroClientCSV csv2 = HeroClientCSVRepository.Instance.Find(table.ChallengeHeroIds[index]);
                             strBuilder.AppendFormat(", {0}", (csv2 != null ? csv2.localname : string.Empty));
                         }
                     }

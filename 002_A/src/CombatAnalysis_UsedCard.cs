@@ -46,7 +46,7 @@ public class CombatAnalysis_UsedCard : MonoBehaviour {
         if(CardTexture)
         {
             StrategyCardInfoCSV info;
-            if(CsvDataManager.StrategyCardTable.TryGetInfo(cardId,out info))
+            if(A.CS_StrategyCardInfoCsvRepositories.instance.TryGetValue(cardId,out info))
             {
                 CardTexture.mainTexture = ResourceWrapper.Load<Texture>(info.ResDir);
             }

@@ -29,7 +29,7 @@ public class EquipPresetIconUI : MonoBehaviour
 			{
 				PlayerHero equipHero = GamePlayer.Instance.HeroesComponent.FindPlayerHero(item.EquipedHeroIndex);
 				
-				SkinClientCSV skincsv = TableUtil.GetClientTable().GetData<SkinClientCSV>(equipHero.HeroId);
+				SkinClientCSV skincsv = SkinClientRepository.Instance.Find(VALMEBEX.GameLogic.Data.HeroSetting.GetDefaultSkinId(equipHero.HeroId));
 				
 				EquipedHeroName.text = GameData.UITextRepository.Instance.GetText(17412, skincsv.localname);
 				

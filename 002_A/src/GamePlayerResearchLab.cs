@@ -68,13 +68,13 @@ public class GamePlayerResearchLab
 		switch(type)
 		{
 		case ResearchType.hero:
-			return ResearchHeroTableManager.Instance.GetTable(HeroExpResearchLevel);
+			return Research_HeroSQLiteRepository.Instance.Find(HeroExpResearchLevel);
 		case ResearchType.equip:
-			return ResearchEquipTableManager.Instance.GetTable(EquipmentEnchantResearchLevel);
+			return Research_EquipSQLiteRepository.Instance.Find(EquipmentEnchantResearchLevel);
 		case ResearchType.energy:
-			return EnergyResearchTableManager.Instance.GetTable(EnergyResearchLevel);
+			return Research_EnergySQLiteRepository.Instance.Find(EnergyResearchLevel);
 		case ResearchType.rune:
-			return RuneResearchTableManager.Instance.GetTable(RuneResearchLevel);
+			return RuneResearchTableRepository.Instance.Find(RuneResearchLevel);
 		}
 		
 		return null;
@@ -85,13 +85,13 @@ public class GamePlayerResearchLab
 		switch(type)
 		{
 		case ResearchType.hero:
-			return ResearchHeroTableManager.Instance.GetTable(HeroExpResearchLevel + 1);
+			return Research_HeroSQLiteRepository.Instance.Find(HeroExpResearchLevel + 1);
 		case ResearchType.equip:
-			return ResearchEquipTableManager.Instance.GetTable(EquipmentEnchantResearchLevel + 1);
+			return Research_EquipSQLiteRepository.Instance.Find(EquipmentEnchantResearchLevel + 1);
 		case ResearchType.energy:
-			return EnergyResearchTableManager.Instance.GetTable(EnergyResearchLevel + 1);
+			return Research_EnergySQLiteRepository.Instance.Find(EnergyResearchLevel + 1);
 		case ResearchType.rune:
-			return RuneResearchTableManager.Instance.GetTable(RuneResearchLevel + 1);
+			return RuneResearchTableRepository.Instance.Find(RuneResearchLevel + 1);
 		}
 		
 		return null;
@@ -201,7 +201,7 @@ public class GamePlayerResearchLab
 
     public bool CanChangeRunePiece(RuneGrade grade)
     {
-        RuneResearchTable researchTable = RuneResearchTableManager.Instance.GetTable(RuneResearchLevel);
+        RuneResearchTable researchTable = RuneResearchTableRepository.Instance.Find(RuneResearchLevel);
         if (researchTable == null)
         {
             return false;
@@ -219,7 +219,7 @@ public class GamePlayerResearchLab
 
     public int GetRuneChangeCost(RuneGrade grade)
     {
-        RuneResearchTable researchTable = RuneResearchTableManager.Instance.GetTable(RuneResearchLevel);
+        RuneResearchTable researchTable = RuneResearchTableRepository.Instance.Find(RuneResearchLevel);
         if (researchTable == null)
         {
             return int.MaxValue;
@@ -358,7 +358,7 @@ public class GamePlayerResearchLab
     bool CheckAvailableHours()
     {
         EnergyResearchTable researchTable;
-        if (EnergyResearchTableManager.Instance.TryGetTable(EnergyResearchLevel, out researchTable))
+        if (Research_EnergySQLiteRepository.Instance.TryGetValue(EnergyResearchLevel, out researchTable))
         {
             AvailableHours = researchTable.RewardTimeList;
 
@@ -376,7 +376,7 @@ public class GamePlayerResearchLab
     bool CheckAvailableDuration()
     {
         EnergyResearchTable researchTable;
-        if (EnergyResearchTableManager.Instance.TryGetTable(EnergyResearchLevel, out researchTable))
+        if (Research_EnergySQLiteRepository.Instance.TryGetValue(EnergyResearchLevel, out researchTable))
         {
             AvailableDuration = researchTable.RewardDuration;
             return AvailableDuration != 0;
@@ -397,7 +397,7 @@ public class GamePlayerResearchLab
 	public string GetEnergyGetHours(int level)
 	{
 		EnergyResearchTable researchTable;
-		if(EnergyResearchTableManager.Instance.TryGetTable(level, out researchTable))
+		if(Research_EnergySQLiteRepository.Instance.TryGetValue(level, out researchTable))
 		{
 			return GetEnergyGetHours(researchTable);
 		}
@@ -427,7 +427,7 @@ public class GamePlayerResearchLab
     public float GetAdditionalHeroExpForStageClear()
     {
         ResearchHeroTable researchTable;
-        if(ResearchHeroTableManager.Instance.TryGetTable(HeroExpResearchLevel, out researchTable))
+        if(Research_HeroSQLiteRepository.Instance.TryGetValue(HeroExpResearchLevel, out researchTable))
         {
             return researchTable.ExploreBonusExp;
         }
@@ -438,7 +438,7 @@ public class GamePlayerResearchLab
     public float GetAdditionalHeroExpForConquest()
     {
         ResearchHeroTable researchTable;
-        if (ResearchHeroTableManager.Instance.TryGetTable(HeroExpResearchLevel, out researchTable))
+        if (Research_HeroSQLiteRepository.Instance.TryGetValue(HeroExpResearchLevel, out researchTable))
         {
             return researchTable.ConquestBonusExp;
         }
@@ -449,7 +449,7 @@ public class GamePlayerResearchLab
     public float GetAdditionalEnchantExp()
     {
         ResearchEquipTable researchTable;
-        if (ResearchEquipTableManager.Instance.TryGetTable(EquipmentEnchantResearchLevel, out researchTable))
+        if (Research_EquipSQLiteRepository.Instance.TryGetValue(EquipmentEnchantResearchLevel, out researchTable))
         {
             return researchTable.EnchantBonusExp;
         }

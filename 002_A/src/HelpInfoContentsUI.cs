@@ -50,7 +50,7 @@ public class HelpInfoContentsUI : MonoBehaviour
 	{
 		HelpInfoCSV csv = null;
 
-		if (TableUtil.GetHelpInfoTable().TryGetValue(id, out csv))
+		if (HelpInfoSQLiteRepository.Instance.TryGetValue(id, out csv))
 		{
 			// The view switches to the selected topic and scrolls back to the top.
 			ContentsImage.mainTexture = ResourceWrapper.Load<Texture>(csv.ContentsImage);

@@ -44,7 +44,7 @@ public class HelpInfoPopup : PanelBase
 	
 	public void ShowHelpInfo(int titleId)
 	{
-		List<int> infoList = TableUtil.GetHelpInfoTable().GetInfoList(titleId);
+		List<int> infoList = HelpInfoSQLiteRepository.Instance.GetInfoList(titleId);
 		
 		// No popup is shown for an empty topic list.
 		if (infoList == null || infoList.Count < 1)
@@ -105,7 +105,7 @@ public class HelpInfoPopup : PanelBase
 	{
 		HelpInfoCSV csv = null;
 		
-		if (TableUtil.GetHelpInfoTable().TryGetValue(firstId, out csv))
+		if (HelpInfoSQLiteRepository.Instance.TryGetValue(firstId, out csv))
 		{
 			Title.text = csv.TitleName;
 		}

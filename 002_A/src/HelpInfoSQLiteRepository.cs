@@ -58,6 +58,15 @@ public class HelpInfoSQLiteRepository : LocaleCSVRepository<int, HelpInfoCSV>
 		return string.Empty;
 	}
 
+	/// <summary>
+	/// The ids of the pages under one help title, in their sorting order.
+	/// </summary>
+	public System.Collections.Generic.List<int> GetInfoList(int titleId)
+	{
+		OnTheFly();
+		return dataTable.Values.Where(csv => csv.TitleId == titleId).OrderBy(csv => csv.SortingOrder).Select(csv => csv.Id).ToList();
+	}
+
 	static public HelpInfoSQLiteRepository Instance { get { return Nested.instance; } }
 
 	class Nested

@@ -32,7 +32,7 @@ public class UnitHelpInfoContentsList : MonoBehaviour
 		HelpInfoCSV csv = null;
 		
 		// Rows with ids missing from the table, including 0, are hidden.
-		if (TableUtil.GetHelpInfoTable().TryGetValue(Id, out csv))
+		if (HelpInfoSQLiteRepository.Instance.TryGetValue(Id, out csv))
 		{
 			SetName(csv.ListName);
 			

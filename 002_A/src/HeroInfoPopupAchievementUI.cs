@@ -76,7 +76,7 @@ public class HeroInfopopupAchievementUI : MonoBehaviour
                 while (enumerator.MoveNext())
                 {
                     KeyValuePair<int, MissionInfo> current = enumerator.Current;
-                    MissionTable record = MissionTableManager.Instance.GetMissionTable(current.Key);
+                    MissionTable record = MissionCSVRepository.Instance.Find(current.Key);
                     if (record == null)
                         continue;
                     // Only rows whose table marks them as hero missions are listed; ids with no
@@ -92,8 +92,8 @@ public class HeroInfopopupAchievementUI : MonoBehaviour
         // Unclaimed rewards (IsReward false) sort ahead of claimed ones, then completed before
         // open, then SortingOrder, with MissionId breaking ties.
         missionInfos.Sort((a, b) =>{
-            var missionTableA = MissionTableManager.Instance.GetMissionTable(a.MissionId);
-            var missionTableB = MissionTableManager.Instance.GetMissionTable(b.MissionId);
+            var missionTableA = MissionCSVRepository.Instance.Find(a.MissionId);
+            var missionTableB = MissionCSVRepository.Instance.Find(b.MissionId);
 
             if (missionTableA != null && missionTableB == null)
                 return -1;
@@ -129,7 +129,7 @@ public class HeroInfopopupAchievementUI : MonoBehaviour
             {
                 MissionInfo info = missionInfos[index];
                 child.gameObject.SetActive(true);
-                MissionTable record = MissionTableManager.Instance.GetMissionTable(info.MissionId);
+                MissionTable record = MissionCSVRepository.Instance.Find(info.MissionId);
                 UnitMissionNew.Init(child.gameObject, missionScrollView, record, info, currentHero.HeroIndex);
             }
             else

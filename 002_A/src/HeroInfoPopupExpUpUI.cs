@@ -126,7 +126,7 @@ public class HeroInfoPopupExpUpUI : PanelBase
 
     void InitOwnedBooks()
     {
-        List<CommonObjectTableCSV> expBooks = GameClientTable.CommonObject.GetObjects(ObjectKind.KIND_HERO_XP);
+        List<CommonObjectTableCSV> expBooks = Assets.GameClient.Script.Data.DataRepository.CommonObjectTableRepository.Instance.FindAll((int)ObjectKind.KIND_HERO_XP);
         Dictionary<int, CommonItemObject> itemCollection = GamePlayer.Instance.InvenCommonItemComponent.GetInvenItems((int)CommonItemType.USABLE);
 
         for (int i = 0; i < expBooks.Count; ++i)
@@ -164,7 +164,7 @@ public class HeroInfoPopupExpUpUI : PanelBase
 
     void SetHero(int heroId, int grade)
     {
-        SkinClientCSV skinData = GameClientTable.HeroSkin.GetHeroSkin(heroId);
+        SkinClientCSV skinData = SkinClientRepository.Instance.Find(VALMEBEX.GameLogic.Data.HeroSetting.GetDefaultSkinId(heroId));
         if (skinData != null)
         {
             string texturePath = "Textures/HeroUI/" + skinData.textureDir + "/thumb";
@@ -220,7 +220,7 @@ public class HeroInfoPopupExpUpUI : PanelBase
                 {
                     SelectedExpBooks[i].gameObject.SetActive(true);
 
-                    CommonObjectTableCSV csv = GameClientTable.CommonObject.GetObject((int)CommonItemType.USABLE, selectedBookObjectIdList[i]);
+                    CommonObjectTableCSV csv = Assets.GameClient.Script.Data.DataRepository.CommonObjectTableRepository.Instance.Find((int)CommonItemType.USABLE, selectedBookObjectIdList[i]);
                     NGUIService.SetUISprite("ItemUI", csv.IconName, SelectedExpBooks[i]);
                 }
             }
@@ -333,7 +333,7 @@ public class HeroInfoPopupExpUpUI : PanelBase
         int maxExp = 0;
         for (; tempLevel <= maxLevel; tempLevel++)
         {
-            HeroLevelupTable hero = GameClientTable.HeroLevelup.GetHeroLevelupInfo(tempLevel);
+            HeroLevelupTable hero = A.HeroLevelupRepository.Instance.Find(tempLevel);
             if (hero != null)
             {
                 if (tempLevel == playerHero.Level + 1)
@@ -356,7 +356,7 @@ public class HeroInfoPopupExpUpUI : PanelBase
             return;
         }
 
-        HeroLevelupTable heroLevelUpTable = GameClientTable.HeroLevelup.GetHeroLevelupInfo(playerHero.Level + 1);
+        HeroLevelupTable heroLevelUpTable = A.HeroLevelupRepository.Instance.Find(playerHero.Level + 1);
         HeroLevelupTable tempHeroLevelUpTable = heroLevelUpTable;
         if (heroLevelUpTable == null)
         {
@@ -394,7 +394,7 @@ public class HeroInfoPopupExpUpUI : PanelBase
             }
 
             tempCurrentExp = 0;
-            tempHeroLevelUpTable = GameClientTable.HeroLevelup.GetHeroLevelupInfo(tempLevel + 1);
+            tempHeroLevelUpTable = A.HeroLevelupRepository.Instance.Find(tempLevel + 1);
             if (tempHeroLevelUpTable == null)
             {
                 totalAddExpTemp = 0;

@@ -85,7 +85,7 @@ internal static class HeroSettingFactory
 				{
 					continue;
 				}
-				RuneCsv runeCsv = CsvDataManager.Instance.GetRuneCsv(runeInfo.RuneId);
+				RuneCsv runeCsv = RuneRepository.Instance.Find(runeInfo.RuneId);
 				if (runeCsv != null)
 				{
 					Battle.RuneStat value3 = new Battle.RuneStat(info.HeroId, list[i], (VALMEBEX.GameLogic.Items.ItemStatType)runeCsv.Stat, runeInfo.RuneStatValue, (RuneGrade)runeInfo.RuneGrade);

@@ -139,6 +139,19 @@ public class MissionCSVRepository : VALMEBEX.GameLogic.Data.LocaleCSVRepository<
 		return ids;
 	}
 
+	/// <summary>
+	/// The quest at this place in the quest order, or null.
+	/// </summary>
+	public MissionTable GetSortingMissionTable(int sortingOrder)
+	{
+		foreach (int id in GetQuestIds())
+		{
+			if (dataTable[id].SortingOrder == sortingOrder)
+				return dataTable[id];
+		}
+		return null;
+	}
+
 	public static MissionCSVRepository Instance
 	{
 		get { return Nested.instance; }

@@ -136,7 +136,7 @@ public class PlayerEquipItem
 		ItemData data = ItemDataRepository.Instance.Find(ItemId);
 		if (data != null)
 		{
-            EnchantTable enchantTable = TableManager.EnchantTable.GetTable(data.EnchantType);
+            EnchantTable enchantTable = EnchantTableSQLiteRepository.Instance.Find(data.EnchantType);
 
 			if (enchantTable != null)
 			{

@@ -223,7 +223,7 @@ public class QuestDetailUI : MonoBehaviour
 				}
 				else
 				{
-					CommonObjectTableCSV commonObjectData = CommonObjectTable.GetCommonObjectData((int) commonItemObject.Kind, commonItemObject.ObjectId);
+					CommonObjectTableCSV commonObjectData = Assets.GameClient.Script.Data.DataRepository.CommonObjectTableRepository.Instance.Find((int) commonItemObject.Kind, commonItemObject.ObjectId);
 					if (commonObjectData != null)
 					{
 						// Kind 2 rewards hide all stars regardless of grade.

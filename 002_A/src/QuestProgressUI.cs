@@ -62,7 +62,7 @@ public class QuestProgressUI : MonoBehaviour
 	void Refresh()
 	{
 		int			currentQuestId	= (int)GamePlayer.Instance.MissionComponent.CurrentQuestId;
-		MissionTable	table		= GameDataManager.Instance.MissionTableManager.GetMissionTable(currentQuestId);
+		MissionTable	table		= MissionCSVRepository.Instance.Find(currentQuestId);
 
 		if(table != null)
 		{
@@ -85,7 +85,7 @@ public class QuestProgressUI : MonoBehaviour
 		// least the highest sorting order.
 		int				targetOrder		= TargetOrderList.First(order => order >= currentQuestSortingOrder);
 
-		table = GameDataManager.Instance.MissionTableManager.GetSortingMissionTable(targetOrder);
+		table = MissionCSVRepository.Instance.GetSortingMissionTable(targetOrder);
 		return table;
 	}
 
@@ -122,7 +122,7 @@ public class QuestProgressUI : MonoBehaviour
 	void SetRewardHero(int heroId)
 	{
 		HeroClientCSV	heroData	= HeroClientCSVRepository.Instance.Find(heroId);
-		SkinClientCSV	skinData	= GameDataManager.Instance.HeroSkinDataTable.GetHeroSkinClientCSVByHeroID(heroId);
+		SkinClientCSV	skinData	= SkinClientRepository.Instance.Find(VALMEBEX.GameLogic.Data.HeroSetting.GetDefaultSkinId(heroId));
 		VALMEBEX.GameLogic.Data.HeroData				heroInfo	= VALMEBEX.GameLogic.Data.HeroDataRepository.Instance.Find(heroId);
 
 		// All three hero sources must resolve; otherwise the frame and labels are cleared instead
@@ -150,7 +150,7 @@ public class QuestProgressUI : MonoBehaviour
 
 	void SetRewardItem(CommonItemObject obj, bool bIsLast)
 	{
-		CommonObjectTableCSV	data	= GameDataManager.Instance.CommonObjectDataTable.GetObjectData(obj.Kind, (int)obj.ObjectId);
+		CommonObjectTableCSV	data	= Assets.GameClient.Script.Data.DataRepository.CommonObjectTableRepository.Instance.Find(obj.Kind, (int)obj.ObjectId);
 		if(data != null)
 		{
 			ItemIcon.gameObject.SetActive(true);

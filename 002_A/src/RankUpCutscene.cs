@@ -47,7 +47,7 @@ public class RankUpCutscene : CutsceneBase
         {
 			gameObject.SetActive(true);
 			
-			AccountRankCSV csv = TableUtil.GetAccountRankTable().GetData(rankUpInfo.NewRank);
+			AccountRankCSV csv = GameData.AccountRankRepository.Instance.Find(rankUpInfo.NewRank);
 			
 			SetRankLabel(rankUpInfo.NewRank);
 			SetEnergyLabel(csv);

@@ -143,7 +143,7 @@ public class RuneAssemblePopup : PanelBase
                 return;
             selectedRunePieceId = commonObjCsv.ObjectId;
 
-            RuneCostCsv costCsv = RuneCostTableManager.Instance.GetAssembleCost(grade);
+            RuneCostCsv costCsv = RuneCostRepository.Instance.Find(RuneCostType.RuneAssemble, grade);
             // The last argument marks whether the hero holds enough pieces for this grade's
             // assemble amount.
             SelectedRunePiece.Init((int)runePieceType, (int)runePieceGrade,
@@ -171,7 +171,7 @@ public class RuneAssemblePopup : PanelBase
     {
         PlayerHero selectedHero = GamePlayer.Instance.HeroesComponent.FindPlayerHero(currentHeroIndex);
 
-        CommonObjectTableCSV cotcsv = CommonObjectTableManager.Instance.GetObject(17, selectedRunePieceId); //각인 조각 정보
+        CommonObjectTableCSV cotcsv = Assets.GameClient.Script.Data.DataRepository.CommonObjectTableRepository.Instance.Find(17, selectedRunePieceId); //각인 조각 정보
         if (cotcsv != null)
         {
             // With three or more runes of this type already owned, assembling is allowed only into
@@ -234,7 +234,7 @@ public class RuneAssemblePopup : PanelBase
 
     void SetAvailableRuneStats()
     {
-        CommonObjectTableCSV cotcsv = CommonObjectTableManager.Instance.GetObject(17, selectedRunePieceId);
+        CommonObjectTableCSV cotcsv = Assets.GameClient.Script.Data.DataRepository.CommonObjectTableRepository.Instance.Find(17, selectedRunePieceId);
         if (cotcsv == null)
             return;
 

@@ -34,11 +34,11 @@ public class RuneAssembleResultPopup : PanelBase
                 runeId = equippedRuneItem.RuneId;
             }
 
-            RuneCsv runeCsv = RuneTableManager.Instance.GetRune(runeId);
+            RuneCsv runeCsv = RuneRepository.Instance.Find(runeId);
 
             AssembledRune.InitOwned(selectedHero, runeSlot);
 
-            RuneCostCsv costCsv = RuneCostTableManager.Instance.GetAssembleCost(equippedRuneItem.RuneGrade);
+            RuneCostCsv costCsv = RuneCostRepository.Instance.Find(RuneCostType.RuneAssemble, equippedRuneItem.RuneGrade);
             // No assemble cost row for the grade means the popup is not shown.
             if (costCsv == null)
                 return;

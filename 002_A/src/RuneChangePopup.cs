@@ -56,7 +56,7 @@ public class RuneChangePopup : PanelBase
             var runeItem = selectedHero.GetEquippedRuneInfo(runeSlotIndex);
             selectedRuneIndex = runeItem.Idx;
 
-            var baseRuneCsv = RuneTableManager.Instance.GetRune(runeItem.RuneId);
+            var baseRuneCsv = RuneRepository.Instance.Find(runeItem.RuneId);
             ItemStatType statType = (ItemStatType)baseRuneCsv.Stat;
             BaseRune.InitOwned(selectedHero, runeSlotIndex);
             ResultRune.InitUnknownResult(runeItem.RuneId);
@@ -65,7 +65,7 @@ public class RuneChangePopup : PanelBase
             // The last argument picks the fractional format when the stat step is 0.01 or larger.
             AvailableRuneStatValue.text = GameDataUtility.GetItemStatRangeString(statType, baseRuneCsv.StatMinValue, baseRuneCsv.StatMaxValue, false, false, baseRuneCsv.StatStepUnit >= 0.01);
 
-            RuneCostCsv costcsv = RuneCostTableManager.Instance.GetChangeCost(runeItem.RuneGrade);
+            RuneCostCsv costcsv = RuneCostRepository.Instance.Find(RuneCostType.RuneChange, runeItem.RuneGrade);
             RuneChangeCost.text = costcsv.PriceAmount.ToString();
             RuneChangeCost_Dis.text = costcsv.PriceAmount.ToString();
 

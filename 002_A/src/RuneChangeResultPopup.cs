@@ -49,7 +49,7 @@ public class RuneChangeResultPopup : PanelBase
                 ChangedRune = CreateRuneSlotObject(ChangedRunePos);
             }
 
-            var baseRuneCsv = RuneTableManager.Instance.GetRune(runeId);
+            var baseRuneCsv = RuneRepository.Instance.Find(runeId);
             ItemStatType statType = (ItemStatType)baseRuneCsv.Stat;
             PreviousRune.InitManual(runeId, data.ChangeResult.Old);
             ChangedRune.InitManual(runeId, data.ChangeResult.New);
@@ -62,7 +62,7 @@ public class RuneChangeResultPopup : PanelBase
             AvailableRuneStatValue.text = GameDataUtility.GetItemStatRangeString(statType, baseRuneCsv.StatMinValue, baseRuneCsv.StatMaxValue, false, false, baseRuneCsv.StatStepUnit >= 0.01);
             Info.Init(0, 0, GameData.UITextRepository.Instance.GetText(17136), false);
 
-            RuneCostCsv costcsv = RuneCostTableManager.Instance.GetChangeCost(baseRuneCsv.RuneGrade);
+            RuneCostCsv costcsv = RuneCostRepository.Instance.Find(RuneCostType.RuneChange, baseRuneCsv.RuneGrade);
             // Retry is offered only when the hero can afford the next change cost in that cost's
             // own currency.
             var goldEnough = GamePlayer.Instance.CheckMyCurrency((CurrencyType)costcsv.PriceCurrencyType, costcsv.PriceAmount);

@@ -16,6 +16,20 @@ public class RuneCostRepository : SQLiteRepository<RuneCostCsv>, IDataRepository
     {
     }
 
+    /// <summary>
+    /// The price of this kind of rune work for a rune grade, or null.
+    /// </summary>
+    public RuneCostCsv Find(RuneCostType costType, int runeGrade)
+    {
+        OnTheFly();
+        foreach (RuneCostCsv csv in dataList)
+        {
+            if (csv.CostType == (int)costType && csv.RuneGrade == runeGrade)
+                return csv;
+        }
+        return null;
+    }
+
     public static RuneCostRepository Instance
     {
         get { return Nested.instance; }

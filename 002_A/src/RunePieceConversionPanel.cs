@@ -178,7 +178,7 @@ public class RunePieceConversionPanel : PanelBase
 
     int GetConvertCountTotal(RuneGrade grade)
     {
-        RuneResearchTable table = RuneResearchTableManager.Instance.GetTable(GamePlayer.Instance.ResearchLabComponent.RuneResearchLevel);
+        RuneResearchTable table = RuneResearchTableRepository.Instance.Find(GamePlayer.Instance.ResearchLabComponent.RuneResearchLevel);
         int count = 0;
         // A grade missing from GradeChangeCount yields 0, so that grade shows as having no
         // conversions left.
@@ -192,7 +192,7 @@ public class RunePieceConversionPanel : PanelBase
         // Both a piece and a target are required. Otherwise message 10327 is shown.
         if (selectedRunePieceId != 0 && targetInfo != null)
         {
-            RuneResearchTable table = RuneResearchTableManager.Instance.GetTable(GamePlayer.Instance.ResearchLabComponent.RuneResearchLevel);
+            RuneResearchTable table = RuneResearchTableRepository.Instance.Find(GamePlayer.Instance.ResearchLabComponent.RuneResearchLevel);
             CommonObjectTableCSV info = CommonObjectManager.Instance.CommonObjectTable.GetRunePieceRightIndex((int)ItemType.ITEM_RUNEPIECE, selectedRunePieceId);
             if (null != info)
             {

@@ -94,7 +94,7 @@ public class RunePieceConversion_Result : PanelBase
         PlayerHero hero = GamePlayer.Instance.HeroesComponent.FindPlayerHero(sourceHeroIndex);
         Source.InitHeroTarger(hero.HeroIndex);
         Source.DisableInteraction();
-        HeroClientCSV heroInfo = CommonObjectManager.Instance.GetHeroInfo(hero.HeroId);
+        HeroClientCSV heroInfo = HeroClientCSVRepository.Instance.Find(hero.HeroId);
         SourceName.text = GameData.UITextRepository.Instance.GetText(17149, heroInfo.localname);
 
         switch (targetInfo.TargetType)
@@ -111,7 +111,7 @@ public class RunePieceConversion_Result : PanelBase
                 Target.InitHeroTarger(targetInfo.HeroIdx);
                 // Precondition: for a Hero target, HeroIdx belongs to an owned hero.
                 PlayerHero TargetHero = GamePlayer.Instance.HeroesComponent.FindPlayerHero(targetInfo.HeroIdx);
-                HeroClientCSV TargetHeroInfo = CommonObjectManager.Instance.GetHeroInfo(TargetHero.HeroId);
+                HeroClientCSV TargetHeroInfo = HeroClientCSVRepository.Instance.Find(TargetHero.HeroId);
                 TargetName.text = GameData.UITextRepository.Instance.GetText(17149, TargetHeroInfo.localname);
                 break;
         }

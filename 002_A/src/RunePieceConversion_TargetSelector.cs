@@ -63,13 +63,13 @@ public class RunePieceConversion_TargetSelector : MonoBehaviour
     {
         // Each choice shows its unlock level in one of two labels and empties the other. A level
         // equal to the threshold counts as unlocked.
-        int classChoiceLevel = RuneResearchTableManager.Instance.GetMaxReseachLevelForClassChoice();
+        int classChoiceLevel = RuneResearchTableRepository.Instance.ClassEnabledLevel;
         bool enableClassChoice = GamePlayer.Instance.ResearchLabComponent.RuneResearchLevel >= classChoiceLevel;
         string levelText = GameData.UITextRepository.Instance.GetText(17147, classChoiceLevel.ToString());
         EnableClassChoiceResearchLevel.text = enableClassChoice ? levelText : string.Empty;
         EnableClassChoiceResearchLevelDisabled.text = enableClassChoice ? string.Empty : levelText;
 
-        int heroChoiceLevel = RuneResearchTableManager.Instance.GetMaxReseachLevelForHeroChoice();
+        int heroChoiceLevel = RuneResearchTableRepository.Instance.HeroEnabledLevel;
         bool enableHeroChoice = GamePlayer.Instance.ResearchLabComponent.RuneResearchLevel >= heroChoiceLevel;
         string heroChoiceLevelText = GameData.UITextRepository.Instance.GetText(17147, heroChoiceLevel.ToString());
         EnableHeroChoiceResearchLevel.text = enableHeroChoice ? heroChoiceLevelText : string.Empty;
@@ -133,8 +133,8 @@ public class RunePieceConversion_TargetSelector : MonoBehaviour
         int level = GamePlayer.Instance.ResearchLabComponent.RuneResearchLevel;
         // The overlays cover the class and hero lists while the research level is below each
         // unlock level.
-        ClassChoiceDisable.SetActive(level < RuneResearchTableManager.Instance.GetMaxReseachLevelForClassChoice());
-        HeroChoiceDisable.SetActive(level < RuneResearchTableManager.Instance.GetMaxReseachLevelForHeroChoice());
+        ClassChoiceDisable.SetActive(level < RuneResearchTableRepository.Instance.ClassEnabledLevel);
+        HeroChoiceDisable.SetActive(level < RuneResearchTableRepository.Instance.HeroEnabledLevel);
     }
 
     RunePieceConversionTargetHeroUnit CreateTargetObject(GameObject parent)
@@ -149,7 +149,7 @@ public class RunePieceConversion_TargetSelector : MonoBehaviour
         // This must be set before CreateHeroList, because SetHeroThumb hides the thumb named after
         // it.
         SourceHeroIdx = sourceHeroIdx;
-        Table = RuneResearchTableManager.Instance.GetTable(GamePlayer.Instance.ResearchLabComponent.RuneResearchLevel);
+        Table = RuneResearchTableRepository.Instance.Find(GamePlayer.Instance.ResearchLabComponent.RuneResearchLevel);
 
         CreateHeroList();
         gameObject.SetActive(true);

@@ -110,7 +110,7 @@ public class SceneCollectionHeroes: MonoBehaviour
     {        
         Title.text = GameDataUtility.GetHeroTypeString(heroType);
 
-        var list = ClientTables.Instance.GetHeroClientTable().Values.ToList();
+        var list = HeroClientCSVRepository.Instance.HeroItems.ToList();
         
         
         // Rows with for_user 0 are never listed.

@@ -18,7 +18,7 @@ public class SceneCombatAnalysisPVE : SceneCombatAnalysis
 		set
 		{
 			_stageId = value;
-			stageTable = TableUtil.GetPVEStageTable(stageId);
+			stageTable = PVEStageCSVRepository.Instance.Find(stageId);
 		}
 	}
 
@@ -80,7 +80,7 @@ public class SceneCombatAnalysisPVE : SceneCombatAnalysis
 
 		if(panelCommonInfo.FindChild("Title"))
 		{
-			PVEAreaTable areaTable = TableUtil.GetPVEAreaTable(stageTable.idArea);
+			PVEAreaTable areaTable = GameData.PVEAreaRepository.Instance.Find(stageTable.idArea);
 			// Areas missing from the regular table are looked up among event dungeons; if neither
 			// has it, the title starts with an empty area name.
 			if(areaTable == null)

@@ -93,7 +93,7 @@ public class SceneCombatAnalysisPVP : SceneCombatAnalysis
 	{
 		if (panelCommonInfo == null) return;
 
-		LeagueGradeCSV leagueGrade = TableUtil.GetLeagueGradeTable (GamePlayer.Instance.LeagueComponent.currentGrade);
+		LeagueGradeCSV leagueGrade = A.LeagueGradeRepository.Instance.Find(GamePlayer.Instance.LeagueComponent.currentGrade);
 
 		if (leagueGrade == null) return;
 
@@ -261,7 +261,7 @@ public class SceneCombatAnalysisPVP : SceneCombatAnalysis
 	
 	void OnReplayButton()
 	{
-		LeagueGradeCSV leagueGrade = TableUtil.GetLeagueGradeTable (GamePlayer.Instance.LeagueComponent.currentGrade);
+		LeagueGradeCSV leagueGrade = A.LeagueGradeRepository.Instance.Find(GamePlayer.Instance.LeagueComponent.currentGrade);
 		
 		TapjoyManager.TrackScenarioEvent(TapjoyManager.CustomEventScenarioCategory.League, GamePlayer.Instance.PlayerRank.ToString(), "상세보기-리플레이;"+TapjoyManager.GetCommonInfoString(true));
 		

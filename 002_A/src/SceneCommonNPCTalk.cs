@@ -261,7 +261,7 @@ public class SceneCommonNPCTalk : MonoBehaviour
         }
         else
         {
-            SkinClientCSV classCache = TableManager.Instance.skinClientCSV.GetByid(idNPC);
+            SkinClientCSV classCache = SkinClientRepository.Instance.Find(VALMEBEX.GameLogic.Data.HeroSetting.GetDefaultSkinId(idNPC));
 
             if( classCache != null )
             {
@@ -277,7 +277,7 @@ public class SceneCommonNPCTalk : MonoBehaviour
 
         if( idNPC < 10000 )
         {
-            string name = TableManager.Instance.NPCClientCSV.GetByname(idNPC);
+            string name = GameData.NpcInfoRepository.Instance.Find(idNPC)?.Name;
 
             // NPC id 5 shows the player's own name when one is set.
             if (!string.IsNullOrEmpty(GamePlayer.Instance.PlayerName) && idNPC == 5)

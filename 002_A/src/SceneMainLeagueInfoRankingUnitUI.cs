@@ -50,11 +50,11 @@ public class SceneMainLeagueInfoRankingUnitUI : MonoBehaviour {
                     continue;
                 }
 
-                itemCSV = CommonObjectTable.GetData(item.Kind, item.ObjectId);
+                itemCSV = Assets.GameClient.Script.Data.DataRepository.CommonObjectTableRepository.Instance.Find(item.Kind, item.ObjectId);
             }
             else
             {
-                itemCSV = CommonObjectTable.GetData(item.Kind, item.ObjectId);
+                itemCSV = Assets.GameClient.Script.Data.DataRepository.CommonObjectTableRepository.Instance.Find(item.Kind, item.ObjectId);
             }
 
             // Rewards missing from the table take no icon slot; more rewards than slots throws.

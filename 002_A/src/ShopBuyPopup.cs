@@ -209,7 +209,7 @@ public class ShopBuyPopup : PanelBase {
 
 		// Cash gachas skip the bag checks. A gacha id with no price table also passes.
 		if (ProductCurrencyType != GameDataEnum.CurrencyType.CURRENCY_CASH) {
-			GachaPriceTable table = GameDataManager.Instance.GetGachaPriceTable (ProductId);
+			GachaPriceTable table = GachaPriceSQLiteRepository.Instance.Find(ProductId);
 			if (table != null) {
 				// "social" gachas also need common-item space; other kinds only check the
 				// equipment bag.
@@ -259,7 +259,7 @@ public class ShopBuyPopup : PanelBase {
 	
 	private void OnConfirmShopBuy()
 	{
-		var Table = GameDataManager.Instance.GetShopTable(ProductId);
+		var Table = ShopRepository.Instance.Find(ProductId);
 		// Currency products are checked against the receive limit first; Table.ObjectId is read as
 		// the currency type.
 		if(Table != null && Table.Kind == GameDataEnum.ObjectKind.KIND_CURRENCY && !GamePlayer.Instance.CanReceiveCurrency((GameDataEnum.CurrencyType)Table.ObjectId, Table.Amount))

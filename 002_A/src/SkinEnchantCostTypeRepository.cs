@@ -19,7 +19,7 @@ public class SkinEnchantCostTypeRepository : SQLiteRepository, IDataRepository
         if (this.onTheFlyCompleted == true)
             return;
 
-        IList<SkinEnchantCostTypeCSV> csvs = GetAllOfData<SkinEnchantCostTypeCSV>();
+        IList<SkinEnchantCostTypeCSV> csvs = Battle.SqliteStore.Instance.Query<SkinEnchantCostTypeCSV>();
 
         // On a null result the flag stays false, so the next call tries again.
         if (csvs == null)

@@ -27,7 +27,7 @@ namespace Assets.GameClient.Script.Data.DataRepository
                 return;
             }
 
-            IList<CommonObjectTableCSV> clientCsvs = ClientDatabase.Instance.SelectAll<CommonObjectTableCSV>();
+            IList<CommonObjectTableCSV> clientCsvs = Battle.SqliteStore.Instance.Query<CommonObjectTableCSV>();
             if (clientCsvs == null)
             {
                 return;
@@ -82,6 +82,26 @@ namespace Assets.GameClient.Script.Data.DataRepository
             }
 
             return string.Empty;
+        }
+
+        /// <summary>
+        /// The row of this (Kind, ObjectId), or null.
+        /// </summary>
+        public CommonObjectTableCSV Find(int kind, int objectId)
+        {
+            OnTheFly();
+            CommonObjectTableCSV csv;
+            commonObjects.TryGetValue(new KeyValuePair<int, int>(kind, objectId), out csv);
+            return csv;
+        }
+
+        /// <summary>
+        /// Every row of one kind, in table order.
+        /// </summary>
+        public List<CommonObjectTableCSV> FindAll(int kind)
+        {
+            OnTheFly();
+            return commonObjects.Values.Where(csv => csv.Kind == kind).ToList();
         }
 
         public bool HasData
