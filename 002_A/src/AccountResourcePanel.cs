@@ -240,7 +240,7 @@ public class AccountResourcePanel : MonoBehaviour, IPoolableComponent
         int curEnergy = GamePlayer.Instance.CurrentEnergy;
         // Without a rank row the label falls back to the plain count, for example 1,234, with no
         // cap.
-        AccountRankCSV accountRank = GameTables.AccountRank.Data.Find(GamePlayer.Instance.PlayerRank);
+        AccountRankCSV accountRank = GameData.AccountRankRepository.Instance.Find(GamePlayer.Instance.PlayerRank);
         if (accountRank != null)
         {
             energy.text = string.Format("{0}/{1}", curEnergy, accountRank.energy);
@@ -340,13 +340,13 @@ public class AccountResourcePanel : MonoBehaviour, IPoolableComponent
         }
         else if (tgName == "BtnAddEnergy")
         {
-            ShopTable energyShop = GameTables.Shop.Data.GetEnergyShop();
+            ShopTable energyShop = ShopRepository.Instance.FindByObject(Assets.GameClient.Script.Base.ObjectKind.KIND_CURRENCY, (int)Assets.GameClient.Script.Base.CurrencyType.CURRENCY_ENERGY);
             if (energyShop == null)
             {
                 return;
             }
 
-            AccountRankCSV accountRank = GameTables.AccountRank.Data.Find(GamePlayer.Instance.PlayerRank);
+            AccountRankCSV accountRank = GameData.AccountRankRepository.Instance.Find(GamePlayer.Instance.PlayerRank);
             // At 999 or more energy a confirm popup is shown instead of the buy popup. The
             // accountRank value looked up above is not used for this check.
             if (GamePlayer.Instance.CurrentEnergy >= 999)

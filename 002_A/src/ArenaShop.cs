@@ -82,7 +82,7 @@ public class ArenaShop : PanelBase
 			{
 				// Uses the first monster in the list for the cutscene title and falls back to an
 				// error text when its skin row is missing.
-				var monsterData = TableContainer.GetTable<SkinClientCSV>().Get(message.NewObjectList.Find(item => item.Kind == (short)ObjectKind.KIND_MONSTER).ObjectId);
+				var monsterData = SkinClientRepository.Instance.Find(message.NewObjectList.Find(item => item.Kind == (short)ObjectKind.KIND_MONSTER).ObjectId);
 				SceneManager.Instance.ShowReceivedObjectsCutscenes(message.NewObjectList, InGameLocalizeTableMapping.shop_socket_icon_get, monsterData != null ? monsterData.localname : InGameLocalizeTextContainer.Get(InGameLocalizeTableMapping.shop_unknown_error));
 			}
 			else if(message.NewObjectList.Any(item => item.Kind == (short)ObjectKind.KIND_POSSESIONFORCEWING))

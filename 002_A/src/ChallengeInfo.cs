@@ -38,7 +38,7 @@ public class ChallengeInfo : MonoBehaviour
 
         PVEAreaTable table = null;
         // Normal area data is looked up first, then event dungeons.
-        if (GameDataAccessor.Instance.TableDataManager.PveAreaTable.TryGetValue(AreaId, out table)
+        if (GameData.PVEAreaRepository.Instance.TryGetValue(AreaId, out table)
             || GamePlayer.Instance.EventComponent.TryGetEventDungeon(AreaId, false, out table))
         {
             gameObject.SetActive(true);

@@ -43,10 +43,10 @@ public class CombatSetup_Raid : CombatSetupBase
 		// If any lookup fails, the enemy name and power labels keep their previous text.
 		if (raidInfo != null)
 		{
-			RaidEnemyTable table = DataCenter.Instance.RaidEnemy.GetData(raidInfo.RaidId);
+			RaidEnemyTable table = Assets.GameClient.Script.Data.RaidEnemyCSVRepository.Instance.Find(raidInfo.RaidId);
 			if (table != null)
 			{
-				SkinClientCSV skin = DataCenter.Instance.Skin.GetData(table.EnemySetting.HeroId);
+				SkinClientCSV skin = SkinClientRepository.Instance.Find(VALMEBEX.GameLogic.Data.HeroSetting.GetDefaultSkinId(table.EnemySetting.HeroId));
 				if (skin != null)
 				{
 					EnemyTeamInfo.TeamName.text = skin.localname;

@@ -290,7 +290,7 @@ public partial class GrowthPackagePopup : PanelBase
     public void OnClickPurchaseGrowPackage()
     {
         // 해당 IAPTable 데이터를 가져온다.
-        var iapProductIDs = GameDB.Instance.GetIAPInformationTablesByCategory(IAPInformationTable.IAPCategory.Package, true);
+        var iapProductIDs = A.IAPInformationRepository.Instance.GetList(IAPInformationTable.IAPCategory.Package, true);
         // Only the first package product whose GroupId equals the current tab's numeric value is
         // bought.
         if (iapProductIDs.Count<IAPInformationTable>() > 0)
@@ -361,7 +361,7 @@ public partial class GrowthPackagePopup : PanelBase
 
         // The price text is taken from the AOS price field and is also passed as the argument of
         // the description text; with no table row both get an empty string.
-        var iapInfoData = GameDB.Instance.GetIAPInformationTableByProductId(iapProductId);
+        var iapInfoData = A.IAPInformationRepository.Instance.Find(iapProductId);
         if (iapInfoData != null)
         {
             strPrice = iapInfoData.AOS_PriceText;

@@ -131,7 +131,7 @@ public class PanelStage : PanelBase
     private void RefreshStagePanel(int idArea, int stageId = -1)
     {
         PVEAreaTable table = null;
-        if (GameDataAccessor.Instance.TableDataManager.PveAreaTable.TryGetValue(idArea, out table))
+        if (GameData.PVEAreaRepository.Instance.TryGetValue(idArea, out table))
         {
             RefreshStagePanelInternal(table, stageId);
         }
@@ -227,7 +227,7 @@ public class PanelStage : PanelBase
             stageUnit.gameObject.SetActive(true);
 
             PVEStageTable stageTable = null;
-            if (!GameDataAccessor.Instance.TableDataManager.PveStageTable.TryGetValue(stageId2, out stageTable))
+            if (!PVEStageCSVRepository.Instance.TryGetValue(stageId2, out stageTable))
             {
                 continue;
             }
@@ -247,7 +247,7 @@ public class PanelStage : PanelBase
             StageUnitGrid.Reposition();
         }
 
-        PVEStageTable pveStageTable = GameDataAccessor.Instance.PveStageManager.FindPveAreaInfo(SelectedStage);
+        PVEStageTable pveStageTable = PVEStageCSVRepository.Instance.Find(SelectedStage);
         if (pveStageTable != null)
         {
             if (StageClearInfo != null)

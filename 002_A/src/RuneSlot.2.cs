@@ -58,7 +58,7 @@ public class RuneSlot : MonoBehaviour
 	public void Init( bool isLocked, int runeId, bool initOwned = false )
 	{
 		Locked.SetActive( isLocked );
-		var runeCsv = RuneClientTableRepository.Instance.FindRuneClientCSV( runeId );
+		var runeCsv = RuneRepository.Instance.Find( runeId );
 
 		Cover.SetActive( isLocked || runeId == 0 );
 		Assemble.SetActive( isLocked == false && runeId == 0 && initOwned );

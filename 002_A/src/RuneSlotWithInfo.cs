@@ -30,7 +30,7 @@ public class RuneSlotWithInfo : RuneSlot
 			runeId = inventoryRuneInfo.RuneId;
 		}
 
-		RuneCsv runeCsv = RuneClientTableRepository.Instance.FindRuneClientCSV( runeId );
+		RuneCsv runeCsv = RuneRepository.Instance.Find( runeId );
 
 		base.InitOwned( playerHero, slotIndex );
 
@@ -44,7 +44,7 @@ public class RuneSlotWithInfo : RuneSlot
 	{
 		Init( false, runeId );
 
-		RuneCsv runeCsv = RuneClientTableRepository.Instance.FindRuneClientCSV( runeId );
+		RuneCsv runeCsv = RuneRepository.Instance.Find( runeId );
 		SetRuneName( runeCsv );
 		// Used before the rolled value is known, so only the stat name and "???" are shown.
 		ResultStatValue.text = GameDataUtility.GetItemStatName( (ItemStatType)runeCsv.Stat ) + " ???";
@@ -54,7 +54,7 @@ public class RuneSlotWithInfo : RuneSlot
 	{
 		Init( false, runeId );
 
-		RuneCsv runeCsv = RuneClientTableRepository.Instance.FindRuneClientCSV( runeId );
+		RuneCsv runeCsv = RuneRepository.Instance.Find( runeId );
 		SetRuneName( runeCsv );
 		ResultStatValue.text = GameDataUtility.GetItemStatString( (ItemStatType)runeCsv.Stat, statValue, false, false, (runeCsv.StatStepUnit >= 0.01) );
 	}

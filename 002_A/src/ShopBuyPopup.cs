@@ -67,7 +67,7 @@ public class ShopBuyPopup : PanelBase {
 		this.ProductId = idGacha;
 
 		GachaPriceTable gachaTable = null;
-		if (GameDataHelper.GetGachaPriceTable(ProductId, out gachaTable))
+		if (GachaPriceSQLiteRepository.Instance.TryGetValue(ProductId, out gachaTable))
 		{
 			SetDesc(gachaTable.Description);
 			SetupPriceContents(gachaTable.PriceCurrencyType, gachaTable.PriceAmount);
@@ -87,7 +87,7 @@ public class ShopBuyPopup : PanelBase {
 
 		ShopTable shopTable = null;
 
-		if( GameDataHelper.GetShopTable( this.ProductId, out shopTable ) )
+		if( ShopRepository.Instance.TryGetValue( this.ProductId, out shopTable ) )
 		{
 			this.SetDesc(shopTable.Description);
 			this.SetupPriceContents(shopTable.PriceCurrencyType, shopTable.PriceAmount);
@@ -440,7 +440,7 @@ public class ShopBuyPopup : PanelBase {
 	public void ShowHeroCollection()
 	{
 		ShopTable shopTable;
-		if( GameDataHelper.GetShopTable( this.ProductId, out shopTable ) )
+		if( ShopRepository.Instance.TryGetValue( this.ProductId, out shopTable ) )
 		{
 			SceneManager.Instance.ShowPopup<SceneCollectionHeroInfo>( PopupType.CollectionHero,
 			                                                         popup =>
@@ -496,8 +496,8 @@ public class ShopBuyPopup : PanelBase {
 	{
 		ShopTable shopTable;
 		StrategyCardInfoCSV cardTable;
-		if( GameDataHelper.GetShopTable( this.ProductId, out shopTable ) &&
-		    GameDataHelper.GetStrategyCardInfoCSV( shopTable.ObjectId, out cardTable) )
+		if( ShopRepository.Instance.TryGetValue( this.ProductId, out shopTable ) &&
+		    A.CS_StrategyCardInfoCsvRepositories.instance.TryGetValue( shopTable.ObjectId, out cardTable) )
 		{
 			SceneManager.Instance.ShowStrategyCardInfoBox(shopTable.ObjectId);
 		}

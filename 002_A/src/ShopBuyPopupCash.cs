@@ -43,7 +43,7 @@ public class ShopBuyPopupCash : ShopBuyPopup
 
         SetCurrentCash();
 
-        GachaPriceTable dataGacha = Global.GachaPriceTables.Instance.GetGachaPrice(idGacha);
+        GachaPriceTable dataGacha = GachaPriceSQLiteRepository.Instance.Find(idGacha);
         SetContentName(dataGacha.Name);
     }
 
@@ -79,9 +79,9 @@ public class ShopBuyPopupCash : ShopBuyPopup
     {
         RegisterEventDelegate("TrySendEnergyBuy");
 
-        AccountRankCSV dataRankInfo = Global.AccountRankTables.Instance.GetAccountRank(GamePlayer.Instance.PlayerRank);
-        CommonObjectTableCSV dataEnergyIcon = Global.CommonObjectTables.Instance.GetCommonObject(2, 5);
-        ShopTable shopTable = Global.ShopTables.Instance.GetEnergyShop();
+        AccountRankCSV dataRankInfo = GameData.AccountRankRepository.Instance.Find(GamePlayer.Instance.PlayerRank);
+        CommonObjectTableCSV dataEnergyIcon = Assets.GameClient.Script.Data.DataRepository.CommonObjectTableRepository.Instance.Find(2, 5);
+        ShopTable shopTable = ShopRepository.Instance.FindByObject(Assets.GameClient.Script.Base.ObjectKind.KIND_CURRENCY, (int)Assets.GameClient.Script.Base.CurrencyType.CURRENCY_ENERGY);
 
         SetupPriceContentsForCash(shopTable.PriceAmount);
         // Content reads as the rank's energy amount followed by the energy icon's name, e.g. "60
@@ -98,7 +98,7 @@ public class ShopBuyPopupCash : ShopBuyPopup
     {
         Hide();
 
-        ShopTable shopTable = Global.ShopTables.Instance.GetEnergyShop();
+        ShopTable shopTable = ShopRepository.Instance.FindByObject(Assets.GameClient.Script.Base.ObjectKind.KIND_CURRENCY, (int)Assets.GameClient.Script.Base.CurrencyType.CURRENCY_ENERGY);
         // The shop row is looked up again at confirm time, so a missing row falls into the
         // shortfall branch.
         if (shopTable != null && GamePlayer.Instance.CheckMyCurrency(CurrencyType.CURRENCY_CASH, shopTable.PriceAmount))
@@ -223,7 +223,7 @@ public class ShopBuyPopupCash : ShopBuyPopup
     public void ShowRefillArenaTicket()
     {
         RegisterEventDelegate("TryRefillArenaTicket");
-        ShopTable shopTable = Global.ShopTables.Instance.GetArenaTicketShop();
+        ShopTable shopTable = ShopRepository.Instance.FindByObject(Assets.GameClient.Script.Base.ObjectKind.KIND_CURRENCY, (int)Assets.GameClient.Script.Base.CurrencyType.CURRENCY_ARENA_TICKET);
         // The shop row is used without a null check here, unlike in TryRefillArenaTicket.
         SetupPriceContentsForCash(shopTable.PriceAmount);
 
@@ -240,7 +240,7 @@ public class ShopBuyPopupCash : ShopBuyPopup
     {
         Hide();
 
-        ShopTable shopTable = Global.ShopTables.Instance.GetArenaTicketShop();
+        ShopTable shopTable = ShopRepository.Instance.FindByObject(Assets.GameClient.Script.Base.ObjectKind.KIND_CURRENCY, (int)Assets.GameClient.Script.Base.CurrencyType.CURRENCY_ARENA_TICKET);
         if (shopTable != null)
         {
             if (GamePlayer.Instance.CheckMyCurrency(CurrencyType.CURRENCY_CASH, shopTable.PriceAmount))
@@ -263,7 +263,7 @@ public class ShopBuyPopupCash : ShopBuyPopup
     public void ShowEquipInvenExpand()
     {
         RegisterEventDelegate("TryExpandEquipInven");
-        ShopTable shopTable = Global.ShopTables.Instance.GetEquipInvenExpandShop();
+        ShopTable shopTable = ShopRepository.Instance.FindByObject(Assets.GameClient.Script.Base.ObjectKind.KIND_EQUIPMENT_INVENTORY_SLOT, 1);
         SetupPriceContentsForCash(shopTable.PriceAmount);
 
         // String 22315 takes the expansion amount from the shop row as its {0}.
@@ -279,7 +279,7 @@ public class ShopBuyPopupCash : ShopBuyPopup
     {
         Hide();
 
-        ShopTable shopTable = Global.ShopTables.Instance.GetEquipInvenExpandShop();
+        ShopTable shopTable = ShopRepository.Instance.FindByObject(Assets.GameClient.Script.Base.ObjectKind.KIND_EQUIPMENT_INVENTORY_SLOT, 1);
         if (shopTable != null)
         {
             if (GamePlayer.Instance.CheckMyCurrency(CurrencyType.CURRENCY_CASH, shopTable.PriceAmount))
@@ -305,7 +305,7 @@ public class ShopBuyPopupCash : ShopBuyPopup
         RegisterEventDelegate("TryResearchUpgrade");
 
         ResearchTable research = GamePlayer.Instance.ResearchLabComponent.GetNextLevelResearchTable(type);
-        ShopTable shopTable = Global.ShopTables.Instance.GetResearchPointShop();
+        ShopTable shopTable = ShopRepository.Instance.FindByObject(Assets.GameClient.Script.Base.ObjectKind.KIND_CURRENCY, (int)Assets.GameClient.Script.Base.CurrencyType.CURRENCY_RESEARCH_POINT);
 
         // Points still missing before the next research level can be bought.
         int needPoint = research.UpgradePoint - GamePlayer.Instance.ResearchPoint;

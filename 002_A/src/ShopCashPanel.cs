@@ -94,7 +94,7 @@ public class ShopCashPanel : MonoBehaviour
     protected virtual IEnumerable<IAPInformationTable> GetSortedList()
     {
         // Only the Cash category is listed; the second argument is passed as false.
-        var query = Global.IAPInformationTables.Instance.GetList(IAPInformationTable.IAPCategory.Cash, false).OrderBy(item => item.ProductId);
+        var query = A.IAPInformationRepository.Instance.GetList(IAPInformationTable.IAPCategory.Cash, false).OrderBy(item => item.ProductId);
 
         return query;
     }

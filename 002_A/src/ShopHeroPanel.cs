@@ -82,7 +82,7 @@ public class ShopHeroPanel : MonoBehaviour
 	
 	protected virtual List<ShopTable> GetShopList()
 	{
-        return ShopTableManager.Instance.GetList(ObjectKind.KIND_HERO, ShopTable.eShopType.Normal);
+        return ShopRepository.Instance.GetList(ObjectKind.KIND_HERO, ShopTable.eShopType.Normal);
 	}
 
     private void CreateList(int count)

@@ -49,11 +49,11 @@ public class ShopMagicStonePanel : ShopHeroPanel
 	
 	protected override List<ShopTable> GetShopList()
 	{
-        var shopTableList = ShopTableManager.Instance.GetList(ShopTable.eShopType.Normal);
+        var shopTableList = ShopRepository.Instance.GetList(ShopTable.eShopType.Normal);
         // Shop에서 마법석 상품 리스트를 가져온다
         var list1 = shopTableList.Where(item => item.PriceCurrencyType == CurrencyType.CURRENCY_MAGICSTONEPOINT).ToList();
         // 영웅탭 상품은 마법석 상점 리스트에서 제거한다
-        var list2 = ShopTableManager.Instance.GetList(ObjectKind.KIND_HERO, ShopTable.eShopType.Normal);
+        var list2 = ShopRepository.Instance.GetList(ObjectKind.KIND_HERO, ShopTable.eShopType.Normal);
         // Except compares the table objects themselves, so removal works because both lists come
         // from the same manager.
         return list1.Except(list2).ToList();

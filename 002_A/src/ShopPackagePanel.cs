@@ -75,7 +75,7 @@ public class ShopPackagePanel : ShopCashPanel
     {
         // Pre-ordering by ProductId is not enough alone because List.Sort is not stable; the
         // comparer adds ID as the second key.
-        var list = IAPInformationTableManager.Instance.GetList(IAPInformationTable.IAPCategory.NormalPackage, false).OrderBy(item => item.ProductId).ToList();
+        var list = A.IAPInformationRepository.Instance.GetList(IAPInformationTable.IAPCategory.NormalPackage, false).OrderBy(item => item.ProductId).ToList();
         SortNormalPackageList(list);
         return list;
     }

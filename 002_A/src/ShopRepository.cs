@@ -161,6 +161,32 @@ public partial class ShopRepository : LocaleCSVRepository<int, ShopCSV, ShopTabl
     }
 
     /// <summary>
+    /// The rows of one shop type, in ShopId order.
+    /// </summary>
+    public List<ShopTable> GetList(ShopTable.eShopType shopType)
+    {
+        OnTheFly();
+        return dataTable.Values.Where(table => table.ShopType == shopType).OrderBy(table => table.ShopId).ToList();
+    }
+
+    /// <summary>
+    /// The rows of one shop type that sell this kind of object, in ShopId order.
+    /// </summary>
+    public List<ShopTable> GetList(ObjectKind kind, ShopTable.eShopType shopType)
+    {
+        return GetList(shopType).Where(table => table.Kind == kind).ToList();
+    }
+
+    /// <summary>
+    /// The first row (by ShopId) that sells this object, or null.
+    /// </summary>
+    public ShopTable FindByObject(ObjectKind kind, int objectId)
+    {
+        OnTheFly();
+        return dataTable.Values.Where(table => table.Kind == kind && table.ObjectId == objectId).OrderBy(table => table.ShopId).FirstOrDefault();
+    }
+
+    /// <summary>
     /// Triggers loading, then returns the live key collection of dataTable.
     /// </summary>
     public IEnumerable<int> ShopList

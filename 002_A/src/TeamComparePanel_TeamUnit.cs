@@ -212,7 +212,7 @@ public class TeamComparePanel_TeamUnit : MonoBehaviour
                 if (slotIndex < heroCount)
                 {
                     HeroClientCSV cHeroCsv = null;
-                    if (ProjectDBHelper.helpHeroClient.TryGetClientCSVByIndex(heroSettings[slotIndex].HeroId, out cHeroCsv))
+                    if (HeroClientCSVRepository.Instance.TryGetValue(heroSettings[slotIndex].HeroId, out cHeroCsv))
                     {
                         var thumb = CreateOrGetHeroThumb(slotIndex);
 
@@ -296,7 +296,7 @@ public class TeamComparePanel_TeamUnit : MonoBehaviour
             var thumb = CreateOrGetHeroThumb(index);
 
             HeroClientCSV cHeroCsv;
-            if (ProjectDBHelper.helpHeroClient.TryGetClientCSVByIndex(heroSetting.HeroId, out cHeroCsv))
+            if (HeroClientCSVRepository.Instance.TryGetValue(heroSetting.HeroId, out cHeroCsv))
             {
                 thumb.name = cHeroCsv.name;
                 var script = thumb.GetComponent<HeroThumb>();
@@ -346,7 +346,7 @@ public class TeamComparePanel_TeamUnit : MonoBehaviour
         TeamPower.gameObject.SetActive(true);
         Info.gameObject.SetActive(false);
 
-        PVEStageTable stageData =  ProjectDBHelper.helpPVEStage.GetCSVRecord(stageId);
+        PVEStageTable stageData =  PVEStageCSVRepository.Instance.Find(stageId);
         PVEEnemySetTable targetCSV = null;
         if (stageData != null)
         {
@@ -379,7 +379,7 @@ public class TeamComparePanel_TeamUnit : MonoBehaviour
                     var thumb = CreateOrGetHeroThumb(slot);
 
                     HeroClientCSV cHeroCsv;
-                    if (ProjectDBHelper.helpHeroClient.TryGetClientCSVByIndex(heroSetting.HeroId, out cHeroCsv))
+                    if (HeroClientCSVRepository.Instance.TryGetValue(heroSetting.HeroId, out cHeroCsv))
                     {
                         thumb.name = cHeroCsv.name;
 

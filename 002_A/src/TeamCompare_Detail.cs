@@ -207,7 +207,7 @@ public class TeamCompare_Detail : MonoBehaviour
     private float CalculateSkillUseCountForPveTeam(bool applyCondition)
     {
         float useCount = 0;
-        PVEStageTable stageData = ProjectDBHelper.helpPVEStage.GetCSVRecord(OpponentId.Value);
+        PVEStageTable stageData = PVEStageCSVRepository.Instance.Find(OpponentId.Value);
         // Only the first wave is counted.
         int waveNum = 0;
         PVEEnemySetTable targetCSV = null;

@@ -174,7 +174,7 @@ public class TutorialManager
     //get tutorial data with id
     public TutorialTable GetTutorial(int idTutorial)
     {
-        return TutorialDataManager.Instance.GetTutorial(idTutorial);
+        return GameData.TutorialRepository.Instance.Find(idTutorial);
     }
 
     //get current tutorial data with id
@@ -202,11 +202,11 @@ public class TutorialManager
             int finished = GetFinishedTutorialId();
             // A finished id of 0, or one missing from the data, falls through to the id comparison
             // branch below.
-            if (finished > 0 && TutorialDataManager.Instance.IsTutorialExists(finished))
+            if (finished > 0 && GameData.TutorialRepository.Instance.Tables.ContainsKey(finished))
             {
                 bool bFoundFinished = false; //did we find the id of last finished?
 
-                foreach (KeyValuePair<int, TutorialTable> pair in TutorialDataManager.Instance.TutorialDatas)
+                foreach (KeyValuePair<int, TutorialTable> pair in GameData.TutorialRepository.Instance.Tables)
                 {
                     // Ids below 10000 are prologue tutorials and are never picked here.
                     if (pair.Key < 10000) continue; //skip prologue tutorials
@@ -243,7 +243,7 @@ public class TutorialManager
             }
             else
             {
-                foreach (KeyValuePair<int, TutorialTable> pair in TutorialDataManager.Instance.TutorialDatas)
+                foreach (KeyValuePair<int, TutorialTable> pair in GameData.TutorialRepository.Instance.Tables)
                 {
                     if (pair.Key < 10000) continue;
 
@@ -264,7 +264,7 @@ public class TutorialManager
         }
         else
         {
-            foreach (KeyValuePair<int, TutorialTable> pair in TutorialDataManager.Instance.TutorialDatas)
+            foreach (KeyValuePair<int, TutorialTable> pair in GameData.TutorialRepository.Instance.Tables)
             {
                 // This skips everything up to and including CompleteTutorialId, so the last
                 // mandatory tutorial itself is never chosen again.
@@ -427,7 +427,7 @@ public class TutorialManager
     public bool IsMetaActive(string meta)
     {
         // This returns false before the data is loaded, so callers can ask early without failing.
-        if (!TutorialDataManager.Instance.HasData)
+        if (GameData.TutorialRepository.Instance.Tables.Count == 0)
             return false;
 
         TutorialTable tutorial = GetCurrentTutorial();
@@ -525,7 +525,7 @@ public class TutorialManager
         currentId = idTutorial;
         currentStep = step;
 
-        if (!TutorialDataManager.Instance.IsTutorialExists(currentId))
+        if (!GameData.TutorialRepository.Instance.Tables.ContainsKey(currentId))
             return;
 
         TutorialTable tutorial = GetCurrentTutorial();
@@ -656,7 +656,7 @@ public class TutorialManager
     public void OnCompletePacketReceived()
     {
         // An unknown id ends the tutorial by setting currentId to -1 instead of throwing.
-        if(!TutorialDataManager.Instance.IsTutorialExists(currentId))
+        if(!GameData.TutorialRepository.Instance.Tables.ContainsKey(currentId))
         {
             currentId = -1;
             return;
@@ -740,7 +740,7 @@ public class TutorialManager
     /// </summary>
     public void AdvanceStep(bool forceCompletePacket = false)
     {
-        if(!TutorialDataManager.Instance.IsTutorialExists(currentId))
+        if(!GameData.TutorialRepository.Instance.Tables.ContainsKey(currentId))
         {
             currentId = -1;
             return;

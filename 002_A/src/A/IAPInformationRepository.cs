@@ -111,6 +111,20 @@ namespace A
       }
     }
 
+    /// <summary>
+    /// The products of one tab category; hidden ones only when includeInvisible is set.
+    /// </summary>
+    public List<IAPInformationTable> GetList(IAPInformationTable.IAPCategory category, bool includeInvisible)
+    {
+      List<IAPInformationTable> list = new List<IAPInformationTable>();
+      foreach (IAPInformationTable table in Products)
+      {
+        if (table.TabCategory == category && (includeInvisible || table.Visible))
+          list.Add(table);
+      }
+      return list;
+    }
+
     public static IAPInformationRepository Instance
     {
       get { return Holder.instance; }
