@@ -37,10 +37,10 @@ public class BattlePVEUIComponent : BattleUIComponent {
         sceneParent = Parent as SceneBattlePvE;
         
 		//title
-		PVEStageTable stageInfo = A.eg.exm.asz(GamePlayer.Instance.selectedStage);
+		PVEStageTable stageInfo = PVEStageCSVRepository.Instance.Find(GamePlayer.Instance.selectedStage);
 		if(GamePlayer.Instance.selectedStage != 0 && stageInfo != null)
 		{
-            PVEAreaTable areaInfo = A.eb.exj.asg(stageInfo.idArea);
+            PVEAreaTable areaInfo = GameData.PVEAreaRepository.Instance.Find(stageInfo.idArea);
 
             if (areaInfo == null)
             {
@@ -213,7 +213,7 @@ public class BattlePVEUIComponent : BattleUIComponent {
 			//star setting
             int prevStar = starCount;
 			var timespan = VALMEBEX.GameLogic.Services.TimeService.LogicFrameToTimeSpan(currentFrame);
-            PVEStageTable stageInfo = A.eg.exm.asz(GamePlayer.Instance.selectedStage);
+            PVEStageTable stageInfo = PVEStageCSVRepository.Instance.Find(GamePlayer.Instance.selectedStage);
 			int aliveCharaCount = Parent.LogicComponent.Battle.BattleSummary.LeftTeam.Heroes.Count(h => !h.IsDead);
 			starCount = A.ij.cpf(stageInfo, timespan, aliveCharaCount);
 			
@@ -328,7 +328,7 @@ public class BattlePVEUIComponent : BattleUIComponent {
 		if (CardInfoPanel == null)
 			return;
 
-		StrategyCardInfoCSV stategyCardInfoCsv = A.fq.eyl.azv(cardId);
+		StrategyCardInfoCSV stategyCardInfoCsv = A.CS_StrategyCardInfoCsvRepositories.instance.Find(cardId);
 		VALMEBEX.GameLogic.Data.CardData cardData = VALMEBEX.GameLogic.Data.CardDataRepository.Instance.Find(cardId);
 
 		if (stategyCardInfoCsv != null && cardData != null)
@@ -430,10 +430,10 @@ public class BattlePVEUIComponent : BattleUIComponent {
             return;
         }
 
-        PVEStageTable currentStageTable = A.eg.exm.asz(GamePlayer.Instance.selectedStage);
+        PVEStageTable currentStageTable = PVEStageCSVRepository.Instance.Find(GamePlayer.Instance.selectedStage);
         if (GamePlayer.Instance.selectedStage != 0 && currentStageTable != null)
         {
-            int percent = A.cb.ewb.akh("Pve_Pause_Rate", 0);
+            int percent = GameConstantSQLiteRepository.Instance.GetInt("Pve_Pause_Rate", 0);
             float penaltyRate = (float)percent / 100f;
             // The energy cost to quit is the stage's explore energy times the configured percent,
             // rounded down, e.g. 12 energy at 50 percent needs 6.
@@ -464,11 +464,11 @@ public class BattlePVEUIComponent : BattleUIComponent {
         }
         
         string sAreaName = string.Empty;
-        PVEStageTable stageInfo = A.eg.exm.asz(GamePlayer.Instance.selectedStage);
+        PVEStageTable stageInfo = PVEStageCSVRepository.Instance.Find(GamePlayer.Instance.selectedStage);
 
         if(GamePlayer.Instance.selectedStage != 0 && stageInfo != null )
         {
-            PVEAreaTable areaInfo = A.eb.exj.asg(stageInfo.idArea);
+            PVEAreaTable areaInfo = GameData.PVEAreaRepository.Instance.Find(stageInfo.idArea);
 
             if (areaInfo == null)
             {
@@ -486,7 +486,7 @@ public class BattlePVEUIComponent : BattleUIComponent {
 
     IEnumerator ShowBossWarningUIPanel(int heroId, string areaName)
     {
-        SkinClientCSV heroSkin = A.fe.eyc.axh(heroId);
+        SkinClientCSV heroSkin = SkinClientRepository.Instance.Find(VALMEBEX.GameLogic.Data.HeroSetting.GetDefaultSkinId(heroId));
 
         if(heroSkin != null)
         {
@@ -504,7 +504,7 @@ public class BattlePVEUIComponent : BattleUIComponent {
 
             UILabel labelBossPlaceTxt = bossWarninUIPanel.transform.FindChild("CharacterTxt/PlaceTxt").GetComponent<UILabel>();
             UILabel labelBossNameTxt = bossWarninUIPanel.transform.FindChild("CharacterTxt/CharacterName").GetComponent<UILabel>();
-            HeroClientCSV HeroLocalNameTable = A.ci.ewg.alk(heroId);
+            HeroClientCSV HeroLocalNameTable = HeroClientCSVRepository.Instance.Find(heroId);
 
             labelBossNameTxt.text = HeroLocalNameTable != null ? HeroLocalNameTable.localname : string.Empty;
             labelBossPlaceTxt.text = areaName;

@@ -13,7 +13,7 @@ public class StatTeamMostUsedHeroItemUI : MonoBehaviour
     {
         // A hero id with no record still gives a row: both textures are cleared and the name is
         // empty.
-        SkinClientCSV heroInfo = A.fe.eyc.axh(heroId);
+        SkinClientCSV heroInfo = SkinClientRepository.Instance.Find(VALMEBEX.GameLogic.Data.HeroSetting.GetDefaultSkinId(heroId));
         
         if(Thumb) Thumb.mainTexture = (heroInfo != null) 
             ? ResourceWrapper.Load<Texture>(string.Format("Textures/HeroUI/{0}/thumb", heroInfo.textureDir))

@@ -111,7 +111,7 @@ public class TeamStatisticsUI : MonoBehaviour
         HeroClientCSV hero = null;
         // A null MaxFiveKill or an unknown hero id falls back to the text for 30069, and the count
         // falls back to 0.
-        if (statTeam.MaxFiveKill != null && A.ci.ewg.alm(statTeam.MaxFiveKill.HeroId, out hero))
+        if (statTeam.MaxFiveKill != null && HeroClientCSVRepository.Instance.TryGetValue(statTeam.MaxFiveKill.HeroId, out hero))
         {
             heroName = hero.localname;
         }

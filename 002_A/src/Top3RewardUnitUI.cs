@@ -19,7 +19,7 @@ public class Top3RewardUnitUI : MonoBehaviour
             {
                 var item = rewardTable.ItemList[i];
                 CommonObjectTableCSV common = null;
-                common = A.bc.evp.agw(item.Kind, item.ObjectId);
+                common = Assets.GameClient.Script.Data.DataRepository.CommonObjectTableRepository.Instance.Find(item.Kind, item.ObjectId);
                 if (common != null)
                 {
                     RewardItem[i].gameObject.SetActive(true);
@@ -53,7 +53,7 @@ public class Top3RewardUnitUI : MonoBehaviour
             {
                 var item = rewardList[i];
                 CommonObjectTableCSV common = null;
-                common = A.bc.evp.agw(item.Kind, item.ObjectId);
+                common = Assets.GameClient.Script.Data.DataRepository.CommonObjectTableRepository.Instance.Find(item.Kind, item.ObjectId);
                 if (common != null)
                 {
                     RewardItem[i].gameObject.SetActive(true);
