@@ -50,7 +50,7 @@ public class AccountCreateTeamPanel : MonoBehaviour
 	private void InitTeamGrid()
 	{
 		// First, get from CSV
-		List<StarterTeamCsvExt>			list	= DataTableManager.TableStarterTeam.GetStarterTeamListExt();
+		List<StarterTeamCsvExt>			list	= A._J_StarterTeamCsvRepositories.instance.Ids.Select(A._J_StarterTeamCsvRepositories.instance.Find).ToList();
 
 
 		// Team Grid
@@ -66,7 +66,7 @@ public class AccountCreateTeamPanel : MonoBehaviour
 	}
 	private void InitHeroGrid()
 	{
-		IEnumerable<int>				listHeroId		= DataTableManager.StarterHero.GetStarterHeroIdList();
+		IEnumerable<int>				listHeroId		= A._J_StarterTeamCsvRepositories.instance.Ids.SelectMany(id => A._J_StarterTeamCsvRepositories.instance.Find(id).HeroId).Where(heroId => heroId != 0).Distinct();
 		// The thumbs are rebuilt only when the number of starter heroes changes. Otherwise the
 		// existing thumbs are reused and re-initialised each time the panel is enabled.
 		if (StarterHeroList.Count != listHeroId.Count()) {

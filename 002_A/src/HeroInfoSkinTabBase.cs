@@ -89,7 +89,7 @@ public class HeroInfoSkinTabBase : MonoBehaviour
     /// </summary>
     protected void RefreshSkinThumbList(PlayerHero pHero, int heroId, bool bDisplayAppliedSkin)
     {
-        var hSkinList = new List<SkinClientCSV>(SkinClientCSVReader.Instance.FindAllByHeroID(heroId));
+        var hSkinList = new List<SkinClientCSV>(System.Linq.Enumerable.Where(System.Linq.Enumerable.Select(SkinClientRepository.Instance.Ids, SkinClientRepository.Instance.Find), csv => csv.HeroId == heroId));
         hSkinList.Sort((first, second) =>
                        {
                            int comparison = SortingService.CompareHasSkin(pHero, first, second);

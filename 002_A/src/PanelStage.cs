@@ -184,7 +184,7 @@ public class PanelStage : PanelBase
         // areaTable is dereferenced here, so it must not be null despite the check above.
         SelectedArea = areaTable.AreaId;
 
-        var list = GameClientTable.PVEStage.FindAll((x) => { return x.areaId == SelectedArea; }).ConvertAll((x) => { return x.id; });
+        var list = PVEStageCSVRepository.Instance.GetStageIds(SelectedArea);
 
         // When the requested stage is not in this area, the first stage with no clear record is
         // chosen. If none is found, the last stage is used. An area with no stages would throw on

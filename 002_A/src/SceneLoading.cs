@@ -200,7 +200,7 @@ public class SceneLoading : SceneBase
                 break;
         }
 
-        return StaticTableManager.Instance.LoadingTipTable.GetRandomLoadingTipByCategory(text_id);
+        return A.LoadingTipRepository.Instance.GetRandomLoadingTipByCategory(text_id);
     }
 
 	IEnumerator StartLoad(string strSceneName)

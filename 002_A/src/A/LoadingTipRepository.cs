@@ -23,7 +23,7 @@ namespace A
       if (onTheFlyCompleted)
         return;
 
-      var SceneTips = Container.Get(DataConst.eScriptableTable.Loading_Tip);
+      var SceneTips = Battle.SqliteStore.Instance.Query<Loading_TipCSV>();
       // When the container has no tip table yet, the method returns without setting the completion
       // flag, so a later call retries.
       if (SceneTips == null)
@@ -41,7 +41,7 @@ namespace A
         // Localizes the row before it is passed on, so the stored text is already translated.
         ApplyLocale(locale);
 
-        apb(locale);
+        Add(locale);
       }
 
       onTheFlyCompleted = true;
@@ -65,6 +65,30 @@ namespace A
         return string.Format("<{0}:{1}.{2}>", typeof (Loading_TipCSV).Name, column, csv.LoadingId);
       }
       return string.Empty;
+    }
+
+    private void Add(Loading_TipCSV tip)
+    {
+      tipTable[tip.LoadingId] = tip;
+      tipTexts[tip.LoadingId] = tip.Text;
+    }
+
+    /// <summary>
+    /// A random tip among those whose SceneTypes list (';'-separated) holds the category, or an
+    /// empty string when none does.
+    /// </summary>
+    public string GetRandomLoadingTipByCategory(int category)
+    {
+      OnTheFly();
+      List<int> ids = new List<int>();
+      foreach (Loading_TipCSV tip in tipTable.Values)
+      {
+        if (tip.SceneTypes != null && System.Array.IndexOf(tip.SceneTypes.Split(';'), category.ToString()) >= 0)
+          ids.Add(tip.LoadingId);
+      }
+      if (ids.Count == 0)
+        return string.Empty;
+      return tipTexts[ids[UnityEngine.Random.Range(0, ids.Count)]];
     }
 
     public static LoadingTipRepository Instance

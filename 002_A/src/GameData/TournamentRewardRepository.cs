@@ -21,7 +21,7 @@ namespace GameData
             if (onTheFlyCompleted)
                 return;
 
-            var rawList = SQLiteLoader.Query<TournamentRewardCsv>();
+            var rawList = Battle.SqliteStore.Instance.Query<TournamentRewardCsv>();
             if (rawList == null)
             {
                 return;

@@ -23,7 +23,7 @@ namespace GameData
                 return;
             }
 
-            var json = SQLiteLoader.Query<TutorialJson>(key);
+            var json = Battle.SqliteStore.Instance.Find<TutorialJson>(key);
             if (json == null)
             {
                 return;
@@ -50,7 +50,7 @@ namespace GameData
                 return;
 
             {
-                var sources = SQLiteLoader.Query<TutorialJson>();
+                var sources = Battle.SqliteStore.Instance.Query<TutorialJson>();
                 if (sources != null)
                 {
                     foreach (TutorialJson json in sources)
