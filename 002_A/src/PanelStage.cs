@@ -131,7 +131,7 @@ public class PanelStage : PanelBase
     private void RefreshStagePanel(int idArea, int stageId = -1)
     {
         PVEAreaTable table = null;
-        if (GameDataAccessor.Instance.TableDataManager.PveAreaTable.TryGetValue(idArea, out table))
+        if (GameData.PVEAreaRepository.Instance.TryGetValue(idArea, out table))
         {
             RefreshStagePanelInternal(table, stageId);
         }
@@ -184,7 +184,7 @@ public class PanelStage : PanelBase
         // areaTable is dereferenced here, so it must not be null despite the check above.
         SelectedArea = areaTable.AreaId;
 
-        var list = GameClientTable.PVEStage.FindAll((x) => { return x.areaId == SelectedArea; }).ConvertAll((x) => { return x.id; });
+        var list = PVEStageCSVRepository.Instance.GetStageIds(SelectedArea);
 
         // When the requested stage is not in this area, the first stage with no clear record is
         // chosen. If none is found, the last stage is used. An area with no stages would throw on
@@ -227,7 +227,7 @@ public class PanelStage : PanelBase
             stageUnit.gameObject.SetActive(true);
 
             PVEStageTable stageTable = null;
-            if (!GameDataAccessor.Instance.TableDataManager.PveStageTable.TryGetValue(stageId2, out stageTable))
+            if (!PVEStageCSVRepository.Instance.TryGetValue(stageId2, out stageTable))
             {
                 continue;
             }
@@ -247,7 +247,7 @@ public class PanelStage : PanelBase
             StageUnitGrid.Reposition();
         }
 
-        PVEStageTable pveStageTable = GameDataAccessor.Instance.PveStageManager.FindPveAreaInfo(SelectedStage);
+        PVEStageTable pveStageTable = PVEStageCSVRepository.Instance.Find(SelectedStage);
         if (pveStageTable != null)
         {
             if (StageClearInfo != null)

@@ -139,13 +139,13 @@ public class SceneCollectionHeroInfoStatTab : MonoBehaviour
     {
         // Looked up by the starting grade and the current grade minus one; a missing row means
         // there is no further grade-up, and dashes are shown.
-        HeroGradeUpCostCsv gradeUpCost = ClientTables.Instance.GetHeroGradeUpCostTable().FindData(defaultGrade, currentGrade - 1);
+        HeroGradeUpCostCsv gradeUpCost = A.HeroGradeUpCostRepository.Instance.Find(defaultGrade, currentGrade - 1);
         if (gradeUpCost != null)
         {
             TicketCost.text = gradeUpCost.MaterialAmount.ToString("N0");
             CurrencyCost.text = gradeUpCost.CurrencyAmount.ToString("N0");
 
-            CommonObjectTableCSV materialDesc = ClientTables.Instance.GetCommonObjectTable().Find(gradeUpCost.MaterialKind, gradeUpCost.MaterialObjectId);
+            CommonObjectTableCSV materialDesc = Assets.GameClient.Script.Data.DataRepository.CommonObjectTableRepository.Instance.Find(gradeUpCost.MaterialKind, gradeUpCost.MaterialObjectId);
             if (materialDesc != null)
             {
                 NGUIService.SetUISprite("ItemUI", materialDesc.IconName, GradeUpTicketIcon);
@@ -153,7 +153,7 @@ public class SceneCollectionHeroInfoStatTab : MonoBehaviour
 
             // Currency icons are looked up with object kind 2, while the material uses the kind
             // given by the cost row.
-            CommonObjectTableCSV currencyDesc = ClientTables.Instance.GetCommonObjectTable().Find(2, gradeUpCost.CurrencyObjectId);
+            CommonObjectTableCSV currencyDesc = Assets.GameClient.Script.Data.DataRepository.CommonObjectTableRepository.Instance.Find(2, gradeUpCost.CurrencyObjectId);
             if (currencyDesc != null)
             {
                 NGUIService.SetUISprite("ItemUI", currencyDesc.IconName, CurrencyIcon);
