@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Net.Sockets;
 using System.Text;
@@ -108,6 +109,7 @@ namespace yIRC
 		public event JoinEventHandler OnJoin;
 
 		private const int ReconnectDelay = 5000;
+		private static readonly IdnMapping idn = new IdnMapping();
 
 		private readonly object sync = new object();
 		private TcpClient tcp;
@@ -178,8 +180,8 @@ namespace yIRC
 			{
 				WriteLine("PASS " + password);
 			}
-			WriteLine("NICK " + nick);
-			WriteLine("USER " + username + " " + usermode + " * :" + realname);
+			WriteLine("NICK " + ToWire(nick));
+			WriteLine("USER " + ToWire(username) + " " + usermode + " * :" + realname);
 		}
 
 		/// <summary>
@@ -189,7 +191,7 @@ namespace yIRC
 		{
 			if (connected && loginArgs != null)
 			{
-				WriteLine("NICK " + newNick);
+				WriteLine("NICK " + ToWire(newNick));
 			}
 		}
 
@@ -362,6 +364,44 @@ namespace yIRC
 			}
 		}
 
+		/// <summary>
+		/// The chat server takes ASCII nicks and user names only: a name with other letters (a Korean
+		/// nickname) goes on the wire in its IDNA form ("xn--…") and is read back from it.
+		/// </summary>
+		private static string ToWire(string name)
+		{
+			foreach (char c in name)
+			{
+				if (c > 127)
+				{
+					try
+					{
+						return idn.GetAscii(name);
+					}
+					catch (ArgumentException)
+					{
+						return name;
+					}
+				}
+			}
+			return name;
+		}
+
+		private static string FromWire(string name)
+		{
+			if (name.StartsWith("xn--"))
+			{
+				try
+				{
+					return idn.GetUnicode(name);
+				}
+				catch (ArgumentException)
+				{
+				}
+			}
+			return name;
+		}
+
 		private static bool IsChannel(string name)
 		{
 			return !string.IsNullOrEmpty(name) && "#&+!".IndexOf(name[0]) >= 0;
@@ -406,7 +446,7 @@ namespace yIRC
 
 			IrcMessageData data = new IrcMessageData();
 			int bang = prefix.IndexOf('!');
-			data.Nick = bang >= 0 ? prefix.Substring(0, bang) : prefix;
+			data.Nick = FromWire(bang >= 0 ? prefix.Substring(0, bang) : prefix);
 			data.Message = trailing;
 			data.Type = ReceiveType.Unknown;
 
