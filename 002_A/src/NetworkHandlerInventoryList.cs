@@ -33,7 +33,7 @@ public class NetworkHandlerInventoryList : BaseHandler
 
                 // Inventory may be null when the field is absent, because null values are ignored
                 // during deserialization.
-                GamePlayer.Instance.InvenCommonItemComponent.SyncUsableInven(dummy.Data.Inventory);
+                GamePlayer.Instance.InvenCommonItemComponent.SyncUsableInven(dummy.Data.Inventory, true);
             }
             else
             {
