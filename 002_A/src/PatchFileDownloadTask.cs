@@ -228,7 +228,7 @@ internal class PatchFileDownloadTask : AbstractTask
 
 	private string ResourceType
 	{
-		get { return ResourceHandler.Instance.PatchResourceTypeString; }
+		get { return PlatformNaming.SupportedName(Application.platform); }
 	}
 
 	/// <summary>
