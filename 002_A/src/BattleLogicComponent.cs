@@ -143,7 +143,7 @@ public partial class BattleLogicComponent : MonoBehaviour
 
         if (sim == null)
         {
-            D.LogError("Current simulator is not a preset simulator.");
+            DebugTools.LogError("Current simulator is not a preset simulator.");
             return false;
         }
 
@@ -166,7 +166,7 @@ public partial class BattleLogicComponent : MonoBehaviour
         if (preset_sim == null)
         {
             // ERROR : current simulator is not a preset simulator
-            Log.Error("Current simulator is not a preset simulator.");
+            DebugTools.LogError("Current simulator is not a preset simulator.");
             return;
         }
 
@@ -195,7 +195,7 @@ public partial class BattleLogicComponent : MonoBehaviour
         if (sim == null)
         {
             // ERROR : current simulator is not a chase simulator
-            Log.Error("Current simulator is not a Chase simulator.");
+            DebugTools.LogError("Current simulator is not a Chase simulator.");
             return;
         }
 
@@ -259,7 +259,7 @@ public partial class BattleLogicComponent : MonoBehaviour
 
         foreach (var st in controlSnapshot.SetTargets)
         {
-            battleLogic.SetTarget(st.GetSourceTargetTable(), st.Duration);
+            battleLogic.SetTarget(st.ToEntityTargets(), st.Duration);
         }
 
         foreach (var hs in controlSnapshot.HardCastCards)

@@ -283,7 +283,7 @@ public class BattleUIComponent : MonoBehaviour {
 	/// side is flipped when the teams are swapped.
 	/// </summary>
 	private bool IsPresentationalLeftTeam(TeamSide snapshotTeamSide) {
-		var leftTeam = snapshotTeamSide == TeamSide.LeftTeam;
+		var leftTeam = snapshotTeamSide == TeamSide.Left;
 		if (GamePlayer.Instance.TeamSwapped) {
 			leftTeam = !leftTeam;
 		}
@@ -435,6 +435,16 @@ public class BattleUIComponent : MonoBehaviour {
 
 	#endregion
 
+	/// <summary>
+	/// One logic frame's changes on the HUD: the clock, kill notices and kill counts, card cool-downs.
+	/// </summary>
+	public virtual void ApplyLogicUpdate(Battle.FrameChanges fullSnapshot) {
+		UpdateTopPanel(fullSnapshot.Frame);
+		ProcessKillUI(fullSnapshot.KillSnapshots);
+		ApplyKillInfoToPortrait(fullSnapshot.KillSnapshots);
+		UpdateCardRemainFrame();
+	}
+
 	internal virtual HeroPortrait FindPortrait(EntityId id) { return null; }
 
 	internal virtual HeroPortrait FindPortraitFromHeroId(TeamSide side, int heroId) { return null; }
@@ -459,13 +469,13 @@ public class BattleUIComponent : MonoBehaviour {
 	#endregion
 	
 	#region Strategy Card
-	public virtual void SetCardUIForReplay(TransactionStartSnapshot snapshot) {
+	public virtual void SetCardUIForReplay(Battle.FrameChanges snapshot) {
 
     }
 
-	public void InitCards (IList<int> cardIds, TeamSide side = TeamSide.LeftTeam, bool bHidden = false) {
+	public void InitCards (IList<int> cardIds, TeamSide side = TeamSide.Left, bool bHidden = false) {
 		GameObject[] cardButtons;
-		if (side == TeamSide.LeftTeam)
+		if (side == TeamSide.Left)
 			cardButtons = StrategyCardButton;
 		else
 			cardButtons = StrategyCardButton_Enemy;
@@ -486,8 +496,8 @@ public class BattleUIComponent : MonoBehaviour {
 		
 		for (int i = 0 ; i < cardIds.Count ; ++i) {
 			cardId = cardIds [i];
-			ActiveCardInfo cardInfo = CreateCardInfo(cardIds[i], bHidden, (side == TeamSide.LeftTeam), cardButtons[i]);
-			if (side == TeamSide.LeftTeam)
+			ActiveCardInfo cardInfo = CreateCardInfo(cardIds[i], bHidden, (side == TeamSide.Left), cardButtons[i]);
+			if (side == TeamSide.Left)
 				leftCardInfoList.Add(cardInfo);
 			else
 				rightCardInfoList.Add(cardInfo);
@@ -565,10 +575,10 @@ public class BattleUIComponent : MonoBehaviour {
 		return cardInfo;
 	}
 
-	public void SetCardAvailable(int cardId, TeamSide side = TeamSide.LeftTeam) {
+	public void SetCardAvailable(int cardId, TeamSide side = TeamSide.Left) {
 		ActiveCardInfo cardInfo = null;
 		List<ActiveCardInfo> srcList;
-		if (side == TeamSide.LeftTeam)
+		if (side == TeamSide.Left)
 			srcList = leftCardInfoList;
 		else
 			srcList = rightCardInfoList;
@@ -780,7 +790,7 @@ public class BattleUIComponent : MonoBehaviour {
 		if(!animator.gameObject.activeInHierarchy)
 			animator.gameObject.SetActive(true);
 
-		animator.PlayAnimation(cardSnapshot, bLeftTeam ? TeamSide.LeftTeam : TeamSide.RightTeam);
+		animator.PlayAnimation(cardSnapshot, bLeftTeam ? TeamSide.Left : TeamSide.Right);
 	}
 
 
@@ -793,7 +803,7 @@ public class BattleUIComponent : MonoBehaviour {
 			if (!animator.gameObject.activeInHierarchy)
 				animator.gameObject.SetActive(true);
 
-			animator.PlayCounterAnimation(cancelledCard, counterCard, bLeftTeam ? TeamSide.LeftTeam : TeamSide.RightTeam);
+			animator.PlayCounterAnimation(cancelledCard, counterCard, bLeftTeam ? TeamSide.Left : TeamSide.Right);
 		}
 	}
 
@@ -890,16 +900,16 @@ public class BattleUIComponent : MonoBehaviour {
 	{
 		//생성조건
 		bool showPanel = (!(this is BattleSkillUIComponent) &&
-		                  (actor.Team == TeamSide.LeftTeam || (UltimateSkillNotifyPanelEnemy != null)));
+		                  (actor.Team == TeamSide.Left || (UltimateSkillNotifyPanelEnemy != null)));
 		GameObject ultimatePanel = null;
 		// Large ultimate panels are used only for the player's team in PvE, raid and chase scenes.
 		// All other cases use the small panel at the portrait.
-		bool bBigPanel = (actor.Team == TeamSide.LeftTeam && (Parent is SceneBattlePvE || Parent is SceneBattleRaid || Parent is SceneBattleChase));
+		bool bBigPanel = (actor.Team == TeamSide.Left && (Parent is SceneBattlePvE || Parent is SceneBattleRaid || Parent is SceneBattleChase));
 		if (showPanel) {
 			Transform panelRoot = Parent.trUIRoot.Find("Panel_Ultimate");
 			if(!bBigPanel)
 			{
-				ultimatePanel = UltimateSmallPanel.Create(actor.Team == TeamSide.LeftTeam ? UltimateSkillNotifyPanel : UltimateSkillNotifyPanelEnemy);
+				ultimatePanel = UltimateSmallPanel.Create(actor.Team == TeamSide.Left ? UltimateSkillNotifyPanel : UltimateSkillNotifyPanelEnemy);
 				GameObjectService.AddChildInstance(panelRoot.gameObject, ultimatePanel);
 				UltimateSmallPanel ultimateSmallPanel = ultimatePanel.GetComponent<UltimateSmallPanel>();
 				ultimateSmallPanel.Init(idSkill);

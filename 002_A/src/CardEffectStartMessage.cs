@@ -8,7 +8,7 @@ internal partial class CardEffectStartMessage : BaseMessage
     /// </summary>
     /// <param name="snapshot">Snapshot.</param>
     /// <param name="useAnimation">If set to <c>true</c> use animation.</param>
-    public CardEffectStartMessage(Snapshot snapshot, bool useAnimation)
+    public CardEffectStartMessage(Battle.CardUsage snapshot, bool useAnimation)
     {
         UseAnimation = useAnimation;
         Snapshot = snapshot;
@@ -18,4 +18,6 @@ internal partial class CardEffectStartMessage : BaseMessage
     /// Gets or sets a value indicating whether this <see cref="CardEffectStartMessage"/> use animation.
     /// </summary>
     public bool UseAnimation { get; private set; }
+
+    public Battle.CardUsage Snapshot { get; private set; }
 }

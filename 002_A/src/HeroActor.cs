@@ -59,15 +59,15 @@ public class HeroActor : CombatActor {
     #endregion
 
     #region event
-    public event EventHandler<StatusAddedEventArgs> StatusAdded;
+    public event EventHandler<Battle.StatusAddedEventArgs> StatusAdded;
     public event EventHandler<Battle.StatusChangedEventArgs> StatusRemoved;
     public event EventHandler<Battle.SkillEventArgs> UltimateSkillUsed;
     public event EventHandler<Battle.BehaviorEventArgs> BehaviorChanged;
 
-    private void OnStatusAdded(StatusAddedEventArgs args) {
+    private void OnStatusAdded(Battle.StatusAddedEventArgs args) {
         // The delegate is copied first, so a handler unsubscribing between the check and the call
         // cannot cause a null call.
-        EventHandler<StatusAddedEventArgs> handler = StatusAdded;
+        EventHandler<Battle.StatusAddedEventArgs> handler = StatusAdded;
         if (handler != null) {
             handler(this, args);
         }
@@ -437,7 +437,7 @@ public class HeroActor : CombatActor {
 
         ShaderRemapper.RemapChildrenShaders(this.transform);
 
-        Appearance.SetPropertyBool(ConditionEffectData.MyTeamPropertyName, Team == TeamSide.Ally, true, true);
+        Appearance.SetPropertyBool(ConditionEffectData.MyTeamPropertyName, Team == TeamSide.Left, true, true);
 
         this.OffsetLayer.localPosition = this.EffectRepository.DefaultOffset;
 
@@ -598,10 +598,10 @@ public class HeroActor : CombatActor {
         // the popup names Control instead of the incoming status.
         if (snapshot.HasImmune || snapshot.HasResisted) {
             if (heroStatusList.Contains(HeroStatus.Control)) {
-                HeroHud.ShowStatusImmuneOrResistHUD(HeroStatus.Control, snapshot.HasImmune, snapshot.HasResisted, this.Team == TeamSide.Ally);
+                HeroHud.ShowStatusImmuneOrResistHUD(HeroStatus.Control, snapshot.HasImmune, snapshot.HasResisted, this.Team == TeamSide.Left);
             }
             else {
-                HeroHud.ShowStatusImmuneOrResistHUD(snapshot.Status, snapshot.HasImmune, snapshot.HasResisted, this.Team == TeamSide.Ally);
+                HeroHud.ShowStatusImmuneOrResistHUD(snapshot.Status, snapshot.HasImmune, snapshot.HasResisted, this.Team == TeamSide.Left);
             }
         }
         else {
@@ -610,10 +610,10 @@ public class HeroActor : CombatActor {
             heroStatusList.Add(snapshot.Status);
             TempEffect.StatusEffectManager.AddEffect(this, snapshot.Status, snapshot.SourceId, snapshot.Duration);
 
-            OnStatusAdded(new StatusAddedEventArgs(snapshot));
+            OnStatusAdded(new Battle.StatusAddedEventArgs(snapshot));
 
             if (!snapshot.ReduceRate.EpsilonEqual(0)) {
-                HeroHud.ShowStatusReducedHUD(snapshot.Status, snapshot.ReduceRate, this.Team == TeamSide.Ally);
+                HeroHud.ShowStatusReducedHUD(snapshot.Status, snapshot.ReduceRate, this.Team == TeamSide.Left);
             }
         }
     }
@@ -642,7 +642,7 @@ public class HeroActor : CombatActor {
                     CurrentHitPoint = Math.Min(Math.Max(1, CurrentHitPoint), MaxHitPoint);
 
                     if (HeroHud != null) {
-                        HeroHud.SetHitPoint(gapHit, HitPointRate, false, snapshot.SourceId, this.Team == TeamSide.Ally);
+                        HeroHud.SetHitPoint(gapHit, HitPointRate, false, snapshot.SourceId, this.Team == TeamSide.Left);
                         HeroHud.CreateHPGrid(newMaxHit);
                     }
                     break;
@@ -660,10 +660,10 @@ public class HeroActor : CombatActor {
 
     public void ChangeBuff(Battle.BuffStatKey snapshot) {
         if (snapshot.BuffType == BuffTypes.Buff && HeroHud != null) {
-            HeroHud.ShowBuffText(this.Team == TeamSide.Ally, snapshot.StatType);
+            HeroHud.ShowBuffText(this.Team == TeamSide.Left, snapshot.StatType);
         }
         if (snapshot.BuffType == BuffTypes.Debuff && HeroHud != null) {
-            HeroHud.ShowDebuffText(this.Team == TeamSide.Ally, snapshot.StatType);
+            HeroHud.ShowDebuffText(this.Team == TeamSide.Left, snapshot.StatType);
         }
     }
 
@@ -678,7 +678,7 @@ public class HeroActor : CombatActor {
     public void ChangeHitPoint(Battle.DamageInfo snapshot) {
         if (HeroHud == null)
             return;
-        bool showForAlly = (this.Team == TeamSide.Ally);
+        bool showForAlly = (this.Team == TeamSide.Left);
 
         if (snapshot.IsEvaded) {
             HeroHud.ShowEvaded(showForAlly);

@@ -99,6 +99,6 @@ internal class PVEInBattleSubScene : SubScene
 	protected void Battle_CardAvailable(object sender, Battle.CardEventArgs e)
 	{
 		int cardId = e.CardId;
-		MainScene.UIComponent.SetCardAvailable(cardId, TeamSide.Hero);
+		MainScene.UIComponent.SetCardAvailable(cardId, TeamSide.Left);
 	}
 }

@@ -110,7 +110,7 @@ public class PrepareSubScene : SubScene
         // A target id of 0 or less means no initial target, so no crosshair is shown.
         if (lTargetId > 0)
         {
-            var targetPortrait = MainScene.UIComponent.FindPortraitFromHeroId(VALMEBEX.GameLogic.Logic.TeamSide.Defender, lTargetId);
+            var targetPortrait = MainScene.UIComponent.FindPortraitFromHeroId(VALMEBEX.GameLogic.Logic.TeamSide.Right, lTargetId);
             if (targetPortrait != null)
             {
                 targetPortrait.ShowCrossHair(0, 210);
@@ -119,7 +119,7 @@ public class PrepareSubScene : SubScene
 
         if (rTargetId > 0)
         {
-            var targetPortrait = MainScene.UIComponent.FindPortraitFromHeroId(VALMEBEX.GameLogic.Logic.TeamSide.Attacker, rTargetId);
+            var targetPortrait = MainScene.UIComponent.FindPortraitFromHeroId(VALMEBEX.GameLogic.Logic.TeamSide.Left, rTargetId);
             if (targetPortrait != null)
             {
                 targetPortrait.ShowCrossHair(0, 210);

@@ -8,7 +8,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityWeld.Binding;
+using System.Linq;
 
 public abstract class SceneBattle : SceneBase
 {
@@ -424,8 +424,8 @@ public abstract class SceneBattle : SceneBase
 
     IEnumerator ShowBattleStart()
     {
-        foreach (var actor in ActorComponent.HeroActors)
-            actor.ChangeState(FSMStateTypes.Appear);
+        foreach (var actor in ActorComponent.Actors)
+            actor.PlayEtcBehavior(EtcBehaviorTypes.appearance, false);
 
         yield break;
     }
@@ -546,7 +546,7 @@ public abstract class SceneBattle : SceneBase
             // duration before the victory or defeat behavior plays.
             yield return new WaitForSeconds(EffectService.ComputeFrames(def.EndingWaitFrames) * GlobalConstants.RenderSecondPerFrame);
 
-            targetCharacter.PlayEtcBehavior(playerWin ? EtcBehaviorTypes.victory : EtcBehaviorTypes.defeated);
+            targetCharacter.PlayEtcBehavior(playerWin ? EtcBehaviorTypes.victory : EtcBehaviorTypes.defeated, false);
         }
 
         yield return StartCoroutine(OnFinish(EffectService.ComputeFrames(def.EndingFrames) * GlobalConstants.RenderSecondPerFrame));
@@ -605,22 +605,22 @@ public abstract class SceneBattle : SceneBase
         var casterHeroActor = new List<HeroActor>();
         var targetHeroActor = new List<HeroActor>();
 
-        if (snapshot.AlliedTargetIds != null)
+        if (snapshot.PrimaryEntityIds != null)
         {
-            foreach (EntityId id in snapshot.AlliedTargetIds)
+            foreach (EntityId id in snapshot.PrimaryEntityIds.Concat(snapshot.SecondaryEntityIds ?? new EntityId[0]))
             {
                 var actor = ActorComponent.GetActor(id);
-                if (actor != null)
+                if (actor != null && actor.Team == snapshot.UsedTeam)
                     casterHeroActor.Add(actor);
             }
         }
 
-        if (snapshot.HostileTargetIds != null)
+        if (snapshot.PrimaryEntityIds != null)
         {
-            foreach (EntityId id in snapshot.HostileTargetIds)
+            foreach (EntityId id in snapshot.PrimaryEntityIds.Concat(snapshot.SecondaryEntityIds ?? new EntityId[0]))
             {
                 var actor = ActorComponent.GetActor(id);
-                if (actor != null)
+                if (actor != null && actor.Team != snapshot.UsedTeam)
                     targetHeroActor.Add(actor);
             }
         }
@@ -637,7 +637,7 @@ public abstract class SceneBattle : SceneBase
             if (targetHeroActor.Count > 0)
                 targetActor = targetHeroActor[0];
 
-            cardEffectComponent.PlayCardEffects(snapshot.StrategyCardId, casterHeroActor, targetActor);
+            cardEffectComponent.PlayCardEffects(snapshot.StrategyCardId, casterHeroActor, targetActor, targetActor != null ? targetActor.PositionLayer.position : Vector3.zero);
             frame = EffectService.ComputeFrames(cardEffectComponent.GetPlayCardFrame(snapshot.StrategyCardId, casterHeroActor.Count));
         }
         else if (targetHeroActor.Count >= 1)
@@ -646,7 +646,7 @@ public abstract class SceneBattle : SceneBase
             if (casterHeroActor.Count > 0)
                 casterActor = casterHeroActor[0];
 
-            cardEffectComponent.PlayCardEffects(snapshot.StrategyCardId, casterActor, targetHeroActor);
+            cardEffectComponent.PlayCardEffects(snapshot.StrategyCardId, casterActor, targetHeroActor, targetHeroActor[0].PositionLayer.position);
             frame = EffectService.ComputeFrames(cardEffectComponent.GetPlayCardFrame(snapshot.StrategyCardId, targetHeroActor.Count));
         }
 

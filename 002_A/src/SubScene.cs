@@ -78,7 +78,7 @@ public abstract class SubScene
             MainScene.LogicComponent.UpdateBattle();
 
             // Stops simulating on game over so no further frames are produced.
-            if (MainScene.LogicComponent.Battle.GameState == VALMEBEX.GameLogic.Logic.GameStates.OnGameOverCancleView)
+            if (MainScene.LogicComponent.Battle.GameState == VALMEBEX.GameLogic.Logic.GameStates.Finished)
             {
                 break;
             }

@@ -114,7 +114,7 @@ public class TeamManageCurrentTeam : MonoBehaviour
 					// redrawn.
 					break;
 				}
-				component.SetHeroEnableInteraction(outHero, HeroThumb.HeroThumbType.TeamManage, VALMEBEX.GameLogic.Logic.TeamSide.Ally);
+				component.SetHeroEnableInteraction(outHero, HeroThumb.HeroThumbType.TeamManage, VALMEBEX.GameLogic.Logic.TeamSide.Left);
 				component.SetVisibleLeagueTeamMarker(isVisible: false);
 				component.SetVisiblePVETeamMarker(isVisible: false);
 				// Ban marks apply only to SmallAnvil and LeagueAttack while the tournament asks

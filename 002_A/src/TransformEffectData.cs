@@ -10,6 +10,14 @@ public abstract class TransformEffectData : EffectData
 {
     [SerializeField]
     private EffectTransformTypes _transformType;
+
+    /// <summary>
+    /// Transform effects are played by their effect actors (EffectComponent.PlayEffect), not as entries.
+    /// </summary>
+    public override EffectEntry CreateEffectEntry(EffectSource source, EffectTarget target, EffectOption option)
+    {
+        throw new NotSupportedException(GetType().Name + " is played by an effect actor");
+    }
     
     [SerializeField]
     protected TransformTypes _offsetBase = TransformTypes.world;

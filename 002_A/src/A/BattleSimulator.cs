@@ -55,6 +55,26 @@ namespace A
 		/// </summary>
 		public MatchRecord BattleHistory { get { return this.Logic.Controller; } }
 
+		public FrameChanges LastSnapshot { get { return this.OnGetSnapshot(this.Frame); } }
+
+		/// <summary>
+		/// The analysis starts from the set-up: the heroes' starting placements are kept as frame 0.
+		/// </summary>
+		public void BuildInitialAnalysisModel()
+		{
+			MatchRecord record = this.BattleHistory;
+			if (record == null || record.Frames.Contains(0))
+			{
+				return;
+			}
+			FrameChanges start = new FrameChanges(0);
+			foreach (Hero2 hero in this.Logic.LivingEntities)
+			{
+				start.PlacementChanges.Add(new PlacementChange { EntityId = hero.EntityId, Position = hero.Position, Direction = hero.Direction });
+			}
+			record.Frames.Add(start);
+		}
+
 		public FrameChanges OnGetSnapshot(int frame)
 		{
 			MatchRecord record = this.BattleHistory;
