@@ -98,7 +98,7 @@ public partial class BattleActorComponent : MonoBehaviour
     public PropActorComponent PropActorComponent { get; private set; }
 
     // アクターの生成
-    private void CreateAndDeployHeroActor(BattleGroundData battleGroundData, TeamSide team, FormationTypes formationType, int index, HeroSetting heroSetting, VALMEBEX.GameLogic.Control.HeroLogicControl heroLogic)
+    private void CreateAndDeployHeroActor(BattleGroundData battleGroundData, TeamSide team, FormationTypes formationType, int index, HeroSetting heroSetting, Battle.Hero2 heroLogic)
     {
         if (heroSetting == null)
         {
@@ -114,7 +114,7 @@ public partial class BattleActorComponent : MonoBehaviour
         // instead of the hero being dropped.
         if (!FormationRepository.Instance.TryGetValue(formationType, out formation))
         {
-            formation = Formation.Invalid;
+            formation = new Formation { Type = formationType };
         }
 
         HeroActor actor = ActorFactory.SpawnHeroActor(heroSetting);
@@ -122,12 +122,11 @@ public partial class BattleActorComponent : MonoBehaviour
         {
             // The table is keyed by entity id, so a second setting with the same id replaces the
             // earlier actor in the table without despawning it.
-            this.actorTable[heroSetting.EntityId] = actor;
+            this.actorTable[heroLogic.EntityId] = actor;
             actor.Initialize(heroSetting, heroLogic, team);
             actor.SetAllAnimationSpeed(1.0F);
             AttachBoxColliderForActiveCardTargeting(actor, team);
-            Placement placement = FormationHelper.GetPlacement(battleGroundData, team, formation, index);
-            actor.SetPlacement(placement.Position, placement.Direction);
+            SetLogicPlacement(actor, heroLogic, team);
         }
 
         // This runs once per deployed hero, including calls that return early because the actor
@@ -141,10 +140,10 @@ public partial class BattleActorComponent : MonoBehaviour
     /// <param name="snapShot"></param>
     private void SummonAndDeployHeroActor(SummonHeroSnapshot snapShot)
     {
-        VALMEBEX.GameLogic.Control.HeroLogicControl heroLogic = Parent.LogicComponent.Battle.GetHeroLogicComponent(snapShot.Setting.EntityId);
+        Battle.Hero2 heroLogic = Parent.LogicComponent.Battle.Logic.FindHero(snapShot.Setting.EntityId);
         // A summon whose logic entity is missing or already dead gets no actor, and later
         // snapshots for that id find nothing and are skipped.
-        if (heroLogic == null || !heroLogic.IsAlive)
+        if (heroLogic == null || heroLogic.IsDead)
             return;
 
         HeroActor actor = ActorFactory.SpawnHeroActor(snapShot.Setting);
@@ -159,6 +158,32 @@ public partial class BattleActorComponent : MonoBehaviour
             // Summoned actors are shown at once, unlike actors built by Initialize, which stay
             // hidden until shown.
             actor.Show();
+        }
+    }
+
+    /// <summary>
+    /// The actor stands where the battle placed its hero, mirrored when the teams are drawn swapped.
+    /// </summary>
+    private static void SetLogicPlacement(HeroActor actor, Battle.Hero2 heroLogic, TeamSide team)
+    {
+        bool mirrored = team != heroLogic.Side;
+        actor.SetPlacement(mirrored ? MathHelper.Mirror(heroLogic.Position) : heroLogic.Position, mirrored ? -heroLogic.Direction : heroLogic.Direction);
+    }
+
+    /// <summary>
+    /// The PvE boss (a right-team hero set as IsBoss) is drawn at its setting's ScaleModifier.
+    /// </summary>
+    private void InitializePvEBossActor()
+    {
+        foreach (var slot in GamePlayer.Instance.CurrentMatchSetting.RightTeam.SquadWithFormationSlot)
+        {
+            Battle.Hero2 hero = Parent.LogicComponent.Battle.RightTeam.GetHero(slot.Key);
+            HeroActor actor = hero != null ? GetActor(hero.EntityId) : null;
+            if (actor != null && slot.Value.IsBoss && slot.Value.ScaleModifier > 0)
+            {
+                actor.DefaultScale = slot.Value.ScaleModifier;
+                actor.ScaleLayer.localScale = Vector3.one * actor.DefaultScale;
+            }
         }
     }
 
@@ -193,7 +218,7 @@ public partial class BattleActorComponent : MonoBehaviour
     {
         Parent = _parent;
 
-        this.actorTable = new Dictionary<EntityId, HeroActor>(new EntityId.EqualityComparer());
+        this.actorTable = new Dictionary<EntityId, HeroActor>(new Battle.EntityIdComparer());
         // initialize projectile
         var projectileGo = new GameObject("ProjectileActorComponent");
         this.ProjectileActorComponent = projectileGo.AddComponent<ProjectileActorComponent>();
@@ -205,9 +230,8 @@ public partial class BattleActorComponent : MonoBehaviour
 
         // Both match results share one generator, so the left result must be made before the right
         // one to keep the same draw sequence.
-        var rng = new MersenneTwister();
-        var leftMatchResult = VALMEBEX.GameLogic.MatchEngine.GenerateMatchResult(setting.LeftTeam, rng);
-        var rightMatchResult = VALMEBEX.GameLogic.MatchEngine.GenerateMatchResult(setting.RightTeam, rng);
+        var leftMatchResult = Parent.LogicComponent.Battle.LeftTeam;
+        var rightMatchResult = Parent.LogicComponent.Battle.RightTeam;
 
         var battleGroundData = Parent.LogicComponent.Battle.BattleGroundData;
 
@@ -224,7 +248,7 @@ public partial class BattleActorComponent : MonoBehaviour
                 team = TeamSide.Left;
 
 
-            var heroLogic = leftMatchResult.GetOrAddHeroLogic(heroSetting.Key);
+            var heroLogic = leftMatchResult.GetHero(heroSetting.Key);
             CreateAndDeployHeroActor(battleGroundData, team, setting.LeftTeam.Formation,
                 heroSetting.Key, heroSetting.Value, heroLogic);
         }
@@ -239,7 +263,7 @@ public partial class BattleActorComponent : MonoBehaviour
                 team = TeamSide.Right;
 
 
-            var heroLogic = rightMatchResult.GetOrAddHeroLogic(heroSetting.Key);
+            var heroLogic = rightMatchResult.GetHero(heroSetting.Key);
             CreateAndDeployHeroActor(battleGroundData, team, setting.RightTeam.Formation,
                 heroSetting.Key, heroSetting.Value, heroLogic);
         }
@@ -255,7 +279,7 @@ public partial class BattleActorComponent : MonoBehaviour
 
         // The table is rebuilt empty here, so GetActor in DeployReusableHeroActor finds none of
         // the actors from before this call and every hero is spawned again.
-        this.actorTable = new Dictionary<EntityId, HeroActor>(new EntityId.EqualityComparer());
+        this.actorTable = new Dictionary<EntityId, HeroActor>(new Battle.EntityIdComparer());
 
         // Any earlier projectile and prop components are destroyed so only one of each stays live.
         // These new ones get no parent, unlike those made by Initialize.
@@ -271,22 +295,21 @@ public partial class BattleActorComponent : MonoBehaviour
         var propGo = new GameObject("PropActorComponent");
         this.PropActorComponent = propGo.AddComponent<PropActorComponent>();
 
-        var rng = new MersenneTwister();
-        var leftMatchResult = VALMEBEX.GameLogic.MatchEngine.GenerateMatchResult(setting.LeftTeam, rng);
-        var rightMatchResult = VALMEBEX.GameLogic.MatchEngine.GenerateMatchResult(setting.RightTeam, rng);
+        var leftMatchResult = Parent.LogicComponent.Battle.LeftTeam;
+        var rightMatchResult = Parent.LogicComponent.Battle.RightTeam;
 
         var battleGroundData = Parent.LogicComponent.Battle.BattleGroundData;
 
         foreach (var heroSetting in setting.LeftTeam.SquadWithFormationSlot)
         {
-            var heroLogic = leftMatchResult.GetOrAddHeroLogic(heroSetting.Key);
+            var heroLogic = leftMatchResult.GetHero(heroSetting.Key);
             DeployReusableHeroActor(battleGroundData, TeamSide.Left, setting.LeftTeam.Formation,
                 heroSetting.Key, heroSetting.Value, heroLogic);
         }
 
         foreach (var heroSetting in setting.RightTeam.SquadWithFormationSlot)
         {
-            var heroLogic = rightMatchResult.GetOrAddHeroLogic(heroSetting.Key);
+            var heroLogic = rightMatchResult.GetHero(heroSetting.Key);
             DeployReusableHeroActor(battleGroundData, TeamSide.Right, setting.RightTeam.Formation,
                 heroSetting.Key, heroSetting.Value, heroLogic);
         }
@@ -295,7 +318,7 @@ public partial class BattleActorComponent : MonoBehaviour
     }
 
     private void DeployReusableHeroActor(BattleGroundData battleGroundData, TeamSide team, FormationTypes formationType, 
-        int index, HeroSetting heroSetting, VALMEBEX.GameLogic.Control.HeroLogicControl heroLogic)
+        int index, HeroSetting heroSetting, Battle.Hero2 heroLogic)
     {
         if (heroSetting == null)
             return;
@@ -308,30 +331,28 @@ public partial class BattleActorComponent : MonoBehaviour
         VALMEBEX.GameLogic.Data.Formation formation;
         if (!FormationRepository.Instance.TryGetValue(formationType, out formation))
         {
-            formation = VALMEBEX.GameLogic.Data.Formation.Invalid;
+            formation = new VALMEBEX.GameLogic.Data.Formation { Type = formationType };
         }
 
         // An actor already in the table is reset and moved instead of being spawned again.
-        var actor = GetActor(heroSetting.EntityId);
+        var actor = GetActor(heroLogic.EntityId);
         if (actor != null)
         {
             actor.Initialize(heroSetting, heroLogic, team);
             actor.SetAllAnimationSpeed(1.0F);
-            Placement placement = FormationHelper.GetPlacement(battleGroundData, team, formation, index);
-            actor.SetPlacement(placement.Position, placement.Direction);
+            SetLogicPlacement(actor, heroLogic, team);
         }
         else
         {
             actor = ActorFactory.SpawnHeroActor(heroSetting);
             if (actor != null)
             {
-                this.actorTable[heroSetting.EntityId] = actor;
+                this.actorTable[heroLogic.EntityId] = actor;
                 // Unlike CreateAndDeployHeroActor, no targeting collider is attached here and no
                 // boss set-up follows.
                 actor.Initialize(heroSetting, heroLogic, team);
                 actor.SetAllAnimationSpeed(1.0F);
-                Placement placement = FormationHelper.GetPlacement(battleGroundData, team, formation, index);
-                actor.SetPlacement(placement.Position, placement.Direction);
+                SetLogicPlacement(actor, heroLogic, team);
             }
         }
 
@@ -478,16 +499,16 @@ public partial class BattleActorComponent : MonoBehaviour
                 switch (effectHit.Type)
                 {
                     case VALMEBEX.GameLogic.Skills.LogicEffectType.Damage:
-                    case VALMEBEX.GameLogic.Skills.LogicEffectType.InsRemainHit:
+                    case VALMEBEX.GameLogic.Skills.LogicEffectType.LifeSteal:
                         target.PlayPassiveEffect(attacker, effectHit.SourceId, effectHit.Duration, 
                             EffectTriggerTypes.skillHit);
                         break;
-                    case VALMEBEX.GameLogic.Skills.LogicEffectType.HpRecovery:
+                    case VALMEBEX.GameLogic.Skills.LogicEffectType.GainLife:
                         target.PlayPassiveEffect(attacker, effectHit.SourceId, effectHit.Duration,
                             EffectTriggerTypes.skillHeal);
                         break;
                     // A stat buff plays both the buff and the debuff trigger on the target.
-                    case VALMEBEX.GameLogic.Skills.LogicEffectType.BuffStat:
+                    case VALMEBEX.GameLogic.Skills.LogicEffectType.StatChange:
                         target.PlayPassiveEffect(attacker, effectHit.SourceId, effectHit.Duration, 
                             EffectTriggerTypes.buff);
                         target.PlayPassiveEffect(attacker, effectHit.SourceId, effectHit.Duration,
@@ -525,10 +546,10 @@ public partial class BattleActorComponent : MonoBehaviour
                         // null target.
                         this.actorTable.TryGetValue(goCreated.TargetId, out target);
 
-                        var skill = VALMEBEX.GameLogic.LogicUtils.GetSkillById(Parent.LogicComponent.Battle, invoker.EntityId, goCreated.SourceId);
+                        var skill = VALMEBEX.GameLogic.LogicUtils.GetSkillById(Parent.LogicComponent.Battle.Logic, invoker.EntityId, goCreated.SourceId);
                         if (skill != null)
                         {
-                            this.ProjectileActorComponent.CreateLogicProjectiles(goCreated.EntityId, skill as VALMEBEX.GameLogic.Skills.HeroProjectileSkill, invoker, target);
+                            this.ProjectileActorComponent.CreateLogicProjectiles(goCreated.EntityId, skill as Battle.ProjectileSkill2, invoker, target);
                         }
                         else
                         { 
@@ -536,17 +557,17 @@ public partial class BattleActorComponent : MonoBehaviour
                         }
                     }
                     break;
-                case GameObjectType.SquareAreaEffect:
+                case GameObjectType.EffectArea:
                     HeroActor invokerArea = null;
                     if (this.actorTable.TryGetValue(goCreated.InvokerId, out invokerArea)) 
                     {
-                        var skill = VALMEBEX.GameLogic.LogicUtils.GetSkillById(Parent.LogicComponent.Battle, invokerArea.EntityId, goCreated.SourceId);
+                        var skill = VALMEBEX.GameLogic.LogicUtils.GetSkillById(Parent.LogicComponent.Battle.Logic, invokerArea.EntityId, goCreated.SourceId);
                         if (skill != null)
                         {
                             // Logic positions are 2D, and their y becomes world Z on the ground
                             // plane at height 0.
                             Vector3 pos = new Vector3(goCreated.Position.x, 0, goCreated.Position.y);
-                            invokerArea.PlayAreaEffects(skill as VALMEBEX.GameLogic.Skills.HeroAreaEffectSkill, pos);
+                            invokerArea.PlayAreaEffects(skill as Battle.AreaSkill, pos);
                         }
                         else
                         {
@@ -554,7 +575,7 @@ public partial class BattleActorComponent : MonoBehaviour
                         }
                     }
                     break;
-                case GameObjectType.Prop:
+                case GameObjectType.ActiveProp:
                     HeroActor invokerForProp = null;
                     if (this.actorTable.TryGetValue(goCreated.InvokerId, out invokerForProp))
                     {
@@ -587,7 +608,7 @@ public partial class BattleActorComponent : MonoBehaviour
                     // Removing a projectile plays its hit rather than just deleting it.
                     this.ProjectileActorComponent.ProcessProjectileHit(goCreated.EntityId);
                     break;
-                case GameObjectType.Prop:
+                case GameObjectType.ActiveProp:
                     this.PropActorComponent.RemoveProps(goCreated.EntityId);
                     break;
                 default:
@@ -620,14 +641,14 @@ public partial class BattleActorComponent : MonoBehaviour
                 var behaviorSnapshot = new BehaviorSnapshot()
                 {
                     EntityId = actor.EntityId,
-                    Behavior = VALMEBEX.GameLogic.Character.BehaviorTypes.idle,
+                    Behavior = VALMEBEX.GameLogic.Character.BehaviorTypes.Idle,
                 };
                 actor.Unsummon(behaviorSnapshot);
 
                 var statusSnapshot = new StatusAddedSnapshot()
                 {
                     EntityId = actor.EntityId,
-                    Status = VALMEBEX.GameLogic.Character.HeroStatus.E_UNSUMMON,
+                    Status = VALMEBEX.GameLogic.Character.HeroStatus.Exiled,
                 };
                 actor.AddStatus(statusSnapshot);
             }
@@ -671,7 +692,7 @@ public partial class BattleActorComponent : MonoBehaviour
         {
             foreach (var actor in LeftTeamActors)
             {
-                actor.PlayBehavior(VALMEBEX.GameLogic.Character.BehaviorTypes.idle, VALMEBEX.GameLogic.Actions.ActionState.None);//Idle
+                actor.PlayBehavior(VALMEBEX.GameLogic.Character.BehaviorTypes.Idle, VALMEBEX.GameLogic.Actions.ActionState.Default);//Idle
                 actor.Show();
             }
         }
@@ -679,7 +700,7 @@ public partial class BattleActorComponent : MonoBehaviour
         {
             foreach (var actor in RightTeamActors)
             {
-                actor.PlayBehavior(VALMEBEX.GameLogic.Character.BehaviorTypes.idle, VALMEBEX.GameLogic.Actions.ActionState.None);//Idle
+                actor.PlayBehavior(VALMEBEX.GameLogic.Character.BehaviorTypes.Idle, VALMEBEX.GameLogic.Actions.ActionState.Default);//Idle
                 actor.Show();
             }
         }
@@ -708,7 +729,7 @@ public partial class BattleActorComponent : MonoBehaviour
         var actor = GetActor(heroId);
         if (actor != null && actor.EffectRepository != null)
         {
-            var skillData = actor.EffectRepository.GetSkillEffectData(behavior, VALMEBEX.GameLogic.Actions.ActionState.None);
+            var skillData = actor.EffectRepository.GetSkillEffectData(behavior, VALMEBEX.GameLogic.Actions.ActionState.Default);
             if (skillData != null)
                 return skillData.SkillId;
         }
@@ -833,7 +854,7 @@ public partial class BattleActorComponent : MonoBehaviour
         {
             // A Right target side lights up the left team and any other side lights up the right
             // team; only living actors get a collider and an arrow.
-            IEnumerable<HeroActor> actors = (side == VALMEBEX.GameLogic.Logic.TargetSide.Right) ? LeftTeamActors : RightTeamActors;
+            IEnumerable<HeroActor> actors = (side == VALMEBEX.GameLogic.Logic.TargetSide.Ally) ? LeftTeamActors : RightTeamActors;
             foreach (var actor in actors)
             {
                 if (actor.IsAlive)

@@ -71,7 +71,7 @@ public class BattleBackgroundComponent : MonoBehaviour
         backgroundId = _parent.GetBackgroundId();
         // With pooling the background is spawned Permanent so later battles can reuse it. Without
         // pooling it is Temporary.
-        bgObject = CreateBackground(_parent.GetBackgroundId(), bPooling ? GameObjectLifecycle.Permanent : GameObjectLifecycle.Temporary);
+        bgObject = CreateBackground(_parent.GetBackgroundId(), bPooling ? GameObjectLifecycle.Game : GameObjectLifecycle.Scene);
     }
 
     /// @brief 전투 전 필살기 연출 씬을 위한 초기화

@@ -63,9 +63,8 @@ public class BattleCameraComponent : MonoBehaviour
 
         //CameraController의 Boundary는 씬생성 이후 이때 지정해준다.
         Vector2 size = new Vector2(_data.Width, _data.Height);
-        // The boundary is centred on the ground centre, with its origin at Center minus half the
-        // size.
-        cameraController.SetBoundary(new Rect(_data.Center - (size / 2), size));
+        // Battle grounds are centred on (0,0), so the boundary's origin is minus half the size.
+        cameraController.SetBoundary(new Rect(-(size / 2), size));
 
         // Reset for every battle so the count of UI hides starts at zero.
         hideFlagCount = 0;

@@ -349,7 +349,7 @@ public class HeroActor : CombatActor {
     #endregion
 
     #region Initialize Actor methods
-    public void Initialize(HeroSetting heroSetting, HeroLogic heroLogic, TeamSide team) {
+    public void Initialize(HeroSetting heroSetting, Battle.Hero2 heroLogic, TeamSide team) {
         if (heroSetting == null)
             throw new ArgumentNullException("heroSetting");
         if (heroLogic == null)
@@ -365,17 +365,17 @@ public class HeroActor : CombatActor {
             Condition = heroLogic.Condition;
             Entry = heroLogic.Entry;
             Token = heroLogic.Token;
-            CurrentHitPoint = heroLogic.CurrentHitPoint;
+            CurrentHitPoint = heroLogic.HitPoint;
             MaxHitPoint = heroLogic.MaxHitPoint;
-            MaxMoveSpeed = heroLogic.MaxMoveSpeed;
-            CurrentAttackSpeed = heroLogic.Stats.AttackSpeed;
+            MaxMoveSpeed = heroLogic.MoveSpeed;
+            CurrentAttackSpeed = heroLogic.CurrentStat.AttackSpeed;
             // A copy is taken, so adding and removing statuses here does not touch the logic
             // hero's list.
-            heroStatusList = new List<HeroStatus>(heroLogic.HeroStatusList);
-            normalAttackEndFrame = heroLogic.NormalAttackEndFrame;
+            heroStatusList = new List<HeroStatus>(heroLogic.Statuses);
+            normalAttackEndFrame = heroLogic.NormalAttackVariation;
 
             skillIdTable = new Dictionary<SkillSlots, int>();
-            foreach (KeyValuePair<SkillSlots, SkillInfo> kv in heroLogic.SkillInfoTable) {
+            foreach (KeyValuePair<SkillSlots, Battle.SkillState> kv in heroLogic.SkillSlots) {
                 skillIdTable.Add(kv.Key, kv.Value.SkillId);
             }
         }
@@ -545,7 +545,7 @@ public class HeroActor : CombatActor {
     }
 
     private string FindAnimationName(BehaviorTypes behavior) {
-        return FindAnimationName(behavior, ActionState.None);
+        return FindAnimationName(behavior, ActionState.Default);
     }
 
     private string FindAnimationName(BehaviorTypes behavior, ActionState actionState) {
@@ -797,7 +797,7 @@ public class HeroActor : CombatActor {
         TempEffect.CancelHeroActorEffects(this);
     }
 
-    public void PlayBehavior(BehaviorTypes behavior, ActionState actionState = ActionState.None) {
+    public void PlayBehavior(BehaviorTypes behavior, ActionState actionState = ActionState.Default) {
         PlayBehavior(behavior, actionState, 1.0f);
     }
 
@@ -977,7 +977,7 @@ public class HeroActor : CombatActor {
 
             SkillVisualData commonEvd = null;
             if (inheritCommon) {
-                commonEvd = HeroVisualDataCategory.IsMonster(HeroId) ? VisualDataManager.MonsterCommonEffectData.GetSkillEffectData(skillED.SkillType, ActionState.None) : null;
+                commonEvd = HeroVisualDataCategory.IsMonster(HeroId) ? VisualDataManager.MonsterCommonEffectData.GetSkillEffectData(skillED.SkillType, ActionState.Default) : null;
 
                 if (commonEvd != null) {
                     AddPassiveEffects(sourceActor, commonEvd, duration, triggerTypes);
@@ -987,7 +987,7 @@ public class HeroActor : CombatActor {
 
 
             if (inheritCommon) {
-                commonEvd = VisualDataManager.HeroCommonEffectData.GetSkillEffectData(skillED.SkillType, ActionState.None);
+                commonEvd = VisualDataManager.HeroCommonEffectData.GetSkillEffectData(skillED.SkillType, ActionState.Default);
                 if (commonEvd != null) {
                     AddPassiveEffects(sourceActor, commonEvd, duration, triggerTypes);
                 }
@@ -995,7 +995,7 @@ public class HeroActor : CombatActor {
         }
     }
 
-    public void PlayAreaEffects(Skill skill, Vector3 startPos) {
+    public void PlayAreaEffects(Battle.AreaSkill skill, Vector3 startPos) {
         float scale = 1;
         skillScaleTable.TryGetValue(skill.SkillId, out scale);
 
@@ -1102,12 +1102,12 @@ public class HeroActor : CombatActor {
         CurrentHitPoint = MathHelper.Clamp<long>(Convert.ToInt64(newHitPoint), 0, MaxHitPoint);
     }
 
-    void InitializeEffectDataSkillIds(HeroLogic heroLogic) {
+    void InitializeEffectDataSkillIds(Battle.Hero2 heroLogic) {
         foreach (SkillVisualData ed in defaultHeroVisualData.SkillEffectDataList) {
             // Visual data is matched by slot, and its skill id is rewritten to the id the logic
             // hero actually has in that slot.
-            if (heroLogic.SkillInfoTable.ContainsKey(ed.SkillSlot)) {
-                int newSkillId = heroLogic.SkillInfoTable[ed.SkillSlot].SkillId;
+            if (heroLogic.SkillSlots.ContainsKey(ed.SkillSlot)) {
+                int newSkillId = heroLogic.SkillSlots[ed.SkillSlot].SkillId;
 
                 if (ed.SkillId != newSkillId) {
                     ed.SkillId = newSkillId;
@@ -1116,7 +1116,7 @@ public class HeroActor : CombatActor {
         }
 
         this.skillScaleTable = new Dictionary<int, float>();
-        foreach (KeyValuePair<SkillSlots, SkillInfo> kv in heroLogic.SkillInfoTable) {
+        foreach (KeyValuePair<SkillSlots, Battle.SkillState> kv in heroLogic.SkillSlots) {
             // The indexer is used rather than Add, so two slots sharing a skill id keep the later
             // size instead of throwing.
             this.skillScaleTable[kv.Value.SkillId] = GameTables.GetSkillEffectSize(kv.Value.SkillId, kv.Value.Level);
@@ -1181,7 +1181,7 @@ public class HeroActor : CombatActor {
             bool inheritCommon = !skillED.DontInheritCommon;
             SkillVisualData commonEvd = null;
             if (inheritCommon) {
-                commonEvd = HeroVisualDataCategory.IsMonster(HeroId) ? VisualDataManager.MonsterCommonEffectData.GetSkillEffectData(skillED.SkillType, ActionState.None) : null;
+                commonEvd = HeroVisualDataCategory.IsMonster(HeroId) ? VisualDataManager.MonsterCommonEffectData.GetSkillEffectData(skillED.SkillType, ActionState.Default) : null;
 
                 if (commonEvd != null) {
                     AddPassiveEffect(sourceActor, commonEvd, duration);
@@ -1190,7 +1190,7 @@ public class HeroActor : CombatActor {
             }
 
             if (inheritCommon) {
-                commonEvd = VisualDataManager.HeroCommonEffectData.GetSkillEffectData(skillED.SkillType, ActionState.None);
+                commonEvd = VisualDataManager.HeroCommonEffectData.GetSkillEffectData(skillED.SkillType, ActionState.Default);
                 if (commonEvd != null) {
                     AddPassiveEffect(sourceActor, commonEvd, duration);
                 }

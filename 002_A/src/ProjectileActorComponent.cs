@@ -73,12 +73,12 @@ public class ProjectileActorComponent : MonoBehaviour
 	/// <summary>
 	/// スキルより論理Projectileを作成する
 	/// </summary>
-	public void CreateLogicProjectiles(EntityId entityId, ProjectileSkill skill, HeroActor source, HeroActor target)
+	public void CreateLogicProjectiles(EntityId entityId, Battle.ProjectileSkill2 skill, HeroActor source, HeroActor target)
 	{
 
 		// Projectileは1スキルに1つだけのはずなのでとりあえず先頭要素だけ参ると
 		// 複数あるようならここのコードを追加する必要がある。
-		var comboEffectList = source.FindSkillVisualDataList(skill.EffectID);
+		var comboEffectList = source.FindSkillVisualDataList(skill.SkillId);
 		// Only the first visual data entry is used.
 		SkillVisualData comboEffect = null;
 		if (comboEffectList != null && comboEffectList.Count > 0) {
@@ -105,7 +105,7 @@ public class ProjectileActorComponent : MonoBehaviour
 						if (target != null) {
 							pos = target.Position;
 						}
-						int effectId = TempEffect.AddEffect(fireProjectileData, new EffectSource(source, skill.EffectID), new EffectTarget(target, pos, height), CreateLogicProjectileOption(source, skill));
+						int effectId = TempEffect.AddEffect(fireProjectileData, new EffectSource(source, skill.SkillId), new EffectTarget(target, pos, height), CreateLogicProjectileOption(source, skill));
 						// A failed AddEffect still puts -1 in the table, overwriting any earlier
 						// -1 key.
 						effectEntityTable[effectId] = entityId;
@@ -119,12 +119,12 @@ public class ProjectileActorComponent : MonoBehaviour
 	/// <summary>
 	/// 論理プロジェクタイル用のオプション生成
 	/// </summary>
-	private ProjectileEffectOption CreateLogicProjectileOption(HeroActor sourceActor, ProjectileSkill skill)
+	private ProjectileEffectOption CreateLogicProjectileOption(HeroActor sourceActor, Battle.ProjectileSkill2 skill)
 	{
 		// 表示ロジックで余分な処理は入らない前提なので渡すものだけ
 		ProjectileEffectOption option = new ProjectileEffectOption(0, -1);
 		option.ForwardSpeed = skill.Speed;
-		var returnCaller = skill as ReturnProjectileSkill;
+		var returnCaller = skill as Battle.BoomerangProjectileSkill;
 		if (returnCaller != null) {
 			option.ReturnSpeed = returnCaller.ReturnSpeed;
 			option.WaitFrameIn30FPS = returnCaller.EndWaitFrame;

@@ -16,7 +16,7 @@ class ShowEndingSubScene : SubScene
         base.Enter();
         
         // 혹시 속도가 조절되어 있을수 있으니 되돌려둬야 합니다
-        var timeManager = FM.TimeManager.Instance;
+        var timeManager = TimeManager.Instance;
         timeManager.SetDefault();
 
         MainScene.ProcessSceneEnding();

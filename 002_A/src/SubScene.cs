@@ -83,7 +83,7 @@ public abstract class SubScene
                 break;
             }
 
-            MainScene.ActorComponent.GenerateCameraFollowEventsForSnapshot(MainScene.LogicComponent.Battle.LastSnapshot);
+            MainScene.ActorComponent.GenerateCameraFollowEventsForSnapshot(MainScene.LogicComponent.Battle.Frame);
         }
     }
 

@@ -55,8 +55,6 @@ namespace A
 		/// </summary>
 		public MatchRecord BattleHistory { get { return this.Logic.Controller; } }
 
-		public FrameChanges LastSnapshot { get { return this.OnGetSnapshot(this.Frame); } }
-
 		/// <summary>
 		/// The analysis starts from the set-up: the heroes' starting placements are kept as frame 0.
 		/// </summary>
