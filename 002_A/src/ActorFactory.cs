@@ -63,7 +63,7 @@ public static class ActorFactory
     {
         var go = (GameObject) GameObject.Instantiate(prefab);
         HeroSetting setting = new HeroSetting(heroId);
-        HeroEntity hero = HeroEntityFactory.Create(setting, new MersenneTwister());
+        Battle.Hero2 hero = HeroEntityFactory.Create(setting, new MersenneTwister());
         HeroActor actor = HeroActor.BuildHeroActorLayers(go, setting.EntityId, actorName, baseActorName);
         actor.Initialize(setting, hero, TeamSide.Left);
 
@@ -79,7 +79,7 @@ public static class ActorFactory
         setting.Skin = skinSetting;
         // The skin must be attached to the setting before the entity is created, since the entity
         // is built from that setting.
-        HeroEntity hero = HeroEntityFactory.Create(setting, new MersenneTwister());
+        Battle.Hero2 hero = HeroEntityFactory.Create(setting, new MersenneTwister());
         HeroActor actor = HeroActor.BuildHeroActorLayers(go, setting.EntityId, actorName, baseActorName);
         actor.Initialize(setting, hero, TeamSide.Left);
 
@@ -90,7 +90,7 @@ public static class ActorFactory
     /// Builds a hero for display outside battle, parented under trParent with zero local position
     /// and rotation, and returns null when the skin has no client data.
     /// </summary>
-    public static HeroActor CreateActorNotForBattleScene(HeroSetting heroSetting, HeroEntity hero, Transform trParent)
+    public static HeroActor CreateActorNotForBattleScene(HeroSetting heroSetting, Battle.Hero2 hero, Transform trParent)
     {
         SkinClientCSV skinData = SkinClientCSVDataManager.Instance.GetSkinClientCSV(heroSetting.SkinId);
 

@@ -78,16 +78,16 @@ public class BattleRaidUIComponent : BattleUIComponent
     /// Takes the first spawned unit on the right team as the boss, and only in Pve_Raid matches;
     /// First() throws if that team has no units.
     /// </summary>
-    private SpawnedUnit FindRaidBoss()
+    private Battle.Hero2 FindRaidBoss()
     {
-        if (Parent.LogicComponent.Battle.MatchType == MatchTypes.Pve_Raid)
+        if ((Parent.LogicComponent.Battle.MatchType & MatchTypes.Raid) != 0)
         {
-            return this.Parent.LogicComponent.Battle.RightTeam.SpawnedUnits.First();
+            return this.Parent.LogicComponent.Battle.RightTeam.Members.First();
         }
         return null;
     }
 
-    private void InitializeRaidBossHpSlider(HeroSetting setting, SpawnedUnit bossHero)
+    private void InitializeRaidBossHpSlider(HeroSetting setting, Battle.Hero2 bossHero)
     {
         HeroClientCSV hero = HeroClientCSVRepository.Instance.Find(setting.HeroId);
 
@@ -102,10 +102,10 @@ public class BattleRaidUIComponent : BattleUIComponent
         {
             // A HitPoint of zero or less means the boss starts at full health, so max HP is used.
             // For example, HitPoint 6000 against max 10000 starts the bar at 0.6.
-            this.initialBossHP = setting.HitPoint <= 0 ? bossHero.InitialStatus.MaxHitPoint : setting.HitPoint;
-            this.SetRaidBossIcon(this.GetIconName(setting.HeroId, bossHero.IsRaged(HeroStatus.Rage)));
+            this.initialBossHP = setting.HitPoint <= 0 ? bossHero.DefaultStat.MaxHitPoint : setting.HitPoint;
+            this.SetRaidBossIcon(this.GetIconName(setting.HeroId, bossHero.HasStatus(HeroStatus.Rage)));
             // Sets the starting fill without easing.
-            this.SetBossHP((float)this.initialBossHP / bossHero.InitialStatus.MaxHitPoint, false, 0);
+            this.SetBossHP((float)this.initialBossHP / bossHero.DefaultStat.MaxHitPoint, false, 0);
             this.SetBossTotalDamage(0);
         }
         else
@@ -218,10 +218,10 @@ public class BattleRaidUIComponent : BattleUIComponent
         RaidBattleInfo currentRaidInfo = GamePlayer.Instance.RaidComponent.GetRaidBattleByRaidNo(GamePlayer.Instance.selectedRaidNo);
         if (currentRaidInfo != null)
         {
-            SpawnedUnit bossUnit = this.Parent.LogicComponent.Battle.FindSpawnedUnit(bossEntityId);
+            Battle.Hero2 bossUnit = this.Parent.LogicComponent.Battle.Logic.FindHero(bossEntityId);
             // Despite its name, this is the damage dealt in this battle; it is added to the damage
             // already recorded for the raid.
-            long remainHP = this.initialBossHP - bossUnit.CurrentHitPoint;
+            long remainHP = this.initialBossHP - bossUnit.HitPoint;
 
             string summary = Newtonsoft.Json.JsonConvert.SerializeObject(this.Parent.LogicComponent.Battle.BattleSummary);
             SceneManager.Instance.ShowRaidResult(

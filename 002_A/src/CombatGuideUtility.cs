@@ -1028,7 +1028,7 @@ public partial class CombatGuideUtility
     }
 
     // 대원들의 특정 스타 수치를 합산한 결과 리턴
-    private float GetHeroStat(HeroStatTypes statType, GameTeamData team)
+    private float GetHeroStat(HeroStatTypes statType, Battle.Team team)
     {
         // A null team gives 0, and null heroes are skipped.
         float stat = 0.0f;
@@ -1046,7 +1046,7 @@ public partial class CombatGuideUtility
     }
 
     // 상대팀 대원들의 스타 수치를 획득
-    private void SetEnemyTeamValues(GameTeamData enemyTeam, out float[] enemyTeamValues)
+    private void SetEnemyTeamValues(Battle.Team enemyTeam, out float[] enemyTeamValues)
     {
         // The out array is always newly created here, replacing whatever the caller passed in.
         enemyTeamValues = new float[5];

@@ -59,7 +59,7 @@ public class CombatSetup_Raid : CombatSetupBase
 
 					enemyTeam.CreateDummyTeam();
 
-					BattleTeam teamInfo;
+					Battle.Team teamInfo;
 					teamInfo = BattleSequenceHelper.GetCreateTeamByEnemyTeamInfo(enemyTeam.dummyTeam);
 
 					EnemyTeamInfo.TeamPower.text = GameDataUtility.GetNumberString(teamInfo.TotalPower);

@@ -971,7 +971,7 @@ public class GameDataUtility
         return info.TotalPower;
     }
 
-    public static global::VALMEBEX.GameLogic.Logic.Team GetEnemyTeam(PVEEnemySetTable setTable, FormationTypes formationType)
+    public static Battle.Team GetEnemyTeam(PVEEnemySetTable setTable, FormationTypes formationType)
     {
         if (setTable == null)
             return null;
@@ -987,7 +987,7 @@ public class GameDataUtility
         return dummyTeam.dummyTeam;
     }
 
-    public static global::VALMEBEX.GameLogic.Logic.Team GetEnemyTeam(TeamSetting setting)
+    public static Battle.Team GetEnemyTeam(TeamSetting setting)
     {
         DummyBattleTeam dummyTeam = new DummyBattleTeam(string.Empty, setting);
         return dummyTeam.dummyTeam;
@@ -995,7 +995,7 @@ public class GameDataUtility
 
     public static int GetEnemyTeamBattlePower(TeamSetting setting)
     {
-        global::VALMEBEX.GameLogic.Logic.Team dummyTeam = GetEnemyTeam(setting);
+        Battle.Team dummyTeam = GetEnemyTeam(setting);
         var info = BattlePowerCalculator.CalculatePowerForDummy(dummyTeam);
         return info.TotalPower;
     }

@@ -239,8 +239,8 @@ public partial class GamePlayer
 	public MatchSetting CurrentMatchSetting { get { return currentMatchSetting; } set { TeamSwapped = false; currentMatchSetting = value; } }
 
 
-	public BSCalculator LeftTeam { get { return battleLogic == null ? null : battleLogic.LeftTeam; } }
-	public BSCalculator RightTeam { get { return battleLogic == null ? null : battleLogic.RightTeam; } }
+	public Battle.Team LeftTeam { get { return battleLogic == null ? null : battleLogic.LeftTeam; } }
+	public Battle.Team RightTeam { get { return battleLogic == null ? null : battleLogic.RightTeam; } }
 
 	public void AnalyzeFirstTarget(MatchSetting setting)
 	{
@@ -1192,7 +1192,7 @@ public partial class GamePlayer
 			return false;
 		}
 
-		BattleTeam team = TeamComponent.GetMyBattleTeam(MatchTypes.PvE);
+		Battle.Team team = TeamComponent.GetMyBattleTeam(MatchTypes.PvE);
 		if (team == null)
 			return false;
 
@@ -1773,10 +1773,10 @@ public partial class GamePlayer
 
 	public void AddPlayers(MatchTypes matchType, IList<int> indexList)
 	{
-		List<BattleHero> toEnemy = new List<BattleHero>();
+		List<Battle.Hero2> toEnemy = new List<Battle.Hero2>();
 		for (int i = 0; i < indexList.Count; ++i)
 		{
-			BattleHero heroInfo = HeroesComponent.GetBattleHero(indexList[i]);
+			Battle.Hero2 heroInfo = HeroesComponent.GetBattleHero(indexList[i]);
 			toEnemy.Add(heroInfo);
 		}
 

@@ -38,7 +38,7 @@ public class GamePlayerArena
 		
 		CurrentEnemyTeamList = new List<A.ArenaOpponentInfo>();
 		
-		arenaTeamTable   = new Dictionary<int, BattleTeam>();
+		arenaTeamTable   = new Dictionary<int, Battle.Team>();
 		teamCacheTable   = new Dictionary<int, GamePlayerTeam.TeamCache>();
 		
 		allHeroes        = new List<int>();
@@ -261,7 +261,7 @@ public class GamePlayerArena
 	
 	public event EventHandler<EventArgs> ArenaTeamPropertyChanged;
 	
-	private Dictionary<int, BattleTeam> arenaTeamTable = null;
+	private Dictionary<int, Battle.Team> arenaTeamTable = null;
 	private Dictionary<int, GamePlayerTeam.TeamCache> teamCacheTable = null;
 	
 	private List<int> allHeroes = null;
@@ -291,7 +291,7 @@ public class GamePlayerArena
 		get
 		{
 			bool bIsValid = true;
-			foreach( BattleTeam t in arenaTeamTable.Values )
+			foreach( Battle.Team t in arenaTeamTable.Values )
 				bIsValid &= (t.HeroList.Count() > 0) ? true : false;
 			
 			return bIsValid;
@@ -344,7 +344,7 @@ public class GamePlayerArena
 		}
 		
 		TeamSetting teamSetting = TeamSettingFactory.CreateArenaTeam(0, string.Empty, 0, arenaHeroList);
-		BattleTeam battleTeam = BattleTeamFactory.Create(teamSetting, new MersenneTwister());
+		Battle.Team battleTeam = BattleTeamFactory.Create(teamSetting, new MersenneTwister());
 		var battlePower = BattlePowerCalculator.Calculate(battleTeam);
 		
 		return (null == battlePower) ? 0 : battlePower.TotalPower;
@@ -458,7 +458,7 @@ public class GamePlayerArena
 	public bool TryGetTeamIndex(int teamSequence, out IList<int> teamIndex)
 	{
 		teamIndex = null;
-		BattleTeam teamSetting = null;
+		Battle.Team teamSetting = null;
 		if(arenaTeamTable.TryGetValue(teamSequence, out teamSetting))
 		{
 			teamIndex = new List<int>();
@@ -475,9 +475,9 @@ public class GamePlayerArena
 		return false;
 	}
 	
-	public BattleTeam GetArenaTeam(int teamNo)
+	public Battle.Team GetArenaTeam(int teamNo)
 	{
-		BattleTeam teamSetting = null;		
+		Battle.Team teamSetting = null;		
 		
 		if(arenaTeamTable.TryGetValue(teamNo, out teamSetting))
 		{
@@ -585,7 +585,7 @@ public class GamePlayerArena
 			return false;
 		}
 		
-		BattleTeam teamSetting = null;
+		Battle.Team teamSetting = null;
 		if(arenaTeamTable.TryGetValue(teamSequence, out teamSetting))
 		{
 			teamSetting.RemoveHero(slot); // force remove
@@ -620,7 +620,7 @@ public class GamePlayerArena
 			return -1;
 		}
 		
-		BattleTeam teamSetting = null;
+		Battle.Team teamSetting = null;
 		if(arenaTeamTable.TryGetValue(teamSequence, out teamSetting))
 		{
 			var battleHero = teamSetting.GetHero(slot);
@@ -738,7 +738,7 @@ public class GamePlayerArena
 	{
 		allHeroes.Clear();
 		
-		foreach(BattleTeam team in arenaTeamTable.Values)
+		foreach(Battle.Team team in arenaTeamTable.Values)
 		{
 			for(int i = 0; i < 3; ++i)
 			{

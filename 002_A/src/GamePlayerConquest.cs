@@ -355,7 +355,7 @@ public class GamePlayerConquest {
 	/// expedition lists this hero as weak. Unknown heroes give 0.
 	/// </summary>
 	float GetHeroConquestBattlePower(int heroIndex, ConquestTable conquestTable) {
-		BattleHero battleHero = GamePlayer.Instance.HeroesComponent.GetBattleHero(heroIndex);
+		Battle.Hero2 battleHero = GamePlayer.Instance.HeroesComponent.GetBattleHero(heroIndex);
 		if(battleHero != null) {
 			HeroBattleStat net = HeroBattleStatCalculator.Calculate(battleHero);
 			if(net != null) {

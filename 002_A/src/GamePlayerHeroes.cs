@@ -124,7 +124,7 @@ public class GamePlayerHeroes
 		return null;
 	}
 
-	public BattleHero GetBattleHero(int heroIndex)
+	public Battle.Hero2 GetBattleHero(int heroIndex)
 	{
 		PlayerHero playerHero;
 		if (TryGetPlayerHero(heroIndex, out playerHero))

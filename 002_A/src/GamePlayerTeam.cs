@@ -18,7 +18,7 @@ public class GamePlayerTeam
 		LEAGUE = 1,
 	}
 
-	private Dictionary<TeamCategory, Team> teamTable;
+	private Dictionary<TeamCategory, Battle.Team> teamTable;
 
 	// performancfe optimizmeswtkf 
 	private Dictionary<TeamCategory, TeamCache> teamCacheTable;
@@ -32,11 +32,11 @@ public class GamePlayerTeam
 		private List<int> heroIndexCache;
 		private List<int> heroBattlePowerCache;
 
-		public TeamCache(Team team, TeamCategory category)
+		public TeamCache(Battle.Team team, TeamCategory category)
 		{
 			this.category = category;
 			// Fixed at five entries so slots can be written by index; UpdateCache assumes
-			// Team.MAX_TEAM_COUNT does not exceed this.
+			// Battle.Team.MaxMembers does not exceed this.
 			heroIndexCache = new List<int> { 0, 0, 0, 0, 0 };
 			heroBattlePowerCache = new List<int> { 0, 0, 0, 0, 0 };
 			UpdateCache(team);
@@ -123,7 +123,7 @@ public class GamePlayerTeam
 		/// </summary>
 		public int GetBattlePower(int heroIndex)
 		{
-			for (int i =0; i < Team.MAX_TEAM_COUNT; ++i)
+			for (int i =0; i < Battle.Team.MaxMembers; ++i)
 			{
 				if (this.heroIndexCache[i] == heroIndex)
 				{
@@ -136,9 +136,9 @@ public class GamePlayerTeam
 		/// <summary>
 		/// Must run after every change to the team, or power totals and slot lookups go stale.
 		/// </summary>
-		public void UpdateCache(Team team)
+		public void UpdateCache(Battle.Team team)
 		{
-			for (int i = 0; i < Team.MAX_TEAM_COUNT; ++i)
+			for (int i = 0; i < Battle.Team.MaxMembers; ++i)
 			{
 				HeroData slot = team.GetTeamSlot(i);
 				if (slot == null || slot == HeroData.Empty)
@@ -158,7 +158,7 @@ public class GamePlayerTeam
 	public GamePlayerTeam()
 	{
 		this.teamCacheTable = new Dictionary<TeamCategory, TeamCache>();
-		this.teamTable = new Dictionary<TeamCategory, Team>();
+		this.teamTable = new Dictionary<TeamCategory, Battle.Team>();
 		this.subscribingHeroes = new HashSet<int>();
 	}
 
@@ -199,7 +199,7 @@ public class GamePlayerTeam
 		foreach (var proto in teamList)
 		{
 		   TeamSetting setting = new TeamSetting(0, string.Empty, 0, new List<HeroSetting>(), null, 0, 0, (FormationTypes) proto.FormationTypeId, proto.FormationBuffFront, proto.FormationBuffRear, proto.FormationBuffCommon);
-			Team targetTeam = TeamFactory.Instance.CreateTeamFromSetting(setting, new MersenneTwister());
+			Battle.Team targetTeam = TeamFactory.Instance.CreateTeamFromSetting(setting, new MersenneTwister());
 
 			List<HeroData> heroList = new List<HeroData>();
 			heroList.Add(myHeroes.GetBattleHero(proto.HeroIdx1));
@@ -343,7 +343,7 @@ public class GamePlayerTeam
 	public void AddPlayers(MatchTypes matchType, IList<HeroData> heroList)
 	{
 		TeamCategory category = GetTeamCategoryByMatchType(matchType);
-		Team team;
+		Battle.Team team;
 		if (teamTable.TryGetValue(category, out team))
 		{
 			team.AddList(heroList);
@@ -354,10 +354,10 @@ public class GamePlayerTeam
 	public bool SwapHeroesInTeam(MatchTypes type, int firstSlot, int secondSlot)
 	{
 		TeamCategory category = GetTeamCategoryByMatchType(type);
-		if (firstSlot < 0 || firstSlot >= Team.MAX_TEAM_COUNT)
+		if (firstSlot < 0 || firstSlot >= Battle.Team.MaxMembers)
 			return false;
 
-		if (secondSlot < 0 || secondSlot >= Team.MAX_TEAM_COUNT)
+		if (secondSlot < 0 || secondSlot >= Battle.Team.MaxMembers)
 			return false;
 
 		if (teamTable.ContainsKey(category))
@@ -371,7 +371,7 @@ public class GamePlayerTeam
 	
 	public void ChangeFormationType(MatchTypes type, FormationTypes formation)
 	{
-		Team team = GetMyBattleTeam(type);
+		Battle.Team team = GetMyBattleTeam(type);
 		TeamCategory category = GetTeamCategoryByMatchType(type);
 		if (team != null)
 		{
@@ -382,7 +382,7 @@ public class GamePlayerTeam
 	
 	public void UpdateFormationBuff(int frontBuffId, int rearBuffId, int commonBuffId)
 	{
-		foreach (KeyValuePair<TeamCategory, Team> kv in teamTable)
+		foreach (KeyValuePair<TeamCategory, Battle.Team> kv in teamTable)
 		{
 			kv.Value.UpdateFormationBuff(frontBuffId, rearBuffId, commonBuffId);
 			UpdateCache(kv.Key);
@@ -443,8 +443,8 @@ public class GamePlayerTeam
 			return false;
 		}
 
-		Team leagueTeam = this.teamTable[TeamCategory.LEAGUE];
-		Team pveTeam = this.teamTable[TeamCategory.PVE];
+		Battle.Team leagueTeam = this.teamTable[TeamCategory.LEAGUE];
+		Battle.Team pveTeam = this.teamTable[TeamCategory.PVE];
 
 		return leagueTeam.Contains(heroIndex) && pveTeam.Contains(heroIndex);
 	}
@@ -493,7 +493,7 @@ public class GamePlayerTeam
 	public void CopyPVETeamToLeagueTeam()
 	{
 		int [] heroIndexes = GetPlayerTeamHeroIndexes(MatchTypes.COMPETITION_PVE);
-		for (int i = 0; i < Team.MAX_TEAM_COUNT; ++i)
+		for (int i = 0; i < Battle.Team.MaxMembers; ++i)
 		{
 			ChangePlayerTeamHero(MatchTypes.League, i, heroIndexes[i]);
 		}
@@ -548,7 +548,7 @@ public class GamePlayerTeam
     public FormationTypes GetFormationType(MatchTypes matchType)
     {
         TeamCategory category = GetTeamCategoryByMatchType(matchType);
-        Team team = null;
+        Battle.Team team = null;
         if (this.teamTable.TryGetValue(category, out team))
         {
             return team.Formation.Type;
@@ -560,7 +560,7 @@ public class GamePlayerTeam
 	public IEnumerable<int> GetFormationBuffList(MatchTypes matchType)
     {
         TeamCategory category = GetTeamCategoryByMatchType(matchType);
-        Team team = null;
+        Battle.Team team = null;
         if (this.teamTable.TryGetValue(category, out team))
         {
         	return team.Formationbuffs;
@@ -576,7 +576,7 @@ public class GamePlayerTeam
   			return 0;
   		  			
 			TeamCategory category = GetTeamCategoryByMatchType(matchType);
-        Team team = null;
+        Battle.Team team = null;
         if (this.teamTable.TryGetValue(category, out team))
         {
         	return team.GetFormationBuffID(positionType);
@@ -663,7 +663,7 @@ public class GamePlayerTeam
 	/// </summary>
 	private int FindHeroIndex(TeamCategory category, int slotIndex)
 	{
-		Team team = null;
+		Battle.Team team = null;
 		if (teamTable.TryGetValue(category, out team))
 		{
 			HeroData slot = team.GetTeamSlot(slotIndex);
@@ -701,13 +701,13 @@ public class GamePlayerTeam
 	/// <summary>
 	/// 유저가 설정한 팀을 리턴해준다
 	/// </summary>
-	public Team GetMyBattleTeam(MatchTypes matchType)
+	public Battle.Team GetMyBattleTeam(MatchTypes matchType)
 	{
 		return GetMyBattleTeam(GetTeamCategoryByMatchType(matchType));
 	}
-	private Team GetMyBattleTeam(TeamCategory eCategory)
+	private Battle.Team GetMyBattleTeam(TeamCategory eCategory)
 	{
-		Team team = null;
+		Battle.Team team = null;
 		if (this.teamTable.TryGetValue(eCategory, out team))
 		{
 			return team;

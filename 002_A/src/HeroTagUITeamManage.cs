@@ -51,7 +51,7 @@ public class HeroTagUITeamManage : HeroTagUIBase
                     // TagUnitList needs at least as many entries as there are non-zero tags.
                     HeroTagUnit heroTagUnit = TagUnitList[num];
                     int count = 0;
-                    BattleTeam myBattleTeam = GamePlayer.Instance.TeamComponent.GetMyBattleTeam(matchType);
+                    Battle.Team myBattleTeam = GamePlayer.Instance.TeamComponent.GetMyBattleTeam(matchType);
                     if (myBattleTeam.TagCounter.ContainsKey(id))
                     {
                         count = myBattleTeam.TagCounter[id];
@@ -167,7 +167,7 @@ public class HeroTagUITeamManage : HeroTagUIBase
                 HeroTagUnit heroTagUnit = TagUnitList[num];
                 heroTagUnit.ShowHighlighted(id, flag, flag2);
                 int count = 0;
-                BattleTeam myBattleTeam = GamePlayer.Instance.TeamComponent.GetMyBattleTeam(MatchType);
+                Battle.Team myBattleTeam = GamePlayer.Instance.TeamComponent.GetMyBattleTeam(MatchType);
                 if (myBattleTeam.TagCounter.ContainsKey(id))
                 {
                     count = myBattleTeam.TagCounter[id];

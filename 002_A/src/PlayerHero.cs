@@ -126,12 +126,12 @@ public partial class PlayerHero
         get { return heroLogic.DefaultSkinId; }
     }
 
-    public BattleHero.HeroStatus DefaultStat
+    public Battle.HeroStats DefaultStat
     {
         get { return heroLogic.DefaultHeroStat; }
     }
 
-    public BattleHero.HeroStatus CurrentStat
+    public Battle.HeroStats CurrentStat
     {
         get { return heroLogic.CurrentHeroStat; }
     }
@@ -141,7 +141,7 @@ public partial class PlayerHero
         return heroLogic.EquipmentSumOf(stat);
     }
 
-    public BattleHero BattleHero
+    public Battle.Hero2 BattleHero
     {
         get
         {

@@ -63,7 +63,7 @@ public class TeamAnalysisBattleGroundArena : TeamAnalysisBattleGroundBase
     }
 
     //상대방의 영웅 정보를 로드하며 blind 체크를 해야하기 때문에 따로 구현이 필요함
-    private void InitEnemyHeroThumb(IDictionary<int, BattleHero> heroes, IList<HeroThumbRound> thumbs, List<bool> blindList)
+    private void InitEnemyHeroThumb(IDictionary<int, Battle.Hero2> heroes, IList<HeroThumbRound> thumbs, List<bool> blindList)
     {
         if (thumbs == null || heroes == null)
         {
@@ -72,7 +72,7 @@ public class TeamAnalysisBattleGroundArena : TeamAnalysisBattleGroundBase
 
         for (int i = 0; i < thumbs.Count; ++i)
         {            
-            BattleHero hero = null;
+            Battle.Hero2 hero = null;
             if (heroes.TryGetValue(i, out hero))
             {
                 if (thumbs != null && thumbs[i] != null)

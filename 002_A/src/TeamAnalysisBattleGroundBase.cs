@@ -60,7 +60,7 @@ public class TeamAnalysisBattleGroundBase : MonoBehaviour
         SetArrows(myTeam, otherTeam, isMyTeam);
     }
 
-    protected virtual void InitHeroThumb(IDictionary<int, BattleHero> heroes, int frameId, IList<HeroThumbRound> thumbs, MatchTypes matchType, bool enableInteraction)
+    protected virtual void InitHeroThumb(IDictionary<int, Battle.Hero2> heroes, int frameId, IList<HeroThumbRound> thumbs, MatchTypes matchType, bool enableInteraction)
     {
         if (thumbs == null || heroes == null)
         {
@@ -69,7 +69,7 @@ public class TeamAnalysisBattleGroundBase : MonoBehaviour
 
         for (int i = 0; i < thumbs.Count; ++i)
         {            
-            BattleHero hero = null;
+            Battle.Hero2 hero = null;
             // Hero dictionaries are keyed by slot index, so key i maps onto thumbs[i]; keys at or
             // beyond thumbs.Count are never shown.
             if (heroes.TryGetValue(i, out hero))
@@ -95,7 +95,7 @@ public class TeamAnalysisBattleGroundBase : MonoBehaviour
     /// Draws one arrow from each hero on the acting side to its first target on the other side. The
     /// acting side is left when isMyTeamCurrent is true, otherwise right.
     /// </summary>
-    protected void SetArrows(IDictionary<int, BattleHero> MyTeamHeroes, IDictionary<int, BattleHero> OtherTeamHeroes, bool isMyTeamCurrent)
+    protected void SetArrows(IDictionary<int, Battle.Hero2> MyTeamHeroes, IDictionary<int, Battle.Hero2> OtherTeamHeroes, bool isMyTeamCurrent)
     {
         var fromTeamHeroes = isMyTeamCurrent ? MyTeamHeroes : OtherTeamHeroes;
         var toTeamHeroes = !isMyTeamCurrent ? MyTeamHeroes : OtherTeamHeroes;

@@ -42,7 +42,7 @@ public class TeamAnalysisBattleGroundSpecterChase : TeamAnalysisBattleGroundBase
         SetArrows(myTeam, otherTeam, isMyTeam);
     }
 
-    private void InitHeroThumb(IDictionary<int, BattleHero> heroes, int frameId, IList<HeroThumbRound> thumbs, MatchTypes matchType, bool enableInteraction, bool showSlotNumber, bool checkUsableCount)
+    private void InitHeroThumb(IDictionary<int, Battle.Hero2> heroes, int frameId, IList<HeroThumbRound> thumbs, MatchTypes matchType, bool enableInteraction, bool showSlotNumber, bool checkUsableCount)
     {
         if (thumbs == null || heroes == null)
         {
@@ -51,7 +51,7 @@ public class TeamAnalysisBattleGroundSpecterChase : TeamAnalysisBattleGroundBase
 
         for (int i = 0; i < thumbs.Count; ++i)
         {
-            BattleHero hero = null;
+            Battle.Hero2 hero = null;
             if (heroes.TryGetValue(i, out hero))
             {
                 if (thumbs != null && thumbs[i] != null)

@@ -117,17 +117,17 @@ public class TeamAnalysisBestHeroes : MonoBehaviour
             this.MyTeamAceBG.SetActive(showMyTeamTarget);
             this.EnemyTeamAceBG.SetActive(!showMyTeamTarget);
         }
-        Dictionary<int, BattleHero> heroesPower = this.SetMyTeam(matchType, showMyTeamTarget);
+        Dictionary<int, Battle.Hero2> heroesPower = this.SetMyTeam(matchType, showMyTeamTarget);
         // SetOtherTeam runs after SetMyTeam, so the best-of fields end up holding the opponent's
         // values.
-        Dictionary<int, BattleHero> dictionary2 = this.SetOtherTeam(matchType, opponentId, !showMyTeamTarget);
+        Dictionary<int, Battle.Hero2> dictionary2 = this.SetOtherTeam(matchType, opponentId, !showMyTeamTarget);
     }
 
-    private Dictionary<int, BattleHero> SetMyTeam(MatchTypes matchType, bool isCurrent)
+    private Dictionary<int, Battle.Hero2> SetMyTeam(MatchTypes matchType, bool isCurrent)
     {
-        Team myBattleTeam = GamePlayer.Instance.TeamComponent.GetMyBattleTeam(matchType);
+        Battle.Team myBattleTeam = GamePlayer.Instance.TeamComponent.GetMyBattleTeam(matchType);
         int[] playerTeamHeroIndexes = GamePlayer.Instance.TeamComponent.GetPlayerTeamHeroIndexes(matchType);
-        Dictionary<int, BattleHero> dictionary = new Dictionary<int, BattleHero>();
+        Dictionary<int, Battle.Hero2> dictionary = new Dictionary<int, Battle.Hero2>();
         // Five slots are read, so GetPlayerTeamHeroIndexes must return at least five entries.
         // Slots whose hero is not found are left out, which makes the keys sparse.
         for (int key = 0; key < 5; key++)
@@ -210,9 +210,9 @@ public class TeamAnalysisBestHeroes : MonoBehaviour
         return dictionary;
     }
 
-    private Dictionary<int, BattleHero> SetOtherTeam(MatchTypes matchType, int teamId, bool isCurrent)
+    private Dictionary<int, Battle.Hero2> SetOtherTeam(MatchTypes matchType, int teamId, bool isCurrent)
     {
-        Dictionary<int, BattleHero> dictionary2;
+        Dictionary<int, Battle.Hero2> dictionary2;
         // An exact comparison is used here, unlike the IsFlagSet checks, so a League or Tournament
         // value combined with other flags gets no opponent. Any unmatched case returns null.
         if (matchType == MatchTypes.League)
@@ -228,13 +228,13 @@ public class TeamAnalysisBestHeroes : MonoBehaviour
             TeamSetting opponentTeamSetting = GamePlayer.Instance.TournamentComponent.GetOpponentTeamSetting();
             // Each call creates a fresh MersenneTwister, so any random parts of the generated team
             // can differ between calls.
-            Team team2 = ExpeditionInfoGenerator.FromTeamSetting(opponentTeamSetting, new MersenneTwister());
+            Battle.Team team2 = ExpeditionInfoGenerator.FromTeamSetting(opponentTeamSetting, new MersenneTwister());
             return this.SetOtherHeroes(opponentTeamSetting, team2, isCurrent, true);
         }
         else if (matchType == MatchTypes.AI)
         {
             TeamSetting setting2 = GameUtility.MakeDefaultTeamSetting(teamId, 0);
-            Team team3 = ExpeditionInfoGenerator.FromTeamSetting(setting2, new MersenneTwister());
+            Battle.Team team3 = ExpeditionInfoGenerator.FromTeamSetting(setting2, new MersenneTwister());
             // AI and Raid opponents pass showBest false, so their heroes are never drawn.
             return this.SetOtherHeroes(setting2, team3, isCurrent, false);
         }
@@ -244,7 +244,7 @@ public class TeamAnalysisBestHeroes : MonoBehaviour
             if (raidBattleByRaidNo != null)
             {
                 TeamSetting setting3 = GameUtility.MakeEnemyTeamSetting(raidBattleByRaidNo);
-                Team team4 = ExpeditionInfoGenerator.FromTeamSetting(setting3, new MersenneTwister());
+                Battle.Team team4 = ExpeditionInfoGenerator.FromTeamSetting(setting3, new MersenneTwister());
                 return this.SetOtherHeroes(setting3, team4, isCurrent, false);
             }
         }
@@ -252,13 +252,13 @@ public class TeamAnalysisBestHeroes : MonoBehaviour
         return dictionary2;
     }
 
-    private Dictionary<int, BattleHero> SetOtherHeroes(TeamSetting teamSetting, Team team, bool isCurrent, bool showBest)
+    private Dictionary<int, Battle.Hero2> SetOtherHeroes(TeamSetting teamSetting, Battle.Team team, bool isCurrent, bool showBest)
     {
-        Dictionary<int, BattleHero> dictionary = new Dictionary<int, BattleHero>();
+        Dictionary<int, Battle.Hero2> dictionary = new Dictionary<int, Battle.Hero2>();
         // Keys are 0..n-1 in team.PlayerHeroes enumeration order. They are compared with Squad
         // index i, so both collections must list heroes in the same order.
         int num = 0;
-        foreach (BattleHero hero in team.PlayerHeroes.Values)
+        foreach (Battle.Hero2 hero in team.PlayerHeroes.Values)
         {
             dictionary.Add(num, hero);
             num++;
@@ -327,7 +327,7 @@ public class TeamAnalysisBestHeroes : MonoBehaviour
     /// power share: powers 300, 200, 100 give 0.5. A tie keeps the first key, because the
     /// comparisons are strict.
     /// </summary>
-    private float SetBestHeroIndex(Dictionary<int, BattleHero> heroes)
+    private float SetBestHeroIndex(Dictionary<int, Battle.Hero2> heroes)
     {
         int num = 0;
         float num2 = 0f;
@@ -336,12 +336,12 @@ public class TeamAnalysisBestHeroes : MonoBehaviour
         int num5 = 0;
         // Cleared on every call, so the list only ever reflects the team passed in last.
         this.heroesPowerRatio.Clear();
-        using (Dictionary<int, BattleHero>.Enumerator enumerator = heroes.GetEnumerator())
+        using (Dictionary<int, Battle.Hero2>.Enumerator enumerator = heroes.GetEnumerator())
         {
             while (enumerator.MoveNext())
             {
                 int key = enumerator.Current.Key;
-                BattleHeroPower power1 = VALMEBEX.GameLogic.Utils.MakeBattleHeroPower(heroes[key]);
+                Battle.Hero2Power power1 = VALMEBEX.GameLogic.Utils.MakeBattleHeroPower(heroes[key]);
                 this.heroesPowerRatio.Add((float) power1.TotalPower);
                 if (power1.TotalPower > num)
                 {
