@@ -597,8 +597,8 @@ public class HeroActor : CombatActor {
         // An immune or resisted status is not added to the list. While the hero is under Control,
         // the popup names Control instead of the incoming status.
         if (snapshot.HasImmune || snapshot.HasResisted) {
-            if (heroStatusList.Contains(HeroStatus.Control)) {
-                HeroHud.ShowStatusImmuneOrResistHUD(HeroStatus.Control, snapshot.HasImmune, snapshot.HasResisted, this.Team == TeamSide.Left);
+            if (heroStatusList.Contains(HeroStatus.MindControlled)) {
+                HeroHud.ShowStatusImmuneOrResistHUD(HeroStatus.MindControlled, snapshot.HasImmune, snapshot.HasResisted, this.Team == TeamSide.Left);
             }
             else {
                 HeroHud.ShowStatusImmuneOrResistHUD(snapshot.Status, snapshot.HasImmune, snapshot.HasResisted, this.Team == TeamSide.Left);
@@ -612,7 +612,7 @@ public class HeroActor : CombatActor {
 
             OnStatusAdded(new Battle.StatusAddedEventArgs(snapshot));
 
-            if (!snapshot.ReduceRate.EpsilonEqual(0)) {
+            if (!Mathf.Approximately(snapshot.ReduceRate, 0f)) {
                 HeroHud.ShowStatusReducedHUD(snapshot.Status, snapshot.ReduceRate, this.Team == TeamSide.Left);
             }
         }
@@ -650,7 +650,7 @@ public class HeroActor : CombatActor {
             case HeroStatTypes.AttackSpeed:
                 CurrentAttackSpeed = snapshot.Amount;
                 break;
-            case HeroStatTypes.MoveSpeed:
+            case HeroStatTypes.MaxSpeed:
                 MaxMoveSpeed = snapshot.Amount;
                 break;
             default:
@@ -688,20 +688,20 @@ public class HeroActor : CombatActor {
         // Immune hits only show popups, one for each matching immunity status, and never change
         // hit points. The ignored amount is shown negated.
         if (snapshot.IsImmune) {
-            if (heroStatusList.Contains(HeroStatus.AutoImmune)) {
-                HeroHud.ShowDamageImmune(HeroStatus.AutoImmune, showForAlly);
+            if (heroStatusList.Contains(HeroStatus.ImmuneDamage)) {
+                HeroHud.ShowDamageImmune(HeroStatus.ImmuneDamage, showForAlly);
             }
-            if (snapshot.IsRanged && heroStatusList.Contains(HeroStatus.PhysicsRangeImmune)) {
-                HeroHud.ShowDamageImmune(HeroStatus.PhysicsRangeImmune, showForAlly);
+            if (snapshot.IsRanged && heroStatusList.Contains(HeroStatus.ImmuneRange)) {
+                HeroHud.ShowDamageImmune(HeroStatus.ImmuneRange, showForAlly);
             }
-            if (!snapshot.IsRanged && heroStatusList.Contains(HeroStatus.PhysicsMeleeImmune)) {
-                HeroHud.ShowDamageImmune(HeroStatus.PhysicsMeleeImmune, showForAlly);
+            if (!snapshot.IsRanged && heroStatusList.Contains(HeroStatus.ImmuneMelee)) {
+                HeroHud.ShowDamageImmune(HeroStatus.ImmuneMelee, showForAlly);
             }
-            if (snapshot.DamageType == DamageTypes.Physic && heroStatusList.Contains(HeroStatus.PhysicsDamageImmune)) {
-                HeroHud.ShowDamageImmune(HeroStatus.PhysicsDamageImmune, showForAlly);
+            if (snapshot.DamageType == DamageTypes.Physical && heroStatusList.Contains(HeroStatus.ImmunePhysical)) {
+                HeroHud.ShowDamageImmune(HeroStatus.ImmunePhysical, showForAlly);
             }
-            if (snapshot.DamageType == DamageTypes.Magic && heroStatusList.Contains(HeroStatus.MagicDamageImmune)) {
-                HeroHud.ShowDamageImmune(HeroStatus.MagicDamageImmune, showForAlly);
+            if (snapshot.DamageType == DamageTypes.Magic && heroStatusList.Contains(HeroStatus.ImmuneMagic)) {
+                HeroHud.ShowDamageImmune(HeroStatus.ImmuneMagic, showForAlly);
             }
 
             if (snapshot.Amount != 0) {
@@ -766,10 +766,10 @@ public class HeroActor : CombatActor {
         // This compares against the behaviour from before this call, because CurrentBehavior is
         // updated only further down. The event therefore fires once on entering the ultimate, not
         // on repeated ultimate snapshots.
-        if (CurrentBehavior != BehaviorTypes.UltimateSkill && behavior == BehaviorTypes.UltimateSkill) {
+        if (CurrentBehavior != BehaviorTypes.UseSkill_Ult && behavior == BehaviorTypes.UseSkill_Ult) {
             SkillSlots ultimateSlot = behavior.GetSkillSlotByBehavior();
             if (skillIdTable != null && skillIdTable.ContainsKey(ultimateSlot)) {
-                OnUltimateSkillUsed(new Battle.SkillEventArgs(EntityId, skillIdTable[ultimateSlot], SkillTypes.Active));
+                OnUltimateSkillUsed(new Battle.SkillEventArgs(EntityId, skillIdTable[ultimateSlot], SkillTypes.None));
             }
         }
 
@@ -906,7 +906,7 @@ public class HeroActor : CombatActor {
         // order. Optionally, idle is queued last.
         List<EffectData> extraAnimationDataList = heroEvd.Holder.FindAll(e =>
             e.EffectType == EffectTypes.extraAnimation &&
-            e.EffectTriggerType == EffectTriggerTypes.effectStart &&
+            e.EffectTriggerType == EffectTriggerTypes.skillStart &&
             !e.Disable);
         foreach (EffectData ed in extraAnimationDataList) {
             ExtraAnimationEffectData ead = ed as ExtraAnimationEffectData;
@@ -1216,7 +1216,7 @@ public class HeroActor : CombatActor {
             return new BehaviorEffectOption(ed.StartFrame, speed, LocalTimeScale);
         }
 
-        if (behavior == BehaviorTypes.UltimateSkill) {
+        if (behavior == BehaviorTypes.UseSkill_Ult) {
             return new BehaviorEffectOption(ed.StartFrame, ActorSpeed, LocalTimeScale);
         }
         else {
