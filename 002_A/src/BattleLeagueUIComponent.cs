@@ -145,7 +145,7 @@ public class BattleLeagueUIComponent : BattleUIComponent
                 ++idx;
             }
 
-            var league = D.LeagueGradeCSV.Get(GamePlayer.Instance.LeagueComponent.currentGrade);
+            var league = A.LeagueGradeRepository.Instance.Find(GamePlayer.Instance.LeagueComponent.currentGrade);
             if (league != null)
             {
                 NGUIService.SetLeagueGradeText(

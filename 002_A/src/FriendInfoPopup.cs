@@ -55,7 +55,7 @@ public class FriendInfoPopup : PanelBase
 		NGUIService.DestroyAllChildUI(this.BackThumbGrid.transform);
 		this.LabelNickname.text = this.friendInfo.UserName;
 		this.LabelRank.text = string.Format("Rank. {0}", this.friendInfo.Rank);
-		LeagueGradeCSV leagueGradeCSV = LeagueGradeTableManager.Instance.GetLeagueGrade(this.friendInfo.LeagueGrade);
+		LeagueGradeCSV leagueGradeCSV = A.LeagueGradeRepository.Instance.Find(this.friendInfo.LeagueGrade);
 		// League text and icon appear only for a positive grade that exists in the grade table.
 		if (leagueGradeCSV != null && this.friendInfo.LeagueGrade > 0)
 		{

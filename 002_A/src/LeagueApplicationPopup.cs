@@ -56,7 +56,7 @@ public class LeagueApplicationPopup : PanelBase
     private void SetLeague()
     {
         // The popup always shows grade 1 as the league being joined.
-        LeagueGradeCSV beginnerLeague = GameDB.Instance.GetLeagueGradeCSV(1);
+        LeagueGradeCSV beginnerLeague = A.LeagueGradeRepository.Instance.Find(1);
         NGUIService.SetLeagueGradeIcon(LeagueIcon, 1, "NewGameUI", "CBT_Icon");
         LeagueName.text = beginnerLeague.league_name;
     }

@@ -75,7 +75,7 @@ public class LeagueExist : MonoBehaviour
 		EnemyTeamInfo = null;
 
 		LeagueGradeCSV leagueCSV;
-		if (GameDB.Instance.TryGetLeagueGradeCSV(GamePlayer.Instance.LeagueComponent.currentGrade, out leagueCSV))
+		if (A.LeagueGradeRepository.Instance.TryGetValue(GamePlayer.Instance.LeagueComponent.currentGrade, out leagueCSV))
 		{
 			NGUIService.SetLeagueGradeText(LeagueGradeLabel, GamePlayer.Instance.LeagueComponent.currentGrade);
 			LeagueGradeSprite.enabled = true;

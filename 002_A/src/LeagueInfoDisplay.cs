@@ -75,7 +75,7 @@ public class LeagueInfoDisplay : MonoBehaviour
 
     private void SetGradeAndSeasonLabel()
     {
-        LeagueGradeCSV currentGrade = Instance_LeagueGrade.Instance.GetLeagueGradeData(GamePlayer.Instance.LeagueComponent.currentGrade);
+        LeagueGradeCSV currentGrade = A.LeagueGradeRepository.Instance.Find(GamePlayer.Instance.LeagueComponent.currentGrade);
         if (currentGrade != null)
         {
             // Only the last two digits of the season id are shown, for example 2103 becomes "3".
@@ -86,7 +86,7 @@ public class LeagueInfoDisplay : MonoBehaviour
 
     private void SetNextGradeLabel()
     {
-        LeagueGradeCSV nextGrade = Instance_LeagueGrade.Instance.GetLeagueGradeData( GamePlayer.Instance.LeagueComponent.currentGrade+1);
+        LeagueGradeCSV nextGrade = A.LeagueGradeRepository.Instance.Find( GamePlayer.Instance.LeagueComponent.currentGrade+1);
         
         // Shows the next grade only when it exists and is open; otherwise string 10521 is shown.
         NextGradeLabel.text = nextGrade != null && nextGrade.open != 0 ? GameData.UITextRepository.Instance.GetText(10565, nextGrade.league_name) : GameData.UITextRepository.Instance.GetText(10521);
@@ -94,8 +94,8 @@ public class LeagueInfoDisplay : MonoBehaviour
 
     private void SetNextGradeRequirement()
     {
-        LeagueGradeCSV currentGrade = Instance_LeagueGrade.Instance.GetLeagueGradeData( GamePlayer.Instance.LeagueComponent.currentGrade );
-        LeagueGradeCSV nextGrade = Instance_LeagueGrade.Instance.GetLeagueGradeData( GamePlayer.Instance.LeagueComponent.currentGrade+1);
+        LeagueGradeCSV currentGrade = A.LeagueGradeRepository.Instance.Find( GamePlayer.Instance.LeagueComponent.currentGrade );
+        LeagueGradeCSV nextGrade = A.LeagueGradeRepository.Instance.Find( GamePlayer.Instance.LeagueComponent.currentGrade+1);
         // currentGrade is read without a null check, so it must exist whenever the next grade is
         // open.
         NextGradeRequirementLabel.text = nextGrade != null && nextGrade.open != 0 ? string.Format(GameData.UITextRepository.Instance.GetText(10566),  currentGrade.promotion, nextGrade.min_team_power  ) : string.Empty;

@@ -126,10 +126,10 @@ public class LeagueNotExist : MonoBehaviour
 			int LoopEndedGrade = GamePlayer.Instance.LeagueComponent.currentGrade;
 
 			//이전 그룹의 리스트
-			LeagueGradeCSV CheckGradeInfo = LeagueGradeTable.Instance.GetLeagueGradeCSV(LoopEndedGrade);
+			LeagueGradeCSV CheckGradeInfo = A.LeagueGradeRepository.Instance.Find(LoopEndedGrade);
 
 			//이전 그룹의 다음 그룹으로 가는 정보
-			LeagueGradeCSV NextGradeInfo = LeagueGradeTable.Instance.GetLeagueGradeCSV(LoopEndedGrade + 1);
+			LeagueGradeCSV NextGradeInfo = A.LeagueGradeRepository.Instance.Find(LoopEndedGrade + 1);
 
 			// No table row for the next grade means the finished grade was the top one.
 			if (NextGradeInfo == null)

@@ -95,7 +95,7 @@ public class NetworkHandlerLeagueSetSummary : BaseHandler
 		{
 			return;
 		}
-		LeagueGradeCSV leagueGradeCSV = LeagueGradeTable.Instance.GetDataByGrade(GamePlayer.Instance.LeagueComponent.currentGrade);
+		LeagueGradeCSV leagueGradeCSV = A.LeagueGradeRepository.Instance.Find(GamePlayer.Instance.LeagueComponent.currentGrade);
 		string text = (leagueGradeCSV == null) ? string.Empty : leagueGradeCSV.league_name;
 		// The league name falls back to an empty string when no grade row matches the current
 		// grade.

@@ -56,7 +56,7 @@ public class SceneCommonLeagueReplayResult : PanelBase
 
 		// Every bonus is scaled from the win reward, even for a lost set. With reward_setwin 100
 		// and a ratio of 0.15 a share is (int)15.0 = 15, and the cast truncates toward zero.
-		LeagueGradeCSV		league			= CustomTableService.GetLeagueGradeBase( GamePlayer.Instance.LeagueComponent.currentGrade );
+		LeagueGradeCSV		league			= A.LeagueGradeRepository.Instance.Find( GamePlayer.Instance.LeagueComponent.currentGrade );
 
 		float		setReward				= league.reward_setwin;
 		hdLeagueRewardBonusInfo	bonusInfo	= GamePlayer.Instance.LeagueComponent.GetRewardBonusInfo( Day, Hour, Set );

@@ -70,7 +70,7 @@ public class SceneCommonLeagueResult : SceneBattleResultBase
     {
         gameObject.SetActive(true);
 
-        var data = LeagueGradeTable.Instance.Find(GamePlayer.Instance.LeagueComponent.currentGrade);
+        var data = A.LeagueGradeRepository.Instance.Find(GamePlayer.Instance.LeagueComponent.currentGrade);
 
         // Every bonus is a ratio of the set-win reward, even when the set was lost.
         var winOrLoseBonus = data.reward_setwin;

@@ -74,10 +74,10 @@ public class SceneLeagueFinishNextLeagueUI : MonoBehaviour
         CurrentLeagueGrade = currentLeagueGrade;
         CurrentLeagueFinaleRank = finalRank;
 
-        LeagueGradeCSV currentGradeLeagueCSV = LeagueGradeTableCSV.GetDataByType(CurrentLeagueGrade);
+        LeagueGradeCSV currentGradeLeagueCSV = A.LeagueGradeRepository.Instance.Find(CurrentLeagueGrade);
         // The next grade is simply the current grade plus one; a missing or unopened row means the
         // current league is the top one.
-        LeagueGradeCSV nextGradeLeagueCSV = LeagueGradeTableCSV.GetDataByType(CurrentLeagueGrade + 1);
+        LeagueGradeCSV nextGradeLeagueCSV = A.LeagueGradeRepository.Instance.Find(CurrentLeagueGrade + 1);
 
         // At the top league the "next" slot repeats the current league, so both icons show the
         // same grade.

@@ -68,7 +68,7 @@ public class SceneLeagueFinishPopupUI : PanelBase
 
         // Uses the player's current grade, not the grade passed to Init; without an open next
         // league the promotion panel is skipped.
-        LeagueGradeCSV NextLeagueCSV = LeagueGradeTableCSV.GetDataByType(GamePlayer.Instance.LeagueComponent.currentGrade + 1);
+        LeagueGradeCSV NextLeagueCSV = A.LeagueGradeRepository.Instance.Find(GamePlayer.Instance.LeagueComponent.currentGrade + 1);
         if (ResultOfFinishedLeague.gameObject.activeInHierarchy && NextLeagueCSV != null && NextLeagueCSV.open != 0)
         {
             ResultOfFinishedLeague.gameObject.SetActive(false);

@@ -24,7 +24,7 @@ public class SceneLeagueFinishResultUI : MonoBehaviour
     public void Init(int leagueGrade, string season, int finalRank)
     {
         // 리그 등수 보상.
-        LeagueGradeCSV LeagueCSV = LeagueGradeTableCSV.GetDataByType(leagueGrade);
+        LeagueGradeCSV LeagueCSV = A.LeagueGradeRepository.Instance.Find(leagueGrade);
         TitleLeagueName.text = string.Format("< {0} >", GameData.UITextRepository.Instance.GetText(30022, LeagueCSV.league_name));
 
         // 시즌 정보.

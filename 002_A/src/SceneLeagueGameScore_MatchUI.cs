@@ -225,7 +225,7 @@ public class SceneLeagueGameScore_MatchUI : PanelBase
 
     private void SetLeagueTitleLabel()
     {
-        LeagueGradeCSV data = LeagueGradeTableCSV.GetDataByType(GamePlayer.Instance.LeagueComponent.currentGrade);
+        LeagueGradeCSV data = A.LeagueGradeRepository.Instance.Find(GamePlayer.Instance.LeagueComponent.currentGrade);
 
         if (data != null)
         {

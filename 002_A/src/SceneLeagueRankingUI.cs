@@ -207,8 +207,8 @@ public class SceneLeagueRankingUI : MonoBehaviour
 		var currentLeagueIndex = GamePlayer.Instance.LeagueComponent.currentGrade;
 		var nextLeagueIndex = currentLeagueIndex + 1;
 
-		var leagueGradeCSV = ClientTableManager.Instance.GetLeagueGradeCSV(currentLeagueIndex);
-		var nextLeagueGradeCSV = ClientTableManager.Instance.GetLeagueGradeCSV(nextLeagueIndex);
+		var leagueGradeCSV = A.LeagueGradeRepository.Instance.Find(currentLeagueIndex);
+		var nextLeagueGradeCSV = A.LeagueGradeRepository.Instance.Find(nextLeagueIndex);
 
 		if (leagueGradeCSV != null && nextLeagueGradeCSV != null && nextLeagueGradeCSV.open != 0)
 		{

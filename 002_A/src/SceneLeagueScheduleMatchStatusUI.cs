@@ -65,7 +65,7 @@ public class SceneLeagueScheduleMatchStatusUI : MonoBehaviour
                         Finish.SetActive(canStillClaim == false);
                         Watch.SetActive(canStillClaim == true);
 
-						var leagueGradeCSV = ClientTableManager.Instance.GetLeagueGradeCSV(GamePlayer.Instance.LeagueComponent.currentGrade);
+						var leagueGradeCSV = A.LeagueGradeRepository.Instance.Find(GamePlayer.Instance.LeagueComponent.currentGrade);
 						// Blank amount when the current grade has no grade row.
 						WatchRewardAmouont.text = leagueGradeCSV != null ? leagueGradeCSV.latest_reward_amount.ToString() : string.Empty;
 					}

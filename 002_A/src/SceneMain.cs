@@ -666,8 +666,8 @@ public class SceneMain : SceneBase
             case Assistant_LeagueKind.GradeUp:
                 {
                     int myRank = GamePlayer.Instance.LeagueComponent.GetMyLastRank();
-                    LeagueGradeCSV data = LeagueGradeCSVTable.Instance.FindByGrade(GamePlayer.Instance.LeagueComponent.currentGrade);
-                    LeagueGradeCSV nextData = LeagueGradeCSVTable.Instance.FindByGrade(GamePlayer.Instance.LeagueComponent.currentGrade + 1);
+                    LeagueGradeCSV data = A.LeagueGradeRepository.Instance.Find(GamePlayer.Instance.LeagueComponent.currentGrade);
+                    LeagueGradeCSV nextData = A.LeagueGradeRepository.Instance.Find(GamePlayer.Instance.LeagueComponent.currentGrade + 1);
                     return string.Format(GameData.UITextRepository.Instance.GetText(100165),
                         GamePlayer.Instance.PlayerName, myRank, nextData.league_name, data.promotion);
                 }
@@ -729,8 +729,8 @@ public class SceneMain : SceneBase
 
         if (GamePlayer.Instance.LeagueComponent.HasLeague)
         {
-            LeagueGradeCSV data = LeagueGradeCSVTable.Instance.FindByGrade(GamePlayer.Instance.LeagueComponent.currentGrade);
-            LeagueGradeCSV nextData = LeagueGradeCSVTable.Instance.FindByGrade(GamePlayer.Instance.LeagueComponent.currentGrade + 1);
+            LeagueGradeCSV data = A.LeagueGradeRepository.Instance.Find(GamePlayer.Instance.LeagueComponent.currentGrade);
+            LeagueGradeCSV nextData = A.LeagueGradeRepository.Instance.Find(GamePlayer.Instance.LeagueComponent.currentGrade + 1);
             if ((data != null) && (data.LeagueGradeId != 1) && (nextData != null) && (nextData.open != 0))
             {
                 int myRank = GamePlayer.Instance.LeagueComponent.GetMyLastRank();

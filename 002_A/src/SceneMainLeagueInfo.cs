@@ -56,7 +56,7 @@ public class SceneMainLeagueInfo : PanelBase {
         for (int i = 0; i < leagueGrades.Length; i++)
         {
             LeagueGradeCSV csv;
-            if (LeagueGradeTable.TryGetData(i + 1, out csv) && csv.open == 0)
+            if (A.LeagueGradeRepository.Instance.TryGetValue(i + 1, out csv) && csv.open == 0)
             {
                 leagueGrades[i].gameObject.SetActive(false);
             }
@@ -98,7 +98,7 @@ public class SceneMainLeagueInfo : PanelBase {
     {
         LeagueGradeCSV leagueData;
 
-        if (LeagueGradeTable.TryGetData(leagueGrade, out leagueData))
+        if (A.LeagueGradeRepository.Instance.TryGetValue(leagueGrade, out leagueData))
         {
             LeagueInfoObject.SetActive(true);
 
@@ -108,7 +108,7 @@ public class SceneMainLeagueInfo : PanelBase {
 
             LeagueGradeCSV prevLeague;
             // Grade 1 has no previous grade, so its rank requirement is left blank.
-            if (LeagueGradeTable.TryGetData(leagueGrade - 1, out prevLeague))
+            if (A.LeagueGradeRepository.Instance.TryGetValue(leagueGrade - 1, out prevLeague))
             {
                 prevLeagueRankRequirement.text = string.Format(GameData.UITextRepository.Instance.GetText(10541), prevLeague.league_name, prevLeague.promotion);
             }

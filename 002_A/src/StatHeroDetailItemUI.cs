@@ -61,7 +61,7 @@ public class StatHeroDetailItemUI : MonoBehaviour
             this.Season.text = GameData.UITextRepository.Instance.GetText(30018, info.TotalSeason.ToString());
 
             LeagueGradeCSV leagueGradeCSV;
-            TableManager.Instance.TryGetLeagueGradeCSV(info.FirstJoinLeague, out leagueGradeCSV);
+            A.LeagueGradeRepository.Instance.TryGetValue(info.FirstJoinLeague, out leagueGradeCSV);
             this.League.text = GameData.UITextRepository.Instance.GetText(30022, leagueGradeCSV == null ? "Unknown" : leagueGradeCSV.league_name);
             // Per-season figures divide by TotalSeason; e.g. 150 sets over 2 seasons shows "75.0".
             this.SetJoin.text = ((float)info.TotalSet / info.TotalSeason).ToString("N1") + GameData.UITextRepository.Instance.GetText(30003);

@@ -228,7 +228,7 @@ public partial class TeamComparePanel : PanelBase
             }
         }
 
-        LeagueGradeCSV league = GameDataManager.Instance.LeagueGrade.LeagueGradePropDict.GetByGrade(GamePlayer.Instance.LeagueComponent.currentGrade);
+        LeagueGradeCSV league = A.LeagueGradeRepository.Instance.Find(GamePlayer.Instance.LeagueComponent.currentGrade);
         string leagueName;
         if (league != null)
             leagueName = league.league_name;

@@ -301,7 +301,7 @@ public class UnitRaidBattleList : MonoBehaviour
                 int leagueIndex = (string.IsNullOrEmpty(GroupInfo.List[0].RaidTypeInfo)) ?
                     0 : int.Parse(GroupInfo.List[0].RaidTypeInfo);
 
-                var leagueData = Table.FindLeagueGrade(leagueIndex);
+                var leagueData = A.LeagueGradeRepository.Instance.Find(leagueIndex);
                 if (leagueData != null)
                 {
                     if (SummonInfoLeagueName) SummonInfoLeagueName.text = string.Format(GameData.UITextRepository.Instance.GetText(15120), leagueData.league_name);

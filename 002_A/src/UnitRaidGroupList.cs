@@ -126,7 +126,7 @@ public class UnitRaidGroupList : MonoBehaviour
                 int leagueIndex = (string.IsNullOrEmpty(GroupInfo.List[0].RaidTypeInfo)) ? 
                     0 : int.Parse(GroupInfo.List[0].RaidTypeInfo);
 
-                var leagueData = Table.FindLeagueGrade(leagueIndex);
+                var leagueData = A.LeagueGradeRepository.Instance.Find(leagueIndex);
                 if (leagueData != null && IsTraining == false)
                 {
                     // Shows the league name while the raid runs and text 15106 once its end time
