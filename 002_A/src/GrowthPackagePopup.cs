@@ -361,7 +361,7 @@ public partial class GrowthPackagePopup : PanelBase
 
         // The price text is taken from the AOS price field and is also passed as the argument of
         // the description text; with no table row both get an empty string.
-        var iapInfoData = GameDB.Instance.GetIAPInformationTableByProductId(iapProductId);
+        var iapInfoData = A.IAPInformationRepository.Instance.Find(iapProductId);
         if (iapInfoData != null)
         {
             strPrice = iapInfoData.AOS_PriceText;

@@ -32,7 +32,7 @@ public class IAPManager : SingletonAsComponent<IAPManager>
 	public string GetMarketId(int productId)
 	{
 		// An unknown product gives an empty market ID, which is still passed to the purchase call.
-		var tableIAPInfo = A.GetTableFromCache<IAPInformationTable>(productId);
+		var tableIAPInfo = A.IAPInformationRepository.Instance.Find(productId);
 
 		if (tableIAPInfo != null)
 		{
@@ -46,7 +46,7 @@ public class IAPManager : SingletonAsComponent<IAPManager>
 
 	public int GetProductIdByMarketId(string _marketId)
 	{
-        System.Collections.Generic.IList<IAPInformationTable> tableIAPInformation = A.GetTable<IAPInformationTable>();
+        System.Collections.Generic.IList<IAPInformationTable> tableIAPInformation = new System.Collections.Generic.List<IAPInformationTable>(A.IAPInformationRepository.Instance.Products);
 
         foreach (IAPInformationTable iter in tableIAPInformation)
         {
@@ -93,7 +93,7 @@ public class IAPManager : SingletonAsComponent<IAPManager>
     {
 		// Relies on CurrentProductId from PurchaseProduct; after a success it is reset to 0, so a
 		// later call without a new purchase finds no row and shows the generic message.
-		var tableIAPInfo = A.GetTableFromCache<IAPInformationTable>(CurrentProductId);
+		var tableIAPInfo = A.IAPInformationRepository.Instance.Find(CurrentProductId);
 
 		if (tableIAPInfo != null)
 		{
