@@ -95,7 +95,7 @@ public class DailyAttendanceUnit : ItemIconUI	// 고정 크기의 Unit UI 이므
 		}
 		else
 		{
-			CommonObjectTableCSV csvCommon = CommonObjectDataRepository.Instance.Get(kind, objectId);
+			CommonObjectTableCSV csvCommon = Assets.GameClient.Script.Data.DataRepository.CommonObjectTableRepository.Instance.Find(kind, objectId);
 			if(csvCommon != null)
 			{
 				string itemColor = "[FFFFFF]";

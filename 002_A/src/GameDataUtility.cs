@@ -67,7 +67,7 @@ public class GameDataUtility
 		// An unknown currency gives an empty icon name.
 		string strIcon = string.Empty;
 		
-		CommonObjectTableCSV infoItem = GameInfo.Instance.GetCommonObjectInfo((int)ObjectKind.KIND_CURRENCY, (int)currencyType);
+		CommonObjectTableCSV infoItem = Assets.GameClient.Script.Data.DataRepository.CommonObjectTableRepository.Instance.Find((int)ObjectKind.KIND_CURRENCY, (int)currencyType);
 		if(null != infoItem)
 		{
 			// The icon name must contain '/'. Otherwise IndexOf returns -1 and Substring throws.
@@ -2312,7 +2312,7 @@ public class GameDataUtility
             return TextTable.Instance.GetCurrencyName((CurrencyType)pair.Value);
 
         CommonObjectTableCSV data2;
-        if (GameInfo.Instance.TryFindCommonObjectInfoData(pair, out data2))
+        if (Assets.GameClient.Script.Data.DataRepository.CommonObjectTableRepository.Instance.TryGetValue(pair, out data2))
             return data2.Name;
 
         return string.Empty;

@@ -201,7 +201,7 @@ public class HeroInfoPopupConditionInfoUI : PanelBase
         DateTime dt12HoursBefore = currentDT.AddHours(12).AddMinutes(-currentDT.Minute).AddSeconds(-currentDT.Second);
 
         //get buffInfo
-        CommonObjectTableCSV conditionPotionEffectCSVInfo = CommonObjectDataTable.Instance.GetCommonObject(new KeyValuePair<int, int>((int)CommonItemKind.CONDITION_RECOVERY_ITEM, 20001));
+        CommonObjectTableCSV conditionPotionEffectCSVInfo = Assets.GameClient.Script.Data.DataRepository.CommonObjectTableRepository.Instance.Find(new KeyValuePair<int, int>((int)CommonItemKind.CONDITION_RECOVERY_ITEM, 20001));
         // Without the recovery item row the item duration is unknown, and the whole graph is left
         // undrawn.
         if (conditionPotionEffectCSVInfo == null)
@@ -667,7 +667,7 @@ public class HeroInfoPopupConditionInfoUI : PanelBase
         }        
 
         // The first inventory entry is the item that is offered and spent.
-        CommonObjectTableCSV commonData = CommonObjectDataTable.Instance.GetCommonObject(commonItems.Values.ElementAt(0).Kind, commonItems.Values.ElementAt(0).ObjectId);
+        CommonObjectTableCSV commonData = Assets.GameClient.Script.Data.DataRepository.CommonObjectTableRepository.Instance.Find(commonItems.Values.ElementAt(0).Kind, commonItems.Values.ElementAt(0).ObjectId);
         if (commonData==null)
         {
             return;

@@ -47,7 +47,7 @@ public class ItemInfoPopupGeneral : PanelBase
 	{
 		CheckItemInfoBase();
 
-		var table = GameContext.Data.CommonObjects.Find(kind, objectId);
+		var table = Assets.GameClient.Script.Data.DataRepository.CommonObjectTableRepository.Instance.Find(kind, objectId);
 		if(table != null) {
 			// Zero marks a non-equipment item, so OnClickCollection then passes 0 to the
 			// collection popup.

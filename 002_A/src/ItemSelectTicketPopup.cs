@@ -43,7 +43,7 @@ public class ItemSelectTicketPopup : PanelBase
 
     mailIndex = idx;
 
-    CommonObjectTableCSV csv = PackageSystem.Instance.FindCommonObject((int)kind, objectId);
+    CommonObjectTableCSV csv = Assets.GameClient.Script.Data.DataRepository.CommonObjectTableRepository.Instance.Find((int)kind, objectId);
     if (csv == null)
       return;
 
@@ -137,7 +137,7 @@ public class ItemSelectTicketPopup : PanelBase
         }
       default:
         {
-          CommonObjectTableCSV csv = PackageSystem.Instance.FindCommonObject(
+          CommonObjectTableCSV csv = Assets.GameClient.Script.Data.DataRepository.CommonObjectTableRepository.Instance.Find(
               (int)itemKind, itemID);
           ItemInfo.InitCommonObject(csv, amount);
           break;

@@ -67,7 +67,7 @@ public class MarathonEventShopItemUnit : MonoBehaviour
     else
     {
       CommonObjectTableCSV csv = 
-        PackageSystem.Instance.FindCommonObject((int)table.Kind, table.ObjectId);
+        Assets.GameClient.Script.Data.DataRepository.CommonObjectTableRepository.Instance.Find((int)table.Kind, table.ObjectId);
       if (csv != null)
         strName = csv.Name;
     }
@@ -77,7 +77,7 @@ public class MarathonEventShopItemUnit : MonoBehaviour
     Cost.text = table.PriceAmount.ToString("N0");
 
     // Kind 2 is looked up with the currency type as object id to find the currency icon.
-    CommonObjectTableCSV currencyIconCSV = PackageSystem.Instance.FindCommonObject(2, (int)table.PriceCurrencyType);
+    CommonObjectTableCSV currencyIconCSV = Assets.GameClient.Script.Data.DataRepository.CommonObjectTableRepository.Instance.Find(2, (int)table.PriceCurrencyType);
 
     if (currencyIconCSV != null)
     {

@@ -144,7 +144,7 @@ public class MarathonEventShopUI : PanelBase
     MarathonEvent marathonEvent;
     if (GamePlayer.Instance.EventComponent.TryGetMarathonEvent(eventId, out marathonEvent))
     {
-      CommonObjectTableCSV itemdataTable = PackageSystem.Instance.FindCommonObject(marathonEvent.Kind, marathonEvent.ObjectId);
+      CommonObjectTableCSV itemdataTable = Assets.GameClient.Script.Data.DataRepository.CommonObjectTableRepository.Instance.Find(marathonEvent.Kind, marathonEvent.ObjectId);
       if (itemdataTable != null)
       {
         NGUIService.SetUISprite("ItemUI", itemdataTable.IconName, CurrencyIcon);

@@ -120,7 +120,7 @@ public class Postbox_UI_Open_Control : MonoBehaviour
 		}
 		else
 		{
-			CommonObjectTableCSV commonObjectTable = TableManager.Instance._GetCommonObjectTable(obj.Kind, obj.ObjectId);
+			CommonObjectTableCSV commonObjectTable = Assets.GameClient.Script.Data.DataRepository.CommonObjectTableRepository.Instance.Find(obj.Kind, obj.ObjectId);
 			if (commonObjectTable != null)
 			{
 				this.SetCoverList(commonObjectTable.Grade);

@@ -44,7 +44,7 @@ public class QuestProgressIcon : MonoBehaviour
 
 		if(table.RewardList != null && table.RewardList.Count > 0)
 		{
-			CommonObjectTableCSV	data	= GameDataManager.Instance.CommonObjectDataTable.GetObjectData(table.RewardList[0].Kind, (int)table.RewardList[0].ObjectId);
+			CommonObjectTableCSV	data	= Assets.GameClient.Script.Data.DataRepository.CommonObjectTableRepository.Instance.Find(table.RewardList[0].Kind, (int)table.RewardList[0].ObjectId);
 			if(data != null)
 			{
 				Reward				= table.RewardList[0];

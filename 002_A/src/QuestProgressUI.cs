@@ -150,7 +150,7 @@ public class QuestProgressUI : MonoBehaviour
 
 	void SetRewardItem(CommonItemObject obj, bool bIsLast)
 	{
-		CommonObjectTableCSV	data	= GameDataManager.Instance.CommonObjectDataTable.GetObjectData(obj.Kind, (int)obj.ObjectId);
+		CommonObjectTableCSV	data	= Assets.GameClient.Script.Data.DataRepository.CommonObjectTableRepository.Instance.Find(obj.Kind, (int)obj.ObjectId);
 		if(data != null)
 		{
 			ItemIcon.gameObject.SetActive(true);

@@ -171,7 +171,7 @@ public class RuneAssemblePopup : PanelBase
     {
         PlayerHero selectedHero = GamePlayer.Instance.HeroesComponent.FindPlayerHero(currentHeroIndex);
 
-        CommonObjectTableCSV cotcsv = CommonObjectTableManager.Instance.GetObject(17, selectedRunePieceId); //각인 조각 정보
+        CommonObjectTableCSV cotcsv = Assets.GameClient.Script.Data.DataRepository.CommonObjectTableRepository.Instance.Find(17, selectedRunePieceId); //각인 조각 정보
         if (cotcsv != null)
         {
             // With three or more runes of this type already owned, assembling is allowed only into
@@ -234,7 +234,7 @@ public class RuneAssemblePopup : PanelBase
 
     void SetAvailableRuneStats()
     {
-        CommonObjectTableCSV cotcsv = CommonObjectTableManager.Instance.GetObject(17, selectedRunePieceId);
+        CommonObjectTableCSV cotcsv = Assets.GameClient.Script.Data.DataRepository.CommonObjectTableRepository.Instance.Find(17, selectedRunePieceId);
         if (cotcsv == null)
             return;
 

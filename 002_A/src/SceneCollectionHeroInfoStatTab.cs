@@ -145,7 +145,7 @@ public class SceneCollectionHeroInfoStatTab : MonoBehaviour
             TicketCost.text = gradeUpCost.MaterialAmount.ToString("N0");
             CurrencyCost.text = gradeUpCost.CurrencyAmount.ToString("N0");
 
-            CommonObjectTableCSV materialDesc = ClientTables.Instance.GetCommonObjectTable().Find(gradeUpCost.MaterialKind, gradeUpCost.MaterialObjectId);
+            CommonObjectTableCSV materialDesc = Assets.GameClient.Script.Data.DataRepository.CommonObjectTableRepository.Instance.Find(gradeUpCost.MaterialKind, gradeUpCost.MaterialObjectId);
             if (materialDesc != null)
             {
                 NGUIService.SetUISprite("ItemUI", materialDesc.IconName, GradeUpTicketIcon);
@@ -153,7 +153,7 @@ public class SceneCollectionHeroInfoStatTab : MonoBehaviour
 
             // Currency icons are looked up with object kind 2, while the material uses the kind
             // given by the cost row.
-            CommonObjectTableCSV currencyDesc = ClientTables.Instance.GetCommonObjectTable().Find(2, gradeUpCost.CurrencyObjectId);
+            CommonObjectTableCSV currencyDesc = Assets.GameClient.Script.Data.DataRepository.CommonObjectTableRepository.Instance.Find(2, gradeUpCost.CurrencyObjectId);
             if (currencyDesc != null)
             {
                 NGUIService.SetUISprite("ItemUI", currencyDesc.IconName, CurrencyIcon);

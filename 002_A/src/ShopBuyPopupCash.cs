@@ -80,7 +80,7 @@ public class ShopBuyPopupCash : ShopBuyPopup
         RegisterEventDelegate("TrySendEnergyBuy");
 
         AccountRankCSV dataRankInfo = Global.AccountRankTables.Instance.GetAccountRank(GamePlayer.Instance.PlayerRank);
-        CommonObjectTableCSV dataEnergyIcon = Global.CommonObjectTables.Instance.GetCommonObject(2, 5);
+        CommonObjectTableCSV dataEnergyIcon = Assets.GameClient.Script.Data.DataRepository.CommonObjectTableRepository.Instance.Find(2, 5);
         ShopTable shopTable = Global.ShopTables.Instance.GetEnergyShop();
 
         SetupPriceContentsForCash(shopTable.PriceAmount);

@@ -27,7 +27,7 @@ namespace Assets.GameClient.Script.Data.DataRepository
                 return;
             }
 
-            IList<CommonObjectTableCSV> clientCsvs = ClientDatabase.Instance.SelectAll<CommonObjectTableCSV>();
+            IList<CommonObjectTableCSV> clientCsvs = Battle.SqliteStore.Instance.Query<CommonObjectTableCSV>();
             if (clientCsvs == null)
             {
                 return;
@@ -82,6 +82,25 @@ namespace Assets.GameClient.Script.Data.DataRepository
             }
 
             return string.Empty;
+        }
+
+        /// <summary>The row of an object by its kind and id; null when there is none.</summary>
+        public CommonObjectTableCSV Find(int kind, int objectId)
+        {
+            return Find(new KeyValuePair<int, int>(kind, objectId));
+        }
+
+        public CommonObjectTableCSV Find(KeyValuePair<int, int> key)
+        {
+            CommonObjectTableCSV csv;
+            TryGetValue(key, out csv);
+            return csv;
+        }
+
+        public bool TryGetValue(KeyValuePair<int, int> key, out CommonObjectTableCSV csv)
+        {
+            OnTheFly();
+            return commonObjects.TryGetValue(key, out csv);
         }
 
         public bool HasData
