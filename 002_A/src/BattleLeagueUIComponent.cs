@@ -1,6 +1,5 @@
 using UnityEngine;
 using Assets.GameClient.Script.Base;
-using Assets.GameClient.Script.Scenes;
 using A;
 using VALMEBEX.GameLogic.Logic;
 using System;
@@ -146,7 +145,7 @@ public class BattleLeagueUIComponent : BattleUIComponent
                 ++idx;
             }
 
-            var league = D.LeagueGradeCSV.Get(GamePlayer.Instance.LeagueComponent.currentGrade);
+            var league = A.LeagueGradeRepository.Instance.Find(GamePlayer.Instance.LeagueComponent.currentGrade);
             if (league != null)
             {
                 NGUIService.SetLeagueGradeText(
