@@ -290,7 +290,7 @@ public partial class GrowthPackagePopup : PanelBase
     public void OnClickPurchaseGrowPackage()
     {
         // 해당 IAPTable 데이터를 가져온다.
-        var iapProductIDs = GameDB.Instance.GetIAPInformationTablesByCategory(IAPInformationTable.IAPCategory.Package, true);
+        var iapProductIDs = A.IAPInformationRepository.Instance.GetList(IAPInformationTable.IAPCategory.Package, true);
         // Only the first package product whose GroupId equals the current tab's numeric value is
         // bought.
         if (iapProductIDs.Count<IAPInformationTable>() > 0)

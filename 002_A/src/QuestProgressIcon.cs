@@ -27,7 +27,7 @@ public class QuestProgressIcon : MonoBehaviour
 
 	public void Refresh()
 	{
-		MissionTable	table	= GameDataManager.Instance.MissionTableManager.GetSortingMissionTable(SortingOrder);
+		MissionTable	table	= MissionCSVRepository.Instance.GetSortingMissionTable(SortingOrder);
 
 		SetItemName(table);
 		SetChapterLabel(SortingOrder);

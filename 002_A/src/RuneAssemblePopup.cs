@@ -143,7 +143,7 @@ public class RuneAssemblePopup : PanelBase
                 return;
             selectedRunePieceId = commonObjCsv.ObjectId;
 
-            RuneCostCsv costCsv = RuneCostTableManager.Instance.GetAssembleCost(grade);
+            RuneCostCsv costCsv = RuneCostRepository.Instance.Find(RuneCostType.RuneAssemble, grade);
             // The last argument marks whether the hero holds enough pieces for this grade's
             // assemble amount.
             SelectedRunePiece.Init((int)runePieceType, (int)runePieceGrade,

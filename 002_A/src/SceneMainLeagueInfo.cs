@@ -149,7 +149,7 @@ public class SceneMainLeagueInfo : PanelBase {
 
     void SetMatchWinRewardIcon(LeagueGradeCSV gradeCSV)
     {
-        var rewardCSV = CommonObjectTable.GetData(gradeCSV.Match_win_reward_kind, gradeCSV.Match_win_reward_objectid);
+        var rewardCSV = Assets.GameClient.Script.Data.DataRepository.CommonObjectTableRepository.Instance.Find(gradeCSV.Match_win_reward_kind, gradeCSV.Match_win_reward_objectid);
 
         var icon = winRewardEnergy.transform.parent.FindChild("EnergyIcon");
         var sprite = icon.GetComponent<UISprite>();

@@ -19,7 +19,7 @@ public class SkinEnchantCostTypeRepository : SQLiteRepository, IDataRepository
         if (this.onTheFlyCompleted == true)
             return;
 
-        IList<SkinEnchantCostTypeCSV> csvs = GetAllOfData<SkinEnchantCostTypeCSV>();
+        IList<SkinEnchantCostTypeCSV> csvs = Battle.SqliteStore.Instance.Query<SkinEnchantCostTypeCSV>();
 
         // On a null result the flag stays false, so the next call tries again.
         if (csvs == null)
@@ -41,6 +41,17 @@ public class SkinEnchantCostTypeRepository : SQLiteRepository, IDataRepository
         }
 
         this.onTheFlyCompleted = true;
+    }
+
+    /// <summary>
+    /// The cost row for this (cost type, enchant count) key, or null.
+    /// </summary>
+    public SkinEnchantCostTypeCSV Find(KeyValuePair<int, int> key)
+    {
+        OnTheFly();
+        SkinEnchantCostTypeCSV csv;
+        costTable.TryGetValue(key, out csv);
+        return csv;
     }
 
     public bool HasData

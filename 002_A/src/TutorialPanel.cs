@@ -94,7 +94,7 @@ public partial class TutorialPanel : MonoBehaviour
 			{
 				thumbSprite.gameObject.SetActive(true);
 				thumbTexture.gameObject.SetActive(false);
-				NpcInfoCSV npcInfo = CSVManager.Instance.NpcInfoCSV.GetNpcInfo(step.npc_id);
+				NpcInfoCSV npcInfo = GameData.NpcInfoRepository.Instance.Find(step.npc_id);
 				// An unknown NPC id falls back to the unknown-NPC entry, so npcInfo is not null
 				// when its name is read.
 				if (npcInfo == null)
@@ -109,7 +109,7 @@ public partial class TutorialPanel : MonoBehaviour
 			{
 				thumbSprite.gameObject.SetActive(false);
 				thumbTexture.gameObject.SetActive(true);
-				SkinClientCSV skinInfo = CSVManager.Instance.SkinClientCSV.GetHeroSkin(step.npc_id);
+				SkinClientCSV skinInfo = SkinClientRepository.Instance.Find(HeroSetting.GetDefaultSkinId(step.npc_id));
 				if (skinInfo != null)
 				{
 					string imagepath = "Textures/HeroUI/" + skinInfo.textureDir + "/thumb";

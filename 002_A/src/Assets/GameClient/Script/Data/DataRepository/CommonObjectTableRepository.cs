@@ -84,6 +84,7 @@ namespace Assets.GameClient.Script.Data.DataRepository
             return string.Empty;
         }
 
+<<<<<<< HEAD
         /// <summary>The row of an object by its kind and id; null when there is none.</summary>
         public CommonObjectTableCSV Find(int kind, int objectId)
         {
@@ -101,6 +102,26 @@ namespace Assets.GameClient.Script.Data.DataRepository
         {
             OnTheFly();
             return commonObjects.TryGetValue(key, out csv);
+=======
+        /// <summary>
+        /// The row of this (Kind, ObjectId), or null.
+        /// </summary>
+        public CommonObjectTableCSV Find(int kind, int objectId)
+        {
+            OnTheFly();
+            CommonObjectTableCSV csv;
+            commonObjects.TryGetValue(new KeyValuePair<int, int>(kind, objectId), out csv);
+            return csv;
+        }
+
+        /// <summary>
+        /// Every row of one kind, in table order.
+        /// </summary>
+        public List<CommonObjectTableCSV> FindAll(int kind)
+        {
+            OnTheFly();
+            return commonObjects.Values.Where(csv => csv.Kind == kind).ToList();
+>>>>>>> main
         }
 
         public bool HasData
