@@ -217,11 +217,7 @@ public class ElevationPopupUI : PanelBase
 			// Kind 7 is the common-item kind used both for the table lookup and the inventory
 			// amount.
 			KeyValuePair<int, int> key = new KeyValuePair<int, int>(7, itemData.ElevationMaterialItemId[i]);
-<<<<<<< HEAD
-			CommonObjectTableCSV commonObjectTableCSV = Assets.GameClient.Script.Data.DataRepository.CommonObjectTableRepository.Instance.Find(key);
-=======
 			CommonObjectTableCSV commonObjectTableCSV = Assets.GameClient.Script.Data.DataRepository.CommonObjectTableRepository.Instance.Find(key.Key, key.Value);
->>>>>>> main
 			if (commonObjectTableCSV != null)
 			{
 				int usableItemAmount = GamePlayer.Instance.InvenCommonItemComponent.GetUsableItemAmount(7, itemData.ElevationMaterialItemId[i]);

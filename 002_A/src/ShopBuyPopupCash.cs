@@ -79,15 +79,9 @@ public class ShopBuyPopupCash : ShopBuyPopup
     {
         RegisterEventDelegate("TrySendEnergyBuy");
 
-<<<<<<< HEAD
-        AccountRankCSV dataRankInfo = Global.AccountRankTables.Instance.GetAccountRank(GamePlayer.Instance.PlayerRank);
-        CommonObjectTableCSV dataEnergyIcon = Assets.GameClient.Script.Data.DataRepository.CommonObjectTableRepository.Instance.Find(2, 5);
-        ShopTable shopTable = Global.ShopTables.Instance.GetEnergyShop();
-=======
         AccountRankCSV dataRankInfo = GameData.AccountRankRepository.Instance.Find(GamePlayer.Instance.PlayerRank);
         CommonObjectTableCSV dataEnergyIcon = Assets.GameClient.Script.Data.DataRepository.CommonObjectTableRepository.Instance.Find(2, 5);
         ShopTable shopTable = ShopRepository.Instance.FindByObject(Assets.GameClient.Script.Base.ObjectKind.KIND_CURRENCY, (int)Assets.GameClient.Script.Base.CurrencyType.CURRENCY_ENERGY);
->>>>>>> main
 
         SetupPriceContentsForCash(shopTable.PriceAmount);
         // Content reads as the rank's energy amount followed by the energy icon's name, e.g. "60

@@ -84,25 +84,6 @@ namespace Assets.GameClient.Script.Data.DataRepository
             return string.Empty;
         }
 
-<<<<<<< HEAD
-        /// <summary>The row of an object by its kind and id; null when there is none.</summary>
-        public CommonObjectTableCSV Find(int kind, int objectId)
-        {
-            return Find(new KeyValuePair<int, int>(kind, objectId));
-        }
-
-        public CommonObjectTableCSV Find(KeyValuePair<int, int> key)
-        {
-            CommonObjectTableCSV csv;
-            TryGetValue(key, out csv);
-            return csv;
-        }
-
-        public bool TryGetValue(KeyValuePair<int, int> key, out CommonObjectTableCSV csv)
-        {
-            OnTheFly();
-            return commonObjects.TryGetValue(key, out csv);
-=======
         /// <summary>
         /// The row of this (Kind, ObjectId), or null.
         /// </summary>
@@ -121,7 +102,6 @@ namespace Assets.GameClient.Script.Data.DataRepository
         {
             OnTheFly();
             return commonObjects.Values.Where(csv => csv.Kind == kind).ToList();
->>>>>>> main
         }
 
         public bool HasData
