@@ -161,7 +161,7 @@ public class BattlePVEUIComponent : BattleUIComponent {
         // All four cooldown widgets must be assigned, otherwise the button is left as initialised.
         if (sceneParent && ChangeTargetRemainScreen && ChangeTargetRemainLabel && ChangeTargetButtonEffect)
         {
-            int l = Parent.LogicComponent.Battle.CurrentFrame;
+            int l = Parent.LogicComponent.Battle.Frame;
 
             int coolFrame = sceneParent.ChangeTargetAvailableFrame;
             // A positive difference means the target switch is still cooling down; zero or

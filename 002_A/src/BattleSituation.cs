@@ -14,14 +14,14 @@ public class BattleSituation {
 
     foreach(var b in snapshot.BehaviorChanges) {
       // Ult
-      if(b.Behavior == BehaviorTypes.BtwnQSkill && b.ActionState == VALMEBEX.GameLogic.Actions.ActionState.Default) {
+      if(b.Behavior == BehaviorTypes.UseSkill_Ult && b.ActionState == VALMEBEX.GameLogic.Actions.ActionState.Default) {
         // Skill events have no target, so the target is EntityId.Invalid.
-        return new FocusEventInfo(FocusEventType.UltSkill, b.EntityId, VALMEBEX.GameLogic.Logic.EntityId.Invalid, GetSkillId(b.EntityId, BehaviorTypes.BtwnQSkill));
+        return new FocusEventInfo(FocusEventType.UltSkill, b.EntityId, VALMEBEX.GameLogic.Logic.EntityId.Invalid, GetSkillId(b.EntityId, BehaviorTypes.UseSkill_Ult));
       }
-      if(b.Behavior == BehaviorTypes.BtwnWSkill ||
-        b.Behavior == BehaviorTypes.BtwnEskill ||
-        b.Behavior == BehaviorTypes.Eskill ||
-        b.Behavior == BehaviorTypes.BtwnRSkill) {
+      if(b.Behavior == BehaviorTypes.UseSkill_01 ||
+        b.Behavior == BehaviorTypes.UseSkill_02 ||
+        b.Behavior == BehaviorTypes.UseSkill_03 ||
+        b.Behavior == BehaviorTypes.UseSkill_04) {
         if(b.ActionState == VALMEBEX.GameLogic.Actions.ActionState.Default) {
           return new FocusEventInfo(FocusEventType.Skill, b.EntityId, VALMEBEX.GameLogic.Logic.EntityId.Invalid, GetSkillId(b.EntityId, b.Behavior));
         }

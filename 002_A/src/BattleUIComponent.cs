@@ -109,7 +109,7 @@ public class BattleUIComponent : MonoBehaviour {
 	private GameObject CameraZoomOffButton;
 
 	//---HUD-------
-	private Dictionary<EntityId, GameObject> HudObjectDictionary = new Dictionary<EntityId, GameObject>(new EntityIdEqualityComparer());
+	private Dictionary<EntityId, GameObject> HudObjectDictionary = new Dictionary<EntityId, GameObject>(new Battle.EntityIdComparer());
 
 	//Kill Panel Depth
 	private int KillPanelDepth = 30;
@@ -178,9 +178,9 @@ public class BattleUIComponent : MonoBehaviour {
 				teamSetting = setting.RightTeam;
 			else
 				teamSetting = setting.LeftTeam;
-			TeamStat teamStat = teamSetting.GenerateTeamStat(rnd);
-			long maxHitPoint = teamStat.GetSafe(TeamStatTypes.HitPoint);
-			long curHitPoint = teamStat.GetSafe(TeamStatTypes.CurrentHitPoint);
+			Battle.TeamBattleStats teamStat = teamSetting == setting.LeftTeam ? Parent.LogicComponent.Summary.LeftTeam : Parent.LogicComponent.Summary.RightTeam;
+			long maxHitPoint = teamStat.TeamMaxHP;
+			long curHitPoint = teamStat.TeamStartingHP;
 			// maxHitPoint must be non-zero. A zero would give NaN or infinity in the slider value.
 			MyTeamHP.value = (float)curHitPoint/(float)maxHitPoint;
 			MyTeamHP.animationTime = 1.0f;
@@ -192,9 +192,9 @@ public class BattleUIComponent : MonoBehaviour {
 				teamSetting = setting.LeftTeam;
 			else
 				teamSetting = setting.RightTeam;
-			TeamStat teamStat = teamSetting.GenerateTeamStat(rnd);
-			long maxHitPoint = teamStat.GetSafe(TeamStatTypes.HitPoint);
-			long curHitPoint = teamStat.GetSafe(TeamStatTypes.CurrentHitPoint);
+			Battle.TeamBattleStats teamStat = teamSetting == setting.LeftTeam ? Parent.LogicComponent.Summary.LeftTeam : Parent.LogicComponent.Summary.RightTeam;
+			long maxHitPoint = teamStat.TeamMaxHP;
+			long curHitPoint = teamStat.TeamStartingHP;
 			EnemyTeamHP.value = (float)curHitPoint/(float)maxHitPoint;
 			EnemyTeamHP.animationTime = 1.0f;
 		}
@@ -555,13 +555,13 @@ public class BattleUIComponent : MonoBehaviour {
 			// colorIndex picks the matching entry in CardSelectEffects and CardPlayEffects, so
 			// those arrays follow the order attack, defense, support.
 			switch(cardData.Color) {
-				case CardColor.Attack:
+				case CardColor.Red:
 					cardInfo.colorIndex = 0;
                     break;
-				case CardColor.Defense:
+				case CardColor.Blue:
 					cardInfo.colorIndex = 1;
                     break;
-				case CardColor.Support:
+				case CardColor.Green:
 					cardInfo.colorIndex = 2;
                     break;
 				default:
@@ -774,10 +774,10 @@ public class BattleUIComponent : MonoBehaviour {
 	public void ShowCardAnimation(Battle.CardUsage cardSnapshot) {
 		// The zoom card marks every target in its group with a crosshair for 90 frames.
 		if (cardSnapshot.StrategyCardId == 45003) { // 45003 is camerazoom card
-		    foreach (var id in cardSnapshot.GroupInfo.Ids) {
+		    foreach (var id in cardSnapshot.PrimaryEntityIds) {
 		        var portrait = FindPortrait(id);
 		        if (portrait != null)
-		            portrait.ShowCrossHair(Parent.LogicComponent.Battle.LogicalFrame, 90);
+		            portrait.ShowCrossHair(Parent.LogicComponent.Battle.Frame, 90);
 		    }
 		}
 
@@ -881,7 +881,7 @@ public class BattleUIComponent : MonoBehaviour {
 			killPanelList [i].SetDepth(KillPanelDepth + i);
 		}
 
-		newPanel.Init(Parent.LogicComponent.Battle.LogicalFrame, teamSide, killerTexture, killedTexture);
+		newPanel.Init(Parent.LogicComponent.Battle.Frame, teamSide, killerTexture, killedTexture);
 
 		// Each kill notice lives 2 seconds. The list entry is removed before release so later
 		// depth passes skip it.

@@ -406,7 +406,7 @@ public class HeroActor : CombatActor {
         this.DefaultAnimationPrefix = skinCSV.animationTag;
 
         // The boss look is used only when the hero is not a player actor.
-        this.Shadow = HeroShadow.Create(this, heroSetting.IsBoss && !IdCalculator.IsPlayerActor(this.EntityId), Team, heroClient.shadowSize);
+        this.Shadow = HeroShadow.Create(this, heroSetting.IsBoss && Team != TeamSide.Left, Team, heroClient.shadowSize);
         this.Shadow.HideAlways = defaultHeroVisualData.HideSaucerAlways;
 
         // The "HeroSub" child, when present, becomes both the animation and the offset layer, and

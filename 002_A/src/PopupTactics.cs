@@ -17,6 +17,8 @@ public partial class PopupTactics : MonoBehaviour
 
     string endAnimName = string.Empty;
 
+    Battle.CardUsage effectCardSnapshot;
+
     /// <summary>
     /// Left team is "Mine" and any other side is "Enemy"; the animation and the matching end
     /// animation are chosen from this side.
@@ -107,7 +109,7 @@ public partial class PopupTactics : MonoBehaviour
         {
             cardColorIndex = 3;
         }
-        else if (card.Color == CardColor.Gold)
+        else if (card.Color == CardColor.Yellow)
         {
             cardColorIndex = 4;
         }
@@ -150,7 +152,7 @@ public partial class PopupTactics : MonoBehaviour
         {
             cardColorIndex = 3;
         }
-        else if (card.Color == CardColor.Gold)
+        else if (card.Color == CardColor.Yellow)
         {
             cardColorIndex = 4;
         }

@@ -3,6 +3,8 @@ using System.Collections.Generic;
 internal partial class PvEShowCardSubScene : SubScene
 {
 	private SceneBattle parent;
+	private Battle.FrameChanges snapshot;
+	private Queue<Battle.CardUsage> usedCardQueue;
 	
 	public PvEShowCardSubScene(SceneBattle parentScene){
 		parent = parentScene;		

@@ -33,7 +33,7 @@ public class SceneBattleArena : SceneBattle
             LogicComponent.InitializeLeague(this, matchSetting);
             BackgroundComponent.Initialize(this, matchSetting, false);
             ActorComponent.Initialize(this, matchSetting);
-            CameraComponent.Initialize(this, LogicComponent.Battle.StateSource);
+            CameraComponent.Initialize(this, LogicComponent.Battle.BattleGroundData);
             uiComponent.Initialize(this, matchSetting);
 
             // Each battle state the scene can enter needs an entry here; arena has no card or

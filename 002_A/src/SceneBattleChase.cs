@@ -154,7 +154,7 @@ public class SceneBattleChase : SceneBattle
 			LogicComponent.InitializeChase(this, setting);
             BackgroundComponent.Initialize(this, setting, false);
             ActorComponent.Initialize(this, setting);
-            CameraComponent.Initialize(this, LogicComponent.Battle.StateSource);
+            CameraComponent.Initialize(this, LogicComponent.Battle.BattleGroundData);
             uiComponent.Initialize(this, setting);
             // Pause is hidden while any tutorial is running, that is when the current tutorial id
             // is above zero.

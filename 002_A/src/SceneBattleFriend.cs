@@ -33,7 +33,7 @@ public class SceneBattleFriend : SceneBattleLeague
             LogicComponent.InitializeLeague(this, matchSetting);
             BackgroundComponent.Initialize(this, matchSetting, false);
             ActorComponent.Initialize(this, matchSetting);
-            CameraComponent.Initialize(this, LogicComponent.Battle.StateSource);
+            CameraComponent.Initialize(this, LogicComponent.Battle.BattleGroundData);
             uiFriendComponent.Initialize(this, matchSetting);
 
             subScenes = new System.Collections.Generic.Dictionary<BattleState, SubScene>();

@@ -28,7 +28,7 @@ public class SceneBattleLeague : SceneBattle
             LogicComponent.InitializeLeague(this, matchSetting);
             BackgroundComponent.Initialize(this, matchSetting, false);
             ActorComponent.Initialize(this, matchSetting);
-            CameraComponent.Initialize(this, LogicComponent.Battle.StateSource);
+            CameraComponent.Initialize(this, LogicComponent.Battle.BattleGroundData);
             uiComponent.Initialize(this, matchSetting);
 
             subScenes = new System.Collections.Generic.Dictionary<BattleState, SubScene>();

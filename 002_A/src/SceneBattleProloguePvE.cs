@@ -25,7 +25,7 @@ public class SceneBattleProloguePvE : SceneBattlePvE
 
             BackgroundComponent.Initialize(this, setting, true);
             ActorComponent.Initialize(this, setting);
-            CameraComponent.Initialize(this, LogicComponent.Battle.StateSource);
+            CameraComponent.Initialize(this, LogicComponent.Battle.BattleGroundData);
 
             uiComponent.Initialize(this, setting);
             uiComponent.InitCardAnimator(this);

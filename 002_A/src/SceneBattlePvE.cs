@@ -51,13 +51,13 @@ public class SceneBattlePvE : SceneBattle
         // uiComponent 초기화
         uiComponent = gameObject.GetComponentInChildren<BattlePVEUIComponent>();
 
-        VALMEBEX.GameLogic.BattleManagement.MessagingSystem.Instance.AttachListener(typeof(StartStageMessage), HandleStartStageMessage);
+        MessagingSystem.Instance.AttachListener(typeof(StartStageMessage), HandleStartStageMessage);
     }
 
     protected override void OnDestroy()
     {
-        if(VALMEBEX.GameLogic.BattleManagement.MessagingSystem.IsAlive)
-            VALMEBEX.GameLogic.BattleManagement.MessagingSystem.Instance.DetachListener(typeof(StartStageMessage), HandleStartStageMessage);
+        if(MessagingSystem.IsAlive)
+            MessagingSystem.Instance.DetachListener(typeof(StartStageMessage), HandleStartStageMessage);
 
         base.OnDestroy();
     }
@@ -67,7 +67,7 @@ public class SceneBattlePvE : SceneBattle
         var stageMessage = msg as StartStageMessage;
         if (stageMessage != null)
         {
-            VALMEBEX.GameLogic.Logic.GamePlayer.Instance.StartPVEStage(stageMessage.StageId);
+            GamePlayer.Instance.StartPVEStage(stageMessage.StageId);
             return true;
         }
         return false;
@@ -84,7 +84,7 @@ public class SceneBattlePvE : SceneBattle
             LogicComponent.InitializePvE(this, setting);
             BackgroundComponent.Initialize(this, setting, false);
             ActorComponent.Initialize(this, setting);
-            CameraComponent.Initialize(this, LogicComponent.Battle.LeftTeam.Heroes);
+            CameraComponent.Initialize(this, LogicComponent.Battle.BattleGroundData);
             uiComponent.Initialize(this, setting);
             InitCardSelectButton(setting.LeftTeam.StrategyCards);
             // Pause is hidden while any tutorial is running, since a current tutorial id above
@@ -232,7 +232,7 @@ public class SceneBattlePvE : SceneBattle
                 if (i < summary.LeftTeam.Heroes.Count)
                 {
                     appliedStrategyCards += (i == 0 ? string.Empty : ",") + summary.LeftTeam.Heroes[i].HeroIndex.ToString();
-                    heroIndexes += (i == 0 ? string.Empty : ",") + summary.LeftTeam.Heroes[i].Hero_MHPC_DEF.ToString();
+                    heroIndexes += (i == 0 ? string.Empty : ",") + summary.LeftTeam.Heroes[i].HitPoint.ToString();
                     heroDamages += (i == 0 ? string.Empty : ",") + (summary.LeftTeam.Heroes[i].PhysicalAttackGiven + summary.LeftTeam.Heroes[i].MagicAttackGiven).ToString();
                 }
                 else
@@ -260,7 +260,7 @@ public class SceneBattlePvE : SceneBattle
 
     public void ReturnToMain()
     {
-        VALMEBEX.GameLogic.Logic.SceneManager.Instance.GoPrevScene();
+        SceneManager.Instance.GoPrevScene();
     }
 
     /// <summary>
@@ -296,7 +296,7 @@ public class SceneBattlePvE : SceneBattle
         }
         GamePlayer.Instance.PVEComponent.RepeatCount = 0;
         GameDataUtility.StoreLastExploreStageId(GamePlayer.Instance.selectedStage);
-        VALMEBEX.GameLogic.Logic.SceneManager.Instance.GoPrevScene();
+        SceneManager.Instance.GoPrevScene();
     }
 
     public override string GetBackgroundId()
@@ -455,7 +455,7 @@ public class SceneBattlePvE : SceneBattle
 
             // 30 logic frames per second, so a 10 second cooldown adds 300 frames to the current
             // frame.
-            ChangeTargetAvailableFrame = LogicComponent.Battle.CurrentFrame + (ChangeTargetCooltime * 30);
+            ChangeTargetAvailableFrame = LogicComponent.Battle.Frame + (ChangeTargetCooltime * 30);
 
             StartCoroutine(ProcessChangeTargetCoroutine(targetDic));
         }

@@ -55,7 +55,7 @@ public class SceneBattleRaid : SceneBattle
             // The third argument is true here, where the story battle passes false.
             BackgroundComponent.Initialize(this, setting, true);
             ActorComponent.Initialize(this, setting);
-            CameraComponent.Initialize(this, LogicComponent.Battle.LeftTeam.Heroes);
+            CameraComponent.Initialize(this, LogicComponent.Battle.BattleGroundData);
             uiComponent.Initialize(this, setting);
             uiComponent.Button_Pause.SetActive(true);
 			InitCardSelectButton(setting.LeftTeam.StrategyCards);

@@ -79,7 +79,7 @@ public class SceneBattleSkill : SceneBattle
         this.BackgroundComponent.InitializeSkillPreset(this);
         this.ActorComponent.InitializeSkillPreset(this, this.currentMatchSetting);
 
-        this.CameraComponent.Initialize(this, this.LogicComponent.Battle.TeamSideRules);
+        this.CameraComponent.Initialize(this, this.LogicComponent.Battle.BattleGroundData);
 
         this.uiComponent.Initialize(this, currentMatchSetting);
 

@@ -57,7 +57,7 @@ public class SceneBattleTool : SceneBattle
             this.LogicComponent.InitializeLeague(this, matchSetting);
             this.BackgroundComponent.Initialize(this, matchSetting, false);
             this.ActorComponent.Initialize(this, matchSetting);
-            this.CameraComponent.Initialize(this, this.LogicComponent.Battle.TeamSideRules);
+            this.CameraComponent.Initialize(this, this.LogicComponent.Battle.BattleGroundData);
             this.uiComponent.Initialize(this, matchSetting);
 
             this.subScenes = new Dictionary<BattleState, SubScene>();

@@ -28,7 +28,7 @@ public class SceneBattleTournament : SceneBattle
 
             ActorComponent.Initialize(this, matchSetting);
 
-            CameraComponent.Initialize(this, LogicComponent.Battle.TeamSideRules);
+            CameraComponent.Initialize(this, LogicComponent.Battle.BattleGroundData);
 
             uiComponent.Initialize(this, matchSetting);
 

@@ -10,12 +10,14 @@ using System.Collections.Generic;
 class ShowCardSubScene : SubScene
 {
     private SceneBattle parent;
+    private Battle.FrameChanges snapshot;
+    private Queue<Battle.CardUsage> usedCardQueue;
 
     public ShowCardSubScene(SceneBattle parentScene)
     {
         parent = (SceneBattle)parentScene;
         snapshot = null;
-        usedCardQueue = new Queue<IStrategyCardSnapshot>();
+        usedCardQueue = new Queue<Battle.CardUsage>();
     }
 
     public override SceneBattle MainScene { get { return parent; } }
@@ -39,7 +41,7 @@ class ShowCardSubScene : SubScene
         if (snapshot != null)
         {            
             MainScene.CameraComponent.CameraController.MainCameraHolder.shakeComponent.Stop();
-            foreach (IStrategyCardSnapshot card in snapshot.StrategyCardSnapshots)
+            foreach (Battle.CardUsage card in snapshot.StrategyCardSnapshots)
             {
                 usedCardQueue.Enqueue(card);
             }
@@ -47,7 +49,7 @@ class ShowCardSubScene : SubScene
         }
         else
         {
-            MainScene.BattleState = Scene.BattleState.InBattle;
+            MainScene.BattleState = BattleState.InBattle;
         }
     }
 
@@ -82,7 +84,7 @@ class ShowCardSubScene : SubScene
             if (MainScene is SceneBattleRaid)
             {
                 var card = usedCardQueue.Dequeue();
-                if (card != null && card.UsedTeam == TeamSide.BOSS)
+                if (card != null && card.UsedTeam == TeamSide.Right)
                 {
                     MainScene.PlayActivatedCardEffect(card, false);
                 }
@@ -96,7 +98,7 @@ class ShowCardSubScene : SubScene
                 var card = usedCardQueue.Dequeue();
                 // A Fined card is followed in the queue by the card it blocked, so both are
                 // dequeued and shown together.
-                if (card.CardStatus == CardStatus.Fined)
+                if (card.CardStatus == CardStatus.Cancelled)
                 {
                     var limitedCardSnapshot = usedCardQueue.Dequeue(); //블록 당한 카드 스냅샷
                     MainScene.UIComponent.ShowCounteredCardAnimation(card, limitedCardSnapshot);
@@ -145,7 +147,7 @@ class ShowCardSubScene : SubScene
             }
             else
             {
-                MainScene.BattleState = Scene.BattleState.InBattle;
+                MainScene.BattleState = BattleState.InBattle;
             }
             return true;
         }
