@@ -72,13 +72,13 @@ public class BattlePVEUIComponent : BattleUIComponent {
 				AllyPortraits[idx].Initialize(hero, _parent, false); //not to show hp bar
 				
 				//ally mvp setting
-				var info = Parent.LogicComponent.Battle.LeftTeam.GetBattleInfoById(idx);
+				var info = Parent.LogicComponent.Summary.LeftTeam.Heroes.FirstOrDefault(h => h.InstanceId == hero.EntityId);
 				// Strict greater-than means a hero must deal more than zero damage to get the
 				// marker, and on a tie the earlier slot keeps it.
-				if(info != null && info.DamageDealt > mvpDamage)
+				if(info != null && info.TotalAttackGiven > mvpDamage)
 				{
 					mvpIndex = idx;
-					mvpDamage = info.DamageDealt;
+					mvpDamage = info.TotalAttackGiven;
 				}
 				
 				idx = idx + 1;
@@ -97,11 +97,11 @@ public class BattlePVEUIComponent : BattleUIComponent {
 				EnemyPortraits[idx].Initialize(hero, _parent, false); //not to show hp bar
 				
 				//emeny mvp seeting
-				var info = Parent.LogicComponent.Battle.RightTeam.GetBattleInfoById(idx);
-				if(info != null && info.DamageDealt > mvpDamage)
+				var info = Parent.LogicComponent.Summary.RightTeam.Heroes.FirstOrDefault(h => h.InstanceId == hero.EntityId);
+				if(info != null && info.TotalAttackGiven > mvpDamage)
 				{
 					mvpIndex = idx;
-					mvpDamage = info.DamageDealt;
+					mvpDamage = info.TotalAttackGiven;
 				}
 				
 				idx = idx + 1;
@@ -309,7 +309,7 @@ public class BattlePVEUIComponent : BattleUIComponent {
 			{
 				// An arrow is shown only on living heroes of the side being targeted; every other
 				// portrait has its arrow cleared.
-				heroPortrait.ShowTargetArrow(bEnable && side == VALMEBEX.GameLogic.Logic.TargetSide.Left && !heroPortrait.IsDead);
+				heroPortrait.ShowTargetArrow(bEnable && side == VALMEBEX.GameLogic.Logic.TargetSide.Ally && !heroPortrait.IsDead);
 			}
 		}
 		for(int i = 0; i < EnemyPortraits.Length; ++i)
@@ -317,7 +317,7 @@ public class BattlePVEUIComponent : BattleUIComponent {
 			var heroPortrait = EnemyPortraits[i];
 			if(heroPortrait != null)
 			{
-				heroPortrait.ShowTargetArrow(bEnable && side == VALMEBEX.GameLogic.Logic.TargetSide.Right && !heroPortrait.IsDead);
+				heroPortrait.ShowTargetArrow(bEnable && side == VALMEBEX.GameLogic.Logic.TargetSide.Enemy && !heroPortrait.IsDead);
 			}
 		}
 	}
@@ -456,7 +456,7 @@ public class BattlePVEUIComponent : BattleUIComponent {
     public override void ShowBossWarning()
     {
         //0번 오른쪽 히어로(적)가 있다는 가정하에 구현해 놓았음
-        VALMEBEX.GameLogic.Info.HeroInfo heroInfo = Parent.LogicComponent.Battle.RightTeam.Heroes.First();
+        Battle.Hero2 heroInfo = Parent.LogicComponent.Battle.RightTeam.Members.First();
 
         if(heroInfo == null)
         {

@@ -43,12 +43,12 @@ public class SceneBattleRaid : SceneBattle
             LogicComponent.InitializeRaid(this, setting);
             // Rage mode is set when any enemy hero starts with the raid rage status; it stops at
             // the first one, so a later hero cannot reset it.
-            foreach (var hero in LogicComponent.Battle.RightTeam.Heroes)
+            foreach (var hero in LogicComponent.Battle.RightTeam.Members)
             {
                 if (hero == null)
                     continue;
 
-                IsRageMode = (hero.IsStatusActive(HeroStatus.Raid_RageMode));
+                IsRageMode = (hero.IsStatusActive(HeroStatus.Rage));
                 if (IsRageMode)
                     break;
             }
@@ -85,7 +85,7 @@ public class SceneBattleRaid : SceneBattle
 
     public void ReturnToMain()
     {
-        VALMEBEX.GameLogic.Logic.SceneManager.Instance.GoPrevScene();
+        SceneManager.Instance.GoPrevScene();
     }
 
     internal override void ProcessSceneStarting()
@@ -120,7 +120,7 @@ public class SceneBattleRaid : SceneBattle
         float time = 0.0f;
         while (true)
         {
-            var heroes = LogicComponent.Battle.RightTeam.Heroes;
+            var heroes = LogicComponent.Battle.RightTeam.Members;
             foreach (var hero in heroes)
             {
                 var actor = ActorComponent.GetActorByIndex(hero.HeroIndex);
@@ -149,7 +149,7 @@ public class SceneBattleRaid : SceneBattle
         // The selected raid number is first resolved to a raid id. If no such raid battle exists,
         // the number itself is used as the raid id for the lookup, and the default map is used
         // when both lookups fail.
-        var raidInfo = VALMEBEX.GameLogic.Logic.GamePlayer.Instance.RaidComponent.GetRaidBattleByRaidNo(VALMEBEX.GameLogic.Logic.GamePlayer.Instance.selectedRaidNo);
+        var raidInfo = GamePlayer.Instance.RaidComponent.GetRaidBattleByRaidNo(GamePlayer.Instance.selectedRaidNo);
         if (raidInfo != null)
         {
             if (Assets.GameClient.Script.Data.RaidEnemyCSVRepository.Instance.TryGetValue(raidInfo.RaidId, out raidEnemyData))
@@ -157,17 +157,17 @@ public class SceneBattleRaid : SceneBattle
                 return raidEnemyData.MapId;
             }
 
-            Debug.LogError("GamePlayer.Instance.selectedRaidNo [" + VALMEBEX.GameLogic.Logic.GamePlayer.Instance.selectedRaidNo + "]의 RaidCSV 정보가 없습니다.");
+            Debug.LogError("GamePlayer.Instance.selectedRaidNo [" + GamePlayer.Instance.selectedRaidNo + "]의 RaidCSV 정보가 없습니다.");
         }
         else
         {
 
-            if (Assets.GameClient.Script.Data.RaidEnemyCSVRepository.Instance.TryGetValue(VALMEBEX.GameLogic.Logic.GamePlayer.Instance.selectedRaidNo, out raidEnemyData))
+            if (Assets.GameClient.Script.Data.RaidEnemyCSVRepository.Instance.TryGetValue(GamePlayer.Instance.selectedRaidNo, out raidEnemyData))
             {
                 return raidEnemyData.MapId;
             }
 
-            Debug.LogError("GamePlayer.Instance.selectedRaidNo [" + VALMEBEX.GameLogic.Logic.GamePlayer.Instance.selectedRaidNo + "]의 RaidCSV 정보가 없습니다.");
+            Debug.LogError("GamePlayer.Instance.selectedRaidNo [" + GamePlayer.Instance.selectedRaidNo + "]의 RaidCSV 정보가 없습니다.");
         }
 
         return GetDefaultBackgroundId(MatchTypes.Raid);
@@ -180,7 +180,7 @@ public class SceneBattleRaid : SceneBattle
 
         RaidEnemyTable raidEnemyData;
 
-        var raidInfo = VALMEBEX.GameLogic.Logic.GamePlayer.Instance.RaidComponent.GetRaidBattleByRaidNo(VALMEBEX.GameLogic.Logic.GamePlayer.Instance.selectedRaidNo);
+        var raidInfo = GamePlayer.Instance.RaidComponent.GetRaidBattleByRaidNo(GamePlayer.Instance.selectedRaidNo);
         if (raidInfo != null)
         {
             if (Assets.GameClient.Script.Data.RaidEnemyCSVRepository.Instance.TryGetValue(raidInfo.RaidId, out raidEnemyData))
@@ -188,16 +188,16 @@ public class SceneBattleRaid : SceneBattle
                 return raidEnemyData.DirectionId;
             }
 
-            Debug.LogError("GamePlayer.Instance.selectedRaidNo [" + VALMEBEX.GameLogic.Logic.GamePlayer.Instance.selectedRaidNo + "]의 RaidCSV 정보가 없습니다.");
+            Debug.LogError("GamePlayer.Instance.selectedRaidNo [" + GamePlayer.Instance.selectedRaidNo + "]의 RaidCSV 정보가 없습니다.");
         }
         else
         {
-            if (Assets.GameClient.Script.Data.RaidEnemyCSVRepository.Instance.TryGetValue(VALMEBEX.GameLogic.Logic.GamePlayer.Instance.selectedRaidNo, out raidEnemyData))
+            if (Assets.GameClient.Script.Data.RaidEnemyCSVRepository.Instance.TryGetValue(GamePlayer.Instance.selectedRaidNo, out raidEnemyData))
             {
                 return raidEnemyData.DirectionId;
             }
 
-            Debug.LogError("GamePlayer.Instance.selectedRaidNo [" + VALMEBEX.GameLogic.Logic.GamePlayer.Instance.selectedRaidNo + "]의 RaidCSV 정보가 없습니다.");
+            Debug.LogError("GamePlayer.Instance.selectedRaidNo [" + GamePlayer.Instance.selectedRaidNo + "]의 RaidCSV 정보가 없습니다.");
         }
 
         return GetDefaultDirectionId(MatchTypes.Raid);
