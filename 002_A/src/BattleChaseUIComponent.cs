@@ -52,12 +52,12 @@ public class BattleChaseUIComponent : BattleUIComponent
 
 			// The logic actor is looked up by portrait index, so LeftTeamActors order must match
 			// the logic team's order.
-			var logicData = this.Parent.LogicComponent.Battle.LeftTeam.GetActor(idxPortrait);
+			var logicData = this.Parent.LogicComponent.Battle.LeftTeam.GetHero(idxPortrait);
 
-			if (logicData != null && logicData.HeroCombatPower > maxCombatPoint)
+			if (logicData != null && logicData.TotalPower > maxCombatPoint)
 			{
 				idxAceActor = idxPortrait;
-				maxCombatPoint = logicData.HeroCombatPower;
+				maxCombatPoint = logicData.TotalPower;
 			}
 
 			++idxPortrait;
@@ -74,12 +74,12 @@ public class BattleChaseUIComponent : BattleUIComponent
 		{
 			EnemyPortraits[idxPortrait].Initialize(actor, _parent, false);
 
-			var logicData = this.Parent.LogicComponent.Battle.RightTeam.GetActor(idxPortrait);
+			var logicData = this.Parent.LogicComponent.Battle.RightTeam.GetHero(idxPortrait);
 
-			if (logicData != null && logicData.HeroCombatPower > maxCombatPoint)
+			if (logicData != null && logicData.TotalPower > maxCombatPoint)
 			{
 				idxAceActor = idxPortrait;
-				maxCombatPoint = logicData.HeroCombatPower;
+				maxCombatPoint = logicData.TotalPower;
 			}
 
 			++idxPortrait;
@@ -142,7 +142,7 @@ public class BattleChaseUIComponent : BattleUIComponent
 	public override void ShowBossWarning()
     {
         // First() throws on an empty team. The null check covers only a null first entry.
-        var actor = Parent.LogicComponent.Battle.RightTeam.Actors.First();
+        var actor = Parent.LogicComponent.Battle.RightTeam.Members.First();
         if (actor == null)
             return;
 

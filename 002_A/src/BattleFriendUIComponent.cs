@@ -76,7 +76,7 @@ public class BattleFriendUIComponent : BattleLeagueUIComponent
 
         if (summary != null)
         {
-            SceneManager.Instance.ShowNetLoading();
+            SceneManager.Instance.ShowNetLoading(true, false, string.Empty);
             // Battle length is sent in seconds, converted from the summary's end frame.
             var ts = VALMEBEX.GameLogic.Services.TimeService.LogicFrameToTimeSpan(summary.EndFrame);
             var jsondata = JsonConvert.SerializeObject(summary);

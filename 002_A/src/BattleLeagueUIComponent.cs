@@ -341,7 +341,7 @@ public class BattleLeagueUIComponent : BattleUIComponent
             }
             else
             {
-                SceneManager.Instance.ShowNetLoading();
+                SceneManager.Instance.ShowNetLoading(true, false, string.Empty);
                 // The reply comes back as a LeagueSetSummaryMessage, handled in
                 // HandleLeagueSetSummaryMessage.
                 SendManager.SendLeagueSetSummary(metaData.DayOfWeek, metaData.HourIndex, metaData.Round);

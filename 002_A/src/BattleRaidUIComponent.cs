@@ -174,7 +174,7 @@ public class BattleRaidUIComponent : BattleUIComponent
     {
         for (int i = 0; i < this.AllyPortraits.Length; i++)
         {
-            if (EntityId.Identical(this.AllyPortraits[i].OwnerId, id))
+            if ((this.AllyPortraits[i].OwnerId == id))
             {
                 return this.AllyPortraits[i];
             }

@@ -149,7 +149,7 @@ public class BattleTournamentUIComponent : BattleUIComponent
 
     public override void SetCardUIForReplay(Battle.FrameChanges snapshot)
     {
-        foreach (StrategyCardSnapshot cardSnapshot in snapshot.StrategyCardSnapshots)
+        foreach (Battle.CardUsage cardSnapshot in snapshot.StrategyCardSnapshots)
         {
             List<ActiveCardInfo> teamInfo = leftCardInfoList;
 
@@ -183,7 +183,7 @@ public class BattleTournamentUIComponent : BattleUIComponent
     {
         for (int i = 0; i < this.AllyPortraits.Length; i++)
         {
-            if (EntityId.Identical(this.AllyPortraits[i].OwnerId, id))
+            if ((this.AllyPortraits[i].OwnerId == id))
             {
                 return this.AllyPortraits[i];
             }
@@ -191,7 +191,7 @@ public class BattleTournamentUIComponent : BattleUIComponent
 
         for (int i = 0; i < this.EnemyPortraits.Length; i++)
         {
-            if (EntityId.Identical(this.EnemyPortraits[i].OwnerId, id))
+            if ((this.EnemyPortraits[i].OwnerId == id))
             {
                 return this.EnemyPortraits[i];
             }
@@ -242,7 +242,7 @@ public class BattleTournamentUIComponent : BattleUIComponent
         // 보상이 가능하거나 플레이어의 매치일 경우 서버에 패킷 보내 실제 보상을 받는다.
         if (GamePlayer.Instance.TournamentComponent.IsRewardAvailable(metadata.MatchId) || isPlayerMatch)
         {
-            SceneManager.Instance.ShowNetLoading();
+            SceneManager.Instance.ShowNetLoading(true, false, string.Empty);
             SendManager.SendTournamentSummary(metadata.MatchId);
         }
         else

@@ -4,6 +4,8 @@ using System.Collections.Generic;
 using A;
 
 public partial class CombatAnalysis_Graph : MonoBehaviour {
+	Battle.TeamBattleStats LeftTeam;
+	Battle.TeamBattleStats RightTeam;
 	[SerializeField] WMG_Axis_Graph TimeHPGraph;
 	[SerializeField] WMG_Series LeftTeamHPSeries;
 	[SerializeField] WMG_Series RightTeamHPSeries;
@@ -148,7 +150,7 @@ public partial class CombatAnalysis_Graph : MonoBehaviour {
 
 		foreach(Battle.HeroBattleStats h in team.Heroes)
 		{
-			if(! h.Dead)
+			if(! h.IsDead)
 				continue;
 
             if (h.DeadLogicFrame > frameBegining && h.DeadLogicFrame <= frameBefore10Sec)

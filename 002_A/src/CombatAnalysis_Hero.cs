@@ -7,6 +7,7 @@ using VALMEBEX.GameLogic.Logic;
 using A;
 
 public partial class CombatAnalysis_Hero : MonoBehaviour {
+	public Battle.HeroBattleStats HeroSummary { get; private set; }
 	[SerializeField] UISprite BaseSprite;
 	[SerializeField] GameObject HeroThumbParent;
 	[SerializeField] GameObject IsBestInTeam;
@@ -56,7 +57,7 @@ public partial class CombatAnalysis_Hero : MonoBehaviour {
 				hero.Skin = skinSetting;
 
 				script.SetHero(hero, HeroThumb.HeroThumbType.LeagueStatistics, TeamSide.Left, true);
-                script.SetHeroThumbShader(heroSummary.Dead);
+                script.SetHeroThumbShader(heroSummary.IsDead);
 			}
 
 			UIEventTrigger Script = heroThumb.GetComponent<UIEventTrigger>();
@@ -179,6 +180,6 @@ public partial class CombatAnalysis_Hero : MonoBehaviour {
 
 	public void OnTouchSelf()
 	{
-		MessagingSystem.Instance.TriggerMessage(new CombatAnalysisHeroSelectMessage(IsLeftTeam, HeroSummary.UniqueId));
+		MessagingSystem.Instance.TriggerMessage(new CombatAnalysisHeroSelectMessage(IsLeftTeam, HeroSummary.InstanceUniqueId));
 	}
 }

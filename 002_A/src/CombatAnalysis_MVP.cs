@@ -32,7 +32,7 @@ public class CombatAnalysis_MVP : MonoBehaviour {
 		VALMEBEX.GameLogic.Data.SkinSetting skinSetting = new VALMEBEX.GameLogic.Data.SkinSetting(0, heroSummary.SkinId, 0, 0 , 0);
 		hero.Skin = skinSetting;
 		Thumb.SetHero(hero, HeroThumb.HeroThumbType.LeagueStatistics, TeamSide.Left, false);
-        Thumb.SetHeroThumbShader(heroSummary.Dead);
+        Thumb.SetHeroThumbShader(heroSummary.IsDead);
 	}
 
 	void SetLeftOrRight(bool isLeftTeam) {

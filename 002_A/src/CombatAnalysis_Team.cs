@@ -107,9 +107,9 @@ public class CombatAnalysis_Team : MonoBehaviour {
 			if(i < thisTeamSummary.Heroes.Count) {
 				Battle.HeroBattleStats selectedHeroSummary = thisTeamSummary.Heroes.ElementAt(i);
 
-				IEnumerable<BattleSummaryScoreCategory> normalTitle = GetHeroNormalTitle(selectedHeroSummary.UniqueId);
+				IEnumerable<BattleSummaryScoreCategory> normalTitle = GetHeroNormalTitle(selectedHeroSummary.InstanceUniqueId);
 
-                HeroThumbList[i].SetCombatAnalysisHero(selectedHeroSummary, bestUniqueId == selectedHeroSummary.UniqueId, worstUniqueId == selectedHeroSummary.UniqueId, normalTitle, GetHeroTotalTitle(selectedHeroSummary.UniqueId), ADMax);
+                HeroThumbList[i].SetCombatAnalysisHero(selectedHeroSummary, bestUniqueId == selectedHeroSummary.InstanceUniqueId, worstUniqueId == selectedHeroSummary.InstanceUniqueId, normalTitle, GetHeroTotalTitle(selectedHeroSummary.InstanceUniqueId), ADMax);
 			} else {
 				HeroThumbList[i].SetCombatAnalysisHero(null, false, false, null, null, 0);
 			}

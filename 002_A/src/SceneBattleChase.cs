@@ -277,7 +277,7 @@ public class SceneBattleChase : SceneBattle
                 if (i < summary.LeftTeam.Heroes.Count)
                 {
                     strHeroIndexList += ((i == 0) ? "" : ",") + summary.LeftTeam.Heroes[i].HeroIndex;
-                    strHeroHPList += ((i == 0) ? "" : ",") + summary.LeftTeam.Heroes[i].DamageTaken;
+                    strHeroHPList += ((i == 0) ? "" : ",") + summary.LeftTeam.Heroes[i].TotalDamageTaken;
                     strHeroDPSList += ((i == 0) ? "" : ",") + (summary.LeftTeam.Heroes[i].PhysicalAttackGiven + summary.LeftTeam.Heroes[i].MagicAttackGiven);
                 }
                 else
@@ -307,7 +307,7 @@ public class SceneBattleChase : SceneBattle
     {
         // Without a battle setting the continue cannot be sent, so the player is shown an error
         // and sent to the main scene.
-        var setting = BattleSettingHelper.From(LogicComponent.Battle);
+        var setting = new MatchSetting(LogicComponent.Battle.Logic);
         if (setting == null)
         {
             SceneManager.Instance.ShowConfirmPopup("안내", "오류 발생으로 인해 컨티뉴가 불가능합니다.", new EventDelegate(this, "GoToSceneMain"), string.Empty);
