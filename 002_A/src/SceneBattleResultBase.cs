@@ -11,6 +11,8 @@ using UnityEngine;
 
 public partial class SceneBattleResultBase : MonoBehaviour
 {
+    protected Battle.MatchResult battleSummary;
+
     [SerializeField]
     private string WinSoundName = string.Empty;
     [SerializeField]
@@ -174,11 +176,11 @@ public partial class SceneBattleResultBase : MonoBehaviour
             // worst icon.
             for (int ix = 0; ix < GetMyTeamSummary().Heroes.Count; ++ix)
             {
-                if (bestIndex == GetMyTeamSummary().Heroes[ix].HeroUniqueId)
+                if (bestIndex == GetMyTeamSummary().Heroes[ix].InstanceUniqueId)
                 {
                     realBestIndex = ix;
                 }
-                else if (worstIndex == GetMyTeamSummary().Heroes[ix].HeroUniqueId)
+                else if (worstIndex == GetMyTeamSummary().Heroes[ix].InstanceUniqueId)
                 {
                     realWorstIndex = ix;
                 }
@@ -235,9 +237,9 @@ public partial class SceneBattleResultBase : MonoBehaviour
             // into an exception popup, and the remaining steps are skipped.
             foreach (var hero in GetMyTeamSummary().Heroes)
             {
-                leftTeamRecordScore.Add(hero.HeroUniqueId, 0);
-                leftTeamPositiveNormalTitleList.Add(hero.HeroUniqueId, new List<BattleSummaryScoreCategory>());
-                leftTeamNegativeNormalTitleList.Add(hero.HeroUniqueId, new List<BattleSummaryScoreCategory>());
+                leftTeamRecordScore.Add(hero.InstanceUniqueId, 0);
+                leftTeamPositiveNormalTitleList.Add(hero.InstanceUniqueId, new List<BattleSummaryScoreCategory>());
+                leftTeamNegativeNormalTitleList.Add(hero.InstanceUniqueId, new List<BattleSummaryScoreCategory>());
             }
 
             rightTeamRecordScore.Clear();
@@ -245,9 +247,9 @@ public partial class SceneBattleResultBase : MonoBehaviour
             rightTeamNegativeNormalTitleList.Clear();
             foreach (var hero in GetEnemyTeamSummary().Heroes)
             {
-                rightTeamRecordScore.Add(hero.HeroUniqueId, 0);
-                rightTeamPositiveNormalTitleList.Add(hero.HeroUniqueId, new List<BattleSummaryScoreCategory>());
-                rightTeamNegativeNormalTitleList.Add(hero.HeroUniqueId, new List<BattleSummaryScoreCategory>());
+                rightTeamRecordScore.Add(hero.InstanceUniqueId, 0);
+                rightTeamPositiveNormalTitleList.Add(hero.InstanceUniqueId, new List<BattleSummaryScoreCategory>());
+                rightTeamNegativeNormalTitleList.Add(hero.InstanceUniqueId, new List<BattleSummaryScoreCategory>());
             }
 
             // Order matters here. AnalyzeRecordNormalTitle sets the worst values and
@@ -367,7 +369,7 @@ public partial class SceneBattleResultBase : MonoBehaviour
         var maximum = 0f;
         foreach (var hero in teamSummary.Heroes)
         {
-            maximum = Math.Max(hero.SpecialSkillSuccessCount, maximum);
+            maximum = Math.Max(hero.SkillUseCount, maximum);
         }
         return maximum;
     }
@@ -390,40 +392,40 @@ public partial class SceneBattleResultBase : MonoBehaviour
             // keeps a title from going to a whole team that has all zeros.
             if (hero.TotalAttackGiven == this.GetTeamMaxTotalAttackGiven(teamSummary) && hero.TotalAttackGiven > 0)
             {
-                teamPositiveNormalTitleList[hero.HeroUniqueId].Add(BattleSummaryScoreCategory.MaxAttackGivenInTeam);
+                teamPositiveNormalTitleList[hero.InstanceUniqueId].Add(BattleSummaryScoreCategory.MaxAttackGivenInTeam);
                 BattleSummaryScoreTable maxAttackGivenInTeamTable = GameData.BattleSummaryScoreRepository.Instance.Find((int)BattleSummaryScoreCategory.MaxAttackGivenInTeam);
                 if (maxAttackGivenInTeamTable != null)
                 {
                     // Value[0] is added as is. Negative titles use the same addition, so any
                     // penalty has to be stored as a negative number in the table.
-                    teamNormalTitleScore[hero.HeroUniqueId] += maxAttackGivenInTeamTable.Value[0];
+                    teamNormalTitleScore[hero.InstanceUniqueId] += maxAttackGivenInTeamTable.Value[0];
                 }
             }
             if (hero.TotalDamageReduced == this.GetTeamMaxTotalDamageReduced(teamSummary) && hero.TotalDamageReduced > 0)
             {
-                teamPositiveNormalTitleList[hero.HeroUniqueId].Add(BattleSummaryScoreCategory.MaxDamageReducedInTeam);
+                teamPositiveNormalTitleList[hero.InstanceUniqueId].Add(BattleSummaryScoreCategory.MaxDamageReducedInTeam);
                 BattleSummaryScoreTable maxDamageReducedInTeamTable = GameData.BattleSummaryScoreRepository.Instance.Find((int)BattleSummaryScoreCategory.MaxDamageReducedInTeam);
                 if (maxDamageReducedInTeamTable != null)
                 {
-                    teamNormalTitleScore[hero.HeroUniqueId] += maxDamageReducedInTeamTable.Value[0];
+                    teamNormalTitleScore[hero.InstanceUniqueId] += maxDamageReducedInTeamTable.Value[0];
                 }
             }
             if (hero.HealGiven == this.GetTeamMaxHealGiven(teamSummary) && hero.HealGiven > 0)
             {
-                teamPositiveNormalTitleList[hero.HeroUniqueId].Add(BattleSummaryScoreCategory.MaxHealGivenInTeam);
+                teamPositiveNormalTitleList[hero.InstanceUniqueId].Add(BattleSummaryScoreCategory.MaxHealGivenInTeam);
                 BattleSummaryScoreTable maxHealGivenInTeamTable = GameData.BattleSummaryScoreRepository.Instance.Find((int)BattleSummaryScoreCategory.MaxHealGivenInTeam);
                 if (maxHealGivenInTeamTable != null)
                 {
-                    teamNormalTitleScore[hero.HeroUniqueId] += maxHealGivenInTeamTable.Value[0];
+                    teamNormalTitleScore[hero.InstanceUniqueId] += maxHealGivenInTeamTable.Value[0];
                 }
             }
-            if (hero.SpecialSkillSuccessCount == this.GetTeamMaxTotalSkillSuccessExceptNormal(teamSummary) && hero.SpecialSkillSuccessCount > 0)
+            if (hero.SkillUseCount == this.GetTeamMaxTotalSkillSuccessExceptNormal(teamSummary) && hero.SkillUseCount > 0)
             {
-                teamPositiveNormalTitleList[hero.HeroUniqueId].Add(BattleSummaryScoreCategory.MaxSpecialSkillUsedInTeam);
+                teamPositiveNormalTitleList[hero.InstanceUniqueId].Add(BattleSummaryScoreCategory.MaxSpecialSkillUsedInTeam);
                 BattleSummaryScoreTable MaxSpecialSkillUsedInTeamTable = GameData.BattleSummaryScoreRepository.Instance.Find((int)BattleSummaryScoreCategory.MaxSpecialSkillUsedInTeam);
                 if (MaxSpecialSkillUsedInTeamTable != null)
                 {
-                    teamNormalTitleScore[hero.HeroUniqueId] += MaxSpecialSkillUsedInTeamTable.Value[0];
+                    teamNormalTitleScore[hero.InstanceUniqueId] += MaxSpecialSkillUsedInTeamTable.Value[0];
                 }
             }
 
@@ -431,11 +433,11 @@ public partial class SceneBattleResultBase : MonoBehaviour
             // order. Its key is compared against the earliest death frame found in either team.
             if (hero.KillLog.Count > 0 && hero.KillLog[0].Key == this.firstKillFrame)
             {
-                teamPositiveNormalTitleList[hero.HeroUniqueId].Add(BattleSummaryScoreCategory.FirstKillInBothTeam);
+                teamPositiveNormalTitleList[hero.InstanceUniqueId].Add(BattleSummaryScoreCategory.FirstKillInBothTeam);
                 BattleSummaryScoreTable firstKillInBothTeamTable = GameData.BattleSummaryScoreRepository.Instance.Find((int)BattleSummaryScoreCategory.FirstKillInBothTeam);
                 if (firstKillInBothTeamTable != null)
                 {
-                    teamNormalTitleScore[hero.HeroUniqueId] += firstKillInBothTeamTable.Value[0];
+                    teamNormalTitleScore[hero.InstanceUniqueId] += firstKillInBothTeamTable.Value[0];
                 }
             }
 
@@ -443,20 +445,20 @@ public partial class SceneBattleResultBase : MonoBehaviour
             // at 0 gets this negative title.
             if (hero.TotalAttackGiven == this.worstAttackGivenRecordValue)
             {
-                teamNegativeNormalTitleList[hero.HeroUniqueId].Add(BattleSummaryScoreCategory.MinAttackGivenInBothTeam);
+                teamNegativeNormalTitleList[hero.InstanceUniqueId].Add(BattleSummaryScoreCategory.MinAttackGivenInBothTeam);
                 BattleSummaryScoreTable minAttackGivenInBothTeamTable = GameData.BattleSummaryScoreRepository.Instance.Find((int)BattleSummaryScoreCategory.MinAttackGivenInBothTeam);
                 if (minAttackGivenInBothTeamTable != null)
                 {
-                    teamNormalTitleScore[hero.HeroUniqueId] += minAttackGivenInBothTeamTable.Value[0];
+                    teamNormalTitleScore[hero.InstanceUniqueId] += minAttackGivenInBothTeamTable.Value[0];
                 }
             }
             if (hero.TotalDamageReduced == this.worstDamageReducedRecordValue)
             {
-                teamNegativeNormalTitleList[hero.HeroUniqueId].Add(BattleSummaryScoreCategory.MinDamageReducedInBothTeam);
+                teamNegativeNormalTitleList[hero.InstanceUniqueId].Add(BattleSummaryScoreCategory.MinDamageReducedInBothTeam);
                 BattleSummaryScoreTable minDamageReducedInBothTeamTable = GameData.BattleSummaryScoreRepository.Instance.Find((int)BattleSummaryScoreCategory.MinDamageReducedInBothTeam);
                 if (minDamageReducedInBothTeamTable != null)
                 {
-                    teamNormalTitleScore[hero.HeroUniqueId] += minDamageReducedInBothTeamTable.Value[0];
+                    teamNormalTitleScore[hero.InstanceUniqueId] += minDamageReducedInBothTeamTable.Value[0];
                 }
             }
 
@@ -468,11 +470,11 @@ public partial class SceneBattleResultBase : MonoBehaviour
                 // 450. A hero who died before that frame gets the early-death title.
                 if (hero.IsDead && hero.DeadLogicFrame < shamedDeadTable.Value[0] * battleSummary.FramePerSecond)
                 {
-                    teamNegativeNormalTitleList[hero.HeroUniqueId].Add(BattleSummaryScoreCategory.KilledBeforeShamedDeadTimeLimit);
+                    teamNegativeNormalTitleList[hero.InstanceUniqueId].Add(BattleSummaryScoreCategory.KilledBeforeShamedDeadTimeLimit);
                     BattleSummaryScoreTable killedBeforeShamedDeadTimeLimitTable = GameData.BattleSummaryScoreRepository.Instance.Find((int)BattleSummaryScoreCategory.KilledBeforeShamedDeadTimeLimit);
                     if (killedBeforeShamedDeadTimeLimitTable != null)
                     {
-                        teamNormalTitleScore[hero.HeroUniqueId] += killedBeforeShamedDeadTimeLimitTable.Value[0];
+                        teamNormalTitleScore[hero.InstanceUniqueId] += killedBeforeShamedDeadTimeLimitTable.Value[0];
                     }
                 }
             }
@@ -491,24 +493,24 @@ public partial class SceneBattleResultBase : MonoBehaviour
 
         foreach (var hero in teamSummary.Heroes)
         {
-            if (totalTitleList.ContainsKey(hero.HeroUniqueId) == false)
+            if (totalTitleList.ContainsKey(hero.InstanceUniqueId) == false)
             {
-                totalTitleList.Add(hero.HeroUniqueId, new Dictionary<BattleSummaryScoreCategory, string>());
+                totalTitleList.Add(hero.InstanceUniqueId, new Dictionary<BattleSummaryScoreCategory, string>());
             }
 
             BattleSummaryScoreTable survivalInformation = GameData.BattleSummaryScoreRepository.Instance.Find((int)BattleSummaryScoreCategory.Survival);
             // Only heroes still alive at the end get the Survival score and title.
             if (null != survivalInformation && hero.IsDead == false)
             {
-                if (teamScore.ContainsKey(hero.HeroUniqueId))
+                if (teamScore.ContainsKey(hero.InstanceUniqueId))
                 {
-                    teamScore[hero.HeroUniqueId] += survivalInformation.Value[0];
+                    teamScore[hero.InstanceUniqueId] += survivalInformation.Value[0];
                 }
                 else
                 {
-                    teamScore[hero.HeroUniqueId] = survivalInformation.Value[0];
+                    teamScore[hero.InstanceUniqueId] = survivalInformation.Value[0];
                 }
-                totalTitleList[hero.HeroUniqueId].Add(BattleSummaryScoreCategory.Survival, survivalInformation.TitleName[0]);
+                totalTitleList[hero.InstanceUniqueId].Add(BattleSummaryScoreCategory.Survival, survivalInformation.TitleName[0]);
             }
 
             BattleSummaryScoreTable killConstant = GameData.BattleSummaryScoreRepository.Instance.Find((int)BattleSummaryScoreCategory.KillCountScoreStartConstant);
@@ -530,8 +532,8 @@ public partial class SceneBattleResultBase : MonoBehaviour
                     {
                         // This indexer does not check the key. It relies on AnalyzeSummary having
                         // added every hero of this team.
-                        teamScore[hero.HeroUniqueId] += killCount.Value[updatedKill];
-                        totalTitleList[hero.HeroUniqueId].Add(BattleSummaryScoreCategory.KillCountScore, killCount.TitleName[updatedKill]);
+                        teamScore[hero.InstanceUniqueId] += killCount.Value[updatedKill];
+                        totalTitleList[hero.InstanceUniqueId].Add(BattleSummaryScoreCategory.KillCountScore, killCount.TitleName[updatedKill]);
                     }
                 }
             }

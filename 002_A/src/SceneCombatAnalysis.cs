@@ -215,16 +215,16 @@ public class SceneCombatAnalysis : PanelBase
 
 			foreach (Battle.HeroBattleStats m in battleSummary.LeftTeam.Heroes)
 			{
-				leftTeamRecordScore.Add (m.UniqueId, 0);
-				leftTeamPositiveNormalTitleList.Add (m.UniqueId, new List<BattleSummaryScoreCategory> ());
-				leftTeamNegativeNormalTitleList.Add (m.UniqueId, new List<BattleSummaryScoreCategory> ());
+				leftTeamRecordScore.Add (m.InstanceUniqueId, 0);
+				leftTeamPositiveNormalTitleList.Add (m.InstanceUniqueId, new List<BattleSummaryScoreCategory> ());
+				leftTeamNegativeNormalTitleList.Add (m.InstanceUniqueId, new List<BattleSummaryScoreCategory> ());
 			}
 
 			foreach (Battle.HeroBattleStats m in battleSummary.RightTeam.Heroes)
 			{
-				rightTeamRecordScore.Add (m.UniqueId, 0);
-				rightTeamPositiveNormalTitleList.Add (m.UniqueId, new List<BattleSummaryScoreCategory> ());
-				rightTeamNegativeNormalTitleList.Add (m.UniqueId, new List<BattleSummaryScoreCategory> ());
+				rightTeamRecordScore.Add (m.InstanceUniqueId, 0);
+				rightTeamPositiveNormalTitleList.Add (m.InstanceUniqueId, new List<BattleSummaryScoreCategory> ());
+				rightTeamNegativeNormalTitleList.Add (m.InstanceUniqueId, new List<BattleSummaryScoreCategory> ());
 			}
 
 			// Initializing HP Log for making graph also.
@@ -293,14 +293,14 @@ public class SceneCombatAnalysis : PanelBase
 		// respectively compute for team on worst attack given and mitigated
 		foreach (Battle.HeroBattleStats heroSummary in battleSummary.LeftTeam.Heroes)
 		{
-			leftMinAttackGivenRecord = Math.Min (heroSummary.GetTotalAttackGiven (), leftMinAttackGivenRecord);
-			leftMinDamageReducedRecord = Math.Min (heroSummary.GetTotalDamageReduced (), leftMinDamageReducedRecord);
+			leftMinAttackGivenRecord = Math.Min (heroSummary.TotalAttackGiven, leftMinAttackGivenRecord);
+			leftMinDamageReducedRecord = Math.Min (heroSummary.TotalDamageReduced, leftMinDamageReducedRecord);
 		}
 
 		foreach (Battle.HeroBattleStats heroSummary in battleSummary.RightTeam.Heroes)
 		{
-			rightMinAttackGivenRecord = Math.Min (heroSummary.GetTotalAttackGiven (), rightMinAttackGivenRecord);
-			rightMinDamageReducedRecord = Math.Min (heroSummary.GetTotalDamageReduced (), rightMinDamageReducedRecord);
+			rightMinAttackGivenRecord = Math.Min (heroSummary.TotalAttackGiven, rightMinAttackGivenRecord);
+			rightMinDamageReducedRecord = Math.Min (heroSummary.TotalDamageReduced, rightMinDamageReducedRecord);
 		}
 
 		// The worst values are taken over both teams together, so the negative titles are
@@ -331,53 +331,53 @@ public class SceneCombatAnalysis : PanelBase
 		foreach (Battle.HeroBattleStats heroSummary in teamSummary.Heroes)
 		{
 			// Calculate max attack give in team
-			if (heroSummary.GetTotalAttackGiven () == GetTeamMaxTotalAttackGiven (teamSummary) && heroSummary.GetTotalAttackGiven () > 0)
+			if (heroSummary.TotalAttackGiven == GetTeamMaxTotalAttackGiven (teamSummary) && heroSummary.TotalAttackGiven > 0)
 			{
-				teamPositiveNormalTitleList[heroSummary.UniqueId].Add (BattleSummaryScoreCategory.MaxAttackGivenInTeam);
-				BattleSummaryScoreTable table = BattleSummaryScoreDic.GetBattleSummaryScore (BattleSummaryScoreCategory.MaxAttackGivenInTeam);
+				teamPositiveNormalTitleList[heroSummary.InstanceUniqueId].Add (BattleSummaryScoreCategory.MaxAttackGivenInTeam);
+				BattleSummaryScoreTable table = GameData.BattleSummaryScoreRepository.Instance.Find((int)BattleSummaryScoreCategory.MaxAttackGivenInTeam);
 
 				if (table != null)
 				{
 					// Scores stack: a hero picks up every title it qualifies for, positive and
 					// negative, and Value[0] is added for each one. Value[0] is assumed to be
 					// signed as the table defines it.
-					teamNormalTitleScore[heroSummary.UniqueId] += table.Value [0];
+					teamNormalTitleScore[heroSummary.InstanceUniqueId] += table.Value [0];
 				}
 			}
 
 			// Calculate max damage reduced in team
-			if (heroSummary.GetTotalDamageReduced () == GetTeamMaxTotalDamageReduced (teamSummary) && heroSummary.GetTotalDamageReduced () > 0)
+			if (heroSummary.TotalDamageReduced == GetTeamMaxTotalDamageReduced (teamSummary) && heroSummary.TotalDamageReduced > 0)
 			{
-				teamPositiveNormalTitleList[heroSummary.UniqueId].Add (BattleSummaryScoreCategory.MaxDamageReducedInTeam);
-				BattleSummaryScoreTable table = BattleSummaryScoreDic.GetBattleSummaryScore (BattleSummaryScoreCategory.MaxDamageReducedInTeam);
+				teamPositiveNormalTitleList[heroSummary.InstanceUniqueId].Add (BattleSummaryScoreCategory.MaxDamageReducedInTeam);
+				BattleSummaryScoreTable table = GameData.BattleSummaryScoreRepository.Instance.Find((int)BattleSummaryScoreCategory.MaxDamageReducedInTeam);
 
 				if (table != null)
 				{
-					teamNormalTitleScore[heroSummary.UniqueId] += table.Value [0];
+					teamNormalTitleScore[heroSummary.InstanceUniqueId] += table.Value [0];
 				}
 			}
 
 			// Calculate max heal given in team
 			if (heroSummary.HealGiven == GetTeamMaxHealGiven (teamSummary) && heroSummary.HealGiven > 0)
 			{
-				teamPositiveNormalTitleList[heroSummary.UniqueId].Add (BattleSummaryScoreCategory.MaxHealGivenInTeam);
-				BattleSummaryScoreTable table = BattleSummaryScoreDic.GetBattleSummaryScore (BattleSummaryScoreCategory.MaxHealGivenInTeam);
+				teamPositiveNormalTitleList[heroSummary.InstanceUniqueId].Add (BattleSummaryScoreCategory.MaxHealGivenInTeam);
+				BattleSummaryScoreTable table = GameData.BattleSummaryScoreRepository.Instance.Find((int)BattleSummaryScoreCategory.MaxHealGivenInTeam);
 
 				if (table != null)
 				{
-					teamNormalTitleScore[heroSummary.UniqueId] += table.Value [0];
+					teamNormalTitleScore[heroSummary.InstanceUniqueId] += table.Value [0];
 				}
 			}
 
 			// Calculate max skill success in team
-			if (heroSummary.GetTotalSkillSuccessExceptNormal () == GetTeamMaxTotalSkillSuccessExceptNormal (teamSummary) && heroSummary.GetTotalSkillSuccessExceptNormal () > 0)
+			if (heroSummary.SkillUseCount == GetTeamMaxTotalSkillSuccessExceptNormal (teamSummary) && heroSummary.SkillUseCount > 0)
 			{
-				teamPositiveNormalTitleList[heroSummary.UniqueId].Add (BattleSummaryScoreCategory.MaxSpecialSkillUsedInTeam);
-				BattleSummaryScoreTable table = BattleSummaryScoreDic.GetBattleSummaryScore (BattleSummaryScoreCategory.MaxSpecialSkillUsedInTeam);
+				teamPositiveNormalTitleList[heroSummary.InstanceUniqueId].Add (BattleSummaryScoreCategory.MaxSpecialSkillUsedInTeam);
+				BattleSummaryScoreTable table = GameData.BattleSummaryScoreRepository.Instance.Find((int)BattleSummaryScoreCategory.MaxSpecialSkillUsedInTeam);
 
 				if (table != null)
 				{
-					teamNormalTitleScore[heroSummary.UniqueId] += table.Value [0];
+					teamNormalTitleScore[heroSummary.InstanceUniqueId] += table.Value [0];
 				}
 			}
 
@@ -392,52 +392,52 @@ public class SceneCombatAnalysis : PanelBase
 				// DeadLogicFrame.
 				if (killElem.Key == firstKillFrame)
 				{
-					teamPositiveNormalTitleList[heroSummary.UniqueId].Add (BattleSummaryScoreCategory.FirstKillInBothTeam);
-					BattleSummaryScoreTable table = BattleSummaryScoreDic.GetBattleSummaryScore (BattleSummaryScoreCategory.FirstKillInBothTeam);
+					teamPositiveNormalTitleList[heroSummary.InstanceUniqueId].Add (BattleSummaryScoreCategory.FirstKillInBothTeam);
+					BattleSummaryScoreTable table = GameData.BattleSummaryScoreRepository.Instance.Find((int)BattleSummaryScoreCategory.FirstKillInBothTeam);
 
 					if (table != null)
 					{
-						teamNormalTitleScore[heroSummary.UniqueId] += table.Value [0];
+						teamNormalTitleScore[heroSummary.InstanceUniqueId] += table.Value [0];
 					}
 				}
 			}
 
 			// Check if hero has min damage given record in the battle.
-			if (heroSummary.GetTotalAttackGiven () == worstAttackGivenRecordValue)
+			if (heroSummary.TotalAttackGiven == worstAttackGivenRecordValue)
 			{
-				teamNegativeNormalTitleList[heroSummary.UniqueId].Add (BattleSummaryScoreCategory.MinAttackGivenInBothTeam);
-				BattleSummaryScoreTable table = BattleSummaryScoreDic.GetBattleSummaryScore (BattleSummaryScoreCategory.MinAttackGivenInBothTeam);
+				teamNegativeNormalTitleList[heroSummary.InstanceUniqueId].Add (BattleSummaryScoreCategory.MinAttackGivenInBothTeam);
+				BattleSummaryScoreTable table = GameData.BattleSummaryScoreRepository.Instance.Find((int)BattleSummaryScoreCategory.MinAttackGivenInBothTeam);
 
 				if (table != null)
 				{
-					teamNormalTitleScore[heroSummary.UniqueId] += table.Value [0];
+					teamNormalTitleScore[heroSummary.InstanceUniqueId] += table.Value [0];
 				}
 			}
 
 			// Check if hero has min damage reduced record in the battle
-			if (heroSummary.GetTotalDamageReduced () == worstDamageReducedRecordValue)
+			if (heroSummary.TotalDamageReduced == worstDamageReducedRecordValue)
 			{
-				teamNegativeNormalTitleList[heroSummary.UniqueId].Add (BattleSummaryScoreCategory.MinDamageReducedInBothTeam);
-				BattleSummaryScoreTable table = BattleSummaryScoreDic.GetBattleSummaryScore (BattleSummaryScoreCategory.MinDamageReducedInBothTeam);
+				teamNegativeNormalTitleList[heroSummary.InstanceUniqueId].Add (BattleSummaryScoreCategory.MinDamageReducedInBothTeam);
+				BattleSummaryScoreTable table = GameData.BattleSummaryScoreRepository.Instance.Find((int)BattleSummaryScoreCategory.MinDamageReducedInBothTeam);
 
 				if (table != null)
 				{
-					teamNormalTitleScore [heroSummary.UniqueId] += table.Value [0];
+					teamNormalTitleScore [heroSummary.InstanceUniqueId] += table.Value [0];
 				}
 			}
 
 			// check if the hero is dead too early within battle.
-			BattleSummaryScoreTable shameTable = BattleSummaryScoreDic.GetBattleSummaryScore (BattleSummaryScoreCategory.ShamedDeadTimeLimitInSecond);
+			BattleSummaryScoreTable shameTable = GameData.BattleSummaryScoreRepository.Instance.Find((int)BattleSummaryScoreCategory.ShamedDeadTimeLimitInSecond);
 			// The time limit in seconds is turned into logic frames. With a limit of 10 at 30 fps,
 			// a death before frame 300 counts. Only dead heroes are checked.
 			if (shameTable != null && heroSummary.IsDead && heroSummary.DeadLogicFrame < shameTable.Value [0] * battleSummary.FramePerSecond)
 			{
-				teamNegativeNormalTitleList[heroSummary.UniqueId].Add (BattleSummaryScoreCategory.KilledBeforeShamedDeadTimeLimit);
-				BattleSummaryScoreTable table = BattleSummaryScoreDic.GetBattleSummaryScore (BattleSummaryScoreCategory.KilledBeforeShamedDeadTimeLimit);
+				teamNegativeNormalTitleList[heroSummary.InstanceUniqueId].Add (BattleSummaryScoreCategory.KilledBeforeShamedDeadTimeLimit);
+				BattleSummaryScoreTable table = GameData.BattleSummaryScoreRepository.Instance.Find((int)BattleSummaryScoreCategory.KilledBeforeShamedDeadTimeLimit);
 
 				if (table != null)
 				{
-					teamNormalTitleScore[heroSummary.UniqueId] += table.Value [0];
+					teamNormalTitleScore[heroSummary.InstanceUniqueId] += table.Value [0];
 				}
 			}
 		}
@@ -449,7 +449,7 @@ public class SceneCombatAnalysis : PanelBase
 		
 		foreach (Battle.HeroBattleStats heroSummary in teamSummary.Heroes)
 		{
-			maxAttackGiven = Math.Max (heroSummary.GetTotalAttackGiven (), maxAttackGiven);
+			maxAttackGiven = Math.Max (heroSummary.TotalAttackGiven, maxAttackGiven);
 		}
 
 		return maxAttackGiven;
@@ -461,7 +461,7 @@ public class SceneCombatAnalysis : PanelBase
 
 		foreach (Battle.HeroBattleStats heroSummary in teamSummary.Heroes)
 		{
-			maxDamageReduced = Math.Max (heroSummary.GetTotalDamageReduced (), maxDamageReduced);
+			maxDamageReduced = Math.Max (heroSummary.TotalDamageReduced, maxDamageReduced);
 		}
 
 		return maxDamageReduced;
@@ -485,7 +485,7 @@ public class SceneCombatAnalysis : PanelBase
 
 		foreach (Battle.HeroBattleStats heroSummary in teamSummary.Heroes)
 		{
-			maxTotalSkillSuccessExceptNormal = Math.Max (heroSummary.GetTotalSkillSuccessExceptNormal (), maxTotalSkillSuccessExceptNormal);
+			maxTotalSkillSuccessExceptNormal = Math.Max (heroSummary.SkillUseCount, maxTotalSkillSuccessExceptNormal);
 		}
 
 		return maxTotalSkillSuccessExceptNormal;	
@@ -518,29 +518,29 @@ public class SceneCombatAnalysis : PanelBase
 		foreach (Battle.HeroBattleStats heroSummary in teamSummary.Heroes)
 		{
 			// Calculate Survival score.
-			BattleSummaryScoreTable table = BattleSummaryScoreDic.GetBattleSummaryScore (BattleSummaryScoreCategory.Survival);
+			BattleSummaryScoreTable table = GameData.BattleSummaryScoreRepository.Instance.Find((int)BattleSummaryScoreCategory.Survival);
 			
 			if (table != null)
 			{
 				if (heroSummary.IsDead == false)
 				{
-					teamScore[heroSummary.UniqueId] += table.Value [0];
+					teamScore[heroSummary.InstanceUniqueId] += table.Value [0];
 					
 					// The survival and kill-count titles share one inner dictionary per hero. It
 					// is created only when the hero earns the first of them, so heroes with
 					// neither have no entry at all.
-					if (!totalTitleList.ContainsKey (heroSummary.UniqueId))
+					if (!totalTitleList.ContainsKey (heroSummary.InstanceUniqueId))
 					{
-						totalTitleList.Add (heroSummary.UniqueId, new Dictionary<BattleSummaryScoreCategory, string> ());
+						totalTitleList.Add (heroSummary.InstanceUniqueId, new Dictionary<BattleSummaryScoreCategory, string> ());
 					}
 
-					totalTitleList[heroSummary.UniqueId].Add (BattleSummaryScoreCategory.Survival, table.TitleName [0]);
+					totalTitleList[heroSummary.InstanceUniqueId].Add (BattleSummaryScoreCategory.Survival, table.TitleName [0]);
 				}
 			}
 			
 			// Calculate Kill Count Score.
-			BattleSummaryScoreTable killCountStartTable = BattleSummaryScoreDic.GetBattleSummaryScore (BattleSummaryScoreCategory.KillCountScoreStartConstant);
-			BattleSummaryScoreTable killCountScoreTable = BattleSummaryScoreDic.GetBattleSummaryScore (BattleSummaryScoreCategory.KillCountScore);
+			BattleSummaryScoreTable killCountStartTable = GameData.BattleSummaryScoreRepository.Instance.Find((int)BattleSummaryScoreCategory.KillCountScoreStartConstant);
+			BattleSummaryScoreTable killCountScoreTable = GameData.BattleSummaryScoreRepository.Instance.Find((int)BattleSummaryScoreCategory.KillCountScore);
 			
 			if (killCountStartTable != null && killCountScoreTable != null)
 			{
@@ -550,14 +550,14 @@ public class SceneCombatAnalysis : PanelBase
 				// least as long as Value.
 				if (heroSummary.KillCount >= killCountStartTable.Value [0] && killCountScoreTable.Value.Count > heroSummary.KillCount - killCountStartTable.Value [0])
 				{
-					teamScore[heroSummary.UniqueId] += killCountScoreTable.Value [heroSummary.KillCount - killCountStartTable.Value [0]];
+					teamScore[heroSummary.InstanceUniqueId] += killCountScoreTable.Value [heroSummary.KillCount - killCountStartTable.Value [0]];
 
-					if (!totalTitleList.ContainsKey (heroSummary.UniqueId))
+					if (!totalTitleList.ContainsKey (heroSummary.InstanceUniqueId))
 					{
-						totalTitleList.Add (heroSummary.UniqueId, new Dictionary<BattleSummaryScoreCategory, string> ());
+						totalTitleList.Add (heroSummary.InstanceUniqueId, new Dictionary<BattleSummaryScoreCategory, string> ());
 					}
 
-					totalTitleList[heroSummary.UniqueId].Add (BattleSummaryScoreCategory.KillCountScore, killCountScoreTable.TitleName [heroSummary.KillCount - killCountStartTable.Value [0]]);
+					totalTitleList[heroSummary.InstanceUniqueId].Add (BattleSummaryScoreCategory.KillCountScore, killCountScoreTable.TitleName [heroSummary.KillCount - killCountStartTable.Value [0]]);
 				}
 			}
 		}
@@ -804,12 +804,12 @@ public class SceneCombatAnalysis : PanelBase
 		// side wins the MVP.
 		if (myRecordScore > enemyRecordScore)
 		{
-			mvpHero = GetMyTeamSummary ().Heroes.First (x => x.UniqueId == myTeamBestHeroUniqueId);
+			mvpHero = GetMyTeamSummary ().Heroes.First (x => x.InstanceUniqueId == myTeamBestHeroUniqueId);
 			isMyTeamPlayer = true;
 		}
 		else
 		{
-			mvpHero = GetEnemyTeamSummary ().Heroes.First (x => x.UniqueId == enemyTeamBestHeroUniqueId);
+			mvpHero = GetEnemyTeamSummary ().Heroes.First (x => x.InstanceUniqueId == enemyTeamBestHeroUniqueId);
 			isMyTeamPlayer = false;
 		}
 
@@ -923,7 +923,7 @@ public class SceneCombatAnalysis : PanelBase
 	{
 		foreach (Battle.HeroBattleStats heroSummary in GetMyTeamSummary ().Heroes)
 		{
-			if (heroSummary.UniqueId == uniqueId)
+			if (heroSummary.InstanceUniqueId == uniqueId)
 			{
 				return heroSummary;
 			}
@@ -936,7 +936,7 @@ public class SceneCombatAnalysis : PanelBase
 	{
 		foreach (Battle.HeroBattleStats heroSummary in GetEnemyTeamSummary ().Heroes)
 		{
-			if (heroSummary.UniqueId == uniqueId)
+			if (heroSummary.InstanceUniqueId == uniqueId)
 			{
 				return heroSummary;
 			}
@@ -1094,7 +1094,7 @@ public class SceneCombatAnalysis : PanelBase
         
 		// First throws if the id is not in that team. Ids come from the hero list slots, which are
 		// filled from the same team summary.
-		Battle.HeroBattleStats heroSummary = (isMyTeam) ? GetMyTeamSummary ().Heroes.First (x => x.UniqueId == uniqueId) : GetEnemyTeamSummary ().Heroes.First (x => x.UniqueId == uniqueId);
+		Battle.HeroBattleStats heroSummary = (isMyTeam) ? GetMyTeamSummary ().Heroes.First (x => x.InstanceUniqueId == uniqueId) : GetEnemyTeamSummary ().Heroes.First (x => x.InstanceUniqueId == uniqueId);
 		
 		List<BattleSummaryScoreCategory> normalPositiveTitleList = (isMyTeam) ? GetMyTeamHeroPositiveTitleList (uniqueId) : GetEnemyTeamHeroPositiveTitleList (uniqueId);
 		
@@ -1141,13 +1141,13 @@ public class SceneCombatAnalysis : PanelBase
 		trRoot.FindChild ("HealGiven/value").GetComponent<UILabel> ().text = GameDataUtility.GetNumberString ((int)heroSummary.HealGiven);
 		
 		// total skil success ences norma
-		trRoot.FindChild ("TotalSkillSuccessExceptNormal/value").GetComponent<UILabel> ().text = GameDataUtility.GetNumberString (heroSummary.GetTotalSkillSuccessExceptNormal ());
+		trRoot.FindChild ("TotalSkillSuccessExceptNormal/value").GetComponent<UILabel> ().text = GameDataUtility.GetNumberString (heroSummary.SkillUseCount);
 		
 		// KillCount
 		trRoot.FindChild ("KillCount/value").GetComponent<UILabel> ().text = GameDataUtility.GetNumberString (heroSummary.KillCount);
 		
 		// deadTime
-		BattleSummaryScoreTable table = BattleSummaryScoreDic.GetBattleSummaryScore (BattleSummaryScoreCategory.Survival);
+		BattleSummaryScoreTable table = GameData.BattleSummaryScoreRepository.Instance.Find((int)BattleSummaryScoreCategory.Survival);
 		// A living hero shows the survival title text in place of a death time.
 		trRoot.FindChild ("DeadTime/value").GetComponent<UILabel> ().text = (heroSummary.IsDead) ? GetDeadTimeString (heroSummary.DeadLogicFrame) : ((table != null) ? table.TitleName [0] : string.Empty);
 	}
@@ -1294,7 +1294,7 @@ public class SceneCombatAnalysis : PanelBase
 			
 			if (i < teamSummary.Heroes.Count)
 			{
-				trHero.FindChild ("Sprite").gameObject.SetActive (teamSummary.Heroes [i].UniqueId == selectedHeroUniqueId);
+				trHero.FindChild ("Sprite").gameObject.SetActive (teamSummary.Heroes [i].InstanceUniqueId == selectedHeroUniqueId);
 				
 				if (trHero.GetComponent<GraphPageHero> () == null)
 				{
@@ -1302,9 +1302,9 @@ public class SceneCombatAnalysis : PanelBase
 				}
 				
 				trHero.GetComponent<GraphPageHero> ().isMyTeam = isMyTeam;
-				trHero.GetComponent<GraphPageHero> ().UniqueId = teamSummary.Heroes [i].UniqueId;
+				trHero.GetComponent<GraphPageHero> ().UniqueId = teamSummary.Heroes [i].InstanceUniqueId;
 				
-				SetHeroNameForHeroInfoList (trHero.FindChild ("HeroName"), teamSummary.Heroes [i].HeroId, teamSummary.Heroes [i].UniqueId == selectedHeroUniqueId);
+				SetHeroNameForHeroInfoList (trHero.FindChild ("HeroName"), teamSummary.Heroes [i].HeroId, teamSummary.Heroes [i].InstanceUniqueId == selectedHeroUniqueId);
 				
 				if (trHero.GetComponent<UIEventTrigger> () != null)
 				{
