@@ -145,7 +145,7 @@ public class BattleLeagueUIComponent : BattleUIComponent
                 ++idx;
             }
 
-            var league = D.LeagueGradeCSV.Get(GamePlayer.Instance.LeagueComponent.currentGrade);
+            var league = A.LeagueGradeRepository.Instance.Find(GamePlayer.Instance.LeagueComponent.currentGrade);
             if (league != null)
             {
                 NGUIService.SetLeagueGradeText(
@@ -341,7 +341,7 @@ public class BattleLeagueUIComponent : BattleUIComponent
             }
             else
             {
-                SceneManager.Instance.ShowNetLoading();
+                SceneManager.Instance.ShowNetLoading(true, false, string.Empty);
                 // The reply comes back as a LeagueSetSummaryMessage, handled in
                 // HandleLeagueSetSummaryMessage.
                 SendManager.SendLeagueSetSummary(metaData.DayOfWeek, metaData.HourIndex, metaData.Round);

@@ -67,7 +67,7 @@ public class GameDataUtility
 		// An unknown currency gives an empty icon name.
 		string strIcon = string.Empty;
 		
-		CommonObjectTableCSV infoItem = GameInfo.Instance.GetCommonObjectInfo((int)ObjectKind.KIND_CURRENCY, (int)currencyType);
+		CommonObjectTableCSV infoItem = Assets.GameClient.Script.Data.DataRepository.CommonObjectTableRepository.Instance.Find((int)ObjectKind.KIND_CURRENCY, (int)currencyType);
 		if(null != infoItem)
 		{
 			// The icon name must contain '/'. Otherwise IndexOf returns -1 and Substring throws.
@@ -971,7 +971,7 @@ public class GameDataUtility
         return info.TotalPower;
     }
 
-    public static global::VALMEBEX.GameLogic.Logic.Team GetEnemyTeam(PVEEnemySetTable setTable, FormationTypes formationType)
+    public static Battle.Team GetEnemyTeam(PVEEnemySetTable setTable, FormationTypes formationType)
     {
         if (setTable == null)
             return null;
@@ -987,7 +987,7 @@ public class GameDataUtility
         return dummyTeam.dummyTeam;
     }
 
-    public static global::VALMEBEX.GameLogic.Logic.Team GetEnemyTeam(TeamSetting setting)
+    public static Battle.Team GetEnemyTeam(TeamSetting setting)
     {
         DummyBattleTeam dummyTeam = new DummyBattleTeam(string.Empty, setting);
         return dummyTeam.dummyTeam;
@@ -995,7 +995,7 @@ public class GameDataUtility
 
     public static int GetEnemyTeamBattlePower(TeamSetting setting)
     {
-        global::VALMEBEX.GameLogic.Logic.Team dummyTeam = GetEnemyTeam(setting);
+        Battle.Team dummyTeam = GetEnemyTeam(setting);
         var info = BattlePowerCalculator.CalculatePowerForDummy(dummyTeam);
         return info.TotalPower;
     }
@@ -2312,7 +2312,7 @@ public class GameDataUtility
             return TextTable.Instance.GetCurrencyName((CurrencyType)pair.Value);
 
         CommonObjectTableCSV data2;
-        if (GameInfo.Instance.TryFindCommonObjectInfoData(pair, out data2))
+        if (Assets.GameClient.Script.Data.DataRepository.CommonObjectTableRepository.Instance.TryGetValue(pair, out data2))
             return data2.Name;
 
         return string.Empty;

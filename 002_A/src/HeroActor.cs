@@ -67,7 +67,7 @@ public class HeroActor : CombatActor {
     private void OnStatusAdded(Battle.StatusAddedEventArgs args) {
         // The delegate is copied first, so a handler unsubscribing between the check and the call
         // cannot cause a null call.
-        EventHandler<StatusAddedEventArgs> handler = StatusAdded;
+        EventHandler<Battle.StatusAddedEventArgs> handler = StatusAdded;
         if (handler != null) {
             handler(this, args);
         }
@@ -349,7 +349,7 @@ public class HeroActor : CombatActor {
     #endregion
 
     #region Initialize Actor methods
-    public void Initialize(HeroSetting heroSetting, HeroLogic heroLogic, TeamSide team) {
+    public void Initialize(HeroSetting heroSetting, Battle.Hero2 heroLogic, TeamSide team) {
         if (heroSetting == null)
             throw new ArgumentNullException("heroSetting");
         if (heroLogic == null)
@@ -365,17 +365,17 @@ public class HeroActor : CombatActor {
             Condition = heroLogic.Condition;
             Entry = heroLogic.Entry;
             Token = heroLogic.Token;
-            CurrentHitPoint = heroLogic.CurrentHitPoint;
+            CurrentHitPoint = heroLogic.HitPoint;
             MaxHitPoint = heroLogic.MaxHitPoint;
-            MaxMoveSpeed = heroLogic.MaxMoveSpeed;
-            CurrentAttackSpeed = heroLogic.Stats.AttackSpeed;
+            MaxMoveSpeed = heroLogic.MoveSpeed;
+            CurrentAttackSpeed = heroLogic.CurrentStat.AttackSpeed;
             // A copy is taken, so adding and removing statuses here does not touch the logic
             // hero's list.
-            heroStatusList = new List<HeroStatus>(heroLogic.HeroStatusList);
-            normalAttackEndFrame = heroLogic.NormalAttackEndFrame;
+            heroStatusList = new List<HeroStatus>(heroLogic.Statuses);
+            normalAttackEndFrame = heroLogic.NormalAttackVariation;
 
             skillIdTable = new Dictionary<SkillSlots, int>();
-            foreach (KeyValuePair<SkillSlots, SkillInfo> kv in heroLogic.SkillInfoTable) {
+            foreach (KeyValuePair<SkillSlots, Battle.SkillState> kv in heroLogic.SkillSlots) {
                 skillIdTable.Add(kv.Key, kv.Value.SkillId);
             }
         }
@@ -406,7 +406,7 @@ public class HeroActor : CombatActor {
         this.DefaultAnimationPrefix = skinCSV.animationTag;
 
         // The boss look is used only when the hero is not a player actor.
-        this.Shadow = HeroShadow.Create(this, heroSetting.IsBoss && !IdCalculator.IsPlayerActor(this.EntityId), Team, heroClient.shadowSize);
+        this.Shadow = HeroShadow.Create(this, heroSetting.IsBoss && Team != TeamSide.Left, Team, heroClient.shadowSize);
         this.Shadow.HideAlways = defaultHeroVisualData.HideSaucerAlways;
 
         // The "HeroSub" child, when present, becomes both the animation and the offset layer, and
@@ -597,8 +597,8 @@ public class HeroActor : CombatActor {
         // An immune or resisted status is not added to the list. While the hero is under Control,
         // the popup names Control instead of the incoming status.
         if (snapshot.HasImmune || snapshot.HasResisted) {
-            if (heroStatusList.Contains(HeroStatus.Control)) {
-                HeroHud.ShowStatusImmuneOrResistHUD(HeroStatus.Control, snapshot.HasImmune, snapshot.HasResisted, this.Team == TeamSide.Left);
+            if (heroStatusList.Contains(HeroStatus.MindControlled)) {
+                HeroHud.ShowStatusImmuneOrResistHUD(HeroStatus.MindControlled, snapshot.HasImmune, snapshot.HasResisted, this.Team == TeamSide.Left);
             }
             else {
                 HeroHud.ShowStatusImmuneOrResistHUD(snapshot.Status, snapshot.HasImmune, snapshot.HasResisted, this.Team == TeamSide.Left);
@@ -610,9 +610,9 @@ public class HeroActor : CombatActor {
             heroStatusList.Add(snapshot.Status);
             TempEffect.StatusEffectManager.AddEffect(this, snapshot.Status, snapshot.SourceId, snapshot.Duration);
 
-            OnStatusAdded(new StatusAddedEventArgs(snapshot));
+            OnStatusAdded(new Battle.StatusAddedEventArgs(snapshot));
 
-            if (!snapshot.ReduceRate.EpsilonEqual(0)) {
+            if (!Mathf.Approximately(snapshot.ReduceRate, 0f)) {
                 HeroHud.ShowStatusReducedHUD(snapshot.Status, snapshot.ReduceRate, this.Team == TeamSide.Left);
             }
         }
@@ -650,7 +650,7 @@ public class HeroActor : CombatActor {
             case HeroStatTypes.AttackSpeed:
                 CurrentAttackSpeed = snapshot.Amount;
                 break;
-            case HeroStatTypes.MoveSpeed:
+            case HeroStatTypes.MaxSpeed:
                 MaxMoveSpeed = snapshot.Amount;
                 break;
             default:
@@ -688,20 +688,20 @@ public class HeroActor : CombatActor {
         // Immune hits only show popups, one for each matching immunity status, and never change
         // hit points. The ignored amount is shown negated.
         if (snapshot.IsImmune) {
-            if (heroStatusList.Contains(HeroStatus.AutoImmune)) {
-                HeroHud.ShowDamageImmune(HeroStatus.AutoImmune, showForAlly);
+            if (heroStatusList.Contains(HeroStatus.ImmuneDamage)) {
+                HeroHud.ShowDamageImmune(HeroStatus.ImmuneDamage, showForAlly);
             }
-            if (snapshot.IsRanged && heroStatusList.Contains(HeroStatus.PhysicsRangeImmune)) {
-                HeroHud.ShowDamageImmune(HeroStatus.PhysicsRangeImmune, showForAlly);
+            if (snapshot.IsRanged && heroStatusList.Contains(HeroStatus.ImmuneRange)) {
+                HeroHud.ShowDamageImmune(HeroStatus.ImmuneRange, showForAlly);
             }
-            if (!snapshot.IsRanged && heroStatusList.Contains(HeroStatus.PhysicsMeleeImmune)) {
-                HeroHud.ShowDamageImmune(HeroStatus.PhysicsMeleeImmune, showForAlly);
+            if (!snapshot.IsRanged && heroStatusList.Contains(HeroStatus.ImmuneMelee)) {
+                HeroHud.ShowDamageImmune(HeroStatus.ImmuneMelee, showForAlly);
             }
-            if (snapshot.DamageType == DamageTypes.Physic && heroStatusList.Contains(HeroStatus.PhysicsDamageImmune)) {
-                HeroHud.ShowDamageImmune(HeroStatus.PhysicsDamageImmune, showForAlly);
+            if (snapshot.DamageType == DamageTypes.Physical && heroStatusList.Contains(HeroStatus.ImmunePhysical)) {
+                HeroHud.ShowDamageImmune(HeroStatus.ImmunePhysical, showForAlly);
             }
-            if (snapshot.DamageType == DamageTypes.Magic && heroStatusList.Contains(HeroStatus.MagicDamageImmune)) {
-                HeroHud.ShowDamageImmune(HeroStatus.MagicDamageImmune, showForAlly);
+            if (snapshot.DamageType == DamageTypes.Magic && heroStatusList.Contains(HeroStatus.ImmuneMagic)) {
+                HeroHud.ShowDamageImmune(HeroStatus.ImmuneMagic, showForAlly);
             }
 
             if (snapshot.Amount != 0) {
@@ -766,10 +766,10 @@ public class HeroActor : CombatActor {
         // This compares against the behaviour from before this call, because CurrentBehavior is
         // updated only further down. The event therefore fires once on entering the ultimate, not
         // on repeated ultimate snapshots.
-        if (CurrentBehavior != BehaviorTypes.UltimateSkill && behavior == BehaviorTypes.UltimateSkill) {
+        if (CurrentBehavior != BehaviorTypes.UseSkill_Ult && behavior == BehaviorTypes.UseSkill_Ult) {
             SkillSlots ultimateSlot = behavior.GetSkillSlotByBehavior();
             if (skillIdTable != null && skillIdTable.ContainsKey(ultimateSlot)) {
-                OnUltimateSkillUsed(new Battle.SkillEventArgs(EntityId, skillIdTable[ultimateSlot], SkillTypes.Active));
+                OnUltimateSkillUsed(new Battle.SkillEventArgs(EntityId, skillIdTable[ultimateSlot], SkillTypes.None));
             }
         }
 
@@ -906,7 +906,7 @@ public class HeroActor : CombatActor {
         // order. Optionally, idle is queued last.
         List<EffectData> extraAnimationDataList = heroEvd.Holder.FindAll(e =>
             e.EffectType == EffectTypes.extraAnimation &&
-            e.EffectTriggerType == EffectTriggerTypes.effectStart &&
+            e.EffectTriggerType == EffectTriggerTypes.skillStart &&
             !e.Disable);
         foreach (EffectData ed in extraAnimationDataList) {
             ExtraAnimationEffectData ead = ed as ExtraAnimationEffectData;
@@ -995,7 +995,7 @@ public class HeroActor : CombatActor {
         }
     }
 
-    public void PlayAreaEffects(Skill skill, Vector3 startPos) {
+    public void PlayAreaEffects(Battle.AreaSkill skill, Vector3 startPos) {
         float scale = 1;
         skillScaleTable.TryGetValue(skill.SkillId, out scale);
 
@@ -1102,12 +1102,12 @@ public class HeroActor : CombatActor {
         CurrentHitPoint = MathHelper.Clamp<long>(Convert.ToInt64(newHitPoint), 0, MaxHitPoint);
     }
 
-    void InitializeEffectDataSkillIds(HeroLogic heroLogic) {
+    void InitializeEffectDataSkillIds(Battle.Hero2 heroLogic) {
         foreach (SkillVisualData ed in defaultHeroVisualData.SkillEffectDataList) {
             // Visual data is matched by slot, and its skill id is rewritten to the id the logic
             // hero actually has in that slot.
-            if (heroLogic.SkillInfoTable.ContainsKey(ed.SkillSlot)) {
-                int newSkillId = heroLogic.SkillInfoTable[ed.SkillSlot].SkillId;
+            if (heroLogic.SkillSlots.ContainsKey(ed.SkillSlot)) {
+                int newSkillId = heroLogic.SkillSlots[ed.SkillSlot].SkillId;
 
                 if (ed.SkillId != newSkillId) {
                     ed.SkillId = newSkillId;
@@ -1116,7 +1116,7 @@ public class HeroActor : CombatActor {
         }
 
         this.skillScaleTable = new Dictionary<int, float>();
-        foreach (KeyValuePair<SkillSlots, SkillInfo> kv in heroLogic.SkillInfoTable) {
+        foreach (KeyValuePair<SkillSlots, Battle.SkillState> kv in heroLogic.SkillSlots) {
             // The indexer is used rather than Add, so two slots sharing a skill id keep the later
             // size instead of throwing.
             this.skillScaleTable[kv.Value.SkillId] = GameTables.GetSkillEffectSize(kv.Value.SkillId, kv.Value.Level);
@@ -1216,7 +1216,7 @@ public class HeroActor : CombatActor {
             return new BehaviorEffectOption(ed.StartFrame, speed, LocalTimeScale);
         }
 
-        if (behavior == BehaviorTypes.UltimateSkill) {
+        if (behavior == BehaviorTypes.UseSkill_Ult) {
             return new BehaviorEffectOption(ed.StartFrame, ActorSpeed, LocalTimeScale);
         }
         else {

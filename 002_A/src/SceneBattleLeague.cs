@@ -28,7 +28,7 @@ public class SceneBattleLeague : SceneBattle
             LogicComponent.InitializeLeague(this, matchSetting);
             BackgroundComponent.Initialize(this, matchSetting, false);
             ActorComponent.Initialize(this, matchSetting);
-            CameraComponent.Initialize(this, LogicComponent.Battle.StateSource);
+            CameraComponent.Initialize(this, LogicComponent.Battle.BattleGroundData);
             uiComponent.Initialize(this, matchSetting);
 
             subScenes = new System.Collections.Generic.Dictionary<BattleState, SubScene>();
@@ -86,7 +86,7 @@ public class SceneBattleLeague : SceneBattle
         LeagueGradeCSV row;
         // Map and direction follow the player's current league grade, with the league defaults as
         // fallback.
-        if (LeagueGradeCSVRepository.Instance.TryGetValue(GamePlayer.Instance.LeagueComponent.currentGrade, out row))
+        if (A.LeagueGradeRepository.Instance.TryGetValue(GamePlayer.Instance.LeagueComponent.currentGrade, out row))
         {
             return row.map_id;
         }
@@ -104,7 +104,7 @@ public class SceneBattleLeague : SceneBattle
         }
 
         LeagueGradeCSV row;
-        if (LeagueGradeCSVRepository.Instance.TryGetValue(GamePlayer.Instance.LeagueComponent.currentGrade, out row))
+        if (A.LeagueGradeRepository.Instance.TryGetValue(GamePlayer.Instance.LeagueComponent.currentGrade, out row))
         {
             return row.DirectionId;
         }
