@@ -35,24 +35,6 @@ public class GameConstantSQLiteRepository : SQLiteRepository<string, GameConstan
 		return csv == null ? null : csv.Value;
 	}
 
-	/// <summary>
-	/// The constant as a whole number, or defaultValue when it is missing or not a number.
-	/// </summary>
-	public int GetInt(string name, int defaultValue)
-	{
-		int value;
-		return int.TryParse(GetString(name), out value) ? value : defaultValue;
-	}
-
-	/// <summary>
-	/// The constant as a number, or defaultValue when it is missing or not a number.
-	/// </summary>
-	public float GetFloat(string name, float defaultValue = 0f)
-	{
-		float value;
-		return float.TryParse(GetString(name), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out value) ? value : defaultValue;
-	}
-
 	static public GameConstantSQLiteRepository Instance { get { return Nested.instance; } }
 
 	/// <summary>The constant as a number; a missing or non-numeric constant gives defaultValue.</summary>
