@@ -184,7 +184,7 @@ public class DailyAttendancePopup : PanelBase
 			else
 			{
 				CommonObjectTableCSV csvCommon;
-				if (CommonObjectDataRepository.Instance.TryGet(new KeyValuePair<int, int>(todayReward.Kind, todayReward.ObjectId), out csvCommon))
+				if ((csvCommon = Assets.GameClient.Script.Data.DataRepository.CommonObjectTableRepository.Instance.Find(todayReward.Kind, todayReward.ObjectId)) != null)
 				{
 					itemName = csvCommon.Name;
 				}

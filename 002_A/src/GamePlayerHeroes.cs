@@ -401,7 +401,7 @@ public class GamePlayerHeroes
     private int GetHeroExpMax(int heroId, int grade, int level)
     {
         var data = HeroDataRepository.Instance.Find(heroId);
-        var levelCSV = LevelupTableCSVRepo.Inst.GetRecord(level);
+        var levelCSV = A.HeroLevelupRepository.Instance.Find(level);
 
         if (data != null && levelCSV != null
             && levelCSV.ExpForGrade.Count > grade)
@@ -485,7 +485,7 @@ public class GamePlayerHeroes
     /// </summary>
     public void AddHeroSkin(int skinIdx, int skinId)
     {
-        var skinCsv = SkinCsvRepository.Instance.FindSkin(skinId);
+        var skinCsv = SkinClientRepository.Instance.Find(skinId);
         if (skinCsv != null)
         {
             var hero = FindPlayerHeroFromId(skinCsv.HeroId);

@@ -98,7 +98,7 @@ public class GrowthPackageItemUnit : MonoBehaviour
 	{
 		if (isRewardReceivable)
 		{
-			GrowMissionTable growMissionData = GrowMissionDataRepository.Instance.Get(MissionId);
+			GrowMissionTable growMissionData = GrowMissionSQLiteRepository.Instance.Find(MissionId);
 			if (growMissionData != null)
 			{
 				CommonItemObject notReceivableItem;

@@ -124,7 +124,7 @@ public class HeroInfoPopupConditionInfoUI : PanelBase
 
     void SetHeroThumb()
     {
-        var skinClientCSV = CharacterDataTable.FindSkinCSV(playerHero.SkinId);
+        var skinClientCSV = SkinClientRepository.Instance.Find(playerHero.SkinId);
         if (skinClientCSV != null)
         {
             string imagePath = string.Format("Textures/HeroUI/{0}/thumb", skinClientCSV.textureDir);
@@ -201,7 +201,7 @@ public class HeroInfoPopupConditionInfoUI : PanelBase
         DateTime dt12HoursBefore = currentDT.AddHours(12).AddMinutes(-currentDT.Minute).AddSeconds(-currentDT.Second);
 
         //get buffInfo
-        CommonObjectTableCSV conditionPotionEffectCSVInfo = CommonObjectDataTable.Instance.GetCommonObject(new KeyValuePair<int, int>((int)CommonItemKind.CONDITION_RECOVERY_ITEM, 20001));
+        CommonObjectTableCSV conditionPotionEffectCSVInfo = Assets.GameClient.Script.Data.DataRepository.CommonObjectTableRepository.Instance.Find((int)CommonItemKind.CONDITION_RECOVERY_ITEM, 20001);
         // Without the recovery item row the item duration is unknown, and the whole graph is left
         // undrawn.
         if (conditionPotionEffectCSVInfo == null)
@@ -343,7 +343,7 @@ public class HeroInfoPopupConditionInfoUI : PanelBase
                         }
                         else
                         {
-                            HeroClientCSV heroCSV = CharacterDataTable.FindHeroCSV(playerHero.HeroId);  // 영웅정보			
+                            HeroClientCSV heroCSV = HeroClientCSVRepository.Instance.Find(playerHero.HeroId);  // 영웅정보			
                             // For a non-starter hero made less than ConditionStartFullHour hours
                             // before this slot, the slot is forced to 5. Make time is floored to
                             // the whole hour.
@@ -667,7 +667,7 @@ public class HeroInfoPopupConditionInfoUI : PanelBase
         }        
 
         // The first inventory entry is the item that is offered and spent.
-        CommonObjectTableCSV commonData = CommonObjectDataTable.Instance.GetCommonObject(commonItems.Values.ElementAt(0).Kind, commonItems.Values.ElementAt(0).ObjectId);
+        CommonObjectTableCSV commonData = Assets.GameClient.Script.Data.DataRepository.CommonObjectTableRepository.Instance.Find(commonItems.Values.ElementAt(0).Kind, commonItems.Values.ElementAt(0).ObjectId);
         if (commonData==null)
         {
             return;

@@ -161,7 +161,7 @@ public class HeroInfoPopupSkillDetailInfoUI : HeroInfoPopupSkillDetailCommon
 
         // The cost row is looked up for the next level; if none is found, item and gold stay
         // insufficient and the button stays disabled.
-        HeroSkillUpgradeCSV skillUpgradeCSV = HeroSkillUpgradeCsvRepository.Instance.Find(skillLevel + 1);
+        HeroSkillUpgradeCSV skillUpgradeCSV = A.HeroSkillUpgradeRepository.Instance.Find(skillLevel + 1);
         if (skillUpgradeCSV != null)
         {
             CommonObjectTableCSV commonObjectData = GamePlayer.Instance.GetCommonObjectTable(Assets.GameClient.Script.Base.ObjectKind.KIND_HERO_SKILL_UPGRADE_MATERIAL, skillUpgradeCSV.ItemId);

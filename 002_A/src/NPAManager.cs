@@ -829,7 +829,7 @@ public class NPAManager : SingletonAsComponent<NPAManager>,
 				// The price is looked up through the current IAP product's market id. If either
 				// the table row or the cached product is missing, success is reported without
 				// price data.
-				IAPInformationTable tb = IAPInformationTableAccess.Instance.GetIAPInformation(IAPManager.Instance.CurrentProductId);
+				IAPInformationTable tb = A.IAPInformationRepository.Instance.Find(IAPManager.Instance.CurrentProductId);
 				if (tb != null)
 				{
 					string marketId = tb.AOS_MarketId;

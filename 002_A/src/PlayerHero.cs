@@ -661,7 +661,7 @@ public partial class PlayerHero
             return;
         }
 
-        RuneCsv runeCsv = CSVRune.Instance.GetRuneCsv(runeInfo.RuneId);
+        RuneCsv runeCsv = RuneRepository.Instance.Find(runeInfo.RuneId);
 
         if (runeCsv == null)
         {

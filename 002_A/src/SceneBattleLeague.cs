@@ -86,7 +86,7 @@ public class SceneBattleLeague : SceneBattle
         LeagueGradeCSV row;
         // Map and direction follow the player's current league grade, with the league defaults as
         // fallback.
-        if (LeagueGradeCSVRepository.Instance.TryGetValue(GamePlayer.Instance.LeagueComponent.currentGrade, out row))
+        if (A.LeagueGradeRepository.Instance.TryGetValue(GamePlayer.Instance.LeagueComponent.currentGrade, out row))
         {
             return row.map_id;
         }
@@ -104,7 +104,7 @@ public class SceneBattleLeague : SceneBattle
         }
 
         LeagueGradeCSV row;
-        if (LeagueGradeCSVRepository.Instance.TryGetValue(GamePlayer.Instance.LeagueComponent.currentGrade, out row))
+        if (A.LeagueGradeRepository.Instance.TryGetValue(GamePlayer.Instance.LeagueComponent.currentGrade, out row))
         {
             return row.DirectionId;
         }

@@ -298,7 +298,7 @@ public class SceneCollectionEquipInfo : PanelBase
 					// The key's first part 7 is used for both the table lookup and the inventory
 					// count, so both must refer to the same item category.
 					var itemKey = new KeyValuePair<int, int>(7, materialData.ElevationMaterialItemId[idx]);
-					var tableItem = ItemTable.FindItem(itemKey);
+					var tableItem = Assets.GameClient.Script.Data.DataRepository.CommonObjectTableRepository.Instance.Find(itemKey.Key, itemKey.Value);
 					if (null != tableItem)
 					{
 						var inventoryCount = GamePlayer.Instance.InvenCommonItemComponent.GetUsableItemAmount(7, materialData.ElevationMaterialItemId[idx]);

@@ -36,7 +36,7 @@ public class TournamentMatchStatusUnit : MonoBehaviour
 
         if (status == MatchStatus.RewardInTime)
         {
-            LeagueGradeCSV csv = LeagueGradeCSVDao.Instance.FindLeagueGrade(GamePlayer.Instance.LeagueComponent.currentGrade);
+            LeagueGradeCSV csv = A.LeagueGradeRepository.Instance.Find(GamePlayer.Instance.LeagueComponent.currentGrade);
             
             // Shows an empty amount when the current league grade has no row.
             string rewardStr = csv != null ? csv.latest_reward_amount.ToString() : string.Empty;

@@ -33,7 +33,7 @@ public class TournamentRewardPopup : PanelBase
     {
         try
         {
-            LeagueGradeCSV leagueCsv = LeagueGradeCSVDao.Instance.FindLeagueGrade(GamePlayer.Instance.LeagueComponent.currentGrade);
+            LeagueGradeCSV leagueCsv = A.LeagueGradeRepository.Instance.Find(GamePlayer.Instance.LeagueComponent.currentGrade);
             Title.text = GameData.UITextRepository.Instance.GetText(10802, leagueCsv.league_name);
             NGUIService.SetLeagueGradeIcon(LeagueIcon, GamePlayer.Instance.LeagueComponent.currentGrade, "NewGameUI", "CBT_Icon");
             NGUIService.SetLeagueGradeText(LeagueName, GamePlayer.Instance.LeagueComponent.currentGrade, "{0}");

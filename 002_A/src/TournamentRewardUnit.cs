@@ -54,7 +54,7 @@ public class TournamentRewardUnit : MonoBehaviour
             ItemIconUI itemIcon = objUnit.GetComponent<ItemIconUI>();
             if (itemIcon != null)
             {
-                CommonObjectTableCSV itemTableCsv = CommonObjectTableCSVDao.Instance.FindItem(csv.RewardKind[i], csv.RewardObjectId[i]);
+                CommonObjectTableCSV itemTableCsv = Assets.GameClient.Script.Data.DataRepository.CommonObjectTableRepository.Instance.Find(csv.RewardKind[i], csv.RewardObjectId[i]);
                 // Rewards with no item row leave a blank icon in the grid.
                 if (itemTableCsv != null)
                 {

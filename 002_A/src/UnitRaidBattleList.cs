@@ -145,12 +145,12 @@ public class UnitRaidBattleList : MonoBehaviour
         // a full HP bar, table max HP and a count of max/max.
         Battle = GroupInfo.List.Find(x => x.BossNum == BossNum);
 
-        var groupData = Table.FindRaidGroup(GroupInfo.GroupRaidId);
+        var groupData = RaidDataRepository.Instance.Find(GroupInfo.GroupRaidId);
         // BossNum is 1-based, so with three BossIds, boss 3 reads BossIds[2]. Past the end,
         // EnemyTable is cleared instead.
         if (groupData != null && BossNum <= groupData.BossIds.Count)
         {
-            EnemyTable = Table.FindRaidEnemy(groupData.BossIds[BossNum - 1]);
+            EnemyTable = Assets.GameClient.Script.Data.RaidEnemyCSVRepository.Instance.Find(groupData.BossIds[BossNum - 1]);
         }
         else
         {
@@ -289,7 +289,7 @@ public class UnitRaidBattleList : MonoBehaviour
         if (SummonInfoLeagueName) SummonInfoLeagueName.text = string.Empty;
         if (SummonInfoLeagueOrder) SummonInfoLeagueOrder.text = string.Empty;
 
-        var groupData = Table.FindRaidGroup(GroupInfo.GroupRaidId);
+        var groupData = RaidDataRepository.Instance.Find(GroupInfo.GroupRaidId);
         if (groupData != null)
         {
             // The raid type match ignores case.
@@ -301,7 +301,7 @@ public class UnitRaidBattleList : MonoBehaviour
                 int leagueIndex = (string.IsNullOrEmpty(GroupInfo.List[0].RaidTypeInfo)) ?
                     0 : int.Parse(GroupInfo.List[0].RaidTypeInfo);
 
-                var leagueData = Table.FindLeagueGrade(leagueIndex);
+                var leagueData = A.LeagueGradeRepository.Instance.Find(leagueIndex);
                 if (leagueData != null)
                 {
                     if (SummonInfoLeagueName) SummonInfoLeagueName.text = string.Format(GameData.UITextRepository.Instance.GetText(15120), leagueData.league_name);

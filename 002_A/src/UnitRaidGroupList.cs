@@ -117,7 +117,7 @@ public class UnitRaidGroupList : MonoBehaviour
         SummonInfo.text = string.Empty;
         SummonLeague.text = string.Empty;
 
-        var groupData = Table.FindRaidGroup(GroupInfo.GroupRaidId);
+        var groupData = RaidDataRepository.Instance.Find(GroupInfo.GroupRaidId);
         if (groupData != null)
         {
             // Unlike the battle entry, this match is case-sensitive.
@@ -126,7 +126,7 @@ public class UnitRaidGroupList : MonoBehaviour
                 int leagueIndex = (string.IsNullOrEmpty(GroupInfo.List[0].RaidTypeInfo)) ? 
                     0 : int.Parse(GroupInfo.List[0].RaidTypeInfo);
 
-                var leagueData = Table.FindLeagueGrade(leagueIndex);
+                var leagueData = A.LeagueGradeRepository.Instance.Find(leagueIndex);
                 if (leagueData != null && IsTraining == false)
                 {
                     // Shows the league name while the raid runs and text 15106 once its end time
@@ -163,7 +163,7 @@ public class UnitRaidGroupList : MonoBehaviour
 
         if (critBattle != null)
         {
-            var enemyData = Table.FindRaidEnemy(critBattle.RaidId);
+            var enemyData = Assets.GameClient.Script.Data.RaidEnemyCSVRepository.Instance.Find(critBattle.RaidId);
             if (enemyData != null)
             {
                 CurrentBossThumb.InitWithDefaultSkin(enemyData.EnemySetting.HeroId);
