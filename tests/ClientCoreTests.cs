@@ -65,5 +65,25 @@ namespace Tests
 				File.Delete(db);
 			}
 		}
+
+		[Fact]
+		public void CommonObjectRowComesFromTheShippedTableByKindAndObjectId()
+		{
+			string csv = File.ReadAllText(Path.Combine(Application.streamingAssetsPath, "db", "CommonObjectTableCSV.csv"));
+			string db = Path.Combine(Path.GetTempPath(), "tables-common-" + Guid.NewGuid().ToString("N") + ".db");
+			Battle.SqliteStore.Instance.Open(db);
+			try
+			{
+				Battle.SqliteStore.Instance.InsertAll(Battle.CsvParser.Parse<CommonObjectTableCSV>(csv));
+				var table = Assets.GameClient.Script.Data.DataRepository.CommonObjectTableRepository.Instance;
+				Assert.Equal("Gold", table.Find(2, 1).Name);
+				Assert.Null(table.Find(2, 99999));
+			}
+			finally
+			{
+				Battle.SqliteStore.Instance.Close();
+				File.Delete(db);
+			}
+		}
 	}
 }
