@@ -106,6 +106,18 @@ public partial class RaidEnemyCSVRepository : SQLiteRepository<int, Assets.GameC
 		};
 	}
 
+	/// <summary>
+	/// The raid's enemy hero: its id, level, grade and boss flag from the row.
+	/// </summary>
+	static HeroSetting TranslateEnemyIDtoHeroSetting(Assets.GameClient.Script.Data.RaidEnemyCSV csv)
+	{
+		HeroSetting setting = new HeroSetting(csv.HeroId);
+		setting.Level = csv.HeroLevel;
+		setting.Grade = csv.Grade;
+		setting.IsBoss = csv.IsBoss != 0;
+		return setting;
+	}
+
 	public static RaidEnemyCSVRepository Instance
 	{
 		get { return Nested.instance; }
