@@ -37,7 +37,7 @@ public class ArenaRankingRewardPopup : PanelBase
 	void CreateList()
 	{
 		// Units are created once per missing table row and reused on later openings.
-		var weeklyRewardList = TableContainer.ArenaWeeklyReward.Values;
+		var weeklyRewardList = GameData.ArenaWeeklyRewardRepository.Instance.Values;
 		if(RewardUnitList.Count < weeklyRewardList.Count)
 		{
 			var createCount = weeklyRewardList.Count - RewardUnitList.Count;
@@ -57,7 +57,7 @@ public class ArenaRankingRewardPopup : PanelBase
 	void RefreshList()
 	{
 		CreateList();
-		var weeklyRewardList = TableContainer.ArenaWeeklyReward.Values;
+		var weeklyRewardList = GameData.ArenaWeeklyRewardRepository.Instance.Values;
 		var index = 0;
 
 		ArenaRankingRewardUnitType type;

@@ -33,6 +33,14 @@ namespace GameData
             }
         }
 
+        /// <summary>
+        /// Every valid reward row, in table order.
+        /// </summary>
+        public System.Collections.Generic.IList<ArenaWeeklyRewardCSV> Values
+        {
+            get { OnTheFly(); return dataList; }
+        }
+
         // Private constructor to prevent instance creation
         private ArenaWeeklyRewardRepository()
         {
