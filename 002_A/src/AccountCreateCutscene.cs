@@ -337,7 +337,7 @@ public class AccountCreateCutscene : CutsceneBase
 
     public void OnSelectTeam()
     {
-        var starterTeam = StarterTeamTable.Instance.Find(selectedTeamId);
+        var starterTeam = A._J_StarterTeamCsvRepositories.instance.Find(selectedTeamId);
         if (starterTeam == null)
             return;
 

@@ -96,7 +96,7 @@ public class DailyBlueStoneShopPopup : PanelBase
 
 		foreach (int productId in valueList)
 		{
-			IAPInformationTable csv = IAPInformationTableRepository.Instance.Get(productId);
+			IAPInformationTable csv = A.IAPInformationRepository.Instance.Find(productId);
 
 			// Group 100 marks daily pack products. Only an entry in that group whose end time has
 			// not passed counts as purchased.

@@ -142,7 +142,7 @@ public class CommonItemObject
 		}
 		else
 		{
-			CommonObjectTableCSV csvRow = TableDataManager.GetInstance().FindCommonObjectTableData(Kind, ObjectId);
+			CommonObjectTableCSV csvRow = Assets.GameClient.Script.Data.DataRepository.CommonObjectTableRepository.Instance.Find(Kind, ObjectId);
 
 			if (csvRow != null)
 				return csvRow.Grade > 4;

@@ -567,7 +567,7 @@ public class GamePlayerShop
         var heroList = new List<int>();
         var ownHeroList = new List<int>(GamePlayer.Instance.HeroesComponent.GetOwnedHeroIds());
 
-        var heroShops = ShopCSVRepository.Instance.GetSubject(Assets.GameClient.Script.Base.ObjectKind.KIND_HERO, ShopTable.eShopType.Normal);
+        var heroShops = ShopRepository.Instance.GetList(Assets.GameClient.Script.Base.ObjectKind.KIND_HERO, ShopTable.eShopType.Normal);
         for (int i = 0; i < heroShops.Count; ++i)
         {
             ShopTable shop = heroShops[i];

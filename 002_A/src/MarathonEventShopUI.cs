@@ -157,7 +157,7 @@ public class MarathonEventShopUI : PanelBase
 
   private void BuildShopItemList()
   {
-    IEnumerable<ShopTable> itemList = ShopTableRepository.Instance.GetShopTableList(ShopTable.eShopType.Normal).Where(item => 
+    IEnumerable<ShopTable> itemList = ShopRepository.Instance.GetList(ShopTable.eShopType.Normal).Where(item => 
         item.PriceCurrencyType == CurrencyType.CURRENCY_EVENT_1 ||
         item.PriceCurrencyType == CurrencyType.CURRENCY_EVENT_2 ||
         item.PriceCurrencyType == CurrencyType.CURRENCY_EVENT_3

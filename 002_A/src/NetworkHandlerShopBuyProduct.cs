@@ -42,7 +42,7 @@ public class NetworkHandlerShopBuyProduct : BaseHandler
 				// updated inventory.
 				GamePlayer.Instance.SyncCommonObjects(rootObject.Data.NewObjectList);
 				GamePlayer.Instance.ShopComponent.SyncPurchasedProducts(rootObject.Data.BuyList);
-				IAPInformationTable item = TableCSVDatabase.Instance.IAPInformationTableCSVTable.GetItem(rootObject.Data.ProductId);
+				IAPInformationTable item = A.IAPInformationRepository.Instance.Find(rootObject.Data.ProductId);
 				// A missing table row skips the category messages but the purchase still completes
 				// below.
 				if (item != null && item.TabCategory != IAPInformationTable.IAPCategory.Normal)

@@ -71,7 +71,7 @@ public class ResearchLabEnergyUpdater : MonoBehaviour {
         int level = GamePlayer.Instance.ResearchLabComponent.EnergyResearchLevel;
         EnergyResearchTable EnergyTable;
         // A level missing from the master table shows an empty label.
-        if (MasterDataTable.EnergyResearchTable.TryGetValue(level, out EnergyTable))
+        if (Research_EnergySQLiteRepository.Instance.TryGetValue(level, out EnergyTable))
         {
             EnergyLabel.text = string.Format(GameData.UITextRepository.Instance.GetText(23009), EnergyTable.BonusEnergy);
         }

@@ -1335,7 +1335,7 @@ public class SceneCombatAnalysis : PanelBase
 			return;
 		}
 		
-		HeroClientCSV heroInfo = HeroClientTable.Instance.GetHero (heroId);
+		HeroClientCSV heroInfo = HeroClientCSVRepository.Instance.Find(heroId);
 		
 		if (heroInfo != null)
 		{

@@ -53,8 +53,8 @@ public class ShopPurchaseRestrictionUI : MonoBehaviour {
 		{
 			footer = string.Format("{0}{1}",
 				(isFulfilled ? string.Empty : ErrorColorTag),
-				(null == DataTable.ClanLeagueCSV.GetData(MaxCount)) ?
-				"???" : DataTable.ClanLeagueCSV.GetData(MaxCount).league_name);
+				(null == A.LeagueGradeRepository.Instance.Find(MaxCount)) ?
+				"???" : A.LeagueGradeRepository.Instance.Find(MaxCount).league_name);
 		}
 		else
 		{
