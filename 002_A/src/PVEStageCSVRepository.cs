@@ -105,7 +105,7 @@ public class PVEStageCSVRepository : SQLiteRepository<int, PVEStageCSV, global::
 		for (int i = 1; i <= 10; ++i )
 		{
 			string teamId = string.Empty;
-			FormationTypes formation = FormationTypes.FormationA;
+			FormationTypes formation = FormationTypes.Two_Three;
 			switch (i)
 			{
 				case 1:

@@ -29,6 +29,10 @@ public class ReservedWordRepository : VALMEBEX.GameLogic.Data.IDataRepository
         internal static readonly ReservedWordRepository instance = new ReservedWordRepository();
     }
 
+  public void CheckValidity()
+  {
+  }
+
   public bool HasData
   {
       get { return cReservedWords != null && cReservedWords.Count > 0; }

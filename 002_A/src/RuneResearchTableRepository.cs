@@ -51,13 +51,13 @@ public class RuneResearchTableRepository : SQLiteRepository<int, Research_RuneCS
         table.TotalResearchLevel = csv.TotalResearchLevel;
         // Clear runs before Add because Dictionary.Add throws on a key that is already present.
         table.GradeChangeCount.Clear();
-        table.GradeChangeCount.Add(RuneGrade.Grade1, csv.Grade1_Change_Count);
-        table.GradeChangeCount.Add(RuneGrade.Grade2, csv.Grade2_Change_Count);
-        table.GradeChangeCount.Add(RuneGrade.Grade3, csv.Grade3_Change_Count);
+        table.GradeChangeCount.Add(RuneGrade.Grade01, csv.Grade1_Change_Count);
+        table.GradeChangeCount.Add(RuneGrade.Grade02, csv.Grade2_Change_Count);
+        table.GradeChangeCount.Add(RuneGrade.Grade03, csv.Grade3_Change_Count);
         table.GradeCost.Clear();
-        table.GradeCost.Add(RuneGrade.Grade1, csv.Grade1_Cost);
-        table.GradeCost.Add(RuneGrade.Grade2, csv.Grade2_Cost);
-        table.GradeCost.Add(RuneGrade.Grade3, csv.Grade3_Cost);
+        table.GradeCost.Add(RuneGrade.Grade01, csv.Grade1_Cost);
+        table.GradeCost.Add(RuneGrade.Grade02, csv.Grade2_Cost);
+        table.GradeCost.Add(RuneGrade.Grade03, csv.Grade3_Cost);
         table.EnableClassChoice = (csv.EnableClassChoice != 0);
         table.EnableHeroChoice = (csv.EnableHeroChoice != 0);
 
@@ -76,7 +76,7 @@ public class RuneResearchTableRepository : SQLiteRepository<int, Research_RuneCS
         // The ascending order matters: the unlock detection below compares each row with the one
         // before it.
         const string sqlQuery = "select * from Research_RuneCSV order by ResearchLevel asc";
-        var csvList = Battle.SqliteStore.Instance.RunSelectCommand<Research_RuneCSV>(sqlQuery);
+        var csvList = Battle.SqliteStore.Instance.Query<Research_RuneCSV>(sqlQuery);
         if (csvList == null)
         {
             return;

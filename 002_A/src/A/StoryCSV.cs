@@ -62,7 +62,7 @@ namespace A
                 return;
             }
 
-			var csvs = Get<StoryCSV>();
+			var csvs = Battle.SqliteStore.Instance.Query<StoryCSV>();
 			
 			if (csvs == null)
 			{
@@ -107,7 +107,7 @@ namespace A
                 return;
             }
 		
-			var data = Find<StoryCSV>((object)id);
+			var data = Battle.SqliteStore.Instance.Find<StoryCSV>((object)id);
 
 			if (data == null || !data.IsValid)
 			{

@@ -55,7 +55,7 @@ namespace A
                 return;
             }
 
-			var csvs = Get<TournamentExpectCsv>();
+			var csvs = Battle.SqliteStore.Instance.Query<TournamentExpectCsv>();
             if (csvs == null)
             {
                 return;
