@@ -37,7 +37,7 @@ public class SceneLeagueFinishResultUI : MonoBehaviour
         LeagueEndText_LeagueName.text = GameData.UITextRepository.Instance.GetText(10640, LeagueCSV.league_name);
 
         // 보상 설명.
-        List<LeagueRewardTable> rewardTable = RewardsTableCSV.GetLeagueRewardTableByLeagueType(leagueGrade);
+        List<LeagueRewardTable> rewardTable = A.LeagueRewardRepository.Instance.Find(leagueGrade);
         LeagueRewardTable rewardInfo = null;
         // A reward row matches when RankMin <= rank <= RankMax, e.g. rank 4 falls in the 4–10
         // band.

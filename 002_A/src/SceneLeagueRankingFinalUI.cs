@@ -59,7 +59,7 @@ public class SceneLeagueRankingFinalUI : MonoBehaviour
 	void SetLeagueResultRewards()
 	{
 		int myRank = GamePlayer.Instance.LeagueComponent.GetMyLastRank();
-		var leagueRewardTables = ClientTableManager.Instance.GetLeagueRewardTableList(GamePlayer.Instance.LeagueComponent.currentGrade);
+		var leagueRewardTables = A.LeagueRewardRepository.Instance.Find(GamePlayer.Instance.LeagueComponent.currentGrade);
 		// Inclusive rank range: a row with RankMin 4 and RankMax 10 matches ranks 4 through 10.
 		var leagueRewardTable = leagueRewardTables.Find(x => x.Type == LeagueRewardTable.RewardType.AVY_WINNER && x.RankMin <= myRank && !(x.RankMax < myRank));
 		

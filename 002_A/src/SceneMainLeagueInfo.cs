@@ -125,7 +125,7 @@ public class SceneMainLeagueInfo : PanelBase {
 
             loseReward.text = leagueData.reward_setlose.ToString();
 
-            var rewardsList = CacheTable.GetLeagueRewardInfo(leagueData.LeagueGradeId);
+            var rewardsList = A.LeagueRewardRepository.Instance.Find(leagueData.LeagueGradeId);
             int rankingUIData = 0;
 
             // Extra reward rows beyond the UI slots are dropped; slots past the reward count keep

@@ -95,7 +95,7 @@ public class StatLeagueTop3UI : MonoBehaviour
             // team name.
             if(null != info && info.account == GamePlayer.Instance.LeagueComponent.GetTeamName(GamePlayer.Instance.LeagueComponent.idMyTeam))
             {
-                var rewardTable = TableManager.Instance.GetLeagueRewardTableData(GamePlayer.Instance.LeagueComponent.currentGrade);
+                var rewardTable = A.LeagueRewardRepository.Instance.Find(GamePlayer.Instance.LeagueComponent.currentGrade);
                 var rank = i + 1;
                 // Only a reward whose rank range is exactly this one rank is matched.
                 var reward = rewardTable.Find(x => x.Type == leagueRewardType && x.RankMin == rank && x.RankMax == rank);

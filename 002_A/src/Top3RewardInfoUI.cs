@@ -27,7 +27,7 @@ public class Top3RewardInfoUI : PanelBase
             // Reward types are offset by one from the statistics types, so type 0 maps to
             // LeagueRewardType 1.
             var leagueRewardType = (LeagueRewardType)((int)type + 1);
-            var tables = A.dd.ewu.aov(GamePlayer.Instance.LeagueComponent.currentGrade);
+            var tables = A.LeagueRewardRepository.Instance.Find(GamePlayer.Instance.LeagueComponent.currentGrade);
 
             // Only rows with a single-rank range are matched; a missing rank gives null, which
             // hides that unit's items.
