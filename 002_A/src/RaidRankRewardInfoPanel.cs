@@ -158,7 +158,7 @@ public class RaidRankRewardInfoPanel : MonoBehaviour
 
 	void SetRewardList(RaidGroupInfo groupInfo, int raidNo)
 	{
-		List<RaidRewardTable> table = GameDBManager.Instance.GetRaidRewardTable(groupInfo.GroupRaidId);
+		List<RaidRewardTable> table = RaidRewardRepository.Instance.Find(groupInfo.GroupRaidId);
 
 		// Only Rate-type rewards are listed; other reward types in the group table are dropped
 		// before the row count is taken.

@@ -408,7 +408,7 @@ public class UnitRaidBattleList : MonoBehaviour
             return;
 
         // Clear-boss rewards ignore the rate argument. The item comes from the boss number.
-        var rewardData = Table.FindRaidReward(GroupInfo.GroupRaidId, RaidRewardType.ClearBoss, 0f);
+        var rewardData = RaidRewardRepository.Instance.Find(GroupInfo.GroupRaidId, RaidRewardType.ClearBoss, 0f);
         if (rewardData == null)
             return;
 
@@ -621,7 +621,7 @@ public class UnitRaidBattleList : MonoBehaviour
         if (Battle == null)
             return;
 
-        var rewardData = Table.FindRaidReward(Battle.GroupRaidId, RaidRewardType.ClearBoss, 0f);
+        var rewardData = RaidRewardRepository.Instance.Find(Battle.GroupRaidId, RaidRewardType.ClearBoss, 0f);
         if (rewardData == null)
             return;
 
@@ -664,7 +664,7 @@ public class UnitRaidBattleList : MonoBehaviour
 
         var myRankingData = GamePlayer.Instance.RaidComponent.GetMyRaidRankingByRaidNo(Battle.RaidNo);
         // The rank reward row is chosen by the player's ranking rate, not by boss number.
-        var rewardData = Table.FindRaidReward(GroupInfo.GroupRaidId, RaidRewardType.Rate, myRankingData.Rate);
+        var rewardData = RaidRewardRepository.Instance.Find(GroupInfo.GroupRaidId, RaidRewardType.Rate, myRankingData.Rate);
         if (rewardData == null)
             return;
 
