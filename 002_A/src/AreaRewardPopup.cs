@@ -51,7 +51,7 @@ public class AreaRewardPopup : MonoBehaviour
 
             bool rewardGot = GamePlayer.Instance.PVEComponent.GotAreaReward(areaTable, rewardStar);
 
-            List<CommonItemObject> RewardItems = TableUtility.GetAreaRewards(areaTable.AreaId, rewardStar);
+            List<CommonItemObject> RewardItems = (GameData.PVEAreaRewardRepository.Instance.Find(areaTable.AreaId, rewardStar) ?? new PVEAreaRewardTable()).Rewards;
 
             // The icon pool only grows. Later opens reuse the icons and hide the spare ones.
             if (RewardItemList.Count < RewardItems.Count)
@@ -135,7 +135,7 @@ public class AreaRewardPopup : MonoBehaviour
     {
         // This relies on Init having set AreaTable and RewardIndex first.
         int StarCount = AreaTable.rewardStars[RewardIndex];
-        List<CommonItemObject> RewardItems = TableUtility.GetAreaRewards(AreaTable.AreaId, StarCount);
+        List<CommonItemObject> RewardItems = (GameData.PVEAreaRewardRepository.Instance.Find(AreaTable.AreaId, StarCount) ?? new PVEAreaRewardTable()).Rewards;
 
         CommonItemObject notReceivableItem;
         // Checks inventory room before the request. The loading overlay stays up until the reward

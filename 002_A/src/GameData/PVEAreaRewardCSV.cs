@@ -80,6 +80,54 @@ public class PVEAreaRewardRepository : SQLiteRepository, IDataRepository
 
 	#endregion Singleton.Class
 
+	public override void OnTheFly()
+	{
+		if (onTheFlyCompleted)
+			return;
+
+		var source = Battle.SqliteStore.Instance.Query<PVEAreaRewardCSV>();
+		if (source == null)
+			return;
+
+		foreach (var csv in source)
+		{
+			if (csv == null || !csv.IsValid)
+				continue;
+
+			PVEAreaRewardTable table = new PVEAreaRewardTable();
+			table.Star = csv.Star;
+			if (csv.Item1_Kind != 0)
+				table.Rewards.Add(new CommonItemObject(csv.Item1_Kind, csv.Item1_ObjectId, csv.Item1_Amount));
+			if (csv.Item2_Kind != 0)
+				table.Rewards.Add(new CommonItemObject(csv.Item2_Kind, csv.Item2_ObjectId, csv.Item2_Amount));
+			if (csv.Item3_Kind != 0)
+				table.Rewards.Add(new CommonItemObject(csv.Item3_Kind, csv.Item3_ObjectId, csv.Item3_Amount));
+
+			Dictionary<int, PVEAreaRewardTable> byStar;
+			if (!rewardList.TryGetValue(csv.AreaId, out byStar))
+			{
+				byStar = new Dictionary<int, PVEAreaRewardTable>();
+				rewardList.Add(csv.AreaId, byStar);
+			}
+			byStar[csv.Star] = table;
+		}
+
+		onTheFlyCompleted = true;
+	}
+
+	/// <summary>
+	/// The rewards of an area at this star count, or null.
+	/// </summary>
+	public PVEAreaRewardTable Find(int areaId, int star)
+	{
+		OnTheFly();
+		Dictionary<int, PVEAreaRewardTable> byStar;
+		PVEAreaRewardTable table = null;
+		if (rewardList.TryGetValue(areaId, out byStar))
+			byStar.TryGetValue(star, out table);
+		return table;
+	}
+
 	#region IDataRepository
 
 	public bool HasData
