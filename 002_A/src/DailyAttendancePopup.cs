@@ -184,7 +184,7 @@ public class DailyAttendancePopup : PanelBase
 			else
 			{
 				CommonObjectTableCSV csvCommon;
-				if ((csvCommon = Assets.GameClient.Script.Data.DataRepository.CommonObjectTableRepository.Instance.Find(todayReward.Kind, todayReward.ObjectId)) != null)
+				if (Assets.GameClient.Script.Data.DataRepository.CommonObjectTableRepository.Instance.TryGetValue(new KeyValuePair<int, int>(todayReward.Kind, todayReward.ObjectId), out csvCommon))
 				{
 					itemName = csvCommon.Name;
 				}
