@@ -136,7 +136,7 @@ public class ArenaShop : PanelBase
 		if(Grid == null || ShopUnitPref == null)
 			return;
 
-		var currentShopTables = GameInfo.Instance.GetShopTables(ShopTable.eShopType.Arena_3vs3);
+		var currentShopTables = ShopRepository.Instance.GetList(ShopTable.eShopType.Arena_3vs3);
 
 		if(currentShopTables == null)
 			return;
@@ -189,7 +189,7 @@ public class ArenaShop : PanelBase
 
 	void RefreshTab()
 	{
-		var currentShopTables = GameInfo.Instance.GetShopTables(ShopTable.eShopType.Arena_3vs3);
+		var currentShopTables = ShopRepository.Instance.GetList(ShopTable.eShopType.Arena_3vs3);
 		if(currentShopTables == null)
 			return;
 

@@ -44,7 +44,7 @@ public class BattleSimulatorHeroUnit : MonoBehaviour
 		}
 		else
 		{
-			HeroClientCSV heroCSV = GameApp.Csvs.FindHeroClientById(setting.HeroId);
+			HeroClientCSV heroCSV = HeroClientCSVRepository.Instance.Find(setting.HeroId);
 
 			if (heroCSV != null)
 			{
@@ -140,7 +140,7 @@ public class BattleSimulatorHeroUnit : MonoBehaviour
 	{
 		int grade = int.Parse(heroGrade.value);
 
-		HeroClientCSV csv = GameApp.Csvs.FindHeroClientById(heroSetting.HeroId);
+		HeroClientCSV csv = HeroClientCSVRepository.Instance.Find(heroSetting.HeroId);
 
 		if (csv == null)
 		{

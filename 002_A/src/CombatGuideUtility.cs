@@ -762,7 +762,7 @@ public partial class CombatGuideUtility
                     continue;
 
                 // 시스템오브젝트 테이블중 오브젝트 타입이 문장조각인것을 가져온다.
-                List<CommonObjectTableCSV> objList = GameInfo.Instance.CommonObjectCSV.GetListByKind(ObjectKind.KIND_RUNEPIECE);
+                List<CommonObjectTableCSV> objList = Assets.GameClient.Script.Data.DataRepository.CommonObjectTableRepository.Instance.FindAll((int)ObjectKind.KIND_RUNEPIECE);
                 for (int iobj = 0; iobj < objList.Count; iobj++)
                 {
                     int nGrade = objList[iobj].Grade;
@@ -770,8 +770,8 @@ public partial class CombatGuideUtility
                     int nItemAmount = hero.GetRunePieceCount(nGrade, nType);
 
                     // 해당 문장을 가져온다.
-                    CommonObjectTableCSV sysObjTable = GameInfo.Instance.CommonObjectCSV.GetItemByOptionAndGrade(nType, nGrade);
-                    RuneCostCsv runeCost = GameInfo.Instance.RuneCost.GetItemByGrade(nGrade);
+                    CommonObjectTableCSV sysObjTable = Assets.GameClient.Script.Data.DataRepository.CommonObjectTableRepository.Instance.FindRunePiece(nType, nGrade);
+                    RuneCostCsv runeCost = RuneCostRepository.Instance.Find(RuneCostType.RuneAssemble, nGrade);
 
                     // The piece count and the price are both taken for the same grade. The check
                     // passes at an exact match.
@@ -798,7 +798,7 @@ public partial class CombatGuideUtility
             // with ratio 0.2 and enemy power 50000, the test becomes 10000 >= my power.
             case MatchTypes.PvE:
                 {
-                    PVEStageTable pveData = GameInfo.Instance.PVEStages[opponentId];
+                    PVEStageTable pveData = PVEStageCSVRepository.Instance.Find(opponentId);
                     if (pveData == null)
                         break;
                     // Only the first team and the first formation of the stage are looked at.
@@ -846,7 +846,7 @@ public partial class CombatGuideUtility
         }
         else if (type == MatchTypes.PvE)
         {
-            PVEStageTable pveData = GameInfo.Instance.PVEStages[opponentId];
+            PVEStageTable pveData = PVEStageCSVRepository.Instance.Find(opponentId);
             if (pveData == null)
                 return false;
         }
@@ -874,7 +874,7 @@ public partial class CombatGuideUtility
         }
         else if (type == MatchTypes.PvE)
         {
-            PVEStageTable pveData = GameInfo.Instance.PVEStages[opponentId];
+            PVEStageTable pveData = PVEStageCSVRepository.Instance.Find(opponentId);
             PVEEnemySetTable enemySet = null;
             if (pveData != null)
             {

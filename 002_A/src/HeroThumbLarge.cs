@@ -53,7 +53,7 @@ public class HeroThumbLarge : MonoBehaviour
 	/// </summary>
 	public void InitWithDefaultSkin(int heroId, bool showDefault = false)
 	{
-		HeroClientCSV hero_csv = InfoManager.Instance.GetHeroData(heroId);
+		HeroClientCSV hero_csv = HeroClientCSVRepository.Instance.Find(heroId);
 		PlayerHero player_hero = GamePlayer.Instance.HeroesComponent.FindPlayerHeroFromId(heroId);
 		HeroData hero_data = HeroDataRepository.Instance.Find(heroId);
 
@@ -89,7 +89,7 @@ public class HeroThumbLarge : MonoBehaviour
 	/// </summary>
 	public void InitWithSkin(int heroId, int skinId, bool showDefault = false)
 	{
-		HeroClientCSV hero_csv = InfoManager.Instance.GetHeroData(heroId);
+		HeroClientCSV hero_csv = HeroClientCSVRepository.Instance.Find(heroId);
 		PlayerHero player_hero = GamePlayer.Instance.HeroesComponent.FindPlayerHeroFromId(heroId);
 		HeroData hero_data = HeroDataRepository.Instance.Find(heroId);
 
@@ -130,7 +130,7 @@ public class HeroThumbLarge : MonoBehaviour
 	/// </summary>
 	public void Init(int heroId, int grade, int condition)
 	{
-		HeroClientCSV hero_csv = InfoManager.Instance.GetHeroData(heroId);
+		HeroClientCSV hero_csv = HeroClientCSVRepository.Instance.Find(heroId);
 		HeroData hero_data = HeroDataRepository.Instance.Find(heroId);
 		if (hero_csv != null && hero_data != null)
 		{
@@ -146,7 +146,7 @@ public class HeroThumbLarge : MonoBehaviour
 
 	public void Init(int heroId, int skinId, int grade, int condition)
 	{
-		HeroClientCSV hero_csv = InfoManager.Instance.GetHeroData(heroId);
+		HeroClientCSV hero_csv = HeroClientCSVRepository.Instance.Find(heroId);
 		HeroData hero_data = HeroDataRepository.Instance.Find(heroId);
 		if (hero_csv != null && hero_data != null)
 		{

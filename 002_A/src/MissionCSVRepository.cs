@@ -152,6 +152,23 @@ public class MissionCSVRepository : VALMEBEX.GameLogic.Data.LocaleCSVRepository<
 		return null;
 	}
 
+	/// <summary>
+	/// How many missions share the given mission's group (0 for an unknown mission).
+	/// </summary>
+	public int GetGroupCount(int missionId)
+	{
+		MissionTable table = Find(missionId);
+		if (table == null)
+			return 0;
+		int count = 0;
+		foreach (int id in Keys)
+		{
+			if (dataTable[id].GroupId == table.GroupId)
+				++count;
+		}
+		return count;
+	}
+
 	public static MissionCSVRepository Instance
 	{
 		get { return Nested.instance; }

@@ -58,7 +58,7 @@ internal partial class MissionTabPanel : PanelBase
         GameObject unitObj = PrefabPoolingSingletonComponent.Instance.Spawn(Prefab_Unit, GameObjectLifecycle.Scene);
         if (unitObj != null)
         {
-            var missionTable = GameContext.Data.Missions.GetMission(missionInfo.MissionId);
+            var missionTable = MissionCSVRepository.Instance.Find(missionInfo.MissionId);
             unitObj.name = "Unit_Mission_" + missionTable.MissionId;
             UnitMission unit = unitObj.GetComponent<UnitMission>();
             if (unit != null)

@@ -137,7 +137,7 @@ public class RuneAssemblePopup : PanelBase
             int type = (int)runePieceType;
             int pieceCount = selectedHero.GetRunePieceCount(grade, type);
 
-            CommonObjectTableCSV commonObjCsv = CommonObjectTableManager.Instance.GetRunePieceObject(type, grade);
+            CommonObjectTableCSV commonObjCsv = Assets.GameClient.Script.Data.DataRepository.CommonObjectTableRepository.Instance.FindRunePiece(type, grade);
             // Re-selecting the same piece does nothing, so the view is not rebuilt.
             if (selectedRunePieceId == commonObjCsv.ObjectId)
                 return;

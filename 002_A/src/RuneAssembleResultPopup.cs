@@ -44,7 +44,7 @@ public class RuneAssembleResultPopup : PanelBase
                 return;
 
             // 서버에서 처리했기 때문에 여기서 다시 처리할 필요가 없으나, 화면 처리를 위해 적용
-            CommonObjectTableCSV cotcsv = CommonObjectTableManager.Instance.GetRunePieceObject(equippedRuneItem.RuneType, equippedRuneItem.RuneGrade);
+            CommonObjectTableCSV cotcsv = Assets.GameClient.Script.Data.DataRepository.CommonObjectTableRepository.Instance.FindRunePiece(equippedRuneItem.RuneType, equippedRuneItem.RuneGrade);
             selectedHero.SpendRunePiece(cotcsv.ObjectId, costCsv.PriceAmount);
 
             Show();

@@ -77,7 +77,7 @@ public class RunePieceConversionPanel : PanelBase
         {
             // The piece type and grade resolve to a rune piece id. An id of 0 means nothing is
             // selected, as OnButtonRuneConversion tests.
-            selectedRunePieceId = CommonObjectManager.Instance.CommonObjectTable.GetRunePieceId((int)message.runePieceType, (int)message.runePieceGrade);
+            selectedRunePieceId = (Assets.GameClient.Script.Data.DataRepository.CommonObjectTableRepository.Instance.FindRunePiece((int)message.runePieceType, (int)message.runePieceGrade)?.ObjectId ?? 0);
             SetConversionCosts();
             return true;
         }
@@ -162,7 +162,7 @@ public class RunePieceConversionPanel : PanelBase
     {
         // The cost stays 0 when no table row matches selectedRunePieceId.
         int cost = 0;
-        CommonObjectTableCSV table = CommonObjectManager.Instance.CommonObjectTable.GetRunePieceRightIndex((int)ItemType.ITEM_RUNEPIECE, selectedRunePieceId);
+        CommonObjectTableCSV table = Assets.GameClient.Script.Data.DataRepository.CommonObjectTableRepository.Instance.Find((int)ItemType.ITEM_RUNEPIECE, selectedRunePieceId);
         if (null != table)
             cost = GamePlayer.Instance.ResearchLabComponent.GetRuneChangeCost((RuneGrade)table.Grade);
 
@@ -193,7 +193,7 @@ public class RunePieceConversionPanel : PanelBase
         if (selectedRunePieceId != 0 && targetInfo != null)
         {
             RuneResearchTable table = RuneResearchTableRepository.Instance.Find(GamePlayer.Instance.ResearchLabComponent.RuneResearchLevel);
-            CommonObjectTableCSV info = CommonObjectManager.Instance.CommonObjectTable.GetRunePieceRightIndex((int)ItemType.ITEM_RUNEPIECE, selectedRunePieceId);
+            CommonObjectTableCSV info = Assets.GameClient.Script.Data.DataRepository.CommonObjectTableRepository.Instance.Find((int)ItemType.ITEM_RUNEPIECE, selectedRunePieceId);
             if (null != info)
             {
                 RuneGrade grade = (RuneGrade)info.Grade;

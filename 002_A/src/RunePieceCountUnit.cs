@@ -17,7 +17,7 @@ public class RunePieceCountUnit : MonoBehaviour
 	/// </summary>
 	public void Init( int runeType, int runeGrade, int runeCount )
 	{
-		var commonObject = ItemTableCSVRepository.Instance.GetCommonObjectCSV( runeType, runeGrade );
+		var commonObject = Assets.GameClient.Script.Data.DataRepository.CommonObjectTableRepository.Instance.FindRunePiece( runeType, runeGrade );
 
 		NGUIService.SetUISprite( "ItemUI", commonObject.IconName, RunePieceIcon );
 

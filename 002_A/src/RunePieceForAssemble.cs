@@ -91,7 +91,7 @@ public class RunePieceForAssemble : MonoBehaviour
 			}
 		}
 
-		var commonObjectCSV = ItemTableCSVRepository.Instance.GetCommonObjectCSV( runeType, runeGrade );
+		var commonObjectCSV = Assets.GameClient.Script.Data.DataRepository.CommonObjectTableRepository.Instance.FindRunePiece( runeType, runeGrade );
 
 		NGUIService.SetUISprite( "ItemUI", commonObjectCSV.IconName, icon );
 

@@ -37,7 +37,7 @@ public class SceneLeagueRaidInfoUI : PanelBase
 			{
 				RaidGroupInfo raidGroup = GamePlayer.Instance.RaidComponent.GetRaidGroupByKey("Training");
 				var raidEnemyCSV = Assets.GameClient.Script.Data.RaidEnemyCSVRepository.Instance.Find(raidGroup.List[0].RaidId);
-				SkinClientCSV skinCSV = raidEnemyCSV != null ? GameInfo.Instance.GetSkinClientInfo(raidEnemyCSV.EnemySetting.HeroId) : null;
+				SkinClientCSV skinCSV = raidEnemyCSV != null ? SkinClientRepository.Instance.Find(VALMEBEX.GameLogic.Data.HeroSetting.GetDefaultSkinId(raidEnemyCSV.EnemySetting.HeroId)) : null;
 				this.SetBossThumb(skinCSV);
 				this.SetBossName(skinCSV);
 				SetStartTimeForTraining();
@@ -51,7 +51,7 @@ public class SceneLeagueRaidInfoUI : PanelBase
 		else
 		{
 			var raidEnemyCSV = Assets.GameClient.Script.Data.RaidEnemyCSVRepository.Instance.Find(RaidInfo.RaidId);
-			SkinClientCSV skinCSV = raidEnemyCSV != null ? GameInfo.Instance.GetSkinClientInfo(raidEnemyCSV.EnemySetting.HeroId) : null;
+			SkinClientCSV skinCSV = raidEnemyCSV != null ? SkinClientRepository.Instance.Find(VALMEBEX.GameLogic.Data.HeroSetting.GetDefaultSkinId(raidEnemyCSV.EnemySetting.HeroId)) : null;
 			this.SetBossThumb(skinCSV);
 			this.SetBossName(skinCSV);
 			// Shows weekday and hour:minute in the current locale's culture, e.g. a Tuesday start

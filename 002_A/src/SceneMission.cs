@@ -169,7 +169,7 @@ public class SceneMission : PanelBase
         {
             if (mission.Value.IsCompleted && !mission.Value.IsReward)
             {
-                var missionTable = GameContext.Data.Missions.GetMission(mission.Key);
+                var missionTable = MissionCSVRepository.Instance.Find(mission.Key);
                 if (missionTable != null)
                 {
                     int index = (int)missionTable.Category;

@@ -124,7 +124,7 @@ public class UnitMission : MonoBehaviour
             return;
         }
 
-        var missionGroupCount = GameContext.Data.Missions.GetGroupCount(table.MissionId);
+        var missionGroupCount = MissionCSVRepository.Instance.GetGroupCount(table.MissionId);
         if (missionGroupCount > 1)
         {
             NGUIService.DestroyAllChildUI(missionStepGrid.transform);
@@ -323,8 +323,8 @@ public class UnitMission : MonoBehaviour
         }
 
         // compare sort
-        var missionTable1 = GameContext.Data.Missions.GetMission(info1.MissionId);
-        var missionTable2 = GameContext.Data.Missions.GetMission(info2.MissionId);
+        var missionTable1 = MissionCSVRepository.Instance.Find(info1.MissionId);
+        var missionTable2 = MissionCSVRepository.Instance.Find(info2.MissionId);
 
         if (missionTable1 != null && missionTable2 == null)
         {

@@ -108,7 +108,7 @@ public class UnitMissionNew : MonoBehaviour
         }
 
         // mission group
-        int groupCount = GameContext.Data.Missions.GetGroupCount(table.MissionId);
+        int groupCount = MissionCSVRepository.Instance.GetGroupCount(table.MissionId);
         // Markers are added without clearing the old ones, so calling Init again on the same row
         // adds more markers.
         if (groupCount > 1 && missionStepGrid != null && missionStepUnit != null)

@@ -112,6 +112,14 @@ namespace Assets.GameClient.Script.Data.DataRepository
             return commonObjects.Values.Where(csv => csv.Kind == kind).ToList();
         }
 
+        /// <summary>
+        /// The rune piece object of a rune type (Option1) and grade, or null.
+        /// </summary>
+        public CommonObjectTableCSV FindRunePiece(int runeType, int runeGrade)
+        {
+            return FindAll((int)Assets.GameClient.Script.Base.ObjectKind.KIND_RUNEPIECE).Find(csv => csv.Option1 == runeType && csv.Grade == runeGrade);
+        }
+
         public bool HasData
         {
             get { return commonObjects != null && commonObjects.Count > 0; }
