@@ -363,7 +363,7 @@ public class GamePlayerShop
     {
         if (PurchasedProductDic.ContainsKey(productId))
         {
-            var result = IAPService.Instance.GetProductTableByProductId(productId);
+            var result = A.IAPInformationRepository.Instance.Find(productId);
             var server = GamePlayer.Instance.serverTime;
             var buyTime = GetBuyTimeOfProduct(productId);
 
@@ -430,7 +430,7 @@ public class GamePlayerShop
     {
         var groupValue = 0;
 
-        var ids = IAPService.Instance.GetIAPProductIdInGroupTable(groupId);
+        var ids = A.IAPInformationRepository.Instance.Products.Where(product => product.GroupId == groupId).Select(product => product.ProductId);
         foreach (var item in ids)
         {
             // Each product is counted within its own repeat window, so the group total mixes
@@ -449,7 +449,7 @@ public class GamePlayerShop
     /// <returns></returns>
     public int GetGroupPurchasedCountByProductID(int productId)
     {
-        var table = IAPService.Instance.GetProductTableByProductId(productId);
+        var table = A.IAPInformationRepository.Instance.Find(productId);
         // Unknown products count as 0 purchases, which lets CanBuyNormalPackage allow them if the
         // repeat count is above 0.
         return (table != null) ? GetGroupPurchasedCountByGroupId(table.GroupId) : 0;
@@ -463,7 +463,7 @@ public class GamePlayerShop
     /// <returns></returns>
     public bool CanBuyNormalPackage(int productId)
     {
-        var row = IAPService.Instance.GetProductTableByProductId(productId);
+        var row = A.IAPInformationRepository.Instance.Find(productId);
         return CanBuyNormalPackage(row);
     }
 
