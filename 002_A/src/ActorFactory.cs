@@ -21,7 +21,7 @@ public static class ActorFactory
     {
         if (setting == null) throw new ArgumentNullException("setting");
 
-        var skinData = SkinClientCSVDataManager.Instance.GetSkinClientCSV(setting.SkinId);
+        var skinData = SkinClientRepository.Instance.Find(setting.SkinId);
         if (skinData != null)
         {
             var path = Path.Combine("Prefab_Hero/", skinData.modelPrefabName);
@@ -92,7 +92,7 @@ public static class ActorFactory
     /// </summary>
     public static HeroActor CreateActorNotForBattleScene(HeroSetting heroSetting, HeroEntity hero, Transform trParent)
     {
-        SkinClientCSV skinData = SkinClientCSVDataManager.Instance.GetSkinClientCSV(heroSetting.SkinId);
+        SkinClientCSV skinData = SkinClientRepository.Instance.Find(heroSetting.SkinId);
 
         if (skinData != null)
         {

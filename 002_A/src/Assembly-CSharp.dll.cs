@@ -74,7 +74,7 @@ public class HeroInfoPopupSkillDetailItemUI : MonoBehaviour
         this.mHeroId = heroId;
         this.mSkillId = skillId;
         this.mSkillLevel = skillLevel;
-        SkinClientCSV heroSkin = SkinInfo.instance.GetCsvHeroID(heroId);
+        SkinClientCSV heroSkin = SkinClientRepository.Instance.FindDefaultByHeroId(heroId);
         if (heroSkin == null)
         {
             // With no skin row for the hero, only a confirm popup is shown; icon, labels, click
@@ -313,7 +313,7 @@ public class HeroInfoPopupSkillLevelUpItemUI : MonoBehaviour
     {
         VALMEBEX.GameLogic.Data.SkillData data = VALMEBEX.GameLogic.Data.SkillDataRepository.Instance.Find(skillId);
         SkillInfoCSV skillInfoCSV = SkillInfo.instance.GetSkillInfoCSV(skillId);
-        SkinClientCSV heroSkin = SkinInfo.instance.GetCsvHeroID(heroId);
+        SkinClientCSV heroSkin = SkinClientRepository.Instance.FindDefaultByHeroId(heroId);
         if (((data == null) || (skillInfoCSV == null)) || (heroSkin == null))
         {
             // A missing skill, skill text or hero skin is treated as a hard failure here, whereas
@@ -537,7 +537,7 @@ public class HeroInfoPopupSkinUI : HeroInfoSkinTabBase
             }
             else
             {
-                SkinClientCSV csvSkinID = SkinInfo.instance.GetCsvSkinID(this.SelectedSkinId);
+                SkinClientCSV csvSkinID = SkinClientRepository.Instance.Find(this.SelectedSkinId);
                 if (csvSkinID != null)
                 {
                     if (GamePlayer.Instance.CheckMyCurrency((CurrencyType) csvSkinID.PriceCurrencyType, csvSkinID.PriceAmount))
@@ -682,7 +682,7 @@ public class HeroInfoPopupSkinUI : HeroInfoSkinTabBase
     {
         // Equip appears only for an owned skin that is not already the hero's current skin.
         this.ButtonEquipSkin.SetActive(pHero.HasSkin(this.SelectedSkinId) && (pHero.SkinId != this.SelectedSkinId));
-        SkinClientCSV csvSkinID = SkinInfo.instance.GetCsvSkinID(this.SelectedSkinId);
+        SkinClientCSV csvSkinID = SkinClientRepository.Instance.Find(this.SelectedSkinId);
         bool canBuy = true;
         if (csvSkinID != null)
         {
@@ -704,7 +704,7 @@ public class HeroInfoPopupSkinUI : HeroInfoSkinTabBase
     private void SetBuyButton()
     {
         // csvSkinID is used here without a null test, unlike in RefreshButtons.
-        SkinClientCSV csvSkinID = SkinInfo.instance.GetCsvSkinID(this.SelectedSkinId);
+        SkinClientCSV csvSkinID = SkinClientRepository.Instance.Find(this.SelectedSkinId);
         NGUIService.SetUISprite("NewGameUI", GameDataUtility.GetCurrencyIconName((CurrencyType) csvSkinID.PriceCurrencyType), this.CurrencyIcon, false);
         bool isSatisfied = GamePlayer.Instance.CheckMyCurrency((CurrencyType) csvSkinID.PriceCurrencyType, csvSkinID.PriceAmount);
         this.BuyLabel.text = GameData.UITextRepository.Instance.GetText(0x4312);

@@ -159,7 +159,7 @@ public class BattleChaseUIComponent : BattleUIComponent
     System.Collections.IEnumerator ShowBossWarningUIPanel(int heroId, string areaName)
     {
         // 데이터
-        SkinClientCSV skinCSV = Database.CsvTableManager.Instance.SkinClientRepository.GetCSV(heroId);
+        SkinClientCSV skinCSV = SkinClientRepository.Instance.FindDefaultByHeroId(heroId);
         // Without skin data no warning panel is created.
         if (skinCSV == null)
         {

@@ -185,7 +185,7 @@ public class BattleRaidUIComponent : BattleUIComponent
 
     private string GetIconName(int heroId, bool isRage)
     {
-        var skinData = CsvDataManager.Instance.SkinTable.FindClone(heroId);
+        var skinData = SkinClientRepository.Instance.Find(heroId);
         if (skinData != null)
         {
             return string.Format("Textures/HeroUI/{0}/{1}", skinData.textureDir, isRage ? "battle_berserk_thumb" : "battle_thumb");

@@ -72,8 +72,8 @@ public class BattleSkillUIComponent : BattleUIComponent
     private void FillSkillIcons()
     {
         HeroData characterData = HeroDataRepository.Instance.Find(GamePlayer.Instance.SkillPresetCasterHeroId);
-        SkinClientCSV characterInfo = CsvDataManager.Instance.SkinTable.FindClone(GamePlayer.Instance.SkillPresetCasterHeroId);
-        SkinClientCSV costumeInfo = CsvDataManager.Instance.SkinTable.FindClone(GamePlayer.Instance.SkillPresetCasterSkinId);
+        SkinClientCSV characterInfo = SkinClientRepository.Instance.Find(GamePlayer.Instance.SkillPresetCasterHeroId);
+        SkinClientCSV costumeInfo = SkinClientRepository.Instance.Find(GamePlayer.Instance.SkillPresetCasterSkinId);
 
         if (characterData != null && characterInfo != null)
         {
@@ -219,7 +219,7 @@ public class BattleSkillUIComponent : BattleUIComponent
                                     break;
                             }
 
-                            SkinClientCSV heroInfo = CsvDataManager.Instance.SkinTable.FindClone(GamePlayer.Instance.SkillPresetCasterHeroId);
+                            SkinClientCSV heroInfo = SkinClientRepository.Instance.Find(GamePlayer.Instance.SkillPresetCasterHeroId);
                             if (heroInfo != null && skillIndex > 0)
                             {
                                 string path = "Textures/HeroUI/" + heroInfo.textureDir + "/icon_skill_" + skillIndex.ToString("D3");

@@ -46,7 +46,7 @@ public class CombatSetup_Raid : CombatSetupBase
 			RaidEnemyTable table = DataCenter.Instance.RaidEnemy.GetData(raidInfo.RaidId);
 			if (table != null)
 			{
-				SkinClientCSV skin = DataCenter.Instance.Skin.GetData(table.EnemySetting.HeroId);
+				SkinClientCSV skin = SkinClientRepository.Instance.FindDefaultByHeroId(table.EnemySetting.HeroId);
 				if (skin != null)
 				{
 					EnemyTeamInfo.TeamName.text = skin.localname;

@@ -511,7 +511,7 @@ public class CommonUIManager : SingletonAsComponent<CommonUIManager>
 			break;
 
 		case ObjectKind.KIND_SKIN:
-			SkinClientCSV skinCsv = SkinDataManager.Instance.GetSkinCSV( idObject );
+			SkinClientCSV skinCsv = SkinClientRepository.Instance.Find( idObject );
 
 			// A skin id with no CSV row opens nothing.
 			if( skinCsv != null )

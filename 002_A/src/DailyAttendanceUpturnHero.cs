@@ -80,7 +80,7 @@ public class DailyAttendanceUpturnHero : MonoBehaviour
 		}
 
 		// 영웅 이미지
-		SkinClientCSV heroClientCSV = CSVSkin.Instance.GetFirstHeroSkinDataWhereHeroKey(heroId);
+		SkinClientCSV heroClientCSV = SkinClientRepository.Instance.FindDefaultByHeroId(heroId);
 		if (heroClientCSV != null)
 		{
 			// Path becomes "Textures/HeroUI/<textureDir>/thumb". If no skin is found, the previous

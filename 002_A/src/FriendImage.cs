@@ -198,7 +198,7 @@ public class ProfileThumb : MonoBehaviour
     // Zero or negative ids do nothing, keeping whatever was shown before.
     if (skinId > 0)
     {
-      SkinClientCSV csv = SkinClientCSVRepository.Instance.FindBySkinId(skinId);
+      SkinClientCSV csv = SkinClientRepository.Instance.Find(skinId);
       if (csv == null)
       {
         // The id may be a body id rather than a skin id, so both lookups are tried.

@@ -2560,7 +2560,7 @@ public class GameDataUtility
             {
                     // Hero rewards are named from the skin table using the object id. A missing
                     // entry shows "?", and the amount follows text 10300 in brackets.
-                    SkinClientCSV skin = SkinClientTableCSV.Instance.GetSkinInfo(temp.Keys.ElementAt(i).Value);
+                    SkinClientCSV skin = SkinClientRepository.Instance.Find(temp.Keys.ElementAt(i).Value);
                     strRewards += string.Format("{0}({1}){2}", skin != null ? skin.localname : "?", GameData.UITextRepository.Instance.GetText(10300) + temp[temp.Keys.ElementAt(i)], i < temp.Keys.Count - 1 ? ", " : string.Empty);
                 }
                 break;

@@ -1040,7 +1040,7 @@ public partial class GamePlayer
         {
             for(int i = 0; i < itemObjectList.Count; i++)
             {
-                SkinClientCSV table = SkinClientCSV.Repository.Find(itemObjectList[i].ObjectId);
+                SkinClientCSV table = SkinClientRepository.Instance.Find(itemObjectList[i].ObjectId);
                 // A skin can only be received if its table row exists and the player owns its
                 // hero.
                 if(table == null || !HeroesComponent.IsHeroExist(table.HeroId))

@@ -485,7 +485,7 @@ public class GamePlayerHeroes
     /// </summary>
     public void AddHeroSkin(int skinIdx, int skinId)
     {
-        var skinCsv = SkinCsvRepository.Instance.FindSkin(skinId);
+        var skinCsv = SkinClientRepository.Instance.Find(skinId);
         if (skinCsv != null)
         {
             var hero = FindPlayerHeroFromId(skinCsv.HeroId);

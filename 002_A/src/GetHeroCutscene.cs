@@ -100,7 +100,7 @@ public class GetHeroCutscene : CutsceneBase
 	void InitHeroActor(int heroId)
 	{
 		HeroClientCSV heroCSV = HeroClientCSVRepository.Instance.Find(heroId);
-		SkinClientCSV skinCSV = ClientCsv.SkinClientCsvTable.Instance.FindDefaultByHeroId(heroId);
+		SkinClientCSV skinCSV = SkinClientRepository.Instance.FindDefaultByHeroId(heroId);
 
 		string path = "Prefab_Hero/" + skinCSV.modelPrefabName;
 

@@ -53,7 +53,7 @@ public class GetSkinCutscene : CutsceneBase
 		NGUIService.DestroyAllChildUI(NormalSizeHeroRoot.transform);
 		NGUIService.DestroyAllChildUI(BigSizeHeroRoot.transform);
 
-		SkinClientCSV skinCSV = ClientCsv.SkinClientCsvTable.Instance.Find(skinId);
+		SkinClientCSV skinCSV = SkinClientRepository.Instance.Find(skinId);
 
 		InitLabel(skinCSV);
 		InitHeroActor(skinCSV);

@@ -62,7 +62,7 @@ public class HeroGradeUpCutscene : CutsceneBase
 			throw new System.ArgumentException();
 		}
 
-		SkinClientCSV skinCsv = ClientCsv.SkinClientCsvTable.Instance.Find(playerHero.SkinId);
+		SkinClientCSV skinCsv = SkinClientRepository.Instance.Find(playerHero.SkinId);
 		if (skinCsv != null)
 		{
 			// 애니메이션 XML에서 처리중이다.

@@ -215,7 +215,7 @@ public class HeroInfoPopupBaseInfoUI : MonoBehaviour
             }
 
             UITexture texture = this.SkillIcons[i].GetComponentInChildren<UITexture>();
-            SkinClientCSV skinClientData = SkinClientTable.Instance.FindByHeroId(playerHero.HeroId);
+            SkinClientCSV skinClientData = SkinClientRepository.Instance.FindDefaultByHeroId(playerHero.HeroId);
             if (skinClientData == null)
             {
                 throw new NullReferenceException();

@@ -167,7 +167,7 @@ public class HeroPortrait : MonoBehaviour
 
     private void DrawPortrait(HeroActor actor)
     {
-        SkinClientCSV skin = ClientCSVManager.Instance.GetClientSkin(actor.SkinId);
+        SkinClientCSV skin = SkinClientRepository.Instance.Find(actor.SkinId);
         if (null == skin)
         {
             // Every hero needs a client skin entry; a missing one stops initialization before the

@@ -166,7 +166,7 @@ public class HeroThumb : MonoBehaviour
     public void SetHero(HeroSetting setting, HeroThumbType thumbType, TeamSide _teamSide, bool enableInteraction)
     {
         HeroData hd = HeroDataRepository.Instance.Find(setting.HeroId);
-        SkinClientCSV sc = CSVManager.Instance.skinClientCSV.Find(setting.SkinId);
+        SkinClientCSV sc = SkinClientRepository.Instance.Find(setting.SkinId);
 
         this.ThumbType = thumbType;
         DrawGradeBorder(setting.Grade);
@@ -293,7 +293,7 @@ public class HeroThumb : MonoBehaviour
         heroIndex = hero.HeroIndex;
         heroId = hero.HeroId;
         this.ThumbType = thumbType;
-        SkinClientCSV sc = CSVManager.Instance.skinClientCSV.Find(hero.SkinId);
+        SkinClientCSV sc = SkinClientRepository.Instance.Find(hero.SkinId);
 
         DrawPortrait((sc == null) ? string.Empty : sc.textureDir);
 
@@ -383,7 +383,7 @@ public class HeroThumb : MonoBehaviour
     {
         if (playerHeroCache != null)
         {
-            SkinClientCSV sc = CSVManager.Instance.skinClientCSV.Find(playerHeroCache.SkinId);
+            SkinClientCSV sc = SkinClientRepository.Instance.Find(playerHeroCache.SkinId);
             DrawPortrait((sc == null) ? string.Empty : sc.textureDir);
             DrawLevel(playerHeroCache.Level, playerHeroCache.Grade);
             DrawGradeBorder(playerHeroCache.Grade);

@@ -60,7 +60,7 @@ public class HeroThumbLarge : MonoBehaviour
 		this.SetOnConquest(false);
 
 		string sHeroName = hero_csv != null ? hero_csv.localname : string.Empty;
-		SkinClientCSV skin_csv = SkinInfoManager.Instance.GetDefaultSkinData(heroId);
+		SkinClientCSV skin_csv = SkinClientRepository.Instance.FindDefaultByHeroId(heroId);
 		if (skin_csv != null) sHeroName = skin_csv.localname;
 		if (hero_csv != null && hero_data != null && skin_csv != null)
 		{
@@ -98,7 +98,7 @@ public class HeroThumbLarge : MonoBehaviour
 		string sSkinName = string.Empty;
 		
 		string sHeroName = hero_csv != null ? hero_csv.localname : string.Empty;
-		SkinClientCSV skin_csv = SkinInfoManager.Instance.GetSkinData(skinId);
+		SkinClientCSV skin_csv = SkinClientRepository.Instance.Find(skinId);
 		if(skin_csv != null)
 		{
 			sSkinName = skin_csv.skinname;
@@ -135,7 +135,7 @@ public class HeroThumbLarge : MonoBehaviour
 		if (hero_csv != null && hero_data != null)
 		{
 			string heroName = hero_csv.localname;
-			SkinClientCSV skin_csv = SkinInfoManager.Instance.GetDefaultSkinData(heroId);
+			SkinClientCSV skin_csv = SkinClientRepository.Instance.FindDefaultByHeroId(heroId);
 			if (skin_csv != null)
 				heroName = skin_csv.localname;
 			this.Init(grade, skin_csv != null ? skin_csv.textureDir : string.Empty, condition, hero_data.HeroType, heroName, string.Empty );
@@ -152,7 +152,7 @@ public class HeroThumbLarge : MonoBehaviour
 		{
 			string skinName = string.Empty;
 			string heroName = hero_csv.localname;
-			SkinClientCSV skin_csv = SkinInfoManager.Instance.GetSkinData(skinId);
+			SkinClientCSV skin_csv = SkinClientRepository.Instance.Find(skinId);
 			if (skin_csv != null)
 			{
 				skinName = skin_csv.skinname;

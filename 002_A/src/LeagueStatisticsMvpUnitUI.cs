@@ -41,7 +41,7 @@ public class LeagueStatisticsMvpUnitUI : MonoBehaviour
             {
                 HeroClientCSV heroClientData;
                 HeroClientCSVRepository.Instance.TryGetValue(defaultHero.HeroId, out heroClientData);
-                SkinClientCSV Skin = CsvController.Instance.Heroes.GetDefaultSkin(defaultHero.HeroId);
+                SkinClientCSV Skin = SkinClientRepository.Instance.FindDefaultByHeroId(defaultHero.HeroId);
                 // Without client data or a skin, the portrait and name keep whatever they showed
                 // before.
                 if (heroClientData != null && Skin != null)

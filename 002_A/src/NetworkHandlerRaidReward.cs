@@ -47,7 +47,7 @@ public class NetworkHandlerRaidReward : BaseHandler
                     // The enemy hero's skin name is looked up through the raid table and shown in
                     // the clear cutscene.
                     var raidTable = RaidEnemyTable.Get(raidInfo.RaidId);
-                    var skinTable = SkinClientCSV.Get(raidTable.EnemySetting.HeroId);
+                    var skinTable = SkinClientRepository.Instance.FindDefaultByHeroId(raidTable.EnemySetting.HeroId);
                     SceneManager.Instance.ShowReceivedObjectsCutscenes(root.Data.NewObjectList, 14010, skinTable.localname, false);
                 }
                 else if(null != root.Data.RewardInfo.Rate)

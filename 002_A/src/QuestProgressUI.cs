@@ -122,7 +122,7 @@ public class QuestProgressUI : MonoBehaviour
 	void SetRewardHero(int heroId)
 	{
 		HeroClientCSV	heroData	= HeroClientCSVRepository.Instance.Find(heroId);
-		SkinClientCSV	skinData	= GameDataManager.Instance.HeroSkinDataTable.GetHeroSkinClientCSVByHeroID(heroId);
+		SkinClientCSV	skinData	= SkinClientRepository.Instance.FindDefaultByHeroId(heroId);
 		VALMEBEX.GameLogic.Data.HeroData				heroInfo	= VALMEBEX.GameLogic.Data.HeroDataRepository.Instance.Find(heroId);
 
 		// All three hero sources must resolve; otherwise the frame and labels are cleared instead

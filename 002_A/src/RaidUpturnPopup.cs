@@ -38,7 +38,7 @@ public class RaidUpturnPopup : MonoBehaviour
 		// With no upturn hero this season the popup stays as it was and does not open.
 		if (upturnHero != null)
 		{
-			SkinClientCSV table = GameDBManager.Instance.GetSkinClientCSVByHeroId(upturnHero.HeroId);
+			SkinClientCSV table = SkinClientRepository.Instance.FindDefaultByHeroId(upturnHero.HeroId);
 			if (table != null)
 			{
 				Thumb.mainTexture = ResourceWrapper.Load<Texture>("Textures/HeroUI/" + table.textureDir + "/" + "large_thumb");

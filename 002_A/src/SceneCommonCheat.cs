@@ -82,7 +82,7 @@ public class SceneCommonCheat : PanelBase
             && splittedCheat[1].Equals(@"skin")
             && int.TryParse(splittedCheat[2], out skinId))
         {
-            SkinClientCSV skinCSV = GameDBManager.Instance.SkinClientCSVHelper.GetCSV(skinId);
+            SkinClientCSV skinCSV = SkinClientRepository.Instance.Find(skinId);
             if (skinCSV != null)
             {
                 GamePlayer.Instance.SkillPresetCasterHeroId = skinCSV.HeroId;

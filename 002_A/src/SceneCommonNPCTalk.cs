@@ -261,7 +261,7 @@ public class SceneCommonNPCTalk : MonoBehaviour
         }
         else
         {
-            SkinClientCSV classCache = TableManager.Instance.skinClientCSV.GetByid(idNPC);
+            SkinClientCSV classCache = SkinClientRepository.Instance.FindDefaultByHeroId(idNPC);
 
             if( classCache != null )
             {

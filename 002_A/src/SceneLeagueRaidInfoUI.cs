@@ -37,7 +37,7 @@ public class SceneLeagueRaidInfoUI : PanelBase
 			{
 				RaidGroupInfo raidGroup = GamePlayer.Instance.RaidComponent.GetRaidGroupByKey("Training");
 				var raidEnemyCSV = ClientTableManager.Instance.GetRaidEnemyTable(raidGroup.List[0].RaidId);
-				SkinClientCSV skinCSV = raidEnemyCSV != null ? GameInfo.Instance.GetSkinClientInfo(raidEnemyCSV.EnemySetting.HeroId) : null;
+				SkinClientCSV skinCSV = raidEnemyCSV != null ? SkinClientRepository.Instance.FindDefaultByHeroId(raidEnemyCSV.EnemySetting.HeroId) : null;
 				this.SetBossThumb(skinCSV);
 				this.SetBossName(skinCSV);
 				SetStartTimeForTraining();
@@ -51,7 +51,7 @@ public class SceneLeagueRaidInfoUI : PanelBase
 		else
 		{
 			var raidEnemyCSV = ClientTableManager.Instance.GetRaidEnemyTable(RaidInfo.RaidId);
-			SkinClientCSV skinCSV = raidEnemyCSV != null ? GameInfo.Instance.GetSkinClientInfo(raidEnemyCSV.EnemySetting.HeroId) : null;
+			SkinClientCSV skinCSV = raidEnemyCSV != null ? SkinClientRepository.Instance.FindDefaultByHeroId(raidEnemyCSV.EnemySetting.HeroId) : null;
 			this.SetBossThumb(skinCSV);
 			this.SetBossName(skinCSV);
 			// Shows weekday and hour:minute in the current locale's culture, e.g. a Tuesday start

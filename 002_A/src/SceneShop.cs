@@ -417,7 +417,7 @@ public class SceneShop : SceneBase
 			// Waits one frame end before the cutscene is shown.
 			yield return new WaitForEndOfFrame();
 
-			var heroData = DataTable.SkinClientCSV.GetData(NewObjectList.Find(item => item.Kind == 1).ObjectId);
+			var heroData = SkinClientRepository.Instance.Find(NewObjectList.Find(item => item.Kind == 1).ObjectId);
 			// Uses the first hero's skin name as the title, with a fallback string when no skin
 			// data is found.
 			SceneManager.Instance.ShowReceivedObjectsCutscenes(NewObjectList, 10910, (heroData != null ? heroData.localname : GameData.UITextRepository.Instance.GetText(10213)));

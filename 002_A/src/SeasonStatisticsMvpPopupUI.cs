@@ -48,7 +48,7 @@ public class SeasonMVPPortrait : MonoBehaviour
 		PlayerHero ph;
 		if (GamePlayer.Instance.HeroesComponent.TryGetPlayerHero(heroIndex, out ph))
 		{
-			SkinClientCSV Skin = CsvController.Instance.Heroes.GetDefaultSkin(ph.HeroId);
+			SkinClientCSV Skin = SkinClientRepository.Instance.FindDefaultByHeroId(ph.HeroId);
 			if (Skin != null)
 			{
 				string path = "Textures/HeroUI/" + Skin.textureDir + "/thumb";

@@ -67,6 +67,15 @@ public partial class SkinClientRepository : LocaleCSVRepository<int, SkinClientC
         }
     }
 
+    /// <summary>
+    /// A hero's default skin: the hero's skin with the lowest id, null when the hero has none.
+    /// </summary>
+    public SkinClientCSV FindDefaultByHeroId(int heroId)
+    {
+        OnTheFly();
+        return this.dataTable.Values.Where(skin => skin.HeroId == heroId).OrderBy(skin => skin.SkinId).FirstOrDefault();
+    }
+
     private class Nested
     {
         internal static readonly SkinClientRepository instance;

@@ -75,7 +75,7 @@ public class SkinThumb : MonoBehaviour
         SkinId = id;
         IsPurchased = bIsPurchased;
 
-        SkinClientCSV csv = SkinClientCSVReader.Instance.Find(SkinId);
+        SkinClientCSV csv = SkinClientRepository.Instance.Find(SkinId);
 
         SetTexture(csv);
         SetGrade(csv);
@@ -108,7 +108,7 @@ public class SkinThumb : MonoBehaviour
             InfoLabel.text = GameData.UITextRepository.Instance.GetText(81);
         else
         {
-            SkinClientCSV csv = SkinClientCSVReader.Instance.Find(SkinId);
+            SkinClientCSV csv = SkinClientRepository.Instance.Find(SkinId);
 
             if (csv != null)
             {

@@ -54,7 +54,7 @@ public class StatLeagueTop3UnitUI : MonoBehaviour
 
             if(this.HeroPortrait != null)
             {
-                var skin = TableManager.Instance.GetSkinClientData(info.heroid);
+                var skin = SkinClientRepository.Instance.FindDefaultByHeroId(info.heroid);
 
                 if(skin != null)
                 {

@@ -109,7 +109,7 @@ public partial class TutorialPanel : MonoBehaviour
 			{
 				thumbSprite.gameObject.SetActive(false);
 				thumbTexture.gameObject.SetActive(true);
-				SkinClientCSV skinInfo = CSVManager.Instance.SkinClientCSV.GetHeroSkin(step.npc_id);
+				SkinClientCSV skinInfo = SkinClientRepository.Instance.FindDefaultByHeroId(step.npc_id);
 				if (skinInfo != null)
 				{
 					string imagepath = "Textures/HeroUI/" + skinInfo.textureDir + "/thumb";
