@@ -511,7 +511,7 @@ public class BattleUIComponent : MonoBehaviour {
 			isLeft = _isLeft,
 		};
 
-		StrategyCardInfoCSV strategyCardCSV = GameCSVDataManager.Instance.GetStrategyCardInfoCSV(cardId);
+		StrategyCardInfoCSV strategyCardCSV = A.CS_StrategyCardInfoCsvRepositories.instance.Find(cardId);
 		CardData cardData = CardDataRepository.Instance.Find(cardId);
 
 		if(strategyCardCSV != null && cardData != null) {

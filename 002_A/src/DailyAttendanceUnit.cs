@@ -76,7 +76,7 @@ public class DailyAttendanceUnit : ItemIconUI	// 고정 크기의 Unit UI 이므
 		}
 		else if (objKind == ObjectKind.KIND_STRATEGYCARD)
 		{
-			itemName = CSVStrategyCardInfo.Instance.GetFromkey(objectId) != null ? CSVStrategyCardInfo.Instance.GetFromkey(objectId).Name : string.Empty;
+			itemName = A.CS_StrategyCardInfoCsvRepositories.instance.Find(objectId) != null ? A.CS_StrategyCardInfoCsvRepositories.instance.Find(objectId).Name : string.Empty;
 		}		
 		else if (objKind == ObjectKind.KIND_CURRENCY)
 		{

@@ -2296,7 +2296,7 @@ public class GameDataUtility
 
         if ( pair.Key == (int) ObjectKind.KIND_STRATEGYCARD )
         {
-            StrategyCardInfoCSV cardInfo = StrategyCardInfoTable.Instance.GetStrategyCardInfo(pair.Value);
+            StrategyCardInfoCSV cardInfo = A.CS_StrategyCardInfoCsvRepositories.instance.Find(pair.Value);
             return cardInfo != null ? cardInfo.Name : string.Empty;
         }
 
@@ -2567,7 +2567,7 @@ public class GameDataUtility
 
                 case (int) ObjectKind.KIND_STRATEGYCARD:
                 {
-                    StrategyCardInfoCSV card = StrategyCardInfoTable.Instance.GetStrategyCardInfo(temp.Keys.ElementAt(i).Value);
+                    StrategyCardInfoCSV card = A.CS_StrategyCardInfoCsvRepositories.instance.Find(temp.Keys.ElementAt(i).Value);
                     // Strategy card rewards show only the card name, without the amount.
                     strRewards += string.Format("{0}{1}", card != null ? card.Name : "?", i < temp.Keys.Count - 1 ? ", " : string.Empty);
                 }

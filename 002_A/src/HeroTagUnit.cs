@@ -68,7 +68,7 @@ public class HeroTagUnit : MonoBehaviour
 
     private void InitCommon(int tagId)
     {
-        TagRepresentationCsv tagRepresentationCsv = DataStorage.TagRepresentation.Get(tagId);
+        TagRepresentationCsv tagRepresentationCsv = A._J_TagRepresentationCsvRepositories.instance.Find(tagId);
         if (tagRepresentationCsv != null)
         {
             // The name doubles as the grid sort key; D3 pads to three digits, e.g. 7 becomes
@@ -103,7 +103,7 @@ public class HeroTagUnit : MonoBehaviour
 
     public void ShowHighlighted(int tagId, bool bEnable, bool bRedEnable)
     {
-        TagRepresentationCsv tagRepresentationCsv = DataStorage.TagRepresentation.Get(tagId);
+        TagRepresentationCsv tagRepresentationCsv = A._J_TagRepresentationCsvRepositories.instance.Find(tagId);
         if (tagRepresentationCsv != null)
         {
             foreach (TagBg item in TagTypeBg)

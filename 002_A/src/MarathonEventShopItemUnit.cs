@@ -60,7 +60,7 @@ public class MarathonEventShopItemUnit : MonoBehaviour
     }
     else if (table.Kind == ObjectKind.KIND_STRATEGYCARD)
     {
-      StrategyCardInfoCSV csv = StrategyCardInfoCSVRepository.Instance.Find(table.ObjectId);
+      StrategyCardInfoCSV csv = A.CS_StrategyCardInfoCsvRepositories.instance.Find(table.ObjectId);
       if (csv != null)
         strName = csv.Name;
     }

@@ -124,7 +124,7 @@ public class SceneCollectionStrategyCard : MonoBehaviour
         int index = 0;
         foreach(var card in list)
         {
-            StrategyCardInfoCSV cardData = ClientTables.Instance.GetStrategyCardInfoTable().FindData(card.Id);
+            StrategyCardInfoCSV cardData = A.CS_StrategyCardInfoCsvRepositories.instance.Find(card.Id);
             if (cardData == null)
             {
                 continue;
@@ -159,8 +159,8 @@ public class SceneCollectionStrategyCard : MonoBehaviour
         // Orders by SortingOrder and then by StrategyCardId, so equal orders still give a fixed
         // sequence. The comparer assumes every card has a table row.
         result.Sort((a, b) => {
-                                    StrategyCardInfoCSV aa = ClientTables.Instance.GetStrategyCardInfoTable().FindData(a.Id);
-                                    StrategyCardInfoCSV bb = ClientTables.Instance.GetStrategyCardInfoTable().FindData(b.Id);
+                                    StrategyCardInfoCSV aa = A.CS_StrategyCardInfoCsvRepositories.instance.Find(a.Id);
+                                    StrategyCardInfoCSV bb = A.CS_StrategyCardInfoCsvRepositories.instance.Find(b.Id);
 
                                     int compareResult = 0;
                                     if (aa.SortingOrder < bb.SortingOrder)

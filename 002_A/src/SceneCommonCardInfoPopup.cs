@@ -29,7 +29,7 @@ public class SceneCommonCardInfoPopup : PanelBase
 
         CardUI.Init(cardId);
 
-        StrategyCardInfoCSV csv = GameDBManager.Instance.StrategyCardInfoCSVHelper.GetCSV(cardId);
+        StrategyCardInfoCSV csv = A.CS_StrategyCardInfoCsvRepositories.instance.Find(cardId);
         int count = 0;
         if (csv != null)
         {

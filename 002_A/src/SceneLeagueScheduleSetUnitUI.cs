@@ -454,7 +454,7 @@ public class SceneLeagueScheduleSetUnitUI : MonoBehaviour
                 // 카드가 없는 건 EmptyCard!
                 if (setInfo.MY_STRATEGYCARD[i] != 0)
                 {
-                    StrategyCardInfoCSV stratCardInfo = StrategyCardInfoTable.Instance.FindById(setInfo.MY_STRATEGYCARD[i]);
+                    StrategyCardInfoCSV stratCardInfo = A.CS_StrategyCardInfoCsvRepositories.instance.Find(setInfo.MY_STRATEGYCARD[i]);
 
                     if (stratCardInfo != null)
                     {

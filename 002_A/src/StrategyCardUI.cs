@@ -88,7 +88,7 @@ public class StrategyCardUI : MonoBehaviour
             return;
         }
 
-        var cardInfo = StrategyCardInfoRepository.Instance.GetStrategyCardInfo(cardId);
+        var cardInfo = A.CS_StrategyCardInfoCsvRepositories.instance.Find(cardId);
 
         if (cardInfo == null)
         {

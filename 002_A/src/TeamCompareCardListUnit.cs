@@ -47,7 +47,7 @@ public class TeamCompareCardListUnit : MonoBehaviour
         }
 
         StrategyCardInfoCSV cardInfo;
-        if (!DataStorage.StrategyCardInfo.GetInfo(cardId, out cardInfo))
+        if (!A.CS_StrategyCardInfoCsvRepositories.instance.TryGetValue(cardId, out cardInfo))
         {
             CardId = 0;
             CardColor = CardColor.Null;

@@ -235,8 +235,8 @@ public partial class TeamComparePanel : PanelBase
         else
             leagueName = string.Empty;
 
-        StrategyCardInfoCSV cardInfo1 = GameDataManager.Instance.StrategyCard.GetCsvById(card1);
-        StrategyCardInfoCSV cardInfo2 = GameDataManager.Instance.StrategyCard.GetCsvById(card2);
+        StrategyCardInfoCSV cardInfo1 = A.CS_StrategyCardInfoCsvRepositories.instance.Find(card1);
+        StrategyCardInfoCSV cardInfo2 = A.CS_StrategyCardInfoCsvRepositories.instance.Find(card2);
         string sContext = string.Format("전투설정-변경완료;{0};{1};{2};{3}", leagueName, (cardInfo1 != null)?cardInfo1.Name:"null",
                                                                         (cardInfo2 != null) ? cardInfo2.Name : "null", TapjoyManager.GetCommonInfoString(true));
         TapjoyManager.TrackScenarioEvent(TapjoyManager.CustomEventScenarioCategory.League, GamePlayer.Instance.PlayerRank.ToString(), sContext);

@@ -106,7 +106,7 @@ public class UnitShopList : MonoBehaviour
 
             // 카드 정보 가져오기
             CardData cardData = CardDataRepository.Instance.Find(ShopTable.ObjectId);
-            StrategyCardInfoCSV csv = StrategyCardInfoCSVReader.Instance.GetStrategyCardInfo(ShopTable.ObjectId);
+            StrategyCardInfoCSV csv = A.CS_StrategyCardInfoCsvRepositories.instance.Find(ShopTable.ObjectId);
             // A card with no CSV row still gets a blank name instead of keeping the previous
             // entry's text, since entries are reused.
             if (csv == null)
