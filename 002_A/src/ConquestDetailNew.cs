@@ -112,7 +112,7 @@ public class ConquestDetailNew : MonoBehaviour
 
             ConquestInfo = conquestInfo;
 
-            ConquestTable = LocalData.Instance.ConquestTable.GetConquestTable(conquestInfo.ConquestId);
+            ConquestTable = Assets.GameClient.Script.Data.DataRepository.ConquestRepository.Instance.Find(conquestInfo.ConquestId);
 
             Detail.SetConquestIdx(ConquestIdx);
 

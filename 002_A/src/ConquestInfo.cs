@@ -50,7 +50,7 @@ public class ConquestInfo
     /// </summary>
     public int GetFinishCost()
     {
-        var conquestTable = ConquestTableManager.Instance.Find(ConquestId);
+        var conquestTable = Assets.GameClient.Script.Data.DataRepository.ConquestRepository.Instance.Find(ConquestId);
         if (null != conquestTable && conquestTable.MinutePerCash > 0)
         {   
             // After EndTime the minute count is negative and the result is 0 or less.

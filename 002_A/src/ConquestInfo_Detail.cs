@@ -65,7 +65,7 @@ public class ConquestInfo_Detail : MonoBehaviour
         {
             gameObject.SetActive(true);
             ConquestInfo = info;
-            ConquestTable = GameDB.Tables.ConquestTableDic.GetValue(ConquestInfo.ConquestId);
+            ConquestTable = Assets.GameClient.Script.Data.DataRepository.ConquestRepository.Instance.Find(ConquestInfo.ConquestId);
             
             SetThumbnail();
             SetTimeLabels();

@@ -351,7 +351,7 @@ public class ConquestListPanel : MonoBehaviour
             {
                 ConquestTable ConquestTable;
                 
-                if (GameDB.Tables.ConquestTableDic.TryGetValue(conquest.Value.ConquestId, out ConquestTable))
+                if (Assets.GameClient.Script.Data.DataRepository.ConquestRepository.Instance.TryGetValue(conquest.Value.ConquestId, out ConquestTable))
                 {
                     // Rewards from every finished entry are combined, so the check covers them all
                     // arriving at once.

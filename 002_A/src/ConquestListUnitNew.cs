@@ -73,7 +73,7 @@ public class ConquestListUnitNew : MonoBehaviour
         ConquestIdx = idx;
         ConquestInfo = info;
         // A null info also clears the table, so every setter below falls back to blank output.
-        ConquestTable = (ConquestInfo != null) ? GameDB.Tables.ConquestTableDic.GetValue(ConquestInfo.ConquestId) : null;
+        ConquestTable = (ConquestInfo != null) ? Assets.GameClient.Script.Data.DataRepository.ConquestRepository.Instance.Find(ConquestInfo.ConquestId) : null;
 
         gameObject.SetActive(ConquestInfo != null);
         

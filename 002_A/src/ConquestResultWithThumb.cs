@@ -93,7 +93,7 @@ public class ConquestResultWithThumb : MonoBehaviour
         if (Thumb == null)
             Thumb = thumbTr.GetComponent<HeroThumbLarge>();
 
-        ConquestTable conquestTable = DataTableService.Instance.GetConquestTable(conquestId);
+        ConquestTable conquestTable = Assets.GameClient.Script.Data.DataRepository.ConquestRepository.Instance.Find(conquestId);
         // With no table entry the thumbnail keeps whatever the previous page showed.
         if (conquestTable != null)
         {

@@ -187,7 +187,7 @@ public class Mail
 						int conquestId;
 						ConquestTable conquest;
 						
-						if(int.TryParse(WordOptionList[i].Value, out conquestId) && CSVManager.Instance.ConquestTable.TryGetData(conquestId, out conquest))
+						if(int.TryParse(WordOptionList[i].Value, out conquestId) && Assets.GameClient.Script.Data.DataRepository.ConquestRepository.Instance.TryGetValue(conquestId, out conquest))
 						{
 							text = text.Replace(replaceKeyword, conquest.Name);
 						}

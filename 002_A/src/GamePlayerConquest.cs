@@ -102,7 +102,7 @@ public class GamePlayerConquest {
 		DateTime endTime = createTime;
 
 		ConquestTable table;
-		if (ConquestTableData.Instance.TryGetValue(conquestId, out table)) {
+		if (Assets.GameClient.Script.Data.DataRepository.ConquestRepository.Instance.TryGetValue(conquestId, out table)) {
 			switch (table.ReopenType) {
 			case ConquestReopenType.Normal:
 				endTime = endTime.AddMinutes(table.OpenTimeInMinute);
@@ -124,7 +124,7 @@ public class GamePlayerConquest {
 		DateTime endTime = startTime;
 
 		ConquestTable table;
-		if(ConquestTableData.Instance.TryGetValue(conquestId, out table)) {
+		if(Assets.GameClient.Script.Data.DataRepository.ConquestRepository.Instance.TryGetValue(conquestId, out table)) {
 			endTime = endTime.AddMinutes(table.PlayTime);
 			endTime = endTime.AddHours(-inviteCount);
 		}
@@ -231,7 +231,7 @@ public class GamePlayerConquest {
 
 	public float CalculateConquestSuccessRatio(int conquestId, List<int> heroIndexList) {
 		ConquestTable table;
-		if(ConquestTableData.Instance.TryGetValue(conquestId, out table)) {
+		if(Assets.GameClient.Script.Data.DataRepository.ConquestRepository.Instance.TryGetValue(conquestId, out table)) {
 			return CalculateConquestSuccessRatio(table, heroIndexList);
 		} else return 0f;
 	}
@@ -398,8 +398,8 @@ public class GamePlayerConquest {
 	/// Entries missing a table sort first, whichever direction is chosen.
 	/// </summary>
 	int CompareEnemyBattlePower(KeyValuePair<int, ConquestInfo> first, KeyValuePair<int, ConquestInfo> next, bool bPowerAscending) {
-		ConquestTable firstTable = ConquestTableData.Instance.Find(first.Value.ConquestId);
-		ConquestTable nextTable = ConquestTableData.Instance.Find(next.Value.ConquestId);
+		ConquestTable firstTable = Assets.GameClient.Script.Data.DataRepository.ConquestRepository.Instance.Find(first.Value.ConquestId);
+		ConquestTable nextTable = Assets.GameClient.Script.Data.DataRepository.ConquestRepository.Instance.Find(next.Value.ConquestId);
 		if (firstTable == null && nextTable == null) return 0;
 		else if (firstTable == null) return -1;
 		else if (nextTable == null) return 1;
