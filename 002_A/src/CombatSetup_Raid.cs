@@ -43,7 +43,7 @@ public class CombatSetup_Raid : CombatSetupBase
 		// If any lookup fails, the enemy name and power labels keep their previous text.
 		if (raidInfo != null)
 		{
-			RaidEnemyTable table = DataCenter.Instance.RaidEnemy.GetData(raidInfo.RaidId);
+			RaidEnemyTable table = RaidEnemyCSVRepository.Instance.Find(raidInfo.RaidId);
 			if (table != null)
 			{
 				SkinClientCSV skin = SkinClientRepository.Instance.FindDefaultByHeroId(table.EnemySetting.HeroId);

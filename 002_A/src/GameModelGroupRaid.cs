@@ -204,7 +204,7 @@ public class RaidBattleInfo
 		// row is found, the old values stay.
 		set {
 			raidId = value;
-			var tb = CSVManager.Instance.RaidEnemyTable.GetRaidEnemyData(value); 
+			var tb = RaidEnemyCSVRepository.Instance.Find(value); 
 			if (tb != null)
 			{
 				CoolCount = tb.CountCool;

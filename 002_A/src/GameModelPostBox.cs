@@ -170,7 +170,7 @@ public class Mail
 						HeroClientCSV heroTable;
 
 						if(int.TryParse(WordOptionList[i].Value, out raidId) &&
-							CSVManager.Instance.RaidEnemyTable.TryGetData(raidId, out raidEnemyData) &&
+							RaidEnemyCSVRepository.Instance.TryGetValue(raidId, out raidEnemyData) &&
 							HeroClientCSVRepository.Instance.TryGetValue(raidEnemyData.EnemySetting.HeroId, out heroTable)) {
 							// Produces "level name", e.g. level 30 with hero name X gives "30 X".
 							text = text.Replace(replaceKeyword, string.Format("{0} {1}",raidEnemyData.EnemySetting.Level, heroTable.localname));

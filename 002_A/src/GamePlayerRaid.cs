@@ -359,7 +359,7 @@ public class GamePlayerRaid
             return false;
 
         RaidGroupTable groupTable;
-        if (RaidGroupTableManager.Instance.TryGetTable(battle.GroupRaidId, out groupTable))
+        if (RaidDataRepository.Instance.TryGetValue(battle.GroupRaidId, out groupTable))
         {
             return battle.PlayerCount < groupTable.MaxPlayer && battle.BattleCount > 0;
         }
@@ -450,7 +450,7 @@ public class GamePlayerRaid
         try
         {
             int trainingGroupId = GamePlayer.Instance.LeagueComponent.GetLeagueRaidIdForTraining();
-            RaidGroupTable tbGroup = RaidGroupTableManager.Instance.GetTable(trainingGroupId);
+            RaidGroupTable tbGroup = RaidDataRepository.Instance.Find(trainingGroupId);
             if (tbGroup == null)
             {
                 return null;
@@ -542,7 +542,7 @@ public class GamePlayerRaid
                 continue;
             }
 
-            RaidEnemyTable enemyTable = RaidEnemyTableManager.Instance.GetTable(table.BossIds[i]);
+            RaidEnemyTable enemyTable = RaidEnemyCSVRepository.Instance.Find(table.BossIds[i]);
             // The boss starts at full HP taken from its hero stat. A missing enemy table or stat
             // gives 0 HP, but Battlecount below still dereferences enemyTable.
             long bossHp = GetTrainingBossHP(enemyTable);

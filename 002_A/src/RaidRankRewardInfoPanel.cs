@@ -97,7 +97,7 @@ public class RaidRankRewardInfoPanel : MonoBehaviour
 			return;
 		}
 
-		RaidGroupTable groupTable = GameDBManager.Instance.GetRaidGroupTable(groupInfo.GroupRaidId);
+		RaidGroupTable groupTable = RaidDataRepository.Instance.Find(groupInfo.GroupRaidId);
 		if (groupTable == null)
 		{
 			return;

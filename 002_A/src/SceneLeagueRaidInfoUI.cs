@@ -36,7 +36,7 @@ public class SceneLeagueRaidInfoUI : PanelBase
 			try
 			{
 				RaidGroupInfo raidGroup = GamePlayer.Instance.RaidComponent.GetRaidGroupByKey("Training");
-				var raidEnemyCSV = ClientTableManager.Instance.GetRaidEnemyTable(raidGroup.List[0].RaidId);
+				var raidEnemyCSV = RaidEnemyCSVRepository.Instance.Find(raidGroup.List[0].RaidId);
 				SkinClientCSV skinCSV = raidEnemyCSV != null ? SkinClientRepository.Instance.FindDefaultByHeroId(raidEnemyCSV.EnemySetting.HeroId) : null;
 				this.SetBossThumb(skinCSV);
 				this.SetBossName(skinCSV);
@@ -50,7 +50,7 @@ public class SceneLeagueRaidInfoUI : PanelBase
 		//	훈련장 레이드가 열리지 않은 상태
 		else
 		{
-			var raidEnemyCSV = ClientTableManager.Instance.GetRaidEnemyTable(RaidInfo.RaidId);
+			var raidEnemyCSV = RaidEnemyCSVRepository.Instance.Find(RaidInfo.RaidId);
 			SkinClientCSV skinCSV = raidEnemyCSV != null ? SkinClientRepository.Instance.FindDefaultByHeroId(raidEnemyCSV.EnemySetting.HeroId) : null;
 			this.SetBossThumb(skinCSV);
 			this.SetBossName(skinCSV);

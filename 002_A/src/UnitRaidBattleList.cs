@@ -145,12 +145,12 @@ public class UnitRaidBattleList : MonoBehaviour
         // a full HP bar, table max HP and a count of max/max.
         Battle = GroupInfo.List.Find(x => x.BossNum == BossNum);
 
-        var groupData = Table.FindRaidGroup(GroupInfo.GroupRaidId);
+        var groupData = RaidDataRepository.Instance.Find(GroupInfo.GroupRaidId);
         // BossNum is 1-based, so with three BossIds, boss 3 reads BossIds[2]. Past the end,
         // EnemyTable is cleared instead.
         if (groupData != null && BossNum <= groupData.BossIds.Count)
         {
-            EnemyTable = Table.FindRaidEnemy(groupData.BossIds[BossNum - 1]);
+            EnemyTable = RaidEnemyCSVRepository.Instance.Find(groupData.BossIds[BossNum - 1]);
         }
         else
         {
@@ -289,7 +289,7 @@ public class UnitRaidBattleList : MonoBehaviour
         if (SummonInfoLeagueName) SummonInfoLeagueName.text = string.Empty;
         if (SummonInfoLeagueOrder) SummonInfoLeagueOrder.text = string.Empty;
 
-        var groupData = Table.FindRaidGroup(GroupInfo.GroupRaidId);
+        var groupData = RaidDataRepository.Instance.Find(GroupInfo.GroupRaidId);
         if (groupData != null)
         {
             // The raid type match ignores case.

@@ -117,7 +117,7 @@ public class UnitRaidGroupList : MonoBehaviour
         SummonInfo.text = string.Empty;
         SummonLeague.text = string.Empty;
 
-        var groupData = Table.FindRaidGroup(GroupInfo.GroupRaidId);
+        var groupData = RaidDataRepository.Instance.Find(GroupInfo.GroupRaidId);
         if (groupData != null)
         {
             // Unlike the battle entry, this match is case-sensitive.
@@ -163,7 +163,7 @@ public class UnitRaidGroupList : MonoBehaviour
 
         if (critBattle != null)
         {
-            var enemyData = Table.FindRaidEnemy(critBattle.RaidId);
+            var enemyData = RaidEnemyCSVRepository.Instance.Find(critBattle.RaidId);
             if (enemyData != null)
             {
                 CurrentBossThumb.InitWithDefaultSkin(enemyData.EnemySetting.HeroId);
