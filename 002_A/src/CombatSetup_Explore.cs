@@ -81,7 +81,7 @@ public class CombatSetup_Explore : CombatSetupBase
 
 		ToggleStageRepeat.SetActive(false);
 
-		PVEStageTable stageData = DataCenter.Instance.Pve_Stage.GetData(mOpponentTeamId);
+		PVEStageTable stageData = PVEStageCSVRepository.Instance.Find(mOpponentTeamId);
 		if (stageData != null)
 		{
 			// Repeat is offered only on stages already cleared with three or more stars.
@@ -109,7 +109,7 @@ public class CombatSetup_Explore : CombatSetupBase
 	{
 		// 스테이지 정보를 직접 읽어들여 팀정보를 만들고 그 정보로 얻어내도록 내용 수정
 
-		PVEStageTable stageData = DataCenter.Instance.Pve_Stage.GetData(mOpponentTeamId);
+		PVEStageTable stageData = PVEStageCSVRepository.Instance.Find(mOpponentTeamId);
 
 		PVEEnemySetTable enemyCommand = null;
 

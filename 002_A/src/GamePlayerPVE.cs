@@ -195,12 +195,12 @@ public class GamePlayerPVE
 	public int GetAllClearStarCount()
 	{
 		int num = 0;
-		foreach (int key in ProtobufDataManager.GetPVEStageTable().Keys)
+		foreach (int key in PVEStageCSVRepository.Instance.Ids)
 		{
-			PVEStageTable pVEStageTable = ProtobufDataManager.GetPVEStageTable()[key];
+			PVEStageTable pVEStageTable = PVEStageCSVRepository.Instance.Find(key);
 			if (pVEStageTable != null)
 			{
-				PVEAreaTable pVEAreaTable = ProtobufDataManager.GetPVEAreaTable()[pVEStageTable.idArea];
+				PVEAreaTable pVEAreaTable = GameData.PVEAreaRepository.Instance.Find(pVEStageTable.idArea);
 				if (pVEAreaTable != null && pVEAreaTable.isNormalArea)
 				{
 					num += this.GetStageClearStar(key);
@@ -218,13 +218,13 @@ public class GamePlayerPVE
 	public int GetClearStarCountByAreaForNormal(int idStage)
 	{
 		int num = 0;
-		PVEStageTable pVEStageTable = ProtobufDataManager.GetPVEStageTable()[idStage];
+		PVEStageTable pVEStageTable = PVEStageCSVRepository.Instance.Find(idStage);
 		foreach (int current in this.cStageRecords.Keys)
 		{
-			PVEStageTable pVEStageTable2 = ProtobufDataManager.GetPVEStageTable()[current];
+			PVEStageTable pVEStageTable2 = PVEStageCSVRepository.Instance.Find(current);
 			if (pVEStageTable != null && pVEStageTable2 != null)
 			{
-				PVEAreaTable pVEAreaTable = ProtobufDataManager.GetPVEAreaTable()[pVEStageTable2.idArea];
+				PVEAreaTable pVEAreaTable = GameData.PVEAreaRepository.Instance.Find(pVEStageTable2.idArea);
 				if (pVEAreaTable != null && pVEAreaTable.isNormalArea)
 				{
 					num += this.GetStageClearStar(current);
@@ -244,7 +244,7 @@ public class GamePlayerPVE
 	/// </summary>
 	public bool IsStageOpened(int idStage)
 	{
-		PVEStageTable pVEStageTable = ProtobufDataManager.GetPVEStageTable()[idStage];
+		PVEStageTable pVEStageTable = PVEStageCSVRepository.Instance.Find(idStage);
 		if (pVEStageTable != null)
 		{
 			if (pVEStageTable.idPrevStage == -1)
@@ -271,7 +271,7 @@ public class GamePlayerPVE
 	/// </summary>
 	public bool DoesStagePlayCountRemain(int idStage)
 	{
-		PVEStageTable pVEStageTable = ProtobufDataManager.GetPVEStageTable()[idStage];
+		PVEStageTable pVEStageTable = PVEStageCSVRepository.Instance.Find(idStage);
 		if (pVEStageTable != null)
 		{
 			if (pVEStageTable.maxPlayCount > 0)
@@ -294,7 +294,7 @@ public class GamePlayerPVE
 	/// </summary>
 	public int GetResetCost(int idStage)
 	{
-		PVEStageTable pVEStageTable = ProtobufDataManager.GetPVEStageTable()[idStage];
+		PVEStageTable pVEStageTable = PVEStageCSVRepository.Instance.Find(idStage);
 		if (pVEStageTable != null && pVEStageTable.maxPlayCount > 0 && pVEStageTable.resetcost > 0 && this.cStageRecords.ContainsKey(idStage))
 		{
 			return pVEStageTable.resetcost + this.cStageRecords[idStage].ResetCount * pVEStageTable.addcost;
@@ -310,7 +310,7 @@ public class GamePlayerPVE
 	public bool IsNormalAreaOpened(int idArea)
 	{
 		PVEAreaTable pVEAreaTable;
-		if (!ProtobufDataManager.GetPVEAreaTable().TryGetValue(idArea, out pVEAreaTable))
+		if (!GameData.PVEAreaRepository.Instance.TryGetValue(idArea, out pVEAreaTable))
 		{
 			return false;
 		}
@@ -328,7 +328,7 @@ public class GamePlayerPVE
 		}
 		foreach (int current in categorizedIDFromPVEStageTableGroupByArea)
 		{
-			PVEStageTable pVEStageTable = ProtobufDataManager.GetPVEStageTable()[current];
+			PVEStageTable pVEStageTable = PVEStageCSVRepository.Instance.Find(current);
 			if (pVEStageTable != null)
 			{
 				// Stages chained inside the area, and first stages with no predecessor, are
@@ -346,7 +346,7 @@ public class GamePlayerPVE
 			{
 				int current2 = enumerator2.Current;
 				int clearStarCountByAreaForNormal = this.GetClearStarCountByAreaForNormal(current2);
-				PVEStageTable pVEStageTable2 = ProtobufDataManager.GetPVEStageTable()[current2];
+				PVEStageTable pVEStageTable2 = PVEStageCSVRepository.Instance.Find(current2);
 				if (pVEStageTable2 == null)
 				{
 				}
@@ -379,7 +379,7 @@ public class GamePlayerPVE
 
 	public bool IsSpecialAreaOpened(int idArea)
 	{
-		PVEAreaTable pVEAreaTable = ProtobufDataManager.GetPVEAreaTable()[idArea];
+		PVEAreaTable pVEAreaTable = GameData.PVEAreaRepository.Instance.Find(idArea);
 		return pVEAreaTable != null && this.IsSpecialAreaOpened(pVEAreaTable);
 	}
 
@@ -395,7 +395,7 @@ public class GamePlayerPVE
 	private bool CheckSpecialAreaTime(int idArea)
 	{
 		PVEAreaTable pVEAreaTable;
-		if (!ProtobufDataManager.GetPVEAreaTable().TryGetValue(idArea, out pVEAreaTable))
+		if (!GameData.PVEAreaRepository.Instance.TryGetValue(idArea, out pVEAreaTable))
 		{
 			return GamePlayer.Instance.EventComponent.TryGetEventDungeon(idArea, true, out pVEAreaTable);
 		}
@@ -684,7 +684,7 @@ public class GamePlayerPVE
 
 	public bool HasAreaRewardToReceive(int areaId)
 	{
-		PVEAreaTable pVEAreaTable = ProtobufDataManager.GetPVEAreaTable()[areaId];
+		PVEAreaTable pVEAreaTable = GameData.PVEAreaRepository.Instance.Find(areaId);
 		if (pVEAreaTable == null)
 		{
 			return false;
@@ -741,7 +741,7 @@ public class GamePlayerPVE
 
 	public bool IsAreaBlind(int idArea)
 	{
-		PVEAreaTable pVEAreaTable = ProtobufDataManager.GetPVEAreaTable()[idArea];
+		PVEAreaTable pVEAreaTable = GameData.PVEAreaRepository.Instance.Find(idArea);
 		return this.IsAreaBlind(pVEAreaTable);
 	}
 
@@ -750,7 +750,7 @@ public class GamePlayerPVE
 	/// </summary>
 	public void ResetStageCounts(int idStage)
 	{
-		PVEStageTable pVEStageTable = ProtobufDataManager.GetPVEStageTable()[idStage];
+		PVEStageTable pVEStageTable = PVEStageCSVRepository.Instance.Find(idStage);
 		if (pVEStageTable != null && pVEStageTable.maxPlayCount > 0 && this.cStageRecords.ContainsKey(idStage))
 		{
 			this.cStageRecords[idStage].PlayCount = 0;
@@ -760,7 +760,7 @@ public class GamePlayerPVE
 
 	public void OnDayChanged()
 	{
-		foreach (int idStage in ProtobufDataManager.GetPVEStageTable().Keys)
+		foreach (int idStage in PVEStageCSVRepository.Instance.Ids)
 		{
 			this.ResetStageCounts(idStage);
 		}
@@ -851,10 +851,10 @@ public class GamePlayerPVE
 		int num = 0;
 		foreach (KeyValuePair<int, StageRecord> current in this.cStageRecords)
 		{
-			PVEStageTable pVEStageTable = ProtobufDataManager.GetPVEStageTable()[current.Value.StageId];
+			PVEStageTable pVEStageTable = PVEStageCSVRepository.Instance.Find(current.Value.StageId);
 			if (pVEStageTable != null)
 			{
-				PVEAreaTable pVEAreaTable = ProtobufDataManager.GetPVEAreaTable()[pVEStageTable.idArea];
+				PVEAreaTable pVEAreaTable = GameData.PVEAreaRepository.Instance.Find(pVEStageTable.idArea);
 				if (pVEAreaTable != null && pVEAreaTable.isNormalArea)
 				{
 					if (current.Value.StageId > num)
@@ -910,7 +910,7 @@ public class GamePlayerPVE
 	/// </summary>
 	public int GetExploreConsumeEnergy(int stageId)
 	{
-		PVEStageTable pVEStageTable = ProtobufDataManager.GetPVEStageTable()[stageId];
+		PVEStageTable pVEStageTable = PVEStageCSVRepository.Instance.Find(stageId);
 		return this.GetExploreConsumeEnergy(pVEStageTable);
 	}
 

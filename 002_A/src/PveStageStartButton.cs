@@ -35,7 +35,7 @@ public class PveStageStartButton : MonoBehaviour
     {
         // The energy cost is read before the null check, so the comparison below also runs when no
         // stage is found.
-        var pveStageTable = PVEStageTableService.Find(mOpponentId);
+        var pveStageTable = PVEStageCSVRepository.Instance.Find(mOpponentId);
         var exploreConsumeEnergy = GamePlayer.Instance.PVEComponent.GetExploreConsumeEnergy(pveStageTable);
         if (pveStageTable != null)
         {   

@@ -302,7 +302,7 @@ public class SceneBattlePvE : SceneBattle
     public override string GetBackgroundId()
     {
         PVEStageTable pveStageData;
-        if (CSVManager.Instance.TryGetPVEStageData(GamePlayer.Instance.selectedStage, out pveStageData)) return pveStageData.mapId;
+        if (PVEStageCSVRepository.Instance.TryGetValue(GamePlayer.Instance.selectedStage, out pveStageData)) return pveStageData.mapId;
 
         Debug.LogError("GamePlayer.Instance.selectedStage [" + GamePlayer.Instance.selectedStage + "]의 PVEStage 정보가 없습니다.");
         return GetDefaultBackgroundId(MatchTypes.PvE);
@@ -311,7 +311,7 @@ public class SceneBattlePvE : SceneBattle
     public override string GetDirectionId()
     {
         PVEStageTable pveStageData;
-        if (CSVManager.Instance.TryGetPVEStageData(GamePlayer.Instance.selectedStage, out pveStageData)) return pveStageData.directionId;
+        if (PVEStageCSVRepository.Instance.TryGetValue(GamePlayer.Instance.selectedStage, out pveStageData)) return pveStageData.directionId;
 
         Debug.LogError("GamePlayer.Instance.selectedStage [" + GamePlayer.Instance.selectedStage + "]의 PVEStage 정보가 없습니다.");
         return GetDefaultDirectionId(MatchTypes.PvE);

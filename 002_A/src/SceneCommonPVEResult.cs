@@ -31,7 +31,7 @@ public class SceneCommonPVEResult : SceneBattleResultBase
             // The setter also refreshes stageTable. If StageQuery finds nothing, stageTable
             // becomes null, and the later code that reads it without a check depends on the id
             // being valid.
-            stageTable = StageQuery.Find(_stageId);
+            stageTable = PVEStageCSVRepository.Instance.Find(_stageId);
         }
     }
 
@@ -236,7 +236,7 @@ public class SceneCommonPVEResult : SceneBattleResultBase
             {
                 // The Prev button is shown on defeat only when the previous stage exists in the
                 // table.
-                PVEStageTable prevTable = StageQuery.Find(stageTable.idPrevStage);
+                PVEStageTable prevTable = PVEStageCSVRepository.Instance.Find(stageTable.idPrevStage);
                 trBtnPrev.gameObject.SetActive(!(prevTable == null));
             }
             else
@@ -439,7 +439,7 @@ public class SceneCommonPVEResult : SceneBattleResultBase
 
         if (stageTable != null)
         {
-            PVEStageTable nextTable = StageQuery.Find(stageTable.next_stage_id);
+            PVEStageTable nextTable = PVEStageCSVRepository.Instance.Find(stageTable.next_stage_id);
             // The Next button is shown on a win only when the next stage exists.
             trBtnNext.gameObject.SetActive(!(nextTable == null));
         }
@@ -758,7 +758,7 @@ public class SceneCommonPVEResult : SceneBattleResultBase
             {
                 // The energy, inventory and play-count checks below can each reset repeat,
                 // independently of one another.
-                PVEStageTable stage = StageQuery.Find(stageId);
+                PVEStageTable stage = PVEStageCSVRepository.Instance.Find(stageId);
                 if (stage != null
                     && GamePlayer.Instance.PVEComponent.GetExploreConsumeEnergy(stage) > GamePlayer.Instance.CurrentEnergy)
                 {
@@ -867,7 +867,7 @@ public class SceneCommonPVEResult : SceneBattleResultBase
 
         // If no regular area matches, the lookup falls back to an event dungeon with that id. If
         // neither exists, the marker stays hidden.
-        PVEAreaTable areaTable = AreaQuery.Find(stageTable.idArea);
+        PVEAreaTable areaTable = GameData.PVEAreaRepository.Instance.Find(stageTable.idArea);
 
         // 일반 지역
         if (areaTable != null

@@ -68,7 +68,7 @@ public class StageUnit : MonoBehaviour
 	{
 		this.StageId = stageId;
 		PVEStageTable pVEStageTable;
-		if (stageId != 0 && PVEStageTableManager.Instance.TryGetStage(stageId, out pVEStageTable))
+		if (stageId != 0 && PVEStageCSVRepository.Instance.TryGetValue(stageId, out pVEStageTable))
 		{
 			this.gameObject.SetActive(true);
 			bool flag = GamePlayer.Instance.PVEComponent.IsStageOpened(stageId);
@@ -134,7 +134,7 @@ public class StageUnit : MonoBehaviour
 	private void RefreshRemainCount()
 	{
 		PVEStageTable pVEStageTable;
-		if (this.StageId != 0 && PVEStageTableManager.Instance.TryGetStage(this.StageId, out pVEStageTable) && pVEStageTable.maxPlayCount > 0)
+		if (this.StageId != 0 && PVEStageCSVRepository.Instance.TryGetValue(this.StageId, out pVEStageTable) && pVEStageTable.maxPlayCount > 0)
 		{
 			StageRecord stageRecord = null;
 			int num = pVEStageTable.maxPlayCount;

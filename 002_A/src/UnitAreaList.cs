@@ -84,7 +84,7 @@ public class UnitAreaList : MonoBehaviour
 
 	private void DecideToActivate()
 	{
-		this.AreaTable = PVEAreaTableManager.Instance.GetArea(this.AreaId);
+		this.AreaTable = GameData.PVEAreaRepository.Instance.Find(this.AreaId);
 		if (this.AreaTable != null)
 		{
 			// Normal areas are always shown. Other areas are shown only when they are not blind.

@@ -28,7 +28,7 @@ public class UnitStageList : MonoBehaviour
 	{
 		this.StageId = stageId;
 		PVEStageTable pVEStageTable;
-		if (stageId != 0 && PVEStageTableManager.Instance.TryGetStage(stageId, out pVEStageTable))
+		if (stageId != 0 && PVEStageCSVRepository.Instance.TryGetValue(stageId, out pVEStageTable))
 		{
 			this.gameObject.SetActive(true);
 			bool flag = GamePlayer.Instance.PVEComponent.IsStageOpened(stageId);
