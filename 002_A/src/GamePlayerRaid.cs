@@ -542,7 +542,7 @@ public class GamePlayerRaid
                 continue;
             }
 
-            RaidEnemyTable enemyTable = Assets.GameClient.Script.Data.RaidEnemyCSVRepository.Instance.Find(table.BossIds[i]);
+            RaidEnemyTable enemyTable = RaidEnemyCSVRepository.Instance.Find(table.BossIds[i]);
             // The boss starts at full HP taken from its hero stat. A missing enemy table or stat
             // gives 0 HP, but Battlecount below still dereferences enemyTable.
             long bossHp = GetTrainingBossHP(enemyTable);

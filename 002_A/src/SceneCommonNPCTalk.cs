@@ -261,7 +261,7 @@ public class SceneCommonNPCTalk : MonoBehaviour
         }
         else
         {
-            SkinClientCSV classCache = SkinClientRepository.Instance.Find(VALMEBEX.GameLogic.Data.HeroSetting.GetDefaultSkinId(idNPC));
+            SkinClientCSV classCache = SkinClientRepository.Instance.FindDefaultByHeroId(idNPC);
 
             if( classCache != null )
             {

@@ -36,8 +36,8 @@ public class SceneLeagueRaidInfoUI : PanelBase
 			try
 			{
 				RaidGroupInfo raidGroup = GamePlayer.Instance.RaidComponent.GetRaidGroupByKey("Training");
-				var raidEnemyCSV = Assets.GameClient.Script.Data.RaidEnemyCSVRepository.Instance.Find(raidGroup.List[0].RaidId);
-				SkinClientCSV skinCSV = raidEnemyCSV != null ? SkinClientRepository.Instance.Find(VALMEBEX.GameLogic.Data.HeroSetting.GetDefaultSkinId(raidEnemyCSV.EnemySetting.HeroId)) : null;
+				var raidEnemyCSV = RaidEnemyCSVRepository.Instance.Find(raidGroup.List[0].RaidId);
+				SkinClientCSV skinCSV = raidEnemyCSV != null ? SkinClientRepository.Instance.FindDefaultByHeroId(raidEnemyCSV.EnemySetting.HeroId) : null;
 				this.SetBossThumb(skinCSV);
 				this.SetBossName(skinCSV);
 				SetStartTimeForTraining();
@@ -50,8 +50,8 @@ public class SceneLeagueRaidInfoUI : PanelBase
 		//	훈련장 레이드가 열리지 않은 상태
 		else
 		{
-			var raidEnemyCSV = Assets.GameClient.Script.Data.RaidEnemyCSVRepository.Instance.Find(RaidInfo.RaidId);
-			SkinClientCSV skinCSV = raidEnemyCSV != null ? SkinClientRepository.Instance.Find(VALMEBEX.GameLogic.Data.HeroSetting.GetDefaultSkinId(raidEnemyCSV.EnemySetting.HeroId)) : null;
+			var raidEnemyCSV = RaidEnemyCSVRepository.Instance.Find(RaidInfo.RaidId);
+			SkinClientCSV skinCSV = raidEnemyCSV != null ? SkinClientRepository.Instance.FindDefaultByHeroId(raidEnemyCSV.EnemySetting.HeroId) : null;
 			this.SetBossThumb(skinCSV);
 			this.SetBossName(skinCSV);
 			// Shows weekday and hour:minute in the current locale's culture, e.g. a Tuesday start

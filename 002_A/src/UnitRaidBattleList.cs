@@ -150,7 +150,7 @@ public class UnitRaidBattleList : MonoBehaviour
         // EnemyTable is cleared instead.
         if (groupData != null && BossNum <= groupData.BossIds.Count)
         {
-            EnemyTable = Assets.GameClient.Script.Data.RaidEnemyCSVRepository.Instance.Find(groupData.BossIds[BossNum - 1]);
+            EnemyTable = RaidEnemyCSVRepository.Instance.Find(groupData.BossIds[BossNum - 1]);
         }
         else
         {

@@ -163,7 +163,7 @@ public class UnitRaidGroupList : MonoBehaviour
 
         if (critBattle != null)
         {
-            var enemyData = Assets.GameClient.Script.Data.RaidEnemyCSVRepository.Instance.Find(critBattle.RaidId);
+            var enemyData = RaidEnemyCSVRepository.Instance.Find(critBattle.RaidId);
             if (enemyData != null)
             {
                 CurrentBossThumb.InitWithDefaultSkin(enemyData.EnemySetting.HeroId);
