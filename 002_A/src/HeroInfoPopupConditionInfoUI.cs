@@ -124,7 +124,7 @@ public class HeroInfoPopupConditionInfoUI : PanelBase
 
     void SetHeroThumb()
     {
-        var skinClientCSV = CharacterDataTable.FindSkinCSV(playerHero.SkinId);
+        var skinClientCSV = SkinClientRepository.Instance.Find(playerHero.SkinId);
         if (skinClientCSV != null)
         {
             string imagePath = string.Format("Textures/HeroUI/{0}/thumb", skinClientCSV.textureDir);
@@ -343,7 +343,7 @@ public class HeroInfoPopupConditionInfoUI : PanelBase
                         }
                         else
                         {
-                            HeroClientCSV heroCSV = CharacterDataTable.FindHeroCSV(playerHero.HeroId);  // 영웅정보			
+                            HeroClientCSV heroCSV = HeroClientCSVRepository.Instance.Find(playerHero.HeroId);  // 영웅정보			
                             // For a non-starter hero made less than ConditionStartFullHour hours
                             // before this slot, the slot is forced to 5. Make time is floored to
                             // the whole hour.

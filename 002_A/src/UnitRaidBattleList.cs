@@ -145,12 +145,12 @@ public class UnitRaidBattleList : MonoBehaviour
         // a full HP bar, table max HP and a count of max/max.
         Battle = GroupInfo.List.Find(x => x.BossNum == BossNum);
 
-        var groupData = Table.FindRaidGroup(GroupInfo.GroupRaidId);
+        var groupData = RaidDataRepository.Instance.Find(GroupInfo.GroupRaidId);
         // BossNum is 1-based, so with three BossIds, boss 3 reads BossIds[2]. Past the end,
         // EnemyTable is cleared instead.
         if (groupData != null && BossNum <= groupData.BossIds.Count)
         {
-            EnemyTable = Table.FindRaidEnemy(groupData.BossIds[BossNum - 1]);
+            EnemyTable = RaidEnemyCSVRepository.Instance.Find(groupData.BossIds[BossNum - 1]);
         }
         else
         {
@@ -289,7 +289,7 @@ public class UnitRaidBattleList : MonoBehaviour
         if (SummonInfoLeagueName) SummonInfoLeagueName.text = string.Empty;
         if (SummonInfoLeagueOrder) SummonInfoLeagueOrder.text = string.Empty;
 
-        var groupData = Table.FindRaidGroup(GroupInfo.GroupRaidId);
+        var groupData = RaidDataRepository.Instance.Find(GroupInfo.GroupRaidId);
         if (groupData != null)
         {
             // The raid type match ignores case.
@@ -408,7 +408,7 @@ public class UnitRaidBattleList : MonoBehaviour
             return;
 
         // Clear-boss rewards ignore the rate argument. The item comes from the boss number.
-        var rewardData = Table.FindRaidReward(GroupInfo.GroupRaidId, RaidRewardType.ClearBoss, 0f);
+        var rewardData = RaidRewardRepository.Instance.Find(GroupInfo.GroupRaidId, RaidRewardType.ClearBoss, 0f);
         if (rewardData == null)
             return;
 
@@ -621,7 +621,7 @@ public class UnitRaidBattleList : MonoBehaviour
         if (Battle == null)
             return;
 
-        var rewardData = Table.FindRaidReward(Battle.GroupRaidId, RaidRewardType.ClearBoss, 0f);
+        var rewardData = RaidRewardRepository.Instance.Find(Battle.GroupRaidId, RaidRewardType.ClearBoss, 0f);
         if (rewardData == null)
             return;
 
@@ -664,7 +664,7 @@ public class UnitRaidBattleList : MonoBehaviour
 
         var myRankingData = GamePlayer.Instance.RaidComponent.GetMyRaidRankingByRaidNo(Battle.RaidNo);
         // The rank reward row is chosen by the player's ranking rate, not by boss number.
-        var rewardData = Table.FindRaidReward(GroupInfo.GroupRaidId, RaidRewardType.Rate, myRankingData.Rate);
+        var rewardData = RaidRewardRepository.Instance.Find(GroupInfo.GroupRaidId, RaidRewardType.Rate, myRankingData.Rate);
         if (rewardData == null)
             return;
 
