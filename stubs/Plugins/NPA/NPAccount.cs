@@ -127,16 +127,12 @@ namespace NPA
 		}
 
 		/// <summary>
-		/// The country of this machine's region settings.
+		/// The country of this machine's region settings; empty when the machine names none.
 		/// </summary>
 		public void GetCountryFromServer(INPListener listener)
 		{
-			string country;
-			try
-			{
-				country = RegionInfo.CurrentRegion.TwoLetterISORegionName;
-			}
-			catch (ArgumentException)
+			string country = RegionInfo.CurrentRegion.TwoLetterISORegionName;
+			if (country == "IV")
 			{
 				country = string.Empty;
 			}
