@@ -21,5 +21,10 @@ namespace VALMEBEX.GameLogic.Character
 		Ultimate = 9,
 		MetamorphNormalAttack = 10,
 		SummoningEntry = 11,
+		/// <summary>
+		/// Skill preset selectors (SkillPresetCSV.ActualSkillSlot): the special skill only, or any skill.
+		/// </summary>
+		SpecialOnly = 12,
+		All = 13,
 	}
 }
