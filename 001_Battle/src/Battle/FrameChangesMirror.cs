@@ -1,6 +1,7 @@
-namespace Battle
+namespace VALMEBEX.GameLogic.Replay
 {
 	using System.Collections.Generic;
+	using Battle;
 
 	public static class FrameChangesMirror
 	{
