@@ -238,7 +238,7 @@ public class BattleRaidUIComponent : BattleUIComponent
 
     private void HideAllHPs()
     {
-        this.HideAllHud(); // 모든 UI 내리기
+        this.HideAllHud(HudMode.Default); // 모든 UI 내리기
 
         // 내 유닛들의 HP 게이지를 숨김
         if (this.AllyPortraits != null && this.AllyPortraits.Length > 0)

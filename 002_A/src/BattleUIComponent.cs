@@ -881,7 +881,7 @@ public class BattleUIComponent : MonoBehaviour {
 			killPanelList [i].SetDepth(KillPanelDepth + i);
 		}
 
-		newPanel.Init(Parent.LogicComponent.Battle.Frame, teamSide, killerTexture, killedTexture);
+		newPanel.Init(Parent.LogicComponent.Battle.MatchType, teamSide, killerTexture, killedTexture);
 
 		// Each kill notice lives 2 seconds. The list entry is removed before release so later
 		// depth passes skip it.

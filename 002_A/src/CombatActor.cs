@@ -6,6 +6,8 @@ using UnityEngine;
 /// </summary>
 public class CombatActor : ActorBase
 {
+    private readonly System.Collections.Generic.Dictionary<AnimationState, float> speedCache = new System.Collections.Generic.Dictionary<AnimationState, float>();
+
     private string animOwnerName = string.Empty;
 
     protected override void SetComponentSpeed()

@@ -227,7 +227,7 @@ public class SceneBattleChase : SceneBattle
 
         CameraComponent.CameraController.StopBattleCamera();
 
-        foreach (HeroActor heroActor in ActorComponent.HeroActorById.Values)
+        foreach (HeroActor heroActor in ActorComponent.Actors)
         {
             if (heroActor != null)
             {

@@ -55,7 +55,7 @@ public class SceneBattleLeague : SceneBattle
     /// </summary>
     IEnumerator ShowBattleStart()
     {
-        var heroActors = ActorComponent.HeroActorById.Values;
+        var heroActors = ActorComponent.Actors;
         foreach (var hero in heroActors)
         {
             hero.CachingAbilitySlot();

@@ -78,7 +78,7 @@ public class SceneBattleProloguePvE : SceneBattlePvE
 
     IEnumerator PrepareEnding()
     {
-        foreach (HeroActor heroActor in ActorComponent.HeroActorById.Values)
+        foreach (HeroActor heroActor in ActorComponent.Actors)
         {
             if (heroActor != null)
             {

@@ -48,7 +48,7 @@ public class SceneBattleRaid : SceneBattle
                 if (hero == null)
                     continue;
 
-                IsRageMode = (hero.IsStatusActive(HeroStatus.Rage));
+                IsRageMode = (hero.HasStatus(HeroStatus.Rage));
                 if (IsRageMode)
                     break;
             }
@@ -123,7 +123,7 @@ public class SceneBattleRaid : SceneBattle
             var heroes = LogicComponent.Battle.RightTeam.Members;
             foreach (var hero in heroes)
             {
-                var actor = ActorComponent.GetActorByIndex(hero.HeroIndex);
+                var actor = ActorComponent.GetActor(hero.EntityId);
                 if (actor == null)
                     continue;
                 if (!actor.Avatar.IsBattleStartMotionFinished)
