@@ -285,7 +285,7 @@ public class AccountResourcePanel : MonoBehaviour, IPoolableComponent
         string par3;
         // At or above the 900 cap, a second line with the reset-time message is added.
         if (GamePlayer.Instance.CurrentSocialPoint >= 900)
-            par3 = string.Format("\n{0}", GameTables.AppString.Data.GetString(AppStringID.MESSAGE_IS_COMPLETE_RESET_TIME));
+            par3 = string.Format("\n{0}", GameData.UITextRepository.Instance.GetText((int)TextKey.MESSAGE_IS_COMPLETE_RESET_TIME));
         else
             par3 = string.Empty;
         label.text = string.Format(messageSocial, par1, par2, par3);
@@ -556,8 +556,7 @@ public class AccountResourcePanel : MonoBehaviour, IPoolableComponent
 
         if (isMainScene && showDailyBluestone)
         {
-            DailyBluestonePackageDuration.text = GameTables.AppString.Data.GetString(
-                AppStringID.MESSAGE_BLUESTONE_DAILY_PACKAGE_USE_INFO_FORMAT, dailyBluestonePackageEndDateTime.Month.ToString(), dailyBluestonePackageEndDateTime.Day.ToString(),
+            DailyBluestonePackageDuration.text = GameData.UITextRepository.Instance.GetText((int)TextKey.MESSAGE_BLUESTONE_DAILY_PACKAGE_USE_INFO_FORMAT, dailyBluestonePackageEndDateTime.Month.ToString(), dailyBluestonePackageEndDateTime.Day.ToString(),
                 dailyBluestonePackageEndDateTime.ToString("dddd", System.Globalization.CultureInfo.GetCultureInfo("ko-KR")));
 
             IAPRewardTable table = GameTables.IAPReward.Data.Find(packageProductID);
@@ -570,7 +569,7 @@ public class AccountResourcePanel : MonoBehaviour, IPoolableComponent
                 bluestoneQuantity = table.RewardList[0].Amount;
             }
 
-            DailyBluestonePackageAmount.text = GameTables.AppString.Data.GetString(AppStringID.MESSAGE_BLUESTONE_DAILY_PACKAGE_RECHARGE_INFO_FORMAT, bluestoneQuantity.ToString());
+            DailyBluestonePackageAmount.text = GameData.UITextRepository.Instance.GetText((int)TextKey.MESSAGE_BLUESTONE_DAILY_PACKAGE_RECHARGE_INFO_FORMAT, bluestoneQuantity.ToString());
         }
     }
 }

@@ -120,7 +120,7 @@ public class ArenaOpponentListMatch : ArenaOpponentListCompoBase
 		}
 		else
 		{
-			SceneManager.Instance.ShowConfirmPopup(InGameLocalizeTableMapping.arena_cooltime_notice);
+			SceneManager.Instance.ShowConfirmPopup((int)TextKey.arena_cooltime_notice);
 		}
 	}
 
@@ -141,7 +141,7 @@ public class ArenaOpponentListMatch : ArenaOpponentListCompoBase
 			if(remain.TotalSeconds > 0)
 			{
 				WaitTimeObjects.SetActive(true);
-				WaitTime.text = string.Format("{0}{1} {2}{3}", remain.Minutes, InGameLocalizeTextContainer.Get(InGameLocalizeTableMapping.minute), remain.Seconds, InGameLocalizeTextContainer.Get(InGameLocalizeTableMapping.second));
+				WaitTime.text = string.Format("{0}{1} {2}{3}", remain.Minutes, GameData.UITextRepository.Instance.GetText((int)TextKey.minute), remain.Seconds, GameData.UITextRepository.Instance.GetText((int)TextKey.second));
 			}
 			else
 			{

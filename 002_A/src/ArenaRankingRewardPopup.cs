@@ -123,7 +123,7 @@ public class ArenaRankingRewardPopup : PanelBase
 		RewardListGrid.Reposition();
 		RewardListScrollView.ResetPosition();
 
-		InfoText.text = InGameLocalizeTextContainer.Get(InGameLocalizeTableMapping.arena_ranking_reward_info);
+		InfoText.text = GameData.UITextRepository.Instance.GetText((int)TextKey.arena_ranking_reward_info);
 		// The two align objects must both exist, or indexing throws.
 		NGUIService.AlignObjectsPositionWidth(0, 0, RewardInfoAlignObjects[0], RewardInfoAlignObjects[1]);
 	}

@@ -36,11 +36,11 @@ public class ArenaRankingRewardUnit : MonoBehaviour
 				{
 					if(item.RankingStart == item.RankingEnd)
 					{
-						obj.RankLabel.text = InGameLocalizeTextContainer.Get(InGameLocalizeTableMapping.arena_ranking_reward_ranking_set, item.RankingStart.ToString());
+						obj.RankLabel.text = GameData.UITextRepository.Instance.GetText((int)TextKey.arena_ranking_reward_ranking_set, item.RankingStart.ToString());
 					}
 					else
 					{
-						obj.RankLabel.text = InGameLocalizeTextContainer.Get(InGameLocalizeTableMapping.arena_ranking_reward_ranking_range, item.RankingStart.ToString(), item.RankingEnd.ToString());
+						obj.RankLabel.text = GameData.UITextRepository.Instance.GetText((int)TextKey.arena_ranking_reward_ranking_range, item.RankingStart.ToString(), item.RankingEnd.ToString());
 					}
 				}
 			}

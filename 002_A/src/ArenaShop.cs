@@ -83,10 +83,10 @@ public class ArenaShop : PanelBase
 				// Uses the first monster in the list for the cutscene title and falls back to an
 				// error text when its skin row is missing.
 				var monsterData = SkinClientRepository.Instance.Find(message.NewObjectList.Find(item => item.Kind == (short)ObjectKind.KIND_MONSTER).ObjectId);
-				SceneManager.Instance.ShowReceivedObjectsCutscenes(message.NewObjectList, InGameLocalizeTableMapping.shop_socket_icon_get, monsterData != null ? monsterData.localname : InGameLocalizeTextContainer.Get(InGameLocalizeTableMapping.shop_unknown_error));
+				SceneManager.Instance.ShowReceivedObjectsCutscenes(message.NewObjectList, (int)TextKey.shop_socket_icon_get, monsterData != null ? monsterData.localname : GameData.UITextRepository.Instance.GetText((int)TextKey.shop_unknown_error));
 			}
 			else if(message.NewObjectList.Any(item => item.Kind == (short)ObjectKind.KIND_POSSESIONFORCEWING))
-				SceneManager.Instance.ShowReceivedObjectsCutscenes(message.NewObjectList, InGameLocalizeTableMapping.shop_get, string.Empty);
+				SceneManager.Instance.ShowReceivedObjectsCutscenes(message.NewObjectList, (int)TextKey.shop_get, string.Empty);
 			else if(message.NewObjectList.Any(item => item.Kind == (short)ObjectKind.KIND_NORMAL_GACHA))
 			{
 				SceneManager.Instance.ShowPopup<Postbox_UI_Open_Control>(PopupType.PostboxGachaOpenCutscene, cutscene => 
@@ -96,7 +96,7 @@ public class ArenaShop : PanelBase
 																		});
 			}
 			else
-				SceneManager.Instance.ShowConfirmPopup(InGameLocalizeTableMapping.shop_get);
+				SceneManager.Instance.ShowConfirmPopup((int)TextKey.shop_get);
 			
 			// Refresh runs after queuing the result display so rows and medals reflect the
 			// purchase.

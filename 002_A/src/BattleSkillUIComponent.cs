@@ -176,16 +176,16 @@ public class BattleSkillUIComponent : BattleUIComponent
                             if (amountAD > 0.0f && amountAP > 0.0f)
                             {
                                 type = String.Format("({0}{1}{2}, {3}{4}{5})",
-                                    colorTagAD, LocalizeTable.Instance.GetSystemMessage(SystemMessage.Type_AD), "[-]",
-                                    colorTagAP, LocalizeTable.Instance.GetSystemMessage(SystemMessage.Type_AP), "[-]");
+                                    colorTagAD, GameData.UITextRepository.Instance.GetText((int)TextKey.Type_AD), "[-]",
+                                    colorTagAP, GameData.UITextRepository.Instance.GetText((int)TextKey.Type_AP), "[-]");
                             }
                             else if (amountAD > 0.0f)
                             {
-                                type = String.Format("{0}({1}){2}", colorTagAD, LocalizeTable.Instance.GetSystemMessage(SystemMessage.Type_AD), "[-]");
+                                type = String.Format("{0}({1}){2}", colorTagAD, GameData.UITextRepository.Instance.GetText((int)TextKey.Type_AD), "[-]");
                             }
                             else if (amountAP > 0.0f)
                             {
-                                type = String.Format("{0}({1}){2}", colorTagAP, LocalizeTable.Instance.GetSystemMessage(SystemMessage.Type_AP), "[-]");
+                                type = String.Format("{0}({1}){2}", colorTagAP, GameData.UITextRepository.Instance.GetText((int)TextKey.Type_AP), "[-]");
                             }
                 
                             this.SkillName.text = String.Format("{0}{1}{2} {3}", titleColor, skillName, "[-]", type);

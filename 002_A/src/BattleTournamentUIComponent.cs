@@ -66,13 +66,13 @@ public class BattleTournamentUIComponent : BattleUIComponent
             switch (currentMatch.NextLevel)
             {
                 case 2:
-                    nextMatchString = LocalizeTable.Instance.GetSystemMessage(SystemMessage.TournamentMessage_04);
+                    nextMatchString = GameData.UITextRepository.Instance.GetText((int)TextKey.TournamentMessage_04);
                     break;
                 case 1:
-                    nextMatchString = LocalizeTable.Instance.GetSystemMessage(SystemMessage.TournamentMessage_05);
+                    nextMatchString = GameData.UITextRepository.Instance.GetText((int)TextKey.TournamentMessage_05);
                     break;
                 case 0:
-                    nextMatchString = LocalizeTable.Instance.GetSystemMessage(SystemMessage.TournamentMessage_06);
+                    nextMatchString = GameData.UITextRepository.Instance.GetText((int)TextKey.TournamentMessage_06);
                     break;
             }
 
@@ -105,7 +105,7 @@ public class BattleTournamentUIComponent : BattleUIComponent
 		else
 		{
 			// A match that is not in the tournament schedule is shown as a common match.
-			this.GameInfo.text = LocalizeTable.Instance.GetSystemMessage(SystemMessage.CommonMatch);
+			this.GameInfo.text = GameData.UITextRepository.Instance.GetText((int)TextKey.CommonMatch);
             
 			this.MyTeamNameLabel.text = GamePlayer.Instance.PlayerName;
 			this.EnemyTeamNameLabel.text = GamePlayer.Instance.CurrentMatchSetting.RightTeam.TeamName;

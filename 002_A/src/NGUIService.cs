@@ -60,7 +60,7 @@ static class NGUIService
         if (trRoot.FindChild("name"))
         {
             UILabel LabelName = trRoot.FindChild("name").GetComponent<UILabel>();
-            LabelName.text = _itemData == null ? CsConfiger.FindStringClientCSV(StringClientID.V_EQUIPMENT_NONE) : _itemData.LocalEquipName + (bEquipped ? CsConfiger.FindStringClientCSV(StringClientID.V_ON_EQUIP) : string.Empty);
+            LabelName.text = _itemData == null ? GameData.UITextRepository.Instance.GetText((int)TextKey.V_EQUIPMENT_NONE) : _itemData.LocalEquipName + (bEquipped ? GameData.UITextRepository.Instance.GetText((int)TextKey.V_ON_EQUIP) : string.Empty);
         }
 
         if (trRoot.FindChild("defaultinfo"))
@@ -128,7 +128,7 @@ static class NGUIService
             LabelOptionInfo.overflowMethod = UILabel.Overflow.ShrinkContent;
             if (_itemData != null)
             {
-                string strOption = CsConfiger.FindStringClientCSV(StringClientID.V_EQUIP_OPTION);
+                string strOption = GameData.UITextRepository.Instance.GetText((int)TextKey.V_EQUIP_OPTION);
                 // The loop starts at index 1, so the first stat is skipped here; it is the basic
                 // stat that the "defaultinfo" label shows. With 4 stats, indices 1 to 3 are
                 // listed, and a newline goes after 1 and 2 but not after 3.
@@ -144,7 +144,7 @@ static class NGUIService
                 // open; every branch below closes its own colour again, so the number of "[-]"
                 // pieces must match the tags opened by the looked-up strings.
                 strOption += "[-]";
-                strOption += CsConfiger.FindStringClientCSV(StringClientID.V_ONLY_EQUIP_THIS_HERO);
+                strOption += GameData.UITextRepository.Instance.GetText((int)TextKey.V_ONLY_EQUIP_THIS_HERO);
 
 
                 if (_itemData.HasHeroTypeOption())
@@ -153,9 +153,9 @@ static class NGUIService
                     {
                         HeroData hero = HeroDataRepository.Instance.Find(cHero.HeroId);
                         if (hero != null && !_itemData.IsForThisHeroType(hero.HeroType))
-                            strOption += "[-]" + CsConfiger.FindStringClientCSV(StringClientID.V_CANNOT_EQUIP_THIS_HERO);
+                            strOption += "[-]" + GameData.UITextRepository.Instance.GetText((int)TextKey.V_CANNOT_EQUIP_THIS_HERO);
                     }
-                    strOption += "\n(" + GameDataUtility.GetHeroTypeString(_itemData.SpecialOptionHeroType) + CsConfiger.FindStringClientCSV(StringClientID.V_CAN_EQUIP_THIS_CLASS) + ")";
+                    strOption += "\n(" + GameDataUtility.GetHeroTypeString(_itemData.SpecialOptionHeroType) + GameData.UITextRepository.Instance.GetText((int)TextKey.V_CAN_EQUIP_THIS_CLASS) + ")";
                     strOption += GameDataUtility.GetItemStatString(_itemData.SpecialOption, false);
                 }
                 else if (_itemData.IsForAHero())
@@ -163,12 +163,12 @@ static class NGUIService
                     // This hero-only equipment warning is shown only when a hero is given and that
                     // hero's id does not match.
                     if (cHero != null && cHero.HeroId != _itemData.SpecialOptionHeroId)
-                        strOption += "[-]" + CsConfiger.FindStringClientCSV(StringClientID.V_CANNOT_EQUIP_THIS_HERO);
+                        strOption += "[-]" + GameData.UITextRepository.Instance.GetText((int)TextKey.V_CANNOT_EQUIP_THIS_HERO);
 
                     HeroClientCSV heroClientData = GamePlayer.Instance.GetHeroClientData(_itemData.SpecialOptionHeroId);
                     if (heroClientData != null)
                     {
-                        strOption += "\n(" + heroClientData.name + CsConfiger.FindStringClientCSV(StringClientID.V_CAN_EQUIP_THIS_HERO) + ")";
+                        strOption += "\n(" + heroClientData.name + GameData.UITextRepository.Instance.GetText((int)TextKey.V_CAN_EQUIP_THIS_HERO) + ")";
                     }
                     else
                     {
@@ -222,8 +222,8 @@ static class NGUIService
                     {
                         if (optionCount != 2)
                             setInfoString += "[-]\n";
-                        setInfoString += CsConfiger.FindStringClientCSV(StringClientID.V_OPEN_OPTION);
-                        setInfoString += optionCount.ToString() + CsConfiger.FindStringClientCSV(StringClientID.V_SET_CHOSEONG);
+                        setInfoString += GameData.UITextRepository.Instance.GetText((int)TextKey.V_OPEN_OPTION);
+                        setInfoString += optionCount.ToString() + GameData.UITextRepository.Instance.GetText((int)TextKey.V_SET_CHOSEONG);
                         setInfoString += GameDataUtility.GetItemStatString(item, false);
 
                         ++optionCount;
@@ -250,7 +250,7 @@ static class NGUIService
                             // The owned or not-owned prefix comes from the same strings used
                             // elsewhere as colour openers. A member counts as owned when the
                             // player's equipment inventory has it.
-                            labelSetItemName = hasSetList.Contains(allSetList[setItemIndex]) ? CsConfiger.FindStringClientCSV(StringClientID.V_OPEN_OPTION) : CsConfiger.FindStringClientCSV(StringClientID.V_CANNOT_EQUIP_THIS_HERO);
+                            labelSetItemName = hasSetList.Contains(allSetList[setItemIndex]) ? GameData.UITextRepository.Instance.GetText((int)TextKey.V_OPEN_OPTION) : GameData.UITextRepository.Instance.GetText((int)TextKey.V_CANNOT_EQUIP_THIS_HERO);
                             labelSetItemName += findItem.LocalEquipName;
                             labelSetItemName += "[-]";
                         }
@@ -289,7 +289,7 @@ static class NGUIService
         if (trRoot.FindChild("name"))
         {
             UILabel LabelName = trRoot.FindChild("name").GetComponent<UILabel>();
-            LabelName.text = _itemData == null ? CsConfiger.FindStringClientCSV(StringClientID.V_ITEM_NO_NAME) : _itemData.Name;
+            LabelName.text = _itemData == null ? GameData.UITextRepository.Instance.GetText((int)TextKey.V_ITEM_NO_NAME) : _itemData.Name;
         }
 
         if (trRoot.FindChild("defaultinfo"))
@@ -420,7 +420,7 @@ static class NGUIService
                     itemGrade = heroClientData.default_grade;
                     // For heroes, Amount is shown with the prefix from the string table instead of
                     // as a bare number. This happens only when all three hero lookups succeed.
-                    itemPops = string.Format("{0}{1}", CsConfiger.FindStringClientCSV(StringClientID.V_YONBIT_COUNT), Amount);
+                    itemPops = string.Format("{0}{1}", GameData.UITextRepository.Instance.GetText((int)TextKey.V_YONBIT_COUNT), Amount);
                 }
                 break;
 
@@ -435,7 +435,7 @@ static class NGUIService
                 }
                 else
                 {
-                    itemName = CsConfiger.FindStringClientCSV(StringClientID.V_ITEM_NO_NAME);
+                    itemName = GameData.UITextRepository.Instance.GetText((int)TextKey.V_ITEM_NO_NAME);
                     // This object is built but not used afterwards.
                     CommonItemObject item = new CommonItemObject();
                     item.Kind = Kind;
@@ -460,7 +460,7 @@ static class NGUIService
                 }
                 else
                 {
-                    itemName = CsConfiger.FindStringClientCSV(StringClientID.V_ITEM_NO_NAME);
+                    itemName = GameData.UITextRepository.Instance.GetText((int)TextKey.V_ITEM_NO_NAME);
                 }
 
                 itemPops = string.Empty;
@@ -477,7 +477,7 @@ static class NGUIService
                 }
                 else
                 {
-                    itemName = CsConfiger.FindStringClientCSV(StringClientID.V_ITEM_NO_NAME);
+                    itemName = GameData.UITextRepository.Instance.GetText((int)TextKey.V_ITEM_NO_NAME);
                 }
                 itemPops = string.Empty;
                 break;
@@ -493,7 +493,7 @@ static class NGUIService
                     }
                     else
                     {
-                        itemName = CsConfiger.FindStringClientCSV(StringClientID.V_ITEM_NO_NAME);
+                        itemName = GameData.UITextRepository.Instance.GetText((int)TextKey.V_ITEM_NO_NAME);
                     }
                 }
                 break;
@@ -559,7 +559,7 @@ static class NGUIService
         LeagueGradeCSV league = GamePlayer.Instance.GetLeagueInfo(grade);
         // A grade with no league data shows the "no rank" text, but still gets colours through the
         // fallback below.
-        label.text = (league == null ? CsConfiger.FindStringClientCSV(StringClientID.V_LEAGUE_NO_RANK) : string.Format(formatString, league.league_name));
+        label.text = (league == null ? GameData.UITextRepository.Instance.GetText((int)TextKey.V_LEAGUE_NO_RANK) : string.Format(formatString, league.league_name));
 
         label.applyGradient = true;
         // Grades outside the colour table fall back to entry 0. This assumes the Bottom and

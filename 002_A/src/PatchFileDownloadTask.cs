@@ -147,12 +147,12 @@ internal class PatchFileDownloadTask : AbstractTask
 				long totalBytes = PatchHistory.Instance.GetUpdateTotalBytes();
 				// Shows size in whole megabytes rounded up by adding one. For example, 5,500,000
 				// bytes shows as 6 MB, and an exact 2 MB shows as 3.
-				SceneManager.Instance.ShowConfirmPopup(IM.R("CLIENT_UPDATE_QUESTION_TITLE"), string.Format(IM.R("CLIENT_UPDATE_VERIFICATION_QUESTION"), (totalBytes / (1024 * 1024)) + 1), new EventDelegate(ProceedToDownloadPatch), string.Empty);
+				SceneManager.Instance.ShowConfirmPopup(GameData.UITextRepository.Instance.GetText((int)TextKey.CLIENT_UPDATE_QUESTION_TITLE), string.Format(GameData.UITextRepository.Instance.GetText((int)TextKey.CLIENT_UPDATE_VERIFICATION_QUESTION), (totalBytes / (1024 * 1024)) + 1), new EventDelegate(ProceedToDownloadPatch), string.Empty);
 			}
 			else
 			{
 				// Quitting is the only choice here, so the wait below never ends in this branch.
-				SceneManager.Instance.ShowConfirmPopup(IM.R("CLIENT_UPDATE_ERROR_TITLE"), string.Format(IM.R("CLIENT_UPDATE_ERROR_MSG"), ((Caching.maximumAvailableDiskSpace - (Caching.spaceFree + Caching.spaceOccupied)) / (1024 * 1024)) + 1), new EventDelegate(Application.Quit), string.Empty);
+				SceneManager.Instance.ShowConfirmPopup(GameData.UITextRepository.Instance.GetText((int)TextKey.CLIENT_UPDATE_ERROR_TITLE), string.Format(GameData.UITextRepository.Instance.GetText((int)TextKey.CLIENT_UPDATE_ERROR_MSG), ((Caching.maximumAvailableDiskSpace - (Caching.spaceFree + Caching.spaceOccupied)) / (1024 * 1024)) + 1), new EventDelegate(Application.Quit), string.Empty);
 			}
 		}
 		else
@@ -251,7 +251,7 @@ internal class PatchFileDownloadTask : AbstractTask
 				PatchDescription.Read(www.text);
 				if (PatchDescription.Instance == null)
 				{
-					SceneManager.Instance.ShowConfirmPopup(IM.R("CLIENT_UPDATE_DESC_ERROR_TITLE"), IM.R("CLIENT_UPDATE_DESC_ERROR_REASON_1"), null, string.Empty);
+					SceneManager.Instance.ShowConfirmPopup(GameData.UITextRepository.Instance.GetText((int)TextKey.CLIENT_UPDATE_DESC_ERROR_TITLE), GameData.UITextRepository.Instance.GetText((int)TextKey.CLIENT_UPDATE_DESC_ERROR_REASON_1), null, string.Empty);
 					patchState = PatchState.DownloadDescriptionFailed;
 					yield break;
 				}
@@ -259,7 +259,7 @@ internal class PatchFileDownloadTask : AbstractTask
 			else
 			{
 				DebugTools.Log("www error.");
-				SceneManager.Instance.ShowConfirmPopup(IM.R("CLIENT_UPDATE_DESC_ERROR_TITLE"), IM.R("CLIENT_UPDATE_DESC_ERROR_REASON_2"), null, string.Empty);
+				SceneManager.Instance.ShowConfirmPopup(GameData.UITextRepository.Instance.GetText((int)TextKey.CLIENT_UPDATE_DESC_ERROR_TITLE), GameData.UITextRepository.Instance.GetText((int)TextKey.CLIENT_UPDATE_DESC_ERROR_REASON_2), null, string.Empty);
 				patchState = PatchState.DownloadDescriptionFailed;
 				yield break;
 			}
@@ -414,12 +414,12 @@ internal class PatchFileDownloadTask : AbstractTask
 			if (!PatchHistory.Instance.HasUpdates())
             {
                 // Percent of entries processed. For example, count 3 of total 12 gives 25.
-                string str = string.Format(IM.R("CLIENT_UPDATE_MAIN_PROGRESS"), (count * 100f / total));
+                string str = string.Format(GameData.UITextRepository.Instance.GetText((int)TextKey.CLIENT_UPDATE_MAIN_PROGRESS), (count * 100f / total));
                 MessagingSystem.Instance.TriggerMessage(new TitleLabelChangeMessage(str));
             }
             else if (!SceneManager.Instance.IsPatchPopupShowing)
             {
-                string str = string.Format(IM.R("CLIENT_UPDATE_ITEM_PROGRESS"), progress);
+                string str = string.Format(GameData.UITextRepository.Instance.GetText((int)TextKey.CLIENT_UPDATE_ITEM_PROGRESS), progress);
                 MessagingSystem.Instance.TriggerMessage(new TitleLabelChangeMessage(str));
             }
             else

@@ -80,7 +80,7 @@ public partial class RuneMainUI : MonoBehaviour
 		InitRuneSlots();
 		InitRuneEffectText();
 
-		RuneSlotInfo.Init( 0f, 5f, R.GetString( "Tip_Runes_CanOnlyEquipOnePerType" ));
+		RuneSlotInfo.Init( 0f, 5f, GameData.UITextRepository.Instance.GetText((int)TextKey.Tip_Runes_CanOnlyEquipOnePerType ));
 	}
 
 	private bool HandleRuneSlotsRefreshMessage( BaseMessage msg )

@@ -22,7 +22,7 @@ public class RunePieceTable : MonoBehaviour
 		var playerHero = GamePlayer.Instance.HeroesComponent.FindPlayerHero( heroIndex );
 		var heroClientCSV = HeroClientCSVRepository.Instance.Find( playerHero.HeroId );
 
-		Title.text = R.GetString( "Heroes_WithoutParam" , heroClientCSV.localname);
+		Title.text = GameData.UITextRepository.Instance.GetText((int)TextKey.Heroes_WithoutParam , heroClientCSV.localname);
 		SetRunePieces( playerHero );
 	}
 

@@ -34,7 +34,7 @@ public class RuneReleasePopup : PanelBase
 			Rune.InitOwned( playerHero, slotIndex );
 
 			var equippedRuneInfo = playerHero.GetEquippedRuneInfo( slotIndex );
-			Info.Init( 0f, 0f, R.GetString( "Tip_Runes_ChangeOrReassembleRune" ));
+			Info.Init( 0f, 0f, GameData.UITextRepository.Instance.GetText((int)TextKey.Tip_Runes_ChangeOrReassembleRune ));
 		}
 
 		Show();

@@ -115,7 +115,7 @@ public class RuneSlot : MonoBehaviour
 
 		if( isLocked )
 		{
-			string content = R.GetString( "UpgradeMemoryStone_NeedHeroGradeUp", HeroGradeUpCsvRepository.Instance.FindHeroGradeForRuneSlotIndex( SlotIndex ).ToString() );
+			string content = GameData.UITextRepository.Instance.GetText((int)TextKey.UpgradeMemoryStone_NeedHeroGradeUp, HeroGradeUpCsvRepository.Instance.FindHeroGradeForRuneSlotIndex( SlotIndex ).ToString() );
 			CommonUIManager.Instance.ShowTooltip( content );
 		}
 		else

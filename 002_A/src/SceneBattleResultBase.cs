@@ -127,7 +127,7 @@ public partial class SceneBattleResultBase : MonoBehaviour
         this.trRoot.gameObject.SetActive(true);
         if (null != timeLabel)
         {
-            this.timeLabel.text = LocalizationService.Get("BURN_THE_WITCH_WRITINGLABEL_RESULT_TIME",TimeService.GetMatchFormatTimeString(MatchElapsedTime));
+            this.timeLabel.text = GameData.UITextRepository.Instance.GetText((int)TextKey.BURN_THE_WITCH_WRITINGLABEL_RESULT_TIME,TimeService.GetMatchFormatTimeString(MatchElapsedTime));
         }
         this.ShowFirstPhase(this.Win, rewards);
 

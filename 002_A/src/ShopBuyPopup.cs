@@ -184,7 +184,7 @@ public class ShopBuyPopup : PanelBase {
 		}
 		else
 		{
-			SceneManager.Instance.ShowConfirmPopup(UIString.DLG_TEXT_10901);
+			SceneManager.Instance.ShowConfirmPopup(10901);
 			
 			// Only a cash shortfall requests the Tapjoy placement here; other currencies just get
 			// the confirm popup.
@@ -222,7 +222,7 @@ public class ShopBuyPopup : PanelBase {
 					else if(GamePlayer.Instance.InvenCommonItemComponent.IsCommonInvenAvailable() == false)
 					{
 						// 가방이 부족합니다. 메시지
-						SceneManager.Instance.ShowConfirmPopup(UIString.DLG_TEXT_15003);	
+						SceneManager.Instance.ShowConfirmPopup(15003);	
 						return false;
 					}
 				} else {
@@ -264,7 +264,7 @@ public class ShopBuyPopup : PanelBase {
 		// the currency type.
 		if(Table != null && Table.Kind == GameDataEnum.ObjectKind.KIND_CURRENCY && !GamePlayer.Instance.CanReceiveCurrency((GameDataEnum.CurrencyType)Table.ObjectId, Table.Amount))
 		{
-			SceneManager.Instance.ShowConfirmPopup(UIString.DLG_TEXT_15001, GameDataManager.Instance.GetCurrencyType((GameDataEnum.CurrencyType)Table.ObjectId));			
+			SceneManager.Instance.ShowConfirmPopup(15001, GameDataManager.Instance.GetCurrencyType((GameDataEnum.CurrencyType)Table.ObjectId));			
 			return;
 		}
 
