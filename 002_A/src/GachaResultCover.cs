@@ -40,7 +40,7 @@ public class GachaResultCover : MonoBehaviour
 		{
 			return;
 		}
-		CommonObjectTableCSV commonObjectTableCSV = Singleton<CommonTable>.Instance.GetCommonObjectTableCSV(kind, objectId);
+		CommonObjectTableCSV commonObjectTableCSV = Assets.GameClient.Script.Data.DataRepository.CommonObjectTableRepository.Instance.Find(kind, objectId);
 		GachaResultCover component = go.GetComponent<GachaResultCover>();
 		if (component)
 		{

@@ -33,7 +33,7 @@ public class ItemBasicInfo : MonoBehaviour
 
 	public void InitBasicInfo(int itemIndex, CommonItemObject commonItem, bool isNew = false)
 	{
-		CommonObjectTableCSV commonObjectTableCSV = Singleton<CommonTable>.Instance.GetCommonObjectTableCSV(new KeyValuePair<int, int>(commonItem.Kind, commonItem.ObjectId));
+		CommonObjectTableCSV commonObjectTableCSV = Assets.GameClient.Script.Data.DataRepository.CommonObjectTableRepository.Instance.Find(new KeyValuePair<int, int>(commonItem.Kind, commonItem.ObjectId));
 		this.InitBasicInfo(commonObjectTableCSV, commonItem.Amount, isNew);
 	}
 

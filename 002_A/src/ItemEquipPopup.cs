@@ -110,7 +110,7 @@ public class ItemEquipPopup : ItemListComponent
 			// The slot is turned into a zero-based position in ItemIndexList by subtracting
 			// ItemSlot.Weapon.
 			int num = playerHero.ItemIndexList[(int)(slot - ItemSlot.Weapon)];
-			this.EquippedItemInfoPopup.Init(num, this.HeroIndex, slot, Singleton<StringTable>.Instance.GetString(17201), new EventDelegate(this, "OnClickClose"));
+			this.EquippedItemInfoPopup.Init(num, this.HeroIndex, slot, GameData.UITextRepository.Instance.GetText(17201), new EventDelegate(this, "OnClickClose"));
 			this.SetEmptyLabel(num, slot);
 			this.SelectedItemInfoPopup.gameObject.SetActive(false);
 			this.SelectedItemBackScreen.SetActive(false);
@@ -150,7 +150,7 @@ public class ItemEquipPopup : ItemListComponent
 		}
 		num = playerHero.FindItemIndex(this.currentSlot);
 		this.SetEmptyLabel(num, this.currentSlot);
-		this.EquippedItemInfoPopup.Init(num, this.HeroIndex, this.currentSlot, Singleton<StringTable>.Instance.GetString(17201), new EventDelegate(this, "OnClickClose"));
+		this.EquippedItemInfoPopup.Init(num, this.HeroIndex, this.currentSlot, GameData.UITextRepository.Instance.GetText(17201), new EventDelegate(this, "OnClickClose"));
 		this.RefreshEquipList(this.currentTab);
 		this.ItemListGrid.gameObject.SetActive(true);
 		this.ItemListScrollView.gameObject.SetActive(true);
@@ -264,7 +264,7 @@ public class ItemEquipPopup : ItemListComponent
 		// The item is taken from the icon under the current touch, so this must run inside the
 		// click callback.
 		int itemIndex = base.GetItemIndex(UICamera.currentTouch.current);
-		this.SelectedItemInfoPopup.Init(itemIndex, this.HeroIndex, this.currentSlot, Singleton<StringTable>.Instance.GetString(17202), new EventDelegate(this, "OnClickCloseSelected"));
+		this.SelectedItemInfoPopup.Init(itemIndex, this.HeroIndex, this.currentSlot, GameData.UITextRepository.Instance.GetText(17202), new EventDelegate(this, "OnClickCloseSelected"));
 	}
 
 	private void SetEmptyLabel(int equipItemIndex, ItemSlot slot)
@@ -273,9 +273,9 @@ public class ItemEquipPopup : ItemListComponent
 		// string id 10120 plus the slot value.
 		if (equipItemIndex <= 0)
 		{
-			this.EmptyLabel.text = Singleton<StringTable>.Instance.GetString(17203, new string[]
+			this.EmptyLabel.text = GameData.UITextRepository.Instance.GetText(17203, new string[]
 			{
-				Singleton<StringTable>.Instance.GetString(10120 + (int)slot)
+				GameData.UITextRepository.Instance.GetText(10120 + (int)slot)
 			});
 		}
 		else

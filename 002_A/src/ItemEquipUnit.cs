@@ -20,11 +20,11 @@ public class ItemEquipUnit : MonoBehaviour
 			// The button text depends on whether the slot already holds an item.
 			if (isPrevEquipExist)
 			{
-				this.ButtonText.text = Singleton<StringTable>.Instance.GetString(12012);
+				this.ButtonText.text = GameData.UITextRepository.Instance.GetText(12012);
 			}
 			else
 			{
-				this.ButtonText.text = Singleton<StringTable>.Instance.GetString(12011);
+				this.ButtonText.text = GameData.UITextRepository.Instance.GetText(12011);
 			}
 		}
 		this.mItemIndex = itemIndex;

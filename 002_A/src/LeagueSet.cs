@@ -15,6 +15,14 @@ public partial class LeagueSet
 		SetPlayedResult = SetFinish,
 	}
 
+	/// <summary>Start of the set (Unix timestamp).</summary>
+	public int TIME { get; set; }
+	/// <summary>The winning team's id; 0 for a draw.</summary>
+	public int WIN { get; set; }
+	public System.Collections.Generic.List<int> MY_STRATEGYCARD { get; set; }
+	public int TARGET_HERO { get; set; }
+	public int TEAM_STANCE { get; set; }
+
 	/// <summary>
 	/// A new set starts with TIME and WIN at 0, no card list, TARGET_HERO at -1 and the player
 	/// stance.

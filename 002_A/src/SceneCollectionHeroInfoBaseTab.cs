@@ -45,8 +45,8 @@ public class SceneCollectionHeroInfoBaseTab : MonoBehaviour
 			return;
 		}
 		HeroData heroData = HeroDataRepository.Instance.Find(heroId);
-		HeroClientCSV heroClientData = Singleton<StringTableManager>.Instance.GetHeroClientData(heroId);
-		SkinClientCSV skinCSVFromHeroId = Singleton<StringTableManager>.Instance.SkinTable.GetSkinCSVFromHeroId(heroId);
+		HeroClientCSV heroClientData = HeroClientCSVRepository.Instance.Find(heroId);
+		SkinClientCSV skinCSVFromHeroId = SkinClientRepository.Instance.FindDefaultByHeroId(heroId);
 		if (heroData == null || heroClientData == null || skinCSVFromHeroId == null)
 		{
 			base.gameObject.SetActive(false);
@@ -79,7 +79,7 @@ public class SceneCollectionHeroInfoBaseTab : MonoBehaviour
 				if (current2 is DamageEffectData)
 				{
 					DamageEffectData damageEffectData = current2 as DamageEffectData;
-					this.AttackType.text = string.Format("({0} {1})", StringTableBase<StringTable>.Instance.GetString(17001), StringTableBase<StringTable>.Instance.GetString((damageEffectData.DamageType != DamageTypes.Air) ? 17005 : 17004));
+					this.AttackType.text = string.Format("({0} {1})", GameData.UITextRepository.Instance.GetText(17001), GameData.UITextRepository.Instance.GetText((damageEffectData.DamageType != DamageTypes.Air) ? 17005 : 17004));
 					this.AttackType.color = ((damageEffectData.DamageType != DamageTypes.Air) ? this.AttackTypeColor[1] : this.AttackTypeColor[0]);
 					break;
 				}
@@ -113,7 +113,7 @@ public class SceneCollectionHeroInfoBaseTab : MonoBehaviour
 				// in dictionary order, up to SkillNames.Length entries.
 				if (!SkillSlotUtility.IsNormalAttackSlot(current.Key))
 				{
-					SkillInfoCSV skillInfoCsv = StringTableBase<SkillTable>.Instance.GetSkillInfoCsv(current.Value.SkillId);
+					SkillInfoCSV skillInfoCsv = SkillInfoRepository.Instance.Find(current.Value.SkillId);
 					if (skillInfoCsv != null)
 					{
 						this.SkillNames[num].text = skillInfoCsv.LocalName;
@@ -171,22 +171,22 @@ public class SceneCollectionHeroInfoBaseTab : MonoBehaviour
 		Color value = Color.white;
 		if (num > 0f && num2 > 0f)
 		{
-			text = string.Format("{0}, {1}", StringTableBase<StringTable>.Instance.GetString(17004), StringTableBase<StringTable>.Instance.GetString(17005));
+			text = string.Format("{0}, {1}", GameData.UITextRepository.Instance.GetText(17004), GameData.UITextRepository.Instance.GetText(17005));
 			value = this.AttackTypeColor[2];
 		}
 		else if (num > 0f)
 		{
-			text = StringTableBase<StringTable>.Instance.GetString(17004);
+			text = GameData.UITextRepository.Instance.GetText(17004);
 			value = this.AttackTypeColor[0];
 		}
 		else if (num2 > 0f)
 		{
-			text = StringTableBase<StringTable>.Instance.GetString(17005);
+			text = GameData.UITextRepository.Instance.GetText(17005);
 			value = this.AttackTypeColor[1];
 		}
 		else
 		{
-			text = StringTableBase<StringTable>.Instance.GetString(31033);
+			text = GameData.UITextRepository.Instance.GetText(31033);
 			value = this.AttackTypeColor[2];
 		}
 		label.text = text;

@@ -96,7 +96,7 @@ public class SceneCollectionHeroInfoSkillDetailInfo : HeroInfoPopupSkillDetailCo
 
 	private void SetSkillLevelText()
 	{
-		this.CurrentLevel.text = StringTableBase<StringTable>.Instance.GetString(31035, new string[]
+		this.CurrentLevel.text = GameData.UITextRepository.Instance.GetText(31035, new string[]
 		{
 			this.currentSkillLevel.ToString(),
 			10.ToString()
