@@ -78,16 +78,16 @@ public class ArenaShop : PanelBase
 		{
 			// Checked in order: a monster cutscene first, then the wing, then the gacha opening,
 			// else a plain confirmation.
-			if(message.NewObjectList.Any(item => item.Kind == (short)ObjectKind.KIND_MONSTER))
+			if(message.NewObjectList.Any(item => item.Kind == (short)ObjectKind.KIND_HERO))
 			{
 				// Uses the first monster in the list for the cutscene title and falls back to an
 				// error text when its skin row is missing.
-				var monsterData = SkinClientRepository.Instance.Find(message.NewObjectList.Find(item => item.Kind == (short)ObjectKind.KIND_MONSTER).ObjectId);
+				var monsterData = SkinClientRepository.Instance.Find(message.NewObjectList.Find(item => item.Kind == (short)ObjectKind.KIND_HERO).ObjectId);
 				SceneManager.Instance.ShowReceivedObjectsCutscenes(message.NewObjectList, (int)TextKey.shop_socket_icon_get, monsterData != null ? monsterData.localname : GameData.UITextRepository.Instance.GetText((int)TextKey.shop_unknown_error));
 			}
 			else if(message.NewObjectList.Any(item => item.Kind == (short)ObjectKind.KIND_POSSESIONFORCEWING))
 				SceneManager.Instance.ShowReceivedObjectsCutscenes(message.NewObjectList, (int)TextKey.shop_get, string.Empty);
-			else if(message.NewObjectList.Any(item => item.Kind == (short)ObjectKind.KIND_NORMAL_GACHA))
+			else if(message.NewObjectList.Any(item => item.Kind == (short)ObjectKind.KIND_GACHA_TICKET))
 			{
 				SceneManager.Instance.ShowPopup<Postbox_UI_Open_Control>(PopupType.PostboxGachaOpenCutscene, cutscene => 
 																		{

@@ -227,7 +227,7 @@ public class BattleSimulatorHeroUnit : MonoBehaviour
 
 		int slotIndex = (int)slot - 1;
 
-		if (slot != ItemSlot.Unknown)
+		if (slot != ItemSlot.None)
 		{
 			// A slot missing from ItemTable gets a fresh ItemSetting before its id is written, so
 			// the indexer is never read for an absent key.
@@ -264,27 +264,27 @@ public class BattleSimulatorHeroUnit : MonoBehaviour
 		{
 			if (UIInput.current.name.Contains("Item1"))
 			{
-				return ItemSlot.ItemSlot1;
+				return ItemSlot.Weapon;
 			}
 			else if (UIInput.current.name.Contains("Item2"))
 			{
-				return ItemSlot.ItemSlot2;
+				return ItemSlot.Helmet;
 			}
 			else if (UIInput.current.name.Contains("Item3"))
 			{
-				return ItemSlot.ItemSlot3;
+				return ItemSlot.Armor;
 			}
 			else if (UIInput.current.name.Contains("Item4"))
 			{
-				return ItemSlot.ItemSlot4;
+				return ItemSlot.Shoes;
 			}
 			else if (UIInput.current.name.Contains("Item5"))
 			{
-				return ItemSlot.ItemSlot5;
+				return ItemSlot.Accessory;
 			}
 		}
 
-		return ItemSlot.Unknown;
+		return ItemSlot.None;
 	}
 
 	/// <summary>
@@ -296,34 +296,34 @@ public class BattleSimulatorHeroUnit : MonoBehaviour
 		{
 			if (UIInput.current.name.Contains("Enchant1"))
 			{
-				return ItemSlot.ItemSlot1;
+				return ItemSlot.Weapon;
 			}
 			else if (UIInput.current.name.Contains("Enchant2"))
 			{
-				return ItemSlot.ItemSlot2;
+				return ItemSlot.Helmet;
 			}
 			else if (UIInput.current.name.Contains("Enchant3"))
 			{
-				return ItemSlot.ItemSlot3;
+				return ItemSlot.Armor;
 			}
 			else if (UIInput.current.name.Contains("Enchant4"))
 			{
-				return ItemSlot.ItemSlot4;
+				return ItemSlot.Shoes;
 			}
 			else if (UIInput.current.name.Contains("Enchant5"))
 			{
-				return ItemSlot.ItemSlot5;
+				return ItemSlot.Accessory;
 			}
 		}
 
-		return ItemSlot.Unknown;
+		return ItemSlot.None;
 	}
 
 	public void OnChanageItemEnchant()
 	{
 		ItemSlot slot = GetSlotFromEnchantComboBox();
 
-		if (slot != ItemSlot.Unknown)
+		if (slot != ItemSlot.None)
 		{
 			if (!heroSetting.ItemTable.ContainsKey(slot))
 			{

@@ -604,7 +604,7 @@ public partial class CombatGuideUtility
             {
                 // This walks every ItemSlot value from WEAPON to ACCESSORY. It relies on those
                 // enum values being contiguous.
-                for (ItemSlot slot = ItemSlot.WEAPON; slot <= ItemSlot.ACCESSORY; ++slot)
+                for (ItemSlot slot = ItemSlot.Weapon; slot <= ItemSlot.Accessory; ++slot)
                 {
                     // An item index of 0 means the slot is empty.
                     if (hero.FindItemIndex(slot) == 0)

@@ -2300,7 +2300,7 @@ public class GameDataUtility
             return cardInfo != null ? cardInfo.Name : string.Empty;
         }
 
-        if ( pair.Key == (int) ObjectKind.KIND_EQUIP )
+        if ( pair.Key == (int) ObjectKind.KIND_EQUIPMENT )
         {
             ItemData data;
             if (ItemDataRepository.Instance.TryGetValue(pair.Value, out data))

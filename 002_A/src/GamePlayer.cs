@@ -375,7 +375,7 @@ public partial class GamePlayer
 					SceneManager.Instance.ShowConfirmPopup("안내", "토너먼트 경기 재생 준비중에 오류가 발생하였습니다.", new EventDelegate(OnValidateTournamentResultFailed), string.Empty);
 				}
 				break;
-			case MatchTypes.CHASE:
+			case MatchTypes.Chase:
 				SceneManager.Instance.ChangeScene("SceneBattleChase");
 				break;
 			default:
@@ -537,7 +537,7 @@ public partial class GamePlayer
 				return;
 			VALMEBEX.GameLogic.Items.ItemSlot slot = hero.FindItemSlot(item.ItemIndex);
 			// An item the hero does not hold in any slot sends no request.
-			if (slot != VALMEBEX.GameLogic.Items.ItemSlot.NONE)
+			if (slot != VALMEBEX.GameLogic.Items.ItemSlot.None)
 			{
 				List<int> itemList = new List<int>(hero.ItemIndexList);
 				int i = (int)slot - 1;
@@ -859,9 +859,9 @@ public partial class GamePlayer
         foreach (TeamInfo team in teamList)
         {
             // 1개의 팀에 대해서만 진형을 동기화 해주므로, foreach 에 걸리지만, for 구문은 아니다.
-            formationBuffDic.Add(FormationBuffPositionType.FRONT, team.FormationBuffFront);
-            formationBuffDic.Add(FormationBuffPositionType.REAR, team.FormationBuffRear);
-            formationBuffDic.Add(FormationBuffPositionType.COMMON, team.FormationBuffCommon);
+            formationBuffDic.Add(FormationBuffPositionType.Front, team.FormationBuffFront);
+            formationBuffDic.Add(FormationBuffPositionType.Rear, team.FormationBuffRear);
+            formationBuffDic.Add(FormationBuffPositionType.Common, team.FormationBuffCommon);
             break;
         }
     }
@@ -977,7 +977,7 @@ public partial class GamePlayer
 		Dictionary<Assets.GameClient.Script.Base.CurrencyType, int> currencyToGet = new Dictionary<CurrencyType, int>();
 		// Amounts of the same currency are added together first, so the cap check sees all of that
 		// currency.
-		itemObjectList = itemList.FindAll(x => x.Kind == (int)ObjectKind.CURRENCY);
+		itemObjectList = itemList.FindAll(x => x.Kind == (int)ObjectKind.KIND_CURRENCY);
         // With ignoreCurrencyMax set, the currency checks are skipped.
         if (itemObjectList.Count > 0 && !ignoreCurrencyMax)
         {
@@ -998,15 +998,15 @@ public partial class GamePlayer
                 if (CanReceiveCurrency(currencyToGet.Keys.ElementAt(i),
                     currencyToGet[currencyToGet.Keys.ElementAt(i)], ignoreCurrencyMax) == false)
                 {
-                    errorObject = new CommonItemObject((int)ObjectKind.CURRENCY,
+                    errorObject = new CommonItemObject((int)ObjectKind.KIND_CURRENCY,
                         (int)currencyToGet.Keys.ElementAt(i), currencyToGet[currencyToGet.Keys.ElementAt(i)]);
                     return false;
                 }
             }
         }
 
-        itemObjectList = itemList.FindAll(x => x.Kind == (int)ObjectKind.EQUIPMENT 
-                                            || x.Kind == (int)ObjectKind.CUSTOM_EQUIPMENT);
+        itemObjectList = itemList.FindAll(x => x.Kind == (int)ObjectKind.KIND_EQUIPMENT 
+                                            || x.Kind == (int)ObjectKind.KIND_EQUIPMENT);
 		if (itemObjectList.Count > 0 && !InvenEquipComponent.IsEquipInvenAvailable())
 		{
 			// expectedAmount is always 0, so the error object carries no amount.
@@ -1016,15 +1016,15 @@ public partial class GamePlayer
 
 		// Kinds above CUSTOM_EQUIPMENT, plus ITEM_SELECT and minus runes, need room in the common
 		// inventory.
-		itemObjectList = itemList.FindAll(x => (x.Kind > (int)ObjectKind.CUSTOM_EQUIPMENT || x.Kind == (int)ObjectKind.ITEM_SELECT) 
-                                            && x.Kind != (int)ObjectKind.RUNE);
+		itemObjectList = itemList.FindAll(x => (x.Kind > (int)ObjectKind.KIND_EQUIPMENT || x.Kind == (int)ObjectKind.KIND_SELECT_TICKET) 
+                                            && x.Kind != (int)ObjectKind.KIND_RUNEPIECE);
 		if (itemObjectList.Count > 0 && !InvenCommonItemComponent.IsCommonInvenAvailable())
 		{
 			errorObject = new CommonItemObject((int)itemObjectList[0].Kind, itemObjectList[0].ObjectId, expectedAmount);
 			return false;
 		}
 
-        itemObjectList = itemList.FindAll(x => x.Kind == (int)ObjectKind.RUNE);
+        itemObjectList = itemList.FindAll(x => x.Kind == (int)ObjectKind.KIND_RUNEPIECE);
         if (itemObjectList.Count > 0)
         {
             // A rune needs room in both inventories.
@@ -1035,7 +1035,7 @@ public partial class GamePlayer
             }
         }
 
-        itemObjectList = itemList.FindAll(x => x.Kind == (int)ObjectKind.SKIN);
+        itemObjectList = itemList.FindAll(x => x.Kind == (int)ObjectKind.KIND_SKIN);
         if(itemObjectList.Count > 0)
         {
             for(int i = 0; i < itemObjectList.Count; i++)
@@ -1056,7 +1056,7 @@ public partial class GamePlayer
 
 	public bool CanReceiveCurrency(CommonItemObject currency, bool ignoreCurrencyMax)
 	{
-		if (currency.Kind != (int)ObjectKind.CURRENCY)
+		if (currency.Kind != (int)ObjectKind.KIND_CURRENCY)
 			return false;
 
 		return CanReceiveCurrency((CurrencyType)currency.ObjectId, currency.Amount, ignoreCurrencyMax);
@@ -1144,7 +1144,7 @@ public partial class GamePlayer
         for (int index = 0; index < stageInfo.ClearItem.Count; index++)
         {
             // 돌발 퀘스트 카운팅을 위해 골드 항목을 삭제
-            if (stageInfo.ClearItem[index].Item.Kind == (int)ObjectKind.CURRENCY
+            if (stageInfo.ClearItem[index].Item.Kind == (int)ObjectKind.KIND_CURRENCY
                 && (CurrencyType)stageInfo.ClearItem[index].Item.ObjectId == CurrencyType.CURRENCY_GOLD) continue;
 
             reqObjectList.Add(stageInfo.ClearItem[index].Item);
@@ -1400,7 +1400,7 @@ public partial class GamePlayer
 					HeroesComponent.AddHeroSkin(objectList[i].Idx, objectList[i].ObjectId);
 					break;
 				case ContainerType.CONTAINER_ETC:
-					if (objectList[i].Kind == (int)ObjectKind.RUNE)
+					if (objectList[i].Kind == (int)ObjectKind.KIND_RUNEPIECE)
 					{
 						TapjoyManager.TrackRuneEvent("획득;" + TapjoyManager.GetCommonInfoString());
 					}

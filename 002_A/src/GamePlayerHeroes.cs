@@ -202,7 +202,7 @@ public class GamePlayerHeroes
 		
 		// An item index of 0 marks an empty slot. An index not found in the equip inventory is
 		// skipped, so that slot is absent from ItemTable.
-		List<ItemSlot> itemSlots = new List<ItemSlot>() { ItemSlot.Slot1, ItemSlot.Slot2, ItemSlot.Slot3, ItemSlot.Slot4, ItemSlot.Slot5 };
+		List<ItemSlot> itemSlots = new List<ItemSlot>() { ItemSlot.Weapon, ItemSlot.Helmet, ItemSlot.Armor, ItemSlot.Shoes, ItemSlot.Accessory };
 		foreach(ItemSlot itemSlot in itemSlots)
 		{
 			int itemIndex = playerHero.FindItemIndex(itemSlot);

@@ -132,7 +132,7 @@ public class GamePlayerInvenEquip
 
 			if (includeEquipped || pair.Value.EquipedHeroIndex == 0)    // 장착한 장비는 제외하는 경우 장착한 장비는 보여주지 않는다.
 			{
-				if (equipSlotIndex == ItemSlot.Invalid || equipSlotIndex == itemData.ItemSlot)
+				if (equipSlotIndex == ItemSlot.None || equipSlotIndex == itemData.ItemSlot)
 				{
 					// 전체 목록 요청의 경우(equipSlotIndex == 0) 또는 인덱스에 해당하는 장비인 경우.
 					if (itemData.IsEnchantable || includeEquipsForEnchant)

@@ -299,7 +299,7 @@ public class HeroInfoPopupBaseInfoUI : MonoBehaviour
 
         // A hero in a PVE team gets a confirm popup first; only the okay button sends the unequip
         // request.
-        if (GamePlayer.Instance.TeamComponent.IsHeroInTeam(MatchTypes.ePVE, this.playerHeroCache.HeroIndex) == true)
+        if (GamePlayer.Instance.TeamComponent.IsHeroInTeam(MatchTypes.PvE, this.playerHeroCache.HeroIndex) == true)
         {
             SceneManager.Instance.ShowOkCancelPopup(10311, new EventDelegate(this.SendUnequipAll), null,
                 null, CurrencyType.CURRENCY_NONE, 0, null, false, false);
@@ -340,21 +340,21 @@ public class HeroInfoPopupBaseInfoUI : MonoBehaviour
         int topRecommendSpearItem = FromItemIdxToItemId(topRecommendSpear);
         ignoreItem.Add(new KeyValuePair<VALMEBEX.GameLogic.Items.ItemSlot, int>(VALMEBEX.GameLogic.Items.ItemSlot.HAND, topRecommendSpearItem));
 
-        int topRecommendArmor = this.BuildRecommendationSlot(hero, priority, VALMEBEX.GameLogic.Items.ItemSlot.BODY, ignoreItem);
+        int topRecommendArmor = this.BuildRecommendationSlot(hero, priority, VALMEBEX.GameLogic.Items.ItemSlot.Armor, ignoreItem);
         int topRecommendArmorItem = FromItemIdxToItemId(topRecommendArmor);
-        ignoreItem.Add(new KeyValuePair<VALMEBEX.GameLogic.Items.ItemSlot, int>(VALMEBEX.GameLogic.Items.ItemSlot.BODY, topRecommendArmorItem));
+        ignoreItem.Add(new KeyValuePair<VALMEBEX.GameLogic.Items.ItemSlot, int>(VALMEBEX.GameLogic.Items.ItemSlot.Armor, topRecommendArmorItem));
 
-        int topRecommendNecklace = this.BuildRecommendationSlot(hero, priority, VALMEBEX.GameLogic.Items.ItemSlot.NECK, ignoreItem);
+        int topRecommendNecklace = this.BuildRecommendationSlot(hero, priority, VALMEBEX.GameLogic.Items.ItemSlot.Accessory, ignoreItem);
         int topRecommendNecklaceItem = FromItemIdxToItemId(topRecommendNecklace);
-        ignoreItem.Add(new KeyValuePair<VALMEBEX.GameLogic.Items.ItemSlot, int>(VALMEBEX.GameLogic.Items.ItemSlot.NECK, topRecommendNecklaceItem));
+        ignoreItem.Add(new KeyValuePair<VALMEBEX.GameLogic.Items.ItemSlot, int>(VALMEBEX.GameLogic.Items.ItemSlot.Accessory, topRecommendNecklaceItem));
 
-        int topRecommendHat = this.BuildRecommendationSlot(hero, priority, VALMEBEX.GameLogic.Items.ItemSlot.HEAD, ignoreItem);
+        int topRecommendHat = this.BuildRecommendationSlot(hero, priority, VALMEBEX.GameLogic.Items.ItemSlot.Helmet, ignoreItem);
         int topRecommendHatItem = FromItemIdxToItemId(topRecommendHat);
-        ignoreItem.Add(new KeyValuePair<VALMEBEX.GameLogic.Items.ItemSlot, int>(VALMEBEX.GameLogic.Items.ItemSlot.HEAD, topRecommendHatItem));
+        ignoreItem.Add(new KeyValuePair<VALMEBEX.GameLogic.Items.ItemSlot, int>(VALMEBEX.GameLogic.Items.ItemSlot.Helmet, topRecommendHatItem));
 
-        int topRecommendShoes = this.BuildRecommendationSlot(hero, priority, VALMEBEX.GameLogic.Items.ItemSlot.FOOT, ignoreItem);
+        int topRecommendShoes = this.BuildRecommendationSlot(hero, priority, VALMEBEX.GameLogic.Items.ItemSlot.Shoes, ignoreItem);
         int topRecommendShoesItem = FromItemIdxToItemId(topRecommendShoes);
-        ignoreItem.Add(new KeyValuePair<VALMEBEX.GameLogic.Items.ItemSlot, int>(VALMEBEX.GameLogic.Items.ItemSlot.FOOT, topRecommendShoesItem));
+        ignoreItem.Add(new KeyValuePair<VALMEBEX.GameLogic.Items.ItemSlot, int>(VALMEBEX.GameLogic.Items.ItemSlot.Shoes, topRecommendShoesItem));
 
         recommendedItemList.Add(topRecommendHat);
         recommendedItemList.Add(topRecommendSpear);

@@ -171,7 +171,7 @@ public class HeroInfoPopupEquipPreset : PanelBase
         list.Clear();
 
         // Builds one icon per equipment slot, Weapon through Ring inclusive.
-        for (int i = (int)ItemSlot.Weapon; i <= (int)ItemSlot.Ring; ++i)
+        for (int i = (int)ItemSlot.Weapon; i <= (int)ItemSlot.Accessory; ++i)
         {
             GameObject iconObj = NGUITools.AddChild(grid.gameObject, ItemIconPref);
             list.Add(iconObj.transform);
@@ -212,7 +212,7 @@ public class HeroInfoPopupEquipPreset : PanelBase
 
         PresetItemIconList.Clear();
 
-        for (int i = (int)ItemSlot.Weapon; i <= (int)ItemSlot.Ring; ++i)
+        for (int i = (int)ItemSlot.Weapon; i <= (int)ItemSlot.Accessory; ++i)
         {
             GameObject presetIconObj = NGUITools.AddChild(PresetItemGrid.gameObject, PresetItemIconPref);
 
@@ -233,7 +233,7 @@ public class HeroInfoPopupEquipPreset : PanelBase
         string str = GetSavedPresetItemString();
         if (string.IsNullOrEmpty(str))
         {
-            for (int i = (int)ItemSlot.Weapon; i <= (int)ItemSlot.Ring; ++i)
+            for (int i = (int)ItemSlot.Weapon; i <= (int)ItemSlot.Accessory; ++i)
             {
                 returnList.Add(0);
             }

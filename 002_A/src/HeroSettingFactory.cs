@@ -28,12 +28,12 @@ internal static class HeroSettingFactory
 		itemSetting = ItemSetting.Create(info.EquipmentIdx2, info.EquipmentId2, info.EquipmentEnchant2);
 		if (itemSetting != null)
 		{
-			heroSetting.ItemTable[ItemSlot.Head] = itemSetting;
+			heroSetting.ItemTable[ItemSlot.Helmet] = itemSetting;
 		}
 		itemSetting = ItemSetting.Create(info.EquipmentIdx3, info.EquipmentId3, info.EquipmentEnchant3);
 		if (itemSetting != null)
 		{
-			heroSetting.ItemTable[ItemSlot.Coat] = itemSetting;
+			heroSetting.ItemTable[ItemSlot.Armor] = itemSetting;
 		}
 		itemSetting = ItemSetting.Create(info.EquipmentIdx4, info.EquipmentId4, info.EquipmentEnchant4);
 		if (itemSetting != null)
@@ -43,7 +43,7 @@ internal static class HeroSettingFactory
 		itemSetting = ItemSetting.Create(info.EquipmentIdx5, info.EquipmentId5, info.EquipmentEnchant5);
 		if (itemSetting != null)
 		{
-			heroSetting.ItemTable[ItemSlot.Trinket] = itemSetting;
+			heroSetting.ItemTable[ItemSlot.Accessory] = itemSetting;
 		}
 		// A supplied rune map replaces the inventory lookup; its keys become both the slot and the
 		// rune index.

@@ -85,10 +85,10 @@ public class MarathonEventShopUI : PanelBase
     {
       // Order decides the reward presentation: a body wins over an energy belt, which wins over
       // equipment; any other reward gets a plain confirm popup.
-      if (message.NewObjectList.Any(item => item.Kind == (int)ObjectKind.KIND_BODY))
+      if (message.NewObjectList.Any(item => item.Kind == (int)ObjectKind.KIND_SKIN))
       {
         // Falls back to a generic string when no skin matches the body id.
-        SkinClientCSV csv = SkinClientCSVRepository.Instance.FindByBodyId(message.NewObjectList.Find(item => item.Kind == (int)ObjectKind.KIND_BODY).ObjectId);
+        SkinClientCSV csv = SkinClientCSVRepository.Instance.FindByBodyId(message.NewObjectList.Find(item => item.Kind == (int)ObjectKind.KIND_SKIN).ObjectId);
 
         SceneManager.Instance.ShowReceivedObjectsCutscenes(message.NewObjectList,
                                                   10910,

@@ -103,7 +103,7 @@ public class MyLeagueInfo : MonoBehaviour
 
 	public void RefreshMyInfo()
 	{
-		MyBattlepower.text = string.Format("{0:N0}", GamePlayer.Instance.TeamComponent.GetMyTeamTotalBattlePower(VALMEBEX.GameLogic.Data.MatchTypes.Mode_League));
+		MyBattlepower.text = string.Format("{0:N0}", GamePlayer.Instance.TeamComponent.GetMyTeamTotalBattlePower(VALMEBEX.GameLogic.Data.MatchTypes.League));
 
 		int currentRank = GamePlayer.Instance.LeagueComponent.GetMyLastRank();
 		// A rank of 0 or less is treated as unranked and shown as a dash.

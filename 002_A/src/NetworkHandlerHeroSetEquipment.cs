@@ -71,7 +71,7 @@ public class NetworkHandlerHeroSetEquipment : BaseHandler
                     ItemSlot.Armor, dummy.Data.HeroInfo.EquipmentIdx2);
                 GamePlayer.Instance.SetPlayerHeroEquip(
                     dummy.Data.HeroInfo.Idx, 
-                    ItemSlot.Jewelry, dummy.Data.HeroInfo.EquipmentIdx3);
+                    ItemSlot.Accessory, dummy.Data.HeroInfo.EquipmentIdx3);
                 GamePlayer.Instance.SetPlayerHeroEquip(
                     dummy.Data.HeroInfo.Idx, 
                     ItemSlot.Item, dummy.Data.HeroInfo.EquipmentIdx4);

@@ -52,7 +52,7 @@ public class NetworkHandlerTeamSync : BaseHandler
                     // and reach the catch.
                     if (teamData.Category.Equals("LEAGUE"))
                     {
-                        mType = MatchTypes.MatchTypeLeague;
+                        mType = MatchTypes.League;
                     }
                     
                     // Slots 0 to 4 take HeroIdx1 to HeroIdx5 in order.

@@ -479,11 +479,11 @@ public partial class PlayerHero
     {
         get
         {
-            itemIndexCache[0] = FindItemIndex(ItemSlot.SlotA);
-            itemIndexCache[1] = FindItemIndex(ItemSlot.SlotB);
-            itemIndexCache[2] = FindItemIndex(ItemSlot.SlotC);
-            itemIndexCache[3] = FindItemIndex(ItemSlot.SlotD);
-            itemIndexCache[4] = FindItemIndex(ItemSlot.SlotE);
+            itemIndexCache[0] = FindItemIndex(ItemSlot.Weapon);
+            itemIndexCache[1] = FindItemIndex(ItemSlot.Helmet);
+            itemIndexCache[2] = FindItemIndex(ItemSlot.Armor);
+            itemIndexCache[3] = FindItemIndex(ItemSlot.Shoes);
+            itemIndexCache[4] = FindItemIndex(ItemSlot.Accessory);
 
             return itemIndexCache;
         }
@@ -493,11 +493,11 @@ public partial class PlayerHero
     {
         get
         {
-            itemIdCache[0] = FindItemId(ItemSlot.SlotA);
-            itemIdCache[1] = FindItemId(ItemSlot.SlotB);
-            itemIdCache[2] = FindItemId(ItemSlot.SlotC);
-            itemIdCache[3] = FindItemId(ItemSlot.SlotD);
-            itemIdCache[4] = FindItemId(ItemSlot.SlotE);
+            itemIdCache[0] = FindItemId(ItemSlot.Weapon);
+            itemIdCache[1] = FindItemId(ItemSlot.Helmet);
+            itemIdCache[2] = FindItemId(ItemSlot.Armor);
+            itemIdCache[3] = FindItemId(ItemSlot.Shoes);
+            itemIdCache[4] = FindItemId(ItemSlot.Accessory);
 
             return itemIdCache;
         }
@@ -572,7 +572,7 @@ public partial class PlayerHero
             }
         }
 
-        return ItemSlot.SlotNone;
+        return ItemSlot.None;
     }
 
     public bool HasItemId(int itemId)

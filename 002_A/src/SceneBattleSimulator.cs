@@ -554,17 +554,17 @@ public class SceneBattleSimulator : SceneBase
         // the buff id found for that position and level, not the level itself.
         if (currentInput.name.Contains("buff1"))
         {
-            VALMEBEX.GameLogic.Data.FormationBuff buff = VALMEBEX.GameLogic.Data.FormationBuffRepository.Instance.FindByPositionAndLevel(VALMEBEX.GameLogic.Data.FormationBuffPositionType.FRONT, buffLevel);
+            VALMEBEX.GameLogic.Data.FormationBuff buff = VALMEBEX.GameLogic.Data.FormationBuffRepository.Instance.FindByPositionAndLevel(VALMEBEX.GameLogic.Data.FormationBuffPositionType.Front, buffLevel);
             teamSetting.FormationBuffFront = buff.FormationBuffId;
         }
         if (currentInput.name.Contains("buff2"))
         {
-            VALMEBEX.GameLogic.Data.FormationBuff buff = VALMEBEX.GameLogic.Data.FormationBuffRepository.Instance.FindByPositionAndLevel(VALMEBEX.GameLogic.Data.FormationBuffPositionType.BACK, buffLevel);
+            VALMEBEX.GameLogic.Data.FormationBuff buff = VALMEBEX.GameLogic.Data.FormationBuffRepository.Instance.FindByPositionAndLevel(VALMEBEX.GameLogic.Data.FormationBuffPositionType.Rear, buffLevel);
             teamSetting.FormationBuffRear = buff.FormationBuffId;
         }
         if (currentInput.name.Contains("buff3"))
         {
-            VALMEBEX.GameLogic.Data.FormationBuff buff = VALMEBEX.GameLogic.Data.FormationBuffRepository.Instance.FindByPositionAndLevel(VALMEBEX.GameLogic.Data.FormationBuffPositionType.COMMON, buffLevel);
+            VALMEBEX.GameLogic.Data.FormationBuff buff = VALMEBEX.GameLogic.Data.FormationBuffRepository.Instance.FindByPositionAndLevel(VALMEBEX.GameLogic.Data.FormationBuffPositionType.Common, buffLevel);
             teamSetting.FormationBuffCommon = buff.FormationBuffId;
         }
         SetFormationByTeamSetting();
@@ -834,17 +834,17 @@ public class SceneBattleSimulator : SceneBase
 
         switch (matchType)
         {
-            case MatchTypes.BATTLE_LEAGUE:
+            case MatchTypes.League:
                 GamePlayer.Instance.LeagueComponent.currentGrade = 1;
                 SceneManager.Instance.ChangeScene("SceneBattleLeague");
                 return;
-            case MatchTypes.BATTLE_PVE01:
+            case MatchTypes.PvE:
                 System.Random random = new System.Random();
                 GamePlayer.Instance.selectedStage = this.pveStageIdCache[random.Next(this.pveStageIdCache.Count)];
                 SceneManager.Instance.ChangeScene("SceneBattlePVE");
                 return;
-            case MatchTypes.BATTLE_RAID:
-            case MatchTypes.BATTLE_RAID_BOSS:
+            case MatchTypes.Raid:
+            case MatchTypes.Raid:
             case MatchTypes.BATTLE_RAID_BOSS_TEST:
                 // For raids, both formations are taken from the raid table when the selected raid
                 // number is found there.
@@ -873,10 +873,10 @@ public class SceneBattleSimulator : SceneBase
     /// </summary>
     private VALMEBEX.GameLogic.Data.MatchTypes DecideMatchTypes(bool shortSnapshot, bool isRaid)
     {
-        VALMEBEX.GameLogic.Data.MatchTypes matchType = VALMEBEX.GameLogic.Data.MatchTypes.BATTLE_PVE01;
+        VALMEBEX.GameLogic.Data.MatchTypes matchType = VALMEBEX.GameLogic.Data.MatchTypes.PvE;
         if (shortSnapshot == true)
         {
-            matchType = MatchTypes.BATTLE_LEAGUE;
+            matchType = MatchTypes.League;
         }
 
         if (isRaid == true)

@@ -441,7 +441,7 @@ public class SceneLeagueScheduleMatchUnitUI : MonoBehaviour
 	{
 		// 0 means the opponent was not resolved in Init, so no popup opens.
 		if(LeagueTeamId != 0)
-        	SceneManager.Instance.ShowTeamAnalysisPopup(VALMEBEX.GameLogic.Data.MatchTypes.MATCH_TYPE_LEAGUE, LeagueTeamId, false);
+        	SceneManager.Instance.ShowTeamAnalysisPopup(VALMEBEX.GameLogic.Data.MatchTypes.League, LeagueTeamId, false);
 	}
 
 	// 전적 보기

@@ -78,7 +78,7 @@ public class SellFilterPopup : PanelBase {
     {
         if (tab == ItemListComponent.InventoryTabCategory.UsableItem)
         {
-            return ItemSlot.Unknown;
+            return ItemSlot.None;
         }
 
         return (ItemSlot)tab;
@@ -107,9 +107,9 @@ public class SellFilterPopup : PanelBase {
 
         // Entries are the slot value when that slot is allowed and 0 otherwise, so the list length
         // stays the same and CheckCategoryFilters still counts it as empty when every entry is 0.
-        for (ItemSlot eItemSlot = ItemSlot.Unknown + 1; eItemSlot <= ItemSlot.PetAccessory; ++eItemSlot)
+        for (ItemSlot eItemSlot = ItemSlot.None + 1; eItemSlot <= ItemSlot.PetAccessory; ++eItemSlot)
         {
-            list.Add(slot == ItemSlot.Unknown || eItemSlot == slot ? (int)eItemSlot : 0);
+            list.Add(slot == ItemSlot.None || eItemSlot == slot ? (int)eItemSlot : 0);
         }
 
         return list;
@@ -219,7 +219,7 @@ public class SellFilterPopup : PanelBase {
 
         // Jewel value 1 tells the inventory query whether to include equips that are not
         // enchantable.
-        var equips = GamePlayer.Instance.InvenEquipComponent.GetEquips(ItemSlot.Unknown, false, FilterDictionary[SellFilterType.Jewel].Contains(1));
+        var equips = GamePlayer.Instance.InvenEquipComponent.GetEquips(ItemSlot.None, false, FilterDictionary[SellFilterType.Jewel].Contains(1));
 
         foreach (var equip in equips)
         {

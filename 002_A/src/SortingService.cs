@@ -44,7 +44,7 @@ public class SortingService
 		switch (slot)
 		{
 			case ItemSlot.Helmet:
-			case ItemSlot.Shoe:
+			case ItemSlot.Shoes:
 				// Only helmets and shoes use the defence-type priority; weapons and armor ignore
 				// priority.
 				SortHelmetAndShoe(candidatesList, priority, heroId);
@@ -245,7 +245,7 @@ public class SortingService
 					return compareValue;
 				}
 
-				var shoeItemId = FindTargetItemId(ItemSlot.Shoe, equippedItems);
+				var shoeItemId = FindTargetItemId(ItemSlot.Shoes, equippedItems);
 				compareValue = CompareSameSetIdofTargetItem(first, second, shoeItemId);
 				if (compareValue != 0)
 				{
@@ -332,7 +332,7 @@ public class SortingService
 					return compareValue;
 				}
 
-				var shoeItemId = FindTargetItemId(ItemSlot.Shoe, equippedItemIds);
+				var shoeItemId = FindTargetItemId(ItemSlot.Shoes, equippedItemIds);
 				compareValue = CompareSameSetIdofTargetItem(first, second, shoeItemId);
 				if (compareValue != 0)
 				{
@@ -418,7 +418,7 @@ public class SortingService
 					return compareValue;
 				}
 
-				var shoeItemId = FindTargetItemId(ItemSlot.Shoe, equippedItemIds);
+				var shoeItemId = FindTargetItemId(ItemSlot.Shoes, equippedItemIds);
 				compareValue = CompareSameSetIdofTargetItem(first, second, shoeItemId);
 				if (compareValue != 0)
 				{

@@ -89,7 +89,7 @@ public class TeamAnalysisFormationAuto : TeamAnalysisFormationBase
             case FormationBuffPositionType.Front:
                 return 0;
 
-            case FormationBuffPositionType.Back:
+            case FormationBuffPositionType.Rear:
                 return 1;
         }
         // Any other position type falls back to the front row.
