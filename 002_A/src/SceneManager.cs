@@ -1253,7 +1253,7 @@ public class SceneManager : SingletonAsComponent<SceneManager>
     /// 0 means no invisible loading is pending; Update checks against this.
     /// </summary>
     float invisibleLoadingPopupStartTime = 0.0f;
-    public void ShowNetLoading(bool bShow, bool invisible = false, string strLoadingText = "")
+    public void ShowNetLoading(bool bShow = true, bool invisible = false, string strLoadingText = "")
     {
         if (bShow)
         {
