@@ -144,13 +144,13 @@ public class BackgroundResourceData {
 	/// <param name="themeName">배경 정보: 테마 key</param>
 	/// <param name="index">배경 정보: 배경 테마 에 속한 배경 인덱스</param>
 	public static void SetBackground(CombatTypes bgType, string themeName, int index, bool useDefaultWhenNotFound = true) {
-		if(BackgroundResourceDataContainer.backgroundTheme_Dictionary == null) {
+		if(GameData.BackgroundResourceRepository.Instance.ThemeTable == null) {
 			Debug.LogWarning("NULL BackgroundResourceData");
 			return;
 		}
 		
-		if(BackgroundResourceDataContainer.backgroundTheme_Dictionary.ContainsKey(bgType)) {
-			BackgroundResourceTheme t = BackgroundResourceDataContainer.backgroundTheme_Dictionary[bgType].Find(delegate(BackgroundResourceTheme th) {
+		if(GameData.BackgroundResourceRepository.Instance.ThemeTable.ContainsKey(bgType)) {
+			BackgroundResourceTheme t = GameData.BackgroundResourceRepository.Instance.ThemeTable[bgType].Find(delegate(BackgroundResourceTheme th) {
 				return (th.themeName == themeName);
 			});
 			if(t != null) {
@@ -170,7 +170,7 @@ public class BackgroundResourceData {
 		// The fallback is the first theme with items, in dictionary enumeration order. With
 		// useDefaultWhenNotFound false, an unmatched request changes nothing.
 		if(useDefaultWhenNotFound) {
-			foreach(var theme_list in BackgroundResourceDataContainer.backgroundTheme_Dictionary.Values) {
+			foreach(var theme_list in GameData.BackgroundResourceRepository.Instance.ThemeTable.Values) {
 				foreach(BackgroundResourceTheme th in theme_list) {
 					if(th.items != null && th.items.Count > 0) {
 						th.items[0].themeCode = th.themeCode;
@@ -193,15 +193,15 @@ public class BackgroundResourceData {
 			if(backGrounds != null && backGrounds.Length > 0) {
 				string selectedMapId = backGrounds[UnityEngine.Random.Range(0, backGrounds.Length)];
 
-				if(!BackgroundResourceDataContainer.backgroundItems_Dictionary.TryGetValue(selectedMapId,out bgri)) { // dictioary에서 mapId에 해당하는 배경이 있는지 갖고 온다; 없으면 실패
+				if(!GameData.BackgroundResourceRepository.Instance.ItemTable.TryGetValue(selectedMapId,out bgri)) { // dictioary에서 mapId에 해당하는 배경이 있는지 갖고 온다; 없으면 실패
 					string errMessage = string.Format("cannot SetBackgroundByMapId [mapid {0}]. no data - {1}", mapId, selectedMapId);
 					Debug.LogWarning(errMessage);					
 				}
 			}
-		}else if(BackgroundResourceDataContainer.backgroundItems_Dictionary.ContainsKey(mapId)) {
-			bgri = BackgroundResourceDataContainer.backgroundItems_Dictionary[mapId];
+		}else if(GameData.BackgroundResourceRepository.Instance.ItemTable.ContainsKey(mapId)) {
+			bgri = GameData.BackgroundResourceRepository.Instance.ItemTable[mapId];
 		}else {
-			foreach(var backgroundItem in BackgroundResourceDataContainer.backgroundItems_Dictionary.Values) {
+			foreach(var backgroundItem in GameData.BackgroundResourceRepository.Instance.ItemTable.Values) {
 				bgri = backgroundItem;
 				break;
 			}
@@ -212,7 +212,7 @@ public class BackgroundResourceData {
 		}
 		
 		if(bgri == null && useDefaultWhenNotFound) {
-			foreach(var theme_list in BackgroundResourceDataContainer.backgroundTheme_Dictionary.Values) {
+			foreach(var theme_list in GameData.BackgroundResourceRepository.Instance.ThemeTable.Values) {
 				foreach(BackgroundResourceTheme th in theme_list) {
 					if(th.items != null && th.items.Count > 0) {
 						th.items[0].themeCode = th.themeCode;
@@ -251,12 +251,12 @@ public class BackgroundResourceData {
 		if(mapId.Contains(",")) { // 만약 ,로 배경을 분리한 경우 ,를 떼어내고, 랜덤으로 그 중 하나를 선택해 배경으로 적용한다.
 			string[] backGrounds = mapId.Split(',');
 			if(backGrounds != null && backGrounds.Length > 0) {
-				bgri = BackgroundResourceDataContainer.backgroundItems_Dictionary[backGrounds[UnityEngine.Random.Range(0, backGrounds.Length)]];
+				bgri = GameData.BackgroundResourceRepository.Instance.ItemTable[backGrounds[UnityEngine.Random.Range(0, backGrounds.Length)]];
 			}
-		}else if(BackgroundResourceDataContainer.backgroundItems_Dictionary.ContainsKey(mapId)) {
-			bgri = BackgroundResourceDataContainer.backgroundItems_Dictionary[mapId];
+		}else if(GameData.BackgroundResourceRepository.Instance.ItemTable.ContainsKey(mapId)) {
+			bgri = GameData.BackgroundResourceRepository.Instance.ItemTable[mapId];
 		}else {
-			foreach(var backgroundItem in BackgroundResourceDataContainer.backgroundItems_Dictionary.Values) {
+			foreach(var backgroundItem in GameData.BackgroundResourceRepository.Instance.ItemTable.Values) {
 				bgri = backgroundItem;
 				break;
 			}
@@ -265,7 +265,7 @@ public class BackgroundResourceData {
 		if(bgri != null) {
 			return bgri;
 		}else {
-			foreach(var theme_list in BackgroundResourceDataContainer.backgroundTheme_Dictionary.Values) {
+			foreach(var theme_list in GameData.BackgroundResourceRepository.Instance.ThemeTable.Values) {
 				foreach(BackgroundResourceTheme th in theme_list) {
 					if(th.items != null && th.items.Count > 0) {
 						return th.items[0];

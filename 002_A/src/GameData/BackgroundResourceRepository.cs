@@ -47,6 +47,30 @@ namespace GameData
             LoadResource();
         }
 
+        /// <summary>
+        /// Indexes every theme's items by map id (theme code and item number); each item takes its
+        /// theme's code.
+        /// </summary>
+        private void LoadResource()
+        {
+            if (m_ItemTable == null)
+                m_ItemTable = new Dictionary<string, BackgroundResourceItem>();
+
+            foreach (var themes in dataTable.Values)
+            {
+                foreach (var theme in themes)
+                {
+                    if (theme.items == null)
+                        continue;
+                    foreach (var item in theme.items)
+                    {
+                        item.themeCode = theme.themeCode;
+                        m_ItemTable[item.GetMapId()] = item;
+                    }
+                }
+            }
+        }
+
         #region JSON
         public override string TranslateValueKeyToJsonKey(CombatTypes key)
         {
