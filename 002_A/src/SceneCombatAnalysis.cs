@@ -333,7 +333,7 @@ public class SceneCombatAnalysis : PanelBase
 			if (heroSummary.GetTotalAttackGiven () == GetTeamMaxTotalAttackGiven (teamSummary) && heroSummary.GetTotalAttackGiven () > 0)
 			{
 				teamPositiveNormalTitleList[heroSummary.UniqueId].Add (BattleSummaryScoreCategory.MaxAttackGivenInTeam);
-				BattleSummaryScoreTable table = BattleSummaryScoreDic.GetBattleSummaryScore (BattleSummaryScoreCategory.MaxAttackGivenInTeam);
+				BattleSummaryScoreTable table = GameData.BattleSummaryScoreRepository.Instance.Find((int)BattleSummaryScoreCategory.MaxAttackGivenInTeam);
 
 				if (table != null)
 				{
@@ -348,7 +348,7 @@ public class SceneCombatAnalysis : PanelBase
 			if (heroSummary.GetTotalDamageReduced () == GetTeamMaxTotalDamageReduced (teamSummary) && heroSummary.GetTotalDamageReduced () > 0)
 			{
 				teamPositiveNormalTitleList[heroSummary.UniqueId].Add (BattleSummaryScoreCategory.MaxDamageReducedInTeam);
-				BattleSummaryScoreTable table = BattleSummaryScoreDic.GetBattleSummaryScore (BattleSummaryScoreCategory.MaxDamageReducedInTeam);
+				BattleSummaryScoreTable table = GameData.BattleSummaryScoreRepository.Instance.Find((int)BattleSummaryScoreCategory.MaxDamageReducedInTeam);
 
 				if (table != null)
 				{
@@ -360,7 +360,7 @@ public class SceneCombatAnalysis : PanelBase
 			if (heroSummary.HealGiven == GetTeamMaxHealGiven (teamSummary) && heroSummary.HealGiven > 0)
 			{
 				teamPositiveNormalTitleList[heroSummary.UniqueId].Add (BattleSummaryScoreCategory.MaxHealGivenInTeam);
-				BattleSummaryScoreTable table = BattleSummaryScoreDic.GetBattleSummaryScore (BattleSummaryScoreCategory.MaxHealGivenInTeam);
+				BattleSummaryScoreTable table = GameData.BattleSummaryScoreRepository.Instance.Find((int)BattleSummaryScoreCategory.MaxHealGivenInTeam);
 
 				if (table != null)
 				{
@@ -372,7 +372,7 @@ public class SceneCombatAnalysis : PanelBase
 			if (heroSummary.GetTotalSkillSuccessExceptNormal () == GetTeamMaxTotalSkillSuccessExceptNormal (teamSummary) && heroSummary.GetTotalSkillSuccessExceptNormal () > 0)
 			{
 				teamPositiveNormalTitleList[heroSummary.UniqueId].Add (BattleSummaryScoreCategory.MaxSpecialSkillUsedInTeam);
-				BattleSummaryScoreTable table = BattleSummaryScoreDic.GetBattleSummaryScore (BattleSummaryScoreCategory.MaxSpecialSkillUsedInTeam);
+				BattleSummaryScoreTable table = GameData.BattleSummaryScoreRepository.Instance.Find((int)BattleSummaryScoreCategory.MaxSpecialSkillUsedInTeam);
 
 				if (table != null)
 				{
@@ -392,7 +392,7 @@ public class SceneCombatAnalysis : PanelBase
 				if (killElem.Key == firstKillFrame)
 				{
 					teamPositiveNormalTitleList[heroSummary.UniqueId].Add (BattleSummaryScoreCategory.FirstKillInBothTeam);
-					BattleSummaryScoreTable table = BattleSummaryScoreDic.GetBattleSummaryScore (BattleSummaryScoreCategory.FirstKillInBothTeam);
+					BattleSummaryScoreTable table = GameData.BattleSummaryScoreRepository.Instance.Find((int)BattleSummaryScoreCategory.FirstKillInBothTeam);
 
 					if (table != null)
 					{
@@ -405,7 +405,7 @@ public class SceneCombatAnalysis : PanelBase
 			if (heroSummary.GetTotalAttackGiven () == worstAttackGivenRecordValue)
 			{
 				teamNegativeNormalTitleList[heroSummary.UniqueId].Add (BattleSummaryScoreCategory.MinAttackGivenInBothTeam);
-				BattleSummaryScoreTable table = BattleSummaryScoreDic.GetBattleSummaryScore (BattleSummaryScoreCategory.MinAttackGivenInBothTeam);
+				BattleSummaryScoreTable table = GameData.BattleSummaryScoreRepository.Instance.Find((int)BattleSummaryScoreCategory.MinAttackGivenInBothTeam);
 
 				if (table != null)
 				{
@@ -417,7 +417,7 @@ public class SceneCombatAnalysis : PanelBase
 			if (heroSummary.GetTotalDamageReduced () == worstDamageReducedRecordValue)
 			{
 				teamNegativeNormalTitleList[heroSummary.UniqueId].Add (BattleSummaryScoreCategory.MinDamageReducedInBothTeam);
-				BattleSummaryScoreTable table = BattleSummaryScoreDic.GetBattleSummaryScore (BattleSummaryScoreCategory.MinDamageReducedInBothTeam);
+				BattleSummaryScoreTable table = GameData.BattleSummaryScoreRepository.Instance.Find((int)BattleSummaryScoreCategory.MinDamageReducedInBothTeam);
 
 				if (table != null)
 				{
@@ -426,13 +426,13 @@ public class SceneCombatAnalysis : PanelBase
 			}
 
 			// check if the hero is dead too early within battle.
-			BattleSummaryScoreTable shameTable = BattleSummaryScoreDic.GetBattleSummaryScore (BattleSummaryScoreCategory.ShamedDeadTimeLimitInSecond);
+			BattleSummaryScoreTable shameTable = GameData.BattleSummaryScoreRepository.Instance.Find((int)BattleSummaryScoreCategory.ShamedDeadTimeLimitInSecond);
 			// The time limit in seconds is turned into logic frames. With a limit of 10 at 30 fps,
 			// a death before frame 300 counts. Only dead heroes are checked.
 			if (shameTable != null && heroSummary.IsDead && heroSummary.DeadLogicFrame < shameTable.Value [0] * battleSummary.FramePerSecond)
 			{
 				teamNegativeNormalTitleList[heroSummary.UniqueId].Add (BattleSummaryScoreCategory.KilledBeforeShamedDeadTimeLimit);
-				BattleSummaryScoreTable table = BattleSummaryScoreDic.GetBattleSummaryScore (BattleSummaryScoreCategory.KilledBeforeShamedDeadTimeLimit);
+				BattleSummaryScoreTable table = GameData.BattleSummaryScoreRepository.Instance.Find((int)BattleSummaryScoreCategory.KilledBeforeShamedDeadTimeLimit);
 
 				if (table != null)
 				{
@@ -517,7 +517,7 @@ public class SceneCombatAnalysis : PanelBase
 		foreach (Battle.HeroBattleStats heroSummary in teamSummary.Heroes)
 		{
 			// Calculate Survival score.
-			BattleSummaryScoreTable table = BattleSummaryScoreDic.GetBattleSummaryScore (BattleSummaryScoreCategory.Survival);
+			BattleSummaryScoreTable table = GameData.BattleSummaryScoreRepository.Instance.Find((int)BattleSummaryScoreCategory.Survival);
 			
 			if (table != null)
 			{
@@ -538,8 +538,8 @@ public class SceneCombatAnalysis : PanelBase
 			}
 			
 			// Calculate Kill Count Score.
-			BattleSummaryScoreTable killCountStartTable = BattleSummaryScoreDic.GetBattleSummaryScore (BattleSummaryScoreCategory.KillCountScoreStartConstant);
-			BattleSummaryScoreTable killCountScoreTable = BattleSummaryScoreDic.GetBattleSummaryScore (BattleSummaryScoreCategory.KillCountScore);
+			BattleSummaryScoreTable killCountStartTable = GameData.BattleSummaryScoreRepository.Instance.Find((int)BattleSummaryScoreCategory.KillCountScoreStartConstant);
+			BattleSummaryScoreTable killCountScoreTable = GameData.BattleSummaryScoreRepository.Instance.Find((int)BattleSummaryScoreCategory.KillCountScore);
 			
 			if (killCountStartTable != null && killCountScoreTable != null)
 			{
@@ -1146,7 +1146,7 @@ public class SceneCombatAnalysis : PanelBase
 		trRoot.FindChild ("KillCount/value").GetComponent<UILabel> ().text = GameDataUtility.GetNumberString (heroSummary.KillCount);
 		
 		// deadTime
-		BattleSummaryScoreTable table = BattleSummaryScoreDic.GetBattleSummaryScore (BattleSummaryScoreCategory.Survival);
+		BattleSummaryScoreTable table = GameData.BattleSummaryScoreRepository.Instance.Find((int)BattleSummaryScoreCategory.Survival);
 		// A living hero shows the survival title text in place of a death time.
 		trRoot.FindChild ("DeadTime/value").GetComponent<UILabel> ().text = (heroSummary.IsDead) ? GetDeadTimeString (heroSummary.DeadLogicFrame) : ((table != null) ? table.TitleName [0] : string.Empty);
 	}
