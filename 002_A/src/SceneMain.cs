@@ -502,7 +502,7 @@ public class SceneMain : SceneBase
             return;
 
         // Missing settings key defaults to 0, which keeps the bluestone package popup off.
-        int showDailyBluestonePurchasePopupInMain = Balance.GlobalMetaData.Instance.settings.GetValueOrDefault("ShowDailyBluestonePurchasePopupInMain", 0);
+        int showDailyBluestonePurchasePopupInMain = GameConstantSQLiteRepository.Instance.GetInt("ShowDailyBluestonePurchasePopupInMain", 0);
         if (DailyBlueStoneShopPopup.CheckDailyBluestonePurchasePopupCanBeOpened() == true && DailyBlueStoneShopPopup.CheckDailyBluestonePurchased() == false && showDailyBluestonePurchasePopupInMain != 0)
         {
             SceneManager.Instance.ShowPopup<PanelBase>(PopupType.DailyBluestonePackage, delegate (PanelBase popup)
