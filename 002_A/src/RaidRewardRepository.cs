@@ -95,6 +95,10 @@ public class RaidRewardRepository : SQLiteRepository, IDataRepository
         return list.Find(table => table.RewardType == rewardType && (rewardType == RaidRewardType.ClearBoss || table.IsInRange(rate)));
     }
 
+    public void CheckValidity()
+    {
+    }
+
     public bool HasData
     {
         // The null check guards against the field being set to null later; an empty dictionary

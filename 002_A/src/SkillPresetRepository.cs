@@ -19,6 +19,10 @@ public class SkillPresetRepository : VALMEBEX.GameLogic.Data.SQLiteRepository,
         presetTable = new Dictionary<int, SkillPreset>();
     }
 
+    public void CheckValidity()
+    {
+    }
+
     public bool HasData
     {
         get { return presetTable != null && presetTable.Count > 0; }

@@ -54,6 +54,10 @@ public class SkinEnchantCostTypeRepository : SQLiteRepository, IDataRepository
         return csv;
     }
 
+    public void CheckValidity()
+    {
+    }
+
     public bool HasData
     {
         get { return costTable != null && costTable.Count > 0; }

@@ -18,6 +18,10 @@ namespace A
       costTable = new Dictionary<KeyValuePair<int,int>, HeroGradeUpCostCsv>();
     }
 
+    public void CheckValidity()
+    {
+    }
+
     public bool HasData
     {
       // This is false until the table holds at least one row, and also false after a load that

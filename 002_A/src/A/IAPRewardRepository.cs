@@ -30,6 +30,10 @@ namespace A
       get { OnTheFly(); return rewardTable.Values; }
     }
 
+    public void CheckValidity()
+    {
+    }
+
     public bool HasData
     {
       get { return rewardTable != null && rewardTable.Count > 0; }

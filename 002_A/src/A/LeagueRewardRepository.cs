@@ -18,6 +18,10 @@ namespace A
       rewardTable = new Dictionary<int, List<LeagueRewardTable>>();
     }
 
+    public void CheckValidity()
+    {
+    }
+
     public bool HasData
     {
       get { return rewardTable != null && rewardTable.Count > 0; }

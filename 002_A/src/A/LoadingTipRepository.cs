@@ -96,6 +96,10 @@ namespace A
       get { return Holder.instance; }
     }
 
+    public void CheckValidity()
+    {
+    }
+
     public bool HasData
     {
       // This is false until OnTheFly has added at least one text.

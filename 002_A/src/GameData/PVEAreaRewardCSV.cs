@@ -130,6 +130,10 @@ public class PVEAreaRewardRepository : SQLiteRepository, IDataRepository
 
 	#region IDataRepository
 
+	public void CheckValidity()
+	{
+	}
+
 	public bool HasData
 	{
 		get { return rewardList != null && 0 < rewardList.Count; }

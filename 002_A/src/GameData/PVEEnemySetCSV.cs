@@ -100,6 +100,10 @@ public class PVEEnemySetRepository : SQLiteRepository, IDataRepository
 
 	#region IDataRepository
 
+	public void CheckValidity()
+	{
+	}
+
 	public bool HasData
 	{
 		get { return enemySetList != null && 0 < enemySetList.Count; }
