@@ -96,10 +96,10 @@ public partial class GamePlayer
 			// The rank row is looked up lazily; if PlayerRank has no row, the lookup runs again on
 			// every access and falls back to the table-wide maximum energy.
 			if (accountRankCache == null)
-				accountRankCache = AccountRankCSV.Repository.Find(PlayerRank);
+				accountRankCache = GameData.AccountRankRepository.Instance.Find(PlayerRank);
 			if (accountRankCache != null)
 				return accountRankCache.energy;
-			return AccountRankCSV.Repository.GetMaxEnergy();
+			return GameData.AccountRankRepository.Instance.GetMaxEnergy();
 		}
 	}
 
@@ -153,17 +153,17 @@ public partial class GamePlayer
         {
             // The cache is only refreshed once the rank table has loaded. Before that, only
             // playerRank changes and MaxEnergy fills the cache on its next read.
-            if (AccountRankCSV.Repository.HasData)
+            if (GameData.AccountRankRepository.Instance.HasData)
             {
                 if (accountRankCache == null)
                 {
-                    accountRankCache = AccountRankCSV.Repository.Find(value);
+                    accountRankCache = GameData.AccountRankRepository.Instance.Find(value);
                 }
                 // A cached row whose rank differs from the new value is replaced. A failed Find
                 // leaves the cache null, and MaxEnergy retries later.
                 if (accountRankCache != null && accountRankCache.rank != value)
                 {
-                    accountRankCache = AccountRankCSV.Repository.Find(value);
+                    accountRankCache = GameData.AccountRankRepository.Instance.Find(value);
                 }
             }
             playerRank = value;
@@ -870,7 +870,7 @@ public partial class GamePlayer
 	{
 		// XP is shown against the next rank's exp value. At the highest rank there is no next row,
 		// so this returns -1.
-		var next = AccountRankCSV.Repository.Find(PlayerRank + 1);
+		var next = GameData.AccountRankRepository.Instance.Find(PlayerRank + 1);
 		if (next != null)
 		{
 			return ((float)PlayerXP) / (float)next.exp;
@@ -883,7 +883,7 @@ public partial class GamePlayer
 
 	public string GetAccountXP()
 	{
-		var next = AccountRankCSV.Repository.Find(PlayerRank + 1);
+		var next = GameData.AccountRankRepository.Instance.Find(PlayerRank + 1);
 		if (next != null)
 			return string.Format("{0}/{1}", PlayerXP.ToString(), next.exp.ToString());
 		else
@@ -1110,7 +1110,7 @@ public partial class GamePlayer
 			return null;
 
 		var pair = new System.Collections.Generic.KeyValuePair<int, int>(item.Kind, item.ObjectId);
-		return CommonObjectTableCSV.Repository.Find(pair);
+		return Assets.GameClient.Script.Data.DataRepository.CommonObjectTableRepository.Instance.Find(pair);
     }
 
 	public CommonObjectTableCSV GetCommonObjectTable(Assets.GameClient.Script.Base.ObjectKind kind, int objectId)
@@ -1121,12 +1121,12 @@ public partial class GamePlayer
 	public CommonObjectTableCSV GetCommonObjectTable(int kind, int objectId)
 	{
 		var pair = new System.Collections.Generic.KeyValuePair<int, int>(kind, objectId);
-        return CommonObjectTableCSV.Repository.Find(pair);
+        return Assets.GameClient.Script.Data.DataRepository.CommonObjectTableRepository.Instance.Find(pair);
     }
 
 	public bool CanExplore(int stageId)
 	{
-		var stageInfo = PVEStageTable.Repository.Find(stageId);
+		var stageInfo = PVEStageCSVRepository.Instance.Find(stageId);
 		if (stageInfo != null)
 		{
 			int nCanEnergy = GamePlayer.Instance.PVEComponent.GetExploreConsumeEnergy(stageInfo);
@@ -1186,7 +1186,7 @@ public partial class GamePlayer
 
 		PVEAreaTable areaTable;
 		// Normal areas are tried first, then event dungeons.
-		if (PVEAreaTable.Repository.TryGetValue(table.idArea, out areaTable) == false
+		if (GameData.PVEAreaRepository.Instance.TryGetValue(table.idArea, out areaTable) == false
 			&& GamePlayer.Instance.EventComponent.TryGetEventDungeon(table.idArea, false, out areaTable) == false)
 		{
 			return false;
@@ -1259,7 +1259,7 @@ public partial class GamePlayer
 							return true;
 					}
 					errorMsgId = 10207;// "영웅('/1') 을(를) 출전시켜야 도전할 수 있습니다"
-					var heroCSVRow = areaTable.ChallengeHeroIds.Count > 0 ? HeroClientCSV.Repository.Find(areaTable.ChallengeHeroIds[0]) : null;
+					var heroCSVRow = areaTable.ChallengeHeroIds.Count > 0 ? HeroClientCSVRepository.Instance.Find(areaTable.ChallengeHeroIds[0]) : null;
 					strErrorReason = heroCSVRow != null ? heroCSVRow.localname : "?";
 					return false;
 				}
@@ -1269,7 +1269,7 @@ public partial class GamePlayer
 
 	public bool IsAreaBlind(int idArea)
 	{
-		var areaTable = PVEAreaTable.Repository.Find(idArea);
+		var areaTable = GameData.PVEAreaRepository.Instance.Find(idArea);
 		if (areaTable != null)
 		{
 			if (areaTable.isBlind == true)
@@ -1336,7 +1336,7 @@ public partial class GamePlayer
 			{
 				case Assets.GameClient.Script.Base.ContainerType.CONTAINER_HERO:
 					{
-						var heroTable = HeroClientCSV.Repository.Find(objectList[i].ObjectId);
+						var heroTable = HeroClientCSVRepository.Instance.Find(objectList[i].ObjectId);
 						if(heroTable!=null)
 						{
 							if(heroTable.default_grade >= 5)
@@ -1590,7 +1590,7 @@ public partial class GamePlayer
 		if(StrategyCardComponent.IsPvECard(cardId))
 			return int.MaxValue;
 
-		StrategyCardInfoCSV strategyInfoCsv = StrategyCardInfoCSV.Repository.Find(cardId);
+		StrategyCardInfoCSV strategyInfoCsv = A.CS_StrategyCardInfoCsvRepositories.instance.Find(cardId);
 		if(strategyInfoCsv !=null)
 			return strategyInfoCsv.WeeklyUseCount - StrategyCardComponent.CardUseCount(cardId);
 		return 0;

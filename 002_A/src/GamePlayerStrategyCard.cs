@@ -56,7 +56,7 @@ public class GamePlayerStrategyCard
     /// <returns></returns>
     public bool IsPvECard(int cardId)
     {
-        var data = StrategyCardCSVRepository.Instance.Find(cardId);
+        var data = A.CS_StrategyCardInfoCsvRepositories.instance.Find(cardId);
         if (data != null)
         {
             // Any nonzero ForPVE marks a PvE card. Unknown ids are treated as not PvE.

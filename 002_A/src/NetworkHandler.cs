@@ -68,7 +68,7 @@ public class NetworkHandler
 	public static void ShowNetworkErrorMessage(Protocol protocol, int errorCode, NetworkErrorCustom msg)
     {
         // Error CSV 에서 실제 보여줄 문구 찾기
-        NetworkErrorMessageCSV csv = NetworkErrorMessageRepository.Instance.Find(protocol, errorCode);
+        NetworkErrorMessageCSV csv = GameData.NetworkErrorMessageRepository.Instance.Find(protocol, errorCode);
 
         if (csv != null)
         {

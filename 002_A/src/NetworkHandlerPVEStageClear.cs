@@ -51,10 +51,10 @@ public class NetworkHandlerPVEStageClear : BaseHandler
                     TutorialManager.Instance.StartTutorial(TutorialManager.Instance.GetMatchedTutorialId());
                 }
 
-                var stageInfo = PVEStageTable.Get(rootObject.Data.StageId);
+                var stageInfo = PVEStageCSVRepository.Instance.Find(rootObject.Data.StageId);
                 if (null != stageInfo)
                 {
-                    var areaInfo = PVEAreaTable.Get(stageInfo.idArea);
+                    var areaInfo = GameData.PVEAreaRepository.Instance.Find(stageInfo.idArea);
                     // Fires on normal areas for every stage whose id ends in 10, for example
                     // idStage 10110 gives placement "Clear110".
                     if (null != areaInfo && true == areaInfo.isNormalArea && (stageInfo.idStage % 100 == 10))

@@ -46,7 +46,7 @@ public class NetworkHandlerRaidReward : BaseHandler
                     var raidInfo = GamePlayer.Instance.RaidComponent.GetRaidBattleByRaidNo(root.Data.RaidNo);
                     // The enemy hero's skin name is looked up through the raid table and shown in
                     // the clear cutscene.
-                    var raidTable = RaidEnemyTable.Get(raidInfo.RaidId);
+                    var raidTable = RaidEnemyCSVRepository.Instance.Find(raidInfo.RaidId);
                     var skinTable = SkinClientRepository.Instance.FindDefaultByHeroId(raidTable.EnemySetting.HeroId);
                     SceneManager.Instance.ShowReceivedObjectsCutscenes(root.Data.NewObjectList, 14010, skinTable.localname, false);
                 }

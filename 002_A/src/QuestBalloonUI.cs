@@ -81,7 +81,7 @@ public class QuestBalloonUI : MonoBehaviour
     public void Refresh()
     {
         MissionInfo currentQuest = GamePlayer.Instance.MissionComponent.GetCurrentQuest();
-        MissionTable missionTable = MissionTable.GetMissionTable(GamePlayer.Instance.MissionComponent.CurrentQuestId);
+        MissionTable missionTable = MissionCSVRepository.Instance.Find(GamePlayer.Instance.MissionComponent.CurrentQuestId);
         if (currentQuest == null || missionTable == null)
         {
             base.gameObject.SetActive(false);

@@ -40,7 +40,7 @@ public class QuestCompletePopup : PanelBase
 				return;
 			}
 		}
-		MissionTable missionTable = MissionTable.GetMissionTable(questId);
+		MissionTable missionTable = MissionCSVRepository.Instance.Find(questId);
 		this.QuestCompleteLabel.text = string.Format(GameData.UITextRepository.Instance.GetText(70110), missionTable.Title);
 		SoundEffectManager.Instance.PlayClip(this.SoundName, true);
 		this.Show();

@@ -94,7 +94,7 @@ public class QuestDetailUI : MonoBehaviour
 	private void SetQuestId(int questId)
 	{
         QuestId = questId;
-		this.MissionTable = MissionTable.GetMissionTable(QuestId);
+		this.MissionTable = MissionCSVRepository.Instance.Find(QuestId);
 		this.Refresh();
 	}
 

@@ -79,7 +79,7 @@ public class QuestListUnitNew : MonoBehaviour
         // The indexer throws when QuestId is absent from the dictionary, before the null check
         // below is reached.
         MissionInfo info = GamePlayer.Instance.MissionComponent.QuestMissionDic[QuestId];
-        MissionTable table = MissionTable.GetMissionTable(this.QuestId);
+        MissionTable table = MissionCSVRepository.Instance.Find(this.QuestId);
 		if (info == null || table == null)
 		{
 			return;
@@ -139,7 +139,7 @@ public class QuestListUnitNew : MonoBehaviour
 
 	private void SetCollider(MissionTable table)
 	{
-		MissionTable missionTable = MissionTable.GetMissionTable(GamePlayer.Instance.MissionComponent.CurrentQuestId);
+		MissionTable missionTable = MissionCSVRepository.Instance.Find(GamePlayer.Instance.MissionComponent.CurrentQuestId);
 		// Rows past the current quest's sorting order cannot be touched; with no current quest
 		// every row can.
 		base.GetComponent<Collider>().enabled = (missionTable == null || table.SortingOrder <= missionTable.SortingOrder);

@@ -153,8 +153,8 @@ public class SceneCommonLeagueResult : SceneBattleResultBase
         // 킬 연속
         KillTitle.gameObject.SetActive(false);
         ResultText[4].text = string.Empty;
-        var constant = BattleSummaryScoreCSV.Instance.Find(BattleSummaryScoreCategory.KillCountScoreStartConstant);
-        var killCountScore = BattleSummaryScoreCSV.Instance.Find(BattleSummaryScoreCategory.KillCountScore);
+        var constant = GameData.BattleSummaryScoreRepository.Instance.Find((int)BattleSummaryScoreCategory.KillCountScoreStartConstant);
+        var killCountScore = GameData.BattleSummaryScoreRepository.Instance.Find((int)BattleSummaryScoreCategory.KillCountScore);
         // The kill title is shown only when HeroMaxKill reaches the start constant and its offset
         // still fits the score list, e.g. start 3 and 5 kills uses entry 2.
         if (constant != null && killCountScore != null && info.HeroMaxKill >= constant.Value[0] && killCountScore.Value.Count > info.HeroMaxKill - constant.Value[0])

@@ -902,7 +902,7 @@ public class SceneTitle : SceneBase
     {
         List<string> lstProduct = new List<string>();
         // Builds the product list from the Android market ids of the loaded IAP table.
-        foreach (IAPInformationTable table in IAPInformationTable.GetIAPInformationTableTableValues())
+        foreach (IAPInformationTable table in A.IAPInformationRepository.Instance.Products)
         {
             if (!string.IsNullOrEmpty(table.AOS_MarketId))
             {

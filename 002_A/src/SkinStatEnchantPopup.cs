@@ -49,7 +49,7 @@ public class SkinStatEnchantPopup : PanelBase
             //강화되는 스탯
             SetStatLabel(NextStatCategory, NextStatValue, option, currentEnchantCount + 1);
             //버튼
-            var costObjData = GamePlayer.Instance.CommonObjectTable.FindDataByKindObjectID(costData.Kind, costData.ObjectId);
+            var costObjData = Assets.GameClient.Script.Data.DataRepository.CommonObjectTableRepository.Instance.Find(costData.Kind, costData.ObjectId);
             SetButton(costObjData, costData.Amount);
             //돈 설명
             SetCurrencyDesc(costObjData.Name);

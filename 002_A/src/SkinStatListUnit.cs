@@ -103,7 +103,7 @@ public class SkinStatListUnit : SkinStatListBase
         if(csv != null)
         {
             // The icon comes from the common object table entry for the cost's kind and object id.
-            var costObjData = GamePlayer.Instance.CommonObjectTable.FindDataByKindObjectID(csv.Kind, csv.ObjectId);
+            var costObjData = Assets.GameClient.Script.Data.DataRepository.CommonObjectTableRepository.Instance.Find(csv.Kind, csv.ObjectId);
             NGUIService.SetUISprite("ItemUI", csv != null ? costObjData.IconName : string.Empty, EnchantPriceCurrencyType);
             EnchantPriceValue.text = csv.Amount.ToString("N0");
             NGUIService.AlignObjectsPositionWidth(0, 0, ButtonChildList);

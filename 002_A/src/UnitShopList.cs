@@ -463,14 +463,14 @@ public class UnitShopList : MonoBehaviour
 
                 // The tutorial id is tried as a shop id first and then as a gacha id, and the
                 // result overwrites this entry's own tables.
-                ShopTable = SingletonManager.Get<ShopTableManager>().GetShopData(targetShopId);
+                ShopTable = ShopRepository.Instance.Find(targetShopId);
                 if (ShopTable != null)
                 {
                     ShopId = targetShopId;
                     TryPurchaseShop();
                     return;
                 }
-                GachaTable = SingletonManager.Get<GachaPriceTableManager>().GetGachaPriceTableData(targetShopId);
+                GachaTable = GachaPriceSQLiteRepository.Instance.Find(targetShopId);
                 if (GachaTable != null)
                 {
                     GachaId = targetShopId;

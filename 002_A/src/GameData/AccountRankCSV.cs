@@ -50,6 +50,21 @@ namespace GameData
             }
         }
 
+        /// <summary>
+        /// The highest energy cap of any rank (0 for an empty table).
+        /// </summary>
+        public int GetMaxEnergy()
+        {
+            OnTheFly();
+            int max = 0;
+            foreach (AccountRankCSV csv in dataTable.Values)
+            {
+                if (csv.energy > max)
+                    max = csv.energy;
+            }
+            return max;
+        }
+
         // Private constructor to prevent instance creation
         private AccountRankRepository()
         {
