@@ -140,9 +140,9 @@ public class SceneBattleSimulator : SceneBase
         GameObject goHeroListGrid = GameObject.Find("UI Root/Popup_HeroSelect/Scroll View/Grid");
         if (goHeroListSpanel == null || goHeroListGrid == null)
             return;
-        foreach (int heroId in global::Csv.heroClient.HeroKeys)
+        foreach (int heroId in HeroClientCSVRepository.Instance.HeroIds)
         {
-            HeroClientCSV hero = global::Csv.heroClient.get(heroId);
+            HeroClientCSV hero = HeroClientCSVRepository.Instance.Find(heroId);
             if (hero == null)
                 continue;
             GameObject go = NGUITools.AddChild(goHeroListGrid, this.unit_HeroPrefab);
@@ -457,7 +457,7 @@ public class SceneBattleSimulator : SceneBase
             if (labelList[i] == null)
                 continue;
             int cardId = (teamSetting.StrategyCards.Count > i) ? teamSetting.StrategyCards[i] : 0;
-            StrategyCardInfoCSV card = Csv.strategyCardInfo.get(cardId);
+            StrategyCardInfoCSV card = A.CS_StrategyCardInfoCsvRepositories.instance.Find(cardId);
             // Ids not in the strategy card table, including -1, show the fallback text.
             labelList[i].text = (card != null) ? card.Name : "알 수 없는 카드";
         }
@@ -785,7 +785,7 @@ public class SceneBattleSimulator : SceneBase
         // Grade is reset to the table default only when the hero exists in the table. With -1 the
         // previous grade stays.
         this.CurrentSelectedHero.HeroId = idHero;
-        HeroClientCSV heroClient = global::Csv.heroClient.get(idHero);
+        HeroClientCSV heroClient = HeroClientCSVRepository.Instance.Find(idHero);
         if (heroClient != null)
             this.CurrentSelectedHero.Grade = heroClient.default_grade;
 
@@ -802,9 +802,9 @@ public class SceneBattleSimulator : SceneBase
     void CachePvEStageId()
     {
         this.pveStageIdCache = new List<int>();
-        foreach (int id in global::Csv.pveStageTable.PVEStageTableKeys)
+        foreach (int id in PVEStageCSVRepository.Instance.Keys)
         {
-            PVEStageTable behaviour = global::Csv.pveStageTable.get(id);
+            PVEStageTable behaviour = PVEStageCSVRepository.Instance.Find(id);
             if (behaviour.teamId.Count > 0)
             {
                 PVEEnemySetTable enemySet = global::Csv.pveEnemySetTable.get(behaviour.teamId.FirstOrDefault());
@@ -848,7 +848,7 @@ public class SceneBattleSimulator : SceneBase
             case MatchTypes.BATTLE_RAID_BOSS_TEST:
                 // For raids, both formations are taken from the raid table when the selected raid
                 // number is found there.
-                RaidEnemyTable raidEnemy = Csv.raidEnemyTable.get(GamePlayer.Instance.selectedRaidNo);
+                RaidEnemyTable raidEnemy = RaidEnemyCSVRepository.Instance.Find(GamePlayer.Instance.selectedRaidNo);
                 if (raidEnemy != null)
                 {
                     this.matchSetting.LeftTeam.Formation = raidEnemy.PlayerFormation;
@@ -897,11 +897,11 @@ public class SceneBattleSimulator : SceneBase
             }
 
             // A raidId of 0 leaves the non-raid type in place and selectedRaidNo unchanged.
-            int raidId = Csv.raidEnemyTable.getRaIdWithHeroId(heroId);
+            int raidId = RaidEnemyCSVRepository.Instance.Ids.FirstOrDefault(id => RaidEnemyCSVRepository.Instance.Find(id).EnemySetting.HeroId == heroId);
             if (raidId != 0)
             {
                 GamePlayer.Instance.selectedRaidNo = raidId;
-                RaidEnemyTable raidEnemyTable = Csv.raidEnemyTable.get(raidId);
+                RaidEnemyTable raidEnemyTable = RaidEnemyCSVRepository.Instance.Find(raidId);
                 if (raidEnemyTable == null)
                 {
                     string e = string.Format("{0} 의 RaidEnemy 정보는 있지만 해당하는 raidId {1} 의 Raid.CSV 값이 없습니다. ", heroId, raidId);
@@ -943,11 +943,11 @@ public class SceneBattleSimulator : SceneBase
                 }
             }
 
-            int raidId = Csv.raidEnemyTable.getRaIdWithHeroId(heroId);
+            int raidId = RaidEnemyCSVRepository.Instance.Ids.FirstOrDefault(id => RaidEnemyCSVRepository.Instance.Find(id).EnemySetting.HeroId == heroId);
             if (raidId != 0)
             {
                 GamePlayer.Instance.selectedRaidNo = raidId;
-                RaidEnemyTable raidEnemyTable = Csv.raidEnemyTable.get(raidId);
+                RaidEnemyTable raidEnemyTable = RaidEnemyCSVRepository.Instance.Find(raidId);
                 if (raidEnemyTable == null)
                 {
                     string e = string.Format("{0} 의 RaidEnemy 정보는 있지만 해당하는 raidId {1} 의 Raid.CSV 값이 없습니다. ", heroId, raidId);

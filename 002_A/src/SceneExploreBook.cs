@@ -167,7 +167,7 @@ public class SceneExploreBook : SceneBase
         // Area ids are walked in table order and the walk stops at the first closed area, so this
         // is the last area in an unbroken run of opened ones.
         int recentlyOpenedCampaignId = 0;
-        var areaIds = GameData.TableManager.AreaTable.AreaIds;
+        var areaIds = GameData.PVEAreaRepository.Instance.Ids;
         foreach(var areaId in areaIds)
         {
             if(GamePlayer.Instance.PVEComponent.IsNormalAreaOpened(areaId))
@@ -256,9 +256,9 @@ public class SceneExploreBook : SceneBase
 			var AreaID = GamePlayer.Instance.selectedArea;
 			// Falls back to the furthest opened area in unbroken order when the remembered area is
 			// unknown or not opened.
-			if (!GameData.TableManager.AreaTable.AreaIds.Contains(AreaID) || !GamePlayer.Instance.PVEComponent.IsNormalAreaOpened(AreaID))
+			if (!GameData.PVEAreaRepository.Instance.Ids.Contains(AreaID) || !GamePlayer.Instance.PVEComponent.IsNormalAreaOpened(AreaID))
 			{
-				foreach (int areaId in GameData.TableManager.AreaTable.AreaIds)
+				foreach (int areaId in GameData.PVEAreaRepository.Instance.Ids)
 				{
 					if (GamePlayer.Instance.PVEComponent.IsNormalAreaOpened(areaId))
 						AreaID = areaId;

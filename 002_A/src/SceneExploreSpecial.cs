@@ -148,7 +148,7 @@ public class SceneExploreSpecial : SceneBase
 				continue;
 
 			// 같은 타입의 던젼 중의 하나라도 열린 조건을 가지고 잇고 오픈 상태이면 상위 메뉴도 오픈 시켜준다. 
-			var currentAreaList			= GameData.TableManager.AreaTable.Areas.Where(table => table.areaType == type);
+			var currentAreaList			= GameData.PVEAreaRepository.Instance.Tables.Where(table => table.areaType == type);
 			foreach (var areaInfo in currentAreaList)
 			{
 				if (!areaInfo.CheckAreaOpenEndByAreaType())
@@ -228,10 +228,10 @@ public class SceneExploreSpecial : SceneBase
 				enabledAreas.Add(eventArea);
 		}
 
-		var areaIDs				= GameData.TableManager.AreaTable.AreaIds;
+		var areaIDs				= GameData.PVEAreaRepository.Instance.Ids;
 		foreach (int areaId in areaIDs)
 		{
-			var areaTable		= GameData.TableManager.AreaTable.GetArea(areaId);
+			var areaTable		= GameData.PVEAreaRepository.Instance.Find(areaId);
 			if (areaTable == null)
 			{
 				continue;

@@ -49,7 +49,7 @@ public class SceneSpecterEnemyInfo : PanelBase
 			return;
 		}
 		
-		var table = SpecterChaseEnemySetCSVRepository.Instance.Find(id);
+		var table = SpecterChaseEnemySetRepository.Instance.Find(id);
 
 		if (table != null)
 		{
