@@ -40,7 +40,7 @@ public class TournamentPlayerBetUnit : TournamentPlayerUnit
 
 		// The reward is looked up by player index, league grade and result. If there is no row,
 		// the label keeps its previous text.
-		TournamentExpectCsv TournamentReward = TournamentExpectCsvDao.Instance.FindExpect(tournamentPlayerIdx, GamePlayer.Instance.LeagueComponent.currentGrade, (int)result);
+		TournamentExpectCsv TournamentReward = A._J_TournamentExpectCsvRepositories.instance.FindExpect(tournamentPlayerIdx, GamePlayer.Instance.LeagueComponent.currentGrade, (int)result);
         if (TournamentReward != null)
         {
             Reward.text = TournamentReward.Reward_Amount.ToString("N0");

@@ -39,7 +39,7 @@ public class TournamentRewardPopup : PanelBase
             NGUIService.SetLeagueGradeText(LeagueName, GamePlayer.Instance.LeagueComponent.currentGrade, "{0}");
             LeagueName.text = GameData.UITextRepository.Instance.GetText(30022, LeagueName.text);
 
-            List<TournamentRewardCsvExt> list = TournamentRewardCsvDao.Instance.FindRewardList(GamePlayer.Instance.LeagueComponent.currentGrade);
+            List<TournamentRewardCsvExt> list = GameData.TournamentRewardRepository.Instance.FindRewardList(GamePlayer.Instance.LeagueComponent.currentGrade);
             if (RewardList.Count < list.Count)
             {
                 // add unit

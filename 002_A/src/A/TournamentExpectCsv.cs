@@ -75,6 +75,15 @@ namespace A
             onTheFlyCompleted = true;
         }
 
+        /// <summary>
+        /// The expected reward for a league rank, league grade and vote type, or null.
+        /// </summary>
+        public TournamentExpectCsv FindExpect(int leagueRank, int leagueGrade, int voteType)
+        {
+            OnTheFly();
+            return list.Find(csv => csv.LeagueRank == leagueRank && csv.LeagueGrade == leagueGrade && csv.VoteType == voteType);
+        }
+
         public static _J_TournamentExpectCsvRepositories instance
         {
             get { return Nested.instance; }

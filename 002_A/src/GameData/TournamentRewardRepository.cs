@@ -67,6 +67,15 @@ namespace GameData
             return string.Empty;
         }
 
+        /// <summary>
+        /// The reward rows of one league grade, in table order.
+        /// </summary>
+        public List<TournamentRewardCsvExt> FindRewardList(int leagueGrade)
+        {
+            OnTheFly();
+            return _table.FindAll(ext => ext.LeagueGrade == leagueGrade);
+        }
+
         public static TournamentRewardRepository Instance
         {
             get {
