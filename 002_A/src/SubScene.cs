@@ -78,12 +78,12 @@ public abstract class SubScene
             MainScene.LogicComponent.UpdateBattle();
 
             // Stops simulating on game over so no further frames are produced.
-            if (MainScene.LogicComponent.Battle.GameState == VALMEBEX.GameLogic.Logic.GameStates.OnGameOverCancleView)
+            if (MainScene.LogicComponent.Battle.GameState == VALMEBEX.GameLogic.Logic.GameStates.Finished)
             {
                 break;
             }
 
-            MainScene.ActorComponent.GenerateCameraFollowEventsForSnapshot(MainScene.LogicComponent.Battle.LastSnapshot);
+            MainScene.ActorComponent.GenerateCameraFollowEventsForSnapshot(MainScene.LogicComponent.Battle.Frame);
         }
     }
 
