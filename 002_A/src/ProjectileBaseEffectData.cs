@@ -15,6 +15,20 @@ public class ProjectileBaseEffectData : TransformEffectData
         global,
         local
     }
+
+    /// <summary>
+    /// The path a projectile effect takes: Auto is Target with a live target actor, else Position;
+    /// Owner flies out and back to its caster; Circular and Fixed go out and return.
+    /// </summary>
+    public enum ProjectileTypes
+    {
+        Auto,
+        Target,
+        Position,
+        Owner,
+        Circular,
+        Fixed
+    }
     
     [SerializeField]
     private GameObject _projectileAssetObject;

@@ -12,8 +12,8 @@ public class ProjectileMainActor : TransformEffectActor, IPoolableComponent
 {
     #region Property
 
-    ProjectileTweener tweener;
-    public ProjectileTweener Tweener { get{ return tweener; } }
+    A.MotionBase tweener;
+    public A.MotionBase Tweener { get{ return tweener; } }
 
     #region Update
 
@@ -55,7 +55,7 @@ public class ProjectileMainActor : TransformEffectActor, IPoolableComponent
     ProjectileVisualData projectileData;
     ProjectileBaseEffectData projectileBaseData;
 
-    ProjectileTypes projectileType;
+    ProjectileBaseEffectData.ProjectileTypes projectileType;
     public void Spawned()
     {
         MessagingSystem.Instance.AttachListener(typeof(TimeScaleChangedMessage), HandleTimeScaleChangedMessage);
@@ -133,15 +133,15 @@ public class ProjectileMainActor : TransformEffectActor, IPoolableComponent
         {
             projectileType = projectileBaseData.ProjectileType;
             // Auto becomes Target when a live target actor exists, and Position otherwise.
-            if (ProjectileTypes.Auto == projectileType)
+            if (ProjectileBaseEffectData.ProjectileTypes.Auto == projectileType)
             {
                 if (tar != null && ActorBase.IsNotNull(tar.actor))
                 {
-                    projectileType = ProjectileTypes.Target;
+                    projectileType = ProjectileBaseEffectData.ProjectileTypes.Target;
                 }
                 else
                 {
-                    projectileType = ProjectileTypes.Position;
+                    projectileType = ProjectileBaseEffectData.ProjectileTypes.Position;
                 }
             }
         }
@@ -176,8 +176,8 @@ public class ProjectileMainActor : TransformEffectActor, IPoolableComponent
             projParam.WaitFrameIn30FPS = projectileBaseData.StayFrame;
         }
 
-        ITweenTargetInfo from = new UnityTweenTargetInfo(gameObject.transform.position);
-        ITweenTargetInfo to = null;
+        A.MotionPoint from = new A.FixedMotionPoint(gameObject.transform.position);
+        A.MotionPoint to = null;
 
         if (projectileBaseData.IsTargetingPosition
                 || ActorBase.IsNull(TargetActor))
@@ -187,7 +187,7 @@ public class ProjectileMainActor : TransformEffectActor, IPoolableComponent
             // launch height.
             pos.y = projectileBaseData.Parabolic && projectileBaseData.FallOnTheGround ? 0 : from.Position.y;
 
-            to = new UnityTweenTargetInfo(pos);
+            to = new A.FixedMotionPoint(pos);
         }
         else
         {
@@ -207,7 +207,7 @@ public class ProjectileMainActor : TransformEffectActor, IPoolableComponent
                 pos.y = targetHeight * projectileBaseData.TargetHeightFactor + projectileBaseData.TargetHeightOffset;
             }
 
-            to = new UnityTransformTargetInfo(TargetActor.gameObject.transform, pos);
+            to = new A.TransformMotionPoint(TargetActor.gameObject.transform, pos);
         }
 
         // Swapping here happens before the tweener is built, so every path type runs from target
@@ -218,7 +218,7 @@ public class ProjectileMainActor : TransformEffectActor, IPoolableComponent
             // 이펙트 툴에서 옵션으로 역방향을 설정한 경우에 대한 처리이다.
             // 경로는 이펙트 트리거 액터에서 이펙트 암시액터로 잡혔지만,
             // 실제 표현은 거꾸로이므로, Swap을 통해 from, to를 뒤집어준다.
-            TweenHelper.Swap(ref from, ref to);
+            var swapped = from; from = to; to = swapped;
         }
 
         SetTweener(from, to, projParam);
@@ -228,44 +228,44 @@ public class ProjectileMainActor : TransformEffectActor, IPoolableComponent
             Debug.LogWarning("지원하지 않는 Projectile 유형");
             // Types with no case in SetTweener, such as Owner or Circular on non-logic
             // projectiles, fall back to a straight path so the tweener is never null.
-            tweener = new Linear(from, to, projParam.ForwardSpeed);
+            tweener = new A.LinearMotion(from, to, projParam.ForwardSpeed);
         }
     }
 
-    private void SetTweener(ITweenTargetInfo src, ITweenTargetInfo tar, ProjectileEffectOption param)
+    private void SetTweener(A.MotionPoint src, A.MotionPoint tar, ProjectileEffectOption param)
     {
         if (projectileBaseData.IsLogicProjectile)
         {
             switch (projectileType)
             {
-                case ProjectileTypes.Target:
+                case ProjectileBaseEffectData.ProjectileTypes.Target:
                     if (projectileBaseData.CustomPath == true)
                     {
                         // The custom path uses the data's Speed, not param.ForwardSpeed, so a
                         // speed passed in the option does not affect it.
-                        tweener = new Negative8(src, tar, projectileBaseData.Speed, projectileBaseData.PathX, projectileBaseData.PathY, projectileBaseData.PathZ, projectileBaseData.PathAmplitude);
+                        tweener = new A.CurveMotion(src, tar, projectileBaseData.Speed, projectileBaseData.PathX, projectileBaseData.PathY, projectileBaseData.PathZ, projectileBaseData.PathAmplitude);
                     }
                     else if (projectileBaseData.Parabolic == true)
                     {
-                        tweener = new Parabola(src, tar, param.ForwardSpeed, projectileBaseData.ParabolicAngle,
+                        tweener = new A.CircularMotion(src, tar, param.ForwardSpeed, projectileBaseData.ParabolicAngle,
                             projectileBaseData.FallOnTheGround, gameObject.transform.position.y);
                     }
                     else
                     {
-                        tweener = new Linear(src, tar, param.ForwardSpeed);
+                        tweener = new A.LinearMotion(src, tar, param.ForwardSpeed);
                     }
                     break;
-                case ProjectileTypes.Position:
-                    tweener = new LinearNoStop(src, tar, param.ForwardSpeed);
+                case ProjectileBaseEffectData.ProjectileTypes.Position:
+                    tweener = new A.TravelMotion(src, tar, param.ForwardSpeed);
                     break;
-                case ProjectileTypes.Owner:
-                    var angleTweener = new YawRotation(src, tar, new UnityTransformTargetInfo(SourceActor.transform, Vector3.zero), param.ForwardSpeed, param.ReturnSpeed, param.WaitFrameIn30FPS);
+                case ProjectileBaseEffectData.ProjectileTypes.Owner:
+                    var angleTweener = new A.BoomerangMotion(src, tar, new A.TransformMotionPoint(SourceActor.transform, Vector3.zero), param.ForwardSpeed, param.ReturnSpeed, param.WaitFrameIn30FPS);
                     tweener = angleTweener;
                     break;
-                case ProjectileTypes.Circular:
-                case ProjectileTypes.Fixed:
+                case ProjectileBaseEffectData.ProjectileTypes.Circular:
+                case ProjectileBaseEffectData.ProjectileTypes.Fixed:
                     // 회전하는 부분은, Angle을 고려해서 인자로 넣어줘야 함.
-                    var circularTweener = new Circular(src, tar, param.ForwardSpeed, param.ReturnSpeed);
+                    var circularTweener = new A.ReturnMotion(src, tar, param.ForwardSpeed, param.ReturnSpeed);
                     tweener = circularTweener;
                     break;
             }
@@ -275,39 +275,39 @@ public class ProjectileMainActor : TransformEffectActor, IPoolableComponent
             // Hit Frame이 있는 경우 속도에 관계없이 해당하는 Hit Frame 남은 시간에 맞춰서 닿도록 한다.
             if (projectileBaseData.ApplyHitFrame == true)
             {
-                float hitFrame = EffectService.ComputeFrames((int)projectileBaseData.HitFrame);
+                float hitFrame = EffectService.ComputeFrames((int)projectileBaseData.HitFrame) * GlobalConstants.RenderSecondPerFrame;
                 if (projectileBaseData.Parabolic)
                 {
-                    tweener = new ParabolaXZ(src, tar, hitFrame, projectileBaseData.ParabolicAngle,
+                    tweener = new A.TimedCircularMotion(src, tar, hitFrame, projectileBaseData.ParabolicAngle,
                         projectileBaseData.FallOnTheGround, gameObject.transform.position.y);
                 }
                 else if (projectileBaseData.CustomPath == true)
                 {
-                    tweener = new Negative8XZ(src, tar, hitFrame, projectileBaseData.PathX, projectileBaseData.PathY, projectileBaseData.PathZ, projectileBaseData.PathAmplitude);
+                    tweener = new A.TimedCurveMotion(src, tar, hitFrame, projectileBaseData.PathX, projectileBaseData.PathY, projectileBaseData.PathZ, projectileBaseData.PathAmplitude);
                 }
                 else
                 {
-                    tweener = new LinearXZ(src, tar, EffectService.ComputeFrames((int)projectileBaseData.HitFrame));
+                    tweener = new A.TimedMotion(src, tar, hitFrame);
                 }
             }
             else
             {
                 switch (projectileType)
                 {
-                    case ProjectileTypes.Target:
+                    case ProjectileBaseEffectData.ProjectileTypes.Target:
                         {
                             if (projectileBaseData.CustomPath == true)
                             {
-                                tweener = new Negative8(src, tar, projectileBaseData.Speed, projectileBaseData.PathX, projectileBaseData.PathY, projectileBaseData.PathZ, projectileBaseData.PathAmplitude);
+                                tweener = new A.CurveMotion(src, tar, projectileBaseData.Speed, projectileBaseData.PathX, projectileBaseData.PathY, projectileBaseData.PathZ, projectileBaseData.PathAmplitude);
                             }
                             else
                             {
-                                tweener = new Linear(src, tar, param.ForwardSpeed);
+                                tweener = new A.LinearMotion(src, tar, param.ForwardSpeed);
                             }
                         }
                         break;
-                    case ProjectileTypes.Position:
-                        tweener = new LinearNoStop(src, tar, param.ForwardSpeed);
+                    case ProjectileBaseEffectData.ProjectileTypes.Position:
+                        tweener = new A.TravelMotion(src, tar, param.ForwardSpeed);
                         break;
                 }
             }
@@ -412,7 +412,7 @@ public class ProjectileMainActor : TransformEffectActor, IPoolableComponent
             float correctedTime = deltaTime * LocalTimeScale;
             // The local time scale is applied to the tweener's time, so slowed effects also move
             // slowly.
-            tweener.Update(correctedTime);
+            tweener.Move(correctedTime);
 
             Position = tweener.CurrentPosition;
             Direction = tweener.Direction;

@@ -29,6 +29,11 @@ namespace A
             // curve offset.
             this.sideDirection = Vector3.Cross(this.DirectionXZ, Vector3.up);
         }
+
+        protected override Vector3 Offset(float t)
+        {
+            return CurveOffset(this.sideDirection, this.curveX, this.curveY, this.curveZ, this.curveScale, t);
+        }
     }
 
     public abstract class MotionPoint
@@ -145,6 +150,14 @@ namespace A
             this.duration = MathHelper.Distance(to.PositionXZ, from.PositionXZ) / speed;
             this.sideDirection = Vector3.Cross(this.DirectionXZ, Vector3.up);
         }
+
+        public override void Move(float deltaTime)
+        {
+            this.timeElapsed += deltaTime;
+            float t = Mathf.Clamp01(this.timeElapsed / this.duration);
+            this.MoveTo(Vector3.Lerp(this.startPosition, this.To.Position, t) + CurveOffset(this.sideDirection, this.curveX, this.curveY, this.curveZ, this.curveScale, t));
+            this.Arrived = t >= 1f;
+        }
     }
 
     public abstract partial class MotionBase
@@ -238,6 +251,15 @@ namespace A
             : base(from, to, speed)
         {
         }
+
+        /// <summary>
+        /// Homes in on the target point at the speed.
+        /// </summary>
+        public override void Move(float deltaTime)
+        {
+            this.timeElapsed += deltaTime;
+            this.Arrived = this.StepToward(this.To.Position, this.Speed, deltaTime);
+        }
     }
 
     public class TravelMotion : MotionBase
@@ -249,6 +271,16 @@ namespace A
         {
             // Horizontal travel time; height differences are ignored.
             this.travelTime = MathHelper.Distance(this.To.PositionXZ, this.From.PositionXZ) / speed;
+        }
+
+        /// <summary>
+        /// Flies straight along the launch direction for the travel time.
+        /// </summary>
+        public override void Move(float deltaTime)
+        {
+            this.timeElapsed += deltaTime;
+            this.CurrentPosition += this.Velocity * deltaTime;
+            this.Arrived = this.timeElapsed >= this.travelTime;
         }
     }
 
@@ -276,6 +308,29 @@ namespace A
             TimeSpan span = new TimeSpan(delayFrames * 333333L);
             this.delay = (float)span.TotalSeconds;
         }
+
+        /// <summary>
+        /// Out to the end point, a wait of the delay, then back to the return point.
+        /// </summary>
+        public override void Move(float deltaTime)
+        {
+            this.timeElapsed += deltaTime;
+            if (!this.returning)
+            {
+                if (this.timeElapsed < this.outwardTime)
+                {
+                    this.StepToward(this.To.Position, this.Speed, deltaTime);
+                    return;
+                }
+                this.CurrentPosition = this.To.Position;
+                if (this.timeElapsed < this.outwardTime + this.delay)
+                {
+                    return;
+                }
+                this.returning = true;
+            }
+            this.Arrived = this.StepToward(this.returnPoint.Position, this.distance / this.returnTime, deltaTime);
+        }
     }
 
     public class ReturnMotion : TravelMotion
@@ -296,6 +351,20 @@ namespace A
             this.returnTime = this.distance / returnSpeed;
             this.targetPoint = to as TransformMotionPoint;
         }
+
+        /// <summary>
+        /// Out to the target, then back to where it was launched.
+        /// </summary>
+        public override void Move(float deltaTime)
+        {
+            this.timeElapsed += deltaTime;
+            if (!this.returning)
+            {
+                this.returning = this.StepToward(this.To.Position, this.Speed, deltaTime);
+                return;
+            }
+            this.Arrived = this.StepToward(this.From.Position, this.distance / this.returnTime, deltaTime);
+        }
     }
 
     public class TimedMotion : MotionBase
@@ -309,6 +378,22 @@ namespace A
             this.duration = duration;
             // A zero duration gives an infinite inverse.
             this.inverseDuration = 1 / this.duration;
+        }
+
+        /// <summary>
+        /// From start to end in the duration, whatever the distance.
+        /// </summary>
+        public override void Move(float deltaTime)
+        {
+            this.timeElapsed += deltaTime;
+            float t = Mathf.Clamp01(this.timeElapsed * this.inverseDuration);
+            this.MoveTo(Vector3.Lerp(this.From.Position, this.To.Position, t) + this.Offset(t));
+            this.Arrived = t >= 1f;
+        }
+
+        protected virtual Vector3 Offset(float t)
+        {
+            return Vector3.zero;
         }
     }
 
@@ -343,6 +428,17 @@ namespace A
                 this.secondAmount = amount;
             }
         }
+
+        /// <summary>
+        /// An arc from start to end in the duration.
+        /// </summary>
+        public override void Move(float deltaTime)
+        {
+            this.timeElapsed += deltaTime;
+            float t = Mathf.Clamp01(this.timeElapsed * this.inverseDuration);
+            this.MoveTo(this.ArcPoint(t, this.angleRad, this.firstAmount, this.secondAmount));
+            this.Arrived = t >= 1f;
+        }
     }
 
     public class CircularMotion : MotionBase
@@ -369,6 +465,17 @@ namespace A
                 this.firstAmount = 0;
                 this.secondAmount = amount;
             }
+        }
+
+        /// <summary>
+        /// An arc from start to end at the speed over the ground.
+        /// </summary>
+        public override void Move(float deltaTime)
+        {
+            this.timeElapsed += deltaTime;
+            float t = Mathf.Clamp01(this.timeElapsed * this.Speed / Mathf.Max(MathHelper.Distance(this.To.PositionXZ, this.originXZ), 0.0001f));
+            this.MoveTo(this.ArcPoint(t, this.angleRad, this.firstAmount, this.secondAmount));
+            this.Arrived = t >= 1f;
         }
     }
 }
