@@ -63,7 +63,7 @@ public static class ActorFactory
     {
         var go = (GameObject) GameObject.Instantiate(prefab);
         HeroSetting setting = new HeroSetting(heroId);
-        Battle.Hero2 hero = HeroEntityFactory.Create(setting, new MersenneTwister());
+        Battle.Hero2 hero = Battle.Hero2.FromSetting(setting);
         HeroActor actor = HeroActor.BuildHeroActorLayers(go, setting.EntityId, actorName, baseActorName);
         actor.Initialize(setting, hero, TeamSide.Left);
 
@@ -79,7 +79,7 @@ public static class ActorFactory
         setting.Skin = skinSetting;
         // The skin must be attached to the setting before the entity is created, since the entity
         // is built from that setting.
-        Battle.Hero2 hero = HeroEntityFactory.Create(setting, new MersenneTwister());
+        Battle.Hero2 hero = Battle.Hero2.FromSetting(setting);
         HeroActor actor = HeroActor.BuildHeroActorLayers(go, setting.EntityId, actorName, baseActorName);
         actor.Initialize(setting, hero, TeamSide.Left);
 

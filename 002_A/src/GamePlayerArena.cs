@@ -344,7 +344,7 @@ public class GamePlayerArena
 		}
 		
 		TeamSetting teamSetting = TeamSettingFactory.CreateArenaTeam(0, string.Empty, 0, arenaHeroList);
-		Battle.Team battleTeam = BattleTeamFactory.Create(teamSetting, new MersenneTwister());
+		Battle.Team battleTeam = Battle.Team.FromSetting(teamSetting);
 		var battlePower = BattlePowerCalculator.Calculate(battleTeam);
 		
 		return (null == battlePower) ? 0 : battlePower.TotalPower;

@@ -199,7 +199,7 @@ public class GamePlayerTeam
 		foreach (var proto in teamList)
 		{
 		   TeamSetting setting = new TeamSetting(0, string.Empty, 0, new List<HeroSetting>(), null, 0, 0, (FormationTypes) proto.FormationTypeId, proto.FormationBuffFront, proto.FormationBuffRear, proto.FormationBuffCommon);
-			Battle.Team targetTeam = TeamFactory.Instance.CreateTeamFromSetting(setting, new MersenneTwister());
+			Battle.Team targetTeam = Battle.Team.FromSetting(setting);
 
 			List<HeroData> heroList = new List<HeroData>();
 			heroList.Add(myHeroes.GetBattleHero(proto.HeroIdx1));

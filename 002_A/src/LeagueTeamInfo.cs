@@ -77,13 +77,13 @@ public partial class LeagueTeamInfo
 		heroes.Add(heroSetting);
 	}
 
-	public FM.AI.集団戦_チーム GetBattleTeam()
+	public Battle.Team GetBattleTeam()
 	{
 		if(BattleTeam==null)
 		{
 			// A new random generator is made on each build, so rebuilt teams may differ between
 			// calls.
-			BattleTeam = FM.AI.集団戦_チーム.戦闘用チーム作成(EnemyTeamSetting, new VALMEBEX.Core.NMath.MersenneTwister());
+			BattleTeam = Battle.Team.FromSetting(EnemyTeamSetting);
 		}
 
 		return BattleTeam;
@@ -130,7 +130,7 @@ public partial class LeagueTeamInfo
 
 		if(BattleTeam==null)
 		{
-			BattleTeam = FM.AI.集団戦_チーム.戦闘用チーム作成(EnemyTeamSetting, new VALMEBEX.Core.NMath.MersenneTwister());
+			BattleTeam = Battle.Team.FromSetting(EnemyTeamSetting);
 		}
 
 		if(TeamBattlePower==null)
@@ -148,7 +148,7 @@ public partial class LeagueTeamInfo
 	{
 		if(BattleTeam==null)
 		{
-			BattleTeam = FM.AI.集団戦_チーム.戦闘用チーム作成(EnemyTeamSetting, new VALMEBEX.Core.NMath.MersenneTwister());
+			BattleTeam = Battle.Team.FromSetting(EnemyTeamSetting);
 		}
 
 		// Ties keep the earlier member; an empty team returns index 0.

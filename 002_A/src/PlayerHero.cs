@@ -36,7 +36,7 @@ public partial class PlayerHero
     {
         SkinDict = new Dictionary<int, GameData.HeroSkin>();
 
-        heroLogic = Protocol.HeroAdapter.ToBattleHero(HeroSettingFactory.ToHeroSetting(heroInfo));
+        heroLogic = Battle.Hero2.FromSetting(HeroSettingFactory.ToHeroSetting(heroInfo));
 
         itemIndexCache = new List<int> { 0, 0, 0, 0, 0 };
 

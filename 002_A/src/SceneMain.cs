@@ -784,9 +784,8 @@ public class SceneMain : SceneBase
         if (playerHeroSetting == null)
             return;
 
-        // A fresh random generator is passed for this display-only actor, independent of battle
-        // randomness.
-        var option = new HeroActor.HeroActorOption(playerHeroSetting, new VALMEBEX.Core.NMath.MersenneTwister());
+        // The display-only hero is built from the setting alone, apart from any battle.
+        var option = Battle.Hero2.FromSetting(playerHeroSetting);
 
         RandomLeagueHero = ActorFactory.CreateActorNotForBattleScene(playerHeroSetting, option, parent);
 

@@ -376,48 +376,10 @@ namespace Battle
 
         private Hero2 CreateHero(HeroSetting setting, TeamSide side)
         {
-            HeroStats stats = HeroStatRepository.Instance.Find(setting.HeroId, setting.Grade, setting.Level);
-            HeroData data = HeroDataRepository.Instance.Find(setting.HeroId);
-            Hero2 hero = Hero2.Create(setting.HeroId, stats, data);
+            Hero2 hero = Hero2.FromSetting(setting, this.MatchType);
             hero.battle = this;
             hero.Side = side;
             hero.EntityId = new EntityId(BattleEntityType.Hero, ++this.nextInstanceId);
-            hero.HeroIndex = setting.HeroIndex;
-            hero.Condition = setting.Condition;
-            if (setting.AttackModifier > 0)
-            {
-                hero.AttackModifier = setting.AttackModifier;
-            }
-            if (setting.HitPoint > 0 && setting.HitPoint < hero.MaxHitPoint)
-            {
-                hero.HitPoint = setting.HitPoint;
-            }
-            if (data != null)
-            {
-                foreach (var slot in data.SkillTable)
-                {
-                    SkillData skillData = SkillDataRepository.Instance.Find(slot.Value.SkillId);
-                    if (skillData == null || skillData.DisabledMatchType != MatchTypes.None && this.MatchType.HasType(skillData.DisabledMatchType))
-                    {
-                        continue;
-                    }
-                    int level;
-                    if (!setting.SkillLevelTable.TryGetValue(slot.Key, out level))
-                    {
-                        level = SkillState.MinLevel;
-                    }
-                    hero.LearnSkill(slot.Key, SkillState.Create(skillData, level), slot.Value);
-                }
-                foreach (HeroStatus status in data.InitialStatus)
-                {
-                    hero.AddStatus(status, int.MaxValue);
-                }
-            }
-            foreach (HeroStatus status in setting.InitialStatus)
-            {
-                hero.AddStatus(status, int.MaxValue);
-            }
-            hero.RatePower();
             return hero;
         }
 
