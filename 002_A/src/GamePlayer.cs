@@ -96,10 +96,10 @@ public partial class GamePlayer
 			// The rank row is looked up lazily; if PlayerRank has no row, the lookup runs again on
 			// every access and falls back to the table-wide maximum energy.
 			if (accountRankCache == null)
-				accountRankCache = AccountRankCSV.Repository.Find(PlayerRank);
+				accountRankCache = GameData.AccountRankRepository.Instance.Find(PlayerRank);
 			if (accountRankCache != null)
 				return accountRankCache.energy;
-			return AccountRankCSV.Repository.GetMaxEnergy();
+			return GameData.AccountRankRepository.Instance.GetMaxEnergy();
 		}
 	}
 
@@ -153,17 +153,17 @@ public partial class GamePlayer
         {
             // The cache is only refreshed once the rank table has loaded. Before that, only
             // playerRank changes and MaxEnergy fills the cache on its next read.
-            if (AccountRankCSV.Repository.HasData)
+            if (GameData.AccountRankRepository.Instance.HasData)
             {
                 if (accountRankCache == null)
                 {
-                    accountRankCache = AccountRankCSV.Repository.Find(value);
+                    accountRankCache = GameData.AccountRankRepository.Instance.Find(value);
                 }
                 // A cached row whose rank differs from the new value is replaced. A failed Find
                 // leaves the cache null, and MaxEnergy retries later.
                 if (accountRankCache != null && accountRankCache.rank != value)
                 {
-                    accountRankCache = AccountRankCSV.Repository.Find(value);
+                    accountRankCache = GameData.AccountRankRepository.Instance.Find(value);
                 }
             }
             playerRank = value;
@@ -375,7 +375,7 @@ public partial class GamePlayer
 					SceneManager.Instance.ShowConfirmPopup("안내", "토너먼트 경기 재생 준비중에 오류가 발생하였습니다.", new EventDelegate(OnValidateTournamentResultFailed), string.Empty);
 				}
 				break;
-			case MatchTypes.CHASE:
+			case MatchTypes.Chase:
 				SceneManager.Instance.ChangeScene("SceneBattleChase");
 				break;
 			default:
@@ -537,7 +537,7 @@ public partial class GamePlayer
 				return;
 			VALMEBEX.GameLogic.Items.ItemSlot slot = hero.FindItemSlot(item.ItemIndex);
 			// An item the hero does not hold in any slot sends no request.
-			if (slot != VALMEBEX.GameLogic.Items.ItemSlot.NONE)
+			if (slot != VALMEBEX.GameLogic.Items.ItemSlot.None)
 			{
 				List<int> itemList = new List<int>(hero.ItemIndexList);
 				int i = (int)slot - 1;
@@ -859,9 +859,9 @@ public partial class GamePlayer
         foreach (TeamInfo team in teamList)
         {
             // 1개의 팀에 대해서만 진형을 동기화 해주므로, foreach 에 걸리지만, for 구문은 아니다.
-            formationBuffDic.Add(FormationBuffPositionType.FRONT, team.FormationBuffFront);
-            formationBuffDic.Add(FormationBuffPositionType.REAR, team.FormationBuffRear);
-            formationBuffDic.Add(FormationBuffPositionType.COMMON, team.FormationBuffCommon);
+            formationBuffDic.Add(FormationBuffPositionType.Front, team.FormationBuffFront);
+            formationBuffDic.Add(FormationBuffPositionType.Rear, team.FormationBuffRear);
+            formationBuffDic.Add(FormationBuffPositionType.Common, team.FormationBuffCommon);
             break;
         }
     }
@@ -870,7 +870,7 @@ public partial class GamePlayer
 	{
 		// XP is shown against the next rank's exp value. At the highest rank there is no next row,
 		// so this returns -1.
-		var next = AccountRankCSV.Repository.Find(PlayerRank + 1);
+		var next = GameData.AccountRankRepository.Instance.Find(PlayerRank + 1);
 		if (next != null)
 		{
 			return ((float)PlayerXP) / (float)next.exp;
@@ -883,7 +883,7 @@ public partial class GamePlayer
 
 	public string GetAccountXP()
 	{
-		var next = AccountRankCSV.Repository.Find(PlayerRank + 1);
+		var next = GameData.AccountRankRepository.Instance.Find(PlayerRank + 1);
 		if (next != null)
 			return string.Format("{0}/{1}", PlayerXP.ToString(), next.exp.ToString());
 		else
@@ -977,7 +977,7 @@ public partial class GamePlayer
 		Dictionary<Assets.GameClient.Script.Base.CurrencyType, int> currencyToGet = new Dictionary<CurrencyType, int>();
 		// Amounts of the same currency are added together first, so the cap check sees all of that
 		// currency.
-		itemObjectList = itemList.FindAll(x => x.Kind == (int)ObjectKind.CURRENCY);
+		itemObjectList = itemList.FindAll(x => x.Kind == (int)ObjectKind.KIND_CURRENCY);
         // With ignoreCurrencyMax set, the currency checks are skipped.
         if (itemObjectList.Count > 0 && !ignoreCurrencyMax)
         {
@@ -998,15 +998,15 @@ public partial class GamePlayer
                 if (CanReceiveCurrency(currencyToGet.Keys.ElementAt(i),
                     currencyToGet[currencyToGet.Keys.ElementAt(i)], ignoreCurrencyMax) == false)
                 {
-                    errorObject = new CommonItemObject((int)ObjectKind.CURRENCY,
+                    errorObject = new CommonItemObject((int)ObjectKind.KIND_CURRENCY,
                         (int)currencyToGet.Keys.ElementAt(i), currencyToGet[currencyToGet.Keys.ElementAt(i)]);
                     return false;
                 }
             }
         }
 
-        itemObjectList = itemList.FindAll(x => x.Kind == (int)ObjectKind.EQUIPMENT 
-                                            || x.Kind == (int)ObjectKind.CUSTOM_EQUIPMENT);
+        itemObjectList = itemList.FindAll(x => x.Kind == (int)ObjectKind.KIND_EQUIPMENT 
+                                            || x.Kind == (int)ObjectKind.KIND_EQUIPMENT);
 		if (itemObjectList.Count > 0 && !InvenEquipComponent.IsEquipInvenAvailable())
 		{
 			// expectedAmount is always 0, so the error object carries no amount.
@@ -1016,15 +1016,15 @@ public partial class GamePlayer
 
 		// Kinds above CUSTOM_EQUIPMENT, plus ITEM_SELECT and minus runes, need room in the common
 		// inventory.
-		itemObjectList = itemList.FindAll(x => (x.Kind > (int)ObjectKind.CUSTOM_EQUIPMENT || x.Kind == (int)ObjectKind.ITEM_SELECT) 
-                                            && x.Kind != (int)ObjectKind.RUNE);
+		itemObjectList = itemList.FindAll(x => (x.Kind > (int)ObjectKind.KIND_EQUIPMENT || x.Kind == (int)ObjectKind.KIND_SELECT_TICKET) 
+                                            && x.Kind != (int)ObjectKind.KIND_RUNEPIECE);
 		if (itemObjectList.Count > 0 && !InvenCommonItemComponent.IsCommonInvenAvailable())
 		{
 			errorObject = new CommonItemObject((int)itemObjectList[0].Kind, itemObjectList[0].ObjectId, expectedAmount);
 			return false;
 		}
 
-        itemObjectList = itemList.FindAll(x => x.Kind == (int)ObjectKind.RUNE);
+        itemObjectList = itemList.FindAll(x => x.Kind == (int)ObjectKind.KIND_RUNEPIECE);
         if (itemObjectList.Count > 0)
         {
             // A rune needs room in both inventories.
@@ -1035,7 +1035,7 @@ public partial class GamePlayer
             }
         }
 
-        itemObjectList = itemList.FindAll(x => x.Kind == (int)ObjectKind.SKIN);
+        itemObjectList = itemList.FindAll(x => x.Kind == (int)ObjectKind.KIND_SKIN);
         if(itemObjectList.Count > 0)
         {
             for(int i = 0; i < itemObjectList.Count; i++)
@@ -1056,7 +1056,7 @@ public partial class GamePlayer
 
 	public bool CanReceiveCurrency(CommonItemObject currency, bool ignoreCurrencyMax)
 	{
-		if (currency.Kind != (int)ObjectKind.CURRENCY)
+		if (currency.Kind != (int)ObjectKind.KIND_CURRENCY)
 			return false;
 
 		return CanReceiveCurrency((CurrencyType)currency.ObjectId, currency.Amount, ignoreCurrencyMax);
@@ -1110,7 +1110,7 @@ public partial class GamePlayer
 			return null;
 
 		var pair = new System.Collections.Generic.KeyValuePair<int, int>(item.Kind, item.ObjectId);
-		return CommonObjectTableCSV.Repository.Find(pair);
+		return Assets.GameClient.Script.Data.DataRepository.CommonObjectTableRepository.Instance.Find(pair);
     }
 
 	public CommonObjectTableCSV GetCommonObjectTable(Assets.GameClient.Script.Base.ObjectKind kind, int objectId)
@@ -1121,12 +1121,12 @@ public partial class GamePlayer
 	public CommonObjectTableCSV GetCommonObjectTable(int kind, int objectId)
 	{
 		var pair = new System.Collections.Generic.KeyValuePair<int, int>(kind, objectId);
-        return CommonObjectTableCSV.Repository.Find(pair);
+        return Assets.GameClient.Script.Data.DataRepository.CommonObjectTableRepository.Instance.Find(pair);
     }
 
 	public bool CanExplore(int stageId)
 	{
-		var stageInfo = PVEStageTable.Repository.Find(stageId);
+		var stageInfo = PVEStageCSVRepository.Instance.Find(stageId);
 		if (stageInfo != null)
 		{
 			int nCanEnergy = GamePlayer.Instance.PVEComponent.GetExploreConsumeEnergy(stageInfo);
@@ -1144,7 +1144,7 @@ public partial class GamePlayer
         for (int index = 0; index < stageInfo.ClearItem.Count; index++)
         {
             // 돌발 퀘스트 카운팅을 위해 골드 항목을 삭제
-            if (stageInfo.ClearItem[index].Item.Kind == (int)ObjectKind.CURRENCY
+            if (stageInfo.ClearItem[index].Item.Kind == (int)ObjectKind.KIND_CURRENCY
                 && (CurrencyType)stageInfo.ClearItem[index].Item.ObjectId == CurrencyType.CURRENCY_GOLD) continue;
 
             reqObjectList.Add(stageInfo.ClearItem[index].Item);
@@ -1186,7 +1186,7 @@ public partial class GamePlayer
 
 		PVEAreaTable areaTable;
 		// Normal areas are tried first, then event dungeons.
-		if (PVEAreaTable.Repository.TryGetValue(table.idArea, out areaTable) == false
+		if (GameData.PVEAreaRepository.Instance.TryGetValue(table.idArea, out areaTable) == false
 			&& GamePlayer.Instance.EventComponent.TryGetEventDungeon(table.idArea, false, out areaTable) == false)
 		{
 			return false;
@@ -1259,7 +1259,7 @@ public partial class GamePlayer
 							return true;
 					}
 					errorMsgId = 10207;// "영웅('/1') 을(를) 출전시켜야 도전할 수 있습니다"
-					var heroCSVRow = areaTable.ChallengeHeroIds.Count > 0 ? HeroClientCSV.Repository.Find(areaTable.ChallengeHeroIds[0]) : null;
+					var heroCSVRow = areaTable.ChallengeHeroIds.Count > 0 ? HeroClientCSVRepository.Instance.Find(areaTable.ChallengeHeroIds[0]) : null;
 					strErrorReason = heroCSVRow != null ? heroCSVRow.localname : "?";
 					return false;
 				}
@@ -1269,7 +1269,7 @@ public partial class GamePlayer
 
 	public bool IsAreaBlind(int idArea)
 	{
-		var areaTable = PVEAreaTable.Repository.Find(idArea);
+		var areaTable = GameData.PVEAreaRepository.Instance.Find(idArea);
 		if (areaTable != null)
 		{
 			if (areaTable.isBlind == true)
@@ -1336,7 +1336,7 @@ public partial class GamePlayer
 			{
 				case Assets.GameClient.Script.Base.ContainerType.CONTAINER_HERO:
 					{
-						var heroTable = HeroClientCSV.Repository.Find(objectList[i].ObjectId);
+						var heroTable = HeroClientCSVRepository.Instance.Find(objectList[i].ObjectId);
 						if(heroTable!=null)
 						{
 							if(heroTable.default_grade >= 5)
@@ -1400,7 +1400,7 @@ public partial class GamePlayer
 					HeroesComponent.AddHeroSkin(objectList[i].Idx, objectList[i].ObjectId);
 					break;
 				case ContainerType.CONTAINER_ETC:
-					if (objectList[i].Kind == (int)ObjectKind.RUNE)
+					if (objectList[i].Kind == (int)ObjectKind.KIND_RUNEPIECE)
 					{
 						TapjoyManager.TrackRuneEvent("획득;" + TapjoyManager.GetCommonInfoString());
 					}
@@ -1590,7 +1590,7 @@ public partial class GamePlayer
 		if(StrategyCardComponent.IsPvECard(cardId))
 			return int.MaxValue;
 
-		StrategyCardInfoCSV strategyInfoCsv = StrategyCardInfoCSV.Repository.Find(cardId);
+		StrategyCardInfoCSV strategyInfoCsv = A.CS_StrategyCardInfoCsvRepositories.instance.Find(cardId);
 		if(strategyInfoCsv !=null)
 			return strategyInfoCsv.WeeklyUseCount - StrategyCardComponent.CardUseCount(cardId);
 		return 0;

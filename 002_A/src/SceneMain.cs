@@ -502,7 +502,7 @@ public class SceneMain : SceneBase
             return;
 
         // Missing settings key defaults to 0, which keeps the bluestone package popup off.
-        int showDailyBluestonePurchasePopupInMain = Balance.GlobalMetaData.Instance.settings.GetValueOrDefault("ShowDailyBluestonePurchasePopupInMain", 0);
+        int showDailyBluestonePurchasePopupInMain = GameConstantSQLiteRepository.Instance.GetInt("ShowDailyBluestonePurchasePopupInMain", 0);
         if (DailyBlueStoneShopPopup.CheckDailyBluestonePurchasePopupCanBeOpened() == true && DailyBlueStoneShopPopup.CheckDailyBluestonePurchased() == false && showDailyBluestonePurchasePopupInMain != 0)
         {
             SceneManager.Instance.ShowPopup<PanelBase>(PopupType.DailyBluestonePackage, delegate (PanelBase popup)
@@ -784,9 +784,8 @@ public class SceneMain : SceneBase
         if (playerHeroSetting == null)
             return;
 
-        // A fresh random generator is passed for this display-only actor, independent of battle
-        // randomness.
-        var option = new HeroActor.HeroActorOption(playerHeroSetting, new VALMEBEX.Core.NMath.MersenneTwister());
+        // The display-only hero is built from the setting alone, apart from any battle.
+        var option = Battle.Hero2.FromSetting(playerHeroSetting);
 
         RandomLeagueHero = ActorFactory.CreateActorNotForBattleScene(playerHeroSetting, option, parent);
 
