@@ -216,7 +216,7 @@ public class HeroPortrait : MonoBehaviour
         }
     }
 
-    protected void actor_StatusAdded(object sender, Battle.StatusChangedEventArgs e)
+    protected void actor_StatusAdded(object sender, Battle.StatusAddedEventArgs e)
     {
         currentShowingStatus = e.Status;
 
@@ -359,42 +359,42 @@ public class HeroPortrait : MonoBehaviour
         string spriteName = string.Empty;
         switch(status)
         {
-            case HeroStatus.Burning:
+            case HeroStatus.Stunned:
                 {
                     spriteName = "Battle_Icon/CrowdControl_01";
                 }
                 break;
-            case HeroStatus.Charm:
+            case HeroStatus.Charmed:
                 {
                     spriteName = "Battle_Icon/CrowdControl_02";
                 }
                 break;
-            case HeroStatus.Poison:
+            case HeroStatus.Silence:
                 {
                     spriteName = "Battle_Icon/CrowdControl_03";
                 }
                 break;
-            case HeroStatus.Freeze:
+            case HeroStatus.Stasis:
                 {
                     spriteName = "Battle_Icon/CrowdControl_04";
                 }
                 break;
-            case HeroStatus.Melt:
+            case HeroStatus.Stoned:
                 {
                     spriteName = "Battle_Icon/CrowdControl_05";
                 }
                 break;
-            case HeroStatus.Paralysis:
+            case HeroStatus.Entangle:
                 {
                     spriteName = "Battle_Icon/CrowdControl_06";
                 }
                 break;
-            case HeroStatus.Stealth:
+            case HeroStatus.Untargetable:
                 {
                     spriteName = "Battle_Icon/CrowdControl_07";
                 }
                 break;
-            case HeroStatus.Confusion:
+            case HeroStatus.FeebleMind:
                 {
                     spriteName = "Battle_Icon/CrowdControl_08";
                 }
@@ -421,7 +421,7 @@ public class HeroPortrait : MonoBehaviour
     {
         // Shadow has no icon; it reuses the dead shader on the portrait and restores the normal
         // one when removed, even if the hero is dead at that time.
-        if( status == HeroStatus.Shadow )
+        if( status == HeroStatus.Exiled )
         {
             Portrait.shader = turnOn ? DeadShader : NormalShader;
         }
