@@ -43,10 +43,10 @@ public class CombatSetup_Raid : CombatSetupBase
 		// If any lookup fails, the enemy name and power labels keep their previous text.
 		if (raidInfo != null)
 		{
-			RaidEnemyTable table = Assets.GameClient.Script.Data.RaidEnemyCSVRepository.Instance.Find(raidInfo.RaidId);
+			RaidEnemyTable table = RaidEnemyCSVRepository.Instance.Find(raidInfo.RaidId);
 			if (table != null)
 			{
-				SkinClientCSV skin = SkinClientRepository.Instance.Find(VALMEBEX.GameLogic.Data.HeroSetting.GetDefaultSkinId(table.EnemySetting.HeroId));
+				SkinClientCSV skin = SkinClientRepository.Instance.FindDefaultByHeroId(table.EnemySetting.HeroId);
 				if (skin != null)
 				{
 					EnemyTeamInfo.TeamName.text = skin.localname;

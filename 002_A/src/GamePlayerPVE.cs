@@ -195,7 +195,7 @@ public class GamePlayerPVE
 	public int GetAllClearStarCount()
 	{
 		int num = 0;
-		foreach (int key in PVEStageCSVRepository.Instance.Keys)
+		foreach (int key in PVEStageCSVRepository.Instance.Ids)
 		{
 			PVEStageTable pVEStageTable = PVEStageCSVRepository.Instance.Find(key);
 			if (pVEStageTable != null)
@@ -760,7 +760,7 @@ public class GamePlayerPVE
 
 	public void OnDayChanged()
 	{
-		foreach (int idStage in PVEStageCSVRepository.Instance.Keys)
+		foreach (int idStage in PVEStageCSVRepository.Instance.Ids)
 		{
 			this.ResetStageCounts(idStage);
 		}

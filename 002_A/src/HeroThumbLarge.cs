@@ -53,14 +53,14 @@ public class HeroThumbLarge : MonoBehaviour
 	/// </summary>
 	public void InitWithDefaultSkin(int heroId, bool showDefault = false)
 	{
-		HeroClientCSV hero_csv = InfoManager.Instance.GetHeroData(heroId);
+		HeroClientCSV hero_csv = HeroClientCSVRepository.Instance.Find(heroId);
 		PlayerHero player_hero = GamePlayer.Instance.HeroesComponent.FindPlayerHeroFromId(heroId);
 		HeroData hero_data = HeroDataRepository.Instance.Find(heroId);
 
 		this.SetOnConquest(false);
 
 		string sHeroName = hero_csv != null ? hero_csv.localname : string.Empty;
-		SkinClientCSV skin_csv = SkinClientRepository.Instance.Find(VALMEBEX.GameLogic.Data.HeroSetting.GetDefaultSkinId(heroId));
+		SkinClientCSV skin_csv = SkinClientRepository.Instance.FindDefaultByHeroId(heroId);
 		if (skin_csv != null) sHeroName = skin_csv.localname;
 		if (hero_csv != null && hero_data != null && skin_csv != null)
 		{
@@ -89,7 +89,7 @@ public class HeroThumbLarge : MonoBehaviour
 	/// </summary>
 	public void InitWithSkin(int heroId, int skinId, bool showDefault = false)
 	{
-		HeroClientCSV hero_csv = InfoManager.Instance.GetHeroData(heroId);
+		HeroClientCSV hero_csv = HeroClientCSVRepository.Instance.Find(heroId);
 		PlayerHero player_hero = GamePlayer.Instance.HeroesComponent.FindPlayerHeroFromId(heroId);
 		HeroData hero_data = HeroDataRepository.Instance.Find(heroId);
 
@@ -130,12 +130,12 @@ public class HeroThumbLarge : MonoBehaviour
 	/// </summary>
 	public void Init(int heroId, int grade, int condition)
 	{
-		HeroClientCSV hero_csv = InfoManager.Instance.GetHeroData(heroId);
+		HeroClientCSV hero_csv = HeroClientCSVRepository.Instance.Find(heroId);
 		HeroData hero_data = HeroDataRepository.Instance.Find(heroId);
 		if (hero_csv != null && hero_data != null)
 		{
 			string heroName = hero_csv.localname;
-			SkinClientCSV skin_csv = SkinClientRepository.Instance.Find(VALMEBEX.GameLogic.Data.HeroSetting.GetDefaultSkinId(heroId));
+			SkinClientCSV skin_csv = SkinClientRepository.Instance.FindDefaultByHeroId(heroId);
 			if (skin_csv != null)
 				heroName = skin_csv.localname;
 			this.Init(grade, skin_csv != null ? skin_csv.textureDir : string.Empty, condition, hero_data.HeroType, heroName, string.Empty );
@@ -146,7 +146,7 @@ public class HeroThumbLarge : MonoBehaviour
 
 	public void Init(int heroId, int skinId, int grade, int condition)
 	{
-		HeroClientCSV hero_csv = InfoManager.Instance.GetHeroData(heroId);
+		HeroClientCSV hero_csv = HeroClientCSVRepository.Instance.Find(heroId);
 		HeroData hero_data = HeroDataRepository.Instance.Find(heroId);
 		if (hero_csv != null && hero_data != null)
 		{

@@ -84,15 +84,23 @@ namespace Assets.GameClient.Script.Data.DataRepository
             return string.Empty;
         }
 
-        /// <summary>
-        /// The row of this (Kind, ObjectId), or null.
-        /// </summary>
+        /// <summary>The row of an object by its kind and id; null when there is none.</summary>
         public CommonObjectTableCSV Find(int kind, int objectId)
         {
-            OnTheFly();
+            return Find(new KeyValuePair<int, int>(kind, objectId));
+        }
+
+        public CommonObjectTableCSV Find(KeyValuePair<int, int> key)
+        {
             CommonObjectTableCSV csv;
-            commonObjects.TryGetValue(new KeyValuePair<int, int>(kind, objectId), out csv);
+            TryGetValue(key, out csv);
             return csv;
+        }
+
+        public bool TryGetValue(KeyValuePair<int, int> key, out CommonObjectTableCSV csv)
+        {
+            OnTheFly();
+            return commonObjects.TryGetValue(key, out csv);
         }
 
         /// <summary>
@@ -102,6 +110,14 @@ namespace Assets.GameClient.Script.Data.DataRepository
         {
             OnTheFly();
             return commonObjects.Values.Where(csv => csv.Kind == kind).ToList();
+        }
+
+        /// <summary>
+        /// The rune piece object of a rune type (Option1) and grade, or null.
+        /// </summary>
+        public CommonObjectTableCSV FindRunePiece(int runeType, int runeGrade)
+        {
+            return FindAll((int)Assets.GameClient.Script.Base.ObjectKind.KIND_RUNEPIECE).Find(csv => csv.Option1 == runeType && csv.Grade == runeGrade);
         }
 
         public bool HasData
