@@ -30,6 +30,15 @@ public class BattleLogic
 		this.battle.Run();
 	}
 
+	/// <summary>
+	/// A setting read from a file is cleaned before it is played: empty hero slots go.
+	/// </summary>
+	public static void CheckOrigSetting(MatchSetting setting)
+	{
+		setting.LeftTeam.RemoveInvalid();
+		setting.RightTeam.RemoveInvalid();
+	}
+
 	public MatchResult BattleSummary { get { return this.battle.BattleSummary; } }
 
 	public Team LeftTeam { get { return this.battle.LeftTeam; } }

@@ -259,18 +259,18 @@ public partial class GamePlayer
 
 			// This counts how many living right-team units point at each target, which gives the
 			// greatest number of enemies focusing one unit; a team with no targets gives 0.
-			Dictionary<BattleInstance, int> count = new Dictionary<BattleInstance, int>();
-			foreach (BattleInstance inst in battleLogic.RightTeam.BattleInstanceList)
+			Dictionary<Battle.Hero2, int> count = new Dictionary<Battle.Hero2, int>();
+			foreach (Battle.Hero2 inst in battleLogic.RightTeam.Members)
 			{
 				if (inst == null)
 					continue;
-				if (inst.CurrentTargetInstance == null)
+				if (inst.Target == null)
 					continue;
 
-				if (count.ContainsKey(inst.CurrentTargetInstance))
-					++count[inst.CurrentTargetInstance];
+				if (count.ContainsKey(inst.Target))
+					++count[inst.Target];
 				else
-					count[inst.CurrentTargetInstance] = 1;
+					count[inst.Target] = 1;
 			}
 
 			if (count.Count > 0)
@@ -396,7 +396,7 @@ public partial class GamePlayer
 		b.Prepare();
 		// The local simulation is deterministic per seed. If the stored seed gives a different
 		// winner, seeds 0, 100, ... 400 are tried in turn.
-		if (b.BattleSummary.WinnerCamp != winnerId)
+		if (b.BattleSummary.WinnerTeamId != winnerId)
 		{
 			// 이긴게 다르면
 			int retry = 5;
@@ -408,7 +408,7 @@ public partial class GamePlayer
 				CurrentMatchSetting.RandomSeed = i * 100;
 				b.Init(CurrentMatchSetting);
 				b.Prepare();
-				if (b.BattleSummary.WinnerCamp == winnerId)
+				if (b.BattleSummary.WinnerTeamId == winnerId)
 				{
 					return true; // 이기는 시뮬레이션을 찾았음
 				}
