@@ -71,10 +71,10 @@ public class BattleChaseContinuePopup : MonoBehaviour
         int idx = 0;
         foreach (var enemy in BattleHandler.ActorComponent.RightTeamActors)
         {
-            var logicActor = BattleHandler.LogicComponent.Battle.RightTeam.GetActor(enemy.EntityId);
+            var logicActor = BattleHandler.LogicComponent.Battle.Logic.FindHero(enemy.EntityId);
 
             // Missing, none or token actors get no thumbnail and use no index.
-            if (logicActor == null || logicActor == VALMEBEX.GameLogic.Data.HeroIntegrity.NoneHero || logicActor.Token)
+            if (logicActor == null || logicActor == Battle.Hero2.Instance || logicActor.Token)
                 continue;
 
             HeroPortraitChaseContinue thumb = EnemyThumbList[idx++];

@@ -25,7 +25,7 @@ public class CameraLookAtEffectEntry : CameraEffectEntry
 		
 		// Position and bone targets need an actor object; with none the start fails.
 		GameObject go = null;
-		if (camED.CameraTargetType == CameraEffectData.CameraTargetTypes.position
+		if (camED.CameraTargetType == CameraEffectData.CameraTargetTypes.positionLayer
 			|| camED.CameraTargetType == CameraEffectData.CameraTargetTypes.boneName) {
 			if (camED.EffectTarget == EffectTargets.Target) {
 				if (target != null && target.actor != null) {

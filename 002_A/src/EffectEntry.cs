@@ -262,7 +262,7 @@ public abstract class EffectEntry : IDisposable, IEquatable<EffectEntry>
 		//DontInitAnimationCancel를 체크해줌 
 		if (false == data.DontInitAnimationCancel)
 		{
-			if(EffectTriggerTypes.normal == data.EffectTriggerType || EffectTriggerTypes.areaStart == data.EffectTriggerType)
+			if(EffectTriggerTypes.skillStart == data.EffectTriggerType || EffectTriggerTypes.areaStart == data.EffectTriggerType)
 			{
 				if( source.actor != null && source.actor.CurrentAnimationName != initAnimation)
 				{

@@ -60,7 +60,7 @@ public class EffectPrerequisite
                 case PrerequisiteTypes.EnemyTeam:
                     // XOR chain: a TeamB actor with OurTeam fails, and negative flips the result.
                     // A null actor always fails.
-                    if (actor == null || ((actor.Team == TeamSide.TeamB) ^ (p.prerequisiteType == PrerequisiteTypes.OurTeam) ^ p.negative))
+                    if (actor == null || ((actor.Team == TeamSide.Right) ^ (p.prerequisiteType == PrerequisiteTypes.OurTeam) ^ p.negative))
                     {
                         errMsg = p.ToString();
                         return false;

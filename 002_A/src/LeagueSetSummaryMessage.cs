@@ -8,6 +8,7 @@ partial class LeagueSetSummaryMessage: BaseMessage
 	/// </summary>
 	public A.LeagueScheduleInfo TimeInfo = null;
 	public List<CommonObjectInfo> RewardList = null;
+	public Battle.MatchResult BattleSummary = null;
 	
 	public LeagueSetSummaryMessage(
 		A.LeagueScheduleInfo timeInfo,

@@ -86,7 +86,7 @@ public class StatusEffectManager
             entry.status = status;
             // Airborne transition effects take their own option type without a start frame; all
             // others start from the effect's StartFrame.
-            if (status == HeroStatus.airborn && statusEffect is TransitionEffectData)
+            if (status == HeroStatus.Airborn && statusEffect is TransitionEffectData)
             {
                 AirbornEffectOption option = new AirbornEffectOption(actor.ActorSpeed, actor.LocalTimeScale);
                 entry.EffectId = effectComponent.AddEffect(statusEffect, new EffectSource(actor, sourceId),
