@@ -67,17 +67,18 @@ namespace Tests
 		}
 
 		[Fact]
-		public void CommonObjectRowComesFromTheShippedTableByKindAndObjectId()
+		public void NextMissionsComeFromTheShippedMissionTable()
 		{
-			string csv = File.ReadAllText(Path.Combine(Application.streamingAssetsPath, "db", "CommonObjectTableCSV.csv"));
-			string db = Path.Combine(Path.GetTempPath(), "tables-common-" + Guid.NewGuid().ToString("N") + ".db");
+			string csv = File.ReadAllText(Path.Combine(Application.streamingAssetsPath, "db", "QuestMissionCSV.csv"));
+			string db = Path.Combine(Path.GetTempPath(), "tables-mission-" + Guid.NewGuid().ToString("N") + ".db");
 			Battle.SqliteStore.Instance.Open(db);
 			try
 			{
-				Battle.SqliteStore.Instance.InsertAll(Battle.CsvParser.Parse<CommonObjectTableCSV>(csv));
-				var table = Assets.GameClient.Script.Data.DataRepository.CommonObjectTableRepository.Instance;
-				Assert.Equal("Gold", table.Find(2, 1).Name);
-				Assert.Null(table.Find(2, 99999));
+				Battle.SqliteStore.Instance.InsertAll(Battle.CsvParser.Parse<QuestMissionCSV>(csv));
+				// Mission 2 follows mission 1 (its PrevMissionId); nothing follows mission 2.
+				Assert.Equal(new[] { 2 }, MissionCSVRepository.Instance.GetNextIds(1));
+				Assert.Null(MissionCSVRepository.Instance.GetNextIds(2));
+				Assert.Equal("Clear five stages.", MissionCSVRepository.Instance.Find(2).Description);
 			}
 			finally
 			{
