@@ -33,5 +33,15 @@ namespace Tests
 			Assert.Equal(simulator.BattleSummary.WinnerTeamId, check.BattleSummary.WinnerTeamId);
 			Assert.Equal(simulator.BattleSummary.EndFrame, check.BattleSummary.EndFrame);
 		}
+
+		[Fact]
+		public void TeamAnalysisShowsEachHerosFirstTargetOnTheOtherTeam()
+		{
+			var analysis = new BattleLogic(BattleTests.Setting());
+			analysis.BestUtilUnitAnalysis();
+			Assert.Equal(4, analysis.LeftTeam.MemberMap.Count);
+			Assert.All(analysis.LeftTeam.Members, h => Assert.Contains(h.Target, analysis.RightTeam.Members));
+			Assert.All(analysis.RightTeam.Members, h => Assert.Contains(h.Target, analysis.LeftTeam.Members));
+		}
 	}
 }

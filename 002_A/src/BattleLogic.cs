@@ -31,6 +31,16 @@ public class BattleLogic
 	}
 
 	/// <summary>
+	/// The first targets: a battle of the setting runs its first frame, so the heroes of LeftTeam
+	/// and RightTeam are aimed where the battle starts them.
+	/// </summary>
+	public void BestUtilUnitAnalysis()
+	{
+		this.battle = new PlainBattle(this.setting);
+		this.battle.Update();
+	}
+
+	/// <summary>
 	/// A setting read from a file is cleaned before it is played: empty hero slots go.
 	/// </summary>
 	public static void CheckOrigSetting(MatchSetting setting)

@@ -44,7 +44,7 @@ public class TeamAnalysisBattleGroundArena : TeamAnalysisBattleGroundBase
 
     public override void Init(MatchSetting setting, bool isMyTeam, List<bool> blindList)
     {
-        // First targets must be computed before SetArrows reads BattleHero.FirstTarget below.
+        // First targets must be computed before SetArrows reads each hero's Target below.
         GamePlayer.Instance.AnalyzeFirstTarget(setting);
 
         // The left side is always laid out with FormationTypes.None in the arena, whatever
@@ -52,10 +52,10 @@ public class TeamAnalysisBattleGroundArena : TeamAnalysisBattleGroundBase
         LeftTeamHeroThumbs = new List<HeroThumbRound>(BattleGroundFormation.SetHeroThumbs(true, FormationTypes.None));
         RightTeamHeroThumbs = new List<HeroThumbRound>(BattleGroundFormation.SetHeroThumbs(false, GamePlayer.Instance.RightTeam.Formation.Type));
 
-        var myTeam = GamePlayer.Instance.LeftTeam.Heroes;
+        var myTeam = GamePlayer.Instance.LeftTeam.MemberMap;
         InitHeroThumb(myTeam, 1, LeftTeamHeroThumbs, MatchTypes.Arena, true);
 
-        var otherTeam = GamePlayer.Instance.RightTeam.Heroes;
+        var otherTeam = GamePlayer.Instance.RightTeam.MemberMap;
         // Enemy portraits go through the blind-aware path instead of the base InitHeroThumb.
         InitEnemyHeroThumb(otherTeam, RightTeamHeroThumbs, blindList);
 

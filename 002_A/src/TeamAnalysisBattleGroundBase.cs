@@ -37,7 +37,7 @@ public class TeamAnalysisBattleGroundBase : MonoBehaviour
 
     public virtual void Init(MatchSetting setting, bool isMyTeam, List<bool> blindList = null)
     {
-        // Must run before SetArrows, which depends on each hero's FirstTarget.
+        // Must run before SetArrows, which depends on each hero's Target.
         GamePlayer.Instance.AnalyzeFirstTarget(setting);
         
         FormationTypes leftFormationType = GamePlayer.Instance.LeftTeam.Formation.Type;
@@ -50,10 +50,10 @@ public class TeamAnalysisBattleGroundBase : MonoBehaviour
         LeftTeamHeroThumbs = new List<HeroThumbRound>(BattleGroundFormation.SetHeroThumbs(true, leftFormationType));
         RightTeamHeroThumbs = new List<HeroThumbRound>(BattleGroundFormation.SetHeroThumbs(false, GamePlayer.Instance.RightTeam.Formation.Type));
 
-        var myTeam = GamePlayer.Instance.LeftTeam.Heroes;
+        var myTeam = GamePlayer.Instance.LeftTeam.MemberMap;
         InitHeroThumb(myTeam, 1, LeftTeamHeroThumbs, setting.MatchType, true);
 
-        var otherTeam = GamePlayer.Instance.RightTeam.Heroes;
+        var otherTeam = GamePlayer.Instance.RightTeam.MemberMap;
         
         InitHeroThumb(otherTeam, 2, RightTeamHeroThumbs, setting.MatchType, false);
 
@@ -134,7 +134,7 @@ public class TeamAnalysisBattleGroundBase : MonoBehaviour
         {            
             var enemyHeroIndex = entry.Key;
             var enemyHero = entry.Value;
-            var enemyHeroFirstTarget = enemyHero.FirstTarget;
+            var enemyHeroFirstTarget = enemyHero.Target;
 
             var targetIndex = -1;
             foreach (var targetEntry in toTeamHeroes)
@@ -186,7 +186,7 @@ public class TeamAnalysisBattleGroundBase : MonoBehaviour
         {
             var enemyHeroIndex = entry.Key;
             var enemyHero = entry.Value;
-            var enemyHeroFirstTarget = enemyHero.FirstTarget;
+            var enemyHeroFirstTarget = enemyHero.Target;
 
             var targetIndex = -1;
             foreach (var targetEntry in toTeamHeroes)

@@ -31,12 +31,12 @@ public class TeamAnalysisBattleGroundSpecterChase : TeamAnalysisBattleGroundBase
         // count.
         stageTable = SpecterChaseCSVRepository.Instance.Find(setting.RightTeam.TeamId);
 
-        var myTeam = GamePlayer.Instance.LeftTeam.Heroes;
+        var myTeam = GamePlayer.Instance.LeftTeam.MemberMap;
         // Player side: interactive, with numbered empty slots, limited to the stage's usable hero
         // count.
         InitHeroThumb(myTeam, 1, LeftTeamHeroThumbs, MatchTypes.Public, true, true, true);
 
-        var otherTeam = GamePlayer.Instance.RightTeam.Heroes;
+        var otherTeam = GamePlayer.Instance.RightTeam.MemberMap;
         InitHeroThumb(otherTeam, 2, RightTeamHeroThumbs, MatchTypes.Public, true, false, false);
 
         SetArrows(myTeam, otherTeam, isMyTeam);
