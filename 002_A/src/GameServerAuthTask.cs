@@ -16,7 +16,7 @@ internal class GameServerAuthTask : GameServerRequestTask<NetworkHandlerAuth.Roo
     protected override void Apply (NetworkHandlerAuth.RootObject result, string strMessage)
     {
         CommunicationManager.login_key = result.Data.LoginKey;
-        // isSignUp is true once the account has signed up (it has a nickname).
+        // isSignUp is true once the account has finished signup (it chose a starter team).
         IsNewAccount = !result.Data.isSignUp;
         GamePlayer.Instance.AccountId = result.Data.AccountNo;
         GamePlayer.Instance.PlayerName = result.Data.Nickname;
