@@ -1,0 +1,98 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Reflection;
+using System.Security.Cryptography;
+using System.Text;
+using System.Threading.Tasks;
+using Newtonsoft.Json;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+	// The network layer: a request sent by SendManager through CommunicationManager's queue to a local HTTP answer,
+	// decoded as WWWGameRequest.DecodeReceived reads it, and handled by its NetworkHandler<Protocol>.
+	[Collection("Engine")]
+	public class NetworkTests
+	{
+		private const string DefaultKey = "REPLACE_WITH_32_CHAR_DEFAULT_KEY";
+
+		private static readonly Assembly Client = typeof(SendManager).Assembly;
+
+		// A g.php reply as the server writes it: Base64(IV || AES-256-CBC(key, zlib(json))).
+		private static string Encode(string json, string key)
+		{
+			using (Aes aes = Aes.Create())
+			{
+				aes.Key = Encoding.UTF8.GetBytes(key);
+				aes.GenerateIV();
+				byte[] cipher = aes.EncryptCbc(Ionic.Zlib.ZlibStream.CompressString(json), aes.IV, PaddingMode.PKCS7);
+				return Convert.ToBase64String(aes.IV.Concat(cipher).ToArray());
+			}
+		}
+
+		// One HTTP exchange on 127.0.0.1: returns the path and form fields of the request, answers with the reply.
+		private static Task<KeyValuePair<string, Dictionary<string, string>>> AnswerOnce(HttpListener listener, string reply)
+		{
+			return Task.Run(async () =>
+			{
+				HttpListenerContext c = await listener.GetContextAsync();
+				string body = new StreamReader(c.Request.InputStream).ReadToEnd();
+				var form = body.Split('&').Select(p => p.Split('=')).ToDictionary(p => WebUtility.UrlDecode(p[0]), p => WebUtility.UrlDecode(p[1]));
+				byte[] answer = Encoding.UTF8.GetBytes(reply);
+				c.Response.OutputStream.Write(answer, 0, answer.Length);
+				c.Response.Close();
+				return new KeyValuePair<string, Dictionary<string, string>>(c.Request.Url.AbsolutePath, form);
+			});
+		}
+
+		// CommunicationManager and ServerConfig are internal to the client: the test reaches them by name.
+		private static void ConnectTo(string gameServer)
+		{
+			Type manager = Client.GetType("CommunicationManager");
+			object instance = manager.GetProperty("Instance").GetValue(null);
+			Type configs = typeof(Dictionary<,>).MakeGenericType(typeof(string), Client.GetType("ServerConfig"));
+			object table = JsonConvert.DeserializeObject("{\"Local\":{\"GameServer\":\"" + gameServer + "\",\"IsDefault\":true,\"IsLiveServer\":true}}", configs);
+			manager.GetMethod("InitServerConfigs").Invoke(instance, new[] { table });
+			manager.GetMethod("SetCurrentServer").Invoke(instance, new object[] { "Local" });
+		}
+
+		[Fact]
+		public void FriendListRequestIsSentAsFormFieldsAndItsEncryptedReplyUpdatesThePlayer()
+		{
+			EngineLoop.Reset();
+			HttpListener listener = new HttpListener();
+			int port = 19000 + Environment.ProcessId % 1000;
+			listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
+			listener.Start();
+			try
+			{
+				var exchange = AnswerOnce(listener, Encode("{\"S\":0,\"T\":1700000000,\"Data\":{\"List\":[{\"AccountNo\":42,\"UserName\":\"Ally\"}]}}", DefaultKey));
+				ConnectTo("http://127.0.0.1:" + port);
+				bool raised = false;
+				MessagingSystem.Instance.AttachListener(Client.GetType("FriendListMessage"), m => { raised = true; return true; });
+
+				SendManager.SendFriendList();
+				for (int i = 0; i < 300 && !raised; i++)
+				{
+					EngineLoop.Frame();
+				}
+
+				Assert.True(exchange.Wait(10000));
+				Assert.Equal("/g.php", exchange.Result.Key);
+				Assert.Equal(new Dictionary<string, string> { { "protocol", "90000" }, { "category", "friend" }, { "action", "list" }, { "json", "{}" } }, exchange.Result.Value);
+				Assert.True(raised);
+				FriendInfo friend = GamePlayer.Instance.FriendComponent.GetMyFriendList().Single();
+				Assert.Equal(42, friend.AccountNo);
+				Assert.Equal("Ally", friend.UserName);
+			}
+			finally
+			{
+				listener.Stop();
+			}
+		}
+	}
+}
