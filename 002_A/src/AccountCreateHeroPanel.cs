@@ -28,7 +28,7 @@ public class AccountCreateHeroPanel : MonoBehaviour
 		}
 		
 		// 중복된 데이타 방지를 위해 list로 처리
-		List<int> listAccountCreateHeroes = new List<int>( DBManager.GetInstance().GetAccountCreateHeroIds() );
+		List<int> listAccountCreateHeroes = new List<int>( A._J_StarterTeamCsvRepositories.instance.GetStarterHeroIds() );
 		if( listAccountCreateHeroes.Count() != HeroThumbList.Count )
 		{
 			HeroThumbList.Clear();

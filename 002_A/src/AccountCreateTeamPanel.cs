@@ -66,7 +66,7 @@ public class AccountCreateTeamPanel : MonoBehaviour
 	}
 	private void InitHeroGrid()
 	{
-		IEnumerable<int>				listHeroId		= A._J_StarterTeamCsvRepositories.instance.Ids.SelectMany(id => A._J_StarterTeamCsvRepositories.instance.Find(id).HeroId).Where(heroId => heroId != 0).Distinct();
+		IEnumerable<int>				listHeroId		= A._J_StarterTeamCsvRepositories.instance.GetStarterHeroIds();
 		// The thumbs are rebuilt only when the number of starter heroes changes. Otherwise the
 		// existing thumbs are reused and re-initialised each time the panel is enabled.
 		if (StarterHeroList.Count != listHeroId.Count()) {

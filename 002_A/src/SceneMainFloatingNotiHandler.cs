@@ -72,7 +72,7 @@ public class SceneMainFloatingNotiHandler : MonoBehaviour
     {
         // The event icon shows only when the static value is exactly "1"; missing or any other
         // value hides it.
-        string checkShowEvent = DataUtil.GetStaticValue("ShowSpecterChaseEvent");
+        string checkShowEvent = GameConstantSQLiteRepository.Instance.GetString("ShowSpecterChaseEvent");
 
         bool bIsShowEvent = (string.IsNullOrEmpty(checkShowEvent) == false && checkShowEvent.Equals("1"));
 

@@ -119,6 +119,23 @@ namespace A
             return string.Empty;
         }
 		
+        /// <summary>
+        /// The heroes of all starter teams, each once, in team order.
+        /// </summary>
+        public System.Collections.Generic.List<int> GetStarterHeroIds()
+        {
+            var heroIds = new System.Collections.Generic.List<int>();
+            foreach (int teamId in Ids)
+            {
+                foreach (int heroId in Find(teamId).HeroId)
+                {
+                    if (heroId != 0 && !heroIds.Contains(heroId))
+                        heroIds.Add(heroId);
+                }
+            }
+            return heroIds;
+        }
+
         public static _J_StarterTeamCsvRepositories instance
         {
             get { return Nested.instance; }
