@@ -661,7 +661,7 @@ public class HeroInfoPopupSkinUI : HeroInfoSkinTabBase
                     int maxEnchantCountByCostType = SkinOptionInfo.instance.GetMaxEnchantCountByCostType(skinOption.OptionEnchantCostTypeId);
                     // The cost row is keyed by cost type and the current enchant count for this
                     // slot.
-                    SkinEnchantCostTypeCSV enchantCost = SkinOptionInfo.instance.GetEnchantCSVTable_UsingCost(new KeyValuePair<int, int>(skinOption.OptionEnchantCostTypeId, skinEnchantCount));
+                    SkinEnchantCostTypeCSV enchantCost = SkinEnchantCostTypeRepository.Instance.Find(new KeyValuePair<int, int>(skinOption.OptionEnchantCostTypeId, skinEnchantCount));
                     this.SkinStatList[i].Init(optionSlot, skinOption, hasSkin, skinEnchantCount, maxEnchantCountByCostType, enchantCost);
                 }
             }

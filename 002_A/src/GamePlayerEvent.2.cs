@@ -332,7 +332,7 @@ public class GamePlayerEvent
 		cachedCSV.icon_sub = data.SelectToken ("icon_sub").ToString ();
 		// Also registers the area id with PVEAreaObject, so the dungeon data is known outside this
 		// class.
-		DungeonDictionary.Add(idEvent, PlayerDataPVE.PVEAreaObject.Translate(cachedCSV));
+		DungeonDictionary.Add(idEvent, GameData.PVEAreaRepository.Instance.Translate(cachedCSV));
 		PlayerDataPVE.PVEAreaObject.AddOriginalRawArea(cachedCSV.AreaId);
 	}
 
@@ -615,7 +615,7 @@ public class GamePlayerEvent
 		{
 			if(IsEventOnNow(pair.Key))
 			{
-				var tableArea = PlayerDataPVE.PVEAreaObject.GetPVEAreaTableFromAreaId(pair.Value.AreaId);
+				var tableArea = GameData.PVEAreaRepository.Instance.Find(pair.Value.AreaId);
 				if(tableArea != null && tableArea.isNormalArea && !tableArea.isBlind)
 				{
 					return true;
