@@ -1119,7 +1119,9 @@ public class HeroActor : CombatActor {
         foreach (KeyValuePair<SkillSlots, Battle.SkillState> kv in heroLogic.SkillSlots) {
             // The indexer is used rather than Add, so two slots sharing a skill id keep the later
             // size instead of throwing.
-            this.skillScaleTable[kv.Value.SkillId] = GameTables.GetSkillEffectSize(kv.Value.SkillId, kv.Value.Level);
+            // An area skill's effects grow with its area (its size at this level over level one).
+            AreaSkillData area = SkillDataRepository.Instance.Find(kv.Value.SkillId) as AreaSkillData;
+            this.skillScaleTable[kv.Value.SkillId] = area != null ? area.GetAreaScalePerLevelOne(kv.Value.Level) : 1f;
         }
     }
 
