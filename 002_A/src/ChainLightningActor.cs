@@ -9,6 +9,7 @@ using System.Collections.Generic;
 public class ChainLightningActor : ActorBase 
 {
     HeroActor caster;
+    VALMEBEX.GameLogic.Character.BehaviorTypes chainBehavior;
     List<HeroActor> targets = new List<HeroActor>(); 
     
     List<GameObject> chainEffectList = new List<GameObject>();
@@ -29,6 +30,8 @@ public class ChainLightningActor : ActorBase
 
         if (this.caster != null)
         {
+            // The chain lasts as long as the caster stays in the behaviour that cast it.
+            this.chainBehavior = this.caster.CurrentBehavior;
             this.caster.BehaviorChanged += Caster_BehaviorChanged;
         }
 
@@ -36,7 +39,7 @@ public class ChainLightningActor : ActorBase
 
     private void Caster_BehaviorChanged(object sender, Battle.BehaviorEventArgs e)
     {
-        if (e.Behavior != VALMEBEX.GameLogic.Character.BehaviorTypes.ChainCombat)
+        if (e.Behavior != this.chainBehavior)
         {
             // The one-second delay lets the last bolts stay visible before they are destroyed.
             StartCoroutine(DelayedClear());

@@ -77,7 +77,7 @@ public class HeroActorAppearance
 			// The shader swap runs for every child renderer, not only the ones added as parts. It
 			// reads both options with a default of 1, so an unset preference picks the
 			// full-quality outline shader.
-			if (!actor.EntityId.IsLordHero())
+			if (!(actor.EntityId.EntityType == BattleEntityType.PvEBoss || actor.EntityId.EntityType == BattleEntityType.RaidBoss))
             {
 				bool flag = (PlayerPrefs.GetInt("option_quality", 1) == 1);
 				bool flag2 = (PlayerPrefs.GetInt("option_cartoonrender", 1) == 1);   //  flag2 == render cartoon outlines?

@@ -275,14 +275,14 @@ public class HeroHUD : MonoBehaviour
 	private string GetHitPointChangeString(long amount, int sourceId)
 	{
 		SkillData skillData = SkillDataRepository.Instance.Find(sourceId);
-		if (skillData != null && amount < 0L && skillData.HasSkillType(SkillTypes.ManaBleed))
+		if (skillData != null && amount < 0L && (skillData.SkillType & SkillTypes.LifeSteal) != 0)
 		{
 			// sb is shared by every text method. It is cleared before each use, and its contents
 			// must be turned into a string before the next call.
 			this.sb.Remove(0, this.sb.Length);
 			this.sb.Append(amount);
 			this.sb.Append(" ");
-			this.sb.Append(GameDataUtility.ToSkillTypeLocalString(SkillTypes.ManaBleed));
+			this.sb.Append(GameDataUtility.ToSkillTypeLocalString(SkillTypes.LifeSteal));
 			return this.sb.ToString();
 		}
 		return amount.ToString("+#;-#;0");
@@ -531,13 +531,13 @@ public class HeroHUD : MonoBehaviour
 			// Hero types not listed here leave the bare prefix as the sprite name.
 			switch (heroType)
 			{
-			case HeroTypes.Berserker:
+			case HeroTypes.MeleeDealer:
 				text += "Berserker";
 				break;
-			case HeroTypes.Magician:
+			case HeroTypes.MagicDealer:
 				text += "Mage";
 				break;
-			case HeroTypes.Ranger:
+			case HeroTypes.RangeDealer:
 				text += "Ranger";
 				break;
 			case HeroTypes.Supporter:

@@ -99,7 +99,7 @@ public class HeroShadow : MonoBehaviour
         {
             teamType = "ChBoss";
         }
-        else if (teamSide == TeamSide.BLUE)
+        else if (teamSide == TeamSide.Right)
         {
             teamType = "TeamBlue";
         }

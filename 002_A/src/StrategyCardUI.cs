@@ -222,7 +222,7 @@ public class StrategyCardUI : MonoBehaviour
         {
             case CardColor.Blue:    { card_frame += "2"; }  break;
             case CardColor.Green:   { card_frame += "3"; }  break;
-            case CardColor.Gold:    { card_frame += "1"; }  break;
+            case CardColor.Yellow:  { card_frame += "1"; }  break;
             case CardColor.Red:     { card_frame += "4"; }  break;
             default: break;
         }

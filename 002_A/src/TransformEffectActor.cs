@@ -8,6 +8,8 @@ using System.Collections.Generic;
 /// </summary>
 public abstract class TransformEffectActor : EffectActorBase
 {
+    private readonly Dictionary<string, float> componentSpeedTable;
+
     protected Dictionary<ParticleSystem, float> particleInitialSettings;
     protected List<TrailRenderer> trailRenderers;
     protected List<Animator> animators;
@@ -21,7 +23,7 @@ public abstract class TransformEffectActor : EffectActorBase
     {
         // One keyed speed table per instance, filled by CacheSpeed with names taken from child
         // objects.
-        componentSpeedTable = new A.__nf71065f7a827657ed178db89<string, float>(1);
+        componentSpeedTable = new Dictionary<string, float>(1);
     }
 
     private void Awake()
@@ -85,7 +87,7 @@ public abstract class TransformEffectActor : EffectActorBase
             {
                 // Final speed is the per-object rate times ActorSpeed times LocalTimeScale;
                 // example 1.5 * 1 * 0.5 = 0.75.
-                var speed = (componentSpeedTable.__ndbc1b4c900ffe48d575b5da5(animation.gameObject.name)) * ActorSpeed;
+                var speed = (componentSpeedTable[animation.gameObject.name]) * ActorSpeed;
                 speed *= LocalTimeScale;
 
                 foreach (AnimationState item in animation)
@@ -106,7 +108,7 @@ public abstract class TransformEffectActor : EffectActorBase
             {
                 if (animator != null)
                 {
-                    var speed = (componentSpeedTable.__ndbc1b4c900ffe48d575b5da5(animator.gameObject.name)) * ActorSpeed;
+                    var speed = (componentSpeedTable[animator.gameObject.name]) * ActorSpeed;
                     speed *= LocalTimeScale;
 
                     if (animator.speed != speed)
@@ -125,7 +127,7 @@ public abstract class TransformEffectActor : EffectActorBase
             {
                 if (item.Key != null)
                 {
-                    var speed = (componentSpeedTable.__ndbc1b4c900ffe48d575b5da5(item.Key.gameObject.name)) * ActorSpeed;
+                    var speed = (componentSpeedTable[item.Key.gameObject.name]) * ActorSpeed;
                     speed *= LocalTimeScale;
 
                     if (item.Key.playbackSpeed != speed)
@@ -190,7 +192,7 @@ public abstract class TransformEffectActor : EffectActorBase
         {
             foreach (var animation in animations)
             {
-                componentSpeedTable.__ndc0e9c3658a1a3ed1ec94274(animation.gameObject.name, speed);
+                componentSpeedTable[animation.gameObject.name] = speed;
             }
         }
         // Objects that share a name share one speed entry.
@@ -200,7 +202,7 @@ public abstract class TransformEffectActor : EffectActorBase
             {
                 if (item.Key != null)
                 {
-                    componentSpeedTable.__ndc0e9c3658a1a3ed1ec94274(item.Key.gameObject.name, speed);
+                    componentSpeedTable[item.Key.gameObject.name] = speed;
                 }
             }
         }
@@ -210,7 +212,7 @@ public abstract class TransformEffectActor : EffectActorBase
             {
                 if (animator != null)
                 {
-                    componentSpeedTable.__ndc0e9c3658a1a3ed1ec94274(animator.gameObject.name, speed);
+                    componentSpeedTable[animator.gameObject.name] = speed;
                 }
             }
         }
