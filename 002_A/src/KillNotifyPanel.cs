@@ -130,9 +130,9 @@ internal class KillNotifyPanel : MonoBehaviour, IPoolableComponent
 		} else {
 			animationName = "Kill_Red_";
 		}
-		// The three 1V1 match types add "E" and all other match types add "L"; for example,
-		// casual1V1 with SecondTeam plays Kill_Blue_E.
-		if (matchType == MatchTypes.newbie1V1 || matchType == MatchTypes.casual1V1 || matchType == MatchTypes.match1V1) {
+		// The 1:1 PvE kinds (PvE, raid, chase) add "E" and all other match types add "L"; for
+		// example, a raid kill by the right team plays Kill_Blue_E.
+		if (matchType == MatchTypes.PvE || (matchType & MatchTypes.Raid) != 0 || matchType == MatchTypes.Chase) {
 			animationName += "E";
 		} else {
 			animationName += "L";
