@@ -249,9 +249,9 @@ public class SceneBattleSimulator : SceneBase
                 teamSetting.AddHeroSetting(new HeroSetting());
             }
             VALMEBEX.GameLogic.Data.HeroSetting hs = teamSetting.GetHeroSetting(i);
-            if (hs.Condition == HeroCondition.NONE)
+            if (hs.Condition == HeroCondition.None)
             {
-                hs.Condition = HeroCondition.NORMAL;
+                hs.Condition = HeroCondition.Average;
             }
             hs.AttackModifier = 1.0f;
         }
@@ -843,9 +843,9 @@ public class SceneBattleSimulator : SceneBase
                 GamePlayer.Instance.selectedStage = this.pveStageIdCache[random.Next(this.pveStageIdCache.Count)];
                 SceneManager.Instance.ChangeScene("SceneBattlePVE");
                 return;
+            case MatchTypes.RaidDragon:
+            case MatchTypes.RaidEfreet:
             case MatchTypes.Raid:
-            case MatchTypes.Raid:
-            case MatchTypes.BATTLE_RAID_BOSS_TEST:
                 // For raids, both formations are taken from the raid table when the selected raid
                 // number is found there.
                 RaidEnemyTable raidEnemy = RaidEnemyCSVRepository.Instance.Find(GamePlayer.Instance.selectedRaidNo);
@@ -906,7 +906,7 @@ public class SceneBattleSimulator : SceneBase
                 {
                     string e = string.Format("{0} 의 RaidEnemy 정보는 있지만 해당하는 raidId {1} 의 Raid.CSV 값이 없습니다. ", heroId, raidId);
                     Debug.LogError(e);
-                    matchType = MatchTypes.BATTLE_RAID_BOSS_TEST;
+                    matchType = MatchTypes.Raid;
 
                 }
                 else
