@@ -1,5 +1,6 @@
 using Newtonsoft.Json.Linq;
 using System.Collections;
+using UnityEngine;
 
 /// <summary>
 /// Startup task that fetches league info for day 0 and syncs it into the player's league component.

@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using UnityEngine;
 
 /// <summary>
 /// The body of the login tasks that send one game server request and wait for its reply: Send passes HandleMessage

@@ -1,4 +1,5 @@
 using System.Collections;
+using UnityEngine;
 
 /// <summary>
 /// Startup task that asks the server for data file metadata and queues every file whose version

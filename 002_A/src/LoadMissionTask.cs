@@ -1,4 +1,5 @@
 using System.Collections;
+using UnityEngine;
 
 /// <summary>
 /// Startup task that loads the mission list and syncs missions and mission nodes into the player.

@@ -18,7 +18,7 @@ public class NetworkHandlerAuthGameInfo  {
     public List<StageRecord> PVERecord { get; set; }
     public List<GameData.AreaStar> PVEAreaReward { get; set; }
     public A.GrowthLevelInfo ResearchInfo { get; set; }
-    public List<ConquestInfo> ConquestList { get; set; }
+    public List<A.ConquestInfo> ConquestList { get; set; }
   }
 
   public class RootObject : RootObjectBase {

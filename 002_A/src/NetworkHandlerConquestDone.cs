@@ -13,7 +13,7 @@ public class NetworkHandlerConquestDone : BaseHandler {
     /// <summary>
     /// A single result whose Reward is applied to the player's holdings below.
     /// </summary>
-    public A.ConquestResult ConquestResult { get; set; }
+    public A.ConquestRewardResult ConquestResult { get; set; }
     public List<ConquestInfo> ConquestList { get; set; }
   }
 

@@ -8,7 +8,7 @@ public class NetworkHandlerConquestReward : BaseHandler {
   }
 
   public class Data {
-    public A.ConquestResult ConquestResult { get; set; }
+    public A.ConquestRewardResult ConquestResult { get; set; }
     public List<ConquestInfo> ConquestList { get; set; }
   }
 

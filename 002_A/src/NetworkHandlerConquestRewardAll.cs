@@ -11,7 +11,7 @@ public class NetworkHandlerConquestRewardAll : BaseHandler {
     /// <summary>
     /// One ConquestResult per reward collected in this batch.
     /// </summary>
-    public List<A.ConquestResult> ConquestResult { get; set; }
+    public List<A.ConquestRewardResult> ConquestResult { get; set; }
     public List<ConquestInfo> ConquestList { get; set; }
   }
 

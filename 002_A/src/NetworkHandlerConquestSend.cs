@@ -52,7 +52,7 @@ public class NetworkHandlerConquestSend : BaseHandler
 
 	public class Data
 	{
-		public ConquestInfo ConquestInfo { get; set; }
+		public A.ConquestInfo ConquestInfo { get; set; }
 	}
 
 	public class RootObject : RootObjectBase

@@ -20,7 +20,7 @@ public class NetworkHandlerTeamLevelUp : BaseHandler
 
     public class Data
     {
-        public List<TeamInfo> TeamList
+        public List<TcpJson.FormationInfo> TeamList
         {
             get;
             set;
@@ -44,7 +44,7 @@ public class NetworkHandlerTeamLevelUp : BaseHandler
 
                 // The first team in the list is taken as the main team for the player's own buff
                 // display; an empty list skips this step.
-                TeamInfo mainTeam = content.Data.TeamList.FirstOrDefault();
+                TcpJson.FormationInfo mainTeam = content.Data.TeamList.FirstOrDefault();
                 if (mainTeam != null)
                 {
                     GamePlayer.Instance.TeamComponent.UpdateFormationBuff(mainTeam.FormationBuffFront, mainTeam.FormationBuffRear, mainTeam.FormationBuffCommon);

@@ -21,7 +21,7 @@ public class NetworkHandlerTeamSync : BaseHandler
     
     public class Data
     {
-        public List<TeamInfo> TeamList
+        public List<TcpJson.FormationInfo> TeamList
         {
             get;
             set;
@@ -44,7 +44,7 @@ public class NetworkHandlerTeamSync : BaseHandler
             {
                 content.LogMessage(protocol.ToString());
 
-                foreach (TeamInfo teamData in content.Data.TeamList)
+                foreach (TcpJson.FormationInfo teamData in content.Data.TeamList)
                 {
                     // Any category other than "LEAGUE" falls back to the season match lineup.
                     MatchTypes mType = MatchTypes.MatchTypeSeasonMatch;
