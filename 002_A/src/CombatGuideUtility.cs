@@ -1000,7 +1000,7 @@ public partial class CombatGuideUtility
         // Without a stored summary, this and CheckEnemyClass both return false.
         if (battleSummary != null)
         {
-            foreach (Battle_Summary.BattleTeam.BattleHeros heroInfo in battleSummary.LeftTeam.Heroes)
+            foreach (Battle.HeroBattleStats heroInfo in battleSummary.LeftTeam.Heroes)
             {
                 // A DeadLogicFrame of 0 means the hero did not die. Up to 300 logic frames is
                 // treated as the "5 seconds" in the comment above. Only the player's left-hand
@@ -1018,7 +1018,7 @@ public partial class CombatGuideUtility
     {
         if (battleSummary != null)
         {
-            foreach (Battle_Summary.BattleTeam.BattleHeros heroInfo in battleSummary.RightTeam.Heroes)
+            foreach (Battle.HeroBattleStats heroInfo in battleSummary.RightTeam.Heroes)
             {
                 if (GameInfo.Instance.HeroList.HasClassForHero(heroInfo.HeroId, enemyStringId))
                     return true;

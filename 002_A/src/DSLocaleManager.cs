@@ -476,7 +476,7 @@ public class DSLocaleManager : IDataRepository
 		char delimiter = string.IsNullOrEmpty(scheme.delimiter) ? ',' : scheme.delimiter[0];
 		List<string> keys = new List<string>(scheme.key.Split(';'));
 		Dictionary<string, List<string>> data = new Dictionary<string, List<string>>();
-		using (var csv = new CsvReader(new StringReader(totalSource), true, delimiter))
+		using (var csv = new Battle.CsvReader(new StringReader(totalSource), true, delimiter))
 		{
 			while (csv.ReadNextRecord())
 			{
@@ -535,7 +535,7 @@ public class DSLocaleManager : IDataRepository
 		char delimiter = string.IsNullOrEmpty(scheme.delimiter) ? ',' : scheme.delimiter[0];
 		List<string> keys = new List<string>(scheme.key.Split(';'));
 		Dictionary<string, List<string>> data = new Dictionary<string, List<string>>();
-		using (var csv = new CsvReader(new StringReader(totalSource), true, delimiter))
+		using (var csv = new Battle.CsvReader(new StringReader(totalSource), true, delimiter))
 		{
 			var totalHeaders = csv.GetFieldHeaders().ToList();
 			while (csv.ReadNextRecord())

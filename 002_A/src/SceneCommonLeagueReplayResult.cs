@@ -59,7 +59,7 @@ public class SceneCommonLeagueReplayResult : PanelBase
 		LeagueGradeCSV		league			= A.LeagueGradeRepository.Instance.Find( GamePlayer.Instance.LeagueComponent.currentGrade );
 
 		float		setReward				= league.reward_setwin;
-		hdLeagueRewardBonusInfo	bonusInfo	= GamePlayer.Instance.LeagueComponent.GetRewardBonusInfo( Day, Hour, Set );
+		A.LeagueRewardBonusInfo	bonusInfo	= GamePlayer.Instance.LeagueComponent.GetRewardBonusInfo( Day, Hour, Set );
 		// TeamPower must match a LeagueGoldTeamPowerCompare name exactly; Enum.Parse throws on
 		// anything else.
 		LeagueGoldTeamPowerCompare TeamPowerCompare
