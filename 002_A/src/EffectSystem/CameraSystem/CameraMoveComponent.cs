@@ -3,7 +3,6 @@ using EffectSystem.Core;
 
 namespace EffectSystem.CameraSystem
 {
-	using GameUtility = global::GameUtility;
 
 	using UnityEngine;
 

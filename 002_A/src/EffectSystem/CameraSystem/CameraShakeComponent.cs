@@ -2,7 +2,6 @@ using System;
 
 namespace EffectSystem.CameraSystem
 {
-	using GameUtility = global::GameUtility;
 	
 	using UnityEngine;
 
