@@ -465,7 +465,7 @@ public class GamePlayerArena
 			for(int i = 0; i < 3; ++i)
 			{
 				var battleHero = teamSetting.GetHero(i);
-				if(null == battleHero || battleHero == BattleHeroData.Empty)
+				if(null == battleHero || battleHero == Battle.Hero2.Instance)
 					teamIndex.Add(0);
 				else
 					teamIndex.Add(battleHero.HeroIndex);
@@ -590,7 +590,7 @@ public class GamePlayerArena
 		{
 			teamSetting.RemoveHero(slot); // force remove
 			
-			BattleHeroData battleHero = GamePlayer.Instance.HeroesComponent.GetBattleHero(heroIndexToAdd);
+			Battle.Hero2 battleHero = GamePlayer.Instance.HeroesComponent.GetBattleHero(heroIndexToAdd);
 			if(null != battleHero)
 			{
 				teamSetting.AddHero(slot, battleHero);
@@ -624,7 +624,7 @@ public class GamePlayerArena
 		if(arenaTeamTable.TryGetValue(teamSequence, out teamSetting))
 		{
 			var battleHero = teamSetting.GetHero(slot);
-			if(null == battleHero || battleHero == BattleHeroData.Empty)
+			if(null == battleHero || battleHero == Battle.Hero2.Instance)
 				return -1;
 
 			int removedHeroIndex = battleHero.HeroIndex;
@@ -661,8 +661,8 @@ public class GamePlayerArena
 		int team2 = dstIndex / 3 + 1;
 		int slot2 = dstIndex % 3;
 
-		BattleHeroData heroData1 = GamePlayer.Instance.HeroesComponent.GetBattleHero(sourceHeroIndex);
-		BattleHeroData heroData2 = GamePlayer.Instance.HeroesComponent.GetBattleHero(destHeroIndex);
+		Battle.Hero2 heroData1 = GamePlayer.Instance.HeroesComponent.GetBattleHero(sourceHeroIndex);
+		Battle.Hero2 heroData2 = GamePlayer.Instance.HeroesComponent.GetBattleHero(destHeroIndex);
 		
 		// swap
 		arenaTeamTable[team1].AddHero(slot1, heroData2);
@@ -701,7 +701,7 @@ public class GamePlayerArena
 			for(int j = 0; j < teamList[i].Count; ++j)
 			{
 				int heroIndex = teamList[i][j].HeroData.Idx;
-				BattleHeroData battleHero = GamePlayer.Instance.HeroesComponent.GetBattleHero(heroIndex);
+				Battle.Hero2 battleHero = GamePlayer.Instance.HeroesComponent.GetBattleHero(heroIndex);
 				arenaTeamTable[i + 1].AddHero(j, battleHero);
 				// update hero ui
 				GamePlayer.Instance.HeroesComponent.SetDirty(heroIndex);
@@ -742,8 +742,8 @@ public class GamePlayerArena
 		{
 			for(int i = 0; i < 3; ++i)
 			{
-				BattleHeroData battleHeroData = team.GetHero(i);
-				if(null == battleHeroData || battleHeroData == BattleHeroData.Empty)
+				Battle.Hero2 battleHeroData = team.GetHero(i);
+				if(null == battleHeroData || battleHeroData == Battle.Hero2.Instance)
 				{
 					allHeroes.Add(-1);
 				}

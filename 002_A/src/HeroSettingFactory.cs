@@ -104,7 +104,7 @@ internal static class HeroSettingFactory
 
 	public static HeroSetting GetPlayerHeroSetting(int heroIndex)
 	{
-		BattleHeroData battleHero = GamePlayer.Instance.HeroesComponent.GetBattleHero(heroIndex);
+		Battle.Hero2 battleHero = GamePlayer.Instance.HeroesComponent.GetBattleHero(heroIndex);
 		if (battleHero == null)
 		{
 			return null;
