@@ -68,7 +68,7 @@ internal class PVECardTargetSelectSubscene : SubScene
 					data.CameraPriority = 100;
 					data.CameraId = 100;
 					data.LowerPriority = 1;
-					data.FollowType = targetSide == TargetSide.Ally ? CameraEffectData.FollowTypes.Hero : CameraEffectData.FollowTypes.Enemy;
+					data.FollowType = targetSide == TargetSide.Ally ? CameraEffectData.FollowTypes.Source : CameraEffectData.FollowTypes.Target;
 					// First() throws if there are no actors.
 					HeroActor hero = parent.ActorComponent.Actors.First();
 					// The camera move uses the first actor as both source and target, while
