@@ -32,7 +32,7 @@ public class SceneBattleSkill : SceneBattle
         SkillSlots slot = GamePlayer.Instance.SkillPresetCastingSkill;
         // The hero id, skin id and slot are read from GamePlayer before the scene loads, so they
         // must be set before this scene is entered.
-        var preset = casterHeroId.FindSkillPreset(slot);
+        var preset = SkillPresetRepository.Instance.Find(casterHeroId, slot);
 
         // A missing preset is fatal here, unlike OnSkillPresetRequest, which just ignores a slot
         // with no preset.
@@ -124,7 +124,7 @@ public class SceneBattleSkill : SceneBattle
             return;
         }
 
-        var newPreset = this.currentPreset.CasterHeroId.FindSkillPreset(slot);
+        var newPreset = SkillPresetRepository.Instance.Find(this.currentPreset.CasterHeroId, slot);
 
         if (newPreset == null)
         {

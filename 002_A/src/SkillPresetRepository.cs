@@ -19,6 +19,38 @@ public class SkillPresetRepository : VALMEBEX.GameLogic.Data.SQLiteRepository,
         presetTable = new Dictionary<int, SkillPreset>();
     }
 
+    public override void OnTheFly()
+    {
+        if (onTheFlyCompleted)
+            return;
+
+        var source = Battle.SqliteStore.Instance.Query<SkillPresetCSV>();
+        if (source == null)
+            return;
+
+        foreach (var csv in source)
+        {
+            if (csv == null || !csv.IsValid)
+                continue;
+
+            SkillPreset preset = new SkillPreset(csv);
+            presetTable[preset.GetPresetId()] = preset;
+        }
+
+        onTheFlyCompleted = true;
+    }
+
+    /// <summary>
+    /// The preset of a caster hero's UI skill slot, or null.
+    /// </summary>
+    public SkillPreset Find(int casterHeroId, VALMEBEX.GameLogic.Character.SkillSlots uiSkillSlot)
+    {
+        OnTheFly();
+        SkillPreset preset;
+        presetTable.TryGetValue(SkillPreset.GetPresetId(casterHeroId, uiSkillSlot), out preset);
+        return preset;
+    }
+
     public void CheckValidity()
     {
     }
