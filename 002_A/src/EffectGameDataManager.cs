@@ -43,7 +43,7 @@ public class EffectGameDataManager
     /// </summary>
     public void Initialize()
     {
-		_effectPrefabNames = new List<string>(SkinCSV.effectPrefabNames);
+		_effectPrefabNames = new List<string>(SkinClientRepository.Instance.EffectPrefabNames);
 
         _skins = new Dictionary<string, SkinClientCSV>();
         // The three common entries are added before the loop, so a CSV name equal to one of them
@@ -52,13 +52,13 @@ public class EffectGameDataManager
         _skins.Add("02000_MonsterCommon", new SkinClientCSV { SkinId = 200000, effectPrefabName = "02000_MonsterCommon" });
         _skins.Add("10000_DummyForEditor", new SkinClientCSV { SkinId = 1000000, effectPrefabName = "10000_DummyForEditor" });
 
-        // Sorting the copy leaves SkinCSV.effectPrefabNames in its own order; callers of
+        // Sorting the copy leaves SkinClientRepository.Instance.EffectPrefabNames in its own order; callers of
         // GetEffectPrefabNames get the sorted list.
         _effectPrefabNames.Sort();
 
         foreach (var effectPrefabName in _effectPrefabNames)
         {
-            var skinClientCSV = SkinCSV.getSkinClientCSVBy(effectPrefabName);
+            var skinClientCSV = SkinClientRepository.Instance.FindByEffectPrefabName(effectPrefabName);
             if (skinClientCSV != null)
             {
                 // Names with no skin row are left out of _skins, and GetSkinClientCSV throws
@@ -202,7 +202,7 @@ public class EffectGameDataManager
 	/// </summary>
 	public int GetHeroSkillId(string modelName, SkillSlots skillSlot)
 	{
-		var skinCsv = SkinCSV.getSkinClientCSVBy_ModelName(modelName);
+		var skinCsv = SkinClientRepository.Instance.FindByModelName(modelName);
 		if (skinCsv == null)
 		{
             Debug.LogError("Cannot find CSV data for model '" + modelName + "'");

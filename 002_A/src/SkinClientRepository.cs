@@ -49,6 +49,36 @@ public partial class SkinClientRepository : LocaleCSVRepository<int, SkinClientC
         }
     }
 
+    /// <summary>
+    /// The effect prefab names the skins use, each once.
+    /// </summary>
+    public IEnumerable<string> EffectPrefabNames
+    {
+        get
+        {
+            OnTheFly();
+            return this.dataTable.Values.Select(csv => csv.effectPrefabName).Where(name => !string.IsNullOrEmpty(name)).Distinct();
+        }
+    }
+
+    /// <summary>
+    /// The first skin (by id) whose effect prefab has this name, or null.
+    /// </summary>
+    public SkinClientCSV FindByEffectPrefabName(string effectPrefabName)
+    {
+        OnTheFly();
+        return this.dataTable.Values.OrderBy(csv => csv.SkinId).FirstOrDefault(csv => csv.effectPrefabName == effectPrefabName);
+    }
+
+    /// <summary>
+    /// The first skin (by id) whose model prefab has this name, or null.
+    /// </summary>
+    public SkinClientCSV FindByModelName(string modelPrefabName)
+    {
+        OnTheFly();
+        return this.dataTable.Values.OrderBy(csv => csv.SkinId).FirstOrDefault(csv => csv.modelPrefabName == modelPrefabName);
+    }
+
     public static SkinClientRepository Instance
     {
         get
