@@ -45,7 +45,7 @@ public class NetworkHandlerShopBuyProduct : BaseHandler
 				IAPInformationTable item = A.IAPInformationRepository.Instance.Find(rootObject.Data.ProductId);
 				// A missing table row skips the category messages but the purchase still completes
 				// below.
-				if (item != null && item.TabCategory != IAPInformationTable.IAPCategory.Normal)
+				if (item != null && item.TabCategory != IAPInformationTable.IAPCategory.NormalPackage)
 				{
 					if (item.TabCategory == IAPInformationTable.IAPCategory.Package)
 					{
