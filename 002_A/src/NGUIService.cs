@@ -165,7 +165,7 @@ static class NGUIService
                     if (cHero != null && cHero.HeroId != _itemData.SpecialOptionHeroId)
                         strOption += "[-]" + GameData.UITextRepository.Instance.GetText((int)TextKey.V_CANNOT_EQUIP_THIS_HERO);
 
-                    HeroClientCSV heroClientData = GamePlayer.Instance.GetHeroClientData(_itemData.SpecialOptionHeroId);
+                    HeroClientCSV heroClientData = HeroClientCSVRepository.Instance.Find(_itemData.SpecialOptionHeroId);
                     if (heroClientData != null)
                     {
                         strOption += "\n(" + heroClientData.name + GameData.UITextRepository.Instance.GetText((int)TextKey.V_CAN_EQUIP_THIS_HERO) + ")";
@@ -409,9 +409,9 @@ static class NGUIService
                 // used as the level. The default of -1 applies only to the other kinds.
                 itemLevel = 0;
 
-                var heroClientData = GamePlayer.Instance.GetHeroClientData(ObjectId);
+                var heroClientData = HeroClientCSVRepository.Instance.Find(ObjectId);
                 var heroData = HeroDataRepository.Instance.Find(ObjectId);
-                var skinData = GamePlayer.Instance.GetSkinClientDataByHeroId(ObjectId);
+                var skinData = SkinClientRepository.Instance.FindDefaultByHeroId(ObjectId);
 
                 if (heroClientData != null && heroData != null && skinData != null)
                 {
@@ -453,7 +453,7 @@ static class NGUIService
             case ObjectKind.KIND_STRATEGYCARD:
                 itemLevel = 0;
 
-                StrategyCardInfoCSV stratCard = GamePlayer.Instance.GetStrategyCard(ObjectId);
+                StrategyCardInfoCSV stratCard = A.CS_StrategyCardInfoCsvRepositories.instance.Find(ObjectId);
                 if (stratCard != null)
                 {
                     ItemIconUI.SetTexture(trRoot, stratCard.ResDir);
@@ -469,7 +469,7 @@ static class NGUIService
             case ObjectKind.KIND_SKIN:
                 itemLevel = 0;
 
-                var skinClientData = GamePlayer.Instance.GetSkinClientData(ObjectId);
+                var skinClientData = SkinClientRepository.Instance.Find(ObjectId);
                 if (skinClientData != null)
                 {
                     var iconTexturePath = string.Format("Textures/HeroUI/{0}/thumb", skinClientData.textureDir);
@@ -556,7 +556,7 @@ static class NGUIService
     {
         if (label == null) return;
 
-        LeagueGradeCSV league = GamePlayer.Instance.GetLeagueInfo(grade);
+        LeagueGradeCSV league = A.LeagueGradeRepository.Instance.Find(grade);
         // A grade with no league data shows the "no rank" text, but still gets colours through the
         // fallback below.
         label.text = (league == null ? GameData.UITextRepository.Instance.GetText((int)TextKey.V_LEAGUE_NO_RANK) : string.Format(formatString, league.league_name));
@@ -886,7 +886,7 @@ static class NGUIService
     /// <param name="bigPortrait">작은 초상화면 false) -> Thumb, 큰 초상화면 true) -> large_thumb</param>
     public static void SetHeroPortraitByHeroId(UITexture texture, int heroId, bool bigPortrait = false)
     {
-        SkinClientCSV heroSkin = GamePlayer.Instance.GetSkinClientDataByHeroId(heroId);
+        SkinClientCSV heroSkin = SkinClientRepository.Instance.FindDefaultByHeroId(heroId);
         SetHeroPortrait(texture, heroSkin, bigPortrait);
     }
 
@@ -898,7 +898,7 @@ static class NGUIService
     /// <param name="bigPortrait"></param>
     public static void SetHeroPortrait(UITexture texture, int skinId, bool bigPortrait = false)
     {
-        SkinClientCSV heroSkin = GamePlayer.Instance.GetSkinClientData(skinId);
+        SkinClientCSV heroSkin = SkinClientRepository.Instance.Find(skinId);
         SetHeroPortrait(texture, heroSkin, bigPortrait);
     }
     #endregion
