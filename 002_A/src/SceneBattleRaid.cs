@@ -152,7 +152,7 @@ public class SceneBattleRaid : SceneBattle
         var raidInfo = GamePlayer.Instance.RaidComponent.GetRaidBattleByRaidNo(GamePlayer.Instance.selectedRaidNo);
         if (raidInfo != null)
         {
-            if (Assets.GameClient.Script.Data.RaidEnemyCSVRepository.Instance.TryGetValue(raidInfo.RaidId, out raidEnemyData))
+            if (RaidEnemyCSVRepository.Instance.TryGetValue(raidInfo.RaidId, out raidEnemyData))
             {
                 return raidEnemyData.MapId;
             }
@@ -162,7 +162,7 @@ public class SceneBattleRaid : SceneBattle
         else
         {
 
-            if (Assets.GameClient.Script.Data.RaidEnemyCSVRepository.Instance.TryGetValue(GamePlayer.Instance.selectedRaidNo, out raidEnemyData))
+            if (RaidEnemyCSVRepository.Instance.TryGetValue(GamePlayer.Instance.selectedRaidNo, out raidEnemyData))
             {
                 return raidEnemyData.MapId;
             }
@@ -183,7 +183,7 @@ public class SceneBattleRaid : SceneBattle
         var raidInfo = GamePlayer.Instance.RaidComponent.GetRaidBattleByRaidNo(GamePlayer.Instance.selectedRaidNo);
         if (raidInfo != null)
         {
-            if (Assets.GameClient.Script.Data.RaidEnemyCSVRepository.Instance.TryGetValue(raidInfo.RaidId, out raidEnemyData))
+            if (RaidEnemyCSVRepository.Instance.TryGetValue(raidInfo.RaidId, out raidEnemyData))
             {
                 return raidEnemyData.DirectionId;
             }
@@ -192,7 +192,7 @@ public class SceneBattleRaid : SceneBattle
         }
         else
         {
-            if (Assets.GameClient.Script.Data.RaidEnemyCSVRepository.Instance.TryGetValue(GamePlayer.Instance.selectedRaidNo, out raidEnemyData))
+            if (RaidEnemyCSVRepository.Instance.TryGetValue(GamePlayer.Instance.selectedRaidNo, out raidEnemyData))
             {
                 return raidEnemyData.DirectionId;
             }
