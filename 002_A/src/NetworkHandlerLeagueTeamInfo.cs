@@ -8,7 +8,7 @@ public class NetworkHandlerLeagueTeamInfo : BaseHandler
 {
 	public class RootObject : RootObjectBase
 	{
-		public LeagueTeamData Data { get;set; }
+		public A.TeamInfo Data { get;set; }
 	}
 
 	public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
@@ -47,7 +47,7 @@ public class NetworkHandlerLeagueTeamInfo : BaseHandler
 	/// <summary>
 	/// Stores first and notifies after, so listeners read the updated team data.
 	/// </summary>
-	private void SyncTeamInfo(LeagueTeamData data)
+	private void SyncTeamInfo(A.TeamInfo data)
 	{
 		GamePlayer.Instance.LeagueComponent.SyncTeamInfo(data);
 		MessagingSystem.Instance.TriggerMessage(new LeagueTeamInfoMessage());

@@ -1,6 +1,6 @@
 /// <summary>
 /// One team of the last league standing in the league reply.
 /// </summary>
-public class StandingTeam
+public class StandingTeam : GameData.LeagueRanking
 {
 }
