@@ -46,7 +46,7 @@ public class GamePlayerLeague
 	// day -> hour -> set
 	Dictionary<int, Dictionary<int, Dictionary<int, A.LeagueRewardInfo>>> rewards = new Dictionary<int, Dictionary<int, Dictionary<int, A.LeagueRewardInfo>>>();
 
-	public A.LeagueRaidInfo RaidInfo;
+	public Assets.GameClient.Script.Network.Handlers.LeagueRaidInfo RaidInfo;
 	public float LastSeaonMaxPower;
 	/// <summary>League start as a Unix timestamp; 0 when the player has not applied.</summary>
 	public int LeagueStartTime;

@@ -23,6 +23,7 @@ public partial class SceneLeagueNew : SceneBase
 	/// Set every frame by UpdateTimeLabel, then consumed in Update to rebuild the schedule once.
 	/// </summary>
 	private bool needToRefreshTab;
+	private GamePlayerLeague.LeagueState state;
 	private bool isTodayTabInitializeComplete;
 	/// <summary>
 	/// Stays true until the first tab toggle turns on, so the tab chosen at scene start plays no

@@ -23,7 +23,7 @@ public class TeamComparePanel_Tactics : MonoBehaviour
 
 	public void Initialize()
 	{
-		Initialize(0, HeroOrder.DefencePowerful, ModifyDisabledReason.None);
+		Initialize(0, HeroOrder.None, ModifyDisabledReason.None);
 	}
 
 	public void Initialize(int initialTargetHeroId, HeroOrder order, ModifyDisabledReason disableReason)
