@@ -19,6 +19,7 @@ public class LeagueHour
 	public int match_order;
 	public int VS_TEAM_NO = 0;
 
+	[Newtonsoft.Json.JsonProperty]
 	Dictionary<int, LeagueSet> Set = null;
 	public LeagueSet GetLeagueSet(int setNo)
 	{
