@@ -171,7 +171,7 @@ public partial class SceneCollectionEquipment : MonoBehaviour
     void BuildTabButtons()
     {
         IEnumerable<CollectionCSVEx> collections =
-            CollectionTable.GetCollectionList(1);
+            Assets.GameClient.Script.Data.DataRepository.CollectionRepository.Instance.FindBy(1);
         foreach (var collection in collections)
         {
             // HeroType Button

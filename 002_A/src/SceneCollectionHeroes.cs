@@ -86,7 +86,7 @@ public class SceneCollectionHeroes: MonoBehaviour
     void BuildTabButtons()
     {        
         // Collection table category 2 holds the hero tabs.
-        var tabs = ClientTables.Instance.GetCollectionTable().FindBy(2);
+        var tabs = Assets.GameClient.Script.Data.DataRepository.CollectionRepository.Instance.FindBy(2);
         
         foreach(var tab in tabs)
         {

@@ -78,7 +78,7 @@ public class SceneCollectionStrategyCard : MonoBehaviour
     void BuildTabButtons()
     {
         // Collection table category 3 holds the card color tabs.
-        var tabs = ClientTables.Instance.GetCollectionTable().FindBy(3);
+        var tabs = Assets.GameClient.Script.Data.DataRepository.CollectionRepository.Instance.FindBy(3);
 
         foreach(var tab in tabs)
         {

@@ -17,6 +17,23 @@ namespace Assets.GameClient.Script.Data.DataRepository
             return new CollectionCSVEx(csv);
         }
 
+        /// <summary>
+        /// The entries of one collection type, in list sort order.
+        /// </summary>
+        public System.Collections.Generic.List<CollectionCSVEx> FindBy(int collectionType)
+        {
+            OnTheFly();
+            var list = new System.Collections.Generic.List<CollectionCSVEx>();
+            var keys = new System.Collections.Generic.List<int>(dataTable.Keys);
+            keys.Sort();
+            foreach (int key in keys)
+            {
+                if (dataTable[key].CollectionType == collectionType)
+                    list.Add(dataTable[key]);
+            }
+            return list;
+        }
+
         public static CollectionRepository Instance
         {
             get
