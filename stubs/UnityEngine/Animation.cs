@@ -60,7 +60,7 @@ namespace UnityEngine
 
 		public void Play(string stateName) { Play(stateName, -1, 0f); }
 		public void Play(string stateName, int layer) { Play(stateName, layer, 0f); }
-		public void Play(string stateName, int layer, float normalizedTime) { state = stateName; Play(StringToHash(stateName), layer, normalizedTime); state = stateName; }
+		public void Play(string stateName, int layer, float normalizedTime) { Play(StringToHash(stateName), layer, normalizedTime); state = stateName; }
 		public void Play(int stateNameHash, int layer, float normalizedTime)
 		{
 			if (stateNameHash != stateHash) state = null;
