@@ -361,14 +361,14 @@ public class CombatGuidePopup : MonoBehaviour
             switch (PvESetupType)
             {
                 case CombatGuideUtility.PvESetupGuideTargetType.FormationUpgradeRemain:
-                    SceneManager.Instance.ShowTeamManagePopup(MatchTypes.PvE, TeamEditMode.EDIT_FORMATION);
+                    SceneManager.Instance.ShowTeamManagePopup(MatchTypes.PvE, 1);
                     break;
                 // For these types the OK button only closes the popup; no other popup is opened.
                 case CombatGuideUtility.PvESetupGuideTargetType.CardNotSet:
                 case CombatGuideUtility.PvESetupGuideTargetType.TooManyTargeting:
                     break;
                 default:
-                    SceneManager.Instance.ShowTeamManagePopup(MatchTypes.PvE, TeamEditMode.NORMAL);
+                    SceneManager.Instance.ShowTeamManagePopup(MatchTypes.PvE, 0);
                     break;
             }
         }
@@ -387,7 +387,7 @@ public class CombatGuidePopup : MonoBehaviour
                 case CombatGuideUtility.LeagueSetupGuideTargetType.CardNotSet:
                     break;
                 case CombatGuideUtility.LeagueSetupGuideTargetType.FormationUpgradeRemain:
-                    SceneManager.Instance.ShowTeamManagePopup(MatchTypes.League, TeamEditMode.EDIT_FORMATION);
+                    SceneManager.Instance.ShowTeamManagePopup(MatchTypes.League, 1);
                     break;
                 case CombatGuideUtility.LeagueSetupGuideTargetType.LowestConditionExist:
                 case CombatGuideUtility.LeagueSetupGuideTargetType.UnequipSlotFound:
@@ -395,7 +395,7 @@ public class CombatGuidePopup : MonoBehaviour
                 case CombatGuideUtility.LeagueSetupGuideTargetType.HeroGradeUpNotice:
                 case CombatGuideUtility.LeagueSetupGuideTargetType.EnchantZeroFound:
                 case CombatGuideUtility.LeagueSetupGuideTargetType.CanMakeRune:
-                    SceneManager.Instance.ShowTeamManagePopup(MatchTypes.League, TeamEditMode.NORMAL);
+                    SceneManager.Instance.ShowTeamManagePopup(MatchTypes.League, 0);
                     break;
             }
         }
@@ -424,7 +424,7 @@ public class CombatGuidePopup : MonoBehaviour
                 case CombatGuideUtility.PvEResultGuideTargetType.HeroGradeUpNotice:
                 case CombatGuideUtility.PvEResultGuideTargetType.EnchantZeroFound:
                 case CombatGuideUtility.PvEResultGuideTargetType.CanMakeRune:
-                    SceneManager.Instance.ShowTeamManagePopup(MatchTypes.PvE, TeamEditMode.NORMAL);
+                    SceneManager.Instance.ShowTeamManagePopup(MatchTypes.PvE, 0);
                     break;
             }
         }

@@ -104,7 +104,7 @@ public class HeroInfoPopupSkillDetailCommon : PanelBase
         PlayerHero playerHero = GamePlayer.Instance.HeroesComponent.FindPlayerHeroFromId(mHeroId);
 
         HeroData heroData = HeroDataRepository.Instance.Find(mHeroId);
-        IDictionary<VALMEBEX.GameLogic.Character.SkillSlots, HeroSkillActionData> heroSkillDict = heroData.GetHeroSkills();
+        IDictionary<VALMEBEX.GameLogic.Character.SkillSlots, HeroSkillActionData> heroSkillDict = heroData.SkillTable;
 
         // Slot numbers count active skills only, in dictionary order, and skip passive slots.
         int skillSlot = 0;

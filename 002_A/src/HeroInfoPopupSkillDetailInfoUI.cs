@@ -104,7 +104,7 @@ public class HeroInfoPopupSkillDetailInfoUI : HeroInfoPopupSkillDetailCommon
         if (heroData != null && playerHeroCache != null)
         {
             int slot = 0;
-            IDictionary<VALMEBEX.GameLogic.Character.SkillSlots, HeroSkillActionData> heroSkillDic = heroData.GetHeroSkills();
+            IDictionary<VALMEBEX.GameLogic.Character.SkillSlots, HeroSkillActionData> heroSkillDic = heroData.SkillTable;
             foreach (var entry in heroSkillDic)
             {
                 if (entry.Key.IsActiveSkill() == false)

@@ -30,7 +30,7 @@ public class SceneCollectionHeroInfoSkillDetailInfo : HeroInfoPopupSkillDetailCo
 		if (heroData != null)
 		{
 			int num = 0;
-			IDictionary<SkillSlots, HeroSkillActionData> skillActionSpawnData = HeroDataRepository.Instance.SkillActionHelper.GetSkillActionSpawnData(heroData);
+			IDictionary<SkillSlots, HeroSkillActionData> skillActionSpawnData = heroData.SkillTable;
 			using (IEnumerator<KeyValuePair<SkillSlots, HeroSkillActionData>> enumerator = skillActionSpawnData.GetEnumerator() as IEnumerator<KeyValuePair<SkillSlots, HeroSkillActionData>>)
 			{
 				while (enumerator.MoveNext())

@@ -11,7 +11,7 @@ public class SkillUseCountCalculator
     public static float CalculateSkillUseCount(int heroId, SkillSlots skillSlot, int skillLevel, int condition)
     {
         HeroData heroData = HeroDataRepository.Instance.Find(heroId);
-        IDictionary<SkillSlots, HeroSkillActionData> heroSkillActionListBySlot = heroData.GetHeroSkillActionListBySlot();
+        IDictionary<SkillSlots, HeroSkillActionData> heroSkillActionListBySlot = heroData.SkillTable;
         SkillData skillData;
         if (heroSkillActionListBySlot.ContainsKey(skillSlot) == false || false == SkillDataRepository.Instance.TryGetValue(heroSkillActionListBySlot[skillSlot].SkillId, out skillData)) {
             return 0;
@@ -23,8 +23,8 @@ public class SkillUseCountCalculator
         if (conditionData != null) {
             float startCooltimeRate = 1f;
             float normalCooltimeRate = 1f;
-            startCooltimeRate = skillSlot == SkillSlots.ULTIMATE ? conditionData.UltStartCoolAddrateMax : conditionData.StartCoolAddrateMax;
-            normalCooltimeRate = skillSlot == SkillSlots.ULTIMATE ? conditionData.UltCoolAddrateMax : conditionData.CoolAddrateMax;
+            startCooltimeRate = skillSlot == SkillSlots.Ultimate ? conditionData.UltStartCoolAddrateMax : conditionData.StartCoolAddrateMax;
+            normalCooltimeRate = skillSlot == SkillSlots.Ultimate ? conditionData.UltCoolAddrateMax : conditionData.CoolAddrateMax;
 
             // A zero rate yields a zero cooldown. The quotient is truncated to whole units, e.g.
             // 95 / 1.2 = 79.17 becomes 79.
