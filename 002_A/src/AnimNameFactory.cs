@@ -19,7 +19,7 @@ internal static class AnimNameFactory
     {
         // A skill's own effect data supplies its animation name. If it has none, the name falls
         // back to the behavior table below.
-        if (behavior.IsSkillBehavior())
+        if (behavior.IsAttack())
         {
             var seffect = effectRepository.GetSkillEffectData(behavior, actionState);
 
@@ -36,31 +36,26 @@ internal static class AnimNameFactory
         switch (behavior)
         {
             case BehaviorTypes.Idle:
-            // A dead hero shows the idle animation, and the die clip is used only for Disappear.
+            // A dead hero shows the idle animation; the library has no disappear behaviour for the die clip.
             case BehaviorTypes.Dead:
                 sb.Append(AnimNameFactory.Idle);
                 return sb.ToString();
-            case BehaviorTypes.Move:
-            case BehaviorTypes.MoveToLocation:
-            case BehaviorTypes.PursueMove:
-            case BehaviorTypes.PursueMoveTarget:
-            case BehaviorTypes.EvadeMove:
-            case BehaviorTypes.EvadeMoveTarget:
-            case BehaviorTypes.EvadeMoveDirection:
-            case BehaviorTypes.CatchUpMove:
-            case BehaviorTypes.SpawnMove:
+            case BehaviorTypes.Walk:
+            case BehaviorTypes.SeekPosition:
+            case BehaviorTypes.Seek:
+            case BehaviorTypes.Following:
+            case BehaviorTypes.Flee:
+            case BehaviorTypes.Evade:
+            case BehaviorTypes.Wander:
                 sb.Append(AnimNameFactory.Move);
                 return sb.ToString();
-            case BehaviorTypes.Stun:
-            case BehaviorTypes.Paralyze:
+            case BehaviorTypes.Stunned:
+            case BehaviorTypes.Stasis:
                 sb.Append(AnimNameFactory.Stunned);
                 return sb.ToString();
             case BehaviorTypes.Knockback:
-            case BehaviorTypes.KnockbackMove:
+            case BehaviorTypes.Airborn:
                 sb.Append(AnimNameFactory.Knockback);
-                return sb.ToString();
-            case BehaviorTypes.Disappear:
-                sb.Append(AnimNameFactory.Die);
                 return sb.ToString();
             default:
                 // Behaviors not listed give an empty name, not just the prefix.
