@@ -517,19 +517,19 @@ public class SortingService
 		switch (priority)
 		{
 			case RecommendationPriority.PhysicalDefence:
-				fistMatched = (firstItemData.DefaultStatType == ItemStatType.DEFENSE ||
-							   firstItemData.DefaultStatType == ItemStatType.PercentDEFENSE);
+				fistMatched = (firstItemData.DefaultStatType == ItemStatType.ArmorAbsolute ||
+							   firstItemData.DefaultStatType == ItemStatType.ArmorProportion);
 
-				secondMatched = (secondItemData.DefaultStatType == ItemStatType.DEFENSE ||
-								 secondItemData.DefaultStatType == ItemStatType.PercentDEFENSE);
+				secondMatched = (secondItemData.DefaultStatType == ItemStatType.ArmorAbsolute ||
+								 secondItemData.DefaultStatType == ItemStatType.ArmorProportion);
 				break;
 
 			case RecommendationPriority.MagicResist:
-				fistMatched = (firstItemData.DefaultStatType == ItemStatType.RESIST ||
-							   firstItemData.DefaultStatType == ItemStatType.PercentRESIST);
+				fistMatched = (firstItemData.DefaultStatType == ItemStatType.MagicResistAbsolute ||
+							   firstItemData.DefaultStatType == ItemStatType.MagicResistProportion);
 
-				secondMatched = (secondItemData.DefaultStatType == ItemStatType.RESIST ||
-								 secondItemData.DefaultStatType == ItemStatType.PercentRESIST);
+				secondMatched = (secondItemData.DefaultStatType == ItemStatType.MagicResistAbsolute ||
+								 secondItemData.DefaultStatType == ItemStatType.MagicResistProportion);
 				break;
 
 			default:
@@ -1025,16 +1025,16 @@ public class SortingService
 
 		// A hero with damage type NONE gets false for every non-armor item. Otherwise, only ATK
 		// and MATK are tied to a damage type and any other stat counts as suitable.
-		var heroDamageType = hero.PrimaryDamageType();
-		if (heroDamageType != DamageTypes.NONE)
+		var heroDamageType = (hero.HeroType & VALMEBEX.GameLogic.Character.HeroTypes.MagicDealer) != 0 ? DamageTypes.Magic : (hero.HeroType & VALMEBEX.GameLogic.Character.HeroTypes.PhysicalAttacker) != 0 ? DamageTypes.Physical : DamageTypes.None;
+		if (heroDamageType != DamageTypes.None)
 		{
-			if (item.DefaultStatType == ItemStatType.ATK)
+			if (item.DefaultStatType == ItemStatType.PhysicalAttackAbsolute)
 			{
-				return heroDamageType == DamageTypes.PHYSICAL;
+				return heroDamageType == DamageTypes.Physical;
 			}
-			if (item.DefaultStatType == ItemStatType.MATK)
+			if (item.DefaultStatType == ItemStatType.MagicAttackAbsolute)
 			{
-				return heroDamageType == DamageTypes.MAGICAL;
+				return heroDamageType == DamageTypes.Magic;
 			}
 
 			return true;
