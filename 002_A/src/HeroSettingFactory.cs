@@ -5,7 +5,7 @@ using VALMEBEX.GameLogic.Items;
 
 internal static class HeroSettingFactory
 {
-	public static HeroSetting ToHeroSetting(HeroData info, Dictionary<int, A.StatValueInfo> runeDataMap = null)
+	public static HeroSetting ToHeroSetting(GameData.HeroData info, Dictionary<int, A.StatValueInfo> runeDataMap = null)
 	{
 		HeroSetting heroSetting = new HeroSetting
 		{
@@ -15,9 +15,9 @@ internal static class HeroSettingFactory
 			Level = info.Level,
 			Condition = (VALMEBEX.GameLogic.Character.HeroCondition)info.ConditionStep
 		};
-		heroSetting.SkillLevelTable[VALMEBEX.GameLogic.Character.SkillSlots.Skill1] = info.Skill1_Level;
-		heroSetting.SkillLevelTable[VALMEBEX.GameLogic.Character.SkillSlots.Skill2] = info.Skill2_Level;
-		heroSetting.SkillLevelTable[VALMEBEX.GameLogic.Character.SkillSlots.Skill3] = info.Skill3_Level;
+		heroSetting.SkillLevelTable[VALMEBEX.GameLogic.Character.SkillSlots.Active01] = info.Skill1_Level;
+		heroSetting.SkillLevelTable[VALMEBEX.GameLogic.Character.SkillSlots.Active02] = info.Skill2_Level;
+		heroSetting.SkillLevelTable[VALMEBEX.GameLogic.Character.SkillSlots.Ultimate] = info.Skill3_Level;
 		// Each equipment slot is filled only when ItemSetting.Create returns an item; empty slots
 		// are left out of ItemTable.
 		ItemSetting itemSetting = ItemSetting.Create(info.EquipmentIdx1, info.EquipmentId1, info.EquipmentEnchant1);
@@ -38,7 +38,7 @@ internal static class HeroSettingFactory
 		itemSetting = ItemSetting.Create(info.EquipmentIdx4, info.EquipmentId4, info.EquipmentEnchant4);
 		if (itemSetting != null)
 		{
-			heroSetting.ItemTable[ItemSlot.Leg] = itemSetting;
+			heroSetting.ItemTable[ItemSlot.Shoes] = itemSetting;
 		}
 		itemSetting = ItemSetting.Create(info.EquipmentIdx5, info.EquipmentId5, info.EquipmentEnchant5);
 		if (itemSetting != null)
@@ -80,7 +80,7 @@ internal static class HeroSettingFactory
 				{
 					continue;
 				}
-				HasRuneData runeInfo = GamePlayer.Instance.RuneInventoryComponent.GetRuneInfo(list[i]);
+				A.RuneSlotInfo runeInfo = GamePlayer.Instance.RuneInventoryComponent.GetRuneInfo(list[i]);
 				if (runeInfo == null)
 				{
 					continue;
@@ -117,9 +117,9 @@ internal static class HeroSettingFactory
 		// Builds a fixed caster: all three skills at level 1, a weapon with ItemId 999 and the
 		// given skin, with no runes.
 		HeroSetting heroSetting = new HeroSetting(preset.CasterHeroId);
-		heroSetting.SkillLevelTable.Add(VALMEBEX.GameLogic.Character.SkillSlots.Skill1, 1);
-		heroSetting.SkillLevelTable.Add(VALMEBEX.GameLogic.Character.SkillSlots.Skill2, 1);
-		heroSetting.SkillLevelTable.Add(VALMEBEX.GameLogic.Character.SkillSlots.Skill3, 1);
+		heroSetting.SkillLevelTable.Add(VALMEBEX.GameLogic.Character.SkillSlots.Active01, 1);
+		heroSetting.SkillLevelTable.Add(VALMEBEX.GameLogic.Character.SkillSlots.Active02, 1);
+		heroSetting.SkillLevelTable.Add(VALMEBEX.GameLogic.Character.SkillSlots.Ultimate, 1);
 		heroSetting.ItemTable.Add(ItemSlot.Weapon, new ItemSetting
 		{
 			ItemId = 999
