@@ -1095,7 +1095,7 @@ public class GameDataUtility
 
     public static string GetSkillEffectString(int heroId, int idSkill, int level)
     {
-        var skill = SkillTableCSVRepos.ReadSkillTableDataCSV(idSkill, level);
+        var skill = SkillDataRepository.Instance.Find(idSkill);
         if (skill == null)
             return string.Empty;
 
@@ -1106,11 +1106,11 @@ public class GameDataUtility
             if (p.Key == SkillEventTypes.Play_Sound)
                 continue;
 
-            foreach (var passiveEffect in p.Value.LogicEffects)
+            foreach (var passiveEffect in p.Value.EffectData)
             {
                 // The same skill, pair and effect are passed as both the shown and the previous
                 // value. Every comparison is then equal, and nothing gets the change highlight.
-                GetLogicEffectString(sb, skill, skill, p, p, passiveEffect, passiveEffect);
+                GetLogicEffectString(sb, skill, skill, p, p, passiveEffect, passiveEffect, level, level);
             }
         }
 
@@ -1128,11 +1128,11 @@ public class GameDataUtility
         if (level == 10)
             return string.Empty;
 
-        var currentLevelSkill = SkillTableCSVRepos.ReadSkillTableDataCSV(idSkill, level);
+        var currentLevelSkill = SkillDataRepository.Instance.Find(idSkill);
         if (currentLevelSkill == null)
             return string.Empty;
 
-        var nextLevelSkill = SkillTableCSVRepos.ReadSkillTableDataCSV(idSkill, level + 1);
+        var nextLevelSkill = SkillDataRepository.Instance.Find(idSkill);
         if (nextLevelSkill == null)
             return string.Empty;
 
@@ -1143,15 +1143,15 @@ public class GameDataUtility
             if (p.Key == SkillEventTypes.Play_Sound)
                 continue;
 
-            foreach (var passiveEffect in p.Value.LogicEffects)
+            foreach (var passiveEffect in p.Value.EffectData)
             {
-                GetLogicEffectString(sb, currentLevelSkill, currentLevelSkill, p, p, passiveEffect, passiveEffect);
+                GetLogicEffectString(sb, currentLevelSkill, currentLevelSkill, p, p, passiveEffect, passiveEffect, level, level);
             }
         }
 
         // Colour differences are off here, so the current-level text shows every value in white.
         // The next level is passed only so the cooldown line appears when the two levels differ.
-        GetSkillDataString(sb, heroId, currentLevelSkill, nextLevelSkill, false);
+        GetSkillDataString(sb, heroId, currentLevelSkill, nextLevelSkill, false, level, level + 1);
 
         return TrimedSkillEffectString(sb);
     }
@@ -1166,11 +1166,11 @@ public class GameDataUtility
         if (level == 10)
             return string.Empty;
 
-        var currentLevelSkill = SkillTableCSVRepos.ReadSkillTableDataCSV(idSkill, level);
+        var currentLevelSkill = SkillDataRepository.Instance.Find(idSkill);
         if (currentLevelSkill == null)
             return string.Empty;
 
-        var nextLevelSkill = SkillTableCSVRepos.ReadSkillTableDataCSV(idSkill, level + 1);
+        var nextLevelSkill = SkillDataRepository.Instance.Find(idSkill);
         if (nextLevelSkill == null)
             return string.Empty;
 
@@ -1190,14 +1190,14 @@ public class GameDataUtility
             // The inner enumerator is restarted for each event pair. The n-th effect of the next
             // level is therefore compared with the n-th effect of the current level under the
             // matching event.
-            var currentEffectEnumerator = currentPairEnumerator.Current.Value.LogicEffects.GetEnumerator();
+            var currentEffectEnumerator = currentPairEnumerator.Current.Value.EffectData.GetEnumerator();
             currentEffectEnumerator.MoveNext();
 
-            foreach (var nextPassiveEffect in nextPair.Value.LogicEffects)
+            foreach (var nextPassiveEffect in nextPair.Value.EffectData)
             {
                 // The next level is the displayed value and the current level is the reference.
                 // Any value that differs from the current level gets the highlight colour.
-                GetLogicEffectString(sb, nextLevelSkill, currentLevelSkill, nextPair, currentPairEnumerator.Current, nextPassiveEffect, currentEffectEnumerator.Current);
+                GetLogicEffectString(sb, nextLevelSkill, currentLevelSkill, nextPair, currentPairEnumerator.Current, nextPassiveEffect, currentEffectEnumerator.Current, level + 1, level);
                 currentEffectEnumerator.MoveNext();
             }
 
@@ -1206,52 +1206,52 @@ public class GameDataUtility
 
         // The argument order is the reverse of the base-level call, and colour differences are
         // switched on. Only this next-level text highlights changed values.
-        GetSkillDataString(sb, heroId, nextLevelSkill, currentLevelSkill, true);
+        GetSkillDataString(sb, heroId, nextLevelSkill, currentLevelSkill, true, level + 1, level);
 
         return TrimedSkillEffectString(sb);
     }
 
-    private static void GetLogicEffectString(StringBuilder sb, VALMEBEX.GameLogic.Data.SkillData skill, VALMEBEX.GameLogic.Data.SkillData prevLevelSkill, KeyValuePair<SkillEventTypes, VALMEBEX.GameLogic.Data.SkillAbilityData> pair, KeyValuePair<SkillEventTypes, VALMEBEX.GameLogic.Data.SkillAbilityData> prevPair, VALMEBEX.GameLogic.Data.LogicEffectData passiveEffect, VALMEBEX.GameLogic.Data.LogicEffectData prevPassiveEffect)
+    private static void GetLogicEffectString(StringBuilder sb, VALMEBEX.GameLogic.Data.SkillData skill, VALMEBEX.GameLogic.Data.SkillData prevLevelSkill, KeyValuePair<SkillEventTypes, VALMEBEX.GameLogic.Data.SkillAbilityData> pair, KeyValuePair<SkillEventTypes, VALMEBEX.GameLogic.Data.SkillAbilityData> prevPair, VALMEBEX.GameLogic.Data.LogicEffectData passiveEffect, VALMEBEX.GameLogic.Data.LogicEffectData prevPassiveEffect, int level, int prevLevel)
     {
         if (passiveEffect is VALMEBEX.GameLogic.Data.DamageEffectData)
         {
-            GetDamageEffectString(sb, skill, prevLevelSkill, pair, prevPair, passiveEffect, prevPassiveEffect);
+            GetDamageEffectString(sb, skill, prevLevelSkill, pair, prevPair, passiveEffect, prevPassiveEffect, level, prevLevel);
         }
         else if (passiveEffect is VALMEBEX.GameLogic.Data.GainLifeEffectData)
         {
-            GetGainLifeEffectString(sb, skill, prevLevelSkill, pair, prevPair, passiveEffect, prevPassiveEffect);
+            GetGainLifeEffectString(sb, skill, prevLevelSkill, pair, prevPair, passiveEffect, prevPassiveEffect, level, prevLevel);
         }
         else if (passiveEffect is VALMEBEX.GameLogic.Data.LifeStealEffectData)
         {
-            GetLifeStealEffectString(sb, skill, prevLevelSkill, pair, prevPair, passiveEffect, prevPassiveEffect);
+            GetLifeStealEffectString(sb, skill, prevLevelSkill, pair, prevPair, passiveEffect, prevPassiveEffect, level, prevLevel);
         }
         else if (passiveEffect is VALMEBEX.GameLogic.Data.StatChangeEffectData)
         {
-            GetStatChangeEffectString(sb, skill, prevLevelSkill, pair, prevPair, passiveEffect, prevPassiveEffect);
+            GetStatChangeEffectString(sb, skill, prevLevelSkill, pair, prevPair, passiveEffect, prevPassiveEffect, level, prevLevel);
         }
         else if (passiveEffect is VALMEBEX.GameLogic.Data.StatusAddEffectData)
         {
-            GetStatusAddEffectString(sb, passiveEffect, prevPassiveEffect);
+            GetStatusAddEffectString(sb, passiveEffect, prevPassiveEffect, level, prevLevel);
         }
         else if (passiveEffect is VALMEBEX.GameLogic.Data.StatusRemoveEffectData)
         {
-            GetStatRemoveEffectString(sb, skill, prevLevelSkill, pair, prevPair, passiveEffect, prevPassiveEffect);
+            GetStatRemoveEffectString(sb, skill, prevLevelSkill, pair, prevPair, passiveEffect, prevPassiveEffect, level, prevLevel);
         }
         else if (passiveEffect is VALMEBEX.GameLogic.Data.KnockBackEffectData)
         {
-            GetKnockBackEffectString(sb, skill, prevLevelSkill, pair, prevPair, passiveEffect, prevPassiveEffect);
+            GetKnockBackEffectString(sb, skill, prevLevelSkill, pair, prevPair, passiveEffect, prevPassiveEffect, level, prevLevel);
         }
         else if (passiveEffect is VALMEBEX.GameLogic.Data.ModifySkillEffectData)
         {
-            GetModifySkillEffectString(sb, skill, prevLevelSkill, pair, prevPair, passiveEffect, prevPassiveEffect);
+            GetModifySkillEffectString(sb, skill, prevLevelSkill, pair, prevPair, passiveEffect, prevPassiveEffect, level, prevLevel);
         }
         else if (passiveEffect is VALMEBEX.GameLogic.Data.SummonEffectData)
         {
-            GetSummonEffectString(sb, skill, prevLevelSkill, pair, prevPair, passiveEffect, prevPassiveEffect);
+            GetSummonEffectString(sb, skill, prevLevelSkill, pair, prevPair, passiveEffect, prevPassiveEffect, level, prevLevel);
         }
         else if (passiveEffect is VALMEBEX.GameLogic.Data.AddPassiveEffectData)
         {
-            GetAddPassiveEffectString(sb, skill, prevLevelSkill, pair, prevPair, passiveEffect, prevPassiveEffect);
+            GetAddPassiveEffectString(sb, skill, prevLevelSkill, pair, prevPair, passiveEffect, prevPassiveEffect, level, prevLevel);
         }
     }
 
@@ -1314,7 +1314,7 @@ public class GameDataUtility
             {
                 foreach (var skillInfo in skillTable)
                 {
-                    if (skillInfo.Value.SkillId != skill.Id)
+                    if (skillInfo.Value.SkillId != skill.SkillId)
                         continue;
 
                     if (skillInfo.Value.ActionType != SkillActionTypes.Skill_Hold)
@@ -1344,7 +1344,7 @@ public class GameDataUtility
         }
     }
 
-    private static void GetSkillDataString(StringBuilder sb, int heroId, VALMEBEX.GameLogic.Data.SkillData skill, VALMEBEX.GameLogic.Data.SkillData comparedSkill, bool enableColorDiff)
+    private static void GetSkillDataString(StringBuilder sb, int heroId, VALMEBEX.GameLogic.Data.SkillData skill, VALMEBEX.GameLogic.Data.SkillData comparedSkill, bool enableColorDiff, int level, int comparedLevel)
     {
         ProjectileSkillTableData projectileSkill = skill as ProjectileSkillTableData;
 
@@ -1405,7 +1405,7 @@ public class GameDataUtility
             {
                 foreach (var skillInfo in skillTable)
                 {
-                    if (skillInfo.Value.SkillId != skill.Id)
+                    if (skillInfo.Value.SkillId != skill.SkillId)
                         continue;
 
                     if (skillInfo.Value.ActionType != SkillActionTypes.Skill_Hold)
@@ -1433,11 +1433,11 @@ public class GameDataUtility
 
         // The cooldown line is written only when the two levels differ. In the two-level texts it
         // appears only for a change, and with no highlight when enableColorDiff is false.
-        if (skill.Cooldown != comparedSkill.Cooldown)
+        if (Battle.SkillTypeCatalog.GetByLevel(skill.CoolTimeByLevel, level) != Battle.SkillTypeCatalog.GetByLevel(comparedSkill.CoolTimeByLevel, comparedLevel))
         {
             sb.Append(string.Format("[e47138]{0}: ", GameData.UITextRepository.Instance.GetText(90408)));
             sb.Append(GetColorTagComparedToPrevLevelValue(enableColorDiff));
-            sb.Append(skill.Cooldown.TotalSeconds.ToString("F1"));
+            sb.Append(TimeService.LogicFrameToSecondText(Battle.SkillTypeCatalog.GetByLevel(skill.CoolTimeByLevel, level)));
             sb.Append(string.Format("[e47138]{0}\n", GameData.UITextRepository.Instance.GetText(11002)));
         }
     }
@@ -1452,7 +1452,7 @@ public class GameDataUtility
     }
 
     private static void GetAddPassiveEffectString(StringBuilder sb, VALMEBEX.GameLogic.Data.SkillData skill, VALMEBEX.GameLogic.Data.SkillData prevLevelSkill, KeyValuePair<SkillEventTypes, VALMEBEX.GameLogic.Data.SkillAbilityData> pair,
-        KeyValuePair<SkillEventTypes, VALMEBEX.GameLogic.Data.SkillAbilityData> prevPair, VALMEBEX.GameLogic.Data.LogicEffectData logicEffect, VALMEBEX.GameLogic.Data.LogicEffectData prevLevelEffect)
+        KeyValuePair<SkillEventTypes, VALMEBEX.GameLogic.Data.SkillAbilityData> prevPair, VALMEBEX.GameLogic.Data.LogicEffectData logicEffect, VALMEBEX.GameLogic.Data.LogicEffectData prevLevelEffect, int level, int prevLevel)
     {
         var addPassive = logicEffect as VALMEBEX.GameLogic.Data.AddPassiveEffectData;
 
@@ -1529,46 +1529,46 @@ public class GameDataUtility
         {
             // The relayed effect is looked up again at each skill level, so the nested text
             // compares the passive's own values across the two levels.
-            var nextLevelPassive = S_PassiveTableRepos.GetPassiveEffectInfoSafe(execRelayEffect, skill.Level);
-            var prevLevelPassive = S_PassiveTableRepos.GetPassiveEffectInfoSafe(execRelayEffect, prevLevelSkill.Level);
+            var nextLevelPassive = execRelayEffect;
+            var prevLevelPassive = execRelayEffect;
 
             if (nextLevelPassive is VALMEBEX.GameLogic.Data.DamageEffectData)
             {
-                GetDamageEffectString(addParts, skill, prevLevelSkill, pair, prevPair, nextLevelPassive, prevLevelPassive);
+                GetDamageEffectString(addParts, skill, prevLevelSkill, pair, prevPair, nextLevelPassive, prevLevelPassive, level, prevLevel);
             }
             else if (nextLevelPassive is VALMEBEX.GameLogic.Data.GainLifeEffectData)
             {
-                GetGainLifeEffectString(addParts, skill, prevLevelSkill, pair, prevPair, nextLevelPassive, prevLevelPassive);
+                GetGainLifeEffectString(addParts, skill, prevLevelSkill, pair, prevPair, nextLevelPassive, prevLevelPassive, level, prevLevel);
             }
             else if (nextLevelPassive is VALMEBEX.GameLogic.Data.StatChangeEffectData)
             {
-                GetStatChangeEffectString(addParts, skill, prevLevelSkill, pair, prevPair, nextLevelPassive, prevLevelPassive);
+                GetStatChangeEffectString(addParts, skill, prevLevelSkill, pair, prevPair, nextLevelPassive, prevLevelPassive, level, prevLevel);
             }
             else if (nextLevelPassive is VALMEBEX.GameLogic.Data.StatusAddEffectData)
             {
-                GetStatusAddEffectString(addParts, nextLevelPassive, prevLevelPassive);
+                GetStatusAddEffectString(addParts, nextLevelPassive, prevLevelPassive, level, prevLevel);
             }
             else if (nextLevelPassive is VALMEBEX.GameLogic.Data.StatusRemoveEffectData)
             {
-                GetStatRemoveEffectString(addParts, skill, prevLevelSkill, pair, prevPair, nextLevelPassive, prevLevelPassive);
+                GetStatRemoveEffectString(addParts, skill, prevLevelSkill, pair, prevPair, nextLevelPassive, prevLevelPassive, level, prevLevel);
             }
             else if (nextLevelPassive is VALMEBEX.GameLogic.Data.KnockBackEffectData)
             {
-                GetKnockBackEffectString(addParts, skill, prevLevelSkill, pair, prevPair, nextLevelPassive, prevLevelPassive);
+                GetKnockBackEffectString(addParts, skill, prevLevelSkill, pair, prevPair, nextLevelPassive, prevLevelPassive, level, prevLevel);
             }
             else if (nextLevelPassive is VALMEBEX.GameLogic.Data.ModifySkillEffectData)
             {
-                GetModifySkillEffectString(addParts, skill, prevLevelSkill, pair, prevPair, nextLevelPassive, prevLevelPassive);
+                GetModifySkillEffectString(addParts, skill, prevLevelSkill, pair, prevPair, nextLevelPassive, prevLevelPassive, level, prevLevel);
             }
             else if (nextLevelPassive is VALMEBEX.GameLogic.Data.SummonEffectData)
             {
-                GetSummonEffectString(addParts, skill, prevLevelSkill, pair, prevPair, nextLevelPassive, prevLevelPassive);
+                GetSummonEffectString(addParts, skill, prevLevelSkill, pair, prevPair, nextLevelPassive, prevLevelPassive, level, prevLevel);
             }
             else if (nextLevelPassive is VALMEBEX.GameLogic.Data.AddPassiveEffectData)
             {
                 // This can recurse. A passive that adds another passive nests its text inside the
                 // outer template.
-                GetAddPassiveEffectString(addParts, skill, prevLevelSkill, pair, prevPair, nextLevelPassive, prevLevelPassive);
+                GetAddPassiveEffectString(addParts, skill, prevLevelSkill, pair, prevPair, nextLevelPassive, prevLevelPassive, level, prevLevel);
             }
         }
 
@@ -1579,7 +1579,7 @@ public class GameDataUtility
         sb.Append(GameData.UITextRepository.Instance.GetText(90410, new string[] { triggerConditionText, content }));
     }
 
-    private static void GetSummonEffectString(StringBuilder sb, VALMEBEX.GameLogic.Data.SkillData skill, VALMEBEX.GameLogic.Data.SkillData prevLevelSkill, KeyValuePair<SkillEventTypes, VALMEBEX.GameLogic.Data.SkillAbilityData> pair, KeyValuePair<SkillEventTypes, VALMEBEX.GameLogic.Data.SkillAbilityData> prevPair, VALMEBEX.GameLogic.Data.LogicEffectData logicEffect, VALMEBEX.GameLogic.Data.LogicEffectData prevLevelEffect)
+    private static void GetSummonEffectString(StringBuilder sb, VALMEBEX.GameLogic.Data.SkillData skill, VALMEBEX.GameLogic.Data.SkillData prevLevelSkill, KeyValuePair<SkillEventTypes, VALMEBEX.GameLogic.Data.SkillAbilityData> pair, KeyValuePair<SkillEventTypes, VALMEBEX.GameLogic.Data.SkillAbilityData> prevPair, VALMEBEX.GameLogic.Data.LogicEffectData logicEffect, VALMEBEX.GameLogic.Data.LogicEffectData prevLevelEffect, int level, int prevLevel)
     {
         var summon = logicEffect as VALMEBEX.GameLogic.Data.SummonEffectData;
         var prevLevelSummon = prevLevelEffect as VALMEBEX.GameLogic.Data.SummonEffectData;
@@ -1589,19 +1589,19 @@ public class GameDataUtility
         sb.Append(" (");
         // The previous-level effect is read unchecked here and in the other effect texts. The
         // previous effect must be of the same type as the shown one.
-        sb.Append(GetColorTagComparedToPrevLevelValue(summon.Duration != prevLevelSummon.Duration));
-        sb.Append(TimeService.LogicFrameToSecondText(summon.Duration) + GameData.UITextRepository.Instance.GetText(11002));
+        sb.Append(GetColorTagComparedToPrevLevelValue(Battle.SkillTypeCatalog.GetByLevel(summon.DurationByLevel, level) != Battle.SkillTypeCatalog.GetByLevel(prevLevelSummon.DurationByLevel, prevLevel)));
+        sb.Append(TimeService.LogicFrameToSecondText(Battle.SkillTypeCatalog.GetByLevel(summon.DurationByLevel, level)) + GameData.UITextRepository.Instance.GetText(11002));
         sb.Append(string.Format("[98b952]): {0}\n", GameData.UITextRepository.Instance.GetText(90420)));
 
         sb.Append(string.Format("     [98b952]{0}: ", GameData.UITextRepository.Instance.GetText(90421)));
-        sb.Append(GetColorTagComparedToPrevLevelValue(summon.Level != prevLevelSummon.Level) + summon.Level);
+        sb.Append(GetColorTagComparedToPrevLevelValue(Battle.SkillTypeCatalog.GetByLevel(summon.LevelByLevel, level) != Battle.SkillTypeCatalog.GetByLevel(prevLevelSummon.LevelByLevel, prevLevel)) + Battle.SkillTypeCatalog.GetByLevel(summon.LevelByLevel, level));
         sb.Append(string.Format("[98b952]{0} ", GameData.UITextRepository.Instance.GetText(90422)));
-        sb.Append(GetColorTagComparedToPrevLevelValue(summon.Count != prevLevelSummon.Count) + summon.Count);
+        sb.Append(GetColorTagComparedToPrevLevelValue(Battle.SkillTypeCatalog.GetByLevel(summon.CountByLevel, level) != Battle.SkillTypeCatalog.GetByLevel(prevLevelSummon.CountByLevel, prevLevel)) + Battle.SkillTypeCatalog.GetByLevel(summon.CountByLevel, level));
         sb.Append(string.Format("[98b952]{0}", GameData.UITextRepository.Instance.GetText(90423)));
         sb.Append("\n");
     }
 
-    private static void GetDamageEffectString(StringBuilder sb, VALMEBEX.GameLogic.Data.SkillData skill, VALMEBEX.GameLogic.Data.SkillData prevLevelSkill, KeyValuePair<SkillEventTypes, VALMEBEX.GameLogic.Data.SkillAbilityData> pair, KeyValuePair<SkillEventTypes, VALMEBEX.GameLogic.Data.SkillAbilityData> prevPair, VALMEBEX.GameLogic.Data.LogicEffectData logicEffect, VALMEBEX.GameLogic.Data.LogicEffectData prevLevelEffect)
+    private static void GetDamageEffectString(StringBuilder sb, VALMEBEX.GameLogic.Data.SkillData skill, VALMEBEX.GameLogic.Data.SkillData prevLevelSkill, KeyValuePair<SkillEventTypes, VALMEBEX.GameLogic.Data.SkillAbilityData> pair, KeyValuePair<SkillEventTypes, VALMEBEX.GameLogic.Data.SkillAbilityData> prevPair, VALMEBEX.GameLogic.Data.LogicEffectData logicEffect, VALMEBEX.GameLogic.Data.LogicEffectData prevLevelEffect, int level, int prevLevel)
     {
         var dmg = logicEffect as VALMEBEX.GameLogic.Data.DamageEffectData;
         var prevLevelDmg = prevLevelEffect as VALMEBEX.GameLogic.Data.DamageEffectData;
@@ -1624,47 +1624,46 @@ public class GameDataUtility
         else if (dmg.DamageType == DamageTypes.Magic)
             sb.Append(string.Format("{0}: ", GameData.UITextRepository.Instance.GetText(90427)));
 
-        if (pair.Value.DataType == EffectApplyTypes.OverTimeEach)
+        if (pair.Value.ApplyType == EffectApplyTypes.DamageOverTime)
         {
-            var timeIntervalPair = pair.Value as TimeIntervalPassivePair;
-            var prevTimeIntervalPair = prevPair.Value as TimeIntervalPassivePair;
+            var timeIntervalPair = pair.Value;
+            var prevTimeIntervalPair = prevPair.Value;
 
-            // Only the shown pair is checked for the interval type. The previous pair must then be
-            // a TimeIntervalPassivePair as well, because its Interval and TotalCount are read
-            // without a check.
+            // The interval and tick count come from the event's ability data (DotInterval,
+            // DotCount) of the shown and the previous level.
             if (timeIntervalPair != null)
-                sb.Append(GameData.UITextRepository.Instance.GetText(90428, new string[] { GetColorTagComparedToPrevLevelValue(timeIntervalPair.Interval != prevTimeIntervalPair.Interval) + TimeService.LogicFrameToSecondText(timeIntervalPair.Interval), GetColorTagComparedToPrevLevelValue(dmg.Amount != prevLevelDmg.Amount) + dmg.Amount, GetColorTagComparedToPrevLevelValue(timeIntervalPair.TotalCount != prevTimeIntervalPair.TotalCount) + timeIntervalPair.TotalCount }));
+                sb.Append(GameData.UITextRepository.Instance.GetText(90428, new string[] { GetColorTagComparedToPrevLevelValue(timeIntervalPair.DotInterval != prevTimeIntervalPair.DotInterval) + TimeService.LogicFrameToSecondText(timeIntervalPair.DotInterval), GetColorTagComparedToPrevLevelValue(Battle.SkillTypeCatalog.GetByLevel(dmg.AmountByLevel, level) != Battle.SkillTypeCatalog.GetByLevel(prevLevelDmg.AmountByLevel, prevLevel)) + Battle.SkillTypeCatalog.GetByLevel(dmg.AmountByLevel, level), GetColorTagComparedToPrevLevelValue(timeIntervalPair.DotCount != prevTimeIntervalPair.DotCount) + timeIntervalPair.DotCount }));
             else
-                sb.Append(dmg.Amount.ToString());
+                sb.Append(Battle.SkillTypeCatalog.GetByLevel(dmg.AmountByLevel, level).ToString());
         }
         else
         {
-            sb.Append(GetColorTagComparedToPrevLevelValue(dmg.Amount != prevLevelDmg.Amount));
-            sb.Append(dmg.Amount.ToString());
+            sb.Append(GetColorTagComparedToPrevLevelValue(Battle.SkillTypeCatalog.GetByLevel(dmg.AmountByLevel, level) != Battle.SkillTypeCatalog.GetByLevel(prevLevelDmg.AmountByLevel, prevLevel)));
+            sb.Append(Battle.SkillTypeCatalog.GetByLevel(dmg.AmountByLevel, level).ToString());
         }
 
-        if (dmg.BonusProportion > 0f)
+        if (Battle.SkillTypeCatalog.GetByLevel(dmg.BonusProportionByLevel, level) > 0f)
         {
             sb.Append("[e47138] + ");
             sb.Append(GetStatString(dmg.BonusDamageSource));
             sb.Append(" ");
-            sb.Append(GetColorTagComparedToPrevLevelValue(dmg.BonusProportion != prevLevelDmg.BonusProportion));
-            sb.Append(dmg.BonusProportion.ToString("P0"));
+            sb.Append(GetColorTagComparedToPrevLevelValue(Battle.SkillTypeCatalog.GetByLevel(dmg.BonusProportionByLevel, level) != Battle.SkillTypeCatalog.GetByLevel(prevLevelDmg.BonusProportionByLevel, prevLevel)));
+            sb.Append(Battle.SkillTypeCatalog.GetByLevel(dmg.BonusProportionByLevel, level).ToString("P0"));
         }
 
-        if (dmg.Penetration > 0f)
+        if (Battle.SkillTypeCatalog.GetByLevel(dmg.PenetrationByLevel, level) > 0f)
         {
             sb.Append(string.Format(" [e47138]({0}: ", GameData.UITextRepository.Instance.GetText(90429)));
-            sb.Append(GetColorTagComparedToPrevLevelValue(dmg.Penetration != prevLevelDmg.Penetration));
-            sb.Append(dmg.Penetration.ToString());
+            sb.Append(GetColorTagComparedToPrevLevelValue(Battle.SkillTypeCatalog.GetByLevel(dmg.PenetrationByLevel, level) != Battle.SkillTypeCatalog.GetByLevel(prevLevelDmg.PenetrationByLevel, prevLevel)));
+            sb.Append(Battle.SkillTypeCatalog.GetByLevel(dmg.PenetrationByLevel, level).ToString());
             sb.Append("[e47138])");
         }
 
-        if (dmg.LifeSteal > 0f)
+        if (Battle.SkillTypeCatalog.GetByLevel(dmg.LifeStealByLevel, level) > 0f)
         {
             sb.Append(string.Format(" [e47138]({0}: ", GameData.UITextRepository.Instance.GetText(90430)));
-            sb.Append(GetColorTagComparedToPrevLevelValue(dmg.LifeSteal != prevLevelDmg.LifeSteal));
-            sb.Append(dmg.LifeSteal.ToString());
+            sb.Append(GetColorTagComparedToPrevLevelValue(Battle.SkillTypeCatalog.GetByLevel(dmg.LifeStealByLevel, level) != Battle.SkillTypeCatalog.GetByLevel(prevLevelDmg.LifeStealByLevel, prevLevel)));
+            sb.Append(Battle.SkillTypeCatalog.GetByLevel(dmg.LifeStealByLevel, level).ToString());
             sb.Append("[e47138])");
         }
 
@@ -1677,7 +1676,7 @@ public class GameDataUtility
         {
             sb.Append("\n[e47138]");
             sb.Append(string.Format("{0}: [faf0e6]", GameData.UITextRepository.Instance.GetText(90432)));
-            sb.Append(GameData.UITextRepository.Instance.GetText(90433, new string[] { GetProportionalDamageSourceString(dmg.ProportionalDamageSource), GetColorTagComparedToPrevLevelValue(dmg.ProportionalDamageValue != prevLevelDmg.ProportionalDamageValue), dmg.ProportionalDamageValue.ToString("P0") }));
+            sb.Append(GameData.UITextRepository.Instance.GetText(90433, new string[] { GetProportionalDamageSourceString(dmg.ProportionalDamageSource), GetColorTagComparedToPrevLevelValue(Battle.SkillTypeCatalog.GetByLevel(dmg.ProportionalDamageByLevel, level) != Battle.SkillTypeCatalog.GetByLevel(prevLevelDmg.ProportionalDamageByLevel, prevLevel)), Battle.SkillTypeCatalog.GetByLevel(dmg.ProportionalDamageByLevel, level).ToString("P0") }));
         }
 
         var hitCount = GetSkillHitCount(skill);
@@ -1710,7 +1709,7 @@ public class GameDataUtility
 
         // The designated multiplier is looked up by the skill id alone and does not depend on the
         // level.
-        DesignatedMultiplierData designatedMultiplier = DesignatedMultiplierDataRepository.Instance.Find(skill.Id);
+        DesignatedMultiplierData designatedMultiplier = DesignatedMultiplierDataRepository.Instance.Find(skill.SkillId);
         if (designatedMultiplier != null)
         {
             sb.Append("\n");
@@ -1737,83 +1736,83 @@ public class GameDataUtility
         return 0f;
     }
 
-    private static void GetGainLifeEffectString(StringBuilder sb, VALMEBEX.GameLogic.Data.SkillData skill, VALMEBEX.GameLogic.Data.SkillData prevLevelSkill, KeyValuePair<SkillEventTypes, VALMEBEX.GameLogic.Data.SkillAbilityData> pair, KeyValuePair<SkillEventTypes, VALMEBEX.GameLogic.Data.SkillAbilityData> prevPair, VALMEBEX.GameLogic.Data.LogicEffectData logicEffect, VALMEBEX.GameLogic.Data.LogicEffectData prevLevelEffect)
+    private static void GetGainLifeEffectString(StringBuilder sb, VALMEBEX.GameLogic.Data.SkillData skill, VALMEBEX.GameLogic.Data.SkillData prevLevelSkill, KeyValuePair<SkillEventTypes, VALMEBEX.GameLogic.Data.SkillAbilityData> pair, KeyValuePair<SkillEventTypes, VALMEBEX.GameLogic.Data.SkillAbilityData> prevPair, VALMEBEX.GameLogic.Data.LogicEffectData logicEffect, VALMEBEX.GameLogic.Data.LogicEffectData prevLevelEffect, int level, int prevLevel)
     {
         var gain = logicEffect as VALMEBEX.GameLogic.Data.GainLifeEffectData;
         var prevLevelGain = prevLevelEffect as VALMEBEX.GameLogic.Data.GainLifeEffectData;
 
         sb.Append("[259fdf]");
         sb.Append(string.Format("{0}:", GameData.UITextRepository.Instance.GetText(90436)));
-        if (pair.Value.DataType == EffectApplyTypes.OverTimeEach)
+        if (pair.Value.ApplyType == EffectApplyTypes.DamageOverTime)
         {
-            var timeIntervalPair = pair.Value as TimeIntervalPassivePair;
-            var prevTimeIntervalPair = prevPair.Value as TimeIntervalPassivePair;
+            var timeIntervalPair = pair.Value;
+            var prevTimeIntervalPair = prevPair.Value;
             if (timeIntervalPair != null)
-                sb.Append(GameData.UITextRepository.Instance.GetText(90428, new string[] { GetColorTagComparedToPrevLevelValue(timeIntervalPair.Interval != prevTimeIntervalPair.Interval) + TimeService.LogicFrameToSecondText(timeIntervalPair.Interval), GetColorTagComparedToPrevLevelValue(gain.Amount != prevLevelGain.Amount) + gain.Amount, GetColorTagComparedToPrevLevelValue(timeIntervalPair.TotalCount != prevTimeIntervalPair.TotalCount) + timeIntervalPair.TotalCount }));
+                sb.Append(GameData.UITextRepository.Instance.GetText(90428, new string[] { GetColorTagComparedToPrevLevelValue(timeIntervalPair.DotInterval != prevTimeIntervalPair.DotInterval) + TimeService.LogicFrameToSecondText(timeIntervalPair.DotInterval), GetColorTagComparedToPrevLevelValue(Battle.SkillTypeCatalog.GetByLevel(gain.AmountByLevel, level) != Battle.SkillTypeCatalog.GetByLevel(prevLevelGain.AmountByLevel, prevLevel)) + Battle.SkillTypeCatalog.GetByLevel(gain.AmountByLevel, level), GetColorTagComparedToPrevLevelValue(timeIntervalPair.DotCount != prevTimeIntervalPair.DotCount) + timeIntervalPair.DotCount }));
             else
             {
-                sb.Append(GetColorTagComparedToPrevLevelValue(gain.Amount != prevLevelGain.Amount));
-                sb.Append(gain.Amount.ToString());
+                sb.Append(GetColorTagComparedToPrevLevelValue(Battle.SkillTypeCatalog.GetByLevel(gain.AmountByLevel, level) != Battle.SkillTypeCatalog.GetByLevel(prevLevelGain.AmountByLevel, prevLevel)));
+                sb.Append(Battle.SkillTypeCatalog.GetByLevel(gain.AmountByLevel, level).ToString());
             }
         }
         else
         {
-            sb.Append(GetColorTagComparedToPrevLevelValue(gain.Amount != prevLevelGain.Amount));
-            sb.Append(gain.Amount.ToString());
+            sb.Append(GetColorTagComparedToPrevLevelValue(Battle.SkillTypeCatalog.GetByLevel(gain.AmountByLevel, level) != Battle.SkillTypeCatalog.GetByLevel(prevLevelGain.AmountByLevel, prevLevel)));
+            sb.Append(Battle.SkillTypeCatalog.GetByLevel(gain.AmountByLevel, level).ToString());
         }
 
-        if (gain.BonusProportion > 0f)
+        if (Battle.SkillTypeCatalog.GetByLevel(gain.BonusProportionByLevel, level) > 0f)
         {
             sb.Append("[259fdf] + ");
             sb.Append(GetStatString(gain.BonusSource));
             sb.Append(" ");
-            sb.Append(GetColorTagComparedToPrevLevelValue(gain.BonusProportion != prevLevelGain.BonusProportion));
-            sb.Append(gain.BonusProportion.ToString("P0"));
+            sb.Append(GetColorTagComparedToPrevLevelValue(Battle.SkillTypeCatalog.GetByLevel(gain.BonusProportionByLevel, level) != Battle.SkillTypeCatalog.GetByLevel(prevLevelGain.BonusProportionByLevel, prevLevel)));
+            sb.Append(Battle.SkillTypeCatalog.GetByLevel(gain.BonusProportionByLevel, level).ToString("P0"));
         }
 
         sb.Append("[-]");
         sb.Append("\n");
     }
 
-    private static void GetLifeStealEffectString(StringBuilder sb, VALMEBEX.GameLogic.Data.SkillData skill, VALMEBEX.GameLogic.Data.SkillData prevLevelSkill, KeyValuePair<SkillEventTypes, VALMEBEX.GameLogic.Data.SkillAbilityData> pair, KeyValuePair<SkillEventTypes, VALMEBEX.GameLogic.Data.SkillAbilityData> prevPair, VALMEBEX.GameLogic.Data.LogicEffectData logicEffect, VALMEBEX.GameLogic.Data.LogicEffectData prevLevelEffect)
+    private static void GetLifeStealEffectString(StringBuilder sb, VALMEBEX.GameLogic.Data.SkillData skill, VALMEBEX.GameLogic.Data.SkillData prevLevelSkill, KeyValuePair<SkillEventTypes, VALMEBEX.GameLogic.Data.SkillAbilityData> pair, KeyValuePair<SkillEventTypes, VALMEBEX.GameLogic.Data.SkillAbilityData> prevPair, VALMEBEX.GameLogic.Data.LogicEffectData logicEffect, VALMEBEX.GameLogic.Data.LogicEffectData prevLevelEffect, int level, int prevLevel)
     {
         var lifeSteal = logicEffect as VALMEBEX.GameLogic.Data.LifeStealEffectData;
         var prevLevelLifeSteal = prevLevelEffect as VALMEBEX.GameLogic.Data.LifeStealEffectData;
 
         sb.Append("[259fdf]");
         sb.Append(string.Format("{0}:", GameData.UITextRepository.Instance.GetText(90436)));
-        if (pair.Value.DataType == EffectApplyTypes.OverTimeEach)
+        if (pair.Value.ApplyType == EffectApplyTypes.DamageOverTime)
         {
-            var timeIntervalPair = pair.Value as TimeIntervalPassivePair;
-            var prevTimeIntervalPair = prevPair.Value as TimeIntervalPassivePair;
+            var timeIntervalPair = pair.Value;
+            var prevTimeIntervalPair = prevPair.Value;
             if (timeIntervalPair != null)
-                sb.Append(GameData.UITextRepository.Instance.GetText(90428, new string[] { GetColorTagComparedToPrevLevelValue(timeIntervalPair.Interval != prevTimeIntervalPair.Interval) + TimeService.LogicFrameToSecondText(timeIntervalPair.Interval), GetColorTagComparedToPrevLevelValue(lifeSteal.Amount != prevLevelLifeSteal.Amount) + lifeSteal.Amount, GetColorTagComparedToPrevLevelValue(timeIntervalPair.TotalCount != prevTimeIntervalPair.TotalCount) + timeIntervalPair.TotalCount }));
+                sb.Append(GameData.UITextRepository.Instance.GetText(90428, new string[] { GetColorTagComparedToPrevLevelValue(timeIntervalPair.DotInterval != prevTimeIntervalPair.DotInterval) + TimeService.LogicFrameToSecondText(timeIntervalPair.DotInterval), GetColorTagComparedToPrevLevelValue(Battle.SkillTypeCatalog.GetByLevel(lifeSteal.AmountByLevel, level) != Battle.SkillTypeCatalog.GetByLevel(prevLevelLifeSteal.AmountByLevel, prevLevel)) + Battle.SkillTypeCatalog.GetByLevel(lifeSteal.AmountByLevel, level), GetColorTagComparedToPrevLevelValue(timeIntervalPair.DotCount != prevTimeIntervalPair.DotCount) + timeIntervalPair.DotCount }));
             else
             {
-                sb.Append(GetColorTagComparedToPrevLevelValue(lifeSteal.Amount != prevLevelLifeSteal.Amount));
-                sb.Append(lifeSteal.Amount.ToString());
+                sb.Append(GetColorTagComparedToPrevLevelValue(Battle.SkillTypeCatalog.GetByLevel(lifeSteal.AmountByLevel, level) != Battle.SkillTypeCatalog.GetByLevel(prevLevelLifeSteal.AmountByLevel, prevLevel)));
+                sb.Append(Battle.SkillTypeCatalog.GetByLevel(lifeSteal.AmountByLevel, level).ToString());
             }
         }
         else
         {
-            sb.Append(GetColorTagComparedToPrevLevelValue(lifeSteal.Amount != prevLevelLifeSteal.Amount));
-            sb.Append(lifeSteal.Amount.ToString());
+            sb.Append(GetColorTagComparedToPrevLevelValue(Battle.SkillTypeCatalog.GetByLevel(lifeSteal.AmountByLevel, level) != Battle.SkillTypeCatalog.GetByLevel(prevLevelLifeSteal.AmountByLevel, prevLevel)));
+            sb.Append(Battle.SkillTypeCatalog.GetByLevel(lifeSteal.AmountByLevel, level).ToString());
         }
 
-        if (lifeSteal.BonusProportion > 0f)
+        if (Battle.SkillTypeCatalog.GetByLevel(lifeSteal.BonusProportionByLevel, level) > 0f)
         {
             sb.Append("[259fdf] + ");
             sb.Append(GetStatString(lifeSteal.BonusSource));
             sb.Append(" ");
-            sb.Append(GetColorTagComparedToPrevLevelValue(lifeSteal.BonusProportion != prevLevelLifeSteal.BonusProportion));
-            sb.Append(lifeSteal.BonusProportion.ToString("P0"));
+            sb.Append(GetColorTagComparedToPrevLevelValue(Battle.SkillTypeCatalog.GetByLevel(lifeSteal.BonusProportionByLevel, level) != Battle.SkillTypeCatalog.GetByLevel(prevLevelLifeSteal.BonusProportionByLevel, prevLevel)));
+            sb.Append(Battle.SkillTypeCatalog.GetByLevel(lifeSteal.BonusProportionByLevel, level).ToString("P0"));
         }
 
         sb.Append("[-]");
         sb.Append("\n");
     }
 
-    private static void GetStatChangeEffectString(StringBuilder sb, VALMEBEX.GameLogic.Data.SkillData skill, VALMEBEX.GameLogic.Data.SkillData prevLevelSkill, KeyValuePair<SkillEventTypes, VALMEBEX.GameLogic.Data.SkillAbilityData> pair, KeyValuePair<SkillEventTypes, VALMEBEX.GameLogic.Data.SkillAbilityData> prevPair, VALMEBEX.GameLogic.Data.LogicEffectData logicEffect, VALMEBEX.GameLogic.Data.LogicEffectData prevLevelEffect)
+    private static void GetStatChangeEffectString(StringBuilder sb, VALMEBEX.GameLogic.Data.SkillData skill, VALMEBEX.GameLogic.Data.SkillData prevLevelSkill, KeyValuePair<SkillEventTypes, VALMEBEX.GameLogic.Data.SkillAbilityData> pair, KeyValuePair<SkillEventTypes, VALMEBEX.GameLogic.Data.SkillAbilityData> prevPair, VALMEBEX.GameLogic.Data.LogicEffectData logicEffect, VALMEBEX.GameLogic.Data.LogicEffectData prevLevelEffect, int level, int prevLevel)
     {
         var statChange = logicEffect as VALMEBEX.GameLogic.Data.StatChangeEffectData;
         // Move speed changes are left out of the tooltip entirely, with no line and no newline.
@@ -1826,16 +1825,16 @@ public class GameDataUtility
         sb.Append(GameData.UITextRepository.Instance.GetText(90419));
         // A duration of Int32.MaxValue means no duration, and the whole bracketed part is left
         // out.
-        if (statChange.Duration < Int32.MaxValue)
+        if (Battle.SkillTypeCatalog.GetByLevel(statChange.DurationByLevel, level) < Int32.MaxValue)
         {
             sb.Append(" (");
-            sb.Append(GetColorTagComparedToPrevLevelValue(statChange.Duration != prevLevelStatChange.Duration));
+            sb.Append(GetColorTagComparedToPrevLevelValue(Battle.SkillTypeCatalog.GetByLevel(statChange.DurationByLevel, level) != Battle.SkillTypeCatalog.GetByLevel(prevLevelStatChange.DurationByLevel, prevLevel)));
             // Durations of 1200 logic frames or more are replaced by the fixed text 90437 instead
             // of a seconds value.
-            if (statChange.Duration >= 1200)
+            if (Battle.SkillTypeCatalog.GetByLevel(statChange.DurationByLevel, level) >= 1200)
                 sb.Append(GameData.UITextRepository.Instance.GetText(90437));
             else
-                sb.Append(TimeService.LogicFrameToSecondText(statChange.Duration) + GameData.UITextRepository.Instance.GetText(11002));
+                sb.Append(TimeService.LogicFrameToSecondText(Battle.SkillTypeCatalog.GetByLevel(statChange.DurationByLevel, level)) + GameData.UITextRepository.Instance.GetText(11002));
             sb.Append("[98b952])");
         }
 
@@ -1843,7 +1842,7 @@ public class GameDataUtility
         sb.Append(GetStatString(statChange.StatType) + " ");
         // A "+" is added only for non-negative amounts. Negative amounts carry their own minus
         // sign.
-        sb.Append(statChange.Amount < 0 ? string.Empty : "+");
+        sb.Append(Battle.SkillTypeCatalog.GetByLevel(statChange.AmountByLevel, level) < 0 ? string.Empty : "+");
         // Ratio amounts are shown as a percentage only for the three listed stat types and as a
         // plain number otherwise. Every non-ratio amount is shown as a percentage.
         if (statChange.EvalType == EvaluationType.Ratio)
@@ -1852,21 +1851,21 @@ public class GameDataUtility
                 statChange.StatType == HeroStatTypes.IncreaseHit ||
                 statChange.StatType == HeroStatTypes.IncreaseCriticalChance)
             {
-                sb.Append(GetColorTagComparedToPrevLevelValue(statChange.Amount != prevLevelStatChange.Amount));
-                sb.Append(statChange.Amount.ToString("P0"));
+                sb.Append(GetColorTagComparedToPrevLevelValue(Battle.SkillTypeCatalog.GetByLevel(statChange.AmountByLevel, level) != Battle.SkillTypeCatalog.GetByLevel(prevLevelStatChange.AmountByLevel, prevLevel)));
+                sb.Append(Battle.SkillTypeCatalog.GetByLevel(statChange.AmountByLevel, level).ToString("P0"));
                 sb.Append("[98b952]");
             }
             else
             {
-                sb.Append(GetColorTagComparedToPrevLevelValue(statChange.Amount != prevLevelStatChange.Amount));
-                sb.Append(statChange.Amount.ToString());
+                sb.Append(GetColorTagComparedToPrevLevelValue(Battle.SkillTypeCatalog.GetByLevel(statChange.AmountByLevel, level) != Battle.SkillTypeCatalog.GetByLevel(prevLevelStatChange.AmountByLevel, prevLevel)));
+                sb.Append(Battle.SkillTypeCatalog.GetByLevel(statChange.AmountByLevel, level).ToString());
                 sb.Append("[98b952]");
             }
         }
         else
         {
-            sb.Append(GetColorTagComparedToPrevLevelValue(statChange.Amount != prevLevelStatChange.Amount));
-            sb.Append(statChange.Amount.ToString("P0"));
+            sb.Append(GetColorTagComparedToPrevLevelValue(Battle.SkillTypeCatalog.GetByLevel(statChange.AmountByLevel, level) != Battle.SkillTypeCatalog.GetByLevel(prevLevelStatChange.AmountByLevel, prevLevel)));
+            sb.Append(Battle.SkillTypeCatalog.GetByLevel(statChange.AmountByLevel, level).ToString("P0"));
             sb.Append("[98b952]");
         }
 
@@ -1892,7 +1891,7 @@ public class GameDataUtility
         }
     }
 
-    private static void GetStatusAddEffectString(StringBuilder sb, VALMEBEX.GameLogic.Data.LogicEffectData logicEffect, VALMEBEX.GameLogic.Data.LogicEffectData prevLevelEffect)
+    private static void GetStatusAddEffectString(StringBuilder sb, VALMEBEX.GameLogic.Data.LogicEffectData logicEffect, VALMEBEX.GameLogic.Data.LogicEffectData prevLevelEffect, int level, int prevLevel)
     {
         var statusAdd = logicEffect as VALMEBEX.GameLogic.Data.StatusAddEffectData;
         var prevLevelStatusAdd = prevLevelEffect as VALMEBEX.GameLogic.Data.StatusAddEffectData;
@@ -1903,14 +1902,14 @@ public class GameDataUtility
 
         sb.Append("[98b952]");
         sb.Append(GameData.UITextRepository.Instance.GetText(90419));
-        if (statusAdd.Duration < Int32.MaxValue)
+        if (Battle.SkillTypeCatalog.GetByLevel(statusAdd.DurationByLevel, level) < Int32.MaxValue)
         {
             sb.Append(" (");
-            sb.Append(GetColorTagComparedToPrevLevelValue(statusAdd.Duration != prevLevelStatusAdd.Duration));
-            if (statusAdd.Duration >= 1200)
+            sb.Append(GetColorTagComparedToPrevLevelValue(Battle.SkillTypeCatalog.GetByLevel(statusAdd.DurationByLevel, level) != Battle.SkillTypeCatalog.GetByLevel(prevLevelStatusAdd.DurationByLevel, prevLevel)));
+            if (Battle.SkillTypeCatalog.GetByLevel(statusAdd.DurationByLevel, level) >= 1200)
                 sb.Append(GameData.UITextRepository.Instance.GetText(90437));
             else
-                sb.Append(TimeService.LogicFrameToSecondText(statusAdd.Duration) + GameData.UITextRepository.Instance.GetText(11002));
+                sb.Append(TimeService.LogicFrameToSecondText(Battle.SkillTypeCatalog.GetByLevel(statusAdd.DurationByLevel, level)) + GameData.UITextRepository.Instance.GetText(11002));
             sb.Append("[98b952])");
         }
 
@@ -1918,11 +1917,11 @@ public class GameDataUtility
         sb.Append(GetStatusString(statusAdd.ChangedStatus));
         // The chance is shown only below 100. The value is written as an integer followed by a
         // literal "%", not as a fraction formatted with P0.
-        if (statusAdd.Probability < 100) // 확률이 100이 아니면
+        if (Battle.SkillTypeCatalog.GetByLevel(statusAdd.ProbabilityByLevel, level) < 100) // 확률이 100이 아니면
         {
             sb.Append(string.Format("({0}: ", GameData.UITextRepository.Instance.GetText(90438)));
-            sb.Append(GetColorTagComparedToPrevLevelValue(statusAdd.Probability != prevLevelStatusAdd.Probability));
-            sb.Append(statusAdd.Probability.ToString());
+            sb.Append(GetColorTagComparedToPrevLevelValue(Battle.SkillTypeCatalog.GetByLevel(statusAdd.ProbabilityByLevel, level) != Battle.SkillTypeCatalog.GetByLevel(prevLevelStatusAdd.ProbabilityByLevel, prevLevel)));
+            sb.Append(Battle.SkillTypeCatalog.GetByLevel(statusAdd.ProbabilityByLevel, level).ToString());
             sb.Append("%[98b952])");
         }
 
@@ -1930,7 +1929,7 @@ public class GameDataUtility
         sb.Append("\n");
     }
 
-    private static void GetStatRemoveEffectString(StringBuilder sb, VALMEBEX.GameLogic.Data.SkillData skill, VALMEBEX.GameLogic.Data.SkillData prevLevelSkill, KeyValuePair<SkillEventTypes, VALMEBEX.GameLogic.Data.SkillAbilityData> pair, KeyValuePair<SkillEventTypes, VALMEBEX.GameLogic.Data.SkillAbilityData> prevPair, VALMEBEX.GameLogic.Data.LogicEffectData logicEffect, VALMEBEX.GameLogic.Data.LogicEffectData prevLevelEffect)
+    private static void GetStatRemoveEffectString(StringBuilder sb, VALMEBEX.GameLogic.Data.SkillData skill, VALMEBEX.GameLogic.Data.SkillData prevLevelSkill, KeyValuePair<SkillEventTypes, VALMEBEX.GameLogic.Data.SkillAbilityData> pair, KeyValuePair<SkillEventTypes, VALMEBEX.GameLogic.Data.SkillAbilityData> prevPair, VALMEBEX.GameLogic.Data.LogicEffectData logicEffect, VALMEBEX.GameLogic.Data.LogicEffectData prevLevelEffect, int level, int prevLevel)
     {
         var statRemove = logicEffect as VALMEBEX.GameLogic.Data.StatusRemoveEffectData;
 
@@ -1940,19 +1939,19 @@ public class GameDataUtility
         sb.Append("\n");
     }
 
-    private static void GetKnockBackEffectString(StringBuilder sb, VALMEBEX.GameLogic.Data.SkillData skill, VALMEBEX.GameLogic.Data.SkillData prevLevelSkill, KeyValuePair<SkillEventTypes, VALMEBEX.GameLogic.Data.SkillAbilityData> pair, KeyValuePair<SkillEventTypes, VALMEBEX.GameLogic.Data.SkillAbilityData> prevPair, VALMEBEX.GameLogic.Data.LogicEffectData logicEffect, VALMEBEX.GameLogic.Data.LogicEffectData prevLevelEffect)
+    private static void GetKnockBackEffectString(StringBuilder sb, VALMEBEX.GameLogic.Data.SkillData skill, VALMEBEX.GameLogic.Data.SkillData prevLevelSkill, KeyValuePair<SkillEventTypes, VALMEBEX.GameLogic.Data.SkillAbilityData> pair, KeyValuePair<SkillEventTypes, VALMEBEX.GameLogic.Data.SkillAbilityData> prevPair, VALMEBEX.GameLogic.Data.LogicEffectData logicEffect, VALMEBEX.GameLogic.Data.LogicEffectData prevLevelEffect, int level, int prevLevel)
     {
         var knockBack = logicEffect as VALMEBEX.GameLogic.Data.KnockBackEffectData;
         var prevLevelKnockBack = prevLevelEffect as VALMEBEX.GameLogic.Data.KnockBackEffectData;
 
         sb.Append(string.Format("[98b952]{0}(", GameData.UITextRepository.Instance.GetText(90440)));
-        sb.Append(GetColorTagComparedToPrevLevelValue(knockBack.Distance != prevLevelKnockBack.Distance));
-        sb.Append(knockBack.Distance.ToString());
+        sb.Append(GetColorTagComparedToPrevLevelValue(Battle.SkillTypeCatalog.GetByLevel(knockBack.DistanceByLevel, level) != Battle.SkillTypeCatalog.GetByLevel(prevLevelKnockBack.DistanceByLevel, prevLevel)));
+        sb.Append(Battle.SkillTypeCatalog.GetByLevel(knockBack.DistanceByLevel, level).ToString());
         sb.Append("m" + "[98b952])[-]");
         sb.Append("\n");
     }
 
-    private static void GetModifySkillEffectString(StringBuilder sb, VALMEBEX.GameLogic.Data.SkillData skill, VALMEBEX.GameLogic.Data.SkillData prevLevelSkill, KeyValuePair<SkillEventTypes, VALMEBEX.GameLogic.Data.SkillAbilityData> pair, KeyValuePair<SkillEventTypes, VALMEBEX.GameLogic.Data.SkillAbilityData> prevPair, VALMEBEX.GameLogic.Data.LogicEffectData logicEffect, VALMEBEX.GameLogic.Data.LogicEffectData prevLevelEffect)
+    private static void GetModifySkillEffectString(StringBuilder sb, VALMEBEX.GameLogic.Data.SkillData skill, VALMEBEX.GameLogic.Data.SkillData prevLevelSkill, KeyValuePair<SkillEventTypes, VALMEBEX.GameLogic.Data.SkillAbilityData> pair, KeyValuePair<SkillEventTypes, VALMEBEX.GameLogic.Data.SkillAbilityData> prevPair, VALMEBEX.GameLogic.Data.LogicEffectData logicEffect, VALMEBEX.GameLogic.Data.LogicEffectData prevLevelEffect, int level, int prevLevel)
     {
         sb.Append("[98b952]");
         var modifySkill = logicEffect as VALMEBEX.GameLogic.Data.ModifySkillEffectData;
@@ -1968,13 +1967,13 @@ public class GameDataUtility
                 string content = string.Empty;
 
                 content += string.Format("[98b952]{0} (", GameData.UITextRepository.Instance.GetText(90419));
-                if (modifySkill.Duration < Int32.MaxValue)
+                if (Battle.SkillTypeCatalog.GetByLevel(modifySkill.DurationByLevel, level) < Int32.MaxValue)
                 {
-                    content += GetColorTagComparedToPrevLevelValue(modifySkill.Duration != prevLevelModifySkill.Duration);
-                    if (modifySkill.Duration >= 1200)
+                    content += GetColorTagComparedToPrevLevelValue(Battle.SkillTypeCatalog.GetByLevel(modifySkill.DurationByLevel, level) != Battle.SkillTypeCatalog.GetByLevel(prevLevelModifySkill.DurationByLevel, prevLevel));
+                    if (Battle.SkillTypeCatalog.GetByLevel(modifySkill.DurationByLevel, level) >= 1200)
                         content += GameData.UITextRepository.Instance.GetText(90437);
                     else
-                        content += TimeService.LogicFrameToSecondText(modifySkill.Duration) + GameData.UITextRepository.Instance.GetText(11002);
+                        content += TimeService.LogicFrameToSecondText(Battle.SkillTypeCatalog.GetByLevel(modifySkill.DurationByLevel, level)) + GameData.UITextRepository.Instance.GetText(11002);
                     content += "[98b952])";
                 }
                 content += ": ";
@@ -1996,14 +1995,14 @@ public class GameDataUtility
                         break;
                 }
 
-                if (modifySkill.Amount > 0)
+                if (Battle.SkillTypeCatalog.GetByLevel(modifySkill.AmountByLevel, level) > 0)
                     content += string.Format(" {0}: ", GameData.UITextRepository.Instance.GetText(90445));
                 else
                     content += string.Format(" {0}: ", GameData.UITextRepository.Instance.GetText(90446));
-                content += GetColorTagComparedToPrevLevelValue(modifySkill.Amount != prevLevelModifySkill.Amount);
+                content += GetColorTagComparedToPrevLevelValue(Battle.SkillTypeCatalog.GetByLevel(modifySkill.AmountByLevel, level) != Battle.SkillTypeCatalog.GetByLevel(prevLevelModifySkill.AmountByLevel, prevLevel));
                 // "D" requires an integral type. Amount is formatted as an integer magnitude
                 // because the sign is already expressed by text 90445 or 90446.
-                content += Math.Abs(modifySkill.Amount).ToString("D");
+                content += Math.Abs(Battle.SkillTypeCatalog.GetByLevel(modifySkill.AmountByLevel, level)).ToString("D");
                 content += "[98b952]m";
 
                 contents.Add(content);
@@ -2030,12 +2029,12 @@ public class GameDataUtility
                 // A negative amount selects text 90447 and any other amount selects 90448. Only
                 // the magnitude, in frames converted to seconds, is shown, and the highlight
                 // compares magnitudes.
-                if (modifySkill.Amount < 0)
+                if (Battle.SkillTypeCatalog.GetByLevel(modifySkill.AmountByLevel, level) < 0)
                     content += string.Format(" {0}: ", GameData.UITextRepository.Instance.GetText(90447));
                 else
                     content += string.Format(" {0}: ", GameData.UITextRepository.Instance.GetText(90448));
-                var prevAmount = Math.Abs(prevLevelModifySkill.Amount);
-                var amount = Math.Abs(modifySkill.Amount);
+                var prevAmount = Math.Abs(Battle.SkillTypeCatalog.GetByLevel(prevLevelModifySkill.AmountByLevel, prevLevel));
+                var amount = Math.Abs(Battle.SkillTypeCatalog.GetByLevel(modifySkill.AmountByLevel, level));
                 content += GetColorTagComparedToPrevLevelValue(prevAmount != amount);
                 content += TimeService.LogicFrameToSecondText(amount);
                 content += string.Format("[98b952]{0}", GameData.UITextRepository.Instance.GetText(11002));
@@ -2065,7 +2064,7 @@ public class GameDataUtility
 
                 // Template 90450 receives an empty duration when the duration is unlimited
                 // (Int32.MaxValue).
-                content += GameData.UITextRepository.Instance.GetText(90450, new string[] { (modifySkill.Duration < Int32.MaxValue) ? GetColorTagComparedToPrevLevelValue(modifySkill.Duration != prevLevelModifySkill.Duration) + TimeService.LogicFrameToSecondText(modifySkill.Duration) : string.Empty, GetColorTagComparedToPrevLevelValue(modifySkill.Amount != prevLevelModifySkill.Amount), TimeService.LogicFrameToSecondText(modifySkill.Amount) });
+                content += GameData.UITextRepository.Instance.GetText(90450, new string[] { (Battle.SkillTypeCatalog.GetByLevel(modifySkill.DurationByLevel, level) < Int32.MaxValue) ? GetColorTagComparedToPrevLevelValue(Battle.SkillTypeCatalog.GetByLevel(modifySkill.DurationByLevel, level) != Battle.SkillTypeCatalog.GetByLevel(prevLevelModifySkill.DurationByLevel, prevLevel)) + TimeService.LogicFrameToSecondText(Battle.SkillTypeCatalog.GetByLevel(modifySkill.DurationByLevel, level)) : string.Empty, GetColorTagComparedToPrevLevelValue(Battle.SkillTypeCatalog.GetByLevel(modifySkill.AmountByLevel, level) != Battle.SkillTypeCatalog.GetByLevel(prevLevelModifySkill.AmountByLevel, prevLevel)), TimeService.LogicFrameToSecondText(Battle.SkillTypeCatalog.GetByLevel(modifySkill.AmountByLevel, level)) });
 
                 contents.Add(content);
             }
@@ -2104,7 +2103,7 @@ public class GameDataUtility
                 var hero = HeroDataRepository.Instance.Find(heroId);
                 foreach (KeyValuePair<SkillSlots, HeroSkillActionData> p in hero.SkillTable)
                 {
-                    if (skill.Id == p.Value.SkillId)
+                    if (skill.SkillId == p.Value.SkillId)
                     {
                         int hitCount = 0;
                         foreach (var key in p.Value.ActionFrames.Keys)
