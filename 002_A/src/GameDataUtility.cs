@@ -400,27 +400,27 @@ public class GameDataUtility
         {
             case ItemStatType.None:
                 return bTool ? GameData.UITextRepository.Instance.GetText(12030) : string.Empty;
-            case ItemStatType.Constitution: return GameData.UITextRepository.Instance.GetText(12031);
-            case ItemStatType.RatioCon: return GameData.UITextRepository.Instance.GetText(12031);
-            case ItemStatType.Str: return GameData.UITextRepository.Instance.GetText(12032);
-            case ItemStatType.RatioStr: return GameData.UITextRepository.Instance.GetText(12032);
-            case ItemStatType.Int: return GameData.UITextRepository.Instance.GetText(12033);
-            case ItemStatType.RatioInt: return GameData.UITextRepository.Instance.GetText(12033);
-            case ItemStatType.Agi: return GameData.UITextRepository.Instance.GetText(12034);
-            case ItemStatType.RatioAgi: return GameData.UITextRepository.Instance.GetText(12034);
-            case ItemStatType.Wil: return GameData.UITextRepository.Instance.GetText(12035);
-            case ItemStatType.RatioWil: return GameData.UITextRepository.Instance.GetText(12035);
-            case ItemStatType.Critical: return GameData.UITextRepository.Instance.GetText(12036);
-            case ItemStatType.Evasion: return GameData.UITextRepository.Instance.GetText(12037);
+            case ItemStatType.MaxHitPointAbsolute: return GameData.UITextRepository.Instance.GetText(12031);
+            case ItemStatType.MaxHitPointProportion: return GameData.UITextRepository.Instance.GetText(12031);
+            case ItemStatType.PhysicalAttackAbsolute: return GameData.UITextRepository.Instance.GetText(12032);
+            case ItemStatType.PhysicalAttackProportion: return GameData.UITextRepository.Instance.GetText(12032);
+            case ItemStatType.MagicAttackAbsolute: return GameData.UITextRepository.Instance.GetText(12033);
+            case ItemStatType.MagicAttackProportion: return GameData.UITextRepository.Instance.GetText(12033);
+            case ItemStatType.ArmorAbsolute: return GameData.UITextRepository.Instance.GetText(12034);
+            case ItemStatType.ArmorProportion: return GameData.UITextRepository.Instance.GetText(12034);
+            case ItemStatType.MagicResistAbsolute: return GameData.UITextRepository.Instance.GetText(12035);
+            case ItemStatType.MagicResistProportion: return GameData.UITextRepository.Instance.GetText(12035);
+            case ItemStatType.CriticalChanceAbsolute: return GameData.UITextRepository.Instance.GetText(12036);
+            case ItemStatType.EvadeChanceAbsolute: return GameData.UITextRepository.Instance.GetText(12037);
             case ItemStatType.Hitratio: return GameData.UITextRepository.Instance.GetText(12038);
             case ItemStatType.HealAdd: return GameData.UITextRepository.Instance.GetText(12039);
             case ItemStatType.SpirDrain: return GameData.UITextRepository.Instance.GetText(12040);
             case ItemStatType.SpirDraRedu: return GameData.UITextRepository.Instance.GetText(12041);
             case ItemStatType.MseAttackRatio: return GameData.UITextRepository.Instance.GetText(12042);
             case ItemStatType.CriticalRedu: return GameData.UITextRepository.Instance.GetText(12043);
-            case ItemStatType.CoolTimeRate: return GameData.UITextRepository.Instance.GetText(12044);
+            case ItemStatType.CooltimeDown: return GameData.UITextRepository.Instance.GetText(12044);
             case ItemStatType.BuffDurationRatio: return GameData.UITextRepository.Instance.GetText(12045);
-            case ItemStatType.CriticalDamageRatio: return GameData.UITextRepository.Instance.GetText(12046);
+            case ItemStatType.CriticalPowerAbsolute: return GameData.UITextRepository.Instance.GetText(12046);
             case ItemStatType.CriticalDamageReduRatio: return GameData.UITextRepository.Instance.GetText(12047);
             case ItemStatType.CriticalRatio: return GameData.UITextRepository.Instance.GetText(12036);
             case ItemStatType.ReinforceMaxHp: return GameData.UITextRepository.Instance.GetText(12050);
@@ -471,13 +471,13 @@ public class GameDataUtility
         {
             case ItemStatType.None:
                 return bTool ? sbStat.ToString() : string.Empty;
-            case ItemStatType.RatioCon:
-            case ItemStatType.RatioStr:
-            case ItemStatType.RatioInt:
-            case ItemStatType.RatioAgi:
-            case ItemStatType.RatioWil:
-            case ItemStatType.Critical:
-            case ItemStatType.Evasion:
+            case ItemStatType.MaxHitPointProportion:
+            case ItemStatType.PhysicalAttackProportion:
+            case ItemStatType.MagicAttackProportion:
+            case ItemStatType.ArmorProportion:
+            case ItemStatType.MagicResistProportion:
+            case ItemStatType.CriticalChanceAbsolute:
+            case ItemStatType.EvadeChanceAbsolute:
             case ItemStatType.Hitratio:
             case ItemStatType.HealAdd:
                 sbStat.Append(GameData.UITextRepository.Instance.GetText(12020));
@@ -489,11 +489,11 @@ public class GameDataUtility
             case ItemStatType.MseAttackRatio:
                 sbStat.Append(GameData.UITextRepository.Instance.GetText(12021));
                 break;
-            case ItemStatType.CoolTimeRate:
+            case ItemStatType.CooltimeDown:
             case ItemStatType.BuffDurationRatio:
                 sbStat.Append(GameData.UITextRepository.Instance.GetText(12022));
                 break;
-            case ItemStatType.CriticalDamageRatio:
+            case ItemStatType.CriticalPowerAbsolute:
             case ItemStatType.CriticalDamageReduRatio:
                 sbStat.Append(GameData.UITextRepository.Instance.GetText(12023));
                 break;
@@ -547,11 +547,11 @@ public class GameDataUtility
         {
             case ItemStatType.None:
                 return bTool ? sbStat.ToString() : string.Empty;
-            case ItemStatType.Constitution:
-            case ItemStatType.Str:
-            case ItemStatType.Int:
-            case ItemStatType.Agi:
-            case ItemStatType.Wil:
+            case ItemStatType.MaxHitPointAbsolute:
+            case ItemStatType.PhysicalAttackAbsolute:
+            case ItemStatType.MagicAttackAbsolute:
+            case ItemStatType.ArmorAbsolute:
+            case ItemStatType.MagicResistAbsolute:
             case ItemStatType.SpirDrain:
             case ItemStatType.SpirDraRedu:
             case ItemStatType.CriticalRedu:
@@ -582,13 +582,13 @@ public class GameDataUtility
             case ItemStatType.None:
                 // Type None is shown only in tool mode. Otherwise the whole line is empty.
                 return bTool ? sbStat.ToString() : string.Empty;
-            case ItemStatType.RatioCon:
-            case ItemStatType.RatioStr:
-            case ItemStatType.RatioInt:
-            case ItemStatType.RatioAgi:
-            case ItemStatType.RatioWil:
-            case ItemStatType.Critical:
-            case ItemStatType.Evasion:
+            case ItemStatType.MaxHitPointProportion:
+            case ItemStatType.PhysicalAttackProportion:
+            case ItemStatType.MagicAttackProportion:
+            case ItemStatType.ArmorProportion:
+            case ItemStatType.MagicResistProportion:
+            case ItemStatType.CriticalChanceAbsolute:
+            case ItemStatType.EvadeChanceAbsolute:
             case ItemStatType.Hitratio:
             case ItemStatType.HealAdd:
                 sbStat.Append(GameData.UITextRepository.Instance.GetText(12020));
@@ -600,11 +600,11 @@ public class GameDataUtility
             case ItemStatType.MseAttackRatio:
                 sbStat.Append(GameData.UITextRepository.Instance.GetText(12021));
                 break;
-            case ItemStatType.CoolTimeRate:
+            case ItemStatType.CooltimeDown:
             case ItemStatType.BuffDurationRatio:
                 sbStat.Append(GameData.UITextRepository.Instance.GetText(12022));
                 break;
-            case ItemStatType.CriticalDamageRatio:
+            case ItemStatType.CriticalPowerAbsolute:
             case ItemStatType.CriticalDamageReduRatio:
                 sbStat.Append(GameData.UITextRepository.Instance.GetText(12023));
                 break;
@@ -688,40 +688,40 @@ public class GameDataUtility
         {
             case ItemStatType.None:
                 return string.Empty;
-            case ItemStatType.Constitution:
+            case ItemStatType.MaxHitPointAbsolute:
                 ret = value.ToString();
                 break;
-            case ItemStatType.RatioCon:
+            case ItemStatType.MaxHitPointProportion:
                 ret = value.ToString(GetItemValueStringFormat(bOnlyDecial, value));
                 break;
-            case ItemStatType.Str:
+            case ItemStatType.PhysicalAttackAbsolute:
                 ret = value.ToString();
                 break;
-            case ItemStatType.RatioStr:
+            case ItemStatType.PhysicalAttackProportion:
                 ret = value.ToString(GetItemValueStringFormat(bOnlyDecial, value));
                 break;
-            case ItemStatType.Int:
+            case ItemStatType.MagicAttackAbsolute:
                 ret = value.ToString();
                 break;
-            case ItemStatType.RatioInt:
+            case ItemStatType.MagicAttackProportion:
                 ret = value.ToString(GetItemValueStringFormat(bOnlyDecial, value));
                 break;
-            case ItemStatType.Agi:
+            case ItemStatType.ArmorAbsolute:
                 ret = value.ToString();
                 break;
-            case ItemStatType.RatioAgi:
+            case ItemStatType.ArmorProportion:
                 ret = value.ToString(GetItemValueStringFormat(bOnlyDecial, value));
                 break;
-            case ItemStatType.Wil:
+            case ItemStatType.MagicResistAbsolute:
                 ret = value.ToString();
                 break;
-            case ItemStatType.RatioWil:
+            case ItemStatType.MagicResistProportion:
                 ret = value.ToString(GetItemValueStringFormat(bOnlyDecial, value));
                 break;
-            case ItemStatType.Critical:
+            case ItemStatType.CriticalChanceAbsolute:
                 ret = value.ToString(GetItemValueStringFormat(bOnlyDecial, value));
                 break;
-            case ItemStatType.Evasion:
+            case ItemStatType.EvadeChanceAbsolute:
                 ret = value.ToString(GetItemValueStringFormat(bOnlyDecial, value));
                 break;
             case ItemStatType.Hitratio:
@@ -742,7 +742,7 @@ public class GameDataUtility
             case ItemStatType.CriticalRedu:
                 ret = value.ToString();
                 break;
-            case ItemStatType.CoolTimeRate:
+            case ItemStatType.CooltimeDown:
                 // CoolTimeRate and BuffDurationRatio hold logic frames. They are cast to int and
                 // shown as seconds text, not as percentages.
                 ret = VALMEBEX.GameLogic.Services.TimeService.LogicFrameToSecondText((int)value);
@@ -750,7 +750,7 @@ public class GameDataUtility
             case ItemStatType.BuffDurationRatio:
                 ret = VALMEBEX.GameLogic.Services.TimeService.LogicFrameToSecondText((int)value);
                 break;
-            case ItemStatType.CriticalDamageRatio:
+            case ItemStatType.CriticalPowerAbsolute:
                 ret = value.ToString(GetItemValueStringFormat(bOnlyDecial, value));
                 break;
             case ItemStatType.CriticalDamageReduRatio:
@@ -883,13 +883,13 @@ public class GameDataUtility
     {
         switch (color)
         {
-            case CardColor.Colorless:
+            case CardColor.None:
             default:
                 // Colorless and any unlisted colour are fully transparent.
                 return Color.clear;
             case CardColor.Red:
                 return Color.red;
-            case CardColor.Emerald:
+            case CardColor.Green:
                 return Color.green;
             case CardColor.White:
                 return Color.white;
@@ -897,7 +897,7 @@ public class GameDataUtility
                 return Color.black;
             case CardColor.Blue:
                 return Color.blue;
-            case CardColor.Grey:
+            case CardColor.Gray:
                 return Color.grey;
         }
     }
@@ -920,8 +920,8 @@ public class GameDataUtility
                 msgIndex = 31015;
                 break;
             case CardColor.Black:
-            case CardColor.Grey:
-            case CardColor.Colorless:
+            case CardColor.Gray:
+            case CardColor.None:
             default:
                 break;
         }
@@ -1257,7 +1257,7 @@ public class GameDataUtility
 
     private static void GetSkillDataString(StringBuilder sb, int heroId, VALMEBEX.GameLogic.Data.SkillData skill)
     {
-        ProjectileSkillTableData projectileSkill = skill as ProjectileSkillTableData;
+        ProjectileSkillData projectileSkill = skill as ProjectileSkillData;
 
         if (projectileSkill != null)
         {
@@ -1346,7 +1346,7 @@ public class GameDataUtility
 
     private static void GetSkillDataString(StringBuilder sb, int heroId, VALMEBEX.GameLogic.Data.SkillData skill, VALMEBEX.GameLogic.Data.SkillData comparedSkill, bool enableColorDiff, int level, int comparedLevel)
     {
-        ProjectileSkillTableData projectileSkill = skill as ProjectileSkillTableData;
+        ProjectileSkillData projectileSkill = skill as ProjectileSkillData;
 
         if (projectileSkill != null)
         {
@@ -1613,13 +1613,13 @@ public class GameDataUtility
         {
             // The radius number is shown only for effects under Skill_Start. Splash effects under
             // any other event get only the text 90425.
-            if (pair.Key == SkillEventTypes.Skill_Start)
+            if (pair.Key == SkillEventTypes.OnStart)
                 sb.Append(GameData.UITextRepository.Instance.GetText(90424) + " " + radius.ToString("G") + "m ");
             else
                 sb.Append(GameData.UITextRepository.Instance.GetText(90425) + " ");
         }
 
-        if (dmg.DamageType == DamageTypes.Physic)
+        if (dmg.DamageType == DamageTypes.Physical)
             sb.Append(string.Format("{0}: ", GameData.UITextRepository.Instance.GetText(90426)));
         else if (dmg.DamageType == DamageTypes.Magic)
             sb.Append(string.Format("{0}: ", GameData.UITextRepository.Instance.GetText(90427)));
@@ -1728,7 +1728,7 @@ public class GameDataUtility
             return enableTimedAreaSkill.SplashRadius;
         }
 
-        var projectileSkill = skill as ProjectileSkillTableData;
+        var projectileSkill = skill as ProjectileSkillData;
         if (projectileSkill != null)
         {
             return projectileSkill.SplashRadius;
@@ -1816,7 +1816,7 @@ public class GameDataUtility
     {
         var statChange = logicEffect as VALMEBEX.GameLogic.Data.StatChangeEffectData;
         // Move speed changes are left out of the tooltip entirely, with no line and no newline.
-        if (statChange.StatType == HeroStatTypes.MoveSpeed)
+        if (statChange.StatType == HeroStatTypes.MaxSpeed)
             return;
 
         var prevLevelStatChange = prevLevelEffect as VALMEBEX.GameLogic.Data.StatChangeEffectData;
@@ -1849,7 +1849,7 @@ public class GameDataUtility
         {
             if (statChange.StatType == HeroStatTypes.IncreaseDamage ||
                 statChange.StatType == HeroStatTypes.IncreaseHit ||
-                statChange.StatType == HeroStatTypes.IncreaseCriticalChance)
+                statChange.StatType == HeroStatTypes.CriticalChance)
             {
                 sb.Append(GetColorTagComparedToPrevLevelValue(Battle.SkillTypeCatalog.GetByLevel(statChange.AmountByLevel, level) != Battle.SkillTypeCatalog.GetByLevel(prevLevelStatChange.AmountByLevel, prevLevel)));
                 sb.Append(Battle.SkillTypeCatalog.GetByLevel(statChange.AmountByLevel, level).ToString("P0"));
@@ -1897,7 +1897,7 @@ public class GameDataUtility
         var prevLevelStatusAdd = prevLevelEffect as VALMEBEX.GameLogic.Data.StatusAddEffectData;
 
         // Disable-skill statuses produce no line at all.
-        if (IsDisableSkillStatus(statusAdd.ChangedStatus))
+        if (IsDisableSkillStatus(statusAdd.TargetStatus))
             return;
 
         sb.Append("[98b952]");
@@ -1914,7 +1914,7 @@ public class GameDataUtility
         }
 
         sb.Append(": ");
-        sb.Append(GetStatusString(statusAdd.ChangedStatus));
+        sb.Append(GetStatusString(statusAdd.TargetStatus));
         // The chance is shown only below 100. The value is written as an integer followed by a
         // literal "%", not as a fraction formatted with P0.
         if (Battle.SkillTypeCatalog.GetByLevel(statusAdd.ProbabilityByLevel, level) < 100) // 확률이 100이 아니면
@@ -1959,7 +1959,7 @@ public class GameDataUtility
 
         // Range changes are written once per applied slot, with the sign choosing the wording. The
         // distance is shown as a magnitude in whole metres.
-        if (modifySkill.TargetProperty == HeroSkillProperty.Range)
+        if (modifySkill.TargetProperty == HeroSkillProperty.ProjectileRange)
         {
             List<string> contents = new List<string>();
             foreach (var slot in modifySkill.ApplySlots)
@@ -2010,7 +2010,7 @@ public class GameDataUtility
 
             sb.Append(string.Join("\n", contents.ToArray()));
         }
-        else if (modifySkill.TargetProperty == HeroSkillProperty.Cooldown)
+        else if (modifySkill.TargetProperty == HeroSkillProperty.CoolTime)
         {
             List<string> contents = new List<string>();
             foreach (var slot in modifySkill.ApplySlots)
@@ -2145,18 +2145,18 @@ public class GameDataUtility
     {
         switch (heroStatTypes)
         {
-            case HeroStatTypes.IncreasePhysicDamage: return GameData.UITextRepository.Instance.GetText(90451);
-            case HeroStatTypes.IncreaseMagicDamage: return GameData.UITextRepository.Instance.GetText(90452);
-            case HeroStatTypes.PhysicResistance: return GameData.UITextRepository.Instance.GetText(90453);
-            case HeroStatTypes.MagicResistance: return GameData.UITextRepository.Instance.GetText(90454);
+            case HeroStatTypes.PhysicalAttack: return GameData.UITextRepository.Instance.GetText(90451);
+            case HeroStatTypes.MagicAttack: return GameData.UITextRepository.Instance.GetText(90452);
+            case HeroStatTypes.Armor: return GameData.UITextRepository.Instance.GetText(90453);
+            case HeroStatTypes.MagicResist: return GameData.UITextRepository.Instance.GetText(90454);
             case HeroStatTypes.CC_Persistence: return GameData.UITextRepository.Instance.GetText(90455);
             case HeroStatTypes.IncreaseDamage: return GameData.UITextRepository.Instance.GetText(90456);
             case HeroStatTypes.IncreaseHit: return GameData.UITextRepository.Instance.GetText(90457);
-            case HeroStatTypes.IncreaseCriticalChance: return GameData.UITextRepository.Instance.GetText(90458);
-            case HeroStatTypes.CurrentHP: return GameData.UITextRepository.Instance.GetText(90459);
+            case HeroStatTypes.CriticalChance: return GameData.UITextRepository.Instance.GetText(90458);
+            case HeroStatTypes.MaxHitPoint: return GameData.UITextRepository.Instance.GetText(90459);
             case HeroStatTypes.AttackSpeed: return GameData.UITextRepository.Instance.GetText(90460);
             case HeroStatTypes.CriticalAvoidanceChance: return GameData.UITextRepository.Instance.GetText(90461);
-            case HeroStatTypes.MoveSpeed: return GameData.UITextRepository.Instance.GetText(90462);
+            case HeroStatTypes.MaxSpeed: return GameData.UITextRepository.Instance.GetText(90462);
             // Stat types without a text entry are shown by their enum name.
             default: return Enum.GetName(typeof(HeroStatTypes), heroStatTypes);
         }
@@ -2174,13 +2174,13 @@ public class GameDataUtility
             case HeroStatus.DisableAstral: return GameData.UITextRepository.Instance.GetText(90468);
             case HeroStatus.ReverseMoveDirection: return GameData.UITextRepository.Instance.GetText(90469);
             case HeroStatus.Fear: return GameData.UITextRepository.Instance.GetText(90470);
-            case HeroStatus.Stun: return GameData.UITextRepository.Instance.GetText(90471);
+            case HeroStatus.Stunned: return GameData.UITextRepository.Instance.GetText(90471);
             case HeroStatus.DisableStealth: return GameData.UITextRepository.Instance.GetText(90472);
             case HeroStatus.Invincible: return GameData.UITextRepository.Instance.GetText(90473);
             case HeroStatus.Absorption: return GameData.UITextRepository.Instance.GetText(90474);
             case HeroStatus.Vision_True: return GameData.UITextRepository.Instance.GetText(90475);
             case HeroStatus.Vision_X: return GameData.UITextRepository.Instance.GetText(90476);
-            case HeroStatus.Provocation: return GameData.UITextRepository.Instance.GetText(90477);
+            case HeroStatus.Taunted: return GameData.UITextRepository.Instance.GetText(90477);
             case HeroStatus.Armor: return GameData.UITextRepository.Instance.GetText(90478);
             case HeroStatus.Silence: return GameData.UITextRepository.Instance.GetText(90479);
             case HeroStatus.Freeze: return GameData.UITextRepository.Instance.GetText(90480);
@@ -2198,15 +2198,15 @@ public class GameDataUtility
     {
         switch (type)
         {
-            case ProportionSourceTypes.TargetNowHP:
+            case ProportionSourceTypes.TargetCurrentHP:
                 return GameData.UITextRepository.Instance.GetText(90486);
             case ProportionSourceTypes.TargetMaxHP:
                 return GameData.UITextRepository.Instance.GetText(90487);
             case ProportionSourceTypes.TargetLostHP:
                 return GameData.UITextRepository.Instance.GetText(90488);
-            case ProportionSourceTypes.InflictorNowHP:
+            case ProportionSourceTypes.InvokerCurrentHP:
                 return GameData.UITextRepository.Instance.GetText(90489);
-            case ProportionSourceTypes.InflictorMaxHP:
+            case ProportionSourceTypes.InvokerMaxHP:
                 return GameData.UITextRepository.Instance.GetText(90490);
             case ProportionSourceTypes.InflictorLostHP:
                 return GameData.UITextRepository.Instance.GetText(90491);
@@ -2365,17 +2365,17 @@ public class GameDataUtility
     {
         switch (heroStatType)
         {
-            case HeroStatTypes.CurrentHP:
+            case HeroStatTypes.MaxHitPoint:
                 // Flat hero stats map to the absolute item stats. Anything unmapped becomes None.
-                return ItemStatType.Constitution;
-            case HeroStatTypes.IncreasePhysicDamage:
-                return ItemStatType.Str;
-            case HeroStatTypes.IncreaseMagicDamage:
-                return ItemStatType.Int;
-            case HeroStatTypes.PhysicResistance:
-                return ItemStatType.Agi;
-            case HeroStatTypes.MagicResistance:
-                return ItemStatType.Wil;
+                return ItemStatType.MaxHitPointAbsolute;
+            case HeroStatTypes.PhysicalAttack:
+                return ItemStatType.PhysicalAttackAbsolute;
+            case HeroStatTypes.MagicAttack:
+                return ItemStatType.MagicAttackAbsolute;
+            case HeroStatTypes.Armor:
+                return ItemStatType.ArmorAbsolute;
+            case HeroStatTypes.MagicResist:
+                return ItemStatType.MagicResistAbsolute;
             default:
                 return ItemStatType.None;
         }
@@ -2388,16 +2388,16 @@ public class GameDataUtility
         {
             // Hero stats from skill data are matched to the ratio item stats so that equipment
             // data can be looked up. Anything unmapped becomes None.
-            case HeroStatTypes.CurrentHP:
-                return ItemStatType.RatioCon;
-            case HeroStatTypes.IncreasePhysicDamage:
-                return ItemStatType.RatioStr;
-            case HeroStatTypes.IncreaseMagicDamage:
-                return ItemStatType.RatioInt;
-            case HeroStatTypes.PhysicResistance:
-                return ItemStatType.RatioAgi;
-            case HeroStatTypes.MagicResistance:
-                return ItemStatType.RatioWil;
+            case HeroStatTypes.MaxHitPoint:
+                return ItemStatType.MaxHitPointProportion;
+            case HeroStatTypes.PhysicalAttack:
+                return ItemStatType.PhysicalAttackProportion;
+            case HeroStatTypes.MagicAttack:
+                return ItemStatType.MagicAttackProportion;
+            case HeroStatTypes.Armor:
+                return ItemStatType.ArmorProportion;
+            case HeroStatTypes.MagicResist:
+                return ItemStatType.MagicResistProportion;
 
             default:
                 return ItemStatType.None;
