@@ -378,7 +378,7 @@ public class GameDataUtility
 
         // The hidden stat is listed only when it is valid and the item can be enchanted. Text
         // 12051 is appended after it, with no closing colour tag.
-        if (itemData.HiddenStat.IsValid && itemData.IsEnchantable)
+        if (itemData.HiddenStat.IsActive && itemData.IsEnchantable)
         {
             string line = String.Format("{0}{1}{2}", 
                                             bHiddenEnabled ? prefixNormalColored : prefixNormalUncolored, 
@@ -391,7 +391,7 @@ public class GameDataUtility
 
     public static string GetItemStatString(Battle.ItemOption itemOption, bool bDecorated = false)
     {
-        return GetItemStatString(itemOption.StatType, itemOption.StatValue, false, bDecorated, true);
+        return GetItemStatString(itemOption.StatType, itemOption.Value, false, bDecorated, true);
     }
     
     public static string GetItemStatName(ItemStatType type, bool bTool = false)
@@ -1114,7 +1114,7 @@ public class GameDataUtility
             }
         }
 
-        GetSkillDataString(sb, heroId, skill);
+        GetSkillDataString(sb, heroId, skill, level);
 
         return TrimedSkillEffectString(sb);
     }
@@ -1255,7 +1255,7 @@ public class GameDataUtility
         }
     }
 
-    private static void GetSkillDataString(StringBuilder sb, int heroId, VALMEBEX.GameLogic.Data.SkillData skill)
+    private static void GetSkillDataString(StringBuilder sb, int heroId, VALMEBEX.GameLogic.Data.SkillData skill, int level)
     {
         ProjectileSkillData projectileSkill = skill as ProjectileSkillData;
 
@@ -1294,22 +1294,22 @@ public class GameDataUtility
             }
         }
 
-        var chainableSkill = skill as ChainableSkillData;
+        var chainableSkill = skill as ChainSkillData;
         if (chainableSkill != null)
         {
             sb.Append(string.Format("[e47138]{0}: ", GameData.UITextRepository.Instance.GetText(90404)));
             sb.Append(GlobalConstants.FmWhiteStringTag);
-            sb.Append(string.Format("{0}m\n", chainableSkill.ChainDistaceLimit));
+            sb.Append(string.Format("{0}m\n", Battle.SkillTypeCatalog.GetByLevel(chainableSkill.ChainDistaceLimitByLevel, level)));
             sb.Append(string.Format("[e47138]{0}: ", GameData.UITextRepository.Instance.GetText(90405)));
             sb.Append(GlobalConstants.FmWhiteStringTag);
-            sb.Append(chainableSkill.ChainEffectAmountRate.ToString("P0"));
+            sb.Append(Battle.SkillTypeCatalog.GetByLevel(chainableSkill.ChainEffectAmountRateByLevel, level).ToString("P0"));
             sb.Append("\n");
         }
 
         var heroData = HeroDataRepository.Instance.Find(heroId);
         if (heroData != null)
         {
-            var skillTable = HeroDataEx.GetSkillActionTable(heroData);
+            var skillTable = heroData.SkillTable;
             if (skillTable != null)
             {
                 foreach (var skillInfo in skillTable)
@@ -1384,23 +1384,23 @@ public class GameDataUtility
             }
         }
 
-        var chainableSkill = skill as ChainableSkillData;
-        var compareChainableSkill = comparedSkill as ChainableSkillData;
+        var chainableSkill = skill as ChainSkillData;
+        var compareChainableSkill = comparedSkill as ChainSkillData;
         if (chainableSkill != null && compareChainableSkill != null)
         {
             sb.Append(string.Format("[e47138]{0}: ", GameData.UITextRepository.Instance.GetText(90404)));
-            sb.Append(GetColorTagComparedToPrevLevelValue(enableColorDiff && chainableSkill.ChainDistaceLimit != compareChainableSkill.ChainDistaceLimit));
-            sb.Append(string.Format("{0}m\n", chainableSkill.ChainDistaceLimit));
+            sb.Append(GetColorTagComparedToPrevLevelValue(enableColorDiff && Battle.SkillTypeCatalog.GetByLevel(chainableSkill.ChainDistaceLimitByLevel, level) != Battle.SkillTypeCatalog.GetByLevel(compareChainableSkill.ChainDistaceLimitByLevel, comparedLevel)));
+            sb.Append(string.Format("{0}m\n", Battle.SkillTypeCatalog.GetByLevel(chainableSkill.ChainDistaceLimitByLevel, level)));
             sb.Append(string.Format("[e47138]{0}: ", GameData.UITextRepository.Instance.GetText(90405)));
-            sb.Append(GetColorTagComparedToPrevLevelValue(enableColorDiff && chainableSkill.ChainEffectAmountRate != compareChainableSkill.ChainEffectAmountRate));
-            sb.Append(chainableSkill.ChainEffectAmountRate.ToString("P0"));
+            sb.Append(GetColorTagComparedToPrevLevelValue(enableColorDiff && Battle.SkillTypeCatalog.GetByLevel(chainableSkill.ChainEffectAmountRateByLevel, level) != Battle.SkillTypeCatalog.GetByLevel(compareChainableSkill.ChainEffectAmountRateByLevel, comparedLevel)));
+            sb.Append(Battle.SkillTypeCatalog.GetByLevel(chainableSkill.ChainEffectAmountRateByLevel, level).ToString("P0"));
             sb.Append("\n");
         }
 
         var heroData = HeroDataRepository.Instance.Find(heroId);
         if (heroData != null)
         {
-            var skillTable = HeroDataEx.GetSkillActionTable(heroData);
+            var skillTable = heroData.SkillTable;
             if (skillTable != null)
             {
                 foreach (var skillInfo in skillTable)
@@ -1608,7 +1608,7 @@ public class GameDataUtility
 
         sb.Append("[e47138]");
 
-        var radius = GetSplashRadius(skill);
+        var radius = GetSplashRadius(skill, level);
         if (radius != 0f)
         {
             // The radius number is shown only for effects under Skill_Start. Splash effects under
@@ -1679,8 +1679,8 @@ public class GameDataUtility
             sb.Append(GameData.UITextRepository.Instance.GetText(90433, new string[] { GetProportionalDamageSourceString(dmg.ProportionalDamageSource), GetColorTagComparedToPrevLevelValue(Battle.SkillTypeCatalog.GetByLevel(dmg.ProportionalDamageByLevel, level) != Battle.SkillTypeCatalog.GetByLevel(prevLevelDmg.ProportionalDamageByLevel, prevLevel)), Battle.SkillTypeCatalog.GetByLevel(dmg.ProportionalDamageByLevel, level).ToString("P0") }));
         }
 
-        var hitCount = GetSkillHitCount(skill);
-        var prevHitCount = GetSkillHitCount(prevLevelSkill);
+        var hitCount = GetSkillHitCount(skill, level);
+        var prevHitCount = GetSkillHitCount(prevLevelSkill, prevLevel);
 
         // The hit-count line appears only when neither level has exactly one hit. If either level
         // has one hit, the line is left out for both.
@@ -1720,7 +1720,7 @@ public class GameDataUtility
         sb.Append("\n");
     }
 
-    private static float GetSplashRadius(VALMEBEX.GameLogic.Data.SkillData skill)
+    private static float GetSplashRadius(VALMEBEX.GameLogic.Data.SkillData skill, int level)
     {
         var enableTimedAreaSkill = skill as EnableTimedAreaProjectileSkillData;
         if (enableTimedAreaSkill != null)
@@ -1731,7 +1731,7 @@ public class GameDataUtility
         var projectileSkill = skill as ProjectileSkillData;
         if (projectileSkill != null)
         {
-            return projectileSkill.SplashRadius;
+            return Battle.SkillTypeCatalog.GetByLevel(projectileSkill.SplashRadiusByLevel, level);
         }
         return 0f;
     }
@@ -2076,7 +2076,7 @@ public class GameDataUtility
         sb.Append("\n");
     }
 
-    private static int GetSkillHitCount(VALMEBEX.GameLogic.Data.SkillData skill)
+    private static int GetSkillHitCount(VALMEBEX.GameLogic.Data.SkillData skill, int level)
     {
         var enableTimed = skill as EnableTimedAreaSkillData;
         if (enableTimed != null)
@@ -2092,7 +2092,7 @@ public class GameDataUtility
             return bulldozer.HitCount;
         }
 
-        var heroTrap = skill as HeroTrapSkillData;
+        var heroTrap = skill as TrapSkillData;
         if (heroTrap != null)
         {
             // For trap skills, every hero is scanned and the first skill slot that uses this skill
@@ -2117,10 +2117,10 @@ public class GameDataUtility
             }
         }
 
-        var chainAbleSkill = skill as ChainableSkillData;
+        var chainAbleSkill = skill as ChainSkillData;
         if (chainAbleSkill != null)
         {
-            return chainAbleSkill.ChainCountLimit;
+            return Battle.SkillTypeCatalog.GetByLevel(chainAbleSkill.ChainCountLimitByLevel, level);
         }
         // Any skill type not handled above counts as a single hit.
         return 1;
@@ -2410,7 +2410,7 @@ public class GameDataUtility
         // indicator state. Anything else, including a null deleted list, shows as not owned.
         if (GamePlayer.Instance.EquipmentHold != null && GamePlayer.Instance.EquipmentHold.Contains(equipId))
         {
-            itemIcon.SetOwnedIndicator(true);
+            itemIcon.SetOwnedIndicator(true, false);
         }
         else if (GamePlayer.Instance.EquipmentDeleted != null && GamePlayer.Instance.EquipmentDeleted.Contains(equipId) == false)
         {
@@ -2418,7 +2418,7 @@ public class GameDataUtility
         }
         else
         {
-            itemIcon.SetOwnedIndicator(false);
+            itemIcon.SetOwnedIndicator(false, false);
         }
     }
 
