@@ -1266,16 +1266,16 @@ public class GameDataUtility
                 sb.Append(string.Format("[e47138]{0}\n", GameData.UITextRepository.Instance.GetText(90400)));
         }
 
-        var enableTimedSkill = skill as EnableTimedAreaSkillData;
+        var enableTimedSkill = skill as AreaSkillData;
         if (enableTimedSkill != null)
         {
             if (enableTimedSkill.Shape == ShapeTypes.Circle)
             {
                 sb.Append(string.Format("[e47138]{0}: ", GameData.UITextRepository.Instance.GetText(90401)));
                 sb.Append(GlobalConstants.FmWhiteStringTag);
-                // The displayed size is Width doubled. For example, a Width of 1.5 is shown as
-                // "3".
-                sb.Append((enableTimedSkill.Width * 2f).ToString("G"));
+                // The displayed size is the radius doubled. For example, a radius of 1.5 is shown
+                // as "3".
+                sb.Append((Battle.SkillTypeCatalog.GetByLevel(((CircleAreaSkillData)enableTimedSkill).RadiusByLevel, level) * 2f).ToString("G"));
                 sb.Append("[e47138] m\n");
             }
 
@@ -1355,15 +1355,15 @@ public class GameDataUtility
                 sb.Append(string.Format("[e47138]{0}\n", GameData.UITextRepository.Instance.GetText(90400)));
         }
 
-        var enableTimedSkill = skill as EnableTimedAreaSkillData;
-        var compareEnableTimedSkill = comparedSkill as EnableTimedAreaSkillData;
+        var enableTimedSkill = skill as AreaSkillData;
+        var compareEnableTimedSkill = comparedSkill as AreaSkillData;
         if (enableTimedSkill != null && compareEnableTimedSkill != null)
         {
             if (enableTimedSkill.Shape == ShapeTypes.Circle && compareEnableTimedSkill.Shape == ShapeTypes.Circle)
             {
                 sb.Append(string.Format("[e47138]{0}: ", GameData.UITextRepository.Instance.GetText(90401)));
-                sb.Append(GetColorTagComparedToPrevLevelValue(enableColorDiff && enableTimedSkill.Width != compareEnableTimedSkill.Width));
-                sb.Append((enableTimedSkill.Width * 2f).ToString("G"));
+                sb.Append(GetColorTagComparedToPrevLevelValue(enableColorDiff && Battle.SkillTypeCatalog.GetByLevel(((CircleAreaSkillData)enableTimedSkill).RadiusByLevel, level) != Battle.SkillTypeCatalog.GetByLevel(((CircleAreaSkillData)compareEnableTimedSkill).RadiusByLevel, comparedLevel)));
+                sb.Append((Battle.SkillTypeCatalog.GetByLevel(((CircleAreaSkillData)enableTimedSkill).RadiusByLevel, level) * 2f).ToString("G"));
                 sb.Append("[e47138] m\n");
             }
 
@@ -2078,7 +2078,7 @@ public class GameDataUtility
 
     private static int GetSkillHitCount(VALMEBEX.GameLogic.Data.SkillData skill, int level)
     {
-        var enableTimed = skill as EnableTimedAreaSkillData;
+        var enableTimed = skill as AreaSkillData;
         if (enableTimed != null)
         {
             // An interval property takes precedence. Its Count is the hit count, and HitFrames is
@@ -2128,7 +2128,7 @@ public class GameDataUtility
 
     private static int GetAreaSkillHitInterval(VALMEBEX.GameLogic.Data.SkillData skill)
     {
-        var enableTimedAreaSkill = skill as EnableTimedAreaSkillData;
+        var enableTimedAreaSkill = skill as AreaSkillData;
         if (enableTimedAreaSkill != null)
         {
             // A missing interval property yields 0, which the damage text treats as "no interval
@@ -2597,7 +2597,7 @@ public class GameDataUtility
     public static void ShowRefundPolicyWebView()
     {
         string title = GameData.UITextRepository.Instance.GetText(22132);
-        string url = ClientAppConfiguration.Instance.GetValue("CancellationUrl");
+        string url = GameSettings.Instance.GetString("CancellationUrl");
         NPAManager.Instance.ShowWebView(title, url, false);
     }
 
