@@ -114,11 +114,11 @@ public class GameDataUtility
     {
         switch (heroType)
         {
-            case VALMEBEX.GameLogic.Character.HeroTypes.HT_Support:     return "[9E1C0E]";
-            case VALMEBEX.GameLogic.Character.HeroTypes.HT_Magical:     return "[2B7A0D]";
-            case VALMEBEX.GameLogic.Character.HeroTypes.HT_Guardian:    return "[C97E00]";
+            case VALMEBEX.GameLogic.Character.HeroTypes.Supporter:     return "[9E1C0E]";
+            case VALMEBEX.GameLogic.Character.HeroTypes.MagicDealer:     return "[2B7A0D]";
+            case VALMEBEX.GameLogic.Character.HeroTypes.Tanker:    return "[C97E00]";
             case VALMEBEX.GameLogic.Character.HeroTypes.HT_ControlType: return "[850092]";
-            case VALMEBEX.GameLogic.Character.HeroTypes.HT_Physical:    return "[005478]";
+            case VALMEBEX.GameLogic.Character.HeroTypes.PhysicalAttacker:    return "[005478]";
             default:                                              return "[DBDBDB]";
         }
     }
@@ -652,14 +652,14 @@ public class GameDataUtility
     {
         switch (type)
         {
-            case VALMEBEX.GameLogic.Character.HeroTypes.HT_None: return GameData.UITextRepository.Instance.GetText(10100);
-            case VALMEBEX.GameLogic.Character.HeroTypes.HT_Guardian: return GameData.UITextRepository.Instance.GetText(10101);
-            case VALMEBEX.GameLogic.Character.HeroTypes.HT_Physical: return GameData.UITextRepository.Instance.GetText(10102);
-            case VALMEBEX.GameLogic.Character.HeroTypes.HT_Magical: return GameData.UITextRepository.Instance.GetText(10103);
-            case VALMEBEX.GameLogic.Character.HeroTypes.HT_Support: return GameData.UITextRepository.Instance.GetText(10104);
+            case VALMEBEX.GameLogic.Character.HeroTypes.None: return GameData.UITextRepository.Instance.GetText(10100);
+            case VALMEBEX.GameLogic.Character.HeroTypes.Tanker: return GameData.UITextRepository.Instance.GetText(10101);
+            case VALMEBEX.GameLogic.Character.HeroTypes.PhysicalAttacker: return GameData.UITextRepository.Instance.GetText(10102);
+            case VALMEBEX.GameLogic.Character.HeroTypes.MagicDealer: return GameData.UITextRepository.Instance.GetText(10103);
+            case VALMEBEX.GameLogic.Character.HeroTypes.Supporter: return GameData.UITextRepository.Instance.GetText(10104);
             case VALMEBEX.GameLogic.Character.HeroTypes.HT_ControlType: return GameData.UITextRepository.Instance.GetText(10105);
             case VALMEBEX.GameLogic.Character.HeroTypes.HT_Special: return GameData.UITextRepository.Instance.GetText(10106);
-            case VALMEBEX.GameLogic.Character.HeroTypes.HT_All: return GameData.UITextRepository.Instance.GetText(10107);
+            case VALMEBEX.GameLogic.Character.HeroTypes.All: return GameData.UITextRepository.Instance.GetText(10107);
             default:
                 return string.Empty;
         }
@@ -2446,11 +2446,11 @@ public class GameDataUtility
     {
         switch (grade)
         {
-            case RuneGrade.First:
+            case RuneGrade.Grade01:
                 return GameData.UITextRepository.Instance.GetText(17115);
-            case RuneGrade.Second:
+            case RuneGrade.Grade02:
                 return GameData.UITextRepository.Instance.GetText(17116);
-            case RuneGrade.Third:
+            case RuneGrade.Grade03:
                 return GameData.UITextRepository.Instance.GetText(17117);
             default:
                 return string.Empty;
