@@ -107,6 +107,7 @@ public partial class CombatGuideUtility
     /// </summary>
     private int CardUsedCount = 0;
     private int TargetingUsedCount = 0;
+    private Battle.MatchResult battleSummary;
 
     /// <summary>
     /// The config is read once, when the singleton is first built. Later config changes are not
@@ -552,7 +553,7 @@ public partial class CombatGuideUtility
 
             // Only the first team member found at the lowest condition step is tested. The method
             // returns from inside the loop for that member.
-            if (hero.ConditionStep != (int)VALMEBEX.GameLogic.Character.HeroConditionSteps.MOST_DOWN)
+            if (hero.ConditionStep != (int)VALMEBEX.GameLogic.Character.HeroCondition.Worst)
                 continue;
 
             // 대원 조건
@@ -564,7 +565,7 @@ public partial class CombatGuideUtility
 
             // A bench hero at GOOD or better counts as a swap candidate. Team members are excluded
             // by the Except call above.
-            int criteria = (int)VALMEBEX.GameLogic.Character.HeroConditionSteps.GOOD;
+            int criteria = (int)VALMEBEX.GameLogic.Character.HeroCondition.Good;
 
             for (int j = 0; j < heroNotInMyTeam.Count; j++)
             {
@@ -809,7 +810,7 @@ public partial class CombatGuideUtility
 
                     var enemyTeam = GameDataUtility.GetEnemyTeam(enemySet, pveData.formations[0]);
 
-                    return enemyTeam.teamTotalPower * BattlePowerCompareRatio >= myTeamPower;
+                    return enemyTeam.TotalEko * BattlePowerCompareRatio >= myTeamPower;
                 }
 
             case MatchTypes.League:
@@ -856,11 +857,11 @@ public partial class CombatGuideUtility
         if (GamePlayer.Instance.TeamComponent.HasTeam(type) == true)
         {
             var myTeam = GamePlayer.Instance.TeamComponent.GetMyBattleTeam(type);
-            myTeamStat[(int)TeamStatOrder.TANKER] = GetHeroStat(HeroStatTypes.DEFENSE_PHYSIC, myTeam);
-            myTeamStat[(int)TeamStatOrder.DAMEGER] = GetHeroStat(HeroStatTypes.ATTACK, myTeam);
+            myTeamStat[(int)TeamStatOrder.TANKER] = GetHeroStat(HeroStatTypes.Armor, myTeam);
+            myTeamStat[(int)TeamStatOrder.DAMEGER] = GetHeroStat(HeroStatTypes.PhysicalAttack, myTeam);
             myTeamStat[(int)TeamStatOrder.SUPPORTER] = GetHeroStat(HeroStatTypes.MOB_CONTROL_POWER, myTeam);
             myTeamStat[(int)TeamStatOrder.HEALER] = GetHeroStat(HeroStatTypes.MOB_REFLECT, myTeam);
-            myTeamStat[(int)TeamStatOrder.BALANCER] = GetHeroStat(HeroStatTypes.MATK, myTeam);
+            myTeamStat[(int)TeamStatOrder.BALANCER] = GetHeroStat(HeroStatTypes.MagicAttack, myTeam);
         }
 
         if (type == MatchTypes.League)
@@ -1035,12 +1036,12 @@ public partial class CombatGuideUtility
         if (team == null)
             return stat;
 
-        foreach (var hero in team.Heroes)
+        foreach (var hero in team.Members)
         {
             if (hero == null)
                 continue;
 
-            stat += hero.Stat.GetMemberStat(statType);
+            stat += hero.CurrentStat[statType];
         }
         return stat;
     }
@@ -1051,10 +1052,10 @@ public partial class CombatGuideUtility
         // The out array is always newly created here, replacing whatever the caller passed in.
         enemyTeamValues = new float[5];
 
-        enemyTeamValues[(int)TeamStatOrder.TANKER] = GetHeroStat(HeroStatTypes.DEFENSE_PHYSIC, enemyTeam);
-        enemyTeamValues[(int)TeamStatOrder.DAMEGER] = GetHeroStat(HeroStatTypes.ATTACK, enemyTeam);
+        enemyTeamValues[(int)TeamStatOrder.TANKER] = GetHeroStat(HeroStatTypes.Armor, enemyTeam);
+        enemyTeamValues[(int)TeamStatOrder.DAMEGER] = GetHeroStat(HeroStatTypes.PhysicalAttack, enemyTeam);
         enemyTeamValues[(int)TeamStatOrder.SUPPORTER] = GetHeroStat(HeroStatTypes.MOB_CONTROL_POWER, enemyTeam);
         enemyTeamValues[(int)TeamStatOrder.HEALER] = GetHeroStat(HeroStatTypes.MOB_REFLECT, enemyTeam);
-        enemyTeamValues[(int)TeamStatOrder.BALANCER] = GetHeroStat(HeroStatTypes.MATK, enemyTeam);
+        enemyTeamValues[(int)TeamStatOrder.BALANCER] = GetHeroStat(HeroStatTypes.MagicAttack, enemyTeam);
     }
 }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using VALMEBEX.GameLogic.Data;
 
 /// <summary>
 /// Arena setup covers three player teams fought in order. currentArenaTeam is 1-based and

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using VALMEBEX.GameLogic.Data;
 
 /// <summary>
 /// Story-stage setup. It adds the energy-driven start button, the repeat toggle and the

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using VALMEBEX.GameLogic.Data;
 
 /// <summary>
 /// Raid setup reuses the PvE card, formation and buff settings. The enemy is a single boss built
@@ -62,7 +63,7 @@ public class CombatSetup_Raid : CombatSetupBase
 					Battle.Team teamInfo;
 					teamInfo = BattleSequenceHelper.GetCreateTeamByEnemyTeamInfo(enemyTeam.dummyTeam);
 
-					EnemyTeamInfo.TeamPower.text = GameDataUtility.GetNumberString(teamInfo.TotalPower);
+					EnemyTeamInfo.TeamPower.text = GameDataUtility.GetNumberString(teamInfo.TotalEko);
 				}
 			}
 		}
