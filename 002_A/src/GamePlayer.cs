@@ -239,6 +239,8 @@ public partial class GamePlayer
 	public MatchSetting CurrentMatchSetting { get { return currentMatchSetting; } set { TeamSwapped = false; currentMatchSetting = value; } }
 
 
+	private BattleLogic battleLogic;
+
 	public Battle.Team LeftTeam { get { return battleLogic == null ? null : battleLogic.LeftTeam; } }
 	public Battle.Team RightTeam { get { return battleLogic == null ? null : battleLogic.RightTeam; } }
 
@@ -703,7 +705,7 @@ public partial class GamePlayer
 				// Fields are separated by semicolons: gain or spend, currency name, protocol,
 				// common info, absolute amount. A change from 100 to 70 gold is sent as a spend of
 				// 30.
-				string trackStr = string.Format(trackString, consumeOrGet, kindCurrency, protocolName, TapjoyManager.GetCommonInfoString(), Math.Abs(amount));
+				string trackStr = string.Format(trackString, consumeOrGet, kindCurrency, protocolName, TapjoyManager.GetCommonInfoString(false), Math.Abs(amount));
 				TapjoyManager.TrackCurrencyEvent(trackStr);
 			}
 		}
@@ -851,12 +853,12 @@ public partial class GamePlayer
         }
     }
 
-    public void SyncFormationBuff(List<TeamInfo> teamList)
+    public void SyncFormationBuff(List<TcpJson.FormationInfo> teamList)
     {
         // The dictionary is cleared before refilling, since Add throws on a duplicate key. An
         // empty team list leaves it empty.
         formationBuffDic.Clear();
-        foreach (TeamInfo team in teamList)
+        foreach (TcpJson.FormationInfo team in teamList)
         {
             // 1개의 팀에 대해서만 진형을 동기화 해주므로, foreach 에 걸리지만, for 구문은 아니다.
             formationBuffDic.Add(FormationBuffPositionType.Front, team.FormationBuffFront);
@@ -1200,12 +1202,12 @@ public partial class GamePlayer
 		{
 			case ChallengeType.HeroType:
 				{
-					for (int i = 0; i < team.HeroSquad.Count(); ++i)
+					for (int i = 0; i < team.Members.Count(); ++i)
 					{
-						if (team.HeroSquad.ElementAt(i) == null)
+						if (team.Members.ElementAt(i) == null)
 							continue;
 
-						if (areaTable.ChallengableHeroTypes.Contains(team.HeroSquad.ElementAt(i).HeroType) == false)
+						if (areaTable.ChallengableHeroTypes.Contains(team.Members.ElementAt(i).HeroType) == false)
 							return false;
 					}
 
@@ -1214,12 +1216,12 @@ public partial class GamePlayer
 
 			case ChallengeType.Gender:
 				{
-					for (int i = 0; i < team.HeroSquad.Count(); ++i)
+					for (int i = 0; i < team.Members.Count(); ++i)
 					{
-						if (team.HeroSquad.ElementAt(i) == null)
+						if (team.Members.ElementAt(i) == null)
 							continue;
 
-						var data = HeroDataRepository.Instance.Find(team.HeroSquad.ElementAt(i).HeroId);
+						var data = HeroDataRepository.Instance.Find(team.Members.ElementAt(i).HeroId);
 						if (data != null)
 						{
 							if (areaTable.ChallengableGenders.Contains(data.Gender) == false)
@@ -1235,12 +1237,12 @@ public partial class GamePlayer
 
 			case ChallengeType.Grade:
 				{
-					for (int i = 0; i < team.HeroSquad.Count(); ++i)
+					for (int i = 0; i < team.Members.Count(); ++i)
 					{
-						if (team.HeroSquad.ElementAt(i) == null)
+						if (team.Members.ElementAt(i) == null)
 							continue;
 
-						if (areaTable.ChallengableGrades.Contains(team.HeroSquad.ElementAt(i).Grade) == false)
+						if (areaTable.ChallengableGrades.Contains(team.Members.ElementAt(i).Grade) == false)
 							return false;
 					}
 					return true;
@@ -1248,14 +1250,14 @@ public partial class GamePlayer
 
 			case ChallengeType.HeroId:
 				{
-					for (int i = 0; i < team.HeroSquad.Count(); ++i)
+					for (int i = 0; i < team.Members.Count(); ++i)
 					{
-						if (team.HeroSquad.ElementAt(i) == null)
+						if (team.Members.ElementAt(i) == null)
 							continue;
 
 						// A HeroId area needs at least one required hero in the squad, while the
 						// other challenge types need every hero to qualify.
-						if (areaTable.ChallengeHeroIds.Contains(team.HeroSquad.ElementAt(i).HeroId) == true)
+						if (areaTable.ChallengeHeroIds.Contains(team.Members.ElementAt(i).HeroId) == true)
 							return true;
 					}
 					errorMsgId = 10207;// "영웅('/1') 을(를) 출전시켜야 도전할 수 있습니다"
@@ -1349,7 +1351,7 @@ public partial class GamePlayer
 
 						string trackString = "{0};{1};{2}";
 						string source_track_type = source == 1 ? "구매" : "보상";
-						string trackStr = string.Format(trackString, source_track_type, "C_" + objectList[i].ObjectId.ToString(), TapjoyManager.GetCommonInfoString());
+						string trackStr = string.Format(trackString, source_track_type, "C_" + objectList[i].ObjectId.ToString(), TapjoyManager.GetCommonInfoString(false));
 						TapjoyManager.TrackHeroEvent(trackStr);
 						TapjoyManager.Instance.RequestPlacement(TapjoyManager.PlacementEnum.AfterGetHero);
 					}
@@ -1402,7 +1404,7 @@ public partial class GamePlayer
 				case ContainerType.CONTAINER_ETC:
 					if (objectList[i].Kind == (int)ObjectKind.KIND_RUNEPIECE)
 					{
-						TapjoyManager.TrackRuneEvent("획득;" + TapjoyManager.GetCommonInfoString());
+						TapjoyManager.TrackRuneEvent("획득;" + TapjoyManager.GetCommonInfoString(false));
 					}
 					break;
 			}

@@ -150,7 +150,7 @@ public class GamePlayerFriend
 		}
 		else
 		{
-			Log.Warning("receive list has no accountId:" + accountNo.ToString());
+			UnityEngine.Debug.LogWarning("receive list has no accountId:" + accountNo.ToString());
 		}
 	}
 

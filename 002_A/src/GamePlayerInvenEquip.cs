@@ -84,7 +84,7 @@ public class GamePlayerInvenEquip
 
 				switch (itemData.Origin)
 				{
-					case VALMEBEX.GameLogic.Data.ItemOrigin.Exploration:
+					case VALMEBEX.GameLogic.Data.ItemOrigin.PvEStage:
 						category = "탐험";
 						break;
 					case VALMEBEX.GameLogic.Data.ItemOrigin.Raid:
@@ -93,10 +93,10 @@ public class GamePlayerInvenEquip
 					case VALMEBEX.GameLogic.Data.ItemOrigin.Mileage:
 						category = "마일리지";
 						break;
-					case VALMEBEX.GameLogic.Data.ItemOrigin.Legend:
+					case VALMEBEX.GameLogic.Data.ItemOrigin.Gacha:
 						category = "전설";
 						break;
-					case VALMEBEX.GameLogic.Data.ItemOrigin.Limit:
+					case VALMEBEX.GameLogic.Data.ItemOrigin.LimitBreak:
 						category = "한계돌파";
 						break;
 				}

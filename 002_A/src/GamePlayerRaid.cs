@@ -578,7 +578,7 @@ public class GamePlayerRaid
     {
         if (enemyTable != null)
         {
-            HeroStat heroStat = HeroStatRepository.Instance.Find(enemyTable.EnemySetting.HeroId, enemyTable.EnemySetting.Grade, enemyTable.EnemySetting.Level);
+            Battle.HeroStats heroStat = HeroStatRepository.Instance.Find(enemyTable.EnemySetting.HeroId, enemyTable.EnemySetting.Grade, enemyTable.EnemySetting.Level);
             if (heroStat != null)
                 return heroStat.MaxHitPoint;
         }

@@ -266,9 +266,9 @@ public class GamePlayerResearchLab
 		// Resetting the cache forces the next reward time to be recomputed against the new levels.
 		CalculatedNextEnergyReceiveTime = InvalidEnergyReceiveTime;
 
-        RunePieceChangeCount.Add(RuneGrade.Lower, info.Grade1ChangeCount);
-        RunePieceChangeCount.Add(RuneGrade.Middle, info.Grade2ChangeCount);
-        RunePieceChangeCount.Add(RuneGrade.Upper, info.Grade3ChangeCount);
+        RunePieceChangeCount.Add(RuneGrade.Grade01, info.Grade1ChangeCount);
+        RunePieceChangeCount.Add(RuneGrade.Grade02, info.Grade2ChangeCount);
+        RunePieceChangeCount.Add(RuneGrade.Grade03, info.Grade3ChangeCount);
 
         LastRunePieceChangeTime = TimeService.UnixTimeStampToServerTime(info.SlotChangeTime);
     }

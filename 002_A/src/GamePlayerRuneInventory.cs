@@ -109,18 +109,18 @@ public class GamePlayerRuneInventory
 
             // When grade and type are both set, none of the branches match, so the result is
             // always empty.
-            if (grade == RuneGrade.NONE && type == RuneType.NONE)
+            if (grade == RuneGrade.None && type == RuneType.None)
             {
                 runeInfos.Add(runeInfoPair.Value);
             }
-            else if (grade != RuneGrade.NONE && type == RuneType.NONE)
+            else if (grade != RuneGrade.None && type == RuneType.None)
             {
                 if (runeInfoPair.Value.RuneGrade == (int)grade)
                 {
                     runeInfos.Add(runeInfoPair.Value);
                 }
             }
-            else if (grade == RuneGrade.NONE && type != RuneType.NONE)
+            else if (grade == RuneGrade.None && type != RuneType.None)
             {
                 if (runeInfoPair.Value.RuneType == (int)type)
                 {

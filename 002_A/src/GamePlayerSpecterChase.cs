@@ -91,7 +91,7 @@ public class GamePlayerSpecterChase
     /// </summary>
     /// <param name="clearList">스테이지 클리어 정보</param>
     /// <param name="enemyGroupId">적 그룹 아이디</param>
-    public void SyncClearInfo(List<A.ClearInfo> clearList, int enemyGroupId)
+    public void SyncClearInfo(List<A.StageClearInfo> clearList, int enemyGroupId)
     {
         if (clearList != null)
         {
@@ -138,7 +138,7 @@ public class GamePlayerSpecterChase
     /// Certificate 단일 데이터 동기화 : 인증 통신 등 다른 통신 시에도 모두 공유되므로, 주의 해서 사용해야함
     /// </summary>
     /// <param name="clearInfo"></param>
-    public void SyncClearInfo(A.ClearInfo clearInfo)
+    public void SyncClearInfo(A.StageClearInfo clearInfo)
     {
         if (clearInfo != null)
         {
@@ -263,7 +263,7 @@ public class GamePlayerSpecterChase
     {
         if (ClearedStageInfo.ContainsKey(stageId))
         {
-            return ClearedStageInfo[stageId].IsClear;
+            return ClearedStageInfo[stageId].IsCleared;
         }
 
         return false;
@@ -294,7 +294,7 @@ public class GamePlayerSpecterChase
 
         foreach (var stage in ClearedStageInfo)
         {
-            if (stage.Value.IsClear == true && stage.Value.JoinHero != null)
+            if (stage.Value.IsCleared == true && stage.Value.JoinHero != null)
             {
                 heroes.AddRange(stage.Value.JoinHero);
             }

@@ -189,7 +189,7 @@ public class GamePlayerTeam
 	/// Rebuilds every team from server data; Clear runs first so old hero subscriptions are dropped
 	/// before new ones are made.
 	/// </summary>
-	public void SyncData(List<TeamInfo> teamList, GamePlayerHeroes myHeroes)
+	public void SyncData(List<TcpJson.FormationInfo> teamList, GamePlayerHeroes myHeroes)
 	{
 		Clear();
 
@@ -201,7 +201,7 @@ public class GamePlayerTeam
 		   TeamSetting setting = new TeamSetting(0, string.Empty, 0, new List<HeroSetting>(), null, 0, 0, (FormationTypes) proto.FormationTypeId, proto.FormationBuffFront, proto.FormationBuffRear, proto.FormationBuffCommon);
 			Battle.Team targetTeam = Battle.Team.FromSetting(setting);
 
-			List<HeroData> heroList = new List<HeroData>();
+			List<Battle.Hero2> heroList = new List<Battle.Hero2>();
 			heroList.Add(myHeroes.GetBattleHero(proto.HeroIdx1));
 			heroList.Add(myHeroes.GetBattleHero(proto.HeroIdx2));
 			heroList.Add(myHeroes.GetBattleHero(proto.HeroIdx3));
@@ -340,7 +340,7 @@ public class GamePlayerTeam
 		}
 	}
 
-	public void AddPlayers(MatchTypes matchType, IList<HeroData> heroList)
+	public void AddPlayers(MatchTypes matchType, IList<Battle.Hero2> heroList)
 	{
 		TeamCategory category = GetTeamCategoryByMatchType(matchType);
 		Battle.Team team;
@@ -395,7 +395,7 @@ public class GamePlayerTeam
 	}
 	private void AddPlayerTeamHero(TeamCategory eCategory, int slotIndex, int heroIndex)
 	{
-		HeroData heroData = GamePlayer.Instance.HeroesComponent.GetBattleHero(heroIndex);
+		Battle.Hero2 heroData = GamePlayer.Instance.HeroesComponent.GetBattleHero(heroIndex);
 		if (this.teamTable.ContainsKey(eCategory) && heroData != null)
 		{
 			this.teamTable[eCategory].Add(slotIndex, heroData);
@@ -468,7 +468,7 @@ public class GamePlayerTeam
 			this.teamTable[eCategory].Remove(slotIndex);
 			
 			// 팀에 추가
-			HeroData battleHero = GamePlayer.Instance.HeroesComponent.GetBattleHero(heroIndex);
+			Battle.Hero2 battleHero = GamePlayer.Instance.HeroesComponent.GetBattleHero(heroIndex);
 			if (battleHero != null)
 			{
 				this.teamTable[eCategory].Add(slotIndex, battleHero);
@@ -554,7 +554,7 @@ public class GamePlayerTeam
             return team.Formation.Type;
         }
 
-        return FormationTypes.NONE;
+        return FormationTypes.None;
     }
 
 	public IEnumerable<int> GetFormationBuffList(MatchTypes matchType)

@@ -72,7 +72,7 @@ public class GamePlayerTournament
 				heroSettings.Add(heroSetting);
 			}
 			// Title id is passed as 0.
-			opponentTeamSetting = TeamSettingFactory.Create(opponentInfo.PlayerNo, opponentInfo.TEAM_NAME, 0, heroSettings, null, HeroOrder.Default, 0, (FormationTypes)opponentInfo.idFormation, opponentInfo.buffFormationFront, opponentInfo.buffFormationRear, opponentInfo.buffFormationCommon); // idTitle 0
+			opponentTeamSetting = TeamSettingFactory.Create(opponentInfo.PlayerNo, opponentInfo.TEAM_NAME, 0, heroSettings, null, HeroOrder.None, 0, (FormationTypes)opponentInfo.idFormation, opponentInfo.buffFormationFront, opponentInfo.buffFormationRear, opponentInfo.buffFormationCommon); // idTitle 0
 		}
 
 		return opponentTeamSetting;
@@ -628,7 +628,7 @@ public class GamePlayerTournament
 			}
 			return (FormationTypes)idFormation;
 		}
-		return FormationTypes.INVALID;
+		return FormationTypes.Invalid;
 	}
 
 	public TournamentBonusInfo FindRewardBonusInfo(int matchNo)

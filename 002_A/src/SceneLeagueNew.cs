@@ -330,7 +330,7 @@ public partial class SceneLeagueNew : SceneBase
 		if( GamePlayer.Instance.LeagueComponent.CanReceiveLatestRewards(arg.day,arg.hour,arg.set)
 			&& GamePlayer.Instance.LeagueComponent.IsValidMatchSetting(arg.day,arg.hour,arg.set) )
 		{						
-			TapjoyManager.TrackScenarioEvent(TapjoyManager.CustomEventScenarioCategory.League, GamePlayer.Instance.PlayerRank.ToString(), "상세보기-리플레이;" + TapjoyManager.GetCommonInfoString());
+			TapjoyManager.TrackScenarioEvent(TapjoyManager.CustomEventScenarioCategory.League, GamePlayer.Instance.PlayerRank.ToString(), "상세보기-리플레이;" + TapjoyManager.GetCommonInfoString(true));
 			SceneManager.Instance.ShowNetLoading(true, false);					
 			SendManager.SendLeagueSetSummary(arg.day,arg.hour,arg.set, SummaryFlag.Both);
 			return;

@@ -24,8 +24,8 @@ public class TeamAnalysisBattleGroundSpecterChase : TeamAnalysisBattleGroundBase
 
 		// Chase mode uses fixed layouts, Specter on the left and Default on the right, instead of
 		// the teams' own formations.
-		LeftTeamHeroThumbs = new List<HeroThumbRound>(BattleGroundFormation.SetHeroThumbs(true, FormationTypes.Specter));
-        RightTeamHeroThumbs = new List<HeroThumbRound>(BattleGroundFormation.SetHeroThumbs(false, FormationTypes.Default));
+		LeftTeamHeroThumbs = new List<HeroThumbRound>(BattleGroundFormation.SetHeroThumbs(true, FormationTypes.SpecterChase));
+        RightTeamHeroThumbs = new List<HeroThumbRound>(BattleGroundFormation.SetHeroThumbs(false, FormationTypes.Two_Three));
 
         // Must be loaded before InitHeroThumb, which uses it for slot numbers and the usable hero
         // count.

@@ -504,7 +504,7 @@ public class TeamComparePanel_TeamUnit : MonoBehaviour
 
         switch (formation)
         {
-            case FormationTypes.BALANCE:
+            case FormationTypes.Two_Three:
                 {
                     HeroPositions[bMyTeam ? 0 : 4].transform.localPosition = new Vector3(posX, 145, 0);
                     HeroPositions[bMyTeam ? 1 : 3].transform.localPosition = new Vector3(gapX, 60, 0);
@@ -514,7 +514,7 @@ public class TeamComparePanel_TeamUnit : MonoBehaviour
                 }
                 break;
 
-            case FormationTypes.OFFENSIBE:
+            case FormationTypes.Three_Two:
                 {
                     HeroPositions[bMyTeam ? 0 : 4].transform.localPosition = new Vector3(gapX, 145, 0);
                     HeroPositions[bMyTeam ? 1 : 3].transform.localPosition = new Vector3(posX, 60, 0);
@@ -524,7 +524,7 @@ public class TeamComparePanel_TeamUnit : MonoBehaviour
                 }
                 break;
 
-            case FormationTypes.DEFENSIVE:
+            case FormationTypes.One_Four:
                 {
                     HeroPositions[bMyTeam ? 0 : 4].transform.localPosition = new Vector3(posX, 171, 0);
                     HeroPositions[bMyTeam ? 1 : 3].transform.localPosition = new Vector3(posX, 41, 0);
@@ -534,7 +534,7 @@ public class TeamComparePanel_TeamUnit : MonoBehaviour
                 }
                 break;
 
-            case FormationTypes.INVERSE:
+            case FormationTypes.Four_One:
                 {
                     HeroPositions[bMyTeam ? 0 : 4].transform.localPosition = new Vector3(gapX, 171, 0);
                     HeroPositions[bMyTeam ? 1 : 3].transform.localPosition = new Vector3(gapX, 41, 0);
