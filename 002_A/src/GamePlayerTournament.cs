@@ -293,7 +293,7 @@ public class GamePlayerTournament
 	/// <summary>
 	/// Setting BonusInfo marks the match reward as already taken.
 	/// </summary>
-	public void SyncRewardInfo(int matchNo, TournamentBonusInfo bonusInfo)
+	public void SyncRewardInfo(int matchNo, A.LeagueRewardBonusInfo bonusInfo)
 	{
 		if (MatchInfo.ContainsKey(matchNo))
 		{
@@ -631,7 +631,7 @@ public class GamePlayerTournament
 		return FormationTypes.Invalid;
 	}
 
-	public TournamentBonusInfo FindRewardBonusInfo(int matchNo)
+	public A.LeagueRewardBonusInfo FindRewardBonusInfo(int matchNo)
 	{
 		if (MatchInfo.ContainsKey(matchNo))
 		{

@@ -60,7 +60,7 @@ public class LeagueMatchResultIconUI : MonoBehaviour
 		
 		switch (matchState)
 		{
-		case LeagueHour.MatchState.MatchReady:
+		case LeagueHour.MatchState.MatchNotReady:
 			// Ready hides the sprite but still assigns its name, so a later non-Ready call only
 			// has to re-enable it.
 			ResultSprite.enabled = false;

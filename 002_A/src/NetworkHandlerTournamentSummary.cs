@@ -17,7 +17,7 @@ public class NetworkHandlerTournamentSummary : BaseHandler
 			{
 				'\u0002'
 			});
-			Summary summary = JsonConvert.DeserializeObject<Summary>(array[0], jsonSerializerSettings);
+			Battle.MatchResult summary = JsonConvert.DeserializeObject<Battle.MatchResult>(array[0], jsonSerializerSettings);
 			// A summary without both teams is treated as an error reply and read as an
 			// ErrorObject.
 			if (summary == null || summary.LeftTeam == null || summary.RightTeam == null)
@@ -113,7 +113,7 @@ public class NetworkHandlerTournamentSummary : BaseHandler
 				arg = string.Format("{0} {1}{2}", new object[]
 				{
 					dictionary[dictionary.Keys.ElementAt(j)].ToString("N0"),
-					dictionary.Keys.ElementAt(j).GetItemName(),
+					GameDataUtility.GetItemName(dictionary.Keys.ElementAt(j)),
 					(j < dictionary.Keys.Count - 1) ? ", " : string.Empty
 				});
 			}
@@ -121,7 +121,7 @@ public class NetworkHandlerTournamentSummary : BaseHandler
 			{
 				arg = string.Format("{0}({1}){2}", new object[]
 				{
-					dictionary.Keys.ElementAt(j).GetItemName(),
+					GameDataUtility.GetItemName(dictionary.Keys.ElementAt(j)),
 					dictionary[dictionary.Keys.ElementAt(j)],
 					(j < dictionary.Keys.Count - 1) ? ", " : string.Empty
 				});
@@ -154,7 +154,7 @@ public class NetworkHandlerTournamentSummary : BaseHandler
 			set;
 		}
 
-		public TournamentBonusInfo TournamentRewardBonus
+		public A.LeagueRewardBonusInfo TournamentRewardBonus
 		{
 			get;
 			set;

@@ -58,11 +58,11 @@ public class SceneCommonTournamentResult : SceneCommonLeagueResult
                 };
 
                 heroInfo.Skin = new SkinSetting(
-                    characterId: 0,
-                    skinId: hero.SkinId,
-                    runeA: 0,
-                    runeB: 0,
-                    runeC: 0);
+                    index: 0,
+                    id: hero.SkinId,
+                    enchantCount1: 0,
+                    enchantCount2: 0,
+                    enchantCount3: 0);
 
                 heroThumb.SetHero(heroInfo, HeroThumb.HeroThumbType.Brief, TeamSide.Left, false);
 

@@ -147,7 +147,7 @@ public class SceneLeagueCurrentMatchUI : MonoBehaviour
 		
 		// Stale enemy data triggers a refresh request and a loading indicator; this pass still
 		// draws with the current data.
-		if( enemyTeamInfo != null && enemyTeamInfo.NeedToUpdate() ) {
+		if( enemyTeamInfo != null && enemyTeamInfo.NeedToUpdate(false) ) {
 			SceneManager.Instance.ShowNetLoading(true);
 			SendManager.SendLeagueTeamInfo(enemyTeamInfo.idAccount, enemyTeamInfo.idNPC, false);
 		}
@@ -176,7 +176,7 @@ public class SceneLeagueCurrentMatchUI : MonoBehaviour
 		EnemyTeamUI.SetLeagueNextMatchTeamUI( enemyTeamInfo, bMatchFinished, allRewarded, GlobalConstants.dwLeagueMatchSetCount - hour.GetWinCount(), 1 - myTeamGaugeRatio );
 		SetNaviButtons();
 		
-		MatchUnitUI.Init(hour, LeagueScene, false);
+		MatchUnitUI.Init(hour, LeagueScene, false, false);
 		
 		SetLeagueInfo();
 		

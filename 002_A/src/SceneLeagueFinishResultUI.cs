@@ -41,7 +41,7 @@ public class SceneLeagueFinishResultUI : MonoBehaviour
         LeagueRewardTable rewardInfo = null;
         // A reward row matches when RankMin <= rank <= RankMax, e.g. rank 4 falls in the 4–10
         // band.
-        rewardInfo = rewardTable.Find(x => (x.Type == LeagueRewardType.Rank && x.RankMin <= finalRank && !(x.RankMax < finalRank)));
+        rewardInfo = rewardTable.Find(x => (x.Type == LeagueRewardType.LeagueRankReward && x.RankMin <= finalRank && !(x.RankMax < finalRank)));
 
         if(rewardInfo != null && rewardInfo.ItemList != null)
         {

@@ -225,7 +225,7 @@ public class SceneTournamentMatchUI : MonoBehaviour
 			else if (match.IsReward)
 			{
 				status.Init(match.MatchNo, match.IsLatestRewardAvailable() ?
-						MatchStatus.RewardAvailable : MatchStatus.RewardReceived, new DateTime(0));
+						MatchStatus.RewardInTime : MatchStatus.RewardAfterTime, new DateTime(0));
 			}
 			else
 			{

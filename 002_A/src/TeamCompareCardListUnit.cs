@@ -42,7 +42,7 @@ public class TeamCompareCardListUnit : MonoBehaviour
         if (!CardDataRepository.Instance.TryGetValue(cardId, out cardData))
         {
             CardId = 0;
-            CardColor = CardColor.Null;
+            CardColor = CardColor.None;
             return false;
         }
 
@@ -50,7 +50,7 @@ public class TeamCompareCardListUnit : MonoBehaviour
         if (!A.CS_StrategyCardInfoCsvRepositories.instance.TryGetValue(cardId, out cardInfo))
         {
             CardId = 0;
-            CardColor = CardColor.Null;
+            CardColor = CardColor.None;
             return false;
         }
 
@@ -101,16 +101,16 @@ public class TeamCompareCardListUnit : MonoBehaviour
 
         switch (CardColor)
         {
-            case CardColor.Physical:
+            case CardColor.Red:
                 spriteName += "2";
                 break;
-            case CardColor.Support:
+            case CardColor.Blue:
                 spriteName += "3";
                 break;
-            case CardColor.Mental:
+            case CardColor.White:
                 spriteName += "1";
                 break;
-            case CardColor.AngelOrDemon:
+            case CardColor.Green:
                 spriteName += "4";
                 break;
         }

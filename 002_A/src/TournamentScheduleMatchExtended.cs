@@ -10,7 +10,7 @@ public class TournamentScheduleMatchExtended : TournamentScheduleMatchInfo
     public int winnerIdx;
     public DateTime MatchTime;
 
-    public TournamentBonusInfo BonusInfo;
+    public A.LeagueRewardBonusInfo BonusInfo;
 
     public TournamentScheduleMatchExtended(TournamentScheduleMatchInfo info)
     {

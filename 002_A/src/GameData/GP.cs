@@ -450,6 +450,14 @@ namespace GameData
         {
             return this.SkinIdx;
         }
+
+        public bool IsSameAs(HeroSkin other)
+        {
+            return this.SkinIdx == other.SkinIdx && this.SkinId == other.SkinId
+                && this.SkinOptionEnchant1 == other.SkinOptionEnchant1
+                && this.SkinOptionEnchant2 == other.SkinOptionEnchant2
+                && this.SkinOptionEnchant3 == other.SkinOptionEnchant3;
+        }
     }
 
     /// <summary>
