@@ -14,7 +14,7 @@ public class NetworkHandlerArenaSetTeam : BaseHandler {
     /// <summary>
     /// The outer list holds one entry per team, and each inner list holds the heroes in that team.
     /// </summary>
-    public List<List<GameData.HeroData>> ArenaTeamList { get; set; }
+    public List<List<A.HeroSlotInfo>> ArenaTeamList { get; set; }
   }
 
   public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes) {

@@ -11,7 +11,7 @@ public class NetworkHandlerArenaTeam : BaseHandler {
   /// Derives from ArenaInfo so the whole payload can be stored as MyArenaInfo.
   /// </summary>
   public class Data : ArenaInfo {
-    public List<List<GameData.HeroData>> ArenaTeamList { get; set; }
+    public List<List<A.HeroSlotInfo>> ArenaTeamList { get; set; }
     public List<A.ArenaOpponentInfo> ArenaRecommendList { get; set; }
     public ArenaWeeklyRewardCSV WeeklyRewardInfo { get; set; }
     public A.ArenaRankRewardInfo DefenseInfo { get; set; }
