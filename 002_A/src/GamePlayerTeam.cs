@@ -198,7 +198,7 @@ public class GamePlayerTeam
 
 		foreach (var proto in teamList)
 		{
-		   TeamSetting setting = new TeamSetting(0, string.Empty, 0, new List<HeroSetting>(), null, 0, 0, (FormationTypes) proto.FormationTypeId, proto.FormationBuffFront, proto.FormationBuffRear, proto.FormationBuffCommon);
+		   TeamSetting setting = TeamSettingFactory.Create(0, string.Empty, 0, new List<HeroSetting>(), null, 0, 0, (FormationTypes) proto.FormationTypeId, proto.FormationBuffFront, proto.FormationBuffRear, proto.FormationBuffCommon);
 			Battle.Team targetTeam = Battle.Team.FromSetting(setting);
 
 			List<Battle.Hero2> heroList = new List<Battle.Hero2>();

@@ -1,0 +1,44 @@
+using System.Collections.Generic;
+using VALMEBEX.GameLogic.Character;
+
+namespace VALMEBEX.GameLogic.Data
+{
+	/// <summary>
+	/// Builds the team setting of a team the client knows only by its fields and heroes (league and
+	/// tournament opponents, the player's own teams).
+	/// </summary>
+	public static class TeamSettingFactory
+	{
+		/// <summary>
+		/// Hero i goes to slot i; a null hero leaves its slot empty, so the others keep their
+		/// positions. The title id has no place in a team setting.
+		/// </summary>
+		public static TeamSetting Create(int accountId, string teamName, int teamId, IList<HeroSetting> heroes, IList<int> cards, HeroOrder order, int titleId, FormationTypes formation, int formationBuffFront, int formationBuffRear, int formationBuffCommon)
+		{
+			TeamSetting setting = new TeamSetting();
+			setting.AccountId = accountId;
+			setting.TeamName = teamName;
+			setting.TeamId = teamId;
+			setting.InitialOrder = order;
+			setting.Formation = formation;
+			setting.FormationBuffFront = formationBuffFront;
+			setting.FormationBuffRear = formationBuffRear;
+			setting.FormationBuffCommon = formationBuffCommon;
+			if (heroes != null)
+			{
+				for (int i = 0; i < heroes.Count; ++i)
+				{
+					setting.DeployHeroSetting(i, heroes[i]);
+				}
+			}
+			if (cards != null)
+			{
+				foreach (int card in cards)
+				{
+					setting.StrategyCards.Add(card);
+				}
+			}
+			return setting;
+		}
+	}
+}
