@@ -61,14 +61,14 @@ public class SceneLeagueRankingFinalUI : MonoBehaviour
 		int myRank = GamePlayer.Instance.LeagueComponent.GetMyLastRank();
 		var leagueRewardTables = A.LeagueRewardRepository.Instance.Find(GamePlayer.Instance.LeagueComponent.currentGrade);
 		// Inclusive rank range: a row with RankMin 4 and RankMax 10 matches ranks 4 through 10.
-		var leagueRewardTable = leagueRewardTables.Find(x => x.Type == LeagueRewardTable.RewardType.AVY_WINNER && x.RankMin <= myRank && !(x.RankMax < myRank));
+		var leagueRewardTable = leagueRewardTables.Find(x => x.Type == LeagueRewardType.LeagueRankReward && x.RankMin <= myRank && !(x.RankMax < myRank));
 		
 		// Old icons are cleared before the lookup so a rank with no reward row shows an empty
 		// grid.
 		NGUIService.DestroyAllChildUI(RewardIconGrid.transform);
 		if (leagueRewardTable != null)
 		{
-			var gold = new System.Collections.Generic.List<CommonItemObject>(leagueRewardTable.ItemList.Where(x => x.Kind == CommonItemKind.ITEM && x.ObjectId == (int)ITEM_INDEX.ITEM_INDEX_GOLD));
+			var gold = new System.Collections.Generic.List<CommonItemObject>(leagueRewardTable.ItemList.Where(x => x.Kind == (int)Assets.GameClient.Script.Base.ObjectKind.KIND_CURRENCY && x.ObjectId == (int)Assets.GameClient.Script.Base.CurrencyType.CURRENCY_GOLD));
 			// Every gold entry in the row is summed into one label, e.g. 1,000 and 500 show as
 			// "1,500".
 			var totalGold = gold.Sum(x => x.Amount);
@@ -81,7 +81,7 @@ public class SceneLeagueRankingFinalUI : MonoBehaviour
             for (int i = 0; i < leagueRewardTable.ItemList.Count; i++)
             {
                 // Gold is skipped here because it is already shown in the gold label.
-                if (leagueRewardTable.ItemList[i].Kind == CommonItemKind.ITEM && leagueRewardTable.ItemList[i].ObjectId == (int)ITEM_INDEX.ITEM_INDEX_GOLD)
+                if (leagueRewardTable.ItemList[i].Kind == (int)Assets.GameClient.Script.Base.ObjectKind.KIND_CURRENCY && leagueRewardTable.ItemList[i].ObjectId == (int)Assets.GameClient.Script.Base.CurrencyType.CURRENCY_GOLD)
                     continue;
                 GameObject obj = NGUITools.AddChild(RewardIconGrid.gameObject, resource);
                 NGUIService.SetCommonIcon(obj.transform, leagueRewardTable.ItemList[i]);

@@ -36,7 +36,7 @@ public class TournamentBanDragDropHandler : HeroThumbDragDropHandler
             return false;
         }
 
-		List<TournamentOpponentHero> OpponentHeroList = GamePlayer.Instance.TournamentComponent.OpponentAllHeroes;
+		List<GameData.HeroData> OpponentHeroList = GamePlayer.Instance.TournamentComponent.OpponentAllHeroes;
 		int banableHeroCount = OpponentHeroList.Count - 4 - 5;
         if (banableHeroCount < 0)
         {
