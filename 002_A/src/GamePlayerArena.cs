@@ -292,7 +292,7 @@ public class GamePlayerArena
 		{
 			bool bIsValid = true;
 			foreach( Battle.Team t in arenaTeamTable.Values )
-				bIsValid &= (t.HeroList.Count() > 0) ? true : false;
+				bIsValid &= (t.Members.Count() > 0) ? true : false;
 			
 			return bIsValid;
 		}
@@ -345,9 +345,9 @@ public class GamePlayerArena
 		
 		TeamSetting teamSetting = TeamSettingFactory.CreateArenaTeam(0, string.Empty, 0, arenaHeroList);
 		Battle.Team battleTeam = Battle.Team.FromSetting(teamSetting);
-		var battlePower = BattlePowerCalculator.Calculate(battleTeam);
+		int battlePower = battleTeam.TotalEko;
 		
-		return (null == battlePower) ? 0 : battlePower.TotalPower;
+		return battlePower;
 	}
 	
 	/// <summary>
@@ -588,12 +588,12 @@ public class GamePlayerArena
 		Battle.Team teamSetting = null;
 		if(arenaTeamTable.TryGetValue(teamSequence, out teamSetting))
 		{
-			teamSetting.RemoveHero(slot); // force remove
+			teamSetting.MemberMap.Remove(slot); // force remove
 			
 			Battle.Hero2 battleHero = GamePlayer.Instance.HeroesComponent.GetBattleHero(heroIndexToAdd);
 			if(null != battleHero)
 			{
-				teamSetting.AddHero(slot, battleHero);
+				teamSetting.MemberMap[slot] = battleHero;
 				// The power cache must be rebuilt after each team change or GetBattlePower and
 				// TotalTeamPower go stale.
 				teamCacheTable[teamSequence] = new GamePlayerTeam.TeamCache(teamSetting, GamePlayerTeam.TeamCategory.NONE);
@@ -628,7 +628,7 @@ public class GamePlayerArena
 				return -1;
 
 			int removedHeroIndex = battleHero.HeroIndex;
-			teamSetting.RemoveHero(slot);
+			teamSetting.MemberMap.Remove(slot);
 			teamCacheTable[teamSequence] = new GamePlayerTeam.TeamCache(teamSetting, GamePlayerTeam.TeamCategory.NONE);
 			if(GamePlayer.Instance.ArenaComponent.IsValidTeam)
 			{
@@ -665,8 +665,8 @@ public class GamePlayerArena
 		Battle.Hero2 heroData2 = GamePlayer.Instance.HeroesComponent.GetBattleHero(destHeroIndex);
 		
 		// swap
-		arenaTeamTable[team1].AddHero(slot1, heroData2);
-		arenaTeamTable[team2].AddHero(slot2, heroData1);
+		arenaTeamTable[team1].MemberMap[slot1] = heroData2;
+		arenaTeamTable[team2].MemberMap[slot2] = heroData1;
 		
 		teamCacheTable[team1] = new GamePlayerTeam.TeamCache(arenaTeamTable[team1], GamePlayerTeam.TeamCategory.NONE);
 		teamCacheTable[team2] = new GamePlayerTeam.TeamCache(arenaTeamTable[team2], GamePlayerTeam.TeamCategory.NONE);
@@ -692,17 +692,17 @@ public class GamePlayerArena
 		for(int i = 0; i < teamList.Count; ++i)
 		{
 			if(arenaTeamTable.ContainsKey(i + 1) &&
-			   arenaTeamTable[i + 1].HeroList.Select(hero => hero.HeroIndex).SequenceEqual(teamList[i].Select(list => list.HeroData.Idx)))
+			   arenaTeamTable[i + 1].Members.Select(hero => hero.HeroIndex).SequenceEqual(teamList[i].Select(list => list.HeroData.Idx)))
 				continue;
 			
 			// create
-			arenaTeamTable[i + 1] = new BattleTeam(new TeamSetting());
+			arenaTeamTable[i + 1] = new Battle.Team(new TeamSetting());
 			
 			for(int j = 0; j < teamList[i].Count; ++j)
 			{
 				int heroIndex = teamList[i][j].HeroData.Idx;
 				Battle.Hero2 battleHero = GamePlayer.Instance.HeroesComponent.GetBattleHero(heroIndex);
-				arenaTeamTable[i + 1].AddHero(j, battleHero);
+				arenaTeamTable[i + 1].MemberMap[j] = battleHero;
 				// update hero ui
 				GamePlayer.Instance.HeroesComponent.SetDirty(heroIndex);
 			}
@@ -718,7 +718,7 @@ public class GamePlayerArena
 		int teamID;
 		if(IsInArenaTeam(heroIndex, out teamID))
 		{
-			arenaTeamTable[teamID].RefreshHeroData(); // hero data update
+			arenaTeamTable[teamID].UpdateTotalBattlePower(); // hero data update
 			teamCacheTable[teamID].UpdateCache(arenaTeamTable[teamID]);
 		}
 

@@ -140,8 +140,8 @@ public class GamePlayerTeam
 		{
 			for (int i = 0; i < Battle.Team.MaxMembers; ++i)
 			{
-				HeroData slot = team.GetTeamSlot(i);
-				if (slot == null || slot == HeroData.Empty)
+				Battle.Hero2 slot = team.GetHero(i);
+				if (slot == null || slot == Battle.Hero2.Instance)
 				{
 					this.heroIndexCache[i] = 0;
 					this.heroBattlePowerCache[i] = 0;
@@ -149,7 +149,7 @@ public class GamePlayerTeam
 				else
 				{
 					this.heroIndexCache[i] = slot.HeroIndex;
-					this.heroBattlePowerCache[i] = slot.BattlePower;
+					this.heroBattlePowerCache[i] = slot.TotalPower;
 				}
 			}
 		}
@@ -164,7 +164,7 @@ public class GamePlayerTeam
 
 	private HashSet<int> subscribingHeroes;
 
-	public FormationTypes BackupFormationForTutorial = FormationTypes.FORMATION_TYPE_4_Tutorial;
+	public FormationTypes BackupFormationForTutorial = FormationTypes.Four_One;
 
 	public event EventHandler<EventArgs> PropertyChanged;
 	private void OnPropertyChanged()
@@ -235,7 +235,7 @@ public class GamePlayerTeam
 	{
 		foreach (var team in teamTable.Values)
 		{
-			foreach (var teamSlot in team.TeamList)
+			foreach (var teamSlot in team.Members)
 			{
 				if (teamSlot != null)
 				{
@@ -310,7 +310,7 @@ public class GamePlayerTeam
 			return;
 		}
 
-	    if (IsHeroInTeam(MatchTypes.COMPETITION_PVE, playerHero.HeroIndex))
+	    if (IsHeroInTeam(MatchTypes.PvE, playerHero.HeroIndex))
 	    {
 	        // Indexing assumes the PVE team exists; IsHeroInTeam returns true only when its cache
 	        // exists, which SyncData creates alongside the team.
@@ -398,7 +398,7 @@ public class GamePlayerTeam
 		Battle.Hero2 heroData = GamePlayer.Instance.HeroesComponent.GetBattleHero(heroIndex);
 		if (this.teamTable.ContainsKey(eCategory) && heroData != null)
 		{
-			this.teamTable[eCategory].Add(slotIndex, heroData);
+			this.teamTable[eCategory].MemberMap[slotIndex] = heroData;
 			Subscribe(heroIndex);
 
 			UpdateCache(eCategory);
@@ -427,7 +427,7 @@ public class GamePlayerTeam
 			Unsubscribe(removedHeroIdx);
 		}
 
-		this.teamTable[eCategory].Remove(slotIndex);
+		this.teamTable[eCategory].MemberMap.Remove(slotIndex);
 		
 		UpdateCache(eCategory);
 		
@@ -465,13 +465,13 @@ public class GamePlayerTeam
 				Unsubscribe(removedHeroIdx);
 			}
 
-			this.teamTable[eCategory].Remove(slotIndex);
+			this.teamTable[eCategory].MemberMap.Remove(slotIndex);
 			
 			// 팀에 추가
 			Battle.Hero2 battleHero = GamePlayer.Instance.HeroesComponent.GetBattleHero(heroIndex);
 			if (battleHero != null)
 			{
-				this.teamTable[eCategory].Add(slotIndex, battleHero);
+				this.teamTable[eCategory].MemberMap[slotIndex] = battleHero;
 
 				// Index 0 puts an empty slot; no subscription is made for it.
 				if (heroIndex != 0)
@@ -492,7 +492,7 @@ public class GamePlayerTeam
 	/// </summary>
 	public void CopyPVETeamToLeagueTeam()
 	{
-		int [] heroIndexes = GetPlayerTeamHeroIndexes(MatchTypes.COMPETITION_PVE);
+		int [] heroIndexes = GetPlayerTeamHeroIndexes(MatchTypes.PvE);
 		for (int i = 0; i < Battle.Team.MaxMembers; ++i)
 		{
 			ChangePlayerTeamHero(MatchTypes.League, i, heroIndexes[i]);
@@ -563,7 +563,7 @@ public class GamePlayerTeam
         Battle.Team team = null;
         if (this.teamTable.TryGetValue(category, out team))
         {
-        	return team.Formationbuffs;
+        	return team.FormationBuffValues;
         }
 
         return null;
@@ -572,21 +572,21 @@ public class GamePlayerTeam
   	public int GetFormationBuffId(MatchTypes matchType, FormationBuffPositionType positionType)
   	{
   		// World-assign matches map to the PVE team, yet never use its formation buffs.
-  		if (matchType == MatchTypes.WORLD_ASSIGN)
+  		if (matchType == (MatchTypes.PvE | MatchTypes.Raid))
   			return 0;
   		  			
 			TeamCategory category = GetTeamCategoryByMatchType(matchType);
         Battle.Team team = null;
         if (this.teamTable.TryGetValue(category, out team))
         {
-        	return team.GetFormationBuffID(positionType);
+        	return team.GetFormationBuff(positionType);
         }
 
         return 0;
   	}
 
   	/// <summary>
-  	/// LEAGUE_PVP and CHAMPIONS_LEAGUE share the league team.
+  	/// League and Tournament share the league team.
   	/// </summary>
   	private TeamCategory GetTeamCategoryByMatchType(MatchTypes matchType)
 	{
@@ -597,10 +597,10 @@ public class GamePlayerTeam
 				return TeamCategory.NONE;
 				
 			case MatchTypes.League:
-			case MatchTypes.CHAMPIONS_LEAGUE:
+			case MatchTypes.Tournament:
 				return TeamCategory.LEAGUE;
 
-			case MatchTypes.COMPETITION_PVE:
+			case MatchTypes.PvE:
 				return TeamCategory.PVE;
 
 			default:
@@ -608,9 +608,9 @@ public class GamePlayerTeam
 				
 		}
 
-		// A flag test: any value made only of bits within WORLD_ASSIGN uses the PVE team. Example:
-		// if WORLD_ASSIGN were 0b0110, then 0b0100 matches and 0b1000 does not.
-		if((int)matchType == ((int)matchType & (int)MatchTypes.WORLD_ASSIGN))
+		// A flag test: any value made only of bits within PvE | Raid uses the PVE team. Example:
+		// PvE alone or Raid alone matches, Arena does not.
+		if((int)matchType == ((int)matchType & (int)(MatchTypes.PvE | MatchTypes.Raid)))
 			return TeamCategory.PVE;
 
 		return TeamCategory.NONE;
@@ -666,8 +666,8 @@ public class GamePlayerTeam
 		Battle.Team team = null;
 		if (teamTable.TryGetValue(category, out team))
 		{
-			HeroData slot = team.GetTeamSlot(slotIndex);
-			if (slot != null && slot != HeroData.Empty)
+			Battle.Hero2 slot = team.GetHero(slotIndex);
+			if (slot != null && slot != Battle.Hero2.Instance)
 			{
 				return slot.HeroIndex;
 			}
