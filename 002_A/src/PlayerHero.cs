@@ -28,6 +28,8 @@ public partial class PlayerHero
     /// </summary>
     public bool IsDirty; // 팀 구성시 변경한 장비 리스트 체크.
 
+    private Battle.Hero2 heroLogic;
+
     /// <summary>
     /// Builds the hero from server data. The caches are sized to the five item slots and three
     /// skill slots that their getters fill by position.
@@ -113,7 +115,7 @@ public partial class PlayerHero
 
     public HeroTypes HeroType
     {
-        get { return heroLogic.TeamType; }
+        get { return heroLogic.HeroType; }
     }
 
     public int SkinId
@@ -128,12 +130,12 @@ public partial class PlayerHero
 
     public Battle.HeroStats DefaultStat
     {
-        get { return heroLogic.DefaultHeroStat; }
+        get { return heroLogic.DefaultStat; }
     }
 
     public Battle.HeroStats CurrentStat
     {
-        get { return heroLogic.CurrentHeroStat; }
+        get { return heroLogic.CurrentStat; }
     }
 
     public float EquipmentSumOf(ItemStatType stat)
@@ -153,7 +155,7 @@ public partial class PlayerHero
     {
         get
         {
-            return heroLogic.BattlePowerTotal;
+            return heroLogic.TotalPower;
         }
     }
     #endregion
@@ -266,7 +268,7 @@ public partial class PlayerHero
         // 컨디션 제한 해금 전
         if (GamePlayer.Instance.PlayerRank < GlobalConstants.HalfConditionRank)
         {
-            return HeroCondition.Half;
+            return HeroCondition.Average;
         }
 
         // 스타터 영웅이 아니고 생성 후 3시간 이내일 시 최상.
@@ -282,7 +284,7 @@ public partial class PlayerHero
 
                 if (term <= checkTime)
                 {
-                    return HeroCondition.Full;
+                    return HeroCondition.Best;
                 }
             }
         }
@@ -294,7 +296,7 @@ public partial class PlayerHero
         {
             // Between the two ranks the result is kept at Half or better. For example, a scheduled
             // value below Half is raised to Half.
-            idx = Math.Max(idx, (int)HeroCondition.Half);
+            idx = Math.Max(idx, (int)HeroCondition.Average);
 
             return (HeroCondition)idx;
         }
@@ -306,7 +308,7 @@ public partial class PlayerHero
         {
             // [컨디션 버프] 삽입.
             idx += ConditionBuff;
-            idx = Math.Min(idx, (int)HeroCondition.Full);
+            idx = Math.Min(idx, (int)HeroCondition.Best);
         }
 
         return (HeroCondition)idx;
@@ -318,7 +320,7 @@ public partial class PlayerHero
 
     public int Level
     {
-        get { return heroLogic.HeroLv; }
+        get { return heroLogic.Level; }
     }
 
     /// <summary>
