@@ -80,10 +80,10 @@ public partial class TournamentAllHeroesList : MonoBehaviour
     /// </summary>
     public void SortWithData( Dictionary<int, TournamentHeroStat> heroStats )
     {
-        List<TournamentOpponentHero> OpponentMemberSetting = GamePlayer.Instance.TournamentComponent.OpponentAllHeroes;
+        List<GameData.HeroData> OpponentMemberSetting = GamePlayer.Instance.TournamentComponent.OpponentAllHeroes;
 
         mHeroStats.Clear();
-        foreach( TournamentOpponentHero heroSetting in OpponentMemberSetting )
+        foreach( GameData.HeroData heroSetting in OpponentMemberSetting )
         {
             HeroSortData data = new HeroSortData();
 
@@ -92,12 +92,10 @@ public partial class TournamentAllHeroesList : MonoBehaviour
             data.Level = heroSetting.Level;
 
             HeroSetting hsetting = HeroSettingFactory.ToHeroSetting( heroSetting );
-            // Power is computed from a full attack calculation; a fresh random source is passed
-            // only because the conversion needs one.
-            AttackCalculator HeroToCalc = AttackUtility.ConvertToAttackCalc( hsetting, new VALMEBEX.Core.NMath.MersenneTwister() );
-            data.HeroType = HeroToCalc.HeroInstance.Type;
-            HeroAttackStatCalculator statCalc = HeroAttackStatCalculator.Calculate(HeroToCalc);
-            data.Power = statCalc.TotalPower;
+            // Type and power come from the hero the setting makes.
+            Battle.Hero2 HeroToCalc = Battle.Hero2.FromSetting( hsetting );
+            data.HeroType = HeroToCalc.HeroType;
+            data.Power = HeroToCalc.TotalPower;
 
             TournamentHeroStat ht;
             if( heroStats.TryGetValue(heroSetting.Idx, out ht) )
@@ -151,23 +149,23 @@ public partial class TournamentAllHeroesList : MonoBehaviour
     {
         switch (GamePlayer.Instance.ReserveHeroesHeroType)
         {
-            case HeroTypes.TYPE_KNIGHT:
-                GamePlayer.Instance.ReserveHeroesHeroType = HeroTypes.TYPE_ARCHER;
+            case HeroTypes.Tanker:
+                GamePlayer.Instance.ReserveHeroesHeroType = HeroTypes.RangeDealer;
                 break;
-            case HeroTypes.TYPE_ARCHER:
-                GamePlayer.Instance.ReserveHeroesHeroType = HeroTypes.TYPE_MAGE;
+            case HeroTypes.RangeDealer:
+                GamePlayer.Instance.ReserveHeroesHeroType = HeroTypes.MagicDealer;
                 break;
-            case HeroTypes.TYPE_MAGE:
-                GamePlayer.Instance.ReserveHeroesHeroType = HeroTypes.TYPE_SUPPORTER;
+            case HeroTypes.MagicDealer:
+                GamePlayer.Instance.ReserveHeroesHeroType = HeroTypes.Supporter;
                 break;
-            case HeroTypes.TYPE_SUPPORTER:
-                GamePlayer.Instance.ReserveHeroesHeroType = HeroTypes.TYPE_SOLDIER;
+            case HeroTypes.Supporter:
+                GamePlayer.Instance.ReserveHeroesHeroType = HeroTypes.MeleeDealer;
                 break;
-            case HeroTypes.TYPE_SOLDIER:
-                GamePlayer.Instance.ReserveHeroesHeroType = HeroTypes.TYPE_ALL;
+            case HeroTypes.MeleeDealer:
+                GamePlayer.Instance.ReserveHeroesHeroType = HeroTypes.All;
                 break;
-            case HeroTypes.TYPE_ALL:
-                GamePlayer.Instance.ReserveHeroesHeroType = HeroTypes.TYPE_KNIGHT;
+            case HeroTypes.All:
+                GamePlayer.Instance.ReserveHeroesHeroType = HeroTypes.Tanker;
                 break;
         }
 
@@ -262,7 +260,7 @@ public partial class TournamentAllHeroesList : MonoBehaviour
                 return;
             }
 
-			List<TournamentOpponentHero> OpponentHeroList = GamePlayer.Instance.TournamentComponent.OpponentAllHeroes;			
+			List<GameData.HeroData> OpponentHeroList = GamePlayer.Instance.TournamentComponent.OpponentAllHeroes;			
 			// Bans are only allowed when the opponent has at least 9 heroes; with 10 heroes there
 			// is one to spare.
 			int banableHeroCount = OpponentHeroList.Count - 4 - 5;
@@ -291,5 +289,38 @@ public partial class TournamentAllHeroesList : MonoBehaviour
             MessagingSystem.Instance.TriggerMessage(new TournamentBanSelectionChangeMessage());
         }
     }
-    
+
+    /// <summary>
+    /// Shows the opponent's heroes in the given order, one thumb each (thumbs are reused, spare
+    /// ones hidden), marking those picked for a ban; null empties the list.
+    /// </summary>
+    void SetHeroList(IEnumerable<int> heroIds)
+    {
+        List<int> ids = heroIds == null ? new List<int>() : heroIds.ToList();
+        List<int> banSelectedHeroes = GamePlayer.Instance.TournamentComponent.GetBanSelectedHeroes();
+        List<GameData.HeroData> opponentHeroes = GamePlayer.Instance.TournamentComponent.OpponentAllHeroes;
+        for (int i = 0; i < ids.Count; ++i)
+        {
+            if (i >= OpponentHeroList.Count)
+            {
+                OpponentHeroList.Add(NGUIService.AddChild<HeroThumb>(HeroThumbGrid.gameObject, HeroThumbPrefab));
+            }
+            HeroThumb thumb = OpponentHeroList[i];
+            int heroId = ids[i];
+            GameData.HeroData hero = opponentHeroes.Find(h => h.HeroId == heroId);
+            thumb.gameObject.SetActive(hero != null);
+            if (hero == null)
+            {
+                continue;
+            }
+            thumb.SetHero(HeroSettingFactory.ToHeroSetting(hero), HeroThumb.HeroThumbType.TeamManage, VALMEBEX.GameLogic.Logic.TeamSide.Right, true);
+            thumb.SetVisibleHeroBan(banSelectedHeroes.Contains(hero.HeroId));
+        }
+        for (int i = ids.Count; i < OpponentHeroList.Count; ++i)
+        {
+            OpponentHeroList[i].gameObject.SetActive(false);
+        }
+        HeroThumbGrid.Reposition();
+        ScrollView.ResetPosition();
+    }
 }
