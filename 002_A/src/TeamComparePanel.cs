@@ -30,6 +30,7 @@ public partial class TeamComparePanel : PanelBase
     [SerializeField]    protected UnityEngine.Transform         GuideParentTr;
     private GameObject                                          GuidePopupObj;
     private CombatGuideUtility.LeagueSetupGuideTargetType       GuideTargetType;
+    private LeagueSet                                           modifiedLeagueSetCache;
 
     public  MatchTypes MatchType { get; private set; }
     private int? OpponentId { get; set; }
@@ -195,7 +196,7 @@ public partial class TeamComparePanel : PanelBase
             }
         }
         //토너먼트
-        else if ( MatchType == MatchTypes.WorldTour )
+        else if ( MatchType == MatchTypes.Tournament )
         {
             TournamentSchedulePlayerInfoExtended MyInfo = GamePlayer.Instance.TournamentComponent.GetMyPlayerInfo();
             if ( MyInfo != null )
@@ -263,7 +264,7 @@ public partial class TeamComparePanel : PanelBase
 
     public void InitTournament(int opponentId)
     {
-        MatchType    = MatchTypes.WorldTour;
+        MatchType    = MatchTypes.Tournament;
         OpponentId   = opponentId;
 
         disableReason = ModifyDisabledReason.None;
@@ -388,7 +389,7 @@ public partial class TeamComparePanel : PanelBase
         {
             DrawLeagueTeam();
         }
-        else if ( MatchType == MatchTypes.WorldTour )
+        else if ( MatchType == MatchTypes.Tournament )
         {
             DrawTournamentTeam();
         }
@@ -418,7 +419,7 @@ public partial class TeamComparePanel : PanelBase
     {
         ButtonSimulateLeague.gameObject.SetActive(true);
 
-        teamUnit[0].InitMyTeam(MatchTypes.WorldTour, 0);
+        teamUnit[0].InitMyTeam(MatchTypes.Tournament, 0);
         // The opponent unit is hidden in tournament mode but still initialised, so hero lookups
         // for the initial target can still find thumbs in it.
         teamUnit[1].gameObject.SetActive(false);
@@ -446,7 +447,7 @@ public partial class TeamComparePanel : PanelBase
         {
             SimulateLeagueBattle();
         }
-        else if ( MatchType == MatchTypes.WorldTour )
+        else if ( MatchType == MatchTypes.Tournament )
         {
             SimulateTournamentBattle();
         }
@@ -461,7 +462,7 @@ public partial class TeamComparePanel : PanelBase
 
     private void SimulateTournamentBattle()
     {
-        SetMatchSetting(MatchTypes.WorldTour);
+        SetMatchSetting(MatchTypes.Tournament);
 
         SceneManager.Instance.ChangeScene("SceneBattleTournament", false);
     }
@@ -490,7 +491,7 @@ public partial class TeamComparePanel : PanelBase
             GamePlayer.Instance.CurrentMatchSetting = setting;
 
         }
-        else if (matchType == MatchTypes.WorldTour)
+        else if (matchType == MatchTypes.Tournament)
         {
             var setting = MatchSettingUtility.CreateTournamentSetting(OpponentId.Value, SelectedCardIdList,
                                                                      tactics.Order, tactics.InitialTargetHeroId);
@@ -669,7 +670,7 @@ public partial class TeamComparePanel : PanelBase
             {
                 cardSelect.InitLeague(Day, Hour, SetNo);
 
-                HeroOrder eCurrentTeamStance = HeroOrder.DefencePowerful;
+                HeroOrder eCurrentTeamStance = HeroOrder.Defensive;
                 int nInitialTarget          = -1;
 
                 var schedule = GamePlayer.Instance.LeagueComponent.GetSchedule(Day, Hour);
@@ -691,7 +692,7 @@ public partial class TeamComparePanel : PanelBase
             {
                 cardSelect.Open(MatchType, OpponentId.Value, SetNo); // 순위전만 하고, 대진표에서만 열림
 
-                HeroOrder eCurrentTeamStance = HeroOrder.DefencePowerful;
+                HeroOrder eCurrentTeamStance = HeroOrder.Defensive;
                 int nInitialTarget          = -1;
 
                 var MyInfo = GamePlayer.Instance.TournamentComponent.GetMyPlayerInfo();
@@ -719,7 +720,7 @@ public partial class TeamComparePanel : PanelBase
 
             if ( tactics != null )
             {
-                tactics.Initialize(-1, HeroOrder.DefencePowerful, disableReason);
+                tactics.Initialize(-1, HeroOrder.Defensive, disableReason);
             }
         }
     }
@@ -817,7 +818,7 @@ public partial class TeamComparePanel : PanelBase
         HashSet<int> kAtkFormationSlots = new HashSet<int>();
         switch (ft)
         {
-        case FormationTypes._433:
+        case FormationTypes.Two_Three:
             {
                 kAtkFormationSlots.Add(0);
                 kDefFormationSlots.Add(1);
@@ -826,7 +827,7 @@ public partial class TeamComparePanel : PanelBase
                 kAtkFormationSlots.Add(4);
             }
             break;
-        case FormationTypes._343:
+        case FormationTypes.Three_Two:
             {
                 kDefFormationSlots.Add(0);
                 kAtkFormationSlots.Add(1);
@@ -835,7 +836,7 @@ public partial class TeamComparePanel : PanelBase
                 kDefFormationSlots.Add(4);
             }
             break;
-        case FormationTypes._424:
+        case FormationTypes.One_Four:
             {
                 kAtkFormationSlots.Add(0);
                 kAtkFormationSlots.Add(1);
@@ -844,7 +845,7 @@ public partial class TeamComparePanel : PanelBase
                 kAtkFormationSlots.Add(4);
             }
             break;
-        case FormationTypes._442:
+        case FormationTypes.Four_One:
             {
                 kDefFormationSlots.Add(0);
                 kDefFormationSlots.Add(1);
@@ -865,7 +866,7 @@ public partial class TeamComparePanel : PanelBase
             if ( GamePlayer.Instance.HeroesComponent.TryGetPlayerHero(heroIndex, out playerhero) == false )
                 continue;
 
-            FormationIcons[i].Init(playerhero.HeroId, playerhero.SkinId, kDefFormationSlots.Contains(i) ? 3 : 4);
+            FormationIcons[i].Init(playerhero.HeroId, playerhero.SkinId, kDefFormationSlots.Contains(i) ? 3 : 4, false);
         }
 
         // Y offsets of the two icon rows in local space; x steps by 36 from 187, and the 424 and
@@ -874,7 +875,7 @@ public partial class TeamComparePanel : PanelBase
         int iLowerLine = -309;
         switch (ft)
         {
-        case FormationTypes._433:
+        case FormationTypes.Two_Three:
             {
                 FormationIconPositions[0].transform.localPosition = new Vector3(187, iLowerLine, 0);
                 FormationIconPositions[1].transform.localPosition = new Vector3(223, iUpperLine, 0);
@@ -883,7 +884,7 @@ public partial class TeamComparePanel : PanelBase
                 FormationIconPositions[4].transform.localPosition = new Vector3(331, iLowerLine, 0);
             }
             break;
-        case FormationTypes._343:
+        case FormationTypes.Three_Two:
             {
                 FormationIconPositions[0].transform.localPosition = new Vector3(187, iUpperLine, 0);
                 FormationIconPositions[1].transform.localPosition = new Vector3(223, iLowerLine, 0);
@@ -892,7 +893,7 @@ public partial class TeamComparePanel : PanelBase
                 FormationIconPositions[4].transform.localPosition = new Vector3(331, iUpperLine, 0);
             }
             break;
-        case FormationTypes._424:
+        case FormationTypes.One_Four:
             {
                 FormationIconPositions[0].transform.localPosition = new Vector3(151, iLowerLine, 0);
                 FormationIconPositions[1].transform.localPosition = new Vector3(223, iLowerLine, 0);
@@ -901,7 +902,7 @@ public partial class TeamComparePanel : PanelBase
                 FormationIconPositions[4].transform.localPosition = new Vector3(367, iLowerLine, 0);
             }
             break;
-        case FormationTypes._442:
+        case FormationTypes.Four_One:
             {
                 FormationIconPositions[0].transform.localPosition = new Vector3(151, iUpperLine, 0);
                 FormationIconPositions[1].transform.localPosition = new Vector3(223, iUpperLine, 0);
