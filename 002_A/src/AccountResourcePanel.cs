@@ -1,6 +1,7 @@
 using UnityEngine;
 using Assets.GameClient.Script.Base;
 using System;
+using System.Linq;
 using Assets.GameClient.Script;
 using DG.Tweening;
 
@@ -434,7 +435,7 @@ public class AccountResourcePanel : MonoBehaviour, IPoolableComponent
         {
             if (GameObjectService.IsComponentNull<SceneCommonChat>(chatPanel))
             {
-                UnityEngine.Object chatPanelPrefab = ResourceWrapper.Load<GameObject>("Prefab/UI/Scene/SceneCommonPanel/Panel_Chat");
+                GameObject chatPanelPrefab = ResourceWrapper.Load<GameObject>("Prefab/UI/Scene/SceneCommonPanel/Panel_Chat");
                 GameObject chatPanelInstance = PrefabPoolingSingletonComponent.Instance.Spawn(chatPanelPrefab, GameObjectLifecycle.Scene);
 
                 if (chatPanelInstance != null)
@@ -469,7 +470,7 @@ public class AccountResourcePanel : MonoBehaviour, IPoolableComponent
     {
         if (GameObjectService.IsComponentNull<SceneCommonAnnounce>(announcement))
         {
-            UnityEngine.Object announcementPrefab = ResourceWrapper.Load<GameObject>("Prefab/UI/Scene/SceneCommonPanel/Panel_Announcemnent");
+            GameObject announcementPrefab = ResourceWrapper.Load<GameObject>("Prefab/UI/Scene/SceneCommonPanel/Panel_Announcemnent");
             // Spawned with the Game lifecycle, unlike the Scene lifecycle used for the chat panel.
             GameObject announcementInstance = PrefabPoolingSingletonComponent.Instance.Spawn(announcementPrefab, GameObjectLifecycle.Game);
 
@@ -559,7 +560,7 @@ public class AccountResourcePanel : MonoBehaviour, IPoolableComponent
             DailyBluestonePackageDuration.text = GameData.UITextRepository.Instance.GetText((int)TextKey.MESSAGE_BLUESTONE_DAILY_PACKAGE_USE_INFO_FORMAT, dailyBluestonePackageEndDateTime.Month.ToString(), dailyBluestonePackageEndDateTime.Day.ToString(),
                 dailyBluestonePackageEndDateTime.ToString("dddd", System.Globalization.CultureInfo.GetCultureInfo("ko-KR")));
 
-            IAPRewardTable table = GameTables.IAPReward.Data.Find(packageProductID);
+            IAPRewardTable table = A.IAPRewardRepository.Instance.Rewards.FirstOrDefault(reward => reward.ProductId == packageProductID);
 
             int bluestoneQuantity = 0;
             // The first reward entry is treated as the daily amount. With no table or no rewards,

@@ -9,7 +9,7 @@ public class SceneBase : MonoBehaviour
 	UIRoot uiRoot;
 	public Transform trUIRoot { get { return uiRoot != null ? uiRoot.gameObject.transform : null; } }
 
-	public static PopupType ShowPopupOnStart = PopupType.NONE;
+	public static PopupType ShowPopupOnStart = PopupType.None;
 	
 	protected virtual void OnEnable()
 	{

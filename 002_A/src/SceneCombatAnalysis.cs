@@ -9,7 +9,7 @@ using System.Linq;
 public class SceneCombatAnalysis : PanelBase
 {
 	private int totalModifiedFrameToDisplay;
-	protected Battle.MatchResult battleSummary;
+	public Battle.MatchResult battleSummary;
 	private float teamRecordMaxForAttackNDefence;
 	private float worstAttackGivenRecordValue;
 	private float worstDamageReducedRecordValue;

@@ -136,7 +136,7 @@ public class SceneCommonAccountInfo : PanelBase
         System.TimeSpan diff = new System.TimeSpan(version.Build, 0, 0, version.Revision * 2);
         System.DateTime compiled_time = start.Add(diff);
 
-        string internalVersion = VersionCSV.Instance.GetValue() + "-" + PatchHistory.Instance.VersionText + "-" + compiled_time.ToString("yyyyMMdd-HHmm");
+        string internalVersion = ApplicationInfo.ApplicationVersion() + "-" + PatchHistory.Instance.VersionText + "-" + compiled_time.ToString("yyyyMMdd-HHmm");
         versionLabel.text = "Version: " + internalVersion;
     }
 
@@ -229,7 +229,7 @@ public class SceneCommonAccountInfo : PanelBase
         ICollection<PlayerHero> playerHeroes = GamePlayer.Instance.HeroesComponent.PlayerHeroes;
         foreach (PlayerHero playerHero in playerHeroes)
         {
-            thumbnailCount += playerHero.GetSkinCount();
+            thumbnailCount += playerHero.GetSkinCount(true);
         }
 
         // The pool only grows and is never shrunk, so slots stay reused across calls. When it

@@ -201,7 +201,7 @@ public class SceneMain : SceneBase
     }
     bool HandleTryLeagueJoinMessage(BaseMessage msg)
     {
-        SceneManager.Instance.ShowPopup<PanelBase>(Assets.GameClient.Script.Data.PopupType.LeagueApplication, delegate(PanelBase popup)
+        SceneManager.Instance.ShowPopup<PanelBase>(PopupType.LeagueApplication, delegate(PanelBase popup)
         {
             popup.Show();
         }, false);
@@ -586,7 +586,7 @@ public class SceneMain : SceneBase
         List<Assistant_LeagueKind> showList = new List<Assistant_LeagueKind>();
 
         // 이전 시즌 결과
-        if (CheckAssistant_LeagueResult() && Balance.GlobalMetaData.Instance.IsAssistant(100160))
+        if (CheckAssistant_LeagueResult() && GameData.UITextRepository.Instance.Keys.Contains(100160))
             showList.Add(Assistant_LeagueKind.Result);
 
         // 잔여경기 수가 있을 때 보이는 어시스턴트
@@ -596,7 +596,7 @@ public class SceneMain : SceneBase
         {
             // 기존 리그 내 순위 변동현황
             int changedRanking;
-            if (CheckAssistant_LeagueRankChange(out changedRanking) && Balance.GlobalMetaData.Instance.IsAssistant(100161) && Balance.GlobalMetaData.Instance.IsAssistant(100162))
+            if (CheckAssistant_LeagueRankChange(out changedRanking) && GameData.UITextRepository.Instance.Keys.Contains(100161) && GameData.UITextRepository.Instance.Keys.Contains(100162))
                 showList.Add(Assistant_LeagueKind.RankChange);
 
             // 경기가 30% 이상 남았을 때만 체크
@@ -608,12 +608,12 @@ public class SceneMain : SceneBase
             if ((float)leftMatchCount / (float)totalMatchCount < 0.7f)
             {
                 // 토너먼트 진출 실패 경고
-                if (CheckAssistant_LeagueTournament() && Balance.GlobalMetaData.Instance.IsAssistant(100164))
+                if (CheckAssistant_LeagueTournament() && GameData.UITextRepository.Instance.Keys.Contains(100164))
                     showList.Add(Assistant_LeagueKind.Tournament);
 
                 // 승급 실패 경고
                 int reqRanking;
-                if (CheckAssistant_LeagueGradeUp(out reqRanking) && Balance.GlobalMetaData.Instance.IsAssistant(100165))
+                if (CheckAssistant_LeagueGradeUp(out reqRanking) && GameData.UITextRepository.Instance.Keys.Contains(100165))
                     showList.Add(Assistant_LeagueKind.GradeUp);
             }
         }
@@ -625,7 +625,7 @@ public class SceneMain : SceneBase
             if (showList.Contains(Assistant_LeagueKind.RankChange))
                 kind = Assistant_LeagueKind.RankChange;
             else
-                kind = showList.Random();
+                kind = showList[UnityEngine.Random.Range(0, showList.Count)];
 
             return true;
         }
@@ -749,7 +749,7 @@ public class SceneMain : SceneBase
         {
             if (quest.IsCompleted && quest.IsReward == false)
             {
-                SceneManager.Instance.ShowPopup<QuestPopupUI>(Assets.GameClient.Script.Data.PopupType.QuestPopup, delegate(QuestPopupUI popup)
+                SceneManager.Instance.ShowPopup<QuestPopupUI>(PopupType.QuestPopup, delegate(QuestPopupUI popup)
                     {
                         if (popup != null)
                         {
@@ -772,7 +772,7 @@ public class SceneMain : SceneBase
 
         NGUIService.DestroyAllChildUI(parent);
 
-        int[] teamHeros = GamePlayer.Instance.TeamComponent.GetPlayerTeamHeroIndexes(MatchTypes.eMatch_League);
+        int[] teamHeros = GamePlayer.Instance.TeamComponent.GetPlayerTeamHeroIndexes(VALMEBEX.GameLogic.Data.MatchTypes.League);
         if (teamHeros == null || teamHeros.Length == 0)
             return;
 
@@ -780,7 +780,7 @@ public class SceneMain : SceneBase
         // array.
         int teamHerosIndex = UnityEngine.Random.Range(0, teamHeros.Length);
 
-        HeroSetting playerHeroSetting = HeroSettingFactory.GetPlayerHeroSetting(teamHeros[teamHerosIndex]);
+        VALMEBEX.GameLogic.Data.HeroSetting playerHeroSetting = HeroSettingFactory.GetPlayerHeroSetting(teamHeros[teamHerosIndex]);
         if (playerHeroSetting == null)
             return;
 

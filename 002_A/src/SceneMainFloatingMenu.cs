@@ -154,7 +154,7 @@ public class SceneMainFloatingMenu : MonoBehaviour
 
             if (string.IsNullOrEmpty(this.CheckTutorialString) == false)
             {
-                int checkTutorialValue = this.CheckTutorialString.ToInt(0);
+                int checkTutorialValue = (int.TryParse(this.CheckTutorialString, out int tutorialValue) ? tutorialValue : 0);
                 return (checkTutorialValue < TutorialManager.Instance.GetCurrentTutorialId());
             }
             else
@@ -191,7 +191,7 @@ public class SceneMainFloatingMenu : MonoBehaviour
         if (string.IsNullOrEmpty(this.JoinRankText))
             return true;
 
-        rankLimit = this.JoinRankText.ToInt(0);
+        rankLimit = (int.TryParse(this.JoinRankText, out int rankValue) ? rankValue : 0);
         return (GamePlayer.Instance.PlayerRank >= rankLimit);
     }
 

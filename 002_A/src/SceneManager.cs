@@ -1563,7 +1563,7 @@ public class SceneManager : SingletonAsComponent<SceneManager>
         if (errorObject.Kind == 2)
         {
             ShowConfirmPopup(15001, 
-                CurrencyInfoManager.Instance.GetCurrencyText((CurrencyType)(errorObject.ObjectId)));
+                GameDataUtility.GetItemName((int)ObjectKind.KIND_CURRENCY, errorObject.ObjectId));
         }
         // 영웅 인벤 꽉찰 ...
         else if (errorObject.Kind == 14)    // hero
