@@ -25,8 +25,8 @@ public class AccountCreateSelectedHero : MonoBehaviour
 			VALMEBEX.GameLogic.Data.HeroSetting hs = new VALMEBEX.GameLogic.Data.HeroSetting();
 			hs.HeroId = csv.HeroId;
 			hs.Grade = csv.default_grade;
-			hs.Condition = HeroCondition.ET_Normal;
-			Thumb.SetHero( hs, HeroThumb.HeroThumbType.Brief, TeamSide.ET_Attacker, false );
+			hs.Condition = HeroCondition.Average;
+			Thumb.SetHero( hs, HeroThumb.HeroThumbType.Brief, TeamSide.Left, false );
 			SetSelected( false );
 		}
     }

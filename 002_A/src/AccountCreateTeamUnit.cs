@@ -182,7 +182,7 @@ public class AccountCreateTeamUnit : MonoBehaviour
 				continue;
 			}
 
-			if (data.DefaultStatType == ItemStatType.HitPointProportion) {
+			if (data.DefaultStatType == ItemStatType.MaxHitPointProportion) {
 				hitPointPropotion		+= data.DefaultStatValue;
 			}
 			else if (data.DefaultStatType == ItemStatType.AttackPropotion) {

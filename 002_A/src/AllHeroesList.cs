@@ -38,8 +38,8 @@ public class AllHeroesList : MonoBehaviour
 	/// </summary>
 	private void Awake()
 	{
-		GamePlayer.Instance.ReserveHeroesSortPriority = TargetPriority.Power;
-		GamePlayer.Instance.ReserveHeroesSortOrder = PriorityOrder.Descend;
+		GamePlayer.Instance.ReserveHeroesSortPriority = TargetPriority.BattlePower;
+		GamePlayer.Instance.ReserveHeroesSortOrder = PriorityOrder.Highest;
 		GamePlayer.Instance.ReserveHeroesHeroType = HeroTypes.None;
 	}
 
@@ -73,13 +73,13 @@ public class AllHeroesList : MonoBehaviour
 	/// </summary>
 	public void OnSortPowerButtonPressed()
 	{
-		if (GamePlayer.Instance.ReserveHeroesSortOrder == PriorityOrder.Descend)
+		if (GamePlayer.Instance.ReserveHeroesSortOrder == PriorityOrder.Highest)
 		{
-			GamePlayer.Instance.ReserveHeroesSortOrder = PriorityOrder.Ascend;
+			GamePlayer.Instance.ReserveHeroesSortOrder = PriorityOrder.Lowest;
 		}
 		else
 		{
-			GamePlayer.Instance.ReserveHeroesSortOrder = PriorityOrder.Descend;
+			GamePlayer.Instance.ReserveHeroesSortOrder = PriorityOrder.Highest;
 		}
 		SetSortPowerButton();
 		RefreshHeroGrid();
@@ -93,23 +93,23 @@ public class AllHeroesList : MonoBehaviour
 	{
 		switch (GamePlayer.Instance.ReserveHeroesHeroType)
 		{
-		case HeroTypes.Warrior:
+		case HeroTypes.MeleeDealer:
 			GamePlayer.Instance.ReserveHeroesHeroType = HeroTypes.Tanker;
 			break;
 		case HeroTypes.Tanker:
 			GamePlayer.Instance.ReserveHeroesHeroType = HeroTypes.Supporter;
 			break;
 		case HeroTypes.Supporter:
-			GamePlayer.Instance.ReserveHeroesHeroType = HeroTypes.Healer;
+			GamePlayer.Instance.ReserveHeroesHeroType = HeroTypes.RangeDealer;
 			break;
-		case HeroTypes.Healer:
-			GamePlayer.Instance.ReserveHeroesHeroType = HeroTypes.Magician;
+		case HeroTypes.RangeDealer:
+			GamePlayer.Instance.ReserveHeroesHeroType = HeroTypes.MagicDealer;
 			break;
-		case HeroTypes.Magician:
+		case HeroTypes.MagicDealer:
 			GamePlayer.Instance.ReserveHeroesHeroType = HeroTypes.None;
 			break;
 		case HeroTypes.None:
-			GamePlayer.Instance.ReserveHeroesHeroType = HeroTypes.Warrior;
+			GamePlayer.Instance.ReserveHeroesHeroType = HeroTypes.MeleeDealer;
 			break;
 		}
 		SetSortHeroTypeButton();
@@ -120,7 +120,7 @@ public class AllHeroesList : MonoBehaviour
 	{
 		// A flipped arrow means descending. The selected arrow copies the flip so the two never
 		// disagree, and is always hidden here.
-		ButtonSortPowerArrow.flip = ((GamePlayer.Instance.ReserveHeroesSortOrder == PriorityOrder.Descend) ? UIBasicSprite.Flip.Vertically : UIBasicSprite.Flip.Nothing);
+		ButtonSortPowerArrow.flip = ((GamePlayer.Instance.ReserveHeroesSortOrder == PriorityOrder.Highest) ? UIBasicSprite.Flip.Vertically : UIBasicSprite.Flip.Nothing);
 		ButtonSortPowerArrowSelected.flip = ButtonSortPowerArrow.flip;
 		((Component)ButtonSortPowerArrow).gameObject.SetActive(value: true);
 		((Component)ButtonSortPowerArrowSelected).gameObject.SetActive(value: false);
@@ -132,7 +132,7 @@ public class AllHeroesList : MonoBehaviour
 		// None means no filter, so the label shows the AllHero text instead.
 		if (GamePlayer.Instance.ReserveHeroesHeroType == HeroTypes.None)
 		{
-			ButtonSortClassTextActivated.text = GameDataUtility.GetHeroTypeString(HeroTypes.AllHero);
+			ButtonSortClassTextActivated.text = GameDataUtility.GetHeroTypeString(HeroTypes.All);
 		}
 		else
 		{

@@ -179,7 +179,7 @@ public class HeroInfoPopupSkillDetailItemUI : MonoBehaviour
                         {
                             physicalAmount += damage.Amount;
                         }
-                        else if (damage.DamageType == VALMEBEX.GameLogic.Skills.DamageTypes.Magical)
+                        else if (damage.DamageType == VALMEBEX.GameLogic.Skills.DamageTypes.Magic)
                         {
                             magicalAmount += damage.Amount;
                         }

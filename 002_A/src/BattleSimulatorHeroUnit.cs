@@ -57,8 +57,8 @@ public class BattleSimulatorHeroUnit : MonoBehaviour
 		heroGrade.value = setting.Grade.ToString();
 		heroCondition.value = ((int)setting.Condition).ToString();
 
-		int skill1Level = setting.GetSkillLevel(SkillSlots.ActiveSkillSlot1);
-		int skill2Level = setting.GetSkillLevel(SkillSlots.ActiveSkillSlot2);
+		int skill1Level = setting.GetSkillLevel(SkillSlots.Active01);
+		int skill2Level = setting.GetSkillLevel(SkillSlots.Active02);
 		int skill3Level = setting.GetSkillLevel(SkillSlots.PassiveSkillSlot1);
 
 		heroSkill[0].value = skill1Level.ToString();
@@ -180,11 +180,11 @@ public class BattleSimulatorHeroUnit : MonoBehaviour
 	{
 		if (slot == 0)
 		{
-			return SkillSlots.ActiveSkillSlot1;
+			return SkillSlots.Active01;
 		}
 		else if (slot == 1)
 		{
-			return SkillSlots.ActiveSkillSlot2;
+			return SkillSlots.Active02;
 		}
 		else if (slot == 2)
 		{
@@ -192,7 +192,7 @@ public class BattleSimulatorHeroUnit : MonoBehaviour
 		}
 		else
 		{
-			return SkillSlots.HeroAttack;
+			return SkillSlots.NormalAttack;
 		}
 	}
 

@@ -368,7 +368,7 @@ public class EnchantPopupUI : ItemListComponent
 					enchantMaterialUnitUI.SetDisable(
                         itemhere.EnchantCount >= itemhere.EnchantCountMax 
                         && (equipItem.ItemId != itemhere.ItemId
-                        && item.LimitBreak == false || itemhere.Grade != ItemGrade.Orange)
+                        && item.LimitBreak == false || itemhere.Grade != ItemGrade.Legendary)
                     );
 				}
 				else
@@ -416,7 +416,7 @@ public class EnchantPopupUI : ItemListComponent
 		int limitBreakCount = GetLimitBreakCount();
 		float estimatedEnchantGaugeValue = 0;
 
-		if (item.Grade < ItemGrade.Orange)
+		if (item.Grade < ItemGrade.Legendary)
 		{
 			estimatedEnchantGaugeValue =
 				item.EnchantCount == item.EnchantCountMax ? 1.0f : item.GetEnchantGaugeValue(additionalXP, 0, out estimatedEnchantCount);
@@ -532,8 +532,8 @@ public class EnchantPopupUI : ItemListComponent
 
 			int estimatedEnchantCount = 0;
 			equipItem.GetEnchantGaugeValue(CalculateTotalMaterialXP(), limitbreakCount, out estimatedEnchantCount);
-			if ((equipItem.Grade == ItemGrade.Orange && estimatedEnchantCount == (equipItem.EnchantCountMax + limitbreakCount)) ||
-			    (equipItem.Grade < ItemGrade.Orange && estimatedEnchantCount == equipItem.EnchantCountMax))
+			if ((equipItem.Grade == ItemGrade.Legendary && estimatedEnchantCount == (equipItem.EnchantCountMax + limitbreakCount)) ||
+			    (equipItem.Grade < ItemGrade.Legendary && estimatedEnchantCount == equipItem.EnchantCountMax))
 			{
 				SelectedMaterialIndex.Remove(itemIndex);
 
@@ -623,8 +623,8 @@ public class EnchantPopupUI : ItemListComponent
 
 		Cost.text = GameDataUtility.GetResourceColorTag(hasEnoughCost) + cost.ToString() + "[-]";
 
-		bool bEnableEnchant = itemGrade == (int)ItemGrade.Orange ? enchantCount < 25 : enchantCount < maxEnchantCount;
-		bool bEnableElevation = enchantCount == maxEnchantCount && itemGrade < (int)ItemGrade.Orange && bLimitBreak == false;
+		bool bEnableEnchant = itemGrade == (int)ItemGrade.Legendary ? enchantCount < 25 : enchantCount < maxEnchantCount;
+		bool bEnableElevation = enchantCount == maxEnchantCount && itemGrade < (int)ItemGrade.Legendary && bLimitBreak == false;
 
 		BtnEnchant.gameObject.SetActive(bEnableEnchant && hasEnoughCost && bLimitBreak == false);
 		BtnEnchantDisabled.gameObject.SetActive(bEnableEnchant == true && hasEnoughCost == false && bLimitBreak == false);
@@ -751,7 +751,7 @@ public class EnchantPopupUI : ItemListComponent
 		PlayerEquipItem item=null;
 		if (GamePlayer.Instance.InvenEquipComponent. TryGetPlayerEquipItem(mItemIndex, out item))
 		{
-			if (item.Grade < ItemGrade.Orange && item.EnchantCount == item.EnchantCountMax)
+			if (item.Grade < ItemGrade.Legendary && item.EnchantCount == item.EnchantCountMax)
 			{
 				SceneManager.Instance.ShowPopup<ElevationPopupUI>(PopupType.ItemElevation,
 					(popup) => popup.Init(item.ItemIndex));
@@ -840,7 +840,7 @@ public class EnchantPopupUI : ItemListComponent
 				ItemData itemData = null;
 				if (ItemDataRepository.Instance.TryGetValue(item.ItemId, out itemData))
 				{
-					if (equipItem.Grade == ItemGrade.Orange && (itemData.LimitBreak == true || itemData.ItemId == equipItem.ItemId) )
+					if (equipItem.Grade == ItemGrade.Legendary && (itemData.LimitBreak == true || itemData.ItemId == equipItem.ItemId) )
 					{
 						if (equipItem.EnchantCountMax + limitBreakCount + 1 <= 25)
 							limitBreakCount += 1;

@@ -70,7 +70,7 @@ public class EquipPresetIconUI : MonoBehaviour
 
 		ItemIcon.gameObject.SetActive(true);
 		
-		NGUIService.SetCommonIcon(ItemIcon, (int)CommonObjectKind.Item, item.ItemId, item.EnchantCount);
+		NGUIService.SetCommonIcon(ItemIcon, (int)Assets.GameClient.Script.Base.ObjectKind.KIND_EQUIPMENT, item.ItemId, item.EnchantCount);
 	}
 	
 	

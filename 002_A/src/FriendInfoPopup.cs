@@ -73,14 +73,14 @@ public class FriendInfoPopup : PanelBase
 		// the list empty, so all five go to the back grid.
 		switch (this.enemyTeamSetting.Formation)
 		{
-		case FormationTypes.ONE3:
+		case FormationTypes.Two_Three:
 			list.AddRange(new int[]
 			{
 				1,
 				3
 			});
 			break;
-		case FormationTypes.THREE2:
+		case FormationTypes.Three_Two:
 			list.AddRange(new int[]
 			{
 				0,
@@ -94,7 +94,7 @@ public class FriendInfoPopup : PanelBase
 				3
 			});
 			break;
-		case FormationTypes.TWO2:
+		case FormationTypes.Four_One:
 			list.AddRange(new int[]
 			{
 				0,
@@ -121,7 +121,7 @@ public class FriendInfoPopup : PanelBase
 			if (null != gameObject2)
 			{
 				HeroThumb component = gameObject2.GetComponent<HeroThumb>();
-				component.SetHero(heroSetting, HeroThumb.HeroThumbType.TeamManage, TeamSide.RED_SIDE, false);
+				component.SetHero(heroSetting, HeroThumb.HeroThumbType.TeamManage, TeamSide.Right, false);
 			}
 		}
 		this.FrontThumbGrid.Reposition();

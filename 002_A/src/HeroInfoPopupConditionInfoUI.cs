@@ -201,7 +201,7 @@ public class HeroInfoPopupConditionInfoUI : PanelBase
         DateTime dt12HoursBefore = currentDT.AddHours(12).AddMinutes(-currentDT.Minute).AddSeconds(-currentDT.Second);
 
         //get buffInfo
-        CommonObjectTableCSV conditionPotionEffectCSVInfo = Assets.GameClient.Script.Data.DataRepository.CommonObjectTableRepository.Instance.Find(new KeyValuePair<int, int>((int)CommonItemKind.CONDITION_RECOVERY_ITEM, 20001));
+        CommonObjectTableCSV conditionPotionEffectCSVInfo = Assets.GameClient.Script.Data.DataRepository.CommonObjectTableRepository.Instance.Find(new KeyValuePair<int, int>((int)Assets.GameClient.Script.Base.ObjectKind.KIND_HERO_CONDITION_UP, 20001));
         // Without the recovery item row the item duration is unknown, and the whole graph is left
         // undrawn.
         if (conditionPotionEffectCSVInfo == null)
@@ -640,7 +640,7 @@ public class HeroInfoPopupConditionInfoUI : PanelBase
     public void OnClickUseConditionRestoreItem()
     {
         PlayerHero playerHero = GamePlayer.Instance.HeroesComponent.FindPlayerHero(currentHeroIndex);
-        Dictionary<int, CommonItemObject> commonItems = GamePlayer.Instance.InvenCommonItemComponent.GetInvenItems((int)CommonItemKind.CONDITION_RECOVERY_ITEM);
+        Dictionary<int, CommonItemObject> commonItems = GamePlayer.Instance.InvenCommonItemComponent.GetInvenItems((int)Assets.GameClient.Script.Base.ObjectKind.KIND_HERO_CONDITION_UP);
 
         // Only the number of item entries is checked here, not their amounts.
         if (commonItems.Count < 1)
@@ -679,7 +679,7 @@ public class HeroInfoPopupConditionInfoUI : PanelBase
     void ConfirmConditionUp()
     {
         SceneManager.Instance.ShowNetLoading(true);
-        Dictionary<int, CommonItemObject> commonItems = GamePlayer.Instance.InvenCommonItemComponent.GetInvenItems((int)CommonItemKind.CONDITION_RECOVERY_ITEM);
+        Dictionary<int, CommonItemObject> commonItems = GamePlayer.Instance.InvenCommonItemComponent.GetInvenItems((int)Assets.GameClient.Script.Base.ObjectKind.KIND_HERO_CONDITION_UP);
         // The inventory is read again at confirm time. The ConditionUpMessage reply later triggers
         // Init, which redraws the panel.
         SendManager.SendHeroConditionUp(currentHeroIndex, commonItems.Values.ElementAt(0).ObjectId);
@@ -687,7 +687,7 @@ public class HeroInfoPopupConditionInfoUI : PanelBase
 
     void InitConditionRestoreButton()
     {
-        Dictionary<int, CommonItemObject> commonItems = GamePlayer.Instance.InvenCommonItemComponent.GetInvenItems((int)CommonItemKind.CONDITION_RECOVERY_ITEM);
+        Dictionary<int, CommonItemObject> commonItems = GamePlayer.Instance.InvenCommonItemComponent.GetInvenItems((int)Assets.GameClient.Script.Base.ObjectKind.KIND_HERO_CONDITION_UP);
         int itemAmount = 0;
         foreach (KeyValuePair<int, CommonItemObject> item in commonItems)
         {

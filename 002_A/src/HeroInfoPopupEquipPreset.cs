@@ -56,7 +56,7 @@ public class HeroInfoPopupEquipPreset : PanelBase
     List<EquipPresetIconUI> PresetItemIconList = new List<EquipPresetIconUI>();
     List<Transform> CurrentIconList = new List<Transform>();
 
-    HeroTypes SelectedHeroTypes = HeroTypes.HeroTypes_All;
+    HeroTypes SelectedHeroTypes = HeroTypes.All;
 
     public void ShowSavePreset(int heroIndex)
     {

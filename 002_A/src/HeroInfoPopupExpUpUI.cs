@@ -127,7 +127,7 @@ public class HeroInfoPopupExpUpUI : PanelBase
     void InitOwnedBooks()
     {
         List<CommonObjectTableCSV> expBooks = Assets.GameClient.Script.Data.DataRepository.CommonObjectTableRepository.Instance.FindAll((int)ObjectKind.KIND_HERO_XP);
-        Dictionary<int, CommonItemObject> itemCollection = GamePlayer.Instance.InvenCommonItemComponent.GetInvenItems((int)CommonItemType.USABLE);
+        Dictionary<int, CommonItemObject> itemCollection = GamePlayer.Instance.InvenCommonItemComponent.GetInvenItems((int)Assets.GameClient.Script.Base.ObjectKind.KIND_HERO_XP);
 
         for (int i = 0; i < expBooks.Count; ++i)
         {
@@ -135,7 +135,7 @@ public class HeroInfoPopupExpUpUI : PanelBase
             // The icon name carries the table order, for example "HeroInfoExpUpIcon_0", so
             // tutorial steps can find it by name. Changing the format breaks those lookups.
             expUpIconObj.name = "HeroInfoExpUpIcon_" + i;   // 튜토리얼에서 참조 예정
-            int amount = GamePlayer.Instance.InvenCommonItemComponent.GetUsableItemAmount((int)CommonItemType.USABLE, expBooks[i].ObjectId);
+            int amount = GamePlayer.Instance.InvenCommonItemComponent.GetUsableItemAmount((int)Assets.GameClient.Script.Base.ObjectKind.KIND_HERO_XP, expBooks[i].ObjectId);
 
             var itemUI = expUpIconObj.GetComponent<HeroInfoPopupExpBookUI>();
             ExpBookGameObjects.Add(itemUI);
@@ -194,7 +194,7 @@ public class HeroInfoPopupExpUpUI : PanelBase
     {
         foreach (HeroInfoPopupExpBookUI expBook in ExpBookGameObjects)
         {
-            int ownedAmount = GamePlayer.Instance.InvenCommonItemComponent.GetUsableItemAmount((int)CommonItemType.USABLE, expBook.ItemObjectId);
+            int ownedAmount = GamePlayer.Instance.InvenCommonItemComponent.GetUsableItemAmount((int)Assets.GameClient.Script.Base.ObjectKind.KIND_HERO_XP, expBook.ItemObjectId);
             int usedAmount = CountOfSelectedExpBook(expBook.ItemObjectId);
 
             // The displayed count is owned minus already selected, so the amounts update as books
@@ -220,7 +220,7 @@ public class HeroInfoPopupExpUpUI : PanelBase
                 {
                     SelectedExpBooks[i].gameObject.SetActive(true);
 
-                    CommonObjectTableCSV csv = Assets.GameClient.Script.Data.DataRepository.CommonObjectTableRepository.Instance.Find((int)CommonItemType.USABLE, selectedBookObjectIdList[i]);
+                    CommonObjectTableCSV csv = Assets.GameClient.Script.Data.DataRepository.CommonObjectTableRepository.Instance.Find((int)Assets.GameClient.Script.Base.ObjectKind.KIND_HERO_XP, selectedBookObjectIdList[i]);
                     NGUIService.SetUISprite("ItemUI", csv.IconName, SelectedExpBooks[i]);
                 }
             }
@@ -286,7 +286,7 @@ public class HeroInfoPopupExpUpUI : PanelBase
         }
 
         int selctedExpBook = CountOfSelectedExpBook(itemObjectId);
-        int ownedExpBook = GamePlayer.Instance.InvenCommonItemComponent.GetUsableItemAmount((int)CommonItemType.USABLE, itemObjectId);
+        int ownedExpBook = GamePlayer.Instance.InvenCommonItemComponent.GetUsableItemAmount((int)Assets.GameClient.Script.Base.ObjectKind.KIND_HERO_XP, itemObjectId);
         
         // A book is only added while the player still owns more copies than are currently
         // selected. The gauge is refreshed anyway.
@@ -317,7 +317,7 @@ public class HeroInfoPopupExpUpUI : PanelBase
         {
             if (objectId != 0)
             {
-                var csv = GamePlayer.Instance.GetCommonObjectTable((int)CommonItemType.USABLE, objectId);
+                var csv = GamePlayer.Instance.GetCommonObjectTable((int)Assets.GameClient.Script.Base.ObjectKind.KIND_HERO_XP, objectId);
                 if (csv != null)
                 {
                     totalAddExp += csv.Option1;
@@ -368,7 +368,7 @@ public class HeroInfoPopupExpUpUI : PanelBase
         {
             if (objectId != 0)
             {
-                CommonObjectTableCSV csv = GamePlayer.Instance.GetCommonObjectTable((int)CommonItemType.USABLE, objectId);
+                CommonObjectTableCSV csv = GamePlayer.Instance.GetCommonObjectTable((int)Assets.GameClient.Script.Base.ObjectKind.KIND_HERO_XP, objectId);
                 if (csv != null)
                 {
                     totalAddExpTemp += csv.Option1;

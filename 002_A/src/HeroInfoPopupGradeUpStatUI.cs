@@ -50,15 +50,15 @@ public class HeroInfoPopupGradeUpStatUI : MonoBehaviour
     public void Init(int heroId, Battle.HeroStats heroStat)
     {
         List<HeroInfoPopupDetailStatInfo> detailStatItemList = new List<HeroInfoPopupDetailStatInfo>();
-        detailStatItemList.Add(new HeroInfoPopupDetailStatInfo(ItemStatType.HP, heroStat.MaxHitPoint.ToString(), true, string.Empty));
-        detailStatItemList.Add(new HeroInfoPopupDetailStatInfo(ItemStatType.PhysicalAttack, heroStat.PhysicalAttack.ToString(), true, string.Empty));
-        detailStatItemList.Add(new HeroInfoPopupDetailStatInfo(ItemStatType.PhysicalDefense, heroStat.Armor.ToString(), true, string.Empty));
-        detailStatItemList.Add(new HeroInfoPopupDetailStatInfo(ItemStatType.MagicalAttack, heroStat.MagicAttack.ToString(), true, string.Empty));
-        detailStatItemList.Add(new HeroInfoPopupDetailStatInfo(ItemStatType.MagicalDefense, heroStat.MagicResist.ToString(), true, string.Empty));
+        detailStatItemList.Add(new HeroInfoPopupDetailStatInfo(ItemStatType.MaxHitPointAbsolute, heroStat.MaxHitPoint.ToString(), true, string.Empty));
+        detailStatItemList.Add(new HeroInfoPopupDetailStatInfo(ItemStatType.PhysicalAttackAbsolute, heroStat.PhysicalAttack.ToString(), true, string.Empty));
+        detailStatItemList.Add(new HeroInfoPopupDetailStatInfo(ItemStatType.ArmorAbsolute, heroStat.Armor.ToString(), true, string.Empty));
+        detailStatItemList.Add(new HeroInfoPopupDetailStatInfo(ItemStatType.MagicAttackAbsolute, heroStat.MagicAttack.ToString(), true, string.Empty));
+        detailStatItemList.Add(new HeroInfoPopupDetailStatInfo(ItemStatType.MagicResistAbsolute, heroStat.MagicResist.ToString(), true, string.Empty));
         // "P2" formats a fraction as a percentage with two decimals, e.g. 0.1234 becomes "12.34 %"
         // (symbol placement follows the current culture).
-        detailStatItemList.Add(new HeroInfoPopupDetailStatInfo(ItemStatType.CRI, heroStat.CriticalChance.ToString("P2"), true, string.Empty));
-        detailStatItemList.Add(new HeroInfoPopupDetailStatInfo(ItemStatType.EVA, heroStat.EvadeChance.ToString("P2"), true, string.Empty));
+        detailStatItemList.Add(new HeroInfoPopupDetailStatInfo(ItemStatType.CriticalChanceAbsolute, heroStat.CriticalChance.ToString("P2"), true, string.Empty));
+        detailStatItemList.Add(new HeroInfoPopupDetailStatInfo(ItemStatType.EvadeChanceAbsolute, heroStat.EvadeChance.ToString("P2"), true, string.Empty));
 
         heroLevel.text = "Lv." + heroStat.Level.ToString();
 
@@ -72,13 +72,13 @@ public class HeroInfoPopupGradeUpStatUI : MonoBehaviour
     public void Init(int heroId, Battle.HeroStats heroStat, Battle.HeroStats maxStat)
     {
         List<HeroInfoPopupDetailStatInfo> detailStatItemList = new List<HeroInfoPopupDetailStatInfo>();
-        detailStatItemList.Add(new HeroInfoPopupDetailStatInfo(ItemStatType.HP, heroStat.MaxHitPoint.ToString(), true, maxStat.MaxHitPoint.ToString()));
-        detailStatItemList.Add(new HeroInfoPopupDetailStatInfo(ItemStatType.PhysicalAttack, heroStat.PhysicalAttack.ToString(), true, maxStat.PhysicalAttack.ToString()));
-        detailStatItemList.Add(new HeroInfoPopupDetailStatInfo(ItemStatType.PhysicalDefense, heroStat.Armor.ToString(), true, maxStat.Armor.ToString()));
-        detailStatItemList.Add(new HeroInfoPopupDetailStatInfo(ItemStatType.MagicalAttack, heroStat.MagicAttack.ToString(), true, maxStat.MagicAttack.ToString()));
-        detailStatItemList.Add(new HeroInfoPopupDetailStatInfo(ItemStatType.MagicalDefense, heroStat.MagicResist.ToString(), true, maxStat.MagicResist.ToString()));
-        detailStatItemList.Add(new HeroInfoPopupDetailStatInfo(ItemStatType.CRI, heroStat.CriticalChance.ToString("P2"), true, maxStat.CriticalChance.ToString("P2")));
-        detailStatItemList.Add(new HeroInfoPopupDetailStatInfo(ItemStatType.EVA, heroStat.EvadeChance.ToString("P2"), true, maxStat.EvadeChance.ToString("P2")));
+        detailStatItemList.Add(new HeroInfoPopupDetailStatInfo(ItemStatType.MaxHitPointAbsolute, heroStat.MaxHitPoint.ToString(), true, maxStat.MaxHitPoint.ToString()));
+        detailStatItemList.Add(new HeroInfoPopupDetailStatInfo(ItemStatType.PhysicalAttackAbsolute, heroStat.PhysicalAttack.ToString(), true, maxStat.PhysicalAttack.ToString()));
+        detailStatItemList.Add(new HeroInfoPopupDetailStatInfo(ItemStatType.ArmorAbsolute, heroStat.Armor.ToString(), true, maxStat.Armor.ToString()));
+        detailStatItemList.Add(new HeroInfoPopupDetailStatInfo(ItemStatType.MagicAttackAbsolute, heroStat.MagicAttack.ToString(), true, maxStat.MagicAttack.ToString()));
+        detailStatItemList.Add(new HeroInfoPopupDetailStatInfo(ItemStatType.MagicResistAbsolute, heroStat.MagicResist.ToString(), true, maxStat.MagicResist.ToString()));
+        detailStatItemList.Add(new HeroInfoPopupDetailStatInfo(ItemStatType.CriticalChanceAbsolute, heroStat.CriticalChance.ToString("P2"), true, maxStat.CriticalChance.ToString("P2")));
+        detailStatItemList.Add(new HeroInfoPopupDetailStatInfo(ItemStatType.EvadeChanceAbsolute, heroStat.EvadeChance.ToString("P2"), true, maxStat.EvadeChance.ToString("P2")));
 
         heroLevel.text = "Lv." + heroStat.Level.ToString();
 

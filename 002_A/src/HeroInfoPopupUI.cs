@@ -736,7 +736,7 @@ public class HeroInfoPopupUI : PanelBase, IPoolableComponent
         PlayerBattlePowerDefaultData defaultStat = playerHero.DefaultStat;
         PlayerBattlePowerDefaultData playerStat = playerHero.CurrentStat;
 
-        float equipHp = playerHero.EquipmentSumOf(ItemStatType.HitPoint);
+        float equipHp = playerHero.EquipmentSumOf(ItemStatType.MaxHitPointAbsolute);
         float equipSpeed = playerHero.EquipmentSumOf(ItemStatType.Speed);
 
         GameObject leftStatGrid = DetailStatGrid[0].gameObject;
@@ -745,22 +745,22 @@ public class HeroInfoPopupUI : PanelBase, IPoolableComponent
         List<HeroInfoPopupDetailStatInfo> leftDetailStatInfoList = new List<HeroInfoPopupDetailStatInfo>();
         // The last argument is true when the stat equals the hero's default. Equipment rows are
         // true when the equipped sum is zero.
-        leftDetailStatInfoList.Add(new HeroInfoPopupDetailStatInfo(ItemStatType.MaxHitPoint, playerStat.MaxHitPoint.ToString("D0"), (playerStat.MaxHitPoint == defaultStat.MaxHitPoint)));
-        leftDetailStatInfoList.Add(new HeroInfoPopupDetailStatInfo(ItemStatType.PhysicalAttack, playerStat.PhysicalAttack.ToString("F0"), (playerStat.PhysicalAttack == defaultStat.PhysicalAttack)));
-        leftDetailStatInfoList.Add(new HeroInfoPopupDetailStatInfo(ItemStatType.Armor, playerStat.Armor.ToString("F0"), (playerStat.Armor == defaultStat.Armor)));
-        leftDetailStatInfoList.Add(new HeroInfoPopupDetailStatInfo(ItemStatType.MagicAttack, playerStat.MagicAttack.ToString("F0"), (playerStat.MagicAttack == defaultStat.MagicAttack)));
-        leftDetailStatInfoList.Add(new HeroInfoPopupDetailStatInfo(ItemStatType.MagicResist, playerStat.MagicResist.ToString("F0"), (playerStat.MagicResist == defaultStat.MagicResist)));
-        leftDetailStatInfoList.Add(new HeroInfoPopupDetailStatInfo(ItemStatType.HitPoint, equipHp.ToString("F0"), (equipHp == 0f)));
+        leftDetailStatInfoList.Add(new HeroInfoPopupDetailStatInfo(ItemStatType.MaxHitPointAbsolute, playerStat.MaxHitPoint.ToString("D0"), (playerStat.MaxHitPoint == defaultStat.MaxHitPoint)));
+        leftDetailStatInfoList.Add(new HeroInfoPopupDetailStatInfo(ItemStatType.PhysicalAttackAbsolute, playerStat.PhysicalAttack.ToString("F0"), (playerStat.PhysicalAttack == defaultStat.PhysicalAttack)));
+        leftDetailStatInfoList.Add(new HeroInfoPopupDetailStatInfo(ItemStatType.ArmorAbsolute, playerStat.Armor.ToString("F0"), (playerStat.Armor == defaultStat.Armor)));
+        leftDetailStatInfoList.Add(new HeroInfoPopupDetailStatInfo(ItemStatType.MagicAttackAbsolute, playerStat.MagicAttack.ToString("F0"), (playerStat.MagicAttack == defaultStat.MagicAttack)));
+        leftDetailStatInfoList.Add(new HeroInfoPopupDetailStatInfo(ItemStatType.MagicResistAbsolute, playerStat.MagicResist.ToString("F0"), (playerStat.MagicResist == defaultStat.MagicResist)));
+        leftDetailStatInfoList.Add(new HeroInfoPopupDetailStatInfo(ItemStatType.MaxHitPointAbsolute, equipHp.ToString("F0"), (equipHp == 0f)));
 
         List<HeroInfoPopupDetailStatInfo> rightDetailStatInfoList = new List<HeroInfoPopupDetailStatInfo>();
         rightDetailStatInfoList.Add(new HeroInfoPopupDetailStatInfo(ItemStatType.Speed, equipSpeed.ToString("F0"), (equipSpeed == 0f)));
-        rightDetailStatInfoList.Add(new HeroInfoPopupDetailStatInfo(ItemStatType.AttackSpeed, playerStat.AttackSpeed.ToString("F2"), (playerStat.AttackSpeed == defaultStat.AttackSpeed)));
-        rightDetailStatInfoList.Add(new HeroInfoPopupDetailStatInfo(ItemStatType.MoveSpeed, playerStat.MaxSpeed.ToString("F2"), (playerStat.MaxSpeed == defaultStat.MaxSpeed)));
+        rightDetailStatInfoList.Add(new HeroInfoPopupDetailStatInfo(ItemStatType.AttackSpeedAbsolute, playerStat.AttackSpeed.ToString("F2"), (playerStat.AttackSpeed == defaultStat.AttackSpeed)));
+        rightDetailStatInfoList.Add(new HeroInfoPopupDetailStatInfo(ItemStatType.MaxMoveSpeedProportion, playerStat.MaxSpeed.ToString("F2"), (playerStat.MaxSpeed == defaultStat.MaxSpeed)));
         // "P" formats a fraction as a percentage with two decimals. For example, 0.15 becomes
         // 15.00 % (the exact form depends on culture).
-        rightDetailStatInfoList.Add(new HeroInfoPopupDetailStatInfo(ItemStatType.CriticalPower, playerStat.CriticalPower.ToString("P"), (playerStat.CriticalPower == defaultStat.CriticalPower)));
-        rightDetailStatInfoList.Add(new HeroInfoPopupDetailStatInfo(ItemStatType.CriticalChance, playerStat.CriticalChance.ToString("P"), (playerStat.CriticalChance == defaultStat.CriticalChance)));
-        rightDetailStatInfoList.Add(new HeroInfoPopupDetailStatInfo(ItemStatType.EvasionChance, playerStat.EvadeChance.ToString("P"), (playerStat.EvadeChance == defaultStat.EvadeChance)));
+        rightDetailStatInfoList.Add(new HeroInfoPopupDetailStatInfo(ItemStatType.CriticalPowerAbsolute, playerStat.CriticalPower.ToString("P"), (playerStat.CriticalPower == defaultStat.CriticalPower)));
+        rightDetailStatInfoList.Add(new HeroInfoPopupDetailStatInfo(ItemStatType.CriticalChanceAbsolute, playerStat.CriticalChance.ToString("P"), (playerStat.CriticalChance == defaultStat.CriticalChance)));
+        rightDetailStatInfoList.Add(new HeroInfoPopupDetailStatInfo(ItemStatType.EvadeChanceAbsolute, playerStat.EvadeChance.ToString("P"), (playerStat.EvadeChance == defaultStat.EvadeChance)));
 
         foreach (HeroInfoPopupDetailStatInfo leftInfo in leftDetailStatInfoList)
         {

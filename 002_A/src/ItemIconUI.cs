@@ -72,7 +72,7 @@ public class ItemIconUI : MonoBehaviour
 		LockItem(false);
 		SetNew(false);
 		SetCount(0);
-		SetClass(HeroTypes.INVALID);
+		SetClass(HeroTypes.None);
 		SetEnchantCount(0);
 		SetSelected(show: false);
 		SetOwnedIndicator(false, false);
@@ -151,7 +151,7 @@ public class ItemIconUI : MonoBehaviour
 		SetGrade(grade);
 		SetIcon(iconName, itemName, atlasName);
 		SetCount(strCount, showAmount);
-		SetClass(HeroTypes.INVALID);
+		SetClass(HeroTypes.None);
 		SetEnchantCount(enchantCount);
 		LockItem(isLocked);
 		SetNew(isNew);
@@ -420,7 +420,7 @@ public class ItemIconUI : MonoBehaviour
 			return;
 		}
 
-		if( heroType == HeroTypes.INVALID)
+		if( heroType == HeroTypes.None)
 		{
 			iconClass.gameObject.SetActive(false);
 		}

@@ -282,24 +282,24 @@ public class SceneCollectionHeroInfo : PanelBase
 		// Ultimate. If none has data, a notice is shown instead of changing scene.
 		if (this.mHeroId > 0)
 		{
-			SkillSlots skillSlots = SkillSlots.Undefined;
+			SkillSlots skillSlots = SkillSlots.None;
 			if (HeroDataRepository.Instance.SkillActionHelper.GetActiveSkillSpawnData(this.mHeroId, SkillSlots.Pre) != null)
 			{
 				skillSlots = SkillSlots.Pre;
 			}
-			else if (HeroDataRepository.Instance.SkillActionHelper.GetActiveSkillSpawnData(this.mHeroId, SkillSlots.Skill1) != null)
+			else if (HeroDataRepository.Instance.SkillActionHelper.GetActiveSkillSpawnData(this.mHeroId, SkillSlots.Active01) != null)
 			{
-				skillSlots = SkillSlots.Skill1;
+				skillSlots = SkillSlots.Active01;
 			}
-			else if (HeroDataRepository.Instance.SkillActionHelper.GetActiveSkillSpawnData(this.mHeroId, SkillSlots.Skill2) != null)
+			else if (HeroDataRepository.Instance.SkillActionHelper.GetActiveSkillSpawnData(this.mHeroId, SkillSlots.Active02) != null)
 			{
-				skillSlots = SkillSlots.Skill2;
+				skillSlots = SkillSlots.Active02;
 			}
 			else if (HeroDataRepository.Instance.SkillActionHelper.GetActiveSkillSpawnData(this.mHeroId, SkillSlots.Ultimate) != null)
 			{
 				skillSlots = SkillSlots.Ultimate;
 			}
-			if (skillSlots != SkillSlots.Undefined)
+			if (skillSlots != SkillSlots.None)
 			{
 				// These values are stored on GamePlayer so the skill scene can read them, and Init
 				// consumes them when the player comes back.

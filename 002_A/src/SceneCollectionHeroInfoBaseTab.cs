@@ -59,7 +59,7 @@ public class SceneCollectionHeroInfoBaseTab : MonoBehaviour
 
 	private void SetDescription(HeroData heroData, HeroClientCSV csv)
 	{
-		HeroSkillActionData activeSkillSpawnData = HeroDataRepository.Instance.SkillActionHelper.GetActiveSkillSpawnData(heroData, SkillSlots.Attack);
+		HeroSkillActionData activeSkillSpawnData = HeroDataRepository.Instance.SkillActionHelper.GetActiveSkillSpawnData(heroData, SkillSlots.NormalAttack);
 		if (activeSkillSpawnData == null)
 		{
 			return;

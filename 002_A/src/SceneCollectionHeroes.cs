@@ -96,14 +96,14 @@ public class SceneCollectionHeroes: MonoBehaviour
             CollectionHeroTabBtn btn = NGUIService.AddChild<CollectionHeroTabBtn>(TabButtonGrid.gameObject, TabButtonPrefab);
             if (btn != null)
             {
-                btn.Init(tab.HeroType, tab.HeroType != HeroTypes.ALL, false, tab.HeroType == HeroTypes.ALL, true);
+                btn.Init(tab.HeroType, tab.HeroType != HeroTypes.All, false, tab.HeroType == HeroTypes.All, true);
             }            
         }
 
         TabButtonGrid.Reposition();
 
         // Selecting the ALL tab, sorted descending, fills the screen on open.
-        MessagingSystem.Instance.TriggerMessage(new CollectionHeroTabSelectedMessage(HeroTypes.ALL, true));
+        MessagingSystem.Instance.TriggerMessage(new CollectionHeroTabSelectedMessage(HeroTypes.All, true));
     }
 
     void InitHeroes(HeroTypes heroType, bool sortDescending)
@@ -134,10 +134,10 @@ public class SceneCollectionHeroes: MonoBehaviour
                                     return result;
                             });
 
-        HeroesAllView.gameObject.SetActive(heroType == HeroTypes.ALL);
-        HeroesByClassView.gameObject.SetActive(heroType != HeroTypes.ALL);
+        HeroesAllView.gameObject.SetActive(heroType == HeroTypes.All);
+        HeroesByClassView.gameObject.SetActive(heroType != HeroTypes.All);
 
-        if (heroType == HeroTypes.ALL)
+        if (heroType == HeroTypes.All)
 		{
         	// The active view fills CurrentHeroes with the ids it shows, for the popup's paging.
         	HeroesAllView.Init(list, out CurrentHeroes);            

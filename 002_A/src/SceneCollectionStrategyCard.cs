@@ -65,14 +65,14 @@ public class SceneCollectionStrategyCard : MonoBehaviour
     {
         switch (type)
         {
-            case CollectionStrategyCardType.Red: return CardColor.RED;
-            case CollectionStrategyCardType.Blue: return CardColor.BLUE;
-            case CollectionStrategyCardType.White: return CardColor.WHITE;
-            case CollectionStrategyCardType.Yellow: return CardColor.YELLOW;
+            case CollectionStrategyCardType.Red: return CardColor.Red;
+            case CollectionStrategyCardType.Blue: return CardColor.Blue;
+            case CollectionStrategyCardType.White: return CardColor.White;
+            case CollectionStrategyCardType.Yellow: return CardColor.Yellow;
             default: break;
         }
 
-        return CardColor.NONE;
+        return CardColor.None;
     }
 
     void BuildTabButtons()
@@ -91,7 +91,7 @@ public class SceneCollectionStrategyCard : MonoBehaviour
 
         TabButtonGrid.Reposition();
         // Red is the tab shown when the screen opens.
-        MessagingSystem.Instance.TriggerMessage(new CollectionCardTabSelectedMessage(CardColor.RED));
+        MessagingSystem.Instance.TriggerMessage(new CollectionCardTabSelectedMessage(CardColor.Red));
     }
 
     void InitCardList(CardColor cardColor)

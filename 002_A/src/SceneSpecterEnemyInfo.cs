@@ -73,7 +73,7 @@ public class SceneSpecterEnemyInfo : PanelBase
 			HeroName.text = heroClient.localname;
 			
 		    var heroSetting = SpecterChaseEnemySetCSVRepository.Instance.BuildHeroSetting(id);
-            Thumb.SetHero(heroSetting, HeroThumb.HeroThumbType.Brief, TeamSide.Neutral);
+            Thumb.SetHero(heroSetting, HeroThumb.HeroThumbType.Brief, TeamSide.None);
 
 			var heroData = HeroDataRepository.Instance.Find(heroId);
 

@@ -26,12 +26,12 @@ public class SceneTeamManageNew : SceneBase
 
 	public void OnClickLeagueTeamInfo()
 	{
-		SceneManager.Instance.ShowTeamManagePopup(MatchTypes.LeagueAttack, 0);
+		SceneManager.Instance.ShowTeamManagePopup(MatchTypes.League, 0);
 	}
 
 	public void OnClickPVETeamInfo()
 	{
-		SceneManager.Instance.ShowTeamManagePopup(MatchTypes.Story, 0);
+		SceneManager.Instance.ShowTeamManagePopup(MatchTypes.PvE, 0);
 	}
 
 	/// <summary>
@@ -53,15 +53,15 @@ public class SceneTeamManageNew : SceneBase
 	{
 		// The league team is read from local state and sent as the new story team; the loading
 		// overlay stays up while the request runs.
-		int[] playerTeamHeroIndexes = GamePlayer.Instance.TeamComponent.GetPlayerTeamHeroIndexes(MatchTypes.LeagueAttack);
+		int[] playerTeamHeroIndexes = GamePlayer.Instance.TeamComponent.GetPlayerTeamHeroIndexes(MatchTypes.League);
 		SceneManager.Instance.ShowNetLoading(isShow: true);
-		SendManager.SendTeamUpdate(MatchTypes.Story, playerTeamHeroIndexes);
+		SendManager.SendTeamUpdate(MatchTypes.PvE, playerTeamHeroIndexes);
 	}
 
 	private void ProcessSyncToLeagueTeam()
 	{
-		int[] playerTeamHeroIndexes = GamePlayer.Instance.TeamComponent.GetPlayerTeamHeroIndexes(MatchTypes.Story);
+		int[] playerTeamHeroIndexes = GamePlayer.Instance.TeamComponent.GetPlayerTeamHeroIndexes(MatchTypes.PvE);
 		SceneManager.Instance.ShowNetLoading(isShow: true);
-		SendManager.SendTeamUpdate(MatchTypes.LeagueAttack, playerTeamHeroIndexes);
+		SendManager.SendTeamUpdate(MatchTypes.League, playerTeamHeroIndexes);
 	}
 }

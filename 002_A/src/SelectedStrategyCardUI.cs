@@ -47,7 +47,7 @@ public class SelectedStrategyCardUI : MonoBehaviour
     {
         // Only PvE and Infinity Tower save the chosen cards when the screen closes: to client
         // string data, unless the tutorial is active, and always to the PvE strategy deck.
-        if (matchType == MatchTypes.PvE || matchType == MatchTypes.InfinityTower)
+        if (matchType == MatchTypes.PvE || matchType == MatchTypes.Chase)
         {
             if ( TutorialManager.Instance.IsMetaActive("strategycard_hardcode") == false )
             {

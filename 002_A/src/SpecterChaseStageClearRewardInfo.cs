@@ -99,7 +99,7 @@ public class SpecterChaseStageClearRewardInfo : MonoBehaviour
 			var item = MonsterList[index];
 
 			item.gameObject.SetActive(true);
-			item.SetHero(setting, HeroThumb.HeroThumbType.ExploreBrief, TeamSide.Neutral);
+			item.SetHero(setting, HeroThumb.HeroThumbType.ExploreBrief, TeamSide.None);
 			index++;
 		}
 

@@ -80,7 +80,7 @@ public class StageClearRewardInfo : MonoBehaviour
 				{
 					HeroThumb heroThumb = this.MonsterList[num2];
 					heroThumb.gameObject.SetActive(true);
-					heroThumb.SetHero(current, HeroThumb.HeroThumbType.ExploreBrief, TeamSide.BLUE_SIDE, false);
+					heroThumb.SetHero(current, HeroThumb.HeroThumbType.ExploreBrief, TeamSide.Left, false);
 					num2++;
 				}
 			}

@@ -73,7 +73,7 @@ public class StoryManager
             StoryTitleCSV storyTitle = FcbValueDatabase.Instance.storyTitleManager.GetData(curStoryList[0].StoryId);
             if (storyTitle != null)
             {
-                CommonUIManager.Instance.ShowStoryTitle(storyTitle.Title, storyTitle.Name);
+                CommonUIManager.Instance.ShowStoryTitle(storyTitle.Title, storyTitle.Name, false);
             }
             else
             {

@@ -42,7 +42,7 @@ public class StrategyCardSelectList : MonoBehaviour
 
     private List<TeamCompareCardListUnit> CardList = new List<TeamCompareCardListUnit>();
 
-    private CardColor unselectableCardColor = CardColor.Unknown;
+    private CardColor unselectableCardColor = CardColor.None;
 
     public void InitPvE(MatchTypes matchType)
     {
@@ -126,7 +126,7 @@ public class StrategyCardSelectList : MonoBehaviour
     {
         if (0 == cardId)
         {
-            return CardColor.Unknown;
+            return CardColor.None;
         }
 
         var card = CardDataRepository.Instance.Find(cardId);
@@ -135,7 +135,7 @@ public class StrategyCardSelectList : MonoBehaviour
             return card.Color;
         }
 
-        return CardColor.Unknown;
+        return CardColor.None;
     }
 
     public void InitTournament(int opponentId, int setNo)
@@ -181,7 +181,7 @@ public class StrategyCardSelectList : MonoBehaviour
         
         // The tab opens on the current card's colour, or Red when the slot is empty.
         CurrentTab = CardService_FindCardColor(currentSlotId);
-        if (CurrentTab == CardColor.Unknown)
+        if (CurrentTab == CardColor.None)
         {
             CurrentTab = CardColor.Red;
         }
@@ -359,7 +359,7 @@ public class StrategyCardSelectList : MonoBehaviour
             case MatchTypes.League:
                 return GamePlayer.Instance.AvailableUseCountForLeague(cardId, SelectedDay, SelectedHour, SelectedSetNo);
             case MatchTypes.PvE:
-            case MatchTypes.InfinityTower:
+            case MatchTypes.Chase:
                 return GamePlayer.Instance.AvailableUseCount(cardId);
             case MatchTypes.Tournament:
                 return GamePlayer.Instance.AvailableUseCountForTournament(cardId);
@@ -376,7 +376,7 @@ public class StrategyCardSelectList : MonoBehaviour
             case MatchTypes.League:
                 return GamePlayer.Instance.IsCardAvailableLeague(cardId, SelectedDay, SelectedHour, SelectedSetNo);
             case MatchTypes.PvE:
-            case MatchTypes.InfinityTower:
+            case MatchTypes.Chase:
                 return GamePlayer.Instance.IsCardAvailablePvE(cardId);
             case MatchTypes.Tournament:
                 return GamePlayer.Instance.IsCardAvailableTournament(cardId);

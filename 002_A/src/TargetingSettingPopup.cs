@@ -145,14 +145,14 @@ public partial class TargetingSettingPopup : PanelBase
 
             GameObject obj = NGUITools.AddChild(thumbParent.gameObject, HeroThumbRoundPrefab);
             HeroThumbRoundGauge component = obj.GetComponent<HeroThumbRoundGauge>();
-            component.Init(actor.HeroId, actor.SkinId, (actor.Team == TeamSide.Attacker) ? 1 : 2, false, VALMEBEX.GameLogic.Data.MatchTypes.Targeting, true);
+            component.Init(actor.HeroId, actor.SkinId, (actor.Team == TeamSide.Left) ? 1 : 2, false, VALMEBEX.GameLogic.Data.MatchTypes.Targeting, true);
 
             Vector2 calculatedVector = new Vector2();
             int unitOffet = SetThumbPosition(component, actor.logicPos, centerX, out calculatedVector);
 
             component.SetBorderArrow(-1);
             component.SetDepth(currentDepth);
-            component.SetHPGauge(actor.Team == TeamSide.Attacker, actor.CurrentHitPoint, actor.MaxHitPoint);
+            component.SetHPGauge(actor.Team == TeamSide.Left, actor.CurrentHitPoint, actor.MaxHitPoint);
             currentDepth += 5;
 
             // Selecting then deselecting sets a known unselected look on a new thumb.
@@ -165,7 +165,7 @@ public partial class TargetingSettingPopup : PanelBase
             thumbDic.Add(actor.EntityId, component);
             thumbPosDic.Add(actor.EntityId, calculatedVector);
 
-            if (actor.Team == TeamSide.Defender)
+            if (actor.Team == TeamSide.Right)
             {
                 EnemyThumbs.Add(component);
             }
@@ -225,13 +225,13 @@ public partial class TargetingSettingPopup : PanelBase
             Vector2 diff = targetPos - sourcePos;
             float magnitude = diff.magnitude;
 
-            var obj = NGUITools.AddChild(arrowParent.gameObject, bBasic ? ((sourceActor.Team == TeamSide.Attacker) ? BlueArrowPrefab : RedArrowPrefab)
+            var obj = NGUITools.AddChild(arrowParent.gameObject, bBasic ? ((sourceActor.Team == TeamSide.Left) ? BlueArrowPrefab : RedArrowPrefab)
                                                                          : LargeBlueArrowPrefab);
 
             obj.name = string.Format("arrow_{0}", sourceActor.name);
             // The arrow sprite is stretched to the distance between the two thumbs.
             obj.GetComponent<UISprite>().height = (int)magnitude;
-            obj.GetComponent<UISprite>().depth = (sourceActor.Team == TeamSide.Attacker) ? 201 : 200;
+            obj.GetComponent<UISprite>().depth = (sourceActor.Team == TeamSide.Left) ? 201 : 200;
 
             // Subtracting 90 degrees turns a sprite that points up toward the target.
             float rot_z = Mathf.Atan2(diff.y, diff.x) * Mathf.Rad2Deg - 90;
@@ -285,7 +285,7 @@ public partial class TargetingSettingPopup : PanelBase
             // left team at once.
             if (selectedThumb == null)
             {
-                if (actor.Team == TeamSide.Attacker)
+                if (actor.Team == TeamSide.Left)
                 {
                     selectedThumb = thumb;
                     thumb.SetSelected(true, true);
@@ -300,7 +300,7 @@ public partial class TargetingSettingPopup : PanelBase
                     }
                 }
             }
-            else if (actor.Team == TeamSide.Defender)
+            else if (actor.Team == TeamSide.Right)
             {
                 // The selection is kept if retargeting fails, such as when the target has died.
                 if (SetNewTarget(EntityId.Parse(selectedThumb.name), EntityId.Parse(thumb.name)))

@@ -119,7 +119,7 @@ public class TeamManageCurrentTeam : MonoBehaviour
 				component.SetVisiblePVETeamMarker(isVisible: false);
 				// Ban marks apply only to SmallAnvil and LeagueAttack while the tournament asks
 				// for them; elsewhere they are cleared.
-				if ((MatchType == MatchTypes.SmallAnvil || MatchType == MatchTypes.LeagueAttack) && GamePlayer.Instance.TournamentComponent.NeedToShowBan)
+				if ((MatchType == MatchTypes.Tournament || MatchType == MatchTypes.League) && GamePlayer.Instance.TournamentComponent.NeedToShowBan)
 				{
 					component.SetVisibleHeroBan(bannedHeroes.Contains(outHero.HeroId));
 				}

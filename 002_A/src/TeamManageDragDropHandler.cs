@@ -17,11 +17,11 @@ public class TeamManageDragDropHandler : HeroThumbDragDropHandler
 		MatchTypes matchTypes = MatchTypes.None;
 		if (surface.name.StartsWith("PVE") || surface.transform.parent.gameObject.name.StartsWith("PVE"))
 		{
-			matchTypes = MatchTypes.Story;
+			matchTypes = MatchTypes.PvE;
 		}
 		else if (surface.name.StartsWith("League") || surface.transform.parent.gameObject.name.StartsWith("League"))
 		{
-			matchTypes = MatchTypes.LeagueAttack;
+			matchTypes = MatchTypes.League;
 		}
 		else
 		{

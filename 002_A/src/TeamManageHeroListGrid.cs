@@ -25,7 +25,7 @@ public class TeamManageHeroListGrid : HeroThumbListGrid
 				((Component)heroThumb).GetComponent<HeroThumbDragDropItem>().HeroId = item.HeroId;
 			}
 			// Bans are shown under the same rule as the current team panel, so both views agree.
-			if ((matchType == MatchTypes.LeagueAttack || matchType == MatchTypes.SmallAnvil) && GamePlayer.Instance.TournamentComponent.NeedToShowBan)
+			if ((matchType == MatchTypes.League || matchType == MatchTypes.Tournament) && GamePlayer.Instance.TournamentComponent.NeedToShowBan)
 			{
 				heroThumb.SetVisibleHeroBan(GamePlayer.Instance.TournamentComponent.GetBannedHeroes().Contains(item.HeroId));
 			}

@@ -85,9 +85,9 @@ public class TeamManagePanel : PanelBase
 		dwLeagueTeamPower = 0;
 		dwPVETeamPower = 0;
 
-		GamePlayer.Instance.ReserveHeroesSortPriority = VALMEBEX.GameLogic.Logic.TargetPriority.Power;
-		GamePlayer.Instance.ReserveHeroesSortOrder = VALMEBEX.GameLogic.Logic.PriorityOrder.Descending;
-		GamePlayer.Instance.ReserveHeroesHeroType = HeroTypes.Unknown;
+		GamePlayer.Instance.ReserveHeroesSortPriority = VALMEBEX.GameLogic.Logic.TargetPriority.BattlePower;
+		GamePlayer.Instance.ReserveHeroesSortOrder = VALMEBEX.GameLogic.Logic.PriorityOrder.Highest;
+		GamePlayer.Instance.ReserveHeroesHeroType = HeroTypes.None;
 
 		LeagueTeam.Init(MatchTypes.League);
 		PVETeam.Init(MatchTypes.PvE);
@@ -215,28 +215,28 @@ public class TeamManagePanel : PanelBase
 
 		switch (leagueFormation)
 		{
-			case FormationTypes.Regular_5_4_1:
+			case FormationTypes.Two_Three:
 				bMaxPosition[0] = false;
 				bMaxPosition[1] = true;
 				bMaxPosition[2] = false;
 				bMaxPosition[3] = true;
 				bMaxPosition[4] = false;
 			break;
-			case FormationTypes.Regular_3_3_3:
+			case FormationTypes.Three_Two:
 				bMaxPosition[0] = true;
 				bMaxPosition[1] = false;
 				bMaxPosition[2] = true;
 				bMaxPosition[3] = false;
 				bMaxPosition[4] = true;
 			break;
-			case FormationTypes.Regular_3_4_2:
+			case FormationTypes.One_Four:
 				bMaxPosition[0] = false;
 				bMaxPosition[1] = false;
 				bMaxPosition[2] = true;
 				bMaxPosition[3] = false;
 				bMaxPosition[4] = false;
 			break;
-			case FormationTypes.Regular_5_2_2_1:
+			case FormationTypes.Four_One:
 				bMaxPosition[0] = true;
 				bMaxPosition[1] = true;
 				bMaxPosition[2] = false;
@@ -261,28 +261,28 @@ public class TeamManagePanel : PanelBase
 
 		switch (pvpFormation)
 		{
-			case FormationTypes.Regular_5_4_1:
+			case FormationTypes.Two_Three:
 				bMaxPositionV[0] = false;
 				bMaxPositionV[1] = true;
 				bMaxPositionV[2] = false;
 				bMaxPositionV[3] = true;
 				bMaxPositionV[4] = false;
 			break;
-			case FormationTypes.Regular_3_3_3:
+			case FormationTypes.Three_Two:
 				bMaxPositionV[0] = true;
 				bMaxPositionV[1] = false;
 				bMaxPositionV[2] = true;
 				bMaxPositionV[3] = false;
 				bMaxPositionV[4] = true;
 			break;
-			case FormationTypes.Regular_3_4_2:
+			case FormationTypes.One_Four:
 				bMaxPositionV[0] = false;
 				bMaxPositionV[1] = false;
 				bMaxPositionV[2] = true;
 				bMaxPositionV[3] = false;
 				bMaxPositionV[4] = false;
 			break;
-			case FormationTypes.Regular_5_2_2_1:
+			case FormationTypes.Four_One:
 				bMaxPositionV[0] = true;
 				bMaxPositionV[1] = true;
 				bMaxPositionV[2] = false;

@@ -78,9 +78,9 @@ public class TeamManagePanelPopup : PanelBase
 		// sorted by power, descending, with no type filter.
 		panelType = PanelType.FullScreen;
 
-		GamePlayer.Instance.ReserveHeroesSortPriority = VALMEBEX.GameLogic.Logic.TargetPriority.Power;
-		GamePlayer.Instance.ReserveHeroesSortOrder = VALMEBEX.GameLogic.Logic.PriorityOrder.Descending;
-		GamePlayer.Instance.ReserveHeroesHeroType = HeroTypes.Unknown;
+		GamePlayer.Instance.ReserveHeroesSortPriority = VALMEBEX.GameLogic.Logic.TargetPriority.BattlePower;
+		GamePlayer.Instance.ReserveHeroesSortOrder = VALMEBEX.GameLogic.Logic.PriorityOrder.Highest;
+		GamePlayer.Instance.ReserveHeroesHeroType = HeroTypes.None;
 
 		GamePlayer.Instance.TeamComponent.PropertyChanged += TeamComponent_PropertyChanged;
 	}
@@ -188,7 +188,7 @@ public class TeamManagePanelPopup : PanelBase
 	{
 		FormationTypes newFormation = GamePlayer.Instance.TeamComponent.GetFormationType(matchType);
 		// An Unknown formation keeps the last icons and curFormation as they were.
-		if (newFormation != FormationTypes.Unknown)
+		if (newFormation != FormationTypes.None)
 		{
 			curFormation = newFormation;
 			SetFormationIcons(newFormation);
@@ -214,28 +214,28 @@ public class TeamManagePanelPopup : PanelBase
 
 		switch (type)
 		{
-			case FormationTypes.Regular_5_4_1:
+			case FormationTypes.Two_Three:
 				bMinPosition.Add(0);
 				bMaxPosition.Add(1);
 				bMinPosition.Add(2);
 				bMaxPosition.Add(3);
 				bMinPosition.Add(4);
 				break;
-			case FormationTypes.Regular_3_3_3:
+			case FormationTypes.Three_Two:
 				bMaxPosition.Add(0);
 				bMinPosition.Add(1);
 				bMaxPosition.Add(2);
 				bMinPosition.Add(3);
 				bMaxPosition.Add(4);
 				break;
-			case FormationTypes.Regular_3_4_2:
+			case FormationTypes.One_Four:
 				bMinPosition.Add(0);
 				bMinPosition.Add(1);
 				bMaxPosition.Add(2);
 				bMinPosition.Add(3);
 				bMinPosition.Add(4);
 				break;
-			case FormationTypes.Regular_5_2_2_1:
+			case FormationTypes.Four_One:
 				bMaxPosition.Add(0);
 				bMaxPosition.Add(1);
 				bMinPosition.Add(2);
@@ -259,7 +259,7 @@ public class TeamManagePanelPopup : PanelBase
 
 		switch (type)
 		{
-			case FormationTypes.Regular_5_4_1:
+			case FormationTypes.Two_Three:
 				// Upper slots sit at y 37, lower at y -53; the 3_4_2 and 5_2_2_1 layouts push the
 				// outer slots out to x -150 and 180.
 				FormationPositions[0].localPosition = new Vector3(-95.0f, -53.0f, 0.0f);
@@ -268,21 +268,21 @@ public class TeamManagePanelPopup : PanelBase
 				FormationPositions[3].localPosition = new Vector3(70.0f, 37.0f, 0.0f);
 				FormationPositions[4].localPosition = new Vector3(125.0f, -53.0f, 0.0f);
 				break;
-			case FormationTypes.Regular_3_3_3:
+			case FormationTypes.Three_Two:
 				FormationPositions[0].localPosition = new Vector3(-95.0f, 37.0f, 0.0f);
 				FormationPositions[1].localPosition = new Vector3(-40.0f, -53.0f, 0.0f);
 				FormationPositions[2].localPosition = new Vector3(15.0f, 37.0f, 0.0f);
 				FormationPositions[3].localPosition = new Vector3(70.0f, -53.0f, 0.0f);
 				FormationPositions[4].localPosition = new Vector3(125.0f, 37.0f, 0.0f);
 				break;
-			case FormationTypes.Regular_3_4_2:
+			case FormationTypes.One_Four:
 				FormationPositions[0].localPosition = new Vector3(-150.0f, -53.0f, 0.0f);
 				FormationPositions[1].localPosition = new Vector3(-40.0f, -53.0f, 0.0f);
 				FormationPositions[2].localPosition = new Vector3(15.0f, 37.0f, 0.0f);
 				FormationPositions[3].localPosition = new Vector3(70.0f, -53.0f, 0.0f);
 				FormationPositions[4].localPosition = new Vector3(180.0f, -53.0f, 0.0f);
 				break;
-			case FormationTypes.Regular_5_2_2_1:
+			case FormationTypes.Four_One:
 				FormationPositions[0].localPosition = new Vector3(-150.0f, 37.0f, 0.0f);
 				FormationPositions[1].localPosition = new Vector3(-40.0f, 37.0f, 0.0f);
 				FormationPositions[2].localPosition = new Vector3(15.0f, -53.0f, 0.0f);

@@ -90,8 +90,8 @@ public class TutorialManager
 
     public void Load(string jsonFilePath, string textCSVFilePath)
     {
-        TextDataManager.Instance.LoadCSVData(textCSVFilePath);
-        TutorialDataManager.Instance.LoadDataFromJson(jsonFilePath);
+        GameData.TutorialTextRepository.Instance.OnTheFly();
+        GameData.TutorialRepository.Instance.OnTheFly();
 
         InitValues();
     }
@@ -626,7 +626,7 @@ public class TutorialManager
             // without waiting for input.
             case TutorialStepType.restore_formation:
                 {
-                    GamePlayer.Instance.TeamComponent.ChangeFormationType(MatchTypes.pvp, GamePlayer.Instance.TeamComponent.BackupFormationForTutorial);
+                    GamePlayer.Instance.TeamComponent.ChangeFormationType(MatchTypes.League, GamePlayer.Instance.TeamComponent.BackupFormationForTutorial);
                     AdvanceStep();
                     break;
                 }
@@ -1054,7 +1054,7 @@ public class TutorialManager
             SoundEffectManager.Instance.PlayClipAtPoint(sound, 0f, 1f, 1f, true, true);
         }
 
-        CommonUIManager.Instance.ShowStoryTitle(title1, title2);
+        CommonUIManager.Instance.ShowStoryTitle(title1, title2, true);
     }
 
     /// <summary>
@@ -1093,7 +1093,7 @@ public class TutorialManager
             PlayerHero ownedHero = GamePlayer.Instance.HeroesComponent.FindPlayerHero(idxOwnedHero);
             if (ownedHero != null)
             {
-                CommonUIManager.Instance.ShowHeroInfoPopup(ownedHero.HeroId, MatchTypes.pvp);
+                CommonUIManager.Instance.ShowHeroInfoPopup(ownedHero.HeroId, MatchTypes.League);
             }
         }
 

@@ -13,7 +13,7 @@ public class UnitShopList_Hero : HeroThumbLarge
         {
             // Without a client CSV the thumbnail shows the raw hero id as text, and the upturn
             // check uses 0.
-            Init(0, string.Empty, 0, VALMEBEX.GameLogic.Character.HeroTypes.HERO_NONE, heroId.ToString(), string.Empty);
+            Init(0, string.Empty, 0, VALMEBEX.GameLogic.Character.HeroTypes.None, heroId.ToString(), string.Empty);
             SetUpturn(0);
         }
         else

@@ -71,15 +71,15 @@ namespace Assets.GameClient.Script.Data.DataRepository
 			CommonItemObject obj3 = new CommonItemObject(clientCsv.Reward3_Kind, clientCsv.Reward3_ObjectId, clientCsv.Reward3_Amount);
             // Slots are kept in order 1, 2, 3, so an empty slot 1 shifts the later rewards down in
             // the list.
-            if (obj1.Kind != CommonItemKind.NONE)
+            if (obj1.Kind != (int)UsableType.Invalid)
             {
                 table.RewardList.Add(obj1);
             }
-            if (obj2.Kind != CommonItemKind.NONE)
+            if (obj2.Kind != (int)UsableType.Invalid)
             {
                 table.RewardList.Add(obj2);
             }
-            if (obj3.Kind != CommonItemKind.NONE)
+            if (obj3.Kind != (int)UsableType.Invalid)
             {
                 table.RewardList.Add(obj3);
             }
