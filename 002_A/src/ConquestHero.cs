@@ -72,7 +72,7 @@ public class ConquestHero : MonoBehaviour
 
         if(HeroThumb)
         {
-            HeroThumb.SetMyHero(heroIndex, global::HeroThumb.HeroThumbType.TeamManage);
+            HeroThumb.SetMyHero(heroIndex, global::HeroThumb.HeroThumbType.TeamManage, false);
         }
     }
 

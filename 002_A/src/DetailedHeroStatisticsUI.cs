@@ -83,7 +83,7 @@ public class DetailedHeroStatisticsUI : PanelBase
         int hour = (match % 1000) / 100;
         var h = GamePlayer.Instance.LeagueComponent.GetSchedule(day, hour);
         // Assumes the schedule exists and set is a valid index into Set.
-        var dateTime = h.Set[set].LocalTime;
+        var dateTime = h.GetLeagueSet(set).LocalTime;
 
         return string.Format("{0}/{1} {2}", dateTime.Month, dateTime.Day, dateTime.ToString("HH:mm"));
     }

@@ -683,7 +683,7 @@ public class EnchantPopupUI : ItemListComponent
                 ItemData itemData = null;
                 if (ItemDataRepository.Instance.TryGetValue(equipItem.ItemId, out itemData))
                 {
-                    PropertyChange.SetStat(equipItem, itemData, equipItem.EnchantCount, estimatedEnchantCount);
+                    PropertyChange.SetStat(equipItem, itemData, equipItem.EnchantCount, estimatedEnchantCount, false);
                 }
 
 				if (estimatedEnchantCount == 25)

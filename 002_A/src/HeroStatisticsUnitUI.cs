@@ -70,7 +70,7 @@ public class HeroStatisticsUnitUI : MonoBehaviour
             }
         }
 
-        Thumb.SetMyHero(heroIndex, HeroThumb.HeroThumbType.LeagueStatistics);
+        Thumb.SetMyHero(heroIndex, HeroThumb.HeroThumbType.LeagueStatistics, false);
 
         SetIndividualStatistics(page, info);
     }

@@ -88,7 +88,7 @@ public class ItemInfoSelectTicket : ItemInfoBase
 	protected override bool CanMarkSetItem(PlayerHero playerHero, int itemId)
 	{
 		// enchant 되어 있지 않은 자동 장착 칸을 포함해서 게임에서 최종적으로 게산되는 아이템 목록들을 읽어들임
-		var equipsWithSameId = GamePlayer.Instance.InvenEquipComponent.GetEquipsWithSameId(itemId);
+		var equipsWithSameId = GamePlayer.Instance.InvenEquipComponent.GetEquipsWithSameId(itemId, true);
 		return equipsWithSameId.Count > 0;
 	}
 
@@ -97,7 +97,7 @@ public class ItemInfoSelectTicket : ItemInfoBase
 		var equipIds = new List<int>();
 		foreach (var id in setData.SetMembers)
 		{
-			var equipsWithSameId = GamePlayer.Instance.InvenEquipComponent.GetEquipsWithSameId(id);
+			var equipsWithSameId = GamePlayer.Instance.InvenEquipComponent.GetEquipsWithSameId(id, true);
 			equipIds.Add(equipsWithSameId.Count > 0 ? id : 0);
 		}
 

@@ -97,7 +97,7 @@ public class MarathonEventShopUI : PanelBase
       else if (message.NewObjectList.Any(item => item.Kind == (int)ObjectKind.KIND_ENERGYBELT))
       {
         SceneManager.Instance.ShowReceivedObjectsCutscenes(message.NewObjectList,
-                                          10902);
+                                          10902, string.Empty);
       }
       else if (message.NewObjectList.Any(item => item.Kind == (int)ObjectKind.KIND_EQUIPMENT))
       {

@@ -1202,9 +1202,9 @@ public class NPAManager : SingletonAsComponent<NPAManager>,
 		NetworkErrorMessageCSV msgData = GameData.NetworkErrorMessageRepository.Instance.Find(errorCode + 100000000);
 
 		if (msgData != null)
-			SceneManager.Instance.ShowToyErrorPopup(title, msgData.Message, errorCode);
+			SceneManager.Instance.ShowToyErrorPopup(title, msgData.Message, errorCode, null);
 		else
-			SceneManager.Instance.ShowToyErrorPopup(title, "오류가 발생하였습니다. 불편을 드려 죄송합니다.", errorCode);
+			SceneManager.Instance.ShowToyErrorPopup(title, "오류가 발생하였습니다. 불편을 드려 죄송합니다.", errorCode, null);
 	}
 
 	public class ProductInfo

@@ -42,7 +42,7 @@ public class NetworkHandlerMissionGrowPackageReward : BaseHandler
 				GamePlayer.Instance.SyncCommonObjects(rootObject.Data.NewObjectList);
 				SoundEffectManager.Instance.PlayClip("sfx_reward");
 				// Cutscene id 19004 is the one used for this reward type.
-				SceneManager.Instance.ShowReceivedObjectsCutscenes(rootObject.Data.NewObjectList, 19004);
+				SceneManager.Instance.ShowReceivedObjectsCutscenes(rootObject.Data.NewObjectList, 19004, string.Empty);
 				MessagingSystem.Instance.TriggerMessage(new ReceiveMissionRewardMessage(rootObject.Data.NewObjectList));
 				SceneManager.Instance.ShowNetLoading(false);
 				return true;

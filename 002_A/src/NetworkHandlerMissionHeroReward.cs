@@ -37,7 +37,7 @@ public class NetworkHandlerMissionHeroReward : BaseHandler
 				rootObject.LogMessage(protocol.ToString());
 				SoundEffectManager.Instance.PlayClip("sfx_reward");
 				// Cutscene id 19000 is the one used for hero mission rewards.
-				SceneManager.Instance.ShowReceivedObjectsCutscenes(rootObject.Data.NewObjectList, 19000);
+				SceneManager.Instance.ShowReceivedObjectsCutscenes(rootObject.Data.NewObjectList, 19000, string.Empty);
 				// Raises a hero achievement refresh so open hero views redraw.
 				MessagingSystem.Instance.TriggerMessage(new HeroInfoAchievementRefreshMessage());
 				SceneManager.Instance.ShowNetLoading(false);

@@ -94,7 +94,7 @@ public class NetworkHandlerPostboxReceive : BaseHandler
                 if (null != root.Data.NewObjectList && 0 < root.Data.NewObjectList.Count)
                 {
                     GamePlayer.Instance.SyncCommonObjects(root.Data.NewObjectList);
-                    SceneManager.Instance.ShowReceivedObjectsCutscenes(root.Data.NewObjectList);
+                    SceneManager.Instance.ShowReceivedObjectsCutscenes(root.Data.NewObjectList, 0, string.Empty);
                 }
 
             }

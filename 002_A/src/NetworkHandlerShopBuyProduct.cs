@@ -68,7 +68,7 @@ public class NetworkHandlerShopBuyProduct : BaseHandler
 					{
 						tipCutsceneUiBtnStringIndex = 19005;
 					}
-					SceneManager.Instance.ShowReceivedObjectsCutscenes(rootObject.Data.NewObjectList, tipCutsceneUiBtnStringIndex);
+					SceneManager.Instance.ShowReceivedObjectsCutscenes(rootObject.Data.NewObjectList, tipCutsceneUiBtnStringIndex, string.Empty);
 				}
 				else
 				{
@@ -80,7 +80,7 @@ public class NetworkHandlerShopBuyProduct : BaseHandler
 				// NPAManager Message Trigger
 				NPAManager.Instance.OnReceiptValidationCompleted(true, rootObject.Data.ProductId, rootObject.Data.MarketId, rootObject.Data.StampToken);
 				// TapjoyManager Message Trigger
-				TapjoyManager.TrackPurchaseEvent(string.Format("C_{0};{1}", rootObject.Data.ProductId.ToString(), TapjoyManager.GetCommonInfoString()));
+				TapjoyManager.TrackPurchaseEvent(string.Format("C_{0};{1}", rootObject.Data.ProductId.ToString(), TapjoyManager.GetCommonInfoString(false)));
 
 				// Queued rather than triggered, so listeners run after this handler finishes.
 				MessagingSystem.Instance.QueueMessage(new ShopBuyProductCompleted());

@@ -248,7 +248,7 @@ public class ShopBuyPopup : PanelBase {
 			LobbyRequest.RequestShopGacha (ProductId);
 			// The store event is tracked only for non-tutorial draws, as "target;C_id;common
 			// info".
-			String abtraction_event_log = string.Format("{0};C_{1};{2}", gachaPluginTarget, ProductId.ToString(), TapjoyManager.GetCommonInfoString());
+			String abtraction_event_log = string.Format("{0};C_{1};{2}", gachaPluginTarget, ProductId.ToString(), TapjoyManager.GetCommonInfoString(false));
 			TapjoyManager.TrackStoreEvent (abtraction_event_log);
 
 		}
@@ -292,7 +292,7 @@ public class ShopBuyPopup : PanelBase {
 			shopPluginTarget = "상점";
 		}
 
-		String abtraction_event_log = string.Format("{0};C_{1};{2}", shopPluginTarget, ProductId.ToString(), TapjoyManager.GetCommonInfoString());
+		String abtraction_event_log = string.Format("{0};C_{1};{2}", shopPluginTarget, ProductId.ToString(), TapjoyManager.GetCommonInfoString(false));
 		TapjoyManager.TrackStoreEvent (abtraction_event_log);
 	}
 	

@@ -114,9 +114,9 @@ public class TeamManageCurrentTeam : MonoBehaviour
 					// redrawn.
 					break;
 				}
-				component.SetHeroEnableInteraction(outHero, HeroThumb.HeroThumbType.TeamManage, VALMEBEX.GameLogic.Logic.TeamSide.Left);
-				component.SetVisibleLeagueTeamMarker(isVisible: false);
-				component.SetVisiblePVETeamMarker(isVisible: false);
+				component.SetHeroEnableInteraction(outHero, HeroThumb.HeroThumbType.TeamManage, VALMEBEX.GameLogic.Logic.TeamSide.Left, false);
+				component.SetVisibleLeagueTeamMarker(show: false);
+				component.SetVisiblePVETeamMarker(show: false);
 				// Ban marks apply only to SmallAnvil and LeagueAttack while the tournament asks
 				// for them; elsewhere they are cleared.
 				if ((MatchType == MatchTypes.Tournament || MatchType == MatchTypes.League) && GamePlayer.Instance.TournamentComponent.NeedToShowBan)
@@ -125,7 +125,7 @@ public class TeamManageCurrentTeam : MonoBehaviour
 				}
 				else
 				{
-					component.SetVisibleHeroBan(isVisible: false);
+					component.SetVisibleHeroBan(banned: false);
 				}
 				// While the teammanage_hardcode tutorial meta is active, no drag item is added, so
 				// team heroes cannot be moved.
