@@ -26,7 +26,7 @@ public class NormalPackageRewardPopup : PanelBase
 
 	public void Show(int id)
 	{
-        IAPRewardTable table = SMManager.Get<IAPRewardTable>(id);
+        IAPRewardTable table = System.Linq.Enumerable.FirstOrDefault(A.IAPRewardRepository.Instance.Rewards, reward => reward.ProductId == id);
 		// An id with no reward table leaves the popup hidden and ProductId unchanged.
 		if (table == null)	return;
 

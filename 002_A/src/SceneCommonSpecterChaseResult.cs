@@ -74,11 +74,11 @@ public class SceneCommonSpecterChaseResult : SceneBattleResultBase
                 };
 
                 heroInfo.Skin = new SkinSetting(
-                    characterId: 0,
-                    skinId: hero.SkinId,
-                    runeA: 0,
-                    runeB: 0,
-                    runeC: 0);
+                    index: 0,
+                    id: hero.SkinId,
+                    enchantCount1: 0,
+                    enchantCount2: 0,
+                    enchantCount3: 0);
 
                 // Thumbs always render as left side so the player's heroes keep one look even when
                 // swapped.

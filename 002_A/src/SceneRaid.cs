@@ -348,7 +348,7 @@ public class SceneRaid : SceneBase
 		raidListPanel.gameObject.SetActive(false);
 		if (raidDetailPanel)
 		{
-			raidDetailPanel.Init(SelectedRaidNo);
+			raidDetailPanel.Init(SelectedRaidNo, false);
 		}
 	}
 

@@ -191,7 +191,7 @@ public class SceneSpecterChase : SceneBase
 
 			if (posParent != null)
 			{
-				var stageUnit = posParent.gameObject.AddChild<SpecterChaseStageUnit>(SpecterChaseStageUnitPrefab);
+				var stageUnit = NGUITools.AddChild(posParent.gameObject, SpecterChaseStageUnitPrefab).GetComponent<SpecterChaseStageUnit>();
 
 				if (stageUnit != null)
 				{

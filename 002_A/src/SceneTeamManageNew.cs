@@ -54,14 +54,14 @@ public class SceneTeamManageNew : SceneBase
 		// The league team is read from local state and sent as the new story team; the loading
 		// overlay stays up while the request runs.
 		int[] playerTeamHeroIndexes = GamePlayer.Instance.TeamComponent.GetPlayerTeamHeroIndexes(MatchTypes.League);
-		SceneManager.Instance.ShowNetLoading(isShow: true);
+		SceneManager.Instance.ShowNetLoading(bShow: true);
 		SendManager.SendTeamUpdate(MatchTypes.PvE, playerTeamHeroIndexes);
 	}
 
 	private void ProcessSyncToLeagueTeam()
 	{
 		int[] playerTeamHeroIndexes = GamePlayer.Instance.TeamComponent.GetPlayerTeamHeroIndexes(MatchTypes.PvE);
-		SceneManager.Instance.ShowNetLoading(isShow: true);
+		SceneManager.Instance.ShowNetLoading(bShow: true);
 		SendManager.SendTeamUpdate(MatchTypes.League, playerTeamHeroIndexes);
 	}
 }

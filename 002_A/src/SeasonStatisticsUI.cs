@@ -93,7 +93,7 @@ public class SeasonStatisticsUI : MonoBehaviour
             if(GamePlayer.Instance.HistoryComponent.statSeasonData.ChampBest != null && GamePlayer.Instance.HistoryComponent.statSeasonData.ChampBest.ContainsKey(league))
                 this.MvpUnits[i].Init(league, GamePlayer.Instance.HistoryComponent.statSeasonData.ChampBest[league]);
             else
-                this.MvpUnits[i].Init(league);
+                this.MvpUnits[i].Init(league, null);
         }
     }
 

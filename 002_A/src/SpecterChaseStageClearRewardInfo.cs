@@ -99,7 +99,7 @@ public class SpecterChaseStageClearRewardInfo : MonoBehaviour
 			var item = MonsterList[index];
 
 			item.gameObject.SetActive(true);
-			item.SetHero(setting, HeroThumb.HeroThumbType.ExploreBrief, TeamSide.None);
+			item.SetHero(setting, HeroThumb.HeroThumbType.ExploreBrief, TeamSide.None, false);
 			index++;
 		}
 
@@ -177,7 +177,7 @@ public class SpecterChaseStageClearRewardInfo : MonoBehaviour
 			}
 			else
 			{
-				item = RewardItemGrid.gameObject.AddChild<ItemIconUI>(ItemIconPref);
+				item = NGUITools.AddChild(RewardItemGrid.gameObject, ItemIconPref).GetComponent<ItemIconUI>();
 				RewardList.Add(item);
 			}
 
@@ -187,7 +187,7 @@ public class SpecterChaseStageClearRewardInfo : MonoBehaviour
 			{
 				item.gameObject.SetActive(true);
 				item.AddTooltipHandler(itemObject);
-				item.transform.SetCommonIcon(table.ClearItem[i]);
+				NGUIService.SetCommonIcon(item.transform, table.ClearItem[i]);
 			}
 			else
 			{

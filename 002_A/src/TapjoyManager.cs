@@ -474,8 +474,8 @@ public class TapjoyManager : SingletonAsComponent<TapjoyManager>
         var pvpTeam = GamePlayer.Instance.TeamComponent.GetMyBattleTeam(MatchTypes.PvE);
         var raidTeam = GamePlayer.Instance.TeamComponent.GetMyBattleTeam(MatchTypes.Raid);
 
-        int pvpTeamScore = (pvpTeam != null) ? pvpTeam.Score : 0;
-        int raidTeamScore = (raidTeam != null) ? raidTeam.Score : 0;
+        int pvpTeamScore = (pvpTeam != null) ? pvpTeam.TotalEko : 0;
+        int raidTeamScore = (raidTeam != null) ? raidTeam.TotalEko : 0;
 
         // Ten ';'-separated fields in fixed order, plus an 11th (last cleared stage) when
         // includeLastDungeon is true. Consumers read the fields by position.

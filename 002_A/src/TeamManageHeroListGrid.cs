@@ -31,7 +31,7 @@ public class TeamManageHeroListGrid : HeroThumbListGrid
 			}
 			else
 			{
-				heroThumb.SetVisibleHeroBan(isVisible: false);
+				heroThumb.SetVisibleHeroBan(banned: false);
 			}
 		}
 		Reposition();

@@ -250,7 +250,7 @@ public class TeamManagePopupDragDropHandler : HeroThumbDragDropHandler
 	{
 		// Assumes parent.TagUI is set whenever parent is.
 		if (parent != null)
-			parent.TagUI.ShowHighlighted(heroId, skinId);
+			parent.TagUI.ShowHighlighted(heroId, skinId, -1, true);
 	}
 
 	public void OnThumbDragEnd()

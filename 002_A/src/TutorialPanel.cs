@@ -152,7 +152,7 @@ public partial class TutorialPanel : MonoBehaviour
 		///Setting Process
 		if (string.IsNullOrEmpty(step.sound) == false)
 		{
-			SoundEffectManager.Instance.PlayVoice(step.sound);
+			SoundEffectManager.Instance.PlayVoice(step.sound, 0f);
 		}
 
 		UISprite tutorialBalloonBackAlphaSprite = tutorialBalloon.transform.FindChild("back_alpha").GetComponent<UISprite>();

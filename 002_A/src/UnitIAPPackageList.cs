@@ -60,7 +60,7 @@ public class UnitIAPPackageList : UnitIAPBase
             return;
         }
 
-		IAPRewardTable rewardInfo = SMManager.Get<IAPRewardTable>(table.ProductId);
+		IAPRewardTable rewardInfo = System.Linq.Enumerable.FirstOrDefault(A.IAPRewardRepository.Instance.Rewards, reward => reward.ProductId == table.ProductId);
 
         if (rewardInfo == null)
         {
@@ -74,7 +74,7 @@ public class UnitIAPPackageList : UnitIAPBase
         
         for (int i = 0; i < rewardInfo.RewardList.Count; i++)
         {
-            var commonObjInfo = SMManager.Get<CommonObjectTableCSV>(rewardInfo.RewardList[i].Kind, rewardInfo.RewardList[i].ObjectId);
+            var commonObjInfo = GamePlayer.Instance.GetCommonObjectTable(rewardInfo.RewardList[i].Kind, rewardInfo.RewardList[i].ObjectId);
             // A reward with no common object entry makes commonObjInfo null, and reading Name then
             // throws.
             builder.AppendFormat("{0} x {1}", commonObjInfo.Name, rewardInfo.RewardList[i].Amount.ToString("N0"));
