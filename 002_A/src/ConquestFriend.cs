@@ -46,7 +46,7 @@ public class ConquestFriend : MonoBehaviour
         IsSelected.gameObject.SetActive(isSelected);
 
         //아이템 초기화
-        CommonItemObject commonItemObject = new CommonItemObject(CurrencyType.CURRENCY_SOCIAL_POINT, 6, socialPoint);
+        CommonItemObject commonItemObject = new CommonItemObject((int)Assets.GameClient.Script.Base.ObjectKind.KIND_CURRENCY, 6, socialPoint);
         NGUIService.SetCommonIcon(ItemIcon.transform, commonItemObject);
         ItemIcon.AddTooltipHandler(commonItemObject);
 

@@ -104,7 +104,7 @@ public class EnchantMaterialUnitUI : ItemIconUI
 		}
 		catch
 		{
-			SceneManager.Instance.ShowConfirmPopup(10004, string.Empty, string.Empty, null, null, CurrencyType.CURRENCY_NONE, 0, null);
+			SceneManager.Instance.ShowConfirmPopup(10004, string.Empty, string.Empty, null, null, Assets.GameClient.Script.Base.CurrencyType.CURRENCY_NONE, 0, null);
 		}
 	}
 

@@ -89,7 +89,7 @@ public class ItemInfoPopup : ItemInfoUnit
 
 		// A hero index of 0 means the item is not equipped.
 		bool equipped = equipItem.EquipedHeroIndex > 0;
-		bool isGrandmaster = itemData.Grade >= ItemGradeType.Grandmaster;
+		bool isGrandmaster = itemData.Grade >= VALMEBEX.GameLogic.Items.ItemGrade.Legendary;
 		// Grandmaster-grade items stay enchantable past EnchantCountMax until level 25.
 		bool isEnchantable = equipItem.IsEnchantable && (	equipItem.EnchantCount < equipItem.EnchantCountMax ||
 															isGrandmaster && equipItem.EnchantCount < 25);

@@ -182,7 +182,7 @@ public class PlayerEquipItem
 			}
 		}
 
-        if (Grade < ItemGrade.EPIC && finalEnchantCount >= EnchantCountMax + limitBreakCount)
+        if (Grade < ItemGrade.Legendary && finalEnchantCount >= EnchantCountMax + limitBreakCount)
         {
             return 1f;
         }
@@ -209,7 +209,7 @@ public class PlayerEquipItem
         this.itemStatus = ItemStatus.None;
 
         // EPIC and above can be limit broken.
-        if (Grade >= ItemGrade.EPIC)
+        if (Grade >= ItemGrade.Legendary)
         {
             this.itemStatus |= ItemStatus.LimitBreakable;
         }

@@ -19,7 +19,7 @@ public class QuestCompletePopup : PanelBase
 
 	public void Show(int questId)
 	{
-		string valueString = GamePlayer.Instance.LocalDataComponent.GetValueString("SkipQuestCompletePopup");
+		string valueString = GamePlayer.Instance.GetClientStringData("SkipQuestCompletePopup");
 		if (!string.IsNullOrEmpty(valueString))
 		{
 			// The stored value is pipe-separated quest ids, e.g. "3|7" skips quests 3 and 7.

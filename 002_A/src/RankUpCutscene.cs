@@ -118,9 +118,9 @@ public class RankUpCutscene : CutsceneBase
     		return;
     	}
     	
-    	NGUIService.SetCommonIcon(EnergyIcon, (int)CommonObjectKind.HeartPower, (int)PowerPoint.IDNumber, csv.energy, true);
-    	EnergyIcon.name = string.Format("energy_{0}_{1}_{2}", (int)CommonObjectKind.HeartPower, (int)PowerPoint.IDNumber, csv.energy);
-    	EnergyIcon.GetComponent<ItemIconUI>().AddTooltipHandler((int)CommonObjectKind.HeartPower, (int)PowerPoint.IDNumber, csv.energy);
+    	NGUIService.SetCommonIcon(EnergyIcon, (int)Assets.GameClient.Script.Base.ObjectKind.KIND_CURRENCY, (int)Assets.GameClient.Script.Base.CurrencyType.CURRENCY_ENERGY, csv.energy, true);
+    	EnergyIcon.name = string.Format("energy_{0}_{1}_{2}", (int)Assets.GameClient.Script.Base.ObjectKind.KIND_CURRENCY, (int)Assets.GameClient.Script.Base.CurrencyType.CURRENCY_ENERGY, csv.energy);
+    	EnergyIcon.GetComponent<ItemIconUI>().AddTooltipHandler((int)Assets.GameClient.Script.Base.ObjectKind.KIND_CURRENCY, (int)Assets.GameClient.Script.Base.CurrencyType.CURRENCY_ENERGY, csv.energy);
     }
     
     void SetRewards(List<CommonObjectInfo> list)

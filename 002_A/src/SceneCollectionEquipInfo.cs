@@ -105,7 +105,7 @@ public class SceneCollectionEquipInfo : PanelBase
 		ItemData data;
 		if (ItemDataRepository.Instance.TryGetValue(mEquipmentId, out data))
 		{
-			maxEnchantCount = data.Grade == ItemGrade.Celestial? 25 : 20;
+			maxEnchantCount = data.Grade == ItemGrade.Legendary ? 25 : 20;
 			if (currentEnchantCount > maxEnchantCount)
 			{
 				currentEnchantCount = maxEnchantCount;

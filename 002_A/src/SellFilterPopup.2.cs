@@ -107,7 +107,7 @@ public class SellFilterPopup : PanelBase {
 
         // Entries are the slot value when that slot is allowed and 0 otherwise, so the list length
         // stays the same and CheckCategoryFilters still counts it as empty when every entry is 0.
-        for (ItemSlot eItemSlot = ItemSlot.None + 1; eItemSlot <= ItemSlot.PetAccessory; ++eItemSlot)
+        for (ItemSlot eItemSlot = ItemSlot.None + 1; eItemSlot <= ItemSlot.Accessory; ++eItemSlot)
         {
             list.Add(slot == ItemSlot.None || eItemSlot == slot ? (int)eItemSlot : 0);
         }

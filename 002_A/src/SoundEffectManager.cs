@@ -186,25 +186,25 @@ public class SoundEffectManager : SingletonAsComponent<SoundEffectManager>
         float vol = 0f;
         string s = string.Empty;
 
-        s = Network.HackingCD.GetKey("BGMVolumeFactor");
+        s = GameConstantSQLiteRepository.Instance.GetString("BGMVolumeFactor");
         if (!string.IsNullOrEmpty(s) && float.TryParse(s, out vol))
         {
             BGMVolumeFactor = vol;
         }
 
-        s = Network.HackingCD.GetKey("SFXVolumeFactor");
+        s = GameConstantSQLiteRepository.Instance.GetString("SFXVolumeFactor");
         if (!string.IsNullOrEmpty(s) && float.TryParse(s, out vol))
         {
             SFXVolumeFactor = vol;
         }
 
-        s = Network.HackingCD.GetKey("VoiceVolumeFactor");
+        s = GameConstantSQLiteRepository.Instance.GetString("VoiceVolumeFactor");
         if (!string.IsNullOrEmpty(s) && float.TryParse(s, out vol))
         {
             VoiceVolumeFactor = vol;
         }
 
-        s = Network.HackingCD.GetKey("UIVolumeFactor");
+        s = GameConstantSQLiteRepository.Instance.GetString("UIVolumeFactor");
         if (!string.IsNullOrEmpty(s) && float.TryParse(s, out vol))
         {
             UIVolumeFactor = vol;
