@@ -42,7 +42,7 @@ public class CollectionHeroAllView : MonoBehaviour
         foreach (HeroClientCSV csv in sortedList)
         {
             // NPC-only heroes never appear in the collection.
-            if (csv.for_user == (int)IsForUser.Npc)
+            if (csv.for_user == 0)
             {
                 continue;
             }

@@ -39,7 +39,7 @@ public class CollectionHeroByClassView : MonoBehaviour
         int j = 0;
         foreach (HeroClientCSV heroCSV in sortedList)
         {
-            if (heroCSV.for_user == (int)IsForUser.Npc)
+            if (heroCSV.for_user == 0)
             {
                 continue;
             }

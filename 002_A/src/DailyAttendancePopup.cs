@@ -171,7 +171,7 @@ public class DailyAttendancePopup : PanelBase
 			// has a visible effect.
 			if(todayReward.Kind == 2)
 			{
-				itemName = ClientStringDataTable.Instance.GetCurrencyTypeName((CurrencyType)todayReward.ObjectId);
+				itemName = GameDataUtility.GetItemName((int)Assets.GameClient.Script.Base.ObjectKind.KIND_CURRENCY, todayReward.ObjectId);
 			}
 			else if (todayReward.Kind == 6)
 			{

@@ -15,8 +15,8 @@ class EquipmentSellMessage : BaseMessage
 	public string GetGainString()
 	{
 		// A zero or negative amount gives no text for that currency.
-		var magicGainLabel = GainMagicStonePoint > 0 ? string.Format("{0} {1}", GainMagicStonePoint, GameSupport.GetCurrencyLabel(CurrencyType.CURRENCY_MAGICSTONEPOINT)) : string.Empty;
-		var goldGainLabel = GainGold > 0 ? string.Format("{0} {1}", GainGold, GameSupport.GetCurrencyLabel(CurrencyType.CURRENCY_GOLD)) : string.Empty;
+		var magicGainLabel = GainMagicStonePoint > 0 ? string.Format("{0} {1}", GainMagicStonePoint, GameDataUtility.GetItemName((int)Assets.GameClient.Script.Base.ObjectKind.KIND_CURRENCY, (int)CurrencyType.CURRENCY_MAGICSTONEPOINT)) : string.Empty;
+		var goldGainLabel = GainGold > 0 ? string.Format("{0} {1}", GainGold, GameDataUtility.GetItemName((int)Assets.GameClient.Script.Base.ObjectKind.KIND_CURRENCY, (int)CurrencyType.CURRENCY_GOLD)) : string.Empty;
 
 		if (GainGold > 0)
 		{

@@ -25,7 +25,7 @@ public class HeroTagUIBase : MonoBehaviour
 
             HeroData currentHeroData = HeroDataRepository.Instance.Find(heroId);
 
-            IList<int> currentHeroTagList = HeroInfo.GetHeroTag(currentHeroData);
+            IList<int> currentHeroTagList = currentHeroData.Tags;
 
             int index = 0;
 

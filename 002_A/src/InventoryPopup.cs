@@ -526,7 +526,7 @@ public class InventoryPopup : ItemListComponent
 
 	private void SetAllEquipsClearNew()
 	{
-		List<int> list = GamePlayer.Instance.InvenEquipComponent.GetEquips().Keys.ToList();
+		List<int> list = GamePlayer.Instance.InvenEquipComponent.Indexes.ToList();
 		for (int i = 0; i < list.Count; i++)
 		{
 			GamePlayer.Instance.SetEquipChecked(list[i]);

@@ -329,7 +329,7 @@ public class SceneCollectionEquipInfo : PanelBase
 				var goldIconUI = CreateMaterialItemIcon(ElevationMaterialGrid.gameObject);
 				goldIconUI.Init(0, GameDataUtility.GetCurrencyIconName((CurrencyType)materialData.ElevationCurrencyType), string.Empty, string.Empty, false, 0, false, "NewGameUI", true);
 				goldIconUI.name = string.Format("gold_{0}_{1}_{2}", 2, 1, materialData.ElevationCostAmount);
-				var goldLabel = string.Format("{0} {1}", materialData.ElevationCostAmount, ScriptLocalization.GetCurrencyName((CurrencyType)materialData.ElevationCurrencyType));
+				var goldLabel = string.Format("{0} {1}", materialData.ElevationCostAmount, GameDataUtility.GetItemName((int)Assets.GameClient.Script.Base.ObjectKind.KIND_CURRENCY, materialData.ElevationCurrencyType));
 				goldIconUI.transform.FindChild("label_currency").GetComponent<UILabel>().text = goldLabel;
 				goldIconUI.transform.FindChild("label_require").gameObject.SetActive(false);
 				goldIconUI.transform.FindChild("label_not_enough").gameObject.SetActive(false);

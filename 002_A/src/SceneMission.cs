@@ -225,7 +225,7 @@ public class SceneMission : PanelBase
         var panel = this.GetPanel(category);
         if (panel != null)
         {
-            panel.Refresh();
+            panel.Reposition();
         }
         // This check runs even when GetPanel returned null, as it does for MissionCategory.None.
         if (!panel.isActiveAndEnabled)

@@ -79,7 +79,7 @@ public class SkinStatEnchantPopup : PanelBase
     {
         bool enableButton = false;
 
-        if (csv.Kind == (int)eObjectKind.CURRENCY)
+        if (csv.Kind == (int)Assets.GameClient.Script.Base.ObjectKind.KIND_CURRENCY)
         {
             enableButton = GamePlayer.Instance.CheckMyCurrency((CurrencyType)csv.ObjectId, amount);
             NGUIService.SetUISprite("NewGameUI", GameDataUtility.GetCurrencyIconName((CurrencyType)csv.ObjectId), CurrencyIcon, true);
