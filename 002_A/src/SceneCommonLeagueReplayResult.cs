@@ -71,41 +71,41 @@ public class SceneCommonLeagueReplayResult : PanelBase
 		// only when index is above 1, so slot 0 is never filled and a share with index 1 or less
 		// is dropped from the total. This first share is still added by the total line separately
 		// from the array.
-		int resultKillTeamBonus = (int)( setReward * CSVLeagueRatio.Instance.GetResultRatio( bonusInfo.Result, TeamPowerCompare, out index ) );
+		int resultKillTeamBonus = (int)( setReward * A.LeagueGoldRepository.Instance.GetResultRatio( bonusInfo.Result, TeamPowerCompare, out index ) );
 		if ( index > 1 )
 		{
 			bonus[index - 1] += resultKillTeamBonus;
 		}
 
 		// result
-		int arriveKillerBonus = (int)( setReward * CSVLeagueRatio.Instance.GetResultKillOrLive( bonusInfo.Result, bonusInfo.Result == 0 ? bonusInfo.KillHero : bonusInfo.LiveHero, TeamPowerCompare, out index ) );
+		int arriveKillerBonus = (int)( setReward * A.LeagueGoldRepository.Instance.GetHeroResultRatio( bonusInfo.Result, bonusInfo.Result == 0 ? bonusInfo.KillHero : bonusInfo.LiveHero, TeamPowerCompare, out index ) );
 		if ( index > 1 )
 		{
 			bonus[index - 1] += arriveKillerBonus;
 		}
 
 		// play time
-		int playTimeBonus = (int)( setReward * CSVLeagueRatio.Instance.GetPlayTimeRatio( bonusInfo.Result, bonusInfo.PlayTime, TeamPowerCompare, out index ) );
+		int playTimeBonus = (int)( setReward * A.LeagueGoldRepository.Instance.GetPlayTimeRatio( bonusInfo.Result, bonusInfo.PlayTime, TeamPowerCompare, out index ) );
 		if ( index > 1 )
 		{
 			bonus[index - 1] += playTimeBonus;
 		}
 
 		// battle card
-		int battleCardUseBonus = (int)( setReward * CSVLeagueRatio.Instance.GetBattleCardUseRatio( bonusInfo.UseCard, TeamPowerCompare, out index ) );
+		int battleCardUseBonus = (int)( setReward * A.LeagueGoldRepository.Instance.GetUseCardRatio( bonusInfo.UseCard, TeamPowerCompare, out index ) );
 		if ( index > 1 )
 		{
 			bonus[index - 1] += battleCardUseBonus;
 		}
 
 		// use card
-		int useCardBonus = (int)( setReward * CSVLeagueRatio.Instance.GetResultUseCardCount( bonusInfo.UseCount, TeamPowerCompare, out index ) );
+		int useCardBonus = (int)( setReward * A.LeagueGoldRepository.Instance.GetUseCountRatio( bonusInfo.UseCount, TeamPowerCompare, out index ) );
 		if ( index > 1 )
 		{
 			bonus[index - 1] += useCardBonus;
 		}
 
-		int maxKillBonus = (int)( setReward * CSVLeagueRatio.Instance.GetMaxKillRatio( bonusInfo.HeroMaxKill, TeamPowerCompare, out index ) );
+		int maxKillBonus = (int)( setReward * A.LeagueGoldRepository.Instance.GetKillCountRatio( bonusInfo.HeroMaxKill, TeamPowerCompare, out index ) );
 		if ( index > 1 )
 		{
 			bonus[index - 1] += maxKillBonus;

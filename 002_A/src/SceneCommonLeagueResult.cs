@@ -87,29 +87,29 @@ public class SceneCommonLeagueResult : SceneBattleResultBase
         var index = -1;
         // The out index picks the ResultText slot; only indices above 1 are added to bonusSum, at
         // index - 1.
-        var resultBonus = (int)(winOrLoseBonus * LeagueRewardDetailBonusRatioCSV.Instance.GetResultRatio(info.Result, powerDiff, out index));
+        var resultBonus = (int)(winOrLoseBonus * A.LeagueGoldRepository.Instance.GetResultRatio(info.Result, powerDiff, out index));
         if (index > 1)
             bonusSum[index - 1] += resultBonus;
 
         // 생사
-        var heroDetailBonus = (int)(winOrLoseBonus * LeagueRewardDetailBonusRatioCSV.Instance.GetHeroResultRatio(info.Result, (info.Result == 0 ? info.KillHero : info.LiveHero), powerDiff, out index));
+        var heroDetailBonus = (int)(winOrLoseBonus * A.LeagueGoldRepository.Instance.GetHeroResultRatio(info.Result, (info.Result == 0 ? info.KillHero : info.LiveHero), powerDiff, out index));
         if (index > 1)
             bonusSum[index - 1] += heroDetailBonus;
 
 
-        var playTimeBonus = (int)(winOrLoseBonus * LeagueRewardDetailBonusRatioCSV.Instance.GetPlayTimeRatio(info.Result, info.PlayTime, powerDiff, out index));
+        var playTimeBonus = (int)(winOrLoseBonus * A.LeagueGoldRepository.Instance.GetPlayTimeRatio(info.Result, info.PlayTime, powerDiff, out index));
         if (index > 1)
             bonusSum[index - 1] += playTimeBonus;
 
-        var useCardBonus = (int)(winOrLoseBonus * LeagueRewardDetailBonusRatioCSV.Instance.GetUseCardRatio(info.UseCard, powerDiff, out index));
+        var useCardBonus = (int)(winOrLoseBonus * A.LeagueGoldRepository.Instance.GetUseCardRatio(info.UseCard, powerDiff, out index));
         if (index > 1)
             bonusSum[index - 1] += useCardBonus;
 
-        var useCountBonus = (int)(winOrLoseBonus * LeagueRewardDetailBonusRatioCSV.Instance.GetUseCountRatio(info.UseCount, powerDiff, out index));
+        var useCountBonus = (int)(winOrLoseBonus * A.LeagueGoldRepository.Instance.GetUseCountRatio(info.UseCount, powerDiff, out index));
         if (index > 1)
             bonusSum[index - 1] += useCountBonus;
 
-        var killCountBonus = (int)(winOrLoseBonus * LeagueRewardDetailBonusRatioCSV.Instance.GetKillCountRatio(info.HeroMaxKill, powerDiff, out index));
+        var killCountBonus = (int)(winOrLoseBonus * A.LeagueGoldRepository.Instance.GetKillCountRatio(info.HeroMaxKill, powerDiff, out index));
         if (index > 1)
             bonusSum[index - 1] += killCountBonus;
 

@@ -78,6 +78,58 @@ namespace A
       return clientCSV;
     }
 
+    /// <summary>
+    /// The bonus ratio of the first row (by id) that checks exactly these conditions and matches;
+    /// index is that row's UI line. No row gives ratio 0 and index 0.
+    /// </summary>
+    private float FindRatio(LeagueGoldParameters checks, Func<LeagueGoldCsvEx, bool> match, LeagueGoldTeamPowerCompare compare, out int index)
+    {
+      OnTheFly();
+      var keys = new System.Collections.Generic.List<int>(dataTable.Keys);
+      keys.Sort();
+      foreach (int key in keys)
+      {
+        LeagueGoldCsvEx row = dataTable[key];
+        if (row.CheckParameters == checks && match(row))
+        {
+          index = row.uiLine;
+          return row.BonusRatio[(int)compare];
+        }
+      }
+      index = 0;
+      return 0f;
+    }
+
+    public float GetResultRatio(int result, LeagueGoldTeamPowerCompare compare, out int index)
+    {
+      return FindRatio(LeagueGoldParameters.Result, row => row.Result == result, compare, out index);
+    }
+
+    public float GetHeroResultRatio(int result, int heroCount, LeagueGoldTeamPowerCompare compare, out int index)
+    {
+      return FindRatio(LeagueGoldParameters.Result | LeagueGoldParameters.HeroCount, row => row.Result == result && row.HeroCount == heroCount, compare, out index);
+    }
+
+    public float GetPlayTimeRatio(int result, int playTime, LeagueGoldTeamPowerCompare compare, out int index)
+    {
+      return FindRatio(LeagueGoldParameters.Result | LeagueGoldParameters.BattleTime, row => row.Result == result && row.BattleTimeMin <= playTime && playTime <= row.BattleTimeMax, compare, out index);
+    }
+
+    public float GetUseCardRatio(int useCard, LeagueGoldTeamPowerCompare compare, out int index)
+    {
+      return FindRatio(LeagueGoldParameters.UseCard, row => row.UseCard == useCard, compare, out index);
+    }
+
+    public float GetUseCountRatio(int useCount, LeagueGoldTeamPowerCompare compare, out int index)
+    {
+      return FindRatio(LeagueGoldParameters.CardCountered, row => row.CardCountered == useCount, compare, out index);
+    }
+
+    public float GetKillCountRatio(int heroMaxKill, LeagueGoldTeamPowerCompare compare, out int index)
+    {
+      return FindRatio(LeagueGoldParameters.HeroMaxKill, row => row.HeroMaxKill == heroMaxKill, compare, out index);
+    }
+
     public static LeagueGoldRepository Instance
     {
       get { return Holder.instance; }
