@@ -21,6 +21,7 @@ public partial class SceneLeagueGameScore_SetUI : MonoBehaviour
 int Day = 0;
 int Hour = 0;
 int _Set = 0;
+LeagueSet SetInfo;
 int Set{
 	get { return _Set; }
 	set { _Set = value; }
