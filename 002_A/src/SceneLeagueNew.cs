@@ -23,6 +23,7 @@ public partial class SceneLeagueNew : SceneBase
 	/// Set every frame by UpdateTimeLabel, then consumed in Update to rebuild the schedule once.
 	/// </summary>
 	private bool needToRefreshTab;
+	private GamePlayerLeague.LeagueState state;
 	private bool isTodayTabInitializeComplete;
 	/// <summary>
 	/// Stays true until the first tab toggle turns on, so the tab chosen at scene start plays no
@@ -329,7 +330,7 @@ public partial class SceneLeagueNew : SceneBase
 		if( GamePlayer.Instance.LeagueComponent.CanReceiveLatestRewards(arg.day,arg.hour,arg.set)
 			&& GamePlayer.Instance.LeagueComponent.IsValidMatchSetting(arg.day,arg.hour,arg.set) )
 		{						
-			TapjoyManager.TrackScenarioEvent(TapjoyManager.CustomEventScenarioCategory.League, GamePlayer.Instance.PlayerRank.ToString(), "상세보기-리플레이;" + TapjoyManager.GetCommonInfoString());
+			TapjoyManager.TrackScenarioEvent(TapjoyManager.CustomEventScenarioCategory.League, GamePlayer.Instance.PlayerRank.ToString(), "상세보기-리플레이;" + TapjoyManager.GetCommonInfoString(true));
 			SceneManager.Instance.ShowNetLoading(true, false);					
 			SendManager.SendLeagueSetSummary(arg.day,arg.hour,arg.set, SummaryFlag.Both);
 			return;
