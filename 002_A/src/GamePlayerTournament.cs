@@ -72,7 +72,7 @@ public class GamePlayerTournament
 				heroSettings.Add(heroSetting);
 			}
 			// Title id is passed as 0.
-			opponentTeamSetting = TeamSettingFactory.Create(opponentInfo.PlayerNo, opponentInfo.TEAM_NAME, 0, heroSettings, null, HeroOrder.Default, 0, (FormationTypes)opponentInfo.idFormation, opponentInfo.buffFormationFront, opponentInfo.buffFormationRear, opponentInfo.buffFormationCommon); // idTitle 0
+			opponentTeamSetting = TeamSettingFactory.Create(opponentInfo.PlayerNo, opponentInfo.TEAM_NAME, 0, heroSettings, null, HeroOrder.None, 0, (FormationTypes)opponentInfo.idFormation, opponentInfo.buffFormationFront, opponentInfo.buffFormationRear, opponentInfo.buffFormationCommon); // idTitle 0
 		}
 
 		return opponentTeamSetting;
@@ -293,7 +293,7 @@ public class GamePlayerTournament
 	/// <summary>
 	/// Setting BonusInfo marks the match reward as already taken.
 	/// </summary>
-	public void SyncRewardInfo(int matchNo, TournamentBonusInfo bonusInfo)
+	public void SyncRewardInfo(int matchNo, A.LeagueRewardBonusInfo bonusInfo)
 	{
 		if (MatchInfo.ContainsKey(matchNo))
 		{
@@ -628,10 +628,10 @@ public class GamePlayerTournament
 			}
 			return (FormationTypes)idFormation;
 		}
-		return FormationTypes.INVALID;
+		return FormationTypes.Invalid;
 	}
 
-	public TournamentBonusInfo FindRewardBonusInfo(int matchNo)
+	public A.LeagueRewardBonusInfo FindRewardBonusInfo(int matchNo)
 	{
 		if (MatchInfo.ContainsKey(matchNo))
 		{
