@@ -129,7 +129,7 @@ public class BattleSkillUIComponent : BattleUIComponent
 
             if (characterData != null)
             {
-                var actionData = characterData.GetSkillActionDataDictionary();
+                var actionData = characterData.SkillTable;
                 if (actionData.ContainsKey(slot))
                 {
                     var skillInfo = SkillInfoRepository.Instance.Find(actionData[slot].SkillId);
@@ -145,21 +145,21 @@ public class BattleSkillUIComponent : BattleUIComponent
 
                             // Damage types are read from the level 1 data; skillLevelData is used
                             // without a null check.
-                            SkillLevelData skillLevelData = SkillLevelDataRepository.Instance.Find(actionData[slot].SkillId, 1);
-                            foreach (ActionEffectGroupData actionEffectGroupData in skillLevelData.EffectTable.Values)
+                            SkillData skillLevelData = SkillDataRepository.Instance.Find(actionData[slot].SkillId);
+                            foreach (SkillAbilityData actionEffectGroupData in skillLevelData.EffectTable.Values)
                             {
-                                foreach (LogicEffectData logicEffectData in actionEffectGroupData.LogicEffects)
+                                foreach (LogicEffectData logicEffectData in actionEffectGroupData.EffectData)
                                 {
                                     if (logicEffectData is DamageEffectData)
                                     {
                                         DamageEffectData damageEffectData = logicEffectData as DamageEffectData;
                                         if (damageEffectData.DamageType == DamageTypes.Physical)
                                         {
-                                            amountAD += damageEffectData.Amount;
+                                            amountAD += Battle.SkillTypeCatalog.GetByLevel(damageEffectData.AmountByLevel, 1);
                                         }
                                         else if (damageEffectData.DamageType == DamageTypes.Magic)
                                         {
-                                            amountAP += damageEffectData.Amount;
+                                            amountAP += Battle.SkillTypeCatalog.GetByLevel(damageEffectData.AmountByLevel, 1);
                                         }
                                     }
                                 }
@@ -208,10 +208,10 @@ public class BattleSkillUIComponent : BattleUIComponent
                             int skillIndex = 0;
                             switch (slot)
                             {
-                                case SkillSlots.Skill1:
+                                case SkillSlots.Active01:
                                     skillIndex = 1;
                                     break;
-                                case SkillSlots.Skill2:
+                                case SkillSlots.Active02:
                                     skillIndex = 2;
                                     break;
                                 case SkillSlots.Ultimate:
