@@ -967,8 +967,8 @@ public class GameDataUtility
         dummyTeam.SetDummyTeamFormation(formationType);
         dummyTeam.CreateDummyTeam();
 
-        var info = BattlePowerCalculator.CalculatePowerForDummy(dummyTeam.dummyTeam);
-        return info.TotalPower;
+        var info = dummyTeam.dummyTeam;
+        return info.TotalEko;
     }
 
     public static Battle.Team GetEnemyTeam(PVEEnemySetTable setTable, FormationTypes formationType)
@@ -996,8 +996,8 @@ public class GameDataUtility
     public static int GetEnemyTeamBattlePower(TeamSetting setting)
     {
         Battle.Team dummyTeam = GetEnemyTeam(setting);
-        var info = BattlePowerCalculator.CalculatePowerForDummy(dummyTeam);
-        return info.TotalPower;
+        var info = dummyTeam;
+        return info.TotalEko;
     }
 
     public static string CreateSummaryFileName(MatchSetting leagueSetting)

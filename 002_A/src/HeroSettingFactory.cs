@@ -5,7 +5,7 @@ using VALMEBEX.GameLogic.Items;
 
 internal static class HeroSettingFactory
 {
-	public static HeroSetting ToHeroSetting(GameData.HeroData info, Dictionary<int, A.StatValueInfo> runeDataMap = null)
+	public static HeroSetting ToHeroSetting(GameData.HeroData info, Dictionary<int, A.RuneSlotInfo> runeDataMap = null)
 	{
 		HeroSetting heroSetting = new HeroSetting
 		{
@@ -49,11 +49,18 @@ internal static class HeroSettingFactory
 		// rune index.
 		if (runeDataMap != null)
 		{
-			foreach (KeyValuePair<int, A.StatValueInfo> runeData in runeDataMap)
+			foreach (KeyValuePair<int, A.RuneSlotInfo> runeData in runeDataMap)
 			{
 				int key = runeData.Key;
-				A.StatValueInfo value = runeData.Value;
-				Battle.RuneStat value2 = new Battle.RuneStat(info.HeroId, key, (VALMEBEX.GameLogic.Items.ItemStatType)value.statType, value.value, RuneGrade.None);
+				A.RuneSlotInfo value = runeData.Value;
+				// The rune's stat type comes from its CSV row, as in the inventory branch below; a
+				// rune missing from the CSV is skipped.
+				RuneCsv valueCsv = RuneRepository.Instance.Find(value.RuneId);
+				if (valueCsv == null)
+				{
+					continue;
+				}
+				Battle.RuneStat value2 = new Battle.RuneStat(info.HeroId, key, (VALMEBEX.GameLogic.Items.ItemStatType)valueCsv.Stat, value.RuneStatValue, RuneGrade.None);
 				// Add throws on a duplicate slot, so RuneTable must not already hold these slots.
 				heroSetting.RuneTable.Add((VALMEBEX.GameLogic.Items.RuneSlot)key, value2);
 			}
