@@ -59,8 +59,8 @@ public class CombatSetup_Arena : CombatSetupBase
 			SetTeamSelectTab(i, i == currentArenaTeam);
 		}
 
-		SetFormation.Init(MatchTypes.ARENA_TEAM_1);
-		FormationBuffInfo.Init(MatchTypes.ARENA_TEAM_1);
+		SetFormation.Init(MatchTypes.Arena);
+		FormationBuffInfo.Init(MatchTypes.Arena);
 		SetEnemyTeamInfo();
 		SetFormationDisable();
 
