@@ -111,8 +111,8 @@ public class TeamAnalysisBestHeroes : MonoBehaviour
     /// </summary>
     public void Init(MatchTypes matchType, int opponentId, bool showMyTeamTarget)
     {
-        // AI and Raid matches leave the ace backgrounds untouched.
-        if (!matchType.IsFlagSet(MatchTypes.AI) && !matchType.IsFlagSet(MatchTypes.Raid))
+        // PvE and Raid matches leave the ace backgrounds untouched.
+        if (!matchType.HasType(MatchTypes.PvE) && !MatchTypes.Raid.HasType(matchType))
         {
             this.MyTeamAceBG.SetActive(showMyTeamTarget);
             this.EnemyTeamAceBG.SetActive(!showMyTeamTarget);
@@ -147,9 +147,9 @@ public class TeamAnalysisBestHeroes : MonoBehaviour
         for (int positionIndex = 0; positionIndex < 5; positionIndex++)
         {
             int heroIndex;
-            if (myBattleTeam.PlayerHeroes.ContainsKey(positionIndex))
+            if (myBattleTeam.MemberMap.ContainsKey(positionIndex))
             {
-                heroIndex = myBattleTeam.PlayerHeroes[positionIndex].HeroIndex;
+                heroIndex = myBattleTeam.MemberMap[positionIndex].HeroIndex;
             }
             else
             {
@@ -159,7 +159,7 @@ public class TeamAnalysisBestHeroes : MonoBehaviour
             PlayerHero playerHero;
             if (GamePlayer.Instance.HeroesComponent.TryGetPlayerHero(num3, out playerHero))
             {
-                if (isCurrent && !matchType.IsFlagSet(MatchTypes.AI) && !matchType.IsFlagSet(MatchTypes.Raid))
+                if (isCurrent && !matchType.HasType(MatchTypes.PvE) && !MatchTypes.Raid.HasType(matchType))
                 {
                     if (this.maxHeroPowerIndex == positionIndex)
                     {
@@ -226,16 +226,14 @@ public class TeamAnalysisBestHeroes : MonoBehaviour
         else if (matchType == MatchTypes.Tournament)
         {
             TeamSetting opponentTeamSetting = GamePlayer.Instance.TournamentComponent.GetOpponentTeamSetting();
-            // Each call creates a fresh MersenneTwister, so any random parts of the generated team
-            // can differ between calls.
-            Battle.Team team2 = ExpeditionInfoGenerator.FromTeamSetting(opponentTeamSetting, new MersenneTwister());
+            Battle.Team team2 = Battle.Team.FromSetting(opponentTeamSetting);
             return this.SetOtherHeroes(opponentTeamSetting, team2, isCurrent, true);
         }
-        else if (matchType == MatchTypes.AI)
+        else if (matchType == MatchTypes.PvE)
         {
             TeamSetting setting2 = GameUtility.MakeDefaultTeamSetting(teamId, 0);
-            Battle.Team team3 = ExpeditionInfoGenerator.FromTeamSetting(setting2, new MersenneTwister());
-            // AI and Raid opponents pass showBest false, so their heroes are never drawn.
+            Battle.Team team3 = Battle.Team.FromSetting(setting2);
+            // PvE and Raid opponents pass showBest false, so their heroes are never drawn.
             return this.SetOtherHeroes(setting2, team3, isCurrent, false);
         }
         else if (matchType == MatchTypes.Raid)
@@ -244,7 +242,7 @@ public class TeamAnalysisBestHeroes : MonoBehaviour
             if (raidBattleByRaidNo != null)
             {
                 TeamSetting setting3 = GameUtility.MakeEnemyTeamSetting(raidBattleByRaidNo);
-                Battle.Team team4 = ExpeditionInfoGenerator.FromTeamSetting(setting3, new MersenneTwister());
+                Battle.Team team4 = Battle.Team.FromSetting(setting3);
                 return this.SetOtherHeroes(setting3, team4, isCurrent, false);
             }
         }
@@ -255,10 +253,10 @@ public class TeamAnalysisBestHeroes : MonoBehaviour
     private Dictionary<int, Battle.Hero2> SetOtherHeroes(TeamSetting teamSetting, Battle.Team team, bool isCurrent, bool showBest)
     {
         Dictionary<int, Battle.Hero2> dictionary = new Dictionary<int, Battle.Hero2>();
-        // Keys are 0..n-1 in team.PlayerHeroes enumeration order. They are compared with Squad
+        // Keys are 0..n-1 in team.MemberMap enumeration order. They are compared with Squad
         // index i, so both collections must list heroes in the same order.
         int num = 0;
-        foreach (Battle.Hero2 hero in team.PlayerHeroes.Values)
+        foreach (Battle.Hero2 hero in team.MemberMap.Values)
         {
             dictionary.Add(num, hero);
             num++;
@@ -341,7 +339,7 @@ public class TeamAnalysisBestHeroes : MonoBehaviour
             while (enumerator.MoveNext())
             {
                 int key = enumerator.Current.Key;
-                Battle.Hero2Power power1 = VALMEBEX.GameLogic.Utils.MakeBattleHeroPower(heroes[key]);
+                Battle.Hero2 power1 = heroes[key];
                 this.heroesPowerRatio.Add((float) power1.TotalPower);
                 if (power1.TotalPower > num)
                 {
@@ -353,14 +351,14 @@ public class TeamAnalysisBestHeroes : MonoBehaviour
                     num4 = heroes[key].HitPoint;
                     this.maxHitPointIndex = key;
                 }
-                if ((heroes[key].FinalStrengthSetting.PhysicalAttack + heroes[key].FinalStrengthSetting.MagicAttack) > num2)
+                if ((heroes[key].CurrentStat.PhysicalAttack + heroes[key].CurrentStat.MagicAttack) > num2)
                 {
-                    num2 = heroes[key].FinalStrengthSetting.PhysicalAttack + heroes[key].FinalStrengthSetting.MagicAttack;
+                    num2 = heroes[key].CurrentStat.PhysicalAttack + heroes[key].CurrentStat.MagicAttack;
                     this.maxAttackIndex = key;
                 }
-                if ((heroes[key].FinalStrengthSetting.Armor + heroes[key].FinalStrengthSetting.MagicResist) > num3)
+                if ((heroes[key].CurrentStat.Armor + heroes[key].CurrentStat.MagicResist) > num3)
                 {
-                    num3 = heroes[key].FinalStrengthSetting.Armor + heroes[key].FinalStrengthSetting.MagicResist;
+                    num3 = heroes[key].CurrentStat.Armor + heroes[key].CurrentStat.MagicResist;
                     this.maxDefenceIndex = key;
                 }
                 // This is an int sum. An empty team, or one with zero total power, divides by zero

@@ -869,8 +869,8 @@ public partial class TeamComparePanel : PanelBase
             FormationIcons[i].Init(playerhero.HeroId, playerhero.SkinId, kDefFormationSlots.Contains(i) ? 3 : 4, false);
         }
 
-        // Y offsets of the two icon rows in local space; x steps by 36 from 187, and the 424 and
-        // 442 layouts push the outer icons 36 further out, to 151 and 367.
+        // Y offsets of the two icon rows in local space; x steps by 36 from 187, and the One_Four and
+        // Four_One layouts push the outer icons 36 further out, to 151 and 367.
         int iUpperLine = -240;
         int iLowerLine = -309;
         switch (ft)
