@@ -36,6 +36,8 @@ public partial class LeagueTeamInfo
 	/// ClearHeroes first.
 	/// </summary>
 	List<HeroSetting> heroes = new List<HeroSetting>();// 덱정보가 서버에서 직접 왔으므로 HeroDeck이 아니 바로 HeroSetting을 리스트에 담아둔다.
+	Battle.Team BattleTeam = null;
+	Battle.AggregatePower TeamBattlePower = null;
 	public DateTime UpdateTime = default (DateTime);
 	#endregion
 
@@ -135,7 +137,7 @@ public partial class LeagueTeamInfo
 
 		if(TeamBattlePower==null)
 		{
-			TeamBattlePower = VALMEBEX.GameLogic.Character.CharacterStatsFactory.パーティステータス作成(BattleTeam);
+			TeamBattlePower = BattleTeam.RatePower();
 		}
 
 		if(TeamBattlePower!=null)
@@ -156,9 +158,9 @@ public partial class LeagueTeamInfo
 		float power = float.MinValue;
 		int ret = 0;
 		int idx = 0;
-		foreach (var chara in BattleTeam.戦闘用チームメンバーリスト)
+		foreach (var chara in BattleTeam.Members)
 		{
-			power = VALMEBEX.GameLogic.Character.CharacterStatsFactory.表示用パラメータ作成(chara).TotalPower;
+			power = chara.TotalPower;
 			if(power > maxPower)
 			{
 				maxPower = power;

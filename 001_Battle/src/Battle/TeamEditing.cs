@@ -75,5 +75,21 @@ namespace Battle
         {
             return this.Members.Any(h => h != null && h.HeroId == heroId);
         }
+
+        /// <summary>
+        /// The team's power: its members' ratings summed.
+        /// </summary>
+        public AggregatePower RatePower()
+        {
+            return new AggregatePower(this.Members.Where(h => h != null).Select(h => h.PowerStats));
+        }
+    }
+
+    public partial class Hero2
+    {
+        internal PowerStats PowerStats
+        {
+            get { return this.powerStats; }
+        }
     }
 }
