@@ -220,19 +220,19 @@ public class ArenaTeamManageUnitUI : MonoBehaviour
                 var matchHero = GamePlayer.Instance.HeroesComponent.GetBattleHero(heroSquad[i]);
                 if (matchHero != null)
                 {
-                    HP += matchHero.StatInfo.MaxHitPoint;
-                    physicalAttack += matchHero.StatInfo.PhysicalAttack;
-                    magicAttack += matchHero.StatInfo.MagicAttack;
-                    physicalDefence += matchHero.StatInfo.Armor;
-                    magicDefence += matchHero.StatInfo.MagicResist;
+                    HP += matchHero.CurrentStat.MaxHitPoint;
+                    physicalAttack += matchHero.CurrentStat.PhysicalAttack;
+                    magicAttack += matchHero.CurrentStat.MagicAttack;
+                    physicalDefence += matchHero.CurrentStat.Armor;
+                    magicDefence += matchHero.CurrentStat.MagicResist;
 
-                    for (int j = 0; j < matchHero.SkillList.Values.Count; j++)
+                    for (int j = 0; j < matchHero.SkillSlots.Values.Count; j++)
                     {
                         // Normal attacks are left out of the skill level sum.
-                        if (matchHero.SkillList.Values.ElementAt(j).IsNormalAttackSkill)
+                        if (matchHero.SkillSlots.Values.ElementAt(j).IsNormalAttackSkill)
                             continue;
 
-                        skillLevel += matchHero.SkillList.Values.ElementAt(j).Level;
+                        skillLevel += matchHero.SkillSlots.Values.ElementAt(j).Level;
                     }
 
                     maxHP = maxHP + ValueAssistant.GetWHP(userGrade, HP);

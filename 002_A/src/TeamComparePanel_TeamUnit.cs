@@ -308,11 +308,10 @@ public class TeamComparePanel_TeamUnit : MonoBehaviour
                     script.SetVisibleHeroBan(bannedHeros.Contains(heroSetting.HeroId));
                 }
 
-                // Power is measured on a buffed copy so the shown setting is not changed. A new
-                // random generator is used on every call, so any random part of the buff can
-                // differ from run to run.
-                var copyHeroData = HeroFactory.CopyHeroDataWithBuff(heroSetting, new VALMEBEX.Core.NMath.MersenneTwister());
-                int powerSum = HeroFactory.MakeHeroProperties(copyHeroData).TotalPower;
+                // Power is measured on the hero the setting makes, so the shown setting is not
+                // changed.
+                var copyHeroData = Battle.Hero2.FromSetting(heroSetting);
+                int powerSum = copyHeroData.TotalPower;
                 // The comparison is strictly greater than, so on a tie the earlier hero stays ace.
                 // If every power is 0 or below, aceIndex stays -1 and no marker is shown.
                 if (powerSum > maxPower)
@@ -359,7 +358,7 @@ public class TeamComparePanel_TeamUnit : MonoBehaviour
 
         // This uses stageData without the null test applied a few lines below.
         TeamPower.text = GameDataUtility.GetNumberString(GameDataUtility.GetEnemyTeamBattlePower(targetCSV, stageData.formations[0]));
-        teamName.text = ProjectLocalizationHelper.LocalizeProjectName(stageData.team_name_id);
+        teamName.text = GameData.UITextRepository.Instance.GetText(stageData.team_name_id);
 
         if (stageData != null && targetCSV != null)
         {
@@ -391,8 +390,8 @@ public class TeamComparePanel_TeamUnit : MonoBehaviour
                         }
 
                         // Check Ace
-                        var copyHeroData = HeroFactory.CopyHeroDataWithBuff(heroSetting, new VALMEBEX.Core.NMath.MersenneTwister());
-                        int powerSum = HeroFactory.MakeHeroProperties(copyHeroData).TotalPower;
+                        var copyHeroData = Battle.Hero2.FromSetting(heroSetting);
+                        int powerSum = copyHeroData.TotalPower;
                         if (powerSum > maxPower)
                         {
                             maxPower = powerSum;
