@@ -160,7 +160,7 @@ public class SceneCommonLeagueResult : SceneBattleResultBase
         if (constant != null && killCountScore != null && info.HeroMaxKill >= constant.Value[0] && killCountScore.Value.Count > info.HeroMaxKill - constant.Value[0])
         { 
             KillTitle.gameObject.SetActive(true);
-            CombatAnalysis_HeroTitle.SetHeroTitle(KillTitle.gameObject, BattleSummaryScoreCategory.KillCountScore, killCountScore.TitleName[info.HeroMaxKill - constant.Value[0]]);
+            CombatAnalysis_HeroTitle.SetHeroTitle(KillTitle.gameObject, BattleSummaryScoreCategory.KillCountScore, killCountScore.TitleName[info.HeroMaxKill - constant.Value[0]], true);
             
             if (killCountBonus > 0)
                 ResultText[4].text += GameData.UITextRepository.Instance.GetText(10718, killCountBonus.ToString());
