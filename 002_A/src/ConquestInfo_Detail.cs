@@ -87,7 +87,7 @@ public class ConquestInfo_Detail : MonoBehaviour
         {
             // Rank and name come from the table; the other fields are blanked, and HeroTypes.Max
             // stands for no particular hero class.
-            Thumb.Init(ConquestTable.Rank, string.Empty, 0, HeroTypes.Max, ConquestTable.Name, string.Empty);
+            Thumb.Init(ConquestTable.Rank, string.Empty, 0, HeroTypes.None, ConquestTable.Name, string.Empty);
             Thumb.SetPortraitTexture(ConquestTable.ImagePath);
             Thumb.gameObject.SetActive(true);
             Thumb.SetOnConquest(ConquestInfo != null && ConquestInfo.IsRun);

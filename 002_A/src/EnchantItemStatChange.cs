@@ -29,7 +29,7 @@ public class EnchantItemStatChange : MonoBehaviour
 		if (hiddenStat)
 		{
 			itemStatType = itemData.HiddenStat.StatType;
-			num2 = itemData.HiddenStat.StatValue;
+			num2 = itemData.HiddenStat.Value;
 		}
 		else
 		{

@@ -85,7 +85,7 @@ public class GachaCutsceneIcon : MonoBehaviour
 			this.itemIcon.AddTooltipHandler(currentItem);
 			NGUIService.SetCommonIcon(this.itemIcon.transform, currentItem);
 			this.itemIcon.UseInteraction(false);
-			if (currentItem.Kind == CommonItemObject.ItemType.DOLL) {
+			if (currentItem.Kind == (int)Assets.GameClient.Script.Base.ObjectKind.KIND_EQUIPMENT) {
 				VALMEBEX.GameLogic.Data.ItemData data = VALMEBEX.GameLogic.Data.ItemDataRepository.Instance.Find(currentItem.ObjectId);
 				if (data != null) {
 					this.itemIcon.SetClass(data.SpecialOptionHeroType);

@@ -94,7 +94,7 @@ public class ItemInfoBase : ItemBasicInfo
 	{
 		// The indexer throws if the (Kind, ObjectId) pair has no row, so it must run before any
 		// widget is changed.
-		var commonData = LocalizeTable.Instance.CommonObjectCsvInfo[new KeyValuePair<int, int>(commonItem.Kind, commonItem.ObjectId)];
+		var commonData = Assets.GameClient.Script.Data.DataRepository.CommonObjectTableRepository.Instance.Find(new KeyValuePair<int, int>(commonItem.Kind, commonItem.ObjectId));
 
 		// Every equipment section is reset with null input, so widgets left over from an earlier
 		// equipment item are hidden.
@@ -390,7 +390,7 @@ public class ItemInfoBase : ItemBasicInfo
 			int appliedStatsCount = 0;
 			for (int i = 0; i < setData.ItemOptions.Count; ++i)
 			{
-				if (!setData.ItemOptions[i].IsEnabled)
+				if (!setData.ItemOptions[i].IsActive)
 					continue;
 
 				if (ItemSetEffectCounts != null && appliedStatsCount < ItemSetEffectCounts.Count)

@@ -27,7 +27,7 @@ public class ItemInfoCollection : ItemInfoBase
 			int appliedStatsCount = 0;
 			for (int i = 0; i < setData.ItemOptions.Count; ++i)
 			{
-				if (!setData.ItemOptions[i].IsEnabled)
+				if (!setData.ItemOptions[i].IsActive)
 					continue;
 				
 				int setEffectMinimumItemCount = i + 2;

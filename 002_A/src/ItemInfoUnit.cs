@@ -254,7 +254,7 @@ public class ItemInfoUnit : MonoBehaviour
 		{
 			// Grade V and above ask for confirmation (10406) first. Lower grades go straight to
 			// the sell summary.
-			if(equipItem.Grade >= ItemGrade.V)
+			if(equipItem.Grade >= VALMEBEX.GameLogic.Items.ItemGrade.Rare)
 			{
 				SceneManager.Instance.ShowOkCancelPopup(10406, new EventDelegate(ConfirmSellEquip), null);
 			}

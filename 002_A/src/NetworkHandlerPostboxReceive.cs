@@ -44,7 +44,7 @@ public class NetworkHandlerPostboxReceive : BaseHandler
                 // The mail is fetched before RemoveMail, because its category and tickets decide
                 // which cutscene plays.
                 Mail mail = GamePlayer.Instance.PostBoxComponent.GetMail(root.Data.RemovePostBoxIdx);
-                if (mail != null && mail.Category == PostboxCategory.PostboxCategory_Gacha)
+                if (mail != null && mail.Category == (int)ScenePostbox.PostboxTab.Tab_Gacha)
                 {
                     if (mail.IsSelectTicketIncluded() == true)
                     {

@@ -47,7 +47,7 @@ public class NetworkHandlerTeamSync : BaseHandler
                 foreach (TcpJson.FormationInfo teamData in content.Data.TeamList)
                 {
                     // Any category other than "LEAGUE" falls back to the season match lineup.
-                    MatchTypes mType = MatchTypes.MatchTypeSeasonMatch;
+                    MatchTypes mType = MatchTypes.League;
                     // The comparison is exact and case-sensitive, and a null Category would throw
                     // and reach the catch.
                     if (teamData.Category.Equals("LEAGUE"))

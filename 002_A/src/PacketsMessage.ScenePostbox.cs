@@ -401,7 +401,7 @@ public class ScenePostbox : PanelBase
 				}
 				else
 				{
-					CommonItemObject energy = new CommonItemObject(ItemCategory.CURRENCY, (int)CurrencyType.CURRENCY_ENERGY, 0);
+					CommonItemObject energy = new CommonItemObject((int)Assets.GameClient.Script.Base.ObjectKind.KIND_CURRENCY, (int)CurrencyType.CURRENCY_ENERGY, 0);
 					SceneManager.Instance.ShowCommonItemReceiveErrorMessage(energy);
 				}
 			}
@@ -424,7 +424,7 @@ public class ScenePostbox : PanelBase
 				}
 				else
 				{
-					CommonItemObject item = new CommonItemObject(ItemCategory.CURRENCY, (int)CurrencyType.CURRENCY_SOCIAL_POINT, 0);
+					CommonItemObject item = new CommonItemObject((int)Assets.GameClient.Script.Base.ObjectKind.KIND_CURRENCY, (int)CurrencyType.CURRENCY_SOCIAL_POINT, 0);
 					SceneManager.Instance.ShowCommonItemReceiveErrorMessage(item);
 				}
 			}
