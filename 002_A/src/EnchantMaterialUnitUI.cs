@@ -97,7 +97,7 @@ public class EnchantMaterialUnitUI : ItemIconUI
 			this.BonusExpIcon.SetActive(bBonusExp);
 			// If the lookup above failed, itemData is null here and this line throws into the
 			// catch.
-			this.EnchantExclusive.gameObject.SetActive(itemData.Origin == ItemOrigin.EnchantOnly);
+			this.EnchantExclusive.gameObject.SetActive(itemData.Origin == ItemOrigin.LimitBreak);
 			this.EnchantExclusive.text = GameData.UITextRepository.Instance.GetText(10033);
 			this.LimitBreakExclusive.gameObject.SetActive(itemData.LimitBreak);
 			this.LimitBreakExclusive.text = GameData.UITextRepository.Instance.GetText(10034);

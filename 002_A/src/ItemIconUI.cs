@@ -510,7 +510,7 @@ public class ItemIconUI : MonoBehaviour
 			// An effect child shows only when its name matches the item grade (for example
 			// "Grade_5") and the origin is Event or later in enum order. A null item hides them
 			// all.
-			if (itemData != null && itemData.Origin >= VALMEBEX.GameLogic.Data.ItemOrigin.Event && origineEffectList[loop].name == string.Format("Grade_{0}", (int)itemData.Grade))
+			if (itemData != null && itemData.Origin >= VALMEBEX.GameLogic.Data.ItemOrigin.LimitBreak && origineEffectList[loop].name == string.Format("Grade_{0}", (int)itemData.Grade))
 			{
 				origineEffectList[loop].SetActive(true);
 			}

@@ -118,7 +118,7 @@ public class PlayerEquipItem
 
     public string IconName { get { return ItemData.IconName; } }
 	public string LocalEquipName { get { return ItemData.LocalEquipName; } }
-    public bool IsEnchantMaterial { get { return !IsEnchantable && ItemData.Origin == ItemOrigin.Event; } }
+    public bool IsEnchantMaterial { get { return !IsEnchantable && ItemData.Origin == ItemOrigin.LimitBreak; } }
 
     public int EnchantFeedXP { get { return ItemData.EnchantFeedXP; } }
 

@@ -45,7 +45,7 @@ public partial class SkinClientRepository : LocaleCSVRepository<int, SkinClientC
             OnTheFly();
             // Distinct category values, sorted in ascending order.
             return (from SkinClientCSV csv in this.dataTable.Values
-                    select GetCategory(csv)).Distinct().OrderBy(category => category);
+                    select csv.animationTag).Distinct().OrderBy(category => category);
         }
     }
 
