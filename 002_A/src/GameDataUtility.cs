@@ -114,11 +114,11 @@ public class GameDataUtility
     {
         switch (heroType)
         {
-            case VALMEBEX.GameLogic.Character.HeroTypes.HT_Support:     return "[9E1C0E]";
-            case VALMEBEX.GameLogic.Character.HeroTypes.HT_Magical:     return "[2B7A0D]";
-            case VALMEBEX.GameLogic.Character.HeroTypes.HT_Guardian:    return "[C97E00]";
+            case VALMEBEX.GameLogic.Character.HeroTypes.Supporter:     return "[9E1C0E]";
+            case VALMEBEX.GameLogic.Character.HeroTypes.MagicDealer:     return "[2B7A0D]";
+            case VALMEBEX.GameLogic.Character.HeroTypes.Tanker:    return "[C97E00]";
             case VALMEBEX.GameLogic.Character.HeroTypes.HT_ControlType: return "[850092]";
-            case VALMEBEX.GameLogic.Character.HeroTypes.HT_Physical:    return "[005478]";
+            case VALMEBEX.GameLogic.Character.HeroTypes.PhysicalAttacker:    return "[005478]";
             default:                                              return "[DBDBDB]";
         }
     }
@@ -378,7 +378,7 @@ public class GameDataUtility
 
         // The hidden stat is listed only when it is valid and the item can be enchanted. Text
         // 12051 is appended after it, with no closing colour tag.
-        if (itemData.HiddenStat.IsValid && itemData.IsEnchantable)
+        if (itemData.HiddenStat.IsActive && itemData.IsEnchantable)
         {
             string line = String.Format("{0}{1}{2}", 
                                             bHiddenEnabled ? prefixNormalColored : prefixNormalUncolored, 
@@ -391,7 +391,7 @@ public class GameDataUtility
 
     public static string GetItemStatString(Battle.ItemOption itemOption, bool bDecorated = false)
     {
-        return GetItemStatString(itemOption.StatType, itemOption.StatValue, false, bDecorated, true);
+        return GetItemStatString(itemOption.StatType, itemOption.Value, false, bDecorated, true);
     }
     
     public static string GetItemStatName(ItemStatType type, bool bTool = false)
@@ -400,27 +400,27 @@ public class GameDataUtility
         {
             case ItemStatType.None:
                 return bTool ? GameData.UITextRepository.Instance.GetText(12030) : string.Empty;
-            case ItemStatType.Constitution: return GameData.UITextRepository.Instance.GetText(12031);
-            case ItemStatType.RatioCon: return GameData.UITextRepository.Instance.GetText(12031);
-            case ItemStatType.Str: return GameData.UITextRepository.Instance.GetText(12032);
-            case ItemStatType.RatioStr: return GameData.UITextRepository.Instance.GetText(12032);
-            case ItemStatType.Int: return GameData.UITextRepository.Instance.GetText(12033);
-            case ItemStatType.RatioInt: return GameData.UITextRepository.Instance.GetText(12033);
-            case ItemStatType.Agi: return GameData.UITextRepository.Instance.GetText(12034);
-            case ItemStatType.RatioAgi: return GameData.UITextRepository.Instance.GetText(12034);
-            case ItemStatType.Wil: return GameData.UITextRepository.Instance.GetText(12035);
-            case ItemStatType.RatioWil: return GameData.UITextRepository.Instance.GetText(12035);
-            case ItemStatType.Critical: return GameData.UITextRepository.Instance.GetText(12036);
-            case ItemStatType.Evasion: return GameData.UITextRepository.Instance.GetText(12037);
+            case ItemStatType.MaxHitPointAbsolute: return GameData.UITextRepository.Instance.GetText(12031);
+            case ItemStatType.MaxHitPointProportion: return GameData.UITextRepository.Instance.GetText(12031);
+            case ItemStatType.PhysicalAttackAbsolute: return GameData.UITextRepository.Instance.GetText(12032);
+            case ItemStatType.PhysicalAttackProportion: return GameData.UITextRepository.Instance.GetText(12032);
+            case ItemStatType.MagicAttackAbsolute: return GameData.UITextRepository.Instance.GetText(12033);
+            case ItemStatType.MagicAttackProportion: return GameData.UITextRepository.Instance.GetText(12033);
+            case ItemStatType.ArmorAbsolute: return GameData.UITextRepository.Instance.GetText(12034);
+            case ItemStatType.ArmorProportion: return GameData.UITextRepository.Instance.GetText(12034);
+            case ItemStatType.MagicResistAbsolute: return GameData.UITextRepository.Instance.GetText(12035);
+            case ItemStatType.MagicResistProportion: return GameData.UITextRepository.Instance.GetText(12035);
+            case ItemStatType.CriticalChanceAbsolute: return GameData.UITextRepository.Instance.GetText(12036);
+            case ItemStatType.EvadeChanceAbsolute: return GameData.UITextRepository.Instance.GetText(12037);
             case ItemStatType.Hitratio: return GameData.UITextRepository.Instance.GetText(12038);
             case ItemStatType.HealAdd: return GameData.UITextRepository.Instance.GetText(12039);
             case ItemStatType.SpirDrain: return GameData.UITextRepository.Instance.GetText(12040);
             case ItemStatType.SpirDraRedu: return GameData.UITextRepository.Instance.GetText(12041);
             case ItemStatType.MseAttackRatio: return GameData.UITextRepository.Instance.GetText(12042);
             case ItemStatType.CriticalRedu: return GameData.UITextRepository.Instance.GetText(12043);
-            case ItemStatType.CoolTimeRate: return GameData.UITextRepository.Instance.GetText(12044);
+            case ItemStatType.CooltimeDown: return GameData.UITextRepository.Instance.GetText(12044);
             case ItemStatType.BuffDurationRatio: return GameData.UITextRepository.Instance.GetText(12045);
-            case ItemStatType.CriticalDamageRatio: return GameData.UITextRepository.Instance.GetText(12046);
+            case ItemStatType.CriticalPowerAbsolute: return GameData.UITextRepository.Instance.GetText(12046);
             case ItemStatType.CriticalDamageReduRatio: return GameData.UITextRepository.Instance.GetText(12047);
             case ItemStatType.CriticalRatio: return GameData.UITextRepository.Instance.GetText(12036);
             case ItemStatType.ReinforceMaxHp: return GameData.UITextRepository.Instance.GetText(12050);
@@ -471,13 +471,13 @@ public class GameDataUtility
         {
             case ItemStatType.None:
                 return bTool ? sbStat.ToString() : string.Empty;
-            case ItemStatType.RatioCon:
-            case ItemStatType.RatioStr:
-            case ItemStatType.RatioInt:
-            case ItemStatType.RatioAgi:
-            case ItemStatType.RatioWil:
-            case ItemStatType.Critical:
-            case ItemStatType.Evasion:
+            case ItemStatType.MaxHitPointProportion:
+            case ItemStatType.PhysicalAttackProportion:
+            case ItemStatType.MagicAttackProportion:
+            case ItemStatType.ArmorProportion:
+            case ItemStatType.MagicResistProportion:
+            case ItemStatType.CriticalChanceAbsolute:
+            case ItemStatType.EvadeChanceAbsolute:
             case ItemStatType.Hitratio:
             case ItemStatType.HealAdd:
                 sbStat.Append(GameData.UITextRepository.Instance.GetText(12020));
@@ -489,11 +489,11 @@ public class GameDataUtility
             case ItemStatType.MseAttackRatio:
                 sbStat.Append(GameData.UITextRepository.Instance.GetText(12021));
                 break;
-            case ItemStatType.CoolTimeRate:
+            case ItemStatType.CooltimeDown:
             case ItemStatType.BuffDurationRatio:
                 sbStat.Append(GameData.UITextRepository.Instance.GetText(12022));
                 break;
-            case ItemStatType.CriticalDamageRatio:
+            case ItemStatType.CriticalPowerAbsolute:
             case ItemStatType.CriticalDamageReduRatio:
                 sbStat.Append(GameData.UITextRepository.Instance.GetText(12023));
                 break;
@@ -547,11 +547,11 @@ public class GameDataUtility
         {
             case ItemStatType.None:
                 return bTool ? sbStat.ToString() : string.Empty;
-            case ItemStatType.Constitution:
-            case ItemStatType.Str:
-            case ItemStatType.Int:
-            case ItemStatType.Agi:
-            case ItemStatType.Wil:
+            case ItemStatType.MaxHitPointAbsolute:
+            case ItemStatType.PhysicalAttackAbsolute:
+            case ItemStatType.MagicAttackAbsolute:
+            case ItemStatType.ArmorAbsolute:
+            case ItemStatType.MagicResistAbsolute:
             case ItemStatType.SpirDrain:
             case ItemStatType.SpirDraRedu:
             case ItemStatType.CriticalRedu:
@@ -582,13 +582,13 @@ public class GameDataUtility
             case ItemStatType.None:
                 // Type None is shown only in tool mode. Otherwise the whole line is empty.
                 return bTool ? sbStat.ToString() : string.Empty;
-            case ItemStatType.RatioCon:
-            case ItemStatType.RatioStr:
-            case ItemStatType.RatioInt:
-            case ItemStatType.RatioAgi:
-            case ItemStatType.RatioWil:
-            case ItemStatType.Critical:
-            case ItemStatType.Evasion:
+            case ItemStatType.MaxHitPointProportion:
+            case ItemStatType.PhysicalAttackProportion:
+            case ItemStatType.MagicAttackProportion:
+            case ItemStatType.ArmorProportion:
+            case ItemStatType.MagicResistProportion:
+            case ItemStatType.CriticalChanceAbsolute:
+            case ItemStatType.EvadeChanceAbsolute:
             case ItemStatType.Hitratio:
             case ItemStatType.HealAdd:
                 sbStat.Append(GameData.UITextRepository.Instance.GetText(12020));
@@ -600,11 +600,11 @@ public class GameDataUtility
             case ItemStatType.MseAttackRatio:
                 sbStat.Append(GameData.UITextRepository.Instance.GetText(12021));
                 break;
-            case ItemStatType.CoolTimeRate:
+            case ItemStatType.CooltimeDown:
             case ItemStatType.BuffDurationRatio:
                 sbStat.Append(GameData.UITextRepository.Instance.GetText(12022));
                 break;
-            case ItemStatType.CriticalDamageRatio:
+            case ItemStatType.CriticalPowerAbsolute:
             case ItemStatType.CriticalDamageReduRatio:
                 sbStat.Append(GameData.UITextRepository.Instance.GetText(12023));
                 break;
@@ -652,14 +652,14 @@ public class GameDataUtility
     {
         switch (type)
         {
-            case VALMEBEX.GameLogic.Character.HeroTypes.HT_None: return GameData.UITextRepository.Instance.GetText(10100);
-            case VALMEBEX.GameLogic.Character.HeroTypes.HT_Guardian: return GameData.UITextRepository.Instance.GetText(10101);
-            case VALMEBEX.GameLogic.Character.HeroTypes.HT_Physical: return GameData.UITextRepository.Instance.GetText(10102);
-            case VALMEBEX.GameLogic.Character.HeroTypes.HT_Magical: return GameData.UITextRepository.Instance.GetText(10103);
-            case VALMEBEX.GameLogic.Character.HeroTypes.HT_Support: return GameData.UITextRepository.Instance.GetText(10104);
+            case VALMEBEX.GameLogic.Character.HeroTypes.None: return GameData.UITextRepository.Instance.GetText(10100);
+            case VALMEBEX.GameLogic.Character.HeroTypes.Tanker: return GameData.UITextRepository.Instance.GetText(10101);
+            case VALMEBEX.GameLogic.Character.HeroTypes.PhysicalAttacker: return GameData.UITextRepository.Instance.GetText(10102);
+            case VALMEBEX.GameLogic.Character.HeroTypes.MagicDealer: return GameData.UITextRepository.Instance.GetText(10103);
+            case VALMEBEX.GameLogic.Character.HeroTypes.Supporter: return GameData.UITextRepository.Instance.GetText(10104);
             case VALMEBEX.GameLogic.Character.HeroTypes.HT_ControlType: return GameData.UITextRepository.Instance.GetText(10105);
             case VALMEBEX.GameLogic.Character.HeroTypes.HT_Special: return GameData.UITextRepository.Instance.GetText(10106);
-            case VALMEBEX.GameLogic.Character.HeroTypes.HT_All: return GameData.UITextRepository.Instance.GetText(10107);
+            case VALMEBEX.GameLogic.Character.HeroTypes.All: return GameData.UITextRepository.Instance.GetText(10107);
             default:
                 return string.Empty;
         }
@@ -688,40 +688,40 @@ public class GameDataUtility
         {
             case ItemStatType.None:
                 return string.Empty;
-            case ItemStatType.Constitution:
+            case ItemStatType.MaxHitPointAbsolute:
                 ret = value.ToString();
                 break;
-            case ItemStatType.RatioCon:
+            case ItemStatType.MaxHitPointProportion:
                 ret = value.ToString(GetItemValueStringFormat(bOnlyDecial, value));
                 break;
-            case ItemStatType.Str:
+            case ItemStatType.PhysicalAttackAbsolute:
                 ret = value.ToString();
                 break;
-            case ItemStatType.RatioStr:
+            case ItemStatType.PhysicalAttackProportion:
                 ret = value.ToString(GetItemValueStringFormat(bOnlyDecial, value));
                 break;
-            case ItemStatType.Int:
+            case ItemStatType.MagicAttackAbsolute:
                 ret = value.ToString();
                 break;
-            case ItemStatType.RatioInt:
+            case ItemStatType.MagicAttackProportion:
                 ret = value.ToString(GetItemValueStringFormat(bOnlyDecial, value));
                 break;
-            case ItemStatType.Agi:
+            case ItemStatType.ArmorAbsolute:
                 ret = value.ToString();
                 break;
-            case ItemStatType.RatioAgi:
+            case ItemStatType.ArmorProportion:
                 ret = value.ToString(GetItemValueStringFormat(bOnlyDecial, value));
                 break;
-            case ItemStatType.Wil:
+            case ItemStatType.MagicResistAbsolute:
                 ret = value.ToString();
                 break;
-            case ItemStatType.RatioWil:
+            case ItemStatType.MagicResistProportion:
                 ret = value.ToString(GetItemValueStringFormat(bOnlyDecial, value));
                 break;
-            case ItemStatType.Critical:
+            case ItemStatType.CriticalChanceAbsolute:
                 ret = value.ToString(GetItemValueStringFormat(bOnlyDecial, value));
                 break;
-            case ItemStatType.Evasion:
+            case ItemStatType.EvadeChanceAbsolute:
                 ret = value.ToString(GetItemValueStringFormat(bOnlyDecial, value));
                 break;
             case ItemStatType.Hitratio:
@@ -742,7 +742,7 @@ public class GameDataUtility
             case ItemStatType.CriticalRedu:
                 ret = value.ToString();
                 break;
-            case ItemStatType.CoolTimeRate:
+            case ItemStatType.CooltimeDown:
                 // CoolTimeRate and BuffDurationRatio hold logic frames. They are cast to int and
                 // shown as seconds text, not as percentages.
                 ret = VALMEBEX.GameLogic.Services.TimeService.LogicFrameToSecondText((int)value);
@@ -750,7 +750,7 @@ public class GameDataUtility
             case ItemStatType.BuffDurationRatio:
                 ret = VALMEBEX.GameLogic.Services.TimeService.LogicFrameToSecondText((int)value);
                 break;
-            case ItemStatType.CriticalDamageRatio:
+            case ItemStatType.CriticalPowerAbsolute:
                 ret = value.ToString(GetItemValueStringFormat(bOnlyDecial, value));
                 break;
             case ItemStatType.CriticalDamageReduRatio:
@@ -883,13 +883,13 @@ public class GameDataUtility
     {
         switch (color)
         {
-            case CardColor.Colorless:
+            case CardColor.None:
             default:
                 // Colorless and any unlisted colour are fully transparent.
                 return Color.clear;
             case CardColor.Red:
                 return Color.red;
-            case CardColor.Emerald:
+            case CardColor.Green:
                 return Color.green;
             case CardColor.White:
                 return Color.white;
@@ -897,7 +897,7 @@ public class GameDataUtility
                 return Color.black;
             case CardColor.Blue:
                 return Color.blue;
-            case CardColor.Grey:
+            case CardColor.Gray:
                 return Color.grey;
         }
     }
@@ -920,8 +920,8 @@ public class GameDataUtility
                 msgIndex = 31015;
                 break;
             case CardColor.Black:
-            case CardColor.Grey:
-            case CardColor.Colorless:
+            case CardColor.Gray:
+            case CardColor.None:
             default:
                 break;
         }
@@ -1095,7 +1095,7 @@ public class GameDataUtility
 
     public static string GetSkillEffectString(int heroId, int idSkill, int level)
     {
-        var skill = SkillTableCSVRepos.ReadSkillTableDataCSV(idSkill, level);
+        var skill = SkillDataRepository.Instance.Find(idSkill);
         if (skill == null)
             return string.Empty;
 
@@ -1106,15 +1106,15 @@ public class GameDataUtility
             if (p.Key == SkillEventTypes.Play_Sound)
                 continue;
 
-            foreach (var passiveEffect in p.Value.LogicEffects)
+            foreach (var passiveEffect in p.Value.EffectData)
             {
                 // The same skill, pair and effect are passed as both the shown and the previous
                 // value. Every comparison is then equal, and nothing gets the change highlight.
-                GetLogicEffectString(sb, skill, skill, p, p, passiveEffect, passiveEffect);
+                GetLogicEffectString(sb, skill, skill, p, p, passiveEffect, passiveEffect, level, level);
             }
         }
 
-        GetSkillDataString(sb, heroId, skill);
+        GetSkillDataString(sb, heroId, skill, level);
 
         return TrimedSkillEffectString(sb);
     }
@@ -1128,11 +1128,11 @@ public class GameDataUtility
         if (level == 10)
             return string.Empty;
 
-        var currentLevelSkill = SkillTableCSVRepos.ReadSkillTableDataCSV(idSkill, level);
+        var currentLevelSkill = SkillDataRepository.Instance.Find(idSkill);
         if (currentLevelSkill == null)
             return string.Empty;
 
-        var nextLevelSkill = SkillTableCSVRepos.ReadSkillTableDataCSV(idSkill, level + 1);
+        var nextLevelSkill = SkillDataRepository.Instance.Find(idSkill);
         if (nextLevelSkill == null)
             return string.Empty;
 
@@ -1143,15 +1143,15 @@ public class GameDataUtility
             if (p.Key == SkillEventTypes.Play_Sound)
                 continue;
 
-            foreach (var passiveEffect in p.Value.LogicEffects)
+            foreach (var passiveEffect in p.Value.EffectData)
             {
-                GetLogicEffectString(sb, currentLevelSkill, currentLevelSkill, p, p, passiveEffect, passiveEffect);
+                GetLogicEffectString(sb, currentLevelSkill, currentLevelSkill, p, p, passiveEffect, passiveEffect, level, level);
             }
         }
 
         // Colour differences are off here, so the current-level text shows every value in white.
         // The next level is passed only so the cooldown line appears when the two levels differ.
-        GetSkillDataString(sb, heroId, currentLevelSkill, nextLevelSkill, false);
+        GetSkillDataString(sb, heroId, currentLevelSkill, nextLevelSkill, false, level, level + 1);
 
         return TrimedSkillEffectString(sb);
     }
@@ -1166,11 +1166,11 @@ public class GameDataUtility
         if (level == 10)
             return string.Empty;
 
-        var currentLevelSkill = SkillTableCSVRepos.ReadSkillTableDataCSV(idSkill, level);
+        var currentLevelSkill = SkillDataRepository.Instance.Find(idSkill);
         if (currentLevelSkill == null)
             return string.Empty;
 
-        var nextLevelSkill = SkillTableCSVRepos.ReadSkillTableDataCSV(idSkill, level + 1);
+        var nextLevelSkill = SkillDataRepository.Instance.Find(idSkill);
         if (nextLevelSkill == null)
             return string.Empty;
 
@@ -1190,14 +1190,14 @@ public class GameDataUtility
             // The inner enumerator is restarted for each event pair. The n-th effect of the next
             // level is therefore compared with the n-th effect of the current level under the
             // matching event.
-            var currentEffectEnumerator = currentPairEnumerator.Current.Value.LogicEffects.GetEnumerator();
+            var currentEffectEnumerator = currentPairEnumerator.Current.Value.EffectData.GetEnumerator();
             currentEffectEnumerator.MoveNext();
 
-            foreach (var nextPassiveEffect in nextPair.Value.LogicEffects)
+            foreach (var nextPassiveEffect in nextPair.Value.EffectData)
             {
                 // The next level is the displayed value and the current level is the reference.
                 // Any value that differs from the current level gets the highlight colour.
-                GetLogicEffectString(sb, nextLevelSkill, currentLevelSkill, nextPair, currentPairEnumerator.Current, nextPassiveEffect, currentEffectEnumerator.Current);
+                GetLogicEffectString(sb, nextLevelSkill, currentLevelSkill, nextPair, currentPairEnumerator.Current, nextPassiveEffect, currentEffectEnumerator.Current, level + 1, level);
                 currentEffectEnumerator.MoveNext();
             }
 
@@ -1206,58 +1206,58 @@ public class GameDataUtility
 
         // The argument order is the reverse of the base-level call, and colour differences are
         // switched on. Only this next-level text highlights changed values.
-        GetSkillDataString(sb, heroId, nextLevelSkill, currentLevelSkill, true);
+        GetSkillDataString(sb, heroId, nextLevelSkill, currentLevelSkill, true, level + 1, level);
 
         return TrimedSkillEffectString(sb);
     }
 
-    private static void GetLogicEffectString(StringBuilder sb, VALMEBEX.GameLogic.Data.SkillData skill, VALMEBEX.GameLogic.Data.SkillData prevLevelSkill, KeyValuePair<SkillEventTypes, VALMEBEX.GameLogic.Data.SkillAbilityData> pair, KeyValuePair<SkillEventTypes, VALMEBEX.GameLogic.Data.SkillAbilityData> prevPair, VALMEBEX.GameLogic.Data.LogicEffectData passiveEffect, VALMEBEX.GameLogic.Data.LogicEffectData prevPassiveEffect)
+    private static void GetLogicEffectString(StringBuilder sb, VALMEBEX.GameLogic.Data.SkillData skill, VALMEBEX.GameLogic.Data.SkillData prevLevelSkill, KeyValuePair<SkillEventTypes, VALMEBEX.GameLogic.Data.SkillAbilityData> pair, KeyValuePair<SkillEventTypes, VALMEBEX.GameLogic.Data.SkillAbilityData> prevPair, VALMEBEX.GameLogic.Data.LogicEffectData passiveEffect, VALMEBEX.GameLogic.Data.LogicEffectData prevPassiveEffect, int level, int prevLevel)
     {
         if (passiveEffect is VALMEBEX.GameLogic.Data.DamageEffectData)
         {
-            GetDamageEffectString(sb, skill, prevLevelSkill, pair, prevPair, passiveEffect, prevPassiveEffect);
+            GetDamageEffectString(sb, skill, prevLevelSkill, pair, prevPair, passiveEffect, prevPassiveEffect, level, prevLevel);
         }
         else if (passiveEffect is VALMEBEX.GameLogic.Data.GainLifeEffectData)
         {
-            GetGainLifeEffectString(sb, skill, prevLevelSkill, pair, prevPair, passiveEffect, prevPassiveEffect);
+            GetGainLifeEffectString(sb, skill, prevLevelSkill, pair, prevPair, passiveEffect, prevPassiveEffect, level, prevLevel);
         }
         else if (passiveEffect is VALMEBEX.GameLogic.Data.LifeStealEffectData)
         {
-            GetLifeStealEffectString(sb, skill, prevLevelSkill, pair, prevPair, passiveEffect, prevPassiveEffect);
+            GetLifeStealEffectString(sb, skill, prevLevelSkill, pair, prevPair, passiveEffect, prevPassiveEffect, level, prevLevel);
         }
         else if (passiveEffect is VALMEBEX.GameLogic.Data.StatChangeEffectData)
         {
-            GetStatChangeEffectString(sb, skill, prevLevelSkill, pair, prevPair, passiveEffect, prevPassiveEffect);
+            GetStatChangeEffectString(sb, skill, prevLevelSkill, pair, prevPair, passiveEffect, prevPassiveEffect, level, prevLevel);
         }
         else if (passiveEffect is VALMEBEX.GameLogic.Data.StatusAddEffectData)
         {
-            GetStatusAddEffectString(sb, passiveEffect, prevPassiveEffect);
+            GetStatusAddEffectString(sb, passiveEffect, prevPassiveEffect, level, prevLevel);
         }
         else if (passiveEffect is VALMEBEX.GameLogic.Data.StatusRemoveEffectData)
         {
-            GetStatRemoveEffectString(sb, skill, prevLevelSkill, pair, prevPair, passiveEffect, prevPassiveEffect);
+            GetStatRemoveEffectString(sb, skill, prevLevelSkill, pair, prevPair, passiveEffect, prevPassiveEffect, level, prevLevel);
         }
         else if (passiveEffect is VALMEBEX.GameLogic.Data.KnockBackEffectData)
         {
-            GetKnockBackEffectString(sb, skill, prevLevelSkill, pair, prevPair, passiveEffect, prevPassiveEffect);
+            GetKnockBackEffectString(sb, skill, prevLevelSkill, pair, prevPair, passiveEffect, prevPassiveEffect, level, prevLevel);
         }
         else if (passiveEffect is VALMEBEX.GameLogic.Data.ModifySkillEffectData)
         {
-            GetModifySkillEffectString(sb, skill, prevLevelSkill, pair, prevPair, passiveEffect, prevPassiveEffect);
+            GetModifySkillEffectString(sb, skill, prevLevelSkill, pair, prevPair, passiveEffect, prevPassiveEffect, level, prevLevel);
         }
         else if (passiveEffect is VALMEBEX.GameLogic.Data.SummonEffectData)
         {
-            GetSummonEffectString(sb, skill, prevLevelSkill, pair, prevPair, passiveEffect, prevPassiveEffect);
+            GetSummonEffectString(sb, skill, prevLevelSkill, pair, prevPair, passiveEffect, prevPassiveEffect, level, prevLevel);
         }
         else if (passiveEffect is VALMEBEX.GameLogic.Data.AddPassiveEffectData)
         {
-            GetAddPassiveEffectString(sb, skill, prevLevelSkill, pair, prevPair, passiveEffect, prevPassiveEffect);
+            GetAddPassiveEffectString(sb, skill, prevLevelSkill, pair, prevPair, passiveEffect, prevPassiveEffect, level, prevLevel);
         }
     }
 
-    private static void GetSkillDataString(StringBuilder sb, int heroId, VALMEBEX.GameLogic.Data.SkillData skill)
+    private static void GetSkillDataString(StringBuilder sb, int heroId, VALMEBEX.GameLogic.Data.SkillData skill, int level)
     {
-        ProjectileSkillTableData projectileSkill = skill as ProjectileSkillTableData;
+        ProjectileSkillData projectileSkill = skill as ProjectileSkillData;
 
         if (projectileSkill != null)
         {
@@ -1266,16 +1266,16 @@ public class GameDataUtility
                 sb.Append(string.Format("[e47138]{0}\n", GameData.UITextRepository.Instance.GetText(90400)));
         }
 
-        var enableTimedSkill = skill as EnableTimedAreaSkillData;
+        var enableTimedSkill = skill as AreaSkillData;
         if (enableTimedSkill != null)
         {
             if (enableTimedSkill.Shape == ShapeTypes.Circle)
             {
                 sb.Append(string.Format("[e47138]{0}: ", GameData.UITextRepository.Instance.GetText(90401)));
                 sb.Append(GlobalConstants.FmWhiteStringTag);
-                // The displayed size is Width doubled. For example, a Width of 1.5 is shown as
-                // "3".
-                sb.Append((enableTimedSkill.Width * 2f).ToString("G"));
+                // The displayed size is the radius doubled. For example, a radius of 1.5 is shown
+                // as "3".
+                sb.Append((Battle.SkillTypeCatalog.GetByLevel(((CircleAreaSkillData)enableTimedSkill).RadiusByLevel, level) * 2f).ToString("G"));
                 sb.Append("[e47138] m\n");
             }
 
@@ -1294,27 +1294,27 @@ public class GameDataUtility
             }
         }
 
-        var chainableSkill = skill as ChainableSkillData;
+        var chainableSkill = skill as ChainSkillData;
         if (chainableSkill != null)
         {
             sb.Append(string.Format("[e47138]{0}: ", GameData.UITextRepository.Instance.GetText(90404)));
             sb.Append(GlobalConstants.FmWhiteStringTag);
-            sb.Append(string.Format("{0}m\n", chainableSkill.ChainDistaceLimit));
+            sb.Append(string.Format("{0}m\n", Battle.SkillTypeCatalog.GetByLevel(chainableSkill.ChainDistaceLimitByLevel, level)));
             sb.Append(string.Format("[e47138]{0}: ", GameData.UITextRepository.Instance.GetText(90405)));
             sb.Append(GlobalConstants.FmWhiteStringTag);
-            sb.Append(chainableSkill.ChainEffectAmountRate.ToString("P0"));
+            sb.Append(Battle.SkillTypeCatalog.GetByLevel(chainableSkill.ChainEffectAmountRateByLevel, level).ToString("P0"));
             sb.Append("\n");
         }
 
         var heroData = HeroDataRepository.Instance.Find(heroId);
         if (heroData != null)
         {
-            var skillTable = HeroDataEx.GetSkillActionTable(heroData);
+            var skillTable = heroData.SkillTable;
             if (skillTable != null)
             {
                 foreach (var skillInfo in skillTable)
                 {
-                    if (skillInfo.Value.SkillId != skill.Id)
+                    if (skillInfo.Value.SkillId != skill.SkillId)
                         continue;
 
                     if (skillInfo.Value.ActionType != SkillActionTypes.Skill_Hold)
@@ -1344,9 +1344,9 @@ public class GameDataUtility
         }
     }
 
-    private static void GetSkillDataString(StringBuilder sb, int heroId, VALMEBEX.GameLogic.Data.SkillData skill, VALMEBEX.GameLogic.Data.SkillData comparedSkill, bool enableColorDiff)
+    private static void GetSkillDataString(StringBuilder sb, int heroId, VALMEBEX.GameLogic.Data.SkillData skill, VALMEBEX.GameLogic.Data.SkillData comparedSkill, bool enableColorDiff, int level, int comparedLevel)
     {
-        ProjectileSkillTableData projectileSkill = skill as ProjectileSkillTableData;
+        ProjectileSkillData projectileSkill = skill as ProjectileSkillData;
 
         if (projectileSkill != null)
         {
@@ -1355,15 +1355,15 @@ public class GameDataUtility
                 sb.Append(string.Format("[e47138]{0}\n", GameData.UITextRepository.Instance.GetText(90400)));
         }
 
-        var enableTimedSkill = skill as EnableTimedAreaSkillData;
-        var compareEnableTimedSkill = comparedSkill as EnableTimedAreaSkillData;
+        var enableTimedSkill = skill as AreaSkillData;
+        var compareEnableTimedSkill = comparedSkill as AreaSkillData;
         if (enableTimedSkill != null && compareEnableTimedSkill != null)
         {
             if (enableTimedSkill.Shape == ShapeTypes.Circle && compareEnableTimedSkill.Shape == ShapeTypes.Circle)
             {
                 sb.Append(string.Format("[e47138]{0}: ", GameData.UITextRepository.Instance.GetText(90401)));
-                sb.Append(GetColorTagComparedToPrevLevelValue(enableColorDiff && enableTimedSkill.Width != compareEnableTimedSkill.Width));
-                sb.Append((enableTimedSkill.Width * 2f).ToString("G"));
+                sb.Append(GetColorTagComparedToPrevLevelValue(enableColorDiff && Battle.SkillTypeCatalog.GetByLevel(((CircleAreaSkillData)enableTimedSkill).RadiusByLevel, level) != Battle.SkillTypeCatalog.GetByLevel(((CircleAreaSkillData)compareEnableTimedSkill).RadiusByLevel, comparedLevel)));
+                sb.Append((Battle.SkillTypeCatalog.GetByLevel(((CircleAreaSkillData)enableTimedSkill).RadiusByLevel, level) * 2f).ToString("G"));
                 sb.Append("[e47138] m\n");
             }
 
@@ -1384,28 +1384,28 @@ public class GameDataUtility
             }
         }
 
-        var chainableSkill = skill as ChainableSkillData;
-        var compareChainableSkill = comparedSkill as ChainableSkillData;
+        var chainableSkill = skill as ChainSkillData;
+        var compareChainableSkill = comparedSkill as ChainSkillData;
         if (chainableSkill != null && compareChainableSkill != null)
         {
             sb.Append(string.Format("[e47138]{0}: ", GameData.UITextRepository.Instance.GetText(90404)));
-            sb.Append(GetColorTagComparedToPrevLevelValue(enableColorDiff && chainableSkill.ChainDistaceLimit != compareChainableSkill.ChainDistaceLimit));
-            sb.Append(string.Format("{0}m\n", chainableSkill.ChainDistaceLimit));
+            sb.Append(GetColorTagComparedToPrevLevelValue(enableColorDiff && Battle.SkillTypeCatalog.GetByLevel(chainableSkill.ChainDistaceLimitByLevel, level) != Battle.SkillTypeCatalog.GetByLevel(compareChainableSkill.ChainDistaceLimitByLevel, comparedLevel)));
+            sb.Append(string.Format("{0}m\n", Battle.SkillTypeCatalog.GetByLevel(chainableSkill.ChainDistaceLimitByLevel, level)));
             sb.Append(string.Format("[e47138]{0}: ", GameData.UITextRepository.Instance.GetText(90405)));
-            sb.Append(GetColorTagComparedToPrevLevelValue(enableColorDiff && chainableSkill.ChainEffectAmountRate != compareChainableSkill.ChainEffectAmountRate));
-            sb.Append(chainableSkill.ChainEffectAmountRate.ToString("P0"));
+            sb.Append(GetColorTagComparedToPrevLevelValue(enableColorDiff && Battle.SkillTypeCatalog.GetByLevel(chainableSkill.ChainEffectAmountRateByLevel, level) != Battle.SkillTypeCatalog.GetByLevel(compareChainableSkill.ChainEffectAmountRateByLevel, comparedLevel)));
+            sb.Append(Battle.SkillTypeCatalog.GetByLevel(chainableSkill.ChainEffectAmountRateByLevel, level).ToString("P0"));
             sb.Append("\n");
         }
 
         var heroData = HeroDataRepository.Instance.Find(heroId);
         if (heroData != null)
         {
-            var skillTable = HeroDataEx.GetSkillActionTable(heroData);
+            var skillTable = heroData.SkillTable;
             if (skillTable != null)
             {
                 foreach (var skillInfo in skillTable)
                 {
-                    if (skillInfo.Value.SkillId != skill.Id)
+                    if (skillInfo.Value.SkillId != skill.SkillId)
                         continue;
 
                     if (skillInfo.Value.ActionType != SkillActionTypes.Skill_Hold)
@@ -1433,11 +1433,11 @@ public class GameDataUtility
 
         // The cooldown line is written only when the two levels differ. In the two-level texts it
         // appears only for a change, and with no highlight when enableColorDiff is false.
-        if (skill.Cooldown != comparedSkill.Cooldown)
+        if (Battle.SkillTypeCatalog.GetByLevel(skill.CoolTimeByLevel, level) != Battle.SkillTypeCatalog.GetByLevel(comparedSkill.CoolTimeByLevel, comparedLevel))
         {
             sb.Append(string.Format("[e47138]{0}: ", GameData.UITextRepository.Instance.GetText(90408)));
             sb.Append(GetColorTagComparedToPrevLevelValue(enableColorDiff));
-            sb.Append(skill.Cooldown.TotalSeconds.ToString("F1"));
+            sb.Append(TimeService.LogicFrameToSecondText(Battle.SkillTypeCatalog.GetByLevel(skill.CoolTimeByLevel, level)));
             sb.Append(string.Format("[e47138]{0}\n", GameData.UITextRepository.Instance.GetText(11002)));
         }
     }
@@ -1452,7 +1452,7 @@ public class GameDataUtility
     }
 
     private static void GetAddPassiveEffectString(StringBuilder sb, VALMEBEX.GameLogic.Data.SkillData skill, VALMEBEX.GameLogic.Data.SkillData prevLevelSkill, KeyValuePair<SkillEventTypes, VALMEBEX.GameLogic.Data.SkillAbilityData> pair,
-        KeyValuePair<SkillEventTypes, VALMEBEX.GameLogic.Data.SkillAbilityData> prevPair, VALMEBEX.GameLogic.Data.LogicEffectData logicEffect, VALMEBEX.GameLogic.Data.LogicEffectData prevLevelEffect)
+        KeyValuePair<SkillEventTypes, VALMEBEX.GameLogic.Data.SkillAbilityData> prevPair, VALMEBEX.GameLogic.Data.LogicEffectData logicEffect, VALMEBEX.GameLogic.Data.LogicEffectData prevLevelEffect, int level, int prevLevel)
     {
         var addPassive = logicEffect as VALMEBEX.GameLogic.Data.AddPassiveEffectData;
 
@@ -1529,46 +1529,46 @@ public class GameDataUtility
         {
             // The relayed effect is looked up again at each skill level, so the nested text
             // compares the passive's own values across the two levels.
-            var nextLevelPassive = S_PassiveTableRepos.GetPassiveEffectInfoSafe(execRelayEffect, skill.Level);
-            var prevLevelPassive = S_PassiveTableRepos.GetPassiveEffectInfoSafe(execRelayEffect, prevLevelSkill.Level);
+            var nextLevelPassive = execRelayEffect;
+            var prevLevelPassive = execRelayEffect;
 
             if (nextLevelPassive is VALMEBEX.GameLogic.Data.DamageEffectData)
             {
-                GetDamageEffectString(addParts, skill, prevLevelSkill, pair, prevPair, nextLevelPassive, prevLevelPassive);
+                GetDamageEffectString(addParts, skill, prevLevelSkill, pair, prevPair, nextLevelPassive, prevLevelPassive, level, prevLevel);
             }
             else if (nextLevelPassive is VALMEBEX.GameLogic.Data.GainLifeEffectData)
             {
-                GetGainLifeEffectString(addParts, skill, prevLevelSkill, pair, prevPair, nextLevelPassive, prevLevelPassive);
+                GetGainLifeEffectString(addParts, skill, prevLevelSkill, pair, prevPair, nextLevelPassive, prevLevelPassive, level, prevLevel);
             }
             else if (nextLevelPassive is VALMEBEX.GameLogic.Data.StatChangeEffectData)
             {
-                GetStatChangeEffectString(addParts, skill, prevLevelSkill, pair, prevPair, nextLevelPassive, prevLevelPassive);
+                GetStatChangeEffectString(addParts, skill, prevLevelSkill, pair, prevPair, nextLevelPassive, prevLevelPassive, level, prevLevel);
             }
             else if (nextLevelPassive is VALMEBEX.GameLogic.Data.StatusAddEffectData)
             {
-                GetStatusAddEffectString(addParts, nextLevelPassive, prevLevelPassive);
+                GetStatusAddEffectString(addParts, nextLevelPassive, prevLevelPassive, level, prevLevel);
             }
             else if (nextLevelPassive is VALMEBEX.GameLogic.Data.StatusRemoveEffectData)
             {
-                GetStatRemoveEffectString(addParts, skill, prevLevelSkill, pair, prevPair, nextLevelPassive, prevLevelPassive);
+                GetStatRemoveEffectString(addParts, skill, prevLevelSkill, pair, prevPair, nextLevelPassive, prevLevelPassive, level, prevLevel);
             }
             else if (nextLevelPassive is VALMEBEX.GameLogic.Data.KnockBackEffectData)
             {
-                GetKnockBackEffectString(addParts, skill, prevLevelSkill, pair, prevPair, nextLevelPassive, prevLevelPassive);
+                GetKnockBackEffectString(addParts, skill, prevLevelSkill, pair, prevPair, nextLevelPassive, prevLevelPassive, level, prevLevel);
             }
             else if (nextLevelPassive is VALMEBEX.GameLogic.Data.ModifySkillEffectData)
             {
-                GetModifySkillEffectString(addParts, skill, prevLevelSkill, pair, prevPair, nextLevelPassive, prevLevelPassive);
+                GetModifySkillEffectString(addParts, skill, prevLevelSkill, pair, prevPair, nextLevelPassive, prevLevelPassive, level, prevLevel);
             }
             else if (nextLevelPassive is VALMEBEX.GameLogic.Data.SummonEffectData)
             {
-                GetSummonEffectString(addParts, skill, prevLevelSkill, pair, prevPair, nextLevelPassive, prevLevelPassive);
+                GetSummonEffectString(addParts, skill, prevLevelSkill, pair, prevPair, nextLevelPassive, prevLevelPassive, level, prevLevel);
             }
             else if (nextLevelPassive is VALMEBEX.GameLogic.Data.AddPassiveEffectData)
             {
                 // This can recurse. A passive that adds another passive nests its text inside the
                 // outer template.
-                GetAddPassiveEffectString(addParts, skill, prevLevelSkill, pair, prevPair, nextLevelPassive, prevLevelPassive);
+                GetAddPassiveEffectString(addParts, skill, prevLevelSkill, pair, prevPair, nextLevelPassive, prevLevelPassive, level, prevLevel);
             }
         }
 
@@ -1579,7 +1579,7 @@ public class GameDataUtility
         sb.Append(GameData.UITextRepository.Instance.GetText(90410, new string[] { triggerConditionText, content }));
     }
 
-    private static void GetSummonEffectString(StringBuilder sb, VALMEBEX.GameLogic.Data.SkillData skill, VALMEBEX.GameLogic.Data.SkillData prevLevelSkill, KeyValuePair<SkillEventTypes, VALMEBEX.GameLogic.Data.SkillAbilityData> pair, KeyValuePair<SkillEventTypes, VALMEBEX.GameLogic.Data.SkillAbilityData> prevPair, VALMEBEX.GameLogic.Data.LogicEffectData logicEffect, VALMEBEX.GameLogic.Data.LogicEffectData prevLevelEffect)
+    private static void GetSummonEffectString(StringBuilder sb, VALMEBEX.GameLogic.Data.SkillData skill, VALMEBEX.GameLogic.Data.SkillData prevLevelSkill, KeyValuePair<SkillEventTypes, VALMEBEX.GameLogic.Data.SkillAbilityData> pair, KeyValuePair<SkillEventTypes, VALMEBEX.GameLogic.Data.SkillAbilityData> prevPair, VALMEBEX.GameLogic.Data.LogicEffectData logicEffect, VALMEBEX.GameLogic.Data.LogicEffectData prevLevelEffect, int level, int prevLevel)
     {
         var summon = logicEffect as VALMEBEX.GameLogic.Data.SummonEffectData;
         var prevLevelSummon = prevLevelEffect as VALMEBEX.GameLogic.Data.SummonEffectData;
@@ -1589,82 +1589,81 @@ public class GameDataUtility
         sb.Append(" (");
         // The previous-level effect is read unchecked here and in the other effect texts. The
         // previous effect must be of the same type as the shown one.
-        sb.Append(GetColorTagComparedToPrevLevelValue(summon.Duration != prevLevelSummon.Duration));
-        sb.Append(TimeService.LogicFrameToSecondText(summon.Duration) + GameData.UITextRepository.Instance.GetText(11002));
+        sb.Append(GetColorTagComparedToPrevLevelValue(Battle.SkillTypeCatalog.GetByLevel(summon.DurationByLevel, level) != Battle.SkillTypeCatalog.GetByLevel(prevLevelSummon.DurationByLevel, prevLevel)));
+        sb.Append(TimeService.LogicFrameToSecondText(Battle.SkillTypeCatalog.GetByLevel(summon.DurationByLevel, level)) + GameData.UITextRepository.Instance.GetText(11002));
         sb.Append(string.Format("[98b952]): {0}\n", GameData.UITextRepository.Instance.GetText(90420)));
 
         sb.Append(string.Format("     [98b952]{0}: ", GameData.UITextRepository.Instance.GetText(90421)));
-        sb.Append(GetColorTagComparedToPrevLevelValue(summon.Level != prevLevelSummon.Level) + summon.Level);
+        sb.Append(GetColorTagComparedToPrevLevelValue(Battle.SkillTypeCatalog.GetByLevel(summon.LevelByLevel, level) != Battle.SkillTypeCatalog.GetByLevel(prevLevelSummon.LevelByLevel, prevLevel)) + Battle.SkillTypeCatalog.GetByLevel(summon.LevelByLevel, level));
         sb.Append(string.Format("[98b952]{0} ", GameData.UITextRepository.Instance.GetText(90422)));
-        sb.Append(GetColorTagComparedToPrevLevelValue(summon.Count != prevLevelSummon.Count) + summon.Count);
+        sb.Append(GetColorTagComparedToPrevLevelValue(Battle.SkillTypeCatalog.GetByLevel(summon.CountByLevel, level) != Battle.SkillTypeCatalog.GetByLevel(prevLevelSummon.CountByLevel, prevLevel)) + Battle.SkillTypeCatalog.GetByLevel(summon.CountByLevel, level));
         sb.Append(string.Format("[98b952]{0}", GameData.UITextRepository.Instance.GetText(90423)));
         sb.Append("\n");
     }
 
-    private static void GetDamageEffectString(StringBuilder sb, VALMEBEX.GameLogic.Data.SkillData skill, VALMEBEX.GameLogic.Data.SkillData prevLevelSkill, KeyValuePair<SkillEventTypes, VALMEBEX.GameLogic.Data.SkillAbilityData> pair, KeyValuePair<SkillEventTypes, VALMEBEX.GameLogic.Data.SkillAbilityData> prevPair, VALMEBEX.GameLogic.Data.LogicEffectData logicEffect, VALMEBEX.GameLogic.Data.LogicEffectData prevLevelEffect)
+    private static void GetDamageEffectString(StringBuilder sb, VALMEBEX.GameLogic.Data.SkillData skill, VALMEBEX.GameLogic.Data.SkillData prevLevelSkill, KeyValuePair<SkillEventTypes, VALMEBEX.GameLogic.Data.SkillAbilityData> pair, KeyValuePair<SkillEventTypes, VALMEBEX.GameLogic.Data.SkillAbilityData> prevPair, VALMEBEX.GameLogic.Data.LogicEffectData logicEffect, VALMEBEX.GameLogic.Data.LogicEffectData prevLevelEffect, int level, int prevLevel)
     {
         var dmg = logicEffect as VALMEBEX.GameLogic.Data.DamageEffectData;
         var prevLevelDmg = prevLevelEffect as VALMEBEX.GameLogic.Data.DamageEffectData;
 
         sb.Append("[e47138]");
 
-        var radius = GetSplashRadius(skill);
+        var radius = GetSplashRadius(skill, level);
         if (radius != 0f)
         {
             // The radius number is shown only for effects under Skill_Start. Splash effects under
             // any other event get only the text 90425.
-            if (pair.Key == SkillEventTypes.Skill_Start)
+            if (pair.Key == SkillEventTypes.OnStart)
                 sb.Append(GameData.UITextRepository.Instance.GetText(90424) + " " + radius.ToString("G") + "m ");
             else
                 sb.Append(GameData.UITextRepository.Instance.GetText(90425) + " ");
         }
 
-        if (dmg.DamageType == DamageTypes.Physic)
+        if (dmg.DamageType == DamageTypes.Physical)
             sb.Append(string.Format("{0}: ", GameData.UITextRepository.Instance.GetText(90426)));
         else if (dmg.DamageType == DamageTypes.Magic)
             sb.Append(string.Format("{0}: ", GameData.UITextRepository.Instance.GetText(90427)));
 
-        if (pair.Value.DataType == EffectApplyTypes.OverTimeEach)
+        if (pair.Value.ApplyType == EffectApplyTypes.DamageOverTime)
         {
-            var timeIntervalPair = pair.Value as TimeIntervalPassivePair;
-            var prevTimeIntervalPair = prevPair.Value as TimeIntervalPassivePair;
+            var timeIntervalPair = pair.Value;
+            var prevTimeIntervalPair = prevPair.Value;
 
-            // Only the shown pair is checked for the interval type. The previous pair must then be
-            // a TimeIntervalPassivePair as well, because its Interval and TotalCount are read
-            // without a check.
+            // The interval and tick count come from the event's ability data (DotInterval,
+            // DotCount) of the shown and the previous level.
             if (timeIntervalPair != null)
-                sb.Append(GameData.UITextRepository.Instance.GetText(90428, new string[] { GetColorTagComparedToPrevLevelValue(timeIntervalPair.Interval != prevTimeIntervalPair.Interval) + TimeService.LogicFrameToSecondText(timeIntervalPair.Interval), GetColorTagComparedToPrevLevelValue(dmg.Amount != prevLevelDmg.Amount) + dmg.Amount, GetColorTagComparedToPrevLevelValue(timeIntervalPair.TotalCount != prevTimeIntervalPair.TotalCount) + timeIntervalPair.TotalCount }));
+                sb.Append(GameData.UITextRepository.Instance.GetText(90428, new string[] { GetColorTagComparedToPrevLevelValue(timeIntervalPair.DotInterval != prevTimeIntervalPair.DotInterval) + TimeService.LogicFrameToSecondText(timeIntervalPair.DotInterval), GetColorTagComparedToPrevLevelValue(Battle.SkillTypeCatalog.GetByLevel(dmg.AmountByLevel, level) != Battle.SkillTypeCatalog.GetByLevel(prevLevelDmg.AmountByLevel, prevLevel)) + Battle.SkillTypeCatalog.GetByLevel(dmg.AmountByLevel, level), GetColorTagComparedToPrevLevelValue(timeIntervalPair.DotCount != prevTimeIntervalPair.DotCount) + timeIntervalPair.DotCount }));
             else
-                sb.Append(dmg.Amount.ToString());
+                sb.Append(Battle.SkillTypeCatalog.GetByLevel(dmg.AmountByLevel, level).ToString());
         }
         else
         {
-            sb.Append(GetColorTagComparedToPrevLevelValue(dmg.Amount != prevLevelDmg.Amount));
-            sb.Append(dmg.Amount.ToString());
+            sb.Append(GetColorTagComparedToPrevLevelValue(Battle.SkillTypeCatalog.GetByLevel(dmg.AmountByLevel, level) != Battle.SkillTypeCatalog.GetByLevel(prevLevelDmg.AmountByLevel, prevLevel)));
+            sb.Append(Battle.SkillTypeCatalog.GetByLevel(dmg.AmountByLevel, level).ToString());
         }
 
-        if (dmg.BonusProportion > 0f)
+        if (Battle.SkillTypeCatalog.GetByLevel(dmg.BonusProportionByLevel, level) > 0f)
         {
             sb.Append("[e47138] + ");
             sb.Append(GetStatString(dmg.BonusDamageSource));
             sb.Append(" ");
-            sb.Append(GetColorTagComparedToPrevLevelValue(dmg.BonusProportion != prevLevelDmg.BonusProportion));
-            sb.Append(dmg.BonusProportion.ToString("P0"));
+            sb.Append(GetColorTagComparedToPrevLevelValue(Battle.SkillTypeCatalog.GetByLevel(dmg.BonusProportionByLevel, level) != Battle.SkillTypeCatalog.GetByLevel(prevLevelDmg.BonusProportionByLevel, prevLevel)));
+            sb.Append(Battle.SkillTypeCatalog.GetByLevel(dmg.BonusProportionByLevel, level).ToString("P0"));
         }
 
-        if (dmg.Penetration > 0f)
+        if (Battle.SkillTypeCatalog.GetByLevel(dmg.PenetrationByLevel, level) > 0f)
         {
             sb.Append(string.Format(" [e47138]({0}: ", GameData.UITextRepository.Instance.GetText(90429)));
-            sb.Append(GetColorTagComparedToPrevLevelValue(dmg.Penetration != prevLevelDmg.Penetration));
-            sb.Append(dmg.Penetration.ToString());
+            sb.Append(GetColorTagComparedToPrevLevelValue(Battle.SkillTypeCatalog.GetByLevel(dmg.PenetrationByLevel, level) != Battle.SkillTypeCatalog.GetByLevel(prevLevelDmg.PenetrationByLevel, prevLevel)));
+            sb.Append(Battle.SkillTypeCatalog.GetByLevel(dmg.PenetrationByLevel, level).ToString());
             sb.Append("[e47138])");
         }
 
-        if (dmg.LifeSteal > 0f)
+        if (Battle.SkillTypeCatalog.GetByLevel(dmg.LifeStealByLevel, level) > 0f)
         {
             sb.Append(string.Format(" [e47138]({0}: ", GameData.UITextRepository.Instance.GetText(90430)));
-            sb.Append(GetColorTagComparedToPrevLevelValue(dmg.LifeSteal != prevLevelDmg.LifeSteal));
-            sb.Append(dmg.LifeSteal.ToString());
+            sb.Append(GetColorTagComparedToPrevLevelValue(Battle.SkillTypeCatalog.GetByLevel(dmg.LifeStealByLevel, level) != Battle.SkillTypeCatalog.GetByLevel(prevLevelDmg.LifeStealByLevel, prevLevel)));
+            sb.Append(Battle.SkillTypeCatalog.GetByLevel(dmg.LifeStealByLevel, level).ToString());
             sb.Append("[e47138])");
         }
 
@@ -1677,11 +1676,11 @@ public class GameDataUtility
         {
             sb.Append("\n[e47138]");
             sb.Append(string.Format("{0}: [faf0e6]", GameData.UITextRepository.Instance.GetText(90432)));
-            sb.Append(GameData.UITextRepository.Instance.GetText(90433, new string[] { GetProportionalDamageSourceString(dmg.ProportionalDamageSource), GetColorTagComparedToPrevLevelValue(dmg.ProportionalDamageValue != prevLevelDmg.ProportionalDamageValue), dmg.ProportionalDamageValue.ToString("P0") }));
+            sb.Append(GameData.UITextRepository.Instance.GetText(90433, new string[] { GetProportionalDamageSourceString(dmg.ProportionalDamageSource), GetColorTagComparedToPrevLevelValue(Battle.SkillTypeCatalog.GetByLevel(dmg.ProportionalDamageByLevel, level) != Battle.SkillTypeCatalog.GetByLevel(prevLevelDmg.ProportionalDamageByLevel, prevLevel)), Battle.SkillTypeCatalog.GetByLevel(dmg.ProportionalDamageByLevel, level).ToString("P0") }));
         }
 
-        var hitCount = GetSkillHitCount(skill);
-        var prevHitCount = GetSkillHitCount(prevLevelSkill);
+        var hitCount = GetSkillHitCount(skill, level);
+        var prevHitCount = GetSkillHitCount(prevLevelSkill, prevLevel);
 
         // The hit-count line appears only when neither level has exactly one hit. If either level
         // has one hit, the line is left out for both.
@@ -1710,7 +1709,7 @@ public class GameDataUtility
 
         // The designated multiplier is looked up by the skill id alone and does not depend on the
         // level.
-        DesignatedMultiplierData designatedMultiplier = DesignatedMultiplierDataRepository.Instance.Find(skill.Id);
+        DesignatedMultiplierData designatedMultiplier = DesignatedMultiplierDataRepository.Instance.Find(skill.SkillId);
         if (designatedMultiplier != null)
         {
             sb.Append("\n");
@@ -1721,7 +1720,7 @@ public class GameDataUtility
         sb.Append("\n");
     }
 
-    private static float GetSplashRadius(VALMEBEX.GameLogic.Data.SkillData skill)
+    private static float GetSplashRadius(VALMEBEX.GameLogic.Data.SkillData skill, int level)
     {
         var enableTimedAreaSkill = skill as EnableTimedAreaProjectileSkillData;
         if (enableTimedAreaSkill != null)
@@ -1729,95 +1728,95 @@ public class GameDataUtility
             return enableTimedAreaSkill.SplashRadius;
         }
 
-        var projectileSkill = skill as ProjectileSkillTableData;
+        var projectileSkill = skill as ProjectileSkillData;
         if (projectileSkill != null)
         {
-            return projectileSkill.SplashRadius;
+            return Battle.SkillTypeCatalog.GetByLevel(projectileSkill.SplashRadiusByLevel, level);
         }
         return 0f;
     }
 
-    private static void GetGainLifeEffectString(StringBuilder sb, VALMEBEX.GameLogic.Data.SkillData skill, VALMEBEX.GameLogic.Data.SkillData prevLevelSkill, KeyValuePair<SkillEventTypes, VALMEBEX.GameLogic.Data.SkillAbilityData> pair, KeyValuePair<SkillEventTypes, VALMEBEX.GameLogic.Data.SkillAbilityData> prevPair, VALMEBEX.GameLogic.Data.LogicEffectData logicEffect, VALMEBEX.GameLogic.Data.LogicEffectData prevLevelEffect)
+    private static void GetGainLifeEffectString(StringBuilder sb, VALMEBEX.GameLogic.Data.SkillData skill, VALMEBEX.GameLogic.Data.SkillData prevLevelSkill, KeyValuePair<SkillEventTypes, VALMEBEX.GameLogic.Data.SkillAbilityData> pair, KeyValuePair<SkillEventTypes, VALMEBEX.GameLogic.Data.SkillAbilityData> prevPair, VALMEBEX.GameLogic.Data.LogicEffectData logicEffect, VALMEBEX.GameLogic.Data.LogicEffectData prevLevelEffect, int level, int prevLevel)
     {
         var gain = logicEffect as VALMEBEX.GameLogic.Data.GainLifeEffectData;
         var prevLevelGain = prevLevelEffect as VALMEBEX.GameLogic.Data.GainLifeEffectData;
 
         sb.Append("[259fdf]");
         sb.Append(string.Format("{0}:", GameData.UITextRepository.Instance.GetText(90436)));
-        if (pair.Value.DataType == EffectApplyTypes.OverTimeEach)
+        if (pair.Value.ApplyType == EffectApplyTypes.DamageOverTime)
         {
-            var timeIntervalPair = pair.Value as TimeIntervalPassivePair;
-            var prevTimeIntervalPair = prevPair.Value as TimeIntervalPassivePair;
+            var timeIntervalPair = pair.Value;
+            var prevTimeIntervalPair = prevPair.Value;
             if (timeIntervalPair != null)
-                sb.Append(GameData.UITextRepository.Instance.GetText(90428, new string[] { GetColorTagComparedToPrevLevelValue(timeIntervalPair.Interval != prevTimeIntervalPair.Interval) + TimeService.LogicFrameToSecondText(timeIntervalPair.Interval), GetColorTagComparedToPrevLevelValue(gain.Amount != prevLevelGain.Amount) + gain.Amount, GetColorTagComparedToPrevLevelValue(timeIntervalPair.TotalCount != prevTimeIntervalPair.TotalCount) + timeIntervalPair.TotalCount }));
+                sb.Append(GameData.UITextRepository.Instance.GetText(90428, new string[] { GetColorTagComparedToPrevLevelValue(timeIntervalPair.DotInterval != prevTimeIntervalPair.DotInterval) + TimeService.LogicFrameToSecondText(timeIntervalPair.DotInterval), GetColorTagComparedToPrevLevelValue(Battle.SkillTypeCatalog.GetByLevel(gain.AmountByLevel, level) != Battle.SkillTypeCatalog.GetByLevel(prevLevelGain.AmountByLevel, prevLevel)) + Battle.SkillTypeCatalog.GetByLevel(gain.AmountByLevel, level), GetColorTagComparedToPrevLevelValue(timeIntervalPair.DotCount != prevTimeIntervalPair.DotCount) + timeIntervalPair.DotCount }));
             else
             {
-                sb.Append(GetColorTagComparedToPrevLevelValue(gain.Amount != prevLevelGain.Amount));
-                sb.Append(gain.Amount.ToString());
+                sb.Append(GetColorTagComparedToPrevLevelValue(Battle.SkillTypeCatalog.GetByLevel(gain.AmountByLevel, level) != Battle.SkillTypeCatalog.GetByLevel(prevLevelGain.AmountByLevel, prevLevel)));
+                sb.Append(Battle.SkillTypeCatalog.GetByLevel(gain.AmountByLevel, level).ToString());
             }
         }
         else
         {
-            sb.Append(GetColorTagComparedToPrevLevelValue(gain.Amount != prevLevelGain.Amount));
-            sb.Append(gain.Amount.ToString());
+            sb.Append(GetColorTagComparedToPrevLevelValue(Battle.SkillTypeCatalog.GetByLevel(gain.AmountByLevel, level) != Battle.SkillTypeCatalog.GetByLevel(prevLevelGain.AmountByLevel, prevLevel)));
+            sb.Append(Battle.SkillTypeCatalog.GetByLevel(gain.AmountByLevel, level).ToString());
         }
 
-        if (gain.BonusProportion > 0f)
+        if (Battle.SkillTypeCatalog.GetByLevel(gain.BonusProportionByLevel, level) > 0f)
         {
             sb.Append("[259fdf] + ");
             sb.Append(GetStatString(gain.BonusSource));
             sb.Append(" ");
-            sb.Append(GetColorTagComparedToPrevLevelValue(gain.BonusProportion != prevLevelGain.BonusProportion));
-            sb.Append(gain.BonusProportion.ToString("P0"));
+            sb.Append(GetColorTagComparedToPrevLevelValue(Battle.SkillTypeCatalog.GetByLevel(gain.BonusProportionByLevel, level) != Battle.SkillTypeCatalog.GetByLevel(prevLevelGain.BonusProportionByLevel, prevLevel)));
+            sb.Append(Battle.SkillTypeCatalog.GetByLevel(gain.BonusProportionByLevel, level).ToString("P0"));
         }
 
         sb.Append("[-]");
         sb.Append("\n");
     }
 
-    private static void GetLifeStealEffectString(StringBuilder sb, VALMEBEX.GameLogic.Data.SkillData skill, VALMEBEX.GameLogic.Data.SkillData prevLevelSkill, KeyValuePair<SkillEventTypes, VALMEBEX.GameLogic.Data.SkillAbilityData> pair, KeyValuePair<SkillEventTypes, VALMEBEX.GameLogic.Data.SkillAbilityData> prevPair, VALMEBEX.GameLogic.Data.LogicEffectData logicEffect, VALMEBEX.GameLogic.Data.LogicEffectData prevLevelEffect)
+    private static void GetLifeStealEffectString(StringBuilder sb, VALMEBEX.GameLogic.Data.SkillData skill, VALMEBEX.GameLogic.Data.SkillData prevLevelSkill, KeyValuePair<SkillEventTypes, VALMEBEX.GameLogic.Data.SkillAbilityData> pair, KeyValuePair<SkillEventTypes, VALMEBEX.GameLogic.Data.SkillAbilityData> prevPair, VALMEBEX.GameLogic.Data.LogicEffectData logicEffect, VALMEBEX.GameLogic.Data.LogicEffectData prevLevelEffect, int level, int prevLevel)
     {
         var lifeSteal = logicEffect as VALMEBEX.GameLogic.Data.LifeStealEffectData;
         var prevLevelLifeSteal = prevLevelEffect as VALMEBEX.GameLogic.Data.LifeStealEffectData;
 
         sb.Append("[259fdf]");
         sb.Append(string.Format("{0}:", GameData.UITextRepository.Instance.GetText(90436)));
-        if (pair.Value.DataType == EffectApplyTypes.OverTimeEach)
+        if (pair.Value.ApplyType == EffectApplyTypes.DamageOverTime)
         {
-            var timeIntervalPair = pair.Value as TimeIntervalPassivePair;
-            var prevTimeIntervalPair = prevPair.Value as TimeIntervalPassivePair;
+            var timeIntervalPair = pair.Value;
+            var prevTimeIntervalPair = prevPair.Value;
             if (timeIntervalPair != null)
-                sb.Append(GameData.UITextRepository.Instance.GetText(90428, new string[] { GetColorTagComparedToPrevLevelValue(timeIntervalPair.Interval != prevTimeIntervalPair.Interval) + TimeService.LogicFrameToSecondText(timeIntervalPair.Interval), GetColorTagComparedToPrevLevelValue(lifeSteal.Amount != prevLevelLifeSteal.Amount) + lifeSteal.Amount, GetColorTagComparedToPrevLevelValue(timeIntervalPair.TotalCount != prevTimeIntervalPair.TotalCount) + timeIntervalPair.TotalCount }));
+                sb.Append(GameData.UITextRepository.Instance.GetText(90428, new string[] { GetColorTagComparedToPrevLevelValue(timeIntervalPair.DotInterval != prevTimeIntervalPair.DotInterval) + TimeService.LogicFrameToSecondText(timeIntervalPair.DotInterval), GetColorTagComparedToPrevLevelValue(Battle.SkillTypeCatalog.GetByLevel(lifeSteal.AmountByLevel, level) != Battle.SkillTypeCatalog.GetByLevel(prevLevelLifeSteal.AmountByLevel, prevLevel)) + Battle.SkillTypeCatalog.GetByLevel(lifeSteal.AmountByLevel, level), GetColorTagComparedToPrevLevelValue(timeIntervalPair.DotCount != prevTimeIntervalPair.DotCount) + timeIntervalPair.DotCount }));
             else
             {
-                sb.Append(GetColorTagComparedToPrevLevelValue(lifeSteal.Amount != prevLevelLifeSteal.Amount));
-                sb.Append(lifeSteal.Amount.ToString());
+                sb.Append(GetColorTagComparedToPrevLevelValue(Battle.SkillTypeCatalog.GetByLevel(lifeSteal.AmountByLevel, level) != Battle.SkillTypeCatalog.GetByLevel(prevLevelLifeSteal.AmountByLevel, prevLevel)));
+                sb.Append(Battle.SkillTypeCatalog.GetByLevel(lifeSteal.AmountByLevel, level).ToString());
             }
         }
         else
         {
-            sb.Append(GetColorTagComparedToPrevLevelValue(lifeSteal.Amount != prevLevelLifeSteal.Amount));
-            sb.Append(lifeSteal.Amount.ToString());
+            sb.Append(GetColorTagComparedToPrevLevelValue(Battle.SkillTypeCatalog.GetByLevel(lifeSteal.AmountByLevel, level) != Battle.SkillTypeCatalog.GetByLevel(prevLevelLifeSteal.AmountByLevel, prevLevel)));
+            sb.Append(Battle.SkillTypeCatalog.GetByLevel(lifeSteal.AmountByLevel, level).ToString());
         }
 
-        if (lifeSteal.BonusProportion > 0f)
+        if (Battle.SkillTypeCatalog.GetByLevel(lifeSteal.BonusProportionByLevel, level) > 0f)
         {
             sb.Append("[259fdf] + ");
             sb.Append(GetStatString(lifeSteal.BonusSource));
             sb.Append(" ");
-            sb.Append(GetColorTagComparedToPrevLevelValue(lifeSteal.BonusProportion != prevLevelLifeSteal.BonusProportion));
-            sb.Append(lifeSteal.BonusProportion.ToString("P0"));
+            sb.Append(GetColorTagComparedToPrevLevelValue(Battle.SkillTypeCatalog.GetByLevel(lifeSteal.BonusProportionByLevel, level) != Battle.SkillTypeCatalog.GetByLevel(prevLevelLifeSteal.BonusProportionByLevel, prevLevel)));
+            sb.Append(Battle.SkillTypeCatalog.GetByLevel(lifeSteal.BonusProportionByLevel, level).ToString("P0"));
         }
 
         sb.Append("[-]");
         sb.Append("\n");
     }
 
-    private static void GetStatChangeEffectString(StringBuilder sb, VALMEBEX.GameLogic.Data.SkillData skill, VALMEBEX.GameLogic.Data.SkillData prevLevelSkill, KeyValuePair<SkillEventTypes, VALMEBEX.GameLogic.Data.SkillAbilityData> pair, KeyValuePair<SkillEventTypes, VALMEBEX.GameLogic.Data.SkillAbilityData> prevPair, VALMEBEX.GameLogic.Data.LogicEffectData logicEffect, VALMEBEX.GameLogic.Data.LogicEffectData prevLevelEffect)
+    private static void GetStatChangeEffectString(StringBuilder sb, VALMEBEX.GameLogic.Data.SkillData skill, VALMEBEX.GameLogic.Data.SkillData prevLevelSkill, KeyValuePair<SkillEventTypes, VALMEBEX.GameLogic.Data.SkillAbilityData> pair, KeyValuePair<SkillEventTypes, VALMEBEX.GameLogic.Data.SkillAbilityData> prevPair, VALMEBEX.GameLogic.Data.LogicEffectData logicEffect, VALMEBEX.GameLogic.Data.LogicEffectData prevLevelEffect, int level, int prevLevel)
     {
         var statChange = logicEffect as VALMEBEX.GameLogic.Data.StatChangeEffectData;
         // Move speed changes are left out of the tooltip entirely, with no line and no newline.
-        if (statChange.StatType == HeroStatTypes.MoveSpeed)
+        if (statChange.StatType == HeroStatTypes.MaxSpeed)
             return;
 
         var prevLevelStatChange = prevLevelEffect as VALMEBEX.GameLogic.Data.StatChangeEffectData;
@@ -1826,16 +1825,16 @@ public class GameDataUtility
         sb.Append(GameData.UITextRepository.Instance.GetText(90419));
         // A duration of Int32.MaxValue means no duration, and the whole bracketed part is left
         // out.
-        if (statChange.Duration < Int32.MaxValue)
+        if (Battle.SkillTypeCatalog.GetByLevel(statChange.DurationByLevel, level) < Int32.MaxValue)
         {
             sb.Append(" (");
-            sb.Append(GetColorTagComparedToPrevLevelValue(statChange.Duration != prevLevelStatChange.Duration));
+            sb.Append(GetColorTagComparedToPrevLevelValue(Battle.SkillTypeCatalog.GetByLevel(statChange.DurationByLevel, level) != Battle.SkillTypeCatalog.GetByLevel(prevLevelStatChange.DurationByLevel, prevLevel)));
             // Durations of 1200 logic frames or more are replaced by the fixed text 90437 instead
             // of a seconds value.
-            if (statChange.Duration >= 1200)
+            if (Battle.SkillTypeCatalog.GetByLevel(statChange.DurationByLevel, level) >= 1200)
                 sb.Append(GameData.UITextRepository.Instance.GetText(90437));
             else
-                sb.Append(TimeService.LogicFrameToSecondText(statChange.Duration) + GameData.UITextRepository.Instance.GetText(11002));
+                sb.Append(TimeService.LogicFrameToSecondText(Battle.SkillTypeCatalog.GetByLevel(statChange.DurationByLevel, level)) + GameData.UITextRepository.Instance.GetText(11002));
             sb.Append("[98b952])");
         }
 
@@ -1843,30 +1842,30 @@ public class GameDataUtility
         sb.Append(GetStatString(statChange.StatType) + " ");
         // A "+" is added only for non-negative amounts. Negative amounts carry their own minus
         // sign.
-        sb.Append(statChange.Amount < 0 ? string.Empty : "+");
+        sb.Append(Battle.SkillTypeCatalog.GetByLevel(statChange.AmountByLevel, level) < 0 ? string.Empty : "+");
         // Ratio amounts are shown as a percentage only for the three listed stat types and as a
         // plain number otherwise. Every non-ratio amount is shown as a percentage.
         if (statChange.EvalType == EvaluationType.Ratio)
         {
             if (statChange.StatType == HeroStatTypes.IncreaseDamage ||
                 statChange.StatType == HeroStatTypes.IncreaseHit ||
-                statChange.StatType == HeroStatTypes.IncreaseCriticalChance)
+                statChange.StatType == HeroStatTypes.CriticalChance)
             {
-                sb.Append(GetColorTagComparedToPrevLevelValue(statChange.Amount != prevLevelStatChange.Amount));
-                sb.Append(statChange.Amount.ToString("P0"));
+                sb.Append(GetColorTagComparedToPrevLevelValue(Battle.SkillTypeCatalog.GetByLevel(statChange.AmountByLevel, level) != Battle.SkillTypeCatalog.GetByLevel(prevLevelStatChange.AmountByLevel, prevLevel)));
+                sb.Append(Battle.SkillTypeCatalog.GetByLevel(statChange.AmountByLevel, level).ToString("P0"));
                 sb.Append("[98b952]");
             }
             else
             {
-                sb.Append(GetColorTagComparedToPrevLevelValue(statChange.Amount != prevLevelStatChange.Amount));
-                sb.Append(statChange.Amount.ToString());
+                sb.Append(GetColorTagComparedToPrevLevelValue(Battle.SkillTypeCatalog.GetByLevel(statChange.AmountByLevel, level) != Battle.SkillTypeCatalog.GetByLevel(prevLevelStatChange.AmountByLevel, prevLevel)));
+                sb.Append(Battle.SkillTypeCatalog.GetByLevel(statChange.AmountByLevel, level).ToString());
                 sb.Append("[98b952]");
             }
         }
         else
         {
-            sb.Append(GetColorTagComparedToPrevLevelValue(statChange.Amount != prevLevelStatChange.Amount));
-            sb.Append(statChange.Amount.ToString("P0"));
+            sb.Append(GetColorTagComparedToPrevLevelValue(Battle.SkillTypeCatalog.GetByLevel(statChange.AmountByLevel, level) != Battle.SkillTypeCatalog.GetByLevel(prevLevelStatChange.AmountByLevel, prevLevel)));
+            sb.Append(Battle.SkillTypeCatalog.GetByLevel(statChange.AmountByLevel, level).ToString("P0"));
             sb.Append("[98b952]");
         }
 
@@ -1892,37 +1891,37 @@ public class GameDataUtility
         }
     }
 
-    private static void GetStatusAddEffectString(StringBuilder sb, VALMEBEX.GameLogic.Data.LogicEffectData logicEffect, VALMEBEX.GameLogic.Data.LogicEffectData prevLevelEffect)
+    private static void GetStatusAddEffectString(StringBuilder sb, VALMEBEX.GameLogic.Data.LogicEffectData logicEffect, VALMEBEX.GameLogic.Data.LogicEffectData prevLevelEffect, int level, int prevLevel)
     {
         var statusAdd = logicEffect as VALMEBEX.GameLogic.Data.StatusAddEffectData;
         var prevLevelStatusAdd = prevLevelEffect as VALMEBEX.GameLogic.Data.StatusAddEffectData;
 
         // Disable-skill statuses produce no line at all.
-        if (IsDisableSkillStatus(statusAdd.ChangedStatus))
+        if (IsDisableSkillStatus(statusAdd.TargetStatus))
             return;
 
         sb.Append("[98b952]");
         sb.Append(GameData.UITextRepository.Instance.GetText(90419));
-        if (statusAdd.Duration < Int32.MaxValue)
+        if (Battle.SkillTypeCatalog.GetByLevel(statusAdd.DurationByLevel, level) < Int32.MaxValue)
         {
             sb.Append(" (");
-            sb.Append(GetColorTagComparedToPrevLevelValue(statusAdd.Duration != prevLevelStatusAdd.Duration));
-            if (statusAdd.Duration >= 1200)
+            sb.Append(GetColorTagComparedToPrevLevelValue(Battle.SkillTypeCatalog.GetByLevel(statusAdd.DurationByLevel, level) != Battle.SkillTypeCatalog.GetByLevel(prevLevelStatusAdd.DurationByLevel, prevLevel)));
+            if (Battle.SkillTypeCatalog.GetByLevel(statusAdd.DurationByLevel, level) >= 1200)
                 sb.Append(GameData.UITextRepository.Instance.GetText(90437));
             else
-                sb.Append(TimeService.LogicFrameToSecondText(statusAdd.Duration) + GameData.UITextRepository.Instance.GetText(11002));
+                sb.Append(TimeService.LogicFrameToSecondText(Battle.SkillTypeCatalog.GetByLevel(statusAdd.DurationByLevel, level)) + GameData.UITextRepository.Instance.GetText(11002));
             sb.Append("[98b952])");
         }
 
         sb.Append(": ");
-        sb.Append(GetStatusString(statusAdd.ChangedStatus));
+        sb.Append(GetStatusString(statusAdd.TargetStatus));
         // The chance is shown only below 100. The value is written as an integer followed by a
         // literal "%", not as a fraction formatted with P0.
-        if (statusAdd.Probability < 100) // 확률이 100이 아니면
+        if (Battle.SkillTypeCatalog.GetByLevel(statusAdd.ProbabilityByLevel, level) < 100) // 확률이 100이 아니면
         {
             sb.Append(string.Format("({0}: ", GameData.UITextRepository.Instance.GetText(90438)));
-            sb.Append(GetColorTagComparedToPrevLevelValue(statusAdd.Probability != prevLevelStatusAdd.Probability));
-            sb.Append(statusAdd.Probability.ToString());
+            sb.Append(GetColorTagComparedToPrevLevelValue(Battle.SkillTypeCatalog.GetByLevel(statusAdd.ProbabilityByLevel, level) != Battle.SkillTypeCatalog.GetByLevel(prevLevelStatusAdd.ProbabilityByLevel, prevLevel)));
+            sb.Append(Battle.SkillTypeCatalog.GetByLevel(statusAdd.ProbabilityByLevel, level).ToString());
             sb.Append("%[98b952])");
         }
 
@@ -1930,7 +1929,7 @@ public class GameDataUtility
         sb.Append("\n");
     }
 
-    private static void GetStatRemoveEffectString(StringBuilder sb, VALMEBEX.GameLogic.Data.SkillData skill, VALMEBEX.GameLogic.Data.SkillData prevLevelSkill, KeyValuePair<SkillEventTypes, VALMEBEX.GameLogic.Data.SkillAbilityData> pair, KeyValuePair<SkillEventTypes, VALMEBEX.GameLogic.Data.SkillAbilityData> prevPair, VALMEBEX.GameLogic.Data.LogicEffectData logicEffect, VALMEBEX.GameLogic.Data.LogicEffectData prevLevelEffect)
+    private static void GetStatRemoveEffectString(StringBuilder sb, VALMEBEX.GameLogic.Data.SkillData skill, VALMEBEX.GameLogic.Data.SkillData prevLevelSkill, KeyValuePair<SkillEventTypes, VALMEBEX.GameLogic.Data.SkillAbilityData> pair, KeyValuePair<SkillEventTypes, VALMEBEX.GameLogic.Data.SkillAbilityData> prevPair, VALMEBEX.GameLogic.Data.LogicEffectData logicEffect, VALMEBEX.GameLogic.Data.LogicEffectData prevLevelEffect, int level, int prevLevel)
     {
         var statRemove = logicEffect as VALMEBEX.GameLogic.Data.StatusRemoveEffectData;
 
@@ -1940,19 +1939,19 @@ public class GameDataUtility
         sb.Append("\n");
     }
 
-    private static void GetKnockBackEffectString(StringBuilder sb, VALMEBEX.GameLogic.Data.SkillData skill, VALMEBEX.GameLogic.Data.SkillData prevLevelSkill, KeyValuePair<SkillEventTypes, VALMEBEX.GameLogic.Data.SkillAbilityData> pair, KeyValuePair<SkillEventTypes, VALMEBEX.GameLogic.Data.SkillAbilityData> prevPair, VALMEBEX.GameLogic.Data.LogicEffectData logicEffect, VALMEBEX.GameLogic.Data.LogicEffectData prevLevelEffect)
+    private static void GetKnockBackEffectString(StringBuilder sb, VALMEBEX.GameLogic.Data.SkillData skill, VALMEBEX.GameLogic.Data.SkillData prevLevelSkill, KeyValuePair<SkillEventTypes, VALMEBEX.GameLogic.Data.SkillAbilityData> pair, KeyValuePair<SkillEventTypes, VALMEBEX.GameLogic.Data.SkillAbilityData> prevPair, VALMEBEX.GameLogic.Data.LogicEffectData logicEffect, VALMEBEX.GameLogic.Data.LogicEffectData prevLevelEffect, int level, int prevLevel)
     {
         var knockBack = logicEffect as VALMEBEX.GameLogic.Data.KnockBackEffectData;
         var prevLevelKnockBack = prevLevelEffect as VALMEBEX.GameLogic.Data.KnockBackEffectData;
 
         sb.Append(string.Format("[98b952]{0}(", GameData.UITextRepository.Instance.GetText(90440)));
-        sb.Append(GetColorTagComparedToPrevLevelValue(knockBack.Distance != prevLevelKnockBack.Distance));
-        sb.Append(knockBack.Distance.ToString());
+        sb.Append(GetColorTagComparedToPrevLevelValue(Battle.SkillTypeCatalog.GetByLevel(knockBack.DistanceByLevel, level) != Battle.SkillTypeCatalog.GetByLevel(prevLevelKnockBack.DistanceByLevel, prevLevel)));
+        sb.Append(Battle.SkillTypeCatalog.GetByLevel(knockBack.DistanceByLevel, level).ToString());
         sb.Append("m" + "[98b952])[-]");
         sb.Append("\n");
     }
 
-    private static void GetModifySkillEffectString(StringBuilder sb, VALMEBEX.GameLogic.Data.SkillData skill, VALMEBEX.GameLogic.Data.SkillData prevLevelSkill, KeyValuePair<SkillEventTypes, VALMEBEX.GameLogic.Data.SkillAbilityData> pair, KeyValuePair<SkillEventTypes, VALMEBEX.GameLogic.Data.SkillAbilityData> prevPair, VALMEBEX.GameLogic.Data.LogicEffectData logicEffect, VALMEBEX.GameLogic.Data.LogicEffectData prevLevelEffect)
+    private static void GetModifySkillEffectString(StringBuilder sb, VALMEBEX.GameLogic.Data.SkillData skill, VALMEBEX.GameLogic.Data.SkillData prevLevelSkill, KeyValuePair<SkillEventTypes, VALMEBEX.GameLogic.Data.SkillAbilityData> pair, KeyValuePair<SkillEventTypes, VALMEBEX.GameLogic.Data.SkillAbilityData> prevPair, VALMEBEX.GameLogic.Data.LogicEffectData logicEffect, VALMEBEX.GameLogic.Data.LogicEffectData prevLevelEffect, int level, int prevLevel)
     {
         sb.Append("[98b952]");
         var modifySkill = logicEffect as VALMEBEX.GameLogic.Data.ModifySkillEffectData;
@@ -1960,7 +1959,7 @@ public class GameDataUtility
 
         // Range changes are written once per applied slot, with the sign choosing the wording. The
         // distance is shown as a magnitude in whole metres.
-        if (modifySkill.TargetProperty == HeroSkillProperty.Range)
+        if (modifySkill.TargetProperty == HeroSkillProperty.ProjectileRange)
         {
             List<string> contents = new List<string>();
             foreach (var slot in modifySkill.ApplySlots)
@@ -1968,13 +1967,13 @@ public class GameDataUtility
                 string content = string.Empty;
 
                 content += string.Format("[98b952]{0} (", GameData.UITextRepository.Instance.GetText(90419));
-                if (modifySkill.Duration < Int32.MaxValue)
+                if (Battle.SkillTypeCatalog.GetByLevel(modifySkill.DurationByLevel, level) < Int32.MaxValue)
                 {
-                    content += GetColorTagComparedToPrevLevelValue(modifySkill.Duration != prevLevelModifySkill.Duration);
-                    if (modifySkill.Duration >= 1200)
+                    content += GetColorTagComparedToPrevLevelValue(Battle.SkillTypeCatalog.GetByLevel(modifySkill.DurationByLevel, level) != Battle.SkillTypeCatalog.GetByLevel(prevLevelModifySkill.DurationByLevel, prevLevel));
+                    if (Battle.SkillTypeCatalog.GetByLevel(modifySkill.DurationByLevel, level) >= 1200)
                         content += GameData.UITextRepository.Instance.GetText(90437);
                     else
-                        content += TimeService.LogicFrameToSecondText(modifySkill.Duration) + GameData.UITextRepository.Instance.GetText(11002);
+                        content += TimeService.LogicFrameToSecondText(Battle.SkillTypeCatalog.GetByLevel(modifySkill.DurationByLevel, level)) + GameData.UITextRepository.Instance.GetText(11002);
                     content += "[98b952])";
                 }
                 content += ": ";
@@ -1996,14 +1995,14 @@ public class GameDataUtility
                         break;
                 }
 
-                if (modifySkill.Amount > 0)
+                if (Battle.SkillTypeCatalog.GetByLevel(modifySkill.AmountByLevel, level) > 0)
                     content += string.Format(" {0}: ", GameData.UITextRepository.Instance.GetText(90445));
                 else
                     content += string.Format(" {0}: ", GameData.UITextRepository.Instance.GetText(90446));
-                content += GetColorTagComparedToPrevLevelValue(modifySkill.Amount != prevLevelModifySkill.Amount);
+                content += GetColorTagComparedToPrevLevelValue(Battle.SkillTypeCatalog.GetByLevel(modifySkill.AmountByLevel, level) != Battle.SkillTypeCatalog.GetByLevel(prevLevelModifySkill.AmountByLevel, prevLevel));
                 // "D" requires an integral type. Amount is formatted as an integer magnitude
                 // because the sign is already expressed by text 90445 or 90446.
-                content += Math.Abs(modifySkill.Amount).ToString("D");
+                content += Math.Abs(Battle.SkillTypeCatalog.GetByLevel(modifySkill.AmountByLevel, level)).ToString("D");
                 content += "[98b952]m";
 
                 contents.Add(content);
@@ -2011,7 +2010,7 @@ public class GameDataUtility
 
             sb.Append(string.Join("\n", contents.ToArray()));
         }
-        else if (modifySkill.TargetProperty == HeroSkillProperty.Cooldown)
+        else if (modifySkill.TargetProperty == HeroSkillProperty.CoolTime)
         {
             List<string> contents = new List<string>();
             foreach (var slot in modifySkill.ApplySlots)
@@ -2030,12 +2029,12 @@ public class GameDataUtility
                 // A negative amount selects text 90447 and any other amount selects 90448. Only
                 // the magnitude, in frames converted to seconds, is shown, and the highlight
                 // compares magnitudes.
-                if (modifySkill.Amount < 0)
+                if (Battle.SkillTypeCatalog.GetByLevel(modifySkill.AmountByLevel, level) < 0)
                     content += string.Format(" {0}: ", GameData.UITextRepository.Instance.GetText(90447));
                 else
                     content += string.Format(" {0}: ", GameData.UITextRepository.Instance.GetText(90448));
-                var prevAmount = Math.Abs(prevLevelModifySkill.Amount);
-                var amount = Math.Abs(modifySkill.Amount);
+                var prevAmount = Math.Abs(Battle.SkillTypeCatalog.GetByLevel(prevLevelModifySkill.AmountByLevel, prevLevel));
+                var amount = Math.Abs(Battle.SkillTypeCatalog.GetByLevel(modifySkill.AmountByLevel, level));
                 content += GetColorTagComparedToPrevLevelValue(prevAmount != amount);
                 content += TimeService.LogicFrameToSecondText(amount);
                 content += string.Format("[98b952]{0}", GameData.UITextRepository.Instance.GetText(11002));
@@ -2065,7 +2064,7 @@ public class GameDataUtility
 
                 // Template 90450 receives an empty duration when the duration is unlimited
                 // (Int32.MaxValue).
-                content += GameData.UITextRepository.Instance.GetText(90450, new string[] { (modifySkill.Duration < Int32.MaxValue) ? GetColorTagComparedToPrevLevelValue(modifySkill.Duration != prevLevelModifySkill.Duration) + TimeService.LogicFrameToSecondText(modifySkill.Duration) : string.Empty, GetColorTagComparedToPrevLevelValue(modifySkill.Amount != prevLevelModifySkill.Amount), TimeService.LogicFrameToSecondText(modifySkill.Amount) });
+                content += GameData.UITextRepository.Instance.GetText(90450, new string[] { (Battle.SkillTypeCatalog.GetByLevel(modifySkill.DurationByLevel, level) < Int32.MaxValue) ? GetColorTagComparedToPrevLevelValue(Battle.SkillTypeCatalog.GetByLevel(modifySkill.DurationByLevel, level) != Battle.SkillTypeCatalog.GetByLevel(prevLevelModifySkill.DurationByLevel, prevLevel)) + TimeService.LogicFrameToSecondText(Battle.SkillTypeCatalog.GetByLevel(modifySkill.DurationByLevel, level)) : string.Empty, GetColorTagComparedToPrevLevelValue(Battle.SkillTypeCatalog.GetByLevel(modifySkill.AmountByLevel, level) != Battle.SkillTypeCatalog.GetByLevel(prevLevelModifySkill.AmountByLevel, prevLevel)), TimeService.LogicFrameToSecondText(Battle.SkillTypeCatalog.GetByLevel(modifySkill.AmountByLevel, level)) });
 
                 contents.Add(content);
             }
@@ -2077,9 +2076,9 @@ public class GameDataUtility
         sb.Append("\n");
     }
 
-    private static int GetSkillHitCount(VALMEBEX.GameLogic.Data.SkillData skill)
+    private static int GetSkillHitCount(VALMEBEX.GameLogic.Data.SkillData skill, int level)
     {
-        var enableTimed = skill as EnableTimedAreaSkillData;
+        var enableTimed = skill as AreaSkillData;
         if (enableTimed != null)
         {
             // An interval property takes precedence. Its Count is the hit count, and HitFrames is
@@ -2093,7 +2092,7 @@ public class GameDataUtility
             return bulldozer.HitCount;
         }
 
-        var heroTrap = skill as HeroTrapSkillData;
+        var heroTrap = skill as TrapSkillData;
         if (heroTrap != null)
         {
             // For trap skills, every hero is scanned and the first skill slot that uses this skill
@@ -2104,7 +2103,7 @@ public class GameDataUtility
                 var hero = HeroDataRepository.Instance.Find(heroId);
                 foreach (KeyValuePair<SkillSlots, HeroSkillActionData> p in hero.SkillTable)
                 {
-                    if (skill.Id == p.Value.SkillId)
+                    if (skill.SkillId == p.Value.SkillId)
                     {
                         int hitCount = 0;
                         foreach (var key in p.Value.ActionFrames.Keys)
@@ -2118,10 +2117,10 @@ public class GameDataUtility
             }
         }
 
-        var chainAbleSkill = skill as ChainableSkillData;
+        var chainAbleSkill = skill as ChainSkillData;
         if (chainAbleSkill != null)
         {
-            return chainAbleSkill.ChainCountLimit;
+            return Battle.SkillTypeCatalog.GetByLevel(chainAbleSkill.ChainCountLimitByLevel, level);
         }
         // Any skill type not handled above counts as a single hit.
         return 1;
@@ -2129,7 +2128,7 @@ public class GameDataUtility
 
     private static int GetAreaSkillHitInterval(VALMEBEX.GameLogic.Data.SkillData skill)
     {
-        var enableTimedAreaSkill = skill as EnableTimedAreaSkillData;
+        var enableTimedAreaSkill = skill as AreaSkillData;
         if (enableTimedAreaSkill != null)
         {
             // A missing interval property yields 0, which the damage text treats as "no interval
@@ -2146,18 +2145,18 @@ public class GameDataUtility
     {
         switch (heroStatTypes)
         {
-            case HeroStatTypes.IncreasePhysicDamage: return GameData.UITextRepository.Instance.GetText(90451);
-            case HeroStatTypes.IncreaseMagicDamage: return GameData.UITextRepository.Instance.GetText(90452);
-            case HeroStatTypes.PhysicResistance: return GameData.UITextRepository.Instance.GetText(90453);
-            case HeroStatTypes.MagicResistance: return GameData.UITextRepository.Instance.GetText(90454);
+            case HeroStatTypes.PhysicalAttack: return GameData.UITextRepository.Instance.GetText(90451);
+            case HeroStatTypes.MagicAttack: return GameData.UITextRepository.Instance.GetText(90452);
+            case HeroStatTypes.Armor: return GameData.UITextRepository.Instance.GetText(90453);
+            case HeroStatTypes.MagicResist: return GameData.UITextRepository.Instance.GetText(90454);
             case HeroStatTypes.CC_Persistence: return GameData.UITextRepository.Instance.GetText(90455);
             case HeroStatTypes.IncreaseDamage: return GameData.UITextRepository.Instance.GetText(90456);
             case HeroStatTypes.IncreaseHit: return GameData.UITextRepository.Instance.GetText(90457);
-            case HeroStatTypes.IncreaseCriticalChance: return GameData.UITextRepository.Instance.GetText(90458);
-            case HeroStatTypes.CurrentHP: return GameData.UITextRepository.Instance.GetText(90459);
+            case HeroStatTypes.CriticalChance: return GameData.UITextRepository.Instance.GetText(90458);
+            case HeroStatTypes.MaxHitPoint: return GameData.UITextRepository.Instance.GetText(90459);
             case HeroStatTypes.AttackSpeed: return GameData.UITextRepository.Instance.GetText(90460);
             case HeroStatTypes.CriticalAvoidanceChance: return GameData.UITextRepository.Instance.GetText(90461);
-            case HeroStatTypes.MoveSpeed: return GameData.UITextRepository.Instance.GetText(90462);
+            case HeroStatTypes.MaxSpeed: return GameData.UITextRepository.Instance.GetText(90462);
             // Stat types without a text entry are shown by their enum name.
             default: return Enum.GetName(typeof(HeroStatTypes), heroStatTypes);
         }
@@ -2175,13 +2174,13 @@ public class GameDataUtility
             case HeroStatus.DisableAstral: return GameData.UITextRepository.Instance.GetText(90468);
             case HeroStatus.ReverseMoveDirection: return GameData.UITextRepository.Instance.GetText(90469);
             case HeroStatus.Fear: return GameData.UITextRepository.Instance.GetText(90470);
-            case HeroStatus.Stun: return GameData.UITextRepository.Instance.GetText(90471);
+            case HeroStatus.Stunned: return GameData.UITextRepository.Instance.GetText(90471);
             case HeroStatus.DisableStealth: return GameData.UITextRepository.Instance.GetText(90472);
             case HeroStatus.Invincible: return GameData.UITextRepository.Instance.GetText(90473);
             case HeroStatus.Absorption: return GameData.UITextRepository.Instance.GetText(90474);
             case HeroStatus.Vision_True: return GameData.UITextRepository.Instance.GetText(90475);
             case HeroStatus.Vision_X: return GameData.UITextRepository.Instance.GetText(90476);
-            case HeroStatus.Provocation: return GameData.UITextRepository.Instance.GetText(90477);
+            case HeroStatus.Taunted: return GameData.UITextRepository.Instance.GetText(90477);
             case HeroStatus.Armor: return GameData.UITextRepository.Instance.GetText(90478);
             case HeroStatus.Silence: return GameData.UITextRepository.Instance.GetText(90479);
             case HeroStatus.Freeze: return GameData.UITextRepository.Instance.GetText(90480);
@@ -2199,15 +2198,15 @@ public class GameDataUtility
     {
         switch (type)
         {
-            case ProportionSourceTypes.TargetNowHP:
+            case ProportionSourceTypes.TargetCurrentHP:
                 return GameData.UITextRepository.Instance.GetText(90486);
             case ProportionSourceTypes.TargetMaxHP:
                 return GameData.UITextRepository.Instance.GetText(90487);
             case ProportionSourceTypes.TargetLostHP:
                 return GameData.UITextRepository.Instance.GetText(90488);
-            case ProportionSourceTypes.InflictorNowHP:
+            case ProportionSourceTypes.InvokerCurrentHP:
                 return GameData.UITextRepository.Instance.GetText(90489);
-            case ProportionSourceTypes.InflictorMaxHP:
+            case ProportionSourceTypes.InvokerMaxHP:
                 return GameData.UITextRepository.Instance.GetText(90490);
             case ProportionSourceTypes.InflictorLostHP:
                 return GameData.UITextRepository.Instance.GetText(90491);
@@ -2366,17 +2365,17 @@ public class GameDataUtility
     {
         switch (heroStatType)
         {
-            case HeroStatTypes.CurrentHP:
+            case HeroStatTypes.MaxHitPoint:
                 // Flat hero stats map to the absolute item stats. Anything unmapped becomes None.
-                return ItemStatType.Constitution;
-            case HeroStatTypes.IncreasePhysicDamage:
-                return ItemStatType.Str;
-            case HeroStatTypes.IncreaseMagicDamage:
-                return ItemStatType.Int;
-            case HeroStatTypes.PhysicResistance:
-                return ItemStatType.Agi;
-            case HeroStatTypes.MagicResistance:
-                return ItemStatType.Wil;
+                return ItemStatType.MaxHitPointAbsolute;
+            case HeroStatTypes.PhysicalAttack:
+                return ItemStatType.PhysicalAttackAbsolute;
+            case HeroStatTypes.MagicAttack:
+                return ItemStatType.MagicAttackAbsolute;
+            case HeroStatTypes.Armor:
+                return ItemStatType.ArmorAbsolute;
+            case HeroStatTypes.MagicResist:
+                return ItemStatType.MagicResistAbsolute;
             default:
                 return ItemStatType.None;
         }
@@ -2389,16 +2388,16 @@ public class GameDataUtility
         {
             // Hero stats from skill data are matched to the ratio item stats so that equipment
             // data can be looked up. Anything unmapped becomes None.
-            case HeroStatTypes.CurrentHP:
-                return ItemStatType.RatioCon;
-            case HeroStatTypes.IncreasePhysicDamage:
-                return ItemStatType.RatioStr;
-            case HeroStatTypes.IncreaseMagicDamage:
-                return ItemStatType.RatioInt;
-            case HeroStatTypes.PhysicResistance:
-                return ItemStatType.RatioAgi;
-            case HeroStatTypes.MagicResistance:
-                return ItemStatType.RatioWil;
+            case HeroStatTypes.MaxHitPoint:
+                return ItemStatType.MaxHitPointProportion;
+            case HeroStatTypes.PhysicalAttack:
+                return ItemStatType.PhysicalAttackProportion;
+            case HeroStatTypes.MagicAttack:
+                return ItemStatType.MagicAttackProportion;
+            case HeroStatTypes.Armor:
+                return ItemStatType.ArmorProportion;
+            case HeroStatTypes.MagicResist:
+                return ItemStatType.MagicResistProportion;
 
             default:
                 return ItemStatType.None;
@@ -2411,7 +2410,7 @@ public class GameDataUtility
         // indicator state. Anything else, including a null deleted list, shows as not owned.
         if (GamePlayer.Instance.EquipmentHold != null && GamePlayer.Instance.EquipmentHold.Contains(equipId))
         {
-            itemIcon.SetOwnedIndicator(true);
+            itemIcon.SetOwnedIndicator(true, false);
         }
         else if (GamePlayer.Instance.EquipmentDeleted != null && GamePlayer.Instance.EquipmentDeleted.Contains(equipId) == false)
         {
@@ -2419,7 +2418,7 @@ public class GameDataUtility
         }
         else
         {
-            itemIcon.SetOwnedIndicator(false);
+            itemIcon.SetOwnedIndicator(false, false);
         }
     }
 
@@ -2447,11 +2446,11 @@ public class GameDataUtility
     {
         switch (grade)
         {
-            case RuneGrade.First:
+            case RuneGrade.Grade01:
                 return GameData.UITextRepository.Instance.GetText(17115);
-            case RuneGrade.Second:
+            case RuneGrade.Grade02:
                 return GameData.UITextRepository.Instance.GetText(17116);
-            case RuneGrade.Third:
+            case RuneGrade.Grade03:
                 return GameData.UITextRepository.Instance.GetText(17117);
             default:
                 return string.Empty;
@@ -2598,7 +2597,7 @@ public class GameDataUtility
     public static void ShowRefundPolicyWebView()
     {
         string title = GameData.UITextRepository.Instance.GetText(22132);
-        string url = ClientAppConfiguration.Instance.GetValue("CancellationUrl");
+        string url = GameSettings.Instance.GetString("CancellationUrl");
         NPAManager.Instance.ShowWebView(title, url, false);
     }
 
