@@ -53,14 +53,14 @@ internal static class HeroSettingFactory
 			{
 				int key = runeData.Key;
 				A.RuneSlotInfo value = runeData.Value;
-				// The rune's stat type comes from its CSV row, as in the inventory branch below; a
-				// rune missing from the CSV is skipped.
+				// The rune's stat type comes from its CSV row and its grade from the rune, as in the
+				// inventory branch below; a rune missing from the CSV is skipped.
 				RuneCsv valueCsv = RuneRepository.Instance.Find(value.RuneId);
 				if (valueCsv == null)
 				{
 					continue;
 				}
-				Battle.RuneStat value2 = new Battle.RuneStat(info.HeroId, key, (VALMEBEX.GameLogic.Items.ItemStatType)valueCsv.Stat, value.RuneStatValue, RuneGrade.None);
+				Battle.RuneStat value2 = new Battle.RuneStat(info.HeroId, key, (VALMEBEX.GameLogic.Items.ItemStatType)valueCsv.Stat, value.RuneStatValue, (RuneGrade)value.RuneGrade);
 				// Add throws on a duplicate slot, so RuneTable must not already hold these slots.
 				heroSetting.RuneTable.Add((VALMEBEX.GameLogic.Items.RuneSlot)key, value2);
 			}
