@@ -722,7 +722,7 @@ public partial class PlayerHero
 
     public IEnumerable<Battle.RuneStat> GetRuneList()
     {
-        return heroLogic.Equips.DoForEachEquippedRune;
+        return heroLogic.Equipment.Runes;
     }
 
     public A.RuneSlotInfo GetEquippedRuneInfo(int slot)
