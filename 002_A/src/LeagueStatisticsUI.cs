@@ -90,7 +90,7 @@ public class LeagueStatisticsUI : MonoBehaviour
 			List<GamePlayerHistory.TopInfo> topinfos;
 			// Unit index i is the TopStatisticsTypes value; a missing type passes null to Init.
 			statLeagueData.Top3Statistics.TryGetValue((GamePlayerHistory.StatLeagueData.TopStatisticsTypes)i, out topinfos);
-			Top3Units[i].Init(topinfos, i, GlobalConstants.LeagueStatisticsUnitTextIds[i]);
+			Top3Units[i].Init(topinfos, i, GlobalConstants.LeagueStatisticsUnitTextIds[i], true);
 		}
 
 		// 그리드 위치 조정한 후, 옵션에 따라
