@@ -510,7 +510,7 @@ public partial class PlayerHero
         PlayerEquipItem equipment = GamePlayer.Instance.InvenEquipComponent.Find(itemIndex);
         if (equipment != null)
         {
-            var itemLogic = Protocol.ItemAdapter.ToItemLogic(equipment.ItemIndex, equipment.ItemId, equipment.EnchantCount, HeroId);
+            var itemLogic = new Battle.ItemInstance(equipment.ItemIndex, ItemDataRepository.Instance.Find(equipment.ItemId), equipment.EnchantCount);
             heroLogic.EquipItem(itemLogic);
             OnPropertyChanged();
         }
@@ -533,7 +533,7 @@ public partial class PlayerHero
             return -1;
         }
 
-        Protocol.ItemInfo equipped = heroLogic.Equips.FindEquippedItemBySlot(slot);
+        Battle.ItemInstance equipped = heroLogic.Equipment.GetItem(slot);
 
         if (equipped != null)
         {
@@ -550,7 +550,7 @@ public partial class PlayerHero
             return -1;
         }
 
-        Protocol.ItemInfo equipped = heroLogic.Equips.FindEquippedItemBySlot(slot);
+        Battle.ItemInstance equipped = heroLogic.Equipment.GetItem(slot);
 
         if (equipped != null)
         {
@@ -579,7 +579,7 @@ public partial class PlayerHero
 
     public bool HasItemId(int itemId)
     {
-        foreach (Protocol.ItemInfo item in heroLogic.Equips.DoForEachEquippedItem)
+        foreach (Battle.ItemInstance item in heroLogic.Equipment.Items)
         {
             if (item.ItemId == itemId)
             {
@@ -600,9 +600,9 @@ public partial class PlayerHero
     {
         get
         {
-            skillLevelCache[0] = heroLogic.Skills[SkillSlots.Active].Level;
-            skillLevelCache[1] = heroLogic.Skills[SkillSlots.Passive1].Level;
-            skillLevelCache[2] = heroLogic.Skills[SkillSlots.Passive2].Level;
+            skillLevelCache[0] = heroLogic.SkillSlots[SkillSlots.Active01].Level;
+            skillLevelCache[1] = heroLogic.SkillSlots[SkillSlots.Active02].Level;
+            skillLevelCache[2] = heroLogic.SkillSlots[SkillSlots.Ultimate].Level;
 
             return skillLevelCache;
         }
@@ -619,19 +619,19 @@ public partial class PlayerHero
 
         for (int i = 0; i < skillLevels.Count; ++i)
         {
-            if (i == 0 && skillLevels[i] != heroLogic.Skills[SkillSlots.Active].Level)
+            if (i == 0 && skillLevels[i] != heroLogic.SkillSlots[SkillSlots.Active01].Level)
             {
-                heroLogic.UpgradeSkill(SkillSlots.Active, skillLevels[i], Random);
+                heroLogic.UpgradeSkill(SkillSlots.Active01, skillLevels[i], Random);
             }
 
-            if (i == 1 && skillLevels[i] != heroLogic.Skills[SkillSlots.Passive1].Level)
+            if (i == 1 && skillLevels[i] != heroLogic.SkillSlots[SkillSlots.Active02].Level)
             {
-                heroLogic.UpgradeSkill(SkillSlots.Passive1, skillLevels[i], Random);
+                heroLogic.UpgradeSkill(SkillSlots.Active02, skillLevels[i], Random);
             }
 
-            if (i == 2 && skillLevels[i] != heroLogic.Skills[SkillSlots.Passive2].Level)
+            if (i == 2 && skillLevels[i] != heroLogic.SkillSlots[SkillSlots.Ultimate].Level)
             {
-                heroLogic.UpgradeSkill(SkillSlots.Passive2, skillLevels[i], Random);
+                heroLogic.UpgradeSkill(SkillSlots.Ultimate, skillLevels[i], Random);
             }
         }
 
@@ -694,7 +694,7 @@ public partial class PlayerHero
     {
         var slot = heroLogic.FindRuneSlotBy(runeIndex);
 
-        if (slot != VALMEBEX.GameLogic.Items.RuneSlot.PassiveSlotNone)
+        if (slot != VALMEBEX.GameLogic.Items.RuneSlot.None)
         {
             EquipRune((int)slot, runeIndex);
         }
@@ -710,7 +710,7 @@ public partial class PlayerHero
     public bool TryGetRuneIndex(int runeSlot, out int runeIndex)
     {
         Battle.RuneStat BattleRune = null;
-        if (TryGetRune(runeSlot, out Battle.RuneStat))
+        if (TryGetRune(runeSlot, out BattleRune))
         {
             runeIndex = BattleRune.RuneIndex;
             return true;
@@ -830,7 +830,7 @@ public partial class PlayerHero
             return SkinDict.Values.FirstOrDefault(skininfo => skininfo.SkinId == skinId);
         }
 
-        return Protocol.SkinInfo.DefaultInfo;
+        return GameData.HeroSkin.Empty;
     }
 
 
@@ -968,19 +968,20 @@ public partial class PlayerHero
     /// </summary>
     public void SetSkin(int skinIdx)
     {
-        Protocol.BattleSkin SkinLogic = null;
+        Battle.SkinLoadout SkinLogic = null;
 
         if (SkinDict.ContainsKey(skinIdx))
         {
-            var skinSetting = SkinDict[skinIdx].ToSkinSetting();
+            var skin = SkinDict[skinIdx];
+            var skinSetting = new SkinSetting(skin.SkinIdx, skin.SkinId, skin.SkinOptionEnchant1, skin.SkinOptionEnchant2, skin.SkinOptionEnchant3);
 
             var skinData = SkinDataRepository.Instance.Find(HeroId, skinSetting.Id);
 
-            SkinLogic = new Protocol.BattleSkin(skinData, skinSetting);
+            SkinLogic = new Battle.SkinLoadout(skinData, skinSetting);
         }
         else
         {
-            SkinLogic = Protocol.SkinAdapter.CreateDefalutSkin(HeroId);
+            SkinLogic = Battle.SkinFactory.CreateDefault(HeroId);
         }
 
         heroLogic.SetPrivateSkin(SkinLogic);

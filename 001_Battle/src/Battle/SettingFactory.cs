@@ -57,6 +57,23 @@ namespace Battle
             {
                 hero.AddStatus(status, int.MaxValue);
             }
+            foreach (ItemSetting item in setting.ItemTable.Values)
+            {
+                ItemData itemData = ItemDataRepository.Instance.Find(item.ItemId);
+                if (itemData != null)
+                {
+                    hero.equipment.SetItem(itemData.ItemSlot, new ItemInstance(item.ItemIndex, itemData, item.EnchantCount));
+                }
+            }
+            foreach (var rune in setting.RuneTable)
+            {
+                hero.equipment.SetRune(rune.Key, rune.Value);
+            }
+            if (setting.Skin != null)
+            {
+                hero.EquipSkin(new SkinLoadout(SkinDataRepository.Instance.Find(setting.HeroId, setting.Skin.Id), setting.Skin));
+            }
+            hero.RebuildStats(setting.Grade, setting.Level);
             hero.RatePower();
             return hero;
         }
