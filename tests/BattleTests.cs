@@ -70,6 +70,25 @@ namespace Tests
 		}
 
 		[Fact]
+		public void HeroEditsRebuildStatsFromLevelAndEquipment()
+		{
+			LoadData();
+			var setting = new HeroSetting(1001) { Grade = 5 };
+			setting.RuneTable[VALMEBEX.GameLogic.Items.RuneSlot.Slot01] = new RuneStat(1001, 7, VALMEBEX.GameLogic.Items.ItemStatType.PhysicalAttackAbsolute, 10, VALMEBEX.GameLogic.Items.RuneGrade.None);
+			Hero2 hero = Hero2.FromSetting(setting);
+			Assert.Equal(hero.DefaultStat.PhysicalAttack + 10, hero.CurrentStat.PhysicalAttack);
+			Assert.Equal(VALMEBEX.GameLogic.Items.RuneSlot.Slot01, hero.FindRuneSlotBy(7));
+
+			float attack = hero.DefaultStat.PhysicalAttack;
+			hero.SetLevel(3);
+			Assert.Equal(3, hero.Level);
+			Assert.True(hero.DefaultStat.PhysicalAttack > attack);
+			hero.UnequipRune(VALMEBEX.GameLogic.Items.RuneSlot.Slot01);
+			Assert.Equal(hero.DefaultStat.PhysicalAttack, hero.CurrentStat.PhysicalAttack);
+			Assert.Equal(0f, hero.EquipmentSumOf(VALMEBEX.GameLogic.Items.ItemStatType.PhysicalAttackAbsolute));
+		}
+
+		[Fact]
 		public void PlainBattleRunsToAWinnerWithStats()
 		{
 			var battle = new PlainBattle(Setting());

@@ -32,6 +32,24 @@ namespace Battle
             {
                 hero.HitPoint = setting.HitPoint;
             }
+            foreach (ItemSetting item in setting.ItemTable.Values)
+            {
+                ItemData itemData = ItemDataRepository.Instance.Find(item.ItemId);
+                if (itemData != null)
+                {
+                    hero.equipment.SetItem(itemData.ItemSlot, new ItemInstance(item.ItemIndex, itemData, item.EnchantCount));
+                }
+            }
+            foreach (var rune in setting.RuneTable)
+            {
+                hero.equipment.SetRune(rune.Key, rune.Value);
+            }
+            SkinData skinData = setting.Skin != null ? SkinDataRepository.Instance.Find(setting.HeroId, setting.Skin.Id) : null;
+            if (skinData != null)
+            {
+                hero.EquipSkin(new SkinLoadout(skinData, setting.Skin));
+            }
+            hero.RebuildStats(setting.Grade, setting.Level);
             if (data != null)
             {
                 foreach (var slot in data.SkillTable)
@@ -57,23 +75,6 @@ namespace Battle
             {
                 hero.AddStatus(status, int.MaxValue);
             }
-            foreach (ItemSetting item in setting.ItemTable.Values)
-            {
-                ItemData itemData = ItemDataRepository.Instance.Find(item.ItemId);
-                if (itemData != null)
-                {
-                    hero.equipment.SetItem(itemData.ItemSlot, new ItemInstance(item.ItemIndex, itemData, item.EnchantCount));
-                }
-            }
-            foreach (var rune in setting.RuneTable)
-            {
-                hero.equipment.SetRune(rune.Key, rune.Value);
-            }
-            if (setting.Skin != null)
-            {
-                hero.EquipSkin(new SkinLoadout(SkinDataRepository.Instance.Find(setting.HeroId, setting.Skin.Id), setting.Skin));
-            }
-            hero.RebuildStats(setting.Grade, setting.Level);
             hero.RatePower();
             return hero;
         }
