@@ -434,7 +434,7 @@ public class HeroInfoPopupConditionInfoUI : PanelBase
                     pos_in_line++;
                     if (pos_in_line >= schedule.Count)
                     {
-                        if (baseType == ConditionIDType.Prev)
+                        if (baseType == ConditionIDType.Previous)
                         {
                             baseType = ConditionIDType.Current;
                         }

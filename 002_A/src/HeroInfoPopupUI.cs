@@ -283,7 +283,7 @@ public class HeroInfoPopupUI : PanelBase, IPoolableComponent
                 {
                     // Reserve heroes are paged in the same sort and filter order the player chose
                     // for the reserve list.
-                    IEnumerable<PlayerHero> reservedHeroGrp = reservedHeroes.Values.SortAndFilter(GamePlayer.Instance.ReserveHeroesSortPriority,
+                    IEnumerable<PlayerHero> reservedHeroGrp = HeroSortUtility.SortHeroes(reservedHeroes.Values, GamePlayer.Instance.ReserveHeroesSortPriority,
                                                                                    GamePlayer.Instance.ReserveHeroesSortOrder,
                                                                                    GamePlayer.Instance.ReserveHeroesHeroType);
                     foreach (PlayerHero eachHero in reservedHeroGrp)
@@ -313,7 +313,7 @@ public class HeroInfoPopupUI : PanelBase, IPoolableComponent
                 Dictionary<int, PlayerHero> reservedHeroes = GamePlayer.Instance.GetHeroesNotInTeam(matchType);
                 if (reservedHeroes != null && reservedHeroes.Count > 0)
                 {
-                    IEnumerable<PlayerHero> reservedHeroGrp = reservedHeroes.Values.SortAndFilter(GamePlayer.Instance.ReserveHeroesSortPriority,
+                    IEnumerable<PlayerHero> reservedHeroGrp = HeroSortUtility.SortHeroes(reservedHeroes.Values, GamePlayer.Instance.ReserveHeroesSortPriority,
                                                                                    GamePlayer.Instance.ReserveHeroesSortOrder,
                                                                                    GamePlayer.Instance.ReserveHeroesHeroType);
                     foreach (PlayerHero eachHero in reservedHeroGrp)

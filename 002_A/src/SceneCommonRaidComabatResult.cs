@@ -54,7 +54,7 @@ public class SceneCommonRaidComabatResult : PanelBase
 
         if (sceneHandler != null)
         {
-            DebugTools.DumpToFile(sceneHandler.GetComponent<SceneBattleRaid>().LogicComponent.Battle);
+            DebugTools.DumpToFile(sceneHandler.GetComponent<SceneBattleRaid>().LogicComponent.Battle.Logic);
         }
     }
 }

@@ -67,7 +67,7 @@ public class SpecialDungeonAreaUnit : MonoBehaviour
 		SpecialAreaNameTextIdDic.TryGetValue(areaType, out nameTextId);
 		SpecialAreaOpenRankDic.TryGetValue(areaType, out openRank);
 
-		RequiredRankText.text	= GameData.LocalizeManager.TextTable.GetText(20106, new string[] { openRank.ToString() });
+		RequiredRankText.text	= GameData.UITextRepository.Instance.GetText(20106, new string[] { openRank.ToString() });
 		// The lock badge is shown only while the player's rank is below the open rank.
 		RequiredRank.SetActive(GamePlayer.Instance.PlayerRank < openRank);
 
@@ -80,7 +80,7 @@ public class SpecialDungeonAreaUnit : MonoBehaviour
 			AreaName.color		= new Color32(143, 139, 138, 255);
 		}
 
-		AreaName.text			= GameData.LocalizeManager.TextTable.GetText(nameTextId);
+		AreaName.text			= GameData.UITextRepository.Instance.GetText(nameTextId);
 
 		// Cleared before adding so that repeated Init calls never stack click handlers.
 		EventTrigger.onClick.Clear();

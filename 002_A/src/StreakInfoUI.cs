@@ -43,8 +43,8 @@ public class StreakInfoUI : MonoBehaviour
 		// 스트릭 여부 체크
 		bool isOnStreak = IsOnStreak();
 
-		StreakCount.text = GameData.Instance.TextTable.GetFormattedText(90006, currentStreakCount.ToString());
-		NextStreakWinMedal.text = isOnStreak ? GameData.Instance.TextTable.GetFormattedText(90004, nextStreakMedal.ToString()) : string.Empty;
+		StreakCount.text = GameData.UITextRepository.Instance.GetText(90006, currentStreakCount.ToString());
+		NextStreakWinMedal.text = isOnStreak ? GameData.UITextRepository.Instance.GetText(90004, nextStreakMedal.ToString()) : string.Empty;
 		OnStreak.SetActive(isOnStreak);
 		NotOnStreak.SetActive(!isOnStreak);
 

@@ -34,6 +34,47 @@ public class TeamStatGradeTable
 	public Color GradeLabelGradationTop { get; set; }
 	
 	public Color GradeLabelGradationBottom { get; set; }
+
+	// The grade whose range holds the value (the lowest or highest grade when outside all), and the grade above it (null at the top).
+	static void GetFor(float value, System.Func<TeamStatGradeTable, float> min, System.Func<TeamStatGradeTable, float> max, out TeamStatGradeTable grade, out TeamStatGradeTable nextGrade)
+	{
+		var grades = new List<TeamStatGradeTable>();
+		foreach (int id in A._J_TeamStatGradeCsvRepositories.instance.Ids)
+			grades.Add(A._J_TeamStatGradeCsvRepositories.instance.Find(id));
+		grades.Sort((x, y) => min(x).CompareTo(min(y)));
+		grade = null;
+		nextGrade = null;
+		for (int i = 0; i < grades.Count; i++)
+		{
+			if (value >= min(grades[i]) || i == 0)
+			{
+				grade = grades[i];
+				nextGrade = (i + 1 < grades.Count) ? grades[i + 1] : null;
+			}
+			if (value <= max(grades[i]))
+				break;
+		}
+	}
+
+	public static void GetForHP(float value, out TeamStatGradeTable grade, out TeamStatGradeTable nextGrade)
+	{
+		GetFor(value, t => t.HPMin, t => t.HPMax, out grade, out nextGrade);
+	}
+
+	public static void GetForAttack(float value, out TeamStatGradeTable grade, out TeamStatGradeTable nextGrade)
+	{
+		GetFor(value, t => t.AttackMin, t => t.AttackMax, out grade, out nextGrade);
+	}
+
+	public static void GetForDefense(float value, out TeamStatGradeTable grade, out TeamStatGradeTable nextGrade)
+	{
+		GetFor(value, t => t.DefenseMin, t => t.DefenseMax, out grade, out nextGrade);
+	}
+
+	public static void GetForSkill(float value, out TeamStatGradeTable grade, out TeamStatGradeTable nextGrade)
+	{
+		GetFor(value, t => t.SkillMin, t => t.SkillMax, out grade, out nextGrade);
+	}
 }
 
 
@@ -90,6 +131,33 @@ namespace A
 			list = new List<TeamStatGradeTable>();
         }
 		
+		// Copies every column; the gradient colors are hex strings such as "FFAA00" or "#FFAA00".
+		static void TranslateToTable(TeamStatGradeCSV csv, TeamStatGradeTable data)
+		{
+			data.StatGradeId = csv.StatGradeId;
+			data.Grade = csv.Grade;
+			data.HPMin = csv.HPMin;
+			data.HPMax = csv.HPMax;
+			data.AttackMin = csv.AttackMin;
+			data.AttackMax = csv.AttackMax;
+			data.DefenseMin = csv.DefenseMin;
+			data.DefenseMax = csv.DefenseMax;
+			data.SkillMin = csv.SkillMin;
+			data.SkillMax = csv.SkillMax;
+			data.IconName = csv.IconName;
+			data.GradeLabelGradationTop = ParseColor(csv.GradeLabelGradationTop);
+			data.GradeLabelGradationBottom = ParseColor(csv.GradeLabelGradationBottom);
+		}
+
+		static Color ParseColor(string hex)
+		{
+			hex = (hex ?? string.Empty).TrimStart('#');
+			int rgb;
+			if (hex.Length < 6 || !int.TryParse(hex.Substring(0, 6), System.Globalization.NumberStyles.HexNumber, null, out rgb))
+				return Color.white;
+			return new Color(((rgb >> 16) & 0xFF) / 255f, ((rgb >> 8) & 0xFF) / 255f, (rgb & 0xFF) / 255f);
+		}
+
 		public override TeamStatGradeTable Translate(TeamStatGradeCSV csv)
 		{
 			TeamStatGradeTable data = new TeamStatGradeTable();
