@@ -315,7 +315,7 @@ public class Mail
 	public bool IsSelectTicketIncluded()
 	{
 		foreach (var item in Attachment) {
-			if(item.Kind == (int)eOBTAINEDITEM_KIND.RANDOM_KEY)
+			if(item.Kind == (int)Assets.GameClient.Script.Base.ObjectKind.KIND_SELECT_TICKET)
 			{
 				return true;
 			}
@@ -326,7 +326,7 @@ public class Mail
 	public bool IsSelectTicketIncluded(out int kind, out int objectId)
 	{
 		foreach (var item in Attachment) {
-			if(item.Kind == (int)eOBTAINEDITEM_KIND.RANDOM_KEY)
+			if(item.Kind == (int)Assets.GameClient.Script.Base.ObjectKind.KIND_SELECT_TICKET)
 			{
 				kind = item.Kind;
 				objectId = item.ObjectId;
