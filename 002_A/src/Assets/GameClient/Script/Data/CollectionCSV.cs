@@ -69,16 +69,16 @@ namespace Assets.GameClient.Script.Data
             switch (collectionEquipmentRarity)
             {
                 case CollectionEquipmentRarityType.Legendary:
-                    EquipOriginType = ItemOrigin.Legend;
+                    EquipOriginType = ItemOrigin.JewelDungeon;
                     break;
                 case CollectionEquipmentRarityType.Mileage:
-                    EquipOriginType = ItemOrigin.Jackpot;
+                    EquipOriginType = ItemOrigin.Mileage;
                     break;
                 case CollectionEquipmentRarityType.Raid:
                     EquipOriginType = ItemOrigin.Raid;
                     break;
                 case CollectionEquipmentRarityType.PveStage:
-                    EquipOriginType = ItemOrigin.Stage;
+                    EquipOriginType = ItemOrigin.PvEStage;
                     break;
             }
 
