@@ -336,9 +336,9 @@ public class HeroInfoPopupBaseInfoUI : MonoBehaviour
 
         List<KeyValuePair<ItemSlot, int>> ignoreItem = new List<KeyValuePair<ItemSlot, int>>();
 
-        int topRecommendSpear = this.BuildRecommendationSlot(hero, priority, VALMEBEX.GameLogic.Items.ItemSlot.HAND, ignoreItem);
+        int topRecommendSpear = this.BuildRecommendationSlot(hero, priority, VALMEBEX.GameLogic.Items.ItemSlot.Weapon, ignoreItem);
         int topRecommendSpearItem = FromItemIdxToItemId(topRecommendSpear);
-        ignoreItem.Add(new KeyValuePair<VALMEBEX.GameLogic.Items.ItemSlot, int>(VALMEBEX.GameLogic.Items.ItemSlot.HAND, topRecommendSpearItem));
+        ignoreItem.Add(new KeyValuePair<VALMEBEX.GameLogic.Items.ItemSlot, int>(VALMEBEX.GameLogic.Items.ItemSlot.Weapon, topRecommendSpearItem));
 
         int topRecommendArmor = this.BuildRecommendationSlot(hero, priority, VALMEBEX.GameLogic.Items.ItemSlot.Armor, ignoreItem);
         int topRecommendArmorItem = FromItemIdxToItemId(topRecommendArmor);

@@ -163,7 +163,7 @@ public class ItemEquipPopup : ItemListComponent
 		// The tab category is cast directly to ItemSlot, so the two enums must share values;
 		// categories past Pet are not equipment and are ignored.
 		ItemSlot itemSlot = (ItemSlot)category;
-		if (itemSlot > ItemSlot.Pet)
+		if (itemSlot > ItemSlot.Accessory)
 		{
 			return;
 		}
@@ -220,7 +220,7 @@ public class ItemEquipPopup : ItemListComponent
 			{
 				// Only the armor tab shows blank slots up to EquipInvenMax; other tabs hide the
 				// surplus icons.
-				if (category == ItemListComponent.InventoryTabCategory.ItemArmor)
+				if (category == ItemListComponent.InventoryTabCategory.EquipArmor)
 				{
 					itemIconUI.gameObject.SetActive(true);
 					itemIconUI.InitEmpty();
