@@ -77,5 +77,43 @@ namespace VALMEBEX.GameLogic.Items
 		/// included.
 		/// </summary>
 		Max = 93,
+
+		/// <summary>
+		/// Client-only stats (item texts), after Max: the battle logic does not apply them.
+		/// </summary>
+		Hitratio,
+		HealAdd,
+		SpirDrain,
+		SpirDraRedu,
+		MseAttackRatio,
+		CriticalRedu,
+		BuffDurationRatio,
+		CriticalDamageReduRatio,
+		CriticalRatio,
+		ReinforceMaxHp,
+		ExtraStat,
+		SkillCoolUnder4,
+		AdditionalAstralSkillValue,
+		HitCountIncrease,
+		Slow,
+		ExtraGage,
+		RatioStrRedu,
+		RatioIntRedu,
+		Miss,
+		TotalSlow,
+		IntStun,
+		AttackEnergy,
+		StealSoul,
+		DamageReflection,
+		ChainLightning,
+		EvasionDmgCanceled,
+		ReinforceWorldMoveSpeed,
+		ReinforceEncounterRate,
+		ReinforceActiveAP,
+		ReinforceActiveHonor,
+		ReinforceHeavenTicket,
+		ExtraRatio1,
+		ExtraRatio2,
+		ExtraRatio3,
 	}
 }
