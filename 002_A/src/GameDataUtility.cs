@@ -97,7 +97,7 @@ public class GameDataUtility
                 return "[00A9C8]";
             case ItemGrade.Unique: 
                 return "[A200E4]";
-            case ItemGrade.Legend: 
+            case ItemGrade.Legendary: 
                 return "[C01010]";
             case ItemGrade.Ideal: 
                 return "[FFC100]";
@@ -869,7 +869,7 @@ public class GameDataUtility
         switch (origin)
         {
             case ItemOrigin.PvpArea: return GameData.UITextRepository.Instance.GetText(31002);
-            case ItemOrigin.RaidBoss: return GameData.UITextRepository.Instance.GetText(31003);
+            case ItemOrigin.Raid: return GameData.UITextRepository.Instance.GetText(31003);
             case ItemOrigin.Inside: return GameData.UITextRepository.Instance.GetText(31004);
             case ItemOrigin.Outside: return GameData.UITextRepository.Instance.GetText(31005);
             default:
@@ -1468,7 +1468,7 @@ public class GameDataUtility
         // stops the whole tooltip until a case is added.
         switch (addPassive.ExecutionData.TriggerEvent)
         {
-            case PassiveTriggerEvents.Dead:
+            case PassiveTriggerEvents.OnHeroDead:
                 // The expression is matched by substring, and the first token that matches decides
                 // the text.
                 if (addPassive.ExecutionData.TriggerExpression.Contains("KillerHero"))
@@ -1877,13 +1877,13 @@ public class GameDataUtility
     {
         switch (status)
         {
-            case HeroStatus.DisableSkill1:
-            case HeroStatus.DisableSkill2:
-            case HeroStatus.DisableSkill3:
-            case HeroStatus.DisableSkill4:
-            case HeroStatus.DisableSkill5:
-            case HeroStatus.DisableSkill6:
-            case HeroStatus.DisableSkill7:
+            case HeroStatus.DisableActiveSkill01:
+            case HeroStatus.DisableActiveSkill02:
+            case HeroStatus.DisableActiveSkill03:
+            case HeroStatus.DisableActiveSkill04:
+            case HeroStatus.DisableActiveSkill05:
+            case HeroStatus.DisableActiveSkill06:
+            case HeroStatus.DisableUltimateSkill:
             case HeroStatus.DisableSkill8:
                 return true;
             default:
@@ -1979,7 +1979,7 @@ public class GameDataUtility
                 content += ": ";
                 switch (slot)
                 {
-                    case SkillSlots.BasicAction:
+                    case SkillSlots.NormalAttack:
                         content += GameData.UITextRepository.Instance.GetText(90441);
                         break;
                     case SkillSlots.Spear:
@@ -2638,11 +2638,11 @@ public class GameDataUtility
 
     public static string ToSkillTypeLocalString(SkillTypes skillType) {
         switch (skillType) {
-            case SkillTypes.Attack:
+            case SkillTypes.Damage:
                 return GameData.UITextRepository.Instance.GetText(90300);
             case SkillTypes.BoundAttack:
                 return GameData.UITextRepository.Instance.GetText(90301);
-            case SkillTypes.AreaAttack:
+            case SkillTypes.Area:
                 return GameData.UITextRepository.Instance.GetText(90302);
             case SkillTypes.StunAttack:
                 return GameData.UITextRepository.Instance.GetText(90303);

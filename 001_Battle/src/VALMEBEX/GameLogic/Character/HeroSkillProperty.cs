@@ -14,5 +14,8 @@ namespace VALMEBEX.GameLogic.Character
         CoolTime,
         ProjectileRange,
         Invalid,
+
+        // Client-only members (item/skill texts): the battle logic does not use them.
+        Hit,
     }
 }

@@ -82,6 +82,26 @@ namespace VALMEBEX.GameLogic.Character
         /// All is the plain value 99, not a union of the others; this enum has no Flags attribute.
         /// </summary>
         All = 99,
+
+        // Client-only members (item/skill texts): the battle logic does not use them.
+        DisableSkill8 = 6000,
+        StopMovement = 6010,
+        DisableAttack = 6020,
+        DisableSpear = 6030,
+        DisableBlast = 6040,
+        DisableAstral = 6050,
+        ReverseMoveDirection = 6060,
+        DisableStealth = 6070,
+        Invincible = 6080,
+        Absorption = 6090,
+        Vision_True = 6100,
+        Vision_X = 6110,
+        Armor = 6120,
+        Freeze = 6130,
+        Bind = 6140,
+        Immune = 6150,
+        Sleep = 6160,
+        Unstoppable = 6170,
     }
 
 }

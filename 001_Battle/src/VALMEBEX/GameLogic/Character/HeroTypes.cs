@@ -29,5 +29,9 @@ namespace VALMEBEX.GameLogic.Character
         /// All is 31, every role bit set.
         /// </summary>
         All = Tanker | Supporter | RangeDealer | MeleeDealer | MagicDealer,
+
+        // Client-only members (item/skill texts): the battle logic does not use them.
+        HT_ControlType = 1<<5,
+        HT_Special = 1<<6,
     }
 }

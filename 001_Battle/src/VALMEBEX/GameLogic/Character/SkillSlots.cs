@@ -26,5 +26,9 @@ namespace VALMEBEX.GameLogic.Character
 		/// </summary>
 		SpecialOnly = 12,
 		All = 13,
+
+		// Client-only members (item/skill texts): the battle logic does not use them.
+		Spear,
+		FullBurst,
 	}
 }

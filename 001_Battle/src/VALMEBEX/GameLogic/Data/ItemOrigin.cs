@@ -12,5 +12,10 @@ namespace VALMEBEX.GameLogic.Data
 		Mileage										= 4,
 		Gacha										= 5,
 		LimitBreak									= 6,
+
+		// Client-only members (item/skill texts): the battle logic does not use them.
+		PvpArea,
+		Inside,
+		Outside,
 	}
 }

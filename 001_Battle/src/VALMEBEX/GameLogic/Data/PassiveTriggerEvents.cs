@@ -15,5 +15,11 @@ namespace VALMEBEX.GameLogic.Data
 
 		OnDamageProcessed,
 		MargoyleShield,
+
+		// Client-only members (item/skill texts): the battle logic does not use them.
+		HeroCount,
+		Hit,
+		Spawn,
+		ActionOff,
 	}
 }

@@ -10,5 +10,8 @@ namespace VALMEBEX.GameLogic.Data
 		Rectangle,
 		Fan,
 		EntireMap,
+
+		// Client-only members (item/skill texts): the battle logic does not use them.
+		Magic,
 	}
 }

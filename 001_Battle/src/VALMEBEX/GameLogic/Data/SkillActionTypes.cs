@@ -44,5 +44,8 @@ namespace VALMEBEX.GameLogic.Data
 		MultipleAreaSkill = 111,
 		SkeletonKing_PullingProjectile = 112,
 		SkeletonKing_Ultimate = 113,
+
+		// Client-only members (item/skill texts): the battle logic does not use them.
+		Skill_Hold = 114,
 	}
 }

@@ -12,5 +12,8 @@ namespace VALMEBEX.GameLogic.Data
 		OnEnd,
 		OnDragonSkillStart,
 		OnAreaStart,
+
+		// Client-only members (item/skill texts): the battle logic does not use them.
+		Play_Sound,
 	}
 }

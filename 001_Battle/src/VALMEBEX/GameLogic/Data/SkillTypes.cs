@@ -33,5 +33,18 @@ namespace VALMEBEX.GameLogic.Data
 		/// -1 sets every bit, including the unused ones.
 		/// </summary>
 		All					= -1,
+
+		// Client-only members (item/skill texts): the battle logic does not use them.
+		BoundAttack = 1 << 20,
+		StunAttack = 1 << 21,
+		Push = 1 << 22,
+		Pull = 1 << 23,
+		BuffStatus = 1 << 24,
+		DebuffStatus = 1 << 25,
+		Lazy = 1 << 26,
+		UseOnly = 1 << 27,
+		Summon = 1 << 28,
+		Assemble = 1 << 29,
+		AttackDebuff = 1 << 30,
 	}
 }

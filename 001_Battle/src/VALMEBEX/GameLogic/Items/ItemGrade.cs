@@ -11,6 +11,12 @@ namespace VALMEBEX.GameLogic.Items
 		Uncommon1,
 		Uncommon2,
 		Rare,
-		Legendary
+		Legendary,
+
+		// Client-only members (item/skill texts): the battle logic does not use them.
+		Common,
+		Epic,
+		Unique,
+		Ideal,
 	}
 }

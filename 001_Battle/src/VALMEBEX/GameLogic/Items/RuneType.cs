@@ -9,6 +9,12 @@ namespace VALMEBEX.GameLogic.Items
 		/// <summary>
 		/// Max is 4, one past Utility.
 		/// </summary>
-		Max
+		Max,
+
+		// Client-only members (item/skill texts): the battle logic does not use them.
+		Physical,
+		Magical,
+		PhysicalAndMagical,
+		Special,
 	}
 }

@@ -16,5 +16,8 @@ namespace VALMEBEX.GameLogic.Logic
         All				= Ally | Enemy,
 		Ally_TeamInvoker = 1 << 4,
 		Enemy_TeamInvoker = 1 << 5,
+
+		// Client-only members (item/skill texts): the battle logic does not use them.
+		EnemyInRange = 1 << 6,
 	}
 }

@@ -8,6 +8,9 @@ namespace VALMEBEX.GameLogic.Skills
 		None,
 		Add,
 		DefaultStatMultiply,
-		ModifiedStatMultiply
+		ModifiedStatMultiply,
+
+		// Client-only members (item/skill texts): the battle logic does not use them.
+		Ratio,
 	}
 }

@@ -11,6 +11,10 @@ namespace VALMEBEX.GameLogic.Skills
 		/// <summary>
 		/// Max is 6, the member count including None.
 		/// </summary>
-		Max
+		Max,
+
+		// Client-only members (item/skill texts): the battle logic does not use them.
+		Straight,
+		Parabolic,
 	}
 }

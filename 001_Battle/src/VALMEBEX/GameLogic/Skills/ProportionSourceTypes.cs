@@ -12,5 +12,9 @@ namespace VALMEBEX.GameLogic.Skills
 		TargetMaxHP,
 		InvokerHeroLevel,
 		TargetHeroLevel,
+
+		// Client-only members (item/skill texts): the battle logic does not use them.
+		TargetLostHP,
+		InflictorLostHP,
 	}
 }
