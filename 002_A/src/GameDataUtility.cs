@@ -2017,7 +2017,7 @@ public class GameDataUtility
             {
                 string content = string.Empty;
 
-                if (slot == SkillSlots.BasicAction)
+                if (slot == SkillSlots.NormalAttack)
                     content = GameData.UITextRepository.Instance.GetText(90441);
                 else if (slot == SkillSlots.Spear)
                     content = GameData.UITextRepository.Instance.GetText(90442);
@@ -2051,7 +2051,7 @@ public class GameDataUtility
             {
                 string content = string.Empty;
 
-                if (slot == SkillSlots.BasicAction)
+                if (slot == SkillSlots.NormalAttack)
                     content = GameData.UITextRepository.Instance.GetText(90441);
                 else if (slot == SkillSlots.Spear)
                     content = GameData.UITextRepository.Instance.GetText(90442);

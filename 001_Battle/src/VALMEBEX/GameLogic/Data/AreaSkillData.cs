@@ -41,6 +41,11 @@ namespace VALMEBEX.GameLogic.Data
         public AreaCollisionProperty? TransformProperty { get; set; }
 
         /// <summary>
+        /// Frames from the skill's start until the area begins to hit (shown in the client's skill text).
+        /// </summary>
+        public int CastingTime { get; set; }
+
+        /// <summary>
         /// Defaults mirror the DefaultValue attribute so a missing JSON field and a new object
         /// agree.
         /// </summary>
