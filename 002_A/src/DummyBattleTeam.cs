@@ -30,6 +30,7 @@ public partial class DummyBattleTeam
 
     string dummyTeamName;
     public VALMEBEX.GameLogic.Data.TeamSetting dummyTeamSetting { get; private set; }
+    public Battle.Team dummyTeam { get; private set; }
 
     public void SetFormation( int formationTypeId, int formationBuffFront, int formationBuffRear, int formationBuffCommon)
     {
@@ -77,7 +78,7 @@ public partial class DummyBattleTeam
     /// </summary>
     public void CreateDummyTeam()
     {
-		dummyTeam = BattleTeamUtility.ConvertToBattleTeam(dummyTeamSetting, new VALMEBEX.Core.NMath.MersenneTwister());
+		dummyTeam = Battle.Team.FromSetting(dummyTeamSetting);
         dummyTeam.Name = dummyTeamName;
     }
 }
