@@ -25,6 +25,21 @@ namespace VALMEBEX.GameLogic.Data
         public abstract float GetAreaScalePerLevelOne(int level);
 
         /// <summary>
+        /// Ratio of this level's size to level one's in a by-level list: 0 for an empty list, 1 past its end;
+        /// level 0 or below throws, and a zero first size yields infinity or NaN.
+        /// </summary>
+        protected static float ScaleToLevelOne(IList<float> sizeByLevel, int level)
+        {
+            if (sizeByLevel == null || sizeByLevel.Count == 0)
+                return 0;
+
+            if (level > sizeByLevel.Count)
+                return 1.0f;
+
+            return sizeByLevel[level - 1] / sizeByLevel[0];
+        }
+
+        /// <summary>
         /// Turns frames like 5,2,5 into 2,5; a null list is left alone.
         /// </summary>
         public void SortAndRemoveDuplicatedHitFrames()

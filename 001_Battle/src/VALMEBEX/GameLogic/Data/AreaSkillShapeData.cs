@@ -35,13 +35,7 @@ namespace VALMEBEX.GameLogic.Data
 		/// </summary>
 		public override float GetAreaScalePerLevelOne(int level)
 		{
-			if (RadiusByLevel == null || RadiusByLevel.Count == 0)
-				return 0;
-
-			if (level > RadiusByLevel.Count)
-				return 1.0f;
-
-			return RadiusByLevel[level - 1] / RadiusByLevel[0];
+			return ScaleToLevelOne(RadiusByLevel, level);
 		}
 
 		public CircleAreaSkillData()
@@ -64,13 +58,7 @@ namespace VALMEBEX.GameLogic.Data
 
 		public override float GetAreaScalePerLevelOne(int level)
 		{
-			if (RadiusByLevel == null || RadiusByLevel.Count == 0)
-				return 0;
-
-			if (level > RadiusByLevel.Count)
-				return 1.0f;
-
-			return RadiusByLevel[level - 1] / RadiusByLevel[0];
+			return ScaleToLevelOne(RadiusByLevel, level);
 		}
 
 		public FanAreaSkillData()

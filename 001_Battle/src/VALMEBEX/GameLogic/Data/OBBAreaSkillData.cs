@@ -20,14 +20,7 @@ namespace VALMEBEX.GameLogic.Data
         /// </summary>
         public override float GetAreaScalePerLevelOne(int level)
         {
-            if (WidthByLevel == null || WidthByLevel.Count == 0)
-                return 0;
-
-            if (level > WidthByLevel.Count)
-                return 1.0f;
-
-            // A zero first width yields infinity or NaN.
-            return WidthByLevel[level - 1] / WidthByLevel[0];
+            return ScaleToLevelOne(WidthByLevel, level);
         }
 
         public ObbAreaSkillData()
