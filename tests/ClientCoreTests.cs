@@ -49,36 +49,36 @@ namespace Tests
 		[Fact]
 		public void UITextComesFromTheShippedTableWithItsArguments()
 		{
-			string csv = File.ReadAllText(Path.Combine(Application.streamingAssetsPath, "db", "UITextCSV.csv"));
-			string db = Path.Combine(Path.GetTempPath(), "core-uitext-" + Guid.NewGuid().ToString("N") + ".db");
-			Battle.SqliteStore.Instance.Open(db);
-			try
+			WithShippedTable<UITextCSV>(() =>
 			{
-				Battle.SqliteStore.Instance.InsertAll(Battle.CsvParser.Parse<UITextCSV>(csv));
 				Assert.Equal("Rank 5", GameData.UITextRepository.Instance.GetText(10603, 5));
 				// An id with no row gives the repository's placeholder rather than failing.
 				Assert.Equal("<UITextCSV:Contents.9>", GameData.UITextRepository.Instance.GetText(9));
-			}
-			finally
-			{
-				Battle.SqliteStore.Instance.Close();
-				File.Delete(db);
-			}
+			});
 		}
 
 		[Fact]
 		public void NextMissionsComeFromTheShippedMissionTable()
 		{
-			string csv = File.ReadAllText(Path.Combine(Application.streamingAssetsPath, "db", "QuestMissionCSV.csv"));
-			string db = Path.Combine(Path.GetTempPath(), "tables-mission-" + Guid.NewGuid().ToString("N") + ".db");
-			Battle.SqliteStore.Instance.Open(db);
-			try
+			WithShippedTable<QuestMissionCSV>(() =>
 			{
-				Battle.SqliteStore.Instance.InsertAll(Battle.CsvParser.Parse<QuestMissionCSV>(csv));
 				// Mission 2 follows mission 1 (its PrevMissionId); nothing follows mission 2.
 				Assert.Equal(new[] { 2 }, MissionCSVRepository.Instance.GetNextIds(1));
 				Assert.Null(MissionCSVRepository.Instance.GetNextIds(2));
 				Assert.Equal("Clear five stages.", MissionCSVRepository.Instance.Find(2).Description);
+			});
+		}
+
+		/// <summary>Runs check with the shipped table T (002_A/Data/db/T.csv) in a fresh SQLite store.</summary>
+		private static void WithShippedTable<T>(Action check) where T : new()
+		{
+			string csv = File.ReadAllText(Path.Combine(Application.streamingAssetsPath, "db", typeof(T).Name + ".csv"));
+			string db = Path.Combine(Path.GetTempPath(), typeof(T).Name + "-" + Guid.NewGuid().ToString("N") + ".db");
+			Battle.SqliteStore.Instance.Open(db);
+			try
+			{
+				Battle.SqliteStore.Instance.InsertAll(Battle.CsvParser.Parse<T>(csv));
+				check();
 			}
 			finally
 			{
