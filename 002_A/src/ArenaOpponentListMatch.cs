@@ -128,7 +128,7 @@ public class ArenaOpponentListMatch : ArenaOpponentListCompoBase
 	{
 		// Shows remaining tickets over the daily amount, or "?" when the config has no daily
 		// ticket entry.
-		LeftMatchCount.text = string.Format("{0} / {1}", GamePlayer.Instance.ArenaTicket, GameInfo.Instance.GameConfig.ArenaDailyTicket?.Amount.ToString() ?? "?");
+		LeftMatchCount.text = string.Format("{0} / {1}", GamePlayer.Instance.ArenaTicket, GameConstantSQLiteRepository.Instance.GetString("ArenaDailyTicket") ?? "?");
 	}
 
 	private void UpdateWaitTime()

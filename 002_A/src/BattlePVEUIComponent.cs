@@ -215,7 +215,7 @@ public class BattlePVEUIComponent : BattleUIComponent {
 			var timespan = VALMEBEX.GameLogic.Services.TimeService.LogicFrameToTimeSpan(currentFrame);
             PVEStageTable stageInfo = PVEStageCSVRepository.Instance.Find(GamePlayer.Instance.selectedStage);
 			int aliveCharaCount = Parent.LogicComponent.Battle.BattleSummary.LeftTeam.Heroes.Count(h => !h.IsDead);
-			starCount = A.ij.cpf(stageInfo, timespan, aliveCharaCount);
+			starCount = TimeLogicUtility.CalculateStar(stageInfo, timespan, aliveCharaCount);
 			
 			// The first star has no toggle here, so it stays as the prefab sets it even when the
 			// count reaches zero.

@@ -612,7 +612,7 @@ public class EnchantPopupUI : ItemListComponent
 		bool hasEnoughCost = false;
 
 		var key = new KeyValuePair<int, int>(enchantCount, itemGrade);
-		EnchantCostTable enchantCostTable = A.bl.evt.aik(key);
+		EnchantCostTable enchantCostTable = Assets.GameClient.Script.Data.DataRepository.EnchantCostRepository.Instance.Find(key);
 		if (enchantCostTable != null)
 		{
 			cost = enchantCostTable.Amount * SelectedMaterialIndex.Count;
@@ -773,7 +773,7 @@ public class EnchantPopupUI : ItemListComponent
 			}
 
 			var key = new KeyValuePair<int, int>(item.EnchantCount, (int)itemData.Grade);
-			EnchantCostTable enchantCostTable = A.bl.evt.aik(key);
+			EnchantCostTable enchantCostTable = Assets.GameClient.Script.Data.DataRepository.EnchantCostRepository.Instance.Find(key);
 
 			if (enchantCostTable != null)
 			{

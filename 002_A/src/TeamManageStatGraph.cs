@@ -74,32 +74,32 @@ public class TeamManageStatGraph : MonoBehaviour
 		for(int i = 0; i < 5; ++i)
 		{	
 			int heroIndex 			= playerHeroIndexes[i];
-			BattleInstanceHero hero = GamePlayer.Instance.HeroesComponent.GetBattleHero(heroIndex);
+			Battle.Hero2 hero = GamePlayer.Instance.HeroesComponent.GetBattleHero(heroIndex);
 
 			if(hero != null)
 			{
-				float HPvalue	= hero.BaseStatComponent.MaxHitPoint;
+				float HPvalue	= hero.DefaultStat.MaxHitPoint;
 				// Attack and defence each add the physical and magical values into one bar.
-				float Atkvalue	= hero.BaseStatComponent.PhysicalAttack + hero.BaseStatComponent.MagicAttack;			
-				float Defvalue	= hero.BaseStatComponent.Armor + hero.BaseStatComponent.MagicResist;
+				float Atkvalue	= hero.DefaultStat.PhysicalAttack + hero.DefaultStat.MagicAttack;			
+				float Defvalue	= hero.DefaultStat.Armor + hero.DefaultStat.MagicResist;
 				
 				int totalEnableSkillLevel = 0;
 				// Normal attack skills are skipped, so the skill bar shows only the summed levels
 				// of the other skills.
-				for(int j = 0; j < hero.SkillComponent.Values.Count; ++j)
+				for(int j = 0; j < hero.SkillSlots.Values.Count; ++j)
 				{
-					if(hero.SkillComponent.Values.ElementAt(j).IsNormalAttackSkill == true)
+					if(hero.SkillSlots.Values.ElementAt(j).IsNormalAttackSkill == true)
 						continue;
 					
-					totalEnableSkillLevel += hero.SkillComponent.Values.ElementAt(j).Level;
+					totalEnableSkillLevel += hero.SkillSlots.Values.ElementAt(j).Level;
 				}
 				
 				float Skillvalue = totalEnableSkillLevel;
 				
-				float hpWelsalorRatio = WelsalorMathUtils.GetStatFluctuation(grade, HPvalue);
-				float atkWelsalorRatio = WelsalorMathUtils.GetStatFluctuation(grade, Atkvalue);
-				float defWelsalorRatio = WelsalorMathUtils.GetStatFluctuation(grade, Defvalue);
-				float skilWelsalorRatio = WelsalorMathUtils.GetSkillFluctuation(grade, Skillvalue);
+				float hpWelsalorRatio = ValueAssistant.GetWHP(grade, HPvalue);
+				float atkWelsalorRatio = ValueAssistant.GetWP_ATK(grade, Atkvalue);
+				float defWelsalorRatio = ValueAssistant.GetWP_DEF(grade, Defvalue);
+				float skilWelsalorRatio = ValueAssistant.GetWS_ATK(grade, Skillvalue);
 				
 				GraphUnitList[i].InitGraph(bInit, bAnimation, hpWelsalorRatio, atkWelsalorRatio, defWelsalorRatio, skilWelsalorRatio);
 			}

@@ -8,7 +8,7 @@ namespace Assets.GameClient.Script.Data.DataRepository
     /// Maps (EnchantLevel, EquipmentGrade) to cost. The store starts empty, and nothing shown fills
     /// it, so HasData stays false until something else loads it.
     /// </summary>
-    public class EnchantCostRepository : SQLiteRepository, IDataRepository
+    public partial class EnchantCostRepository : SQLiteRepository, IDataRepository
     {
         private Dictionary<KeyValuePair<int, int>, EnchantCostTable> costTables;
 
