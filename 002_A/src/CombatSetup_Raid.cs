@@ -61,7 +61,7 @@ public class CombatSetup_Raid : CombatSetupBase
 					enemyTeam.CreateDummyTeam();
 
 					Battle.Team teamInfo;
-					teamInfo = BattleSequenceHelper.GetCreateTeamByEnemyTeamInfo(enemyTeam.dummyTeam);
+					teamInfo = GameDataUtility.GetEnemyTeam(enemyTeam.dummyTeamSetting);
 
 					EnemyTeamInfo.TeamPower.text = GameDataUtility.GetNumberString(teamInfo.TotalEko);
 				}

@@ -35,10 +35,10 @@ public class StrategyCardSelectUI : MonoBehaviour
     }
 
     /// <summary>
-    /// Used for PvE, SPvE and Tournament; League uses InitLeague, because its deck is keyed by day,
+    /// Used for PvE, Chase and Tournament; League uses InitLeague, because its deck is keyed by day,
     /// hour and set number.
     /// </summary>
-    public void Open(MatchTypes mode, int opponentId, int setNo)
+    public void Open(MatchTypes mode, int opponentId, int setNo = 0)
     {
         this.opponentId = opponentId;
         this.setNo = setNo;
@@ -71,7 +71,7 @@ public class StrategyCardSelectUI : MonoBehaviour
         switch (mode)
         {
             case MatchTypes.PvE:
-            case MatchTypes.SPvE:
+            case MatchTypes.Chase:
                 cardSelector.InitPvE(mode);
                 break;
             case MatchTypes.League:
@@ -92,7 +92,7 @@ public class StrategyCardSelectUI : MonoBehaviour
         switch (matchType)
         {
             case MatchTypes.PvE:
-            case MatchTypes.SPvE:
+            case MatchTypes.Chase:
                 return GamePlayer.Instance.CardDecks;
             case MatchTypes.League:
                 return GetLeagueCardDecks(leagueDay, leagueHour, leagueSetNo);

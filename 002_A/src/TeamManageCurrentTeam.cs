@@ -164,7 +164,7 @@ public class TeamManageCurrentTeam : MonoBehaviour
 
 	private void DrawTeamStats()
 	{
-		IMyBattleTeam myBattleTeam = GamePlayer.Instance.TeamComponent.GetMyBattleTeam(MatchType);
+		Battle.Team myBattleTeam = GamePlayer.Instance.TeamComponent.GetMyBattleTeam(MatchType);
 		float totalHitPoint = 0f;
 		float physicalAttack = 0f;
 		float magicAttack = 0f;
@@ -173,23 +173,23 @@ public class TeamManageCurrentTeam : MonoBehaviour
 		int totalSkillLevel = 0;
 		// Empty entries are skipped. Skill level sums every non-normal-attack skill, so levels 3,
 		// 5 and a basic attack give 8.
-		foreach (IBattleHero item in myBattleTeam.BattleHeroes)
+		foreach (Battle.Hero2 item in myBattleTeam.Members)
 		{
 			if (item == null)
 			{
 				continue;
 			}
 			totalHitPoint += (float)item.MaxHitPoint;
-			physicalAttack += item.PhysicalAttack;
-			magicAttack += item.MagicAttack;
-			armor += item.Armor;
-			magicResist += item.MagicResist;
+			physicalAttack += item.CurrentStat.PhysicalAttack;
+			magicAttack += item.CurrentStat.MagicAttack;
+			armor += item.CurrentStat.Armor;
+			magicResist += item.CurrentStat.MagicResist;
 			int heroSkillLevel = 0;
-			for (int i = 0; i < item.SkillCollection.Values.Count; i++)
+			for (int i = 0; i < item.SkillSlots.Values.Count; i++)
 			{
-				if (!item.SkillCollection.Values.ElementAt(i).IsNormalAttackSkill)
+				if (!item.SkillSlots.Values.ElementAt(i).IsNormalAttackSkill)
 				{
-					heroSkillLevel += item.SkillCollection.Values.ElementAt(i).Level;
+					heroSkillLevel += item.SkillSlots.Values.ElementAt(i).Level;
 				}
 			}
 			totalSkillLevel += heroSkillLevel;
