@@ -88,7 +88,7 @@ public class MarathonEventShopUI : PanelBase
       if (message.NewObjectList.Any(item => item.Kind == (int)ObjectKind.KIND_SKIN))
       {
         // Falls back to a generic string when no skin matches the body id.
-        SkinClientCSV csv = SkinClientCSVRepository.Instance.FindByBodyId(message.NewObjectList.Find(item => item.Kind == (int)ObjectKind.KIND_SKIN).ObjectId);
+        SkinClientCSV csv = SkinClientRepository.Instance.FindDefaultByHeroId(message.NewObjectList.Find(item => item.Kind == (int)ObjectKind.KIND_SKIN).ObjectId);
 
         SceneManager.Instance.ShowReceivedObjectsCutscenes(message.NewObjectList,
                                                   10910,

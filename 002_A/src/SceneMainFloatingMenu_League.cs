@@ -59,7 +59,7 @@ public class SceneMainFloatingMenu_League : SceneMainFloatingMenu
                 // though this touch is still refused.
                 if (GamePlayer.Instance.serverTime > GamePlayer.Instance.LeagueComponent.LeagueStartServerDateTime)
                 {
-                    TimeBarrierManager.CheckLeague();
+                    SendManager.SendLeagueInfo();
                 }
                 return false;
             }

@@ -72,7 +72,7 @@ public class SceneSpecterEnemyInfo : PanelBase
 			HeroLevel.text = table.hero_lvl.ToString();
 			HeroName.text = heroClient.localname;
 			
-		    var heroSetting = SpecterChaseEnemySetCSVRepository.Instance.BuildHeroSetting(id);
+		    var heroSetting = SpecterChaseEnemySetRepository.Instance.GetForHeroSetting(id);
             Thumb.SetHero(heroSetting, HeroThumb.HeroThumbType.Brief, TeamSide.None);
 
 			var heroData = HeroDataRepository.Instance.Find(heroId);
@@ -83,9 +83,9 @@ public class SceneSpecterEnemyInfo : PanelBase
 
 				// Empty skill slots are skipped without using up a display row, so the visible
 				// rows stay packed from index 0.
-				foreach (var iter in heroData.GetSkillActionList())
+				foreach (var iter in heroData.SkillTable)
 				{
-					if (iter.Key.IsEmptySlot())
+					if (iter.Key.IsActiveSkill() == false)
 					{
 						continue;
 					}
