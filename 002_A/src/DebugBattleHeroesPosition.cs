@@ -113,7 +113,7 @@ public class DebugBattleHeroesPosition: MonoBehaviour
             List<HeroesPosition> list = new List<HeroesPosition>(positionData.Values);
             // Timestamped name so each dump makes a new file rather than overwriting.
             string path = Path.Combine(Application.persistentDataPath, string.Format("hpd_{0}.csv", DateTime.Now.ToString("yyyyMMddHHmmss")));
-            string csvData = CsvSerializer.Serialize<HeroesPosition>(list);
+            string csvData = Battle.CsvParser.Serialize<HeroesPosition>(list);
 
             File.WriteAllText(path, csvData);
 
