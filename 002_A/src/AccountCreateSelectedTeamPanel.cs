@@ -179,7 +179,7 @@ public class AccountCreateSelectedTeamPanel : MonoBehaviour
 
 	private void Show3DTeam( int teamId )
 	{
-		IEnumerable<int> keys = AppService.Instance.GetAccountCreateTeamIds();
+		IEnumerable<int> keys = A._J_StarterTeamCsvRepositories.instance.Ids;
 		foreach( int key in keys )
 		{
 			// Every team position is visited so that only the chosen team stays visible.

@@ -53,7 +53,7 @@ public class BattleRaidUIComponent : BattleUIComponent
     }
 
     /// <summary>
-    /// Returns the first squad entry whose id matches the raid boss id, skipping null entries, or
+    /// Returns the first squad entry marked as the raid boss, skipping null entries, or
     /// null when none match.
     /// </summary>
     private HeroSetting FindBossSetting(IEnumerable<HeroSetting> heroList)
@@ -65,7 +65,7 @@ public class BattleRaidUIComponent : BattleUIComponent
                 continue;
             }
 
-            if (EntityId.Identical(SceneRaidBattleUpdate.theRaidBossEntityId, setting.EntityId))
+            if (setting.IsBoss)
             {
                 return setting;
             }
@@ -127,7 +127,7 @@ public class BattleRaidUIComponent : BattleUIComponent
             return;
         }
 
-        var skillActionDataDictionary = heroData.GetSkillActionDataDictionary();
+        var skillActionDataDictionary = heroData.SkillTable;
         if (!skillActionDataDictionary.ContainsKey(SkillSlots.Ultimate))
         {
             return;
@@ -135,13 +135,14 @@ public class BattleRaidUIComponent : BattleUIComponent
 
         var skillActionData = skillActionDataDictionary[SkillSlots.Ultimate];
 
-        var skillLevelData = SkillLevelDataRepository.Instance.Find(skillActionData.SkillId,
-            setting.SkillLevelTable[SkillSlots.Ultimate]);
+        var skillData = SkillDataRepository.Instance.Find(skillActionData.SkillId);
 
-        if (skillLevelData == null)
+        if (skillData == null)
         {
             return;
         }
+
+        var skillLevelData = Battle.SkillState.Create(skillData, setting.SkillLevelTable[SkillSlots.Ultimate]);
 
         // The gauge starts full and UpdateTopPanel drains it toward zero over StartCoolTime
         // frames.
