@@ -43,7 +43,7 @@ public class BattleRaidUIComponent : BattleUIComponent
         }
 
         // Both lookups can return null; FindBossSetting gives null when no squad entry matches the
-        // raid boss id, and later steps read bossSetting without checking.
+        // raid boss mark, and later steps read bossSetting without checking.
         var bossSetting = this.FindBossSetting(setting.RightTeam.Squad);
         var bossHero = this.FindRaidBoss();
 
