@@ -7,10 +7,10 @@ using System.Collections.Generic;
 /// </summary>
 internal class ConquestRefreshMessage : BaseMessage
 {
-    public ConquestRefreshMessage(List<ConquestInfo> list)
+    public ConquestRefreshMessage(List<A.ConquestInfo> list)
     {
         ConquestList = list;
     }
 
-    public List<ConquestInfo> ConquestList { get; private set; }
+    public List<A.ConquestInfo> ConquestList { get; private set; }
 }

@@ -81,7 +81,7 @@ public class GachaCutscene : CutsceneBase
 
 	public void OnButtonRetry ()
 	{
-		GachaPriceTable priceRow = A.GDE.GachaPriceTable(ProductId);
+		GachaPriceTable priceRow = GachaPriceSQLiteRepository.Instance.Find(ProductId);
 		if (priceRow == null)
 			return;
 		
@@ -103,7 +103,7 @@ public class GachaCutscene : CutsceneBase
 		// draw.
 		this.PrepareGachaCutscene();
 
-		A.DS.purchaseNormalGachaRq(ProductId);
+		SendManager.SendShopGacha(ProductId);
 	}
 
 	public void CloseAndShowInventory ()
@@ -187,10 +187,10 @@ public class GachaCutscene : CutsceneBase
 		for (int i = 0; i < this.GachaResults.Count; i++) {
 			ItemData data;
 			// 인형이다!
-			if (this.GachaResults[i].Kind == CommonItemObject.ItemType.DOLL && ItemDataRepository.Instance.TryGetValue(this.GachaResults[i].ObjectId, out data)) {
+			if (this.GachaResults[i].Kind == (int)Assets.GameClient.Script.Base.ObjectKind.KIND_EQUIPMENT && ItemDataRepository.Instance.TryGetValue(this.GachaResults[i].ObjectId, out data)) {
 				resultGradeLevel = Math.Max((int)data.Grade, resultGradeLevel);
 			} else {
-				CommonObjectTableCSV csv = A.GDE.CommonObjectTableCSV(this.GachaResults[i].Kind, this.GachaResults[i].ObjectId);
+				CommonObjectTableCSV csv = Assets.GameClient.Script.Data.DataRepository.CommonObjectTableRepository.Instance.Find(this.GachaResults[i].Kind, this.GachaResults[i].ObjectId);
 				if (csv != null)
 					resultGradeLevel = Math.Max(csv.Grade, resultGradeLevel);
 			}

@@ -29,7 +29,7 @@ public class Mail
 	{
 		if (SenderAccountNo == 0)
 		{
-			return Util.systemWord.MsgPigeonSystemGift();
+			return GameData.UITextRepository.Instance.GetText((int)TextKey.MsgPigeonSystemGift);
 		}
 		else
 		{

@@ -14,7 +14,7 @@ public class NetworkHandlerConquestDone : BaseHandler {
     /// A single result whose Reward is applied to the player's holdings below.
     /// </summary>
     public A.ConquestRewardResult ConquestResult { get; set; }
-    public List<ConquestInfo> ConquestList { get; set; }
+    public List<A.ConquestInfo> ConquestList { get; set; }
   }
 
   public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes) {

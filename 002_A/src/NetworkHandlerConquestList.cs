@@ -11,7 +11,7 @@ public class NetworkHandlerConquestList : BaseHandler {
     /// <summary>
     /// The list goes to listeners only and is not stored on the player.
     /// </summary>
-    public List<ConquestInfo> ConquestList { get; set; }
+    public List<A.ConquestInfo> ConquestList { get; set; }
   }
 
   public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes) {

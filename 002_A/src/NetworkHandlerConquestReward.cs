@@ -9,7 +9,7 @@ public class NetworkHandlerConquestReward : BaseHandler {
 
   public class Data {
     public A.ConquestRewardResult ConquestResult { get; set; }
-    public List<ConquestInfo> ConquestList { get; set; }
+    public List<A.ConquestInfo> ConquestList { get; set; }
   }
 
   public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes) {

@@ -12,7 +12,7 @@ public class NetworkHandlerConquestRewardAll : BaseHandler {
     /// One ConquestResult per reward collected in this batch.
     /// </summary>
     public List<A.ConquestRewardResult> ConquestResult { get; set; }
-    public List<ConquestInfo> ConquestList { get; set; }
+    public List<A.ConquestInfo> ConquestList { get; set; }
   }
 
   public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes) {

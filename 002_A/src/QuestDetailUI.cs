@@ -297,7 +297,7 @@ public class QuestDetailUI : MonoBehaviour
         if (GamePlayer.Instance.CanReceiveItemList(MissionTable.RewardList, false, out commonItemObject))
 		{
 			SceneManager.Instance.ShowNetLoading(true, false, string.Empty);
-			MissionRewardReceiveRequestMessage missionRewardReceiveRequestMessage = new MissionRewardReceiveRequestMessage(QuestId);
+			SendManager.SendMissionQuestReward(QuestId);
 		}
 		else
 		{

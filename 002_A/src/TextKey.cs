@@ -100,4 +100,5 @@ public enum TextKey
 	shop_get = 1100094,
 	shop_socket_icon_get = 1100095,
 	shop_unknown_error = 1100096,
+	MsgPigeonSystemGift = 1100300,
 }
