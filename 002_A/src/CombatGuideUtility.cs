@@ -803,7 +803,7 @@ public partial class CombatGuideUtility
                     if (pveData == null)
                         break;
                     // Only the first team and the first formation of the stage are looked at.
-                    PVEEnemySetTable enemySet = GameInfo.Instance.PveEnemySet.GetTableByID(pveData.teamId[0]);
+                    PVEEnemySetTable enemySet = GameData.PVEEnemySetRepository.Instance.Find(pveData.teamId[0]);
 
                     if (enemySet == null)
                         break;
@@ -879,7 +879,7 @@ public partial class CombatGuideUtility
             PVEEnemySetTable enemySet = null;
             if (pveData != null)
             {
-                PVEEnemySetTable enemyTable = GameInfo.Instance.PveEnemySet.GetTableByID(pveData.teamId[0]);
+                PVEEnemySetTable enemyTable = GameData.PVEEnemySetRepository.Instance.Find(pveData.teamId[0]);
                 if (enemyTable != null)
                 {
                     enemySet = enemyTable;

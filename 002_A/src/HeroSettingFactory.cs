@@ -3,7 +3,7 @@ using Assets.GameClient.Script.Data;
 using VALMEBEX.GameLogic.Data;
 using VALMEBEX.GameLogic.Items;
 
-internal static class HeroSettingFactory
+internal static partial class HeroSettingFactory
 {
 	public static HeroSetting ToHeroSetting(GameData.HeroData info, Dictionary<int, A.RuneSlotInfo> runeDataMap = null)
 	{

@@ -351,7 +351,7 @@ public class TeamComparePanel_TeamUnit : MonoBehaviour
         {
             // teamId[waveNum] is read before waveNum is checked against Count, so the later bound
             // test never prevents an out-of-range read.
-            PVEEnemySetTable temp = ProjectDBHelper.helpPVEEnemySet.GetCSVRecord(stageData.teamId[waveNum]);
+            PVEEnemySetTable temp = GameData.PVEEnemySetRepository.Instance.Find(stageData.teamId[waveNum]);
             if (temp != null && waveNum < stageData.teamId.Count)
                 targetCSV = temp;
         }

@@ -213,7 +213,7 @@ public class TeamCompare_Detail : MonoBehaviour
         PVEEnemySetTable targetCSV = null;
         if (stageData != null)
         {
-            PVEEnemySetTable temp = ProjectDBHelper.helpPVEEnemySet.GetCSVRecord(stageData.teamId[waveNum]);
+            PVEEnemySetTable temp = GameData.PVEEnemySetRepository.Instance.Find(stageData.teamId[waveNum]);
             if (temp != null && waveNum < stageData.teamId.Count)
                 targetCSV = temp;
         }
@@ -246,9 +246,9 @@ public class TeamCompare_Detail : MonoBehaviour
 
         int conditionStep = applyCondition ? hero.ConditionStep : 0;
 
-        useCount += SkillUseCountCalculator.CalculateSkillUseCount(hero.HeroId, SkillSlots.BaseSkill, hero.SkillLevels[0], conditionStep);
-        useCount += SkillUseCountCalculator.CalculateSkillUseCount(hero.HeroId, SkillSlots.UniqueSkill, hero.SkillLevels[1], conditionStep);
-        useCount += SkillUseCountCalculator.CalculateSkillUseCount(hero.HeroId, SkillSlots.LeaderSkill, hero.SkillLevels[2], conditionStep);
+        useCount += SkillUseCountCalculator.CalculateSkillUseCount(hero.HeroId, SkillSlots.Active01, hero.SkillLevels[0], conditionStep);
+        useCount += SkillUseCountCalculator.CalculateSkillUseCount(hero.HeroId, SkillSlots.Active02, hero.SkillLevels[1], conditionStep);
+        useCount += SkillUseCountCalculator.CalculateSkillUseCount(hero.HeroId, SkillSlots.Ultimate, hero.SkillLevels[2], conditionStep);
 
         return useCount;
     }
@@ -261,9 +261,9 @@ public class TeamCompare_Detail : MonoBehaviour
         // Opponent settings carry no condition, so they are always scored as condition step 3.
         int conditionStep = applyCondition ? 3 : 0;
 
-        useCount += SkillUseCountCalculator.CalculateSkillUseCount(hero.HeroId, SkillSlots.BaseSkill, hero.SkillLevelTable[SkillSlots.BaseSkill], conditionStep);
-        useCount += SkillUseCountCalculator.CalculateSkillUseCount(hero.HeroId, SkillSlots.UniqueSkill, hero.SkillLevelTable[SkillSlots.UniqueSkill], conditionStep);
-        useCount += SkillUseCountCalculator.CalculateSkillUseCount(hero.HeroId, SkillSlots.LeaderSkill, hero.SkillLevelTable[SkillSlots.LeaderSkill], conditionStep);
+        useCount += SkillUseCountCalculator.CalculateSkillUseCount(hero.HeroId, SkillSlots.Active01, hero.SkillLevelTable[SkillSlots.Active01], conditionStep);
+        useCount += SkillUseCountCalculator.CalculateSkillUseCount(hero.HeroId, SkillSlots.Active02, hero.SkillLevelTable[SkillSlots.Active02], conditionStep);
+        useCount += SkillUseCountCalculator.CalculateSkillUseCount(hero.HeroId, SkillSlots.Ultimate, hero.SkillLevelTable[SkillSlots.Ultimate], conditionStep);
 
         return useCount;
     }

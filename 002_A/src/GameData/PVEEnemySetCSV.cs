@@ -73,7 +73,7 @@ namespace GameData
 using System.Collections.Generic;
 using VALMEBEX.GameLogic.Data;
 
-public class PVEEnemySetRepository : SQLiteRepository, IDataRepository
+public partial class PVEEnemySetRepository : SQLiteRepository, IDataRepository
 {
 	/// <summary>
 	/// Keyed by EnemySetId. HasData is true only once at least one set is stored.
