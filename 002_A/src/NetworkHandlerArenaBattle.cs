@@ -50,7 +50,7 @@ public class NetworkHandlerArenaBattle : BaseHandler
 
                     // Replay time is rounded up to whole seconds, so 12.1 is reported as 13.
                     var parameter = string.Format("{0};{1};{2};{3}", order[idx], "C_" + root.Data.BattleNo, disp, Math.Ceiling(root.Data.ReplayTime[i]));
-                    TapjoyManager.TrackScenarioEvent(TapjoyManager.CustomEventScenarioCategory.PlayContent, GamePlayer.Instance.PlayerRank.ToString(), parameter);
+                    TapjoyManager.TrackScenarioEvent(TapjoyManager.CustomEventScenarioCategory.PVP, GamePlayer.Instance.PlayerRank.ToString(), parameter);
                 }
 
                 ArenaBattleHistoryCache.SetArenaBattleHistory(root.Data.TargetAccountNo, root.Data.BattleTime, 1);

@@ -6,7 +6,7 @@ using DG.Tweening;
 using VALMEBEX.GameLogic.Data;
 using TapjoyUnity;
 
-public class TapjoyManager : SingletonAsComponent<TapjoyManager>
+public partial class TapjoyManager : SingletonAsComponent<TapjoyManager>
 {
     // 시나리오 타입
     public enum CustomEventScenarioCategory
