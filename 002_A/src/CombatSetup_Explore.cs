@@ -95,7 +95,7 @@ public class CombatSetup_Explore : CombatSetupBase
 			StageRepeatCheck.SetActive(bStageRepeat);
 		}
 
-		StoryManager.Instance.CheckStory(teamId, SceneStoryState.Type.PVE);
+		StoryManager.Instance.CheckStory(teamId, 2);
 
 		SetMarathonEventUI(stageData);
 	}
@@ -118,7 +118,7 @@ public class CombatSetup_Explore : CombatSetupBase
 		{
 			// Reads teamId[0] before the Count check below, so an empty list throws here. The
 			// formation also always uses formations[0].
-			PVEEnemySetTable command = DataCenter.Instance.PveEnemySet.GetData(stageData.teamId[0]);
+			PVEEnemySetTable command = GameData.PVEEnemySetRepository.Instance.Find(stageData.teamId[0]);
 			// 팀 구성이 스테이지 정보에 있는지 확인
 			if (command != null && 0 < stageData.teamId.Count)
 				enemyCommand = command;
