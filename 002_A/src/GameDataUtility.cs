@@ -283,7 +283,7 @@ public class GameDataUtility
         
         if (itemData == null) return string.Empty;
 
-        Battle.ItemOption baseOption = new Battle.ItemOption(itemData.DefaultStatType, itemData.DefaultStatPower(enchantCount));
+        Battle.ItemOption baseOption = new Battle.ItemOption(itemData.DefaultStatType, EnchantStatPerCount.CalcValue(itemData, enchantCount));
         statText.Append(GetItemStatString(baseOption));
         // The enchant bonus is appended only for a positive enchant count, after text 12004, in
         // the form "(+n)".
@@ -291,7 +291,7 @@ public class GameDataUtility
         {
             statText.AppendFormat( "{0}(+{1})[-]", 
                                    GameData.UITextRepository.Instance.GetText(12004),
-                                   itemData.DefaultEnchantStatPower(enchantCount));
+                                   EnchantStatPerCount.CalcValue(itemData, enchantCount) - itemData.DefaultStatValue);
         }
 
         return statText.ToString();
@@ -305,13 +305,13 @@ public class GameDataUtility
             
         StringBuilder statText = new StringBuilder();
         
-        Battle.ItemOption baseOption = new Battle.ItemOption(cosOpData.OptionType, cosOpData.DefaultStatPower(enchantCount));
+        Battle.ItemOption baseOption = new Battle.ItemOption(cosOpData.OptionType, cosOpData.OptionDefault + cosOpData.OptionEnchantIncrease * enchantCount);
         statText.Append(GetItemStatString(baseOption));
         if (enchantCount > 0 && bShowAdded)
         {
             statText.AppendFormat( "{0}(+{1})[-]",
                                    GameData.UITextRepository.Instance.GetText(12004),
-                                   cosOpData.DefaultEnchantStatPower(enchantCount));
+                                   cosOpData.OptionEnchantIncrease * enchantCount);
         }
 
         return statText.ToString();
@@ -2308,7 +2308,7 @@ public class GameDataUtility
         }
 
         if( pair.Key == (int)ObjectKind.KIND_CURRENCY )
-            return TextTable.Instance.GetCurrencyName((CurrencyType)pair.Value);
+            return Assets.GameClient.Script.Data.DataRepository.CommonObjectTableRepository.Instance.Find(pair.Key, pair.Value)?.Name ?? string.Empty;
 
         CommonObjectTableCSV data2;
         if (Assets.GameClient.Script.Data.DataRepository.CommonObjectTableRepository.Instance.TryGetValue(pair, out data2))

@@ -1725,6 +1725,21 @@ public partial class GamePlayer
 		return forSort.First().Key;
 	}
 
+	/// <summary>
+	/// The best item for a hero's slot among the free items of that slot and the one it wears.
+	/// </summary>
+	public static int GetMostRecommendedItemIdx(PlayerHero hero, VALMEBEX.GameLogic.Items.ItemSlot slot)
+	{
+		var candidates = Instance.InvenEquipComponent.GetEquips(slot, false, false, true);
+		KeyValuePair<int, PlayerEquipItem> equipped = GetCurrentEquipedItem(hero, slot);
+		if (equipped.Key != 0)
+		{
+			candidates[equipped.Key] = equipped.Value;
+		}
+
+		return GetMostRecommendedItemIdx(candidates, slot, SortingService.RecommendationPriority.None, hero.HeroId, new List<KeyValuePair<VALMEBEX.GameLogic.Items.ItemSlot, int>>());
+	}
+
 	public TargetPriority ReserveHeroesSortPriority { get; set; }
 
 	public PriorityOrder ReserveHeroesSortOrder { get; set; }

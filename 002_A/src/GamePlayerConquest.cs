@@ -357,10 +357,10 @@ public class GamePlayerConquest {
 	float GetHeroConquestBattlePower(int heroIndex, ConquestTable conquestTable) {
 		Battle.Hero2 battleHero = GamePlayer.Instance.HeroesComponent.GetBattleHero(heroIndex);
 		if(battleHero != null) {
-			HeroBattleStat net = HeroBattleStatCalculator.Calculate(battleHero);
+			Battle.Hero2 net = battleHero;
 			if(net != null) {
 				var t = HeroGradeTable.Instance.GetConquestPowerRatio(battleHero.Grade);
-				if (conquestTable.WeakHeroes.Contains(battleHero.HeroId)) {
+				if (conquestTable.WeakHeroes.Contains(battleHero.HeroType)) {
 					return net.TotalPower * GamePlayerConquest.WeaknessAdvantageRatio * t;
 				} else {
 					return net.TotalPower * t;

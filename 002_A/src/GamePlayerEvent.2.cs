@@ -330,10 +330,10 @@ public class GamePlayerEvent
 		cachedCSV.ChallengeValue = data.SelectToken ("ChallengeValue").ToString ();
 		cachedCSV.icon = data.SelectToken ("icon").ToString ();
 		cachedCSV.icon_sub = data.SelectToken ("icon_sub").ToString ();
-		// Also registers the area id with PVEAreaObject, so the dungeon data is known outside this
+		// Also loads the area's original row into the area table, so the dungeon data is known outside this
 		// class.
 		DungeonDictionary.Add(idEvent, GameData.PVEAreaRepository.Instance.Translate(cachedCSV));
-		PlayerDataPVE.PVEAreaObject.AddOriginalRawArea(cachedCSV.AreaId);
+		GameData.PVEAreaRepository.Instance.OnTheFly(cachedCSV.AreaId);
 	}
 
 	void SaveExploreEvent(int idEvent, JObject data)

@@ -194,9 +194,9 @@ public class GamePlayerHeroes
 		setting.Grade = playerHero.Grade;
 		setting.Condition = (HeroCondition)playerHero.ConditionStep;
 
-		setting.SkillLevelTable.Add(SkillSlots.BasicAttack, playerHero.SkillLevels[0]);
-		setting.SkillLevelTable.Add(SkillSlots.PassiveSkill, playerHero.SkillLevels[1]);
-		setting.SkillLevelTable.Add(SkillSlots.StateChangeSkill, playerHero.SkillLevels[2]);
+		setting.SkillLevelTable.Add(SkillSlots.Active01, playerHero.SkillLevels[0]);
+		setting.SkillLevelTable.Add(SkillSlots.Active02, playerHero.SkillLevels[1]);
+		setting.SkillLevelTable.Add(SkillSlots.Ultimate, playerHero.SkillLevels[2]);
 
 		setting.AttackModifier = 1.0f;
 		

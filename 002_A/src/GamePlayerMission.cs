@@ -951,6 +951,26 @@ public partial class GamePlayerMission
     }
     
     /// <summary>
+    /// True if a completed grow mission of this package is not rewarded yet; a cash reward counts
+    /// only once its package is bought.
+    /// </summary>
+    public bool IsGrowMissionRewardReceivable(GrowthPackageType growthPackageType)
+    {
+        foreach (var item in GrowMissionDic)
+        {
+            var data = GrowMissionSQLiteRepository.Instance.Find(item.Key);
+            if (data == null || data.GroupId != (int)growthPackageType)
+                continue;
+
+            if (item.Value.IsCompleted && !item.Value.IsReward &&
+                (data.IsCash == 0 || GamePlayer.Instance.ShopComponent.HasPurchasedProduct(data.ProductId)))
+                return true;
+        }
+
+        return false;
+    }
+
+    /// <summary>
     /// True if any growth package type has a receivable reward; includeCashReward is not used here.
     /// </summary>
     public bool IsGrowMissionRewardReceivable(bool includeCashReward)

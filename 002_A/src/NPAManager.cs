@@ -186,7 +186,7 @@ public class NPAManager : SingletonAsComponent<NPAManager>,
     public void ShowCafe()
     {
 		
-        string page = Data.NKM.NKCContentManager.instance.GetContentsValue("Game_Guide_Page");
+        string page = GameSettings.Instance.GetString("Game_Guide_Page");
 		if(string.IsNullOrEmpty(page))
         {
             page = "http://cafe.naver.com/returnheroes";

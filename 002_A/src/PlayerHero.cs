@@ -759,6 +759,15 @@ public partial class PlayerHero
         return 0;
     }
 
+    /// <summary>
+    /// The count of the rune piece of a grade and rune type (the rune piece object's id).
+    /// </summary>
+    public int GetRunePieceCount(int grade, int type)
+    {
+        var piece = Assets.GameClient.Script.Data.DataRepository.CommonObjectTableRepository.Instance.FindRunePiece(type, grade);
+        return piece == null ? 0 : GetRunePieceCount(piece.ObjectId);
+    }
+
     public int GetTotalRunePieceCount()
     {
         var totalCount = 0;

@@ -161,6 +161,14 @@ public partial class ShopRepository : LocaleCSVRepository<int, ShopCSV, ShopTabl
     }
 
     /// <summary>
+    /// The package that accumulates over the month: the shop's package box row, or null.
+    /// </summary>
+    private void SetMonthlyAccumulatePackage()
+    {
+        mMonthlyAccumulatePackage = dataTable.Values.FirstOrDefault(table => table.Kind == ObjectKind.KIND_PACKAGE_BOX);
+    }
+
+    /// <summary>
     /// The rows of one shop type, in ShopId order.
     /// </summary>
     public List<ShopTable> GetList(ShopTable.eShopType shopType)

@@ -40,5 +40,19 @@ namespace VALMEBEX.GameLogic.Data
 			}
 			return setting;
 		}
+
+		/// <summary>
+		/// An arena team as its hero slots list it (hero i in slot i), with no cards and the
+		/// default formation.
+		/// </summary>
+		public static TeamSetting CreateArenaTeam(int accountId, string teamName, int teamId, IEnumerable<A.HeroSlotInfo> heroes)
+		{
+			List<HeroSetting> heroSettings = new List<HeroSetting>();
+			foreach (A.HeroSlotInfo hero in heroes)
+			{
+				heroSettings.Add(HeroSettingFactory.ToHeroSetting(hero.HeroData, hero.RuneData));
+			}
+			return Create(accountId, teamName, teamId, heroSettings, null, HeroOrder.None, 0, default(FormationTypes), 0, 0, 0);
+		}
 	}
 }

@@ -120,6 +120,22 @@ namespace A
             InitStoryByChapter(data);
         }
 		
+        /// <summary>
+        /// A story belongs to the key StoryId / 100 (stage id * 10 + position, as StoryManager
+        /// reads it); its ids are kept in the order added.
+        /// </summary>
+        private void InitStoryByChapter(StoryCSV data)
+        {
+            int chapter = data.StoryId / 100;
+            List<int> storyIds;
+            if (!stageIdByChapterDic.TryGetValue(chapter, out storyIds))
+            {
+                storyIds = new List<int>();
+                stageIdByChapterDic.Add(chapter, storyIds);
+            }
+            storyIds.Add(data.StoryId);
+        }
+
         public override string LocaleQuery(LocaleCSVData sourceCSV)
         {
             var csv = sourceCSV as StoryCSV;

@@ -73,6 +73,22 @@ namespace GameData
         }
 
         /// <summary>
+        /// The columns each tutorial row fills (its properties that are not null), by tutorial id.
+        /// </summary>
+        private readonly Dictionary<int, List<string>> tableColumnNames = new Dictionary<int, List<string>>();
+
+        private void CacheTableColumnNames(int id, TutorialTable table)
+        {
+            var names = new List<string>();
+            foreach (var property in typeof(TutorialTable).GetProperties())
+            {
+                if (property.GetValue(table, null) != null)
+                    names.Add(property.Name);
+            }
+            tableColumnNames[id] = names;
+        }
+
+        /// <summary>
         /// Reading Tables runs the full load first, so callers see every row after the first
         /// access.
         /// </summary>

@@ -21,5 +21,10 @@ namespace VALMEBEX.GameLogic.Character
         /// Max is 14, one past MaxRotation at 13; inserting stats shifts it.
         /// </summary>
         Max,
+        // Stats the client names that the battle's tables don't hold: they read as 0.
+        CC_Persistence,
+        IncreaseDamage,
+        IncreaseHit,
+        CriticalAvoidanceChance,
     }
 }

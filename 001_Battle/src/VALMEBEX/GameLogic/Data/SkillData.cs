@@ -480,6 +480,22 @@ namespace VALMEBEX.GameLogic.Data
 		}
 	}
 
+	/// <summary>
+	/// A projectile that leaves an area hitting for a time; its splash radius does not grow with level.
+	/// </summary>
+	public class EnableTimedAreaProjectileSkillData : ProjectileSkillData
+	{
+		public float SplashRadius { get; set; }
+	}
+
+	/// <summary>
+	/// A charge that pushes through its targets, hitting them HitCount times.
+	/// </summary>
+	public class BulldozerSkillData : SkillData
+	{
+		public int HitCount { get; set; }
+	}
+
 	// key는 skill id
 	public class SkillDataJSON : JsonSQLiteData<int>
 	{
