@@ -101,20 +101,19 @@ public class HeroInfoPopupSkillDetailItemUI : MonoBehaviour
 
     protected string MakeTooltipText()
     {
-        // Returns an empty string when the skill or its level row is missing. Otherwise it returns
+        // Returns an empty string when the skill is missing. Otherwise it returns
         // a header line of effect type plus optional range and width, followed by the effect text.
         string tooltip = string.Empty;
         VALMEBEX.GameLogic.Data.SkillData data = VALMEBEX.GameLogic.Data.SkillDataRepository.Instance.Find(this.mSkillId);
-        SkillLevelCSV skillLevelData = SkillInfo.instance.GetSKLFromSkillIdAndLevel(this.mSkillId, this.mSkillLevel);
-        if ((data == null) || (skillLevelData == null))
+        if (data == null)
         {
             return tooltip;
         }
-        float range = skillLevelData.Range;
+        float range = Battle.SkillTypeCatalog.GetByLevel(data.TargetableRangeByLevel, this.mSkillLevel);
         float width = 0f;
-        if (skillLevelData is RectRangeSkillLevelCSV)
+        if (data is VALMEBEX.GameLogic.Data.ObbAreaSkillData)
         {
-            width = (skillLevelData as RectRangeSkillLevelCSV).Width;
+            width = Battle.SkillTypeCatalog.GetByLevel((data as VALMEBEX.GameLogic.Data.ObbAreaSkillData).WidthByLevel, this.mSkillLevel);
         }
         string areaText = string.Empty;
         if (range > 0f)
@@ -146,14 +145,14 @@ public class HeroInfoPopupSkillDetailItemUI : MonoBehaviour
     protected void RefreshUI()
     {
         VALMEBEX.GameLogic.Data.SkillData data = VALMEBEX.GameLogic.Data.SkillDataRepository.Instance.Find(this.mSkillId);
-        SkillInfoCSV skillInfoCSV = SkillInfo.instance.GetSkillInfoCSV(this.mSkillId);
+        SkillInfoCSV skillInfoCSV = SkillInfoRepository.Instance.Find(this.mSkillId);
         if ((data != null) && (skillInfoCSV != null))
         {
             this.SkillLevel.text = GameData.UITextRepository.Instance.GetText(this.skillLevelTextPrefixId) + this.mSkillLevel;
             this.SkillName.text = skillInfoCSV.LocalName;
             // CoolTimeByLevel is scaled by 333333 into TimeSpan ticks (100 ns each), so one unit
             // is about 1/30 s: a value of 90 becomes 29,999,970 ticks, shown as "3.0" seconds.
-            TimeSpan span = new TimeSpan((long) (data.CoolTimeByLevel.GetValuePerLevel(this.mSkillLevel) * 333333L));
+            TimeSpan span = new TimeSpan((long) (Battle.SkillTypeCatalog.GetByLevel(data.CoolTimeByLevel, this.mSkillLevel) * 333333L));
             this.SkillCooltime.text = span.TotalSeconds.ToString("F1") + " " + GameData.UITextRepository.Instance.GetText(0x2afa);
             this.SkillType.text = GameDataUtility.GetSkillTypeLocalString(data.SkillType);
             if (this.SkillDescription != null)
@@ -162,26 +161,23 @@ public class HeroInfoPopupSkillDetailItemUI : MonoBehaviour
             }
             float physicalAmount = 0f;
             float magicalAmount = 0f;
-            // Any GetSKLFromSkillIdAndLevel result here is dereferenced without a null test,
-            // unlike in MakeTooltipText, so a skill id and level with no level row throws at this
-            // point.
-            foreach (SkillEffectCSV effect in SkillInfo.instance.GetSKLFromSkillIdAndLevel(this.mSkillId, this.mSkillLevel).EffectTable.Values)
+            foreach (VALMEBEX.GameLogic.Data.SkillAbilityData effect in data.EffectTable.Values)
             {
-                foreach (BaseLogicCSV logic in effect.LogicEffects)
+                foreach (VALMEBEX.GameLogic.Data.LogicEffectData logic in effect.EffectData)
                 {
-                    if (logic is LogicDamageCSV)
+                    if (logic is VALMEBEX.GameLogic.Data.DamageEffectData)
                     {
-                        LogicDamageCSV damage = logic as LogicDamageCSV;
+                        VALMEBEX.GameLogic.Data.DamageEffectData damage = logic as VALMEBEX.GameLogic.Data.DamageEffectData;
                         // Physical and magical amounts are summed over every damage logic of every
                         // effect at this level; other damage types are ignored and do not add to
                         // either total.
                         if (damage.DamageType == VALMEBEX.GameLogic.Skills.DamageTypes.Physical)
                         {
-                            physicalAmount += damage.Amount;
+                            physicalAmount += Battle.SkillTypeCatalog.GetByLevel(damage.AmountByLevel, this.mSkillLevel);
                         }
                         else if (damage.DamageType == VALMEBEX.GameLogic.Skills.DamageTypes.Magic)
                         {
-                            magicalAmount += damage.Amount;
+                            magicalAmount += Battle.SkillTypeCatalog.GetByLevel(damage.AmountByLevel, this.mSkillLevel);
                         }
                     }
                 }
@@ -312,7 +308,7 @@ public class HeroInfoPopupSkillLevelUpItemUI : MonoBehaviour
     public void Init(int heroId, int slot, int skillId, int skillLevel, bool compareWithPrevLevel)
     {
         VALMEBEX.GameLogic.Data.SkillData data = VALMEBEX.GameLogic.Data.SkillDataRepository.Instance.Find(skillId);
-        SkillInfoCSV skillInfoCSV = SkillInfo.instance.GetSkillInfoCSV(skillId);
+        SkillInfoCSV skillInfoCSV = SkillInfoRepository.Instance.Find(skillId);
         SkinClientCSV heroSkin = SkinClientRepository.Instance.FindDefaultByHeroId(heroId);
         if (((data == null) || (skillInfoCSV == null)) || (heroSkin == null))
         {
@@ -369,7 +365,7 @@ public class HeroInfoPopupSkillLevelUpUI : MonoBehaviour
         bool hasItems = false;
         // The upgrade row is looked up for the level being reached, not the current level; with no
         // row for that level the dialog throws after Before and After are already filled.
-        HeroSkillUpgradeCSV skillUpgrade = SingletonScriptableObject<HeroFactory>.Instance.csvSkillUpgradeTable.GetHSKLU(skillLevel + 1);
+        HeroSkillUpgradeCSV skillUpgrade = A.HeroSkillUpgradeRepository.Instance.Find(skillLevel + 1);
         if (skillUpgrade != null)
         {
             CommonObjectTableCSV commonObjectTable = GamePlayer.Instance.GetCommonObjectTable(ObjectKind.KIND_HERO_SKILL_UPGRADE_MATERIAL, skillUpgrade.ItemId);
@@ -658,7 +654,7 @@ public class HeroInfoPopupSkinUI : HeroInfoSkinTabBase
                     // This index lookup's result is not used.
                     pHero.FindSkinIdxBySkinId(data.SkinId);
                     int skinEnchantCount = pHero.GetSkinEnchantCount(data.SkinId, optionSlot);
-                    int maxEnchantCountByCostType = SkinOptionInfo.instance.GetMaxEnchantCountByCostType(skinOption.OptionEnchantCostTypeId);
+                    int maxEnchantCountByCostType = SkinEnchantCostTypeRepository.Instance.GetMaxEnchantCountByCostType(skinOption.OptionEnchantCostTypeId);
                     // The cost row is keyed by cost type and the current enchant count for this
                     // slot.
                     SkinEnchantCostTypeCSV enchantCost = SkinEnchantCostTypeRepository.Instance.Find(new KeyValuePair<int, int>(skinOption.OptionEnchantCostTypeId, skinEnchantCount));
