@@ -12,7 +12,7 @@ public class NetworkHandlerLeagueStartJoin : BaseHandler
 	{
 		public int LeagueStartTime { get; set; }
 
-		public List<TeamInfo> TeamList { get; set; }
+		public List<TcpJson.FormationInfo> TeamList { get; set; }
 	}
 
 	public class RootObject : RootObjectBase

@@ -73,7 +73,7 @@ public class SceneSpecterEnemyInfo : PanelBase
 			HeroName.text = heroClient.localname;
 			
 		    var heroSetting = SpecterChaseEnemySetRepository.Instance.GetForHeroSetting(id);
-            Thumb.SetHero(heroSetting, HeroThumb.HeroThumbType.Brief, TeamSide.None);
+            Thumb.SetHero(heroSetting, HeroThumb.HeroThumbType.Brief, TeamSide.None, false);
 
 			var heroData = HeroDataRepository.Instance.Find(heroId);
 
