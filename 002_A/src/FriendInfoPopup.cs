@@ -44,7 +44,7 @@ public class FriendInfoPopup : PanelBase
 		this.teamInfo = _teamInfo;
 		if (GamePlayer.Instance.FriendComponent.TryGetMyFriendInfo(GamePlayer.Instance.FriendComponent.SelectedFriendId, out this.friendInfo))
 		{
-			this.enemyTeamSetting = TeamSettingFactory.CreateFriendTeamSetting(GamePlayer.Instance.FriendComponent.SelectedFriendId, this.friendInfo.UserName, this.teamInfo, null, HeroOrder.Not, -1);
+			this.enemyTeamSetting = TeamSettingFactory.CreateFriendTeamSetting(GamePlayer.Instance.FriendComponent.SelectedFriendId, this.friendInfo.UserName, this.teamInfo, null, HeroOrder.None, -1);
 			this.InitUI();
 		}
 	}
@@ -88,7 +88,7 @@ public class FriendInfoPopup : PanelBase
 				4
 			});
 			break;
-		case FormationTypes.ONE3ADVANCED:
+		case FormationTypes.One_Four:
 			list.AddRange(new int[]
 			{
 				3
@@ -157,7 +157,7 @@ public class FriendInfoPopup : PanelBase
 	{
 		// Uses the enemyTeamSetting built in Init. The battle scene reads CurrentMatchSetting, so
 		// it must be set before the scene change.
-		GamePlayer.Instance.CurrentMatchSetting = BattleSetting.CreateFriendBattleSetting(this.enemyTeamSetting);
+		GamePlayer.Instance.CurrentMatchSetting = MatchSettingUtility.CreateFriendBattleSetting(this.enemyTeamSetting);
 		SceneManager.Instance.ChangeScene("SceneBattleFriend", false);
 	}
 }

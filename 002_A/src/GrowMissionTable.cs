@@ -50,7 +50,7 @@ public class GrowMissionCSV : LocaleCSVData, ISQLiteData<int>
 	public int PrimaryKey { get { return MissionId; } }
 }
 
-public class GrowMissionSQLiteRepository : LocaleCSVRepository<int, GrowMissionCSV, GrowMissionTable>
+public partial class GrowMissionSQLiteRepository : LocaleCSVRepository<int, GrowMissionCSV, GrowMissionTable>
 {
 	private GrowMissionSQLiteRepository() { }
 

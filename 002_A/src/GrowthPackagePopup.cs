@@ -197,19 +197,69 @@ public partial class GrowthPackagePopup : PanelBase
         }
     }
 
+    /// <summary>
+    /// Each tab shows its package's progress (the highest mission count of its group), the completed
+    /// text once every mission of the group is done, and a notice while a done mission's reward waits.
+    /// </summary>
+    private void RefreshTabButtons()
+    {
+        IList<MissionInfo> missionList = GamePlayer.Instance.MissionComponent.GetMissionList(MissionCategory.GrowPackage);
+        foreach (var tabButtonInfo in TabButtons)
+        {
+            if (tabButtonInfo.TabButton == null)
+            {
+                continue;
+            }
+
+            int count = 0;
+            bool maxReached = true;
+            bool notice = false;
+            foreach (var data in GrowMissionSQLiteRepository.Instance.GetGrowMissionsByType((int)tabButtonInfo.Type))
+            {
+                var missioninfo = missionList.FirstOrDefault(i => i.MissionId == data.MissionId);
+                if (missioninfo == null)
+                {
+                    continue;
+                }
+                count = Math.Max(count, missioninfo.Count);
+                maxReached &= missioninfo.IsCompleted;
+                notice |= missioninfo.IsCompleted && !missioninfo.IsReward;
+            }
+
+            tabButtonInfo.TabButton.SetCount(count, maxReached);
+            tabButtonInfo.TabButton.SetNotice(notice);
+        }
+    }
+
+    /// <summary>
+    /// The package product of the tab: the first package IAP row whose GroupId is the tab's number, as
+    /// OnClickPurchaseGrowPackage buys it; 0 when there is none.
+    /// </summary>
+    private int GetProductId(GrowthPackageType tabType)
+    {
+        foreach (var iapProduct in A.IAPInformationRepository.Instance.GetList(IAPInformationTable.IAPCategory.Package, true))
+        {
+            if (iapProduct.GroupId == (int)tabType)
+            {
+                return iapProduct.ProductId;
+            }
+        }
+        return 0;
+    }
+
     private void RefreshItemList(bool resetScrollPosition = true)
     {
         // 패키지 이름 지정.
         CurrentCategory.text = GetGrowPackageCategoryString(CurrentTab);
         SetPurchaseViewString(CurrentTab);
-        bool purchased = GamePlayer.Instance.ShopComponent.HasPurchasedProduct(GameDB.Instance.GetProductId(CurrentTab));
+        bool purchased = GamePlayer.Instance.ShopComponent.HasPurchasedProduct(GetProductId(CurrentTab));
         // This must run before the item loop because new cash items are created under
         // CurrentCashRewardsGrid, which is set here.
         SetPurchasedView(purchased);
 
         // 테이블의 항목 가져옴. 그냥 받아오는 값은 테이블의 레퍼런스라서 정렬을 위해 별도 리스트에 복사. 
         var group = new List<GrowMissionTable>();
-        group.AddRange(GameDB.Instance.GetGrowMissionsByType((int)CurrentTab));
+        group.AddRange(GrowMissionSQLiteRepository.Instance.GetGrowMissionsByType((int)CurrentTab));
         // The copy keeps the table's own order untouched; sorting is ascending by SortingOrder.
         group.Sort((a, b) => { return a.SortingOrder.CompareTo(b.SortingOrder); });
 

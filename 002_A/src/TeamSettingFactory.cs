@@ -7,7 +7,7 @@ namespace VALMEBEX.GameLogic.Data
 	/// Builds the team setting of a team the client knows only by its fields and heroes (league and
 	/// tournament opponents, the player's own teams).
 	/// </summary>
-	public static class TeamSettingFactory
+	public static partial class TeamSettingFactory
 	{
 		/// <summary>
 		/// Hero i goes to slot i; a null hero leaves its slot empty, so the others keep their
