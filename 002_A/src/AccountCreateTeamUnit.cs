@@ -185,10 +185,10 @@ public class AccountCreateTeamUnit : MonoBehaviour
 			if (data.DefaultStatType == ItemStatType.MaxHitPointProportion) {
 				hitPointPropotion		+= data.DefaultStatValue;
 			}
-			else if (data.DefaultStatType == ItemStatType.AttackPropotion) {
+			else if (data.DefaultStatType == ItemStatType.PhysicalAttackProportion) {
 				attackPropotion			+= data.DefaultStatValue;
 			}
-			else if (data.DefaultStatType == ItemStatType.DefensePropotion) {
+			else if (data.DefaultStatType == ItemStatType.ArmorProportion) {
 				defencePropotion		+= data.DefaultStatValue;
 			}
 		}

@@ -209,7 +209,7 @@ public class EffectGameDataManager
 			return -1;
 		}
         var heroData = HeroDataRepository.Instance.Find(skinCsv.HeroId);
-        var skillData = heroData.GetHeroSkillActionDataDictionary();
+        var skillData = heroData.SkillTable;
 
 		if (skillData != null && skillData.ContainsKey(skillSlot))
 		{

@@ -100,7 +100,7 @@ public class NetworkHandlerLeagueSetSummary : BaseHandler
 		// The league name falls back to an empty string when no grade row matches the current
 		// grade.
 		string message = string.Format("보상;{0};{1}", text, TapjoyManager.GetCommonInfoString(true));
-		TapjoyManager.TrackScenarioEvent(TapjoyManager.CustomEventScenarioCategory.League_Reward, GamePlayer.Instance.PlayerRank.ToString(), message);
+		TapjoyManager.TrackScenarioEvent(TapjoyManager.CustomEventScenarioCategory.League, GamePlayer.Instance.PlayerRank.ToString(), message);
 		Dictionary<KeyValuePair<int, int>, int> dictionary = new Dictionary<KeyValuePair<int, int>, int>();
 		for (int i = 0; i < list.Count; i++)
 		{

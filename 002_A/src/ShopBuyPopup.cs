@@ -243,9 +243,9 @@ public class ShopBuyPopup : PanelBase {
 		var gachaPluginTarget = "가챠";
 
 		if (TutorialManager.Instance.IsMetaActive("new_shop_hardcode") == true) {
-			LobbyRequest.RequestStartGachaTutorial (ProductId);
+			SendManager.SendShopGacha (ProductId, true);
 		} else {
-			LobbyRequest.RequestShopGacha (ProductId);
+			SendManager.SendShopGacha (ProductId);
 			// The store event is tracked only for non-tutorial draws, as "target;C_id;common
 			// info".
 			String abtraction_event_log = string.Format("{0};C_{1};{2}", gachaPluginTarget, ProductId.ToString(), TapjoyManager.GetCommonInfoString(false));
@@ -262,9 +262,9 @@ public class ShopBuyPopup : PanelBase {
 		var Table = ShopRepository.Instance.Find(ProductId);
 		// Currency products are checked against the receive limit first; Table.ObjectId is read as
 		// the currency type.
-		if(Table != null && Table.Kind == GameDataEnum.ObjectKind.KIND_CURRENCY && !GamePlayer.Instance.CanReceiveCurrency((GameDataEnum.CurrencyType)Table.ObjectId, Table.Amount))
+		if(Table != null && Table.Kind == GameDataEnum.ObjectKind.KIND_CURRENCY && !GamePlayer.Instance.CanReceiveCurrency((GameDataEnum.CurrencyType)Table.ObjectId, Table.Amount, false))
 		{
-			SceneManager.Instance.ShowConfirmPopup(15001, GameDataManager.Instance.GetCurrencyType((GameDataEnum.CurrencyType)Table.ObjectId));			
+			SceneManager.Instance.ShowConfirmPopup(15001, GameDataUtility.GetItemName((int)GameDataEnum.ObjectKind.KIND_CURRENCY, Table.ObjectId));			
 			return;
 		}
 
