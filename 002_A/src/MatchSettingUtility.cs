@@ -1,3 +1,4 @@
+using Assets.GameClient.Script.Data;
 using VALMEBEX.GameLogic.Data;
 
 /// <summary>
@@ -13,5 +14,48 @@ public static class MatchSettingUtility
 	{
 		TeamSetting myTeamSetting = new TeamSetting(GamePlayer.Instance.TeamComponent.GetMyBattleTeam(MatchTypes.League));
 		return new MatchSetting(new MatchMetadata(), MatchTypes.League, "default", myTeamSetting, friendTeamSetting);
+	}
+
+	/// <summary>
+	/// The skill preset scene's match: the caster (in the given skin, 0 for its default) and the
+	/// allies of the preset on the left, its enemies on the right, each hero at its placement slot,
+	/// on the preset's battle ground. The metadata of the current setting is kept.
+	/// </summary>
+	public static MatchSetting CreateSkillMatchSetting(this MatchSetting current, SkillPreset preset, int casterSkinId = 0)
+	{
+		TeamSetting left = new TeamSetting();
+		left.Formation = preset.CasterFormation;
+		HeroSetting caster = new HeroSetting(preset.CasterHeroId);
+		if (casterSkinId != 0)
+		{
+			caster.Skin = new SkinSetting(0, casterSkinId, 0, 0, 0);
+		}
+		left.DeployHeroSetting(preset.CasterPlacement, caster);
+		DeployHero(left, preset.Ally01HeroId, preset.Ally01Placement);
+		DeployHero(left, preset.Ally02HeroId, preset.Ally02Placement);
+		DeployHero(left, preset.Ally03HeroId, preset.Ally03Placement);
+		DeployHero(left, preset.Ally04HeroId, preset.Ally04Placement);
+
+		TeamSetting right = new TeamSetting();
+		right.Formation = preset.EnemyFormation;
+		DeployHero(right, preset.Enemy01HeroId, preset.Enemy01Placement);
+		DeployHero(right, preset.Enemy02HeroId, preset.Enemy02Placement);
+		DeployHero(right, preset.Enemy03HeroId, preset.Enemy03Placement);
+		DeployHero(right, preset.Enemy04HeroId, preset.Enemy04Placement);
+		DeployHero(right, preset.Enemy05HeroId, preset.Enemy05Placement);
+
+		MatchMetadata metadata = (current != null) ? current.Metadata : new MatchMetadata();
+		return new MatchSetting(metadata, MatchTypes.SkillPreset, preset.BattleGroundName, left, right);
+	}
+
+	/// <summary>
+	/// Hero id 0 is an empty entry of the preset.
+	/// </summary>
+	private static void DeployHero(TeamSetting team, int heroId, int placement)
+	{
+		if (heroId != 0)
+		{
+			team.DeployHeroSetting(placement, new HeroSetting(heroId));
+		}
 	}
 }

@@ -136,7 +136,7 @@ public class SceneBattleRaid : SceneBattle
             time += Time.fixedDeltaTime;
             yield return null;
         }
-        MainState.Transition(BattleState.InBattle);
+        BattleState = BattleState.InBattle;
     }
 
     public override string GetBackgroundId()

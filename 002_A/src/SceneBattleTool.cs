@@ -99,11 +99,9 @@ public class SceneBattleTool : SceneBattle
         
         bool gameIsSlow = false;
 
-        this.actorComponent.ForEachTeam((team) => {
-            team.ForEachMember((actor) => {
-                actor.EnableAI = false;
-            });
-        });
+        foreach (var actor in this.LogicComponent.AllHeroes) {
+            actor.EnableAI = false;
+        }
         
         // ゲームスタートの演出待ち
         while (true)
@@ -120,11 +118,9 @@ public class SceneBattleTool : SceneBattle
             timer += Time.deltaTime;
         }
 
-        this.actorComponent.ForEachTeam((team) => {
-            team.ForEachMember((actor) => {
-                actor.EnableAI = true;
-            });
-        });
+        foreach (var actor in this.LogicComponent.AllHeroes) {
+            actor.EnableAI = true;
+        }
     }
 
     public override string GetBackgroundId()
