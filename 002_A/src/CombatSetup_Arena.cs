@@ -202,7 +202,7 @@ public class CombatSetup_Arena : CombatSetupBase
 
 	private void SetMatchSetting()
 	{
-		MatchSetting matchSetting = GameInstance.Instance.createArenaMatchSetting(mOpponentTeamId, currentArenaTeam);
+		MatchSetting matchSetting = MatchSettingUtility.CreateArenaSetting(mOpponentTeamId, currentArenaTeam);
 		GamePlayer.Instance.CurrentMatchSetting = matchSetting;
 	}
 }

@@ -195,7 +195,7 @@ public class CombatSetup_Explore : CombatSetupBase
 	{
 		// Built from the two selected card ids and the current tactic order. It is rebuilt at
 		// start so late card or tactic changes are included.
-		MatchSetting matchSetting = GameInstance.Instance.createPveMatchSetting(mOpponentTeamId, SelectedCardIdList, tactics.Order);
+		MatchSetting matchSetting = MatchSettingUtility.CreatePveSetting(mOpponentTeamId, SelectedCardIdList, tactics.Order);
 		GamePlayer.Instance.CurrentMatchSetting = matchSetting;
 	}
 

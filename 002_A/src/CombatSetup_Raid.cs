@@ -89,7 +89,7 @@ public class CombatSetup_Raid : CombatSetupBase
 	// 팀 편성이 변경된 사항으로 MatchSetting에 변경된 정보를 다시 넣는다
 	private void SetMatchSetting()
 	{
-		MatchSetting matchSetting = GameInstance.Instance.createBossBattleMatchSetting(mOpponentTeamId, SelectedCardIdList, tactics.Order);
+		MatchSetting matchSetting = MatchSettingUtility.CreateBossBattleSetting(mOpponentTeamId, SelectedCardIdList, tactics.Order);
 		GamePlayer.Instance.CurrentMatchSetting = matchSetting;
 	}
 

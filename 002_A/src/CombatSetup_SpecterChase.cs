@@ -140,15 +140,11 @@ public class CombatSetup_SpecterChase : CombatSetupBase
     {
         EnemyTeamInfo.TeamName.text = GameData.UITextRepository.Instance.GetText(stageTable.team_name_id);
         var enemyList = GamePlayer.Instance.SpecterChaseComponent.GetStageEnemyList(stageTable.StageId);
-        var teamSetting = SpecterChaseTeamBuilder.GetSpecterChaseTeamSetting(stageTable.StageId, GamePlayer.Instance.SpecterChaseComponent.EnemyGroupId);
-        // A fresh random generator is built for each call, so the shown enemy power is worked out
-        // again on every call.
-        var computedTeams = ComputedTeamConverter.ConvertToComputedTeam(teamSetting,
-            new VALMEBEX.Core.NMath.MersenneTwister());
+        var teamSetting = MatchSettingUtility.CreateSpecterChaseEnemyTeam(stageTable.StageId, GamePlayer.Instance.SpecterChaseComponent.EnemyGroupId);
+        // The shown enemy power is worked out again on every call.
+        var computedTeams = GameDataUtility.GetEnemyTeam(teamSetting);
 
-        var computedResult = TeamAnalysisData.ComputeTotalPower(computedTeams);
-
-        EnemyTeamInfo.TeamPower.text = computedResult.TotalPower.ToString("N0");
+        EnemyTeamInfo.TeamPower.text = computedTeams.TotalEko.ToString("N0");
         NGUIService.AlignObjectsPositionWidth(0, 0, EnemyTeamInfo.TeamPowerAlignWidgets[0], EnemyTeamInfo.TeamPowerAlignWidgets[1]);
     }
 
@@ -305,7 +301,7 @@ public class CombatSetup_SpecterChase : CombatSetupBase
     private void SetMatchSetting()
     {
         // Saved on GamePlayer so that the analysis panel and later screens read the same setting.
-        MatchSetting setting = SpecterChaseMatchBuilder.GetSpecterChaseMatchSetting(mOpponentTeamId, GamePlayer.Instance.SpecterChaseComponent.EnemyGroupId);
+        MatchSetting setting = MatchSettingUtility.CreateSpecterChaseSetting(mOpponentTeamId, GamePlayer.Instance.SpecterChaseComponent.EnemyGroupId);
         GamePlayer.Instance.CurrentMatchSetting = setting;
     }
 

@@ -4,7 +4,7 @@ using VALMEBEX.GameLogic.Data;
 /// <summary>
 /// Builds the match settings that the client starts battles with.
 /// </summary>
-public static class MatchSettingUtility
+public static partial class MatchSettingUtility
 {
 	/// <summary>
 	/// A friendly battle runs as a league match (SceneBattleFriend): the player's league team on the
