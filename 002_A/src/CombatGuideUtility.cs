@@ -893,7 +893,7 @@ public partial class CombatGuideUtility
             RaidBattleInfo raidBattleInfo = GamePlayer.Instance.RaidComponent.GetRaidBattleByRaidNo(opponentId);
             if (raidBattleInfo != null)
             {
-                DummyBattleTeam dummyRaidBattleTeam = new DummyBattleTeam("raid", GameInfo.Instance.GetRaidBattleEnemyTeam(raidBattleInfo));
+                DummyBattleTeam dummyRaidBattleTeam = new DummyBattleTeam("raid", RaidEnemyCSVRepository.Instance.GetEnemyTeamSetting(raidBattleInfo.RaidId));
                 SetEnemyTeamValues(dummyRaidBattleTeam.dummyTeam, out enemyTeamStat);
             }
         }
