@@ -1021,7 +1021,9 @@ public partial class CombatGuideUtility
         {
             foreach (Battle.HeroBattleStats heroInfo in battleSummary.RightTeam.Heroes)
             {
-                if (GameInfo.Instance.HeroList.HasClassForHero(heroInfo.HeroId, enemyStringId))
+                // A hero is of the class when one of its tags has that unique name.
+                HeroData heroData = HeroDataRepository.Instance.Find(heroInfo.HeroId);
+                if (heroData != null && heroData.Tags.Any(tagId => { TagData tag = TagRepository.Instance.Find(tagId); return tag != null && tag.UniqueName == enemyStringId; }))
                     return true;
             }
         }
