@@ -321,8 +321,8 @@ public class ElevationPopupUI : PanelBase
 		if (this.resultItemId != 0)
 		{
 			ItemData itemData = VALMEBEX.GameLogic.Data.ItemDataRepository.Instance.Find(this.resultItemId);
-			// Only grades at or above Ingdra are announced in chat.
-			if (itemData != null && itemData.Grade >= ItemGradeType.Ingdra)
+			// Only grades at or above Rare (5, the grade GamePlayer announces on other gains) are announced in chat.
+			if (itemData != null && itemData.Grade >= VALMEBEX.GameLogic.Items.ItemGrade.Rare)
 			{
 				IrcChatManager.Instance.SendItemGetByElevation(this.resultItemId);
 			}
