@@ -125,7 +125,7 @@ public class SceneBattleTool : SceneBattle
 
     public override string GetBackgroundId()
     {
-        return GetDefaultBackgroundId(MatchTypes.SandBox);
+        return GetDefaultBackgroundId(MatchTypes.League);
     }
 
     public override string GetDirectionId()
