@@ -59,7 +59,7 @@ public class BattleSimulatorHeroUnit : MonoBehaviour
 
 		int skill1Level = setting.GetSkillLevel(SkillSlots.Active01);
 		int skill2Level = setting.GetSkillLevel(SkillSlots.Active02);
-		int skill3Level = setting.GetSkillLevel(SkillSlots.PassiveSkillSlot1);
+		int skill3Level = setting.GetSkillLevel(SkillSlots.Ultimate);
 
 		heroSkill[0].value = skill1Level.ToString();
 		heroSkill[1].value = skill2Level.ToString();
@@ -188,7 +188,7 @@ public class BattleSimulatorHeroUnit : MonoBehaviour
 		}
 		else if (slot == 2)
 		{
-			return SkillSlots.PassiveSkillSlot1;
+			return SkillSlots.Ultimate;
 		}
 		else
 		{

@@ -30,5 +30,9 @@ namespace VALMEBEX.GameLogic.Character
 		// Client-only members (item/skill texts): the battle logic does not use them.
 		Spear,
 		FullBurst,
+		Passive,
+		BasicSkill,
+		SpecialSkill,
+		Ultimate2,
 	}
 }

@@ -13,5 +13,6 @@ namespace VALMEBEX.GameLogic.Data
 
 		// Client-only members (item/skill texts): the battle logic does not use them.
 		Magic,
+		Freeform,
 	}
 }
