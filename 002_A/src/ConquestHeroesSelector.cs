@@ -137,17 +137,17 @@ public class ConquestHeroesSelector : PanelBase
     {
         float power = 0;
 
-        UserHero userHero = GamePlayer.Instance.HeroesComponent.GetBattleHero(heroIndex);
+        Battle.Hero2 userHero = GamePlayer.Instance.HeroesComponent.GetBattleHero(heroIndex);
 
         if (userHero != null)
         {
-            UserHeroPower userHeroPower = GamePlayer.Instance.HeroesComponent.GetUserHeroPower(userHero);
+            HeroBattleStat userHeroPower = HeroBattleStatCalculator.Calculate(userHero);
 
             if (userHeroPower != null)
             {
                 // Power is scaled by the grade ratio, and further by the weakness ratio when this
                 // expedition lists the hero as a weak hero.
-                power = userHeroPower.TotalPower * LocalData.Instance.ConstTable.GetGradePowerRatio(userHero.Grade);
+                power = userHeroPower.TotalPower * HeroGradeTable.Instance.GetConquestPowerRatio(userHero.Grade);
 
                 if (ConquestTable != null && ConquestTable.WeakHeroes.Contains(userHero.HeroId))
                     power *= GamePlayerConquest.WeaknessAdvantageRatio;

@@ -35,6 +35,14 @@ class ProfileHeroThumbMessage : BaseMessage
 /// </summary>
 public class ProfileThumb : MonoBehaviour
 {
+  /// <summary>
+  /// A thumbnail hero id of Custom (no hero chosen) means the profile shows the player's own picture URL.
+  /// </summary>
+  public enum ThumbnailType
+  {
+    Custom = 0,
+  }
+
   [SerializeField]
   private GameObject Frame;
 
@@ -202,7 +210,7 @@ public class ProfileThumb : MonoBehaviour
       if (csv == null)
       {
         // The id may be a body id rather than a skin id, so both lookups are tried.
-        csv = SkinClientCSVRepository.Instance.FindByBodyId(skinId);
+        csv = SkinClientRepository.Instance.FindDefaultByHeroId(skinId);
       }
       SetHeroThumb((csv == null) ? string.Empty : csv.textureDir, grayScaled);
       if (Frame != null) Frame.SetActive(true);

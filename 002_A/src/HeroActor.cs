@@ -171,11 +171,11 @@ public class HeroActor : CombatActor {
 
     public int HeroId { get; private set; }
 
-    private BehaviorTypes CurrentBehavior {
+    public BehaviorTypes CurrentBehavior {
         get {
             return currentBehavior;
         }
-        set {
+        private set {
             if (currentBehavior != value) {
                 currentBehavior = value;
                 OnBehaviorChanged(new Battle.BehaviorEventArgs { Behavior = value });

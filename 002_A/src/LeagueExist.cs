@@ -198,7 +198,7 @@ public class LeagueExist : MonoBehaviour
 		// Any time at or below 0.1 s counts as elapsed and shows the period-ended text.
 		if (leftSpan.TotalSeconds > 0.1f)
 		{
-			LeftTime.text = GameDataUtility.GetLeftTimeString(leftSpan, isIncludeColon: false, isRoundDay : true);
+			LeftTime.text = GameDataUtility.GetLeftTimeString(leftSpan, false, false, true);
 		}
 		else if(leftSpan.TotalSeconds <= 0.1f)
 		{

@@ -33,7 +33,7 @@ public partial class LeagueSet
 		TIME	= 0;
 		MY_STRATEGYCARD	= null;
 		TARGET_HERO		= -1;
-		TEAM_STANCE		= (int)VALMEBEX.GameLogic.Character.HeroOrder.player;
+		TEAM_STANCE		= (int)VALMEBEX.GameLogic.Character.HeroOrder.Defensive;
 	}
 
 	#region override
@@ -162,7 +162,7 @@ public partial class LeagueSet
         get
         {
             // Any stance other than player maps to around.
-            return (TEAM_STANCE == (int)VALMEBEX.GameLogic.Character.HeroOrder.player) ? VALMEBEX.GameLogic.Character.HeroOrder.player : VALMEBEX.GameLogic.Character.HeroOrder.around;
+            return (TEAM_STANCE == (int)VALMEBEX.GameLogic.Character.HeroOrder.Defensive) ? VALMEBEX.GameLogic.Character.HeroOrder.Defensive : VALMEBEX.GameLogic.Character.HeroOrder.Aggressive;
         }
     }
 

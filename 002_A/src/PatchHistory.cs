@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Text;
 using Newtonsoft.Json;
+using VALMEBEX.Core.IO;
 
 using UnityEngine;
 
@@ -68,7 +69,7 @@ public class PatchHistory
         }
         try
         {
-			string history = UnityFileHelper.Load(PatchHistory.historyPath, System.Text.Encoding.UTF8);
+			string history = TextFileHelper.Load(PatchHistory.historyPath, System.Text.Encoding.UTF8);
 			if ( !string.IsNullOrEmpty(history) ) {
 				instance = JsonConvert.DeserializeObject<PatchHistory>(history);
 			}
@@ -94,7 +95,7 @@ public class PatchHistory
             history = new PatchHistory();
         }
         string json = JsonConvert.SerializeObject(history);
-		UnityFileHelper.Save(PatchHistory.historyPath, json);
+		TextFileHelper.Save(PatchHistory.historyPath, json);
     }
 
     public void Save()
