@@ -149,7 +149,7 @@ public class RuneAssemblePopup : PanelBase
             SelectedRunePiece.Init((int)runePieceType, (int)runePieceGrade,
                 costCsv.PriceAmount, pieceCount >= costCsv.PriceAmount);
 
-            RuneCsv runeCsv = RuneTableManager.Instance.GetRune(grade, type);
+            RuneCsv runeCsv = RuneRepository.Instance.GetRune(grade, type);
             ResultRuneName.text = runeCsv.Name;
             ResultRune.Init(false, runeCsv.RuneID);
 
@@ -243,7 +243,7 @@ public class RuneAssemblePopup : PanelBase
 
         int grade = cotcsv.Grade;
         int type = cotcsv.Option1;
-        var runeList = RuneTableManager.Instance.GetRunes(grade, type);
+        var runeList = RuneRepository.Instance.GetRunes(grade, type);
         var runeCount = runeList.Count();
         // The grid is hidden while rows are filled and shown again before repositioning.
         RuneDataGrid.gameObject.SetActive(false);

@@ -83,6 +83,33 @@ public partial class RuneMainUI : MonoBehaviour
 		RuneSlotInfo.Init( 0f, 5f, GameData.UITextRepository.Instance.GetText((int)TextKey.Tip_Runes_CanOnlyEquipOnePerType ));
 	}
 
+	/// <summary>
+	/// Each type's label lists the stats of the runes of that type equipped in the hero's nine
+	/// slots, one a line.
+	/// </summary>
+	void InitRuneEffectText()
+	{
+		PlayerHero playerHero = GamePlayer.Instance.HeroesComponent.FindPlayerHero( currentHeroIndex );
+		AttackTypeInfo.text = GetRuneEffectText( playerHero, RuneType.Attack );
+		DefenceTypeInfo.text = GetRuneEffectText( playerHero, RuneType.Defense );
+		UtilityTypeInfo.text = GetRuneEffectText( playerHero, RuneType.Utility );
+	}
+
+	string GetRuneEffectText( PlayerHero playerHero, RuneType type )
+	{
+		List<string> lines = new List<string>();
+		for( int slot = 1; playerHero != null && slot <= 9; slot++ )
+		{
+			A.RuneSlotInfo runeInfo = playerHero.GetEquippedRuneInfo( slot );
+			RuneCsv runeCsv = (runeInfo != null && runeInfo.RuneType == (int)type) ? RuneRepository.Instance.Find( runeInfo.RuneId ) : null;
+			if( runeCsv != null )
+			{
+				lines.Add( GameDataUtility.GetItemStatString( (ItemStatType)runeCsv.Stat, runeInfo.RuneStatValue, false, false, (runeCsv.StatStepUnit >= 0.01) ) );
+			}
+		}
+		return string.Join( "\n", lines.ToArray() );
+	}
+
 	private bool HandleRuneSlotsRefreshMessage( BaseMessage msg )
 	{
 		InitRuneSlots();

@@ -162,7 +162,7 @@ public class RunePieceConversionPanel : PanelBase
     {
         // The cost stays 0 when no table row matches selectedRunePieceId.
         int cost = 0;
-        CommonObjectTableCSV table = Assets.GameClient.Script.Data.DataRepository.CommonObjectTableRepository.Instance.Find((int)ItemType.ITEM_RUNEPIECE, selectedRunePieceId);
+        CommonObjectTableCSV table = Assets.GameClient.Script.Data.DataRepository.CommonObjectTableRepository.Instance.Find((int)ObjectKind.KIND_RUNEPIECE, selectedRunePieceId);
         if (null != table)
             cost = GamePlayer.Instance.ResearchLabComponent.GetRuneChangeCost((RuneGrade)table.Grade);
 
@@ -193,7 +193,7 @@ public class RunePieceConversionPanel : PanelBase
         if (selectedRunePieceId != 0 && targetInfo != null)
         {
             RuneResearchTable table = RuneResearchTableRepository.Instance.Find(GamePlayer.Instance.ResearchLabComponent.RuneResearchLevel);
-            CommonObjectTableCSV info = Assets.GameClient.Script.Data.DataRepository.CommonObjectTableRepository.Instance.Find((int)ItemType.ITEM_RUNEPIECE, selectedRunePieceId);
+            CommonObjectTableCSV info = Assets.GameClient.Script.Data.DataRepository.CommonObjectTableRepository.Instance.Find((int)ObjectKind.KIND_RUNEPIECE, selectedRunePieceId);
             if (null != info)
             {
                 RuneGrade grade = (RuneGrade)info.Grade;

@@ -116,7 +116,7 @@ public class RunePieceConversion_Result : PanelBase
                 break;
         }
 
-        CommonObjectTableCSV table = Assets.GameClient.Script.Data.DataRepository.CommonObjectTableRepository.Instance.Find((int)ItemType.ITEM_RUNEPIECE, selectedRunePieceId);
+        CommonObjectTableCSV table = Assets.GameClient.Script.Data.DataRepository.CommonObjectTableRepository.Instance.Find((int)ObjectKind.KIND_RUNEPIECE, selectedRunePieceId);
         if (table != null)
         {
             NGUIService.SetUISprite("NewGameUI", table.IconName, RunePieceIcon, false);

@@ -4,7 +4,7 @@ using VALMEBEX.GameLogic.Data;
 /// <summary>
 /// 룬 정보를 담고 있는 리포지토리.
 /// </summary>
-public class RuneRepository : LocaleCSVRepository<int, RuneCsv>
+public partial class RuneRepository : LocaleCSVRepository<int, RuneCsv>
 {
     #region singleton
     private RuneRepository()

@@ -36,9 +36,9 @@ public class SceneCollection : PanelBase
 
     private void Start()
     {
-        // A loading indicator is shown before CollectionDataManager starts.
+        // A loading indicator is shown before the collection lists are asked for.
         SceneManager.Instance.ShowNetLoading(true, false, string.Empty);
-        CollectionDataManager.Instance.Init();
+        SendManager.SendCollectionInfo();
 
         // Runs without a click, so the first tab is shown silently with CurrentTab at its default
         // value.

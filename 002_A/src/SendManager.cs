@@ -9,7 +9,7 @@ using VALMEBEX.GameLogic.Data;
 /// fields protocol, category, action and json (see /work/wt/wire.md); the reply goes to the handler given, else to
 /// NetworkHandler.HandleMessage, which finds NetworkHandler&lt;Protocol&gt;.
 /// </summary>
-public static class SendManager
+public static partial class SendManager
 {
 	private static string[] Fields(Protocol protocol, string category, string action, object json)
 	{
