@@ -8,7 +8,7 @@ using VALMEBEX.GameLogic.Character;
 using VALMEBEX.GameLogic.Data;
 
 /// <summary>
-/// Sent when a hero class tab is chosen; the handler follows up by selecting the Sorcery origin.
+/// Sent when a hero class tab is chosen; the handler follows up by selecting the JewelDungeon origin.
 /// </summary>
 public class CollectionEquipTabHeroTypeSelectedMessage : BaseMessage
 {
@@ -103,9 +103,9 @@ public partial class SceneCollectionEquipment : MonoBehaviour
         if (collectionEquipTabHeroTypeSelectedMessage != null)
         {
             this.currentHeroClass = collectionEquipTabHeroTypeSelectedMessage.HeroType;
-            // A class change always resets the origin to Sorcery, so the list never mixes the new
+            // A class change always resets the origin to the first (JewelDungeon), so the list never mixes the new
             // class with the old origin.
-            MessagingSystem.Instance.TriggerMessage(new CollectionEquipTabItemOriginSelectedMessage(ItemOrigin.Sorcery));
+            MessagingSystem.Instance.TriggerMessage(new CollectionEquipTabItemOriginSelectedMessage(ItemOrigin.JewelDungeon));
             return true;
         }
 
@@ -137,9 +137,9 @@ public partial class SceneCollectionEquipment : MonoBehaviour
     {
         BuildTabButtons();
 
-        // Sent after the tabs exist so the first list draw has buttons to match. Knight is the
+        // Sent after the tabs exist so the first list draw has buttons to match. Tanker is the
         // starting class.
-        MessagingSystem.Instance.TriggerMessage(new CollectionEquipTabHeroTypeSelectedMessage(HeroTypes.Knight));
+        MessagingSystem.Instance.TriggerMessage(new CollectionEquipTabHeroTypeSelectedMessage(HeroTypes.Tanker));
     }
 
     // Update is called once per frame
@@ -230,6 +230,44 @@ public partial class SceneCollectionEquipment : MonoBehaviour
 
     #endregion
 
+    /// <summary>
+    /// Lists the current class's equipment of the current origin (the collection row of that pair),
+    /// one row a set, sorted by grade in the given direction. Rows are pooled and only hidden.
+    /// </summary>
+    private void Init(bool sortDescending)
+    {
+        this.currentSortDirectionDescending = sortDescending;
+
+        CollectionCSVEx collection = Assets.GameClient.Script.Data.DataRepository.CollectionRepository.Instance.FindBy(1)
+            .Find(c => c.HeroType == this.currentHeroClass && c.EquipOriginType == this.currentItemRarityType);
+
+        NGUIService.SetHeroClassUISprite(this.ClassIcon, this.currentHeroClass, true);
+        this.Title.text = (collection != null) ? GameData.UITextRepository.Instance.GetText(collection.CollectionCategoryNameTextId) : string.Empty;
+        this.Description.text = GetEquipmentOriginDropString(this.currentItemRarityType);
+
+        this.ItemList.ForEach(row => { row.Reset(); row.gameObject.SetActive(false); });
+        int used = 0;
+        IEnumerable<ItemData> items = (collection != null) ? ItemDataRepository.Instance.FindByCollectionCategory(collection.CollectionCategory, sortDescending) : new List<ItemData>();
+        foreach (ItemData item in items)
+        {
+            // A set item joins its set's row; an item without a set fills the last set-less row while it has space.
+            CollectionEquipSetGroupUnit row = this.ItemList.GetRange(0, used).Find(r => (item.SetId != 0) ? r.ItemSetId == item.SetId : (r.ItemSetId == 0 && r.HasSpace));
+            if (row == null)
+            {
+                if (used == this.ItemList.Count)
+                {
+                    this.ItemList.Add(NGUIService.AddChild<CollectionEquipSetGroupUnit>(this.EquipmentTable.gameObject, this.EquipSetGroupPrefab));
+                }
+                row = this.ItemList[used++];
+                row.gameObject.SetActive(true);
+            }
+            row.AddItem(item);
+        }
+
+        this.EquipmentTable.Reposition();
+        this.EquipmentScrollView.ResetPosition();
+    }
+
     void SetEqupimentGainHistoryData(NetworkHandlerCollectionInfo.Data data)
     {
     }
@@ -242,16 +280,16 @@ public partial class SceneCollectionEquipment : MonoBehaviour
         var localId = 0;
         switch (origin)
         {
-            case ItemOrigin.Sorcery:
+            case ItemOrigin.JewelDungeon:
                 localId = 31023;
                 break;
-            case ItemOrigin.Atlantis:
+            case ItemOrigin.Mileage:
                 localId = 31024;
                 break;
-            case ItemOrigin.Medieval:
+            case ItemOrigin.Raid:
                 localId = 31025;
                 break;
-            case ItemOrigin.Dynasty:
+            case ItemOrigin.PvEStage:
                 localId = 31026;
                 break;
             default:
