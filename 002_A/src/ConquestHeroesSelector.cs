@@ -141,7 +141,7 @@ public class ConquestHeroesSelector : PanelBase
 
         if (userHero != null)
         {
-            HeroBattleStat userHeroPower = HeroBattleStatCalculator.Calculate(userHero);
+            Battle.Hero2 userHeroPower = userHero;
 
             if (userHeroPower != null)
             {
@@ -149,7 +149,7 @@ public class ConquestHeroesSelector : PanelBase
                 // expedition lists the hero as a weak hero.
                 power = userHeroPower.TotalPower * HeroGradeTable.Instance.GetConquestPowerRatio(userHero.Grade);
 
-                if (ConquestTable != null && ConquestTable.WeakHeroes.Contains(userHero.HeroId))
+                if (ConquestTable != null && ConquestTable.WeakHeroes.Contains(userHero.HeroType))
                     power *= GamePlayerConquest.WeaknessAdvantageRatio;
             }
         }

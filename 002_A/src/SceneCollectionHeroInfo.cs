@@ -278,24 +278,24 @@ public class SceneCollectionHeroInfo : PanelBase
 
 	public void OnClickSkillPreview()
 	{
-		// Picks the first slot that has active spawn data, in the order Pre, Skill1, Skill2,
+		// Picks the first slot that has active spawn data, in the order SummoningEntry, Skill1, Skill2,
 		// Ultimate. If none has data, a notice is shown instead of changing scene.
 		if (this.mHeroId > 0)
 		{
 			SkillSlots skillSlots = SkillSlots.None;
-			if (HeroDataRepository.Instance.SkillActionHelper.GetActiveSkillSpawnData(this.mHeroId, SkillSlots.Pre) != null)
+			if (HeroDataRepository.Instance.GetActiveSkillSpawnData(this.mHeroId, SkillSlots.SummoningEntry) != null)
 			{
-				skillSlots = SkillSlots.Pre;
+				skillSlots = SkillSlots.SummoningEntry;
 			}
-			else if (HeroDataRepository.Instance.SkillActionHelper.GetActiveSkillSpawnData(this.mHeroId, SkillSlots.Active01) != null)
+			else if (HeroDataRepository.Instance.GetActiveSkillSpawnData(this.mHeroId, SkillSlots.Active01) != null)
 			{
 				skillSlots = SkillSlots.Active01;
 			}
-			else if (HeroDataRepository.Instance.SkillActionHelper.GetActiveSkillSpawnData(this.mHeroId, SkillSlots.Active02) != null)
+			else if (HeroDataRepository.Instance.GetActiveSkillSpawnData(this.mHeroId, SkillSlots.Active02) != null)
 			{
 				skillSlots = SkillSlots.Active02;
 			}
-			else if (HeroDataRepository.Instance.SkillActionHelper.GetActiveSkillSpawnData(this.mHeroId, SkillSlots.Ultimate) != null)
+			else if (HeroDataRepository.Instance.GetActiveSkillSpawnData(this.mHeroId, SkillSlots.Ultimate) != null)
 			{
 				skillSlots = SkillSlots.Ultimate;
 			}

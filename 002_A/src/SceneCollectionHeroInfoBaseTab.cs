@@ -59,7 +59,7 @@ public class SceneCollectionHeroInfoBaseTab : MonoBehaviour
 
 	private void SetDescription(HeroData heroData, HeroClientCSV csv)
 	{
-		HeroSkillActionData activeSkillSpawnData = HeroDataRepository.Instance.SkillActionHelper.GetActiveSkillSpawnData(heroData, SkillSlots.NormalAttack);
+		HeroSkillActionData activeSkillSpawnData = HeroDataRepository.Instance.GetActiveSkillSpawnData(heroData, SkillSlots.NormalAttack);
 		if (activeSkillSpawnData == null)
 		{
 			return;
@@ -69,7 +69,7 @@ public class SceneCollectionHeroInfoBaseTab : MonoBehaviour
 		{
 			return;
 		}
-		// The first damage effect of the normal attack sets the label. Air uses colour 0 and
+		// The first damage effect of the normal attack sets the label. Physical uses colour 0 and
 		// anything else uses colour 1. The break leaves only the inner loop, so a damage effect in
 		// a later event type overwrites the label.
 		foreach (KeyValuePair<SkillEventTypes, SkillAbilityData> current in skillData.EffectTable)
@@ -79,8 +79,8 @@ public class SceneCollectionHeroInfoBaseTab : MonoBehaviour
 				if (current2 is DamageEffectData)
 				{
 					DamageEffectData damageEffectData = current2 as DamageEffectData;
-					this.AttackType.text = string.Format("({0} {1})", GameData.UITextRepository.Instance.GetText(17001), GameData.UITextRepository.Instance.GetText((damageEffectData.DamageType != DamageTypes.Air) ? 17005 : 17004));
-					this.AttackType.color = ((damageEffectData.DamageType != DamageTypes.Air) ? this.AttackTypeColor[1] : this.AttackTypeColor[0]);
+					this.AttackType.text = string.Format("({0} {1})", GameData.UITextRepository.Instance.GetText(17001), GameData.UITextRepository.Instance.GetText((damageEffectData.DamageType != DamageTypes.Physical) ? 17005 : 17004));
+					this.AttackType.color = ((damageEffectData.DamageType != DamageTypes.Physical) ? this.AttackTypeColor[1] : this.AttackTypeColor[0]);
 					break;
 				}
 			}
@@ -103,7 +103,7 @@ public class SceneCollectionHeroInfoBaseTab : MonoBehaviour
 			}
 		}
 		int num = 0;
-		IDictionary<SkillSlots, HeroSkillActionData> skillActionSpawnData = HeroDataRepository.Instance.SkillActionHelper.GetSkillActionSpawnData(heroData);
+		IDictionary<SkillSlots, HeroSkillActionData> skillActionSpawnData = heroData.SkillTable;
 		using (IEnumerator<KeyValuePair<SkillSlots, HeroSkillActionData>> enumerator = skillActionSpawnData.GetEnumerator() as IEnumerator<KeyValuePair<SkillSlots, HeroSkillActionData>>)
 		{
 			while (enumerator.MoveNext())
@@ -132,35 +132,35 @@ public class SceneCollectionHeroInfoBaseTab : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Sums Air and Ground damage amounts at skill level 1. Both give colour 2, Air only gives
-	/// colour 0, Ground only gives colour 1, and no damage gives string 31033 with colour 2.
+	/// Sums Physical and Magic damage amounts at skill level 1. Both give colour 2, Physical only gives
+	/// colour 0, Magic only gives colour 1, and no damage gives string 31033 with colour 2.
 	/// AttackTypeColor therefore needs at least three entries.
 	/// </summary>
 	private void SetSkillDamageType(int skillId, UILabel label)
 	{
 		float num = 0f;
 		float num2 = 0f;
-		SkillData leveledSkillData = SkillDataRepository.Instance.CreateSkill(skillId, 1).GetLeveledSkillData(1);
-		using (Dictionary<SkillEventTypes, SkillAbilityData>.ValueCollection.Enumerator enumerator = leveledSkillData.EffectTable.Values.GetEnumerator())
+		SkillData leveledSkillData = SkillDataRepository.Instance.Find(skillId);
+		using (IEnumerator<SkillAbilityData> enumerator = leveledSkillData.EffectTable.Values.GetEnumerator())
 		{
 			while (enumerator.MoveNext())
 			{
 				SkillAbilityData current = enumerator.Current;
-				using (List<LogicEffectData>.Enumerator enumerator2 = current.EffectData.GetEnumerator())
+				using (IEnumerator<LogicEffectData> enumerator2 = current.EffectData.GetEnumerator())
 				{
 					while (enumerator2.MoveNext())
 					{
 						LogicEffectData current2 = enumerator2.Current;
-						if (current2 is CommonDamageEffectData)
+						if (current2 is DamageEffectData)
 						{
-							CommonDamageEffectData commonDamageEffectData = current2 as CommonDamageEffectData;
-							if (commonDamageEffectData.DamageType == DamageTypes.Air)
+							DamageEffectData commonDamageEffectData = current2 as DamageEffectData;
+							if (commonDamageEffectData.DamageType == DamageTypes.Physical)
 							{
-								num += commonDamageEffectData.Amount;
+								num += Battle.SkillTypeCatalog.GetByLevel(commonDamageEffectData.AmountByLevel, 1);
 							}
-							else if (commonDamageEffectData.DamageType == DamageTypes.Ground)
+							else if (commonDamageEffectData.DamageType == DamageTypes.Magic)
 							{
-								num2 += commonDamageEffectData.Amount;
+								num2 += Battle.SkillTypeCatalog.GetByLevel(commonDamageEffectData.AmountByLevel, 1);
 							}
 						}
 					}

@@ -72,7 +72,7 @@ public class SceneCollectionHeroInfoSkinTab : HeroInfoSkinTabBase
                 SkinStatList[i].gameObject.SetActive(false);
                 continue;
             }
-            int saleEachPrice = ClientTables.Instance.GetEnchantCostTable().GetSaleEachPrice(option.OptionEnchantCostTypeId);
+            int saleEachPrice = SkinOptionInfo.instance.GetMaxEnchantCountByCostType(option.OptionEnchantCostTypeId);
 
             SkinStatList[i].Init (option, saleEachPrice);
         }

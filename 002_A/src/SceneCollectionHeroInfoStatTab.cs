@@ -83,10 +83,10 @@ public class SceneCollectionHeroInfoStatTab : MonoBehaviour
     void RefreshStat()
     {
         // Level 1 stats for the current grade, paired below with the per-level increase.
-        HeroStat stat = HeroStatRepository.Instance.Find(mHeroId, currentGrade, 1);
+        Battle.HeroStats stat = HeroStatRepository.Instance.Find(mHeroId, currentGrade, 1);
 
         // Level Stat 을 가져온다.
-        HeroStat levelStat = HeroStatRepository.Instance.FindLevelStat(mHeroId, currentGrade);
+        Battle.HeroStats levelStat = HeroStatRepository.Instance.FindLevelStat(mHeroId, currentGrade);
 
         // Stars are grid children; the first currentGrade of them are lit, e.g. grade 3 lights
         // children 0 to 2.

@@ -102,7 +102,7 @@ public class SceneCollectionStrategyCard : MonoBehaviour
             e.Label.gameObject.SetActive(cardColor == e.Color);
             if (cardColor == e.Color)
             {
-                e.Label.text = ClientTables.Instance.GetTextGroupTable().FindData(31011, GameDataUtility.GetCollectionCardTypeText(cardColor));
+                e.Label.text = GameData.UITextRepository.Instance.GetText(31011, GameDataUtility.GetCollectionCardTypeText(cardColor));
             }
         });
         

@@ -87,7 +87,7 @@ public class SceneCommonCheat : PanelBase
             {
                 GamePlayer.Instance.SkillPresetCasterHeroId = skinCSV.HeroId;
                 GamePlayer.Instance.SkillPresetCasterSkinId = skinId;
-                GamePlayer.Instance.SkillPresetCastingSkill = VALMEBEX.GameLogic.Character.SkillSlots.SKill_C;
+                GamePlayer.Instance.SkillPresetCastingSkill = VALMEBEX.GameLogic.Character.SkillSlots.Ultimate;
                 SceneManager.Instance.ChangeScene("SceneBattleSkill");
             }
         }

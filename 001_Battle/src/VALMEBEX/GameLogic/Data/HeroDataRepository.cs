@@ -8,7 +8,7 @@ using System;
 
 namespace VALMEBEX.GameLogic.Data
 {
-    public class HeroDataRepository : JSONSQLiteRepository<int, HeroDataJson, HeroData>
+    public partial class HeroDataRepository : JSONSQLiteRepository<int, HeroDataJson, HeroData>
     {
         private HeroDataRepository()
         {
