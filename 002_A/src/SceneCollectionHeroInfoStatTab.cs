@@ -109,8 +109,8 @@ public class SceneCollectionHeroInfoStatTab : MonoBehaviour
             }
 
             grid.StatUnit.Init(GameDataUtility.GetStatString(grid.StatType),
-                               stat.Get(grid.StatType),
-                               levelStat.Get(grid.StatType),
+                               stat[grid.StatType],
+                               levelStat[grid.StatType],
                                GetNumericFormatString(grid.MeasureFormat));
         }
     }

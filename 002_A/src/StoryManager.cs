@@ -25,7 +25,7 @@ public class StoryManager
         if (TutorialManager.Instance.GetCurrentTutorialId() > 0)
             return false;
 
-        curStoryList = FcbValueDatabase.Instance.storyManager.GetData(stageId * 10 + position);
+        curStoryList = A._J_StoryCsvRepositories.instance.GetData(stageId * 10 + position);
         if (curStoryList == null)
             return false;
 
@@ -53,7 +53,7 @@ public class StoryManager
         }
 
         bool showTitle = false;
-        StoryTitleCSV storyTitle_head = FcbValueDatabase.Instance.storyTitleManager.GetData(curStoryList[0].StoryId);
+        StoryTitleCSV storyTitle_head = A._J_StoryTitleUITextRepositories.instance.GetData(curStoryList[0].StoryId);
         if (storyTitle_head != null && storyTitle_head.StartStoryId == curStoryList[0].StoryId)
             showTitle = true;
 
@@ -70,7 +70,7 @@ public class StoryManager
         // When the title is shown, the first page is not processed here.
         if (showTitle)
         {
-            StoryTitleCSV storyTitle = FcbValueDatabase.Instance.storyTitleManager.GetData(curStoryList[0].StoryId);
+            StoryTitleCSV storyTitle = A._J_StoryTitleUITextRepositories.instance.GetData(curStoryList[0].StoryId);
             if (storyTitle != null)
             {
                 CommonUIManager.Instance.ShowStoryTitle(storyTitle.Title, storyTitle.Name, false);
@@ -95,7 +95,7 @@ public class StoryManager
         }
 
         //Process page.
-        StoryTitleCSV storyTitle = FcbValueDatabase.Instance.storyTitleManager.GetData(story.StoryId);
+        StoryTitleCSV storyTitle = A._J_StoryTitleUITextRepositories.instance.GetData(story.StoryId);
         string content = story.Content.Replace("%name%", GamePlayer.Instance.PlayerName);
         CommonUIManager.Instance.ShowNPCTalk(content,
                                      story.CharacterId,

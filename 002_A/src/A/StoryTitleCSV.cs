@@ -36,7 +36,7 @@ namespace A
     /// <summary>
     /// Singleton repository of story chapter titles and names.
     /// </summary>
-    public class _J_StoryTitleUITextRepositories : LocaleCSVRepository<int, StoryTitleCSV>
+    public partial class _J_StoryTitleUITextRepositories : LocaleCSVRepository<int, StoryTitleCSV>
     {
         private _J_StoryTitleUITextRepositories()
         {
