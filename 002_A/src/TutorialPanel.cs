@@ -65,6 +65,54 @@ public partial class TutorialPanel : MonoBehaviour
 	}
 
 	/// <summary>
+	/// Shows the drag balloon with the hand hint after the step delay, with the text and a copy of
+	/// the step's button on top; clicking the copy (MsgClicked) completes the step.
+	/// </summary>
+	private IEnumerator ShowTutorialBalloonDragCoroutine(string strText, TutorialStep step)
+	{
+		SceneCommonTutorialBalloonDrag balloonDrag = tutorialBalloonDrag.GetComponent<SceneCommonTutorialBalloonDrag>();
+		tutorialBalloonDrag.SetActive(true);
+		InitTutorialBalloonDrag();
+
+		if( step.delay>0f )
+		{
+			yield return new WaitForSeconds(step.delay);
+		}
+		else
+		{
+			yield return new WaitForEndOfFrame();
+		}
+
+		Transform textObj = tutorialBalloonDrag.transform.FindChild("text");
+		if (textObj != null)
+		{
+			textObj.GetComponent<UILabel>().text = strText;
+		}
+
+		GameObject srcButtonObj = string.IsNullOrEmpty(step.button) ? null : GameObject.Find(step.button);
+		if (srcButtonObj != null)
+		{
+			// The copy keeps the original's name, which MsgClicked finds and destroys.
+			balloonDrag.originalButtonPath = step.button;
+			GameObject buttonInstance = (GameObject)GameObject.Instantiate(srcButtonObj);
+			buttonInstance.transform.parent = tutorialBalloonDrag.transform;
+			buttonInstance.transform.position = srcButtonObj.transform.position;
+			buttonInstance.transform.localScale = srcButtonObj.transform.localScale;
+			buttonInstance.name = srcButtonObj.name;
+			balloonDrag.strButtonName = srcButtonObj.name;
+
+			if (buttonInstance.GetComponent<UIEventTrigger>() == null)
+			{
+				buttonInstance.AddComponent<UIEventTrigger>();
+			}
+			buttonInstance.GetComponent<UIEventTrigger>().onClick.Add(new EventDelegate(balloonDrag, "MsgClicked"));
+			balloonDrag.handObj.transform.localPosition = buttonInstance.transform.localPosition + new Vector3(step.hand_offset_x, step.hand_offset_y);
+		}
+
+		yield return null;
+	}
+
+	/// <summary>
 	/// Sets up the balloon hidden, waits for the step delay, then shows text, voice, highlights and
 	/// a clickable copy of the target button.
 	/// </summary>
@@ -99,7 +147,7 @@ public partial class TutorialPanel : MonoBehaviour
 				// when its name is read.
 				if (npcInfo == null)
 				{
-					npcInfo = CSVManager.Instance.NpcInfoCSV.GetNpcUnknownInfo();
+					npcInfo = GameData.NpcInfoRepository.Instance.GetNpcUnknownInfo();
 				}
 				
 				titleLabel.text = npcInfo.Name;

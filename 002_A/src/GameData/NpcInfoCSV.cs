@@ -31,7 +31,7 @@ namespace GameData
 {
 using VALMEBEX.GameLogic.Data;
 
-public class NpcInfoRepository : LocaleCSVRepository<int, NpcInfoCSV>
+public partial class NpcInfoRepository : LocaleCSVRepository<int, NpcInfoCSV>
 {
 	#region Singleton.Class
 
