@@ -41,7 +41,7 @@ public class SceneStaticTextManager : MonoBehaviour
     {
         foreach (SceneStaticText item in StaticTexts)
         {
-            item.StaticLabel.text = item.TitleText ? global::Tr.titletext((uint)item.TextId) : global::GameData.UITextRepository.Instance.GetText(item.TextId);
+            item.StaticLabel.text = item.TitleText ? A._J_TitleUITextCsvRepositories.instance.GetText(item.TextId) : global::GameData.UITextRepository.Instance.GetText(item.TextId);
         }
     }
 }

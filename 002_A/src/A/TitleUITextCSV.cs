@@ -23,7 +23,7 @@ namespace A
     /// <summary>
     /// Singleton store of title screen texts keyed by TextId.
     /// </summary>
-    public class _J_TitleUITextCsvRepositories : IDataRepository
+    public partial class _J_TitleUITextCsvRepositories : IDataRepository
     {
 		/// <summary>
 		/// One text entry in the language chosen for the title screen.
