@@ -72,7 +72,7 @@ public class SceneCollectionHeroInfoSkinTab : HeroInfoSkinTabBase
                 SkinStatList[i].gameObject.SetActive(false);
                 continue;
             }
-            int saleEachPrice = SkinOptionInfo.instance.GetMaxEnchantCountByCostType(option.OptionEnchantCostTypeId);
+            int saleEachPrice = SkinEnchantCostTypeRepository.Instance.GetMaxEnchantCountByCostType(option.OptionEnchantCostTypeId);
 
             SkinStatList[i].Init (option, saleEachPrice);
         }

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using VALMEBEX.GameLogic.Data;
 
-public class SkinEnchantCostTypeRepository : SQLiteRepository, IDataRepository
+public partial class SkinEnchantCostTypeRepository : SQLiteRepository, IDataRepository
 {
     private Dictionary<KeyValuePair<int, int>, SkinEnchantCostTypeCSV> costTable;
 
