@@ -72,9 +72,9 @@ public class SceneCollectionHeroInfoSkinTab : HeroInfoSkinTabBase
                 SkinStatList[i].gameObject.SetActive(false);
                 continue;
             }
-            int saleEachPrice = SkinEnchantCostTypeRepository.Instance.GetMaxEnchantCountByCostType(option.OptionEnchantCostTypeId);
+            int maxEnchantCount = SkinEnchantCostTypeRepository.Instance.GetMaxEnchantCountByCostType(option.OptionEnchantCostTypeId);
 
-            SkinStatList[i].Init (option, saleEachPrice);
+            SkinStatList[i].Init (option, maxEnchantCount);
         }
         SkinStatGrid.Reposition();
     }
