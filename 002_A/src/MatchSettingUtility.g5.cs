@@ -18,7 +18,7 @@ public static partial class MatchSettingUtility
 			enemy = TeamSettingFactory.Create(0, string.Empty, stage.teamId[0], enemySet != null ? enemySet.Heroes : null, null, HeroOrder.None, 0,
 				stage.formations.Count > 0 ? stage.formations[0] : FormationTypes.None, 0, 0, 0);
 		}
-		return new MatchSetting(new MatchMetadata(), MatchTypes.PvE, "default", CreatePlayerTeam(MatchTypes.PvE, cards, order), enemy);
+		return new MatchSetting(new MatchMetadata(), MatchTypes.PvE, "default", CreateMyTeam(MatchTypes.PvE, cards, order, 0), enemy);
 	}
 
 	/// <summary>
@@ -32,7 +32,7 @@ public static partial class MatchSettingUtility
 		if (table == null)
 			return null;
 
-		TeamSetting mine = CreatePlayerTeam(MatchTypes.PvE, cards, order);
+		TeamSetting mine = CreateMyTeam(MatchTypes.PvE, cards, order, 0);
 		mine.Formation = table.PlayerFormation;
 		List<int> bossCards = new List<int>();
 		if (table.BossStrategyCard != 0)
@@ -49,17 +49,7 @@ public static partial class MatchSettingUtility
 	{
 		A.ArenaOpponentInfo opponent = GamePlayer.Instance.ArenaComponent.GetRecommendTeam(opponentAccountNo);
 		Battle.Team myTeam = GamePlayer.Instance.ArenaComponent.GetArenaTeam(teamNo);
-		List<HeroSetting> heroes = new List<HeroSetting>();
-		if (myTeam != null)
-		{
-			for (int slot = 0; slot < Battle.Team.MaxMembers; ++slot)
-			{
-				Battle.Hero2 hero = myTeam.GetHero(slot);
-				heroes.Add(hero != null ? new HeroSetting(hero) : null);
-			}
-		}
-		TeamSetting mine = TeamSettingFactory.Create(GamePlayer.Instance.AccountId, GamePlayer.Instance.PlayerName, teamNo, heroes, null, HeroOrder.None, 0,
-			myTeam != null ? myTeam.Formation.Type : FormationTypes.None, 0, 0, 0);
+		TeamSetting mine = myTeam != null ? new TeamSetting(myTeam) : null;
 		TeamSetting enemy = null;
 		if (opponent != null && opponent.ArenaTeamList != null && teamNo >= 1 && teamNo <= opponent.ArenaTeamList.Count)
 		{
@@ -97,26 +87,5 @@ public static partial class MatchSettingUtility
 			team.DeployHeroSetting(hero.HeroIndex, hero);
 		}
 		return team;
-	}
-
-	/// <summary>
-	/// The player's team for a match type as the team screens hold it (slot order, formation and
-	/// its buffs), with the given cards and tactic order.
-	/// </summary>
-	static TeamSetting CreatePlayerTeam(MatchTypes matchType, IList<int> cards, HeroOrder order)
-	{
-		GamePlayerTeam teams = GamePlayer.Instance.TeamComponent;
-		List<HeroSetting> heroes = new List<HeroSetting>();
-		int[] heroIndexes = teams.GetPlayerTeamHeroIndexes(matchType);
-		if (heroIndexes != null)
-		{
-			foreach (int heroIndex in heroIndexes)
-			{
-				heroes.Add(heroIndex != 0 ? HeroSettingFactory.GetPlayerHeroSetting(heroIndex) : null);
-			}
-		}
-		return TeamSettingFactory.Create(GamePlayer.Instance.AccountId, GamePlayer.Instance.PlayerName, 0, heroes, cards, order, 0, teams.GetFormationType(matchType),
-			teams.GetFormationBuffId(matchType, FormationBuffPositionType.Front), teams.GetFormationBuffId(matchType, FormationBuffPositionType.Rear),
-			teams.GetFormationBuffId(matchType, FormationBuffPositionType.Common));
 	}
 }
