@@ -88,6 +88,9 @@ namespace Battle
         public static Team FromSetting(TeamSetting setting)
         {
             Team team = new Team(setting);
+            // The team's invoker (who casts its cards) keeps the setting's id, as a battle's team would.
+            team.TeamInvoker = new Hero2();
+            team.TeamInvoker.EntityId = setting.InvokerId;
             foreach (var slot in setting.SquadWithFormationSlot)
             {
                 if (slot.Value != null)
