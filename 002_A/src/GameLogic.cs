@@ -26,6 +26,11 @@ public class GameLogic : SingletonAsComponent<GameLogic>
 			energyUpdater = gameObject.AddComponent<PlayerEnergyUpdater>();
 	}
 
+	private void OnApplicationPause(bool paused)
+	{
+		GameServices.AppState.OnApplicationPause(paused);
+	}
+
 	public void RegisterUpdateableObject(IUpdateableObject obj)
 	{
 		if (!updateableObjects.Contains(obj))

@@ -83,7 +83,7 @@ public class SceneCommonMsgPopup : PanelBase
 			{
 				for ( int i = 0; i < value.Count; ++i )
 				{
-					if ( value[i].Kind == ItemTable.eCategory.ITEM_CHAT )
+					if ( value[i].Kind == (int)Assets.GameClient.Script.Base.ObjectKind.KIND_CHAT )
 					{
 						distinctItemList.Add( value[i] );
 					}

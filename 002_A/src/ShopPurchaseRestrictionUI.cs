@@ -45,7 +45,7 @@ public class ShopPurchaseRestrictionUI : MonoBehaviour {
 
 		string header = string.Format("{0}{1}",
 			isFulfilled ? FulfilledTextColorTag : GlobalConstants.FmWhiteStringTag,
-			StringTable.GetUnitCondition(RestrictionType));
+			GameData.UITextRepository.Instance.GetText(90600 + (int)RestrictionType));
 		string footer;
 		// For league grade, MaxCount is a league id, so the footer shows the league's name, or
 		// "???" when it is not in the table.

@@ -26,5 +26,7 @@ namespace VALMEBEX.GameLogic.Character
         IncreaseDamage,
         IncreaseHit,
         CriticalAvoidanceChance,
+        MOB_CONTROL_POWER,
+        MOB_REFLECT,
     }
 }

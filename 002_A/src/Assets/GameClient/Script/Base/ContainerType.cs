@@ -36,6 +36,10 @@ namespace Assets.GameClient.Script.Base
         KIND_RUNEPIECE						= 17,
 		KIND_SKIN							= 18,
         KIND_SELECT_TICKET                  = 19,
+		// Kinds that only the shop and message screens name: no table row has them.
+		KIND_POSSESIONFORCEWING             = 20,
+		KIND_ENERGYBELT                     = 21,
+		KIND_CHAT                           = 22,
 		
 	}
 
