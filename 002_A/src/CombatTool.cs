@@ -23,13 +23,13 @@ public class CombatTool : MonoBehaviour {
     void Awake()
     {
         _behaviorKeyMapping[KeyCode.Z] = BehaviorTypes.Idle;
-        _behaviorKeyMapping[KeyCode.X] = BehaviorTypes.BasicAttack;
-        _behaviorKeyMapping[KeyCode.C] = BehaviorTypes.DefaultAttack;
-        _behaviorKeyMapping[KeyCode.A] = BehaviorTypes.SkillX;
-        _behaviorKeyMapping[KeyCode.S] = BehaviorTypes.SkillC;
-        _behaviorKeyMapping[KeyCode.D] = BehaviorTypes.SkillV;
-        _behaviorKeyMapping[KeyCode.F] = BehaviorTypes.SkillZ;
-        _behaviorKeyMapping[KeyCode.Q] = BehaviorTypes.SkillG;
+        _behaviorKeyMapping[KeyCode.X] = BehaviorTypes.NormalAttack01;
+        _behaviorKeyMapping[KeyCode.C] = BehaviorTypes.NormalAttack02;
+        _behaviorKeyMapping[KeyCode.A] = BehaviorTypes.UseSkill_01;
+        _behaviorKeyMapping[KeyCode.S] = BehaviorTypes.UseSkill_02;
+        _behaviorKeyMapping[KeyCode.D] = BehaviorTypes.UseSkill_03;
+        _behaviorKeyMapping[KeyCode.F] = BehaviorTypes.UseSkill_04;
+        _behaviorKeyMapping[KeyCode.Q] = BehaviorTypes.UseSkill_Ult;
     }
 	
     void Start()
@@ -45,8 +45,7 @@ public class CombatTool : MonoBehaviour {
     {
         // The patch tables are reloaded from the local persistent data path before any battle
         // starts.
-        TextTools.ChangeGamePatchTable.RefreshLocal(Application.persistentDataPath);
-        WrapperDataRepository.RefreshLocal(Application.persistentDataPath);        
+        DataFileManager.Instance.LoadGameplayData(Application.persistentDataPath);
     }
     
     void Update()
@@ -114,7 +113,7 @@ public class CombatTool : MonoBehaviour {
     {        
         // The hero's entity data is looked up by EntityId each frame; if it is missing, no input
         // is handled.
-        var actorControl = _battle.LogicComponent.Battle.EntityDataList.Select(l => l).FirstOrDefault(l => l.EntityId.Equals(_currentHero.EntityId));
+        var actorControl = _battle.LogicComponent.Battle.AllHeroes.Select(l => l).FirstOrDefault(l => l.EntityId.Equals(_currentHero.EntityId));
         if (actorControl == null)
             return;
         
@@ -142,11 +141,11 @@ public class CombatTool : MonoBehaviour {
                     actorControl.SetTarget(_currentTargetHero.EntityId);
                 }
                 else if (actorControl.CurrentBehavior == BehaviorTypes.Idle ||
-                    actorControl.CurrentBehavior == BehaviorTypes.Move)
+                    actorControl.CurrentBehavior == BehaviorTypes.SeekPosition)
                 {
                     actorControl.SetTarget(EntityId.Invalid);
                     actorControl.SeekDestination = newdest;
-                    actorControl.MoveCommandQueue.Enqueue(BehaviorTypes.Move);
+                    actorControl.MoveCommandQueue.Enqueue(BehaviorTypes.SeekPosition);
                 }
             }
             else if (MouseLeftDown)
@@ -167,13 +166,13 @@ public class CombatTool : MonoBehaviour {
             if (Input.GetKeyDown(key))
             {
                 if (actorControl.CurrentBehavior == BehaviorTypes.Idle ||
-                    actorControl.CurrentBehavior == BehaviorTypes.Move)
+                    actorControl.CurrentBehavior == BehaviorTypes.SeekPosition)
                 {
-                    var skillInfo = actorControl.GetSkillInfoWithSkillSlot(_behaviorKeyMapping[key].SlotNumberFromBehavior());
+                    var skillInfo = actorControl.SkillSlots.FirstOrDefault(s => s.Key == _behaviorKeyMapping[key].GetSkillSlotByBehavior()).Value;
                     // Idle has no skill slot, so a missing skill is reported only for the other
                     // behaviours.
                     if(_behaviorKeyMapping[key] != BehaviorTypes.Idle && skillInfo == null) //idle은 스킬이 없다고 되는거니끼 이런경우에만 스킬 사용 오류 메세지 안나오게~
-                        DebugTools.Log("No skill at slot " + _behaviorKeyMapping[key].SlotNumberFromBehavior());
+                        DebugTools.Log("No skill at slot " + _behaviorKeyMapping[key].GetSkillSlotByBehavior());
                     else
                     {
                         // A chosen target hero takes priority; otherwise the skill is aimed at the
@@ -191,19 +190,19 @@ public class CombatTool : MonoBehaviour {
                             Vector2 newdest = new Vector2(dest.x, dest.z);
 
                             actorControl.SetTarget(EntityId.Invalid);
-                            actorControl.TargetPosition = newdest;
+                            actorControl.SeekDestination = newdest;
                         }
 
                         var behavior = _behaviorKeyMapping[key];
                         // Under Chaos the basic and default attacks are swapped for their m_
                         // versions; skills are left unchanged.
-                        if(actorControl.CheckActorLockedStatus(HeroStatus.Chaos)) //혼란은 스킬만 반대로 나가지롱
+                        if(actorControl.HasStatus(HeroStatus.Chaos)) //혼란은 스킬만 반대로 나가지롱
                         {
-                            if(behavior == BehaviorTypes.BasicAttack)
-                                behavior = BehaviorTypes.m_BasicAttack;
+                            if(behavior == BehaviorTypes.NormalAttack01)
+                                behavior = BehaviorTypes.MetamorphNormalAttack01;
 
-                            if(behavior == BehaviorTypes.DefaultAttack)
-                                behavior = BehaviorTypes.m_DefaultAttack;
+                            if(behavior == BehaviorTypes.NormalAttack02)
+                                behavior = BehaviorTypes.MetamorphNormalAttack02;
                         }
 
                         actorControl.MoveCommandQueue.Enqueue(behavior);
@@ -240,7 +239,7 @@ public class CombatTool : MonoBehaviour {
 
         if (_currentHero != null)
         {
-            var control = _battle.LogicComponent.Battle.FindEntityData(_currentHero.EntityId);
+            var control = _battle.LogicComponent.Battle.Logic.FindHero(_currentHero.EntityId);
 
             if (control != null)
             {
@@ -373,7 +372,7 @@ public class CombatTool : MonoBehaviour {
         // keep acting.
         if (_currentHero != null)
         {
-            var control = _battle.LogicComponent.Battle.FindEntityData(_currentHero.EntityId);
+            var control = _battle.LogicComponent.Battle.Logic.FindHero(_currentHero.EntityId);
             control.SetTarget(EntityId.Invalid);            
             control.SeekDestination = Vector2.zero;
             control.MoveCommandQueue.Enqueue(BehaviorTypes.Idle);

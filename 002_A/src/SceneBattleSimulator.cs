@@ -93,7 +93,7 @@ public class SceneBattleSimulator : SceneBase
         using (new SectionProfiler(@"SceneBattleSimulator.LoadJsonAndCsv"))
         {
             string path = Application.persistentDataPath;
-            global::Json.load(path);
+            DataFileManager.Instance.LoadGameplayData(path);
         }
 
         using (new SectionProfiler(@"SceneBattleSimulator.LoadSettings"))
@@ -807,7 +807,7 @@ public class SceneBattleSimulator : SceneBase
             PVEStageTable behaviour = PVEStageCSVRepository.Instance.Find(id);
             if (behaviour.teamId.Count > 0)
             {
-                PVEEnemySetTable enemySet = global::Csv.pveEnemySetTable.get(behaviour.teamId.FirstOrDefault());
+                PVEEnemySetTable enemySet = GameData.PVEEnemySetRepository.Instance.Find(behaviour.teamId.FirstOrDefault());
                 if (enemySet != null)
                 {
                     this.pveStageIdCache.Add(id);

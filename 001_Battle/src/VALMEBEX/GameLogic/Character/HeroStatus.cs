@@ -102,6 +102,7 @@ namespace VALMEBEX.GameLogic.Character
         Immune = 6150,
         Sleep = 6160,
         Unstoppable = 6170,
+        Chaos = 6200,
     }
 
 }
