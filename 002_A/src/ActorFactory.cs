@@ -103,7 +103,7 @@ public static class ActorFactory
             var go = (GameObject) GameObject.Instantiate(res, Vector3.zero, Quaternion.identity);
             // The entity id comes from the render-only generator rather than from the setting,
             // while the name below still uses the setting's instance id.
-            EntityId entId = EntityIdGenerator.Instance.Create(BattleEntityType.RenderOnly); //always using battle layer to avoid crash!
+            EntityId entId = Battle.EntityTypeCounter.Instance.GenerateEntityId(BattleEntityType.BattleObject); //always using battle layer to avoid crash!
             string actorName = sPath + "#" + heroSetting.EntityId.InstanceId; // 1.original prefab name + Instance id;
             HeroActor actor = HeroActor.BuildHeroActorLayers(go, entId, actorName, skinData.animationTag);
             actor.transform.parent = trParent;

@@ -121,7 +121,7 @@ public class ArenaTeamUI : MonoBehaviour
             }
             else
             {
-                ArenaHeroList[i].SetHero(heroSetting, HeroThumb.HeroThumbType.TeamManage, TeamSide.Send, false);
+                ArenaHeroList[i].SetHero(heroSetting, HeroThumb.HeroThumbType.TeamManage, TeamSide.Right, false);
                 HeroPositionLabel[i].text = string.Empty;
             }
             i++;

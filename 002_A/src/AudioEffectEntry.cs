@@ -35,12 +35,12 @@ public class AudioEffectEntry : EffectEntry
 			return false;
 		}
 		
-		// Marks the sound as ultimate when the playing skill is the hero's Castle slot skill.
+		// Marks the sound as ultimate when the playing skill is the hero's Ultimate slot skill.
 		isUltimateSkillSound = false;
 		if (source != null && source.actor != null) {
             var hero = VALMEBEX.GameLogic.Data.HeroDataRepository.Instance.Find(source.actor.HeroId);
-			if (hero != null && hero.SkillTable.ContainsKey(SkillSlots.Castle)) {
-				VALMEBEX.GameLogic.Data.HeroSkillActionData skill = hero.SkillTable[SkillSlots.Castle];
+			if (hero != null && hero.SkillTable.ContainsKey(SkillSlots.Ultimate)) {
+				VALMEBEX.GameLogic.Data.HeroSkillActionData skill = hero.SkillTable[SkillSlots.Ultimate];
 				if (skill != null && skill.SkillId == source.skillId) {
 					isUltimateSkillSound = true;
 				}

@@ -93,16 +93,16 @@ public class CollectionEquipTabBtnByEquipOrigin : MonoBehaviour
         int textId = 0;
         switch (type)
         {
-            case ItemOrigin.EquipMain:
+            case ItemOrigin.PvpArea:
                 textId = 31002;
                 break;
-            case ItemOrigin.WorldBaal:
+            case ItemOrigin.Raid:
                 textId = 31003;
                 break;
-            case ItemOrigin.Guild:
+            case ItemOrigin.Inside:
                 textId = 31004;
                 break;
-            case ItemOrigin.GeneratedByGacha:
+            case ItemOrigin.Outside:
                 textId = 31005;
                 break;
         }

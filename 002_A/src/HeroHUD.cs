@@ -324,11 +324,11 @@ public class HeroHUD : MonoBehaviour
 			this.sb.Append(GameDataUtility.GetStatusString(status));
 			if (immune)
 			{
-				this.sb.Append(GameData.UITextRepository.Instance.GetText("Text_Immune"));
+				this.sb.Append(GameData.UITextRepository.Instance.GetText((int)TextKey.Text_Immune));
 			}
 			else if (resist)
 			{
-				this.sb.Append(GameData.UITextRepository.Instance.GetText("Text_Resist"));
+				this.sb.Append(GameData.UITextRepository.Instance.GetText((int)TextKey.Text_Resist));
 			}
 			else
 			{
@@ -370,7 +370,7 @@ public class HeroHUD : MonoBehaviour
 	public void HideStatusHUD(HeroStatus status, bool isMyTeam)
 	{
 		this.sb.Remove(0, this.sb.Length);
-		this.sb.Append(GameData.UITextRepository.Instance.GetText("Text_DoseFree", new string[]
+		this.sb.Append(GameData.UITextRepository.Instance.GetText((int)TextKey.Text_DoseFree, new string[]
 		{
 			GameDataUtility.GetStatusString(status)
 		}));
@@ -413,7 +413,7 @@ public class HeroHUD : MonoBehaviour
 	public void ShowSmallDamageIgnore(long value, bool isMyTeam)
 	{
 		this.sb.Remove(0, this.sb.Length);
-		this.sb.Append(GameData.UITextRepository.Instance.GetText("Status_Ignore", new string[]
+		this.sb.Append(GameData.UITextRepository.Instance.GetText((int)TextKey.Status_Ignore, new string[]
 		{
 			GameDataUtility.GetStatusString(HeroStatus.SmallDamageCut),
 			value.ToString()
@@ -438,7 +438,7 @@ public class HeroHUD : MonoBehaviour
 	public void ShowBuffText(bool isMyTeam, HeroStatTypes statType)
 	{
 		this.sb.Remove(0, this.sb.Length);
-		this.sb.Append(GameData.UITextRepository.Instance.GetText("Status_Rise", new string[]
+		this.sb.Append(GameData.UITextRepository.Instance.GetText((int)TextKey.Status_Rise, new string[]
 		{
 			GameDataUtility.GetStatString(statType)
 		}));
@@ -455,7 +455,7 @@ public class HeroHUD : MonoBehaviour
 	public void ShowDebuffText(bool isMyTeam, HeroStatTypes statType)
 	{
 		this.sb.Remove(0, this.sb.Length);
-		this.sb.Append(GameData.UITextRepository.Instance.GetText("Status_Reduce", new string[]
+		this.sb.Append(GameData.UITextRepository.Instance.GetText((int)TextKey.Status_Reduce, new string[]
 		{
 			GameDataUtility.GetStatString(statType)
 		}));

@@ -100,4 +100,10 @@ public enum TextKey
 	shop_get = 1100094,
 	shop_socket_icon_get = 1100095,
 	shop_unknown_error = 1100096,
+	Text_Immune = 1104001,
+	Text_Resist = 1104002,
+	Text_DoseFree = 1104003,
+	Status_Ignore = 1104004,
+	Status_Rise = 1104005,
+	Status_Reduce = 1104006,
 }

@@ -102,6 +102,8 @@ namespace VALMEBEX.GameLogic.Character
         Immune = 6150,
         Sleep = 6160,
         Unstoppable = 6170,
+        PoisonImmune = 6180,
+        SmallDamageCut = 6190,
     }
 
 }
