@@ -83,13 +83,13 @@ public class HeroInfoPopupBaseInfoUI : MonoBehaviour
     }
 
     /// <summary>
-    /// If the hero has no robot action data or its skill is not in the repository, nothing is
+    /// If the hero has no normal attack action data or its skill is not in the repository, nothing is
     /// updated, so labels keep text from an earlier hero.
     /// </summary>
     private void SetDescription(PlayerHero playerHero)
     {
         HeroData heroData = HeroDataRepository.Instance.Find(playerHero.HeroId);
-        HeroSkillActionData robotActionData = Singleton<EvsavoSystem>.Instance.GetRobotActionData(heroData);
+        HeroSkillActionData robotActionData = (heroData != null && heroData.SkillTable.ContainsKey(VALMEBEX.GameLogic.Character.SkillSlots.NormalAttack)) ? heroData.SkillTable[VALMEBEX.GameLogic.Character.SkillSlots.NormalAttack] : null;
         if (robotActionData == null)
         {
             return;
@@ -123,10 +123,10 @@ public class HeroInfoPopupBaseInfoUI : MonoBehaviour
                 {
                     VALMEBEX.GameLogic.Data.DamageEffectData data = logic as VALMEBEX.GameLogic.Data.DamageEffectData;
 
-                    AttackType.text = string.Format("({0} {1})", GameData.UITextRepository.Instance.GetText(17001), GameData.UITextRepository.Instance.GetText(data.DamageType == DamageTypes.eSingle ? 17004 : 17005));
-                    // Colour index 0 is for single-target damage and 1 for all other types, so
+                    AttackType.text = string.Format("({0} {1})", GameData.UITextRepository.Instance.GetText(17001), GameData.UITextRepository.Instance.GetText(data.DamageType == DamageTypes.Physical ? 17004 : 17005));
+                    // Colour index 0 is for physical damage and 1 for all other types, so
                     // AttackTypeColor needs at least two entries.
-                    AttackType.color = this.AttackTypeColor[data.DamageType == DamageTypes.eSingle ? 0 : 1];
+                    AttackType.color = this.AttackTypeColor[data.DamageType == DamageTypes.Physical ? 0 : 1];
 
                     break;
                 }

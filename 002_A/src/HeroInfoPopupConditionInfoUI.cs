@@ -286,7 +286,7 @@ public class HeroInfoPopupConditionInfoUI : PanelBase
             // The tick is converted to Unix seconds for the schedule lookup. ToUniversalTime
             // treats the unspecified DateTime as local time.
             int unixtime = (int)(CheckTimeDT1[i].ToUniversalTime() - new DateTime(1970, 1, 1, 0, 0, 0, 0, System.DateTimeKind.Utc)).TotalSeconds;
-            TournamentManager.GetConditionLeagueChangeInfo(conditionCurrent, conditionNext, conditionPrev, conditionStartTime, unixtime, out leagueTable1[i], out typeTable1[i]);
+            StatService.GetConditionLeagueChangeInfo(conditionCurrent, conditionNext, conditionPrev, conditionStartTime, unixtime, out leagueTable1[i], out typeTable1[i]);
         }
 
         // Tournament match hours, used only when the tick falls on a Sunday.
@@ -310,7 +310,7 @@ public class HeroInfoPopupConditionInfoUI : PanelBase
 
             typeTable2[i] = ConditionIDType.None;
             int unixtime = (int)(CheckTimeDT2[i].ToUniversalTime() - new DateTime(1970, 1, 1, 0, 0, 0, 0, System.DateTimeKind.Utc)).TotalSeconds;
-            TournamentManager.GetConditionLeagueChangeInfo(conditionCurrent, conditionNext, conditionPrev, conditionStartTime, unixtime, out tournamentTable[i], out typeTable2[i]);
+            StatService.GetConditionLeagueChangeInfo(conditionCurrent, conditionNext, conditionPrev, conditionStartTime, unixtime, out tournamentTable[i], out typeTable2[i]);
         }
 
         for (int i = 0; i < 24; ++i)
@@ -320,10 +320,10 @@ public class HeroInfoPopupConditionInfoUI : PanelBase
 
             // Returns false when the hour lies outside the prev/current/next schedule range. Such
             // slots fall back to condition 3.
-            if (TournamentManager.GetConditionLeagueChangeInfo(conditionCurrent, conditionNext, conditionPrev, conditionStartTime, baseTimeStamp + (i * 60 * 60), out baseLeagueID, out baseType))
+            if (StatService.GetConditionLeagueChangeInfo(conditionCurrent, conditionNext, conditionPrev, conditionStartTime, baseTimeStamp + (i * 60 * 60), out baseLeagueID, out baseType))
             {
-                int scheduleID = TournamentManager.GetConditionScheduleID(conditionCurrent, conditionNext, conditionPrev, baseType);
-                Dictionary<int, int> schedule = TournamentManager.GetConditionSchedule(scheduleID);
+                int scheduleID = StatService.GetConditionScheduleID(conditionCurrent, conditionNext, conditionPrev, baseType);
+                Dictionary<int, int> schedule = StatService.GetConditionSchedule(scheduleID);
                 if (schedule != null)
                 {
                     // The league ID returned is used as the index into the schedule dictionary.
@@ -443,8 +443,8 @@ public class HeroInfoPopupConditionInfoUI : PanelBase
                             baseType = ConditionIDType.Next;
                         }
 
-                        scheduleID = TournamentManager.GetConditionScheduleID(conditionCurrent, conditionNext, conditionPrev, baseType);
-                        schedule = TournamentManager.GetConditionSchedule(scheduleID);
+                        scheduleID = StatService.GetConditionScheduleID(conditionCurrent, conditionNext, conditionPrev, baseType);
+                        schedule = StatService.GetConditionSchedule(scheduleID);
                         pos_in_line = 0;
                     }
                 }

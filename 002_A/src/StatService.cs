@@ -3,7 +3,7 @@ namespace VALMEBEX.GameLogic.Services
 	/// <summary>
 	/// Hero stat schedules kept by the server and read on the client between syncs.
 	/// </summary>
-	public static class StatService
+	public static partial class StatService
 	{
 		/// <summary>
 		/// The condition scheduled at timeStamp: the previous id before the start time, the current id

@@ -8,7 +8,7 @@ namespace Assets.GameClient.Script.Data.DataRepository
     /// Maps condition id to (hour to value). The store starts empty, and nothing shown fills it, so
     /// HasData stays false until something else loads it.
     /// </summary>
-    public class ConditionTimeTableRepository : IDataRepository
+    public partial class ConditionTimeTableRepository : IDataRepository
     {
         private Dictionary<int, Dictionary<int, int>> conditionTimes;
 
