@@ -733,11 +733,11 @@ public class HeroInfoPopupUI : PanelBase, IPoolableComponent
 
     private void SetDetailStat(PlayerHero playerHero)
     {
-        PlayerBattlePowerDefaultData defaultStat = playerHero.DefaultStat;
-        PlayerBattlePowerDefaultData playerStat = playerHero.CurrentStat;
+        Battle.HeroStats defaultStat = playerHero.DefaultStat;
+        Battle.HeroStats playerStat = playerHero.CurrentStat;
 
         float equipHp = playerHero.EquipmentSumOf(ItemStatType.MaxHitPointAbsolute);
-        float equipSpeed = playerHero.EquipmentSumOf(ItemStatType.Speed);
+        float equipSpeed = playerHero.EquipmentSumOf(ItemStatType.AttackSpeedProportion);
 
         GameObject leftStatGrid = DetailStatGrid[0].gameObject;
         GameObject rightStatGrid = DetailStatGrid[1].gameObject;
@@ -753,7 +753,7 @@ public class HeroInfoPopupUI : PanelBase, IPoolableComponent
         leftDetailStatInfoList.Add(new HeroInfoPopupDetailStatInfo(ItemStatType.MaxHitPointAbsolute, equipHp.ToString("F0"), (equipHp == 0f)));
 
         List<HeroInfoPopupDetailStatInfo> rightDetailStatInfoList = new List<HeroInfoPopupDetailStatInfo>();
-        rightDetailStatInfoList.Add(new HeroInfoPopupDetailStatInfo(ItemStatType.Speed, equipSpeed.ToString("F0"), (equipSpeed == 0f)));
+        rightDetailStatInfoList.Add(new HeroInfoPopupDetailStatInfo(ItemStatType.AttackSpeedProportion, equipSpeed.ToString("F0"), (equipSpeed == 0f)));
         rightDetailStatInfoList.Add(new HeroInfoPopupDetailStatInfo(ItemStatType.AttackSpeedAbsolute, playerStat.AttackSpeed.ToString("F2"), (playerStat.AttackSpeed == defaultStat.AttackSpeed)));
         rightDetailStatInfoList.Add(new HeroInfoPopupDetailStatInfo(ItemStatType.MaxMoveSpeedProportion, playerStat.MaxSpeed.ToString("F2"), (playerStat.MaxSpeed == defaultStat.MaxSpeed)));
         // "P" formats a fraction as a percentage with two decimals. For example, 0.15 becomes
@@ -783,7 +783,7 @@ public class HeroInfoPopupUI : PanelBase, IPoolableComponent
                 }
             }
 
-            statUnitUI.Init(leftInfo.statType, leftInfo.statValue, leftInfo.isDefaultStat);
+            statUnitUI.Init(leftInfo.statType, leftInfo.statValue, leftInfo.maxValue, leftInfo.isDefaultStat);
         }
 
         foreach (HeroInfoPopupDetailStatInfo rightInfo in rightDetailStatInfoList)
@@ -803,7 +803,7 @@ public class HeroInfoPopupUI : PanelBase, IPoolableComponent
                 }
             }
 
-            statUnitUI.Init(rightInfo.statType, rightInfo.statValue, rightInfo.isDefaultStat);
+            statUnitUI.Init(rightInfo.statType, rightInfo.statValue, rightInfo.maxValue, rightInfo.isDefaultStat);
         }
     }
 
@@ -1031,7 +1031,7 @@ public class HeroInfoPopupUI : PanelBase, IPoolableComponent
         if (playerHeroCache.GradeUpStartTime > 0)
         {
             int requiredCount = playerHeroCache.GetRequiredGradeUpTicketCount();
-            CommonItemObject item = new CommonItemObject((int)CommonItemType.MATERIAL_ITEM, 54101, requiredCount);
+            CommonItemObject item = new CommonItemObject((int)ObjectKind.KIND_HERO_MAX_LEVEL_UP, 54101, requiredCount);
             List<CommonItemObject> rewardItems = new List<CommonItemObject>();
 
             rewardItems.Add(item);
@@ -1043,7 +1043,7 @@ public class HeroInfoPopupUI : PanelBase, IPoolableComponent
             }
             else
             {
-                int itemCount = GamePlayer.Instance.InvenCommonItemComponent.GetUsableItemAmount((int)CommonItemType.MATERIAL_ITEM, 54101);
+                int itemCount = GamePlayer.Instance.InvenCommonItemComponent.GetUsableItemAmount((int)ObjectKind.KIND_HERO_MAX_LEVEL_UP, 54101);
 
                 // Confirm only if the player holds enough tickets. Otherwise a notice lists the
                 // required item.

@@ -27,7 +27,7 @@ public class HeroTagUIArena : HeroTagUITeamManage
             }
 
             //아레나 팀 정보
-            ArenaTeam currentTeamInfo = GamePlayer.Instance.ArenaComponent.GetArenaTeam(teamIndex);
+            Battle.Team currentTeamInfo = GamePlayer.Instance.ArenaComponent.GetArenaTeam(teamIndex);
 
             int index = 0;
             Dictionary<ItemStatType, float> statList = new Dictionary<ItemStatType, float>();
@@ -45,9 +45,9 @@ public class HeroTagUIArena : HeroTagUITeamManage
                 int count = 0;
 
                 //태그별로 해당 캐릭터가 몇명 있는지 카운팅
-                if(currentTeamInfo.Tags.ContainsKey(t))
+                if(currentTeamInfo.TagCounter.ContainsKey(t))
                 {
-                    count = currentTeamInfo.Tags[t];
+                    count = currentTeamInfo.TagCounter[t];
 
                     // Only tags reached by at least three heroes add their stat, and several tags
                     // with the same stat type add together.

@@ -88,9 +88,9 @@ public class HeroTagUITeamManage : HeroTagUIBase
         // three entries.
         ItemStatType[] array = new ItemStatType[3]
         {
-            ItemStatType.AttackMultiplier,
-            ItemStatType.DefenceMultiplier,
-            ItemStatType.Energy
+            ItemStatType.PhysicalAttackProportion,
+            ItemStatType.ArmorProportion,
+            ItemStatType.MaxHitPointProportion
         };
         int[] array2 = new int[3]
         {
