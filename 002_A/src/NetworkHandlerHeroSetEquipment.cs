@@ -61,23 +61,23 @@ public class NetworkHandlerHeroSetEquipment : BaseHandler
                 else 
                     SoundEffectManager.Instance.PlayClip("sfx_unequip");
 
-                // Slot order is fixed: EquipmentIdx1 to 5 map to Weapon, Armor, Jewelry, Item and
-                // Special.
+                // Slot order is fixed: EquipmentIdx1 to 5 map to Weapon, Helmet, Armor, Shoes and
+                // Accessory (ItemSlot 1 to 5, as HeroSettingFactory reads them).
                 GamePlayer.Instance.SetPlayerHeroEquip(
                     dummy.Data.HeroInfo.Idx, 
                     ItemSlot.Weapon, dummy.Data.HeroInfo.EquipmentIdx1);
                 GamePlayer.Instance.SetPlayerHeroEquip(
                     dummy.Data.HeroInfo.Idx, 
-                    ItemSlot.Armor, dummy.Data.HeroInfo.EquipmentIdx2);
+                    ItemSlot.Helmet, dummy.Data.HeroInfo.EquipmentIdx2);
                 GamePlayer.Instance.SetPlayerHeroEquip(
                     dummy.Data.HeroInfo.Idx, 
-                    ItemSlot.Accessory, dummy.Data.HeroInfo.EquipmentIdx3);
+                    ItemSlot.Armor, dummy.Data.HeroInfo.EquipmentIdx3);
                 GamePlayer.Instance.SetPlayerHeroEquip(
                     dummy.Data.HeroInfo.Idx, 
-                    ItemSlot.Item, dummy.Data.HeroInfo.EquipmentIdx4);
+                    ItemSlot.Shoes, dummy.Data.HeroInfo.EquipmentIdx4);
                 GamePlayer.Instance.SetPlayerHeroEquip(
                     dummy.Data.HeroInfo.Idx, 
-                    ItemSlot.Special, dummy.Data.HeroInfo.EquipmentIdx5);
+                    ItemSlot.Accessory, dummy.Data.HeroInfo.EquipmentIdx5);
 
                 GamePlayer.Instance.SetEquipChecked(dummy.Data.HeroInfo.EquipmentIdx1);
                 GamePlayer.Instance.SetEquipChecked(dummy.Data.HeroInfo.EquipmentIdx2);

@@ -251,6 +251,41 @@ public class SceneCommonPVEResult : SceneBattleResultBase
     }
 
 
+    /// <summary>
+    /// One item icon a reward in the scroll view's grid, each with its tooltip.
+    /// </summary>
+    private void DrawRewards(IEnumerable<CommonObjectInfo> rewards)
+    {
+        if (rewards == null || RewardsScrollView == null)
+            return;
+
+        UIGrid grid = RewardsScrollView.GetComponentInChildren<UIGrid>();
+        GameObject parent = (grid != null) ? grid.gameObject : RewardsScrollView.gameObject;
+        GameObject pref = ResourceWrapper.Load<GameObject>("Prefab/UI/Scene/SceneCommon/Item/ItemIcon80");
+        foreach (CommonObjectInfo reward in rewards)
+        {
+            GameObject obj = NGUITools.AddChild(parent, pref);
+            NGUIService.SetCommonIcon(obj.transform, reward);
+            ItemIconUI icon = obj.GetComponent<ItemIconUI>();
+            if (icon != null)
+                icon.AddTooltipHandler(reward);
+        }
+        if (grid != null)
+            grid.Reposition();
+    }
+
+    /// <summary>
+    /// Tapjoy PVE scenario event: the stage, win or defeat, the rewards as kind_id_amount (none on a
+    /// defeat) and the common info.
+    /// </summary>
+    private void TrackTapjoyCustomEvent(IEnumerable<CommonObjectInfo> rewards)
+    {
+        string rewardText = (rewards == null) ? string.Empty : string.Join(",", rewards.Select(r => string.Format("{0}_{1}_{2}", (int)r.Kind, r.ObjectId, r.Amount)).ToArray());
+        string context = string.Format("{0};{1};{2};{3}", stageId, Win ? "Win" : "Defeat", rewardText, TapjoyManager.GetCommonInfoString(true));
+        TapjoyManager.TrackScenarioEvent(TapjoyManager.CustomEventScenarioCategory.PVE, GamePlayer.Instance.PlayerRank.ToString(), context);
+    }
+
+
     private void DrawStageExpLabel()
     {
         int exp = GamePlayer.Instance.PVEComponent.GetStageClearRewardHeroExp(stageTable);
