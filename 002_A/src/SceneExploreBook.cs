@@ -196,7 +196,7 @@ public class SceneExploreBook : SceneBase
 
         // Reopens the last stage's area after a battle unless a before-stage story is pending for
         // that stage.
-        if (!StoryManager.Instance.CheckStory(recentlyOpenedStageId, StoryManager.StoryOccurrenceTiming.BeforeStage)
+        if (!StoryManager.Instance.CheckStory(recentlyOpenedStageId, 1)
             && SceneManager.Instance.PreviousSceneName.Contains("Battle"))
         {
             int stageId = GameDataUtility.GetLastExploreStageId();

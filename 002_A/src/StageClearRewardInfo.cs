@@ -48,7 +48,7 @@ public class StageClearRewardInfo : MonoBehaviour
 
 	private void SetOpponentInfo(int teamId)
 	{
-		PVEEnemySetTable pVEEnemySetTable = PVEEnemySetTableManager.Instance.GetEnemySet(teamId);
+		PVEEnemySetTable pVEEnemySetTable = GameData.PVEEnemySetRepository.Instance.Find(teamId);
 		List<HeroSetting> list = new List<HeroSetting>(from setting in pVEEnemySetTable.Heroes
 		where setting != null
 		select setting);
