@@ -100,6 +100,7 @@ public enum TextKey
 	shop_get = 1100094,
 	shop_socket_icon_get = 1100095,
 	shop_unknown_error = 1100096,
+	MsgPigeonSystemGift = 1100300,
 	Text_Immune = 1104001,
 	Text_Resist = 1104002,
 	Text_DoseFree = 1104003,
