@@ -145,7 +145,7 @@ public partial class TargetingSettingPopup : PanelBase
 
             GameObject obj = NGUITools.AddChild(thumbParent.gameObject, HeroThumbRoundPrefab);
             HeroThumbRoundGauge component = obj.GetComponent<HeroThumbRoundGauge>();
-            component.Init(actor.HeroId, actor.SkinId, (actor.Team == TeamSide.Left) ? 1 : 2, false, VALMEBEX.GameLogic.Data.MatchTypes.Targeting, true);
+            component.Init(actor.HeroId, actor.SkinId, (actor.Team == TeamSide.Left) ? 1 : 2, false, VALMEBEX.GameLogic.Data.MatchTypes.None, true);
 
             Vector2 calculatedVector = new Vector2();
             int unitOffet = SetThumbPosition(component, actor.logicPos, centerX, out calculatedVector);
@@ -211,6 +211,19 @@ public partial class TargetingSettingPopup : PanelBase
         }
 
         return bNeedToCenter ? 0f : (min + max) / 2.0f;
+    }
+
+    /// <summary>
+    /// Places the thumb at the hero's logic position scaled to pixels and shifted by the center,
+    /// kept inside the borderX by borderY frame; position gets the place, and the return value is
+    /// how many pixels the frame pulled it in.
+    /// </summary>
+    int SetThumbPosition(HeroThumbRoundGauge thumb, Vector2 logicPos, float center, out Vector2 position)
+    {
+        Vector2 scaled = new Vector2(logicPos.x * multX - center, logicPos.y * multY);
+        position = new Vector2(Mathf.Clamp(scaled.x, -borderX / 2, borderX / 2), Mathf.Clamp(scaled.y, -borderY / 2, borderY / 2));
+        thumb.transform.localPosition = new Vector3(position.x, position.y, 0f);
+        return Mathf.RoundToInt((scaled - position).magnitude);
     }
 
     void CreateArrow(HeroActor sourceActor, HeroActor targetActor, bool bBasic)

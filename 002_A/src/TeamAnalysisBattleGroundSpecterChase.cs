@@ -34,10 +34,10 @@ public class TeamAnalysisBattleGroundSpecterChase : TeamAnalysisBattleGroundBase
         var myTeam = GamePlayer.Instance.LeftTeam.MemberMap;
         // Player side: interactive, with numbered empty slots, limited to the stage's usable hero
         // count.
-        InitHeroThumb(myTeam, 1, LeftTeamHeroThumbs, MatchTypes.Public, true, true, true);
+        InitHeroThumb(myTeam, 1, LeftTeamHeroThumbs, MatchTypes.Chase, true, true, true);
 
         var otherTeam = GamePlayer.Instance.RightTeam.MemberMap;
-        InitHeroThumb(otherTeam, 2, RightTeamHeroThumbs, MatchTypes.Public, true, false, false);
+        InitHeroThumb(otherTeam, 2, RightTeamHeroThumbs, MatchTypes.Chase, true, false, false);
 
         SetArrows(myTeam, otherTeam, isMyTeam);
     }
