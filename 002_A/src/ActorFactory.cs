@@ -101,7 +101,7 @@ public static class ActorFactory
 
             var res = (GameObject)ResourceWrapper.Load(path, typeof(GameObject));
             var go = (GameObject) GameObject.Instantiate(res, Vector3.zero, Quaternion.identity);
-            // The entity id comes from the render-only generator rather than from the setting,
+            // The entity id is a fresh battle-object id rather than the setting's,
             // while the name below still uses the setting's instance id.
             EntityId entId = Battle.EntityTypeCounter.Instance.GenerateEntityId(BattleEntityType.BattleObject); //always using battle layer to avoid crash!
             string actorName = sPath + "#" + heroSetting.EntityId.InstanceId; // 1.original prefab name + Instance id;

@@ -93,16 +93,16 @@ public class CollectionEquipTabBtnByEquipOrigin : MonoBehaviour
         int textId = 0;
         switch (type)
         {
-            case ItemOrigin.PvpArea:
+            case ItemOrigin.JewelDungeon:
                 textId = 31002;
                 break;
             case ItemOrigin.Raid:
                 textId = 31003;
                 break;
-            case ItemOrigin.Inside:
+            case ItemOrigin.PvEStage:
                 textId = 31004;
                 break;
-            case ItemOrigin.Outside:
+            case ItemOrigin.Mileage:
                 textId = 31005;
                 break;
         }
