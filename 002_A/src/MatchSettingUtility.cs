@@ -1,0 +1,105 @@
+using System.Collections.Generic;
+using Assets.GameClient.Script.Data;
+using VALMEBEX.GameLogic.Character;
+using VALMEBEX.GameLogic.Data;
+
+/// <summary>
+/// Builds the match settings that the client starts battles with: the team compare panel's league and
+/// tournament matches (my battle team for the mode, with the cards, order and initial target chosen on the
+/// panel), the friendly battle and the skill preset scene's match.
+/// </summary>
+public static partial class MatchSettingUtility
+{
+	/// <summary>
+	/// Null when the opponent is not among the league's teams.
+	/// </summary>
+	public static MatchSetting CreateLeagueSetting(int opponentId, IList<int> cards, HeroOrder order, int initialTargetHeroId)
+	{
+		LeagueTeamInfo opponent = GamePlayer.Instance.LeagueComponent.GetTeamInfo(opponentId);
+		if (opponent == null)
+			return null;
+
+		MatchMetadata metadata = new MatchMetadata();
+		metadata.SeasonId = GamePlayer.Instance.LeagueComponent.idSeason;
+		metadata.LeagueId = GamePlayer.Instance.LeagueComponent.idLeague;
+		return new MatchSetting(metadata, MatchTypes.League, "default", CreateMyTeam(MatchTypes.League, cards, order, initialTargetHeroId), opponent.EnemyTeamSetting);
+	}
+
+	/// <summary>
+	/// The opponent is the one the tournament holds for my current match (opponentId is that player).
+	/// </summary>
+	public static MatchSetting CreateTournamentSetting(int opponentId, IList<int> cards, HeroOrder order, int initialTargetHeroId)
+	{
+		TeamSetting opponent = GamePlayer.Instance.TournamentComponent.GetOpponentTeamSetting();
+		if (opponent == null)
+			return null;
+
+		return new MatchSetting(new MatchMetadata(), MatchTypes.Tournament, "default", CreateMyTeam(MatchTypes.Tournament, cards, order, initialTargetHeroId), opponent);
+	}
+
+	private static TeamSetting CreateMyTeam(MatchTypes matchType, IList<int> cards, HeroOrder order, int initialTargetHeroId)
+	{
+		TeamSetting setting = new TeamSetting(GamePlayer.Instance.TeamComponent.GetMyBattleTeam(matchType));
+		setting.StrategyCards.Clear();
+		foreach (int card in cards)
+		{
+			setting.StrategyCards.Add(card);
+		}
+		setting.InitialOrder = order;
+		setting.InitialTarget = initialTargetHeroId;
+		return setting;
+	}
+
+	/// <summary>
+	/// A friendly battle runs as a league match (SceneBattleFriend): the player's league team on the
+	/// left against the friend's team.
+	/// </summary>
+	public static MatchSetting CreateFriendBattleSetting(TeamSetting friendTeamSetting)
+	{
+		TeamSetting myTeamSetting = new TeamSetting(GamePlayer.Instance.TeamComponent.GetMyBattleTeam(MatchTypes.League));
+		return new MatchSetting(new MatchMetadata(), MatchTypes.League, "default", myTeamSetting, friendTeamSetting);
+	}
+
+	/// <summary>
+	/// The skill preset scene's match: the caster (in the given skin, 0 for its default) and the
+	/// allies of the preset on the left, its enemies on the right, each hero at its placement slot,
+	/// on the preset's battle ground. The metadata of the current setting is kept.
+	/// </summary>
+	public static MatchSetting CreateSkillMatchSetting(this MatchSetting current, SkillPreset preset, int casterSkinId = 0)
+	{
+		TeamSetting left = new TeamSetting();
+		left.Formation = preset.CasterFormation;
+		HeroSetting caster = new HeroSetting(preset.CasterHeroId);
+		if (casterSkinId != 0)
+		{
+			caster.Skin = new SkinSetting(0, casterSkinId, 0, 0, 0);
+		}
+		left.DeployHeroSetting(preset.CasterPlacement, caster);
+		DeployHero(left, preset.Ally01HeroId, preset.Ally01Placement);
+		DeployHero(left, preset.Ally02HeroId, preset.Ally02Placement);
+		DeployHero(left, preset.Ally03HeroId, preset.Ally03Placement);
+		DeployHero(left, preset.Ally04HeroId, preset.Ally04Placement);
+
+		TeamSetting right = new TeamSetting();
+		right.Formation = preset.EnemyFormation;
+		DeployHero(right, preset.Enemy01HeroId, preset.Enemy01Placement);
+		DeployHero(right, preset.Enemy02HeroId, preset.Enemy02Placement);
+		DeployHero(right, preset.Enemy03HeroId, preset.Enemy03Placement);
+		DeployHero(right, preset.Enemy04HeroId, preset.Enemy04Placement);
+		DeployHero(right, preset.Enemy05HeroId, preset.Enemy05Placement);
+
+		MatchMetadata metadata = (current != null) ? current.Metadata : new MatchMetadata();
+		return new MatchSetting(metadata, MatchTypes.SkillPreset, preset.BattleGroundName, left, right);
+	}
+
+	/// <summary>
+	/// Hero id 0 is an empty entry of the preset.
+	/// </summary>
+	private static void DeployHero(TeamSetting team, int heroId, int placement)
+	{
+		if (heroId != 0)
+		{
+			team.DeployHeroSetting(placement, new HeroSetting(heroId));
+		}
+	}
+}
