@@ -17,7 +17,7 @@ using Assets.GameClient.Script.Base;
 
 using System.Globalization;
 
-public class BattleUIComponent : MonoBehaviour {
+public partial class BattleUIComponent : MonoBehaviour {
 
 	//---UI-------
 	// top UIs

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System;
 
-public class CameraController : MonoBehaviour
+public partial class CameraController : MonoBehaviour
 {
     /// <summary>
     /// Camera effects carry these priorities; a higher value wins, so a drag (99) overrides a

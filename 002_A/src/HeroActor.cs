@@ -13,7 +13,7 @@ using VALMEBEX.GameLogic.Data;
 using VALMEBEX.GameLogic.Logic;
 using VALMEBEX.GameLogic.Replay;
 
-public class HeroActor : CombatActor {
+public partial class HeroActor : CombatActor {
 	#region serialized field
 	[SerializeField]
 	public string BaseActorName;

@@ -232,10 +232,10 @@ public class SceneBattleChase : SceneBattle
             if (heroActor != null)
             {
                 // Dead heroes are switched to idle so they can play the result pose.
-                if (heroActor.logicState == StateType.DIE)
-                    heroActor.logicState = StateType.IDLE;
+                if (heroActor.CurrentBehavior == VALMEBEX.GameLogic.Character.BehaviorTypes.Dead)
+                    heroActor.ChangeBehavior(new VALMEBEX.GameLogic.Replay.BehaviorSnapshot { EntityId = heroActor.EntityId, Behavior = VALMEBEX.GameLogic.Character.BehaviorTypes.Idle });
 
-                heroActor.resultAnimator.Play(heroActor.isOurSide ? "stopResultL" : "stopResultR");
+                heroActor.Appearance.Play(heroActor.Team == TeamSide.Left ? "stopResultL" : "stopResultR");
             }
         }
 
@@ -243,7 +243,7 @@ public class SceneBattleChase : SceneBattle
 
         if (canContinue)
         {
-            UIComponent.ShowDirectionBattleResultEnter(Logic.BattleSummary.Winner == TeamSide.Left);
+            UIComponent.ShowDirectionBattleResultEnter(LogicComponent.Battle.BattleSummary.Winner == TeamSide.Left);
         }
 
         yield return null;

@@ -59,19 +59,19 @@ public class SceneBattleLeague : SceneBattle
         foreach (var hero in heroActors)
         {
             hero.CachingAbilitySlot();
-            hero.OnSpawn(); // Reset Character Count.
+            hero.Reset(); // Reset Character Count.
         }
 
         yield return null;
 
-        AudioManager.Instance.PlaySfx(1);
+        SoundEffectManager.Instance.PlaySfx(1);
 
         yield return null;
 
         foreach (var heroActor in heroActors)
         {
-            heroActor.EnterHeroState();
-            heroActor.SetCharacterRawSpeed(1f);
+            heroActor.Appearance.PlayDefault();
+            heroActor.SetAllAnimationSpeed(1f);
         }
     }
 

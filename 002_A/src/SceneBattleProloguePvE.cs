@@ -47,7 +47,7 @@ public class SceneBattleProloguePvE : SceneBattlePvE
             TutorialButtonFrame = -1;                                // 튜토리얼 출동 버튼 이슈 방지
             TutorialManager.Instance.SetCurrentTutorialId(9000);     // 프롤로그 튜토리얼임을 설정
 
-            TapjoyManager.TrackFunnelEvent((int)YGPublic.TJ_FUNNEL_ID.PROLOGUE_BEGIN);
+            TapjoyManager.TrackFunnelEvent(TapjoyManager.FunnelStep.PrologueBegin);
         }
         catch (Exception e)
         {
@@ -82,7 +82,7 @@ public class SceneBattleProloguePvE : SceneBattlePvE
         {
             if (heroActor != null)
             {
-                heroActor.resultAnimator.Play(heroActor.isOurSide ? "stopResultL" : "stopResultR");
+                heroActor.Appearance.Play(heroActor.Team == TeamSide.Left ? "stopResultL" : "stopResultR");
             }
         }
 

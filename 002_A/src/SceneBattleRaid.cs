@@ -126,7 +126,7 @@ public class SceneBattleRaid : SceneBattle
                 var actor = ActorComponent.GetActor(hero.EntityId);
                 if (actor == null)
                     continue;
-                if (!actor.Avatar.IsBattleStartMotionFinished)
+                if (actor.IsAnimationPlaying && !actor.IsIdleAnimationPlaying)
                     break;
             }
 

@@ -7,7 +7,7 @@ using System.Collections.Generic;
 /// Singleton that owns the BGM, SFX, voice and UI audio sources and caches loaded sound effect
 /// clips by name.
 /// </summary>
-public class SoundEffectManager : SingletonAsComponent<SoundEffectManager>
+public partial class SoundEffectManager : SingletonAsComponent<SoundEffectManager>
 {
 	public static SoundEffectManager Instance
     {

@@ -84,7 +84,7 @@ public partial class TapjoyManager : SingletonAsComponent<TapjoyManager>
     /// <summary>
     /// The funnel steps the game reports: each is the one-based index of its entry in FunnelEventStrings.
     /// </summary>
-    public static class FunnelStep
+    public static partial class FunnelStep
     {
         public const int PatchDownloadStart = 2;
         public const int Login = 3;
