@@ -233,7 +233,7 @@ public class SceneBattleChase : SceneBattle
             {
                 // Dead heroes are switched to idle so they can play the result pose.
                 if (heroActor.CurrentBehavior == VALMEBEX.GameLogic.Character.BehaviorTypes.Dead)
-                    heroActor.ChangeBehavior(new VALMEBEX.GameLogic.Replay.BehaviorSnapshot { EntityId = heroActor.EntityId, Behavior = VALMEBEX.GameLogic.Character.BehaviorTypes.Idle });
+                    heroActor.PlayBehavior(VALMEBEX.GameLogic.Character.BehaviorTypes.Idle);
 
                 heroActor.Appearance.Play(heroActor.Team == TeamSide.Left ? "stopResultL" : "stopResultR");
             }
