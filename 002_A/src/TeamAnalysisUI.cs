@@ -81,7 +81,7 @@ public class TeamAnalysisUI : PanelBase
         // Only CBT and League have settings; for other types the panel is activated but left with
         // its previous contents.
         if (matchType == MatchTypes.CBT)        
-            this.setting = GamePlayer.Instance.CbtComponent.GetSetting(teamId);
+            this.setting = GamePlayer.Instance.LeagueComponent.GetSetting(teamId);
         else if (matchType == MatchTypes.League)
             this.setting = GamePlayer.Instance.LeagueComponent.GetSetting(teamId);
         else
