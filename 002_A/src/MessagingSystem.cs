@@ -4,8 +4,8 @@ using UnityEngine;
 
 /// <summary>
 /// Delivers BaseMessages to the handlers attached for their type. TriggerMessage delivers at
-/// once; QueueMessage delivers on the next frame. A handler that returns true consumes the
-/// message, and the later handlers don't get it.
+/// once; QueueMessage delivers on the next frame. Every handler gets the message (a session's
+/// end is heard both by CommunicationManager and by the task that waits on it).
 /// </summary>
 public class MessagingSystem : SingletonAsComponent<MessagingSystem>
 {
@@ -73,12 +73,12 @@ public class MessagingSystem : SingletonAsComponent<MessagingSystem>
 		}
 
 		// A copy, so that a handler may attach or detach listeners while the message goes round.
+		bool handled = false;
 		foreach (MessageHandlerDelegate handler in handlers.ToArray())
 		{
-			if (handler(msg))
-				return true;
+			handled |= handler(msg);
 		}
-		return true;
+		return handled;
 	}
 
 	private void Update()
