@@ -55,7 +55,7 @@ namespace Tests
 			Type manager = Client.GetType("CommunicationManager");
 			object instance = manager.GetProperty("Instance").GetValue(null);
 			Type configs = typeof(Dictionary<,>).MakeGenericType(typeof(string), Client.GetType("ServerConfig"));
-			object table = JsonConvert.DeserializeObject("{\"Local\":{\"GameServer\":\"" + gameServer + "\",\"IsDefault\":true,\"IsLiveServer\":true}}", configs);
+			object table = JsonConvert.DeserializeObject("{\"Local\":{\"GameServer\":\"" + gameServer + "\",\"IsDefault\":true,\"PatchVersion\":{\"AOS\":1},\"IsLiveServer\":true}}", configs);
 			manager.GetMethod("InitServerConfigs").Invoke(instance, new[] { table });
 			manager.GetMethod("SetCurrentServer").Invoke(instance, new object[] { "Local" });
 		}

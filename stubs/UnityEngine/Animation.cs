@@ -118,7 +118,13 @@ namespace UnityEngine
 	{
 		private readonly List<AnimationState> states = new List<AnimationState>();
 
-		public AnimationClip clip { get; set; }
+		private AnimationClip mClip;
+		// on a placeholder (its prefab is not written) the animation has a blank clip of the object's name
+		public AnimationClip clip
+		{
+			get { if (mClip == null && EngineLoop.IsPlaceholder(gameObject)) mClip = new AnimationClip { name = gameObject.name }; return mClip; }
+			set { mClip = value; }
+		}
 		public bool playAutomatically { get; set; } = true;
 		public WrapMode wrapMode { get; set; }
 

@@ -31,6 +31,9 @@ namespace UnityEngine
 	{
 		public static float StepSeconds = 1f / 30f;
 		public static Func<string, Type[]> SceneComponents;
+		// Called with each component added to a placeholder, after its null fields are filled: the player gives it
+		// what the scene or prefab file would (its view), before the component wakes.
+		public static Action<Component> PlaceholderComponent;
 		// the longest real time a frame waits for a pending web answer
 		public static int RequestTimeoutMilliseconds = 60000;
 
@@ -162,7 +165,11 @@ namespace UnityEngine
 			Component comp = (Component)Activator.CreateInstance(type, true);
 			comp.gameObjectRef = go;
 			go.components.Add(comp);
-			if (go.isPlaceholder) FillPlaceholders(comp);
+			if (go.isPlaceholder)
+			{
+				FillPlaceholders(comp);
+				if (PlaceholderComponent != null) PlaceholderComponent(comp);
+			}
 			MonoBehaviour mb = comp as MonoBehaviour;
 			if (lifeCycle && mb != null && !go.isAsset && go.activeInHierarchy && !comp.destroyed)
 			{
