@@ -45,7 +45,6 @@ public class Mail
 	public int CommentWordId{ get; set; }
 	public List<CommonItemObject> Attachment{ get; set; }
 
-	[JsonProperty( PropertyName = "WordOption" )]
 	string _WordOption;
 	public string WordOption {
 		get{return _WordOption;}
