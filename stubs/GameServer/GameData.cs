@@ -28,10 +28,12 @@ namespace GameServer
 
 		/// <summary>The tables as read from the text files: table name to rows of column to cell.</summary>
 		public Dictionary<string, List<Dictionary<string, string>>> Tables { get; private set; }
+		public Dictionary<string, List<string>> Columns { get; private set; }
 
 		public GameData(string dataDir, string dbPath)
 		{
 			Tables = new Dictionary<string, List<Dictionary<string, string>>>();
+			Columns = new Dictionary<string, List<string>>();
 			string dbDir = Path.Combine(dataDir, "db");
 			if (Directory.Exists(dbDir))
 			{
@@ -40,7 +42,10 @@ namespace GameServer
 					string table = Path.GetFileNameWithoutExtension(file);
 					if (file.EndsWith(".csv"))
 					{
-						Tables[table] = ReadCsv(File.ReadAllText(file, Encoding.UTF8));
+						string text = File.ReadAllText(file, Encoding.UTF8);
+						Tables[table] = ReadCsv(text);
+						// the header names the columns, also of a table with no rows yet
+						Columns[table] = text.TrimStart('\uFEFF').Split('\n')[0].TrimEnd('\r').Split(',').ToList();
 					}
 					else if (file.EndsWith(".json"))
 					{
@@ -52,6 +57,7 @@ namespace GameServer
 							rows.Add(new Dictionary<string, string> { { "id", p.Name }, { "data", p.Value.ToString(Formatting.None) } });
 						}
 						Tables[table] = rows;
+						Columns[table] = new List<string> { "id", "data" };
 					}
 				}
 			}
@@ -94,7 +100,7 @@ namespace GameServer
 				db.BeginTransaction();
 				foreach (KeyValuePair<string, List<Dictionary<string, string>>> table in Tables)
 				{
-					List<string> columns = table.Value.Count > 0 ? table.Value[0].Keys.ToList() : new List<string>();
+					List<string> columns = Columns[table.Key];
 					if (columns.Count == 0)
 					{
 						continue;

@@ -47,6 +47,7 @@ namespace UnityEngine
 		private static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
 		private static string activeScene = string.Empty;
 		private static int placeholderDepth;
+		private static readonly HashSet<Type> fillingTypes = new HashSet<Type>();
 
 		internal static double time;
 		internal static double unscaledTime;
@@ -563,8 +564,10 @@ namespace UnityEngine
 		// arrays and lists, new serializable objects and blank assets.
 		internal static void FillPlaceholders(Component comp)
 		{
-			if (placeholderDepth >= 4) return;
+			// A component type already being filled further up (a type holding itself) is left blank, as is a chain deeper than 10.
+			if (placeholderDepth >= 10 || fillingTypes.Contains(comp.GetType())) return;
 			placeholderDepth++;
+			fillingTypes.Add(comp.GetType());
 			try
 			{
 				foreach (FieldInfo f in SerializedFields(comp.GetType()))
@@ -577,6 +580,7 @@ namespace UnityEngine
 			finally
 			{
 				placeholderDepth--;
+				fillingTypes.Remove(comp.GetType());
 			}
 		}
 
@@ -596,9 +600,13 @@ namespace UnityEngine
 			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(t);
 			if (typeof(Component).IsAssignableFrom(t) && t != typeof(Transform))
 			{
-				// a component of that type on the same object is the one a scene file would name (SceneBase.uiRoot: the UI Root's UIRoot)
-				Component same = owner.gameObject.components.FirstOrDefault(c => c != owner && t.IsInstanceOfType(c));
-				if (same != null) return same;
+				// a component of that type on the same object or above it is the one a scene file would name
+				// (SceneBase.uiRoot: the UI Root's UIRoot; a panel's handle on its scene class)
+				for (Transform at = owner.transform; at != null; at = at.parentRef)
+				{
+					Component same = at.gameObject.components.FirstOrDefault(c => c != owner && t.IsInstanceOfType(c));
+					if (same != null) return same;
+				}
 			}
 			if (t == typeof(GameObject) || t == typeof(Transform) || (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract))
 			{
