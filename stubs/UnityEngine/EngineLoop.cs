@@ -34,6 +34,9 @@ namespace UnityEngine
 		// Called with each component added to a placeholder, after its null fields are filled: the player gives it
 		// what the scene or prefab file would (its view), before the component wakes.
 		public static Action<Component> PlaceholderComponent;
+		// Called with each blank prefab that Resources.Load gives (and each blank child, which may stand for a prefab's
+		// instance): the player adds the components its prefab file would hold.
+		public static Action<GameObject> PlaceholderPrefab;
 		// the longest real time a frame waits for a pending web answer
 		public static int RequestTimeoutMilliseconds = 60000;
 
@@ -548,6 +551,8 @@ namespace UnityEngine
 			Register(go);
 			go.transform.parentRef = parent;
 			parent.children.Add(go.transform);
+			// a blank child found by a prefab's name stands for that prefab's instance
+			if (PlaceholderPrefab != null) PlaceholderPrefab(go);
 			return go.transform;
 		}
 
@@ -555,6 +560,7 @@ namespace UnityEngine
 		{
 			GameObject go = new GameObject(name, true);
 			go.isPlaceholder = true;
+			if (PlaceholderPrefab != null) PlaceholderPrefab(go);
 			return go;
 		}
 
