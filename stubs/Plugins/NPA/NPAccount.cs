@@ -27,6 +27,7 @@ namespace NPA
 		private const string KeySignedIn = "NPA.signedIn";
 		private const string KeyPushAgree = "NPA.pushAgree";
 		private const string KeyGamePlatform = "NPA.gamePlatform";
+		private const string KeyMember = "NPA.member";
 
 		private static NPAccount instance;
 
@@ -62,10 +63,15 @@ namespace NPA
 		}
 
 		/// <summary>
-		/// Signs in as a guest; the first sign-in of the install makes the account.
+		/// Signs in as a guest; the first sign-in of the install makes the account. Signing in again while signed in
+		/// is the guest's move to a member account (the SDK's login window): the account is a member from then on.
 		/// </summary>
 		public void Login(INPListener listener)
 		{
+			if (SignedIn)
+			{
+				PlayerPrefs.SetInt(KeyMember, 1);
+			}
 			if (!PlayerPrefs.HasKey(KeyNpsn))
 			{
 				System.Random random = new System.Random();
@@ -96,7 +102,7 @@ namespace NPA
 			NPErrorCode code = SignedIn ? NPErrorCode.NP_SUCCESS : NPErrorCode.NP_ERROR_NOT_LOGGED_IN;
 			if (SignedIn)
 			{
-				foreach (string key in new string[] { KeyNpsn, KeyToken, KeyNpaCode, KeySignedIn, KeyPushAgree, KeyGamePlatform })
+				foreach (string key in new string[] { KeyNpsn, KeyToken, KeyNpaCode, KeySignedIn, KeyPushAgree, KeyGamePlatform, KeyMember })
 				{
 					PlayerPrefs.DeleteKey(key);
 				}
@@ -116,7 +122,7 @@ namespace NPA
 			JObject userInfo = new JObject();
 			userInfo["npsn"] = npsn;
 			userInfo["name"] = "Guest" + npsn;
-			userInfo["memType"] = ((int)NPSnsType.GUEST).ToString(CultureInfo.InvariantCulture);
+			userInfo["memType"] = ((int)(PlayerPrefs.GetInt(KeyMember, 0) == 1 ? NPSnsType.NEXONCOM : NPSnsType.GUEST)).ToString(CultureInfo.InvariantCulture);
 			JObject result = new JObject();
 			result["npsn"] = npsn;
 			result["npToken"] = PlayerPrefs.GetString(KeyToken);
