@@ -1,0 +1,71 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using Xunit;
+
+// The start-up job run as a user runs it: the player program (the README's start command) with piped commands, on a fresh
+// install (its own data folder), against the game server stand-in it starts with the account file given.
+public class LoginTests
+{
+	private static string Run(string account, params string[] commands)
+	{
+		string root = AppContext.BaseDirectory;
+		while (!File.Exists(Path.Combine(root, "Game.sln")))
+		{
+			root = Path.GetDirectoryName(root);
+		}
+		// tests/bin/<Configuration>/<framework>/: the player is built in the same configuration
+		string configuration = new DirectoryInfo(AppContext.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar)).Parent.Name;
+		ProcessStartInfo start = new ProcessStartInfo("dotnet", "run --no-build -c " + configuration + " --project stubs/Player -- account=" + account)
+		{
+			WorkingDirectory = root,
+			RedirectStandardInput = true,
+			RedirectStandardOutput = true,
+			RedirectStandardError = true,
+			UseShellExecute = false,
+		};
+		start.Environment["GAME_DATA_PATH"] = Path.Combine(Path.GetTempPath(), "login-test-" + Guid.NewGuid().ToString("N"));
+		using (Process player = Process.Start(start))
+		{
+			System.Text.StringBuilder errors = new System.Text.StringBuilder();
+			player.ErrorDataReceived += (s, e) => errors.AppendLine(e.Data);
+			player.BeginErrorReadLine();
+			player.StandardInput.Write(string.Join("\n", commands) + "\nquit\n");
+			player.StandardInput.Close();
+			string output = player.StandardOutput.ReadToEnd();
+			Assert.True(player.WaitForExit(180000));
+			Assert.True(output.Contains("scene: "), output + errors);
+			return output;
+		}
+	}
+
+	// What the index-th "screen" or "scene" command printed (the scene's name, then the screen's lines).
+	private static string Screen(string output, int index)
+	{
+		string[] screens = output.Split("scene: ");
+		return screens[index];
+	}
+
+	[Fact]
+	public void AnExistingAccountReachesTheLobbyWithItsValuesAndLeavesForTheTitle()
+	{
+		string output = Run("account_named.json",
+			"wait 3", "tap UI Root/Button_Login", "wait 5", "tap MsgPopupPanel/Button_Ok", "wait 40", "screen",
+			"tap UI Root/accountInfoPanel", "screen",
+			"tap Panel_AccountInfoPopup/btnMigration", "tap MsgPopupPanel/Button_Confirm", "wait 5", "scene");
+
+		// the lobby shows account_named.json's account: Tester, rank 5, 120000 gold, 2500 cash
+		string lobby = Screen(output, 1);
+		Assert.StartsWith("SceneMain", lobby);
+		Assert.Contains("accountInfoPanel/accountName: label \"Tester\"", lobby);
+		Assert.Contains("accountInfoPanel/accountRank: label \"5\"", lobby);
+		Assert.Contains("gold: label \"120,000\"", lobby);
+		Assert.Contains("cash: label \"2,500\"", lobby);
+		// the account info popup opens from it
+		string popup = Screen(output, 2);
+		Assert.Contains("Panel_AccountInfoPopup/nickNameLabel: label \"Tester\"", popup);
+		Assert.Contains("Panel_AccountInfoPopup/btnMigration: button", popup);
+		// a guest's move to a member account logs out of the game: back to the title
+		Assert.StartsWith("SceneTitle", Screen(output, 3));
+	}
+}
