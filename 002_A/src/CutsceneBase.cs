@@ -88,21 +88,20 @@ public class CutsceneBase : MonoBehaviour
 		}
 	}
 
-	/// <summary>true: the scene's UI root is hidden under the cutscene; false: it is shown again.</summary>
+	/// <summary>true: the cutscene's UI root becomes the scene's, so the popups and talk panels it opens show in it
+	/// (as GachaCutscene does); false: the scene's own root is given back.</summary>
 	protected void HandleUIRoot(bool cutsceneShowing)
 	{
 		if (cutsceneShowing)
 		{
-			Transform root = SceneManager.Instance.GetCurrentSceneUIRoot();
-			if (root != null && !transform.IsChildOf(root))
-			{
-				root.gameObject.SetActive(false);
-				hiddenSceneUIRoot = root;
-			}
+			if (uiRoot == null)
+				uiRoot = GetComponentInChildren<UIRoot>();
+			hiddenSceneUIRoot = SceneManager.Instance.GetCurrentSceneUIRoot();
+			SceneManager.Instance.SetCurrentSceneUIRoot(uiRoot != null ? uiRoot.transform : transform);
 		}
 		else if (hiddenSceneUIRoot != null)
 		{
-			hiddenSceneUIRoot.gameObject.SetActive(true);
+			SceneManager.Instance.SetCurrentSceneUIRoot(hiddenSceneUIRoot);
 			hiddenSceneUIRoot = null;
 		}
 	}

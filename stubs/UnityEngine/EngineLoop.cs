@@ -37,6 +37,8 @@ namespace UnityEngine
 		// Called with each blank prefab that Resources.Load gives (and each blank child, which may stand for a prefab's
 		// instance): the player adds the components its prefab file would hold.
 		public static Action<GameObject> PlaceholderPrefab;
+		// The kind of asset that an untyped Resources.Load of that name gives, when it is not a prefab (null: a prefab).
+		public static Func<string, Type> AssetType;
 		// the longest real time a frame waits for a pending web answer
 		public static int RequestTimeoutMilliseconds = 60000;
 

@@ -11,6 +11,8 @@ namespace UnityEngine
 		internal static Object Blank(string path, Type type)
 		{
 			string name = path == null ? string.Empty : path.Substring(path.LastIndexOf('/') + 1);
+			// an untyped load gives a prefab unless the asset's view names another kind of asset (AssetType)
+			if ((type == null || type == typeof(Object)) && EngineLoop.AssetType != null && EngineLoop.AssetType(name) != null) return Blank(path, EngineLoop.AssetType(name));
 			if (type == null || type == typeof(Object) || type == typeof(GameObject)) return EngineLoop.PlaceholderAsset(name);
 			if (typeof(Component).IsAssignableFrom(type))
 				return type.IsAbstract ? null : EngineLoop.PlaceholderAsset(name).GetComponent(type);
