@@ -78,8 +78,9 @@ public class GameServerTests : IDisposable
 		Assert.Equal(1001, (int)auth["Data"]["AccountNo"]);
 		Assert.False((bool)auth["Data"]["isSignUp"]);
 
-		Assert.Equal("Nova", (string)Decode(Post("g.php", 10006, "auth", "signup", "{\"nickname\":\"Nova\",\"team\":0}"), key)["Data"]["Nickname"]);
-		Assert.Equal(0, (int)Decode(Post("g.php", 10006, "auth", "signup", "{\"nickname\":\"Nova\",\"team\":2}"), key)["S"]);
+		// the nickname popup's signup only takes the name; the one with the starter team makes the account and names it
+		Assert.Equal("", (string)Decode(Post("g.php", 10006, "auth", "signup", "{\"nickname\":\"Nova\",\"team\":0}"), key)["Data"]["Nickname"]);
+		Assert.Equal("Nova", (string)Decode(Post("g.php", 10006, "auth", "signup", "{\"nickname\":\"Nova\",\"team\":2}"), key)["Data"]["Nickname"]);
 
 		JObject login = Decode(Post("g.php", 10001, "auth", "gamelogin", "{}"), key);
 		Assert.Equal(0, (int)login["S"]);
