@@ -235,6 +235,18 @@ namespace Battle
             // captured earlier.
             get { return this.StrategyCardResolver.DrawPileCount; }
         }
+
+        /// <summary>
+        /// The recorded controls of a replay battle (DebugTools.DumpToFile writes them); null for other battles.
+        /// </summary>
+        public BattleControlReplay ReplayData
+        {
+            get
+            {
+                ReplayBattle replayBattle = this as ReplayBattle;
+                return replayBattle != null ? replayBattle.Replay : null;
+            }
+        }
     }
 
     public sealed partial class PlainBattle : BattleBase

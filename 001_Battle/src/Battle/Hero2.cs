@@ -583,5 +583,20 @@ namespace Battle {
             builder.AppendFormat("Target: {0}\n", targetName);
             return builder.ToString();
         }
+
+        /// <summary>
+        /// Direct control (the battle tool's CombatTool): the hero keeps to the given hero as its
+        /// player target while that one lives; an id of no hero (EntityId.Invalid) releases it.
+        /// </summary>
+        public void SetTarget(EntityId targetId)
+        {
+            Hero2 target = this.battle.FindHero(targetId);
+            if (target == null)
+            {
+                this.targetTracker.Release();
+                return;
+            }
+            this.LockTarget(target, int.MaxValue);
+        }
     }
 }

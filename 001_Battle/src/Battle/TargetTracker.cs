@@ -54,5 +54,12 @@ namespace Battle
                 return targets;
             }
         }
+
+        internal void Release()
+        {
+            this.lockTarget = null;
+            this.PlayerTarget = null;
+            this.targets.Clear();
+        }
     }
 }

@@ -8,7 +8,7 @@ using System;
 
 namespace VALMEBEX.GameLogic.Data
 {
-    public partial class HeroDataRepository : JSONSQLiteRepository<int, HeroDataJson, HeroData>
+    public class HeroDataRepository : JSONSQLiteRepository<int, HeroDataJson, HeroData>
     {
         private HeroDataRepository()
         {
@@ -253,6 +253,22 @@ namespace VALMEBEX.GameLogic.Data
         private class Nested
         {
             internal static readonly HeroDataRepository instance = new HeroDataRepository();
+        }
+
+        /// <summary>
+        /// The hero's skill action in this slot (its skill id and action frames), or null for an
+        /// unknown hero or an empty slot.
+        /// </summary>
+        public HeroSkillActionData GetActiveSkillSpawnData(int heroId, SkillSlots slot)
+        {
+            HeroData heroData;
+            return TryGetValue(heroId, out heroData) ? GetActiveSkillSpawnData(heroData, slot) : null;
+        }
+
+        public HeroSkillActionData GetActiveSkillSpawnData(HeroData heroData, SkillSlots slot)
+        {
+            HeroSkillActionData action;
+            return heroData.SkillTable.TryGetValue(slot, out action) ? action : null;
         }
     }
 }
