@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 
 using SQLite;
 using VALMEBEX.GameLogic.Data;
@@ -167,6 +168,21 @@ namespace A
         private class Nested
         {
             internal static readonly _J_StoryCsvRepositories instance = new _J_StoryCsvRepositories();
+        }
+
+        /// <summary>
+        /// The story pages of a key (stage id * 10 + position) in the order added, or null when
+        /// that key has no story.
+        /// </summary>
+        public List<StoryCSV> GetData(int key)
+        {
+            OnTheFly();
+            List<int> storyIds;
+            if (!stageIdByChapterDic.TryGetValue(key, out storyIds))
+            {
+                return null;
+            }
+            return storyIds.Select(id => dataTable[id]).ToList();
         }
     }
 }

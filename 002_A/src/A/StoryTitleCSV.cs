@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 
 using SQLite;
 using VALMEBEX.GameLogic.Data;
@@ -36,7 +37,7 @@ namespace A
     /// <summary>
     /// Singleton repository of story chapter titles and names.
     /// </summary>
-    public partial class _J_StoryTitleUITextRepositories : LocaleCSVRepository<int, StoryTitleCSV>
+    public class _J_StoryTitleUITextRepositories : LocaleCSVRepository<int, StoryTitleCSV>
     {
         private _J_StoryTitleUITextRepositories()
         {
@@ -88,6 +89,15 @@ namespace A
         private class Nested
         {
             internal static readonly _J_StoryTitleUITextRepositories instance = new _J_StoryTitleUITextRepositories();
+        }
+
+        /// <summary>
+        /// The title row whose StartStoryId..EndStoryId range holds this story, or null.
+        /// </summary>
+        public StoryTitleCSV GetData(int storyId)
+        {
+            OnTheFly();
+            return dataTable.Values.FirstOrDefault(title => title.StartStoryId <= storyId && storyId <= title.EndStoryId);
         }
     }
 }

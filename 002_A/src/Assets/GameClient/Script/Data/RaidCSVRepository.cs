@@ -2,6 +2,7 @@ using VALMEBEX.GameLogic.Data;
 using SQLite;
 using UnityEngine;
 using VALMEBEX.Core;
+using VALMEBEX.GameLogic.Character;
 
 /// <summary>
 /// Raid enemy settings for the game, built from a RaidEnemyCSV row.
@@ -123,4 +124,17 @@ public partial class RaidEnemyCSVRepository : SQLiteRepository<int, Assets.GameC
 		get { return Nested.instance; }
 	}
 	class Nested { static internal readonly RaidEnemyCSVRepository instance = new RaidEnemyCSVRepository(); }
+
+	/// <summary>
+	/// The raid's enemy team: its hero in the boss formation with the boss's strategy card; null for an unknown raid.
+	/// </summary>
+	public TeamSetting GetEnemyTeamSetting(int raidId)
+	{
+		RaidEnemyTable table = Find(raidId);
+		if (table == null)
+			return null;
+
+		int[] cards = table.BossStrategyCard != 0 ? new int[] { table.BossStrategyCard } : null;
+		return TeamSettingFactory.Create(0, "raid", 0, new HeroSetting[] { table.EnemySetting }, cards, HeroOrder.None, 0, table.BossFormation, 0, 0, 0);
+	}
 }

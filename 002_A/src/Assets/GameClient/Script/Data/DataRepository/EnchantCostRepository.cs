@@ -8,7 +8,7 @@ namespace Assets.GameClient.Script.Data.DataRepository
     /// Maps (EnchantLevel, EquipmentGrade) to cost. The store starts empty, and nothing shown fills
     /// it, so HasData stays false until something else loads it.
     /// </summary>
-    public partial class EnchantCostRepository : SQLiteRepository, IDataRepository
+    public class EnchantCostRepository : SQLiteRepository, IDataRepository
     {
         private Dictionary<KeyValuePair<int, int>, EnchantCostTable> costTables;
 
@@ -49,6 +49,15 @@ namespace Assets.GameClient.Script.Data.DataRepository
 
         public void CheckValidity()
         {
+        }
+
+        /// <summary>
+        /// The cost of one enchant step, keyed by (EnchantLevel, EquipmentGrade); null when the table has no such row.
+        /// </summary>
+        public EnchantCostTable Find(KeyValuePair<int, int> key)
+        {
+            EnchantCostTable table;
+            return costTables.TryGetValue(key, out table) ? table : null;
         }
     }
 }
