@@ -50,7 +50,7 @@ public class GrowMissionCSV : LocaleCSVData, ISQLiteData<int>
 	public int PrimaryKey { get { return MissionId; } }
 }
 
-public partial class GrowMissionSQLiteRepository : LocaleCSVRepository<int, GrowMissionCSV, GrowMissionTable>
+public class GrowMissionSQLiteRepository : LocaleCSVRepository<int, GrowMissionCSV, GrowMissionTable>
 {
 	private GrowMissionSQLiteRepository() { }
 
@@ -145,5 +145,22 @@ public partial class GrowMissionSQLiteRepository : LocaleCSVRepository<int, Grow
 	{
 		static Nested() { }
 		static internal readonly GrowMissionSQLiteRepository instance = new GrowMissionSQLiteRepository();
+	}
+
+	/// <summary>
+	/// The growth missions of one package group (GrowMissionCSV.groupid), in no set order.
+	/// </summary>
+	public List<GrowMissionTable> GetGrowMissionsByType(int groupId)
+	{
+		List<GrowMissionTable> list = new List<GrowMissionTable>();
+		foreach (int id in Ids)
+		{
+			GrowMissionTable table = Find(id);
+			if (table != null && table.GroupId == groupId)
+			{
+				list.Add(table);
+			}
+		}
+		return list;
 	}
 }

@@ -31,7 +31,7 @@ namespace GameData
 {
 using VALMEBEX.GameLogic.Data;
 
-public partial class NpcInfoRepository : LocaleCSVRepository<int, NpcInfoCSV>
+public class NpcInfoRepository : LocaleCSVRepository<int, NpcInfoCSV>
 {
 	#region Singleton.Class
 
@@ -78,6 +78,14 @@ public partial class NpcInfoRepository : LocaleCSVRepository<int, NpcInfoCSV>
 	}
 
 	#endregion Overriding
+
+	/// <summary>
+	/// The entry shown for an NPC id with no row: no name and no sprite.
+	/// </summary>
+	public NpcInfoCSV GetNpcUnknownInfo()
+	{
+		return new NpcInfoCSV { Name = string.Empty, SpriteName = string.Empty };
+	}
 }
 
 }
