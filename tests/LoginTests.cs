@@ -17,13 +17,41 @@ public class LoginTests
 		return root;
 	}
 
-	// serverArguments: name=value settings of the game server stand-in (account=..., data=...)
-	private static string Run(string serverArguments, params string[] commands)
+	// A copy of the game's data (002_A/Data) that the client and the server stand-in of one run read, on a port of its own.
+	private static string CopyData(int port)
+	{
+		string data = Path.Combine(Path.GetTempPath(), "login-test-data-" + Guid.NewGuid().ToString("N"));
+		string shipped = Path.Combine(Root(), "002_A", "Data");
+		foreach (string file in Directory.GetFiles(shipped, "*", SearchOption.AllDirectories))
+		{
+			string copy = Path.Combine(data, Path.GetRelativePath(shipped, file));
+			Directory.CreateDirectory(Path.GetDirectoryName(copy));
+			File.Copy(file, copy);
+		}
+		string settings = Path.Combine(data, "settings");
+		File.WriteAllText(settings, File.ReadAllText(settings).Replace("5600", port.ToString()));
+		return data;
+	}
+
+	private static int FreePort()
+	{
+		System.Net.Sockets.TcpListener probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+		probe.Start();
+		int port = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
+		probe.Stop();
+		return port;
+	}
+
+	// account: the server stand-in's seed file; change: an edit of the data copy before the run.
+	private static string Run(string account, Action<string> change, params string[] commands)
 	{
 		string root = Root();
+		int port = FreePort();
+		string data = CopyData(port);
+		if (change != null) change(data);
 		// tests/bin/<Configuration>/<framework>/: the player is built in the same configuration
 		string configuration = new DirectoryInfo(AppContext.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar)).Parent.Name;
-		ProcessStartInfo start = new ProcessStartInfo("dotnet", "run --no-build -c " + configuration + " --project stubs/Player -- " + serverArguments)
+		ProcessStartInfo start = new ProcessStartInfo("dotnet", "run --no-build -c " + configuration + " --project stubs/Player -- account=" + account + " port=" + port + " data=" + data + " dbOutput=" + Path.Combine(data, "csvdb.db"))
 		{
 			WorkingDirectory = root,
 			RedirectStandardInput = true,
@@ -32,6 +60,7 @@ public class LoginTests
 			UseShellExecute = false,
 		};
 		start.Environment["GAME_DATA_PATH"] = Path.Combine(Path.GetTempPath(), "login-test-" + Guid.NewGuid().ToString("N"));
+		start.Environment["GAME_STREAMING_ASSETS_PATH"] = data;
 		using (Process player = Process.Start(start))
 		{
 			System.Text.StringBuilder errors = new System.Text.StringBuilder();
@@ -56,8 +85,9 @@ public class LoginTests
 	[Fact]
 	public void AnExistingAccountReachesTheLobbyWithItsValuesAndLeavesForTheTitle()
 	{
-		string output = Run("account=account_named.json",
+		string output = Run("account_named.json", null,
 			"wait 3", "tap UI Root/Button_Login", "wait 5", "tap MsgPopupPanel/Button_Ok", "wait 40", "screen",
+			"tap Menus/Conquest", "tap MsgPopupPanel/Button_Confirm",
 			"tap UI Root/accountInfoPanel", "screen",
 			"tap Panel_AccountInfoPopup/btnMigration", "tap MsgPopupPanel/Button_Confirm", "wait 5", "scene");
 
@@ -68,7 +98,9 @@ public class LoginTests
 		Assert.Contains("accountInfoPanel/accountRank: label \"5\"", lobby);
 		Assert.Contains("gold: label \"120,000\"", lobby);
 		Assert.Contains("cash: label \"2,500\"", lobby);
-		// the account info popup opens from it
+		Assert.Contains("Menus/Arena/Name: label \"Arena\"", lobby);
+		// a menu above the account's rank says so (Conquest opens at rank 9); the account info popup opens from the lobby
+		Assert.Contains("Reach account rank 9", output);
 		string popup = Screen(output, 2);
 		Assert.Contains("Panel_AccountInfoPopup/nickNameLabel: label \"Tester\"", popup);
 		Assert.Contains("Panel_AccountInfoPopup/btnMigration: button", popup);
@@ -81,20 +113,16 @@ public class LoginTests
 	{
 		string[] login = { "wait 3", "tap UI Root/Button_Login", "wait 5", "tap MsgPopupPanel/Button_Ok", "wait 30" };
 		// the shipped data: a new account (account.json, no nickname) is sent to the prologue
-		Assert.StartsWith("ScenePrologue", Screen(Run("account=account.json", login[0], login[1], login[2], login[3], login[4], "scene"), 1));
+		Assert.StartsWith("ScenePrologue", Screen(Run("account.json", null, login[0], login[1], login[2], login[3], login[4], "scene"), 1));
 
 		// the game constant SkipPrologue sends it to the account creation instead
-		string data = Path.Combine(Path.GetTempPath(), "login-test-data-" + Guid.NewGuid().ToString("N"));
-		foreach (string file in Directory.GetFiles(Path.Combine(Root(), "002_A", "Data"), "*", SearchOption.AllDirectories))
+		Action<string> skipPrologue = data =>
 		{
-			string copy = Path.Combine(data, Path.GetRelativePath(Path.Combine(Root(), "002_A", "Data"), file));
-			Directory.CreateDirectory(Path.GetDirectoryName(copy));
-			File.Copy(file, copy);
-		}
-		string constants = Path.Combine(data, "db", "GameConstantCSV.csv");
-		File.WriteAllText(constants, File.ReadAllText(constants).Replace("SkipPrologue,0", "SkipPrologue,1"));
+			string constants = Path.Combine(data, "db", "GameConstantCSV.csv");
+			File.WriteAllText(constants, File.ReadAllText(constants).Replace("SkipPrologue,0", "SkipPrologue,1"));
+		};
 		string[] talk = { "tap BackAlpha", "wait 2", "tap BackAlpha", "wait 2", "tap BackAlpha", "wait 2", "tap BackAlpha", "wait 2", "tap BackAlpha", "wait 2" };
-		string output = Run("account=account.json data=" + data, login[0], login[1], login[2], login[3], login[4], "scene",
+		string output = Run("account.json", skipPrologue, login[0], login[1], login[2], login[3], login[4], "scene",
 			talk[0], talk[1], talk[2], talk[3], talk[4], talk[5], talk[6], talk[7], talk[8], talk[9],
 			// the code's own check refuses a one-letter name; then a name, a starter team and its confirmation
 			"type nicknameLabel R", "tap NicknamePanel/ButtonEnter", "screen", "tap MsgPopupPanel/Button_Confirm",
