@@ -1,10 +1,12 @@
 using VALMEBEX.GameLogic.Data;
+using System.Collections.Generic;
+using System.Linq;
 
 
 /// <summary>
 /// 룬 정보를 담고 있는 리포지토리.
 /// </summary>
-public partial class RuneRepository : LocaleCSVRepository<int, RuneCsv>
+public class RuneRepository : LocaleCSVRepository<int, RuneCsv>
 {
     #region singleton
     private RuneRepository()
@@ -55,5 +57,22 @@ public partial class RuneRepository : LocaleCSVRepository<int, RuneCsv>
         }
 
         return string.Empty;
+    }
+
+    /// <summary>
+    /// The runes of this grade and type (the ones a piece of that grade and type can assemble into), by id.
+    /// </summary>
+    public List<RuneCsv> GetRunes(int grade, int type)
+    {
+        OnTheFly();
+        return this.dataTable.Values.Where(csv => csv.RuneGrade == grade && csv.RuneType == type).OrderBy(csv => csv.RuneID).ToList();
+    }
+
+    /// <summary>
+    /// The first rune (by id) of this grade and type, or null.
+    /// </summary>
+    public RuneCsv GetRune(int grade, int type)
+    {
+        return GetRunes(grade, type).FirstOrDefault();
     }
 }

@@ -9,7 +9,7 @@ using VALMEBEX.GameLogic.Data;
 /// fields protocol, category, action and json (see /work/wt/wire.md); the reply goes to the handler given, else to
 /// NetworkHandler.HandleMessage, which finds NetworkHandler&lt;Protocol&gt;.
 /// </summary>
-public static partial class SendManager
+public static class SendManager
 {
 	private static string[] Fields(Protocol protocol, string category, string action, object json)
 	{
@@ -204,4 +204,13 @@ public static partial class SendManager
 	public static int SendSpecterChaseRebirth(int stage, object setting) { return Send(Protocol.SpecterChaseRebirth, "specterchase", "rebirth", new { stage = stage, setting = setting }); }
 	public static int SendSpecterChaseRebirthCancel() { return Send(Protocol.SpecterChaseRebirthCancel, "specterchase", "rebirth_cancel", null); }
 	public static int SendCheat(string command) { return Send(Protocol.Cheat, "cheat", "command", new { command = command }); }
+
+	// Shop gacha, collection, mission quest
+	/// <summary>
+	/// A random draw from shop product shopId; the tutorial's first draw sends tutorial = true.
+	/// </summary>
+	public static int SendShopGacha(int shopId, bool tutorial = false) { return Send(Protocol.ShopGacha, "shop", "gacha", new { id = shopId, tutorial = tutorial }); }
+	public static int SendShopGacha(int gachaId) { return Send(Protocol.ShopGacha, "shop", "gacha", new { gachaId = gachaId }); }
+	public static int SendCollectionInfo() { return Send(Protocol.CollectionInfo, "collection", "info", null); }
+	public static int SendMissionQuestReward(int missionId) { return Send(Protocol.MissionQuestReward, "mission", "quest_reward", new { missionId = missionId }); }
 }

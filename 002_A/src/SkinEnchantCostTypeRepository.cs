@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using VALMEBEX.GameLogic.Data;
 
-public partial class SkinEnchantCostTypeRepository : SQLiteRepository, IDataRepository
+public class SkinEnchantCostTypeRepository : SQLiteRepository, IDataRepository
 {
     private Dictionary<KeyValuePair<int, int>, SkinEnchantCostTypeCSV> costTable;
 
@@ -79,5 +79,21 @@ public partial class SkinEnchantCostTypeRepository : SQLiteRepository, IDataRepo
         {
             SkinEnchantCostTypeRepository.Nested.instance = new SkinEnchantCostTypeRepository();
         }
+    }
+
+    /// <summary>
+    /// How many times an option of this cost type can be enchanted: one cost row per enchant step,
+    /// keyed by the enchant count it starts from, so the number of rows of that type.
+    /// </summary>
+    public int GetMaxEnchantCountByCostType(int costTypeId)
+    {
+        OnTheFly();
+        int count = 0;
+        foreach (KeyValuePair<int, int> key in this.costTable.Keys)
+        {
+            if (key.Key == costTypeId)
+                ++count;
+        }
+        return count;
     }
 }

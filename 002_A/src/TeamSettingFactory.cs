@@ -7,7 +7,7 @@ namespace VALMEBEX.GameLogic.Data
 	/// Builds the team setting of a team the client knows only by its fields and heroes (league and
 	/// tournament opponents, the player's own teams).
 	/// </summary>
-	public static partial class TeamSettingFactory
+	public static class TeamSettingFactory
 	{
 		/// <summary>
 		/// Hero i goes to slot i; a null hero leaves its slot empty, so the others keep their
@@ -53,6 +53,23 @@ namespace VALMEBEX.GameLogic.Data
 				heroSettings.Add(HeroSettingFactory.ToHeroSetting(hero.HeroData, hero.RuneData));
 			}
 			return Create(accountId, teamName, teamId, heroSettings, null, HeroOrder.None, 0, default(FormationTypes), 0, 0, 0);
+		}
+
+		/// <summary>
+		/// A friend's team from the team info the server sends (heroes in list order, formation and
+		/// its buffs); the team id is 0.
+		/// </summary>
+		public static TeamSetting CreateFriendTeamSetting(int accountId, string teamName, A.TeamInfo teamInfo, IList<int> cards, HeroOrder order, int titleId)
+		{
+			List<HeroSetting> heroes = new List<HeroSetting>();
+			if (teamInfo.HERO_LIST != null)
+			{
+				foreach (A.HeroSlotInfo heroInfo in teamInfo.HERO_LIST)
+				{
+					heroes.Add(HeroSettingFactory.ToHeroSetting(heroInfo.HeroData, heroInfo.RuneData));
+				}
+			}
+			return Create(accountId, teamName, 0, heroes, cards, order, titleId, (FormationTypes)teamInfo.FormationId, teamInfo.FormationBuffFront, teamInfo.FormationBuffRear, teamInfo.FormationBuffCommon);
 		}
 	}
 }
