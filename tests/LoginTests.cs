@@ -87,7 +87,7 @@ public class LoginTests
 	{
 		string output = Run("account_named.json", null,
 			"wait 3", "tap UI Root/Button_Login", "wait 5", "tap MsgPopupPanel/Button_Ok", "wait 40", "screen",
-			"tap Menus/Conquest", "tap MsgPopupPanel/Button_Confirm",
+			"tap Menus/Conquest", "screen", "tap MsgPopupPanel/Button_Confirm",
 			"tap UI Root/accountInfoPanel", "screen",
 			"tap Panel_AccountInfoPopup/btnMigration", "tap MsgPopupPanel/Button_Confirm", "wait 5", "scene");
 
@@ -100,12 +100,12 @@ public class LoginTests
 		Assert.Contains("cash: label \"2,500\"", lobby);
 		Assert.Contains("Menus/Arena/Name: label \"Arena\"", lobby);
 		// a menu above the account's rank says so (Conquest opens at rank 9); the account info popup opens from the lobby
-		Assert.Contains("Reach account rank 9", output);
-		string popup = Screen(output, 2);
+		Assert.Contains("MsgPopupPanel/PopupMessage: label \"Reach account rank 9 to use this feature.\"", Screen(output, 2));
+		string popup = Screen(output, 3);
 		Assert.Contains("Panel_AccountInfoPopup/nickNameLabel: label \"Tester\"", popup);
 		Assert.Contains("Panel_AccountInfoPopup/btnMigration: button", popup);
 		// a guest's move to a member account logs out of the game: back to the title
-		Assert.StartsWith("SceneTitle", Screen(output, 3));
+		Assert.StartsWith("SceneTitle", Screen(output, 4));
 	}
 
 	[Fact]
