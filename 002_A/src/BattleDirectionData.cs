@@ -117,6 +117,9 @@ public class BattleDirectionData : MonoBehaviour, ISerializableData {
   /// Unity does not use this constructor when it creates a MonoBehaviour, so the holders it sets up
   /// may stay null; the getters below create them lazily for that case.
   /// </summary>
+  public BattleDirectionData() {
+  }
+
   public BattleDirectionData(CombatTypes combatType) {
     _combatType = combatType;
     _closingEffects = new EffectDataHolder();
