@@ -399,6 +399,7 @@ public abstract class SceneBattle : SceneBase
 
     public virtual void ShowErrorHandlingPopup(Exception ex)
     {
+        System.Console.Error.WriteLine("DBG " + ex); //DBG
         SceneManager.Instance.ShowExceptionPopup(ToString(), ex);
 
         // The confirm popup returns to the previous scene, so any error ends the battle.
@@ -451,6 +452,16 @@ public abstract class SceneBattle : SceneBase
             float waitingTime = (float)frames / GlobalConstants.RenderFPS;
             yield return new WaitForSeconds(waitingTime);
         }
+    }
+
+    // ready camera, the starting camera's frames, then the battle camera and the battle itself.
+    protected IEnumerator StartBattleAfterCamera()
+    {
+        ReadyCamera();
+        int frames = CameraComponent.CameraController.CurrentCameraAnmationSetting.AnimationFrames + CameraComponent.CameraController.DirectionData.StartingCameraExtraFrames;
+        yield return new WaitForSeconds(EffectService.ComputeFrames(frames) * GlobalConstants.RenderSecondPerFrame);
+        yield return StartCoroutine(ChangeCameraState());
+        BattleState = BattleState.InBattle;
     }
 
     public virtual void ProcessPrepareEnding()

@@ -173,7 +173,7 @@ public class SceneBattlePvE : SceneBattle
 
     IEnumerator ShowBattleStart()
     {
-        yield break;
+        yield return StartCoroutine(StartBattleAfterCamera());
     }
 
     internal override void ProcessSceneEnding()

@@ -95,7 +95,7 @@ public class SceneBattleRaid : SceneBattle
 
     IEnumerator ShowBattleStart()
     {
-        yield break;
+        yield return StartCoroutine(StartBattleAfterCamera());
     }
 
     public override void ProcessPrepareEnding()
