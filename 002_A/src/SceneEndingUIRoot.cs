@@ -13,4 +13,16 @@ public class SceneEndingUIRoot : MonoBehaviour
 	{
 		TouchUI.SetActive(true);
 	}
+
+	/// <summary>
+	/// A touch on the touch UI moves the battle from its prepared ending to the ending.
+	/// </summary>
+	public void OnClickTouchUI ()
+	{
+		SceneBattle scene = GetComponentInParent<SceneBattle>();
+		if (scene == null || scene.BattleState != BattleState.PrepareEnding)
+			return;
+		TouchUI.SetActive(false);
+		scene.BattleState = BattleState.ShowEnding;
+	}
 }
