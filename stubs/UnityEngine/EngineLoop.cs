@@ -34,6 +34,9 @@ namespace UnityEngine
 		// Called with each component added to a placeholder, after its null fields are filled: the player gives it
 		// what the scene or prefab file would (its view), before the component wakes.
 		public static Action<Component> PlaceholderComponent;
+		// Called with each blank prefab that Resources.Load gives (and each blank child, which may stand for a prefab's
+		// instance): the player adds the components its prefab file would hold.
+		public static Action<GameObject> PlaceholderPrefab;
 		// the longest real time a frame waits for a pending web answer
 		public static int RequestTimeoutMilliseconds = 60000;
 
@@ -47,6 +50,7 @@ namespace UnityEngine
 		private static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
 		private static string activeScene = string.Empty;
 		private static int placeholderDepth;
+		private static readonly HashSet<Type> fillingTypes = new HashSet<Type>();
 
 		internal static double time;
 		internal static double unscaledTime;
@@ -547,6 +551,8 @@ namespace UnityEngine
 			Register(go);
 			go.transform.parentRef = parent;
 			parent.children.Add(go.transform);
+			// a blank child found by a prefab's name stands for that prefab's instance
+			if (PlaceholderPrefab != null) PlaceholderPrefab(go);
 			return go.transform;
 		}
 
@@ -554,6 +560,7 @@ namespace UnityEngine
 		{
 			GameObject go = new GameObject(name, true);
 			go.isPlaceholder = true;
+			if (PlaceholderPrefab != null) PlaceholderPrefab(go);
 			return go;
 		}
 
@@ -563,8 +570,10 @@ namespace UnityEngine
 		// arrays and lists, new serializable objects and blank assets.
 		internal static void FillPlaceholders(Component comp)
 		{
-			if (placeholderDepth >= 4) return;
+			// A component type already being filled further up (a type holding itself) is left blank, as is a chain deeper than 10.
+			if (placeholderDepth >= 10 || fillingTypes.Contains(comp.GetType())) return;
 			placeholderDepth++;
+			fillingTypes.Add(comp.GetType());
 			try
 			{
 				foreach (FieldInfo f in SerializedFields(comp.GetType()))
@@ -577,6 +586,7 @@ namespace UnityEngine
 			finally
 			{
 				placeholderDepth--;
+				fillingTypes.Remove(comp.GetType());
 			}
 		}
 
@@ -596,9 +606,13 @@ namespace UnityEngine
 			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(t);
 			if (typeof(Component).IsAssignableFrom(t) && t != typeof(Transform))
 			{
-				// a component of that type on the same object is the one a scene file would name (SceneBase.uiRoot: the UI Root's UIRoot)
-				Component same = owner.gameObject.components.FirstOrDefault(c => c != owner && t.IsInstanceOfType(c));
-				if (same != null) return same;
+				// a component of that type on the same object or above it is the one a scene file would name
+				// (SceneBase.uiRoot: the UI Root's UIRoot; a panel's handle on its scene class)
+				for (Transform at = owner.transform; at != null; at = at.parentRef)
+				{
+					Component same = at.gameObject.components.FirstOrDefault(c => c != owner && t.IsInstanceOfType(c));
+					if (same != null) return same;
+				}
 			}
 			if (t == typeof(GameObject) || t == typeof(Transform) || (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract))
 			{
