@@ -11,6 +11,8 @@ namespace UnityEngine
 		internal static Object Blank(string path, Type type)
 		{
 			string name = path == null ? string.Empty : path.Substring(path.LastIndexOf('/') + 1);
+			// an untyped load of an audio mixer asset (named ...AudioMixer) gives the mixer, as Unity's main asset at that path
+			if ((type == null || type == typeof(Object)) && name.EndsWith("AudioMixer")) return new Audio.AudioMixer { name = name };
 			if (type == null || type == typeof(Object) || type == typeof(GameObject)) return EngineLoop.PlaceholderAsset(name);
 			if (typeof(Component).IsAssignableFrom(type))
 				return type.IsAbstract ? null : EngineLoop.PlaceholderAsset(name).GetComponent(type);
