@@ -399,7 +399,6 @@ public abstract class SceneBattle : SceneBase
 
     public virtual void ShowErrorHandlingPopup(Exception ex)
     {
-        System.Console.Error.WriteLine("DBG " + ex); //DBG
         SceneManager.Instance.ShowExceptionPopup(ToString(), ex);
 
         // The confirm popup returns to the previous scene, so any error ends the battle.
