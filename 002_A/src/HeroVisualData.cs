@@ -88,6 +88,9 @@ public class HeroVisualData : MonoBehaviour, IComparable<HeroVisualData> {
 	/// Starts every effect list empty so the lookups below never run on a null list; target bones
 	/// are not created here.
 	/// </summary>
+	public HeroVisualData() : this(null) {
+	}
+
 	public HeroVisualData(string heroName) {
 		_heroName = heroName;
 				

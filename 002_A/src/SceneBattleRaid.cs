@@ -112,7 +112,7 @@ public class SceneBattleRaid : SceneBattle
 
     /// <summary>
     /// Each frame this checks whether the camera animation is still playing, and it moves to
-    /// InBattle once it stops. The break in the inner loop only leaves the hero loop, so the
+    /// the ending once it stops. The break in the inner loop only leaves the hero loop, so the
     /// heroes' start motions never hold up the transition.
     /// </summary>
     IEnumerator WaitForAnimationEnd()
@@ -136,7 +136,7 @@ public class SceneBattleRaid : SceneBattle
             time += Time.fixedDeltaTime;
             yield return null;
         }
-        BattleState = BattleState.InBattle;
+        BattleState = BattleState.ShowEnding;
     }
 
     public override string GetBackgroundId()
