@@ -150,7 +150,9 @@ public class CombatActor : ActorBase
         if (state != null)
         {
             // With a cached factor of 0.5 and LocalTimeScale 2 the state speed becomes 1.
-            float speed = speedCache[state];    // skipframe에서 설정된 애니메이션 speed factor, 생성시에는 1f
+            float speed;    // skipframe에서 설정된 애니메이션 speed factor, 생성시에는 1f
+            if (!speedCache.TryGetValue(state, out speed))
+                speed = 1f;
             speed *= LocalTimeScale;
 
             if (state.speed != speed)
