@@ -5,9 +5,10 @@ using Xunit;
 
 // The start-up job run as a user runs it: the player program (the README's start command) with piped commands, on a fresh
 // install (its own data folder), against the game server stand-in it starts with the account file given.
+[Collection("player")] // one player at a time: each starts the game server on its port
 public class LoginTests
 {
-	private static string Run(string account, params string[] commands)
+	internal static string Run(string account, params string[] commands)
 	{
 		string root = AppContext.BaseDirectory;
 		while (!File.Exists(Path.Combine(root, "Game.sln")))
@@ -40,7 +41,7 @@ public class LoginTests
 	}
 
 	// What the index-th "screen" or "scene" command printed (the scene's name, then the screen's lines).
-	private static string Screen(string output, int index)
+	internal static string Screen(string output, int index)
 	{
 		string[] screens = output.Split("scene: ");
 		return screens[index];
