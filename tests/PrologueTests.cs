@@ -8,7 +8,7 @@ public class PrologueTests
 	[Fact]
 	public void ANewAccountPlaysThePrologueBattleIntoTheRaid()
 	{
-		string output = LoginTests.Run("account.json",
+		string output = LoginTests.Run("account=account.json",
 			"wait 3", "tap UI Root/Button_Login", "wait 3", "tap UI Root/MsgPopupPanel/Button_Ok", "wait 20", "tap ButtonSkip", "wait 10", "screen",
 			"tap UI Root/Panel_Tutorial(Clone)/tutorialBalloon/back_alpha", "wait 120", "tap UI Root/SceneEndingUIRoot/TouchUI", "wait 10", "screen",
 			"tap UI Root/Panel_Tutorial(Clone)/tutorialBalloon/back_alpha", "wait 10", "scene");
