@@ -5,6 +5,7 @@ using Xunit;
 
 // The start-up job run as a user runs it: the player program (the README's start command) with piped commands, on a fresh
 // install (its own data folder), against the game server stand-in it starts with the account file given.
+[Collection("player")]
 public class LoginTests
 {
 	private static string Root()
@@ -42,13 +43,12 @@ public class LoginTests
 		return port;
 	}
 
-	// account: the server stand-in's seed file; change: an edit of the data copy before the run.
-	private static string Run(string account, Action<string> change, params string[] commands)
+	// account: the server stand-in's seed file.
+	internal static string Run(string account, params string[] commands)
 	{
 		string root = Root();
 		int port = FreePort();
 		string data = CopyData(port);
-		if (change != null) change(data);
 		// tests/bin/<Configuration>/<framework>/: the player is built in the same configuration
 		string configuration = new DirectoryInfo(AppContext.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar)).Parent.Name;
 		ProcessStartInfo start = new ProcessStartInfo("dotnet", "run --no-build -c " + configuration + " --project stubs/Player -- account=" + account + " port=" + port + " data=" + data + " dbOutput=" + Path.Combine(data, "csvdb.db"))
@@ -76,7 +76,7 @@ public class LoginTests
 	}
 
 	// What the index-th "screen" or "scene" command printed (the scene's name, then the screen's lines).
-	private static string Screen(string output, int index)
+	internal static string Screen(string output, int index)
 	{
 		string[] screens = output.Split("scene: ");
 		return screens[index];
@@ -85,7 +85,7 @@ public class LoginTests
 	[Fact]
 	public void AnExistingAccountReachesTheLobbyWithItsValuesAndLeavesForTheTitle()
 	{
-		string output = Run("account_named.json", null,
+		string output = Run("account_named.json",
 			"wait 3", "tap UI Root/Button_Login", "wait 5", "tap MsgPopupPanel/Button_Ok", "wait 40", "screen",
 			"tap Menus/Conquest", "screen", "tap MsgPopupPanel/Button_Confirm",
 			"tap UI Root/accountInfoPanel", "screen",
@@ -109,30 +109,30 @@ public class LoginTests
 	}
 
 	[Fact]
-	public void ANewAccountGoesToThePrologueOrWithThePrologueSkippedNamesItselfPicksATeamAndReachesTheLobby()
+	public void ANewAccountPlaysThePrologueNamesItselfPicksATeamAndReachesTheLobby()
 	{
-		string[] login = { "wait 3", "tap UI Root/Button_Login", "wait 5", "tap MsgPopupPanel/Button_Ok", "wait 30" };
-		// the shipped data: a new account (account.json, no nickname) is sent to the prologue
-		Assert.StartsWith("ScenePrologue", Screen(Run("account.json", null, login[0], login[1], login[2], login[3], login[4], "scene"), 1));
-
-		// the game constant SkipPrologue sends it to the account creation instead
-		Action<string> skipPrologue = data =>
-		{
-			string constants = Path.Combine(data, "db", "GameConstantCSV.csv");
-			File.WriteAllText(constants, File.ReadAllText(constants).Replace("SkipPrologue,0", "SkipPrologue,1"));
-		};
-		string[] talk = { "tap BackAlpha", "wait 2", "tap BackAlpha", "wait 2", "tap BackAlpha", "wait 2", "tap BackAlpha", "wait 2", "tap BackAlpha", "wait 2" };
-		string output = Run("account.json", skipPrologue, login[0], login[1], login[2], login[3], login[4], "scene",
-			talk[0], talk[1], talk[2], talk[3], talk[4], talk[5], talk[6], talk[7], talk[8], talk[9],
+		string[] talk = { "tap BackAlpha", "wait 2" };
+		string output = Run("account.json",
+			"wait 3", "tap UI Root/Button_Login", "wait 3", "tap UI Root/MsgPopupPanel/Button_Ok", "wait 20", "tap ButtonSkip", "wait 10", "screen",
+			"tap UI Root/Panel_Tutorial(Clone)/tutorialBalloon/back_alpha", "wait 120", "tap UI Root/SceneEndingUIRoot/TouchUI", "wait 10", "screen",
+			"tap UI Root/Panel_Tutorial(Clone)/tutorialBalloon/back_alpha", "wait 120",
+			"tap UI Root/Panel_Tutorial(Clone)/tutorialBalloon/back_alpha", "wait 10", "scene",
+			talk[0], talk[1], talk[0], talk[1], talk[0], talk[1], talk[0], talk[1], talk[0], talk[1],
 			// the code's own check refuses a one-letter name; then a name, a starter team and its confirmation
 			"type nicknameLabel R", "tap NicknamePanel/ButtonEnter", "screen", "tap MsgPopupPanel/Button_Confirm",
 			"type nicknameLabel Rookie", "tap NicknamePanel/ButtonEnter", "tap MsgPopupPanel/Button_Ok", "wait 8",
 			"tap TeamGrid/Team1", "tap TeamListPanel/ButtonSelect", "wait 2", "tap TeamSelectionPanel/ConfirmSelectButton", "wait 30", "screen");
 
-		Assert.StartsWith("SceneAccountCreate", Screen(output, 1));
-		Assert.Contains("MsgPopupPanel/PopupMessage: label \"A nickname needs at least 2 characters.\"", Screen(output, 2));
+		// the prologue battle (run by the battle library) pauses at its tutorial's frame, and after the won battle and the
+		// touch on the ending UI shows the ending step; the prologue raid follows, and its end opens the account creation
+		string paused = Screen(output, 1);
+		Assert.StartsWith("SceneBattleProloguePvE", paused);
+		Assert.Contains("tutorialBalloon/textLabel: label \"Enemies ahead!", paused);
+		Assert.Contains("tutorialBalloon/textLabel: label \"Victory!", Screen(output, 2));
+		Assert.StartsWith("SceneAccountCreate", Screen(output, 3));
+		Assert.Contains("MsgPopupPanel/PopupMessage: label \"A nickname needs at least 2 characters.\"", Screen(output, 4));
 		// the lobby shows the new account: its name, rank 1 and account.json's 5000 gold
-		string lobby = Screen(output, 3);
+		string lobby = Screen(output, 5);
 		Assert.StartsWith("SceneMain", lobby);
 		Assert.Contains("accountInfoPanel/accountName: label \"Rookie\"", lobby);
 		Assert.Contains("accountInfoPanel/accountRank: label \"1\"", lobby);

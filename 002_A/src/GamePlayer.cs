@@ -488,6 +488,7 @@ public partial class GamePlayer
 		if (setting != null)
 		{
 			BattleLogic.CheckOrigSetting(setting);
+			AdjustMatchSetting(setting);
 			Instance.CurrentMatchSetting = setting;
 			SceneManager.Instance.ChangeScene("SceneBattlePrologueRaid");
 		}

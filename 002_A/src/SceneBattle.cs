@@ -453,6 +453,16 @@ public abstract class SceneBattle : SceneBase
         }
     }
 
+    // ready camera, the starting camera's frames, then the battle camera and the battle itself.
+    protected IEnumerator StartBattleAfterCamera()
+    {
+        ReadyCamera();
+        int frames = CameraComponent.CameraController.CurrentCameraAnmationSetting.AnimationFrames + CameraComponent.CameraController.DirectionData.StartingCameraExtraFrames;
+        yield return new WaitForSeconds(EffectService.ComputeFrames(frames) * GlobalConstants.RenderSecondPerFrame);
+        yield return StartCoroutine(ChangeCameraState());
+        BattleState = BattleState.InBattle;
+    }
+
     public virtual void ProcessPrepareEnding()
     {
         BattleState = BattleState.PrepareEnding;
