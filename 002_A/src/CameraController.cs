@@ -5,7 +5,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System;
 
-public partial class CameraController : MonoBehaviour
+public class CameraController : MonoBehaviour
 {
     /// <summary>
     /// Camera effects carry these priorities; a higher value wins, so a drag (99) overrides a
@@ -664,5 +664,14 @@ public partial class CameraController : MonoBehaviour
     public void SetBoundary(Rect _rect)
     {
         MainCameraHolder.moveComponent.SetBoundary(_rect);
+    }
+
+    /// <summary>
+    /// Cuts the battle camera's animation where it stands, for an ending that does not wait for it.
+    /// </summary>
+    public void StopBattleCamera()
+    {
+        if (MainCameraHolder.cameraAnimation != null)
+            MainCameraHolder.cameraAnimation.Stop();
     }
 }

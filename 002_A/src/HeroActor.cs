@@ -13,7 +13,7 @@ using VALMEBEX.GameLogic.Data;
 using VALMEBEX.GameLogic.Logic;
 using VALMEBEX.GameLogic.Replay;
 
-public partial class HeroActor : CombatActor {
+public class HeroActor : CombatActor {
 	#region serialized field
 	[SerializeField]
 	public string BaseActorName;
@@ -1239,4 +1239,21 @@ public partial class HeroActor : CombatActor {
         }
     }
     #endregion
+
+    /// <summary>
+    /// Reads the hero's skill slots again from its logic hero in the running battle, as Initialize
+    /// does, so the slot table matches the battle that starts. Without a battle or a valid logic
+    /// hero the table is left as it is.
+    /// </summary>
+    public void CachingAbilitySlot() {
+        SceneBattle scene = FindObjectOfType<SceneBattle>();
+        Battle.Hero2 heroLogic = scene != null ? scene.LogicComponent.Battle.Logic.FindHero(EntityId) : null;
+        if (heroLogic == null || !heroLogic.IsValid)
+            return;
+
+        skillIdTable = new Dictionary<SkillSlots, int>();
+        foreach (KeyValuePair<SkillSlots, Battle.SkillState> kv in heroLogic.SkillSlots) {
+            skillIdTable.Add(kv.Key, kv.Value.SkillId);
+        }
+    }
 }

@@ -7,7 +7,7 @@ using System.Collections.Generic;
 /// Singleton that owns the BGM, SFX, voice and UI audio sources and caches loaded sound effect
 /// clips by name.
 /// </summary>
-public partial class SoundEffectManager : SingletonAsComponent<SoundEffectManager>
+public class SoundEffectManager : SingletonAsComponent<SoundEffectManager>
 {
 	public static SoundEffectManager Instance
     {
@@ -510,4 +510,13 @@ public partial class SoundEffectManager : SingletonAsComponent<SoundEffectManage
         voiceSource.GetComponent<AudioSource>().Stop();
     }
     #endregion
+
+    /// <summary>
+    /// Plays a battle sound effect given by number: the SFX clip stored under that number, at the
+    /// SFX volume.
+    /// </summary>
+    public void PlaySfx(int sfxId)
+    {
+        PlayClip(sfxId.ToString(), false);
+    }
 }

@@ -4,9 +4,10 @@ using UnityEngine;
 using System.Collections.Generic;
 using DG.Tweening;
 using VALMEBEX.GameLogic.Data;
+using VALMEBEX.GameLogic.Character;
 using TapjoyUnity;
 
-public partial class TapjoyManager : SingletonAsComponent<TapjoyManager>
+public class TapjoyManager : SingletonAsComponent<TapjoyManager>
 {
     // 시나리오 타입
     public enum CustomEventScenarioCategory
@@ -84,7 +85,7 @@ public partial class TapjoyManager : SingletonAsComponent<TapjoyManager>
     /// <summary>
     /// The funnel steps the game reports: each is the one-based index of its entry in FunnelEventStrings.
     /// </summary>
-    public static partial class FunnelStep
+    public static class FunnelStep
     {
         public const int PatchDownloadStart = 2;
         public const int Login = 3;
@@ -102,6 +103,12 @@ public partial class TapjoyManager : SingletonAsComponent<TapjoyManager>
         public const int FunnelEvent_Rank15TourReq = 23;
         public const int FunnelEvent_Rank20 = 24;
         public const int FunnelEvent_Rank30TimeReq = 25;
+
+        /// <summary>
+        /// The prologue battle begins once the synopsis cartoon ("04_시놉시스카툰") is over, before the
+        /// minotaur fight (PrologueRaid, 5).
+        /// </summary>
+        public const int PrologueBegin = 4;
     }
 
     /// <summary>
@@ -757,5 +764,23 @@ public partial class TapjoyManager : SingletonAsComponent<TapjoyManager>
         // "강화;1001_3_4;...".
         string Param2 = string.Format("강화;{0}_{1};{2}", EnchantTrackParam2Part1, finalEnchantCount.ToString(), GetCommonInfoString(false));
         TrackItemEvent(CustomEventItemCategory.Equipment, GamePlayer.Instance.PlayerRank.ToString(), Param2);
+    }
+
+    /// <summary>
+    /// The arena round event, tracked like the other scenario events: "C_{battle no};{round};{opponent account};{common info}".
+    /// </summary>
+    public static void TrackTapjoyCustomEventPVP(int battleNo, int round, int targetAccountNo)
+    {
+        string param2 = string.Format("C_{0};{1};{2};{3}", battleNo, round, targetAccountNo, GetCommonInfoString(false));
+        TrackScenarioEvent(CustomEventScenarioCategory.PVP, GamePlayer.Instance.PlayerRank.ToString(), param2);
+    }
+
+    /// <summary>
+    /// A PvE battle start from the setup screen: stage, tactic order and first target hero, like the league's setup event.
+    /// </summary>
+    public static void TrackTapjoyCustomEventPve(int stageId, HeroOrder order, int initialTargetHeroId)
+    {
+        string param2 = string.Format("전투설정-시작;{0};{1};{2};{3}", stageId, order, initialTargetHeroId, GetCommonInfoString(true));
+        TrackScenarioEvent(CustomEventScenarioCategory.PVE, GamePlayer.Instance.PlayerRank.ToString(), param2);
     }
 }
