@@ -89,6 +89,8 @@ public class TapjoyManager : SingletonAsComponent<TapjoyManager>
     {
         public const int PatchDownloadStart = 2;
         public const int Login = 3;
+        // the prologue battle, after the synopsis cartoon (entry 4)
+        public const int PrologueBegin = 4;
         public const int PrologueRaid = 5;
         public const int NickNameComplete = 6;
         public const int ChapterClear1_1 = 9;
@@ -103,12 +105,6 @@ public class TapjoyManager : SingletonAsComponent<TapjoyManager>
         public const int FunnelEvent_Rank15TourReq = 23;
         public const int FunnelEvent_Rank20 = 24;
         public const int FunnelEvent_Rank30TimeReq = 25;
-
-        /// <summary>
-        /// The prologue battle begins once the synopsis cartoon ("04_시놉시스카툰") is over, before the
-        /// minotaur fight (PrologueRaid, 5).
-        /// </summary>
-        public const int PrologueBegin = 4;
     }
 
     /// <summary>
