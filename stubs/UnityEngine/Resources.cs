@@ -12,7 +12,8 @@ namespace UnityEngine
 		{
 			string name = path == null ? string.Empty : path.Substring(path.LastIndexOf('/') + 1);
 			// an untyped load gives a prefab unless the asset's view names another kind of asset (AssetType)
-			if ((type == null || type == typeof(Object)) && EngineLoop.AssetType != null && EngineLoop.AssetType(name) != null) return Blank(path, EngineLoop.AssetType(name));
+			Type asset = (type == null || type == typeof(Object)) && EngineLoop.AssetType != null ? EngineLoop.AssetType(name) : null;
+			if (asset != null) return Blank(path, asset);
 			if (type == null || type == typeof(Object) || type == typeof(GameObject)) return EngineLoop.PlaceholderAsset(name);
 			if (typeof(Component).IsAssignableFrom(type))
 				return type.IsAbstract ? null : EngineLoop.PlaceholderAsset(name).GetComponent(type);
