@@ -34,4 +34,50 @@ public class LobbyTests
 		Assert.Contains("MsgPopupPanel/PopupMessage: label \"The text you typed does not match.\"", LoginTests.Screen(output, 3));
 		Assert.StartsWith("SceneTitle", LoginTests.Screen(output, 4));
 	}
+
+	[Fact]
+	public void TheConquestHelpButtonOpensItsPages()
+	{
+		string output = Run("account_lobby.json", "tap Menus/Conquest", "wait 3", "tap Button_Help", "screen");
+
+		// HelpInfoCSV's title 2: its two pages listed, the first shown
+		string help = LoginTests.Screen(output, 1);
+		Assert.Contains("HelpInfoPopup/Title: label \"Conquest\"", help);
+		Assert.Contains("HelpInfoContentsList(Clone)/Name: label \"Sending heroes\"", help);
+		Assert.Contains("HelpInfoContentsList(Clone)/Name: label \"Success ratio\"", help);
+		Assert.Contains("Contents/ContentsText: label \"Pick a conquest, put heroes in its slots", help);
+	}
+
+	[Fact]
+	public void AConquestTakesHeroesAndAFriendAndFinishesNowForCash()
+	{
+		string output = Run("account_lobby.json", "tap Menus/Conquest", "wait 3", "screen",
+			"tap SelectHeroButton", "tap HeroListGrid/Hero_00001753", "tap HeroListGrid/Hero_00000812", "wait 2", "screen",
+			"tap SelectFriendButton", "wait 2", "screen", "tap ConquestFriendsSelector/Button_Start", "tap MsgPopupPanel/Button_Ok", "wait 2",
+			"tap Conquest_True_002000", "screen", "tap DoneButton", "tap PurchaseButton", "wait 8", "screen");
+
+		// account_lobby.json (rank 9) gets ConquestCSV's two conquests; the strongest is picked first
+		string list = LoginTests.Screen(output, 1);
+		Assert.Contains("ListGrid/Conquest_False_002000/Name: label \"Crystal Cave\"", list);
+		Assert.Contains("ListGrid/Conquest_False_001000/Name: label \"Old Mine\"", list);
+		// two of the three heroes outside the team go in the slots; the client computes the success ratio from their power
+		string heroes = LoginTests.Screen(output, 2);
+		Assert.Contains("Slot1/ThumbPos/HeroThumbNew(Clone)/levelLabel: label \"Lv.7\"", heroes);
+		Assert.Contains("Slot2/ThumbPos/HeroThumbNew(Clone)/levelLabel: label \"Lv.9\"", heroes);
+		Assert.Contains("Detail/SuccessRatio/targetLabel: label \"64 %\"", heroes);
+		// both friends are listed, one (MaxFriendCount) picked: the two hours drop to one
+		string friends = LoginTests.Screen(output, 3);
+		Assert.Contains("FriendGrid/ConquestFriend_2001/IsSelected: sprite selected", friends);
+		Assert.Contains("FriendGrid/ConquestFriend_2002/Name: label \"Friend Two\"", friends);
+		Assert.Contains("ConquestFriendsSelector/ConquestTime: label \"1h\"", friends);
+		// started: on conquest, its hour left costs 6 bluestones (10 minutes a bluestone)
+		string running = LoginTests.Screen(output, 4);
+		Assert.Contains("ListGrid/Conquest_True_002000/Time_Open: label \"On conquest\"", running);
+		Assert.Contains("Detail/ForceCompleteCost: label \"6\"", running);
+		// finished now: the result shows the rewards and the heroes' xp; the conquest leaves the list
+		string result = LoginTests.Screen(output, 5);
+		Assert.Contains("ResultPanel/RewardIconGrid/item_2_1_4000/ItemName: label \"Gold\"", result);
+		Assert.Contains("ResultPanel/HeroThumbGrid/16/levelLabel: label \"Lv.7\"", result);
+		Assert.DoesNotContain("Conquest_True_002000", result);
+	}
 }

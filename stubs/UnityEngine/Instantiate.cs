@@ -119,6 +119,16 @@ namespace UnityEngine
 				foreach (object item in list) copy.Add(Remap(item, map));
 				return copy;
 			}
+			// a serializable class's value is copied, its fields remapped (an EventDelegate of the copy calls the copy's component)
+			Type t = value == null ? null : value.GetType();
+			if (t != null && t.IsClass && t != typeof(string) && t.Assembly != typeof(object).Assembly && Copyable(t))
+			{
+				object copy = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(value, null);
+				for (Type ft = t; ft != null && ft != typeof(object); ft = ft.BaseType)
+					foreach (FieldInfo f in ft.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+						f.SetValue(copy, Remap(f.GetValue(value), map));
+				return copy;
+			}
 			return value;
 		}
 	}

@@ -1,0 +1,169 @@
+// The game server's stand-in, the lobby's part: conquests (timed hero expeditions with friends' help).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+
+namespace GameServer
+{
+	public partial class Account
+	{
+		/// <summary>A conquest's end: its ConquestCSV PlayTime after its start, an hour less for each friend invited.</summary>
+		long ConquestEnd(JObject conquest, Dictionary<string, string> row)
+		{
+			return (long)conquest["StartTime"] + int.Parse(row["PlayTime"]) * 60 - (int)conquest["InviteCount"] * 3600;
+		}
+
+		/// <summary>ConquestList: the account's conquests; each enabled ConquestCSV row open to the account's rank, not yet in the
+		/// list and past its reopen time, joins it.</summary>
+		[Handles(140000)]
+		JObject ConquestList(JObject request)
+		{
+			JArray list = List("ConquestList");
+			JObject reopen = (JObject)(state["ConquestReopen"] ?? (state["ConquestReopen"] = new JObject()));
+			foreach (Dictionary<string, string> row in data.Rows("ConquestCSV"))
+			{
+				if (row["IsEnabled"] != "1" || int.Parse(row["OpenRank"]) > (int)UserInfo["Rank"] || list.Any(c => c["ConquestId"].ToString() == row["ConquestId"])
+					|| (long?)reopen[row["ConquestId"]] > Now)
+				{
+					continue;
+				}
+				list.Add(new JObject(new JProperty("Idx", NextIdx()), new JProperty("ConquestId", int.Parse(row["ConquestId"])), new JProperty("InviteCount", 0),
+					new JProperty("IsRun", "N"), new JProperty("PlayTime", int.Parse(row["PlayTime"])), new JProperty("StartTime", 0), new JProperty("CreateTime", Now),
+					new JProperty("SuccessRate", 0), new JProperty("Hero", new JArray()), new JProperty("Result", null)));
+			}
+			return Pick("ConquestList");
+		}
+
+		/// <summary>ConquestFriendList: the friends who have not helped in a conquest today.</summary>
+		[Handles(140002)]
+		JObject ConquestFriends(JObject request)
+		{
+			return new JObject(new JProperty("ConquestFriend", new JArray(List("FriendList").Select(f => (int)f["AccountNo"])
+				.Where(no => !List("ConquestFriendUsed").Any(u => (int)u["AccountNo"] == no && (long)u["Time"] / 86400 == Now / 86400)))));
+		}
+
+		JObject Conquest(JObject request)
+		{
+			return (JObject)List("ConquestList").FirstOrDefault(c => (int)c["Idx"] == ((int?)request["conquestIdx"] ?? 0));
+		}
+
+		/// <summary>ConquestSend {conquestIdx, heroIndexes, friends}: the account's heroes (up to MaxHeroCount, none on another
+		/// conquest) and friends (up to MaxFriendCount, each once a day) start a conquest not started yet. The stand-in does not
+		/// weigh the heroes' power: each conquest succeeds.</summary>
+		[Handles(140003)]
+		JObject ConquestSend(JObject request)
+		{
+			JObject conquest = Conquest(request);
+			Dictionary<string, string> row = conquest == null ? null : data.Find("ConquestCSV", "ConquestId", conquest["ConquestId"].ToString());
+			if (row == null)
+			{
+				return Error(ErrorUnknownId, "no conquest " + request["conquestIdx"]);
+			}
+			if ((string)conquest["IsRun"] == "Y" || conquest["Result"].Type != JTokenType.Null)
+			{
+				return Error(ErrorAlreadyDone, "conquest " + conquest["Idx"] + " already started");
+			}
+			List<int> heroes = ((JArray)request["heroIndexes"] ?? new JArray()).Select(h => (int)h).ToList();
+			List<int> friends = ((JArray)request["friends"] ?? new JArray()).Select(f => (int)f).ToList();
+			List<int> busy = List("ConquestList").Where(c => (string)c["IsRun"] == "Y").SelectMany(c => c["Hero"].Select(h => (int)h)).ToList();
+			if (heroes.Count == 0 || heroes.Count > int.Parse(row["MaxHeroCount"]) || heroes.Any(h => Hero(h) == null || busy.Contains(h)))
+			{
+				return Error(ErrorUnknownId, "heroes that cannot go: " + string.Join(",", heroes));
+			}
+			JArray used = List("ConquestFriendUsed");
+			if (friends.Count > int.Parse(row["MaxFriendCount"]) || friends.Any(f => !List("FriendList").Any(x => (int)x["AccountNo"] == f) || used.Any(u => (int)u["AccountNo"] == f && (long)u["Time"] / 86400 == Now / 86400)))
+			{
+				return Error(ErrorUnknownId, "friends that cannot help: " + string.Join(",", friends));
+			}
+			foreach (int friend in friends)
+			{
+				used.Add(new JObject(new JProperty("AccountNo", friend), new JProperty("Time", Now)));
+			}
+			conquest["IsRun"] = "Y";
+			conquest["StartTime"] = Now;
+			conquest["InviteCount"] = friends.Count;
+			conquest["Hero"] = new JArray(heroes);
+			conquest["SuccessRate"] = 100;
+			return new JObject(new JProperty("ConquestInfo", conquest));
+		}
+
+		/// <summary>Ends a conquest: its rewards and hero xp are given, it leaves the list and reopens after ReopenTime hours.</summary>
+		JObject EndConquest(JObject conquest)
+		{
+			Dictionary<string, string> row = data.Find("ConquestCSV", "ConquestId", conquest["ConquestId"].ToString());
+			JArray got = new JArray();
+			for (int i = 1; i <= 3; i++)
+			{
+				int kind = int.Parse(row["Reward" + i + "_Kind"]);
+				if (kind > 0)
+				{
+					got.Add(Give(kind, int.Parse(row["Reward" + i + "_ObjectId"]), int.Parse(row["Reward" + i + "_Amount"])));
+				}
+			}
+			JArray heroes = new JArray();
+			foreach (JObject hero in conquest["Hero"].Select(h => Hero((int)h)).Where(h => h != null))
+			{
+				GainXP(hero, int.Parse(row["HeroExp"]));
+				heroes.Add(hero);
+			}
+			conquest.Remove();
+			JObject reopen = (JObject)(state["ConquestReopen"] ?? (state["ConquestReopen"] = new JObject()));
+			reopen[row["ConquestId"]] = Now + (long)(double.Parse(row["ReopenTime"], System.Globalization.CultureInfo.InvariantCulture) * 3600);
+			return new JObject(new JProperty("Idx", conquest["Idx"]), new JProperty("Success", "Y"), new JProperty("Reward", got), new JProperty("RewardHeroXp", heroes));
+		}
+
+		/// <summary>ConquestReward {conquestIdx}: a started conquest whose time is up (or that was finished) ends.</summary>
+		[Handles(140004)]
+		JObject ConquestReward(JObject request)
+		{
+			JObject conquest = Conquest(request);
+			if (conquest == null || (long)conquest["StartTime"] == 0)
+			{
+				return Error(ErrorUnknownId, "no started conquest " + request["conquestIdx"]);
+			}
+			if ((string)conquest["IsRun"] == "Y" && ConquestEnd(conquest, data.Find("ConquestCSV", "ConquestId", conquest["ConquestId"].ToString())) > Now)
+			{
+				return Error(ErrorNotComplete, "conquest " + conquest["Idx"] + " is not over");
+			}
+			JObject result = EndConquest(conquest);
+			return new JObject(new JProperty("ConquestResult", result), new JProperty("ConquestList", List("ConquestList")));
+		}
+
+		/// <summary>ConquestRewardAll: every conquest whose time is up ends.</summary>
+		[Handles(140005)]
+		JObject ConquestRewardAll(JObject request)
+		{
+			List<JObject> over = List("ConquestList").Cast<JObject>().Where(c => (long)c["StartTime"] > 0
+				&& ((string)c["IsRun"] != "Y" || ConquestEnd(c, data.Find("ConquestCSV", "ConquestId", c["ConquestId"].ToString())) <= Now)).ToList();
+			if (over.Count == 0)
+			{
+				return Error(ErrorNotComplete, "no conquest is over");
+			}
+			return new JObject(new JProperty("ConquestResult", new JArray(over.Select(EndConquest))), new JProperty("ConquestList", List("ConquestList")));
+		}
+
+		/// <summary>ConquestDone {conquestIdx, byCash}: a running conquest ends now for the cash of its minutes left (MinutePerCash a
+		/// cash, as ConquestInfo.GetFinishCost counts).</summary>
+		[Handles(140006)]
+		JObject ConquestDone(JObject request)
+		{
+			JObject conquest = Conquest(request);
+			if (conquest == null || (string)conquest["IsRun"] != "Y")
+			{
+				return Error(ErrorUnknownId, "no running conquest " + request["conquestIdx"]);
+			}
+			Dictionary<string, string> row = data.Find("ConquestCSV", "ConquestId", conquest["ConquestId"].ToString());
+			int cost = Math.Max(0, (int)Math.Ceiling(Math.Floor((ConquestEnd(conquest, row) - Now) / 60.0) / int.Parse(row["MinutePerCash"])));
+			if ((int)UserInfo["Cash"] < cost)
+			{
+				return Error(ErrorNotEnough, "not enough cash");
+			}
+			UserInfo["Cash"] = (int)UserInfo["Cash"] - cost;
+			int idx = (int)conquest["Idx"];
+			JObject result = EndConquest(conquest);
+			return new JObject(new JProperty("ConquestIdx", idx), new JProperty("UseCash", cost > 0), new JProperty("ConquestResult", result),
+				new JProperty("ConquestList", List("ConquestList")));
+		}
+	}
+}
