@@ -74,10 +74,41 @@ public class LobbyTests
 		string running = LoginTests.Screen(output, 4);
 		Assert.Contains("ListGrid/Conquest_True_002000/Time_Open: label \"On conquest\"", running);
 		Assert.Contains("Detail/ForceCompleteCost: label \"6\"", running);
-		// finished now: the result shows the rewards and the heroes' xp; the conquest leaves the list
+		// finished now: the result shows the rewards and the heroes' xp, the bar the gold got and the cash spent; the conquest leaves the list
 		string result = LoginTests.Screen(output, 5);
 		Assert.Contains("ResultPanel/RewardIconGrid/item_2_1_4000/ItemName: label \"Gold\"", result);
 		Assert.Contains("ResultPanel/HeroThumbGrid/16/levelLabel: label \"Lv.7\"", result);
 		Assert.DoesNotContain("Conquest_True_002000", result);
+		Assert.Contains("gold: label \"124,000\"", result);
+		Assert.Contains("cash: label \"2,494\"", result);
+	}
+
+	[Fact]
+	public void ResearchLevelsUpWithPointsOrCashAndResetsForGold()
+	{
+		string output = Run("account_lobby.json", "tap Menus/ResearchLab", "wait 3", "tap ObjectUIRoot/Hero", "wait 2", "screen",
+			"tap ButtonLevelUp", "wait 2", "screen", "tap ObjectUIRoot/Equip", "wait 2", "tap ButtonLevelUp", "wait 1", "screen",
+			"tap PurchaseButton", "wait 2", "screen", "tap ObjectUIRoot/Reset", "tap MsgPopupPanel/Button_Ok", "wait 2", "screen");
+
+		// the hero lab's panel: Research_HeroCSV's level 1 and 2 effects; level 2 takes 20 of account_lobby.json's 25 points
+		string panel = LoginTests.Screen(output, 1);
+		Assert.Contains("Panel_ResearchLevelup/ResearchTypeLabel: label \"Hero Lab\"", panel);
+		Assert.Contains("EffectUI/NextLevelGrid/Effect1: label \"10 %\"", panel);
+		Assert.Contains("ReqUI/PointValue: label \"20 research points (have 25)\"", panel);
+		string hero = LoginTests.Screen(output, 2);
+		Assert.Contains("ObjectUIRoot/Hero/LevelLabel: label \"Lv.2\"", hero);
+		Assert.Contains("ObjectUIRoot/ResearchPoint: label \"5\"", hero);
+		// the equipment lab needs 20 points: the 15 missing are bought with cash (two packs of ShopCSV's research points)
+		string instant = LoginTests.Screen(output, 3);
+		Assert.Contains("ShopBuyPopupCash/BuyTitleLabel: label \"Level up now\"", instant);
+		Assert.Contains("ShopBuyPopupCash/PriceValue: label \"20\"", instant);
+		string equip = LoginTests.Screen(output, 4);
+		Assert.Contains("ObjectUIRoot/Equip/LevelLabel: label \"Lv.2\"", equip);
+		Assert.Contains("cash: label \"2,480\"", equip);
+		// the reset gives back the 40 points used and takes 1000 gold a point
+		string reset = LoginTests.Screen(output, 5);
+		Assert.Contains("ObjectUIRoot/Hero/LevelLabel: label \"Lv.1\"", reset);
+		Assert.Contains("ObjectUIRoot/ResearchPoint: label \"45\"", reset);
+		Assert.Contains("gold: label \"80,000\"", reset);
 	}
 }

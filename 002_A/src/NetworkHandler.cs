@@ -32,6 +32,11 @@ public class NetworkHandler
     }
 
 
+    private class UserInfoRoot : RootObjectBase
+    {
+        public TcpJson.UserInfo UserInfo { get; set; }
+    }
+
     public static bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
     {
         string handlerClasspath = "NetworkHandler" + protocol.ToString();
@@ -55,6 +60,13 @@ public class NetworkHandler
             }
         }
 
+        // The reply's root UserInfo holds the account's values after the request (the currencies it spent or gave); it is
+        // synced after the handler, so the screens that its UserInfoChangedMessage refreshes read the handler's data too.
+        UserInfoRoot root = Newtonsoft.Json.JsonConvert.DeserializeObject<UserInfoRoot>(strMessage.Trim());
+        if (root != null && root.IsSuccess() && root.UserInfo != null)
+        {
+            GamePlayer.Instance.SyncUserInfo(protocol.ToString(), root.UserInfo, true);
+        }
 
         return true;
     }

@@ -165,5 +165,111 @@ namespace GameServer
 			return new JObject(new JProperty("ConquestIdx", idx), new JProperty("UseCash", cost > 0), new JProperty("ConquestResult", result),
 				new JProperty("ConquestList", List("ConquestList")));
 		}
+
+		static readonly Dictionary<string, string> ResearchTables = new Dictionary<string, string> {
+			{ "hero", "Research_HeroCSV" }, { "equip", "Research_EquipCSV" }, { "energy", "Research_EnergyCSV" }, { "rune", "Research_RuneCSV" } };
+
+		/// <summary>The research levels (GrowthLevelInfo): each lab at level 1 until the account raises one.</summary>
+		JObject Research()
+		{
+			if (state["ResearchInfo"] is JObject)
+			{
+				return (JObject)state["ResearchInfo"];
+			}
+			JObject info = new JObject(new JProperty("HeroLevel", 1), new JProperty("EquipLevel", 1), new JProperty("EnergyLevel", 1), new JProperty("RuneLevel", 1),
+				new JProperty("EnergyRewardUptime", 0), new JProperty("NextEnergyRewardTime", 0), new JProperty("UsedPoint", 0),
+				new JProperty("Grade1ChangeCount", 0), new JProperty("Grade2ChangeCount", 0), new JProperty("Grade3ChangeCount", 0), new JProperty("SlotChangeTime", 0));
+			state["ResearchInfo"] = info;
+			return info;
+		}
+
+		/// <summary>ResearchInfo: the research levels.</summary>
+		[Handles(190001)]
+		JObject ResearchInfo(JObject request)
+		{
+			return new JObject(new JProperty("ResearchInfo", Research()));
+		}
+
+		/// <summary>ResearchLevelup {type}: the lab's next level (its Research_*CSV row) for the account's rank and total research
+		/// level; it costs UpgradePoint research points, and the points missing are bought with cash at the ShopCSV research point
+		/// pack's price (the client's instant level up).</summary>
+		[Handles(190002)]
+		JObject ResearchLevelup(JObject request)
+		{
+			string type = (string)request["type"] ?? string.Empty, table;
+			JObject info = Research();
+			if (!ResearchTables.TryGetValue(type, out table))
+			{
+				return Error(ErrorUnknownId, "no research " + type);
+			}
+			string level = char.ToUpper(type[0]) + type.Substring(1) + "Level";
+			Dictionary<string, string> next = data.Find(table, "ResearchLevel", ((int)info[level] + 1).ToString());
+			int total = ResearchTables.Keys.Sum(t => (int)info[char.ToUpper(t[0]) + t.Substring(1) + "Level"]);
+			if (next == null || int.Parse(next["AccountRank"]) > (int)UserInfo["Rank"] || int.Parse(next["TotalResearchLevel"]) > total)
+			{
+				return Error(ErrorLocked, "research " + type + " cannot level up");
+			}
+			int points = int.Parse(next["UpgradePoint"]), missing = Math.Max(0, points - (int)UserInfo["ResearchPoint"]), cash = 0;
+			if (missing > 0)
+			{
+				Dictionary<string, string> pack = data.Rows("ShopCSV").FirstOrDefault(r => r["Kind"] == "2" && r["ObjectId"] == "10");
+				if (pack == null)
+				{
+					return Error(ErrorNotEnough, "not enough research points");
+				}
+				int packs = (missing + int.Parse(pack["Amount"]) - 1) / int.Parse(pack["Amount"]);
+				cash = packs * int.Parse(pack["PriceAmount"]);
+				if ((int)UserInfo["Cash"] < cash)
+				{
+					return Error(ErrorNotEnough, "not enough cash");
+				}
+				UserInfo["ResearchPoint"] = (int)UserInfo["ResearchPoint"] + packs * int.Parse(pack["Amount"]);
+			}
+			UserInfo["Cash"] = (int)UserInfo["Cash"] - cash;
+			UserInfo["ResearchPoint"] = (int)UserInfo["ResearchPoint"] - points;
+			info["UsedPoint"] = (int)info["UsedPoint"] + points;
+			info[level] = (int)info[level] + 1;
+			return new JObject(new JProperty("ResearchInfo", info));
+		}
+
+		/// <summary>ResearchReset: for 1000 gold a point used, every lab goes back to level 1 and the points used come back.</summary>
+		[Handles(190003)]
+		JObject ResearchReset(JObject request)
+		{
+			JObject info = Research();
+			int used = (int)info["UsedPoint"];
+			if (used < 1)
+			{
+				return Error(ErrorAlreadyDone, "no research to reset");
+			}
+			if ((int)UserInfo["Gold"] < used * 1000)
+			{
+				return Error(ErrorNotEnough, "not enough gold");
+			}
+			UserInfo["Gold"] = (int)UserInfo["Gold"] - used * 1000;
+			UserInfo["ResearchPoint"] = (int)UserInfo["ResearchPoint"] + used;
+			foreach (string type in ResearchTables.Keys)
+			{
+				info[char.ToUpper(type[0]) + type.Substring(1) + "Level"] = 1;
+			}
+			info["UsedPoint"] = 0;
+			return new JObject(new JProperty("ResearchInfo", info));
+		}
+
+		/// <summary>ResearchEnergyReward: the energy lab's BonusEnergy, once in each reward window (RewardDuration hours).</summary>
+		[Handles(190004)]
+		JObject ResearchEnergyReward(JObject request)
+		{
+			JObject info = Research();
+			Dictionary<string, string> row = data.Find("Research_EnergyCSV", "ResearchLevel", info["EnergyLevel"].ToString());
+			if (row == null || (long)info["NextEnergyRewardTime"] > Now)
+			{
+				return Error(ErrorAlreadyDone, "the energy is already taken");
+			}
+			UserInfo["Energy"] = (int)UserInfo["Energy"] + int.Parse(row["BonusEnergy"]);
+			info["EnergyRewardUptime"] = Now;
+			info["NextEnergyRewardTime"] = Now + int.Parse(row["RewardDuration"]) * 3600;
+			return new JObject(new JProperty("ResearchInfo", info));
+		}
 	}
 }
