@@ -14,6 +14,15 @@ public class LobbyTests
 		return LoginTests.Run(account, all);
 	}
 
+	// The screen shows each of the lines.
+	private static void Shows(string screen, params string[] lines)
+	{
+		foreach (string line in lines)
+		{
+			Assert.Contains(line, screen);
+		}
+	}
+
 	[Fact]
 	public void OptionsKeepTheirTogglesAndTheUnregisterAsksForItsWordThenLogsOut()
 	{
@@ -23,9 +32,9 @@ public class LobbyTests
 			"tap MsgPopupPanel/Button_Confirm", "type Input Delete account", "wait 5", "scene");
 
 		// the stored defaults: kill effect off, 30 fps; the changes are read back when the popup opens again
-		string first = LoginTests.Screen(output, 1);
-		Assert.Contains("Panel_Option/KillEffect/Button_Off/Check: sprite check", first);
-		Assert.Contains("Panel_Option/FPS/Button_On/Check: sprite check", first);
+		Shows(LoginTests.Screen(output, 1),
+			"Panel_Option/KillEffect/Button_Off/Check: sprite check",
+			"Panel_Option/FPS/Button_On/Check: sprite check");
 		string again = LoginTests.Screen(output, 2);
 		Assert.Contains("Panel_Option/KillEffect/Button_On/Check: sprite check", again);
 		Assert.DoesNotContain("Panel_Option/KillEffect/Button_Off/Check", again);
@@ -41,11 +50,11 @@ public class LobbyTests
 		string output = Run("account_lobby.json", "tap Menus/Conquest", "wait 3", "tap Button_Help", "screen");
 
 		// HelpInfoCSV's title 2: its two pages listed, the first shown
-		string help = LoginTests.Screen(output, 1);
-		Assert.Contains("HelpInfoPopup/Title: label \"Conquest\"", help);
-		Assert.Contains("HelpInfoContentsList(Clone)/Name: label \"Sending heroes\"", help);
-		Assert.Contains("HelpInfoContentsList(Clone)/Name: label \"Success ratio\"", help);
-		Assert.Contains("Contents/ContentsText: label \"Pick a conquest, put heroes in its slots", help);
+		Shows(LoginTests.Screen(output, 1),
+			"HelpInfoPopup/Title: label \"Conquest\"",
+			"HelpInfoContentsList(Clone)/Name: label \"Sending heroes\"",
+			"HelpInfoContentsList(Clone)/Name: label \"Success ratio\"",
+			"Contents/ContentsText: label \"Pick a conquest, put heroes in its slots");
 	}
 
 	[Fact]
@@ -57,30 +66,31 @@ public class LobbyTests
 			"tap Conquest_True_002000", "screen", "tap DoneButton", "tap PurchaseButton", "wait 8", "screen");
 
 		// account_lobby.json (rank 9) gets ConquestCSV's two conquests; the strongest is picked first
-		string list = LoginTests.Screen(output, 1);
-		Assert.Contains("ListGrid/Conquest_False_002000/Name: label \"Crystal Cave\"", list);
-		Assert.Contains("ListGrid/Conquest_False_001000/Name: label \"Old Mine\"", list);
+		Shows(LoginTests.Screen(output, 1),
+			"ListGrid/Conquest_False_002000/Name: label \"Crystal Cave\"",
+			"ListGrid/Conquest_False_001000/Name: label \"Old Mine\"");
 		// two of the three heroes outside the team go in the slots; the client computes the success ratio from their power
-		string heroes = LoginTests.Screen(output, 2);
-		Assert.Contains("Slot1/ThumbPos/HeroThumbNew(Clone)/levelLabel: label \"Lv.7\"", heroes);
-		Assert.Contains("Slot2/ThumbPos/HeroThumbNew(Clone)/levelLabel: label \"Lv.9\"", heroes);
-		Assert.Contains("Detail/SuccessRatio/targetLabel: label \"64 %\"", heroes);
+		Shows(LoginTests.Screen(output, 2),
+			"Slot1/ThumbPos/HeroThumbNew(Clone)/levelLabel: label \"Lv.7\"",
+			"Slot2/ThumbPos/HeroThumbNew(Clone)/levelLabel: label \"Lv.9\"",
+			"Detail/SuccessRatio/targetLabel: label \"64 %\"");
 		// both friends are listed, one (MaxFriendCount) picked: the two hours drop to one
-		string friends = LoginTests.Screen(output, 3);
-		Assert.Contains("FriendGrid/ConquestFriend_2001/IsSelected: sprite selected", friends);
-		Assert.Contains("FriendGrid/ConquestFriend_2002/Name: label \"Friend Two\"", friends);
-		Assert.Contains("ConquestFriendsSelector/ConquestTime: label \"1h\"", friends);
+		Shows(LoginTests.Screen(output, 3),
+			"FriendGrid/ConquestFriend_2001/IsSelected: sprite selected",
+			"FriendGrid/ConquestFriend_2002/Name: label \"Friend Two\"",
+			"ConquestFriendsSelector/ConquestTime: label \"1h\"");
 		// started: on conquest, its hour left costs 6 bluestones (10 minutes a bluestone)
-		string running = LoginTests.Screen(output, 4);
-		Assert.Contains("ListGrid/Conquest_True_002000/Time_Open: label \"On conquest\"", running);
-		Assert.Contains("Detail/ForceCompleteCost: label \"6\"", running);
+		Shows(LoginTests.Screen(output, 4),
+			"ListGrid/Conquest_True_002000/Time_Open: label \"On conquest\"",
+			"Detail/ForceCompleteCost: label \"6\"");
 		// finished now: the result shows the rewards and the heroes' xp, the bar the gold got and the cash spent; the conquest leaves the list
 		string result = LoginTests.Screen(output, 5);
-		Assert.Contains("ResultPanel/RewardIconGrid/item_2_1_4000/ItemName: label \"Gold\"", result);
-		Assert.Contains("ResultPanel/HeroThumbGrid/16/levelLabel: label \"Lv.7\"", result);
+		Shows(result,
+			"ResultPanel/RewardIconGrid/item_2_1_4000/ItemName: label \"Gold\"",
+			"ResultPanel/HeroThumbGrid/16/levelLabel: label \"Lv.7\"",
+			"gold: label \"124,000\"",
+			"cash: label \"2,494\"");
 		Assert.DoesNotContain("Conquest_True_002000", result);
-		Assert.Contains("gold: label \"124,000\"", result);
-		Assert.Contains("cash: label \"2,494\"", result);
 	}
 
 	[Fact]
@@ -91,24 +101,75 @@ public class LobbyTests
 			"tap PurchaseButton", "wait 2", "screen", "tap ObjectUIRoot/Reset", "tap MsgPopupPanel/Button_Ok", "wait 2", "screen");
 
 		// the hero lab's panel: Research_HeroCSV's level 1 and 2 effects; level 2 takes 20 of account_lobby.json's 25 points
-		string panel = LoginTests.Screen(output, 1);
-		Assert.Contains("Panel_ResearchLevelup/ResearchTypeLabel: label \"Hero Lab\"", panel);
-		Assert.Contains("EffectUI/NextLevelGrid/Effect1: label \"10 %\"", panel);
-		Assert.Contains("ReqUI/PointValue: label \"20 research points (have 25)\"", panel);
-		string hero = LoginTests.Screen(output, 2);
-		Assert.Contains("ObjectUIRoot/Hero/LevelLabel: label \"Lv.2\"", hero);
-		Assert.Contains("ObjectUIRoot/ResearchPoint: label \"5\"", hero);
+		Shows(LoginTests.Screen(output, 1),
+			"Panel_ResearchLevelup/ResearchTypeLabel: label \"Hero Lab\"",
+			"EffectUI/NextLevelGrid/Effect1: label \"10 %\"",
+			"ReqUI/PointValue: label \"20 research points (have 25)\"");
+		Shows(LoginTests.Screen(output, 2),
+			"ObjectUIRoot/Hero/LevelLabel: label \"Lv.2\"",
+			"ObjectUIRoot/ResearchPoint: label \"5\"");
 		// the equipment lab needs 20 points: the 15 missing are bought with cash (two packs of ShopCSV's research points)
-		string instant = LoginTests.Screen(output, 3);
-		Assert.Contains("ShopBuyPopupCash/BuyTitleLabel: label \"Level up now\"", instant);
-		Assert.Contains("ShopBuyPopupCash/PriceValue: label \"20\"", instant);
-		string equip = LoginTests.Screen(output, 4);
-		Assert.Contains("ObjectUIRoot/Equip/LevelLabel: label \"Lv.2\"", equip);
-		Assert.Contains("cash: label \"2,480\"", equip);
+		Shows(LoginTests.Screen(output, 3),
+			"ShopBuyPopupCash/BuyTitleLabel: label \"Level up now\"",
+			"ShopBuyPopupCash/PriceValue: label \"20\"");
+		Shows(LoginTests.Screen(output, 4),
+			"ObjectUIRoot/Equip/LevelLabel: label \"Lv.2\"",
+			"cash: label \"2,480\"");
 		// the reset gives back the 40 points used and takes 1000 gold a point
-		string reset = LoginTests.Screen(output, 5);
-		Assert.Contains("ObjectUIRoot/Hero/LevelLabel: label \"Lv.1\"", reset);
-		Assert.Contains("ObjectUIRoot/ResearchPoint: label \"45\"", reset);
-		Assert.Contains("gold: label \"80,000\"", reset);
+		Shows(LoginTests.Screen(output, 5),
+			"ObjectUIRoot/Hero/LevelLabel: label \"Lv.1\"",
+			"ObjectUIRoot/ResearchPoint: label \"45\"",
+			"gold: label \"80,000\"");
+	}
+
+	[Fact]
+	public void ChatJoinsTheChannelSendsAndShowsMessagesFiltersReservedWordsAndItsHeroLinkOpensTheCollection()
+	{
+		// another player (Rival) on the chat server, in a channel of this run's own: on the player's join it broadcasts a hero it got; it answers the player's hello
+		string channel = "#lobbytest" + System.Environment.ProcessId;
+		yIRC.IrcClient other = new yIRC.IrcClient();
+		System.Collections.Concurrent.ConcurrentQueue<string> heard = new System.Collections.Concurrent.ConcurrentQueue<string>();
+		System.Threading.ManualResetEventSlim joined = new System.Threading.ManualResetEventSlim();
+		other.OnJoin += (s, e) =>
+		{
+			if (e.Who == "Rival") joined.Set();
+			if (e.Who == "Tester") other.SendMessage(yIRC.SendType.Message, channel, "40|1001,5");
+		};
+		other.OnRawMessage += (s, e) =>
+		{
+			if (e.Data.Type != yIRC.ReceiveType.ChannelMessage) return;
+			heard.Enqueue(e.Data.Message);
+			if (e.Data.Message == "0|hello other") other.SendMessage(yIRC.SendType.Message, channel, "0|hi Tester");
+		};
+		other.Connect("127.0.0.1", 6667);
+		other.Login("Rival", "8", 0, "rival", "IRC_PASSWORD_PLACEHOLDER");
+		other.Join(channel, null);
+		new System.Threading.Thread(() => other.Listen(true)) { IsBackground = true }.Start();
+		try
+		{
+			Assert.True(joined.Wait(10000));
+			string output = Run("account_lobby.json ircChannel=" + channel, "tap Button_Chat", "wait 3", "screen",
+				"type ChatInput/mInput hello other", "wait 2", "type ChatInput/mInput admin here", "wait 2", "screen", "tap LogPanel/html/HeroId", "wait 2", "screen");
+
+			// the join (login's IRCInfo), then the other's broadcast of the hero it got, with the hero's link
+			string joinedScreen = LoginTests.Screen(output, 1);
+			Shows(joinedScreen,
+				"LogPanel/html/text: label \" got the hero \"",
+				"LogPanel/html/HeroId: label \"Aldric\" button");
+			// the typed message reaches the other, and its answer shows; a message with a reserved word (reserved_kr.csv) goes nowhere
+			string chat = LoginTests.Screen(output, 2);
+			Shows(chat,
+				"LogPanel/html/text: label \": hello other\"",
+				"LogPanel/html/UserName: label \"Rival\" button",
+				"LogPanel/html/text: label \": hi Tester\"");
+			Assert.DoesNotContain("admin", chat);
+			Assert.Equal(new[] { "0|hello other" }, heard.ToArray());
+			// the hero's link opens its collection page
+			Assert.Contains("CollectionHeroInfoPopup/", LoginTests.Screen(output, 3));
+		}
+		finally
+		{
+			other.Disconnect();
+		}
 	}
 }

@@ -16,6 +16,7 @@ public enum Protocol
 	AuthSignup = 10006,
 	AuthGameInfo = 10007,
 	ProfileMainHero = 10008,
+	AuthIRCInfo = 10009,
 
 	/// <summary>
 	/// Team sits at 11000, inside the 10000 Auth range. Rune at 51000 and Skin at 52000 likewise

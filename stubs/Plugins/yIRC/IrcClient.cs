@@ -117,6 +117,9 @@ namespace yIRC
 		private BlockingCollection<string> sendQueue;
 		private readonly ConcurrentQueue<string> receiveQueue = new ConcurrentQueue<string>();
 		private readonly AutoResetEvent received = new AutoResetEvent(false);
+		private readonly ManualResetEventSlim synced = new ManualResetEventSlim(true);
+		private const string SyncToken = "yirc-sync";
+		private volatile bool unsynced;
 		private volatile bool connected;
 		private volatile bool registered;
 		private volatile bool disconnectRequested;
@@ -254,6 +257,18 @@ namespace yIRC
 		/// </summary>
 		public void Listen(bool blocking)
 		{
+			// As a frame of the engine waits for the answers of its web requests, a listen waits for the server's answers to
+			// the lines sent since the last one (a PING of its own comes back after them), and for a moment of quiet after.
+			if (!blocking && unsynced && connected)
+			{
+				synced.Reset();
+				WriteLine("PING :" + SyncToken);
+				unsynced = false;
+				synced.Wait(3000);
+				while (received.WaitOne(300))
+				{
+				}
+			}
 			do
 			{
 				string line;
@@ -279,6 +294,7 @@ namespace yIRC
 			try
 			{
 				queue.Add(line);
+				unsynced = true;
 			}
 			catch (InvalidOperationException)
 			{
@@ -318,6 +334,11 @@ namespace yIRC
 					if (line.StartsWith("PING "))
 					{
 						WriteLine("PONG " + line.Substring(5));
+						continue;
+					}
+					if (line.Contains(" PONG ") && line.EndsWith(SyncToken))
+					{
+						synced.Set();
 						continue;
 					}
 					receiveQueue.Enqueue(line);
