@@ -172,4 +172,19 @@ public class LobbyTests
 			other.Disconnect();
 		}
 	}
+
+	[Fact]
+	public void TheGameCenterIconCafeAndAccountPopupReachTheirSdkStandIns()
+	{
+		string output = Run("account_lobby.json", "tap GameCenter", "tap Button_Cafe", "tap UI Root/accountInfoPanel", "screen",
+			"tap Button_GameCenterConnected", "screen", "tap Button_ConnectGameCenter", "tap Panel_AccountInfoPopup/btnOption", "screen");
+
+		// the icon shows the platform's achievements (connected at login), the cafe opens GLink's home (logged before the first screen)
+		Shows(LoginTests.Screen(output, 0), "NPA showAchievement", "GLink executeHome");
+		// the account popup disconnects the platform (its stand-in logs the call) and connects it again
+		Shows(LoginTests.Screen(output, 1), "Panel_AccountInfoPopup/Button_GameCenterConnected: button", "NPA LOGOUT_GAME_PLATFORM");
+		Shows(LoginTests.Screen(output, 2), "Panel_AccountInfoPopup/Button_ConnectGameCenter: button", "NPA CONNECT_GAME_PLATFORM");
+		// its option button opens the options
+		Assert.Contains("Panel_Option/Button_Language: button", LoginTests.Screen(output, 3));
+	}
 }
