@@ -108,6 +108,7 @@ public class DailyAttendancePopup : PanelBase
 			// first.
 			waitForSync = true;
 			SceneManager.Instance.ShowNetLoading(true, false, string.Empty);
+			SendManager.SendEventDailyAttendanceList();
 		}
 
 

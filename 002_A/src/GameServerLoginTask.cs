@@ -26,6 +26,7 @@ internal class GameServerLoginTask : GameServerRequestTask<NetworkHandlerLogin.R
         GamePlayer.Instance.SyncUserInfo (Protocol.Login.ToString (), login.UserInfo);
         GamePlayer.Instance.SyncInventory (login.InventoryUpdate);
         GamePlayer.Instance.SyncPostBox (login.PostBoxLastIdx);
+        GamePlayer.Instance.PostBoxComponent.AddMailList (result.Data.PostBoxLoginOpen, false);
         GamePlayer.Instance.SyncCurrentLoginTime ();
     }
 }

@@ -80,6 +80,7 @@ public enum Protocol
 	ShopPurchasingCondition = 80002,
 	ShopBuyProduct = 80003,
 	ShopBuyGrowPackage = 80004,
+	ShopBuyBluestone = 80005,
 
 	FriendList = 90000,
 	FriendRequestList = 90001,
@@ -116,6 +117,7 @@ public enum Protocol
 
 	EventDailyAttendanceReward = 130000,
 	EventCoupon = 130001,
+	EventDailyAttendanceList = 130002,
 
 	ConquestList = 140000,
 	ConquestDetail = 140001,

@@ -213,4 +213,7 @@ public static class SendManager
 	public static int SendShopGacha(int gachaId) { return Send(Protocol.ShopGacha, "shop", "gacha", new { gachaId = gachaId }); }
 	public static int SendCollectionInfo() { return Send(Protocol.CollectionInfo, "collection", "info", null); }
 	public static int SendMissionQuestReward(int missionId) { return Send(Protocol.MissionQuestReward, "mission", "quest_reward", new { missionId = missionId }); }
+
+	// Shop: shop, gacha, purchases, postbox, missions, attendance, events, coupon
+	public static int SendEventDailyAttendanceList() { return Send(Protocol.EventDailyAttendanceList, "event", "daily_attendance_list", null); }
 }

@@ -1,0 +1,58 @@
+// The game server stand-in's answers for the shop, gacha, purchases, postbox, missions, attendance, events and coupon (computed
+// from the request and the account, as in Account.cs).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+
+namespace GameServer
+{
+	public partial class Account
+	{
+		/// <summary>EventDailyAttendanceList: the account's attendance days.</summary>
+		[Handles(130002)]
+		JObject AttendanceList(JObject request)
+		{
+			return new JObject(new JProperty("DailyAttendance", List("DailyAttendance")));
+		}
+	
+
+		/// <summary>PostboxReceiveEnergy: every energy mail (category 2) is received and removed; 999 energy is the most one holds.</summary>
+		[Handles(70002)]
+		JObject ReceiveEnergyMails(JObject request)
+		{
+			return ReceiveAllMails(2, "Energy", 999, "GainEnergy");
+		}
+
+		/// <summary>PostboxReceiveSocial: every social mail (category 3) is received and removed; 900 hearts are the most one holds.</summary>
+		[Handles(70003)]
+		JObject ReceiveSocialMails(JObject request)
+		{
+			return ReceiveAllMails(3, "SocialPoint", 900, "GainSocialPoint");
+		}
+
+		/// <summary>The mails of a category, each while its attachments fit under the cap of the currency field they add to.</summary>
+		JObject ReceiveAllMails(int category, string field, int cap, string gainName)
+		{
+			int gain = 0;
+			JArray removed = new JArray();
+			foreach (JToken mail in List("Postbox").Where(m => (int)m["Category"] == category).ToList())
+			{
+				int amount = mail["Attachment"].Sum(a => (int)a["Amount"]);
+				if ((int)UserInfo[field] + amount > cap)
+				{
+					continue;
+				}
+				UserInfo[field] = (int)UserInfo[field] + amount;
+				gain += amount;
+				removed.Add(mail["Idx"]);
+				mail.Remove();
+			}
+			if (removed.Count == 0)
+			{
+				return Error(ErrorNotEnough, "no room for the mails of category " + category);
+			}
+			return new JObject(new JProperty(gainName, gain), new JProperty("RemovePostBoxIdxList", removed), new JProperty("PostBoxLastIdx", LastMailIdx()));
+		}
+	}
+}

@@ -1,0 +1,53 @@
+using Xunit;
+
+// The shop's jobs (shop and gacha, purchases, postbox, missions, attendance, events, coupon) run as a user runs them: the
+// player with piped commands, logged in with account_shop.json (account_named.json's account with its tutorials done).
+[Collection("player")]
+public class ShopTests
+{
+	private static readonly string[] Login = { "wait 3", "tap UI Root/Button_Login", "wait 5", "tap MsgPopupPanel/Button_Ok", "wait 40" };
+	// today's attendance reward, taken from the popup that the lobby opens, and the first-login mail that follows it
+	private static readonly string[] Attend = { "tap DailyAttendancePanel/InsideFrameEventHandler", "wait 2", "tap DailyAttendancePanel/ButtonClose", "wait 2" };
+
+	private static string Run(string[] before, params string[] commands)
+	{
+		return LoginTests.Run("account_shop.json", Concat(Login, before, commands));
+	}
+
+	private static string[] Concat(params string[][] parts)
+	{
+		return System.Linq.Enumerable.ToArray(System.Linq.Enumerable.SelectMany(parts, p => p));
+	}
+
+	[Fact]
+	public void TheLobbyOpensTheDailyAttendanceAndItsTapTakesTodaysReward()
+	{
+		string output = Run(new string[0], "screen", "tap DailyAttendancePanel/InsideFrameEventHandler", "wait 2", "screen");
+
+		// days 1 and 2 are taken: day 3 gives 2000 gold
+		string popup = LoginTests.Screen(output, 1);
+		Assert.Contains("DailyAttendancePanel/grid/dailyAttendanceUnit(Clone)/ReceiveDay: label \"7\"", popup);
+		Assert.Contains("gold: label \"120,000\"", popup);
+		Assert.Contains("gold: label \"122,000\"", LoginTests.Screen(output, 2));
+	}
+
+	[Fact]
+	public void TheFirstLoginMailAndThePostboxTabsGiveTheirMails()
+	{
+		string output = Run(Attend, "screen", "tap Panel_Mail/Button_Receive", "wait 2", "screen",
+			"tap Button_Postbox", "wait 1", "tap Tab_Energy", "wait 2", "screen", "tap ReceiveAll", "wait 2",
+			"tap Tab_Social", "wait 2", "tap ReceiveAll", "wait 2", "screen");
+
+		// the welcome mail (100 bluestones) opens after the attendance; receiving it adds them
+		Assert.Contains("Panel_Mail/MailComment: label \"Thanks for playing!\"", LoginTests.Screen(output, 1));
+		Assert.Contains("cash: label \"2,600\"", LoginTests.Screen(output, 2));
+		// two energy mails of 10 each, then two social mails of 5 each, all received at once
+		string energy = LoginTests.Screen(output, 3);
+		Assert.Contains("MailListGrid/MailUnit_2_3/SenderName: label \"Alice\"", energy);
+		Assert.Contains("MailListGrid/MailUnit_2_4/SenderName: label \"Bob\"", energy);
+		string received = LoginTests.Screen(output, 4);
+		Assert.Contains("energy: label \"80/70\"", received);
+		Assert.Contains("socialPoint: label \"20/900\"", received);
+		Assert.DoesNotContain("MailUnit_3_", received);
+	}
+}
