@@ -50,4 +50,22 @@ public class ShopTests
 		Assert.Contains("socialPoint: label \"20/900\"", received);
 		Assert.DoesNotContain("MailUnit_3_", received);
 	}
+
+	[Fact]
+	public void TheMissionButtonOpensTheMissionsAndTheirRewardsAreTaken()
+	{
+		string output = Run(Attend, "tap CloseMail", "tap BtnMission", "wait 2", "screen", "tap Unit_Mission_1/buttonReward", "wait 3", "screen",
+			"tap Unit_Mission_4/buttonReward", "wait 3", "screen");
+
+		// the daily tab: mission 1 is complete (its reward button shows), mission 2 is not
+		string daily = LoginTests.Screen(output, 1);
+		Assert.Contains("DailyPanel/grid/Unit_Mission_1/buttonReward: button", daily);
+		Assert.Contains("DailyPanel/grid/Unit_Mission_2/progressText: label \"0 / 5\"", daily);
+		Assert.DoesNotContain("Unit_Mission_2/buttonReward", daily);
+		// mission 1 gives 1000 gold; the weekly tab, which holds the next complete mission, opens: it gives 30 energy
+		string weekly = LoginTests.Screen(output, 2);
+		Assert.Contains("gold: label \"123,000\"", weekly);
+		Assert.Contains("Tab_Weekly: toggle True", weekly);
+		Assert.Contains("energy: label \"90/70\"", LoginTests.Screen(output, 3));
+	}
 }

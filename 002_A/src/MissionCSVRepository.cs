@@ -30,6 +30,7 @@ public class MissionCSVRepository : VALMEBEX.GameLogic.Data.LocaleCSVRepository<
 		// Example: GoalCount 5 with IsDisplayGoalCount 0 gives 1; with 1 it gives 5.
 		table.GoalCount = csv.IsDisplayGoalCount > 0 ? csv.GoalCount : 1;
 		table.TutorialId = csv.TutorialId;
+		table.RunDayList = GameData.MissionRepository.RunDays(csv.RunDay);
 		#endregion
 
 		// Rewards keep the order of slots 1 to 3, and slots with kind 0 or less are skipped.

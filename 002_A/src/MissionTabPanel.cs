@@ -44,6 +44,20 @@ internal partial class MissionTabPanel : PanelBase
     /// </summary>
     public void Reposition()
     {
+        // One row for each mission of the category, made anew from the player's missions.
+        foreach (UnitMission unit in unitMissionList)
+        {
+            PrefabPoolingSingletonComponent.Instance.Despawn(unit.gameObject);
+        }
+        unitMissionList.Clear();
+        foreach (MissionInfo info in GamePlayer.Instance.MissionComponent.GetMissionList(category))
+        {
+            UnitMission unit = AddUnitMission(info);
+            if (unit != null)
+            {
+                unitMissionList.Add(unit);
+            }
+        }
         grid.Reposition();
         scrollView.ResetPosition();
     }

@@ -37,6 +37,7 @@ public class QuestMissionCSV : LocaleCSVData, ISQLiteData<int>
 	/// </summary>
 	public int IsDisplayGoalCount { get; set; }
 	public int TutorialId { get; set; }
+	public string RunDay { get; set; }
 		
     /// <summary>
     /// A reward slot is used only when its kind is positive; ObjectId and Amount are then taken

@@ -54,5 +54,43 @@ namespace GameServer
 			}
 			return new JObject(new JProperty(gainName, gain), new JProperty("RemovePostBoxIdxList", removed), new JProperty("PostBoxLastIdx", LastMailIdx()));
 		}
+	
+
+		/// <summary>The mission node that the MissionList reply carries at its top level: the account's unrewarded missions whose Count
+		/// reached their GoalCount (QuestMissionCSV, or GrowMissionCSV for the growth packages) are complete, the others in progress.</summary>
+		JObject MissionNode()
+		{
+			JArray complete = new JArray(), progress = new JArray();
+			foreach (JToken mission in List("MissionList").Where(m => (string)m["IsReward"] != "Y"))
+			{
+				string id = mission["MissionId"].ToString();
+				Dictionary<string, string> row = data.Find("QuestMissionCSV", "MissionId", id) ?? data.Find("GrowMissionCSV", "MissionId", id);
+				JObject raw = new JObject(new JProperty("MissionId", mission["MissionId"]), new JProperty("HeroIdx", mission["HeroIdx"]), new JProperty("Count", mission["Count"]));
+				if (row != null)
+				{
+					((int)mission["Count"] >= int.Parse(row["GoalCount"]) ? complete : progress).Add(raw);
+				}
+			}
+			return new JObject(new JProperty("Complete", complete), new JProperty("Progress", progress), new JProperty("QuestStep", state["QuestStep"] ?? 0));
+		}
+	
+
+		[Handles(120002)]
+		JObject HeroMissionReward(JObject request)
+		{
+			return Reward(request);
+		}
+
+		/// <summary>MissionQuestReward {missionId}: the quest's rewards (as MissionReward), with its id.</summary>
+		[Handles(120003)]
+		JObject QuestReward(JObject request)
+		{
+			JObject reply = Reward(request);
+			if (reply["S"] == null)
+			{
+				reply["MissionId"] = request["missionId"];
+			}
+			return reply;
+		}
 	}
 }

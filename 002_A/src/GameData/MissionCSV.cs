@@ -137,10 +137,18 @@ public class MissionRepository : LocaleCSVRepository<int, MissionCSV, MissionTab
 		// RunDay is a comma list of DayOfWeek numbers: "0,6" gives Sunday and Saturday. Entries
 		// that are not numbers are skipped without error. An empty or null RunDay gives an empty
 		// list, never null.
+		table.RunDayList = RunDays(csv.RunDay);
+
+		return table;
+	}
+
+	/// <summary>The days of a RunDay value ("0,1,2": DayOfWeek numbers).</summary>
+	public static List<DayOfWeek> RunDays(string runDay)
+	{
 		var dayList = new List<DayOfWeek>();
-		if (!string.IsNullOrEmpty(csv.RunDay))
+		if (!string.IsNullOrEmpty(runDay))
 		{
-			var dayArr = csv.RunDay.Split(',');
+			var dayArr = runDay.Split(',');
 
 			int day;
 			foreach (var dayString in dayArr)
@@ -153,9 +161,7 @@ public class MissionRepository : LocaleCSVRepository<int, MissionCSV, MissionTab
 				}
 			}
 		}
-		table.RunDayList = dayList;
-
-		return table;
+		return dayList;
 	}
 
 	public override string LocaleQuery(LocaleCSVData sourceCSV)

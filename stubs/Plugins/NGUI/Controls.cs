@@ -105,7 +105,8 @@ public class UIToggle : MonoBehaviour
 		if (mStarted) return;
 		mStarted = true;
 		mIsActive = !startsActive;
-		Set(startsActive, false);
+		// as NGUI's toggle, the start tells onChange the first state
+		Set(startsActive, true);
 	}
 
 	void OnClick()
