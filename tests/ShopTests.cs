@@ -68,4 +68,33 @@ public class ShopTests
 		Assert.Contains("Tab_Weekly: toggle True", weekly);
 		Assert.Contains("energy: label \"90/70\"", LoginTests.Screen(output, 3));
 	}
+
+	[Fact]
+	public void TheTopBarBuysTheRanksEnergyForBluestones()
+	{
+		string output = Run(Attend, "tap CloseMail", "tap BtnAddEnergy", "wait 1", "screen", "tap ShopBuyPopupCash/PurchaseButton", "wait 2", "screen");
+
+		// ShopCSV's energy row costs 50 bluestones and fills the rank's energy (AccountRankCSV: 70 at rank 5)
+		string popup = LoginTests.Screen(output, 1);
+		Assert.Contains("ShopBuyPopupCash/ContentName: label \"70 Energy\"", popup);
+		Assert.Contains("ShopBuyPopupCash/PriceValue: label \"50\"", popup);
+		string bought = LoginTests.Screen(output, 2);
+		Assert.Contains("energy: label \"130/70\"", bought);
+		Assert.Contains("cash: label \"2,450\"", bought);
+	}
+
+	[Fact]
+	public void TheAddCashButtonOpensTheShopsCashTabWhosePurchaseEndsUnpaid()
+	{
+		string output = Run(Attend, "tap CloseMail", "tap BtnAddCash", "wait 1", "tap MsgPopupPanel/Button_Ok", "wait 5", "screen", "tap IAP_10002", "wait 2", "screen");
+
+		string shop = LoginTests.Screen(output, 1);
+		Assert.StartsWith("SceneShop", shop);
+		Assert.Contains("CashPanel/Grid/IAP_10002/GoodsName: label \"550 Bluestones\"", shop);
+		Assert.Contains("CashPanel/Grid/IAP_10002/GoodsPrice: label \"$4.99\"", shop);
+		// the billing stand-in answers that nothing was paid: IAPManager's cancel popup, and no bluestones
+		string unpaid = LoginTests.Screen(output, 2);
+		Assert.Contains("MsgPopupPanel/PopupMessage: label \"구매를 취소하셨습니다.\"", unpaid);
+		Assert.Contains("cash: label \"2,500\"", unpaid);
+	}
 }

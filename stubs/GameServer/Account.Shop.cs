@@ -92,5 +92,36 @@ namespace GameServer
 			}
 			return reply;
 		}
+	
+
+		/// <summary>ShopBuyProduct (and ShopBuyGrowPackage, ShopBuyBluestone) {productId, marketId, stampToken}: the billing receipt of
+		/// an IAPInformationCSV product, each stamp token taken once. Its goods (Kind, ObjectId, Amount; a package box only goes on
+		/// the buy list, which opens its growth missions' cash rewards) are given and the purchase is added to the buy list.</summary>
+		[Handles(80003), Handles(80004), Handles(80005)]
+		JObject BuyProduct(JObject request)
+		{
+			string productId = (string)request["productId"] ?? string.Empty, token = (string)request["stampToken"] ?? string.Empty;
+			Dictionary<string, string> row = data.Find("IAPInformationCSV", "ProductId", productId);
+			if (row == null || row["AOS_MarketId"] != (string)request["marketId"])
+			{
+				return Error(ErrorUnknownId, "no product " + productId + " of market id " + request["marketId"]);
+			}
+			if (token.Length == 0 || List("StampTokens").Any(t => (string)t == token))
+			{
+				return Error(ErrorAlreadyDone, "no new receipt for product " + productId);
+			}
+			List("StampTokens").Add(token);
+			JArray got = new JArray();
+			int kind = int.Parse(row["Kind"]), expireDays = int.Parse(row["ExpireDay"]);
+			if (kind != 16)
+			{
+				got.Add(Give(kind, int.Parse(row["ObjectId"]), int.Parse(row["Amount"])));
+			}
+			List("BuyList").Add(new JObject(new JProperty("PaymentNo", NextIdx()), new JProperty("ProductId", int.Parse(productId)), new JProperty("DayStart", Now),
+				new JProperty("DayEnd", expireDays > 0 ? Now + expireDays * 86400L : 0), new JProperty("DayExpire", expireDays > 0 ? Now + expireDays * 86400L : 0),
+				new JProperty("BuyTime", Now), new JProperty("Count", 1)));
+			return new JObject(new JProperty("MarketId", request["marketId"]), new JProperty("ProductId", int.Parse(productId)), new JProperty("StampToken", token),
+				new JProperty("NewObjectList", got), new JProperty("BuyList", List("BuyList")));
+		}
 	}
 }
