@@ -67,6 +67,13 @@ public class NetworkHandler
             }
         }
 
+        // The reply's root UserInfo holds the account's values after the request (the currencies it spent or gave); it is
+        // synced after the handler, so the screens that its UserInfoChangedMessage refreshes read the handler's data too.
+        UserInfoRoot root = Newtonsoft.Json.JsonConvert.DeserializeObject<UserInfoRoot>(strMessage.Trim());
+        if (root != null && root.IsSuccess() && root.UserInfo != null)
+        {
+            GamePlayer.Instance.SyncUserInfo(protocol.ToString(), root.UserInfo, true);
+        }
 
         return true;
     }
