@@ -46,13 +46,6 @@ public class NetworkHandler
 
         bool firstTime = false;
 
-        // The reply's root UserInfo holds the account's values after the request (the currencies it spent or gave).
-        UserInfoRoot root = Newtonsoft.Json.JsonConvert.DeserializeObject<UserInfoRoot>(strMessage.Trim());
-        if (root != null && root.IsSuccess() && root.UserInfo != null)
-        {
-            GamePlayer.Instance.SyncUserInfo(protocol.ToString(), root.UserInfo, true);
-        }
-
 		// 패킷 받았을 때 할일 처리해주는 부분
         if (handler.HandleMessage(protocol, strMessage.Trim(), bytes))
         {
