@@ -14,36 +14,17 @@ namespace Tests
 {
 	public class BattleTests
 	{
-		private static readonly object loadLock = new object();
-		private static bool loaded;
-
 		/// <summary>
 		/// The shipped tables of 002_A/Data/db, read through the repositories' file loaders.
 		/// </summary>
 		internal static void LoadData()
 		{
-			lock (loadLock)
+			string dir = AppContext.BaseDirectory;
+			while (!Directory.Exists(Path.Combine(dir, "002_A", "Data", "db")))
 			{
-				if (loaded)
-				{
-					return;
-				}
-				string dir = AppContext.BaseDirectory;
-				while (!Directory.Exists(Path.Combine(dir, "002_A", "Data", "db")))
-				{
-					dir = Path.GetDirectoryName(dir);
-				}
-				string db = Path.Combine(dir, "002_A", "Data", "db");
-				HeroDataRepository.Instance.Load(Path.Combine(db, "HeroDataJson.json"));
-				SkillDataRepository.Instance.Load(Path.Combine(db, "SkillDataJSON.json"));
-				TargetingRuleCache.Instance.Load(Path.Combine(db, "TargetingRuleCacheJson.json"));
-				HeroStatRepository.Instance.Load(Path.Combine(db, "HeroGradeUpCsv.csv"), Path.Combine(db, "HeroStatTableCSV.csv"));
-				FormationRepository.Instance.Load(Path.Combine(db, "FormationJson.json"));
-				BattleGroundDataRepository.Instance.Load(Path.Combine(db, "BattleGroundDataJson.json"));
-				CardDataRepository.Instance.Load(Path.Combine(db, "CardDataJson.json"));
-				FormationBuffRepository.Instance.Load(Path.Combine(db, "FormationBuffCSV.csv"));
-				loaded = true;
+				dir = Path.GetDirectoryName(dir);
 			}
+			GameServer.Account.LoadBattleData(Path.Combine(dir, "002_A", "Data"));
 		}
 
 		private static TeamSetting Team(int teamId, int[] heroIds, params int[] cards)

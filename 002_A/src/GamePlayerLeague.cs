@@ -509,13 +509,11 @@ public class GamePlayerLeague
 		return (set != (LeagueSet)null) ? set.WIN : 0;
 	}
 
-	/// <summary>A saved summary file for the set exists.</summary>
+	/// <summary>The set was played no earlier than the battle summaries of this client are valid from (as a tournament match's).</summary>
 	public bool IsValidBattleSummary(int day, int hour, int setNo)
 	{
-		string fileName = GameDataUtility.GetSetSummaryFileName(day, hour, setNo);
-		if (string.IsNullOrEmpty(fileName))
-			return false;
-		return File.Exists(Path.Combine(Application.persistentDataPath, fileName + ".json"));
+		LeagueSet set = GetSetInfo(day, hour, setNo);
+		return set != (LeagueSet)null && set.GetLeagueSetState() != LeagueSet.LeageSetState.SetNotPlayed && set.ServerTime >= GamePlayer.Instance.ValidBattleSummaryTime;
 	}
 
 	/// <summary>The set was played and both teams are known, so its match can be built.</summary>

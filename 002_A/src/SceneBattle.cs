@@ -478,8 +478,10 @@ public abstract class SceneBattle : SceneBase
         StartCoroutine(PrepareEnding());
     }
 
+    // The ending waits for a touch on the ending UI (which shows the ending), as in the modes that prepare their own.
     IEnumerator PrepareEnding()
     {
+        UIComponent.SceneEndingUIRoot.ActivateTouchUI();
         yield break;
     }
 

@@ -23,6 +23,7 @@ namespace GameServer
 		}
 
 		public string DBPath { get; private set; }
+		public string DataDir { get; private set; }
 		public string DBCRC { get; private set; }
 		public List<GameplayFile> Files { get; private set; }
 
@@ -34,6 +35,7 @@ namespace GameServer
 		{
 			Tables = new Dictionary<string, List<Dictionary<string, string>>>();
 			Columns = new Dictionary<string, List<string>>();
+			DataDir = dataDir;
 			string dbDir = Path.Combine(dataDir, "db");
 			if (Directory.Exists(dbDir))
 			{

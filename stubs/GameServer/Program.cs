@@ -132,7 +132,10 @@ namespace GameServer
 				{
 					// The Auth reply (and any reply before it) is read with the default key, later ones with the login key.
 					string key = protocol == Account.ProtocolAuth || string.IsNullOrEmpty(keyBefore) ? DefaultKey : keyBefore;
-					Write(response, Encode(reply.ToString(Formatting.None), key));
+					// A reply led by a battle summary (the league set summary) is the summary, char 2, then the reply.
+					JToken lead = reply["Lead"];
+					reply.Remove("Lead");
+					Write(response, Encode((lead != null ? lead.ToString(Formatting.None) + (char)2 : string.Empty) + reply.ToString(Formatting.None), key));
 				}
 			}
 			else

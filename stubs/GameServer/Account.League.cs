@@ -1,0 +1,342 @@
+// The game server's stand-in, the league part (issue 18): the account's league against the stand-in's own teams (StarterTeamCsv's
+// teams, named from it), its schedule around the time the league was first asked for, and its sets played with the battle library
+// (the MatchSetting that the client replays), so that the winners it reports are the ones the client computes again.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Battle;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using VALMEBEX.GameLogic.Character;
+using VALMEBEX.GameLogic.Data;
+
+namespace GameServer
+{
+	public partial class Account
+	{
+		const int LeagueSetSummary = 20001, LeagueTeamInfo = 20002, LeagueReplay = 20003, LeagueSetStrategy = 20008, LeagueStartJoin = 20010;
+		const int SetCount = 3, SetMinutes = 5, TimeZoneHours = 9;
+		static readonly object battleData = new object();
+		static bool battleDataLoaded;
+
+		JObject LeagueState { get { return (JObject)state["League"]; } }
+		int MyTeamNo { get { return (int)LeagueState["MyTeamNo"]; } }
+
+		/// <summary>The server's clock as the client reads set times (GlobalConstants.TimeZoneOffsetHour).</summary>
+		static DateTime ServerTime(long unix)
+		{
+			return DateTimeOffset.FromUnixTimeSeconds(unix).UtcDateTime.AddHours(TimeZoneHours);
+		}
+
+		/// <summary>The account's team and the stand-in's teams of its league, made once the account has a league.</summary>
+		JArray LeagueTeams()
+		{
+			JArray teams = (JArray)LeagueState["Teams"];
+			if (teams != null || (int)LeagueState["LeagueInfo"]["LEAGUE_NO"] == 0)
+			{
+				return teams ?? new JArray();
+			}
+			teams = new JArray(new JObject(new JProperty("TEAM_NO", MyTeamNo), new JProperty("TEAM_NAME", state["Nickname"]),
+				new JProperty("ACCOUNT_NO", state["AccountNo"]), new JProperty("NPC_NO", 0)));
+			int level = 3 * (int)LeagueState["LeagueInfo"]["GRADE"];
+			foreach (Dictionary<string, string> row in data.Rows("StarterTeamCsv"))
+			{
+				JArray heroes = new JArray(Enumerable.Range(1, 5).Select(i => int.Parse(row["HeroId" + i])).Where(id => id > 0)
+					.Select((id, i) => new JObject(new JProperty("HeroId", id), new JProperty("Idx", 100 * teams.Count + i + 1), new JProperty("Grade", 5), new JProperty("Level", level))));
+				teams.Add(new JObject(new JProperty("TEAM_NO", MyTeamNo + teams.Count), new JProperty("TEAM_NAME", row["Name"]), new JProperty("ACCOUNT_NO", 0),
+					new JProperty("NPC_NO", int.Parse(row["TeamId"])), new JProperty("FormationTypeId", int.Parse(row["FormationType"])), new JProperty("Heroes", heroes)));
+			}
+			LeagueState["Teams"] = teams;
+			LeagueState["Matches"] = LeagueMatches(teams);
+			return teams;
+		}
+
+		/// <summary>One match against each other team: the first already played (an hour ago), the next ones later today (server time).</summary>
+		JArray LeagueMatches(JArray teams)
+		{
+			JArray matches = new JArray();
+			DateTime now = ServerTime(Now);
+			long midnight = Now + (long)(now.Date.AddDays(1) - now).TotalSeconds;
+			for (int i = 1; i < teams.Count && i <= 3; i++)
+			{
+				// later matches stay within today while they can, and start a minute or more from now
+				long start = i == 1 ? Now - 3600 : Math.Max(Now + 60 * (i - 1), Math.Min(Now + 1800 + 3600 * (i - 2), midnight - (SetCount * SetMinutes + 1) * 60 * (4 - i)));
+				int day = (int)ServerTime(start).DayOfWeek;
+				int hour = matches.Count(m => (int)m["Day"] == day) + 1;
+				JArray sets = new JArray(Enumerable.Range(0, SetCount).Select(s => new JObject(new JProperty("TIME", start + s * SetMinutes * 60), new JProperty("WIN", 0),
+					new JProperty("MY_STRATEGYCARD", new JArray(0, 0)), new JProperty("TARGET_HERO", -1), new JProperty("TEAM_STANCE", (int)HeroOrder.Defensive))));
+				matches.Add(new JObject(new JProperty("Day", day), new JProperty("Hour", hour), new JProperty("MATCH_NO", i), new JProperty("VS_TEAM_NO", teams[i]["TEAM_NO"]), new JProperty("Sets", sets)));
+			}
+			return matches;
+		}
+
+		/// <summary>Plays each set whose time has come with the battle library, once; the set keeps its setting, summary and winner.</summary>
+		void PlayLeague()
+		{
+			LeagueTeams();
+			foreach (JObject match in (JArray)LeagueState["Matches"] ?? new JArray())
+			{
+				for (int s = 1; s <= SetCount; s++)
+				{
+					JObject set = (JObject)match["Sets"][s - 1];
+					if ((long)set["TIME"] > Now || set["Setting"] != null)
+					{
+						continue;
+					}
+					MatchSetting setting = LeagueSetting(match, s);
+					BattleBase battle = new PlainBattle(setting);
+					MatchResult result = battle.Run();
+					set["Setting"] = JToken.FromObject(setting);
+					set["Summary"] = JToken.FromObject(result);
+					set["WIN"] = result.WinnerTeamId;
+					TeamBattleStats mine = result.LeftTeam;
+					set["Stats"] = new JObject(new JProperty("KILL", mine.Heroes.Sum(h => h.KillCount)), new JProperty("DIED", mine.Heroes.Count(h => h.IsDead)),
+						new JProperty("DAMAGE", mine.Heroes.Sum(h => (long)h.TotalAttackGiven)), new JProperty("LIVE", mine.Heroes.Count(h => !h.IsDead)),
+						new JProperty("RIVALLIVE", result.RightTeam.Heroes.Count(h => !h.IsDead)), new JProperty("MAXKILL", mine.Heroes.Max(h => h.KillCount)),
+						new JProperty("SECONDS", result.EndFrame / Math.Max(1, result.FramePerSecond)));
+				}
+			}
+		}
+
+		/// <summary>The battle library's tables, read once from the data's text tables (as the client reads them from csvdb.db).</summary>
+		public static void LoadBattleData(string dataDir)
+		{
+			lock (battleData)
+			{
+				if (battleDataLoaded)
+				{
+					return;
+				}
+				string db = Path.Combine(dataDir, "db");
+				HeroDataRepository.Instance.Load(Path.Combine(db, "HeroDataJson.json"));
+				SkillDataRepository.Instance.Load(Path.Combine(db, "SkillDataJSON.json"));
+				TargetingRuleCache.Instance.Load(Path.Combine(db, "TargetingRuleCacheJson.json"));
+				HeroStatRepository.Instance.Load(Path.Combine(db, "HeroGradeUpCsv.csv"), Path.Combine(db, "HeroStatTableCSV.csv"));
+				FormationRepository.Instance.Load(Path.Combine(db, "FormationJson.json"));
+				BattleGroundDataRepository.Instance.Load(Path.Combine(db, "BattleGroundDataJson.json"));
+				CardDataRepository.Instance.Load(Path.Combine(db, "CardDataJson.json"));
+				FormationBuffRepository.Instance.Load(Path.Combine(db, "FormationBuffCSV.csv"));
+				battleDataLoaded = true;
+			}
+		}
+
+		/// <summary>The set's match: the account's league team (its PVE team while it has none) with the set's strategy, left, against the opponent.</summary>
+		MatchSetting LeagueSetting(JObject match, int setNo)
+		{
+			LoadBattleData(data.DataDir);
+			JObject set = (JObject)match["Sets"][setNo - 1];
+			MatchMetadata metadata = MatchMetadata.CreateLeagueMetadata((int)LeagueState["SeasonId"], (int)LeagueState["LeagueInfo"]["LEAGUE_NO"], (int)match["Day"], (int)match["Hour"], setNo, (int)match["MATCH_NO"]);
+			TeamSetting mine = LeagueTeamSetting((JObject)LeagueTeams()[0]);
+			mine.InitialOrder = (HeroOrder)(int)set["TEAM_STANCE"];
+			mine.InitialTarget = (int)set["TARGET_HERO"];
+			foreach (int card in set["MY_STRATEGYCARD"].Select(c => (int)c).Where(c => c > 0))
+			{
+				mine.StrategyCards.Add(card);
+			}
+			TeamSetting enemy = LeagueTeamSetting((JObject)LeagueTeams().First(t => (int)t["TEAM_NO"] == (int)match["VS_TEAM_NO"]));
+			return new MatchSetting(metadata, MatchTypes.League, "Default", mine, enemy);
+		}
+
+		/// <summary>A team's heroes (slot, hero) and formation: the stand-in's own, or the account's LEAGUE (else PVE) team.</summary>
+		List<JObject> LeagueHeroes(JObject team, out int formation)
+		{
+			if ((int)team["NPC_NO"] > 0)
+			{
+				formation = (int)team["FormationTypeId"];
+				return team["Heroes"].Cast<JObject>().ToList();
+			}
+			JToken own = List("TeamList").FirstOrDefault(t => (string)t["Category"] == "LEAGUE") ?? List("TeamList").First(t => (string)t["Category"] == "PVE");
+			formation = (int)own["FormationTypeId"];
+			return Enumerable.Range(1, 5).Select(i => Hero((int?)own["HeroIdx" + i] ?? 0)).ToList();
+		}
+
+		TeamSetting LeagueTeamSetting(JObject team)
+		{
+			int formation;
+			List<JObject> heroes = LeagueHeroes(team, out formation);
+			TeamSetting setting = new TeamSetting { TeamId = (int)team["TEAM_NO"], AccountId = (int)team["ACCOUNT_NO"], TeamName = (string)team["TEAM_NAME"],
+				Formation = formation < (int)FormationTypes.Two_Three ? (FormationTypes)((int)FormationTypes.Two_Three + formation - 1) : (FormationTypes)formation };
+			for (int slot = 0; slot < heroes.Count; slot++)
+			{
+				if (heroes[slot] != null)
+				{
+					int heroId = (int)heroes[slot]["HeroId"], skin = (int?)heroes[slot]["SkinId"] ?? 0;
+					Dictionary<string, string> skinRow = data.Find("SkinClientCSV", "HeroId", heroId.ToString());
+					setting.DeployHeroSetting(slot, new HeroSetting { HeroId = heroId, HeroIndex = (int)heroes[slot]["Idx"], Grade = (int)heroes[slot]["Grade"], Level = (int)heroes[slot]["Level"],
+						Skin = new SkinSetting { Id = skin > 0 || skinRow == null ? skin : int.Parse(skinRow["SkinId"]) } });
+				}
+			}
+			return setting;
+		}
+
+		/// <summary>The League reply's computed parts: teams, schedule (day, hour, set), standing and the set rewards taken.</summary>
+		void LeagueSchedule(JObject reply)
+		{
+			JArray teams = LeagueTeams();
+			JArray matches = (JArray)LeagueState["Matches"] ?? new JArray();
+			reply.Remove("Teams");
+			reply.Remove("Matches");
+			List<JObject> standing = LeagueStanding(teams, matches);
+			reply["LeagueTeam"] = new JArray(teams.Select(t => new JObject(new JProperty("TEAM_NO", t["TEAM_NO"]), new JProperty("TEAM_NAME", t["TEAM_NAME"]), new JProperty("ACCOUNT_NO", t["ACCOUNT_NO"]),
+				new JProperty("NPC_NO", t["NPC_NO"]), new JProperty("RANKING", standing.First(s => (int)s["TEAM_NO"] == (int)t["TEAM_NO"])["RANKING"]))));
+			JObject days = new JObject();
+			foreach (JObject match in matches)
+			{
+				JObject hours = (JObject)(days[match["Day"].ToString()] ?? (days[match["Day"].ToString()] = new JObject(new JProperty("Hour", new JObject()))))["Hour"];
+				hours[match["Hour"].ToString()] = new JObject(new JProperty("MATCH_NO", match["MATCH_NO"]), new JProperty("match_order", match["MATCH_NO"]), new JProperty("VS_TEAM_NO", match["VS_TEAM_NO"]),
+					new JProperty("Set", new JObject(match["Sets"].Select((s, i) => new JProperty((i + 1).ToString(), new JObject(((JObject)s).Properties()
+						.Where(p => p.Name != "Setting" && p.Name != "Summary" && p.Name != "Reward" && p.Name != "Stats").Select(p => new JProperty(p.Name, p.Value))))))));
+			}
+			reply["Schedule"] = teams.Count > 0 ? new JObject(new JProperty("Day", days)) : null;
+			reply["LeagueReward"] = new JArray(matches.SelectMany(m => m["Sets"].Select((s, i) => s["Reward"] == null ? null : new JObject(new JProperty("Day", m["Day"]), new JProperty("Hour", m["Hour"]),
+				new JProperty("Set", i + 1), new JProperty("isReceivedReward", "Y"), new JProperty("RewardGold", s["Reward"]))).Where(r => r != null)));
+			if (standing.Count > 0)
+			{
+				reply["StandingHistory"] = new JObject(new JProperty("DAY" + Math.Max(1, (int)ServerTime(Now).DayOfWeek), new JArray(standing)));
+			}
+		}
+
+		/// <summary>Each team's won and lost matches (a match is won with more than half of its sets) and rank by wins.</summary>
+		List<JObject> LeagueStanding(JArray teams, JArray matches)
+		{
+			List<JObject> records = teams.Select(t => new JObject(new JProperty("TEAM_NO", t["TEAM_NO"]), new JProperty("MATCHWIN", 0), new JProperty("MATCHLOSE", 0),
+				new JProperty("KILL", 0), new JProperty("DIED", 0), new JProperty("DAMAGE", 0), new JProperty("TEAMPOWER", 0))).ToList();
+			foreach (JObject match in matches.Cast<JObject>().Where(m => m["Sets"].All(s => s["Setting"] != null)))
+			{
+				int mine = match["Sets"].Count(s => (int)s["WIN"] == MyTeamNo);
+				bool won = mine * 2 > SetCount;
+				JObject me = records[0], other = records.First(r => (int)r["TEAM_NO"] == (int)match["VS_TEAM_NO"]);
+				(won ? me : other)["MATCHWIN"] = (int)(won ? me : other)["MATCHWIN"] + 1;
+				(won ? other : me)["MATCHLOSE"] = (int)(won ? other : me)["MATCHLOSE"] + 1;
+				foreach (string stat in new[] { "KILL", "DIED", "DAMAGE" })
+				{
+					me[stat] = match["Sets"].Sum(s => (long)s["Stats"][stat]) + (long)me[stat];
+				}
+			}
+			List<JObject> ranked = records.OrderByDescending(r => (int)r["MATCHWIN"]).ThenBy(r => (int)r["MATCHLOSE"]).ThenBy(r => (int)r["TEAM_NO"]).ToList();
+			for (int i = 0; i < ranked.Count; i++)
+			{
+				ranked[i]["RANKING"] = i + 1;
+			}
+			return records;
+		}
+
+		JObject LeagueMatch(int day, int hour)
+		{
+			return (JObject)((JArray)LeagueState["Matches"] ?? new JArray()).FirstOrDefault(m => (int)m["Day"] == day && (int)m["Hour"] == hour);
+		}
+
+		/// <summary>The set a request names ({day, hour, set}; played: one that has been played), else null and the error to answer.</summary>
+		JObject LeagueSet(JObject request, bool played, out JObject match, out JObject error)
+		{
+			PlayLeague();
+			match = LeagueMatch((int?)request["day"] ?? 0, (int?)request["hour"] ?? 0);
+			int setNo = (int?)request["set"] ?? 0;
+			JObject set = match != null && setNo >= 1 && setNo <= SetCount ? (JObject)match["Sets"][setNo - 1] : null;
+			error = set == null || (played && set["Summary"] == null) ? Error(ErrorUnknownId, "no " + (played ? "played " : "") + "league set " + request["day"] + "/" + request["hour"] + "/" + request["set"]) : null;
+			return error == null ? set : null;
+		}
+
+		/// <summary>LeagueTeamInfo {idAccount, idNPC}: that team's formation and heroes.</summary>
+		[Handles(LeagueTeamInfo)]
+		JObject LeagueTeamDetail(JObject request)
+		{
+			JObject team = (JObject)LeagueTeams().FirstOrDefault(t => (int)t["ACCOUNT_NO"] == ((int?)request["idAccount"] ?? 0) && (int)t["NPC_NO"] == ((int?)request["idNPC"] ?? 0));
+			if (team == null)
+			{
+				return Error(ErrorUnknownId, "no league team of account " + request["idAccount"] + " or npc " + request["idNPC"]);
+			}
+			int formation;
+			List<JObject> heroes = LeagueHeroes(team, out formation);
+			return new JObject(new JProperty("ACCOUNT_NO", team["ACCOUNT_NO"]), new JProperty("NPC_NO", team["NPC_NO"]), new JProperty("FormationId", formation),
+				new JProperty("FormationBuffFront", 0), new JProperty("FormationBuffRear", 0), new JProperty("FormationBuffCommon", 0),
+				new JProperty("HERO_LIST", new JArray(heroes.Select((h, slot) => h == null ? null : new JObject(new JProperty("Slot", slot), new JProperty("HeroData", h))).Where(h => h != null))));
+		}
+
+		/// <summary>LeagueSetStrategy {day, hour, set, card1Code, card1, card2Code, card2, targetHeroId, order}: a set not started yet takes the
+		/// strategy (code 1 puts the card in its slot, 2 takes it out).</summary>
+		[Handles(LeagueSetStrategy)]
+		JObject SetLeagueStrategy(JObject request)
+		{
+			JObject match, error;
+			JObject set = LeagueSet(request, false, out match, out error);
+			if (set == null)
+			{
+				return error;
+			}
+			if ((long)set["TIME"] <= Now)
+			{
+				return Error(ErrorLocked, "the set has started");
+			}
+			for (int slot = 0; slot < 2; slot++)
+			{
+				int code = (int?)request["card" + (slot + 1) + "Code"] ?? 0;
+				if (code != 0)
+				{
+					set["MY_STRATEGYCARD"][slot] = code == 1 ? (int?)request["card" + (slot + 1)] ?? 0 : 0;
+				}
+			}
+			set["TARGET_HERO"] = (int?)request["targetHeroId"] ?? -1;
+			set["TEAM_STANCE"] = (int?)request["order"] ?? (int)HeroOrder.Defensive;
+			return new JObject(new JProperty("Day", match["Day"]), new JProperty("Hour", match["Hour"]), new JProperty("Set", request["set"]),
+				new JProperty("TeamStance", set["TEAM_STANCE"]), new JProperty("TargetHero", set["TARGET_HERO"]),
+				new JProperty("Slot1", set["MY_STRATEGYCARD"][0]), new JProperty("Slot2", set["MY_STRATEGYCARD"][1]));
+		}
+
+		/// <summary>LeagueReplay {day, hour, set}: the played set's MatchSetting itself (the reply has no envelope).</summary>
+		[Handles(LeagueReplay)]
+		JObject ReplayLeagueSet(JObject request)
+		{
+			JObject match, error;
+			JObject set = LeagueSet(request, true, out match, out error);
+			if (set == null)
+			{
+				return error;
+			}
+			JObject setting = (JObject)set["Setting"].DeepClone();
+			setting["S"] = 0;
+			return setting;
+		}
+
+		/// <summary>LeagueSetSummary {day, hour, set, flag}: the played set's battle summary, then (char 2) the reply: its gold, given once
+		/// (LeagueGradeCSV's reward_setwin or reward_setlose).</summary>
+		[Handles(LeagueSetSummary)]
+		JObject LeagueSummary(JObject request)
+		{
+			JObject match, error;
+			JObject set = LeagueSet(request, true, out match, out error);
+			if (set == null)
+			{
+				return error;
+			}
+			JArray got = new JArray();
+			Dictionary<string, string> grade = data.Find("LeagueGradeCSV", "LeagueGradeId", LeagueState["LeagueInfo"]["GRADE"].ToString());
+			if (set["Reward"] == null && grade != null)
+			{
+				int gold = int.Parse(grade[(int)set["WIN"] == MyTeamNo ? "reward_setwin" : "reward_setlose"]);
+				set["Reward"] = gold;
+				got.Add(Give(2, 1, gold));
+			}
+			JObject reply = new JObject(new JProperty("NewObjectList", got),
+				new JProperty("MatchInfo", new JObject(new JProperty("Day", match["Day"]), new JProperty("Hour", match["Hour"]), new JProperty("Set", request["set"]))),
+				new JProperty("LeagueRewardBonus", new JObject(new JProperty("Result", (int)set["WIN"] == MyTeamNo ? 1 : 0), new JProperty("PlayTime", set["Stats"]["SECONDS"]),
+					new JProperty("LiveHero", set["Stats"]["LIVE"]), new JProperty("RivalLiveHero", set["Stats"]["RIVALLIVE"]), new JProperty("KillHero", set["Stats"]["KILL"]),
+					new JProperty("HeroMaxKill", set["Stats"]["MAXKILL"]), new JProperty("UseCard", 0), new JProperty("UseCount", 0), new JProperty("TeamPower", "Fair"),
+					new JProperty("GoldSumRate", 1.0), new JProperty("BonusGoldTotal", 0))));
+			return new JObject(new JProperty("S", 0), new JProperty("LoginKey", LoginKey), new JProperty("Data", reply), new JProperty("UserInfo", UserInfo), new JProperty("Lead", set["Summary"]));
+		}
+
+		/// <summary>LeagueStartJoin: the account applies to the league; it starts with the next LeagueInfo. The league team is the PVE team.</summary>
+		[Handles(LeagueStartJoin)]
+		JObject StartLeague(JObject request)
+		{
+			if ((int)LeagueState["LeagueInfo"]["LEAGUE_NO"] > 0 || (int)LeagueState["LeagueStartTime"] > 0)
+			{
+				return Error(ErrorAlreadyDone, "already in the league");
+			}
+			LeagueState["LeagueStartTime"] = Now;
+			return new JObject(new JProperty("LeagueStartTime", Now), new JProperty("TeamList", state["TeamList"]));
+		}
+	}
+}

@@ -1,0 +1,54 @@
+using System.Text.RegularExpressions;
+using Xunit;
+
+// The league jobs (issue 18) run as a user runs them: the player with piped commands against the game server stand-in, whose
+// account_league.json account is in a league against the stand-in's own teams (its first match played an hour before).
+[Collection("player")]
+public class LeagueTests
+{
+	private static readonly string[] Login = { "wait 3", "tap UI Root/Button_Login", "wait 5", "tap MsgPopupPanel/Button_Ok", "wait 40" };
+
+	private static string[] With(params string[] commands)
+	{
+		string[] all = new string[Login.Length + commands.Length];
+		Login.CopyTo(all, 0);
+		commands.CopyTo(all, Login.Length);
+		return all;
+	}
+
+	private static string Label(string screen, string path)
+	{
+		Match m = Regex.Match(screen, Regex.Escape(path) + ": label \"([^\"]*)\"");
+		Assert.True(m.Success, path + " not on the screen:\n" + screen);
+		return m.Groups[1].Value;
+	}
+
+	[Fact]
+	public void ThePlayedSetOfTheLeagueShowsItsAnalysisAndItsReplayRunsToTheResult()
+	{
+		string output = LoginTests.Run("account_league.json", With(
+			"tap Menus/League", "wait 5", "tap Tabs/Tab_LeagueSchedule", "wait 2", "screen",
+			"tap MatchUnit_1/Set1", "wait 3", "screen",
+			"tap Panel_CombatAnalysisPVP/Buttons/ButtonReplay", "wait 10", "scene", "wait 150", "tap SceneEndingUIRoot/TouchUI", "wait 30", "screen",
+			"tap LeagueStageResult/ButtonExit", "wait 5", "scene"));
+
+		// the schedule: the played match against the stand-in's first team, and the next match against the second
+		string schedule = LoginTests.Screen(output, 1);
+		Assert.StartsWith("SceneLeagueNew", schedule);
+		Assert.Equal("Vanguard", Label(schedule, "MatchUnit_1/OpponentName"));
+		Assert.Equal("Arcane", Label(schedule, "NextMatchUnit/EnemyTeamUI/TeamName"));
+		Assert.Equal("Not checked", Label(schedule, "MatchUnit_1/Set1/MatchResult"));
+		// the set's summary gives its gold (a won set 100, a lost one 30) and opens its combat analysis
+		string analysis = LoginTests.Screen(output, 2);
+		string gold = Label(analysis, "Panel_CombatAnalysisPVP/CommonInfo/RewardGold");
+		Assert.Contains(gold, new[] { "100", "30" });
+		Assert.Equal(gold, Label(analysis, "MatchUnit_1/Set1/ResultGold"));
+		Assert.Equal("Vanguard", Label(analysis, "CombatAnalysisTeam_Right/TeamName"));
+		// the replay is the server's set, played again by the battle library to the same result
+		Assert.StartsWith("SceneBattleLeague", LoginTests.Screen(output, 3));
+		string result = LoginTests.Screen(output, 4);
+		Assert.Equal(gold, Label(result, "LeagueStageResult/TotalText"));
+		Assert.Equal(Label(analysis, "TimeHpGraph_Small/TimeHpGraph/TimeLabel"), Label(result, "UI Root/UI_GameTime"));
+		Assert.StartsWith("SceneLeagueNew", LoginTests.Screen(output, 5));
+	}
+}
