@@ -24,13 +24,15 @@ public class LeagueTests
 	}
 
 	[Fact]
-	public void ThePlayedSetOfTheLeagueShowsItsAnalysisAndItsReplayRunsToTheResult()
+	public void ThePlayedSetShowsItsAnalysisItsReplayRunsToTheResultAndTheNextSetTakesAStrategy()
 	{
 		string output = LoginTests.Run("account_league.json", With(
 			"tap Menus/League", "wait 5", "tap Tabs/Tab_LeagueSchedule", "wait 2", "screen",
 			"tap MatchUnit_1/Set1", "wait 3", "screen",
 			"tap Panel_CombatAnalysisPVP/Buttons/ButtonReplay", "wait 10", "scene", "wait 150", "tap SceneEndingUIRoot/TouchUI", "wait 30", "screen",
-			"tap LeagueStageResult/ButtonExit", "wait 5", "scene"));
+			"tap LeagueStageResult/ButtonExit", "wait 5", "scene",
+			"tap Tabs/Tab_LeagueSchedule", "wait 2", "tap NextMatchUnit/SetInteraction", "wait 3", "screen",
+			"tap tactics/Aggressive", "tap TeamComparePanel/ButtonBack", "wait 3", "tap NextMatchUnit/SetInteraction", "wait 3", "screen"));
 
 		// the schedule: the played match against the stand-in's first team, and the next match against the second
 		string schedule = LoginTests.Screen(output, 1);
@@ -50,5 +52,12 @@ public class LeagueTests
 		Assert.Equal(gold, Label(result, "LeagueStageResult/TotalText"));
 		Assert.Equal(Label(analysis, "TimeHpGraph_Small/TimeHpGraph/TimeLabel"), Label(result, "UI Root/UI_GameTime"));
 		Assert.StartsWith("SceneLeagueNew", LoginTests.Screen(output, 5));
+		// the next match's first set: its team comparison (the account's team against the stand-in's second team), defensive;
+		// closed as aggressive, the strategy is saved and the set opens again aggressive
+		string compare = LoginTests.Screen(output, 6);
+		Assert.Equal("Tester", Label(compare, "TeamComparePanel/MyTeam/teamName"));
+		Assert.Equal("Arcane", Label(compare, "TeamComparePanel/EnemyTeam/teamName"));
+		Assert.Contains("TeamComparePanel/tactics/Defensive: toggle True", compare);
+		Assert.Contains("TeamComparePanel/tactics/Aggressive: toggle True", LoginTests.Screen(output, 7));
 	}
 }
