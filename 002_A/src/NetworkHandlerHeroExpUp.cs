@@ -15,7 +15,7 @@ public class NetworkHandlerHeroExpUp : BaseHandler
     {
         public GameData.HeroData HeroInfo { get; set; }
         /// <summary>
-        /// Inventory is received but not applied here.
+        /// The exp books spent, with their amounts left.
         /// </summary>
         public List<GameData.InventoryItem> Inventory { get; set; }
     }
@@ -45,6 +45,7 @@ public class NetworkHandlerHeroExpUp : BaseHandler
                     // The level and XP come from the server as absolute values, not increments.
                     hero.LevelUp(root.Data.HeroInfo.Level, root.Data.HeroInfo.XP);
                 }
+                GamePlayer.Instance.InvenCommonItemComponent.SyncUsableInven(root.Data.Inventory, false);
             }
             else
             {

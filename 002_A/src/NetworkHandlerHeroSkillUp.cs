@@ -40,10 +40,10 @@ public class NetworkHandlerHeroSkillUp : BaseHandler
                 PlayerHero hero = GamePlayer.Instance.HeroesComponent.FindPlayerHero(dummy.Data.HeroInfo.Idx);
                 if (hero != null)
                 {
-                    // The Inventory field in the reply is deserialized but not applied here.
                     hero.UpgradeSkill(skill_list);
-                    
                 }
+                // the skill upgrade materials spent, with their amounts left
+                GamePlayer.Instance.InvenCommonItemComponent.SyncUsableInven(dummy.Data.Inventory, false);
             }
             else
             {

@@ -97,6 +97,8 @@ namespace UnityEngine
 			return t.IsSerializable && !typeof(Delegate).IsAssignableFrom(t) && !(typeof(IDictionary).IsAssignableFrom(t));
 		}
 
+		[ThreadStatic] private static int remapDepth;
+
 		private static object Remap(object value, Dictionary<Object, Object> map)
 		{
 			Object o = value as Object;
@@ -117,6 +119,19 @@ namespace UnityEngine
 			{
 				IList copy = (IList)Activator.CreateInstance(value.GetType());
 				foreach (object item in list) copy.Add(Remap(item, map));
+				return copy;
+			}
+			// a serializable class held in a field (NGUI's EventDelegate) is copied too, as Unity serializes it: its
+			// reference to a component of the copied tree (a button's handler on the prefab) points at the copy
+			Type type = value != null ? value.GetType() : null;
+			if (type != null && type.IsClass && type != typeof(string) && Copyable(type) && type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null && remapDepth < 7)
+			{
+				object copy = Activator.CreateInstance(type, true);
+				remapDepth++;
+				for (Type t = type; t != null; t = t.BaseType)
+					foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+						f.SetValue(copy, Copyable(f.FieldType) ? Remap(f.GetValue(value), map) : f.GetValue(value));
+				remapDepth--;
 				return copy;
 			}
 			return value;

@@ -241,6 +241,10 @@ public class UIProgressBar : MonoBehaviour
 	public UIWidget foregroundWidget;
 	public FillDirection fillDirection = FillDirection.LeftToRight;
 	public List<EventDelegate> onChange = new List<EventDelegate>();
+	/// <summary>The game's bar animation: a sweep up (or down, with loopBackward) that wraps, and the end of the animation.</summary>
+	public List<EventDelegate> onLoopUp = new List<EventDelegate>();
+	public List<EventDelegate> onLoopDown = new List<EventDelegate>();
+	public List<EventDelegate> onAnimationEnd = new List<EventDelegate>();
 
 	/// <summary>When set, the shown value moves to a new value over time instead of jumping.</summary>
 	public bool barAnimation = false;
@@ -291,10 +295,14 @@ public class UIProgressBar : MonoBehaviour
 			{
 				--loopCount;
 				mLerpValue = 1f - end;
+				EventDelegate.Execute(loopBackward ? onLoopDown : onLoopUp);
 			}
 		}
 		else mLerpValue = Mathf.MoveTowards(mLerpValue, mValue, step);
 		UpdateForeground();
+		// the shown value moves: onChange follows it (a label reading mLerpValue), and the last step ends the animation
+		Notify();
+		if (mLerpValue == mValue && loopCount <= 0) EventDelegate.Execute(onAnimationEnd);
 	}
 
 	void UpdateForeground()
