@@ -8,10 +8,15 @@ public class HeroesTests
 
 	private static string Run(params string[] commands)
 	{
+		return RunOn("account_named.json", commands);
+	}
+
+	private static string RunOn(string account, params string[] commands)
+	{
 		string[] all = new string[Lobby.Length + commands.Length];
 		Lobby.CopyTo(all, 0);
 		commands.CopyTo(all, Lobby.Length);
-		return LoginTests.Run("account_named.json", all);
+		return LoginTests.Run(account, all);
 	}
 
 	[Fact]
@@ -29,5 +34,51 @@ public class HeroesTests
 		string levelled = LoginTests.Screen(output, 2);
 		Assert.Contains("HeroInfoPopup(Clone)/HeroLevelText: label \"Lv.4\"", levelled);
 		Assert.Contains("HeroInfoPopup(Clone)/HeroExpRate: label \"11 %\"", levelled);
+	}
+
+	[Fact]
+	public void ASkillLevelUpSpendsGoldAndAScroll()
+	{
+		string output = Run("tap Menus/Team", "wait 3", "tap PVETeam/Slot4/Hero_3", "wait 2", "tap ButtonSkillInfo", "wait 1",
+			"tap HeroInfoSkillDetailItem_1/Trigger", "screen", "tap ButtonLevelUp", "wait 3", "screen");
+
+		// her second skill at level 1: level 2 costs 1,000 gold and one of the 20 skill scrolls
+		string before = LoginTests.Screen(output, 1);
+		Assert.Contains("SkillDetail/SkillName: label \"Yuria Second Skill\"", before);
+		Assert.Contains("SkillDetail/SkillLevel: label \"Lv.1\"", before);
+		Assert.Contains("SkillLevelUpCost: label \"1000\"", before);
+		string after = LoginTests.Screen(output, 2);
+		Assert.Contains("SkillDetail/SkillLevel: label \"Lv.2\"", after);
+		Assert.Contains("SkillUpgradeItemCurrentAmount: label \"19\"", after);
+		Assert.Contains("SkillLevelUpCost: label \"2000\"", after);
+		Assert.Contains("gold: label \"119,000\"", after);
+	}
+
+	[Fact]
+	public void APromotionStartsForGoldEndsWithTicketsOrWhenItsTimeIsUpAndSaysWhenTicketsFallShort()
+	{
+		// account_heroes.json: Kest (grade 4) and Mira (grade 5) at their grade's max level, Yuria's promotion over, 4 tickets
+		string output = RunOn("account_heroes.json", "tap Menus/Team", "wait 3", "tap PVETeam/Slot2/Hero_1", "wait 2",
+			"tap HeroInfoPopup(Clone)/ButtonGradeUp", "wait 1", "tap HeroInfoGradeUpPopup/ButtonConfirm", "wait 3", "screen",
+			"tap HeroInfoPopup(Clone)/ButtonExpUp", "wait 1", "tap MsgPopupPanel/Button_Ok", "wait 3", "screen",
+			"tap TranCutsceneRoot(Clone)/ButtonClose", "wait 1", "tap HeroInfoPopup(Clone)/ButtonClose", "wait 1",
+			"tap PVETeam/Slot3/Hero_2", "wait 2", "tap HeroInfoPopup(Clone)/ButtonGradeUp", "wait 1", "tap HeroInfoGradeUpPopup/ButtonConfirm", "wait 3",
+			"tap HeroInfoPopup(Clone)/ButtonExpUp", "wait 1", "screen", "tap MsgPopupPanel/Button_Confirm", "wait 1", "tap HeroInfoPopup(Clone)/ButtonClose", "wait 1",
+			"tap PVETeam/Slot4/Hero_3", "wait 3", "screen");
+
+		// Kest's promotion costs 40,000 gold and runs 4 hours; his 4 tickets end it at once: grade 5, whose max level is 50
+		string started = LoginTests.Screen(output, 1);
+		Assert.Contains("gold: label \"80,000\"", started);
+		Assert.Contains("HeroInfoPopup(Clone)/HeroExpRate: label \"3h 59m", started);
+		string promoted = LoginTests.Screen(output, 2);
+		Assert.Contains("HeroInfoPopup(Clone)/HeroLevelText: label \"Lv.40\"", promoted);
+		Assert.Contains("TranCutsceneRoot(Clone)/GradeUpRewardLabel: label \"Skills now reach level 5; 4 rune slots open.\"", promoted);
+		// Mira's runs 5 hours: no ticket is left to end it
+		Assert.Contains("MsgPopupPanel/PopupMessage: label \"You do not have enough promotion tickets.\"", LoginTests.Screen(output, 3));
+		// Yuria's promotion is over: a tap on her thumb ends it for nothing, her power rises
+		string ended = LoginTests.Screen(output, 4);
+		Assert.Contains("gold: label \"30,000\"", ended);
+		Assert.Contains("PVETeam/Slot4/Power: label \"1,304\"", ended);
+		Assert.Contains("TranCutsceneRoot(Clone)/ButtonClose: button", ended);
 	}
 }

@@ -41,6 +41,13 @@ public class NetworkHandler
 
         bool firstTime = false;
 
+        // A reply carries the account's figures (UserInfo) beside its Data: the gold a request spent, the currency it gave.
+        Newtonsoft.Json.Linq.JObject reply = Newtonsoft.Json.Linq.JObject.Parse(strMessage);
+        if (reply["UserInfo"] is Newtonsoft.Json.Linq.JObject)
+        {
+            GamePlayer.Instance.SyncUserInfo(protocol.ToString(), reply["UserInfo"].ToObject<TcpJson.UserInfo>(), true);
+        }
+
 		// 패킷 받았을 때 할일 처리해주는 부분
         if (handler.HandleMessage(protocol, strMessage.Trim(), bytes))
         {

@@ -37,6 +37,7 @@ public class NetworkHandlerHeroExpUp : BaseHandler
             else if (root.IsSuccess())
             {
                 root.LogMessage(protocol.ToString(), true);
+                GamePlayer.Instance.InvenCommonItemComponent.SyncUsableInven(root.Data.Inventory, false);
                 // A missing HeroInfo throws here and reaches the catch.
                 PlayerHero hero = GamePlayer.Instance.HeroesComponent.FindPlayerHero(root.Data.HeroInfo.Idx);
                 // If the hero is not found locally, the reply is ignored and no message is sent.
@@ -45,7 +46,6 @@ public class NetworkHandlerHeroExpUp : BaseHandler
                     // The level and XP come from the server as absolute values, not increments.
                     hero.LevelUp(root.Data.HeroInfo.Level, root.Data.HeroInfo.XP);
                 }
-                GamePlayer.Instance.InvenCommonItemComponent.SyncUsableInven(root.Data.Inventory, false);
             }
             else
             {

@@ -37,6 +37,8 @@ public class NetworkHandlerHeroGradeUp : BaseHandler
             else if (root.IsSuccess())
             {
                 root.LogMessage(protocol.ToString(), true);
+                // the promotion tickets spent, with their amounts left
+                GamePlayer.Instance.InvenCommonItemComponent.SyncUsableInven(root.Data.Inventory, false);
                 PlayerHero hero = GamePlayer.Instance.HeroesComponent.FindPlayerHero(root.Data.HeroInfo.Idx);
                 if (hero != null)
                 {

@@ -37,13 +37,13 @@ public class NetworkHandlerHeroSkillUp : BaseHandler
                 skill_list.Add(dummy.Data.HeroInfo.Skill1_Level);
                 skill_list.Add(dummy.Data.HeroInfo.Skill2_Level);
                 skill_list.Add(dummy.Data.HeroInfo.Skill3_Level);
+                // the skill upgrade materials spent, with their amounts left
+                GamePlayer.Instance.InvenCommonItemComponent.SyncUsableInven(dummy.Data.Inventory, false);
                 PlayerHero hero = GamePlayer.Instance.HeroesComponent.FindPlayerHero(dummy.Data.HeroInfo.Idx);
                 if (hero != null)
                 {
                     hero.UpgradeSkill(skill_list);
                 }
-                // the skill upgrade materials spent, with their amounts left
-                GamePlayer.Instance.InvenCommonItemComponent.SyncUsableInven(dummy.Data.Inventory, false);
             }
             else
             {

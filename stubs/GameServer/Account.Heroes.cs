@@ -1,0 +1,94 @@
+// The game server stand-in: the hero requests (promotion, condition, equipment, skins, runes, team formation), answered from the
+// request and the account (part of Account).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+
+namespace GameServer
+{
+	public partial class Account
+	{
+		const int HeroGradeUp = 50002;
+
+		/// <summary>The account's amount of an inventory item (Kind, ObjectId), or null when it has none.</summary>
+		JObject Item(int kind, int objectId)
+		{
+			return (JObject)List("Inventory").FirstOrDefault(i => (int)i["Kind"] == kind && (int)i["ObjectId"] == objectId);
+		}
+
+		/// <summary>HeroGradeUp {heroIndex, count}: a hero at its grade's MaxLevel starts its promotion for HeroGradeUpCostCsv's gold
+		/// (count 0: it runs MaterialAmount hours; count > 0: that many promotion tickets finish it at once). A running promotion
+		/// ends when count tickets cover the hours left (TimePerGradeUpTicket minutes a ticket), or for nothing once the time is
+		/// up. The hero gets the next grade; the reply's GradeUpInfo is the running promotion, none once it ended.</summary>
+		[Handles(HeroGradeUp)]
+		JObject GradeUp(JObject request)
+		{
+			JObject hero = Hero((int?)request["heroIndex"] ?? 0);
+			int count = (int?)request["count"] ?? 0;
+			if (hero == null)
+			{
+				return Error(ErrorUnknownId, "no hero " + request["heroIndex"]);
+			}
+			Dictionary<string, string> client = data.Find("HeroClientCSV", "HeroId", hero["HeroId"].ToString());
+			Dictionary<string, string> cost = data.Rows("HeroGradeUpCostCsv").FirstOrDefault(r => r["GradeUpType"] == (client != null ? client["GradeUpType"] : "1") && r["HeroGrade"] == hero["Grade"].ToString());
+			Dictionary<string, string> grade = data.Find("HeroGradeUpCsv", "HeroGrade", hero["Grade"].ToString());
+			if (cost == null || grade == null || data.Find("HeroGradeUpCsv", "HeroGrade", ((int)hero["Grade"] + 1).ToString()) == null)
+			{
+				return Error(ErrorLocked, "hero " + hero["Idx"] + " has no next grade");
+			}
+			JObject progress = (JObject)state["HeroGradeUpProgress"] ?? (JObject)(state["HeroGradeUpProgress"] = new JObject());
+			JObject running = (JObject)progress[hero["Idx"].ToString()];
+			int minutesPerTicket = int.Parse(data.Find("GameConstantCSV", "Name", "TimePerGradeUpTicket")["Value"]);
+			int tickets = int.Parse(cost["MaterialAmount"]);
+			if (running == null)
+			{
+				if ((int)hero["Level"] < int.Parse(grade["MaxLevel"]))
+				{
+					return Error(ErrorLocked, "hero " + hero["Idx"] + " is below its grade's max level");
+				}
+				string gold;
+				Currencies.TryGetValue(int.Parse(cost["CurrencyObjectId"]), out gold);
+				if (gold == null || (int)UserInfo[gold] < int.Parse(cost["CurrencyAmount"]))
+				{
+					return Error(ErrorNotEnough, "not enough to promote hero " + hero["Idx"]);
+				}
+				if (count > 0 && !SpendTickets(count, tickets, int.Parse(cost["MaterialObjectId"])))
+				{
+					return Error(ErrorNotEnough, "not enough promotion tickets");
+				}
+				UserInfo[gold] = (int)UserInfo[gold] - int.Parse(cost["CurrencyAmount"]);
+				if (count == 0)
+				{
+					running = new JObject(new JProperty("GradeUpIdx", NextIdx()), new JProperty("HeroIdx", hero["Idx"]), new JProperty("StartDate", Now),
+						new JProperty("EndDate", Now + tickets * 3600), new JProperty("ProgressTime", 0));
+					progress[hero["Idx"].ToString()] = running;
+					return new JObject(new JProperty("HeroInfo", hero), new JProperty("GradeUpInfo", running), new JProperty("Inventory", new JArray()));
+				}
+			}
+			else
+			{
+				int left = (int)Math.Ceiling(Math.Max(0, (long)running["EndDate"] - Now) / 60.0 / minutesPerTicket);
+				if (left > 0 && !SpendTickets(count, left, int.Parse(cost["MaterialObjectId"])))
+				{
+					return Error(ErrorNotEnough, "not enough promotion tickets");
+				}
+				progress.Remove(hero["Idx"].ToString());
+			}
+			hero["Grade"] = (int)hero["Grade"] + 1;
+			return new JObject(new JProperty("HeroInfo", hero), new JProperty("Inventory", new JArray(List("Inventory").Where(i => (int)i["Kind"] == 9))));
+		}
+
+		/// <summary>Spends count promotion tickets (Kind 9) when count covers the needed ones and the account has them.</summary>
+		bool SpendTickets(int count, int needed, int objectId)
+		{
+			JObject ticket = Item(9, objectId);
+			if (count < needed || ticket == null || (int)ticket["Amount"] < count)
+			{
+				return false;
+			}
+			ticket["Amount"] = (int)ticket["Amount"] - count;
+			return true;
+		}
+	}
+}
