@@ -15,7 +15,7 @@ public class NetworkHandlerHeroExpUp : BaseHandler
     {
         public GameData.HeroData HeroInfo { get; set; }
         /// <summary>
-        /// Inventory is received but not applied here.
+        /// The exp books spent, with their amounts left.
         /// </summary>
         public List<GameData.InventoryItem> Inventory { get; set; }
     }
@@ -37,6 +37,7 @@ public class NetworkHandlerHeroExpUp : BaseHandler
             else if (root.IsSuccess())
             {
                 root.LogMessage(protocol.ToString(), true);
+                GamePlayer.Instance.InvenCommonItemComponent.SyncUsableInven(root.Data.Inventory, false);
                 // A missing HeroInfo throws here and reaches the catch.
                 PlayerHero hero = GamePlayer.Instance.HeroesComponent.FindPlayerHero(root.Data.HeroInfo.Idx);
                 // If the hero is not found locally, the reply is ignored and no message is sent.

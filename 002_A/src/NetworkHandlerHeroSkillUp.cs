@@ -37,12 +37,12 @@ public class NetworkHandlerHeroSkillUp : BaseHandler
                 skill_list.Add(dummy.Data.HeroInfo.Skill1_Level);
                 skill_list.Add(dummy.Data.HeroInfo.Skill2_Level);
                 skill_list.Add(dummy.Data.HeroInfo.Skill3_Level);
+                // the skill upgrade materials spent, with their amounts left
+                GamePlayer.Instance.InvenCommonItemComponent.SyncUsableInven(dummy.Data.Inventory, false);
                 PlayerHero hero = GamePlayer.Instance.HeroesComponent.FindPlayerHero(dummy.Data.HeroInfo.Idx);
                 if (hero != null)
                 {
-                    // The Inventory field in the reply is deserialized but not applied here.
                     hero.UpgradeSkill(skill_list);
-                    
                 }
             }
             else
