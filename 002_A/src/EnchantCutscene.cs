@@ -1,7 +1,8 @@
 using System.Collections.Generic;
 
 /// <summary>
-/// The cutscene shown after an equipment enchant: it holds the screen until it is touched.
+/// The cutscene shown after an equipment enchant: it holds the screen for a moment, and a touch ends it; the enchant popup
+/// then shows the item's new level (and the fully enchanted popup at +25).
 /// </summary>
 public class EnchantCutscene : CutsceneBase
 {
@@ -10,8 +11,7 @@ public class EnchantCutscene : CutsceneBase
 		SetUIResolution();
 		HandleCameraViewport();
 		HandleMainCamera(true);
-		// Blocks without a duration; OnCutsceneFinished cancels it.
-		SceneManager.Instance.BlockUIInteraction();
+		SceneManager.Instance.BlockUIInteraction(2.0f);
 	}
 
 	public override void OnCutsceneFinished()
@@ -19,5 +19,6 @@ public class EnchantCutscene : CutsceneBase
 		base.OnCutsceneFinished();
 		SceneManager.Instance.CancelBlockUIInteraction();
 		gameObject.SetActive(false);
+		MessagingSystem.Instance.TriggerMessage(new CheckFullEnchantMessage());
 	}
 }

@@ -41,6 +41,13 @@ public class NetworkHandler
 
         bool firstTime = false;
 
+        // A reply carries the account's UserInfo (gold, cash, energy...), which GamePlayer keeps for the screens.
+        Newtonsoft.Json.Linq.JToken userInfo = Newtonsoft.Json.Linq.JObject.Parse(strMessage)["UserInfo"];
+        if (userInfo != null && userInfo.Type == Newtonsoft.Json.Linq.JTokenType.Object)
+        {
+            GamePlayer.Instance.SyncUserInfo(protocol.ToString(), userInfo.ToObject<TcpJson.UserInfo>(), true);
+        }
+
 		// 패킷 받았을 때 할일 처리해주는 부분
         if (handler.HandleMessage(protocol, strMessage.Trim(), bytes))
         {

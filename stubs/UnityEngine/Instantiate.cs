@@ -97,6 +97,8 @@ namespace UnityEngine
 			return t.IsSerializable && !typeof(Delegate).IsAssignableFrom(t) && !(typeof(IDictionary).IsAssignableFrom(t));
 		}
 
+		private static readonly MethodInfo MemberwiseClone = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
+
 		private static object Remap(object value, Dictionary<Object, Object> map)
 		{
 			Object o = value as Object;
@@ -117,6 +119,15 @@ namespace UnityEngine
 			{
 				IList copy = (IList)Activator.CreateInstance(value.GetType());
 				foreach (object item in list) copy.Add(Remap(item, map));
+				return copy;
+			}
+			// an object of a serializable class (an NGUI EventDelegate...) is copied too, its references into the tree pointing at the copies
+			if (value != null && value.GetType().IsClass && value.GetType().IsSerializable && !(value is string) && !(value is Delegate) && !(value is IEnumerable))
+			{
+				object copy = MemberwiseClone.Invoke(value, null);
+				for (Type t = value.GetType(); t != null && t != typeof(object); t = t.BaseType)
+					foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+						if (typeof(Object).IsAssignableFrom(f.FieldType)) f.SetValue(copy, Remap(f.GetValue(value), map));
 				return copy;
 			}
 			return value;

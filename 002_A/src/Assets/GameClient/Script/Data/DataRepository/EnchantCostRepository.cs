@@ -5,8 +5,8 @@ using Assets.GameClient.Script.Data;
 namespace Assets.GameClient.Script.Data.DataRepository
 {
     /// <summary>
-    /// Maps (EnchantLevel, EquipmentGrade) to cost. The store starts empty, and nothing shown fills
-    /// it, so HasData stays false until something else loads it.
+    /// Maps (EnchantLevel, EquipmentGrade) to cost. The store starts empty; the first Find loads it
+    /// from EnchantCostCSV.
     /// </summary>
     public class EnchantCostRepository : SQLiteRepository, IDataRepository
     {
@@ -52,10 +52,38 @@ namespace Assets.GameClient.Script.Data.DataRepository
         }
 
         /// <summary>
+        /// Reads every valid EnchantCostCSV row once; a select that returns null is tried again on the next call.
+        /// </summary>
+        public override void OnTheFly()
+        {
+            if (onTheFlyCompleted)
+            {
+                return;
+            }
+
+            IList<EnchantCostCSV> rows = Battle.SqliteStore.Instance.Query<EnchantCostCSV>();
+            if (rows == null)
+            {
+                return;
+            }
+
+            foreach (EnchantCostCSV row in rows)
+            {
+                if (row != null && row.IsValid && !costTables.ContainsKey(row.GenerateKey()))
+                {
+                    costTables.Add(row.GenerateKey(), new EnchantCostTable { CurrencyType = (Assets.GameClient.Script.Base.CurrencyType)row.CurrencyType, Amount = row.Amount });
+                }
+            }
+
+            onTheFlyCompleted = true;
+        }
+
+        /// <summary>
         /// The cost of one enchant step, keyed by (EnchantLevel, EquipmentGrade); null when the table has no such row.
         /// </summary>
         public EnchantCostTable Find(KeyValuePair<int, int> key)
         {
+            OnTheFly();
             EnchantCostTable table;
             return costTables.TryGetValue(key, out table) ? table : null;
         }

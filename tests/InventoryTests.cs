@@ -1,0 +1,53 @@
+using Xunit;
+
+// The equipment inventory, the collection, the hero board and the skill preview, run from the lobby as a user runs them
+// (the player with piped commands, against the game server stand-in and account_named.json's equipment).
+[Collection("player")]
+public class InventoryTests
+{
+	private static readonly string[] Login = { "wait 3", "tap UI Root/Button_Login", "wait 5", "tap MsgPopupPanel/Button_Ok", "wait 40" };
+
+	private static string[] Commands(params string[] commands)
+	{
+		string[] all = new string[Login.Length + commands.Length];
+		Login.CopyTo(all, 0);
+		commands.CopyTo(all, Login.Length);
+		return all;
+	}
+
+	[Fact]
+	public void TheInventoryListsLocksEnchantsAndSellsEquipment()
+	{
+		string output = LoginTests.Run("account_named.json", Commands(
+			"tap BottomMenu/Button_Inventory", "wait 2", "screen",
+			"tap EquipList_401", "tap itemInfo/ButtonEnchant", "wait 1", "tap EnchantPopup(Clone)/Tabs/All",
+			"tap EnchantPopup(Clone)/ItemListGrid/EquipList_402", "tap EnchantPopup(Clone)/ItemListGrid/EquipList_403",
+			"tap BtnEnchant", "tap MsgPopupPanel/Button_Ok", "wait 3", "tap TouchArea", "wait 1", "screen", "tap EnchantPopup(Clone)/ButtonBack",
+			"tap EquipList_404", "tap itemInfo/ButtonLock", "wait 2", "screen",
+			"tap SellFilterButton", "tap SellFilterPopup/ButtonConfirm", "screen", "tap MsgPopupPanel/Button_Confirm",
+			"tap SelectSellItemButton", "tap EquipList_404", "tap EquipList_401", "tap SellSelection/ButtonSell",
+			"tap SellSelectPopup/ButtonConfirm", "wait 2", "screen"));
+
+		// the list: account_named.json's five items, the locked one marked
+		string list = LoginTests.Screen(output, 1);
+		Assert.Contains("InventoryPanel/itemCount: label \"5/50\"", list);
+		Assert.Contains("EquipList_401/ItemName: label \"Silver Sword\"", list);
+		Assert.Contains("EquipList_405/Lock: sprite", list);
+		// two materials (75 + 50 XP of the 100 the first level needs) raise the Silver Sword to +1 for 2 x 300 gold
+		string enchanted = LoginTests.Screen(output, 2);
+		Assert.Contains("EnchantPopup(Clone)/EnchantCount: label \"+1 / +5\"", enchanted);
+		Assert.Contains("gold: label \"119,400\"", enchanted);
+		Assert.DoesNotContain("EquipList_402", enchanted);
+		// a lock
+		string locked = LoginTests.Screen(output, 3);
+		Assert.Contains("EquipList_404/Lock: sprite", locked);
+		Assert.Contains("itemInfo/ButtonUnlock: button", locked);
+		// the sell filter wants a grade and an origin
+		Assert.Contains("MsgPopupPanel/PopupMessage: label \"Choose at least one grade, origin.\"", LoginTests.Screen(output, 4));
+		// the locked item can't be picked for the sale; the Silver Sword sells for its 200 gold
+		string sold = LoginTests.Screen(output, 5);
+		Assert.Contains("MsgPopupPanel/PopupMessage: label \"Sold for 200 Gold.\"", sold);
+		Assert.Contains("gold: label \"119,600\"", sold);
+		Assert.Contains("InventoryPanel/itemCount: label \"2/50\"", sold);
+	}
+}
