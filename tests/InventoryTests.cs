@@ -1,3 +1,4 @@
+using System.Linq;
 using Xunit;
 
 // The equipment inventory, the collection, the hero board and the skill preview, run from the lobby as a user runs them
@@ -49,5 +50,47 @@ public class InventoryTests
 		Assert.Contains("MsgPopupPanel/PopupMessage: label \"Sold for 200 Gold.\"", sold);
 		Assert.Contains("gold: label \"119,600\"", sold);
 		Assert.Contains("InventoryPanel/itemCount: label \"2/50\"", sold);
+	}
+
+	private static readonly string[] HeroInfo = { "tap BottomMenu/Button_Collection", "wait 2", "tap Tabs/Heroes", "wait 1", "tap HeroThumbPrefab(Clone)", "wait 1" };
+
+	[Fact]
+	public void TheCollectionListsTheHeroesAndShowsAHerosInfo()
+	{
+		string output = LoginTests.Run("account_named.json", Commands(HeroInfo[0], HeroInfo[1], HeroInfo[2], HeroInfo[3], "screen", HeroInfo[4], HeroInfo[5], "screen"));
+
+		// the heroes of HeroClientCSV that are for the user, by grade
+		string heroes = LoginTests.Screen(output, 1);
+		Assert.Contains("Grid/HeroThumbPrefab(Clone)/HeroName: label \"Aldric\"", heroes);
+		Assert.Contains("Grid/HeroThumbPrefab(Clone)/HeroName: label \"Yuria\"", heroes);
+		Assert.DoesNotContain("Minotaur", heroes);
+		// the first one's base tab: role, attack type (its normal attack's damage) and skills
+		string info = LoginTests.Screen(output, 2);
+		Assert.Contains("CollectionHeroInfoPopup/BaseInfoTab/Role: label \"Tank\"", info);
+		Assert.Contains("BaseInfoTab/AttackType: label \"(Attack physical)\"", info);
+		Assert.Contains("BaseInfoTab/Skills/Skill1/Name: label \"Aldric Skill\"", info);
+	}
+
+	[Fact]
+	public void TheHeroBoardWritesLikesAndDeletesComments()
+	{
+		string output = LoginTests.Run("account_named.json", Commands(HeroInfo.Concat(new[] {
+			"tap CollectionHeroInfoPopup/ButtonBoard", "wait 1", "tap BoardPopup/ButtonWrite", "wait 1", "screen", "tap MsgPopupPanel/Button_Confirm",
+			"type BoardPopup/content Strong knight", "tap BoardPopup/ButtonWrite", "wait 1", "type BoardPopup/content Good tank", "tap BoardPopup/ButtonWrite", "wait 1",
+			"tap ThreadPrefab(Clone)/ButtonLike", "wait 1", "screen", "tap MsgPopupPanel/Button_Confirm",
+			"tap ThreadPrefab(Clone)/ButtonLike", "wait 1", "screen", "tap MsgPopupPanel/Button_Confirm", "tap ThreadPrefab(Clone)/ButtonDelete", "wait 1", "screen" }).ToArray()));
+
+		// an empty comment is refused
+		Assert.Contains("MsgPopupPanel/PopupMessage: label \"Write something first.\"", LoginTests.Screen(output, 1));
+		// two comments, newest first; a like counts once
+		string liked = LoginTests.Screen(output, 2);
+		Assert.Contains("tableUI/ThreadPrefab(Clone)/Content: label \"Good tank\"", liked);
+		Assert.Contains("tableUI/ThreadPrefab(Clone)/Content: label \"Strong knight\"", liked);
+		Assert.Contains("tableUI/ThreadPrefab(Clone)/LikeCount: label \"1\"", liked);
+		Assert.Contains("Code : 180004, 9007", LoginTests.Screen(output, 3));
+		// the writer deletes a comment
+		string deleted = LoginTests.Screen(output, 4);
+		Assert.DoesNotContain("Good tank", deleted);
+		Assert.Contains("tableUI/ThreadPrefab(Clone)/Content: label \"Strong knight\"", deleted);
 	}
 }

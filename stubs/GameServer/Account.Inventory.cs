@@ -1,5 +1,6 @@
 // The game server's stand-in, the inventory part: the equipment inventory's lock, sell and enchant (EquipmentCSV, EnchantCostCSV,
-// EnchantTableCSV rows), computed from the request and the account.
+// EnchantTableCSV rows), the collection's history and the heroes' boards (their comments kept in memory), computed from the
+// request and the account.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -9,9 +10,110 @@ namespace GameServer
 {
 	public partial class Account
 	{
+		/// <summary>The error of an empty board comment (NetworkErrorMessageCSV's row of the same id).</summary>
+		public const int ErrorEmptyComment = 9010;
+
+		/// <summary>The comments on a hero's board, newest last.</summary>
+		JArray Board(int heroId)
+		{
+			JObject boards = (JObject)(state["HeroBoards"] ?? (state["HeroBoards"] = new JObject()));
+			return (JArray)(boards[heroId.ToString()] ?? (boards[heroId.ToString()] = new JArray()));
+		}
+
+		JObject Thread(int no)
+		{
+			return (JObject)((JObject)state["HeroBoards"] ?? new JObject()).Properties().SelectMany(p => p.Value).FirstOrDefault(t => (int)t["No"] == no);
+		}
+
+		/// <summary>The board's comments after lastIdx, newest first, by No.</summary>
+		JObject BoardList(int heroId, int lastIdx)
+		{
+			return new JObject(Board(heroId).Where(t => (int)t["No"] > lastIdx).Reverse()
+				.Select(t => new JProperty(t["No"].ToString(), new JObject(((JObject)t).Properties().Where(p => p.Name != "Voters")))));
+		}
+
+		/// <summary>HeroBoardList {heroId, lastIdx}.</summary>
+		[Handles(180001)]
+		JObject HeroBoardList(JObject request)
+		{
+			return new JObject(new JProperty("BoardList", BoardList((int?)request["heroId"] ?? 0, (int?)request["lastIdx"] ?? 0)));
+		}
+
+		/// <summary>HeroBoardWrite {heroId, text}: a comment that is not blank, under the account's nickname.</summary>
+		[Handles(180002)]
+		JObject HeroBoardWrite(JObject request)
+		{
+			int heroId = (int?)request["heroId"] ?? 0;
+			string text = ((string)request["text"] ?? string.Empty).Trim();
+			if (data.Find("HeroClientCSV", "HeroId", heroId.ToString()) == null)
+			{
+				return Error(ErrorUnknownId, "no hero " + heroId);
+			}
+			if (text.Length == 0)
+			{
+				return Error(ErrorEmptyComment, "an empty comment");
+			}
+			int no = NextIdx();
+			Board(heroId).Add(new JObject(new JProperty("No", no), new JProperty("AccountNo", state["AccountNo"]), new JProperty("NickName", state["Nickname"]),
+				new JProperty("Comment", text), new JProperty("Vote", 0), new JProperty("Date", Now), new JProperty("Voters", new JArray())));
+			return new JObject(new JProperty("NewNo", no), new JProperty("BoardList", BoardList(heroId, 0)));
+		}
+
+		/// <summary>HeroBoardLike {threadIdx}: one like an account.</summary>
+		[Handles(180004)]
+		JObject HeroBoardLike(JObject request)
+		{
+			JObject thread = Thread((int?)request["threadIdx"] ?? 0);
+			if (thread == null)
+			{
+				return Error(ErrorUnknownId, "no comment " + request["threadIdx"]);
+			}
+			if (((JArray)thread["Voters"]).Any(v => (int)v == (int)state["AccountNo"]))
+			{
+				return Error(ErrorAlreadyDone, "already liked");
+			}
+			((JArray)thread["Voters"]).Add(state["AccountNo"]);
+			thread["Vote"] = (int)thread["Vote"] + 1;
+			return new JObject(new JProperty("Vote", thread["Vote"]));
+		}
+
+		/// <summary>HeroBoardDelete {threadIdx}: the account's own comment.</summary>
+		[Handles(180003)]
+		JObject HeroBoardDelete(JObject request)
+		{
+			JObject thread = Thread((int?)request["threadIdx"] ?? 0);
+			if (thread == null || (int)thread["AccountNo"] != (int)state["AccountNo"])
+			{
+				return Error(ErrorUnknownId, "no comment of this account " + request["threadIdx"]);
+			}
+			thread.Remove();
+			return new JObject(new JProperty("No", request["threadIdx"]));
+		}
+
 		JObject Equipment(int idx)
 		{
 			return (JObject)List("EquipmentInventory").FirstOrDefault(e => (int)e["Idx"] == idx);
+		}
+
+		/// <summary>An item leaves the inventory; the collection remembers its EquipmentId as once held.</summary>
+		void Removed(JObject item)
+		{
+			if (!List("EquipmentDeleted").Any(id => (int)id == (int)item["EquipmentId"]))
+			{
+				List("EquipmentDeleted").Add(item["EquipmentId"]);
+			}
+			item.Remove();
+		}
+
+		/// <summary>CollectionInfo: the heroes and strategy cards the account has, the equipment it holds and the equipment it held.</summary>
+		[Handles(170000)]
+		JObject CollectionInfo(JObject request)
+		{
+			List<int> held = List("EquipmentInventory").Select(e => (int)e["EquipmentId"]).Distinct().ToList();
+			return new JObject(new JProperty("HeroList", new JArray(List("HeroList").Select(h => (int)h["HeroId"]).Distinct())),
+				new JProperty("StrategyCardxList", new JArray(List("StrategycardList").Select(c => c["StrategyCardID"]))),
+				new JProperty("EquipmentHold", new JArray(held)),
+				new JProperty("EquipmentDel", new JArray(List("EquipmentDeleted").Select(id => (int)id).Where(id => !held.Contains(id)))));
 		}
 
 		JObject EquipmentInventory()
@@ -52,7 +154,7 @@ namespace GameServer
 				Dictionary<string, string> row = data.Find("EquipmentCSV", "EquipmentId", item["EquipmentId"].ToString());
 				gold += int.Parse(row["SellValue"]);
 				magicStone += int.Parse(row["SellMagicStone"]);
-				item.Remove();
+				Removed(item);
 			}
 			UserInfo["Gold"] = (int)UserInfo["Gold"] + gold;
 			UserInfo["MagicStonePoint"] = (int)UserInfo["MagicStonePoint"] + magicStone;
@@ -98,7 +200,7 @@ namespace GameServer
 			{
 				Dictionary<string, string> feed = data.Find("EquipmentCSV", "EquipmentId", material["EquipmentId"].ToString());
 				xp += (int)Math.Round(int.Parse(feed["EnchantFeedXP"]) * (feed["EquipPart"] == row["EquipPart"] ? 1.5f : 1f) * (1f + 0.05f * (int)material["Enchant"]));
-				material.Remove();
+				Removed(material);
 			}
 			Dictionary<string, string> table = data.Find("EnchantTableCSV", "EnchantTypeId", row["EnchantType"]);
 			while (level < (int)item["MaxEnchant"] && table != null && table.ContainsKey("Enchant" + (level + 1)) && xp >= int.Parse(table["Enchant" + (level + 1)]))
