@@ -93,4 +93,17 @@ public class InventoryTests
 		Assert.DoesNotContain("Good tank", deleted);
 		Assert.Contains("tableUI/ThreadPrefab(Clone)/Content: label \"Strong knight\"", deleted);
 	}
+
+	[Fact]
+	public void TheSkillPreviewOpensFromTheCollectionAndGoesBackToIt()
+	{
+		string output = LoginTests.Run("account_named.json", Commands(HeroInfo.Concat(new[] {
+			"tap CollectionHeroInfoPopup/ButtonSkill", "wait 10", "screen", "tap ButtonBack", "wait 15", "screen" }).ToArray()));
+
+		// the hero's preset (SkillPresetCSV) runs in the skill scene; back goes to the lobby with the collection open again
+		Assert.StartsWith("SceneBattleSkill", LoginTests.Screen(output, 1));
+		string back = LoginTests.Screen(output, 2);
+		Assert.StartsWith("SceneMain", back);
+		Assert.Contains("UI Root/CollectionPopup/Tabs/Equipments: button", back);
+	}
 }
