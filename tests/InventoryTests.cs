@@ -95,14 +95,16 @@ public class InventoryTests
 	}
 
 	[Fact]
-	public void TheSkillPreviewOpensFromTheCollectionAndGoesBackToIt()
+	public void TheSkillPreviewPlaysAPresetAndGoesBackToTheCollection()
 	{
 		string output = LoginTests.Run("account_named.json", Commands(HeroInfo.Concat(new[] {
-			"tap CollectionHeroInfoPopup/ButtonSkill", "wait 10", "screen", "tap ButtonBack", "wait 15", "screen" }).ToArray()));
+			"tap CollectionHeroInfoPopup/ButtonSkill", "wait 10", "scene", "tap Skills/Button_2", "wait 1", "screen", "tap ButtonBack", "wait 15", "screen" }).ToArray()));
 
-		// the hero's preset (SkillPresetCSV) runs in the skill scene; back goes to the lobby with the collection open again
+		// the skill scene; its ultimate button plays the hero's preset of that slot (SkillPresetCSV: its Active01 skill); back goes to
+		// the lobby with the collection open again
 		Assert.StartsWith("SceneBattleSkill", LoginTests.Screen(output, 1));
-		string back = LoginTests.Screen(output, 2);
+		Assert.Contains("UI Root/SkillName: label \"[FFFFFF]Aldric Skill[-] [FFFFFF](Physical)[-]\"", LoginTests.Screen(output, 2));
+		string back = LoginTests.Screen(output, 3);
 		Assert.StartsWith("SceneMain", back);
 		Assert.Contains("UI Root/CollectionPopup/Tabs/Equipments: button", back);
 	}
