@@ -97,6 +97,8 @@ namespace UnityEngine
 			return t.IsSerializable && !typeof(Delegate).IsAssignableFrom(t) && !(typeof(IDictionary).IsAssignableFrom(t));
 		}
 
+		[ThreadStatic] private static int remapDepth;
+
 		private static object Remap(object value, Dictionary<Object, Object> map)
 		{
 			Object o = value as Object;
@@ -119,14 +121,17 @@ namespace UnityEngine
 				foreach (object item in list) copy.Add(Remap(item, map));
 				return copy;
 			}
-			// a serializable class's value is copied, its fields remapped (an EventDelegate of the copy calls the copy's component)
-			Type t = value == null ? null : value.GetType();
-			if (t != null && t.IsClass && t != typeof(string) && t.Assembly != typeof(object).Assembly && Copyable(t))
+			// a serializable class held in a field (NGUI's EventDelegate) is copied too, as Unity serializes it: its
+			// reference to a component of the copied tree (a button's handler on the prefab) points at the copy
+			Type type = value != null ? value.GetType() : null;
+			if (type != null && type.IsClass && type != typeof(string) && type.Assembly != typeof(object).Assembly && Copyable(type) && remapDepth < 7)
 			{
 				object copy = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(value, null);
-				for (Type ft = t; ft != null && ft != typeof(object); ft = ft.BaseType)
-					foreach (FieldInfo f in ft.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-						f.SetValue(copy, Remap(f.GetValue(value), map));
+				remapDepth++;
+				for (Type t = type; t != null && t != typeof(object); t = t.BaseType)
+					foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+						if (Copyable(f.FieldType)) f.SetValue(copy, Remap(f.GetValue(value), map));
+				remapDepth--;
 				return copy;
 			}
 			return value;
