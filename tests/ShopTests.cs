@@ -97,4 +97,25 @@ public class ShopTests
 		Assert.Contains("MsgPopupPanel/PopupMessage: label \"구매를 취소하셨습니다.\"", unpaid);
 		Assert.Contains("cash: label \"2,500\"", unpaid);
 	}
+
+	[Fact]
+	public void TheShopsGachaDrawsAHeroForBluestonesAndItsHeroTabRecruitsOne()
+	{
+		string output = Run(Attend, "tap CloseMail", "tap BtnAddCash", "wait 1", "tap MsgPopupPanel/Button_Ok", "wait 5",
+			"tap Tab_Gacha", "wait 1", "tap Kind_cash", "wait 1", "tap SelectPopup/RatioButton", "wait 1", "tap List_2", "wait 1", "screen",
+			"tap MsgPopupPanel/Button_Confirm", "tap List_1", "wait 1", "tap ShopBuyPopupCash/PurchaseButton", "wait 3", "tap GachaUIRoot/Box", "wait 3", "screen",
+			"tap GachaUIRoot/Btn_GoShop", "wait 2", "screen", "tap Tab_Hero", "wait 1", "tap Hero_False_0_11", "wait 1", "tap ShopBuyPopup/PurchaseButton", "wait 3", "screen");
+
+		// GachaRatioCSV's grades in percents; the eleven-hero draw costs 3000 bluestones, more than the account's 2500
+		string kind = LoginTests.Screen(output, 1);
+		Assert.Contains("RatioPopup/Grid/UnitGachaRatio(Clone)/GachaRatio_Single: label \"90.0 %\"", kind);
+		Assert.Contains("MsgPopupPanel/PopupMessage: label \"You do not have enough bluestones.\"", kind);
+		// the one-hero draw: its hero shows once the box is dragged open; it cost 300 bluestones and counts one mileage
+		Assert.Matches("GachaUIRoot/Icons/Icon1/.*/item_1_10[01][0-9]_1/Count: label \"1\"", LoginTests.Screen(output, 2));
+		string back = LoginTests.Screen(output, 3);
+		Assert.Contains("GachaPanel/MileagePoint: label \"1\"", back);
+		Assert.Contains("cash: label \"2,200\"", back);
+		// Tor (ShopCSV 11) costs 800 more
+		Assert.Contains("cash: label \"1,400\"", LoginTests.Screen(output, 4));
+	}
 }

@@ -67,7 +67,8 @@ public class SceneManager : SingletonAsComponent<SceneManager>
         HTMLEngine.HtEngine.LinkFunctionName = "OnSceneChatLink";
     }
 
-    DateTime lastTime = DateTime.Now;
+    // Starts on the game's time zone, the clock of GamePlayer.serverTime that it is compared with.
+    DateTime lastTime = DateTime.Now.ToUniversalTime().AddHours(GlobalConstants.TimeZoneOffsetHour).AddMinutes(GlobalConstants.TimeZoneOffsetMin);
 
     /// <summary>
     /// Day and week rollover is detected only while logged in, by comparing the server clock with

@@ -123,5 +123,42 @@ namespace GameServer
 			return new JObject(new JProperty("MarketId", request["marketId"]), new JProperty("ProductId", int.Parse(productId)), new JProperty("StampToken", token),
 				new JProperty("NewObjectList", got), new JProperty("BuyList", List("BuyList")));
 		}
+	
+
+		/// <summary>ShopGacha {gachaId} (or {id, tutorial}): a GachaPriceCSV draw for its price; each of its GachaNumber heroes has the grade
+		/// that GachaRatioCSV's column (percents) of the kind and number gives (CashGacha_N, TodayLegend_N) and is one of the user heroes of that
+		/// grade. A cash draw adds its number to the gacha mileage.</summary>
+		[Handles(80001)]
+		JObject Gacha(JObject request)
+		{
+			string id = (string)(request["gachaId"] ?? request["id"]) ?? string.Empty;
+			Dictionary<string, string> row = data.Find("GachaPriceCSV", "GachaId", id);
+			string column = row == null ? null : (row["GachaKind"] == "cash" ? "CashGacha_" : row["GachaKind"] == "legend" ? "TodayLegend_" : "-") + row["GachaNumber"];
+			List<Dictionary<string, string>> ratios = data.Rows("GachaRatioCSV").Where(r => column != null && r.ContainsKey(column)).ToList();
+			if (ratios.Count == 0)
+			{
+				return Error(ErrorUnknownId, "no gacha " + id);
+			}
+			int priceType = int.Parse(row["PriceCurrencyType"]), price = int.Parse(row["PriceAmount"]), count = int.Parse(row["GachaNumber"]);
+			string field;
+			if (!Currencies.TryGetValue(priceType, out field) || (int)UserInfo[field] < price)
+			{
+				return Error(ErrorNotEnough, "not enough to draw gacha " + id);
+			}
+			UserInfo[field] = (int)UserInfo[field] - price;
+			JArray got = new JArray();
+			for (int n = 0; n < count; n++)
+			{
+				double roll = Random.Shared.NextDouble() * 100;
+				Dictionary<string, string> grade = ratios.FirstOrDefault(r => (roll -= double.Parse(r[column], System.Globalization.CultureInfo.InvariantCulture)) < 0) ?? ratios.Last();
+				List<Dictionary<string, string>> heroes = data.Rows("HeroClientCSV").Where(h => h["for_user"] == "1" && h["default_grade"] == grade["Grade"]).ToList();
+				got.Add(Give(1, int.Parse(heroes[Random.Shared.Next(heroes.Count)]["HeroId"]), 1));
+			}
+			if (row["GachaKind"] == "cash")
+			{
+				UserInfo["GachaMileageCount"] = (int)UserInfo["GachaMileageCount"] + count;
+			}
+			return new JObject(new JProperty("NewObjectList", got), new JProperty("PriceCurrencyType", priceType), new JProperty("PriceAmount", price), new JProperty("IsMileageItem", 0));
+		}
 	}
 }
