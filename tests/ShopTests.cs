@@ -84,16 +84,19 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void TheAddCashButtonOpensTheShopsCashTabWhosePurchaseEndsUnpaid()
+	public void TheRestoreFindsNoPaymentAndTheShopsCashTabsPurchaseEndsUnpaid()
 	{
-		string output = Run(Attend, "tap CloseMail", "tap BtnAddCash", "wait 1", "tap MsgPopupPanel/Button_Ok", "wait 5", "screen", "tap IAP_10002", "wait 2", "screen");
+		string output = Run(Attend, "tap CloseMail", "tap BtnOption", "wait 1", "tap Button_IAPRestore", "wait 2", "screen", "tap MsgPopupPanel/Button_Confirm",
+			"tap BtnAddCash", "wait 1", "tap MsgPopupPanel/Button_Ok", "wait 5", "screen", "tap IAP_10002", "wait 2", "screen");
 
-		string shop = LoginTests.Screen(output, 1);
+		// the option's restore button: the billing stand-in holds no unfinished payment
+		Assert.Contains("MsgPopupPanel/PopupMessage: label \"처리할 결제 복구 작업이 없습니다.\"", LoginTests.Screen(output, 1));
+		string shop = LoginTests.Screen(output, 2);
 		Assert.StartsWith("SceneShop", shop);
 		Assert.Contains("CashPanel/Grid/IAP_10002/GoodsName: label \"550 Bluestones\"", shop);
 		Assert.Contains("CashPanel/Grid/IAP_10002/GoodsPrice: label \"$4.99\"", shop);
 		// the billing stand-in answers that nothing was paid: IAPManager's cancel popup, and no bluestones
-		string unpaid = LoginTests.Screen(output, 2);
+		string unpaid = LoginTests.Screen(output, 3);
 		Assert.Contains("MsgPopupPanel/PopupMessage: label \"구매를 취소하셨습니다.\"", unpaid);
 		Assert.Contains("cash: label \"2,500\"", unpaid);
 	}
@@ -117,5 +120,19 @@ public class ShopTests
 		Assert.Contains("cash: label \"2,200\"", back);
 		// Tor (ShopCSV 11) costs 800 more
 		Assert.Contains("cash: label \"1,400\"", LoginTests.Screen(output, 4));
+	}
+
+	[Fact]
+	public void TheOptionsCouponTakesEachCodeOfTheServerSettingsOnce()
+	{
+		string[] coupon = { "tap MsgPopupPanel/Button_Confirm", "tap Button_Coupon", "wait 1", "type CouponInput welcome", "tap OkBtn", "wait 2", "screen" };
+		string output = Run(Attend, Concat(new[] { "tap CloseMail", "tap BtnOption", "wait 1", "tap Button_Coupon", "wait 1", "tap OkBtn", "wait 2", "screen" }, coupon, coupon));
+
+		// an empty code is no coupon; WELCOME (stubs/GameServer/settings.json) gives 200 bluestones, once
+		Assert.Contains("MsgPopupPanel/PopupMessage: label \"The item you asked for does not exist.\"", LoginTests.Screen(output, 1));
+		string taken = LoginTests.Screen(output, 2);
+		Assert.Contains("MsgPopupPanel/PopupMessage: label \"You received \"Welcome bluestones\".\"", taken);
+		Assert.Contains("cash: label \"2,700\"", taken);
+		Assert.Contains("MsgPopupPanel/PopupMessage: label \"This reward was already received.\"", LoginTests.Screen(output, 3));
 	}
 }

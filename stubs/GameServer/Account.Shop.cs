@@ -160,5 +160,25 @@ namespace GameServer
 			}
 			return new JObject(new JProperty("NewObjectList", got), new JProperty("PriceCurrencyType", priceType), new JProperty("PriceAmount", price), new JProperty("IsMileageItem", 0));
 		}
+	
+
+		/// <summary>EventCoupon {code}: a coupon of the settings' list (code, title, kind, objectId, amount) gives its reward, once.</summary>
+		[Handles(130001)]
+		JObject Coupon(JObject request)
+		{
+			string code = ((string)request["code"] ?? string.Empty).Trim();
+			JToken coupon = ((JArray)settings["coupons"] ?? new JArray()).FirstOrDefault(c => string.Equals((string)c["code"], code, StringComparison.OrdinalIgnoreCase));
+			if (coupon == null)
+			{
+				return Error(ErrorUnknownId, "no coupon " + code);
+			}
+			if (List("UsedCoupons").Any(c => (string)c == (string)coupon["code"]))
+			{
+				return Error(ErrorAlreadyDone, "coupon " + code + " already used");
+			}
+			List("UsedCoupons").Add(coupon["code"]);
+			Give((int)coupon["kind"], (int)coupon["objectId"], (int)coupon["amount"]);
+			return new JObject(new JProperty("UseCount", 1), new JProperty("StartDate", 0), new JProperty("EndDate", 0), new JProperty("CouponTitle", coupon["title"]));
+		}
 	}
 }
