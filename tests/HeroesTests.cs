@@ -81,4 +81,20 @@ public class HeroesTests
 		Assert.Contains("PVETeam/Slot4/Power: label \"1,304\"", ended);
 		Assert.Contains("TranCutsceneRoot(Clone)/ButtonClose: button", ended);
 	}
+
+	[Fact]
+	public void AConditionPotionPutsAHeroInTopConditionAndTheTabsShowItsStatsAndStory()
+	{
+		string output = RunOn("account_heroes.json", "tap Menus/Team", "wait 3", "tap PVETeam/Slot1/Hero_0", "wait 2",
+			"tap Tabs/Biography", "tap HeroInfoPopup(Clone)/ButtonDetailStat", "wait 1", "screen",
+			"tap HeroInfoPopup(Clone)/ButtonCondition", "wait 1", "tap UseConditionUpItemButton", "wait 1", "tap MsgPopupPanel/Button_Ok", "wait 3", "screen");
+
+		string tabs = LoginTests.Screen(output, 1);
+		Assert.Contains("DetailStat/Left/DetailStatPrefab(Clone)/statName: label \"Armor\"", tabs);
+		Assert.Contains("BiographyTabPrefab(Clone)/Biography: label \"Aldric joined the company long ago.\"", tabs);
+		// one of the two potions: Aldric goes from normal condition (skills at 100 %) to the best (140 %)
+		string potion = LoginTests.Screen(output, 2);
+		Assert.Contains("ConditionUpItemCount: label \"1 / 1\"", potion);
+		Assert.Contains("ConditionDescLabel: label \"Condition: [05BFD8]Best[-]", potion);
+	}
 }

@@ -13,6 +13,7 @@ public class NetworkHandlerHeroConditionUp : BaseHandler
     public class Data
     {
         public GameData.HeroData HeroInfo { get; set; }
+        public System.Collections.Generic.List<GameData.InventoryItem> Inventory { get; set; }
     }
 
     public override bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
@@ -37,6 +38,8 @@ public class NetworkHandlerHeroConditionUp : BaseHandler
 
                 // A success with no HeroInfo changes nothing and sends no message. The loading
                 // indicator is still cleared below.
+                // the condition potion spent, with its amount left
+                GamePlayer.Instance.InvenCommonItemComponent.SyncUsableInven(root.Data.Inventory, false);
                 if (root.Data.HeroInfo != null)
                 {
                     // The condition is updated before the message, so listeners looking up the

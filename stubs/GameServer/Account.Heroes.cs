@@ -9,7 +9,7 @@ namespace GameServer
 {
 	public partial class Account
 	{
-		const int HeroGradeUp = 50002;
+		const int HeroGradeUp = 50002, HeroConditionUp = 50003;
 
 		/// <summary>The account's amount of an inventory item (Kind, ObjectId), or null when it has none.</summary>
 		JObject Item(int kind, int objectId)
@@ -89,6 +89,31 @@ namespace GameServer
 			}
 			ticket["Amount"] = (int)ticket["Amount"] - count;
 			return true;
+		}
+	
+		/// <summary>HeroConditionUp {heroIndex, objectId}: one condition potion (Kind 10) of that id puts the hero in GameConstantCSV's
+		/// FullCondition, with the potion's Option1 as its condition buff for 12 hours.</summary>
+		[Handles(HeroConditionUp)]
+		JObject ConditionUp(JObject request)
+		{
+			JObject hero = Hero((int?)request["heroIndex"] ?? 0);
+			int objectId = (int?)request["objectId"] ?? 0;
+			JObject potion = Item(10, objectId);
+			Dictionary<string, string> row = data.Rows("CommonObjectTableCSV").FirstOrDefault(r => r["Kind"] == "10" && r["ObjectId"] == objectId.ToString());
+			if (hero == null || row == null)
+			{
+				return Error(ErrorUnknownId, "no hero " + request["heroIndex"] + " or condition potion " + objectId);
+			}
+			if (potion == null || (int)potion["Amount"] < 1)
+			{
+				return Error(ErrorNotEnough, "no condition potion " + objectId);
+			}
+			potion["Amount"] = (int)potion["Amount"] - 1;
+			hero["ConditionStep"] = int.Parse(data.Find("GameConstantCSV", "Name", "FullCondition")["Value"]);
+			hero["ConditionBuff"] = int.Parse(row["Option1"]);
+			hero["ConditionStartTime"] = Now;
+			hero["ConditionBuffEndTime"] = Now + 12 * 3600;
+			return new JObject(new JProperty("HeroInfo", hero), new JProperty("Inventory", new JArray(potion)));
 		}
 	}
 }
