@@ -97,4 +97,25 @@ public class HeroesTests
 		Assert.Contains("ConditionUpItemCount: label \"1 / 1\"", potion);
 		Assert.Contains("ConditionDescLabel: label \"Condition: [05BFD8]Best[-]", potion);
 	}
+
+	[Fact]
+	public void TheStoryTeamIsCopiedToTheLeagueItsFormationChangesAndAFormationBuffRises()
+	{
+		string output = RunOn("account_heroes.json", "tap Menus/Team", "wait 3", "screen", "tap ButtonSyncToLeague", "tap MsgPopupPanel/Button_Ok", "wait 2", "screen",
+			"tap PVETeam/ButtonInfo", "wait 2", "tap Tabs/Tab_Formation", "tap SetFormation/Three_Two/Unselected", "wait 2",
+			"tap FormationBuffInfo/Front/Button", "wait 1", "tap FormationLevelUpPopup/ButtonOk", "wait 2", "screen");
+
+		// the league team (Kest, Aldric, Mira) gets the story team's four heroes, and its power
+		Assert.Contains("TeamManagePanel/LeagueTeamPower: label \"3,499\"", LoginTests.Screen(output, 1));
+		string copied = LoginTests.Screen(output, 2);
+		Assert.Contains("TeamManagePanel/LeagueTeamPower: label \"4,733\"", copied);
+		Assert.Contains("TeamManagePanel/LeagueTeam/Slot4/Hero_3: button", copied);
+		// the story team's popup: three in front, two behind; 1000 formation points raise the front line buff to its last level
+		string formation = LoginTests.Screen(output, 3);
+		Assert.Contains("SetFormation/Three_Two/Selected: button", formation);
+		Assert.Contains("SetFormation/Two_Three/Unselected: button", formation);
+		Assert.Contains("FormationBuffInfo/Front/Description: label \"Front line Lv.Max\"", formation);
+		Assert.Contains("FormationBuffInfo/Points: label \"Points: 0\"", formation);
+		Assert.Contains("FormationBuffInfo/Title: label \"Formation Lv.4\"", formation);
+	}
 }

@@ -51,9 +51,13 @@ public class SceneTeamManageNew : SceneBase
 
 	private void ProcessSyncToPvETeam()
 	{
-		// The league team is read from local state and sent as the new story team; the loading
+		// The league team is read from local state, set as the story team and sent; the loading
 		// overlay stays up while the request runs.
 		int[] playerTeamHeroIndexes = GamePlayer.Instance.TeamComponent.GetPlayerTeamHeroIndexes(MatchTypes.League);
+		for (int i = 0; i < playerTeamHeroIndexes.Length; i++)
+		{
+			GamePlayer.Instance.TeamComponent.ChangePlayerTeamHero(MatchTypes.PvE, i, playerTeamHeroIndexes[i]);
+		}
 		SceneManager.Instance.ShowNetLoading(bShow: true);
 		SendManager.SendTeamUpdate(MatchTypes.PvE, playerTeamHeroIndexes);
 	}
@@ -61,6 +65,10 @@ public class SceneTeamManageNew : SceneBase
 	private void ProcessSyncToLeagueTeam()
 	{
 		int[] playerTeamHeroIndexes = GamePlayer.Instance.TeamComponent.GetPlayerTeamHeroIndexes(MatchTypes.PvE);
+		for (int i = 0; i < playerTeamHeroIndexes.Length; i++)
+		{
+			GamePlayer.Instance.TeamComponent.ChangePlayerTeamHero(MatchTypes.League, i, playerTeamHeroIndexes[i]);
+		}
 		SceneManager.Instance.ShowNetLoading(bShow: true);
 		SendManager.SendTeamUpdate(MatchTypes.League, playerTeamHeroIndexes);
 	}

@@ -9,7 +9,7 @@ namespace GameServer
 {
 	public partial class Account
 	{
-		const int HeroGradeUp = 50002, HeroConditionUp = 50003;
+		const int HeroGradeUp = 50002, HeroConditionUp = 50003, TeamLevelUp = 11001;
 
 		/// <summary>The account's amount of an inventory item (Kind, ObjectId), or null when it has none.</summary>
 		JObject Item(int kind, int objectId)
@@ -114,6 +114,35 @@ namespace GameServer
 			hero["ConditionStartTime"] = Now;
 			hero["ConditionBuffEndTime"] = Now + 12 * 3600;
 			return new JObject(new JProperty("HeroInfo", hero), new JProperty("Inventory", new JArray(potion)));
+		}
+	
+		/// <summary>TeamLevelUp {positionType Front|Rear|Common}: the formation buff of that position (FormationBuffCSV's NextId) is
+		/// raised in every team when the buffs' total level reaches the next one's FormationTotalLevel, for its CostAmount of the
+		/// account's FormationLevelUpPoint.</summary>
+		[Handles(TeamLevelUp)]
+		JObject FormationLevelUp(JObject request)
+		{
+			string field = "FormationBuff" + (string)request["positionType"];
+			JObject team = (JObject)List("TeamList").FirstOrDefault();
+			Dictionary<string, string> buff = team == null || team[field] == null ? null : data.Find("FormationBuffCSV", "FormationBuffId", team[field].ToString());
+			Dictionary<string, string> next = buff == null ? null : data.Find("FormationBuffCSV", "FormationBuffId", buff["NextId"]);
+			if (next == null)
+			{
+				return Error(ErrorLocked, "no next level of " + field);
+			}
+			int total = new[] { "Front", "Rear", "Common" }.Select(p => data.Find("FormationBuffCSV", "FormationBuffId", team["FormationBuff" + p].ToString()))
+				.Sum(b => b != null ? int.Parse(b["FormationBuffLevel"]) : 0);
+			int cost = int.Parse(buff["CostAmount"]);
+			if (total < int.Parse(next["FormationTotalLevel"]) || (int)UserInfo["FormationLevelUpPoint"] < cost)
+			{
+				return Error(ErrorNotEnough, "not enough formation points or levels for " + field);
+			}
+			UserInfo["FormationLevelUpPoint"] = (int)UserInfo["FormationLevelUpPoint"] - cost;
+			foreach (JToken t in List("TeamList"))
+			{
+				t[field] = int.Parse(next["FormationBuffId"]);
+			}
+			return Pick("TeamList");
 		}
 	}
 }
