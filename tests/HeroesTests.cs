@@ -103,7 +103,9 @@ public class HeroesTests
 	{
 		string output = RunOn("account_heroes.json", "tap Menus/Team", "wait 3", "screen", "tap ButtonSyncToLeague", "tap MsgPopupPanel/Button_Ok", "wait 2", "screen",
 			"tap PVETeam/ButtonInfo", "wait 2", "tap Tabs/Tab_Formation", "tap SetFormation/Three_Two/Unselected", "wait 2",
-			"tap FormationBuffInfo/Front/Button", "wait 1", "tap FormationLevelUpPopup/ButtonOk", "wait 2", "screen");
+			"tap FormationBuffInfo/Front/Button", "wait 1", "tap FormationLevelUpPopup/ButtonOk", "wait 2", "screen",
+			"tap TeamManagePanelPopup(Clone)/ButtonClose", "tap ButtonSyncToPvE", "tap MsgPopupPanel/Button_Cancel", "tap LeagueTeam/ButtonInfo", "wait 2",
+			"drag CurrentTeam/Slot4/Hero_3 CurrentTeam/Slot1/Hero_0", "wait 2", "screen");
 
 		// the league team (Kest, Aldric, Mira) gets the story team's four heroes, and its power
 		Assert.Contains("TeamManagePanel/LeagueTeamPower: label \"3,499\"", LoginTests.Screen(output, 1));
@@ -117,5 +119,9 @@ public class HeroesTests
 		Assert.Contains("FormationBuffInfo/Front/Description: label \"Front line Lv.Max\"", formation);
 		Assert.Contains("FormationBuffInfo/Points: label \"Points: 0\"", formation);
 		Assert.Contains("FormationBuffInfo/Title: label \"Formation Lv.4\"", formation);
+		// in the league team's popup Yuria (fourth) is dragged onto Aldric (first): they swap
+		string swapped = LoginTests.Screen(output, 4);
+		Assert.Contains("CurrentTeam/Slot1/Power: label \"1,234\"", swapped);
+		Assert.Contains("CurrentTeam/Slot4/Power: label \"879\"", swapped);
 	}
 }

@@ -37,6 +37,9 @@ namespace UnityEngine
 		// Called with each blank prefab that Resources.Load gives (and each blank child, which may stand for a prefab's
 		// instance): the player adds the components its prefab file would hold.
 		public static Action<GameObject> PlaceholderPrefab;
+		// False for a component type that no scene or prefab file holds (the code adds it itself): GetComponent on a
+		// placeholder then gives null instead of adding it.
+		public static Func<Type, bool> PlaceholderHolds;
 		// The kind of asset that an untyped Resources.Load of that name gives, when it is not a prefab (null: a prefab).
 		public static Func<string, Type> AssetType;
 		// the longest real time a frame waits for a pending web answer

@@ -86,7 +86,7 @@ namespace UnityEngine
 		{
 			foreach (Component c in components)
 				if (type.IsInstanceOfType(c)) return c;
-			if (isPlaceholder && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !destroyed)
+			if (isPlaceholder && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !destroyed && (EngineLoop.PlaceholderHolds == null || EngineLoop.PlaceholderHolds(type)))
 				return EngineLoop.AddComponent(this, type, true);
 			return null;
 		}

@@ -48,6 +48,8 @@ public class UIEventTrigger : MonoBehaviour
 	public List<EventDelegate> onClick = new List<EventDelegate>();
 	public List<EventDelegate> onDragStart = new List<EventDelegate>();
 	public List<EventDelegate> onDragEnd = new List<EventDelegate>();
+	public List<EventDelegate> onPress = new List<EventDelegate>();
+	public List<EventDelegate> onRelease = new List<EventDelegate>();
 
 	void Run(List<EventDelegate> list)
 	{
@@ -60,6 +62,7 @@ public class UIEventTrigger : MonoBehaviour
 	void OnClick() { Run(onClick); }
 	void OnDragStart() { Run(onDragStart); }
 	void OnDragEnd() { Run(onDragEnd); }
+	void OnPress(bool pressed) { Run(pressed ? onPress : onRelease); }
 }
 
 public class UIToggle : MonoBehaviour

@@ -62,8 +62,9 @@ public class UICamera : MonoBehaviour
 		return true;
 	}
 
-	/// <summary>Drags the object by delta as a touch would: OnPress(true), OnDragStart, OnDrag(delta), OnDragEnd, OnPress(false).</summary>
-	public static bool Drag(GameObject go, Vector2 delta)
+	/// <summary>Drags the object by delta as a touch would: OnPress(true), OnDragStart, OnDrag(delta), OnDragEnd, OnPress(false);
+	/// the touch ends over surface (the object dropped on), or over the object itself.</summary>
+	public static bool Drag(GameObject go, Vector2 delta, GameObject surface = null)
 	{
 		if (!Begin(go)) return false;
 		try
@@ -75,6 +76,7 @@ public class UICamera : MonoBehaviour
 			currentTouch.totalDelta = delta;
 			currentTouch.pos += delta;
 			Notify(go, "OnDrag", delta);
+			hoveredObject = surface ?? go;
 			Notify(go, "OnDragEnd", null);
 			Notify(go, "OnPress", false);
 		}
