@@ -124,4 +124,23 @@ public class HeroesTests
 		Assert.Contains("CurrentTeam/Slot1/Power: label \"1,234\"", swapped);
 		Assert.Contains("CurrentTeam/Slot4/Power: label \"879\"", swapped);
 	}
+
+	[Fact]
+	public void ASkinIsBoughtWornAndEnchantedWithSkinPointsAndTheNextIsTooDear()
+	{
+		string output = Run("tap Menus/Team", "wait 3", "tap PVETeam/Slot1/Hero_0", "wait 2", "tap Tabs/Skin", "wait 2",
+			"tap skin_100102", "wait 1", "tap ButtonBuySkin", "wait 1", "tap MsgPopupPanel/Button_Ok", "wait 3", "tap Get_Skin(Clone)/ButtonClose",
+			"tap ButtonEquipSkin", "wait 2", "tap SkinStatGrid/Stat1/EnchantButton", "wait 1", "tap SkinStatEnchantPopup/ButtonSpr", "wait 2", "screen",
+			"tap HeroInfoPopup(Clone)/ButtonRight", "wait 2", "tap skin_100202", "wait 1", "tap ButtonBuySkin", "wait 1", "screen");
+
+		// Aldric's festival skin costs 300 of the 500 skin points; worn, its HP stat enchanted once for 50 more
+		string worn = LoginTests.Screen(output, 1);
+		Assert.Contains("SkinListGrid/skin_100102/InfoLabel: label \"Worn\"", worn);
+		Assert.Contains("SkinListGrid/skin_100101/InfoLabel: label \"Owned\"", worn);
+		Assert.Contains("HeroThumbPrefab(Clone)/SkinName: label \"aldric_skin2\"", worn);
+		Assert.Contains("SkinStatGrid/Stat1/EnchantLevel: label \"1/5\"", worn);
+		Assert.Contains("SkinTabPrefab(Clone)/SkinPoint: label \"150\"", worn);
+		// Kest's festival skin (300) is more than the 150 left
+		Assert.Contains("MsgPopupPanel/PopupMessage: label \"You do not have enough skin points.\"", LoginTests.Screen(output, 2));
+	}
 }

@@ -9,7 +9,7 @@ namespace GameServer
 {
 	public partial class Account
 	{
-		const int HeroGradeUp = 50002, HeroConditionUp = 50003, TeamLevelUp = 11001;
+		const int HeroGradeUp = 50002, HeroConditionUp = 50003, TeamLevelUp = 11001, SkinEnchant = 52002;
 
 		/// <summary>The account's amount of an inventory item (Kind, ObjectId), or null when it has none.</summary>
 		JObject Item(int kind, int objectId)
@@ -143,6 +143,35 @@ namespace GameServer
 				t[field] = int.Parse(next["FormationBuffId"]);
 			}
 			return Pick("TeamList");
+		}
+	
+		/// <summary>SkinEnchant {heroIndex, skinIdx, slot 1-3}: the skin's stat of that slot (SkinCSV's OptionEnchantCostTypeId) is
+		/// enchanted once more for SkinEnchantCostTypeCSV's cost at its enchant level, up to the last level that has a cost.</summary>
+		[Handles(SkinEnchant)]
+		JObject EnchantSkin(JObject request)
+		{
+			JObject hero = Hero((int?)request["heroIndex"] ?? 0);
+			int slot = (int?)request["slot"] ?? 0;
+			JObject skin = hero == null ? null : (JObject)HeroSkins(hero).FirstOrDefault(k => (int)k["SkinIdx"] == ((int?)request["skinIdx"] ?? 0));
+			Dictionary<string, string> row = skin == null || slot < 1 || slot > 3 ? null : data.Find("SkinCSV", "SkinId", skin["SkinId"].ToString());
+			if (row == null || row["OptionType" + slot] == "0")
+			{
+				return Error(ErrorUnknownId, "no skin stat " + slot + " of skin " + request["skinIdx"]);
+			}
+			string level = "SkinOptionEnchant" + slot;
+			Dictionary<string, string> cost = data.Rows("SkinEnchantCostTypeCSV").FirstOrDefault(r => r["EnchantCostTypeId"] == row["OptionEnchantCostTypeId" + slot] && r["EnchantLevel"] == skin[level].ToString());
+			string field;
+			if (cost == null)
+			{
+				return Error(ErrorLocked, "skin stat " + slot + " is at its last level");
+			}
+			if (cost["Kind"] != "2" || !Currencies.TryGetValue(int.Parse(cost["ObjectId"]), out field) || (int)UserInfo[field] < int.Parse(cost["Amount"]))
+			{
+				return Error(ErrorNotEnough, "not enough to enchant skin stat " + slot);
+			}
+			UserInfo[field] = (int)UserInfo[field] - int.Parse(cost["Amount"]);
+			skin[level] = (int)skin[level] + 1;
+			return new JObject(new JProperty("HeroIdx", hero["Idx"]), new JProperty("SkinInfo", skin));
 		}
 	}
 }
