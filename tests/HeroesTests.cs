@@ -81,4 +81,66 @@ public class HeroesTests
 		Assert.Contains("PVETeam/Slot4/Power: label \"1,304\"", ended);
 		Assert.Contains("TranCutsceneRoot(Clone)/ButtonClose: button", ended);
 	}
+
+	[Fact]
+	public void AConditionPotionPutsAHeroInTopConditionAndTheTabsShowItsStatsAndStory()
+	{
+		string output = RunOn("account_heroes.json", "tap Menus/Team", "wait 3", "tap PVETeam/Slot1/Hero_0", "wait 2",
+			"tap Tabs/Biography", "tap HeroInfoPopup(Clone)/ButtonDetailStat", "wait 1", "screen",
+			"tap HeroInfoPopup(Clone)/ButtonCondition", "wait 1", "tap UseConditionUpItemButton", "wait 1", "tap MsgPopupPanel/Button_Ok", "wait 3", "screen");
+
+		string tabs = LoginTests.Screen(output, 1);
+		Assert.Contains("DetailStat/Left/DetailStatPrefab(Clone)/statName: label \"Armor\"", tabs);
+		Assert.Contains("BiographyTabPrefab(Clone)/Biography: label \"Aldric joined the company long ago.\"", tabs);
+		// one of the two potions: Aldric goes from normal condition (skills at 100 %) to the best (140 %)
+		string potion = LoginTests.Screen(output, 2);
+		Assert.Contains("ConditionUpItemCount: label \"1 / 1\"", potion);
+		Assert.Contains("ConditionDescLabel: label \"Condition: [05BFD8]Best[-]", potion);
+	}
+
+	[Fact]
+	public void TheStoryTeamIsCopiedToTheLeagueItsFormationChangesAndAFormationBuffRises()
+	{
+		string output = RunOn("account_heroes.json", "tap Menus/Team", "wait 3", "screen", "tap ButtonSyncToLeague", "tap MsgPopupPanel/Button_Ok", "wait 2", "screen",
+			"tap PVETeam/ButtonInfo", "wait 2", "tap Tabs/Tab_Formation", "tap SetFormation/Three_Two/Unselected", "wait 2",
+			"tap FormationBuffInfo/Front/Button", "wait 1", "tap FormationLevelUpPopup/ButtonOk", "wait 2", "screen",
+			"tap TeamManagePanelPopup(Clone)/ButtonClose", "tap ButtonSyncToPvE", "tap MsgPopupPanel/Button_Cancel", "tap LeagueTeam/ButtonInfo", "wait 2",
+			"drag CurrentTeam/Slot4/Hero_3 CurrentTeam/Slot1/Hero_0", "wait 2", "screen");
+
+		// the league team (Kest, Aldric, Mira) gets the story team's four heroes, and its power
+		Assert.Contains("TeamManagePanel/LeagueTeamPower: label \"3,499\"", LoginTests.Screen(output, 1));
+		string copied = LoginTests.Screen(output, 2);
+		Assert.Contains("TeamManagePanel/LeagueTeamPower: label \"4,733\"", copied);
+		Assert.Contains("TeamManagePanel/LeagueTeam/Slot4/Hero_3: button", copied);
+		// the story team's popup: three in front, two behind; 1000 formation points raise the front line buff to its last level
+		string formation = LoginTests.Screen(output, 3);
+		Assert.Contains("SetFormation/Three_Two/Selected: button", formation);
+		Assert.Contains("SetFormation/Two_Three/Unselected: button", formation);
+		Assert.Contains("FormationBuffInfo/Front/Description: label \"Front line Lv.Max\"", formation);
+		Assert.Contains("FormationBuffInfo/Points: label \"Points: 0\"", formation);
+		Assert.Contains("FormationBuffInfo/Title: label \"Formation Lv.4\"", formation);
+		// in the league team's popup Yuria (fourth) is dragged onto Aldric (first): they swap
+		string swapped = LoginTests.Screen(output, 4);
+		Assert.Contains("CurrentTeam/Slot1/Power: label \"1,234\"", swapped);
+		Assert.Contains("CurrentTeam/Slot4/Power: label \"879\"", swapped);
+	}
+
+	[Fact]
+	public void ASkinIsBoughtWornAndEnchantedWithSkinPointsAndTheNextIsTooDear()
+	{
+		string output = Run("tap Menus/Team", "wait 3", "tap PVETeam/Slot1/Hero_0", "wait 2", "tap Tabs/Skin", "wait 2",
+			"tap skin_100102", "wait 1", "tap ButtonBuySkin", "wait 1", "tap MsgPopupPanel/Button_Ok", "wait 3", "tap Get_Skin(Clone)/ButtonClose",
+			"tap ButtonEquipSkin", "wait 2", "tap SkinStatGrid/Stat1/EnchantButton", "wait 1", "tap SkinStatEnchantPopup/ButtonSpr", "wait 2", "screen",
+			"tap HeroInfoPopup(Clone)/ButtonRight", "wait 2", "tap skin_100202", "wait 1", "tap ButtonBuySkin", "wait 1", "screen");
+
+		// Aldric's festival skin costs 300 of the 500 skin points; worn, its HP stat enchanted once for 50 more
+		string worn = LoginTests.Screen(output, 1);
+		Assert.Contains("SkinListGrid/skin_100102/InfoLabel: label \"Worn\"", worn);
+		Assert.Contains("SkinListGrid/skin_100101/InfoLabel: label \"Owned\"", worn);
+		Assert.Contains("HeroThumbPrefab(Clone)/SkinName: label \"aldric_skin2\"", worn);
+		Assert.Contains("SkinStatGrid/Stat1/EnchantLevel: label \"1/5\"", worn);
+		Assert.Contains("SkinTabPrefab(Clone)/SkinPoint: label \"150\"", worn);
+		// Kest's festival skin (300) is more than the 150 left
+		Assert.Contains("MsgPopupPanel/PopupMessage: label \"You do not have enough skin points.\"", LoginTests.Screen(output, 2));
+	}
 }
