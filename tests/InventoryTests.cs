@@ -55,20 +55,34 @@ public class InventoryTests
 	private static readonly string[] HeroInfo = { "tap BottomMenu/Button_Collection", "wait 2", "tap Tabs/Heroes", "wait 1", "tap HeroThumbPrefab(Clone)", "wait 1" };
 
 	[Fact]
-	public void TheCollectionListsTheHeroesAndShowsAHerosInfo()
+	public void TheCollectionShowsHeroesEquipmentAndCardsAndItemsLinkToIt()
 	{
-		string output = LoginTests.Run("account_named.json", Commands(HeroInfo[0], HeroInfo[1], HeroInfo[2], HeroInfo[3], "screen", HeroInfo[4], HeroInfo[5], "screen"));
+		string output = LoginTests.Run("account_named.json", Commands(HeroInfo[0], HeroInfo[1], HeroInfo[2], HeroInfo[3], "screen", HeroInfo[4], HeroInfo[5], "screen",
+			"tap CollectionHeroInfoPopup/Tabs/Stat", "wait 1", "screen", "tap CollectionHeroInfoPopup/ButtonBack",
+			"tap Tabs/Equipments", "wait 1", "tap TabButtonEquipmentOriginPrefab(Clone)", "wait 1", "tap item_6_60101_0", "wait 1", "tap ButtonEnchantUp", "screen",
+			"tap CollectionEquipInfo/ButtonClose", "tap Tabs/StrategyCards", "wait 1", "screen", "tap CollectionPopup/ButtonBack",
+			"tap BottomMenu/Button_Inventory", "wait 2", "tap EquipList_401", "tap ItemInfoBasePrefab(Clone)/BtnCollection", "wait 1", "screen"));
 
 		// the heroes of HeroClientCSV that are for the user, by grade
 		string heroes = LoginTests.Screen(output, 1);
 		Assert.Contains("Grid/HeroThumbPrefab(Clone)/HeroName: label \"Aldric\"", heroes);
 		Assert.Contains("Grid/HeroThumbPrefab(Clone)/HeroName: label \"Yuria\"", heroes);
 		Assert.DoesNotContain("Minotaur", heroes);
-		// the first one's base tab: role, attack type (its normal attack's damage) and skills
+		// the first one's base tab: role, attack type (its normal attack's damage) and skills; its stat tab (HeroStatTableCSV)
 		string info = LoginTests.Screen(output, 2);
 		Assert.Contains("CollectionHeroInfoPopup/BaseInfoTab/Role: label \"Tank\"", info);
 		Assert.Contains("BaseInfoTab/AttackType: label \"(Attack physical)\"", info);
 		Assert.Contains("BaseInfoTab/Skills/Skill1/Name: label \"Aldric Skill\"", info);
+		Assert.Contains("Stats/HitPoint/CollectionHeroStatUnitPrefab(Clone)/Level1Stat: label \"1,800\"", LoginTests.Screen(output, 3));
+		// the tankers' stage equipment (CollectionCSV 41): the Iron set; a piece's info at +1
+		string equipment = LoginTests.Screen(output, 4);
+		Assert.Contains("EquipmentsTab/Title: label \"Stage equipment for tankers\"", equipment);
+		Assert.Contains("EquipSetGroupPrefab(Clone)/SetName: label \"Iron Set\"", equipment);
+		Assert.Contains("Slots/Accessory/item_6_60105_0/ItemName: label \"Iron Ring\"", equipment);
+		Assert.Contains("CollectionEquipInfo/EnchantCount: label \"+1 / +20\"", equipment);
+		Assert.Contains("StrategyCardsTab/Grid/StrategyCard_1/CardName: label \"Rally\"", LoginTests.Screen(output, 5));
+		// an inventory item's info links to its collection page
+		Assert.Contains("CollectionEquipInfo/itemInfo/ItemName: label \"Silver Sword\"", LoginTests.Screen(output, 6));
 	}
 
 	[Fact]
