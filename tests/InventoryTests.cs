@@ -29,9 +29,9 @@ public class InventoryTests
 			"tap SelectSellItemButton", "tap EquipList_404", "tap EquipList_401", "tap SellSelection/ButtonSell",
 			"tap SellSelectPopup/ButtonConfirm", "wait 2", "screen"));
 
-		// the list: account_named.json's five items, the locked one marked
+		// the list: account_named.json's nine items, the locked one marked
 		string list = LoginTests.Screen(output, 1);
-		Assert.Contains("InventoryPanel/itemCount: label \"5/50\"", list);
+		Assert.Contains("InventoryPanel/itemCount: label \"9/50\"", list);
 		Assert.Contains("EquipList_401/ItemName: label \"Silver Sword\"", list);
 		Assert.Contains("EquipList_405/Lock: sprite", list);
 		// two materials (75 + 50 XP of the 100 the first level needs) raise the Silver Sword to +1 for 2 x 300 gold
@@ -49,7 +49,38 @@ public class InventoryTests
 		string sold = LoginTests.Screen(output, 5);
 		Assert.Contains("MsgPopupPanel/PopupMessage: label \"Sold for 200 Gold.\"", sold);
 		Assert.Contains("gold: label \"119,600\"", sold);
-		Assert.Contains("InventoryPanel/itemCount: label \"2/50\"", sold);
+		Assert.Contains("InventoryPanel/itemCount: label \"6/50\"", sold);
+	}
+
+	[Fact]
+	public void TheInventoryExpandsElevatesLimitBreaksAndFullyEnchants()
+	{
+		string[] enchant = { "tap itemInfo/ButtonEnchant", "wait 1", "tap EnchantPopup(Clone)/Tabs/All" };
+		string[] confirm = { "tap MsgPopupPanel/Button_Ok", "wait 3", "tap TouchArea", "wait 1" };
+		string output = LoginTests.Run("account_named.json", Commands(new[] {
+			"tap BottomMenu/Button_Inventory", "wait 2", "tap ExpandInvenButton", "wait 1", "tap PurchaseButton", "wait 2", "screen",
+			"tap EquipList_406", "tap itemInfo/ButtonElevation", "wait 1", "tap ConfirmElevationButton" }.Concat(confirm).Concat(new[] {
+			"tap EquipList_406", "screen", "tap EquipList_407" }).Concat(enchant).Concat(new[] {
+			"tap EnchantPopup(Clone)/ItemListGrid/EquipList_408", "tap BtnLimitBreak", "wait 1", "screen", "tap LimitBreakPopup/ButtonConfirm" }).Concat(confirm).Concat(new[] {
+			"screen", "tap EnchantPopup(Clone)/ButtonBack", "tap EquipList_409" }).Concat(enchant).Concat(new[] {
+			"tap EnchantPopup(Clone)/ItemListGrid/EquipList_404", "tap BtnEnchant" }).Concat(confirm).Concat(new[] { "screen" }).ToArray()));
+
+		// ten more equipment slots for 100 bluestones (ShopCSV 120)
+		string expanded = LoginTests.Screen(output, 1);
+		Assert.Contains("InventoryPanel/itemCount: label \"9/60\"", expanded);
+		Assert.Contains("cash: label \"2,400\"", expanded);
+		// the Iron Helm at +5/5 becomes a Silver Helm at +0 for its iron ore and 2000 gold
+		string elevated = LoginTests.Screen(output, 2);
+		Assert.Contains("ItemInfoBasePrefab(Clone)/ItemName: label \"Silver Helm\"", elevated);
+		Assert.Contains("ItemInfoBasePrefab(Clone)/ItemEnchantCount: label \"+0 / +5\"", elevated);
+		Assert.Contains("gold: label \"118,000\"", elevated);
+		// a second Gold Sword breaks the first one's limit: +6 at most, reached with its XP
+		Assert.Contains("LimitBreakPopup/PopupDesc: label \"The maximum enchant becomes +6.\"", LoginTests.Screen(output, 3));
+		Assert.Contains("EnchantPopup(Clone)/EnchantCount: label \"+6 / +6\"", LoginTests.Screen(output, 4));
+		// the Gold Sword at +24 reaches +25: the fully enchanted popup
+		string full = LoginTests.Screen(output, 5);
+		Assert.Contains("EnchantPopup(Clone)/EnchantCount: label \"+25 / +25\"", full);
+		Assert.Contains("FullEnchantPopup/ItemName: label \"Gold Sword\"", full);
 	}
 
 	private static readonly string[] HeroInfo = { "tap BottomMenu/Button_Collection", "wait 2", "tap Tabs/Heroes", "wait 1", "tap HeroThumbPrefab(Clone)", "wait 1" };

@@ -1,5 +1,5 @@
 /// <summary>
-/// The cutscene shown after an equipment elevation: it holds the screen until it is touched.
+/// The cutscene shown after an equipment elevation: it holds the screen for a moment, and a touch ends it.
 /// </summary>
 public class ElevationCutscene : CutsceneBase
 {
@@ -8,8 +8,7 @@ public class ElevationCutscene : CutsceneBase
 		SetUIResolution();
 		HandleCameraViewport();
 		HandleMainCamera(true);
-		// Blocks without a duration; OnCutsceneFinished cancels it.
-		SceneManager.Instance.BlockUIInteraction();
+		SceneManager.Instance.BlockUIInteraction(2.0f);
 	}
 
 	public override void OnCutsceneFinished()

@@ -121,6 +121,51 @@ namespace GameServer
 			return Pick("EquipmentInventory");
 		}
 
+		/// <summary>EquipmentElevation {itemIndex}: an item at its maximum enchant becomes its EquipmentCSV ElevationId item (at +0) for
+		/// its elevation materials (Kind 7 inventory items) and ElevationCostAmount.</summary>
+		[Handles(40001)]
+		JObject ElevateEquipment(JObject request)
+		{
+			JObject item = Equipment((int?)request["itemIndex"] ?? 0);
+			Dictionary<string, string> row = item == null ? null : data.Find("EquipmentCSV", "EquipmentId", item["EquipmentId"].ToString());
+			if (row == null || data.Find("EquipmentCSV", "EquipmentId", row["ElevationId"]) == null || (int)item["Enchant"] < (int)item["MaxEnchant"])
+			{
+				return Error(ErrorLocked, "equipment " + request["itemIndex"] + " can't be elevated");
+			}
+			List<KeyValuePair<JObject, int>> used = new List<KeyValuePair<JObject, int>>();
+			for (int i = 1; i <= 4; i++)
+			{
+				int id = int.Parse(row["ElevationMaterialItemId" + i]), count = int.Parse(row["ElevationMaterialItemCount" + i]);
+				JObject material = (JObject)List("Inventory").FirstOrDefault(m => (int)m["Kind"] == 7 && (int)m["ObjectId"] == id);
+				if (id > 0 && (material == null || (int)material["Amount"] < count))
+				{
+					return Error(ErrorNotEnough, "not enough elevation material " + id);
+				}
+				if (id > 0)
+				{
+					used.Add(new KeyValuePair<JObject, int>(material, count));
+				}
+			}
+			string field;
+			int cost = int.Parse(row["ElevationCostAmount"]);
+			if (!Currencies.TryGetValue(int.Parse(row["ElevationCurrencyType"]), out field) || (int)UserInfo[field] < cost)
+			{
+				return Error(ErrorNotEnough, "not enough to elevate");
+			}
+			UserInfo[field] = (int)UserInfo[field] - cost;
+			foreach (KeyValuePair<JObject, int> material in used)
+			{
+				material.Key["Amount"] = (int)material.Key["Amount"] - material.Value;
+			}
+			item["EquipmentId"] = int.Parse(row["ElevationId"]);
+			item["Enchant"] = 0;
+			item["XP"] = 0;
+			JObject reply = EquipmentInventory();
+			reply["EquipmentIdx"] = item["Idx"];
+			reply["Inventory"] = new JArray(used.Select(m => m.Key));
+			return reply;
+		}
+
 		/// <summary>EquipmentLock {itemIndex, isLock}: the item's Lock is "Y" or "N".</summary>
 		[Handles(40003)]
 		JObject LockEquipment(JObject request)
@@ -166,7 +211,8 @@ namespace GameServer
 
 		/// <summary>EquipmentEnchant {itemIndex, materials}: the materials (0 is none) are used up for their EnchantFeedXP (half as much
 		/// again for the base's own slot, 5% more each of their enchant levels); EnchantCostCSV's Amount for the base's level and grade
-		/// is paid once a material; EnchantTableCSV's XP of each next level raises the level, up to the item's MaxEnchant.</summary>
+		/// is paid once a material; EnchantTableCSV's XP of each next level raises the level, up to the item's MaxEnchant (which a
+		/// legendary item's limit break raises first).</summary>
 		[Handles(40000)]
 		JObject EnchantEquipment(JObject request)
 		{
@@ -182,6 +228,12 @@ namespace GameServer
 				return Error(ErrorLocked, "a locked or worn item can't be a material");
 			}
 			Dictionary<string, string> row = data.Find("EquipmentCSV", "EquipmentId", item["EquipmentId"].ToString());
+			if (row["Grade"] == "6")
+			{
+				// a legendary item's limit break: each material of the same item or made for it (LimitBreak) raises its maximum, up to +25
+				int limitBreak = materials.Count(m => m["EquipmentId"].ToString() == row["EquipmentId"] || data.Find("EquipmentCSV", "EquipmentId", m["EquipmentId"].ToString())["LimitBreak"] == "1");
+				item["MaxEnchant"] = Math.Min(25, (int)item["MaxEnchant"] + limitBreak);
+			}
 			int level = (int)item["Enchant"];
 			Dictionary<string, string> cost = data.Rows("EnchantCostCSV").FirstOrDefault(c => c["EnchantLevel"] == level.ToString() && c["EquipmentGrade"] == row["Grade"]);
 			string field;
