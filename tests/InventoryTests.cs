@@ -92,7 +92,9 @@ public class InventoryTests
 			"tap CollectionHeroInfoPopup/Tabs/Stat", "wait 1", "screen", "tap CollectionHeroInfoPopup/ButtonBack",
 			"tap Tabs/Equipments", "wait 1", "tap TabButtonEquipmentOriginPrefab(Clone)", "wait 1", "tap item_6_60101_0", "wait 1", "tap ButtonEnchantUp", "screen",
 			"tap CollectionEquipInfo/ButtonClose", "tap Tabs/StrategyCards", "wait 1", "screen", "tap CollectionPopup/ButtonBack",
-			"tap BottomMenu/Button_Inventory", "wait 2", "tap EquipList_401", "tap ItemInfoBasePrefab(Clone)/BtnCollection", "wait 1", "screen"));
+			"tap BottomMenu/Button_Inventory", "wait 2", "tap EquipList_401", "tap ItemInfoBasePrefab(Clone)/BtnCollection", "wait 1", "screen",
+			"tap CollectionEquipInfo/ButtonClose", "tap itemInfo/ButtonEnchant", "wait 1", "tap BaseItemIconPosition/item_6_60301_0", "wait 1",
+			"tap ItemInfoPopupGeneral/ButtonCollection", "wait 1", "screen"));
 
 		// the heroes of HeroClientCSV that are for the user, by grade
 		string heroes = LoginTests.Screen(output, 1);
@@ -112,8 +114,11 @@ public class InventoryTests
 		Assert.Contains("Slots/Accessory/item_6_60105_0/ItemName: label \"Iron Ring\"", equipment);
 		Assert.Contains("CollectionEquipInfo/EnchantCount: label \"+1 / +20\"", equipment);
 		Assert.Contains("StrategyCardsTab/Grid/StrategyCard_1/CardName: label \"Rally\"", LoginTests.Screen(output, 5));
-		// an inventory item's info links to its collection page
+		// an inventory item's info, and an item's tooltip (the enchant popup's item), link to its collection page
 		Assert.Contains("CollectionEquipInfo/itemInfo/ItemName: label \"Silver Sword\"", LoginTests.Screen(output, 6));
+		string tooltip = LoginTests.Screen(output, 7);
+		Assert.Contains("ItemInfoPopupGeneral/ItemInfoBasePosition/ItemInfoBasePrefab(Clone)/ItemName: label \"Silver Sword\"", tooltip);
+		Assert.Contains("CollectionEquipInfo/itemInfo/ItemName: label \"Silver Sword\"", tooltip);
 	}
 
 	[Fact]
