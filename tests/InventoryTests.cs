@@ -88,7 +88,9 @@ public class InventoryTests
 	[Fact]
 	public void TheCollectionShowsHeroesEquipmentAndCardsAndItemsLinkToIt()
 	{
-		string output = LoginTests.Run("account_named.json", Commands(HeroInfo[0], HeroInfo[1], HeroInfo[2], HeroInfo[3], "screen", HeroInfo[4], HeroInfo[5], "screen",
+		string output = LoginTests.Run("account_named.json", Commands("tap BottomMenu/Button_Inventory", "wait 2", "tap EquipList_404", "tap itemInfo/ButtonSellItem",
+			"tap MsgPopupPanel/Button_Ok", "wait 1", "tap MsgPopupPanel/Button_Confirm", "tap InventoryPanel/ButtonBack",
+			HeroInfo[0], HeroInfo[1], HeroInfo[2], HeroInfo[3], "screen", HeroInfo[4], HeroInfo[5], "screen",
 			"tap CollectionHeroInfoPopup/Tabs/Stat", "wait 1", "screen", "tap CollectionHeroInfoPopup/ButtonBack",
 			"tap Tabs/Equipments", "wait 1", "tap TabButtonEquipmentOriginPrefab(Clone)", "wait 1", "tap item_6_60101_0", "wait 1", "tap ButtonEnchantUp", "screen",
 			"tap CollectionEquipInfo/ButtonClose", "tap Tabs/StrategyCards", "wait 1", "screen", "tap CollectionPopup/ButtonBack",
@@ -112,6 +114,11 @@ public class InventoryTests
 		Assert.Contains("EquipmentsTab/Title: label \"Stage equipment for tankers\"", equipment);
 		Assert.Contains("EquipSetGroupPrefab(Clone)/SetName: label \"Iron Set\"", equipment);
 		Assert.Contains("Slots/Accessory/item_6_60105_0/ItemName: label \"Iron Ring\"", equipment);
+		// CollectionInfo: the Iron Sword is held, the Iron Mail never was, the Iron Ring was (sold above)
+		Assert.Contains("Slots/Weapon/item_6_60101_0/owned: sprite", equipment);
+		Assert.Contains("Slots/Armor/item_6_60103_0/neverOwned: sprite", equipment);
+		Assert.DoesNotContain("item_6_60105_0/owned", equipment);
+		Assert.DoesNotContain("item_6_60105_0/neverOwned", equipment);
 		Assert.Contains("CollectionEquipInfo/EnchantCount: label \"+1 / +20\"", equipment);
 		Assert.Contains("StrategyCardsTab/Grid/StrategyCard_1/CardName: label \"Rally\"", LoginTests.Screen(output, 5));
 		// an inventory item's info, and an item's tooltip (the enchant popup's item), link to its collection page
