@@ -24,9 +24,14 @@ public class InventoryTests
 			"tap EquipList_401", "tap itemInfo/ButtonEnchant", "wait 1", "tap EnchantPopup(Clone)/Tabs/All",
 			"tap EnchantPopup(Clone)/ItemListGrid/EquipList_402", "tap EnchantPopup(Clone)/ItemListGrid/EquipList_403",
 			"tap BtnEnchant", "tap MsgPopupPanel/Button_Ok", "wait 3", "tap TouchArea", "wait 1", "screen", "tap EnchantPopup(Clone)/ButtonBack",
-			"tap EquipList_404", "tap itemInfo/ButtonLock", "wait 2", "screen",
 			"tap SellFilterButton", "tap SellFilterPopup/ButtonConfirm", "screen", "tap MsgPopupPanel/Button_Confirm",
-			"tap SelectSellItemButton", "tap EquipList_404", "tap EquipList_401", "tap SellSelection/ButtonSell",
+			"tap SellFilterPopup/Grade/Check1", "tap SellFilterPopup/Origin/Check2", "tap SellFilterPopup/ButtonConfirm", "wait 1",
+			"tap SellSelectPopup/ButtonConfirm", "wait 2", "screen", "tap MsgPopupPanel/Button_Confirm",
+			"tap EquipList_401", "tap itemInfo/ButtonLock", "wait 2", "screen",
+			"tap SellFilterButton", "tap SellFilterPopup/Grade/Check3", "tap SellFilterPopup/ButtonConfirm", "wait 1",
+			"tap SellSelectPopup/ButtonConfirm", "wait 2", "screen", "tap MsgPopupPanel/Button_Confirm",
+			"tap EquipList_401", "tap itemInfo/ButtonUnlock", "wait 2",
+			"tap SelectSellItemButton", "tap EquipList_405", "tap EquipList_401", "tap SellSelection/ButtonSell",
 			"tap SellSelectPopup/ButtonConfirm", "wait 2", "screen"));
 
 		// the list: account_named.json's nine items, the locked one marked
@@ -39,17 +44,24 @@ public class InventoryTests
 		Assert.Contains("EnchantPopup(Clone)/EnchantCount: label \"+1 / +5\"", enchanted);
 		Assert.Contains("gold: label \"119,400\"", enchanted);
 		Assert.DoesNotContain("EquipList_402", enchanted);
+		// the sell filter wants a grade and an origin first; grade 1 stage equipment then: the Iron Helm and the Iron Ring
+		Assert.Contains("MsgPopupPanel/PopupMessage: label \"Choose at least one grade, origin.\"", LoginTests.Screen(output, 3));
+		string filtered = LoginTests.Screen(output, 4);
+		Assert.Contains("MsgPopupPanel/PopupMessage: label \"Sold for 200 Gold.\"", filtered);
+		Assert.Contains("InventoryPanel/itemCount: label \"5/50\"", filtered);
 		// a lock
-		string locked = LoginTests.Screen(output, 3);
-		Assert.Contains("EquipList_404/Lock: sprite", locked);
+		string locked = LoginTests.Screen(output, 5);
+		Assert.Contains("EquipList_401/Lock: sprite", locked);
 		Assert.Contains("itemInfo/ButtonUnlock: button", locked);
-		// the sell filter wants a grade and an origin
-		Assert.Contains("MsgPopupPanel/PopupMessage: label \"Choose at least one grade, origin.\"", LoginTests.Screen(output, 4));
-		// the locked item can't be picked for the sale; the Silver Sword sells for its 200 gold
-		string sold = LoginTests.Screen(output, 5);
+		// the filter takes locked items too (grade 3: the locked Silver Sword and Silver Mail): the sale is refused
+		string refused = LoginTests.Screen(output, 6);
+		Assert.Contains("MsgPopupPanel/PopupMessage: label \"Locked or worn equipment can't be sold or used up.\"", refused);
+		Assert.Contains("InventoryPanel/itemCount: label \"5/50\"", refused);
+		// unlocked, the Silver Sword sells for its 200 gold; the locked Silver Mail can't be picked
+		string sold = LoginTests.Screen(output, 7);
 		Assert.Contains("MsgPopupPanel/PopupMessage: label \"Sold for 200 Gold.\"", sold);
-		Assert.Contains("gold: label \"119,600\"", sold);
-		Assert.Contains("InventoryPanel/itemCount: label \"6/50\"", sold);
+		Assert.Contains("gold: label \"119,800\"", sold);
+		Assert.Contains("InventoryPanel/itemCount: label \"4/50\"", sold);
 	}
 
 	[Fact]
@@ -144,7 +156,7 @@ public class InventoryTests
 		Assert.Contains("tableUI/ThreadPrefab(Clone)/Content: label \"Good tank\"", liked);
 		Assert.Contains("tableUI/ThreadPrefab(Clone)/Content: label \"Strong knight\"", liked);
 		Assert.Contains("tableUI/ThreadPrefab(Clone)/LikeCount: label \"1\"", liked);
-		Assert.Contains("Code : 180004, 9007", LoginTests.Screen(output, 3));
+		Assert.Contains("MsgPopupPanel/PopupMessage: label \"You already liked this comment.\"", LoginTests.Screen(output, 3));
 		// the writer deletes a comment
 		string deleted = LoginTests.Screen(output, 4);
 		Assert.DoesNotContain("Good tank", deleted);

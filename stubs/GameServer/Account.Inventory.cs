@@ -10,8 +10,9 @@ namespace GameServer
 {
 	public partial class Account
 	{
-		/// <summary>The error of an empty board comment (NetworkErrorMessageCSV's row of the same id).</summary>
-		public const int ErrorEmptyComment = 9010;
+		/// <summary>The errors of an empty board comment, of a locked or worn item sold or used up, of a second like (NetworkErrorMessageCSV's
+		/// rows of the same ids).</summary>
+		public const int ErrorEmptyComment = 9010, ErrorEquipmentLocked = 9011, ErrorAlreadyLiked = 9012;
 
 		/// <summary>The comments on a hero's board, newest last.</summary>
 		JArray Board(int heroId)
@@ -70,7 +71,7 @@ namespace GameServer
 			}
 			if (((JArray)thread["Voters"]).Any(v => (int)v == (int)state["AccountNo"]))
 			{
-				return Error(ErrorAlreadyDone, "already liked");
+				return Error(ErrorAlreadyLiked, "already liked");
 			}
 			((JArray)thread["Voters"]).Add(state["AccountNo"]);
 			thread["Vote"] = (int)thread["Vote"] + 1;
@@ -191,7 +192,7 @@ namespace GameServer
 			}
 			if (items.Any(i => (string)i["Lock"] == "Y" || (int)i["HeroIdx"] > 0))
 			{
-				return Error(ErrorLocked, "a locked or worn item can't be sold");
+				return Error(ErrorEquipmentLocked, "a locked or worn item can't be sold");
 			}
 			int gold = 0, magicStone = 0;
 			foreach (JObject item in items)
@@ -225,7 +226,7 @@ namespace GameServer
 			}
 			if (materials.Any(m => (string)m["Lock"] == "Y" || (int)m["HeroIdx"] > 0))
 			{
-				return Error(ErrorLocked, "a locked or worn item can't be a material");
+				return Error(ErrorEquipmentLocked, "a locked or worn item can't be a material");
 			}
 			Dictionary<string, string> row = data.Find("EquipmentCSV", "EquipmentId", item["EquipmentId"].ToString());
 			if (row["Grade"] == "6")
