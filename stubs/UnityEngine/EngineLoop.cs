@@ -36,7 +36,8 @@ namespace UnityEngine
 		public static Action<Component> PlaceholderComponent;
 		// Called with each blank prefab that Resources.Load gives (and each blank child, which may stand for a prefab's
 		// instance): the player adds the components its prefab file would hold.
-		public static Action<GameObject> PlaceholderPrefab;
+		// (a prefab's placeholder and its resource path: the folder tells two prefabs of one name apart)
+		public static Action<GameObject, string> PlaceholderPrefab;
 		// False for a component type that no scene or prefab file holds (the code adds it itself): GetComponent on a
 		// placeholder then gives null instead of adding it.
 		public static Func<Type, bool> PlaceholderHolds;
@@ -557,15 +558,15 @@ namespace UnityEngine
 			go.transform.parentRef = parent;
 			parent.children.Add(go.transform);
 			// a blank child found by a prefab's name stands for that prefab's instance
-			if (PlaceholderPrefab != null) PlaceholderPrefab(go);
+			if (PlaceholderPrefab != null) PlaceholderPrefab(go, name);
 			return go.transform;
 		}
 
-		internal static GameObject PlaceholderAsset(string name)
+		internal static GameObject PlaceholderAsset(string name, string path)
 		{
 			GameObject go = new GameObject(name, true);
 			go.isPlaceholder = true;
-			if (PlaceholderPrefab != null) PlaceholderPrefab(go);
+			if (PlaceholderPrefab != null) PlaceholderPrefab(go, path ?? name);
 			return go;
 		}
 
