@@ -60,4 +60,20 @@ public class LeagueTests
 		Assert.Contains("TeamComparePanel/tactics/Defensive: toggle True", compare);
 		Assert.Contains("TeamComparePanel/tactics/Aggressive: toggle True", LoginTests.Screen(output, 7));
 	}
+
+	[Fact]
+	public void TheStatisticsTabShowsTheLeaguesBestHeroesTheAccountsHeroesAndItsTeamFromThePlayedSets()
+	{
+		string output = LoginTests.Run("account_league.json", With("tap Menus/League", "wait 5", "tap Tabs/Tab_LeagueStatistics", "wait 3", "screen"));
+
+		// the server stand-in's statistics of the played match's three sets: the league's best three heroes of each category
+		string screen = LoginTests.Screen(output, 1);
+		Assert.Equal("Most kills", Label(screen, "Panel_LeagueStatistics/Kill/StatisticsName"));
+		Assert.Contains(Label(screen, "Panel_LeagueStatistics/Kill/Rank1/PlayerName"), new[] { "Tester", "Vanguard" });
+		Assert.Contains(Label(screen, "Panel_LeagueStatistics/Heal/Rank3/PlayerName"), new[] { "Tester", "Vanguard" });
+		// each of the account's four heroes played the three sets; the team played one match, won or lost
+		Assert.Equal(4, Regex.Matches(screen, "HeroStatisticsUnitPrefab\\(Clone\\)/SetCount: label \"3\"").Count);
+		Assert.Equal("1", Label(screen, "Panel_TeamStatistics/Matches/value"));
+		Assert.Equal(1, int.Parse(Label(screen, "Panel_TeamStatistics/Wins/value")) + int.Parse(Label(screen, "Panel_TeamStatistics/Losses/value")));
+	}
 }

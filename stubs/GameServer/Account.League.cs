@@ -95,6 +95,10 @@ namespace GameServer
 						new JProperty("DAMAGE", mine.Heroes.Sum(h => (long)h.TotalAttackGiven)), new JProperty("LIVE", mine.Heroes.Count(h => !h.IsDead)),
 						new JProperty("RIVALLIVE", result.RightTeam.Heroes.Count(h => !h.IsDead)), new JProperty("MAXKILL", mine.Heroes.Max(h => h.KillCount)),
 						new JProperty("SECONDS", result.EndFrame / Math.Max(1, result.FramePerSecond)));
+					set["Heroes"] = new JArray(new[] { result.LeftTeam, result.RightTeam }.SelectMany(team => team.Heroes.Select(h => new JObject(new JProperty("team", team.TeamId),
+						new JProperty("heroid", h.HeroId), new JProperty("idx", h.HeroIndex), new JProperty("level", h.Level), new JProperty("kill", h.KillCount),
+						new JProperty("attack", h.TotalAttackGiven), new JProperty("defence", h.TotalDamageTaken), new JProperty("survival", h.IsDead ? 0 : 1),
+						new JProperty("heal", h.HealGiven), new JProperty("skill", h.SkillUseCount)))));
 				}
 			}
 		}
@@ -186,7 +190,7 @@ namespace GameServer
 				JObject hours = (JObject)(days[match["Day"].ToString()] ?? (days[match["Day"].ToString()] = new JObject(new JProperty("Hour", new JObject()))))["Hour"];
 				hours[match["Hour"].ToString()] = new JObject(new JProperty("MATCH_NO", match["MATCH_NO"]), new JProperty("match_order", match["MATCH_NO"]), new JProperty("VS_TEAM_NO", match["VS_TEAM_NO"]),
 					new JProperty("Set", new JObject(match["Sets"].Select((s, i) => new JProperty((i + 1).ToString(), new JObject(((JObject)s).Properties()
-						.Where(p => p.Name != "Setting" && p.Name != "Summary" && p.Name != "Reward" && p.Name != "Stats").Select(p => new JProperty(p.Name, p.Value))))))));
+						.Where(p => p.Name != "Setting" && p.Name != "Summary" && p.Name != "Reward" && p.Name != "Stats" && p.Name != "Heroes").Select(p => new JProperty(p.Name, p.Value))))))));
 			}
 			reply["Schedule"] = teams.Count > 0 ? new JObject(new JProperty("Day", days)) : null;
 			reply["LeagueReward"] = new JArray(matches.SelectMany(m => m["Sets"].Select((s, i) => s["Reward"] == null ? null : new JObject(new JProperty("Day", m["Day"]), new JProperty("Hour", m["Hour"]),

@@ -1,0 +1,66 @@
+// The game server's stand-in, the league statistics part (issue 18): computed from the heroes' records of the league's played sets.
+using System.Collections.Generic;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+
+namespace GameServer
+{
+	public partial class Account
+	{
+		const int StatLeague = 110000, StatHero = 110001, StatTeam = 110003, StatLeagueTopReward = 110005;
+		static readonly string[] StatCategories = { "kill", "attack", "defence", "survival", "heal", "skill" };
+		static readonly string[] StatTops = { "KillTop", "AttackTop", "DefenceTop", "SurvivalTop", "HealTop", "SkillTop" };
+
+		/// <summary>Each hero's records of the played sets (team, hero: the sums of its sets and how many it joined).</summary>
+		List<JObject> HeroRecords()
+		{
+			PlayLeague();
+			return ((JArray)LeagueState["Matches"] ?? new JArray()).SelectMany(m => m["Sets"]).Where(s => s["Heroes"] != null).SelectMany(s => s["Heroes"])
+				.GroupBy(h => (int)h["team"] + "/" + (int)h["idx"])
+				.Select(g => new JObject(new[] { new JProperty("team", g.First()["team"]), new JProperty("heroid", g.First()["heroid"]), new JProperty("idx", g.First()["idx"]),
+					new JProperty("level", g.First()["level"]), new JProperty("join", g.Count()) }.Concat(StatCategories.Select(c => new JProperty(c, g.Sum(h => (long)h[c]))))))
+				.ToList();
+		}
+
+		/// <summary>StatLeague: the three best heroes of the league in each category (their team's name, the hero, the value).</summary>
+		[Handles(StatLeague)]
+		JObject LeagueStatistics(JObject request)
+		{
+			List<JObject> records = HeroRecords();
+			JObject reply = new JObject();
+			for (int i = 0; i < StatCategories.Length; i++)
+			{
+				reply[StatTops[i]] = new JArray(records.OrderByDescending(r => (long)r[StatCategories[i]]).Take(3).Select(r => new JObject(
+					new JProperty("account", LeagueTeams().First(t => (int)t["TEAM_NO"] == (int)r["team"])["TEAM_NAME"]), new JProperty("heroid", r["heroid"]), new JProperty("value", r[StatCategories[i]]))));
+			}
+			reply["Top3Reward"] = new JObject(new JProperty("MyRank", new JObject()), new JProperty("ReceivedReward", List("StatRewardReceived")));
+			return reply;
+		}
+
+		/// <summary>StatHero: the account's heroes' records of the league, by hero index.</summary>
+		[Handles(StatHero)]
+		JObject HeroStatistics(JObject request)
+		{
+			JObject heroes = new JObject();
+			foreach (JObject r in HeroRecords().Where(r => (int)r["team"] == MyTeamNo))
+			{
+				heroes[r["idx"].ToString()] = new JObject(new JProperty("name", LeagueTeams()[0]["TEAM_NAME"]), new JProperty("HeroId", r["heroid"]), new JProperty("Level", r["level"]),
+					new JProperty("join", r["join"]), StatCategories.Select(c => new JProperty(c, r[c])));
+			}
+			return new JObject(new JProperty("Hero", heroes));
+		}
+
+		/// <summary>StatTeam: the account's matches of the league (played, won, lost) and its heroes by the sets they joined.</summary>
+		[Handles(StatTeam)]
+		JObject TeamStatistics(JObject request)
+		{
+			JObject me = LeagueStanding(LeagueTeams(), (JArray)LeagueState["Matches"] ?? new JArray())[0];
+			int won = (int)me["MATCHWIN"], lost = (int)me["MATCHLOSE"];
+			return new JObject(new JProperty("FavorHero", new JArray(HeroRecords().Where(r => (int)r["team"] == MyTeamNo).OrderByDescending(r => (int)r["join"])
+					.Select(r => new JObject(new JProperty("HeroId", r["heroid"]), new JProperty("Count", r["join"]))))),
+				new JProperty("StrategyCard", new JObject()),
+				new JProperty("History", new JObject(new JProperty("TotalSeason", 1), new JProperty("TotalMatch", won + lost), new JProperty("TotalMatchWin", won),
+					new JProperty("TotalMatchLose", lost), new JProperty("WinningRate", won + lost > 0 ? 100 * won / (won + lost) : 0), new JProperty("AvgRanking", me["RANKING"]))));
+		}
+	}
+}
