@@ -541,7 +541,7 @@ public class GamePlayerLeague
 		MatchMetadata metadata = new MatchMetadata();
 		metadata.SeasonId = idSeason;
 		metadata.LeagueId = idLeague;
-		return new MatchSetting(metadata, MatchTypes.League, "default", mine.EnemyTeamSetting, enemy.EnemyTeamSetting);
+		return new MatchSetting(metadata, MatchTypes.League, "Default", mine.EnemyTeamSetting, enemy.EnemyTeamSetting);
 	}
 
 	public int GetLeagueRaidIdForTraining()

@@ -143,24 +143,24 @@ namespace GameServer
 		}
 
 		/// <summary>A team's heroes (slot, hero) and formation: the stand-in's own, or the account's LEAGUE (else PVE) team.</summary>
-		List<JObject> LeagueHeroes(JObject team, out int formation)
+		List<JObject> LeagueHeroes(JObject team, out FormationTypes formation)
 		{
-			if ((int)team["NPC_NO"] > 0)
+			JToken own = team["Heroes"] != null ? team : List("TeamList").FirstOrDefault(t => (string)t["Category"] == "LEAGUE") ?? List("TeamList").First(t => (string)t["Category"] == "PVE");
+			// a team's formation type id (1, 2...) is the formation of that order (Two_Three, Three_Two...)
+			int id = (int)own["FormationTypeId"];
+			formation = id < (int)FormationTypes.Two_Three ? (FormationTypes)((int)FormationTypes.Two_Three + id - 1) : (FormationTypes)id;
+			if (team["Heroes"] != null)
 			{
-				formation = (int)team["FormationTypeId"];
 				return team["Heroes"].Cast<JObject>().ToList();
 			}
-			JToken own = List("TeamList").FirstOrDefault(t => (string)t["Category"] == "LEAGUE") ?? List("TeamList").First(t => (string)t["Category"] == "PVE");
-			formation = (int)own["FormationTypeId"];
 			return Enumerable.Range(1, 5).Select(i => Hero((int?)own["HeroIdx" + i] ?? 0)).ToList();
 		}
 
 		TeamSetting LeagueTeamSetting(JObject team)
 		{
-			int formation;
+			FormationTypes formation;
 			List<JObject> heroes = LeagueHeroes(team, out formation);
-			TeamSetting setting = new TeamSetting { TeamId = (int)team["TEAM_NO"], AccountId = (int)team["ACCOUNT_NO"], TeamName = (string)team["TEAM_NAME"],
-				Formation = formation < (int)FormationTypes.Two_Three ? (FormationTypes)((int)FormationTypes.Two_Three + formation - 1) : (FormationTypes)formation };
+			TeamSetting setting = new TeamSetting { TeamId = (int)team["TEAM_NO"], AccountId = (int)team["ACCOUNT_NO"], TeamName = (string)team["TEAM_NAME"], Formation = formation };
 			for (int slot = 0; slot < heroes.Count; slot++)
 			{
 				if (heroes[slot] != null)
@@ -251,9 +251,9 @@ namespace GameServer
 			{
 				return Error(ErrorUnknownId, "no league team of account " + request["idAccount"] + " or npc " + request["idNPC"]);
 			}
-			int formation;
+			FormationTypes formation;
 			List<JObject> heroes = LeagueHeroes(team, out formation);
-			return new JObject(new JProperty("ACCOUNT_NO", team["ACCOUNT_NO"]), new JProperty("NPC_NO", team["NPC_NO"]), new JProperty("FormationId", formation),
+			return new JObject(new JProperty("ACCOUNT_NO", team["ACCOUNT_NO"]), new JProperty("NPC_NO", team["NPC_NO"]), new JProperty("FormationId", (int)formation),
 				new JProperty("FormationBuffFront", 0), new JProperty("FormationBuffRear", 0), new JProperty("FormationBuffCommon", 0),
 				new JProperty("HERO_LIST", new JArray(heroes.Select((h, slot) => h == null ? null : new JObject(new JProperty("Slot", slot), new JProperty("HeroData", h))).Where(h => h != null))));
 		}
