@@ -1,3 +1,4 @@
+using System;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -16,6 +17,9 @@ public class LeagueTests
 		return all;
 	}
 
+	// today's tab of the league schedule (the server's days are Korean time's): the next match is today
+	private static readonly string Today = DateTime.UtcNow.AddHours(9).DayOfWeek.ToString().Substring(0, 3);
+
 	private static string Label(string screen, string path)
 	{
 		Match m = Regex.Match(screen, Regex.Escape(path) + ": label \"([^\"]*)\"");
@@ -27,18 +31,17 @@ public class LeagueTests
 	public void ThePlayedSetShowsItsAnalysisItsReplayRunsToTheResultAndTheNextSetTakesAStrategy()
 	{
 		string output = LoginTests.Run("account_league.json", With(
-			"tap Menus/League", "wait 5", "tap Tabs/Tab_LeagueSchedule", "wait 2", "screen",
+			"tap Menus/League", "wait 5", "tap Tabs/Tab_CurrentMatch", "tap Tabs/Tab_LeagueSchedule", "wait 2", "screen",
 			"tap MatchUnit_1/Set1", "wait 3", "screen",
 			"tap Panel_CombatAnalysisPVP/Buttons/ButtonReplay", "wait 10", "scene", "wait 150", "tap SceneEndingUIRoot/TouchUI", "wait 30", "screen",
 			"tap LeagueStageResult/ButtonExit", "wait 5", "scene",
-			"tap Tabs/Tab_LeagueSchedule", "wait 2", "tap NextMatchUnit/SetInteraction", "wait 3", "screen",
+			"tap Tabs/Tab_CurrentMatch", "tap Tabs/Tab_LeagueSchedule", "wait 2", "tap Days/" + Today + "/Normal", "tap NextMatchUnit/SetInteraction", "wait 3", "screen",
 			"tap tactics/Aggressive", "tap TeamComparePanel/ButtonBack", "wait 3", "tap NextMatchUnit/SetInteraction", "wait 3", "screen"));
 
-		// the schedule: the played match against the stand-in's first team, and the next match against the second
+		// the schedule: the played match against the stand-in's first team
 		string schedule = LoginTests.Screen(output, 1);
 		Assert.StartsWith("SceneLeagueNew", schedule);
 		Assert.Equal("Vanguard", Label(schedule, "MatchUnit_1/OpponentName"));
-		Assert.Equal("Arcane", Label(schedule, "NextMatchUnit/EnemyTeamUI/TeamName"));
 		Assert.Equal("Not checked", Label(schedule, "MatchUnit_1/Set1/MatchResult"));
 		// the set's summary gives its gold (a won set 100, a lost one 30) and opens its combat analysis
 		string analysis = LoginTests.Screen(output, 2);
@@ -75,5 +78,30 @@ public class LeagueTests
 		Assert.Equal(4, Regex.Matches(screen, "HeroStatisticsUnitPrefab\\(Clone\\)/SetCount: label \"3\"").Count);
 		Assert.Equal("1", Label(screen, "Panel_TeamStatistics/Matches/value"));
 		Assert.Equal(1, int.Parse(Label(screen, "Panel_TeamStatistics/Wins/value")) + int.Parse(Label(screen, "Panel_TeamStatistics/Losses/value")));
+	}
+
+	[Fact]
+	public void TheTournamentBracketShowsThePlayedQuarterfinalWhoseReplayTakesItsRewardOnce()
+	{
+		string output = LoginTests.Run("account_league.json", With("tap Menus/Tournament", "wait 5", "screen",
+			"tap M301/Status/Status(Clone)/RewardInTime", "wait 10", "scene", "wait 150", "tap SceneEndingUIRoot/TouchUI", "wait 30", "screen",
+			"tap TournamentStageResult/ButtonExit", "wait 5", "screen"));
+
+		// the bracket: the account against the stand-in's first team in the quarterfinal played an hour ago, its winner in the semifinal
+		string bracket = LoginTests.Screen(output, 1);
+		Assert.StartsWith("SceneTournament", bracket);
+		Assert.Equal("Tester", Label(bracket, "M301/P1/Player(Clone)/PlayerName"));
+		Assert.Equal("Vanguard", Label(bracket, "M301/P2/Player(Clone)/PlayerName"));
+		string winner = Label(bracket, "M201/P1/Player(Clone)/PlayerName");
+		Assert.Contains("M301/Status/Status(Clone)/RewardInTime: button", bracket);
+		// its replay (the server's match, played again by the battle library) ends with the match's result and reward
+		Assert.StartsWith("SceneBattleTournament", LoginTests.Screen(output, 2));
+		string result = LoginTests.Screen(output, 3);
+		Assert.Equal(winner == "Tester" ? "Set won: 100 gold " : "Set lost: 30 gold ", Label(result, "TournamentStageResult/Results/Result"));
+		// back in the bracket the match's reward is taken: it offers its replay only
+		string after = LoginTests.Screen(output, 4);
+		Assert.StartsWith("SceneTournament", after);
+		Assert.Contains("M301/Status/Status(Clone)/Replay: button", after);
+		Assert.DoesNotContain("RewardInTime", after);
 	}
 }

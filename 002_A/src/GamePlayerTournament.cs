@@ -116,6 +116,7 @@ public class GamePlayerTournament
 	{
 		var scheduleInfo = scheduleData.Schedule;
 		ClearTemporarilyBannedHeroes();
+		ResetSchedule();
 
 		// Level 0 is treated as round 3; otherwise level 1..3 maps through RoundToLevel, and any
 		// other level throws IndexOutOfRange.
@@ -209,6 +210,7 @@ public class GamePlayerTournament
 
 	public void SyncTeamDetail(NetworkHandlerTournamentTeamDetail.Data data)
 	{
+		ResetOpponent();
 		// The cached ban list is dropped so it is rebuilt from the new BanSelectedHero below.
 		ClearTemporarilyBannedHeroes();
 		
@@ -255,6 +257,7 @@ public class GamePlayerTournament
 
 	public void SyncHeroList(List<GameData.HeroData> heroList)
 	{
+		ResetOpponentAllHeroes();
 		// Appends; ResetOpponentAllHeroes must be called before a fresh sync.
 		OpponentAllHeroes.AddRange(heroList);
 	}

@@ -190,7 +190,7 @@ public static class SendManager
 	public static int SendTournamentTeamDetail() { return Send(Protocol.TournamentTeamDetail, "tournament", "team_detail", null); }
 	public static int SendTournamentTeamStat(int playerIdx) { return Send(Protocol.TournamentTeamStat, "tournament", "team_stat", new { playerIdx = playerIdx }); }
 	public static int SendTournamentHeroList() { return Send(Protocol.TournamentHeroList, "tournament", "hero_list", null); }
-	public static int SendTournamentReward(int tournamentNo, int matchNo) { return Send(Protocol.TournamentReward, "tournament", "reward", new { tournamentNo = tournamentNo, matchNo = matchNo }, new NetworkHandlerTournamentSummary().HandleMessage); }
+	public static int SendTournamentReward(int tournamentNo, int matchNo) { return Send(Protocol.TournamentReward, "tournament", "reward", new { tournamentNo = tournamentNo, matchNo = matchNo }); }
 	public static int SendTournamentBetting(int tournamentNo, int bet1, int bet2) { return Send(Protocol.TournamentBetting, "tournament", "betting", new { tournamentNo = tournamentNo, bet1 = bet1, bet2 = bet2 }); }
 	public static int SendTournamentBetList(int tournamentNo) { return Send(Protocol.TournamentBetList, "tournament", "bet_list", new { tournamentNo = tournamentNo }); }
 	public static int SendTournamentSetStrategy(int card1Code, int card1, int card2Code, int card2, int targetHeroId, int order) { return Send(Protocol.TournamentSetStrategy, "tournament", "set_strategy", new { card1Code = card1Code, card1 = card1, card2Code = card2Code, card2 = card2, targetHeroId = targetHeroId, order = order }); }

@@ -90,17 +90,30 @@ namespace GameServer
 					set["Setting"] = JToken.FromObject(setting);
 					set["Summary"] = JToken.FromObject(result);
 					set["WIN"] = result.WinnerTeamId;
-					TeamBattleStats mine = result.LeftTeam;
-					set["Stats"] = new JObject(new JProperty("KILL", mine.Heroes.Sum(h => h.KillCount)), new JProperty("DIED", mine.Heroes.Count(h => h.IsDead)),
-						new JProperty("DAMAGE", mine.Heroes.Sum(h => (long)h.TotalAttackGiven)), new JProperty("LIVE", mine.Heroes.Count(h => !h.IsDead)),
-						new JProperty("RIVALLIVE", result.RightTeam.Heroes.Count(h => !h.IsDead)), new JProperty("MAXKILL", mine.Heroes.Max(h => h.KillCount)),
-						new JProperty("SECONDS", result.EndFrame / Math.Max(1, result.FramePerSecond)));
+					set["Stats"] = BattleStats(result, result.LeftTeam, result.RightTeam);
 					set["Heroes"] = new JArray(new[] { result.LeftTeam, result.RightTeam }.SelectMany(team => team.Heroes.Select(h => new JObject(new JProperty("team", team.TeamId),
 						new JProperty("heroid", h.HeroId), new JProperty("idx", h.HeroIndex), new JProperty("level", h.Level), new JProperty("kill", h.KillCount),
 						new JProperty("attack", h.TotalAttackGiven), new JProperty("defence", h.TotalDamageTaken), new JProperty("survival", h.IsDead ? 0 : 1),
 						new JProperty("heal", h.HealGiven), new JProperty("skill", h.SkillUseCount)))));
 				}
 			}
+		}
+
+		/// <summary>A team's figures of a played battle: kills, deaths, damage, heroes alive (its own and the rival's), its best kills, seconds.</summary>
+		static JObject BattleStats(MatchResult result, TeamBattleStats mine, TeamBattleStats rival)
+		{
+			return new JObject(new JProperty("KILL", mine.Heroes.Sum(h => h.KillCount)), new JProperty("DIED", mine.Heroes.Count(h => h.IsDead)),
+				new JProperty("DAMAGE", mine.Heroes.Sum(h => (long)h.TotalAttackGiven)), new JProperty("LIVE", mine.Heroes.Count(h => !h.IsDead)),
+				new JProperty("RIVALLIVE", rival.Heroes.Count(h => !h.IsDead)), new JProperty("MAXKILL", mine.Heroes.Max(h => h.KillCount)),
+				new JProperty("SECONDS", result.EndFrame / Math.Max(1, result.FramePerSecond)));
+		}
+
+		/// <summary>The reward bonus of a played battle (A.LeagueRewardBonusInfo) from its figures; the team powers count as fair.</summary>
+		static JObject RewardBonus(bool won, JObject stats)
+		{
+			return new JObject(new JProperty("Result", won ? 1 : 0), new JProperty("PlayTime", stats["SECONDS"]), new JProperty("LiveHero", stats["LIVE"]),
+				new JProperty("RivalLiveHero", stats["RIVALLIVE"]), new JProperty("KillHero", stats["KILL"]), new JProperty("HeroMaxKill", stats["MAXKILL"]),
+				new JProperty("UseCard", 0), new JProperty("UseCount", 0), new JProperty("TeamPower", "Fair"), new JProperty("GoldSumRate", 1.0), new JProperty("BonusGoldTotal", 0));
 		}
 
 		/// <summary>The battle library's tables, read once from the data's text tables (as the client reads them from csvdb.db).</summary>
@@ -181,6 +194,7 @@ namespace GameServer
 			JArray matches = (JArray)LeagueState["Matches"] ?? new JArray();
 			reply.Remove("Teams");
 			reply.Remove("Matches");
+			reply.Remove("Tournament");
 			List<JObject> standing = LeagueStanding(teams, matches);
 			reply["LeagueTeam"] = new JArray(teams.Select(t => new JObject(new JProperty("TEAM_NO", t["TEAM_NO"]), new JProperty("TEAM_NAME", t["TEAM_NAME"]), new JProperty("ACCOUNT_NO", t["ACCOUNT_NO"]),
 				new JProperty("NPC_NO", t["NPC_NO"]), new JProperty("RANKING", standing.First(s => (int)s["TEAM_NO"] == (int)t["TEAM_NO"])["RANKING"]))));
@@ -288,6 +302,14 @@ namespace GameServer
 				new JProperty("Slot1", set["MY_STRATEGYCARD"][0]), new JProperty("Slot2", set["MY_STRATEGYCARD"][1]));
 		}
 
+		/// <summary>A played battle's MatchSetting as its replay's reply: the setting itself, with the success code.</summary>
+		static JObject Replay(JToken setting)
+		{
+			JObject reply = (JObject)setting.DeepClone();
+			reply["S"] = 0;
+			return reply;
+		}
+
 		/// <summary>LeagueReplay {day, hour, set}: the played set's MatchSetting itself (the reply has no envelope).</summary>
 		[Handles(LeagueReplay)]
 		JObject ReplayLeagueSet(JObject request)
@@ -298,9 +320,7 @@ namespace GameServer
 			{
 				return error;
 			}
-			JObject setting = (JObject)set["Setting"].DeepClone();
-			setting["S"] = 0;
-			return setting;
+			return Replay(set["Setting"]);
 		}
 
 		/// <summary>LeagueSetSummary {day, hour, set, flag}: the played set's battle summary, then (char 2) the reply: its gold, given once
@@ -324,10 +344,7 @@ namespace GameServer
 			}
 			JObject reply = new JObject(new JProperty("NewObjectList", got),
 				new JProperty("MatchInfo", new JObject(new JProperty("Day", match["Day"]), new JProperty("Hour", match["Hour"]), new JProperty("Set", request["set"]))),
-				new JProperty("LeagueRewardBonus", new JObject(new JProperty("Result", (int)set["WIN"] == MyTeamNo ? 1 : 0), new JProperty("PlayTime", set["Stats"]["SECONDS"]),
-					new JProperty("LiveHero", set["Stats"]["LIVE"]), new JProperty("RivalLiveHero", set["Stats"]["RIVALLIVE"]), new JProperty("KillHero", set["Stats"]["KILL"]),
-					new JProperty("HeroMaxKill", set["Stats"]["MAXKILL"]), new JProperty("UseCard", 0), new JProperty("UseCount", 0), new JProperty("TeamPower", "Fair"),
-					new JProperty("GoldSumRate", 1.0), new JProperty("BonusGoldTotal", 0))));
+				new JProperty("LeagueRewardBonus", RewardBonus((int)set["WIN"] == MyTeamNo, (JObject)set["Stats"])));
 			return new JObject(new JProperty("S", 0), new JProperty("LoginKey", LoginKey), new JProperty("Data", reply), new JProperty("UserInfo", UserInfo), new JProperty("Lead", set["Summary"]));
 		}
 

@@ -105,7 +105,8 @@ public class UIToggle : MonoBehaviour
 		if (mStarted) return;
 		mStarted = true;
 		mIsActive = !startsActive;
-		Set(startsActive, false);
+		// as NGUI's: the state it starts with runs onChange (a scene's default tab opens its panel)
+		Set(startsActive, true);
 	}
 
 	void OnClick()

@@ -1,0 +1,335 @@
+// The game server's stand-in, the tournament part (issue 18): eight teams, the account's league team and the stand-in's own teams,
+// in a bracket whose quarterfinals were played an hour ago (with the battle library) and whose semifinals start two hours from the
+// first request; bans, strategy and replays of the account's matches, rewards taken once.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Battle;
+using Newtonsoft.Json.Linq;
+using VALMEBEX.GameLogic.Character;
+using VALMEBEX.GameLogic.Data;
+
+namespace GameServer
+{
+	public partial class Account
+	{
+		const int TournamentSchedule = 200000, TournamentScheduleDetail = 200001, TournamentBan = 200002, TournamentTeamDetail = 200003;
+		const int TournamentTeamStat = 200004, TournamentHeroList = 200005, TournamentReward = 200007, TournamentSetStrategy = 200010, TournamentSummary = 200011;
+		const int BanCount = 2;
+		// the bracket: a match's number, level (1 quarterfinals, 2 semifinals, 3 final) and the match its winner goes to
+		static readonly int[][] Bracket = { new[] { 301, 1, 201 }, new[] { 302, 1, 201 }, new[] { 303, 1, 202 }, new[] { 304, 1, 202 }, new[] { 201, 2, 101 }, new[] { 202, 2, 101 }, new[] { 101, 3, 0 } };
+
+		/// <summary>The tournament of the account's league, made once: its players (idx 1 the account) and matches.</summary>
+		JObject Tournament()
+		{
+			JObject tournament = (JObject)LeagueState["Tournament"];
+			if (tournament != null || (int)LeagueState["TournamentNo"] == 0)
+			{
+				return tournament;
+			}
+			JArray teams = LeagueTeams();
+			JArray players = new JArray();
+			List<Dictionary<string, string>> starters = data.Rows("StarterTeamCsv");
+			for (int idx = 1; idx <= 8; idx++)
+			{
+				// the league's teams, then the stand-in's starter teams again, two levels stronger
+				JObject team = idx <= teams.Count ? (JObject)teams[idx - 1].DeepClone() : (JObject)teams[1 + (idx - 1 - teams.Count) % (teams.Count - 1)].DeepClone();
+				if (idx > teams.Count)
+				{
+					team["TEAM_NAME"] = team["TEAM_NAME"] + ((idx - 1 - teams.Count) / (teams.Count - 1) == 0 ? " II" : " III");
+					foreach (JObject hero in team["Heroes"])
+					{
+						hero["Level"] = (int)hero["Level"] + 2;
+						hero["Idx"] = 100 * idx + (int)hero["Idx"] % 100;
+					}
+				}
+				team["Idx"] = idx;
+				team["BanHero"] = new JArray();
+				team["TeamStance"] = (int)HeroOrder.Defensive;
+				team["TargetHero"] = -1;
+				team["StrategyCard"] = new JArray(0, 0);
+				players.Add(team);
+			}
+			tournament = new JObject(new JProperty("Players", players), new JProperty("Start", new JArray(Now - 3600, Now + 7200, Now + 14400)),
+				new JProperty("Matches", new JArray(Bracket.Select(b => new JObject(new JProperty("MatchNo", b[0]), new JProperty("Level", b[1]), new JProperty("NextMatch", b[2]),
+					new JProperty("Player", new JObject(new JProperty("1", b[1] == 1 ? 2 * (b[0] - 300) - 1 : 0), new JProperty("2", b[1] == 1 ? 2 * (b[0] - 300) : 0))),
+					new JProperty("FinishedTime", 0), new JProperty("IsReward", false))))));
+			LeagueState["Tournament"] = tournament;
+			return tournament;
+		}
+
+		JObject TournamentPlayer(int idx)
+		{
+			return (JObject)Tournament()["Players"].FirstOrDefault(p => (int)p["Idx"] == idx);
+		}
+
+		JObject TournamentMatch(int matchNo)
+		{
+			return (JObject)Tournament()["Matches"].FirstOrDefault(m => (int)m["MatchNo"] == matchNo);
+		}
+
+		/// <summary>Plays each match whose level has started and whose players are known, once; its winner goes on to the next match.</summary>
+		void PlayTournament()
+		{
+			JObject tournament = Tournament();
+			foreach (JObject match in tournament["Matches"].Cast<JObject>().Where(m => (long)tournament["Start"][(int)m["Level"] - 1] <= Now && m["Setting"] == null))
+			{
+				if ((int)match["Player"]["1"] == 0 || (int)match["Player"]["2"] == 0)
+				{
+					continue;
+				}
+				LoadBattleData(data.DataDir);
+				MatchSetting setting = new MatchSetting(MatchMetadata.CreateTournamentMetadata((int)LeagueState["SeasonId"], (int)LeagueState["TournamentNo"], (int)match["MatchNo"]),
+					MatchTypes.Tournament, "Default", TournamentTeamSetting((int)match["Player"]["1"], (int)match["Player"]["2"]), TournamentTeamSetting((int)match["Player"]["2"], (int)match["Player"]["1"]));
+				MatchResult result = new PlainBattle(setting).Run();
+				result.MatchNo = (int)match["MatchNo"];
+				match["Setting"] = Newtonsoft.Json.Linq.JToken.FromObject(setting);
+				match["Summary"] = Newtonsoft.Json.Linq.JToken.FromObject(result);
+				match["FinishedTime"] = (long)tournament["Start"][(int)match["Level"] - 1] + 300;
+				match["Winner"] = result.WinnerTeamId;
+				match["Stats"] = BattleStats(result, (int)match["Player"]["1"] == 1 ? result.LeftTeam : result.RightTeam, (int)match["Player"]["1"] == 1 ? result.RightTeam : result.LeftTeam);
+				// a match of the account is rewarded once its replay is watched
+				match["IsReward"] = (int)match["Player"]["1"] == 1 || (int)match["Player"]["2"] == 1;
+				JObject next = TournamentMatch((int)match["NextMatch"]);
+				if (next != null)
+				{
+					next["Player"][(int)match["MatchNo"] % 2 == 1 ? "1" : "2"] = result.WinnerTeamId;
+				}
+				else
+				{
+					tournament["Winner"] = result.WinnerTeamId;
+				}
+			}
+		}
+
+		/// <summary>A player's team (its id the player's idx) without the heroes the opponent banned, with its strategy.</summary>
+		TeamSetting TournamentTeamSetting(int idx, int opponentIdx)
+		{
+			JObject player = TournamentPlayer(idx);
+			TeamSetting team = LeagueTeamSetting(player);
+			team.TeamId = idx;
+			foreach (int heroId in TournamentPlayer(opponentIdx)["BanHero"].Select(h => (int)h))
+			{
+				for (int slot = 0; slot < 5; slot++)
+				{
+					if (team.GetHeroSetting(slot) != null && team.GetHeroSetting(slot).HeroId == heroId)
+					{
+						team.RemoveHeroSetting(slot);
+					}
+				}
+			}
+			team.InitialOrder = (HeroOrder)(int)player["TeamStance"];
+			team.InitialTarget = (int)player["TargetHero"];
+			foreach (int card in player["StrategyCard"].Select(c => (int)c).Where(c => c > 0))
+			{
+				team.StrategyCards.Add(card);
+			}
+			return team;
+		}
+
+		/// <summary>The account's match not played yet, or null.</summary>
+		JObject MyTournamentMatch()
+		{
+			PlayTournament();
+			return (JObject)Tournament()["Matches"].FirstOrDefault(m => m["Setting"] == null && ((int)m["Player"]["1"] == 1 || (int)m["Player"]["2"] == 1));
+		}
+
+		static string ServerTimeText(long unix)
+		{
+			return ServerTime(unix).ToString("yyyy-MM-dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
+		}
+
+		/// <summary>TournamentSchedule: the bracket (players, matches by level, each level's start) of the account's tournament.</summary>
+		[Handles(TournamentSchedule)]
+		JObject TournamentBracket(JObject request)
+		{
+			if (Tournament() == null)
+			{
+				return Error(-2, "no tournament");
+			}
+			PlayTournament();
+			JObject tournament = Tournament();
+			int level = 1 + tournament["Start"].Count(s => (long)s <= Now);
+			return new JObject(new JProperty("TournamentNo", LeagueState["TournamentNo"]), new JProperty("BettingCount", List("TournamentBets").Count),
+				new JProperty("Schedule", new JObject(new JProperty("CurrentLevel", Math.Min(level, 3)), new JProperty("Winner", tournament["Winner"] ?? 0),
+					new JProperty("Create_time", ServerTimeText((long)tournament["Start"][0] - 86400)),
+					new JProperty("PlayerInfo", new JObject(tournament["Players"].Select(p => new JProperty(p["Idx"].ToString(), new JObject(new JProperty("Idx", p["Idx"]),
+						new JProperty("PlayerNo", (int)p["ACCOUNT_NO"] > 0 ? p["ACCOUNT_NO"] : p["Idx"]), new JProperty("IsNPC", (int)p["ACCOUNT_NO"] > 0 ? 0 : 1), new JProperty("TEAM_NAME", p["TEAM_NAME"]),
+						new JProperty("PROFILE_IMAGE", new JObject(new JProperty("ProfileImageURL", string.Empty), new JProperty("ThumbnailHeroId", 0)))))))),
+					new JProperty("Level", new JObject(tournament["Matches"].GroupBy(m => (int)m["Level"]).Select(g => new JProperty(g.Key.ToString(), new JObject(g.Select(m =>
+						new JProperty(m["MatchNo"].ToString(), new JObject(new JProperty("MatchNo", m["MatchNo"]), new JProperty("NextLevel", g.Key + 1), new JProperty("NextMatch", m["NextMatch"]),
+							new JProperty("Player", m["Player"]), new JProperty("FinishedTime", m["FinishedTime"]), new JProperty("IsReward", m["IsReward"]))))))))),
+					new JProperty("StartTime", new JObject(tournament["Start"].Select((s, i) => new JProperty((i + 1).ToString(), ServerTimeText((long)s))))))));
+		}
+
+		JObject TournamentTeamPower(JObject player)
+		{
+			FormationTypes formation;
+			return new JObject(new JProperty("PLAYER_NO", (int)player["ACCOUNT_NO"] > 0 ? player["ACCOUNT_NO"] : player["Idx"]),
+				new JProperty("TEAM_POWER", LeagueHeroes(player, out formation).Where(h => h != null).Sum(h => 100 * (int)h["Level"] + 50 * (int)h["Grade"])));
+		}
+
+		/// <summary>TournamentScheduleDetail: each player's team power (100 a hero level, 50 a grade).</summary>
+		[Handles(TournamentScheduleDetail)]
+		JObject TournamentPowers(JObject request)
+		{
+			return new JObject(new JProperty("TeamInfo", new JArray(Tournament().Value<JArray>("Players").Select(p => TournamentTeamPower((JObject)p)))));
+		}
+
+		/// <summary>TournamentTeamDetail: the account's and its next opponent's teams, bans and strategies.</summary>
+		[Handles(TournamentTeamDetail)]
+		JObject TournamentTeams(JObject request)
+		{
+			JObject match = MyTournamentMatch();
+			if (match == null)
+			{
+				return Error(ErrorUnknownId, "no match to play in the tournament");
+			}
+			return new JObject(new JProperty("BanList", new JObject()), new JProperty("TeamDetail", new JArray(new[] { "1", "2" }.Select(side => TournamentPlayer((int)match["Player"][side])).Select(p =>
+			{
+				FormationTypes formation;
+				List<JObject> heroes = LeagueHeroes(p, out formation);
+				JObject detail = TournamentTeamPower(p);
+				return new JObject(new JProperty("PlayerNo", detail["PLAYER_NO"]), new JProperty("TEAM_POWER", detail["TEAM_POWER"]), new JProperty("IsNPC", (int)p["ACCOUNT_NO"] > 0 ? 0 : 1),
+					new JProperty("HeroList", new JArray(heroes.Select((h, slot) => h == null ? null : new JObject(new JProperty("Slot", slot), new JProperty("HeroData", h))).Where(h => h != null))),
+					new JProperty("BanHero", p["BanHero"]), new JProperty("BanCount", BanCount - p["BanHero"].Count()), new JProperty("TeamStance", p["TeamStance"]), new JProperty("TargetHero", p["TargetHero"]),
+					new JProperty("StrategyCard", p["StrategyCard"]), new JProperty("FormationId", (int)formation), new JProperty("FormationBuffFront", 0), new JProperty("FormationBuffRear", 0), new JProperty("FormationBuffCommon", 0));
+			}))));
+		}
+
+		JObject MyTournamentOpponent(JObject match)
+		{
+			return TournamentPlayer((int)match["Player"][(int)match["Player"]["1"] == 1 ? "2" : "1"]);
+		}
+
+		/// <summary>TournamentHeroList: the heroes of the account's next opponent (which it may ban).</summary>
+		[Handles(TournamentHeroList)]
+		JObject TournamentOpponentHeroes(JObject request)
+		{
+			JObject match = MyTournamentMatch();
+			if (match == null)
+			{
+				return Error(ErrorUnknownId, "no match to play in the tournament");
+			}
+			FormationTypes formation;
+			return new JObject(new JProperty("HeroList", new JArray(LeagueHeroes(MyTournamentOpponent(match), out formation).Where(h => h != null))));
+		}
+
+		/// <summary>TournamentBan {tournamentNo, heroIds}: up to two heroes of the opponent, banned from the account's next match.</summary>
+		[Handles(TournamentBan)]
+		JObject BanTournamentHeroes(JObject request)
+		{
+			JObject match = MyTournamentMatch();
+			List<int> heroIds = ((JArray)request["heroIds"] ?? new JArray()).Select(h => (int)h).ToList();
+			if (match == null)
+			{
+				return Error(ErrorUnknownId, "no match to play in the tournament");
+			}
+			FormationTypes formation;
+			List<int> opponentHeroes = LeagueHeroes(MyTournamentOpponent(match), out formation).Where(h => h != null).Select(h => (int)h["HeroId"]).ToList();
+			if (heroIds.Count > BanCount || heroIds.Distinct().Count() != heroIds.Count || heroIds.Any(h => !opponentHeroes.Contains(h)))
+			{
+				return Error(ErrorLocked, "bans: at most " + BanCount + " different heroes of the opponent");
+			}
+			TournamentPlayer(1)["BanHero"] = new JArray(heroIds);
+			return new JObject(new JProperty("BanCount", BanCount - heroIds.Count));
+		}
+
+		/// <summary>TournamentSetStrategy {card1Code, card1, card2Code, card2, targetHeroId, order}: the account's strategy for its next match.</summary>
+		[Handles(TournamentSetStrategy)]
+		JObject SetTournamentStrategy(JObject request)
+		{
+			JObject match = MyTournamentMatch();
+			if (match == null)
+			{
+				return Error(ErrorUnknownId, "no match to play in the tournament");
+			}
+			JObject me = TournamentPlayer(1);
+			for (int slot = 0; slot < 2; slot++)
+			{
+				int code = (int?)request["card" + (slot + 1) + "Code"] ?? 0;
+				if (code != 0)
+				{
+					me["StrategyCard"][slot] = code == 1 ? (int?)request["card" + (slot + 1)] ?? 0 : 0;
+				}
+			}
+			me["TargetHero"] = (int?)request["targetHeroId"] ?? -1;
+			me["TeamStance"] = (int?)request["order"] ?? (int)HeroOrder.Defensive;
+			return new JObject(new JProperty("TournamentNo", LeagueState["TournamentNo"]), new JProperty("MatchNo", match["MatchNo"]), new JProperty("TeamStance", me["TeamStance"]),
+				new JProperty("TargetHero", me["TargetHero"]), new JProperty("Slot1", me["StrategyCard"][0]), new JProperty("Slot2", me["StrategyCard"][1]));
+		}
+
+		JObject PlayedTournamentMatch(int matchNo, out JObject error)
+		{
+			PlayTournament();
+			JObject match = TournamentMatch(matchNo);
+			error = match == null || match["Setting"] == null ? Error(ErrorUnknownId, "no played tournament match " + matchNo) : null;
+			return error == null ? match : null;
+		}
+
+		/// <summary>TournamentReward {tournamentNo, matchNo}: the played match's MatchSetting, whose replay takes its reward (no envelope).</summary>
+		[Handles(TournamentReward)]
+		JObject ReplayTournamentMatch(JObject request)
+		{
+			JObject error;
+			JObject match = PlayedTournamentMatch((int?)request["matchNo"] ?? 0, out error);
+			if (match == null)
+			{
+				return error;
+			}
+			return Replay(match["Setting"]);
+		}
+
+		/// <summary>TournamentSummary {matchId}: the played match's battle summary, then (char 2) its reward, given once to the account's
+		/// match: TournamentRewardCsv's reward of the rank the match decides for its loser (the final's winner: rank 1).</summary>
+		[Handles(TournamentSummary)]
+		JObject TournamentMatchSummary(JObject request)
+		{
+			JObject error;
+			JObject match = PlayedTournamentMatch((int?)request["matchId"] ?? 0, out error);
+			if (match == null)
+			{
+				return error;
+			}
+			JArray got = new JArray();
+			bool won = (int)match["Winner"] == 1;
+			if ((bool)match["IsReward"])
+			{
+				match["IsReward"] = false;
+				// a lost match ends the account's tournament at the rank its round gives (quarterfinal 8, semifinal 4, final 2)
+				int rank = won ? ((int)match["Level"] == 3 ? 1 : 0) : 8 >> ((int)match["Level"] - 1);
+				Dictionary<string, string> row = data.Rows("TournamentRewardCsv").Where(r => r["LeagueGrade"] == LeagueState["LeagueInfo"]["GRADE"].ToString() && int.Parse(r["Rank"]) >= rank)
+					.OrderBy(r => int.Parse(r["Rank"])).FirstOrDefault();
+				for (int i = 1; rank > 0 && row != null && i <= 3; i++)
+				{
+					if (int.Parse(row["Reward" + i + "_Kind"]) > 0)
+					{
+						got.Add(Give(int.Parse(row["Reward" + i + "_Kind"]), int.Parse(row["Reward" + i + "_ObjectId"]), int.Parse(row["Reward" + i + "_Amount"])));
+					}
+				}
+			}
+			JObject reply = new JObject(new JProperty("NewObjectList", got), new JProperty("TournamentRewardBonus", RewardBonus(won, (JObject)match["Stats"])));
+			return new JObject(new JProperty("S", 0), new JProperty("LoginKey", LoginKey), new JProperty("Data", reply), new JProperty("UserInfo", UserInfo), new JProperty("Lead", match["Summary"]));
+		}
+
+		/// <summary>TournamentTeamStat {playerIdx}: that player's heroes' records in the league's played sets.</summary>
+		[Handles(TournamentTeamStat)]
+		JObject TournamentHeroStats(JObject request)
+		{
+			JObject player = TournamentPlayer((int?)request["playerIdx"] ?? 0);
+			if (player == null)
+			{
+				return Error(ErrorUnknownId, "no tournament player " + request["playerIdx"]);
+			}
+			FormationTypes formation;
+			List<JObject> records = HeroRecords();
+			return new JObject(new JProperty("Team", new JObject(LeagueHeroes(player, out formation).Where(h => h != null).Select(h =>
+			{
+				JObject r = records.FirstOrDefault(x => (int)x["heroid"] == (int)h["HeroId"] && (int)x["team"] == (int)player["TEAM_NO"]);
+				int join = r != null ? (int)r["join"] : 0;
+				return new JProperty(h["HeroId"].ToString(), new JObject(new JProperty("HeroId", h["HeroId"]), new JProperty("TotalJoin", join),
+					new JProperty("SurvivalRate", join > 0 ? 100f * (long)r["survival"] / join : 0f), new JProperty("AvgKill", join > 0 ? (float)(long)r["kill"] / join : 0f)));
+			}))));
+		}
+	}
+}
