@@ -104,4 +104,18 @@ public class LeagueTests
 		Assert.Contains("M301/Status/Status(Clone)/Replay: button", after);
 		Assert.DoesNotContain("RewardInTime", after);
 	}
+
+	[Fact]
+	public void TheAccountsNextTournamentMatchOpensItsBanPopupWithTheOpponentsHeroes()
+	{
+		string output = LoginTests.Run("account_league.json", With("tap Menus/Tournament", "wait 5",
+			"tap M201/Status/Status(Clone)/BanHero", "wait 5", "screen", "tap BanHeroPopup/ButtonConfirmBan", "wait 1", "screen"));
+
+		// the semifinal two hours away is in its ban time: the popup lists the heroes the opponent owns (HeroClientCSV's fifteen)
+		string popup = LoginTests.Screen(output, 1);
+		Assert.Equal(15, Regex.Matches(popup, "AllHeroesList/HeroThumbGrid/HeroThumbPrefab\\(Clone\\)/levelLabel").Count);
+		Assert.Contains("BanHeroPopup/ButtonConfirmBan: button", popup);
+		// the code's own check: bans confirmed without a pick
+		Assert.Contains("MsgPopupPanel/PopupMessage: label \"Pick the heroes to ban first.\"", LoginTests.Screen(output, 2));
+	}
 }

@@ -291,19 +291,21 @@ public partial class TournamentAllHeroesList : MonoBehaviour
     }
 
     /// <summary>
-    /// Shows the opponent's heroes in the given order, one thumb each (thumbs are reused, spare
-    /// ones hidden), marking those picked for a ban; null empties the list.
+    /// Shows the opponent's heroes in the given order (null: their own order), one thumb each (thumbs
+    /// are reused, spare ones hidden), marking those picked for a ban.
     /// </summary>
     void SetHeroList(IEnumerable<int> heroIds)
     {
-        List<int> ids = heroIds == null ? new List<int>() : heroIds.ToList();
-        List<int> banSelectedHeroes = GamePlayer.Instance.TournamentComponent.GetBanSelectedHeroes();
         List<GameData.HeroData> opponentHeroes = GamePlayer.Instance.TournamentComponent.OpponentAllHeroes;
+        List<int> ids = heroIds == null ? opponentHeroes.Select(h => h.HeroId).ToList() : heroIds.ToList();
+        List<int> banSelectedHeroes = GamePlayer.Instance.TournamentComponent.GetBanSelectedHeroes();
         for (int i = 0; i < ids.Count; ++i)
         {
             if (i >= OpponentHeroList.Count)
             {
                 OpponentHeroList.Add(NGUIService.AddChild<HeroThumb>(HeroThumbGrid.gameObject, HeroThumbPrefab));
+                // a tap picks the hero for a ban, or takes it back
+                OpponentHeroList[i].AddClickHandler(this, "OnClickBanHero");
             }
             HeroThumb thumb = OpponentHeroList[i];
             int heroId = ids[i];

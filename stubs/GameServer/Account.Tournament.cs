@@ -15,7 +15,7 @@ namespace GameServer
 	{
 		const int TournamentSchedule = 200000, TournamentScheduleDetail = 200001, TournamentBan = 200002, TournamentTeamDetail = 200003;
 		const int TournamentTeamStat = 200004, TournamentHeroList = 200005, TournamentReward = 200007, TournamentSetStrategy = 200010, TournamentSummary = 200011;
-		const int BanCount = 2;
+		const int BanLimit = 2, BanChanges = 3;
 		// the bracket: a match's number, level (1 quarterfinals, 2 semifinals, 3 final) and the match its winner goes to
 		static readonly int[][] Bracket = { new[] { 301, 1, 201 }, new[] { 302, 1, 201 }, new[] { 303, 1, 202 }, new[] { 304, 1, 202 }, new[] { 201, 2, 101 }, new[] { 202, 2, 101 }, new[] { 101, 3, 0 } };
 
@@ -45,6 +45,7 @@ namespace GameServer
 				}
 				team["Idx"] = idx;
 				team["BanHero"] = new JArray();
+				team["BanCount"] = 0;
 				team["TeamStance"] = (int)HeroOrder.Defensive;
 				team["TargetHero"] = -1;
 				team["StrategyCard"] = new JArray(0, 0);
@@ -192,7 +193,7 @@ namespace GameServer
 				JObject detail = TournamentTeamPower(p);
 				return new JObject(new JProperty("PlayerNo", detail["PLAYER_NO"]), new JProperty("TEAM_POWER", detail["TEAM_POWER"]), new JProperty("IsNPC", (int)p["ACCOUNT_NO"] > 0 ? 0 : 1),
 					new JProperty("HeroList", new JArray(heroes.Select((h, slot) => h == null ? null : new JObject(new JProperty("Slot", slot), new JProperty("HeroData", h))).Where(h => h != null))),
-					new JProperty("BanHero", p["BanHero"]), new JProperty("BanCount", BanCount - p["BanHero"].Count()), new JProperty("TeamStance", p["TeamStance"]), new JProperty("TargetHero", p["TargetHero"]),
+					new JProperty("BanHero", p["BanHero"]), new JProperty("BanCount", p["BanCount"]), new JProperty("TeamStance", p["TeamStance"]), new JProperty("TargetHero", p["TargetHero"]),
 					new JProperty("StrategyCard", p["StrategyCard"]), new JProperty("FormationId", (int)formation), new JProperty("FormationBuffFront", 0), new JProperty("FormationBuffRear", 0), new JProperty("FormationBuffCommon", 0));
 			}))));
 		}
@@ -202,7 +203,8 @@ namespace GameServer
 			return TournamentPlayer((int)match["Player"][(int)match["Player"]["1"] == 1 ? "2" : "1"]);
 		}
 
-		/// <summary>TournamentHeroList: the heroes of the account's next opponent (which it may ban).</summary>
+		/// <summary>TournamentHeroList: the heroes the account's next opponent owns (which it may ban): its team's, and every other
+		/// hero of HeroClientCSV at its team's first hero's level and grade.</summary>
 		[Handles(TournamentHeroList)]
 		JObject TournamentOpponentHeroes(JObject request)
 		{
@@ -211,11 +213,19 @@ namespace GameServer
 			{
 				return Error(ErrorUnknownId, "no match to play in the tournament");
 			}
-			FormationTypes formation;
-			return new JObject(new JProperty("HeroList", new JArray(LeagueHeroes(MyTournamentOpponent(match), out formation).Where(h => h != null))));
+			return new JObject(new JProperty("HeroList", new JArray(OwnedHeroes(MyTournamentOpponent(match)))));
 		}
 
-		/// <summary>TournamentBan {tournamentNo, heroIds}: up to two heroes of the opponent, banned from the account's next match.</summary>
+		List<JObject> OwnedHeroes(JObject player)
+		{
+			FormationTypes formation;
+			List<JObject> team = LeagueHeroes(player, out formation).Where(h => h != null).ToList();
+			return team.Concat(data.Rows("HeroClientCSV").Where(r => !team.Any(h => h["HeroId"].ToString() == r["HeroId"])).Select((r, i) => new JObject(
+				new JProperty("HeroId", int.Parse(r["HeroId"])), new JProperty("Idx", 900 + i), new JProperty("Grade", team[0]["Grade"]), new JProperty("Level", team[0]["Level"])))).ToList();
+		}
+
+		/// <summary>TournamentBan {tournamentNo, heroIds}: up to two different heroes the opponent owns, banned from the account's next
+		/// match; the bans can be changed three times.</summary>
 		[Handles(TournamentBan)]
 		JObject BanTournamentHeroes(JObject request)
 		{
@@ -225,14 +235,15 @@ namespace GameServer
 			{
 				return Error(ErrorUnknownId, "no match to play in the tournament");
 			}
-			FormationTypes formation;
-			List<int> opponentHeroes = LeagueHeroes(MyTournamentOpponent(match), out formation).Where(h => h != null).Select(h => (int)h["HeroId"]).ToList();
-			if (heroIds.Count > BanCount || heroIds.Distinct().Count() != heroIds.Count || heroIds.Any(h => !opponentHeroes.Contains(h)))
+			JObject me = TournamentPlayer(1);
+			List<int> owned = OwnedHeroes(MyTournamentOpponent(match)).Select(h => (int)h["HeroId"]).ToList();
+			if ((int)me["BanCount"] >= BanChanges || heroIds.Count > BanLimit || heroIds.Distinct().Count() != heroIds.Count || heroIds.Any(h => !owned.Contains(h)))
 			{
-				return Error(ErrorLocked, "bans: at most " + BanCount + " different heroes of the opponent");
+				return Error(ErrorLocked, "bans: at most " + BanLimit + " different heroes the opponent owns, changed " + BanChanges + " times");
 			}
-			TournamentPlayer(1)["BanHero"] = new JArray(heroIds);
-			return new JObject(new JProperty("BanCount", BanCount - heroIds.Count));
+			me["BanHero"] = new JArray(heroIds);
+			me["BanCount"] = (int)me["BanCount"] + 1;
+			return new JObject(new JProperty("BanCount", me["BanCount"]));
 		}
 
 		/// <summary>TournamentSetStrategy {card1Code, card1, card2Code, card2, targetHeroId, order}: the account's strategy for its next match.</summary>
