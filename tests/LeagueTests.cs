@@ -118,4 +118,21 @@ public class LeagueTests
 		// the code's own check: bans confirmed without a pick
 		Assert.Contains("MsgPopupPanel/PopupMessage: label \"Pick the heroes to ban first.\"", LoginTests.Screen(output, 2));
 	}
+
+	[Fact]
+	public void TheVotePopupListsTheTournamentsPlayersAndRefusesOneTeamAsWinnerAndSecond()
+	{
+		// account_tournament.json: the same league, its tournament three hours away, so that the vote is open
+		string output = LoginTests.Run("account_tournament.json", With("tap Menus/Tournament", "wait 5", "tap ButtonVote", "wait 3", "screen",
+			"tap BetElementUnitPrefab(Clone)", "tap BetElementUnitPrefab(Clone)", "wait 1", "tap VotePopup/ButtonVote", "wait 2", "screen"));
+
+		// the eight players with their team powers; a right guess of the first one pays TournamentExpectCsv's 1,000 gold
+		string popup = LoginTests.Screen(output, 1);
+		Assert.Equal("02", Label(popup, "VotePopup/BettingDeadlineTime").Substring(0, 2));
+		Assert.Equal(8, Regex.Matches(popup, "BetElementUnitPrefab\\(Clone\\)/PlayerName").Count);
+		Assert.Equal("Tester", Label(popup, "BetElementUnitPrefab(Clone)/PlayerName"));
+		Assert.Equal("1,000", Label(popup, "BetElementUnitPrefab(Clone)/Reward"));
+		// the first team picked as both the winner and the second: the server stand-in refuses the vote
+		Assert.Contains("MsgPopupPanel/ErrorLabel: label \"Code : 200008, 9003\"", LoginTests.Screen(output, 2));
+	}
 }

@@ -15,6 +15,7 @@ namespace GameServer
 	{
 		const int TournamentSchedule = 200000, TournamentScheduleDetail = 200001, TournamentBan = 200002, TournamentTeamDetail = 200003;
 		const int TournamentTeamStat = 200004, TournamentHeroList = 200005, TournamentReward = 200007, TournamentSetStrategy = 200010, TournamentSummary = 200011;
+		const int TournamentBetting = 200008, TournamentBetList = 200009, BetLimit = 3;
 		const int BanLimit = 2, BanChanges = 3;
 		// the bracket: a match's number, level (1 quarterfinals, 2 semifinals, 3 final) and the match its winner goes to
 		static readonly int[][] Bracket = { new[] { 301, 1, 201 }, new[] { 302, 1, 201 }, new[] { 303, 1, 202 }, new[] { 304, 1, 202 }, new[] { 201, 2, 101 }, new[] { 202, 2, 101 }, new[] { 101, 3, 0 } };
@@ -51,7 +52,9 @@ namespace GameServer
 				team["StrategyCard"] = new JArray(0, 0);
 				players.Add(team);
 			}
-			tournament = new JObject(new JProperty("Players", players), new JProperty("Start", new JArray(Now - 3600, Now + 7200, Now + 14400)),
+			// the quarterfinals' start: an hour ago, or the seed's TournamentStartsIn seconds from now; the next rounds two hours apart
+			long start = Now + ((long?)LeagueState["TournamentStartsIn"] ?? -3600);
+			tournament = new JObject(new JProperty("Players", players), new JProperty("Start", new JArray(start, start + 10800, start + 18000)),
 				new JProperty("Matches", new JArray(Bracket.Select(b => new JObject(new JProperty("MatchNo", b[0]), new JProperty("Level", b[1]), new JProperty("NextMatch", b[2]),
 					new JProperty("Player", new JObject(new JProperty("1", b[1] == 1 ? 2 * (b[0] - 300) - 1 : 0), new JProperty("2", b[1] == 1 ? 2 * (b[0] - 300) : 0))),
 					new JProperty("FinishedTime", 0), new JProperty("IsReward", false))))));
@@ -341,6 +344,59 @@ namespace GameServer
 				return new JProperty(h["HeroId"].ToString(), new JObject(new JProperty("HeroId", h["HeroId"]), new JProperty("TotalJoin", join),
 					new JProperty("SurvivalRate", join > 0 ? 100f * (long)r["survival"] / join : 0f), new JProperty("AvgKill", join > 0 ? (float)(long)r["kill"] / join : 0f)));
 			}))));
+		}
+
+		/// <summary>The players' bets: by player idx, how many bets took it as the winner (1) and as the second (2).</summary>
+		JObject BetCounts()
+		{
+			return new JObject(Tournament()["Players"].Select(p => new JProperty(p["Idx"].ToString(), new JObject(new JProperty("1", List("TournamentBets").Count(b => (int)b[0] == (int)p["Idx"])),
+				new JProperty("2", List("TournamentBets").Count(b => (int)b[1] == (int)p["Idx"]))))));
+		}
+
+		/// <summary>TournamentBetList {tournamentNo}: each player's team, league record and bets; the account's last bet; the winner and second.</summary>
+		[Handles(TournamentBetList)]
+		JObject TournamentBets(JObject request)
+		{
+			PlayTournament();
+			JObject tournament = Tournament();
+			JObject counts = BetCounts();
+			List<JObject> standing = LeagueStanding(LeagueTeams(), (JArray)LeagueState["Matches"] ?? new JArray());
+			JToken last = List("TournamentBets").LastOrDefault();
+			JObject final = TournamentMatch(101);
+			return new JObject(new JProperty("BettingList", new JObject(tournament["Players"].Select(p =>
+				{
+					JObject record = standing.FirstOrDefault(r => (int)r["TEAM_NO"] == (int)p["TEAM_NO"]);
+					return new JProperty(p["Idx"].ToString(), new JObject(new JProperty("TeamName", p["TEAM_NAME"]), new JProperty("Score", 0),
+						new JProperty("MatchWin", record != null ? record["MATCHWIN"] : 0), new JProperty("SetWin", 0), new JProperty("TeamPower", TournamentTeamPower((JObject)p)["TEAM_POWER"]),
+						new JProperty("Betting", counts[p["Idx"].ToString()])));
+				}))),
+				new JProperty("BettingPlayer", last == null ? new JObject() : new JObject(new JProperty("1", last[0]), new JProperty("2", last[1]))),
+				new JProperty("Winner", tournament["Winner"] ?? 0),
+				new JProperty("SecondPlace", final["Winner"] != null ? final["Player"][(int)final["Player"]["1"] == (int)final["Winner"] ? "2" : "1"] : 0));
+		}
+
+		/// <summary>TournamentBetting {tournamentNo, bet1, bet2}: before the first match, a bet on two different players as the winner and
+		/// the second; three bets a tournament.</summary>
+		[Handles(TournamentBetting)]
+		JObject BetOnTournament(JObject request)
+		{
+			JObject tournament = Tournament();
+			int first = (int?)request["bet1"] ?? 0, second = (int?)request["bet2"] ?? 0;
+			if (tournament == null || (long)tournament["Start"][0] <= Now)
+			{
+				return Error(ErrorLocked, "the tournament's betting has ended");
+			}
+			if (first == second || TournamentPlayer(first) == null || TournamentPlayer(second) == null)
+			{
+				return Error(ErrorUnknownId, "a bet takes two different players");
+			}
+			if (List("TournamentBets").Count >= BetLimit)
+			{
+				return Error(ErrorAlreadyDone, "no bets left");
+			}
+			List("TournamentBets").Add(new JArray(first, second));
+			return new JObject(new JProperty("BettingList", BetCounts()), new JProperty("BettingCount", List("TournamentBets").Count),
+				new JProperty("BettingPlayer", first), new JProperty("BettingPlayer2", second));
 		}
 	}
 }
