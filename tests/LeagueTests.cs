@@ -135,4 +135,24 @@ public class LeagueTests
 		// the first team picked as both the winner and the second: the server stand-in refuses the vote
 		Assert.Contains("MsgPopupPanel/ErrorLabel: label \"Code : 200008, 9003\"", LoginTests.Screen(output, 2));
 	}
+
+	[Fact]
+	public void TheNextOpponentsTeamAnalysisShowsItsBestHeroesItsLeagueStatisticsAndItsSchedule()
+	{
+		string output = LoginTests.Run("account_league.json", With("tap Menus/League", "wait 5", "tap Tabs/Tab_CurrentMatch", "tap Tabs/Tab_LeagueSchedule", "wait 2",
+			"tap Days/" + Today + "/Normal", "tap NextMatchUnit/SetInteraction", "wait 3", "tap EnemyTeam/ButtonTeamAnalysis", "wait 3", "screen",
+			"tap TeamAnalysisPopup/ButtonLeagueStatistics", "wait 3", "screen", "tap Schedule/Button", "wait 3", "screen"));
+
+		// the opponent of the next match (the stand-in's team that stands for another player): its strongest hero's share of its power
+		string analysis = LoginTests.Screen(output, 1);
+		Assert.EndsWith("%", Label(analysis, "AnalysisHeroes/StrongestHeroPowerRatio"));
+		Assert.Contains("TeamAnalysisPopup/ButtonLeagueStatistics: button", analysis);
+		// its league statistics (LeagueCheckTeam) and its schedule (LeagueSchedule): its match against the account, not played yet
+		string statistics = LoginTests.Screen(output, 2);
+		Assert.Equal("Arcane", Label(statistics, "TeamAnalysisLeagueInfoPopup/TeamName"));
+		Assert.Equal("Bronze League", Label(statistics, "Statistics/Panel/SeasonStatPrefab/league"));
+		string schedule = LoginTests.Screen(output, 3);
+		Assert.Equal("Tester", Label(schedule, "Schedule/Panel/ListParent/MatchUnit_1/OpponentName"));
+		Assert.Equal("Upcoming", Label(schedule, "Schedule/Panel/ListParent/MatchUnit_1/MatchStatus"));
+	}
 }

@@ -44,8 +44,10 @@ namespace GameServer
 			{
 				JArray heroes = new JArray(Enumerable.Range(1, 5).Select(i => int.Parse(row["HeroId" + i])).Where(id => id > 0)
 					.Select((id, i) => new JObject(new JProperty("HeroId", id), new JProperty("Idx", 100 * teams.Count + i + 1), new JProperty("Grade", 5), new JProperty("Level", level))));
-				teams.Add(new JObject(new JProperty("TEAM_NO", MyTeamNo + teams.Count), new JProperty("TEAM_NAME", row["Name"]), new JProperty("ACCOUNT_NO", 0),
-					new JProperty("NPC_NO", int.Parse(row["TeamId"])), new JProperty("FormationTypeId", int.Parse(row["FormationType"])), new JProperty("Heroes", heroes)));
+				// the second of them (the next opponent) stands for another player's team (an account of the league), the others for NPC teams
+				bool player = teams.Count == 2;
+				teams.Add(new JObject(new JProperty("TEAM_NO", MyTeamNo + teams.Count), new JProperty("TEAM_NAME", row["Name"]), new JProperty("ACCOUNT_NO", player ? (int)state["AccountNo"] + teams.Count : 0),
+					new JProperty("NPC_NO", player ? 0 : int.Parse(row["TeamId"])), new JProperty("FormationTypeId", int.Parse(row["FormationType"])), new JProperty("Heroes", heroes)));
 			}
 			LeagueState["Teams"] = teams;
 			LeagueState["Matches"] = LeagueMatches(teams);
@@ -188,7 +190,7 @@ namespace GameServer
 		}
 
 		/// <summary>The League reply's computed parts: teams, schedule (day, hour, set), standing and the set rewards taken.</summary>
-		void LeagueSchedule(JObject reply)
+		void AddLeagueSchedule(JObject reply)
 		{
 			JArray teams = LeagueTeams();
 			JArray matches = (JArray)LeagueState["Matches"] ?? new JArray();
@@ -198,21 +200,27 @@ namespace GameServer
 			List<JObject> standing = LeagueStanding(teams, matches);
 			reply["LeagueTeam"] = new JArray(teams.Select(t => new JObject(new JProperty("TEAM_NO", t["TEAM_NO"]), new JProperty("TEAM_NAME", t["TEAM_NAME"]), new JProperty("ACCOUNT_NO", t["ACCOUNT_NO"]),
 				new JProperty("NPC_NO", t["NPC_NO"]), new JProperty("RANKING", standing.First(s => (int)s["TEAM_NO"] == (int)t["TEAM_NO"])["RANKING"]))));
-			JObject days = new JObject();
-			foreach (JObject match in matches)
-			{
-				JObject hours = (JObject)(days[match["Day"].ToString()] ?? (days[match["Day"].ToString()] = new JObject(new JProperty("Hour", new JObject()))))["Hour"];
-				hours[match["Hour"].ToString()] = new JObject(new JProperty("MATCH_NO", match["MATCH_NO"]), new JProperty("match_order", match["MATCH_NO"]), new JProperty("VS_TEAM_NO", match["VS_TEAM_NO"]),
-					new JProperty("Set", new JObject(match["Sets"].Select((s, i) => new JProperty((i + 1).ToString(), new JObject(((JObject)s).Properties()
-						.Where(p => p.Name != "Setting" && p.Name != "Summary" && p.Name != "Reward" && p.Name != "Stats" && p.Name != "Heroes").Select(p => new JProperty(p.Name, p.Value))))))));
-			}
-			reply["Schedule"] = teams.Count > 0 ? new JObject(new JProperty("Day", days)) : null;
+			reply["Schedule"] = teams.Count > 0 ? ScheduleOf(matches, null) : null;
 			reply["LeagueReward"] = new JArray(matches.SelectMany(m => m["Sets"].Select((s, i) => s["Reward"] == null ? null : new JObject(new JProperty("Day", m["Day"]), new JProperty("Hour", m["Hour"]),
 				new JProperty("Set", i + 1), new JProperty("isReceivedReward", "Y"), new JProperty("RewardGold", s["Reward"]))).Where(r => r != null)));
 			if (standing.Count > 0)
 			{
 				reply["StandingHistory"] = new JObject(new JProperty("DAY" + Math.Max(1, (int)ServerTime(Now).DayOfWeek), new JArray(standing)));
 			}
+		}
+
+		/// <summary>The schedule (day, hour, set) of these matches of the account, against their opponents, or (seen from an opponent) against vs.</summary>
+		static JObject ScheduleOf(IEnumerable<JToken> matches, int? vs)
+		{
+			JObject days = new JObject();
+			foreach (JObject match in matches)
+			{
+				JObject hours = (JObject)(days[match["Day"].ToString()] ?? (days[match["Day"].ToString()] = new JObject(new JProperty("Hour", new JObject()))))["Hour"];
+				hours[match["Hour"].ToString()] = new JObject(new JProperty("MATCH_NO", match["MATCH_NO"]), new JProperty("match_order", match["MATCH_NO"]), new JProperty("VS_TEAM_NO", vs ?? (int)match["VS_TEAM_NO"]),
+					new JProperty("Set", new JObject(match["Sets"].Select((s, i) => new JProperty((i + 1).ToString(), new JObject(((JObject)s).Properties()
+						.Where(p => p.Name != "Setting" && p.Name != "Summary" && p.Name != "Reward" && p.Name != "Stats" && p.Name != "Heroes").Select(p => new JProperty(p.Name, p.Value))))))));
+			}
+			return new JObject(new JProperty("Day", days));
 		}
 
 		/// <summary>Each team's won and lost matches (a match is won with more than half of its sets) and rank by wins.</summary>

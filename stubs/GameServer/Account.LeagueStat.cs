@@ -1,4 +1,5 @@
 // The game server's stand-in, the league statistics part (issue 18): computed from the heroes' records of the league's played sets.
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using Newtonsoft.Json.Linq;
@@ -7,7 +8,7 @@ namespace GameServer
 {
 	public partial class Account
 	{
-		const int StatLeague = 110000, StatHero = 110001, StatTeam = 110003, StatLeagueTopReward = 110005;
+		const int StatLeague = 110000, StatHero = 110001, StatTeam = 110003, StatLeagueTopReward = 110005, LeagueSchedule = 20005, LeagueCheckTeam = 20006;
 		static readonly string[] StatCategories = { "kill", "attack", "defence", "survival", "heal", "skill" };
 		static readonly string[] StatTops = { "KillTop", "AttackTop", "DefenceTop", "SurvivalTop", "HealTop", "SkillTop" };
 
@@ -61,6 +62,40 @@ namespace GameServer
 				new JProperty("StrategyCard", new JObject()),
 				new JProperty("History", new JObject(new JProperty("TotalSeason", 1), new JProperty("TotalMatch", won + lost), new JProperty("TotalMatchWin", won),
 					new JProperty("TotalMatchLose", lost), new JProperty("WinningRate", won + lost > 0 ? 100 * won / (won + lost) : 0), new JProperty("AvgRanking", me["RANKING"]))));
+		}
+
+		/// <summary>LeagueSchedule {teamNo}: that team's matches (the account's against it, seen from it).</summary>
+		[Handles(LeagueSchedule)]
+		JObject TeamSchedule(JObject request)
+		{
+			int teamNo = (int?)request["teamNo"] ?? 0;
+			if (!LeagueTeams().Any(t => (int)t["TEAM_NO"] == teamNo))
+			{
+				return Error(ErrorUnknownId, "no league team " + teamNo);
+			}
+			PlayLeague();
+			return new JObject(new JProperty("Schedule", ScheduleOf(((JArray)LeagueState["Matches"]).Where(m => teamNo == MyTeamNo || (int)m["VS_TEAM_NO"] == teamNo), teamNo == MyTeamNo ? (int?)null : MyTeamNo)));
+		}
+
+		/// <summary>LeagueCheckTeam {teamNo}: that team's league record (rank, matches won and lost) and its heroes' averages and most played.</summary>
+		[Handles(LeagueCheckTeam)]
+		JObject CheckTeam(JObject request)
+		{
+			int teamNo = (int?)request["teamNo"] ?? 0;
+			JObject record = LeagueStanding(LeagueTeams(), (JArray)LeagueState["Matches"] ?? new JArray()).FirstOrDefault(r => (int)r["TEAM_NO"] == teamNo);
+			if (record == null)
+			{
+				return Error(ErrorUnknownId, "no league team " + teamNo);
+			}
+			List<JObject> heroes = HeroRecords().Where(r => (int)r["team"] == teamNo).ToList();
+			int sets = Math.Max(1, heroes.Select(h => (int)h["join"]).DefaultIfEmpty(0).Max());
+			return new JObject(new JProperty("History", new JObject(new JProperty("Ranking", record["RANKING"]), new JProperty("Score", 0),
+					new JProperty("TotalMatchWin", record["MATCHWIN"]), new JProperty("TotalMatchLose", record["MATCHLOSE"]), new JProperty("Perfect", 0), new JProperty("FiveKill", 0),
+					new JProperty("AvgKill", heroes.Sum(h => (long)h["kill"]) / sets), new JProperty("AvgAttack", heroes.Sum(h => (long)h["attack"]) / sets),
+					new JProperty("AvgDefence", heroes.Sum(h => (long)h["defence"]) / sets), new JProperty("AvgHeal", heroes.Sum(h => (long)h["heal"]) / sets),
+					new JProperty("AvgSpecialSkill", heroes.Sum(h => (long)h["skill"]) / sets))),
+				new JProperty("FavorHero", new JArray(heroes.OrderByDescending(h => (int)h["join"]).Select(h => new JObject(new JProperty("HeroId", h["heroid"]), new JProperty("Count", h["join"]))))),
+				new JProperty("StrategyCard", new JObject()));
 		}
 	}
 }

@@ -38,6 +38,7 @@ namespace GameServer
 				if (idx > teams.Count)
 				{
 					team["TEAM_NAME"] = team["TEAM_NAME"] + ((idx - 1 - teams.Count) / (teams.Count - 1) == 0 ? " II" : " III");
+					team["ACCOUNT_NO"] = 0;
 					foreach (JObject hero in team["Heroes"])
 					{
 						hero["Level"] = (int)hero["Level"] + 2;
