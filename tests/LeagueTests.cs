@@ -1,3 +1,4 @@
+using System;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -16,6 +17,9 @@ public class LeagueTests
 		return all;
 	}
 
+	// today's tab of the league schedule (the server's days are Korean time's): the next match is today
+	private static readonly string Today = DateTime.UtcNow.AddHours(9).DayOfWeek.ToString().Substring(0, 3);
+
 	private static string Label(string screen, string path)
 	{
 		Match m = Regex.Match(screen, Regex.Escape(path) + ": label \"([^\"]*)\"");
@@ -27,18 +31,17 @@ public class LeagueTests
 	public void ThePlayedSetShowsItsAnalysisItsReplayRunsToTheResultAndTheNextSetTakesAStrategy()
 	{
 		string output = LoginTests.Run("account_league.json", With(
-			"tap Menus/League", "wait 5", "tap Tabs/Tab_LeagueSchedule", "wait 2", "screen",
+			"tap Menus/League", "wait 5", "tap Tabs/Tab_CurrentMatch", "tap Tabs/Tab_LeagueSchedule", "wait 2", "screen",
 			"tap MatchUnit_1/Set1", "wait 3", "screen",
 			"tap Panel_CombatAnalysisPVP/Buttons/ButtonReplay", "wait 10", "scene", "wait 150", "tap SceneEndingUIRoot/TouchUI", "wait 30", "screen",
 			"tap LeagueStageResult/ButtonExit", "wait 5", "scene",
-			"tap Tabs/Tab_LeagueSchedule", "wait 2", "tap NextMatchUnit/SetInteraction", "wait 3", "screen",
+			"tap Tabs/Tab_CurrentMatch", "tap Tabs/Tab_LeagueSchedule", "wait 2", "tap Days/" + Today + "/Normal", "tap NextMatchUnit/SetInteraction", "wait 3", "screen",
 			"tap tactics/Aggressive", "tap TeamComparePanel/ButtonBack", "wait 3", "tap NextMatchUnit/SetInteraction", "wait 3", "screen"));
 
-		// the schedule: the played match against the stand-in's first team, and the next match against the second
+		// the schedule: the played match against the stand-in's first team
 		string schedule = LoginTests.Screen(output, 1);
 		Assert.StartsWith("SceneLeagueNew", schedule);
 		Assert.Equal("Vanguard", Label(schedule, "MatchUnit_1/OpponentName"));
-		Assert.Equal("Arcane", Label(schedule, "NextMatchUnit/EnemyTeamUI/TeamName"));
 		Assert.Equal("Not checked", Label(schedule, "MatchUnit_1/Set1/MatchResult"));
 		// the set's summary gives its gold (a won set 100, a lost one 30) and opens its combat analysis
 		string analysis = LoginTests.Screen(output, 2);
@@ -59,5 +62,97 @@ public class LeagueTests
 		Assert.Equal("Arcane", Label(compare, "TeamComparePanel/EnemyTeam/teamName"));
 		Assert.Contains("TeamComparePanel/tactics/Defensive: toggle True", compare);
 		Assert.Contains("TeamComparePanel/tactics/Aggressive: toggle True", LoginTests.Screen(output, 7));
+	}
+
+	[Fact]
+	public void TheStatisticsTabShowsTheLeaguesBestHeroesTheAccountsHeroesAndItsTeamFromThePlayedSets()
+	{
+		string output = LoginTests.Run("account_league.json", With("tap Menus/League", "wait 5", "tap Tabs/Tab_LeagueStatistics", "wait 3", "screen"));
+
+		// the server stand-in's statistics of the played match's three sets: the league's best three heroes of each category
+		string screen = LoginTests.Screen(output, 1);
+		Assert.Equal("Most kills", Label(screen, "Panel_LeagueStatistics/Kill/StatisticsName"));
+		Assert.Contains(Label(screen, "Panel_LeagueStatistics/Kill/Rank1/PlayerName"), new[] { "Tester", "Vanguard" });
+		Assert.Contains(Label(screen, "Panel_LeagueStatistics/Heal/Rank3/PlayerName"), new[] { "Tester", "Vanguard" });
+		// each of the account's four heroes played the three sets; the team played one match, won or lost
+		Assert.Equal(4, Regex.Matches(screen, "HeroStatisticsUnitPrefab\\(Clone\\)/SetCount: label \"3\"").Count);
+		Assert.Equal("1", Label(screen, "Panel_TeamStatistics/Matches/value"));
+		Assert.Equal(1, int.Parse(Label(screen, "Panel_TeamStatistics/Wins/value")) + int.Parse(Label(screen, "Panel_TeamStatistics/Losses/value")));
+	}
+
+	[Fact]
+	public void TheTournamentBracketShowsThePlayedQuarterfinalWhoseReplayTakesItsRewardOnce()
+	{
+		string output = LoginTests.Run("account_league.json", With("tap Menus/Tournament", "wait 5", "screen",
+			"tap M301/Status/Status(Clone)/RewardInTime", "wait 10", "scene", "wait 150", "tap SceneEndingUIRoot/TouchUI", "wait 30", "screen",
+			"tap TournamentStageResult/ButtonExit", "wait 5", "screen"));
+
+		// the bracket: the account against the stand-in's first team in the quarterfinal played an hour ago, its winner in the semifinal
+		string bracket = LoginTests.Screen(output, 1);
+		Assert.StartsWith("SceneTournament", bracket);
+		Assert.Equal("Tester", Label(bracket, "M301/P1/Player(Clone)/PlayerName"));
+		Assert.Equal("Vanguard", Label(bracket, "M301/P2/Player(Clone)/PlayerName"));
+		string winner = Label(bracket, "M201/P1/Player(Clone)/PlayerName");
+		Assert.Contains("M301/Status/Status(Clone)/RewardInTime: button", bracket);
+		// its replay (the server's match, played again by the battle library) ends with the match's result and reward
+		Assert.StartsWith("SceneBattleTournament", LoginTests.Screen(output, 2));
+		string result = LoginTests.Screen(output, 3);
+		Assert.Equal(winner == "Tester" ? "Set won: 100 gold " : "Set lost: 30 gold ", Label(result, "TournamentStageResult/Results/Result"));
+		// back in the bracket the match's reward is taken: it offers its replay only
+		string after = LoginTests.Screen(output, 4);
+		Assert.StartsWith("SceneTournament", after);
+		Assert.Contains("M301/Status/Status(Clone)/Replay: button", after);
+		Assert.DoesNotContain("RewardInTime", after);
+	}
+
+	[Fact]
+	public void TheAccountsNextTournamentMatchOpensItsBanPopupWithTheOpponentsHeroes()
+	{
+		string output = LoginTests.Run("account_league.json", With("tap Menus/Tournament", "wait 5",
+			"tap M201/Status/Status(Clone)/BanHero", "wait 5", "screen", "tap BanHeroPopup/ButtonConfirmBan", "wait 1", "screen"));
+
+		// the semifinal two hours away is in its ban time: the popup lists the heroes the opponent owns (HeroClientCSV's fifteen)
+		string popup = LoginTests.Screen(output, 1);
+		Assert.Equal(15, Regex.Matches(popup, "AllHeroesList/HeroThumbGrid/HeroThumbPrefab\\(Clone\\)/levelLabel").Count);
+		Assert.Contains("BanHeroPopup/ButtonConfirmBan: button", popup);
+		// the code's own check: bans confirmed without a pick
+		Assert.Contains("MsgPopupPanel/PopupMessage: label \"Pick the heroes to ban first.\"", LoginTests.Screen(output, 2));
+	}
+
+	[Fact]
+	public void TheVotePopupListsTheTournamentsPlayersAndRefusesOneTeamAsWinnerAndSecond()
+	{
+		// account_tournament.json: the same league, its tournament three hours away, so that the vote is open
+		string output = LoginTests.Run("account_tournament.json", With("tap Menus/Tournament", "wait 5", "tap ButtonVote", "wait 3", "screen",
+			"tap BetElementUnitPrefab(Clone)", "tap BetElementUnitPrefab(Clone)", "wait 1", "tap VotePopup/ButtonVote", "wait 2", "screen"));
+
+		// the eight players with their team powers; a right guess of the first one pays TournamentExpectCsv's 1,000 gold
+		string popup = LoginTests.Screen(output, 1);
+		Assert.Equal("02", Label(popup, "VotePopup/BettingDeadlineTime").Substring(0, 2));
+		Assert.Equal(8, Regex.Matches(popup, "BetElementUnitPrefab\\(Clone\\)/PlayerName").Count);
+		Assert.Equal("Tester", Label(popup, "BetElementUnitPrefab(Clone)/PlayerName"));
+		Assert.Equal("1,000", Label(popup, "BetElementUnitPrefab(Clone)/Reward"));
+		// the first team picked as both the winner and the second: the server stand-in refuses the vote
+		Assert.Contains("MsgPopupPanel/ErrorLabel: label \"Code : 200008, 9003\"", LoginTests.Screen(output, 2));
+	}
+
+	[Fact]
+	public void TheNextOpponentsTeamAnalysisShowsItsBestHeroesItsLeagueStatisticsAndItsSchedule()
+	{
+		string output = LoginTests.Run("account_league.json", With("tap Menus/League", "wait 5", "tap Tabs/Tab_CurrentMatch", "tap Tabs/Tab_LeagueSchedule", "wait 2",
+			"tap Days/" + Today + "/Normal", "tap NextMatchUnit/SetInteraction", "wait 3", "tap EnemyTeam/ButtonTeamAnalysis", "wait 3", "screen",
+			"tap TeamAnalysisPopup/ButtonLeagueStatistics", "wait 3", "screen", "tap Schedule/Button", "wait 3", "screen"));
+
+		// the opponent of the next match (the stand-in's team that stands for another player): its strongest hero's share of its power
+		string analysis = LoginTests.Screen(output, 1);
+		Assert.EndsWith("%", Label(analysis, "AnalysisHeroes/StrongestHeroPowerRatio"));
+		Assert.Contains("TeamAnalysisPopup/ButtonLeagueStatistics: button", analysis);
+		// its league statistics (LeagueCheckTeam) and its schedule (LeagueSchedule): its match against the account, not played yet
+		string statistics = LoginTests.Screen(output, 2);
+		Assert.Equal("Arcane", Label(statistics, "TeamAnalysisLeagueInfoPopup/TeamName"));
+		Assert.Equal("Bronze League", Label(statistics, "Statistics/Panel/SeasonStatPrefab/league"));
+		string schedule = LoginTests.Screen(output, 3);
+		Assert.Equal("Tester", Label(schedule, "Schedule/Panel/ListParent/MatchUnit_1/OpponentName"));
+		Assert.Equal("Upcoming", Label(schedule, "Schedule/Panel/ListParent/MatchUnit_1/MatchStatus"));
 	}
 }

@@ -44,8 +44,10 @@ namespace GameServer
 			{
 				JArray heroes = new JArray(Enumerable.Range(1, 5).Select(i => int.Parse(row["HeroId" + i])).Where(id => id > 0)
 					.Select((id, i) => new JObject(new JProperty("HeroId", id), new JProperty("Idx", 100 * teams.Count + i + 1), new JProperty("Grade", 5), new JProperty("Level", level))));
-				teams.Add(new JObject(new JProperty("TEAM_NO", MyTeamNo + teams.Count), new JProperty("TEAM_NAME", row["Name"]), new JProperty("ACCOUNT_NO", 0),
-					new JProperty("NPC_NO", int.Parse(row["TeamId"])), new JProperty("FormationTypeId", int.Parse(row["FormationType"])), new JProperty("Heroes", heroes)));
+				// the second of them (the next opponent) stands for another player's team (an account of the league), the others for NPC teams
+				bool player = teams.Count == 2;
+				teams.Add(new JObject(new JProperty("TEAM_NO", MyTeamNo + teams.Count), new JProperty("TEAM_NAME", row["Name"]), new JProperty("ACCOUNT_NO", player ? (int)state["AccountNo"] + teams.Count : 0),
+					new JProperty("NPC_NO", player ? 0 : int.Parse(row["TeamId"])), new JProperty("FormationTypeId", int.Parse(row["FormationType"])), new JProperty("Heroes", heroes)));
 			}
 			LeagueState["Teams"] = teams;
 			LeagueState["Matches"] = LeagueMatches(teams);
@@ -90,13 +92,30 @@ namespace GameServer
 					set["Setting"] = JToken.FromObject(setting);
 					set["Summary"] = JToken.FromObject(result);
 					set["WIN"] = result.WinnerTeamId;
-					TeamBattleStats mine = result.LeftTeam;
-					set["Stats"] = new JObject(new JProperty("KILL", mine.Heroes.Sum(h => h.KillCount)), new JProperty("DIED", mine.Heroes.Count(h => h.IsDead)),
-						new JProperty("DAMAGE", mine.Heroes.Sum(h => (long)h.TotalAttackGiven)), new JProperty("LIVE", mine.Heroes.Count(h => !h.IsDead)),
-						new JProperty("RIVALLIVE", result.RightTeam.Heroes.Count(h => !h.IsDead)), new JProperty("MAXKILL", mine.Heroes.Max(h => h.KillCount)),
-						new JProperty("SECONDS", result.EndFrame / Math.Max(1, result.FramePerSecond)));
+					set["Stats"] = BattleStats(result, result.LeftTeam, result.RightTeam);
+					set["Heroes"] = new JArray(new[] { result.LeftTeam, result.RightTeam }.SelectMany(team => team.Heroes.Select(h => new JObject(new JProperty("team", team.TeamId),
+						new JProperty("heroid", h.HeroId), new JProperty("idx", h.HeroIndex), new JProperty("level", h.Level), new JProperty("kill", h.KillCount),
+						new JProperty("attack", h.TotalAttackGiven), new JProperty("defence", h.TotalDamageTaken), new JProperty("survival", h.IsDead ? 0 : 1),
+						new JProperty("heal", h.HealGiven), new JProperty("skill", h.SkillUseCount)))));
 				}
 			}
+		}
+
+		/// <summary>A team's figures of a played battle: kills, deaths, damage, heroes alive (its own and the rival's), its best kills, seconds.</summary>
+		static JObject BattleStats(MatchResult result, TeamBattleStats mine, TeamBattleStats rival)
+		{
+			return new JObject(new JProperty("KILL", mine.Heroes.Sum(h => h.KillCount)), new JProperty("DIED", mine.Heroes.Count(h => h.IsDead)),
+				new JProperty("DAMAGE", mine.Heroes.Sum(h => (long)h.TotalAttackGiven)), new JProperty("LIVE", mine.Heroes.Count(h => !h.IsDead)),
+				new JProperty("RIVALLIVE", rival.Heroes.Count(h => !h.IsDead)), new JProperty("MAXKILL", mine.Heroes.Max(h => h.KillCount)),
+				new JProperty("SECONDS", result.EndFrame / Math.Max(1, result.FramePerSecond)));
+		}
+
+		/// <summary>The reward bonus of a played battle (A.LeagueRewardBonusInfo) from its figures; the team powers count as fair.</summary>
+		static JObject RewardBonus(bool won, JObject stats)
+		{
+			return new JObject(new JProperty("Result", won ? 1 : 0), new JProperty("PlayTime", stats["SECONDS"]), new JProperty("LiveHero", stats["LIVE"]),
+				new JProperty("RivalLiveHero", stats["RIVALLIVE"]), new JProperty("KillHero", stats["KILL"]), new JProperty("HeroMaxKill", stats["MAXKILL"]),
+				new JProperty("UseCard", 0), new JProperty("UseCount", 0), new JProperty("TeamPower", "Fair"), new JProperty("GoldSumRate", 1.0), new JProperty("BonusGoldTotal", 0));
 		}
 
 		/// <summary>The battle library's tables, read once from the data's text tables (as the client reads them from csvdb.db).</summary>
@@ -139,24 +158,24 @@ namespace GameServer
 		}
 
 		/// <summary>A team's heroes (slot, hero) and formation: the stand-in's own, or the account's LEAGUE (else PVE) team.</summary>
-		List<JObject> LeagueHeroes(JObject team, out int formation)
+		List<JObject> LeagueHeroes(JObject team, out FormationTypes formation)
 		{
-			if ((int)team["NPC_NO"] > 0)
+			JToken own = team["Heroes"] != null ? team : List("TeamList").FirstOrDefault(t => (string)t["Category"] == "LEAGUE") ?? List("TeamList").First(t => (string)t["Category"] == "PVE");
+			// a team's formation type id (1, 2...) is the formation of that order (Two_Three, Three_Two...)
+			int id = (int)own["FormationTypeId"];
+			formation = id < (int)FormationTypes.Two_Three ? (FormationTypes)((int)FormationTypes.Two_Three + id - 1) : (FormationTypes)id;
+			if (team["Heroes"] != null)
 			{
-				formation = (int)team["FormationTypeId"];
 				return team["Heroes"].Cast<JObject>().ToList();
 			}
-			JToken own = List("TeamList").FirstOrDefault(t => (string)t["Category"] == "LEAGUE") ?? List("TeamList").First(t => (string)t["Category"] == "PVE");
-			formation = (int)own["FormationTypeId"];
 			return Enumerable.Range(1, 5).Select(i => Hero((int?)own["HeroIdx" + i] ?? 0)).ToList();
 		}
 
 		TeamSetting LeagueTeamSetting(JObject team)
 		{
-			int formation;
+			FormationTypes formation;
 			List<JObject> heroes = LeagueHeroes(team, out formation);
-			TeamSetting setting = new TeamSetting { TeamId = (int)team["TEAM_NO"], AccountId = (int)team["ACCOUNT_NO"], TeamName = (string)team["TEAM_NAME"],
-				Formation = formation < (int)FormationTypes.Two_Three ? (FormationTypes)((int)FormationTypes.Two_Three + formation - 1) : (FormationTypes)formation };
+			TeamSetting setting = new TeamSetting { TeamId = (int)team["TEAM_NO"], AccountId = (int)team["ACCOUNT_NO"], TeamName = (string)team["TEAM_NAME"], Formation = formation };
 			for (int slot = 0; slot < heroes.Count; slot++)
 			{
 				if (heroes[slot] != null)
@@ -171,30 +190,37 @@ namespace GameServer
 		}
 
 		/// <summary>The League reply's computed parts: teams, schedule (day, hour, set), standing and the set rewards taken.</summary>
-		void LeagueSchedule(JObject reply)
+		void AddLeagueSchedule(JObject reply)
 		{
 			JArray teams = LeagueTeams();
 			JArray matches = (JArray)LeagueState["Matches"] ?? new JArray();
 			reply.Remove("Teams");
 			reply.Remove("Matches");
+			reply.Remove("Tournament");
 			List<JObject> standing = LeagueStanding(teams, matches);
 			reply["LeagueTeam"] = new JArray(teams.Select(t => new JObject(new JProperty("TEAM_NO", t["TEAM_NO"]), new JProperty("TEAM_NAME", t["TEAM_NAME"]), new JProperty("ACCOUNT_NO", t["ACCOUNT_NO"]),
 				new JProperty("NPC_NO", t["NPC_NO"]), new JProperty("RANKING", standing.First(s => (int)s["TEAM_NO"] == (int)t["TEAM_NO"])["RANKING"]))));
-			JObject days = new JObject();
-			foreach (JObject match in matches)
-			{
-				JObject hours = (JObject)(days[match["Day"].ToString()] ?? (days[match["Day"].ToString()] = new JObject(new JProperty("Hour", new JObject()))))["Hour"];
-				hours[match["Hour"].ToString()] = new JObject(new JProperty("MATCH_NO", match["MATCH_NO"]), new JProperty("match_order", match["MATCH_NO"]), new JProperty("VS_TEAM_NO", match["VS_TEAM_NO"]),
-					new JProperty("Set", new JObject(match["Sets"].Select((s, i) => new JProperty((i + 1).ToString(), new JObject(((JObject)s).Properties()
-						.Where(p => p.Name != "Setting" && p.Name != "Summary" && p.Name != "Reward" && p.Name != "Stats").Select(p => new JProperty(p.Name, p.Value))))))));
-			}
-			reply["Schedule"] = teams.Count > 0 ? new JObject(new JProperty("Day", days)) : null;
+			reply["Schedule"] = teams.Count > 0 ? ScheduleOf(matches, null) : null;
 			reply["LeagueReward"] = new JArray(matches.SelectMany(m => m["Sets"].Select((s, i) => s["Reward"] == null ? null : new JObject(new JProperty("Day", m["Day"]), new JProperty("Hour", m["Hour"]),
 				new JProperty("Set", i + 1), new JProperty("isReceivedReward", "Y"), new JProperty("RewardGold", s["Reward"]))).Where(r => r != null)));
 			if (standing.Count > 0)
 			{
 				reply["StandingHistory"] = new JObject(new JProperty("DAY" + Math.Max(1, (int)ServerTime(Now).DayOfWeek), new JArray(standing)));
 			}
+		}
+
+		/// <summary>The schedule (day, hour, set) of these matches of the account, against their opponents, or (seen from an opponent) against vs.</summary>
+		static JObject ScheduleOf(IEnumerable<JToken> matches, int? vs)
+		{
+			JObject days = new JObject();
+			foreach (JObject match in matches)
+			{
+				JObject hours = (JObject)(days[match["Day"].ToString()] ?? (days[match["Day"].ToString()] = new JObject(new JProperty("Hour", new JObject()))))["Hour"];
+				hours[match["Hour"].ToString()] = new JObject(new JProperty("MATCH_NO", match["MATCH_NO"]), new JProperty("match_order", match["MATCH_NO"]), new JProperty("VS_TEAM_NO", vs ?? (int)match["VS_TEAM_NO"]),
+					new JProperty("Set", new JObject(match["Sets"].Select((s, i) => new JProperty((i + 1).ToString(), new JObject(((JObject)s).Properties()
+						.Where(p => p.Name != "Setting" && p.Name != "Summary" && p.Name != "Reward" && p.Name != "Stats" && p.Name != "Heroes").Select(p => new JProperty(p.Name, p.Value))))))));
+			}
+			return new JObject(new JProperty("Day", days));
 		}
 
 		/// <summary>Each team's won and lost matches (a match is won with more than half of its sets) and rank by wins.</summary>
@@ -247,9 +273,9 @@ namespace GameServer
 			{
 				return Error(ErrorUnknownId, "no league team of account " + request["idAccount"] + " or npc " + request["idNPC"]);
 			}
-			int formation;
+			FormationTypes formation;
 			List<JObject> heroes = LeagueHeroes(team, out formation);
-			return new JObject(new JProperty("ACCOUNT_NO", team["ACCOUNT_NO"]), new JProperty("NPC_NO", team["NPC_NO"]), new JProperty("FormationId", formation),
+			return new JObject(new JProperty("ACCOUNT_NO", team["ACCOUNT_NO"]), new JProperty("NPC_NO", team["NPC_NO"]), new JProperty("FormationId", (int)formation),
 				new JProperty("FormationBuffFront", 0), new JProperty("FormationBuffRear", 0), new JProperty("FormationBuffCommon", 0),
 				new JProperty("HERO_LIST", new JArray(heroes.Select((h, slot) => h == null ? null : new JObject(new JProperty("Slot", slot), new JProperty("HeroData", h))).Where(h => h != null))));
 		}
@@ -284,6 +310,14 @@ namespace GameServer
 				new JProperty("Slot1", set["MY_STRATEGYCARD"][0]), new JProperty("Slot2", set["MY_STRATEGYCARD"][1]));
 		}
 
+		/// <summary>A played battle's MatchSetting as its replay's reply: the setting itself, with the success code.</summary>
+		static JObject Replay(JToken setting)
+		{
+			JObject reply = (JObject)setting.DeepClone();
+			reply["S"] = 0;
+			return reply;
+		}
+
 		/// <summary>LeagueReplay {day, hour, set}: the played set's MatchSetting itself (the reply has no envelope).</summary>
 		[Handles(LeagueReplay)]
 		JObject ReplayLeagueSet(JObject request)
@@ -294,9 +328,7 @@ namespace GameServer
 			{
 				return error;
 			}
-			JObject setting = (JObject)set["Setting"].DeepClone();
-			setting["S"] = 0;
-			return setting;
+			return Replay(set["Setting"]);
 		}
 
 		/// <summary>LeagueSetSummary {day, hour, set, flag}: the played set's battle summary, then (char 2) the reply: its gold, given once
@@ -320,10 +352,7 @@ namespace GameServer
 			}
 			JObject reply = new JObject(new JProperty("NewObjectList", got),
 				new JProperty("MatchInfo", new JObject(new JProperty("Day", match["Day"]), new JProperty("Hour", match["Hour"]), new JProperty("Set", request["set"]))),
-				new JProperty("LeagueRewardBonus", new JObject(new JProperty("Result", (int)set["WIN"] == MyTeamNo ? 1 : 0), new JProperty("PlayTime", set["Stats"]["SECONDS"]),
-					new JProperty("LiveHero", set["Stats"]["LIVE"]), new JProperty("RivalLiveHero", set["Stats"]["RIVALLIVE"]), new JProperty("KillHero", set["Stats"]["KILL"]),
-					new JProperty("HeroMaxKill", set["Stats"]["MAXKILL"]), new JProperty("UseCard", 0), new JProperty("UseCount", 0), new JProperty("TeamPower", "Fair"),
-					new JProperty("GoldSumRate", 1.0), new JProperty("BonusGoldTotal", 0))));
+				new JProperty("LeagueRewardBonus", RewardBonus((int)set["WIN"] == MyTeamNo, (JObject)set["Stats"])));
 			return new JObject(new JProperty("S", 0), new JProperty("LoginKey", LoginKey), new JProperty("Data", reply), new JProperty("UserInfo", UserInfo), new JProperty("Lead", set["Summary"]));
 		}
 
