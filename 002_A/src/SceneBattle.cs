@@ -480,6 +480,8 @@ public abstract class SceneBattle : SceneBase
 
     IEnumerator PrepareEnding()
     {
+        // The ending UI waits for a touch to move on to the ending (SceneEndingUIRoot.OnClickTouchUI).
+        UIComponent.SceneEndingUIRoot.ActivateTouchUI();
         yield break;
     }
 

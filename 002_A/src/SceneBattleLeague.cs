@@ -73,6 +73,8 @@ public class SceneBattleLeague : SceneBattle
             heroActor.Appearance.PlayDefault();
             heroActor.SetAllAnimationSpeed(1f);
         }
+
+        yield return StartCoroutine(StartBattleAfterCamera());
     }
 
     public override string GetBackgroundId()

@@ -140,6 +140,6 @@ public class UnitMyFriend : UnitFriendBase
 		// The selected id is stored before the request, so the profile response can be matched to
 		// this friend.
 		GamePlayer.Instance.FriendComponent.SelectedFriendId = FriendAccountNo;
-		SendManager.SendFriendInfo(FriendAccountNo);
+		SendManager.SendFriendTeamInfo(FriendAccountNo);
 	}
 }

@@ -119,6 +119,17 @@ namespace UnityEngine
 				foreach (object item in list) copy.Add(Remap(item, map));
 				return copy;
 			}
+			// a serializable object of the game or a plug-in (an EventDelegate, its parameters) is copied as Unity's serializer
+			// copies it, its references into the copied tree pointing at the copies
+			Type type = value != null ? value.GetType() : null;
+			if (type != null && type.IsClass && type.IsSerializable && !typeof(Delegate).IsAssignableFrom(type) && type.Assembly != typeof(object).Assembly)
+			{
+				object copy = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(value, null);
+				for (Type t = type; t != typeof(object); t = t.BaseType)
+					foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+						if (!f.FieldType.IsValueType) f.SetValue(copy, Remap(f.GetValue(copy), map));
+				return copy;
+			}
 			return value;
 		}
 	}
