@@ -61,4 +61,35 @@ public class ArenaTests
 		Assert.Contains("Panel_Friend/FriendListPanel/FriendCount: label \"Friends 1/30\"", back);
 		Assert.Contains("FriendInfoPopup/LabelNickname: label \"Vanguard\"", back);
 	}
+
+	[Fact]
+	public void AnArenaBattleOfThreeSetsIsPlayedSetBySetAndItsResultShownBackInTheArena()
+	{
+		string[] set = { "wait 100", "tap SceneEndingUIRoot/TouchUI", "wait 15", "screen" };
+		string output = Run(System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Concat(new[] { "tap Menus/Arena", "wait 5", "screen",
+			"tap Grid/ArenaOpponentElement(Clone)/FightButton", "wait 2", "tap CombatSetup_Arena/NextTeamButton", "tap CombatSetup_Arena/NextTeamButton",
+			"tap CombatSetup_Arena/StartCombatButton" }, System.Linq.Enumerable.Concat(set, System.Linq.Enumerable.Concat(new[] { "tap ArenaStageResult/ButtonNext" },
+			System.Linq.Enumerable.Concat(set, System.Linq.Enumerable.Concat(new[] { "tap ArenaStageResult/ButtonNext" }, System.Linq.Enumerable.Concat(set,
+			new[] { "tap ArenaStageResult/ButtonFinish", "wait 5", "screen", "tap Grid/ArenaOpponentElement(Clone)/FightButton", "screen" }))))))));
+
+		// the arena: my rank among the other players by arena points, my three teams, the opponents (the best first), 5 tickets
+		string arena = LoginTests.Screen(output, 1);
+		Assert.Contains("MyArenaInfo/Rank: label \"Rank 4\"", arena);
+		Assert.Contains("MyArenaInfo/Team3/TeamName: label \"Team 3\"", arena);
+		Assert.Contains("Grid/ArenaOpponentElement(Clone)/Name: label \"Hunters\"", arena);
+		Assert.Contains("Opponents/Match/LeftMatchCount: label \"5 / 5\"", arena);
+		// the server plays the sets with the battle library; each set is replayed from its match setting and its result shown
+		Assert.Contains("ArenaStageResult/SetCount: label \"1 SET\"", LoginTests.Screen(output, 2));
+		Assert.Contains("ArenaStageResult/LeftVictoryCount: label \"1\"", LoginTests.Screen(output, 2));
+		Assert.Contains("ArenaStageResult/SetCount: label \"2 SET\"", LoginTests.Screen(output, 3));
+		string last = LoginTests.Screen(output, 4);
+		Assert.Contains("ArenaStageResult/SetCount: label \"3 SET\"", last);
+		Assert.Contains("ArenaStageResult/RightVictoryCount: label \"2\"", last);
+		Assert.Contains("ArenaStageResult/ButtonFinish: button", last);
+		// back in the arena: the battle's result; a new battle waits for the cool-down
+		string back = LoginTests.Screen(output, 5);
+		Assert.StartsWith("SceneArena", back);
+		Assert.Contains("ArenaBattleMatchResultPopup/ResultText: label \"1 won 2 lost\"", back);
+		Assert.Contains("MsgPopupPanel/PopupMessage: label \"You can fight again after the cool-down.\"", LoginTests.Screen(output, 6));
+	}
 }

@@ -696,7 +696,7 @@ public class GamePlayerArena
 				continue;
 			
 			// create
-			arenaTeamTable[i + 1] = new Battle.Team(new TeamSetting());
+			arenaTeamTable[i + 1] = Battle.Team.FromSetting(new TeamSetting());
 			
 			for(int j = 0; j < teamList[i].Count; ++j)
 			{

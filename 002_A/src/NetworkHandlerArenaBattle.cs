@@ -54,6 +54,8 @@ public class NetworkHandlerArenaBattle : BaseHandler
                 }
 
                 ArenaBattleHistoryCache.SetArenaBattleHistory(root.Data.TargetAccountNo, root.Data.BattleTime, 1);
+                // The battle is shown from its first set's replay (its handler changes to the battle scene).
+                SendManager.SendArenaReplay(root.Data.TargetAccountNo, root.Data.BattleTime, 1);
             }
             else
             {

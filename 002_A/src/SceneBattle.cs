@@ -427,7 +427,7 @@ public abstract class SceneBattle : SceneBase
         foreach (var actor in ActorComponent.Actors)
             actor.PlayEtcBehavior(EtcBehaviorTypes.appearance, false);
 
-        yield break;
+        yield return StartCoroutine(StartBattleAfterCamera());
     }
 
     protected void ReadyCamera()

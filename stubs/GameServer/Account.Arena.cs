@@ -3,7 +3,10 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Battle;
 using Newtonsoft.Json.Linq;
+using VALMEBEX.GameLogic.Data;
+using VALMEBEX.GameLogic.Logic;
 
 namespace GameServer
 {
@@ -13,7 +16,7 @@ namespace GameServer
 		const int SocialPointsPerFriend = 10, SocialPointMax = 900;
 
 		/// <summary>The other players: one a StarterTeamCsv team, account 2000 + TeamId named after the team, rank 4 + TeamId,
-		/// league grade TeamId, the team's heroes at level 5 * TeamId; they keep their state (an arena score) in the account's state.</summary>
+		/// league grade TeamId, the team's heroes at level 5 * TeamId in their first SkinClientCSV skin; they keep their state (an arena score) in the account's state.</summary>
 		JArray Others()
 		{
 			if (state["Others"] == null)
@@ -30,7 +33,9 @@ namespace GameServer
 					JArray heroes = new JArray(ids.Select((heroId, i) =>
 					{
 						JObject hero = NewHero((2000 + id) * 10 + i + 1, heroId);
+						Dictionary<string, string> skin = data.Find("SkinClientCSV", "HeroId", heroId.ToString());
 						hero["Level"] = 5 * id;
+						hero["SkinId"] = skin != null ? int.Parse(skin["SkinId"]) : 0;
 						return hero;
 					}));
 					return new JObject(new JProperty("AccountNo", 2000 + id), new JProperty("UserName", team["Name"]), new JProperty("LeagueGrade", id),
@@ -228,6 +233,235 @@ namespace GameServer
 			}
 			state["FriendBattleCount"] = ((int?)state["FriendBattleCount"] ?? 0) + 1;
 			return new JObject(new JProperty("FriendAccountNo", accountNo));
+		}
+		// ---- the arena: three teams of up to three heroes against an other player's three, a battle of three sets ----
+
+		const int ArenaMedalsPerWin = 10, ArenaPointsPerWin = 20, ArenaCoolSeconds = 60;
+
+		JObject Arena()
+		{
+			return (JObject)(state["Arena"] ?? (state["Arena"] = new JObject(new JProperty("ArenaPoint", 1000), new JProperty("Teams", new JArray()),
+				new JProperty("StreakWin", 0), new JProperty("LastBattleTime", 0), new JProperty("BattleCoolTime", 0), new JProperty("History", new JArray()))));
+		}
+
+		/// <summary>A player's three arena teams as hero objects: the account's from its "Arena" Teams (hero Idx lists), an
+		/// other player's its heroes two, two and one.</summary>
+		List<List<JObject>> ArenaTeams(JObject other)
+		{
+			if (other == null)
+			{
+				return ((JArray)Arena()["Teams"]).Select(t => t.Select(i => Hero((int)i)).Where(h => h != null).ToList()).ToList();
+			}
+			List<JObject> heroes = other["Heroes"].Cast<JObject>().ToList();
+			return new List<List<JObject>> { heroes.Take(2).ToList(), heroes.Skip(2).Take(2).ToList(), heroes.Skip(4).ToList() };
+		}
+
+		static JArray Slots(List<JObject> team)
+		{
+			return new JArray(team.Select((h, i) => new JObject(new JProperty("Slot", i + 1), new JProperty("HeroData", h), new JProperty("IsBlind", "N"))));
+		}
+
+		/// <summary>The arena rank of an account: 1 + the players with more arena points.</summary>
+		int ArenaRank(int accountNo)
+		{
+			List<KeyValuePair<int, int>> points = Others().Select(o => new KeyValuePair<int, int>((int)o["AccountNo"], (int)o["ArenaPoint"])).ToList();
+			points.Add(new KeyValuePair<int, int>((int)state["AccountNo"], (int)Arena()["ArenaPoint"]));
+			int mine = points.First(p => p.Key == accountNo).Value;
+			return 1 + points.Count(p => p.Value > mine);
+		}
+
+		/// <summary>An other player as an A.ArenaRankerInfo (an ArenaOpponentInfo with its rank and last connection).</summary>
+		JObject ArenaOpponent(JObject other)
+		{
+			return new JObject(new JProperty("AccountNo", other["AccountNo"]), new JProperty("UserName", other["UserName"]),
+				new JProperty("ArenaRank", ArenaRank((int)other["AccountNo"])), new JProperty("ThumbnailHeroId", other["ThumbnailHeroId"]),
+				new JProperty("ProfileImageURL", string.Empty), new JProperty("Rank", other["Rank"]), new JProperty("LastConnect", other["LastConnect"]),
+				new JProperty("ArenaTeamList", new JArray(ArenaTeams(other).Select(Slots))));
+		}
+
+		/// <summary>The account's A.ArenaInfo.</summary>
+		JObject ArenaInfo()
+		{
+			JObject arena = Arena();
+			return new JObject(new JProperty("ArenaRank", ArenaRank((int)state["AccountNo"])), new JProperty("ArenaMedal", UserInfo["ArenaMedal"]),
+				new JProperty("BattleCoolTime", arena["BattleCoolTime"]), new JProperty("LastBattleTime", arena["LastBattleTime"]),
+				new JProperty("StreakWin", arena["StreakWin"]), new JProperty("NextStreakWinMedal", ArenaMedalsPerWin), new JProperty("StreakCoolTime", 0));
+		}
+
+		/// <summary>ArenaTeam: the account's arena info, its teams, the opponents to fight (the other players) and its
+		/// ArenaWeeklyRewardCSV row (ranking type 1) for its rank.</summary>
+		[Handles(150000)]
+		JObject ArenaTeam(JObject request)
+		{
+			JObject reply = ArenaInfo();
+			int rank = (int)reply["ArenaRank"];
+			Dictionary<string, string> reward = data.Rows("ArenaWeeklyRewardCSV").FirstOrDefault(r => r["RankingType"] == "1" && int.Parse(r["RankingStart"]) <= rank && rank <= int.Parse(r["RankingEnd"]));
+			reply["ArenaTeamList"] = new JArray(ArenaTeams(null).Select(Slots));
+			reply["ArenaRecommendList"] = new JArray(Others().Select(o => ArenaOpponent((JObject)o)));
+			reply["WeeklyRewardInfo"] = reward == null ? null : JObject.FromObject(reward.ToDictionary(c => c.Key, c => int.Parse(c.Value)));
+			reply["DefenseInfo"] = null;
+			return reply;
+		}
+
+		/// <summary>ArenaRecommend: the opponents to fight, the tickets and the cool-down.</summary>
+		[Handles(150006)]
+		JObject ArenaRecommend(JObject request)
+		{
+			return new JObject(new JProperty("BattleCoolTime", Arena()["BattleCoolTime"]), new JProperty("Ticket", UserInfo["ArenaTicket"]),
+				new JProperty("TicketPerDay", Constant("ArenaDailyTicket")), new JProperty("ArenaRecommendList", new JArray(Others().Select(o => ArenaOpponent((JObject)o)))));
+		}
+
+		/// <summary>ArenaSetTeam {team1, team2, team3} ("12,7,0,0,0": hero Idx a slot, 0 for none): the account's own heroes,
+		/// each in one team at most.</summary>
+		[Handles(150001)]
+		JObject ArenaSetTeam(JObject request)
+		{
+			List<List<int>> teams = Enumerable.Range(1, 3).Select(i => ((string)request["team" + i] ?? string.Empty).Split(',')
+				.Select(x => { int idx; return int.TryParse(x.Trim(), out idx) ? idx : 0; }).Where(idx => idx != 0).ToList()).ToList();
+			List<int> all = teams.SelectMany(t => t).ToList();
+			if (all.Any(idx => Hero(idx) == null) || all.Distinct().Count() != all.Count)
+			{
+				return Error(ErrorUnknownId, "not the account's heroes, or one twice: " + string.Join(",", all));
+			}
+			Arena()["Teams"] = new JArray(teams.Select(t => new JArray(t)));
+			return new JObject(new JProperty("ArenaTeamList", new JArray(ArenaTeams(null).Select(Slots))));
+		}
+
+		/// <summary>ArenaRankingList: every player by arena rank, the account among them.</summary>
+		[Handles(150002)]
+		JObject ArenaRankingList(JObject request)
+		{
+			JObject me = new JObject(new JProperty("AccountNo", state["AccountNo"]), new JProperty("Heroes", new JArray()), new JProperty("UserName", state["Nickname"]),
+				new JProperty("ThumbnailHeroId", 0), new JProperty("Rank", UserInfo["Rank"]), new JProperty("LastConnect", state["LastLogin"]));
+			List<JObject> list = Others().Cast<JObject>().Select(ArenaOpponent).ToList();
+			JObject mine = ArenaOpponent(me);
+			mine["ArenaTeamList"] = new JArray(ArenaTeams(null).Select(Slots));
+			list.Add(mine);
+			return new JObject(new JProperty("ArenaRank", mine["ArenaRank"]), new JProperty("ArenaRankingList", new JArray(list.OrderBy(o => (int)o["ArenaRank"]))));
+		}
+
+		/// <summary>ArenaRankingInfo {accountNo}: an other player's arena teams.</summary>
+		[Handles(150004)]
+		JObject ArenaRankingInfo(JObject request)
+		{
+			JObject other = Other((int?)request["accountNo"] ?? 0);
+			return other == null ? Error(ErrorUnknownId, "no player " + request["accountNo"]) : ArenaOpponent(other);
+		}
+
+		/// <summary>A set's match setting (the battle library's MatchSetting as JSON): the attacker's team on the left.</summary>
+		static JObject ArenaSet(int set, int seed, int leftNo, string leftName, List<JObject> left, int rightNo, string rightName, List<JObject> right)
+		{
+			return new JObject(new JProperty("MatchType", "Arena"), new JProperty("BattleGroundName", "default"), new JProperty("RandomSeed", seed),
+				new JProperty("LeftTeam", SetTeam(set, leftNo, leftName, left)), new JProperty("RightTeam", SetTeam(set, rightNo, rightName, right)));
+		}
+
+		static JObject SetTeam(int set, int accountNo, string name, List<JObject> heroes)
+		{
+			JObject squad = new JObject();
+			for (int i = 0; i < heroes.Count; i++)
+			{
+				JObject h = heroes[i];
+				squad[i.ToString()] = new JObject(new JProperty("HeroId", h["HeroId"]), new JProperty("HeroIndex", h["Idx"]), new JProperty("Grade", h["Grade"]),
+					new JProperty("Level", h["Level"]), new JProperty("Skin", new JObject(new JProperty("Id", h["SkinId"]))), new JProperty("SkillLevelTable", new JObject(new JProperty("Active01", h["Skill1_Level"]),
+						new JProperty("Active02", h["Skill2_Level"]), new JProperty("Ultimate", h["Skill3_Level"]))));
+			}
+			return new JObject(new JProperty("TeamId", set), new JProperty("AccountId", accountNo), new JProperty("TeamName", name), new JProperty("Formation", "None"),
+				new JProperty("SquadWithFormationSlot", squad), new JProperty("StrategyCards", new JArray()));
+		}
+
+		/// <summary>Plays a set with the battle library (its tables from csvdb.db, unless the client in this process has them open).</summary>
+		TeamSide PlaySet(JObject set)
+		{
+			if (!SqliteStore.Instance.IsOpen)
+			{
+				SqliteStore.Instance.Open(data.DBPath);
+			}
+			MatchSetting setting = set.ToObject<MatchSetting>();
+			MatchResult result = new PlainBattle(setting).Run();
+			return result.Winner;
+		}
+
+		/// <summary>ArenaBattle {opponentAccountNo, team1..3}: spends an arena ticket (after the cool-down), plays the three
+		/// sets until one side has won two, which wins the match: arena points, medals and a streak; the battle goes to the history.</summary>
+		[Handles(150008)]
+		JObject ArenaBattle(JObject request)
+		{
+			JObject other = Other((int?)request["opponentAccountNo"] ?? 0);
+			JObject arena = Arena();
+			if (other == null)
+			{
+				return Error(ErrorUnknownId, "no player " + request["opponentAccountNo"]);
+			}
+			if ((int)UserInfo["ArenaTicket"] < 1)
+			{
+				return Error(ErrorNotEnough, "no arena ticket");
+			}
+			if ((int)arena["BattleCoolTime"] > Now)
+			{
+				return Error(ErrorLocked, "the arena cool-down is not over");
+			}
+			UserInfo["ArenaTicket"] = (int)UserInfo["ArenaTicket"] - 1;
+			int me = (int)state["AccountNo"], them = (int)other["AccountNo"], time = (int)Now, rankBefore = ArenaRank(me);
+			List<List<JObject>> mine = ArenaTeams(null), theirs = ArenaTeams(other);
+			JObject winners = new JObject(), replayTime = new JObject(), sets = new JObject();
+			// best of three: the sets are played until one side has won two
+			for (int i = 1; i <= 3 && winners.Properties().Count(p => (int)p.Value == me) < 2 && winners.Properties().Count(p => (int)p.Value == them) < 2; i++)
+			{
+				JObject set = ArenaSet(i, ((JArray)arena["History"]).Count * 10 + i, me, (string)state["Nickname"], i <= mine.Count ? mine[i - 1] : new List<JObject>(), them, (string)other["UserName"], theirs[i - 1]);
+				sets[i.ToString()] = set;
+				winners[i.ToString()] = PlaySet(set) == TeamSide.Left ? me : them;
+				replayTime[i.ToString()] = 0;
+			}
+			bool won = winners.Properties().Count(p => (int)p.Value == me) >= 2;
+			arena["ArenaPoint"] = (int)arena["ArenaPoint"] + (won ? ArenaPointsPerWin : -ArenaPointsPerWin);
+			other["ArenaPoint"] = (int)other["ArenaPoint"] + (won ? -ArenaPointsPerWin : ArenaPointsPerWin);
+			arena["StreakWin"] = won ? (int)arena["StreakWin"] + 1 : 0;
+			arena["LastBattleTime"] = time;
+			arena["BattleCoolTime"] = time + ArenaCoolSeconds;
+			JArray got = new JArray();
+			if (won)
+			{
+				got.Add(Give(2, 7, ArenaMedalsPerWin));
+			}
+			JObject history = new JObject(new JProperty("UserName", other["UserName"]), new JProperty("WinLose", won ? "W" : "L"),
+				new JProperty("LevelUpDown", rankBefore - ArenaRank(me)), new JProperty("AccountNo", them), new JProperty("IsFriend", Entry(List("FriendList"), them) != null),
+				new JProperty("BattleTime", time), new JProperty("BattleWinner", winners), new JProperty("ThumbnailHeroId", other["ThumbnailHeroId"]),
+				new JProperty("ProfileImageURL", string.Empty), new JProperty("Rank", other["Rank"]), new JProperty("LastConnect", other["LastConnect"]),
+				new JProperty("ArenaTeamList", new JArray(theirs.Select(Slots))), new JProperty("Sets", sets));
+			((JArray)arena["History"]).Insert(0, history);
+			JObject reply = ArenaInfo();
+			reply["RewardArenaMedal"] = won ? ArenaMedalsPerWin : 0;
+			reply["NewObjectList"] = got;
+			reply["WinLose"] = history["WinLose"];
+			reply["TargetAccountNo"] = them;
+			reply["BattleWinner"] = winners;
+			reply["BattleTime"] = time;
+			reply["LevelUpDown"] = history["LevelUpDown"];
+			reply["BattleNo"] = ((JArray)arena["History"]).Count;
+			reply["ReplayTime"] = replayTime;
+			return reply;
+		}
+
+		/// <summary>ArenaReplay {accountNo, battleTime, setNo}: that set's match setting, as the reply itself.</summary>
+		[Handles(150009)]
+		JObject ArenaReplay(JObject request)
+		{
+			JToken history = Arena()["History"].FirstOrDefault(h => (int)h["AccountNo"] == ((int?)request["accountNo"] ?? 0) && (int)h["BattleTime"] == ((int?)request["battleTime"] ?? 0));
+			JObject set = history == null ? null : (JObject)history["Sets"][((int?)request["setNo"] ?? 0).ToString()];
+			if (set == null)
+			{
+				return Error(ErrorUnknownId, "no such arena battle or set");
+			}
+			JObject reply = (JObject)set.DeepClone();
+			reply["S"] = 0;
+			return reply;
+		}
+
+		/// <summary>ArenaHistory: the account's arena battles, the last first.</summary>
+		[Handles(150007)]
+		JObject ArenaHistory(JObject request)
+		{
+			return new JObject(new JProperty("ArenaHistoryList", new JArray(Arena()["History"].Select(h => new JObject(((JObject)h).Properties().Where(p => p.Name != "Sets"))))));
 		}
 	}
 }
