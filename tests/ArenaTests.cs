@@ -67,10 +67,12 @@ public class ArenaTests
 	{
 		string[] set = { "wait 100", "tap SceneEndingUIRoot/TouchUI", "wait 15", "screen" };
 		string output = Run(System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Concat(new[] { "tap Menus/Arena", "wait 5", "screen",
+			"tap Opponents/TabRank", "wait 2", "tap Rank/Grid/ArenaOpponentElement(Clone)/InfoButton", "wait 2", "screen",
+			"tap Opponents/TabFriend", "wait 2", "screen", "tap Opponents/TabMatch", "wait 2",
 			"tap Grid/ArenaOpponentElement(Clone)/FightButton", "wait 2", "tap CombatSetup_Arena/NextTeamButton", "tap CombatSetup_Arena/NextTeamButton",
 			"tap CombatSetup_Arena/StartCombatButton" }, System.Linq.Enumerable.Concat(set, System.Linq.Enumerable.Concat(new[] { "tap ArenaStageResult/ButtonNext" },
 			System.Linq.Enumerable.Concat(set, System.Linq.Enumerable.Concat(new[] { "tap ArenaStageResult/ButtonNext" }, System.Linq.Enumerable.Concat(set,
-			new[] { "tap ArenaStageResult/ButtonFinish", "wait 5", "screen", "tap Grid/ArenaOpponentElement(Clone)/FightButton", "screen" }))))))));
+			new[] { "tap ArenaStageResult/ButtonFinish", "wait 5", "screen", "tap Grid/ArenaOpponentElement(Clone)/FightButton", "screen", "tap MsgPopupPanel/Button_Confirm", "tap HistoryButton", "wait 2", "screen" }))))))));
 
 		// the arena: my rank among the other players by arena points, my three teams, the opponents (the best first), 5 tickets
 		string arena = LoginTests.Screen(output, 1);
@@ -78,18 +80,30 @@ public class ArenaTests
 		Assert.Contains("MyArenaInfo/Team3/TeamName: label \"Team 3\"", arena);
 		Assert.Contains("Grid/ArenaOpponentElement(Clone)/Name: label \"Hunters\"", arena);
 		Assert.Contains("Opponents/Match/LeftMatchCount: label \"5 / 5\"", arena);
+		// the ranking of every player (the top one's teams), and of my friends only
+		string ranking = LoginTests.Screen(output, 2);
+		Assert.Contains("Rank/Grid/ArenaOpponentElement(Clone)/Name: label \"Tester\"", ranking);
+		Assert.Contains("ArenaOpponentInfoPopup/TeamUI/Name: label \"Hunters\"", ranking);
+		Assert.Contains("ArenaOpponentInfoPopup/TeamUI/Rank: label \"Rank 1\"", ranking);
+		string friends = LoginTests.Screen(output, 3);
+		Assert.Contains("Friend/Grid/ArenaOpponentElement(Clone)/Name: label \"Vanguard\"", friends);
+		Assert.DoesNotContain("Friend/Grid/ArenaOpponentElement(Clone)/Name: label \"Hunters\"", friends);
 		// the server plays the sets with the battle library; each set is replayed from its match setting and its result shown
-		Assert.Contains("ArenaStageResult/SetCount: label \"1 SET\"", LoginTests.Screen(output, 2));
-		Assert.Contains("ArenaStageResult/LeftVictoryCount: label \"1\"", LoginTests.Screen(output, 2));
-		Assert.Contains("ArenaStageResult/SetCount: label \"2 SET\"", LoginTests.Screen(output, 3));
-		string last = LoginTests.Screen(output, 4);
+		Assert.Contains("ArenaStageResult/SetCount: label \"1 SET\"", LoginTests.Screen(output, 4));
+		Assert.Contains("ArenaStageResult/LeftVictoryCount: label \"1\"", LoginTests.Screen(output, 4));
+		Assert.Contains("ArenaStageResult/SetCount: label \"2 SET\"", LoginTests.Screen(output, 5));
+		string last = LoginTests.Screen(output, 6);
 		Assert.Contains("ArenaStageResult/SetCount: label \"3 SET\"", last);
 		Assert.Contains("ArenaStageResult/RightVictoryCount: label \"2\"", last);
 		Assert.Contains("ArenaStageResult/ButtonFinish: button", last);
 		// back in the arena: the battle's result; a new battle waits for the cool-down
-		string back = LoginTests.Screen(output, 5);
+		string back = LoginTests.Screen(output, 7);
 		Assert.StartsWith("SceneArena", back);
 		Assert.Contains("ArenaBattleMatchResultPopup/ResultText: label \"1 won 2 lost\"", back);
-		Assert.Contains("MsgPopupPanel/PopupMessage: label \"You can fight again after the cool-down.\"", LoginTests.Screen(output, 6));
+		Assert.Contains("MsgPopupPanel/PopupMessage: label \"You can fight again after the cool-down.\"", LoginTests.Screen(output, 8));
+		// the history lists the battle
+		string history = LoginTests.Screen(output, 9);
+		Assert.Contains("HistoryGrid/HistoryUnitPrefab(Clone)/Name: label \"Hunters\"", history);
+		Assert.Matches("HistoryGrid/HistoryUnitPrefab\\(Clone\\)/BattleTimeText: label \"\\([^)]+\\) ago\"", history);
 	}
 }

@@ -327,17 +327,37 @@ namespace GameServer
 			return new JObject(new JProperty("ArenaTeamList", new JArray(ArenaTeams(null).Select(Slots))));
 		}
 
-		/// <summary>ArenaRankingList: every player by arena rank, the account among them.</summary>
-		[Handles(150002)]
-		JObject ArenaRankingList(JObject request)
+		/// <summary>The account and the other players (those that pick keeps) by arena rank, as A.ArenaRankerInfo.</summary>
+		JObject Ranking(Func<JObject, bool> pick)
 		{
 			JObject me = new JObject(new JProperty("AccountNo", state["AccountNo"]), new JProperty("Heroes", new JArray()), new JProperty("UserName", state["Nickname"]),
 				new JProperty("ThumbnailHeroId", 0), new JProperty("Rank", UserInfo["Rank"]), new JProperty("LastConnect", state["LastLogin"]));
-			List<JObject> list = Others().Cast<JObject>().Select(ArenaOpponent).ToList();
+			List<JObject> list = Others().Cast<JObject>().Where(pick).Select(ArenaOpponent).ToList();
 			JObject mine = ArenaOpponent(me);
 			mine["ArenaTeamList"] = new JArray(ArenaTeams(null).Select(Slots));
 			list.Add(mine);
 			return new JObject(new JProperty("ArenaRank", mine["ArenaRank"]), new JProperty("ArenaRankingList", new JArray(list.OrderBy(o => (int)o["ArenaRank"]))));
+		}
+
+		/// <summary>ArenaRankingList: every player by arena rank, the account among them.</summary>
+		[Handles(150002)]
+		JObject ArenaRankingList(JObject request)
+		{
+			return Ranking(o => true);
+		}
+
+		/// <summary>ArenaRankingFriendList: the account and its friends by arena rank.</summary>
+		[Handles(150003)]
+		JObject ArenaRankingFriendList(JObject request)
+		{
+			return Ranking(o => Entry(List("FriendList"), (int)o["AccountNo"]) != null);
+		}
+
+		/// <summary>ArenaRankingMore {accountNos}: the players ranked after those; the lists above hold them all, so there are none.</summary>
+		[Handles(150005)]
+		JObject ArenaRankingMore(JObject request)
+		{
+			return new JObject(new JProperty("ArenaRankingList", null));
 		}
 
 		/// <summary>ArenaRankingInfo {accountNo}: an other player's arena teams.</summary>
