@@ -106,4 +106,27 @@ public class ArenaTests
 		Assert.Contains("HistoryGrid/HistoryUnitPrefab(Clone)/Name: label \"Hunters\"", history);
 		Assert.Matches("HistoryGrid/HistoryUnitPrefab\\(Clone\\)/BattleTimeText: label \"\\([^)]+\\) ago\"", history);
 	}
+
+	[Fact]
+	public void ARaidBattleRecordsItsDamageOnTheRaidAndItsRanking()
+	{
+		string output = Run("tap Menus/Raid", "wait 5", "screen", "tap raidListPanel/Group1", "wait 3", "screen",
+			"tap CurrentRaidBattle/TeamCompareButton", "wait 2", "tap CombatSetup_Raid/StartCombatButton", "wait 10", "scene",
+			"wait 100", "screen", "tap RaidCombatResult/ButtonGoRaid", "wait 5", "tap raidListPanel/Group1", "wait 3", "screen");
+
+		// the raids of the account (two groups), the first one's boss and its ranking: the other players and the account, no damage yet
+		Assert.Contains("raidListPanel/Group2/SummonInfo: label \"Efreet raid\"", LoginTests.Screen(output, 1));
+		string detail = LoginTests.Screen(output, 2);
+		Assert.Contains("CurrentRaidBattle/HPLabel: label \"50,000\"", detail);
+		Assert.Contains("CurrentRaidBattle/BattleCountLabel: label \"Battles left: 3/3\"", detail);
+		Assert.Contains("RankingUI/MyRank: label \"4\"", detail);
+		// the set-up starts the battle (the server says the raid is on), the battle library plays it to its result
+		Assert.StartsWith("SceneBattleRaid", LoginTests.Screen(output, 3));
+		Assert.Matches("RaidCombatResult/ThisCombatDamage: label \"\\+ [1-9][0-9,]*\"", LoginTests.Screen(output, 4));
+		// back in the raids: the damage is on the raid, a battle spent, the account first in the ranking
+		string after = LoginTests.Screen(output, 5);
+		Assert.Contains("CurrentRaidBattle/BattleCountLabel: label \"Battles left: 2/3\"", after);
+		Assert.Contains("RankingUI/MyRank: label \"1\"", after);
+		Assert.DoesNotContain("CurrentRaidBattle/HPLabel: label \"50,000\"", after);
+	}
 }

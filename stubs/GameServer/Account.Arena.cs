@@ -483,5 +483,100 @@ namespace GameServer
 		{
 			return new JObject(new JProperty("ArenaHistoryList", new JArray(Arena()["History"].Select(h => new JObject(((JObject)h).Properties().Where(p => p.Name != "Sets"))))));
 		}
+		// ---- raids: the account's raid groups ("RaidList", group key to RaidGroupInfo), each boss battle a RaidNo ----
+
+		/// <summary>The raid battle of that RaidNo and its group.</summary>
+		JObject RaidBattle(int raidNo, out JObject group)
+		{
+			foreach (JProperty g in ((JObject)state["RaidList"]).Properties())
+			{
+				JObject battle = (JObject)g.Value["List"].FirstOrDefault(b => (int)b["RaidNo"] == raidNo);
+				if (battle != null)
+				{
+					group = (JObject)g.Value;
+					return battle;
+				}
+			}
+			group = null;
+			return null;
+		}
+
+		/// <summary>The raid's ranking by damage: the account and the other players of its league (their damage is stored on the
+		/// battle as OtherDamage, by account; none at first).</summary>
+		JArray RaidRanking(JObject battle)
+		{
+			JObject others = (JObject)(battle["OtherDamage"] ?? new JObject());
+			List<JObject> list = Others().Select(o => new JObject(new JProperty("AccountNo", o["AccountNo"]), new JProperty("UserName", o["UserName"]),
+				new JProperty("Damage", (long?)others[o["AccountNo"].ToString()] ?? 0L))).ToList();
+			list.Add(new JObject(new JProperty("AccountNo", state["AccountNo"]), new JProperty("UserName", state["Nickname"]), new JProperty("Damage", battle["MyDamage"])));
+			long max = Math.Max(1, (long)battle["MaxBossHP"]);
+			list = list.OrderByDescending(r => (long)r["Damage"]).ToList();
+			for (int i = 0; i < list.Count; i++)
+			{
+				list[i]["Ranking"] = i + 1;
+				list[i]["Rate"] = (float)(long)list[i]["Damage"] / max;
+			}
+			return new JArray(list);
+		}
+
+		/// <summary>RaidInfo {raidNo}: the raid's group and ranking.</summary>
+		[Handles(100001)]
+		JObject RaidInfo(JObject request)
+		{
+			JObject group;
+			JObject battle = RaidBattle((int?)request["raidNo"] ?? 0, out group);
+			if (battle == null)
+			{
+				return Error(ErrorUnknownId, "no raid " + request["raidNo"]);
+			}
+			return new JObject(new JProperty("RaidNo", battle["RaidNo"]), new JProperty("GroupInfo", group), new JProperty("GroupRanking", RaidRanking(battle)));
+		}
+
+		/// <summary>RaidStatus {raidNo}: a raid under way, its boss alive and a battle left to the account: the boss's hit points.</summary>
+		[Handles(100003)]
+		JObject RaidStatus(JObject request)
+		{
+			JObject group;
+			JObject battle = RaidBattle((int?)request["raidNo"] ?? 0, out group);
+			if (battle == null)
+			{
+				return Error(ErrorUnknownId, "no raid " + request["raidNo"]);
+			}
+			if ((long)battle["NowBossHP"] <= 0 || (int)battle["EndTime"] < Now || (int)battle["BattleCount"] < 1)
+			{
+				return Error(ErrorLocked, "raid " + battle["RaidNo"] + " is over or has no battle left");
+			}
+			return new JObject(new JProperty("NowBossHP", battle["NowBossHP"]));
+		}
+
+		/// <summary>RaidBattle {raidNo, damage}: a battle of the raid is spent and its damage recorded; the boss falls at 0.</summary>
+		[Handles(100002)]
+		JObject RaidBattleResult(JObject request)
+		{
+			JObject group;
+			JObject battle = RaidBattle((int?)request["raidNo"] ?? 0, out group);
+			long damage = Math.Max(0L, (long?)request["damage"] ?? 0L);
+			if (battle == null)
+			{
+				return Error(ErrorUnknownId, "no raid " + request["raidNo"]);
+			}
+			if ((int)battle["BattleCount"] < 1)
+			{
+				return Error(ErrorNotEnough, "no raid battle left");
+			}
+			battle["BattleCount"] = (int)battle["BattleCount"] - 1;
+			battle["ChargeUpTime"] = Now;
+			battle["IsBattleJoin"] = 1;
+			battle["MyDamage"] = (long)battle["MyDamage"] + damage;
+			battle["NowBossHP"] = Math.Max(0L, (long)battle["NowBossHP"] - damage);
+			if ((long)battle["NowBossHP"] == 0)
+			{
+				battle["IsBossKill"] = "Y";
+				group["IsGroupBossKill"] = "Y";
+				group["IsGroupRaidEnded"] = "Y";
+			}
+			return new JObject(new JProperty("RaidNo", battle["RaidNo"]), new JProperty("BattleCount", battle["BattleCount"]), new JProperty("ChargeUpTime", battle["ChargeUpTime"]),
+				new JProperty("MyDamage", battle["MyDamage"]), new JProperty("NowBossHP", battle["NowBossHP"]));
+		}
 	}
 }

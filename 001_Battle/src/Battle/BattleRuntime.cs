@@ -380,6 +380,8 @@ namespace Battle
             hero.battle = this;
             hero.Side = side;
             hero.EntityId = new EntityId(BattleEntityType.Hero, ++this.nextInstanceId);
+            // the setting names its hero in this battle (the raid UI finds its boss by the setting's id)
+            setting.EntityId = hero.EntityId;
             return hero;
         }
 
