@@ -108,25 +108,32 @@ public class ArenaTests
 	}
 
 	[Fact]
-	public void ARaidBattleRecordsItsDamageOnTheRaidAndItsRanking()
+	public void ARaidBattleRecordsItsDamageOnTheRaidAndItsRankingAndItsRewardsAreTakenOnce()
 	{
-		string output = Run("tap Menus/Raid", "wait 5", "screen", "tap raidListPanel/Group1", "wait 3", "screen",
+		string output = Run("tap Menus/Raid", "wait 5", "screen", "tap raidListPanel/Group2", "wait 3", "screen",
+			"tap CurrentRaidBattle/RankRewardButton", "wait 2", "screen", "tap MsgPopupPanel/Button_Confirm",
 			"tap CurrentRaidBattle/TeamCompareButton", "wait 2", "tap CombatSetup_Raid/StartCombatButton", "wait 10", "scene",
-			"wait 100", "screen", "tap RaidCombatResult/ButtonGoRaid", "wait 5", "tap raidListPanel/Group1", "wait 3", "screen");
+			"wait 100", "screen", "tap RaidCombatResult/ButtonGoRaid", "wait 5", "tap raidListPanel/Group2", "wait 3", "screen",
+			"tap CurrentRaidBattle/ClearRewardButton", "wait 3", "tap CurrentRaidBattle/RankRewardButton", "wait 3",
+			"tap CurrentRaidBattle/ClearRewardButton", "wait 3", "screen");
 
-		// the raids of the account (two groups), the first one's boss and its ranking: the other players and the account, no damage yet
-		Assert.Contains("raidListPanel/Group2/SummonInfo: label \"Efreet raid\"", LoginTests.Screen(output, 1));
+		// the raids of the account (two groups), the second one's boss and its ranking: the other players and the account, no damage yet
+		Assert.Contains("raidListPanel/Group1/SummonInfo: label \"Dragon raid\"", LoginTests.Screen(output, 1));
 		string detail = LoginTests.Screen(output, 2);
-		Assert.Contains("CurrentRaidBattle/HPLabel: label \"50,000\"", detail);
+		Assert.Contains("CurrentRaidBattle/HPLabel: label \"2,000\"", detail);
 		Assert.Contains("CurrentRaidBattle/BattleCountLabel: label \"Battles left: 3/3\"", detail);
 		Assert.Contains("RankingUI/MyRank: label \"4\"", detail);
+		// no ranking reward before a battle
+		Assert.Contains("MsgPopupPanel/PopupMessage: label \"Fight in this raid first to earn its ranking reward.\"", LoginTests.Screen(output, 3));
 		// the set-up starts the battle (the server says the raid is on), the battle library plays it to its result
-		Assert.StartsWith("SceneBattleRaid", LoginTests.Screen(output, 3));
-		Assert.Matches("RaidCombatResult/ThisCombatDamage: label \"\\+ [1-9][0-9,]*\"", LoginTests.Screen(output, 4));
-		// back in the raids: the damage is on the raid, a battle spent, the account first in the ranking
-		string after = LoginTests.Screen(output, 5);
-		Assert.Contains("CurrentRaidBattle/BattleCountLabel: label \"Battles left: 2/3\"", after);
+		Assert.StartsWith("SceneBattleRaid", LoginTests.Screen(output, 4));
+		Assert.Matches("RaidCombatResult/ThisCombatDamage: label \"\\+ [1-9][0-9,]*\"", LoginTests.Screen(output, 5));
+		// back in the raids: the damage is on the raid (the boss fell), the account first in the ranking
+		string after = LoginTests.Screen(output, 6);
+		Assert.Contains("CurrentRaidBattle/HPLabel: label \"0\"", after);
 		Assert.Contains("RankingUI/MyRank: label \"1\"", after);
-		Assert.DoesNotContain("CurrentRaidBattle/HPLabel: label \"50,000\"", after);
+		Assert.Contains("RankingUI/MyDamage: label \"2,000\"", after);
+		// the fallen boss's reward and the ranking reward are given; the boss's reward a second time is refused
+		Assert.Contains("MsgPopupPanel/PopupMessage: label \"This reward was already received.\"", LoginTests.Screen(output, 7));
 	}
 }

@@ -549,7 +549,8 @@ namespace GameServer
 			return new JObject(new JProperty("NowBossHP", battle["NowBossHP"]));
 		}
 
-		/// <summary>RaidBattle {raidNo, damage}: a battle of the raid is spent and its damage recorded; the boss falls at 0.</summary>
+		/// <summary>RaidBattle {raidNo, damage}: a battle of the raid is spent and its damage recorded (the account's rank in the
+		/// group follows); the boss falls at 0.</summary>
 		[Handles(100002)]
 		JObject RaidBattleResult(JObject request)
 		{
@@ -567,6 +568,8 @@ namespace GameServer
 			battle["BattleCount"] = (int)battle["BattleCount"] - 1;
 			battle["ChargeUpTime"] = Now;
 			battle["IsBattleJoin"] = 1;
+			// no more damage than the boss has left
+			damage = Math.Min(damage, (long)battle["NowBossHP"]);
 			battle["MyDamage"] = (long)battle["MyDamage"] + damage;
 			battle["NowBossHP"] = Math.Max(0L, (long)battle["NowBossHP"] - damage);
 			if ((long)battle["NowBossHP"] == 0)
@@ -575,8 +578,48 @@ namespace GameServer
 				group["IsGroupBossKill"] = "Y";
 				group["IsGroupRaidEnded"] = "Y";
 			}
+			group["GroupMyRanking"] = RaidRanking(battle).First(r => (int)r["AccountNo"] == (int)state["AccountNo"])["Ranking"];
 			return new JObject(new JProperty("RaidNo", battle["RaidNo"]), new JProperty("BattleCount", battle["BattleCount"]), new JProperty("ChargeUpTime", battle["ChargeUpTime"]),
 				new JProperty("MyDamage", battle["MyDamage"]), new JProperty("NowBossHP", battle["NowBossHP"]));
+		}
+		/// <summary>RaidReward {raidNo, rewardState}: 0, the reward of a fallen boss (RaidRewardCSV RewardType 0, the boss's
+		/// Kind/ObjectId/Amount), once; 1, the group's reward for the account's share of the damage (RewardType 1, the row whose
+		/// range holds it), once.</summary>
+		[Handles(100004)]
+		JObject RaidReward(JObject request)
+		{
+			JObject group;
+			JObject battle = RaidBattle((int?)request["raidNo"] ?? 0, out group);
+			bool rank = ((int?)request["rewardState"] ?? 0) == 1;
+			if (battle == null)
+			{
+				return Error(ErrorUnknownId, "no raid " + request["raidNo"]);
+			}
+			if (rank ? (int)group["GroupIsReward"] != 0 : (int)battle["IsReward"] != 0)
+			{
+				return Error(ErrorAlreadyDone, "raid reward already received");
+			}
+			float rate = (float)(long)battle["MyDamage"] / Math.Max(1L, (long)battle["MaxBossHP"]);
+			Dictionary<string, string> row = data.Rows("RaidRewardCSV").FirstOrDefault(r => r["RaidGroupId"] == group["GroupRaidId"].ToString() && r["RewardType"] == (rank ? "1" : "0")
+				&& (!rank || float.Parse(r["RangeMin"], System.Globalization.CultureInfo.InvariantCulture) <= rate && rate <= float.Parse(r["RangeMax"], System.Globalization.CultureInfo.InvariantCulture)));
+			if (row == null || (rank ? (long)battle["MyDamage"] == 0 : (string)battle["IsBossKill"] != "Y"))
+			{
+				return Error(ErrorNotComplete, "no raid reward yet");
+			}
+			IEnumerable<int> slots = rank ? Enumerable.Range(1, 6) : new[] { (int)battle["BossNum"] };
+			JArray items = new JArray(slots.Where(i => row["Kind" + i] != "0").Select(i => new JObject(new JProperty("Kind", int.Parse(row["Kind" + i])),
+				new JProperty("ObjectId", int.Parse(row["ObjectId" + i])), new JProperty("Amount", int.Parse(row["Amount" + i])))));
+			JArray got = new JArray(items.Select(i => Give((int)i["Kind"], (int)i["ObjectId"], (int)i["Amount"])));
+			if (rank)
+			{
+				group["GroupIsReward"] = 1;
+			}
+			else
+			{
+				battle["IsReward"] = 1;
+			}
+			return new JObject(new JProperty("RaidNo", battle["RaidNo"]), new JProperty("NewObjectList", got),
+				new JProperty("RewardInfo", new JObject(new JProperty(rank ? "Rate" : "Clear", items))));
 		}
 	}
 }
