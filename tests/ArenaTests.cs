@@ -1,0 +1,139 @@
+using Xunit;
+
+// The Arena part's jobs run as a user runs them (the player with piped commands, LoginTests.Run): friends, the friend battle,
+// the arena, raids and the specter chase, on account_friends.json (a friend, Vanguard, and a request from Arcane).
+[Collection("player")]
+public class ArenaTests
+{
+	private static readonly string[] Login = { "wait 3", "tap UI Root/Button_Login", "wait 3", "tap MsgPopupPanel/Button_Ok", "wait 40" };
+
+	private static string Run(params string[] commands)
+	{
+		return LoginTests.Run("account_friends.json", System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Concat(Login, commands)));
+	}
+
+	[Fact]
+	public void FriendsGetSocialPointsOnceADayAcceptAndAskAndAMissingNameIsSaidSo()
+	{
+		string output = Run("tap BottomMenu/Button_Friend", "wait 2", "tap Friend_1700003600_2001/SendSocialButton", "screen",
+			"tap MsgPopupPanel/Button_Confirm", "tap Tabs/Tab_FriendRequest", "wait 1", "screen",
+			"tap ReceivedRoot/ButtonAccept", "wait 1", "tap Tabs/FriendRequestTab_Recommend", "wait 1", "screen",
+			"tap RecommendRoot/ButtonRequest", "wait 1", "tap Tabs/FriendRequestTab_Send", "wait 1", "screen",
+			"tap Tabs/FriendRequestTab_Recommend", "type FindNameInput Nobody", "wait 1", "screen",
+			"tap MsgPopupPanel/Button_Confirm", "tap Tabs/Tab_FriendList", "wait 2", "screen");
+
+		// social points go to Vanguard (10 come back to the sender); its send button gives way to the time until tomorrow
+		string sent = LoginTests.Screen(output, 1);
+		Assert.Contains("MsgPopupPanel/PopupMessage: label \"Social points sent to 1 friend(s).\"", sent);
+		Assert.Contains("CurrencyDisplay(Clone)/AmountLabel: label \"10\"", sent);
+		Assert.DoesNotContain("Friend_1700003600_2001/SendSocialButton", sent);
+		Assert.Matches("Friend_1700003600_2001/SendSocialLeftTime: label \"[^\"]+ left\"", sent);
+		// Arcane's request is accepted; Hunters, the one left, is recommended, asked and then listed as asked
+		Assert.Contains("Friend_1700007200_2002/PlayerName: label \"Arcane\"", LoginTests.Screen(output, 2));
+		string recommended = LoginTests.Screen(output, 3);
+		Assert.Contains("Friend_1700010800_2003/PlayerName: label \"Hunters\"", recommended);
+		Assert.DoesNotContain("Arcane", recommended);
+		Assert.Contains("FriendRequestPanel/FriendCount: label \"Sent 1/20\"", LoginTests.Screen(output, 4));
+		// a name that no player has
+		Assert.Contains("MsgPopupPanel/PopupMessage: label \"The item you asked for does not exist.\"", LoginTests.Screen(output, 5));
+		string friends = LoginTests.Screen(output, 6);
+		Assert.Contains("Friend_1700007200_2002/PlayerName: label \"Arcane\"", friends);
+		Assert.Contains("FriendListPanel/FriendCount: label \"Friends 2/30\"", friends);
+	}
+
+	[Fact]
+	public void AFriendBattleIsPlayedAgainstTheFriendsTeamAndReopensItsProfile()
+	{
+		string output = Run("tap BottomMenu/Button_Friend", "wait 2", "tap Friend_1700003600_2001/InfoButton", "wait 2", "screen",
+			"tap FriendInfoPopup/ButtonFriendBattle", "wait 70", "screen", "tap SceneEndingUIRoot/TouchUI", "wait 15", "screen");
+
+		string profile = LoginTests.Screen(output, 1);
+		Assert.Contains("FriendInfoPopup/LabelNickname: label \"Vanguard\"", profile);
+		Assert.Contains("FriendInfoPopup/LabelBattlepower: label \"2,660\"", profile);
+		// the battle library plays the match against Vanguard's five heroes to its end, which waits for a touch
+		string battle = LoginTests.Screen(output, 2);
+		Assert.StartsWith("SceneBattleFriend", battle);
+		Assert.Contains("EnemyTeamNameLabel: label \"Vanguard\"", battle);
+		Assert.Contains("SceneEndingUIRoot/TouchUI: button", battle);
+		// the result goes to the server, the lobby comes back with the friend popup and the friend's profile
+		string back = LoginTests.Screen(output, 3);
+		Assert.StartsWith("SceneMain", back);
+		Assert.Contains("Panel_Friend/FriendListPanel/FriendCount: label \"Friends 1/30\"", back);
+		Assert.Contains("FriendInfoPopup/LabelNickname: label \"Vanguard\"", back);
+	}
+
+	[Fact]
+	public void AnArenaBattleOfThreeSetsIsPlayedSetBySetAndItsResultShownBackInTheArena()
+	{
+		string[] set = { "wait 100", "tap SceneEndingUIRoot/TouchUI", "wait 15", "screen" };
+		string output = Run(System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Concat(new[] { "tap Menus/Arena", "wait 5", "screen",
+			"tap Opponents/TabRank", "wait 2", "tap Rank/Grid/ArenaOpponentElement(Clone)/InfoButton", "wait 2", "screen",
+			"tap Opponents/TabFriend", "wait 2", "screen", "tap Opponents/TabMatch", "wait 2",
+			"tap Grid/ArenaOpponentElement(Clone)/FightButton", "wait 2", "tap CombatSetup_Arena/NextTeamButton", "tap CombatSetup_Arena/NextTeamButton",
+			"tap CombatSetup_Arena/StartCombatButton" }, System.Linq.Enumerable.Concat(set, System.Linq.Enumerable.Concat(new[] { "tap ArenaStageResult/ButtonNext" },
+			System.Linq.Enumerable.Concat(set, System.Linq.Enumerable.Concat(new[] { "tap ArenaStageResult/ButtonNext" }, System.Linq.Enumerable.Concat(set,
+			new[] { "tap ArenaStageResult/ButtonFinish", "wait 5", "screen", "tap Grid/ArenaOpponentElement(Clone)/FightButton", "screen", "tap MsgPopupPanel/Button_Confirm", "tap HistoryButton", "wait 2", "screen" }))))))));
+
+		// the arena: my rank among the other players by arena points, my three teams, the opponents (the best first), 5 tickets
+		string arena = LoginTests.Screen(output, 1);
+		Assert.Contains("MyArenaInfo/Rank: label \"Rank 4\"", arena);
+		Assert.Contains("MyArenaInfo/Team3/TeamName: label \"Team 3\"", arena);
+		Assert.Contains("Grid/ArenaOpponentElement(Clone)/Name: label \"Hunters\"", arena);
+		Assert.Contains("Opponents/Match/LeftMatchCount: label \"5 / 5\"", arena);
+		// the ranking of every player (the top one's teams), and of my friends only
+		string ranking = LoginTests.Screen(output, 2);
+		Assert.Contains("Rank/Grid/ArenaOpponentElement(Clone)/Name: label \"Tester\"", ranking);
+		Assert.Contains("ArenaOpponentInfoPopup/TeamUI/Name: label \"Hunters\"", ranking);
+		Assert.Contains("ArenaOpponentInfoPopup/TeamUI/Rank: label \"Rank 1\"", ranking);
+		string friends = LoginTests.Screen(output, 3);
+		Assert.Contains("Friend/Grid/ArenaOpponentElement(Clone)/Name: label \"Vanguard\"", friends);
+		Assert.DoesNotContain("Friend/Grid/ArenaOpponentElement(Clone)/Name: label \"Hunters\"", friends);
+		// the server plays the sets with the battle library; each set is replayed from its match setting and its result shown
+		Assert.Contains("ArenaStageResult/SetCount: label \"1 SET\"", LoginTests.Screen(output, 4));
+		Assert.Contains("ArenaStageResult/LeftVictoryCount: label \"1\"", LoginTests.Screen(output, 4));
+		Assert.Contains("ArenaStageResult/SetCount: label \"2 SET\"", LoginTests.Screen(output, 5));
+		string last = LoginTests.Screen(output, 6);
+		Assert.Contains("ArenaStageResult/SetCount: label \"3 SET\"", last);
+		Assert.Contains("ArenaStageResult/RightVictoryCount: label \"2\"", last);
+		Assert.Contains("ArenaStageResult/ButtonFinish: button", last);
+		// back in the arena: the battle's result; a new battle waits for the cool-down
+		string back = LoginTests.Screen(output, 7);
+		Assert.StartsWith("SceneArena", back);
+		Assert.Contains("ArenaBattleMatchResultPopup/ResultText: label \"1 won 2 lost\"", back);
+		Assert.Contains("MsgPopupPanel/PopupMessage: label \"You can fight again after the cool-down.\"", LoginTests.Screen(output, 8));
+		// the history lists the battle
+		string history = LoginTests.Screen(output, 9);
+		Assert.Contains("HistoryGrid/HistoryUnitPrefab(Clone)/Name: label \"Hunters\"", history);
+		Assert.Matches("HistoryGrid/HistoryUnitPrefab\\(Clone\\)/BattleTimeText: label \"\\([^)]+\\) ago\"", history);
+	}
+
+	[Fact]
+	public void ARaidBattleRecordsItsDamageOnTheRaidAndItsRankingAndItsRewardsAreTakenOnce()
+	{
+		string output = Run("tap Menus/Raid", "wait 5", "screen", "tap raidListPanel/Group2", "wait 3", "screen",
+			"tap CurrentRaidBattle/RankRewardButton", "wait 2", "screen", "tap MsgPopupPanel/Button_Confirm",
+			"tap CurrentRaidBattle/TeamCompareButton", "wait 2", "tap CombatSetup_Raid/StartCombatButton", "wait 10", "scene",
+			"wait 100", "screen", "tap RaidCombatResult/ButtonGoRaid", "wait 5", "tap raidListPanel/Group2", "wait 3", "screen",
+			"tap CurrentRaidBattle/ClearRewardButton", "wait 3", "tap CurrentRaidBattle/RankRewardButton", "wait 3",
+			"tap CurrentRaidBattle/ClearRewardButton", "wait 3", "screen");
+
+		// the raids of the account (two groups), the second one's boss and its ranking: the other players and the account, no damage yet
+		Assert.Contains("raidListPanel/Group1/SummonInfo: label \"Dragon raid\"", LoginTests.Screen(output, 1));
+		string detail = LoginTests.Screen(output, 2);
+		Assert.Contains("CurrentRaidBattle/HPLabel: label \"2,000\"", detail);
+		Assert.Contains("CurrentRaidBattle/BattleCountLabel: label \"Battles left: 3/3\"", detail);
+		Assert.Contains("RankingUI/MyRank: label \"4\"", detail);
+		// no ranking reward before a battle
+		Assert.Contains("MsgPopupPanel/PopupMessage: label \"Fight in this raid first to earn its ranking reward.\"", LoginTests.Screen(output, 3));
+		// the set-up starts the battle (the server says the raid is on), the battle library plays it to its result
+		Assert.StartsWith("SceneBattleRaid", LoginTests.Screen(output, 4));
+		Assert.Matches("RaidCombatResult/ThisCombatDamage: label \"\\+ [1-9][0-9,]*\"", LoginTests.Screen(output, 5));
+		// back in the raids: the damage is on the raid (the boss fell), the account first in the ranking
+		string after = LoginTests.Screen(output, 6);
+		Assert.Contains("CurrentRaidBattle/HPLabel: label \"0\"", after);
+		Assert.Contains("RankingUI/MyRank: label \"1\"", after);
+		Assert.Contains("RankingUI/MyDamage: label \"2,000\"", after);
+		// the fallen boss's reward and the ranking reward are given; the boss's reward a second time is refused
+		Assert.Contains("MsgPopupPanel/PopupMessage: label \"This reward was already received.\"", LoginTests.Screen(output, 7));
+	}
+}
