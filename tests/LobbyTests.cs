@@ -6,7 +6,7 @@ public class LobbyTests
 {
 	private static readonly string[] Login = { "wait 3", "tap UI Root/Button_Login", "wait 5", "tap MsgPopupPanel/Button_Ok", "wait 40" };
 
-	private static string Run(string account, params string[] commands)
+	internal static string Run(string account, params string[] commands)
 	{
 		string[] all = new string[Login.Length + commands.Length];
 		Login.CopyTo(all, 0);

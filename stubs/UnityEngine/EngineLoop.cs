@@ -51,6 +51,8 @@ namespace UnityEngine
 		private static readonly List<SceneLoad> sceneLoads = new List<SceneLoad>();
 		private static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
 		private static string activeScene = string.Empty;
+		// the components that the scene's placeholder was built with (its UIRoot and scene class)
+		private static Component[] sceneRoot = new Component[0];
 		private static int placeholderDepth;
 		private static readonly HashSet<Type> fillingTypes = new HashSet<Type>();
 
@@ -540,7 +542,7 @@ namespace UnityEngine
 			GameObject ui = new GameObject("UI Root");
 			ui.isPlaceholder = true;
 			ui.activeSelfFlag = false;
-			foreach (Type t in types) AddComponent(ui, t, true);
+			sceneRoot = types.Select(t => AddComponent(ui, t, true)).ToArray();
 			ui.SetActive(true);
 		}
 
@@ -615,6 +617,9 @@ namespace UnityEngine
 					Component same = at.gameObject.components.FirstOrDefault(c => c != owner && t.IsInstanceOfType(c));
 					if (same != null) return same;
 				}
+				// else the scene's own one (a prefab's handle on the scene class, set by the scene when it spawns the prefab)
+				Component scene = sceneRoot.FirstOrDefault(c => c != null && !c.destroyed && t.IsInstanceOfType(c));
+				if (scene != null) return scene;
 			}
 			if (t == typeof(GameObject) || t == typeof(Transform) || (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract))
 			{
