@@ -105,7 +105,7 @@ public static class MatchSettingUtility
 
 	/// <summary>
 	/// A story stage: the player's PvE team (with the chosen cards and tactic order) against the
-	/// stage's first enemy set in the stage's first formation.
+	/// stage's first enemy set in the stage's first formation (the enemy team's id is the stage's, as the analysis reads it).
 	/// </summary>
 	public static MatchSetting CreatePveSetting(int stageId, IList<int> cards, HeroOrder order)
 	{
@@ -114,7 +114,7 @@ public static class MatchSettingUtility
 		if (stage != null && stage.teamId.Count > 0)
 		{
 			PVEEnemySetTable enemySet = GameData.PVEEnemySetRepository.Instance.Find(stage.teamId[0]);
-			enemy = TeamSettingFactory.Create(0, string.Empty, stage.teamId[0], enemySet != null ? enemySet.Heroes : null, null, HeroOrder.None, 0,
+			enemy = TeamSettingFactory.Create(0, string.Empty, stageId, enemySet != null ? enemySet.Heroes : null, null, HeroOrder.None, 0,
 				stage.formations.Count > 0 ? stage.formations[0] : FormationTypes.None, 0, 0, 0);
 		}
 		return new MatchSetting(new MatchMetadata(), MatchTypes.PvE, "default", CreateMyTeam(MatchTypes.PvE, cards, order, 0), enemy);

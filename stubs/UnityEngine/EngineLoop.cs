@@ -645,7 +645,8 @@ namespace UnityEngine
 			IEnumerable<GameObject> first = SceneObjects().Where(o => o.activeInHierarchy && o.name == parts[0]);
 			if (fromRoot || parts.Length > 1) first = first.OrderBy(o => o.transform.parentRef == null ? 0 : 1);
 			if (fromRoot) first = first.Where(o => o.transform.parentRef == null);
-			if (parts.Length == 1) return first.FirstOrDefault();
+			// the scene files hold the scene class on an object named _SceneHandler: the scene placeholder's root stands for it
+			if (parts.Length == 1) return first.FirstOrDefault() ?? (path == "_SceneHandler" && sceneRoot.Length > 0 && !sceneRoot[0].destroyed ? sceneRoot[0].gameObject : null);
 			string rest = string.Join("/", parts.Skip(1));
 			foreach (GameObject o in first.ToList())
 			{
