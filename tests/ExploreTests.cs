@@ -29,4 +29,22 @@ public class ExploreTests
 		Assert.Contains("gold: label \"120,300\"", back);
 		Assert.Contains("chapter1/Area2/name/star_count: label \"0/9\"", back);
 	}
+
+	[Fact]
+	public void AChosenStrategyCardIsCastInTheBattle()
+	{
+		string output = LobbyTests.Run("account_named.json",
+			"tap Menus/Explore", "wait 2", "tap chapter1/Area1", "tap Stage_100103", "tap Panel_Stage/ButtonStart", "wait 2",
+			"tap CardStatusUI/Slot1", "screen", "tap StrategyCard_1", "tap ButtonClose", "screen",
+			"tap ButtonStartStage", "wait 6", "screen", "tap StrategyCards/Card1", "wait 2", "screen");
+
+		// the card list shows the account's card of the red tab (Rally, from AuthSync's StrategycardList); the chosen one fills slot 1
+		Assert.Contains("CardListGrid/StrategyCard_1/CardName: label \"Rally\"", LoginTests.Screen(output, 1));
+		Assert.Contains("CardStatusUI/Slot1/StrategyCard_1/CardName: label \"Rally\"", LoginTests.Screen(output, 2));
+		// the battle gives it a button; a tap casts it: its info shows and the used card's button goes
+		Assert.Contains("StrategyCards/Card1/name: label \"Rally\"", LoginTests.Screen(output, 3));
+		string cast = LoginTests.Screen(output, 4);
+		Assert.Contains("CardInfoPanel/Card/desc: label \"Raises the attack of every ally.\"", cast);
+		Assert.DoesNotContain("StrategyCards/Card1", cast);
+	}
 }
