@@ -1,16 +1,24 @@
+using System.Linq;
 using Xunit;
 
 // The explore campaign run as a user runs it: the player with piped commands, logged in with account_named.json (LobbyTests.Run).
 [Collection("player")]
 public class ExploreTests
 {
+	// From the lobby to a stage's team setup: the Explore menu, area 1001's entry, the stage, its start button.
+	private static string[] ToSetup(string stage, params string[] then)
+	{
+		return new[] { "tap Menus/Explore", "wait 2", "tap chapter1/Area1", "tap " + stage, "tap Panel_Stage/ButtonStart", "wait 2" }.Concat(then).ToArray();
+	}
+
 	[Fact]
 	public void AnExploreBattleIsWonAndItsClearReachesTheBook()
 	{
 		string output = LobbyTests.Run("account_named.json",
 			"tap Menus/Explore", "wait 2", "screen", "tap chapter1/Area1", "tap Stage_100103", "tap Panel_Stage/ButtonStart", "wait 2",
 			"tap ButtonStartStage", "wait 10", "screen", "wait 50", "tap SceneEndingUIRoot/TouchUI", "wait 10", "screen",
-			"tap ButtonExit", "wait 5", "screen");
+			"tap ButtonExit", "wait 5", "screen",
+			"tap Rewards/Star2/AreaRewardUnitPrefab(Clone)", "tap RewardInfoPopup/Btn_Active", "wait 3", "screen");
 
 		// the book: area 1001 has 5 of its 9 stars (stages 100101 and 100102), area 1002 is closed
 		string book = LoginTests.Screen(output, 1);
@@ -28,15 +36,20 @@ public class ExploreTests
 		Assert.Contains("energy: label \"54/70\"", back);
 		Assert.Contains("gold: label \"120,300\"", back);
 		Assert.Contains("chapter1/Area2/name/star_count: label \"0/9\"", back);
+		// the area's 6-star reward (PVEAreaRewardCSV: 20 bluestones) is taken once: the slot shows it taken
+		Assert.Contains("AreaRewardInfo/StarCount: label \"8 / 9\"", back);
+		string reward = LoginTests.Screen(output, 5);
+		Assert.Contains("cash: label \"2,520\"", reward);
+		Assert.DoesNotContain("RewardInfoPopup/Btn_Active", reward);
+		Assert.DoesNotContain("Star2/AreaRewardUnitPrefab(Clone)/RewardStarCount", reward);
 	}
 
 	[Fact]
 	public void AChosenStrategyCardIsCastInTheBattle()
 	{
-		string output = LobbyTests.Run("account_named.json",
-			"tap Menus/Explore", "wait 2", "tap chapter1/Area1", "tap Stage_100103", "tap Panel_Stage/ButtonStart", "wait 2",
+		string output = LobbyTests.Run("account_named.json", ToSetup("Stage_100103",
 			"tap CardStatusUI/Slot1", "screen", "tap StrategyCard_1", "tap ButtonClose", "screen",
-			"tap ButtonStartStage", "wait 6", "screen", "tap StrategyCards/Card1", "wait 2", "screen");
+			"tap ButtonStartStage", "wait 6", "screen", "tap StrategyCards/Card1", "wait 2", "screen"));
 
 		// the card list shows the account's card of the red tab (Rally, from AuthSync's StrategycardList); the chosen one fills slot 1
 		Assert.Contains("CardListGrid/StrategyCard_1/CardName: label \"Rally\"", LoginTests.Screen(output, 1));
@@ -46,5 +59,37 @@ public class ExploreTests
 		string cast = LoginTests.Screen(output, 4);
 		Assert.Contains("CardInfoPanel/Card/desc: label \"Raises the attack of every ally.\"", cast);
 		Assert.DoesNotContain("StrategyCards/Card1", cast);
+	}
+
+	[Fact]
+	public void TheWonBattlesCombatAnalysisReadsItsSummary()
+	{
+		string output = LobbyTests.Run("account_named.json", ToSetup("Stage_100103",
+			"tap ButtonStartStage", "wait 60", "tap SceneEndingUIRoot/TouchUI", "wait 10", "tap ButtonAnalyze", "wait 2", "screen"));
+
+		// the analysis of the battle library's summary: the stage, both teams, the stage's gold, the battle's time on the graph
+		string analysis = LoginTests.Screen(output, 1);
+		Assert.Contains("Panel_CombatAnalysisPVE/CommonInfo/Title: label \"Green Plains / Slime Guard\"", analysis);
+		Assert.Contains("Panel_CombatAnalysisPVE/CombatAnalysisTeam_Left/TeamName: label \"Tester\"", analysis);
+		Assert.Contains("Panel_CombatAnalysisPVE/CombatAnalysisTeam_Right/TeamName: label \"Slime Guard\"", analysis);
+		Assert.Contains("Panel_CombatAnalysisPVE/CommonInfo/RewardGold: label \"300\"", analysis);
+		Assert.Matches("TimeHpGraph/TimeLabel: label \"00:1[0-9]\"", analysis);
+	}
+
+	[Fact]
+	public void ALostBattleShowsTheLossAndItsRetryMeetsTheEnergyCheck()
+	{
+		string output = LobbyTests.Run("account_explore.json", ToSetup("Stage_100101",
+			"tap ButtonStartStage", "wait 90", "tap SceneEndingUIRoot/TouchUI", "wait 10", "screen",
+			"tap ButtonReplay", "wait 3", "tap ButtonStartStage", "wait 2", "screen"));
+
+		// one weak hero loses stage 100101: the loss result offers a retry but no next stage, and the first loss's advice
+		string lost = LoginTests.Screen(output, 1);
+		Assert.Contains("PVEStageResult/Buttons/ButtonReplay: button", lost);
+		Assert.DoesNotContain("ButtonNext", lost);
+		// the retry opens the stage's setup again; 4 of its 6 energy are left, which the client's own check refuses
+		string retry = LoginTests.Screen(output, 2);
+		Assert.Contains("energy: label \"4/70\"", retry);
+		Assert.Contains("MsgPopupPanel/PopupMessage: label \"You do not have enough energy.\"", retry);
 	}
 }
