@@ -87,9 +87,31 @@ public class ExploreTests
 		string lost = LoginTests.Screen(output, 1);
 		Assert.Contains("PVEStageResult/Buttons/ButtonReplay: button", lost);
 		Assert.DoesNotContain("ButtonNext", lost);
-		// the retry opens the stage's setup again; 4 of its 6 energy are left, which the client's own check refuses
+		// the retry opens the stage's setup again; 4 energy are left of the 6 it takes, which the client's own check refuses
 		string retry = LoginTests.Screen(output, 2);
-		Assert.Contains("energy: label \"4/70\"", retry);
+		Assert.Contains("energy: label \"4\"", retry);
 		Assert.Contains("MsgPopupPanel/PopupMessage: label \"You do not have enough energy.\"", retry);
+	}
+
+	[Fact]
+	public void ASpecialDungeonChecksItsEntryLimitAndPlaysItsStage()
+	{
+		string output = LobbyTests.Run("account_explore.json",
+			"tap Menus/SpecialDungeon", "wait 3", "screen", "tap Areas/Challenge", "wait 2", "screen",
+			"tap PanelStage/ButtonStart", "wait 2", "tap ButtonStartStage", "wait 2", "screen",
+			"tap MsgPopupPanel/Button_Confirm", "tap ButtonBack", "wait 1", "tap PanelStage/ButtonClose", "tap Areas/Daily", "wait 2",
+			"tap PanelStage/ButtonStart", "wait 2", "tap ButtonStartStage", "wait 30", "screen",
+			"tap SceneEndingUIRoot/TouchUI", "wait 10", "tap ButtonExit", "wait 5", "screen");
+
+		// the lobby's SpecialDungeon menu (rank 13) lists the dungeon types; the challenge type's area asks for heroes of grade 6
+		Assert.Contains("Areas/Daily/AreaName: label \"Daily Dungeon\"", LoginTests.Screen(output, 1));
+		Assert.Contains("PanelStage/ChallengeInfo/ChallegeInfoLabel: label \"Entry limit: Hero grade : 6\"", LoginTests.Screen(output, 2));
+		Assert.Contains("MsgPopupPanel/PopupMessage: label \"Your team does not meet this area's entry limit.\"", LoginTests.Screen(output, 3));
+		// the daily type's area has no limit: its stage's battle runs, and its end goes back to the special dungeons' panel
+		Assert.Contains("UI_Title: label \"Gold Mine - 1\"", LoginTests.Screen(output, 4));
+		string back = LoginTests.Screen(output, 5);
+		Assert.StartsWith("SceneExploreSpecial", back);
+		Assert.Contains("PanelStage/StageUnitGrid/Stage_200101: button", back);
+		Assert.Contains("energy: label \"4\"", back);
 	}
 }
