@@ -84,17 +84,55 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void TheAddCashButtonOpensTheShopsCashTabWhosePurchaseEndsUnpaid()
+	public void TheRestoreFindsNoPaymentAndTheShopsCashTabsPurchaseEndsUnpaid()
 	{
-		string output = Run(Attend, "tap CloseMail", "tap BtnAddCash", "wait 1", "tap MsgPopupPanel/Button_Ok", "wait 5", "screen", "tap IAP_10002", "wait 2", "screen");
+		string output = Run(Attend, "tap CloseMail", "tap Button_Option", "wait 1", "tap Button_IAPRestore", "wait 2", "screen", "tap MsgPopupPanel/Button_Confirm",
+			"tap BtnAddCash", "wait 1", "tap MsgPopupPanel/Button_Ok", "wait 5", "screen", "tap IAP_10002", "wait 2", "screen");
 
-		string shop = LoginTests.Screen(output, 1);
+		// the option's restore button: the billing stand-in holds no unfinished payment
+		Assert.Contains("MsgPopupPanel/PopupMessage: label \"처리할 결제 복구 작업이 없습니다.\"", LoginTests.Screen(output, 1));
+		string shop = LoginTests.Screen(output, 2);
 		Assert.StartsWith("SceneShop", shop);
 		Assert.Contains("CashPanel/Grid/IAP_10002/GoodsName: label \"550 Bluestones\"", shop);
 		Assert.Contains("CashPanel/Grid/IAP_10002/GoodsPrice: label \"$4.99\"", shop);
 		// the billing stand-in answers that nothing was paid: IAPManager's cancel popup, and no bluestones
-		string unpaid = LoginTests.Screen(output, 2);
+		string unpaid = LoginTests.Screen(output, 3);
 		Assert.Contains("MsgPopupPanel/PopupMessage: label \"구매를 취소하셨습니다.\"", unpaid);
 		Assert.Contains("cash: label \"2,500\"", unpaid);
+	}
+
+	[Fact]
+	public void TheShopsGachaDrawsAHeroForBluestonesAndItsHeroTabRecruitsOne()
+	{
+		string output = Run(Attend, "tap CloseMail", "tap BtnAddCash", "wait 1", "tap MsgPopupPanel/Button_Ok", "wait 5",
+			"tap Tab_Gacha", "wait 1", "tap Kind_cash", "wait 1", "tap SelectPopup/RatioButton", "wait 1", "tap List_2", "wait 1", "screen",
+			"tap MsgPopupPanel/Button_Confirm", "tap List_1", "wait 1", "tap ShopBuyPopupCash/PurchaseButton", "wait 3", "tap GachaUIRoot/Box", "wait 3", "screen",
+			"tap GachaUIRoot/Btn_GoShop", "wait 2", "screen", "tap Tab_Hero", "wait 1", "tap Hero_False_0_11", "wait 1", "tap ShopBuyPopup/PurchaseButton", "wait 3", "screen");
+
+		// GachaRatioCSV's grades in percents; the eleven-hero draw costs 3000 bluestones, more than the account's 2500
+		string kind = LoginTests.Screen(output, 1);
+		Assert.Contains("RatioPopup/Grid/UnitGachaRatio(Clone)/GachaRatio_Single: label \"90.0 %\"", kind);
+		Assert.Contains("MsgPopupPanel/PopupMessage: label \"You do not have enough bluestones.\"", kind);
+		// the one-hero draw: its hero shows once the box is dragged open; it cost 300 bluestones and counts one mileage
+		Assert.Matches("GachaUIRoot/Icons/Icon1/.*/item_1_10[01][0-9]_1/Count: label \"x1\"", LoginTests.Screen(output, 2));
+		string back = LoginTests.Screen(output, 3);
+		Assert.Contains("GachaPanel/MileagePoint: label \"1\"", back);
+		Assert.Contains("cash: label \"2,200\"", back);
+		// Tor (ShopCSV 11) costs 800 more
+		Assert.Contains("cash: label \"1,400\"", LoginTests.Screen(output, 4));
+	}
+
+	[Fact]
+	public void TheOptionsCouponTakesEachCodeOfTheServerSettingsOnce()
+	{
+		string[] coupon = { "tap MsgPopupPanel/Button_Confirm", "tap Button_Coupon", "wait 1", "type CouponInput welcome", "tap OkBtn", "wait 2", "screen" };
+		string output = Run(Attend, Concat(new[] { "tap CloseMail", "tap Button_Option", "wait 1", "tap Button_Coupon", "wait 1", "tap OkBtn", "wait 2", "screen" }, coupon, coupon));
+
+		// an empty code is no coupon; WELCOME (stubs/GameServer/settings.json) gives 200 bluestones, once
+		Assert.Contains("MsgPopupPanel/PopupMessage: label \"The item you asked for does not exist.\"", LoginTests.Screen(output, 1));
+		string taken = LoginTests.Screen(output, 2);
+		Assert.Contains("MsgPopupPanel/PopupMessage: label \"You received \"Welcome bluestones\".\"", taken);
+		Assert.Contains("cash: label \"2,700\"", taken);
+		Assert.Contains("MsgPopupPanel/PopupMessage: label \"This reward was already received.\"", LoginTests.Screen(output, 3));
 	}
 }

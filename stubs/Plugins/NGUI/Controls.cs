@@ -48,6 +48,8 @@ public class UIEventTrigger : MonoBehaviour
 	public List<EventDelegate> onClick = new List<EventDelegate>();
 	public List<EventDelegate> onDragStart = new List<EventDelegate>();
 	public List<EventDelegate> onDragEnd = new List<EventDelegate>();
+	public List<EventDelegate> onPress = new List<EventDelegate>();
+	public List<EventDelegate> onRelease = new List<EventDelegate>();
 
 	void Run(List<EventDelegate> list)
 	{
@@ -60,6 +62,7 @@ public class UIEventTrigger : MonoBehaviour
 	void OnClick() { Run(onClick); }
 	void OnDragStart() { Run(onDragStart); }
 	void OnDragEnd() { Run(onDragEnd); }
+	void OnPress(bool pressed) { Run(pressed ? onPress : onRelease); }
 }
 
 public class UIToggle : MonoBehaviour
@@ -242,6 +245,10 @@ public class UIProgressBar : MonoBehaviour
 	public UIWidget foregroundWidget;
 	public FillDirection fillDirection = FillDirection.LeftToRight;
 	public List<EventDelegate> onChange = new List<EventDelegate>();
+	/// <summary>The game's bar animation: a sweep up (or down, with loopBackward) that wraps, and the end of the animation.</summary>
+	public List<EventDelegate> onLoopUp = new List<EventDelegate>();
+	public List<EventDelegate> onLoopDown = new List<EventDelegate>();
+	public List<EventDelegate> onAnimationEnd = new List<EventDelegate>();
 
 	/// <summary>When set, the shown value moves to a new value over time instead of jumping.</summary>
 	public bool barAnimation = false;
@@ -292,10 +299,14 @@ public class UIProgressBar : MonoBehaviour
 			{
 				--loopCount;
 				mLerpValue = 1f - end;
+				EventDelegate.Execute(loopBackward ? onLoopDown : onLoopUp);
 			}
 		}
 		else mLerpValue = Mathf.MoveTowards(mLerpValue, mValue, step);
 		UpdateForeground();
+		// the shown value moves: onChange follows it (a label reading mLerpValue), and the last step ends the animation
+		Notify();
+		if (mLerpValue == mValue && loopCount <= 0) EventDelegate.Execute(onAnimationEnd);
 	}
 
 	void UpdateForeground()

@@ -1,0 +1,146 @@
+using Xunit;
+
+// The hero jobs run as a user runs them: from the lobby's team menu to the team screen, a hero's info and its popups.
+[Collection("player")]
+public class HeroesTests
+{
+	private static readonly string[] Lobby = { "wait 3", "tap UI Root/Button_Login", "wait 5", "tap MsgPopupPanel/Button_Ok", "wait 40" };
+
+	private static string Run(params string[] commands)
+	{
+		return RunOn("account_named.json", commands);
+	}
+
+	private static string RunOn(string account, params string[] commands)
+	{
+		string[] all = new string[Lobby.Length + commands.Length];
+		Lobby.CopyTo(all, 0);
+		commands.CopyTo(all, Lobby.Length);
+		return LoginTests.Run(account, all);
+	}
+
+	[Fact]
+	public void AHeroThumbOpensItsInfoAndExpBooksRaiseItsLevel()
+	{
+		string output = Run("tap Menus/Team", "wait 3", "tap PVETeam/Slot4/Hero_3", "wait 2", "screen",
+			"tap ButtonExpUp", "wait 2", "tap HeroInfoExpUpIcon_1", "tap HeroInfoExperienceAdd/ButtonApply", "wait 3", "screen");
+
+		// Yuria (account_named.json: level 3, 450 of the 810 xp of level 4 at grade 5) in the story team's fourth slot
+		string info = LoginTests.Screen(output, 1);
+		Assert.Contains("HeroInfoPopup(Clone)/HeroLevelText: label \"Lv.3\"", info);
+		Assert.Contains("HeroInfoPopup(Clone)/HeroExpRate: label \"56 %\"", info);
+		Assert.Contains("BaseInfoTab/Characteristics: label \"A priest who keeps allies standing.\"", info);
+		// a large exp book (500 xp) takes her to level 4 with 140 of its 1,260 xp; one of the three books is left
+		string levelled = LoginTests.Screen(output, 2);
+		Assert.Contains("HeroInfoPopup(Clone)/HeroLevelText: label \"Lv.4\"", levelled);
+		Assert.Contains("HeroInfoPopup(Clone)/HeroExpRate: label \"11 %\"", levelled);
+	}
+
+	[Fact]
+	public void ASkillLevelUpSpendsGoldAndAScroll()
+	{
+		string output = Run("tap Menus/Team", "wait 3", "tap PVETeam/Slot4/Hero_3", "wait 2", "tap ButtonSkillInfo", "wait 1",
+			"tap HeroInfoSkillDetailItem_1/Trigger", "screen", "tap ButtonLevelUp", "wait 3", "screen");
+
+		// her second skill at level 1: level 2 costs 1,000 gold and one of the 20 skill scrolls
+		string before = LoginTests.Screen(output, 1);
+		Assert.Contains("SkillDetail/SkillName: label \"Yuria Second Skill\"", before);
+		Assert.Contains("SkillDetail/SkillLevel: label \"Lv.1\"", before);
+		Assert.Contains("SkillLevelUpCost: label \"1000\"", before);
+		string after = LoginTests.Screen(output, 2);
+		Assert.Contains("SkillDetail/SkillLevel: label \"Lv.2\"", after);
+		Assert.Contains("SkillUpgradeItemCurrentAmount: label \"19\"", after);
+		Assert.Contains("SkillLevelUpCost: label \"2000\"", after);
+		Assert.Contains("gold: label \"119,000\"", after);
+	}
+
+	[Fact]
+	public void APromotionStartsForGoldEndsWithTicketsOrWhenItsTimeIsUpAndSaysWhenTicketsFallShort()
+	{
+		// account_heroes.json: Kest (grade 4) and Mira (grade 5) at their grade's max level, Yuria's promotion over, 4 tickets
+		string output = RunOn("account_heroes.json", "tap Menus/Team", "wait 3", "tap PVETeam/Slot2/Hero_1", "wait 2",
+			"tap HeroInfoPopup(Clone)/ButtonGradeUp", "wait 1", "tap HeroInfoGradeUpPopup/ButtonConfirm", "wait 3", "screen",
+			"tap HeroInfoPopup(Clone)/ButtonExpUp", "wait 1", "tap MsgPopupPanel/Button_Ok", "wait 3", "screen",
+			"tap TranCutsceneRoot(Clone)/ButtonClose", "wait 1", "tap HeroInfoPopup(Clone)/ButtonClose", "wait 1",
+			"tap PVETeam/Slot3/Hero_2", "wait 2", "tap HeroInfoPopup(Clone)/ButtonGradeUp", "wait 1", "tap HeroInfoGradeUpPopup/ButtonConfirm", "wait 3",
+			"tap HeroInfoPopup(Clone)/ButtonExpUp", "wait 1", "screen", "tap MsgPopupPanel/Button_Confirm", "wait 1", "tap HeroInfoPopup(Clone)/ButtonClose", "wait 1",
+			"tap PVETeam/Slot4/Hero_3", "wait 3", "screen");
+
+		// Kest's promotion costs 40,000 gold and runs 4 hours; his 4 tickets end it at once: grade 5, whose max level is 50
+		string started = LoginTests.Screen(output, 1);
+		Assert.Contains("gold: label \"80,000\"", started);
+		Assert.Contains("HeroInfoPopup(Clone)/HeroExpRate: label \"3h 59m", started);
+		string promoted = LoginTests.Screen(output, 2);
+		Assert.Contains("HeroInfoPopup(Clone)/HeroLevelText: label \"Lv.40\"", promoted);
+		Assert.Contains("TranCutsceneRoot(Clone)/GradeUpRewardLabel: label \"Skills now reach level 5; 4 rune slots open.\"", promoted);
+		// Mira's runs 5 hours: no ticket is left to end it
+		Assert.Contains("MsgPopupPanel/PopupMessage: label \"You do not have enough promotion tickets.\"", LoginTests.Screen(output, 3));
+		// Yuria's promotion is over: a tap on her thumb ends it for nothing, her power rises
+		string ended = LoginTests.Screen(output, 4);
+		Assert.Contains("gold: label \"30,000\"", ended);
+		Assert.Contains("PVETeam/Slot4/Power: label \"1,304\"", ended);
+		Assert.Contains("TranCutsceneRoot(Clone)/ButtonClose: button", ended);
+	}
+
+	[Fact]
+	public void AConditionPotionPutsAHeroInTopConditionAndTheTabsShowItsStatsAndStory()
+	{
+		string output = RunOn("account_heroes.json", "tap Menus/Team", "wait 3", "tap PVETeam/Slot1/Hero_0", "wait 2",
+			"tap Tabs/Biography", "tap HeroInfoPopup(Clone)/ButtonDetailStat", "wait 1", "screen",
+			"tap HeroInfoPopup(Clone)/ButtonCondition", "wait 1", "tap UseConditionUpItemButton", "wait 1", "tap MsgPopupPanel/Button_Ok", "wait 3", "screen");
+
+		string tabs = LoginTests.Screen(output, 1);
+		Assert.Contains("DetailStat/Left/DetailStatPrefab(Clone)/statName: label \"Armor\"", tabs);
+		Assert.Contains("BiographyTabPrefab(Clone)/Biography: label \"Aldric joined the company long ago.\"", tabs);
+		// one of the two potions: Aldric goes from normal condition (skills at 100 %) to the best (140 %)
+		string potion = LoginTests.Screen(output, 2);
+		Assert.Contains("ConditionUpItemCount: label \"1 / 1\"", potion);
+		Assert.Contains("ConditionDescLabel: label \"Condition: [05BFD8]Best[-]", potion);
+	}
+
+	[Fact]
+	public void TheStoryTeamIsCopiedToTheLeagueItsFormationChangesAndAFormationBuffRises()
+	{
+		string output = RunOn("account_heroes.json", "tap Menus/Team", "wait 3", "screen", "tap ButtonSyncToLeague", "tap MsgPopupPanel/Button_Ok", "wait 2", "screen",
+			"tap PVETeam/ButtonInfo", "wait 2", "tap Tabs/Tab_Formation", "tap SetFormation/Three_Two/Unselected", "wait 2",
+			"tap FormationBuffInfo/Front/Button", "wait 1", "tap FormationLevelUpPopup/ButtonOk", "wait 2", "screen",
+			"tap TeamManagePanelPopup(Clone)/ButtonClose", "tap ButtonSyncToPvE", "tap MsgPopupPanel/Button_Cancel", "tap LeagueTeam/ButtonInfo", "wait 2",
+			"drag CurrentTeam/Slot4/Hero_3 CurrentTeam/Slot1/Hero_0", "wait 2", "screen");
+
+		// the league team (Kest, Aldric, Mira) gets the story team's four heroes, and its power
+		Assert.Contains("TeamManagePanel/LeagueTeamPower: label \"3,499\"", LoginTests.Screen(output, 1));
+		string copied = LoginTests.Screen(output, 2);
+		Assert.Contains("TeamManagePanel/LeagueTeamPower: label \"4,733\"", copied);
+		Assert.Contains("TeamManagePanel/LeagueTeam/Slot4/Hero_3: button", copied);
+		// the story team's popup: three in front, two behind; 1000 formation points raise the front line buff to its last level
+		string formation = LoginTests.Screen(output, 3);
+		Assert.Contains("SetFormation/Three_Two/Selected: button", formation);
+		Assert.Contains("SetFormation/Two_Three/Unselected: button", formation);
+		Assert.Contains("FormationBuffInfo/Front/Description: label \"Front line Lv.Max\"", formation);
+		Assert.Contains("FormationBuffInfo/Points: label \"Points: 0\"", formation);
+		Assert.Contains("FormationBuffInfo/Title: label \"Formation Lv.4\"", formation);
+		// in the league team's popup Yuria (fourth) is dragged onto Aldric (first): they swap
+		string swapped = LoginTests.Screen(output, 4);
+		Assert.Contains("CurrentTeam/Slot1/Power: label \"1,234\"", swapped);
+		Assert.Contains("CurrentTeam/Slot4/Power: label \"879\"", swapped);
+	}
+
+	[Fact]
+	public void ASkinIsBoughtWornAndEnchantedWithSkinPointsAndTheNextIsTooDear()
+	{
+		string output = Run("tap Menus/Team", "wait 3", "tap PVETeam/Slot1/Hero_0", "wait 2", "tap Tabs/Skin", "wait 2",
+			"tap skin_100102", "wait 1", "tap ButtonBuySkin", "wait 1", "tap MsgPopupPanel/Button_Ok", "wait 3", "tap Get_Skin(Clone)/ButtonClose",
+			"tap ButtonEquipSkin", "wait 2", "tap SkinStatGrid/Stat1/EnchantButton", "wait 1", "tap SkinStatEnchantPopup/ButtonSpr", "wait 2", "screen",
+			"tap HeroInfoPopup(Clone)/ButtonRight", "wait 2", "tap skin_100202", "wait 1", "tap ButtonBuySkin", "wait 1", "screen");
+
+		// Aldric's festival skin costs 300 of the 500 skin points; worn, its HP stat enchanted once for 50 more
+		string worn = LoginTests.Screen(output, 1);
+		Assert.Contains("SkinListGrid/skin_100102/InfoLabel: label \"Worn\"", worn);
+		Assert.Contains("SkinListGrid/skin_100101/InfoLabel: label \"Owned\"", worn);
+		Assert.Contains("HeroThumbPrefab(Clone)/SkinName: label \"aldric_skin2\"", worn);
+		Assert.Contains("SkinStatGrid/Stat1/EnchantLevel: label \"1/5\"", worn);
+		Assert.Contains("SkinTabPrefab(Clone)/SkinPoint: label \"150\"", worn);
+		// Kest's festival skin (300) is more than the 150 left
+		Assert.Contains("MsgPopupPanel/PopupMessage: label \"You do not have enough skin points.\"", LoginTests.Screen(output, 2));
+	}
+}
