@@ -114,4 +114,36 @@ public class ExploreTests
 		Assert.Contains("PanelStage/StageUnitGrid/Stage_200101: button", back);
 		Assert.Contains("energy: label \"4\"", back);
 	}
+
+	[Fact]
+	public void ANewAccountsTutorialLeadsToItsFirstExploreBattleAndItsSkipEndsIt()
+	{
+		// the prologue, its talk and the account's creation (as LoginTests runs them), then the lobby's tutorial
+		string[] prologue = { "wait 3", "tap UI Root/Button_Login", "wait 3", "tap UI Root/MsgPopupPanel/Button_Ok", "wait 20", "tap ButtonSkip", "wait 10",
+			"tap tutorialBalloon/back_alpha", "wait 120", "tap SceneEndingUIRoot/TouchUI", "wait 10", "tap tutorialBalloon/back_alpha", "wait 120",
+			"tap tutorialBalloon/back_alpha", "wait 10" };
+		string[] account = { "type nicknameLabel Rookie", "tap NicknamePanel/ButtonEnter", "tap MsgPopupPanel/Button_Ok", "wait 8",
+			"tap TeamGrid/Team1", "tap TeamListPanel/ButtonSelect", "wait 2", "tap TeamSelectionPanel/ConfirmSelectButton", "wait 30", "screen",
+			"tap Panel_Guide(Clone)/BackAlpha", "wait 5", "screen", "tap tutorialBalloon/back_alpha", "wait 2" };
+		string[] battle = { "tap ButtonStartStage", "wait 60", "tap SceneEndingUIRoot/TouchUI", "wait 10", "screen",
+			"tap Panel_Guide(Clone)/ButtonSkipTutorial", "tap MsgPopupPanel/Button_Confirm", "wait 5", "tap UI Root/Button_Login", "wait 40", "screen" };
+		string[] talk = Enumerable.Repeat(new[] { "tap BackAlpha", "wait 2" }, 5).SelectMany(t => t).ToArray();
+		string output = LoginTests.Run("account.json", prologue.Concat(talk).Concat(account).Concat(ToSetup("Stage_100101", battle)).ToArray());
+
+		// the lobby starts the tutorial (TutorialStartItem): its talk leads to the explore book, whose balloon marks the tutorial
+		// done on the server (TutorialUpdate)
+		Assert.Contains("Panel_Guide(Clone)/GuideLeftObject/TextPanel0/Text: label \"Commander, the heroes are ready.", LoginTests.Screen(output, 1));
+		string book = LoginTests.Screen(output, 2);
+		Assert.StartsWith("SceneExploreBook", book);
+		Assert.Contains("tutorialBalloon/textLabel: label \"Tap Green Plains, pick a stage and start its battle.\"", book);
+		Assert.Contains("/g.php 160001 tutorial/start_item -> S=0", output);
+		Assert.Contains("/g.php 160000 tutorial/update -> S=0", output);
+		// the first stage's clear (PVEStageClear, the step's awaited reply) brings the last talk; its skip sends the cheat, which
+		// the server stand-in carries out, and logs in again: the lobby has no tutorial left
+		Assert.Contains("TextPanel0/Text: label \"A fine first victory!", LoginTests.Screen(output, 3));
+		Assert.Contains("/g.php 300000 cheat/command -> S=0", output);
+		string lobby = LoginTests.Screen(output, 4);
+		Assert.StartsWith("SceneMain", lobby);
+		Assert.DoesNotContain("Panel_Guide(Clone)/GuideLeftObject/TextPanel0/Text", lobby);
+	}
 }

@@ -1,4 +1,5 @@
-// The game server's stand-in, explore part: a stage's play count refill and an area's star reward, from the request and the account.
+// The game server's stand-in, explore part: a stage's play count refill, an area's star reward and the tutorial cheat, from the request and
+// the account.
 using System.Collections.Generic;
 using System.Linq;
 using Newtonsoft.Json.Linq;
@@ -64,6 +65,19 @@ namespace GameServer
 				}
 			}
 			return new JObject(new JProperty("PVEAreaReward", new JArray(taken)), new JProperty("NewObjectList", got));
+		}
+
+		/// <summary>Cheat {command}: "tutorial update ID" (the tutorial talk's skip) marks that tutorial done, as TutorialUpdate does.</summary>
+		[Handles(300000)]
+		JObject Cheat(JObject request)
+		{
+			string[] words = ((string)request["command"] ?? string.Empty).Split(' ');
+			int id;
+			if (words.Length != 3 || words[0] != "tutorial" || words[1] != "update" || !int.TryParse(words[2], out id))
+			{
+				return Error(ErrorUnknownRequest, "the stand-in does not carry out the cheat " + request["command"]);
+			}
+			return Tutorial(new JObject(new JProperty("id", id)));
 		}
 	}
 }
