@@ -1,0 +1,149 @@
+using System.Linq;
+using Xunit;
+
+// The explore campaign run as a user runs it: the player with piped commands, logged in with account_named.json (LobbyTests.Run).
+[Collection("player")]
+public class ExploreTests
+{
+	// From the lobby to a stage's team setup: the Explore menu, area 1001's entry, the stage, its start button.
+	private static string[] ToSetup(string stage, params string[] then)
+	{
+		return new[] { "tap Menus/Explore", "wait 2", "tap chapter1/Area1", "tap " + stage, "tap Panel_Stage/ButtonStart", "wait 2" }.Concat(then).ToArray();
+	}
+
+	[Fact]
+	public void AnExploreBattleIsWonAndItsClearReachesTheBook()
+	{
+		string output = LobbyTests.Run("account_named.json",
+			"tap Menus/Explore", "wait 2", "screen", "tap chapter1/Area1", "tap Stage_100103", "tap Panel_Stage/ButtonStart", "wait 2",
+			"tap ButtonStartStage", "wait 10", "screen", "wait 50", "tap SceneEndingUIRoot/TouchUI", "wait 10", "screen",
+			"tap ButtonExit", "wait 5", "screen",
+			"tap Rewards/Star2/AreaRewardUnitPrefab(Clone)", "tap RewardInfoPopup/Btn_Active", "wait 3", "screen");
+
+		// the book: area 1001 has 5 of its 9 stars (stages 100101 and 100102), area 1002 is closed
+		string book = LoginTests.Screen(output, 1);
+		Assert.StartsWith("SceneExploreBook", book);
+		Assert.Contains("chapter1/Area1/name/star_count: label \"5/9\"", book);
+		Assert.DoesNotContain("chapter1/Area2/name/star_count", book);
+		// stage 100103's battle runs in the battle library and is won; its result offers the next stage
+		Assert.Contains("UI_Title: label \"Green Plains - 3\"", LoginTests.Screen(output, 2));
+		string result = LoginTests.Screen(output, 3);
+		Assert.Contains("PVEStageResult/Buttons/ButtonNext: button", result);
+		// back in the book: the clear's stars, gold and a play of the stage are counted, its energy spent, area 1002 opened
+		string back = LoginTests.Screen(output, 4);
+		Assert.StartsWith("SceneExploreBook", back);
+		Assert.Contains("Stage_100103/RemainStageCount: label \"[FFFFFF]9[-] / 10\"", back);
+		Assert.Contains("energy: label \"54/70\"", back);
+		Assert.Contains("gold: label \"120,300\"", back);
+		Assert.Contains("chapter1/Area2/name/star_count: label \"0/9\"", back);
+		// the area's 6-star reward (PVEAreaRewardCSV: 20 bluestones) is taken once: the slot shows it taken
+		Assert.Contains("AreaRewardInfo/StarCount: label \"8 / 9\"", back);
+		string reward = LoginTests.Screen(output, 5);
+		Assert.Contains("cash: label \"2,520\"", reward);
+		Assert.DoesNotContain("RewardInfoPopup/Btn_Active", reward);
+		Assert.DoesNotContain("Star2/AreaRewardUnitPrefab(Clone)/RewardStarCount", reward);
+	}
+
+	[Fact]
+	public void AChosenStrategyCardIsCastInTheBattle()
+	{
+		string output = LobbyTests.Run("account_named.json", ToSetup("Stage_100103",
+			"tap CardStatusUI/Slot1", "screen", "tap StrategyCard_1", "tap ButtonClose", "screen",
+			"tap ButtonStartStage", "wait 6", "screen", "tap StrategyCards/Card1", "wait 2", "screen"));
+
+		// the card list shows the account's card of the red tab (Rally, from AuthSync's StrategycardList); the chosen one fills slot 1
+		Assert.Contains("CardListGrid/StrategyCard_1/CardName: label \"Rally\"", LoginTests.Screen(output, 1));
+		Assert.Contains("CardStatusUI/Slot1/StrategyCard_1/CardName: label \"Rally\"", LoginTests.Screen(output, 2));
+		// the battle gives it a button; a tap casts it: its info shows and the used card's button goes
+		Assert.Contains("StrategyCards/Card1/name: label \"Rally\"", LoginTests.Screen(output, 3));
+		string cast = LoginTests.Screen(output, 4);
+		Assert.Contains("CardInfoPanel/Card/desc: label \"Raises the attack of every ally.\"", cast);
+		Assert.DoesNotContain("StrategyCards/Card1", cast);
+	}
+
+	[Fact]
+	public void TheWonBattlesCombatAnalysisReadsItsSummary()
+	{
+		string output = LobbyTests.Run("account_named.json", ToSetup("Stage_100103",
+			"tap ButtonStartStage", "wait 60", "tap SceneEndingUIRoot/TouchUI", "wait 10", "tap ButtonAnalyze", "wait 2", "screen"));
+
+		// the analysis of the battle library's summary: the stage, both teams, the stage's gold, the battle's time on the graph
+		string analysis = LoginTests.Screen(output, 1);
+		Assert.Contains("Panel_CombatAnalysisPVE/CommonInfo/Title: label \"Green Plains / Slime Guard\"", analysis);
+		Assert.Contains("Panel_CombatAnalysisPVE/CombatAnalysisTeam_Left/TeamName: label \"Tester\"", analysis);
+		Assert.Contains("Panel_CombatAnalysisPVE/CombatAnalysisTeam_Right/TeamName: label \"Slime Guard\"", analysis);
+		Assert.Contains("Panel_CombatAnalysisPVE/CommonInfo/RewardGold: label \"300\"", analysis);
+		Assert.Matches("TimeHpGraph/TimeLabel: label \"00:1[0-9]\"", analysis);
+	}
+
+	[Fact]
+	public void ALostBattleShowsTheLossAndItsRetryMeetsTheEnergyCheck()
+	{
+		string output = LobbyTests.Run("account_explore.json", ToSetup("Stage_100101",
+			"tap ButtonStartStage", "wait 90", "tap SceneEndingUIRoot/TouchUI", "wait 10", "screen",
+			"tap ButtonReplay", "wait 3", "tap ButtonStartStage", "wait 2", "screen"));
+
+		// one weak hero loses stage 100101: the loss result offers a retry but no next stage, and the first loss's advice
+		string lost = LoginTests.Screen(output, 1);
+		Assert.Contains("PVEStageResult/Buttons/ButtonReplay: button", lost);
+		Assert.DoesNotContain("ButtonNext", lost);
+		// the retry opens the stage's setup again; 4 energy are left of the 6 it takes, which the client's own check refuses
+		string retry = LoginTests.Screen(output, 2);
+		Assert.Contains("energy: label \"4\"", retry);
+		Assert.Contains("MsgPopupPanel/PopupMessage: label \"You do not have enough energy.\"", retry);
+	}
+
+	[Fact]
+	public void ASpecialDungeonChecksItsEntryLimitAndPlaysItsStage()
+	{
+		string output = LobbyTests.Run("account_explore.json",
+			"tap Menus/SpecialDungeon", "wait 3", "screen", "tap Areas/Challenge", "wait 2", "screen",
+			"tap PanelStage/ButtonStart", "wait 2", "tap ButtonStartStage", "wait 2", "screen",
+			"tap MsgPopupPanel/Button_Confirm", "tap ButtonBack", "wait 1", "tap PanelStage/ButtonClose", "tap Areas/Daily", "wait 2",
+			"tap PanelStage/ButtonStart", "wait 2", "tap ButtonStartStage", "wait 30", "screen",
+			"tap SceneEndingUIRoot/TouchUI", "wait 10", "tap ButtonExit", "wait 5", "screen");
+
+		// the lobby's SpecialDungeon menu (rank 13) lists the dungeon types; the challenge type's area asks for heroes of grade 6
+		Assert.Contains("Areas/Daily/AreaName: label \"Daily Dungeon\"", LoginTests.Screen(output, 1));
+		Assert.Contains("PanelStage/ChallengeInfo/ChallegeInfoLabel: label \"Entry limit: Hero grade : 6\"", LoginTests.Screen(output, 2));
+		Assert.Contains("MsgPopupPanel/PopupMessage: label \"Your team does not meet this area's entry limit.\"", LoginTests.Screen(output, 3));
+		// the daily type's area has no limit: its stage's battle runs, and its end goes back to the special dungeons' panel
+		Assert.Contains("UI_Title: label \"Gold Mine - 1\"", LoginTests.Screen(output, 4));
+		string back = LoginTests.Screen(output, 5);
+		Assert.StartsWith("SceneExploreSpecial", back);
+		Assert.Contains("PanelStage/StageUnitGrid/Stage_200101: button", back);
+		Assert.Contains("energy: label \"4\"", back);
+	}
+
+	[Fact]
+	public void ANewAccountsTutorialLeadsToItsFirstExploreBattleAndItsSkipEndsIt()
+	{
+		// the prologue, its talk and the account's creation (as LoginTests runs them), then the lobby's tutorial
+		string[] prologue = { "wait 3", "tap UI Root/Button_Login", "wait 3", "tap UI Root/MsgPopupPanel/Button_Ok", "wait 20", "tap ButtonSkip", "wait 10",
+			"tap tutorialBalloon/back_alpha", "wait 120", "tap SceneEndingUIRoot/TouchUI", "wait 10", "tap tutorialBalloon/back_alpha", "wait 120",
+			"tap tutorialBalloon/back_alpha", "wait 10" };
+		string[] account = { "type nicknameLabel Rookie", "tap NicknamePanel/ButtonEnter", "tap MsgPopupPanel/Button_Ok", "wait 8",
+			"tap TeamGrid/Team1", "tap TeamListPanel/ButtonSelect", "wait 2", "tap TeamSelectionPanel/ConfirmSelectButton", "wait 30", "screen",
+			"tap Panel_Guide(Clone)/BackAlpha", "wait 5", "screen", "tap tutorialBalloon/back_alpha", "wait 2" };
+		string[] battle = { "tap ButtonStartStage", "wait 60", "tap SceneEndingUIRoot/TouchUI", "wait 10", "screen",
+			"tap Panel_Guide(Clone)/ButtonSkipTutorial", "tap MsgPopupPanel/Button_Confirm", "wait 5", "tap UI Root/Button_Login", "wait 40", "screen" };
+		string[] talk = Enumerable.Repeat(new[] { "tap BackAlpha", "wait 2" }, 5).SelectMany(t => t).ToArray();
+		string output = LoginTests.Run("account.json", prologue.Concat(talk).Concat(account).Concat(ToSetup("Stage_100101", battle)).ToArray());
+
+		// the lobby starts the tutorial (TutorialStartItem): its talk leads to the explore book, whose balloon marks the tutorial
+		// done on the server (TutorialUpdate)
+		Assert.Contains("Panel_Guide(Clone)/GuideLeftObject/TextPanel0/Text: label \"Commander, the heroes are ready.", LoginTests.Screen(output, 1));
+		string book = LoginTests.Screen(output, 2);
+		Assert.StartsWith("SceneExploreBook", book);
+		Assert.Contains("tutorialBalloon/textLabel: label \"Tap Green Plains, pick a stage and start its battle.\"", book);
+		Assert.Contains("/g.php 160001 tutorial/start_item -> S=0", output);
+		Assert.Contains("/g.php 160000 tutorial/update -> S=0", output);
+		// the first stage's clear (PVEStageClear, the step's awaited reply) brings the last talk; its skip sends the cheat, which
+		// the server stand-in carries out, and logs in again: the lobby has no tutorial left
+		Assert.Contains("TextPanel0/Text: label \"A fine first victory!", LoginTests.Screen(output, 3));
+		Assert.Contains("/g.php 300000 cheat/command -> S=0", output);
+		string lobby = LoginTests.Screen(output, 4);
+		Assert.StartsWith("SceneMain", lobby);
+		Assert.DoesNotContain("Panel_Guide(Clone)/GuideLeftObject/TextPanel0/Text", lobby);
+	}
+}
