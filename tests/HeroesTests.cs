@@ -143,4 +143,26 @@ public class HeroesTests
 		// Kest's festival skin (300) is more than the 150 left
 		Assert.Contains("MsgPopupPanel/PopupMessage: label \"You do not have enough skin points.\"", LoginTests.Screen(output, 2));
 	}
+
+	[Fact]
+	public void TheRecommendedSetIsWornAndTakenOffAndASlotListsTheOwnedItemsOfItsKind()
+	{
+		string output = RunOn("account_heroes.json", "tap Menus/Team", "wait 3", "tap PVETeam/Slot1/Hero_0", "wait 2", "tap ButtonRecommend", "wait 2", "screen",
+			"tap ButtonUnequipAll", "wait 1", "tap MsgPopupPanel/Button_Ok", "wait 2", "screen", "tap BaseInfoTab/Equip/Slot1", "wait 2", "screen");
+
+		// account_heroes.json's iron set: the recommended helm, mail and boots go on Aldric (a set of three pieces)
+		string worn = LoginTests.Screen(output, 1);
+		Assert.Contains("Equip/Slot2/ItemIconUIPrefab(Clone)/ItemName: label \"Iron Helm\"", worn);
+		Assert.Contains("Equip/Slot3/ItemIconUIPrefab(Clone)/ItemName: label \"Iron Mail\"", worn);
+		Assert.Contains("Equip/Slot4/ItemIconUIPrefab(Clone)/ItemName: label \"Iron Boots\"", worn);
+		Assert.Contains("BaseInfoTab/ButtonUnequipAll: button", worn);
+		// all taken off (he is in the story team: the code asks first)
+		string bare = LoginTests.Screen(output, 2);
+		Assert.DoesNotContain("ItemName: label \"Iron Helm\"", bare);
+		Assert.Contains("BaseInfoTab/ButtonRecommend: button", bare);
+		// the weapon slot lists the two swords
+		string swords = LoginTests.Screen(output, 3);
+		Assert.Contains("ItemListGrid/EquipList_406/ItemName: label \"Silver Sword\"", swords);
+		Assert.Contains("ItemListGrid/EquipList_401/ItemName: label \"Iron Sword\"", swords);
+	}
 }

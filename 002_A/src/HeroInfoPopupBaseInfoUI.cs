@@ -327,7 +327,7 @@ public class HeroInfoPopupBaseInfoUI : MonoBehaviour
 
     /// <summary>
     /// Slots are picked in hand, body, neck, head, foot order, and each item ID picked is passed to
-    /// later slots to avoid repeats. The result is stored in head, hand, foot, body, neck order,
+    /// later slots to avoid repeats. The result is stored in hand, head, body, foot, neck order,
     /// which must match the order of ItemIndexList and the equip request.
     /// </summary>
     private List<int> BuildRecommendationList(PlayerHero hero, SortingService.RecommendationPriority priority)
@@ -356,10 +356,10 @@ public class HeroInfoPopupBaseInfoUI : MonoBehaviour
         int topRecommendShoesItem = FromItemIdxToItemId(topRecommendShoes);
         ignoreItem.Add(new KeyValuePair<VALMEBEX.GameLogic.Items.ItemSlot, int>(VALMEBEX.GameLogic.Items.ItemSlot.Shoes, topRecommendShoesItem));
 
-        recommendedItemList.Add(topRecommendHat);
         recommendedItemList.Add(topRecommendSpear);
-        recommendedItemList.Add(topRecommendShoes);
+        recommendedItemList.Add(topRecommendHat);
         recommendedItemList.Add(topRecommendArmor);
+        recommendedItemList.Add(topRecommendShoes);
         recommendedItemList.Add(topRecommendNecklace);
 
         return recommendedItemList;

@@ -9,7 +9,7 @@ namespace GameServer
 {
 	public partial class Account
 	{
-		const int HeroGradeUp = 50002, HeroConditionUp = 50003, TeamLevelUp = 11001, SkinEnchant = 52002;
+		const int HeroGradeUp = 50002, HeroConditionUp = 50003, TeamLevelUp = 11001, SkinEnchant = 52002, HeroSetEquipment = 50004;
 
 		/// <summary>The account's amount of an inventory item (Kind, ObjectId), or null when it has none.</summary>
 		JObject Item(int kind, int objectId)
@@ -172,6 +172,46 @@ namespace GameServer
 			UserInfo[field] = (int)UserInfo[field] - int.Parse(cost["Amount"]);
 			skin[level] = (int)skin[level] + 1;
 			return new JObject(new JProperty("HeroIdx", hero["Idx"]), new JProperty("SkinInfo", skin));
+		}
+	
+		/// <summary>HeroSetEquipment {heroIndex, itemIndexes[5]}: the hero wears those equipment items (0: none) as its EquipmentIdx1-5;
+		/// an item leaves the hero that wore it, and the hero's old items are taken off.</summary>
+		[Handles(HeroSetEquipment)]
+		JObject SetEquipment(JObject request)
+		{
+			JObject hero = Hero((int?)request["heroIndex"] ?? 0);
+			List<int> items = ((JArray)request["itemIndexes"] ?? new JArray()).Select(i => (int)i).ToList();
+			if (hero == null || items.Count != 5 || items.Any(i => i != 0 && Equipment(i) == null))
+			{
+				return Error(ErrorUnknownId, "no hero " + request["heroIndex"] + " or not the account's equipment: " + string.Join(",", items));
+			}
+			foreach (JToken item in List("EquipmentInventory").Where(e => (int)e["HeroIdx"] == (int)hero["Idx"]))
+			{
+				item["HeroIdx"] = 0;
+			}
+			for (int i = 0; i < 5; i++)
+			{
+				JObject item = Equipment(items[i]);
+				if (item != null)
+				{
+					JObject wearer = Hero((int)item["HeroIdx"]);
+					for (int slot = 1; wearer != null && slot <= 5; slot++)
+					{
+						if ((int?)wearer["EquipmentIdx" + slot] == items[i])
+						{
+							wearer["EquipmentIdx" + slot] = 0;
+						}
+					}
+					item["HeroIdx"] = hero["Idx"];
+				}
+				hero["EquipmentIdx" + (i + 1)] = items[i];
+			}
+			return new JObject(new JProperty("HeroInfo", hero));
+		}
+
+		JObject Equipment(int idx)
+		{
+			return (JObject)List("EquipmentInventory").FirstOrDefault(e => (int)e["Idx"] == idx);
 		}
 	}
 }
