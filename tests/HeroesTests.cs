@@ -165,4 +165,27 @@ public class HeroesTests
 		Assert.Contains("ItemListGrid/EquipList_406/ItemName: label \"Silver Sword\"", swords);
 		Assert.Contains("ItemListGrid/EquipList_401/ItemName: label \"Iron Sword\"", swords);
 	}
+
+	[Fact]
+	public void RunePiecesAssembleARuneItsStatIsRolledAgainAndPieceConversionLeadsToTheResearchLab()
+	{
+		string output = RunOn("account_heroes.json", "tap Menus/Team", "wait 3", "tap PVETeam/Slot1/Hero_0", "wait 2", "tap Tabs/Rune", "wait 2",
+			"tap Slot1/RuneSlotPrefab(Clone)", "wait 1", "tap RunePieceForAssemblePrefab(Clone)", "wait 1", "tap Button_Assemble", "wait 3", "screen",
+			"tap RuneAssembleResultPopup/ButtonClose", "tap Slot1/RuneSlotPrefab(Clone)", "wait 1", "tap RuneReleasePopup/ButtonChange", "wait 1",
+			"tap RuneChangePopup/ButtonChange", "wait 3", "screen", "tap RuneChangeResultPopup/ButtonClose", "tap ButtonRunePieceChange", "wait 1",
+			"tap MsgPopupPanel/Button_Ok", "wait 5", "scene");
+
+		// ten of Aldric's twelve attack pieces (grade 1) and 1,000 gold make a Rune of Might (physical attack 5 to 10) in slot 1
+		string assembled = LoginTests.Screen(output, 1);
+		Assert.Contains("RuneAssembleResultPopup/RuneSlotPos/RuneSlotPrefab(Clone)/Name1: label \"Rune of Might\"", assembled);
+		Assert.Contains("RunePieceCountUnitPrefab(Clone)/RunePieceCount: label \"2\"", assembled);
+		Assert.Contains("gold: label \"119,000\"", assembled);
+		Assert.Matches("RuneTabPrefab\\(Clone\\)/AttackTypeInfo: label \"Physical attack \\+([5-9]|10) \"", assembled);
+		// its stat rolled again for 2,000 gold: the popup shows the old and the new value
+		string changed = LoginTests.Screen(output, 2);
+		Assert.Contains("gold: label \"117,000\"", changed);
+		Assert.Contains("RuneChangeResultPopup/ChangedRunePos/RuneSlotPrefab(Clone)/Name1: label \"Rune of Might\"", changed);
+		// no rune research yet: the conversion asks to go to the research lab
+		Assert.StartsWith("SceneResearchLab", LoginTests.Screen(output, 3));
+	}
 }

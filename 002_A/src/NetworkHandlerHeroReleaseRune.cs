@@ -44,7 +44,7 @@ public class NetworkHandlerHeroReleaseRune : BaseHandler
                 // still updated.
                 if (hero != null)
                 {
-                    hero.UnequipRune(root.Data.HeroInfo.Idx);
+                    hero.UnequipRune(root.Data.RuneSlot);
                 }
 
                 // RuneInfo is optional. When it is absent, the inventory stays as it is.

@@ -56,6 +56,7 @@ public enum Protocol
 	HeroSetEquipment = 50004,
 	HeroList = 50005,
 	HeroSetRune = 50006,
+	HeroReleaseRune = 50007,
 
 	RunePieceList = 51000,
 	RuneAssemble = 51001,

@@ -10,6 +10,7 @@ namespace GameServer
 	public partial class Account
 	{
 		const int HeroGradeUp = 50002, HeroConditionUp = 50003, TeamLevelUp = 11001, SkinEnchant = 52002, HeroSetEquipment = 50004;
+		const int RunePieceList = 51000, RuneAssemble = 51001, RuneChange = 51002;
 
 		/// <summary>The account's amount of an inventory item (Kind, ObjectId), or null when it has none.</summary>
 		JObject Item(int kind, int objectId)
@@ -212,6 +213,100 @@ namespace GameServer
 		JObject Equipment(int idx)
 		{
 			return (JObject)List("EquipmentInventory").FirstOrDefault(e => (int)e["Idx"] == idx);
+		}
+	
+		/// <summary>A hero's rune pieces by piece object id (CommonObjectTableCSV Kind 17).</summary>
+		JObject RunePieces(JObject hero)
+		{
+			JObject all = (JObject)(state["RunePieces"] ?? (state["RunePieces"] = new JObject()));
+			return (JObject)(all[hero["Idx"].ToString()] ?? (all[hero["Idx"].ToString()] = new JObject()));
+		}
+
+		/// <summary>RunePieceList {heroIndex}: the hero's rune pieces.</summary>
+		[Handles(RunePieceList)]
+		JObject Pieces(JObject request)
+		{
+			JObject hero = Hero((int?)request["heroIndex"] ?? 0);
+			if (hero == null)
+			{
+				return Error(ErrorUnknownId, "no hero " + request["heroIndex"]);
+			}
+			return new JObject(new JProperty("RunePieceList", new JObject(new JProperty(hero["Idx"].ToString(), RunePieces(hero)))));
+		}
+
+		/// <summary>A rune stat value between RuneCsv's StatMinValue and StatMaxValue, in steps of StatStepUnit.</summary>
+		static float RuneStat(Dictionary<string, string> rune)
+		{
+			float min = float.Parse(rune["StatMinValue"]), max = float.Parse(rune["StatMaxValue"]), step = float.Parse(rune["StatStepUnit"]);
+			return min + step * Random.Shared.Next((int)Math.Round((max - min) / step) + 1);
+		}
+
+		/// <summary>RuneAssemble {heroIndex, runePieceId, slot}: RuneCostCsv's assemble amount (cost type 1) of the hero's pieces of that
+		/// id and the piece's gold (its Option3) make the piece's rune (RuneCsv of its type and grade) in an open slot (HeroGradeUpCsv's
+		/// RuneSlot); the rune that was there is taken out of use.</summary>
+		[Handles(RuneAssemble)]
+		JObject AssembleRune(JObject request)
+		{
+			JObject hero = Hero((int?)request["heroIndex"] ?? 0);
+			int slot = (int?)request["slot"] ?? 0;
+			string pieceId = ((int?)request["runePieceId"] ?? 0).ToString();
+			Dictionary<string, string> piece = data.Rows("CommonObjectTableCSV").FirstOrDefault(r => r["Kind"] == "17" && r["ObjectId"] == pieceId);
+			Dictionary<string, string> grade = hero == null ? null : data.Find("HeroGradeUpCsv", "HeroGrade", hero["Grade"].ToString());
+			if (piece == null || grade == null || slot < 1 || slot > int.Parse(grade["RuneSlot"]))
+			{
+				return Error(ErrorUnknownId, "no hero " + request["heroIndex"] + ", rune piece " + pieceId + " or open slot " + slot);
+			}
+			Dictionary<string, string> rune = data.Rows("RuneCsv").FirstOrDefault(r => r["RuneGrade"] == piece["Grade"] && r["RuneType"] == piece["Option1"]);
+			Dictionary<string, string> cost = data.Rows("RuneCostCsv").FirstOrDefault(r => r["CostType"] == "1" && r["RuneGrade"] == piece["Grade"]);
+			JObject pieces = RunePieces(hero);
+			int needed = int.Parse(cost["PriceAmount"]), gold = int.Parse(piece["Option3"]);
+			if (rune == null || (int?)pieces[pieceId] < needed || pieces[pieceId] == null || (int)UserInfo["Gold"] < gold)
+			{
+				return Error(ErrorNotEnough, "not enough rune pieces or gold");
+			}
+			pieces[pieceId] = (int)pieces[pieceId] - needed;
+			UserInfo["Gold"] = (int)UserInfo["Gold"] - gold;
+			JObject runes = new JObject();
+			JObject old = Rune((int?)hero["RuneIdx" + slot] ?? 0);
+			if (old != null)
+			{
+				old["Use"] = 0;
+				runes[old["Idx"].ToString()] = old;
+			}
+			JObject made = new JObject(new JProperty("Idx", NextIdx()), new JProperty("HeroId", hero["HeroId"]), new JProperty("RuneId", int.Parse(rune["RuneID"])),
+				new JProperty("RuneStatValue", RuneStat(rune)), new JProperty("Use", 1), new JProperty("RuneGrade", int.Parse(rune["RuneGrade"])), new JProperty("RuneType", int.Parse(rune["RuneType"])));
+			JObject list = (JObject)(state["RuneList"] as JObject ?? (state["RuneList"] = new JObject()));
+			((JArray)(list[rune["RuneType"]] ?? (list[rune["RuneType"]] = new JArray()))).Add(made);
+			runes[made["Idx"].ToString()] = made;
+			hero["RuneIdx" + slot] = made["Idx"];
+			return new JObject(new JProperty("RuneInfo", runes), new JProperty("RuneSlot", slot), new JProperty("HeroInfo", hero));
+		}
+
+		JObject Rune(int idx)
+		{
+			return (JObject)((state["RuneList"] as JObject) ?? new JObject()).Properties().SelectMany(p => (JArray)p.Value).FirstOrDefault(r => (int)r["Idx"] == idx);
+		}
+
+		/// <summary>RuneChange {runeIndex}: the rune's stat is rolled again for RuneCostCsv's change cost (cost type 2) of its grade.</summary>
+		[Handles(RuneChange)]
+		JObject ChangeRune(JObject request)
+		{
+			JObject rune = Rune((int?)request["runeIndex"] ?? 0);
+			Dictionary<string, string> row = rune == null ? null : data.Find("RuneCsv", "RuneID", rune["RuneId"].ToString());
+			Dictionary<string, string> cost = row == null ? null : data.Rows("RuneCostCsv").FirstOrDefault(r => r["CostType"] == "2" && r["RuneGrade"] == row["RuneGrade"]);
+			string field;
+			if (cost == null || !Currencies.TryGetValue(int.Parse(cost["PriceCurrencyType"]), out field))
+			{
+				return Error(ErrorUnknownId, "no rune " + request["runeIndex"]);
+			}
+			if ((int)UserInfo[field] < int.Parse(cost["PriceAmount"]))
+			{
+				return Error(ErrorNotEnough, "not enough to change rune " + request["runeIndex"]);
+			}
+			UserInfo[field] = (int)UserInfo[field] - int.Parse(cost["PriceAmount"]);
+			float before = (float)rune["RuneStatValue"];
+			rune["RuneStatValue"] = RuneStat(row);
+			return new JObject(new JProperty("ChangeResult", new JObject(new JProperty("Old", before), new JProperty("New", rune["RuneStatValue"]))), new JProperty("RuneInfo", rune));
 		}
 	}
 }
