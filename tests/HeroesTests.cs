@@ -126,12 +126,13 @@ public class HeroesTests
 	}
 
 	[Fact]
-	public void ASkinIsBoughtWornAndEnchantedWithSkinPointsAndTheNextIsTooDear()
+	public void ASkinIsBoughtWornAndEnchantedWithSkinPointsTheNextIsTooDearAndRuneConversionWantsAHigherRank()
 	{
 		string output = Run("tap Menus/Team", "wait 3", "tap PVETeam/Slot1/Hero_0", "wait 2", "tap Tabs/Skin", "wait 2",
 			"tap skin_100102", "wait 1", "tap ButtonBuySkin", "wait 1", "tap MsgPopupPanel/Button_Ok", "wait 3", "tap Get_Skin(Clone)/ButtonClose",
 			"tap ButtonEquipSkin", "wait 2", "tap SkinStatGrid/Stat1/EnchantButton", "wait 1", "tap SkinStatEnchantPopup/ButtonSpr", "wait 2", "screen",
-			"tap HeroInfoPopup(Clone)/ButtonRight", "wait 2", "tap skin_100202", "wait 1", "tap ButtonBuySkin", "wait 1", "screen");
+			"tap HeroInfoPopup(Clone)/ButtonRight", "wait 2", "tap skin_100202", "wait 1", "tap ButtonBuySkin", "wait 1", "screen",
+			"tap MsgPopupPanel/Button_Confirm", "tap Tabs/Rune", "wait 2", "tap ButtonRunePieceChange", "wait 1", "screen");
 
 		// Aldric's festival skin costs 300 of the 500 skin points; worn, its HP stat enchanted once for 50 more
 		string worn = LoginTests.Screen(output, 1);
@@ -142,6 +143,8 @@ public class HeroesTests
 		Assert.Contains("SkinTabPrefab(Clone)/SkinPoint: label \"150\"", worn);
 		// Kest's festival skin (300) is more than the 150 left
 		Assert.Contains("MsgPopupPanel/PopupMessage: label \"You do not have enough skin points.\"", LoginTests.Screen(output, 2));
+		// rune piece conversion opens at account rank 7 (account_named.json's account is rank 5)
+		Assert.Contains("MsgPopupPanel/PopupMessage: label \"Reach account rank 7 to use this feature.\"", LoginTests.Screen(output, 3));
 	}
 
 	[Fact]
