@@ -148,10 +148,12 @@ public class HeroesTests
 	}
 
 	[Fact]
-	public void TheRecommendedSetIsWornAndTakenOffAndASlotListsTheOwnedItemsOfItsKind()
+	public void TheRecommendedSetIsWornAndTakenOffAndASlotsItemIsPickedFromTheOwnedItemsOfItsKind()
 	{
 		string output = RunOn("account_heroes.json", "tap Menus/Team", "wait 3", "tap PVETeam/Slot1/Hero_0", "wait 2", "tap ButtonRecommend", "wait 2", "screen",
-			"tap ButtonUnequipAll", "wait 1", "tap MsgPopupPanel/Button_Ok", "wait 2", "screen", "tap BaseInfoTab/Equip/Slot1", "wait 2", "screen");
+			"tap ButtonUnequipAll", "wait 1", "tap MsgPopupPanel/Button_Ok", "wait 2", "screen", "tap BaseInfoTab/Equip/Slot1", "wait 2", "screen",
+			"tap EquipList_406", "wait 1", "tap ItemEquipSelectedPopupPrefab(Clone)/ButtonItemEquip", "wait 1", "screen", "tap MsgPopupPanel/Button_Ok", "wait 2",
+			"tap ItemEquipPopup(Clone)/ButtonClose", "wait 1", "screen");
 
 		// account_heroes.json's iron set: the recommended helm, mail and boots go on Aldric (a set of three pieces)
 		string worn = LoginTests.Screen(output, 1);
@@ -167,6 +169,9 @@ public class HeroesTests
 		string swords = LoginTests.Screen(output, 3);
 		Assert.Contains("ItemListGrid/EquipList_406/ItemName: label \"Silver Sword\"", swords);
 		Assert.Contains("ItemListGrid/EquipList_401/ItemName: label \"Iron Sword\"", swords);
+		// the silver sword's attack does not suit a knight: the code asks first; then he wears it
+		Assert.Contains("MsgPopupPanel/PopupMessage: label \"This item's attack does not suit this hero. Equip it anyway?\"", LoginTests.Screen(output, 4));
+		Assert.Contains("Equip/Slot1/ItemIconUIPrefab(Clone)/ItemName: label \"Silver Sword\"", LoginTests.Screen(output, 5));
 	}
 
 	[Fact]
