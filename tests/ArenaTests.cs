@@ -136,4 +136,47 @@ public class ArenaTests
 		// the fallen boss's reward and the ranking reward are given; the boss's reward a second time is refused
 		Assert.Contains("MsgPopupPanel/PopupMessage: label \"This reward was already received.\"", LoginTests.Screen(output, 7));
 	}
+
+	private static readonly string[] ChaseToStage2 = { "tap Menus/Spector", "wait 5", "screen", "tap ResetButton", "screen", "tap MsgPopupPanel/Button_Confirm",
+		"tap RewardInfo/ButtonSetup", "wait 2", "tap AvailableHeroesGrid/HeroThumbPrefab(Clone)", "wait 1", "tap CombatSetup_SpecterChase/StartCombatButton",
+		"wait 50", "tap SceneEndingUIRoot/TouchUI", "wait 15", "screen", "tap SpecterChaseStageResult/ButtonExit", "wait 5",
+		"screen", "tap RewardInfo/ButtonReward", "wait 3", "screen",
+		"tap Stage2/SpecterChaseStageUnitPrefab(Clone)", "wait 1", "tap RewardInfo/ButtonSetup", "wait 2", "tap AvailableHeroesGrid/HeroThumbPrefab(Clone)", "wait 1",
+		"tap CombatSetup_SpecterChase/StartCombatButton", "wait 60", "screen" };
+
+	[Fact]
+	public void ASpecterChaseStageIsClearedItsRewardTakenOnceAndALostStageGivenUp()
+	{
+		string output = Run(System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Concat(ChaseToStage2, new[] {
+			"tap ContinuePopup/GiveupButton", "wait 10", "tap SceneEndingUIRoot/TouchUI", "wait 15", "tap SpecterChaseStageResult/ButtonExit", "wait 5", "scene" })));
+
+		// the chase: its stages, the first one's enemy and reward; no reset without a ticket
+		string chase = LoginTests.Screen(output, 1);
+		Assert.Contains("RewardInfo/RewardItemGrid/item_2_1_500/Count: label \"500\"", chase);
+		Assert.Contains("StageUnitPos/Stage3/SpecterChaseStageUnitPrefab(Clone): button", chase);
+		Assert.Contains("MsgPopupPanel/PopupMessage: label \"You have no reset ticket.\"", LoginTests.Screen(output, 2));
+		// one hero picked in the set-up wins the first stage (the battle library's chase), the clear goes to the server
+		Assert.Contains("SpecterChaseStageResult/ButtonExit: button", LoginTests.Screen(output, 3));
+		// the cleared stage's reward, once: its button goes
+		Assert.Contains("RewardInfo/ButtonReward: button", LoginTests.Screen(output, 4));
+		Assert.DoesNotContain("RewardInfo/ButtonReward: button", LoginTests.Screen(output, 5));
+		// the second stage is lost: the chase asks whether to continue, for 20 bluestones; given up, it ends back in the chase
+		string lost = LoginTests.Screen(output, 6);
+		Assert.Contains("ContinuePopup/ContinueCost: label \"20\"", lost);
+		Assert.Contains("ContinuePopup/GiveupButton: button", lost);
+		Assert.StartsWith("SceneSpecterChase", LoginTests.Screen(output, 7));
+	}
+
+	[Fact]
+	public void ALostSpecterChaseStageGoesOnAfterAContinue()
+	{
+		string output = Run(System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Concat(ChaseToStage2, new[] { "tap ContinuePopup/ContinueButton", "wait 60", "screen" })));
+
+		// the continue is paid on the server (SpecterChaseRebirth, no error) and the chase goes on to its end
+		string lost = LoginTests.Screen(output, 6), after = LoginTests.Screen(output, 7);
+		Assert.Contains("ContinuePopup/ContinueButton: button", lost);
+		Assert.DoesNotContain("ContinuePopup", after);
+		Assert.DoesNotContain("MsgPopupPanel", after);
+		Assert.Contains("SceneEndingUIRoot/TouchUI: button", after);
+	}
 }

@@ -159,7 +159,7 @@ public static class MatchSettingUtility
 
 	/// <summary>
 	/// A specter chase stage: the heroes picked for the stage (slot order) with the PvE cards
-	/// against the stage's enemy group.
+	/// (none before any are picked) against the stage's enemy group.
 	/// </summary>
 	public static MatchSetting CreateSpecterChaseSetting(int stageId, int enemyGroupId)
 	{
@@ -170,7 +170,7 @@ public static class MatchSettingUtility
 				heroes.Add(null);
 			heroes[slot.Key] = HeroSettingFactory.GetPlayerHeroSetting(slot.Value);
 		}
-		TeamSetting mine = TeamSettingFactory.Create(GamePlayer.Instance.AccountId, GamePlayer.Instance.PlayerName, 0, heroes, new List<int>(GamePlayer.Instance.CardDecks),
+		TeamSetting mine = TeamSettingFactory.Create(GamePlayer.Instance.AccountId, GamePlayer.Instance.PlayerName, 0, heroes, new List<int>(GamePlayer.Instance.CardDecks ?? new int[0]),
 			HeroOrder.None, 0, FormationTypes.SpecterChase, 0, 0, 0);
 		return new MatchSetting(new MatchMetadata(), MatchTypes.Chase, "default", mine, CreateSpecterChaseEnemyTeam(stageId, enemyGroupId));
 	}

@@ -244,6 +244,9 @@ public class SceneBattleChase : SceneBattle
         if (canContinue)
         {
             UIComponent.ShowDirectionBattleResultEnter(LogicComponent.Battle.BattleSummary.Winner == TeamSide.Left);
+            // a lost stage asks whether to continue (AskContinueSubScene) before its ending
+            if (LogicComponent.Battle.BattleSummary.Winner != TeamSide.Left)
+                BattleState = BattleState.AskContinue;
         }
 
         yield return null;

@@ -15,12 +15,13 @@ public class SceneEndingUIRoot : MonoBehaviour
 	}
 
 	/// <summary>
-	/// A touch on the touch UI moves the battle from its prepared ending to the ending.
+	/// A touch on the touch UI moves the battle from its prepared ending (or, after a lost chase's continue was given up,
+	/// from its question) to the ending.
 	/// </summary>
 	public void OnClickTouchUI ()
 	{
 		SceneBattle scene = GetComponentInParent<SceneBattle>();
-		if (scene == null || scene.BattleState != BattleState.PrepareEnding)
+		if (scene == null || (scene.BattleState != BattleState.PrepareEnding && scene.BattleState != BattleState.AskContinue))
 			return;
 		TouchUI.SetActive(false);
 		scene.BattleState = BattleState.ShowEnding;

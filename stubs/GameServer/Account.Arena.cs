@@ -621,5 +621,114 @@ namespace GameServer
 			return new JObject(new JProperty("RaidNo", battle["RaidNo"]), new JProperty("NewObjectList", got),
 				new JProperty("RewardInfo", new JObject(new JProperty(rank ? "Rate" : "Clear", items))));
 		}
+		// ---- the specter chase: SpecterChaseCSV's stages in order against the enemy group of the account's chase ----
+
+		JObject Chase()
+		{
+			return (JObject)(state["SpecterChase"] ?? (state["SpecterChase"] = new JObject(new JProperty("EnemyGroupId", 1), new JProperty("ClearList", new JArray()))));
+		}
+
+		Dictionary<string, string> ChaseStage(int stage)
+		{
+			return data.Files.Any(f => f.NAME == "SpecterChaseCSV.csv") ? GameData.ReadCsv(data.Files.First(f => f.NAME == "SpecterChaseCSV.csv").DATA).FirstOrDefault(r => r["StageId"] == stage.ToString()) : null;
+		}
+
+		/// <summary>SpecterChaseList: the cleared stages, the enemy group and the reset tickets.</summary>
+		[Handles(220000)]
+		JObject SpecterChaseList(JObject request)
+		{
+			JObject chase = Chase();
+			return new JObject(new JProperty("ClearList", chase["ClearList"]), new JProperty("SpecterInit", 0), new JProperty("EnemyGroupId", chase["EnemyGroupId"]),
+				new JProperty("SpecterResetTicket", UserInfo["SpecterResetTicket"]));
+		}
+
+		/// <summary>SpecterChaseClear {stage, heroIndexes}: the next stage (its previous one cleared) is cleared by those heroes.</summary>
+		[Handles(220002)]
+		JObject SpecterChaseClear(JObject request)
+		{
+			int stage = (int?)request["stage"] ?? 0;
+			Dictionary<string, string> row = ChaseStage(stage);
+			JArray cleared = (JArray)Chase()["ClearList"];
+			if (row == null)
+			{
+				return Error(ErrorUnknownId, "no chase stage " + stage);
+			}
+			if (row["prev_stage_id"] != "0" && !cleared.Any(c => c["StageId"].ToString() == row["prev_stage_id"]))
+			{
+				return Error(ErrorLocked, "chase stage " + stage + " is locked");
+			}
+			JObject info = (JObject)cleared.FirstOrDefault(c => (int)c["StageId"] == stage);
+			if (info == null)
+			{
+				info = new JObject(new JProperty("StageId", stage), new JProperty("IsReward", "N"));
+				cleared.Add(info);
+			}
+			info["ClearDate"] = Now;
+			info["JoinHero"] = new JArray(((JArray)request["heroIndexes"] ?? new JArray()).Select(h => (int)h));
+			return new JObject(new JProperty("ClearInfo", info));
+		}
+
+		/// <summary>SpecterChaseReward {stage}: a cleared stage's clear items, once.</summary>
+		[Handles(220003)]
+		JObject SpecterChaseReward(JObject request)
+		{
+			int stage = (int?)request["stage"] ?? 0;
+			JObject info = (JObject)((JArray)Chase()["ClearList"]).FirstOrDefault(c => (int)c["StageId"] == stage);
+			Dictionary<string, string> row = ChaseStage(stage);
+			if (info == null || row == null)
+			{
+				return Error(ErrorNotComplete, "chase stage " + stage + " is not cleared");
+			}
+			if ((string)info["IsReward"] == "Y")
+			{
+				return Error(ErrorAlreadyDone, "chase stage " + stage + " reward already received");
+			}
+			info["IsReward"] = "Y";
+			JArray got = new JArray(new[] { "01", "02", "03" }.Where(n => row["clear_kind_" + n] != "0")
+				.Select(n => Give(int.Parse(row["clear_kind_" + n]), int.Parse(row["clear_item_" + n]), int.Parse(row["clear_item_count_" + n]))));
+			return new JObject(new JProperty("NewObjectList", got), new JProperty("StageId", stage));
+		}
+
+		/// <summary>SpecterChaseReset: a reset ticket starts the chase again (nothing cleared).</summary>
+		[Handles(220001)]
+		JObject SpecterChaseReset(JObject request)
+		{
+			if ((int)UserInfo["SpecterResetTicket"] < 1)
+			{
+				return Error(ErrorNotEnough, "no specter reset ticket");
+			}
+			UserInfo["SpecterResetTicket"] = (int)UserInfo["SpecterResetTicket"] - 1;
+			JObject chase = Chase();
+			JArray reset = new JArray(((JArray)chase["ClearList"]).Select(c => c["StageId"]));
+			chase["ClearList"] = new JArray();
+			return new JObject(new JProperty("ResetList", reset), new JProperty("EnemyGroupId", chase["EnemyGroupId"]), new JProperty("SpecterResetTicket", UserInfo["SpecterResetTicket"]));
+		}
+
+		/// <summary>SpecterChaseRebirth {stage}: a lost stage goes on for the stage's ContinueCostCurrencyAmount of its currency.</summary>
+		[Handles(220004)]
+		JObject SpecterChaseRebirth(JObject request)
+		{
+			int stage = (int?)request["stage"] ?? 0;
+			Dictionary<string, string> row = ChaseStage(stage);
+			string field;
+			if (row == null || !Currencies.TryGetValue(int.Parse(row["ContinueCostCurrencyType"]), out field))
+			{
+				return Error(ErrorUnknownId, "no chase stage " + stage);
+			}
+			int cost = int.Parse(row["ContinueCostCurrencyAmount"]);
+			if ((int)UserInfo[field] < cost)
+			{
+				return Error(ErrorNotEnough, "not enough " + field);
+			}
+			UserInfo[field] = (int)UserInfo[field] - cost;
+			return new JObject(new JProperty("RebirthStage", stage));
+		}
+
+		/// <summary>SpecterChaseRebirthCancel: the lost stage is given up (it stays not cleared).</summary>
+		[Handles(220005)]
+		JObject SpecterChaseRebirthCancel(JObject request)
+		{
+			return new JObject();
+		}
 	}
 }
