@@ -72,7 +72,7 @@ public class ArenaTests
 			"tap Grid/ArenaOpponentElement(Clone)/FightButton", "wait 2", "tap CombatSetup_Arena/NextTeamButton", "tap CombatSetup_Arena/NextTeamButton",
 			"tap CombatSetup_Arena/StartCombatButton" }, System.Linq.Enumerable.Concat(set, System.Linq.Enumerable.Concat(new[] { "tap ArenaStageResult/ButtonNext" },
 			System.Linq.Enumerable.Concat(set, System.Linq.Enumerable.Concat(new[] { "tap ArenaStageResult/ButtonNext" }, System.Linq.Enumerable.Concat(set,
-			new[] { "tap ArenaStageResult/ButtonFinish", "wait 5", "screen", "tap Grid/ArenaOpponentElement(Clone)/FightButton", "screen", "tap MsgPopupPanel/Button_Confirm", "tap HistoryButton", "wait 2", "screen" }))))))));
+			new[] { "tap ArenaStageResult/ButtonFinish", "wait 5", "screen", "tap Grid/ArenaOpponentElement(Clone)/FightButton", "screen", "tap MsgPopupPanel/Button_Confirm", "tap HistoryButton", "wait 2", "screen", "tap RewardButton", "wait 2", "screen" }))))))));
 
 		// the arena: my rank among the other players by arena points, my three teams, the opponents (the best first), 5 tickets
 		string arena = LoginTests.Screen(output, 1);
@@ -105,6 +105,10 @@ public class ArenaTests
 		string history = LoginTests.Screen(output, 9);
 		Assert.Contains("HistoryGrid/HistoryUnitPrefab(Clone)/Name: label \"Hunters\"", history);
 		Assert.Matches("HistoryGrid/HistoryUnitPrefab\\(Clone\\)/BattleTimeText: label \"\\([^)]+\\) ago\"", history);
+		// the weekly rewards by arena rank (ArenaWeeklyRewardCSV)
+		string rewards = LoginTests.Screen(output, 10);
+		Assert.Contains("ArenaRankRewardPopup/InfoText: label \"Weekly rewards by arena rank\"", rewards);
+		Assert.Contains("RewardListGrid/RewardUnitPrefab(Clone)/RewardCount: label \"300\"", rewards);
 	}
 
 	[Fact]
