@@ -1,3 +1,5 @@
+using System;
+using Newtonsoft.Json.Linq;
 using Xunit;
 
 // The Arena part's jobs run as a user runs them (the player with piped commands, LoginTests.Run): friends, the friend battle,
@@ -182,5 +184,30 @@ public class ArenaTests
 		Assert.DoesNotContain("ContinuePopup", after);
 		Assert.DoesNotContain("MsgPopupPanel", after);
 		Assert.Contains("SceneEndingUIRoot/TouchUI: button", after);
+	}
+
+	// The arena's rules on the server stand-in itself (the teams are set in the game by dragging heroes, which the player does not do).
+	[Fact]
+	public void AnArenaTeamTakesOnlyTheAccountsOwnHeroesEachOnce()
+	{
+		string root = AppContext.BaseDirectory;
+		while (!System.IO.File.Exists(System.IO.Path.Combine(root, "Game.sln")))
+		{
+			root = System.IO.Path.GetDirectoryName(root);
+		}
+		string db = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "arena-rules-" + Guid.NewGuid().ToString("N"), "csvdb.db");
+		GameServer.GameData data = new GameServer.GameData(System.IO.Path.Combine(root, "002_A", "Data"), db);
+		string seed = System.IO.Path.Combine(root, "stubs", "GameServer", "account_friends.json");
+		GameServer.Account account = new GameServer.Account(seed, data, JObject.Parse(System.IO.File.ReadAllText(System.IO.Path.Combine(root, "stubs", "GameServer", "settings.json"))));
+		account.Handle(GameServer.Account.ProtocolAuth, "auth", "login", new JObject(), "http://127.0.0.1");
+		Func<int, string, JObject> send = (protocol, json) => account.Handle(protocol, "arena", string.Empty, JObject.Parse(json), string.Empty);
+
+		JObject set = send(150001, "{team1: '14,13,0,0,0', team2: '12', team3: '11'}");
+		Assert.Equal(0, (int)set["S"]);
+		Assert.Equal(14, (int)set["Data"]["ArenaTeamList"][0][0]["HeroData"]["Idx"]);
+		Assert.Equal(GameServer.Account.ErrorUnknownId, (int)send(150001, "{team1: '14,14', team2: '12', team3: '11'}")["S"]);
+		Assert.Equal(GameServer.Account.ErrorUnknownId, (int)send(150001, "{team1: '99', team2: '12', team3: '11'}")["S"]);
+		Assert.Equal(14, (int)send(150000, "{}")["Data"]["ArenaTeamList"][0][0]["HeroData"]["Idx"]);
+		System.IO.Directory.Delete(System.IO.Path.GetDirectoryName(db), true);
 	}
 }
