@@ -126,7 +126,7 @@ public class ArenaTests
 		// the raids of the account (two groups), the second one's boss and its ranking: the other players and the account, no damage yet
 		Assert.Contains("raidListPanel/Group1/SummonInfo: label \"Dragon raid\"", LoginTests.Screen(output, 1));
 		string detail = LoginTests.Screen(output, 2);
-		Assert.Contains("CurrentRaidBattle/HPLabel: label \"2,000\"", detail);
+		Assert.Contains("CurrentRaidBattle/HPLabel: label \"1,000\"", detail);
 		Assert.Contains("CurrentRaidBattle/BattleCountLabel: label \"Battles left: 3/3\"", detail);
 		Assert.Contains("RankingUI/MyRank: label \"4\"", detail);
 		// no ranking reward before a battle
@@ -138,7 +138,7 @@ public class ArenaTests
 		string after = LoginTests.Screen(output, 6);
 		Assert.Contains("CurrentRaidBattle/HPLabel: label \"0\"", after);
 		Assert.Contains("RankingUI/MyRank: label \"1\"", after);
-		Assert.Contains("RankingUI/MyDamage: label \"2,000\"", after);
+		Assert.Contains("RankingUI/MyDamage: label \"1,000\"", after);
 		// the fallen boss's reward and the ranking reward are given; the boss's reward a second time is refused
 		Assert.Contains("MsgPopupPanel/PopupMessage: label \"This reward was already received.\"", LoginTests.Screen(output, 7));
 	}
