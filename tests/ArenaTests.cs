@@ -186,6 +186,23 @@ public class ArenaTests
 		Assert.Contains("SceneEndingUIRoot/TouchUI: button", after);
 	}
 
+	[Fact]
+	public void ADefenseIsReplayedWithTheAccountOnTheRightShownAsItsOwnSide()
+	{
+		string output = Run("tap Menus/Arena", "wait 5", "tap HistoryButton", "wait 2", "screen", "tap HistoryUnitPrefab(Clone)/ReplayButton",
+			"wait 100", "tap SceneEndingUIRoot/TouchUI", "wait 15", "screen");
+
+		// the seed's defense against Hunters (played by the server when first listed, Hunters on the left of its sets)
+		Assert.Contains("HistoryGrid/HistoryUnitPrefab(Clone)/Name: label \"Hunters\"", LoginTests.Screen(output, 1));
+		// its replay swaps the sides: the set's result shows the account's own heroes (levels 10 and 8, not Hunters' 15)
+		string set = LoginTests.Screen(output, 2);
+		Assert.StartsWith("SceneBattleArena", set);
+		Assert.Contains("ArenaStageResult/LeftTeamName: label \"Tester\"", set);
+		Assert.Contains("trHeroes/HeroUnit_0/levelLabel: label \"Lv. 10\"", set);
+		Assert.Contains("trHeroes/HeroUnit_1/levelLabel: label \"Lv. 8\"", set);
+		Assert.Contains("ArenaStageResult/ButtonExit: button", set);
+	}
+
 	// The arena's rules on the server stand-in itself (the teams are set in the game by dragging heroes, which the player does not do).
 	[Fact]
 	public void AnArenaTeamTakesOnlyTheAccountsOwnHeroesEachOnce()

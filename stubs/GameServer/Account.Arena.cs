@@ -422,15 +422,11 @@ namespace GameServer
 			}
 			UserInfo["ArenaTicket"] = (int)UserInfo["ArenaTicket"] - 1;
 			int me = (int)state["AccountNo"], them = (int)other["AccountNo"], time = (int)Now, rankBefore = ArenaRank(me);
-			List<List<JObject>> mine = ArenaTeams(null), theirs = ArenaTeams(other);
-			JObject winners = new JObject(), replayTime = new JObject(), sets = new JObject();
-			// best of three: the sets are played until one side has won two
-			for (int i = 1; i <= 3 && winners.Properties().Count(p => (int)p.Value == me) < 2 && winners.Properties().Count(p => (int)p.Value == them) < 2; i++)
+			JObject winners = new JObject(), replayTime = new JObject();
+			JObject sets = PlaySets(((JArray)arena["History"]).Count * 10, me, (string)state["Nickname"], ArenaTeams(null), other, winners);
+			foreach (JProperty set in sets.Properties())
 			{
-				JObject set = ArenaSet(i, ((JArray)arena["History"]).Count * 10 + i, me, (string)state["Nickname"], i <= mine.Count ? mine[i - 1] : new List<JObject>(), them, (string)other["UserName"], theirs[i - 1]);
-				sets[i.ToString()] = set;
-				winners[i.ToString()] = PlaySet(set) == TeamSide.Left ? me : them;
-				replayTime[i.ToString()] = 0;
+				replayTime[set.Name] = 0;
 			}
 			bool won = winners.Properties().Count(p => (int)p.Value == me) >= 2;
 			arena["ArenaPoint"] = (int)arena["ArenaPoint"] + (won ? ArenaPointsPerWin : -ArenaPointsPerWin);
@@ -443,11 +439,7 @@ namespace GameServer
 			{
 				got.Add(Give(2, 7, ArenaMedalsPerWin));
 			}
-			JObject history = new JObject(new JProperty("UserName", other["UserName"]), new JProperty("WinLose", won ? "W" : "L"),
-				new JProperty("LevelUpDown", rankBefore - ArenaRank(me)), new JProperty("AccountNo", them), new JProperty("IsFriend", Entry(List("FriendList"), them) != null),
-				new JProperty("BattleTime", time), new JProperty("BattleWinner", winners), new JProperty("ThumbnailHeroId", other["ThumbnailHeroId"]),
-				new JProperty("ProfileImageURL", string.Empty), new JProperty("Rank", other["Rank"]), new JProperty("LastConnect", other["LastConnect"]),
-				new JProperty("ArenaTeamList", new JArray(theirs.Select(Slots))), new JProperty("Sets", sets));
+			JObject history = HistoryEntry(other, time, winners, sets, rankBefore - ArenaRank(me));
 			((JArray)arena["History"]).Insert(0, history);
 			JObject reply = ArenaInfo();
 			reply["RewardArenaMedal"] = won ? ArenaMedalsPerWin : 0;
@@ -460,6 +452,36 @@ namespace GameServer
 			reply["BattleNo"] = ((JArray)arena["History"]).Count;
 			reply["ReplayTime"] = replayTime;
 			return reply;
+		}
+
+		/// <summary>An arena battle's sets, best of three (played until one side has won two), the account's teams against the other
+		/// player's (the attacker on the left); winners gets each set's winner (an account).</summary>
+		JObject PlaySets(int seed, int myNo, string myName, List<List<JObject>> myTeams, JObject other, JObject winners, bool otherOnLeft = false)
+		{
+			int otherNo = (int)other["AccountNo"];
+			List<List<JObject>> others = ArenaTeams(other);
+			JObject sets = new JObject();
+			for (int i = 1; i <= 3 && winners.Properties().Count(p => (int)p.Value == myNo) < 2 && winners.Properties().Count(p => (int)p.Value == otherNo) < 2; i++)
+			{
+				List<JObject> mine = i <= myTeams.Count ? myTeams[i - 1] : new List<JObject>();
+				JObject set = otherOnLeft ? ArenaSet(i, seed + i, otherNo, (string)other["UserName"], others[i - 1], myNo, myName, mine)
+					: ArenaSet(i, seed + i, myNo, myName, mine, otherNo, (string)other["UserName"], others[i - 1]);
+				sets[i.ToString()] = set;
+				winners[i.ToString()] = (PlaySet(set) == TeamSide.Left) != otherOnLeft ? myNo : otherNo;
+			}
+			return sets;
+		}
+
+		/// <summary>The account's history entry (an ArenaBattleHistory, with its sets) of a battle against an other player.</summary>
+		JObject HistoryEntry(JObject other, int time, JObject winners, JObject sets, int levelUpDown)
+		{
+			int them = (int)other["AccountNo"];
+			bool won = winners.Properties().Count(p => (int)p.Value == (int)state["AccountNo"]) >= 2;
+			return new JObject(new JProperty("UserName", other["UserName"]), new JProperty("WinLose", won ? "W" : "L"),
+				new JProperty("LevelUpDown", levelUpDown), new JProperty("AccountNo", them), new JProperty("IsFriend", Entry(List("FriendList"), them) != null),
+				new JProperty("BattleTime", time), new JProperty("BattleWinner", winners), new JProperty("ThumbnailHeroId", other["ThumbnailHeroId"]),
+				new JProperty("ProfileImageURL", string.Empty), new JProperty("Rank", other["Rank"]), new JProperty("LastConnect", other["LastConnect"]),
+				new JProperty("ArenaTeamList", new JArray(ArenaTeams(other).Select(Slots))), new JProperty("Sets", sets));
 		}
 
 		/// <summary>ArenaReplay {accountNo, battleTime, setNo}: that set's match setting, as the reply itself.</summary>
@@ -477,10 +499,21 @@ namespace GameServer
 			return reply;
 		}
 
-		/// <summary>ArenaHistory: the account's arena battles, the last first.</summary>
+		/// <summary>ArenaHistory: the account's arena battles, the last first. A seed's defense ({AccountNo, BattleTime, Defense}: an
+		/// other player attacked the account's teams) is played when it is first listed, the other player on the left.</summary>
 		[Handles(150007)]
 		JObject ArenaHistory(JObject request)
 		{
+			JArray history = (JArray)Arena()["History"];
+			for (int i = 0; i < history.Count; i++)
+			{
+				if ((bool?)history[i]["Defense"] == true && history[i]["Sets"] == null)
+				{
+					JObject other = Other((int)history[i]["AccountNo"]), winners = new JObject();
+					int time = (int)history[i]["BattleTime"];
+					history[i] = HistoryEntry(other, time, winners, PlaySets(time, (int)state["AccountNo"], (string)state["Nickname"], ArenaTeams(null), other, winners, true), 0);
+				}
+			}
 			return new JObject(new JProperty("ArenaHistoryList", new JArray(Arena()["History"].Select(h => new JObject(((JObject)h).Properties().Where(p => p.Name != "Sets"))))));
 		}
 		// ---- raids: the account's raid groups ("RaidList", group key to RaidGroupInfo), each boss battle a RaidNo ----
