@@ -422,15 +422,11 @@ namespace GameServer
 			}
 			UserInfo["ArenaTicket"] = (int)UserInfo["ArenaTicket"] - 1;
 			int me = (int)state["AccountNo"], them = (int)other["AccountNo"], time = (int)Now, rankBefore = ArenaRank(me);
-			List<List<JObject>> mine = ArenaTeams(null), theirs = ArenaTeams(other);
-			JObject winners = new JObject(), replayTime = new JObject(), sets = new JObject();
-			// best of three: the sets are played until one side has won two
-			for (int i = 1; i <= 3 && winners.Properties().Count(p => (int)p.Value == me) < 2 && winners.Properties().Count(p => (int)p.Value == them) < 2; i++)
+			JObject winners = new JObject(), replayTime = new JObject();
+			JObject sets = PlaySets(((JArray)arena["History"]).Count * 10, me, (string)state["Nickname"], ArenaTeams(null), other, winners);
+			foreach (JProperty set in sets.Properties())
 			{
-				JObject set = ArenaSet(i, ((JArray)arena["History"]).Count * 10 + i, me, (string)state["Nickname"], i <= mine.Count ? mine[i - 1] : new List<JObject>(), them, (string)other["UserName"], theirs[i - 1]);
-				sets[i.ToString()] = set;
-				winners[i.ToString()] = PlaySet(set) == TeamSide.Left ? me : them;
-				replayTime[i.ToString()] = 0;
+				replayTime[set.Name] = 0;
 			}
 			bool won = winners.Properties().Count(p => (int)p.Value == me) >= 2;
 			arena["ArenaPoint"] = (int)arena["ArenaPoint"] + (won ? ArenaPointsPerWin : -ArenaPointsPerWin);
@@ -443,11 +439,7 @@ namespace GameServer
 			{
 				got.Add(Give(2, 7, ArenaMedalsPerWin));
 			}
-			JObject history = new JObject(new JProperty("UserName", other["UserName"]), new JProperty("WinLose", won ? "W" : "L"),
-				new JProperty("LevelUpDown", rankBefore - ArenaRank(me)), new JProperty("AccountNo", them), new JProperty("IsFriend", Entry(List("FriendList"), them) != null),
-				new JProperty("BattleTime", time), new JProperty("BattleWinner", winners), new JProperty("ThumbnailHeroId", other["ThumbnailHeroId"]),
-				new JProperty("ProfileImageURL", string.Empty), new JProperty("Rank", other["Rank"]), new JProperty("LastConnect", other["LastConnect"]),
-				new JProperty("ArenaTeamList", new JArray(theirs.Select(Slots))), new JProperty("Sets", sets));
+			JObject history = HistoryEntry(other, time, winners, sets, rankBefore - ArenaRank(me));
 			((JArray)arena["History"]).Insert(0, history);
 			JObject reply = ArenaInfo();
 			reply["RewardArenaMedal"] = won ? ArenaMedalsPerWin : 0;
@@ -460,6 +452,36 @@ namespace GameServer
 			reply["BattleNo"] = ((JArray)arena["History"]).Count;
 			reply["ReplayTime"] = replayTime;
 			return reply;
+		}
+
+		/// <summary>An arena battle's sets, best of three (played until one side has won two), the account's teams against the other
+		/// player's (the attacker on the left); winners gets each set's winner (an account).</summary>
+		JObject PlaySets(int seed, int myNo, string myName, List<List<JObject>> myTeams, JObject other, JObject winners, bool otherOnLeft = false)
+		{
+			int otherNo = (int)other["AccountNo"];
+			List<List<JObject>> others = ArenaTeams(other);
+			JObject sets = new JObject();
+			for (int i = 1; i <= 3 && winners.Properties().Count(p => (int)p.Value == myNo) < 2 && winners.Properties().Count(p => (int)p.Value == otherNo) < 2; i++)
+			{
+				List<JObject> mine = i <= myTeams.Count ? myTeams[i - 1] : new List<JObject>();
+				JObject set = otherOnLeft ? ArenaSet(i, seed + i, otherNo, (string)other["UserName"], others[i - 1], myNo, myName, mine)
+					: ArenaSet(i, seed + i, myNo, myName, mine, otherNo, (string)other["UserName"], others[i - 1]);
+				sets[i.ToString()] = set;
+				winners[i.ToString()] = (PlaySet(set) == TeamSide.Left) != otherOnLeft ? myNo : otherNo;
+			}
+			return sets;
+		}
+
+		/// <summary>The account's history entry (an ArenaBattleHistory, with its sets) of a battle against an other player.</summary>
+		JObject HistoryEntry(JObject other, int time, JObject winners, JObject sets, int levelUpDown)
+		{
+			int them = (int)other["AccountNo"];
+			bool won = winners.Properties().Count(p => (int)p.Value == (int)state["AccountNo"]) >= 2;
+			return new JObject(new JProperty("UserName", other["UserName"]), new JProperty("WinLose", won ? "W" : "L"),
+				new JProperty("LevelUpDown", levelUpDown), new JProperty("AccountNo", them), new JProperty("IsFriend", Entry(List("FriendList"), them) != null),
+				new JProperty("BattleTime", time), new JProperty("BattleWinner", winners), new JProperty("ThumbnailHeroId", other["ThumbnailHeroId"]),
+				new JProperty("ProfileImageURL", string.Empty), new JProperty("Rank", other["Rank"]), new JProperty("LastConnect", other["LastConnect"]),
+				new JProperty("ArenaTeamList", new JArray(ArenaTeams(other).Select(Slots))), new JProperty("Sets", sets));
 		}
 
 		/// <summary>ArenaReplay {accountNo, battleTime, setNo}: that set's match setting, as the reply itself.</summary>
@@ -477,10 +499,21 @@ namespace GameServer
 			return reply;
 		}
 
-		/// <summary>ArenaHistory: the account's arena battles, the last first.</summary>
+		/// <summary>ArenaHistory: the account's arena battles, the last first. A seed's defense ({AccountNo, BattleTime, Defense}: an
+		/// other player attacked the account's teams) is played when it is first listed, the other player on the left.</summary>
 		[Handles(150007)]
 		JObject ArenaHistory(JObject request)
 		{
+			JArray history = (JArray)Arena()["History"];
+			for (int i = 0; i < history.Count; i++)
+			{
+				if ((bool?)history[i]["Defense"] == true && history[i]["Sets"] == null)
+				{
+					JObject other = Other((int)history[i]["AccountNo"]), winners = new JObject();
+					int time = (int)history[i]["BattleTime"];
+					history[i] = HistoryEntry(other, time, winners, PlaySets(time, (int)state["AccountNo"], (string)state["Nickname"], ArenaTeams(null), other, winners, true), 0);
+				}
+			}
 			return new JObject(new JProperty("ArenaHistoryList", new JArray(Arena()["History"].Select(h => new JObject(((JObject)h).Properties().Where(p => p.Name != "Sets"))))));
 		}
 		// ---- raids: the account's raid groups ("RaidList", group key to RaidGroupInfo), each boss battle a RaidNo ----
@@ -620,6 +653,115 @@ namespace GameServer
 			}
 			return new JObject(new JProperty("RaidNo", battle["RaidNo"]), new JProperty("NewObjectList", got),
 				new JProperty("RewardInfo", new JObject(new JProperty(rank ? "Rate" : "Clear", items))));
+		}
+		// ---- the specter chase: SpecterChaseCSV's stages in order against the enemy group of the account's chase ----
+
+		JObject Chase()
+		{
+			return (JObject)(state["SpecterChase"] ?? (state["SpecterChase"] = new JObject(new JProperty("EnemyGroupId", 1), new JProperty("ClearList", new JArray()))));
+		}
+
+		Dictionary<string, string> ChaseStage(int stage)
+		{
+			return data.Files.Any(f => f.NAME == "SpecterChaseCSV.csv") ? GameData.ReadCsv(data.Files.First(f => f.NAME == "SpecterChaseCSV.csv").DATA).FirstOrDefault(r => r["StageId"] == stage.ToString()) : null;
+		}
+
+		/// <summary>SpecterChaseList: the cleared stages, the enemy group and the reset tickets.</summary>
+		[Handles(220000)]
+		JObject SpecterChaseList(JObject request)
+		{
+			JObject chase = Chase();
+			return new JObject(new JProperty("ClearList", chase["ClearList"]), new JProperty("SpecterInit", 0), new JProperty("EnemyGroupId", chase["EnemyGroupId"]),
+				new JProperty("SpecterResetTicket", UserInfo["SpecterResetTicket"]));
+		}
+
+		/// <summary>SpecterChaseClear {stage, heroIndexes}: the next stage (its previous one cleared) is cleared by those heroes.</summary>
+		[Handles(220002)]
+		JObject SpecterChaseClear(JObject request)
+		{
+			int stage = (int?)request["stage"] ?? 0;
+			Dictionary<string, string> row = ChaseStage(stage);
+			JArray cleared = (JArray)Chase()["ClearList"];
+			if (row == null)
+			{
+				return Error(ErrorUnknownId, "no chase stage " + stage);
+			}
+			if (row["prev_stage_id"] != "0" && !cleared.Any(c => c["StageId"].ToString() == row["prev_stage_id"]))
+			{
+				return Error(ErrorLocked, "chase stage " + stage + " is locked");
+			}
+			JObject info = (JObject)cleared.FirstOrDefault(c => (int)c["StageId"] == stage);
+			if (info == null)
+			{
+				info = new JObject(new JProperty("StageId", stage), new JProperty("IsReward", "N"));
+				cleared.Add(info);
+			}
+			info["ClearDate"] = Now;
+			info["JoinHero"] = new JArray(((JArray)request["heroIndexes"] ?? new JArray()).Select(h => (int)h));
+			return new JObject(new JProperty("ClearInfo", info));
+		}
+
+		/// <summary>SpecterChaseReward {stage}: a cleared stage's clear items, once.</summary>
+		[Handles(220003)]
+		JObject SpecterChaseReward(JObject request)
+		{
+			int stage = (int?)request["stage"] ?? 0;
+			JObject info = (JObject)((JArray)Chase()["ClearList"]).FirstOrDefault(c => (int)c["StageId"] == stage);
+			Dictionary<string, string> row = ChaseStage(stage);
+			if (info == null || row == null)
+			{
+				return Error(ErrorNotComplete, "chase stage " + stage + " is not cleared");
+			}
+			if ((string)info["IsReward"] == "Y")
+			{
+				return Error(ErrorAlreadyDone, "chase stage " + stage + " reward already received");
+			}
+			info["IsReward"] = "Y";
+			JArray got = new JArray(new[] { "01", "02", "03" }.Where(n => row["clear_kind_" + n] != "0")
+				.Select(n => Give(int.Parse(row["clear_kind_" + n]), int.Parse(row["clear_item_" + n]), int.Parse(row["clear_item_count_" + n]))));
+			return new JObject(new JProperty("NewObjectList", got), new JProperty("StageId", stage));
+		}
+
+		/// <summary>SpecterChaseReset: a reset ticket starts the chase again (nothing cleared).</summary>
+		[Handles(220001)]
+		JObject SpecterChaseReset(JObject request)
+		{
+			if ((int)UserInfo["SpecterResetTicket"] < 1)
+			{
+				return Error(ErrorNotEnough, "no specter reset ticket");
+			}
+			UserInfo["SpecterResetTicket"] = (int)UserInfo["SpecterResetTicket"] - 1;
+			JObject chase = Chase();
+			JArray reset = new JArray(((JArray)chase["ClearList"]).Select(c => c["StageId"]));
+			chase["ClearList"] = new JArray();
+			return new JObject(new JProperty("ResetList", reset), new JProperty("EnemyGroupId", chase["EnemyGroupId"]), new JProperty("SpecterResetTicket", UserInfo["SpecterResetTicket"]));
+		}
+
+		/// <summary>SpecterChaseRebirth {stage}: a lost stage goes on for the stage's ContinueCostCurrencyAmount of its currency.</summary>
+		[Handles(220004)]
+		JObject SpecterChaseRebirth(JObject request)
+		{
+			int stage = (int?)request["stage"] ?? 0;
+			Dictionary<string, string> row = ChaseStage(stage);
+			string field;
+			if (row == null || !Currencies.TryGetValue(int.Parse(row["ContinueCostCurrencyType"]), out field))
+			{
+				return Error(ErrorUnknownId, "no chase stage " + stage);
+			}
+			int cost = int.Parse(row["ContinueCostCurrencyAmount"]);
+			if ((int)UserInfo[field] < cost)
+			{
+				return Error(ErrorNotEnough, "not enough " + field);
+			}
+			UserInfo[field] = (int)UserInfo[field] - cost;
+			return new JObject(new JProperty("RebirthStage", stage));
+		}
+
+		/// <summary>SpecterChaseRebirthCancel: the lost stage is given up (it stays not cleared).</summary>
+		[Handles(220005)]
+		JObject SpecterChaseRebirthCancel(JObject request)
+		{
+			return new JObject();
 		}
 	}
 }
