@@ -65,9 +65,10 @@ public class LeagueTests
 	}
 
 	[Fact]
-	public void TheStatisticsTabShowsTheLeaguesBestHeroesTheAccountsHeroesAndItsTeamFromThePlayedSets()
+	public void TheStatisticsTabShowsTheLeaguesBestHeroesTheAccountsHeroesAHerosDetailAndItsTeamFromThePlayedSets()
 	{
-		string output = LoginTests.Run("account_league.json", With("tap Menus/League", "wait 5", "tap Tabs/Tab_LeagueStatistics", "wait 3", "screen"));
+		string output = LoginTests.Run("account_league.json", With("tap Menus/League", "wait 5", "tap Tabs/Tab_LeagueStatistics", "wait 3", "screen",
+			"tap HeroStatisticsUnitPrefab(Clone)", "wait 3", "screen"));
 
 		// the server stand-in's statistics of the played match's three sets: the league's best three heroes of each category
 		string screen = LoginTests.Screen(output, 1);
@@ -78,6 +79,10 @@ public class LeagueTests
 		Assert.Equal(4, Regex.Matches(screen, "HeroStatisticsUnitPrefab\\(Clone\\)/SetCount: label \"3\"").Count);
 		Assert.Equal("1", Label(screen, "Panel_TeamStatistics/Matches/value"));
 		Assert.Equal(1, int.Parse(Label(screen, "Panel_TeamStatistics/Wins/value")) + int.Parse(Label(screen, "Panel_TeamStatistics/Losses/value")));
+		// a hero's detail (StatHeroDetail): the three sets it joined, the latest of them last
+		string detail = LoginTests.Screen(output, 2);
+		Assert.Equal("3times", Label(detail, "DetailPopup/CurrentSeason/SetJoin"));
+		Assert.Equal("Joined", Label(detail, "DetailPopup/Recent/Set5/Joined"));
 	}
 
 	[Fact]

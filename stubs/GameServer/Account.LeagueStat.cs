@@ -8,7 +8,7 @@ namespace GameServer
 {
 	public partial class Account
 	{
-		const int StatLeague = 110000, StatHero = 110001, StatTeam = 110003, StatLeagueTopReward = 110005, LeagueSchedule = 20005, LeagueCheckTeam = 20006;
+		const int StatLeague = 110000, StatHero = 110001, StatHeroDetail = 110002, StatTeam = 110003, StatLeagueTopReward = 110005, LeagueSchedule = 20005, LeagueCheckTeam = 20006;
 		static readonly string[] StatCategories = { "kill", "attack", "defence", "survival", "heal", "skill" };
 		static readonly string[] StatTops = { "KillTop", "AttackTop", "DefenceTop", "SurvivalTop", "HealTop", "SkillTop" };
 
@@ -96,6 +96,40 @@ namespace GameServer
 					new JProperty("AvgSpecialSkill", heroes.Sum(h => (long)h["skill"]) / sets))),
 				new JProperty("FavorHero", new JArray(heroes.OrderByDescending(h => (int)h["join"]).Select(h => new JObject(new JProperty("HeroId", h["heroid"]), new JProperty("Count", h["join"]))))),
 				new JProperty("StrategyCard", new JObject()));
+		}
+
+		/// <summary>StatHeroDetail {heroIndex}: one of the account's heroes in the played sets: each set it joined or sat out, and its season's sums.</summary>
+		[Handles(StatHeroDetail)]
+		JObject HeroStatisticsDetail(JObject request)
+		{
+			JObject hero = Hero((int?)request["heroIndex"] ?? 0);
+			if (hero == null)
+			{
+				return Error(ErrorUnknownId, "no hero " + request["heroIndex"]);
+			}
+			PlayLeague();
+			JArray latest = new JArray();
+			foreach (JObject match in (JArray)LeagueState["Matches"])
+			{
+				for (int s = 0; s < SetCount; s++)
+				{
+					JToken heroes = match["Sets"][s]["Heroes"];
+					if (heroes != null)
+					{
+						latest.Add(new JObject(new JProperty("match", 1000 * (int)match["Day"] + 100 * (int)match["Hour"]), new JProperty("set", s + 1), new JProperty("team", MyTeamNo),
+							new JProperty("join", heroes.Any(h => (int)h["team"] == MyTeamNo && (int)h["idx"] == (int)hero["Idx"]) ? 1 : 0)));
+					}
+				}
+			}
+			JObject record = HeroRecords().FirstOrDefault(r => (int)r["team"] == MyTeamNo && (int)r["idx"] == (int)hero["Idx"]);
+			Dictionary<string, string> client = data.Find("HeroClientCSV", "HeroId", hero["HeroId"].ToString());
+			// the season as the client reads it: its year, then its number (two digits)
+			JObject season = new JObject(new JProperty("Season", ServerTime(Now).Year + ((int)LeagueState["SeasonId"]).ToString("00")), new JProperty("LeagueGrade", LeagueState["LeagueInfo"]["GRADE"]),
+				new JProperty("TotalSet", latest.Count), new JProperty("Join", record != null ? record["join"] : 0),
+				StatCategories.Where(c => c != "survival").Select(c => new JProperty(char.ToUpperInvariant(c[0]) + c.Substring(1), record != null ? record[c] : 0)));
+			return new JObject(new JProperty("Hero", new JObject(new JProperty(hero["HeroId"].ToString(), new JObject(new JProperty("Name", client != null ? client["localname"] : string.Empty),
+				new JProperty("Level", hero["Level"]), new JProperty("ThisSeason", season),
+				new JProperty("LastSeason", new JObject(new JProperty("TotalSeason", 1), new JProperty("FirstJoinLeague", season["LeagueGrade"]), season.Properties().Where(p => p.Name != "Season" && p.Name != "LeagueGrade"))), new JProperty("LatestMatch", latest))))));
 		}
 	}
 }
