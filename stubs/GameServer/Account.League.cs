@@ -277,7 +277,7 @@ namespace GameServer
 			List<JObject> heroes = LeagueHeroes(team, out formation);
 			return new JObject(new JProperty("ACCOUNT_NO", team["ACCOUNT_NO"]), new JProperty("NPC_NO", team["NPC_NO"]), new JProperty("FormationId", (int)formation),
 				new JProperty("FormationBuffFront", 0), new JProperty("FormationBuffRear", 0), new JProperty("FormationBuffCommon", 0),
-				new JProperty("HERO_LIST", new JArray(heroes.Select((h, slot) => h == null ? null : new JObject(new JProperty("Slot", slot), new JProperty("HeroData", h))).Where(h => h != null))));
+				new JProperty("HERO_LIST", new JArray(heroes.Select((h, slot) => h == null ? null : new JObject(new JProperty("Slot", slot + 1), new JProperty("HeroData", h))).Where(h => h != null))));
 		}
 
 		/// <summary>LeagueSetStrategy {day, hour, set, card1Code, card1, card2Code, card2, targetHeroId, order}: a set not started yet takes the

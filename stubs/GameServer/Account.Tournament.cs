@@ -196,7 +196,7 @@ namespace GameServer
 				List<JObject> heroes = LeagueHeroes(p, out formation);
 				JObject detail = TournamentTeamPower(p);
 				return new JObject(new JProperty("PlayerNo", detail["PLAYER_NO"]), new JProperty("TEAM_POWER", detail["TEAM_POWER"]), new JProperty("IsNPC", (int)p["ACCOUNT_NO"] > 0 ? 0 : 1),
-					new JProperty("HeroList", new JArray(heroes.Select((h, slot) => h == null ? null : new JObject(new JProperty("Slot", slot), new JProperty("HeroData", h))).Where(h => h != null))),
+					new JProperty("HeroList", new JArray(heroes.Select((h, slot) => h == null ? null : new JObject(new JProperty("Slot", slot + 1), new JProperty("HeroData", h))).Where(h => h != null))),
 					new JProperty("BanHero", p["BanHero"]), new JProperty("BanCount", p["BanCount"]), new JProperty("TeamStance", p["TeamStance"]), new JProperty("TargetHero", p["TargetHero"]),
 					new JProperty("StrategyCard", p["StrategyCard"]), new JProperty("FormationId", (int)formation), new JProperty("FormationBuffFront", 0), new JProperty("FormationBuffRear", 0), new JProperty("FormationBuffCommon", 0));
 			}))));
