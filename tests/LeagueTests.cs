@@ -125,20 +125,27 @@ public class LeagueTests
 	}
 
 	[Fact]
-	public void TheVotePopupListsTheTournamentsPlayersAndRefusesOneTeamAsWinnerAndSecond()
+	public void TheTournamentsNextMatchTakesAStrategyAndItsVoteListsThePlayersAndRefusesOneTeamAsWinnerAndSecond()
 	{
-		// account_tournament.json: the same league, its tournament half an hour away, so that the vote is open
-		string output = LoginTests.Run("account_tournament.json", With("tap Menus/Tournament", "wait 5", "tap ButtonVote", "wait 3", "screen",
+		// account_tournament.json: the same league, its tournament's quarterfinal half an hour away (bans over, the vote open)
+		string output = LoginTests.Run("account_tournament.json", With("tap Menus/Tournament", "wait 5", "tap M301/Status/Status(Clone)/TeamCompare", "wait 5", "screen",
+			"tap tactics/Aggressive", "tap TeamComparePanel/ButtonBack", "wait 3", "tap M301/Status/Status(Clone)/TeamCompare", "wait 5", "screen",
+			"tap TeamComparePanel/ButtonBack", "wait 3", "tap ButtonVote", "wait 3", "screen",
 			"tap BetElementUnitPrefab(Clone)", "tap BetElementUnitPrefab(Clone)", "wait 1", "tap VotePopup/ButtonVote", "wait 2", "screen"));
 
-		// the eight players with their team powers; a right guess of the first one pays TournamentExpectCsv's 1,000 gold
-		string popup = LoginTests.Screen(output, 1);
+		// the opponent (TournamentTeamDetail) against the account's team, defensive; closed as aggressive, TournamentSetStrategy keeps it
+		string compare = LoginTests.Screen(output, 1);
+		Assert.Equal("Vanguard", Label(compare, "TeamComparePanel/EnemyTeam/teamName"));
+		Assert.Contains("TeamComparePanel/tactics/Defensive: toggle True", compare);
+		Assert.Contains("TeamComparePanel/tactics/Aggressive: toggle True", LoginTests.Screen(output, 2));
+		// the vote: the eight players with their team powers; a right guess of the first one pays TournamentExpectCsv's 1,000 gold
+		string popup = LoginTests.Screen(output, 3);
 		Assert.StartsWith("00:", Label(popup, "VotePopup/BettingDeadlineTime"));
 		Assert.Equal(8, Regex.Matches(popup, "BetElementUnitPrefab\\(Clone\\)/PlayerName").Count);
 		Assert.Equal("Tester", Label(popup, "BetElementUnitPrefab(Clone)/PlayerName"));
 		Assert.Equal("1,000", Label(popup, "BetElementUnitPrefab(Clone)/Reward"));
 		// the first team picked as both the winner and the second: the server stand-in refuses the vote
-		Assert.Contains("MsgPopupPanel/ErrorLabel: label \"Code : 200008, 9003\"", LoginTests.Screen(output, 2));
+		Assert.Contains("MsgPopupPanel/ErrorLabel: label \"Code : 200008, 9003\"", LoginTests.Screen(output, 4));
 	}
 
 	[Fact]
@@ -159,19 +166,5 @@ public class LeagueTests
 		string schedule = LoginTests.Screen(output, 3);
 		Assert.Equal("Tester", Label(schedule, "Schedule/Panel/ListParent/MatchUnit_1/OpponentName"));
 		Assert.Equal("Upcoming", Label(schedule, "Schedule/Panel/ListParent/MatchUnit_1/MatchStatus"));
-	}
-
-	[Fact]
-	public void TheTournamentsNextMatchComparesTheTeamsAndTakesAStrategy()
-	{
-		// account_tournament.json: the quarterfinal half an hour away, its bans over
-		string output = LoginTests.Run("account_tournament.json", With("tap Menus/Tournament", "wait 5", "tap M301/Status/Status(Clone)/TeamCompare", "wait 5", "screen",
-			"tap tactics/Aggressive", "tap TeamComparePanel/ButtonBack", "wait 3", "tap M301/Status/Status(Clone)/TeamCompare", "wait 5", "screen"));
-
-		// the opponent (TournamentTeamDetail) against the account's team, defensive; closed as aggressive, TournamentSetStrategy keeps it
-		string compare = LoginTests.Screen(output, 1);
-		Assert.Equal("Vanguard", Label(compare, "TeamComparePanel/EnemyTeam/teamName"));
-		Assert.Contains("TeamComparePanel/tactics/Defensive: toggle True", compare);
-		Assert.Contains("TeamComparePanel/tactics/Aggressive: toggle True", LoginTests.Screen(output, 2));
 	}
 }
