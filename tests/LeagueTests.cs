@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -166,5 +167,58 @@ public class LeagueTests
 		string schedule = LoginTests.Screen(output, 3);
 		Assert.Equal("Tester", Label(schedule, "Schedule/Panel/ListParent/MatchUnit_1/OpponentName"));
 		Assert.Equal("Upcoming", Label(schedule, "Schedule/Panel/ListParent/MatchUnit_1/MatchStatus"));
+	}
+
+	// The server stand-in's rules that the jobs rest on, asked directly (after its Auth) with the seed account given.
+	private static readonly GameServer.GameData Data = new GameServer.GameData(System.IO.Path.Combine(Root(), "002_A", "Data"),
+		System.IO.Path.Combine(System.IO.Path.GetTempPath(), "league-test-" + Guid.NewGuid().ToString("N"), "csvdb.db"));
+
+	private static string Root()
+	{
+		string root = AppContext.BaseDirectory;
+		while (!System.IO.File.Exists(System.IO.Path.Combine(root, "Game.sln")))
+		{
+			root = System.IO.Path.GetDirectoryName(root);
+		}
+		return root;
+	}
+
+	private static GameServer.Account Account(string seed)
+	{
+		GameServer.Account account = new GameServer.Account(System.IO.Path.Combine(Root(), "stubs", "GameServer", seed), Data,
+			Newtonsoft.Json.Linq.JObject.Parse(System.IO.File.ReadAllText(System.IO.Path.Combine(Root(), "stubs", "GameServer", "settings.json"))));
+		account.Handle(GameServer.Account.ProtocolAuth, "auth", "login", new Newtonsoft.Json.Linq.JObject(), "http://127.0.0.1");
+		return account;
+	}
+
+	private static int Ask(GameServer.Account account, int protocol, string json)
+	{
+		return (int)account.Handle(protocol, "test", "test", Newtonsoft.Json.Linq.JObject.Parse(json), "http://127.0.0.1")["S"];
+	}
+
+	[Fact]
+	public void AVoteTakesTwoDifferentPlayersThreeTimesABanTwoOwnedHeroesThreeTimesAndAStrategyASetNotStarted()
+	{
+		GameServer.Account tournament = Account("account_tournament.json");
+		Assert.Equal(9003, Ask(tournament, 200008, "{\"bet1\":2,\"bet2\":2}"));
+		Assert.Equal(0, Ask(tournament, 200008, "{\"bet1\":1,\"bet2\":2}"));
+		Assert.Equal(0, Ask(tournament, 200008, "{\"bet1\":2,\"bet2\":1}"));
+		Assert.Equal(0, Ask(tournament, 200008, "{\"bet1\":3,\"bet2\":1}"));
+		Assert.Equal(9007, Ask(tournament, 200008, "{\"bet1\":4,\"bet2\":1}"));
+		// bans of the quarterfinal's opponent (Vanguard, owning every hero): two heroes at most, three changes
+		Assert.Equal(9009, Ask(tournament, 200002, "{\"heroIds\":[1001,1002,1003]}"));
+		Assert.Equal(9009, Ask(tournament, 200002, "{\"heroIds\":[1001,99]}"));
+		Assert.Equal(0, Ask(tournament, 200002, "{\"heroIds\":[1001,1002]}"));
+		Assert.Equal(0, Ask(tournament, 200002, "{\"heroIds\":[1003]}"));
+		Assert.Equal(0, Ask(tournament, 200002, "{\"heroIds\":[]}"));
+		Assert.Equal(9009, Ask(tournament, 200002, "{\"heroIds\":[1004]}"));
+		// the played first match's sets are past their deadline; the next match's are not
+		GameServer.Account league = Account("account_league.json");
+		Newtonsoft.Json.Linq.JObject schedule = (Newtonsoft.Json.Linq.JObject)league.Handle(20000, "auth", "leagueinfo", new Newtonsoft.Json.Linq.JObject(), "")["Data"]["Schedule"]["Day"];
+		var hours = schedule.Properties().SelectMany(d => ((Newtonsoft.Json.Linq.JObject)d.Value["Hour"]).Properties().Select(h => new { day = d.Name, hour = h.Name, match = (int)h.Value["MATCH_NO"] })).ToList();
+		var played = hours.First(h => h.match == 1);
+		var next = hours.First(h => h.match == 2);
+		Assert.Equal(9009, Ask(league, 20008, "{\"day\":" + played.day + ",\"hour\":" + played.hour + ",\"set\":1,\"order\":2}"));
+		Assert.Equal(0, Ask(league, 20008, "{\"day\":" + next.day + ",\"hour\":" + next.hour + ",\"set\":1,\"order\":2}"));
 	}
 }
