@@ -37,7 +37,8 @@ public class LeagueTests
 			"tap Panel_CombatAnalysisPVP/Buttons/ButtonReplay", "wait 10", "scene", "wait 150", "tap SceneEndingUIRoot/TouchUI", "wait 30", "screen",
 			"tap LeagueStageResult/ButtonExit", "wait 5", "scene",
 			"tap Tabs/Tab_CurrentMatch", "tap Tabs/Tab_LeagueSchedule", "wait 2", "tap Days/" + Today + "/Normal", "tap NextMatchUnit/SetInteraction", "wait 3", "screen",
-			"tap tactics/Aggressive", "tap TeamComparePanel/ButtonBack", "wait 3", "tap NextMatchUnit/SetInteraction", "wait 3", "screen"));
+			"tap tactics/Aggressive", "tap TeamComparePanel/ButtonBack", "wait 3", "tap NextMatchUnit/SetInteraction", "wait 3", "screen",
+			"tap TeamComparePanel/ButtonBack", "wait 3", "tap Tabs/Tab_LeagueStanding", "wait 2", "screen"));
 
 		// the schedule: the played match against the stand-in's first team
 		string schedule = LoginTests.Screen(output, 1);
@@ -63,6 +64,10 @@ public class LeagueTests
 		Assert.Equal("Arcane", Label(compare, "TeamComparePanel/EnemyTeam/teamName"));
 		Assert.Contains("TeamComparePanel/tactics/Defensive: toggle True", compare);
 		Assert.Contains("TeamComparePanel/tactics/Aggressive: toggle True", LoginTests.Screen(output, 7));
+		// the standing: the four teams ranked by their matches won, the played match's winner first
+		string standing = LoginTests.Screen(output, 8);
+		Assert.Equal(4, Regex.Matches(standing, "RankUnitUIPrefab\\(Clone\\)/TeamName: label \"[A-Za-z]+\"").Count);
+		Assert.Contains(Label(standing, "RankUnitUIPrefab(Clone)/TeamName"), new[] { "Tester", "Vanguard" });
 	}
 
 	[Fact]

@@ -223,11 +223,18 @@ namespace GameServer
 			return new JObject(new JProperty("Day", days));
 		}
 
+		/// <summary>A team's power: 100 a hero level and 50 a grade.</summary>
+		int TeamPower(JObject team)
+		{
+			FormationTypes formation;
+			return LeagueHeroes(team, out formation).Where(h => h != null).Sum(h => 100 * (int)h["Level"] + 50 * (int)h["Grade"]);
+		}
+
 		/// <summary>Each team's won and lost matches (a match is won with more than half of its sets) and rank by wins.</summary>
 		List<JObject> LeagueStanding(JArray teams, JArray matches)
 		{
 			List<JObject> records = teams.Select(t => new JObject(new JProperty("TEAM_NO", t["TEAM_NO"]), new JProperty("MATCHWIN", 0), new JProperty("MATCHLOSE", 0),
-				new JProperty("KILL", 0), new JProperty("DIED", 0), new JProperty("DAMAGE", 0), new JProperty("TEAMPOWER", 0))).ToList();
+				new JProperty("KILL", 0), new JProperty("DIED", 0), new JProperty("DAMAGE", 0), new JProperty("TEAMPOWER", TeamPower((JObject)t)))).ToList();
 			foreach (JObject match in matches.Cast<JObject>().Where(m => m["Sets"].All(s => s["Setting"] != null)))
 			{
 				int mine = match["Sets"].Count(s => (int)s["WIN"] == MyTeamNo);

@@ -169,12 +169,10 @@ namespace GameServer
 
 		JObject TournamentTeamPower(JObject player)
 		{
-			FormationTypes formation;
-			return new JObject(new JProperty("PLAYER_NO", (int)player["ACCOUNT_NO"] > 0 ? player["ACCOUNT_NO"] : player["Idx"]),
-				new JProperty("TEAM_POWER", LeagueHeroes(player, out formation).Where(h => h != null).Sum(h => 100 * (int)h["Level"] + 50 * (int)h["Grade"])));
+			return new JObject(new JProperty("PLAYER_NO", (int)player["ACCOUNT_NO"] > 0 ? player["ACCOUNT_NO"] : player["Idx"]), new JProperty("TEAM_POWER", TeamPower(player)));
 		}
 
-		/// <summary>TournamentScheduleDetail: each player's team power (100 a hero level, 50 a grade).</summary>
+		/// <summary>TournamentScheduleDetail: each player's team power.</summary>
 		[Handles(TournamentScheduleDetail)]
 		JObject TournamentPowers(JObject request)
 		{
