@@ -85,6 +85,9 @@ public class LeagueTests
 		Assert.Equal(4, Regex.Matches(screen, "HeroStatisticsUnitPrefab\\(Clone\\)/SetCount: label \"3\"").Count);
 		Assert.Equal("1", Label(screen, "Panel_TeamStatistics/Matches/value"));
 		Assert.Equal(1, int.Parse(Label(screen, "Panel_TeamStatistics/Wins/value")) + int.Parse(Label(screen, "Panel_TeamStatistics/Losses/value")));
+		// the season (StatSeason): its league and the match's result
+		Assert.Equal("Bronze League", Label(screen, "Panel_SeasonStatistics/Seasons/Season1/league"));
+		Assert.Matches("^[01] W [01] L$", Label(screen, "Panel_SeasonStatistics/Seasons/Season1/result"));
 		// a hero's detail (StatHeroDetail): the three sets it joined, the latest of them last
 		string detail = LoginTests.Screen(output, 2);
 		Assert.Equal("3times", Label(detail, "DetailPopup/CurrentSeason/SetJoin"));

@@ -8,7 +8,7 @@ namespace GameServer
 {
 	public partial class Account
 	{
-		const int StatLeague = 110000, StatHero = 110001, StatHeroDetail = 110002, StatTeam = 110003, StatLeagueTopReward = 110005, LeagueSchedule = 20005, LeagueCheckTeam = 20006;
+		const int StatLeague = 110000, StatHero = 110001, StatHeroDetail = 110002, StatSeason = 110004, StatTeam = 110003, StatLeagueTopReward = 110005, LeagueSchedule = 20005, LeagueCheckTeam = 20006;
 		static readonly string[] StatCategories = { "kill", "attack", "defence", "survival", "heal", "skill" };
 		static readonly string[] StatTops = { "KillTop", "AttackTop", "DefenceTop", "SurvivalTop", "HealTop", "SkillTop" };
 
@@ -130,6 +130,30 @@ namespace GameServer
 			return new JObject(new JProperty("Hero", new JObject(new JProperty(hero["HeroId"].ToString(), new JObject(new JProperty("Name", client != null ? client["localname"] : string.Empty),
 				new JProperty("Level", hero["Level"]), new JProperty("ThisSeason", season),
 				new JProperty("LastSeason", new JObject(new JProperty("TotalSeason", 1), new JProperty("FirstJoinLeague", season["LeagueGrade"]), season.Properties().Where(p => p.Name != "Season" && p.Name != "LeagueGrade"))), new JProperty("LatestMatch", latest))))));
+		}
+
+		/// <summary>StatSeason: the account's season so far (by year, then season number): its league, rank, matches and heroes' sums.</summary>
+		[Handles(StatSeason)]
+		JObject SeasonStatistics(JObject request)
+		{
+			JObject me = LeagueStanding(LeagueTeams(), (JArray)LeagueState["Matches"] ?? new JArray()).FirstOrDefault(r => (int)r["TEAM_NO"] == MyTeamNo);
+			if (me == null)
+			{
+				return new JObject(new JProperty("Season", new JObject()));
+			}
+			Dictionary<string, string> grade = data.Find("LeagueGradeCSV", "LeagueGradeId", LeagueState["LeagueInfo"]["GRADE"].ToString());
+			List<JObject> heroes = HeroRecords().Where(r => (int)r["team"] == MyTeamNo).ToList();
+			JObject season = new JObject(new JProperty("LeagueName", grade != null ? grade["league_name"] : string.Empty), new JProperty("LeagueGrade", LeagueState["LeagueInfo"]["GRADE"]),
+				new JProperty("Ranking", me["RANKING"]), new JProperty("MatchJoin", (int)me["MATCHWIN"] + (int)me["MATCHLOSE"]), new JProperty("Win", me["MATCHWIN"]), new JProperty("Lose", me["MATCHLOSE"]),
+				new JProperty("Kill", heroes.Sum(h => (long)h["kill"])), new JProperty("Attack", heroes.Sum(h => (long)h["attack"])), new JProperty("Defence", heroes.Sum(h => (long)h["defence"])),
+				new JProperty("Heal", heroes.Sum(h => (long)h["heal"])), new JProperty("Skill", heroes.Sum(h => (long)h["skill"])));
+			// the averages are a set's (the sets the team played)
+			float sets = Math.Max(1, heroes.Select(h => (int)h["join"]).DefaultIfEmpty(0).Max());
+			foreach (string sum in new[] { "Kill", "Attack", "Defence", "Heal", "Skill" })
+			{
+				season["Avg" + sum] = (long)season[sum] / sets;
+			}
+			return new JObject(new JProperty("Season", new JObject(new JProperty(ServerTime(Now).Year.ToString(), new JObject(new JProperty(LeagueState["SeasonId"].ToString(), season))))));
 		}
 	}
 }
