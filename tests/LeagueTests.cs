@@ -20,6 +20,8 @@ public class LeagueTests
 
 	// today's tab of the league schedule (the server's days are Korean time's): the next match is today
 	private static readonly string Today = DateTime.UtcNow.AddHours(9).DayOfWeek.ToString().Substring(0, 3);
+	// the day of the played match (an hour before the first league request)
+	private static readonly string PlayedDay = DateTime.UtcNow.AddHours(8).DayOfWeek.ToString().Substring(0, 3);
 
 	private static string Label(string screen, string path)
 	{
@@ -38,7 +40,8 @@ public class LeagueTests
 			"tap LeagueStageResult/ButtonExit", "wait 5", "scene",
 			"tap Tabs/Tab_CurrentMatch", "tap Tabs/Tab_LeagueSchedule", "wait 2", "tap Days/" + Today + "/Normal", "tap NextMatchUnit/SetInteraction", "wait 3", "screen",
 			"tap tactics/Aggressive", "tap TeamComparePanel/ButtonBack", "wait 3", "tap NextMatchUnit/SetInteraction", "wait 3", "screen",
-			"tap TeamComparePanel/ButtonBack", "wait 3", "tap Tabs/Tab_LeagueStanding", "wait 2", "screen"));
+			"tap TeamComparePanel/ButtonBack", "wait 3", "tap Tabs/Tab_LeagueStanding", "wait 2", "screen",
+			"tap Tabs/Tab_LeagueSchedule", "wait 2", "tap Days/" + PlayedDay + "/Normal", "tap MatchUnit_1/VsMatchRecordButton", "wait 3", "screen"));
 
 		// the schedule: the played match against the stand-in's first team
 		string schedule = LoginTests.Screen(output, 1);
@@ -68,6 +71,10 @@ public class LeagueTests
 		string standing = LoginTests.Screen(output, 8);
 		Assert.Equal(4, Regex.Matches(standing, "RankUnitUIPrefab\\(Clone\\)/TeamName: label \"[A-Za-z]+\"").Count);
 		Assert.Contains(Label(standing, "RankUnitUIPrefab(Clone)/TeamName"), new[] { "Tester", "Vanguard" });
+		// the game score against the first team: its match's first set (LeagueBonusInfo), as long as the replay
+		string score = LoginTests.Screen(output, 9);
+		Assert.Equal("Vanguard", Label(score, "GameScoreUI/EnemyName"));
+		Assert.Equal(Label(analysis, "TimeHpGraph_Small/TimeHpGraph/TimeLabel"), Label(score, "GameScoreUI/Sets/Match1/BattleDuration"));
 	}
 
 	[Fact]

@@ -15,7 +15,7 @@ namespace GameServer
 {
 	public partial class Account
 	{
-		const int LeagueSetSummary = 20001, LeagueTeamInfo = 20002, LeagueReplay = 20003, LeagueSetStrategy = 20008, LeagueStartJoin = 20010;
+		const int LeagueSetSummary = 20001, LeagueTeamInfo = 20002, LeagueReplay = 20003, LeagueSetStrategy = 20008, LeagueBonusInfo = 20009, LeagueStartJoin = 20010;
 		const int SetCount = 3, SetMinutes = 5, TimeZoneHours = 9;
 		static readonly object battleData = new object();
 		static bool battleDataLoaded;
@@ -361,6 +361,28 @@ namespace GameServer
 				new JProperty("MatchInfo", new JObject(new JProperty("Day", match["Day"]), new JProperty("Hour", match["Hour"]), new JProperty("Set", request["set"]))),
 				new JProperty("LeagueRewardBonus", RewardBonus((int)set["WIN"] == MyTeamNo, (JObject)set["Stats"])));
 			return new JObject(new JProperty("S", 0), new JProperty("LoginKey", LoginKey), new JProperty("Data", reply), new JProperty("UserInfo", UserInfo), new JProperty("Lead", set["Summary"]));
+		}
+
+		/// <summary>LeagueBonusInfo {days, hours, sets}: the reward bonus of each of those played sets, by day, hour and set.</summary>
+		[Handles(LeagueBonusInfo)]
+		JObject SetBonuses(JObject request)
+		{
+			PlayLeague();
+			JObject bonuses = new JObject();
+			JArray days = (JArray)request["days"] ?? new JArray(), hours = (JArray)request["hours"] ?? new JArray(), sets = (JArray)request["sets"] ?? new JArray();
+			for (int i = 0; i < days.Count && i < hours.Count && i < sets.Count; i++)
+			{
+				JObject match = LeagueMatch((int)days[i], (int)hours[i]);
+				int setNo = (int)sets[i];
+				JToken set = match != null && setNo >= 1 && setNo <= SetCount ? match["Sets"][setNo - 1] : null;
+				if (set != null && set["Stats"] != null)
+				{
+					JObject day = (JObject)(bonuses[days[i].ToString()] ?? (bonuses[days[i].ToString()] = new JObject()));
+					JObject hour = (JObject)(day[hours[i].ToString()] ?? (day[hours[i].ToString()] = new JObject()));
+					hour[setNo.ToString()] = RewardBonus((int)set["WIN"] == MyTeamNo, (JObject)set["Stats"]);
+				}
+			}
+			return new JObject(new JProperty("LeagueRewardBonus", bonuses));
 		}
 
 		/// <summary>LeagueStartJoin: the account applies to the league; it starts with the next LeagueInfo. The league team is the PVE team.</summary>
