@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using System.IO;
 using System.Collections.Generic;
 using System.Linq;
 using VALMEBEX.GameLogic.Data;
