@@ -81,7 +81,7 @@ public class LeagueTests
 	public void TheStatisticsTabShowsTheLeaguesBestHeroesTheAccountsHeroesAHerosDetailAndItsTeamFromThePlayedSets()
 	{
 		string output = LoginTests.Run("account_league.json", With("tap Menus/League", "wait 5", "tap Tabs/Tab_LeagueStatistics", "wait 3", "screen",
-			"tap HeroStatisticsUnitPrefab(Clone)", "wait 3", "screen"));
+			"tap HeroStatisticsUnitPrefab(Clone)", "wait 3", "screen", "tap Kill/More", "wait 3", "screen"));
 
 		// the server stand-in's statistics of the played match's three sets: the league's best three heroes of each category
 		string screen = LoginTests.Screen(output, 1);
@@ -99,6 +99,10 @@ public class LeagueTests
 		string detail = LoginTests.Screen(output, 2);
 		Assert.Equal("3times", Label(detail, "DetailPopup/CurrentSeason/SetJoin"));
 		Assert.Equal("Joined", Label(detail, "DetailPopup/Recent/Set5/Joined"));
+		// the kill category's whole ranking (StatLeagueCategory): the eight heroes of the played match, the best first
+		string category = LoginTests.Screen(output, 3);
+		Assert.Equal(Label(screen, "Panel_LeagueStatistics/Kill/Rank1/StatValue"), Label(category, "StatLeagueTopPopup/Rows/Row1/StatValue"));
+		Assert.Equal(8, Regex.Matches(category, "StatLeagueTopPopup/Rows/Row[0-9]+/HeroName: label \"[A-Za-z]+\"").Count);
 	}
 
 	[Fact]

@@ -8,9 +8,11 @@ namespace GameServer
 {
 	public partial class Account
 	{
-		const int StatLeague = 110000, StatHero = 110001, StatHeroDetail = 110002, StatSeason = 110004, StatTeam = 110003, StatLeagueTopReward = 110005, LeagueSchedule = 20005, LeagueCheckTeam = 20006;
+		const int StatLeague = 110000, StatHero = 110001, StatHeroDetail = 110002, StatSeason = 110004, StatLeagueCategory = 110006, StatTeam = 110003, StatLeagueTopReward = 110005, LeagueSchedule = 20005, LeagueCheckTeam = 20006;
 		static readonly string[] StatCategories = { "kill", "attack", "defence", "survival", "heal", "skill" };
 		static readonly string[] StatTops = { "KillTop", "AttackTop", "DefenceTop", "SurvivalTop", "HealTop", "SkillTop" };
+		// the client's names of the categories (GamePlayerHistory.StatLeagueData.TopStatisticsTypes), in the same order
+		static readonly string[] StatTypes = { "Kill", "Attack", "Defence", "Survive", "Heal", "Skill" };
 
 		/// <summary>Each hero's records of the played sets (team, hero: the sums of its sets and how many it joined).</summary>
 		List<JObject> HeroRecords()
@@ -23,7 +25,14 @@ namespace GameServer
 				.ToList();
 		}
 
-		/// <summary>StatLeague: the three best heroes of the league in each category (their team's name, the hero, the value).</summary>
+		/// <summary>The best heroes of the league in a category (their team's name, the hero, the value), at most count.</summary>
+		JArray BestHeroes(List<JObject> records, int category, int count)
+		{
+			return new JArray(records.OrderByDescending(r => (long)r[StatCategories[category]]).Take(count).Select(r => new JObject(
+				new JProperty("account", LeagueTeams().First(t => (int)t["TEAM_NO"] == (int)r["team"])["TEAM_NAME"]), new JProperty("heroid", r["heroid"]), new JProperty("value", r[StatCategories[category]]))));
+		}
+
+		/// <summary>StatLeague: the three best heroes of the league in each category.</summary>
 		[Handles(StatLeague)]
 		JObject LeagueStatistics(JObject request)
 		{
@@ -31,8 +40,7 @@ namespace GameServer
 			JObject reply = new JObject();
 			for (int i = 0; i < StatCategories.Length; i++)
 			{
-				reply[StatTops[i]] = new JArray(records.OrderByDescending(r => (long)r[StatCategories[i]]).Take(3).Select(r => new JObject(
-					new JProperty("account", LeagueTeams().First(t => (int)t["TEAM_NO"] == (int)r["team"])["TEAM_NAME"]), new JProperty("heroid", r["heroid"]), new JProperty("value", r[StatCategories[i]]))));
+				reply[StatTops[i]] = BestHeroes(records, i, 3);
 			}
 			reply["Top3Reward"] = new JObject(new JProperty("MyRank", new JObject()), new JProperty("ReceivedReward", List("StatRewardReceived")));
 			return reply;
@@ -154,6 +162,18 @@ namespace GameServer
 				season["Avg" + sum] = (long)season[sum] / sets;
 			}
 			return new JObject(new JProperty("Season", new JObject(new JProperty(ServerTime(Now).Year.ToString(), new JObject(new JProperty(LeagueState["SeasonId"].ToString(), season))))));
+		}
+
+		/// <summary>StatLeagueCategory {type, count}: the best heroes of the league in that category, at most count.</summary>
+		[Handles(StatLeagueCategory)]
+		JObject LeagueCategory(JObject request)
+		{
+			int category = Array.IndexOf(StatTypes, (string)request["type"]);
+			if (category < 0)
+			{
+				return Error(ErrorUnknownId, "no statistics category " + request["type"]);
+			}
+			return new JObject(new JProperty(StatTops[category], BestHeroes(HeroRecords(), category, (int?)request["count"] ?? 0)));
 		}
 	}
 }
