@@ -15,7 +15,7 @@ namespace GameServer
 {
 	public partial class Account
 	{
-		const int LeagueSetSummary = 20001, LeagueTeamInfo = 20002, LeagueReplay = 20003, LeagueSetStrategy = 20008, LeagueStartJoin = 20010;
+		const int LeagueSetSummary = 20001, LeagueTeamInfo = 20002, LeagueReplay = 20003, LeagueSetStrategy = 20008, LeagueBonusInfo = 20009, LeagueStartJoin = 20010;
 		const int SetCount = 3, SetMinutes = 5, TimeZoneHours = 9;
 		static readonly object battleData = new object();
 		static bool battleDataLoaded;
@@ -223,11 +223,18 @@ namespace GameServer
 			return new JObject(new JProperty("Day", days));
 		}
 
+		/// <summary>A team's power: 100 a hero level and 50 a grade.</summary>
+		int TeamPower(JObject team)
+		{
+			FormationTypes formation;
+			return LeagueHeroes(team, out formation).Where(h => h != null).Sum(h => 100 * (int)h["Level"] + 50 * (int)h["Grade"]);
+		}
+
 		/// <summary>Each team's won and lost matches (a match is won with more than half of its sets) and rank by wins.</summary>
 		List<JObject> LeagueStanding(JArray teams, JArray matches)
 		{
 			List<JObject> records = teams.Select(t => new JObject(new JProperty("TEAM_NO", t["TEAM_NO"]), new JProperty("MATCHWIN", 0), new JProperty("MATCHLOSE", 0),
-				new JProperty("KILL", 0), new JProperty("DIED", 0), new JProperty("DAMAGE", 0), new JProperty("TEAMPOWER", 0))).ToList();
+				new JProperty("KILL", 0), new JProperty("DIED", 0), new JProperty("DAMAGE", 0), new JProperty("TEAMPOWER", TeamPower((JObject)t)))).ToList();
 			foreach (JObject match in matches.Cast<JObject>().Where(m => m["Sets"].All(s => s["Setting"] != null)))
 			{
 				int mine = match["Sets"].Count(s => (int)s["WIN"] == MyTeamNo);
@@ -277,7 +284,7 @@ namespace GameServer
 			List<JObject> heroes = LeagueHeroes(team, out formation);
 			return new JObject(new JProperty("ACCOUNT_NO", team["ACCOUNT_NO"]), new JProperty("NPC_NO", team["NPC_NO"]), new JProperty("FormationId", (int)formation),
 				new JProperty("FormationBuffFront", 0), new JProperty("FormationBuffRear", 0), new JProperty("FormationBuffCommon", 0),
-				new JProperty("HERO_LIST", new JArray(heroes.Select((h, slot) => h == null ? null : new JObject(new JProperty("Slot", slot), new JProperty("HeroData", h))).Where(h => h != null))));
+				new JProperty("HERO_LIST", new JArray(heroes.Select((h, slot) => h == null ? null : new JObject(new JProperty("Slot", slot + 1), new JProperty("HeroData", h))).Where(h => h != null))));
 		}
 
 		/// <summary>LeagueSetStrategy {day, hour, set, card1Code, card1, card2Code, card2, targetHeroId, order}: a set not started yet takes the
@@ -354,6 +361,28 @@ namespace GameServer
 				new JProperty("MatchInfo", new JObject(new JProperty("Day", match["Day"]), new JProperty("Hour", match["Hour"]), new JProperty("Set", request["set"]))),
 				new JProperty("LeagueRewardBonus", RewardBonus((int)set["WIN"] == MyTeamNo, (JObject)set["Stats"])));
 			return new JObject(new JProperty("S", 0), new JProperty("LoginKey", LoginKey), new JProperty("Data", reply), new JProperty("UserInfo", UserInfo), new JProperty("Lead", set["Summary"]));
+		}
+
+		/// <summary>LeagueBonusInfo {days, hours, sets}: the reward bonus of each of those played sets, by day, hour and set.</summary>
+		[Handles(LeagueBonusInfo)]
+		JObject SetBonuses(JObject request)
+		{
+			PlayLeague();
+			JObject bonuses = new JObject();
+			JArray days = (JArray)request["days"] ?? new JArray(), hours = (JArray)request["hours"] ?? new JArray(), sets = (JArray)request["sets"] ?? new JArray();
+			for (int i = 0; i < days.Count && i < hours.Count && i < sets.Count; i++)
+			{
+				JObject match = LeagueMatch((int)days[i], (int)hours[i]);
+				int setNo = (int)sets[i];
+				JToken set = match != null && setNo >= 1 && setNo <= SetCount ? match["Sets"][setNo - 1] : null;
+				if (set != null && set["Stats"] != null)
+				{
+					JObject day = (JObject)(bonuses[days[i].ToString()] ?? (bonuses[days[i].ToString()] = new JObject()));
+					JObject hour = (JObject)(day[hours[i].ToString()] ?? (day[hours[i].ToString()] = new JObject()));
+					hour[setNo.ToString()] = RewardBonus((int)set["WIN"] == MyTeamNo, (JObject)set["Stats"]);
+				}
+			}
+			return new JObject(new JProperty("LeagueRewardBonus", bonuses));
 		}
 
 		/// <summary>LeagueStartJoin: the account applies to the league; it starts with the next LeagueInfo. The league team is the PVE team.</summary>

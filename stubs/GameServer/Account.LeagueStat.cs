@@ -8,9 +8,11 @@ namespace GameServer
 {
 	public partial class Account
 	{
-		const int StatLeague = 110000, StatHero = 110001, StatTeam = 110003, StatLeagueTopReward = 110005, LeagueSchedule = 20005, LeagueCheckTeam = 20006;
+		const int StatLeague = 110000, StatHero = 110001, StatHeroDetail = 110002, StatSeason = 110004, StatLeagueCategory = 110006, StatTeam = 110003, StatLeagueTopReward = 110005, LeagueSchedule = 20005, LeagueCheckTeam = 20006;
 		static readonly string[] StatCategories = { "kill", "attack", "defence", "survival", "heal", "skill" };
 		static readonly string[] StatTops = { "KillTop", "AttackTop", "DefenceTop", "SurvivalTop", "HealTop", "SkillTop" };
+		// the client's names of the categories (GamePlayerHistory.StatLeagueData.TopStatisticsTypes), in the same order
+		static readonly string[] StatTypes = { "Kill", "Attack", "Defence", "Survive", "Heal", "Skill" };
 
 		/// <summary>Each hero's records of the played sets (team, hero: the sums of its sets and how many it joined).</summary>
 		List<JObject> HeroRecords()
@@ -23,7 +25,14 @@ namespace GameServer
 				.ToList();
 		}
 
-		/// <summary>StatLeague: the three best heroes of the league in each category (their team's name, the hero, the value).</summary>
+		/// <summary>The best heroes of the league in a category (their team's name, the hero, the value), at most count.</summary>
+		JArray BestHeroes(List<JObject> records, int category, int count)
+		{
+			return new JArray(records.OrderByDescending(r => (long)r[StatCategories[category]]).Take(count).Select(r => new JObject(
+				new JProperty("account", LeagueTeams().First(t => (int)t["TEAM_NO"] == (int)r["team"])["TEAM_NAME"]), new JProperty("heroid", r["heroid"]), new JProperty("value", r[StatCategories[category]]))));
+		}
+
+		/// <summary>StatLeague: the three best heroes of the league in each category.</summary>
 		[Handles(StatLeague)]
 		JObject LeagueStatistics(JObject request)
 		{
@@ -31,8 +40,7 @@ namespace GameServer
 			JObject reply = new JObject();
 			for (int i = 0; i < StatCategories.Length; i++)
 			{
-				reply[StatTops[i]] = new JArray(records.OrderByDescending(r => (long)r[StatCategories[i]]).Take(3).Select(r => new JObject(
-					new JProperty("account", LeagueTeams().First(t => (int)t["TEAM_NO"] == (int)r["team"])["TEAM_NAME"]), new JProperty("heroid", r["heroid"]), new JProperty("value", r[StatCategories[i]]))));
+				reply[StatTops[i]] = BestHeroes(records, i, 3);
 			}
 			reply["Top3Reward"] = new JObject(new JProperty("MyRank", new JObject()), new JProperty("ReceivedReward", List("StatRewardReceived")));
 			return reply;
@@ -96,6 +104,76 @@ namespace GameServer
 					new JProperty("AvgSpecialSkill", heroes.Sum(h => (long)h["skill"]) / sets))),
 				new JProperty("FavorHero", new JArray(heroes.OrderByDescending(h => (int)h["join"]).Select(h => new JObject(new JProperty("HeroId", h["heroid"]), new JProperty("Count", h["join"]))))),
 				new JProperty("StrategyCard", new JObject()));
+		}
+
+		/// <summary>StatHeroDetail {heroIndex}: one of the account's heroes in the played sets: each set it joined or sat out, and its season's sums.</summary>
+		[Handles(StatHeroDetail)]
+		JObject HeroStatisticsDetail(JObject request)
+		{
+			JObject hero = Hero((int?)request["heroIndex"] ?? 0);
+			if (hero == null)
+			{
+				return Error(ErrorUnknownId, "no hero " + request["heroIndex"]);
+			}
+			PlayLeague();
+			JArray latest = new JArray();
+			foreach (JObject match in (JArray)LeagueState["Matches"])
+			{
+				for (int s = 0; s < SetCount; s++)
+				{
+					JToken heroes = match["Sets"][s]["Heroes"];
+					if (heroes != null)
+					{
+						latest.Add(new JObject(new JProperty("match", 1000 * (int)match["Day"] + 100 * (int)match["Hour"]), new JProperty("set", s + 1), new JProperty("team", MyTeamNo),
+							new JProperty("join", heroes.Any(h => (int)h["team"] == MyTeamNo && (int)h["idx"] == (int)hero["Idx"]) ? 1 : 0)));
+					}
+				}
+			}
+			JObject record = HeroRecords().FirstOrDefault(r => (int)r["team"] == MyTeamNo && (int)r["idx"] == (int)hero["Idx"]);
+			Dictionary<string, string> client = data.Find("HeroClientCSV", "HeroId", hero["HeroId"].ToString());
+			// the season as the client reads it: its year, then its number (two digits)
+			JObject season = new JObject(new JProperty("Season", ServerTime(Now).Year + ((int)LeagueState["SeasonId"]).ToString("00")), new JProperty("LeagueGrade", LeagueState["LeagueInfo"]["GRADE"]),
+				new JProperty("TotalSet", latest.Count), new JProperty("Join", record != null ? record["join"] : 0),
+				StatCategories.Where(c => c != "survival").Select(c => new JProperty(char.ToUpperInvariant(c[0]) + c.Substring(1), record != null ? record[c] : 0)));
+			return new JObject(new JProperty("Hero", new JObject(new JProperty(hero["HeroId"].ToString(), new JObject(new JProperty("Name", client != null ? client["localname"] : string.Empty),
+				new JProperty("Level", hero["Level"]), new JProperty("ThisSeason", season),
+				new JProperty("LastSeason", new JObject(new JProperty("TotalSeason", 1), new JProperty("FirstJoinLeague", season["LeagueGrade"]), season.Properties().Where(p => p.Name != "Season" && p.Name != "LeagueGrade"))), new JProperty("LatestMatch", latest))))));
+		}
+
+		/// <summary>StatSeason: the account's season so far (by year, then season number): its league, rank, matches and heroes' sums.</summary>
+		[Handles(StatSeason)]
+		JObject SeasonStatistics(JObject request)
+		{
+			JObject me = LeagueStanding(LeagueTeams(), (JArray)LeagueState["Matches"] ?? new JArray()).FirstOrDefault(r => (int)r["TEAM_NO"] == MyTeamNo);
+			if (me == null)
+			{
+				return new JObject(new JProperty("Season", new JObject()));
+			}
+			Dictionary<string, string> grade = data.Find("LeagueGradeCSV", "LeagueGradeId", LeagueState["LeagueInfo"]["GRADE"].ToString());
+			List<JObject> heroes = HeroRecords().Where(r => (int)r["team"] == MyTeamNo).ToList();
+			JObject season = new JObject(new JProperty("LeagueName", grade != null ? grade["league_name"] : string.Empty), new JProperty("LeagueGrade", LeagueState["LeagueInfo"]["GRADE"]),
+				new JProperty("Ranking", me["RANKING"]), new JProperty("MatchJoin", (int)me["MATCHWIN"] + (int)me["MATCHLOSE"]), new JProperty("Win", me["MATCHWIN"]), new JProperty("Lose", me["MATCHLOSE"]),
+				new JProperty("Kill", heroes.Sum(h => (long)h["kill"])), new JProperty("Attack", heroes.Sum(h => (long)h["attack"])), new JProperty("Defence", heroes.Sum(h => (long)h["defence"])),
+				new JProperty("Heal", heroes.Sum(h => (long)h["heal"])), new JProperty("Skill", heroes.Sum(h => (long)h["skill"])));
+			// the averages are a set's (the sets the team played)
+			float sets = Math.Max(1, heroes.Select(h => (int)h["join"]).DefaultIfEmpty(0).Max());
+			foreach (string sum in new[] { "Kill", "Attack", "Defence", "Heal", "Skill" })
+			{
+				season["Avg" + sum] = (long)season[sum] / sets;
+			}
+			return new JObject(new JProperty("Season", new JObject(new JProperty(ServerTime(Now).Year.ToString(), new JObject(new JProperty(LeagueState["SeasonId"].ToString(), season))))));
+		}
+
+		/// <summary>StatLeagueCategory {type, count}: the best heroes of the league in that category, at most count.</summary>
+		[Handles(StatLeagueCategory)]
+		JObject LeagueCategory(JObject request)
+		{
+			int category = Array.IndexOf(StatTypes, (string)request["type"]);
+			if (category < 0)
+			{
+				return Error(ErrorUnknownId, "no statistics category " + request["type"]);
+			}
+			return new JObject(new JProperty(StatTops[category], BestHeroes(HeroRecords(), category, (int?)request["count"] ?? 0)));
 		}
 	}
 }
