@@ -46,13 +46,6 @@ public class NetworkHandler
 
         bool firstTime = false;
 
-        // A reply carries the account's figures (UserInfo) beside its Data: the gold a request spent, the currency it gave.
-        Newtonsoft.Json.Linq.JObject reply = Newtonsoft.Json.Linq.JObject.Parse(strMessage);
-        if (reply["UserInfo"] is Newtonsoft.Json.Linq.JObject)
-        {
-            GamePlayer.Instance.SyncUserInfo(protocol.ToString(), reply["UserInfo"].ToObject<TcpJson.UserInfo>(), true);
-        }
-
 		// 패킷 받았을 때 할일 처리해주는 부분
         if (handler.HandleMessage(protocol, strMessage.Trim(), bytes))
         {
@@ -68,8 +61,9 @@ public class NetworkHandler
         }
 
         // The reply's root UserInfo holds the account's values after the request (the currencies it spent or gave); it is
-        // synced after the handler, so the screens that its UserInfoChangedMessage refreshes read the handler's data too.
-        UserInfoRoot root = Newtonsoft.Json.JsonConvert.DeserializeObject<UserInfoRoot>(strMessage.Trim());
+        // synced after the handler, so the screens that its UserInfoChangedMessage refreshes read the handler's data too
+        // (a reply led by a battle summary has its JSON after the last separator char 2).
+        UserInfoRoot root = Newtonsoft.Json.JsonConvert.DeserializeObject<UserInfoRoot>(strMessage.Substring(strMessage.LastIndexOf((char)2) + 1).Trim());
         if (root != null && root.IsSuccess() && root.UserInfo != null)
         {
             GamePlayer.Instance.SyncUserInfo(protocol.ToString(), root.UserInfo, true);
