@@ -70,7 +70,7 @@ namespace Tests
 		}
 
 		/// <summary>Runs check with the shipped table T (002_A/Data/db/T.csv) in a fresh SQLite store.</summary>
-		private static void WithShippedTable<T>(Action check) where T : new()
+		internal static void WithShippedTable<T>(Action check) where T : new()
 		{
 			string csv = File.ReadAllText(Path.Combine(Application.streamingAssetsPath, "db", typeof(T).Name + ".csv"));
 			string db = Path.Combine(Path.GetTempPath(), typeof(T).Name + "-" + Guid.NewGuid().ToString("N") + ".db");

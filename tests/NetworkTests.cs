@@ -50,7 +50,7 @@ namespace Tests
 		}
 
 		// CommunicationManager and ServerConfig are internal to the client: the test reaches them by name.
-		private static void ConnectTo(string gameServer)
+		internal static void ConnectTo(string gameServer)
 		{
 			Type manager = Client.GetType("CommunicationManager");
 			object instance = manager.GetProperty("Instance").GetValue(null);

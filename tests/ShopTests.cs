@@ -135,4 +135,76 @@ public class ShopTests
 		Assert.Contains("cash: label \"2,700\"", taken);
 		Assert.Contains("MsgPopupPanel/PopupMessage: label \"This reward was already received.\"", LoginTests.Screen(output, 3));
 	}
+
+	[Fact]
+	public void TheGrowthPackageGivesItsFreeRewardAndLocksItsCashOnesUntilBought()
+	{
+		string output = Run(Attend, "tap CloseMail", "tap GrowPackagebutton", "wait 1", "screen", "tap Locked/Grid/PackageItemPrefab(Clone)/Button_Receive", "wait 1", "screen",
+			"tap MsgPopupPanel/Button_Confirm", "tap NormalRewardItemsGrid/PackageItemPrefab(Clone)/Button_Receive", "wait 2", "screen");
+
+		// growth missions 501 (free) and 502 (the package's, not bought) are both complete
+		string popup = LoginTests.Screen(output, 1);
+		Assert.Contains("Panel_GrowthPackage/NormalRewardItemsGrid/PackageItemPrefab(Clone)/GetCondition: label \"Growth I: rank 3\"", popup);
+		Assert.Contains("Panel_GrowthPackage/Locked/Grid/PackageItemPrefab(Clone)/GetCondition: label \"Growth I: rank 5\"", popup);
+		Assert.Contains("MsgPopupPanel/PopupMessage: label \"This reward is not open yet.\"", LoginTests.Screen(output, 2));
+		Assert.Contains("cash: label \"2,600\"", LoginTests.Screen(output, 3));
+	}
+}
+
+// A paid purchase, which only a test's own call to the billing stand-in (PayForTest) makes: the client and the game server
+// stand-in in this process, the purchase through IAPManager, NPAManager and the stand-in's receipt check (ShopBuyProduct).
+[Collection("Engine")]
+public class ShopPurchaseTests
+{
+	[Fact]
+	public void APaidPurchaseIsCreditedByItsReceipt()
+	{
+		string db = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "shop-purchase-" + System.Guid.NewGuid().ToString("N"));
+		System.Net.Sockets.TcpListener probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+		probe.Start();
+		int port = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
+		probe.Stop();
+		GameServer.Server server = new GameServer.Server(System.IO.Path.Combine(UnityEngine.Application.streamingAssetsPath, "..", "..", "stubs", "GameServer", "settings.json"),
+			"port=" + port, "account=account_shop.json", "dbOutput=" + System.IO.Path.Combine(db, "csvdb.db"));
+		server.Start();
+		try
+		{
+			Tests.ClientCoreTests.WithShippedTable<IAPInformationCSV>(() =>
+			{
+				UnityEngine.EngineLoop.Reset();
+				Tests.NetworkTests.ConnectTo(server.Address);
+				System.Type manager = typeof(SendManager).Assembly.GetType("CommunicationManager");
+				bool signedIn = false;
+				SendManager.SendAuth((p, reply, bytes) =>
+				{
+					manager.GetProperty("login_key").SetValue(null, (string)Newtonsoft.Json.Linq.JObject.Parse(reply)["LoginKey"]);
+					return signedIn = true;
+				}, 7, "token");
+				Frames(() => signedIn);
+
+				NPA.NPAccount.Instance.PayForTest("aos.cash.550");
+				IAPManager.Instance.PurchaseProduct(10002);
+				Frames(() => GamePlayer.Instance.CurrentCash > 0);
+				// 550 bluestones (IAPInformationCSV 10002) on the account's 2500
+				Assert.Equal(3050, GamePlayer.Instance.CurrentCash);
+				Assert.True(GamePlayer.Instance.ShopComponent.HasPurchasedProduct(10002));
+				// the transaction is finished with the billing stand-in, which ends the purchase
+				Frames(() => !IAPManager.Instance.InProcess);
+				Assert.False(IAPManager.Instance.InProcess);
+			});
+		}
+		finally
+		{
+			server.Stop();
+			System.IO.Directory.Delete(db, true);
+		}
+	}
+
+	private static void Frames(System.Func<bool> done)
+	{
+		for (int i = 0; i < 300 && !done(); i++)
+		{
+			UnityEngine.EngineLoop.Frame();
+		}
+	}
 }

@@ -180,5 +180,36 @@ namespace GameServer
 			Give((int)coupon["kind"], (int)coupon["objectId"], (int)coupon["amount"]);
 			return new JObject(new JProperty("UseCount", 1), new JProperty("StartDate", 0), new JProperty("EndDate", 0), new JProperty("CouponTitle", coupon["title"]));
 		}
+	
+
+		/// <summary>MissionGrowPackageReward {missionId}: a complete GrowMissionCSV mission's rewards, once; a cash one (IsCash) only
+		/// once its growth package (ProductId) is on the buy list.</summary>
+		[Handles(120004)]
+		JObject GrowMissionReward(JObject request)
+		{
+			int id = (int?)request["missionId"] ?? 0;
+			JObject mission = (JObject)List("MissionList").FirstOrDefault(m => (int)m["MissionId"] == id);
+			Dictionary<string, string> row = data.Find("GrowMissionCSV", "MissionId", id.ToString());
+			if (mission == null || row == null)
+			{
+				return Error(ErrorUnknownId, "no growth mission " + id);
+			}
+			if (row["IsCash"] != "0" && !List("BuyList").Any(b => b["ProductId"].ToString() == row["ProductId"]))
+			{
+				return Error(ErrorLocked, "growth package " + row["ProductId"] + " is not bought");
+			}
+			if ((string)mission["IsReward"] == "Y")
+			{
+				return Error(ErrorAlreadyDone, "growth mission " + id + " already rewarded");
+			}
+			if ((int)mission["Count"] < int.Parse(row["GoalCount"]))
+			{
+				return Error(ErrorNotComplete, "growth mission " + id + " is not complete");
+			}
+			mission["IsReward"] = "Y";
+			JArray got = new JArray(Enumerable.Range(1, 3).Where(i => int.Parse(row["RewardKind" + i]) > 0)
+				.Select(i => Give(int.Parse(row["RewardKind" + i]), int.Parse(row["RewardObjectId" + i]), int.Parse(row["RewardAmount" + i]))));
+			return new JObject(new JProperty("MissionId", id), new JProperty("NewObjectList", got));
+		}
 	}
 }
