@@ -62,9 +62,10 @@ public class ShopTests
 		Assert.Contains("DailyPanel/grid/Unit_Mission_1/buttonReward: button", daily);
 		Assert.Contains("DailyPanel/grid/Unit_Mission_2/progressText: label \"0 / 5\"", daily);
 		Assert.DoesNotContain("Unit_Mission_2/buttonReward", daily);
-		// mission 1 gives 1000 gold; the weekly tab, which holds the next complete mission, opens: it gives 30 energy
+		// mission 1 gives 1000 gold (beside the attendances' 2000 and 500); the weekly tab, which holds the next complete mission,
+		// opens: it gives 30 energy
 		string weekly = LoginTests.Screen(output, 2);
-		Assert.Contains("gold: label \"123,000\"", weekly);
+		Assert.Contains("gold: label \"123,500\"", weekly);
 		Assert.Contains("Tab_Weekly: toggle True", weekly);
 		Assert.Contains("energy: label \"90/70\"", LoginTests.Screen(output, 3));
 	}
@@ -148,6 +149,26 @@ public class ShopTests
 		Assert.Contains("Panel_GrowthPackage/Locked/Grid/PackageItemPrefab(Clone)/GetCondition: label \"Growth I: rank 5\"", popup);
 		Assert.Contains("MsgPopupPanel/PopupMessage: label \"This reward is not open yet.\"", LoginTests.Screen(output, 2));
 		Assert.Contains("cash: label \"2,600\"", LoginTests.Screen(output, 3));
+	}
+
+	[Fact]
+	public void TheLobbyShowsTheLoginsEventsAttendsTheSpecialAttendanceAndTheMarathonShopSellsForItsPoints()
+	{
+		string output = Run(Attend, "screen", "tap Panel_AttendEvent/ButtonClose", "wait 1", "tap CloseMail", "tap MarathonEventIconPrefab(Clone)", "wait 1", "screen",
+			"tap Panel_MarathonEventShop/Grid/ShopItemPrefab(Clone)", "wait 1", "tap ShopBuyPopup/PurchaseButton", "wait 2", "screen");
+
+		// account_shop.json's events: a web view and a marathon icon; the special attendance opens after the daily one and its
+		// first day gives 500 gold
+		string lobby = LoginTests.Screen(output, 1);
+		Assert.Contains("TopLeftButtonsGrid/WebViewEventIconPref(Clone)/EventLabel: label \"Notice board\"", lobby);
+		Assert.Contains("TopLeftButtonsGrid/MarathonEventIconPrefab(Clone)/EventLabel: label \"Marathon\"", lobby);
+		Assert.Contains("Panel_AttendEvent/Title: label \"Autumn attendance\"", lobby);
+		Assert.Contains("gold: label \"122,500\"", lobby);
+		// the marathon shop: 300 points; 5000 gold for 100 of them
+		Assert.Contains("Panel_MarathonEventShop/CurrencyAmount: label \"300\"", LoginTests.Screen(output, 2));
+		string bought = LoginTests.Screen(output, 3);
+		Assert.Contains("Panel_MarathonEventShop/CurrencyAmount: label \"200\"", bought);
+		Assert.Contains("gold: label \"127,500\"", bought);
 	}
 }
 

@@ -27,6 +27,7 @@ internal class GameServerLoginTask : GameServerRequestTask<NetworkHandlerLogin.R
         GamePlayer.Instance.SyncInventory (login.InventoryUpdate);
         GamePlayer.Instance.SyncPostBox (login.PostBoxLastIdx);
         GamePlayer.Instance.PostBoxComponent.AddMailList (result.Data.PostBoxLoginOpen, false);
+        GamePlayer.Instance.SyncEventTasks (login.EventTask);
         GamePlayer.Instance.SyncCurrentLoginTime ();
     }
 }

@@ -211,5 +211,33 @@ namespace GameServer
 				.Select(i => Give(int.Parse(row["RewardKind" + i]), int.Parse(row["RewardObjectId" + i]), int.Parse(row["RewardAmount" + i]))));
 			return new JObject(new JProperty("MissionId", id), new JProperty("NewObjectList", got));
 		}
+	
+
+		/// <summary>AttendEvent_Attend: the special attendance's next day (EventData) is attended and rewarded (its Rewards entry), one
+		/// day a game day (the client's time zone, UTC+9).</summary>
+		JObject AttendSpecial()
+		{
+			JObject attend = state["SpecialAttend"] as JObject;
+			if (attend == null)
+			{
+				return Error(ErrorUnknownId, "no attend event");
+			}
+			Func<long, DateTime> day = t => DateTimeOffset.FromUnixTimeSeconds(t).ToOffset(TimeSpan.FromHours(9)).Date;
+			List<JProperty> days = ((JObject)attend["EventData"]).Properties().ToList();
+			JProperty next = days.FirstOrDefault(d => (long)d.Value["AttendTime"] == 0);
+			if (next == null || days.Any(d => (long)d.Value["AttendTime"] != 0 && day((long)d.Value["AttendTime"]) == day(Now)))
+			{
+				return Error(ErrorAlreadyDone, "no attend event day left today");
+			}
+			next.Value["AttendTime"] = Now;
+			next.Value["RewardTime"] = Now;
+			attend["SpecialAttendRewardGet"] = true;
+			JToken reward = attend["Rewards"] == null ? null : attend["Rewards"][next.Name];
+			if (reward != null)
+			{
+				Give((int)reward["Kind"], (int)reward["ObjectId"], (int)reward["Amount"]);
+			}
+			return Pick("SpecialAttend");
+		}
 	}
 }
