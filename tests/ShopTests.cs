@@ -14,6 +14,14 @@ public class ShopTests
 		return LoginTests.Run("account_shop.json", Concat(Login, before, commands));
 	}
 
+	private static void Shows(string screen, params string[] lines)
+	{
+		foreach (string line in lines)
+		{
+			Assert.Contains(line, screen);
+		}
+	}
+
 	private static string[] Concat(params string[][] parts)
 	{
 		return System.Linq.Enumerable.ToArray(System.Linq.Enumerable.SelectMany(parts, p => p));
@@ -159,16 +167,12 @@ public class ShopTests
 
 		// account_shop.json's events: a web view and a marathon icon; the special attendance opens after the daily one and its
 		// first day gives 500 gold
-		string lobby = LoginTests.Screen(output, 1);
-		Assert.Contains("TopLeftButtonsGrid/WebViewEventIconPref(Clone)/EventLabel: label \"Notice board\"", lobby);
-		Assert.Contains("TopLeftButtonsGrid/MarathonEventIconPrefab(Clone)/EventLabel: label \"Marathon\"", lobby);
-		Assert.Contains("Panel_AttendEvent/Title: label \"Autumn attendance\"", lobby);
-		Assert.Contains("gold: label \"122,500\"", lobby);
+		Shows(LoginTests.Screen(output, 1), "TopLeftButtonsGrid/WebViewEventIconPref(Clone)/EventLabel: label \"Notice board\"",
+			"TopLeftButtonsGrid/MarathonEventIconPrefab(Clone)/EventLabel: label \"Marathon\"", "Panel_AttendEvent/Title: label \"Autumn attendance\"",
+			"gold: label \"122,500\"");
 		// the marathon shop: 300 points; 5000 gold for 100 of them
 		Assert.Contains("Panel_MarathonEventShop/CurrencyAmount: label \"300\"", LoginTests.Screen(output, 2));
-		string bought = LoginTests.Screen(output, 3);
-		Assert.Contains("Panel_MarathonEventShop/CurrencyAmount: label \"200\"", bought);
-		Assert.Contains("gold: label \"127,500\"", bought);
+		Shows(LoginTests.Screen(output, 3), "Panel_MarathonEventShop/CurrencyAmount: label \"200\"", "gold: label \"127,500\"");
 	}
 }
 
