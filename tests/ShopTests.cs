@@ -174,6 +174,17 @@ public class ShopTests
 		Assert.Contains("Panel_MarathonEventShop/CurrencyAmount: label \"300\"", LoginTests.Screen(output, 2));
 		Shows(LoginTests.Screen(output, 3), "Panel_MarathonEventShop/CurrencyAmount: label \"200\"", "gold: label \"127,500\"");
 	}
+
+	[Fact]
+	public void TheGuideQuestPopupOpensAfterTheLobbysPopupsAndGivesItsReward()
+	{
+		string output = Run(Attend, "tap CloseMail", "tap Panel_AttendEvent/ButtonClose", "wait 2", "screen", "tap Detail/ButtonGetReward", "wait 2", "screen");
+
+		// quest 11 (QuestStep) is complete: its detail shows its 300 bluestones, which its reward button gives
+		Shows(LoginTests.Screen(output, 1), "Panel_QuestPopupUI/ListTable/QuestOrder_011: toggle True", "Panel_QuestPopupUI/Detail/Title: label \"Guide: first battle\"",
+			"Panel_QuestPopupUI/Detail/RewardGrid/item_2_2_300/Count: label \"300\"", "cash: label \"2,500\"");
+		Assert.Contains("cash: label \"2,800\"", LoginTests.Screen(output, 2));
+	}
 }
 
 // A paid purchase, which only a test's own call to the billing stand-in (PayForTest) makes: the client and the game server

@@ -28,10 +28,7 @@ public class WWWGameRequest : WWWRequest, IDisposable, IEquatable<WWWGameRequest
         Received = string.Empty;
     }
 
-    ~WWWGameRequest()
-    {
-        Dispose(false);
-    }
+    // No finalizer of its own: WWWRequest's finalizer already calls this Dispose(false) (a second call threw on paramList).
 
     protected override void Dispose(bool disposing)
     {
