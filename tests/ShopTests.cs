@@ -93,21 +93,26 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void TheRestoreFindsNoPaymentAndTheShopsCashTabsPurchaseEndsUnpaid()
+	public void TheRestoreFindsNoPaymentAndTheShopsCashTabsPurchasesEndUnpaid()
 	{
 		string output = Run(Attend, "tap CloseMail", "tap BtnOption", "wait 1", "tap Button_IAPRestore", "wait 2", "screen", "tap MsgPopupPanel/Button_Confirm",
-			"tap BtnAddCash", "wait 1", "tap MsgPopupPanel/Button_Ok", "wait 5", "screen", "tap IAP_10002", "wait 2", "screen");
+			"tap BtnAddCash", "wait 1", "tap MsgPopupPanel/Button_Ok", "wait 5", "screen", "tap Panel_DailyBluestoneShopPopup/PurchaseButton", "wait 2", "screen",
+			"tap MsgPopupPanel/Button_Confirm", "tap Panel_DailyBluestoneShopPopup/ButtonClose", "tap IAP_10002", "wait 2", "screen",
+			"tap MsgPopupPanel/Button_Confirm", "tap Tab_Package", "wait 1", "screen");
 
 		// the option's restore button: the billing stand-in holds no unfinished payment
 		Assert.Contains("MsgPopupPanel/PopupMessage: label \"처리할 결제 복구 작업이 없습니다.\"", LoginTests.Screen(output, 1));
+		// the cash tab opens with the daily bluestone package's popup (not bought yet)
 		string shop = LoginTests.Screen(output, 2);
 		Assert.StartsWith("SceneShop", shop);
-		Assert.Contains("CashPanel/Grid/IAP_10002/GoodsName: label \"550 Bluestones\"", shop);
-		Assert.Contains("CashPanel/Grid/IAP_10002/GoodsPrice: label \"$4.99\"", shop);
+		Shows(shop, "CashPanel/Grid/IAP_10002/GoodsName: label \"550 Bluestones\"", "CashPanel/Grid/IAP_10002/GoodsPrice: label \"$4.99\"",
+			"Panel_DailyBluestoneShopPopup/PurchaseButton: button");
 		// the billing stand-in answers that nothing was paid: IAPManager's cancel popup, and no bluestones
-		string unpaid = LoginTests.Screen(output, 3);
-		Assert.Contains("MsgPopupPanel/PopupMessage: label \"구매를 취소하셨습니다.\"", unpaid);
-		Assert.Contains("cash: label \"2,500\"", unpaid);
+		for (int i = 3; i <= 4; i++)
+		{
+			Shows(LoginTests.Screen(output, i), "MsgPopupPanel/PopupMessage: label \"구매를 취소하셨습니다.\"", "cash: label \"2,500\"");
+		}
+		Assert.Contains("PackagePanel/Grid/IAP_10031/GoodsName: label \"Starter pack\"", LoginTests.Screen(output, 5));
 	}
 
 	[Fact]
