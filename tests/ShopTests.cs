@@ -40,11 +40,13 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void TheFirstLoginMailAndThePostboxTabsGiveTheirMails()
+	public void TheFirstLoginMailAndThePostboxTabsGiveTheirMailsAndASelectTicketItsPick()
 	{
 		string output = Run(Attend, "screen", "tap Panel_Mail/Button_Receive", "wait 2", "screen",
 			"tap Button_Postbox", "wait 1", "tap Tab_Energy", "wait 2", "screen", "tap ReceiveAll", "wait 2",
-			"tap Tab_Social", "wait 2", "tap ReceiveAll", "wait 2", "screen");
+			"tap Tab_Social", "wait 2", "tap ReceiveAll", "wait 2", "screen", "tap Tab_Gacha", "wait 2", "tap MailUnit_4_7/Button_ReceiveReward", "wait 1",
+			"tap Panel_ItemSelectTicket/ButtonConfirm", "wait 1", "screen", "tap MsgPopupPanel/Button_Confirm", "tap item_5_500_1", "wait 1",
+			"tap Panel_ItemSelectTicket/ButtonConfirm", "wait 1", "tap MsgPopupPanel/Button_Ok", "wait 3", "screen");
 
 		// the welcome mail (100 bluestones) opens after the attendance; receiving it adds them
 		Assert.Contains("Panel_Mail/MailComment: label \"Thanks for playing!\"", LoginTests.Screen(output, 1));
@@ -57,6 +59,10 @@ public class ShopTests
 		Assert.Contains("energy: label \"80/70\"", received);
 		Assert.Contains("socialPoint: label \"20/900\"", received);
 		Assert.DoesNotContain("MailUnit_3_", received);
+		// the gacha tab's select ticket: no pick yet says so; a picked potion receives the mail
+		Shows(LoginTests.Screen(output, 5), "Panel_ItemSelectTicket/Grid/item_5_500_1/ItemName: label \"Large hero XP potion\"",
+			"MsgPopupPanel/PopupMessage: label \"Pick one first.\"");
+		Assert.DoesNotContain("MailUnit_4_7", LoginTests.Screen(output, 6));
 	}
 
 	[Fact]

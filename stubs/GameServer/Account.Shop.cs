@@ -239,5 +239,23 @@ namespace GameServer
 			}
 			return Pick("SpecialAttend");
 		}
+	
+
+		/// <summary>What a mail's attachment gives: itself, or for a select ticket (Kind 19) the item of its SelectTicketCSV list (a
+		/// gameplay file) that the request picked (kind, objectId, amount); null for a pick that is not on the list.</summary>
+		JObject Picked(JObject attachment, JObject request)
+		{
+			if ((int)attachment["Kind"] != 19)
+			{
+				return attachment;
+			}
+			string pick = string.Join(",", attachment["ObjectId"], request["kind"], request["objectId"], request["amount"]);
+			string file = data.Files.Where(f => f.NAME.StartsWith("SelectTicketCSV")).Select(f => f.DATA).FirstOrDefault() ?? string.Empty;
+			if (!file.Split('\n').Skip(1).Any(line => line.Trim() == pick))
+			{
+				return null;
+			}
+			return new JObject(new JProperty("Kind", request["kind"]), new JProperty("ObjectId", request["objectId"]), new JProperty("Amount", request["amount"]));
+		}
 	}
 }
