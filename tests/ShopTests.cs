@@ -66,6 +66,16 @@ public class ShopTests
 	}
 
 	[Fact]
+	public void ARaidInviteMailAsksAndMovesToTheRaidScene()
+	{
+		string output = Run(Attend, "tap CloseMail", "tap Button_Postbox", "wait 1", "tap Tab_Present", "wait 2", "tap MailUnit_1_8/Button_OpenMail", "wait 1",
+			"tap Panel_Mail/Button_Receive", "wait 1", "screen", "tap MsgPopupPanel/Button_Ok", "wait 5", "scene");
+
+		Assert.Contains("MsgPopupPanel/PopupMessage: label \"Join the raid you were invited to?\"", LoginTests.Screen(output, 1));
+		Assert.StartsWith("SceneRaid", LoginTests.Screen(output, 2));
+	}
+
+	[Fact]
 	public void TheMissionButtonOpensTheMissionsAndTheirRewardsAreTaken()
 	{
 		string output = Run(Attend, "tap CloseMail", "tap BtnMission", "wait 2", "screen", "tap Unit_Mission_1/buttonReward", "wait 3", "screen",
