@@ -132,12 +132,13 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void TheShopsGachaDrawsAHeroForBluestonesAndItsHeroTabRecruitsOne()
+	public void TheShopsGachaDrawsAHeroForBluestonesItsHeroTabRecruitsOneAndItsMagicStoneTabSells()
 	{
 		string output = Run(Attend, "tap CloseMail", "tap BtnAddCash", "wait 1", "tap MsgPopupPanel/Button_Ok", "wait 5",
 			"tap Tab_Gacha", "wait 1", "tap Kind_cash", "wait 1", "tap SelectPopup/RatioButton", "wait 1", "tap List_2", "wait 1", "screen",
 			"tap MsgPopupPanel/Button_Confirm", "tap List_1", "wait 1", "tap ShopBuyPopupCash/PurchaseButton", "wait 3", "tap GachaUIRoot/Box", "wait 3", "screen",
-			"tap GachaUIRoot/Btn_GoShop", "wait 2", "screen", "tap Tab_Hero", "wait 1", "tap Hero_False_0_11", "wait 1", "tap ShopBuyPopup/PurchaseButton", "wait 3", "screen");
+			"tap GachaUIRoot/Btn_GoShop", "wait 2", "screen", "tap Tab_Hero", "wait 1", "tap Hero_False_0_11", "wait 1", "tap ShopBuyPopup/PurchaseButton", "wait 3", "screen",
+			"tap MsgPopupPanel/Button_Confirm", "tap Tab_MagicStone", "wait 1", "tap Common_15", "wait 1", "tap ShopBuyPopup/PurchaseButton", "wait 2", "screen");
 
 		// GachaRatioCSV's grades in percents; the eleven-hero draw costs 3000 bluestones, more than the account's 2500
 		string kind = LoginTests.Screen(output, 1);
@@ -150,6 +151,8 @@ public class ShopTests
 		Assert.Contains("cash: label \"2,200\"", back);
 		// Tor (ShopCSV 11) costs 800 more
 		Assert.Contains("cash: label \"1,400\"", LoginTests.Screen(output, 4));
+		// the magic stone tab: 20000 gold for 100 of the account's 150 magic stones
+		Shows(LoginTests.Screen(output, 5), "MagicStonePanel/MagicPointLabel: label \"50\"", "gold: label \"142,500\"");
 	}
 
 	[Fact]
