@@ -126,14 +126,17 @@ namespace GameServer
 	
 
 		/// <summary>ShopGacha {gachaId} (or {id, tutorial}): a GachaPriceCSV draw for its price; each of its GachaNumber heroes has the grade
-		/// that GachaRatioCSV's column (percents) of the kind and number gives (CashGacha_N, TodayLegend_N) and is one of the user heroes of that
+		/// that GachaRatioCSV's column (percents) of its number gives (CashGacha_N, or TodayLegend_N) and is one of the user heroes of that
 		/// grade. A cash draw adds its number to the gacha mileage.</summary>
 		[Handles(80001)]
 		JObject Gacha(JObject request)
 		{
 			string id = (string)(request["gachaId"] ?? request["id"]) ?? string.Empty;
 			Dictionary<string, string> row = data.Find("GachaPriceCSV", "GachaId", id);
-			string column = row == null ? null : (row["GachaKind"] == "cash" ? "CashGacha_" : row["GachaKind"] == "legend" ? "TodayLegend_" : "-") + row["GachaNumber"];
+			// a cash draw that a current GACHA_TODAY_LEGEND event names (its GachaId list) draws by the TodayLegend column
+			bool legend = ((JObject)state["EventTask"] ?? new JObject()).Properties().Select(p => p.Value).Any(e => (string)e["EventCase"] == "GACHA_TODAY_LEGEND"
+				&& (long)e["Start"] <= Now && Now <= (long)e["End"] && ((string)e["Data"]["GachaId"]).Split(',').Contains(id));
+			string column = row == null || row["GachaKind"] != "cash" ? null : (legend ? "TodayLegend_" : "CashGacha_") + row["GachaNumber"];
 			List<Dictionary<string, string>> ratios = data.Rows("GachaRatioCSV").Where(r => column != null && r.ContainsKey(column)).ToList();
 			if (ratios.Count == 0)
 			{
