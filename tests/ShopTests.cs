@@ -28,15 +28,18 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void TheLobbyOpensTheDailyAttendanceAndItsTapTakesTodaysReward()
+	public void TheLobbyOpensTheDailyAttendanceAndItsTapTakesTodaysRewardOnce()
 	{
-		string output = Run(new string[0], "screen", "tap DailyAttendancePanel/InsideFrameEventHandler", "wait 2", "screen");
+		string output = Run(new string[0], "screen", "tap DailyAttendancePanel/InsideFrameEventHandler", "wait 2", "screen",
+			"tap DailyAttendancePanel/ButtonClose", "wait 2", "tap Button_DailyAttendance", "wait 1", "tap DailyAttendancePanel/InsideFrameEventHandler", "wait 2", "screen");
 
 		// days 1 and 2 are taken: day 3 gives 2000 gold
 		string popup = LoginTests.Screen(output, 1);
 		Assert.Contains("DailyAttendancePanel/grid/dailyAttendanceUnit(Clone)/ReceiveDay: label \"7\"", popup);
 		Assert.Contains("gold: label \"120,000\"", popup);
 		Assert.Contains("gold: label \"122,000\"", LoginTests.Screen(output, 2));
+		// the lobby's attendance button opens it again: today's reward is taken (the special attendance's 500 gold came since)
+		Shows(LoginTests.Screen(output, 3), "DailyAttendancePanel/grid/dailyAttendanceUnit(Clone)/ReceiveDay: label \"3\"", "gold: label \"122,500\"");
 	}
 
 	[Fact]
