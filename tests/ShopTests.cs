@@ -114,7 +114,7 @@ public class ShopTests
 	[Fact]
 	public void TheRestoreFindsNoPaymentAndTheShopsCashTabsPurchasesEndUnpaid()
 	{
-		string output = Run(Attend, "tap CloseMail", "tap BtnOption", "wait 1", "tap Button_IAPRestore", "wait 2", "screen", "tap MsgPopupPanel/Button_Confirm",
+		string output = Run(Attend, "tap CloseMail", "tap Button_Option", "wait 1", "tap Button_IAPRestore", "wait 2", "screen", "tap MsgPopupPanel/Button_Confirm",
 			"tap BtnAddCash", "wait 1", "tap MsgPopupPanel/Button_Ok", "wait 5", "screen", "tap Panel_DailyBluestoneShopPopup/PurchaseButton", "wait 2", "screen",
 			"tap MsgPopupPanel/Button_Confirm", "tap Panel_DailyBluestoneShopPopup/ButtonClose", "tap IAP_10002", "wait 2", "screen",
 			"tap MsgPopupPanel/Button_Confirm", "tap Tab_Package", "wait 1", "screen");
@@ -140,7 +140,7 @@ public class ShopTests
 		string output = Run(Attend, "tap CloseMail", "tap BtnAddCash", "wait 1", "tap MsgPopupPanel/Button_Ok", "wait 5",
 			"tap Tab_Hero", "wait 1", "tap Hero_False_0_11", "wait 1", "tap ShopBuyPopup/PurchaseButton", "wait 3", "screen", "tap MsgPopupPanel/Button_Confirm",
 			"tap Tab_Gacha", "wait 1", "tap Kind_cash", "wait 1", "tap SelectPopup/RatioButton", "wait 1", "tap List_2", "wait 1", "screen",
-			"tap MsgPopupPanel/Button_Confirm", "tap List_1", "wait 1", "tap ShopBuyPopupCash/PurchaseButton", "wait 3", "tap GachaUIRoot/Box", "wait 3", "screen",
+			"tap MsgPopupPanel/Button_Confirm", "tap List_1", "wait 1", "tap ShopBuyPopupCash/PurchaseButton", "wait 8", "tap GachaUIRoot/Box", "wait 3", "screen",
 			"tap GachaUIRoot/Btn_GoShop", "wait 2", "screen",
 			"tap Tab_MagicStone", "wait 1", "tap Common_15", "wait 1", "tap ShopBuyPopup/PurchaseButton", "wait 2", "screen");
 
@@ -150,8 +150,8 @@ public class ShopTests
 		// the eleven-hero draw costs 3000 bluestones, more than the account has
 		Shows(LoginTests.Screen(output, 2), "GachaPanel/Banners/WrapContents/Banner_TodayLegend(Clone)/EventTime: label \"Event: ",
 			"RatioPopup/Grid/UnitGachaRatio(Clone)/GachaRatio_Single: label \"80.0 %\"", "MsgPopupPanel/PopupMessage: label \"You do not have enough bluestones.\"");
-		// the one-hero draw: its hero shows once the box is dragged open (x1 for one the account has); it cost 300 and counts one mileage
-		Assert.Matches("GachaUIRoot/Icons/Icon1/.*/item_1_10[01][0-9]_1/Count: label \"x?1\"", LoginTests.Screen(output, 3));
+		// the one-hero draw: its hero shows once the box is dragged open; it cost 300 and counts one mileage
+		Assert.Matches("GachaUIRoot/Icons/Icon1/.*/item_1_10[01][0-9]_1/Count: label \"x1\"", LoginTests.Screen(output, 3));
 		Shows(LoginTests.Screen(output, 4), "GachaPanel/MileagePoint: label \"1\"", "cash: label \"1,400\"");
 		// the magic stone tab: 20000 gold for 100 of the account's 150 magic stones
 		Shows(LoginTests.Screen(output, 5), "MagicStonePanel/MagicPointLabel: label \"50\"", "gold: label \"142,500\"");
@@ -161,7 +161,7 @@ public class ShopTests
 	public void TheOptionsCouponTakesEachCodeOfTheServerSettingsOnce()
 	{
 		string[] coupon = { "tap MsgPopupPanel/Button_Confirm", "tap Button_Coupon", "wait 1", "type CouponInput welcome", "tap OkBtn", "wait 2", "screen" };
-		string output = Run(Attend, Concat(new[] { "tap CloseMail", "tap BtnOption", "wait 1", "tap Button_Coupon", "wait 1", "tap OkBtn", "wait 2", "screen" }, coupon, coupon));
+		string output = Run(Attend, Concat(new[] { "tap CloseMail", "tap Button_Option", "wait 1", "tap Button_Coupon", "wait 1", "tap OkBtn", "wait 2", "screen" }, coupon, coupon));
 
 		// an empty code is no coupon; WELCOME (stubs/GameServer/settings.json) gives 200 bluestones, once
 		Assert.Contains("MsgPopupPanel/PopupMessage: label \"The item you asked for does not exist.\"", LoginTests.Screen(output, 1));

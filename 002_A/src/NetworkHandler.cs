@@ -46,11 +46,11 @@ public class NetworkHandler
 
         bool firstTime = false;
 
-        // The reply's root UserInfo holds the account's values after the request (the currencies it spent or gave).
-        UserInfoRoot root = Newtonsoft.Json.JsonConvert.DeserializeObject<UserInfoRoot>(strMessage.Trim());
-        if (root != null && root.IsSuccess() && root.UserInfo != null)
+        // A reply carries the account's figures (UserInfo) beside its Data: the gold a request spent, the currency it gave.
+        Newtonsoft.Json.Linq.JObject reply = Newtonsoft.Json.Linq.JObject.Parse(strMessage);
+        if (reply["UserInfo"] is Newtonsoft.Json.Linq.JObject)
         {
-            GamePlayer.Instance.SyncUserInfo(protocol.ToString(), root.UserInfo, true);
+            GamePlayer.Instance.SyncUserInfo(protocol.ToString(), reply["UserInfo"].ToObject<TcpJson.UserInfo>(), true);
         }
 
 		// 패킷 받았을 때 할일 처리해주는 부분
@@ -67,6 +67,13 @@ public class NetworkHandler
             }
         }
 
+        // The reply's root UserInfo holds the account's values after the request (the currencies it spent or gave); it is
+        // synced after the handler, so the screens that its UserInfoChangedMessage refreshes read the handler's data too.
+        UserInfoRoot root = Newtonsoft.Json.JsonConvert.DeserializeObject<UserInfoRoot>(strMessage.Trim());
+        if (root != null && root.IsSuccess() && root.UserInfo != null)
+        {
+            GamePlayer.Instance.SyncUserInfo(protocol.ToString(), root.UserInfo, true);
+        }
 
         return true;
     }

@@ -427,7 +427,7 @@ public abstract class SceneBattle : SceneBase
         foreach (var actor in ActorComponent.Actors)
             actor.PlayEtcBehavior(EtcBehaviorTypes.appearance, false);
 
-        yield break;
+        yield return StartCoroutine(StartBattleAfterCamera());
     }
 
     protected void ReadyCamera()
@@ -478,8 +478,10 @@ public abstract class SceneBattle : SceneBase
         StartCoroutine(PrepareEnding());
     }
 
+    // The ending waits for a touch on the ending UI (which shows the ending), as in the modes that prepare their own.
     IEnumerator PrepareEnding()
     {
+        UIComponent.SceneEndingUIRoot.ActivateTouchUI();
         yield break;
     }
 

@@ -36,7 +36,11 @@ namespace UnityEngine
 		public static Action<Component> PlaceholderComponent;
 		// Called with each blank prefab that Resources.Load gives (and each blank child, which may stand for a prefab's
 		// instance): the player adds the components its prefab file would hold.
-		public static Action<GameObject> PlaceholderPrefab;
+		// (a prefab's placeholder and its resource path: the folder tells two prefabs of one name apart)
+		public static Action<GameObject, string> PlaceholderPrefab;
+		// False for a component type that no scene or prefab file holds (the code adds it itself): GetComponent on a
+		// placeholder then gives null instead of adding it.
+		public static Func<Type, bool> PlaceholderHolds;
 		// The kind of asset that an untyped Resources.Load of that name gives, when it is not a prefab (null: a prefab).
 		public static Func<string, Type> AssetType;
 		// the longest real time a frame waits for a pending web answer
@@ -51,6 +55,8 @@ namespace UnityEngine
 		private static readonly List<SceneLoad> sceneLoads = new List<SceneLoad>();
 		private static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
 		private static string activeScene = string.Empty;
+		// the components that the scene's placeholder was built with (its UIRoot and scene class)
+		private static Component[] sceneRoot = new Component[0];
 		private static int placeholderDepth;
 		private static readonly HashSet<Type> fillingTypes = new HashSet<Type>();
 
@@ -540,7 +546,7 @@ namespace UnityEngine
 			GameObject ui = new GameObject("UI Root");
 			ui.isPlaceholder = true;
 			ui.activeSelfFlag = false;
-			foreach (Type t in types) AddComponent(ui, t, true);
+			sceneRoot = types.Select(t => AddComponent(ui, t, true)).ToArray();
 			ui.SetActive(true);
 		}
 
@@ -554,15 +560,15 @@ namespace UnityEngine
 			go.transform.parentRef = parent;
 			parent.children.Add(go.transform);
 			// a blank child found by a prefab's name stands for that prefab's instance
-			if (PlaceholderPrefab != null) PlaceholderPrefab(go);
+			if (PlaceholderPrefab != null) PlaceholderPrefab(go, name);
 			return go.transform;
 		}
 
-		internal static GameObject PlaceholderAsset(string name)
+		internal static GameObject PlaceholderAsset(string name, string path)
 		{
 			GameObject go = new GameObject(name, true);
 			go.isPlaceholder = true;
-			if (PlaceholderPrefab != null) PlaceholderPrefab(go);
+			if (PlaceholderPrefab != null) PlaceholderPrefab(go, path ?? name);
 			return go;
 		}
 
@@ -615,6 +621,9 @@ namespace UnityEngine
 					Component same = at.gameObject.components.FirstOrDefault(c => c != owner && t.IsInstanceOfType(c));
 					if (same != null) return same;
 				}
+				// else the scene's own one (a prefab's handle on the scene class, set by the scene when it spawns the prefab)
+				Component scene = sceneRoot.FirstOrDefault(c => c != null && !c.destroyed && t.IsInstanceOfType(c));
+				if (scene != null) return scene;
 			}
 			if (t == typeof(GameObject) || t == typeof(Transform) || (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract))
 			{
@@ -640,7 +649,8 @@ namespace UnityEngine
 			IEnumerable<GameObject> first = SceneObjects().Where(o => o.activeInHierarchy && o.name == parts[0]);
 			if (fromRoot || parts.Length > 1) first = first.OrderBy(o => o.transform.parentRef == null ? 0 : 1);
 			if (fromRoot) first = first.Where(o => o.transform.parentRef == null);
-			if (parts.Length == 1) return first.FirstOrDefault();
+			// the scene files hold the scene class on an object named _SceneHandler: the scene placeholder's root stands for it
+			if (parts.Length == 1) return first.FirstOrDefault() ?? (path == "_SceneHandler" && sceneRoot.Length > 0 && !sceneRoot[0].destroyed ? sceneRoot[0].gameObject : null);
 			string rest = string.Join("/", parts.Skip(1));
 			foreach (GameObject o in first.ToList())
 			{

@@ -97,6 +97,8 @@ namespace UnityEngine
 			return t.IsSerializable && !typeof(Delegate).IsAssignableFrom(t) && !(typeof(IDictionary).IsAssignableFrom(t));
 		}
 
+		[ThreadStatic] private static int remapDepth;
+
 		private static object Remap(object value, Dictionary<Object, Object> map)
 		{
 			Object o = value as Object;
@@ -117,6 +119,19 @@ namespace UnityEngine
 			{
 				IList copy = (IList)Activator.CreateInstance(value.GetType());
 				foreach (object item in list) copy.Add(Remap(item, map));
+				return copy;
+			}
+			// a serializable class held in a field (NGUI's EventDelegate) is copied too, as Unity serializes it: its
+			// reference to a component of the copied tree (a button's handler on the prefab) points at the copy
+			Type type = value != null ? value.GetType() : null;
+			if (type != null && type.IsClass && type != typeof(string) && type.Assembly != typeof(object).Assembly && Copyable(type) && remapDepth < 7)
+			{
+				object copy = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(value, null);
+				remapDepth++;
+				for (Type t = type; t != null && t != typeof(object); t = t.BaseType)
+					foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+						if (Copyable(f.FieldType)) f.SetValue(copy, Remap(f.GetValue(value), map));
+				remapDepth--;
 				return copy;
 			}
 			return value;
