@@ -14,29 +14,42 @@ public class ShopTests
 		return LoginTests.Run("account_shop.json", Concat(Login, before, commands));
 	}
 
+	private static void Shows(string screen, params string[] lines)
+	{
+		foreach (string line in lines)
+		{
+			Assert.Contains(line, screen);
+		}
+	}
+
 	private static string[] Concat(params string[][] parts)
 	{
 		return System.Linq.Enumerable.ToArray(System.Linq.Enumerable.SelectMany(parts, p => p));
 	}
 
 	[Fact]
-	public void TheLobbyOpensTheDailyAttendanceAndItsTapTakesTodaysReward()
+	public void TheLobbyOpensTheDailyAttendanceAndItsTapTakesTodaysRewardOnce()
 	{
-		string output = Run(new string[0], "screen", "tap DailyAttendancePanel/InsideFrameEventHandler", "wait 2", "screen");
+		string output = Run(new string[0], "screen", "tap DailyAttendancePanel/InsideFrameEventHandler", "wait 2", "screen",
+			"tap DailyAttendancePanel/ButtonClose", "wait 2", "tap Button_DailyAttendance", "wait 1", "tap DailyAttendancePanel/InsideFrameEventHandler", "wait 2", "screen");
 
 		// days 1 and 2 are taken: day 3 gives 2000 gold
 		string popup = LoginTests.Screen(output, 1);
 		Assert.Contains("DailyAttendancePanel/grid/dailyAttendanceUnit(Clone)/ReceiveDay: label \"7\"", popup);
 		Assert.Contains("gold: label \"120,000\"", popup);
 		Assert.Contains("gold: label \"122,000\"", LoginTests.Screen(output, 2));
+		// the lobby's attendance button opens it again: today's reward is taken (the special attendance's 500 gold came since)
+		Shows(LoginTests.Screen(output, 3), "DailyAttendancePanel/grid/dailyAttendanceUnit(Clone)/ReceiveDay: label \"3\"", "gold: label \"122,500\"");
 	}
 
 	[Fact]
-	public void TheFirstLoginMailAndThePostboxTabsGiveTheirMails()
+	public void TheFirstLoginMailAndThePostboxTabsGiveTheirMailsAndASelectTicketItsPick()
 	{
 		string output = Run(Attend, "screen", "tap Panel_Mail/Button_Receive", "wait 2", "screen",
 			"tap Button_Postbox", "wait 1", "tap Tab_Energy", "wait 2", "screen", "tap ReceiveAll", "wait 2",
-			"tap Tab_Social", "wait 2", "tap ReceiveAll", "wait 2", "screen");
+			"tap Tab_Social", "wait 2", "tap ReceiveAll", "wait 2", "screen", "tap Tab_Gacha", "wait 2", "tap MailUnit_4_7/Button_ReceiveReward", "wait 1",
+			"tap Panel_ItemSelectTicket/ButtonConfirm", "wait 1", "screen", "tap MsgPopupPanel/Button_Confirm", "tap item_5_500_1", "wait 1",
+			"tap Panel_ItemSelectTicket/ButtonConfirm", "wait 1", "tap MsgPopupPanel/Button_Ok", "wait 3", "screen");
 
 		// the welcome mail (100 bluestones) opens after the attendance; receiving it adds them
 		Assert.Contains("Panel_Mail/MailComment: label \"Thanks for playing!\"", LoginTests.Screen(output, 1));
@@ -49,6 +62,20 @@ public class ShopTests
 		Assert.Contains("energy: label \"80/70\"", received);
 		Assert.Contains("socialPoint: label \"20/900\"", received);
 		Assert.DoesNotContain("MailUnit_3_", received);
+		// the gacha tab's select ticket: no pick yet says so; a picked potion receives the mail
+		Shows(LoginTests.Screen(output, 5), "Panel_ItemSelectTicket/Grid/item_5_500_1/ItemName: label \"Large hero XP potion\"",
+			"MsgPopupPanel/PopupMessage: label \"Pick one first.\"");
+		Assert.DoesNotContain("MailUnit_4_7", LoginTests.Screen(output, 6));
+	}
+
+	[Fact]
+	public void ARaidInviteMailAsksAndMovesToTheRaidScene()
+	{
+		string output = Run(Attend, "tap CloseMail", "tap Button_Postbox", "wait 1", "tap Tab_Present", "wait 2", "tap MailUnit_1_8/Button_OpenMail", "wait 1",
+			"tap Panel_Mail/Button_Receive", "wait 1", "screen", "tap MsgPopupPanel/Button_Ok", "wait 5", "scene");
+
+		Assert.Contains("MsgPopupPanel/PopupMessage: label \"Join the raid you were invited to?\"", LoginTests.Screen(output, 1));
+		Assert.StartsWith("SceneRaid", LoginTests.Screen(output, 2));
 	}
 
 	[Fact]
@@ -62,9 +89,10 @@ public class ShopTests
 		Assert.Contains("DailyPanel/grid/Unit_Mission_1/buttonReward: button", daily);
 		Assert.Contains("DailyPanel/grid/Unit_Mission_2/progressText: label \"0 / 5\"", daily);
 		Assert.DoesNotContain("Unit_Mission_2/buttonReward", daily);
-		// mission 1 gives 1000 gold; the weekly tab, which holds the next complete mission, opens: it gives 30 energy
+		// mission 1 gives 1000 gold (beside the attendances' 2000 and 500); the weekly tab, which holds the next complete mission,
+		// opens: it gives 30 energy
 		string weekly = LoginTests.Screen(output, 2);
-		Assert.Contains("gold: label \"123,000\"", weekly);
+		Assert.Contains("gold: label \"123,500\"", weekly);
 		Assert.Contains("Tab_Weekly: toggle True", weekly);
 		Assert.Contains("energy: label \"90/70\"", LoginTests.Screen(output, 3));
 	}
@@ -84,42 +112,49 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void TheRestoreFindsNoPaymentAndTheShopsCashTabsPurchaseEndsUnpaid()
+	public void TheRestoreFindsNoPaymentAndTheShopsCashTabsPurchasesEndUnpaid()
 	{
 		string output = Run(Attend, "tap CloseMail", "tap Button_Option", "wait 1", "tap Button_IAPRestore", "wait 2", "screen", "tap MsgPopupPanel/Button_Confirm",
-			"tap BtnAddCash", "wait 1", "tap MsgPopupPanel/Button_Ok", "wait 5", "screen", "tap IAP_10002", "wait 2", "screen");
+			"tap BtnAddCash", "wait 1", "tap MsgPopupPanel/Button_Ok", "wait 5", "screen", "tap Panel_DailyBluestoneShopPopup/PurchaseButton", "wait 2", "screen",
+			"tap MsgPopupPanel/Button_Confirm", "tap Panel_DailyBluestoneShopPopup/ButtonClose", "tap IAP_10002", "wait 2", "screen",
+			"tap MsgPopupPanel/Button_Confirm", "tap Tab_Package", "wait 1", "screen");
 
 		// the option's restore button: the billing stand-in holds no unfinished payment
 		Assert.Contains("MsgPopupPanel/PopupMessage: label \"처리할 결제 복구 작업이 없습니다.\"", LoginTests.Screen(output, 1));
+		// the cash tab opens with the daily bluestone package's popup (not bought yet)
 		string shop = LoginTests.Screen(output, 2);
 		Assert.StartsWith("SceneShop", shop);
-		Assert.Contains("CashPanel/Grid/IAP_10002/GoodsName: label \"550 Bluestones\"", shop);
-		Assert.Contains("CashPanel/Grid/IAP_10002/GoodsPrice: label \"$4.99\"", shop);
+		Shows(shop, "CashPanel/Grid/IAP_10002/GoodsName: label \"550 Bluestones\"", "CashPanel/Grid/IAP_10002/GoodsPrice: label \"$4.99\"",
+			"Panel_DailyBluestoneShopPopup/PurchaseButton: button");
 		// the billing stand-in answers that nothing was paid: IAPManager's cancel popup, and no bluestones
-		string unpaid = LoginTests.Screen(output, 3);
-		Assert.Contains("MsgPopupPanel/PopupMessage: label \"구매를 취소하셨습니다.\"", unpaid);
-		Assert.Contains("cash: label \"2,500\"", unpaid);
+		for (int i = 3; i <= 4; i++)
+		{
+			Shows(LoginTests.Screen(output, i), "MsgPopupPanel/PopupMessage: label \"구매를 취소하셨습니다.\"", "cash: label \"2,500\"");
+		}
+		Assert.Contains("PackagePanel/Grid/IAP_10031/GoodsName: label \"Starter pack\"", LoginTests.Screen(output, 5));
 	}
 
 	[Fact]
-	public void TheShopsGachaDrawsAHeroForBluestonesAndItsHeroTabRecruitsOne()
+	public void TheShopsHeroTabRecruitsAHeroItsGachaDrawsOneAndItsMagicStoneTabSells()
 	{
 		string output = Run(Attend, "tap CloseMail", "tap BtnAddCash", "wait 1", "tap MsgPopupPanel/Button_Ok", "wait 5",
+			"tap Tab_Hero", "wait 1", "tap Hero_False_0_11", "wait 1", "tap ShopBuyPopup/PurchaseButton", "wait 3", "screen", "tap MsgPopupPanel/Button_Confirm",
 			"tap Tab_Gacha", "wait 1", "tap Kind_cash", "wait 1", "tap SelectPopup/RatioButton", "wait 1", "tap List_2", "wait 1", "screen",
-			"tap MsgPopupPanel/Button_Confirm", "tap List_1", "wait 1", "tap ShopBuyPopupCash/PurchaseButton", "wait 3", "tap GachaUIRoot/Box", "wait 3", "screen",
-			"tap GachaUIRoot/Btn_GoShop", "wait 2", "screen", "tap Tab_Hero", "wait 1", "tap Hero_False_0_11", "wait 1", "tap ShopBuyPopup/PurchaseButton", "wait 3", "screen");
+			"tap MsgPopupPanel/Button_Confirm", "tap List_1", "wait 1", "tap ShopBuyPopupCash/PurchaseButton", "wait 8", "tap GachaUIRoot/Box", "wait 3", "screen",
+			"tap GachaUIRoot/Btn_GoShop", "wait 2", "screen",
+			"tap Tab_MagicStone", "wait 1", "tap Common_15", "wait 1", "tap ShopBuyPopup/PurchaseButton", "wait 2", "screen");
 
-		// GachaRatioCSV's grades in percents; the eleven-hero draw costs 3000 bluestones, more than the account's 2500
-		string kind = LoginTests.Screen(output, 1);
-		Assert.Contains("RatioPopup/Grid/UnitGachaRatio(Clone)/GachaRatio_Single: label \"90.0 %\"", kind);
-		Assert.Contains("MsgPopupPanel/PopupMessage: label \"You do not have enough bluestones.\"", kind);
-		// the one-hero draw: its hero shows once the box is dragged open; it cost 300 bluestones and counts one mileage
-		Assert.Matches("GachaUIRoot/Icons/Icon1/.*/item_1_10[01][0-9]_1/Count: label \"x1\"", LoginTests.Screen(output, 2));
-		string back = LoginTests.Screen(output, 3);
-		Assert.Contains("GachaPanel/MileagePoint: label \"1\"", back);
-		Assert.Contains("cash: label \"2,200\"", back);
-		// Tor (ShopCSV 11) costs 800 more
-		Assert.Contains("cash: label \"1,400\"", LoginTests.Screen(output, 4));
+		// Tor (ShopCSV 11) costs 800 of the account's 2500 bluestones
+		Assert.Contains("cash: label \"1,700\"", LoginTests.Screen(output, 1));
+		// the today's legends event (account_shop.json) has its banner and puts the draws on GachaRatioCSV's TodayLegend percents;
+		// the eleven-hero draw costs 3000 bluestones, more than the account has
+		Shows(LoginTests.Screen(output, 2), "GachaPanel/Banners/WrapContents/Banner_TodayLegend(Clone)/EventTime: label \"Event: ",
+			"RatioPopup/Grid/UnitGachaRatio(Clone)/GachaRatio_Single: label \"80.0 %\"", "MsgPopupPanel/PopupMessage: label \"You do not have enough bluestones.\"");
+		// the one-hero draw: its hero shows once the box is dragged open; it cost 300 and counts one mileage
+		Assert.Matches("GachaUIRoot/Icons/Icon1/.*/item_1_10[01][0-9]_1/Count: label \"x1\"", LoginTests.Screen(output, 3));
+		Shows(LoginTests.Screen(output, 4), "GachaPanel/MileagePoint: label \"1\"", "cash: label \"1,400\"");
+		// the magic stone tab: 20000 gold for 100 of the account's 150 magic stones
+		Shows(LoginTests.Screen(output, 5), "MagicStonePanel/MagicPointLabel: label \"50\"", "gold: label \"142,500\"");
 	}
 
 	[Fact]
@@ -134,5 +169,104 @@ public class ShopTests
 		Assert.Contains("MsgPopupPanel/PopupMessage: label \"You received \"Welcome bluestones\".\"", taken);
 		Assert.Contains("cash: label \"2,700\"", taken);
 		Assert.Contains("MsgPopupPanel/PopupMessage: label \"This reward was already received.\"", LoginTests.Screen(output, 3));
+	}
+
+	[Fact]
+	public void TheGrowthPackageGivesItsFreeRewardAndLocksItsCashOnesUntilBought()
+	{
+		string output = Run(Attend, "tap CloseMail", "tap GrowPackagebutton", "wait 1", "screen", "tap Locked/Grid/PackageItemPrefab(Clone)/Button_Receive", "wait 1", "screen",
+			"tap MsgPopupPanel/Button_Confirm", "tap NormalRewardItemsGrid/PackageItemPrefab(Clone)/Button_Receive", "wait 2", "screen");
+
+		// growth missions 501 (free) and 502 (the package's, not bought) are both complete
+		string popup = LoginTests.Screen(output, 1);
+		Assert.Contains("Panel_GrowthPackage/NormalRewardItemsGrid/PackageItemPrefab(Clone)/GetCondition: label \"Growth I: rank 3\"", popup);
+		Assert.Contains("Panel_GrowthPackage/Locked/Grid/PackageItemPrefab(Clone)/GetCondition: label \"Growth I: rank 5\"", popup);
+		Assert.Contains("MsgPopupPanel/PopupMessage: label \"This reward is not open yet.\"", LoginTests.Screen(output, 2));
+		Assert.Contains("cash: label \"2,600\"", LoginTests.Screen(output, 3));
+	}
+
+	[Fact]
+	public void TheLobbyShowsTheLoginsEventsAttendsTheSpecialAttendanceAndTheMarathonShopSellsForItsPoints()
+	{
+		string output = Run(Attend, "screen", "tap Panel_AttendEvent/ButtonClose", "wait 1", "tap CloseMail", "tap MarathonEventIconPrefab(Clone)", "wait 1", "screen",
+			"tap Panel_MarathonEventShop/Grid/ShopItemPrefab(Clone)", "wait 1", "tap ShopBuyPopup/PurchaseButton", "wait 2", "screen");
+
+		// account_shop.json's events: a web view and a marathon icon; the special attendance opens after the daily one and its
+		// first day gives 500 gold
+		Shows(LoginTests.Screen(output, 1), "TopLeftButtonsGrid/WebViewEventIconPref(Clone)/EventLabel: label \"Notice board\"",
+			"TopLeftButtonsGrid/MarathonEventIconPrefab(Clone)/EventLabel: label \"Marathon\"", "Panel_AttendEvent/Title: label \"Autumn attendance\"",
+			"gold: label \"122,500\"");
+		// the marathon shop: 300 points; 5000 gold for 100 of them
+		Assert.Contains("Panel_MarathonEventShop/CurrencyAmount: label \"300\"", LoginTests.Screen(output, 2));
+		Shows(LoginTests.Screen(output, 3), "Panel_MarathonEventShop/CurrencyAmount: label \"200\"", "gold: label \"127,500\"");
+	}
+
+	[Fact]
+	public void TheGuideQuestPopupOpensAfterTheLobbysPopupsAndGivesItsReward()
+	{
+		string output = Run(Attend, "tap CloseMail", "tap Panel_AttendEvent/ButtonClose", "wait 2", "screen", "tap Detail/ButtonGetReward", "wait 2", "screen");
+
+		// quest 11 (QuestStep) is complete: its detail shows its 300 bluestones, which its reward button gives
+		Shows(LoginTests.Screen(output, 1), "Panel_QuestPopupUI/ListTable/QuestOrder_011: toggle True", "Panel_QuestPopupUI/Detail/Title: label \"Guide: first battle\"",
+			"Panel_QuestPopupUI/Detail/RewardGrid/item_2_2_300/Count: label \"300\"", "cash: label \"2,500\"");
+		Assert.Contains("cash: label \"2,800\"", LoginTests.Screen(output, 2));
+	}
+}
+
+// A paid purchase, which only a test's own call to the billing stand-in (PayForTest) makes: the client and the game server
+// stand-in in this process, the purchase through IAPManager, NPAManager and the stand-in's receipt check (ShopBuyProduct).
+[Collection("Engine")]
+public class ShopPurchaseTests
+{
+	[Fact]
+	public void APaidPurchaseIsCreditedByItsReceipt()
+	{
+		string db = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "shop-purchase-" + System.Guid.NewGuid().ToString("N"));
+		System.Net.Sockets.TcpListener probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+		probe.Start();
+		int port = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
+		probe.Stop();
+		GameServer.Server server = new GameServer.Server(System.IO.Path.Combine(UnityEngine.Application.streamingAssetsPath, "..", "..", "stubs", "GameServer", "settings.json"),
+			"port=" + port, "account=account_shop.json", "dbOutput=" + System.IO.Path.Combine(db, "csvdb.db"));
+		server.Start();
+		try
+		{
+			Tests.ClientCoreTests.WithShippedTable<IAPInformationCSV>(() =>
+			{
+				UnityEngine.EngineLoop.Reset();
+				Tests.NetworkTests.ConnectTo(server.Address);
+				System.Type manager = typeof(SendManager).Assembly.GetType("CommunicationManager");
+				bool signedIn = false;
+				SendManager.SendAuth((p, reply, bytes) =>
+				{
+					manager.GetProperty("login_key").SetValue(null, (string)Newtonsoft.Json.Linq.JObject.Parse(reply)["LoginKey"]);
+					return signedIn = true;
+				}, 7, "token");
+				Frames(() => signedIn);
+
+				NPA.NPAccount.Instance.PayForTest("aos.cash.550");
+				IAPManager.Instance.PurchaseProduct(10002);
+				Frames(() => GamePlayer.Instance.CurrentCash > 0);
+				// 550 bluestones (IAPInformationCSV 10002) on the account's 2500
+				Assert.Equal(3050, GamePlayer.Instance.CurrentCash);
+				Assert.True(GamePlayer.Instance.ShopComponent.HasPurchasedProduct(10002));
+				// the transaction is finished with the billing stand-in, which ends the purchase
+				Frames(() => !IAPManager.Instance.InProcess);
+				Assert.False(IAPManager.Instance.InProcess);
+			});
+		}
+		finally
+		{
+			server.Stop();
+			System.IO.Directory.Delete(db, true);
+		}
+	}
+
+	private static void Frames(System.Func<bool> done)
+	{
+		for (int i = 0; i < 300 && !done(); i++)
+		{
+			UnityEngine.EngineLoop.Frame();
+		}
 	}
 }

@@ -126,14 +126,17 @@ namespace GameServer
 	
 
 		/// <summary>ShopGacha {gachaId} (or {id, tutorial}): a GachaPriceCSV draw for its price; each of its GachaNumber heroes has the grade
-		/// that GachaRatioCSV's column (percents) of the kind and number gives (CashGacha_N, TodayLegend_N) and is one of the user heroes of that
+		/// that GachaRatioCSV's column (percents) of its number gives (CashGacha_N, or TodayLegend_N) and is one of the user heroes of that
 		/// grade. A cash draw adds its number to the gacha mileage.</summary>
 		[Handles(80001)]
 		JObject Gacha(JObject request)
 		{
 			string id = (string)(request["gachaId"] ?? request["id"]) ?? string.Empty;
 			Dictionary<string, string> row = data.Find("GachaPriceCSV", "GachaId", id);
-			string column = row == null ? null : (row["GachaKind"] == "cash" ? "CashGacha_" : row["GachaKind"] == "legend" ? "TodayLegend_" : "-") + row["GachaNumber"];
+			// a cash draw that a current GACHA_TODAY_LEGEND event names (its GachaId list) draws by the TodayLegend column
+			bool legend = ((JObject)state["EventTask"] ?? new JObject()).Properties().Select(p => p.Value).Any(e => (string)e["EventCase"] == "GACHA_TODAY_LEGEND"
+				&& (long)e["Start"] <= Now && Now <= (long)e["End"] && ((string)e["Data"]["GachaId"]).Split(',').Contains(id));
+			string column = row == null || row["GachaKind"] != "cash" ? null : (legend ? "TodayLegend_" : "CashGacha_") + row["GachaNumber"];
 			List<Dictionary<string, string>> ratios = data.Rows("GachaRatioCSV").Where(r => column != null && r.ContainsKey(column)).ToList();
 			if (ratios.Count == 0)
 			{
@@ -179,6 +182,83 @@ namespace GameServer
 			List("UsedCoupons").Add(coupon["code"]);
 			Give((int)coupon["kind"], (int)coupon["objectId"], (int)coupon["amount"]);
 			return new JObject(new JProperty("UseCount", 1), new JProperty("StartDate", 0), new JProperty("EndDate", 0), new JProperty("CouponTitle", coupon["title"]));
+		}
+	
+
+		/// <summary>MissionGrowPackageReward {missionId}: a complete GrowMissionCSV mission's rewards, once; a cash one (IsCash) only
+		/// once its growth package (ProductId) is on the buy list.</summary>
+		[Handles(120004)]
+		JObject GrowMissionReward(JObject request)
+		{
+			int id = (int?)request["missionId"] ?? 0;
+			JObject mission = (JObject)List("MissionList").FirstOrDefault(m => (int)m["MissionId"] == id);
+			Dictionary<string, string> row = data.Find("GrowMissionCSV", "MissionId", id.ToString());
+			if (mission == null || row == null)
+			{
+				return Error(ErrorUnknownId, "no growth mission " + id);
+			}
+			if (row["IsCash"] != "0" && !List("BuyList").Any(b => b["ProductId"].ToString() == row["ProductId"]))
+			{
+				return Error(ErrorLocked, "growth package " + row["ProductId"] + " is not bought");
+			}
+			if ((string)mission["IsReward"] == "Y")
+			{
+				return Error(ErrorAlreadyDone, "growth mission " + id + " already rewarded");
+			}
+			if ((int)mission["Count"] < int.Parse(row["GoalCount"]))
+			{
+				return Error(ErrorNotComplete, "growth mission " + id + " is not complete");
+			}
+			mission["IsReward"] = "Y";
+			JArray got = new JArray(Enumerable.Range(1, 3).Where(i => int.Parse(row["RewardKind" + i]) > 0)
+				.Select(i => Give(int.Parse(row["RewardKind" + i]), int.Parse(row["RewardObjectId" + i]), int.Parse(row["RewardAmount" + i]))));
+			return new JObject(new JProperty("MissionId", id), new JProperty("NewObjectList", got));
+		}
+	
+
+		/// <summary>AttendEvent_Attend: the special attendance's next day (EventData) is attended and rewarded (its Rewards entry), one
+		/// day a game day (the client's time zone, UTC+9).</summary>
+		JObject AttendSpecial()
+		{
+			JObject attend = state["SpecialAttend"] as JObject;
+			if (attend == null)
+			{
+				return Error(ErrorUnknownId, "no attend event");
+			}
+			Func<long, DateTime> day = t => DateTimeOffset.FromUnixTimeSeconds(t).ToOffset(TimeSpan.FromHours(9)).Date;
+			List<JProperty> days = ((JObject)attend["EventData"]).Properties().ToList();
+			JProperty next = days.FirstOrDefault(d => (long)d.Value["AttendTime"] == 0);
+			if (next == null || days.Any(d => (long)d.Value["AttendTime"] != 0 && day((long)d.Value["AttendTime"]) == day(Now)))
+			{
+				return Error(ErrorAlreadyDone, "no attend event day left today");
+			}
+			next.Value["AttendTime"] = Now;
+			next.Value["RewardTime"] = Now;
+			attend["SpecialAttendRewardGet"] = true;
+			JToken reward = attend["Rewards"] == null ? null : attend["Rewards"][next.Name];
+			if (reward != null)
+			{
+				Give((int)reward["Kind"], (int)reward["ObjectId"], (int)reward["Amount"]);
+			}
+			return Pick("SpecialAttend");
+		}
+	
+
+		/// <summary>What a mail's attachment gives: itself, or for a select ticket (Kind 19) the item of its SelectTicketCSV list (a
+		/// gameplay file) that the request picked (kind, objectId, amount); null for a pick that is not on the list.</summary>
+		JObject Picked(JObject attachment, JObject request)
+		{
+			if ((int)attachment["Kind"] != 19)
+			{
+				return attachment;
+			}
+			string pick = string.Join(",", attachment["ObjectId"], request["kind"], request["objectId"], request["amount"]);
+			string file = data.Files.Where(f => f.NAME.StartsWith("SelectTicketCSV")).Select(f => f.DATA).FirstOrDefault() ?? string.Empty;
+			if (!file.Split('\n').Skip(1).Any(line => line.Trim() == pick))
+			{
+				return null;
+			}
+			return new JObject(new JProperty("Kind", request["kind"]), new JProperty("ObjectId", request["objectId"]), new JProperty("Amount", request["amount"]));
 		}
 	}
 }
