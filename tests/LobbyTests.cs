@@ -187,4 +187,22 @@ public class LobbyTests
 		// its option button opens the options
 		Assert.Contains("Panel_Option/Button_Language: button", LoginTests.Screen(output, 3));
 	}
+
+	[Fact]
+	public void TheCheatConsoleOfADevelopmentServerSendsCommandsAndItsLocalSkinCommandOpensTheSkillScene()
+	{
+		string[] console = { "tap Button_Option", "tap Panel_Dev/Button_Test" };
+		string output = Run("account_lobby.json development=true", console[0], console[1], "type CheatInput give me gold", "wait 1", "screen",
+			"tap MsgPopupPanel/Button_Confirm", console[0], console[1], "type CheatInput TOWN SPECTER_RESET_TICKET 1", "wait 1", "screen",
+			console[0], console[1], "type CheatInput cheat skin 100101", "wait 5", "scene");
+
+		// a command the server does not know is refused in the error shape
+		Shows(LoginTests.Screen(output, 1),
+			"MsgPopupPanel/PopupMessage: label \"This request is not available.\"",
+			"MsgPopupPanel/ErrorLabel: label \"Code : 300000, 9001\"");
+		// one the client's own code sends is carried out
+		Assert.DoesNotContain("MsgPopupPanel/PopupMessage", LoginTests.Screen(output, 2));
+		Assert.Contains("/g.php 300000 cheat/command -> S=0", output);
+		Assert.StartsWith("SceneBattleSkill", LoginTests.Screen(output, 3));
+	}
 }

@@ -40,6 +40,7 @@ public class SceneCommonCheat : PanelBase
         if (cheatLabel)
         {
             Command = cheatLabel.text;
+            HandleLocalCheat(Command);
             SendManager.SendCheat(Command);
         }
         Hide();

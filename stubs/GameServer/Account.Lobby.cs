@@ -271,5 +271,31 @@ namespace GameServer
 			info["NextEnergyRewardTime"] = Now + int.Parse(row["RewardDuration"]) * 3600;
 			return new JObject(new JProperty("ResearchInfo", info));
 		}
+
+		/// <summary>Cheat {command} (a development server's console and the client's own cheat buttons): "tutorial update ID" marks a
+		/// tutorial done, "TOWN SPECTER_RESET_TICKET N" gives specter reset tickets, "SPECTER STAGE_CLEAR ID" clears a specter stage,
+		/// "SPECTER RESET_ALL" clears them all; any other command is refused.</summary>
+		[Handles(300000)]
+		JObject Cheat(JObject request)
+		{
+			string[] words = ((string)request["command"] ?? string.Empty).Trim().ToUpperInvariant().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+			int value = 0;
+			string command = words.Length == 3 && int.TryParse(words[2], out value) ? words[0] + " " + words[1] + " N" : string.Join(" ", words);
+			switch (command)
+			{
+				case "TUTORIAL UPDATE N":
+					return Tutorial(new JObject(new JProperty("id", value)));
+				case "TOWN SPECTER_RESET_TICKET N":
+					UserInfo["SpecterResetTicket"] = (int)UserInfo["SpecterResetTicket"] + value;
+					return new JObject();
+				case "SPECTER STAGE_CLEAR N":
+					List("SpecterClearedStages").Add(value);
+					return new JObject();
+				case "SPECTER RESET_ALL":
+					List("SpecterClearedStages").Clear();
+					return new JObject();
+			}
+			return Error(ErrorUnknownRequest, "unknown cheat: " + request["command"]);
+		}
 	}
 }

@@ -160,7 +160,7 @@ namespace GameServer
 				new JProperty("PatchVersion", patchVersion),
 				new JProperty("IsLive", new JObject(new JProperty("IOS", true), new JProperty("AOS", true))),
 				new JProperty("IsTest", false),
-				new JProperty("Development", false),
+				new JProperty("Development", (bool?)settings["development"] ?? false),
 				new JProperty("IsTimeMachine", false),
 				new JProperty("IsLiveServer", true),
 				new JProperty("IsNewVersionServer", false));
