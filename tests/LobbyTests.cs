@@ -205,4 +205,13 @@ public class LobbyTests
 		Assert.Contains("/g.php 300000 cheat/command -> S=0", output);
 		Assert.StartsWith("SceneBattleSkill", LoginTests.Screen(output, 3));
 	}
+
+	[Fact]
+	public void TheEditorOnlySceneNamedAtTheStartIsTheFirstScene()
+	{
+		// scene=NAME: the player opens that scene first, as the editor plays the scene that is open
+		string output = LoginTests.Run("account_lobby.json scene=SceneItemTree", "wait 1", "scene");
+
+		Assert.StartsWith("SceneItemTree", LoginTests.Screen(output, 1));
+	}
 }
