@@ -14,9 +14,9 @@ namespace UnityEngine
 			// an untyped load gives a prefab unless the asset's view names another kind of asset (AssetType)
 			Type asset = (type == null || type == typeof(Object)) && EngineLoop.AssetType != null ? EngineLoop.AssetType(name) : null;
 			if (asset != null) return Blank(path, asset);
-			if (type == null || type == typeof(Object) || type == typeof(GameObject)) return EngineLoop.PlaceholderAsset(name);
+			if (type == null || type == typeof(Object) || type == typeof(GameObject)) return EngineLoop.PlaceholderAsset(name, path);
 			if (typeof(Component).IsAssignableFrom(type))
-				return type.IsAbstract ? null : EngineLoop.PlaceholderAsset(name).GetComponent(type);
+				return type.IsAbstract ? null : EngineLoop.PlaceholderAsset(name, path).GetComponent(type);
 			if (type == typeof(Texture) || type == typeof(Texture2D)) return new Texture2D(2, 2) { name = name };
 			if (type == typeof(Material)) return new Material((Shader)null) { name = name };
 			if (typeof(Object).IsAssignableFrom(type) && !type.IsAbstract && type.GetConstructor(Type.EmptyTypes) != null)
