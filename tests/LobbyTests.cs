@@ -207,11 +207,16 @@ public class LobbyTests
 	}
 
 	[Fact]
-	public void TheEditorOnlySceneNamedAtTheStartIsTheFirstScene()
+	public void TheItemTreeNamedAtTheStartShowsAnItemsUpgradeChainFromTheInstallsData()
 	{
-		// scene=NAME: the player opens that scene first, as the editor plays the scene that is open
-		string output = LoginTests.Run("account_lobby.json scene=SceneItemTree", "wait 1", "scene");
+		// a login downloads the game data to the install; scene=NAME then opens that scene first, as the editor plays the open one
+		string install = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "lobby-test-" + System.Guid.NewGuid().ToString("N"));
+		Assert.StartsWith("SceneMain", LoginTests.Screen(LoginTests.RunIn(install, "account_lobby.json", Login[0], Login[1], Login[2], Login[3], Login[4], "scene"), 1));
+		string output = LoginTests.RunIn(install, "account_lobby.json scene=SceneItemTree", "wait 1", "type Input 60102", "wait 1", "screen");
 
-		Assert.StartsWith("SceneItemTree", LoginTests.Screen(output, 1));
+		// EquipmentCSV: the Iron Helm (grade 1) is elevated to the Silver Helm (grade 3)
+		Shows(LoginTests.Screen(output, 1),
+			"Grades/item_6_60102_0/ItemName: label \"Iron Helm\"",
+			"Grades/item_6_60302_0/ItemName: label \"Silver Helm\"");
 	}
 }

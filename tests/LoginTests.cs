@@ -46,6 +46,12 @@ public class LoginTests
 	// account: the server stand-in's seed file.
 	internal static string Run(string account, params string[] commands)
 	{
+		return RunIn(Path.Combine(Path.GetTempPath(), "login-test-" + Guid.NewGuid().ToString("N")), account, commands);
+	}
+
+	// install: the install's data folder (GAME_DATA_PATH); a run after another on the same folder finds what that one left
+	internal static string RunIn(string install, string account, params string[] commands)
+	{
 		string root = Root();
 		int port = FreePort();
 		string data = CopyData(port);
@@ -59,7 +65,7 @@ public class LoginTests
 			RedirectStandardError = true,
 			UseShellExecute = false,
 		};
-		start.Environment["GAME_DATA_PATH"] = Path.Combine(Path.GetTempPath(), "login-test-" + Guid.NewGuid().ToString("N"));
+		start.Environment["GAME_DATA_PATH"] = install;
 		start.Environment["GAME_STREAMING_ASSETS_PATH"] = data;
 		using (Process player = Process.Start(start))
 		{
