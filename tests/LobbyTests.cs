@@ -94,6 +94,25 @@ public class LobbyTests
 	}
 
 	[Fact]
+	public void AConquestEndsOnTheGamesClockAndItsRewardIsTaken()
+	{
+		string output = Run("account_lobby.json", "tap Menus/Conquest", "wait 3", "tap SelectHeroButton", "tap HeroListGrid/Hero_00001753",
+			"tap SelectFriendButton", "wait 2", "tap ConquestFriendsSelector/Button_Start", "tap MsgPopupPanel/Button_Ok", "wait 2",
+			"wait 3700", "tap Btn_Back", "wait 3", "tap Menus/Conquest", "wait 3", "tap Tab_Completed", "wait 1", "screen",
+			"tap RewardButton", "wait 8", "screen");
+
+		// an hour (two less one for the friend) of the game's time later the conquest is over: its reward is taken once
+		Shows(LoginTests.Screen(output, 1),
+			"ListGrid/Conquest_True_002000/IsFinished: sprite finished",
+			"Detail/RewardButton: button");
+		string taken = LoginTests.Screen(output, 2);
+		Shows(taken,
+			"ResultPanel/RewardIconGrid/item_2_1_4000/ItemName: label \"Gold\"",
+			"gold: label \"124,000\"");
+		Assert.DoesNotContain("Conquest_True_002000", taken);
+	}
+
+	[Fact]
 	public void ResearchLevelsUpWithPointsOrCashAndResetsForGold()
 	{
 		string output = Run("account_lobby.json", "tap Menus/ResearchLab", "wait 3", "tap ObjectUIRoot/Hero", "wait 2", "screen",

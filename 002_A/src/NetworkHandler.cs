@@ -53,6 +53,14 @@ public class NetworkHandler
             GamePlayer.Instance.SyncUserInfo(protocol.ToString(), reply["UserInfo"].ToObject<TcpJson.UserInfo>(), true);
         }
 
+        // A reply's T is the server's time: the client's clock (GamePlayer.serverTime) follows it before the handler reads it, as
+        // after an error reply.
+        RootObjectBase time = Newtonsoft.Json.JsonConvert.DeserializeObject<RootObjectBase>(strMessage.Trim());
+        if (time != null && time.IsSuccess() && time.T > 0)
+        {
+            GamePlayer.Instance.SyncServerTime(time.T);
+        }
+
 		// 패킷 받았을 때 할일 처리해주는 부분
         if (handler.HandleMessage(protocol, strMessage.Trim(), bytes))
         {
