@@ -226,6 +226,18 @@ public class LobbyTests
 	}
 
 	[Fact]
+	public void TheOptionsSimulatorButtonOpensTheBattleSimulatorWithItsTwoTeams()
+	{
+		string output = Run("account_lobby.json development=true", "tap Button_Option", "tap Panel_Dev/Button_Simulator", "wait 5", "screen");
+
+		// no battle_simulator.txt yet: two teams of five empty slots
+		Shows(LoginTests.Screen(output, 1),
+			"SceneBattleSimulator",
+			"Panel_LeftTeam/Grid/Hero_4/heroName: label \"없음\"",
+			"Panel_RightTeam/Grid/Hero_4/heroName: label \"없음\"");
+	}
+
+	[Fact]
 	public void TheItemTreeNamedAtTheStartShowsAnItemsUpgradeChainFromTheInstallsData()
 	{
 		// a login downloads the game data to the install; scene=NAME then opens that scene first, as the editor plays the open one
