@@ -226,15 +226,20 @@ public class LobbyTests
 	}
 
 	[Fact]
-	public void TheOptionsSimulatorButtonOpensTheBattleSimulatorWithItsTwoTeams()
+	public void TheOptionsSimulatorButtonOpensTheBattleSimulatorWhoseTeamsTakeHeroes()
 	{
-		string output = Run("account_lobby.json development=true", "tap Button_Option", "tap Panel_Dev/Button_Simulator", "wait 5", "screen");
+		string output = Run("account_lobby.json development=true", "tap Button_Option", "tap Panel_Dev/Button_Simulator", "wait 5",
+			"tap Panel_LeftTeam/Grid/Hero_0/Button_Select", "screen", "tap Unit_HeroList_1001",
+			"tap Panel_RightTeam/Grid/Hero_0/Button_Select", "tap Unit_HeroList_1002", "screen");
 
-		// no battle_simulator.txt yet: two teams of five empty slots
+		// no battle_simulator.txt yet: two teams of five empty slots; a slot's select lists HeroClientCSV's heroes
 		Shows(LoginTests.Screen(output, 1),
-			"SceneBattleSimulator",
-			"Panel_LeftTeam/Grid/Hero_4/heroName: label \"없음\"",
-			"Panel_RightTeam/Grid/Hero_4/heroName: label \"없음\"");
+			"Panel_RightTeam/Grid/Hero_4/heroName: label \"없음\"",
+			"Popup_HeroSelect/title: label \"영웅 선택 : Left - 1\"",
+			"Popup_HeroSelect/Scroll View/Grid/Unit_HeroList_1002: button");
+		Shows(LoginTests.Screen(output, 2),
+			"Panel_LeftTeam/Grid/Hero_0/heroName: label \"1001 : Aldric\"",
+			"Panel_RightTeam/Grid/Hero_0/heroName: label \"1002 : Kest\"");
 	}
 
 	[Fact]
