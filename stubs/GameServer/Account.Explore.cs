@@ -66,18 +66,5 @@ namespace GameServer
 			}
 			return new JObject(new JProperty("PVEAreaReward", new JArray(taken)), new JProperty("NewObjectList", got));
 		}
-
-		/// <summary>Cheat {command}: "tutorial update ID" (the tutorial talk's skip) marks that tutorial done, as TutorialUpdate does.</summary>
-		[Handles(300000)]
-		JObject Cheat(JObject request)
-		{
-			string[] words = ((string)request["command"] ?? string.Empty).Split(' ');
-			int id;
-			if (words.Length != 3 || words[0] != "tutorial" || words[1] != "update" || !int.TryParse(words[2], out id))
-			{
-				return Error(ErrorUnknownRequest, "the stand-in does not carry out the cheat " + request["command"]);
-			}
-			return Tutorial(new JObject(new JProperty("id", id)));
-		}
 	}
 }

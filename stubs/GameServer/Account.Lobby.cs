@@ -273,8 +273,8 @@ namespace GameServer
 		}
 
 		/// <summary>Cheat {command} (a development server's console and the client's own cheat buttons): "tutorial update ID" marks a
-		/// tutorial done, "TOWN SPECTER_RESET_TICKET N" gives specter reset tickets, "SPECTER STAGE_CLEAR ID" clears a specter stage,
-		/// "SPECTER RESET_ALL" clears them all; any other command is refused.</summary>
+		/// tutorial done (the tutorial talk's skip), "TOWN SPECTER_RESET_TICKET N" gives specter reset tickets, "SPECTER STAGE_CLEAR ID"
+		/// clears a specter chase stage, "SPECTER RESET_ALL" clears them all; any other command is refused.</summary>
 		[Handles(300000)]
 		JObject Cheat(JObject request)
 		{
@@ -289,10 +289,14 @@ namespace GameServer
 					UserInfo["SpecterResetTicket"] = (int)UserInfo["SpecterResetTicket"] + value;
 					return new JObject();
 				case "SPECTER STAGE_CLEAR N":
-					List("SpecterClearedStages").Add(value);
+					JArray cleared = (JArray)Chase()["ClearList"];
+					if (!cleared.Any(c => (int)c["StageId"] == value))
+					{
+						cleared.Add(new JObject(new JProperty("StageId", value), new JProperty("IsReward", "N"), new JProperty("ClearDate", Now), new JProperty("JoinHero", new JArray())));
+					}
 					return new JObject();
 				case "SPECTER RESET_ALL":
-					List("SpecterClearedStages").Clear();
+					Chase()["ClearList"] = new JArray();
 					return new JObject();
 			}
 			return Error(ErrorUnknownRequest, "unknown cheat: " + request["command"]);
