@@ -94,6 +94,25 @@ public class LobbyTests
 	}
 
 	[Fact]
+	public void AConquestEndsOnTheGamesClockAndItsRewardIsTaken()
+	{
+		string output = Run("account_lobby.json", "tap Menus/Conquest", "wait 3", "tap SelectHeroButton", "tap HeroListGrid/Hero_00001753",
+			"tap SelectFriendButton", "wait 2", "tap ConquestFriendsSelector/Button_Start", "tap MsgPopupPanel/Button_Ok", "wait 2",
+			"wait 3700", "tap Btn_Back", "wait 3", "tap Menus/Conquest", "wait 3", "tap Tab_Completed", "wait 1", "screen",
+			"tap RewardButton", "wait 8", "screen");
+
+		// an hour (two less one for the friend) of the game's time later the conquest is over: its reward is taken once
+		Shows(LoginTests.Screen(output, 1),
+			"ListGrid/Conquest_True_002000/IsFinished: sprite finished",
+			"Detail/RewardButton: button");
+		string taken = LoginTests.Screen(output, 2);
+		Shows(taken,
+			"ResultPanel/RewardIconGrid/item_2_1_4000/ItemName: label \"Gold\"",
+			"gold: label \"124,000\"");
+		Assert.DoesNotContain("Conquest_True_002000", taken);
+	}
+
+	[Fact]
 	public void ResearchLevelsUpWithPointsOrCashAndResetsForGold()
 	{
 		string output = Run("account_lobby.json", "tap Menus/ResearchLab", "wait 3", "tap ObjectUIRoot/Hero", "wait 2", "screen",
@@ -186,5 +205,54 @@ public class LobbyTests
 		Shows(LoginTests.Screen(output, 2), "Panel_AccountInfoPopup/Button_ConnectGameCenter: button", "NPA CONNECT_GAME_PLATFORM");
 		// its option button opens the options
 		Assert.Contains("Panel_Option/Button_Language: button", LoginTests.Screen(output, 3));
+	}
+
+	[Fact]
+	public void TheCheatConsoleOfADevelopmentServerSendsCommandsAndItsLocalSkinCommandOpensTheSkillScene()
+	{
+		string[] console = { "tap Button_Option", "tap Panel_Dev/Button_Test" };
+		string output = Run("account_lobby.json development=true", console[0], console[1], "type CheatInput give me gold", "wait 1", "screen",
+			"tap MsgPopupPanel/Button_Confirm", console[0], console[1], "type CheatInput TOWN SPECTER_RESET_TICKET 1", "wait 1", "screen",
+			console[0], console[1], "type CheatInput cheat skin 100101", "wait 5", "scene");
+
+		// a command the server does not know is refused in the error shape
+		Shows(LoginTests.Screen(output, 1),
+			"MsgPopupPanel/PopupMessage: label \"This request is not available.\"",
+			"MsgPopupPanel/ErrorLabel: label \"Code : 300000, 9001\"");
+		// one the client's own code sends is carried out
+		Assert.DoesNotContain("MsgPopupPanel/PopupMessage", LoginTests.Screen(output, 2));
+		Assert.Contains("/g.php 300000 cheat/command -> S=0", output);
+		Assert.StartsWith("SceneBattleSkill", LoginTests.Screen(output, 3));
+	}
+
+	[Fact]
+	public void TheOptionsSimulatorButtonOpensTheBattleSimulatorWhoseTeamsTakeHeroes()
+	{
+		string output = Run("account_lobby.json development=true", "tap Button_Option", "tap Panel_Dev/Button_Simulator", "wait 5",
+			"tap Panel_LeftTeam/Grid/Hero_0/Button_Select", "screen", "tap Unit_HeroList_1001",
+			"tap Panel_RightTeam/Grid/Hero_0/Button_Select", "tap Unit_HeroList_1002", "screen");
+
+		// no battle_simulator.txt yet: two teams of five empty slots; a slot's select lists HeroClientCSV's heroes
+		Shows(LoginTests.Screen(output, 1),
+			"Panel_RightTeam/Grid/Hero_4/heroName: label \"없음\"",
+			"Popup_HeroSelect/title: label \"영웅 선택 : Left - 1\"",
+			"Popup_HeroSelect/Scroll View/Grid/Unit_HeroList_1002: button");
+		Shows(LoginTests.Screen(output, 2),
+			"Panel_LeftTeam/Grid/Hero_0/heroName: label \"1001 : Aldric\"",
+			"Panel_RightTeam/Grid/Hero_0/heroName: label \"1002 : Kest\"");
+	}
+
+	[Fact]
+	public void TheItemTreeNamedAtTheStartShowsAnItemsUpgradeChainFromTheInstallsData()
+	{
+		// a login downloads the game data to the install; scene=NAME then opens that scene first, as the editor plays the open one
+		string install = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "lobby-test-" + System.Guid.NewGuid().ToString("N"));
+		Assert.StartsWith("SceneMain", LoginTests.Screen(LoginTests.RunIn(install, "account_lobby.json", Login[0], Login[1], Login[2], Login[3], Login[4], "scene"), 1));
+		string output = LoginTests.RunIn(install, "account_lobby.json scene=SceneItemTree", "wait 1", "type Input 60102", "wait 1", "screen");
+
+		// EquipmentCSV: the Iron Helm (grade 1) is elevated to the Silver Helm (grade 3)
+		Shows(LoginTests.Screen(output, 1),
+			"Grades/item_6_60102_0/ItemName: label \"Iron Helm\"",
+			"Grades/item_6_60302_0/ItemName: label \"Silver Helm\"");
 	}
 }

@@ -46,6 +46,14 @@ public class NetworkHandler
 
         bool firstTime = false;
 
+        // A reply's T is the server's time: the client's clock (GamePlayer.serverTime) follows it before the handler reads it, as
+        // after an error reply (a reply led by a battle summary has its JSON after the last separator char 2).
+        UserInfoRoot root = Newtonsoft.Json.JsonConvert.DeserializeObject<UserInfoRoot>(strMessage.Substring(strMessage.LastIndexOf((char)2) + 1).Trim());
+        if (root != null && root.IsSuccess() && root.T > 0)
+        {
+            GamePlayer.Instance.SyncServerTime(root.T);
+        }
+
 		// 패킷 받았을 때 할일 처리해주는 부분
         if (handler.HandleMessage(protocol, strMessage.Trim(), bytes))
         {
@@ -61,9 +69,7 @@ public class NetworkHandler
         }
 
         // The reply's root UserInfo holds the account's values after the request (the currencies it spent or gave); it is
-        // synced after the handler, so the screens that its UserInfoChangedMessage refreshes read the handler's data too
-        // (a reply led by a battle summary has its JSON after the last separator char 2).
-        UserInfoRoot root = Newtonsoft.Json.JsonConvert.DeserializeObject<UserInfoRoot>(strMessage.Substring(strMessage.LastIndexOf((char)2) + 1).Trim());
+        // synced after the handler, so the screens that its UserInfoChangedMessage refreshes read the handler's data too.
         if (root != null && root.IsSuccess() && root.UserInfo != null)
         {
             GamePlayer.Instance.SyncUserInfo(protocol.ToString(), root.UserInfo, true);
