@@ -138,9 +138,12 @@ public class ExploreTests
 		Assert.Contains("tutorialBalloon/textLabel: label \"Tap Green Plains, pick a stage and start its battle.\"", book);
 		Assert.Contains("/g.php 160001 tutorial/start_item -> S=0", output);
 		Assert.Contains("/g.php 160000 tutorial/update -> S=0", output);
-		// the first stage's clear (PVEStageClear, the step's awaited reply) brings the last talk; its skip sends the cheat, which
+		// the first stage's clear (PVEStageClear, the step's awaited reply) brings the last talk over the result (the new heroes wear
+		// their free skins, whose models the battle shows); its skip sends the cheat, which
 		// the server stand-in carries out, and logs in again: the lobby has no tutorial left
-		Assert.Contains("TextPanel0/Text: label \"A fine first victory!", LoginTests.Screen(output, 3));
+		string won = LoginTests.Screen(output, 3);
+		Assert.Contains("TextPanel0/Text: label \"A fine first victory!", won);
+		Assert.Contains("PVEStageResult/Buttons/ButtonExit: button", won);
 		Assert.Contains("/g.php 300000 cheat/command -> S=0", output);
 		string lobby = LoginTests.Screen(output, 4);
 		Assert.StartsWith("SceneMain", lobby);
