@@ -1,3 +1,5 @@
+using System;
+using Newtonsoft.Json.Linq;
 using Xunit;
 
 // The Arena part's jobs run as a user runs them (the player with piped commands, LoginTests.Run): friends, the friend battle,
@@ -72,7 +74,7 @@ public class ArenaTests
 			"tap Grid/ArenaOpponentElement(Clone)/FightButton", "wait 2", "tap CombatSetup_Arena/NextTeamButton", "tap CombatSetup_Arena/NextTeamButton",
 			"tap CombatSetup_Arena/StartCombatButton" }, System.Linq.Enumerable.Concat(set, System.Linq.Enumerable.Concat(new[] { "tap ArenaStageResult/ButtonNext" },
 			System.Linq.Enumerable.Concat(set, System.Linq.Enumerable.Concat(new[] { "tap ArenaStageResult/ButtonNext" }, System.Linq.Enumerable.Concat(set,
-			new[] { "tap ArenaStageResult/ButtonFinish", "wait 5", "screen", "tap Grid/ArenaOpponentElement(Clone)/FightButton", "screen", "tap MsgPopupPanel/Button_Confirm", "tap HistoryButton", "wait 2", "screen" }))))))));
+			new[] { "tap ArenaStageResult/ButtonFinish", "wait 5", "screen", "tap Grid/ArenaOpponentElement(Clone)/FightButton", "screen", "tap MsgPopupPanel/Button_Confirm", "tap HistoryButton", "wait 2", "screen", "tap RewardButton", "wait 2", "screen" }))))))));
 
 		// the arena: my rank among the other players by arena points, my three teams, the opponents (the best first), 5 tickets
 		string arena = LoginTests.Screen(output, 1);
@@ -105,6 +107,10 @@ public class ArenaTests
 		string history = LoginTests.Screen(output, 9);
 		Assert.Contains("HistoryGrid/HistoryUnitPrefab(Clone)/Name: label \"Hunters\"", history);
 		Assert.Matches("HistoryGrid/HistoryUnitPrefab\\(Clone\\)/BattleTimeText: label \"\\([^)]+\\) ago\"", history);
+		// the weekly rewards by arena rank (ArenaWeeklyRewardCSV)
+		string rewards = LoginTests.Screen(output, 10);
+		Assert.Contains("ArenaRankRewardPopup/InfoText: label \"Weekly rewards by arena rank\"", rewards);
+		Assert.Contains("RewardListGrid/RewardUnitPrefab(Clone)/RewardCount: label \"300\"", rewards);
 	}
 
 	[Fact]
@@ -120,7 +126,7 @@ public class ArenaTests
 		// the raids of the account (two groups), the second one's boss and its ranking: the other players and the account, no damage yet
 		Assert.Contains("raidListPanel/Group1/SummonInfo: label \"Dragon raid\"", LoginTests.Screen(output, 1));
 		string detail = LoginTests.Screen(output, 2);
-		Assert.Contains("CurrentRaidBattle/HPLabel: label \"2,000\"", detail);
+		Assert.Contains("CurrentRaidBattle/HPLabel: label \"1,000\"", detail);
 		Assert.Contains("CurrentRaidBattle/BattleCountLabel: label \"Battles left: 3/3\"", detail);
 		Assert.Contains("RankingUI/MyRank: label \"4\"", detail);
 		// no ranking reward before a battle
@@ -132,8 +138,93 @@ public class ArenaTests
 		string after = LoginTests.Screen(output, 6);
 		Assert.Contains("CurrentRaidBattle/HPLabel: label \"0\"", after);
 		Assert.Contains("RankingUI/MyRank: label \"1\"", after);
-		Assert.Contains("RankingUI/MyDamage: label \"2,000\"", after);
+		Assert.Contains("RankingUI/MyDamage: label \"1,000\"", after);
 		// the fallen boss's reward and the ranking reward are given; the boss's reward a second time is refused
 		Assert.Contains("MsgPopupPanel/PopupMessage: label \"This reward was already received.\"", LoginTests.Screen(output, 7));
+	}
+
+	private static readonly string[] ChaseToStage2 = { "tap Menus/Spector", "wait 5", "screen", "tap ResetButton", "screen", "tap MsgPopupPanel/Button_Confirm",
+		"tap RewardInfo/ButtonSetup", "wait 2", "tap AvailableHeroesGrid/HeroThumbPrefab(Clone)", "wait 1", "tap CombatSetup_SpecterChase/StartCombatButton",
+		"wait 50", "tap SceneEndingUIRoot/TouchUI", "wait 15", "screen", "tap SpecterChaseStageResult/ButtonExit", "wait 5",
+		"screen", "tap RewardInfo/ButtonReward", "wait 3", "screen",
+		"tap Stage2/SpecterChaseStageUnitPrefab(Clone)", "wait 1", "tap RewardInfo/ButtonSetup", "wait 2", "tap AvailableHeroesGrid/HeroThumbPrefab(Clone)", "wait 1",
+		"tap CombatSetup_SpecterChase/StartCombatButton", "wait 60", "screen" };
+
+	[Fact]
+	public void ASpecterChaseStageIsClearedItsRewardTakenOnceAndALostStageGivenUp()
+	{
+		string output = Run(System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Concat(ChaseToStage2, new[] {
+			"tap ContinuePopup/GiveupButton", "wait 10", "tap SceneEndingUIRoot/TouchUI", "wait 15", "tap SpecterChaseStageResult/ButtonExit", "wait 5", "scene" })));
+
+		// the chase: its stages, the first one's enemy and reward; no reset without a ticket
+		string chase = LoginTests.Screen(output, 1);
+		Assert.Contains("RewardInfo/RewardItemGrid/item_2_1_500/Count: label \"500\"", chase);
+		Assert.Contains("StageUnitPos/Stage3/SpecterChaseStageUnitPrefab(Clone): button", chase);
+		Assert.Contains("MsgPopupPanel/PopupMessage: label \"You have no reset ticket.\"", LoginTests.Screen(output, 2));
+		// one hero picked in the set-up wins the first stage (the battle library's chase), the clear goes to the server
+		Assert.Contains("SpecterChaseStageResult/ButtonExit: button", LoginTests.Screen(output, 3));
+		// the cleared stage's reward, once: its button goes
+		Assert.Contains("RewardInfo/ButtonReward: button", LoginTests.Screen(output, 4));
+		Assert.DoesNotContain("RewardInfo/ButtonReward: button", LoginTests.Screen(output, 5));
+		// the second stage is lost: the chase asks whether to continue, for 20 bluestones; given up, it ends back in the chase
+		string lost = LoginTests.Screen(output, 6);
+		Assert.Contains("ContinuePopup/ContinueCost: label \"20\"", lost);
+		Assert.Contains("ContinuePopup/GiveupButton: button", lost);
+		Assert.StartsWith("SceneSpecterChase", LoginTests.Screen(output, 7));
+	}
+
+	[Fact]
+	public void ALostSpecterChaseStageGoesOnAfterAContinue()
+	{
+		string output = Run(System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Concat(ChaseToStage2, new[] { "tap ContinuePopup/ContinueButton", "wait 60", "screen" })));
+
+		// the continue is paid on the server (SpecterChaseRebirth, no error) and the chase goes on to its end
+		string lost = LoginTests.Screen(output, 6), after = LoginTests.Screen(output, 7);
+		Assert.Contains("ContinuePopup/ContinueButton: button", lost);
+		Assert.DoesNotContain("ContinuePopup", after);
+		Assert.DoesNotContain("MsgPopupPanel", after);
+		Assert.Contains("SceneEndingUIRoot/TouchUI: button", after);
+	}
+
+	[Fact]
+	public void ADefenseIsReplayedWithTheAccountOnTheRightShownAsItsOwnSide()
+	{
+		string output = Run("tap Menus/Arena", "wait 5", "tap HistoryButton", "wait 2", "screen", "tap HistoryUnitPrefab(Clone)/ReplayButton",
+			"wait 100", "tap SceneEndingUIRoot/TouchUI", "wait 15", "screen");
+
+		// the seed's defense against Hunters (played by the server when first listed, Hunters on the left of its sets)
+		Assert.Contains("HistoryGrid/HistoryUnitPrefab(Clone)/Name: label \"Hunters\"", LoginTests.Screen(output, 1));
+		// its replay swaps the sides: the set's result shows the account's own heroes (levels 10 and 8, not Hunters' 15)
+		string set = LoginTests.Screen(output, 2);
+		Assert.StartsWith("SceneBattleArena", set);
+		Assert.Contains("ArenaStageResult/LeftTeamName: label \"Tester\"", set);
+		Assert.Contains("trHeroes/HeroUnit_0/levelLabel: label \"Lv. 10\"", set);
+		Assert.Contains("trHeroes/HeroUnit_1/levelLabel: label \"Lv. 8\"", set);
+		Assert.Contains("ArenaStageResult/ButtonExit: button", set);
+	}
+
+	// The arena's rules on the server stand-in itself (the teams are set in the game by dragging heroes, which the player does not do).
+	[Fact]
+	public void AnArenaTeamTakesOnlyTheAccountsOwnHeroesEachOnce()
+	{
+		string root = AppContext.BaseDirectory;
+		while (!System.IO.File.Exists(System.IO.Path.Combine(root, "Game.sln")))
+		{
+			root = System.IO.Path.GetDirectoryName(root);
+		}
+		string db = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "arena-rules-" + Guid.NewGuid().ToString("N"), "csvdb.db");
+		GameServer.GameData data = new GameServer.GameData(System.IO.Path.Combine(root, "002_A", "Data"), db);
+		string seed = System.IO.Path.Combine(root, "stubs", "GameServer", "account_friends.json");
+		GameServer.Account account = new GameServer.Account(seed, data, JObject.Parse(System.IO.File.ReadAllText(System.IO.Path.Combine(root, "stubs", "GameServer", "settings.json"))));
+		account.Handle(GameServer.Account.ProtocolAuth, "auth", "login", new JObject(), "http://127.0.0.1");
+		Func<int, string, JObject> send = (protocol, json) => account.Handle(protocol, "arena", string.Empty, JObject.Parse(json), string.Empty);
+
+		JObject set = send(150001, "{team1: '14,13,0,0,0', team2: '12', team3: '11'}");
+		Assert.Equal(0, (int)set["S"]);
+		Assert.Equal(14, (int)set["Data"]["ArenaTeamList"][0][0]["HeroData"]["Idx"]);
+		Assert.Equal(GameServer.Account.ErrorUnknownId, (int)send(150001, "{team1: '14,14', team2: '12', team3: '11'}")["S"]);
+		Assert.Equal(GameServer.Account.ErrorUnknownId, (int)send(150001, "{team1: '99', team2: '12', team3: '11'}")["S"]);
+		Assert.Equal(14, (int)send(150000, "{}")["Data"]["ArenaTeamList"][0][0]["HeroData"]["Idx"]);
+		System.IO.Directory.Delete(System.IO.Path.GetDirectoryName(db), true);
 	}
 }

@@ -126,12 +126,13 @@ public class HeroesTests
 	}
 
 	[Fact]
-	public void ASkinIsBoughtWornAndEnchantedWithSkinPointsAndTheNextIsTooDear()
+	public void ASkinIsBoughtWornAndEnchantedWithSkinPointsTheNextIsTooDearAndRuneConversionWantsAHigherRank()
 	{
 		string output = Run("tap Menus/Team", "wait 3", "tap PVETeam/Slot1/Hero_0", "wait 2", "tap Tabs/Skin", "wait 2",
 			"tap skin_100102", "wait 1", "tap ButtonBuySkin", "wait 1", "tap MsgPopupPanel/Button_Ok", "wait 3", "tap Get_Skin(Clone)/ButtonClose",
 			"tap ButtonEquipSkin", "wait 2", "tap SkinStatGrid/Stat1/EnchantButton", "wait 1", "tap SkinStatEnchantPopup/ButtonSpr", "wait 2", "screen",
-			"tap HeroInfoPopup(Clone)/ButtonRight", "wait 2", "tap skin_100202", "wait 1", "tap ButtonBuySkin", "wait 1", "screen");
+			"tap HeroInfoPopup(Clone)/ButtonRight", "wait 2", "tap skin_100202", "wait 1", "tap ButtonBuySkin", "wait 1", "screen",
+			"tap MsgPopupPanel/Button_Confirm", "tap Tabs/Rune", "wait 2", "tap ButtonRunePieceChange", "wait 1", "screen");
 
 		// Aldric's festival skin costs 300 of the 500 skin points; worn, its HP stat enchanted once for 50 more
 		string worn = LoginTests.Screen(output, 1);
@@ -142,5 +143,57 @@ public class HeroesTests
 		Assert.Contains("SkinTabPrefab(Clone)/SkinPoint: label \"150\"", worn);
 		// Kest's festival skin (300) is more than the 150 left
 		Assert.Contains("MsgPopupPanel/PopupMessage: label \"You do not have enough skin points.\"", LoginTests.Screen(output, 2));
+		// rune piece conversion opens at account rank 7 (account_named.json's account is rank 5)
+		Assert.Contains("MsgPopupPanel/PopupMessage: label \"Reach account rank 7 to use this feature.\"", LoginTests.Screen(output, 3));
+	}
+
+	[Fact]
+	public void TheRecommendedSetIsWornAndTakenOffAndASlotsItemIsPickedFromTheOwnedItemsOfItsKind()
+	{
+		string output = RunOn("account_heroes.json", "tap Menus/Team", "wait 3", "tap PVETeam/Slot1/Hero_0", "wait 2", "tap ButtonRecommend", "wait 2", "screen",
+			"tap ButtonUnequipAll", "wait 1", "tap MsgPopupPanel/Button_Ok", "wait 2", "screen", "tap BaseInfoTab/Equip/Slot1", "wait 2", "screen",
+			"tap EquipList_406", "wait 1", "tap ItemEquipSelectedPopupPrefab(Clone)/ButtonItemEquip", "wait 1", "screen", "tap MsgPopupPanel/Button_Ok", "wait 2",
+			"tap ItemEquipPopup(Clone)/ButtonClose", "wait 1", "screen");
+
+		// account_heroes.json's iron set: the recommended helm, mail and boots go on Aldric (a set of three pieces)
+		string worn = LoginTests.Screen(output, 1);
+		Assert.Contains("Equip/Slot2/ItemIconUIPrefab(Clone)/ItemName: label \"Iron Helm\"", worn);
+		Assert.Contains("Equip/Slot3/ItemIconUIPrefab(Clone)/ItemName: label \"Iron Mail\"", worn);
+		Assert.Contains("Equip/Slot4/ItemIconUIPrefab(Clone)/ItemName: label \"Iron Boots\"", worn);
+		Assert.Contains("BaseInfoTab/ButtonUnequipAll: button", worn);
+		// all taken off (he is in the story team: the code asks first)
+		string bare = LoginTests.Screen(output, 2);
+		Assert.DoesNotContain("ItemName: label \"Iron Helm\"", bare);
+		Assert.Contains("BaseInfoTab/ButtonRecommend: button", bare);
+		// the weapon slot lists the two swords
+		string swords = LoginTests.Screen(output, 3);
+		Assert.Contains("ItemListGrid/EquipList_406/ItemName: label \"Silver Sword\"", swords);
+		Assert.Contains("ItemListGrid/EquipList_401/ItemName: label \"Iron Sword\"", swords);
+		// the silver sword's attack does not suit a knight: the code asks first; then he wears it
+		Assert.Contains("MsgPopupPanel/PopupMessage: label \"This item's attack does not suit this hero. Equip it anyway?\"", LoginTests.Screen(output, 4));
+		Assert.Contains("Equip/Slot1/ItemIconUIPrefab(Clone)/ItemName: label \"Silver Sword\"", LoginTests.Screen(output, 5));
+	}
+
+	[Fact]
+	public void RunePiecesAssembleARuneItsStatIsRolledAgainAndPieceConversionLeadsToTheResearchLab()
+	{
+		string output = RunOn("account_heroes.json", "tap Menus/Team", "wait 3", "tap PVETeam/Slot1/Hero_0", "wait 2", "tap Tabs/Rune", "wait 2",
+			"tap Slot1/RuneSlotPrefab(Clone)", "wait 1", "tap RunePieceForAssemblePrefab(Clone)", "wait 1", "tap Button_Assemble", "wait 3", "screen",
+			"tap RuneAssembleResultPopup/ButtonClose", "tap Slot1/RuneSlotPrefab(Clone)", "wait 1", "tap RuneReleasePopup/ButtonChange", "wait 1",
+			"tap RuneChangePopup/ButtonChange", "wait 3", "screen", "tap RuneChangeResultPopup/ButtonClose", "tap ButtonRunePieceChange", "wait 1",
+			"tap MsgPopupPanel/Button_Ok", "wait 5", "scene");
+
+		// ten of Aldric's twelve attack pieces (grade 1) and 1,000 gold make a Rune of Might (physical attack 5 to 10) in slot 1
+		string assembled = LoginTests.Screen(output, 1);
+		Assert.Contains("RuneAssembleResultPopup/RuneSlotPos/RuneSlotPrefab(Clone)/Name1: label \"Rune of Might\"", assembled);
+		Assert.Contains("RunePieceCountUnitPrefab(Clone)/RunePieceCount: label \"2\"", assembled);
+		Assert.Contains("gold: label \"119,000\"", assembled);
+		Assert.Matches("RuneTabPrefab\\(Clone\\)/AttackTypeInfo: label \"Physical attack \\+([5-9]|10) \"", assembled);
+		// its stat rolled again for 2,000 gold: the popup shows the old and the new value
+		string changed = LoginTests.Screen(output, 2);
+		Assert.Contains("gold: label \"117,000\"", changed);
+		Assert.Contains("RuneChangeResultPopup/ChangedRunePos/RuneSlotPrefab(Clone)/Name1: label \"Rune of Might\"", changed);
+		// no rune research yet: the conversion asks to go to the research lab
+		Assert.StartsWith("SceneResearchLab", LoginTests.Screen(output, 3));
 	}
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -19,6 +20,8 @@ public class LeagueTests
 
 	// today's tab of the league schedule (the server's days are Korean time's): the next match is today
 	private static readonly string Today = DateTime.UtcNow.AddHours(9).DayOfWeek.ToString().Substring(0, 3);
+	// the day of the played match (an hour before the first league request)
+	private static readonly string PlayedDay = DateTime.UtcNow.AddHours(8).DayOfWeek.ToString().Substring(0, 3);
 
 	private static string Label(string screen, string path)
 	{
@@ -36,7 +39,9 @@ public class LeagueTests
 			"tap Panel_CombatAnalysisPVP/Buttons/ButtonReplay", "wait 10", "scene", "wait 150", "tap SceneEndingUIRoot/TouchUI", "wait 30", "screen",
 			"tap LeagueStageResult/ButtonExit", "wait 5", "scene",
 			"tap Tabs/Tab_CurrentMatch", "tap Tabs/Tab_LeagueSchedule", "wait 2", "tap Days/" + Today + "/Normal", "tap NextMatchUnit/SetInteraction", "wait 3", "screen",
-			"tap tactics/Aggressive", "tap TeamComparePanel/ButtonBack", "wait 3", "tap NextMatchUnit/SetInteraction", "wait 3", "screen"));
+			"tap tactics/Aggressive", "tap TeamComparePanel/ButtonBack", "wait 3", "tap NextMatchUnit/SetInteraction", "wait 3", "screen",
+			"tap TeamComparePanel/ButtonBack", "wait 3", "tap Tabs/Tab_LeagueStanding", "wait 2", "screen",
+			"tap Tabs/Tab_LeagueSchedule", "wait 2", "tap Days/" + PlayedDay + "/Normal", "tap MatchUnit_1/VsMatchRecordButton", "wait 3", "screen"));
 
 		// the schedule: the played match against the stand-in's first team
 		string schedule = LoginTests.Screen(output, 1);
@@ -62,12 +67,21 @@ public class LeagueTests
 		Assert.Equal("Arcane", Label(compare, "TeamComparePanel/EnemyTeam/teamName"));
 		Assert.Contains("TeamComparePanel/tactics/Defensive: toggle True", compare);
 		Assert.Contains("TeamComparePanel/tactics/Aggressive: toggle True", LoginTests.Screen(output, 7));
+		// the standing: the four teams ranked by their matches won, the played match's winner first
+		string standing = LoginTests.Screen(output, 8);
+		Assert.Equal(4, Regex.Matches(standing, "RankUnitUIPrefab\\(Clone\\)/TeamName: label \"[A-Za-z]+\"").Count);
+		Assert.Contains(Label(standing, "RankUnitUIPrefab(Clone)/TeamName"), new[] { "Tester", "Vanguard" });
+		// the game score against the first team: its match's first set (LeagueBonusInfo), as long as the replay
+		string score = LoginTests.Screen(output, 9);
+		Assert.Equal("Vanguard", Label(score, "GameScoreUI/EnemyName"));
+		Assert.Equal(Label(analysis, "TimeHpGraph_Small/TimeHpGraph/TimeLabel"), Label(score, "GameScoreUI/Sets/Match1/BattleDuration"));
 	}
 
 	[Fact]
-	public void TheStatisticsTabShowsTheLeaguesBestHeroesTheAccountsHeroesAndItsTeamFromThePlayedSets()
+	public void TheStatisticsTabShowsTheLeaguesBestHeroesTheAccountsHeroesAHerosDetailAndItsTeamFromThePlayedSets()
 	{
-		string output = LoginTests.Run("account_league.json", With("tap Menus/League", "wait 5", "tap Tabs/Tab_LeagueStatistics", "wait 3", "screen"));
+		string output = LoginTests.Run("account_league.json", With("tap Menus/League", "wait 5", "tap Tabs/Tab_LeagueStatistics", "wait 3", "screen",
+			"tap HeroStatisticsUnitPrefab(Clone)", "wait 3", "screen", "tap Kill/More", "wait 3", "screen"));
 
 		// the server stand-in's statistics of the played match's three sets: the league's best three heroes of each category
 		string screen = LoginTests.Screen(output, 1);
@@ -78,6 +92,17 @@ public class LeagueTests
 		Assert.Equal(4, Regex.Matches(screen, "HeroStatisticsUnitPrefab\\(Clone\\)/SetCount: label \"3\"").Count);
 		Assert.Equal("1", Label(screen, "Panel_TeamStatistics/Matches/value"));
 		Assert.Equal(1, int.Parse(Label(screen, "Panel_TeamStatistics/Wins/value")) + int.Parse(Label(screen, "Panel_TeamStatistics/Losses/value")));
+		// the season (StatSeason): its league and the match's result
+		Assert.Equal("Bronze League", Label(screen, "Panel_SeasonStatistics/Seasons/Season1/league"));
+		Assert.Matches("^[01] W [01] L$", Label(screen, "Panel_SeasonStatistics/Seasons/Season1/result"));
+		// a hero's detail (StatHeroDetail): the three sets it joined, the latest of them last
+		string detail = LoginTests.Screen(output, 2);
+		Assert.Equal("3times", Label(detail, "DetailPopup/CurrentSeason/SetJoin"));
+		Assert.Equal("Joined", Label(detail, "DetailPopup/Recent/Set5/Joined"));
+		// the kill category's whole ranking (StatLeagueCategory): the eight heroes of the played match, the best first
+		string category = LoginTests.Screen(output, 3);
+		Assert.Equal(Label(screen, "Panel_LeagueStatistics/Kill/Rank1/StatValue"), Label(category, "StatLeagueTopPopup/Rows/Row1/StatValue"));
+		Assert.Equal(8, Regex.Matches(category, "StatLeagueTopPopup/Rows/Row[0-9]+/HeroName: label \"[A-Za-z]+\"").Count);
 	}
 
 	[Fact]
@@ -120,20 +145,27 @@ public class LeagueTests
 	}
 
 	[Fact]
-	public void TheVotePopupListsTheTournamentsPlayersAndRefusesOneTeamAsWinnerAndSecond()
+	public void TheTournamentsNextMatchTakesAStrategyAndItsVoteListsThePlayersAndRefusesOneTeamAsWinnerAndSecond()
 	{
-		// account_tournament.json: the same league, its tournament three hours away, so that the vote is open
-		string output = LoginTests.Run("account_tournament.json", With("tap Menus/Tournament", "wait 5", "tap ButtonVote", "wait 3", "screen",
+		// account_tournament.json: the same league, its tournament's quarterfinal half an hour away (bans over, the vote open)
+		string output = LoginTests.Run("account_tournament.json", With("tap Menus/Tournament", "wait 5", "tap M301/Status/Status(Clone)/TeamCompare", "wait 5", "screen",
+			"tap tactics/Aggressive", "tap TeamComparePanel/ButtonBack", "wait 3", "tap M301/Status/Status(Clone)/TeamCompare", "wait 5", "screen",
+			"tap TeamComparePanel/ButtonBack", "wait 3", "tap ButtonVote", "wait 3", "screen",
 			"tap BetElementUnitPrefab(Clone)", "tap BetElementUnitPrefab(Clone)", "wait 1", "tap VotePopup/ButtonVote", "wait 2", "screen"));
 
-		// the eight players with their team powers; a right guess of the first one pays TournamentExpectCsv's 1,000 gold
-		string popup = LoginTests.Screen(output, 1);
-		Assert.Equal("02", Label(popup, "VotePopup/BettingDeadlineTime").Substring(0, 2));
+		// the opponent (TournamentTeamDetail) against the account's team, defensive; closed as aggressive, TournamentSetStrategy keeps it
+		string compare = LoginTests.Screen(output, 1);
+		Assert.Equal("Vanguard", Label(compare, "TeamComparePanel/EnemyTeam/teamName"));
+		Assert.Contains("TeamComparePanel/tactics/Defensive: toggle True", compare);
+		Assert.Contains("TeamComparePanel/tactics/Aggressive: toggle True", LoginTests.Screen(output, 2));
+		// the vote: the eight players with their team powers; a right guess of the first one pays TournamentExpectCsv's 1,000 gold
+		string popup = LoginTests.Screen(output, 3);
+		Assert.StartsWith("00:", Label(popup, "VotePopup/BettingDeadlineTime"));
 		Assert.Equal(8, Regex.Matches(popup, "BetElementUnitPrefab\\(Clone\\)/PlayerName").Count);
 		Assert.Equal("Tester", Label(popup, "BetElementUnitPrefab(Clone)/PlayerName"));
 		Assert.Equal("1,000", Label(popup, "BetElementUnitPrefab(Clone)/Reward"));
 		// the first team picked as both the winner and the second: the server stand-in refuses the vote
-		Assert.Contains("MsgPopupPanel/ErrorLabel: label \"Code : 200008, 9003\"", LoginTests.Screen(output, 2));
+		Assert.Contains("MsgPopupPanel/ErrorLabel: label \"Code : 200008, 9003\"", LoginTests.Screen(output, 4));
 	}
 
 	[Fact]
@@ -154,5 +186,58 @@ public class LeagueTests
 		string schedule = LoginTests.Screen(output, 3);
 		Assert.Equal("Tester", Label(schedule, "Schedule/Panel/ListParent/MatchUnit_1/OpponentName"));
 		Assert.Equal("Upcoming", Label(schedule, "Schedule/Panel/ListParent/MatchUnit_1/MatchStatus"));
+	}
+
+	// The server stand-in's rules that the jobs rest on, asked directly (after its Auth) with the seed account given.
+	private static readonly GameServer.GameData Data = new GameServer.GameData(System.IO.Path.Combine(Root(), "002_A", "Data"),
+		System.IO.Path.Combine(System.IO.Path.GetTempPath(), "league-test-" + Guid.NewGuid().ToString("N"), "csvdb.db"));
+
+	private static string Root()
+	{
+		string root = AppContext.BaseDirectory;
+		while (!System.IO.File.Exists(System.IO.Path.Combine(root, "Game.sln")))
+		{
+			root = System.IO.Path.GetDirectoryName(root);
+		}
+		return root;
+	}
+
+	private static GameServer.Account Account(string seed)
+	{
+		GameServer.Account account = new GameServer.Account(System.IO.Path.Combine(Root(), "stubs", "GameServer", seed), Data,
+			Newtonsoft.Json.Linq.JObject.Parse(System.IO.File.ReadAllText(System.IO.Path.Combine(Root(), "stubs", "GameServer", "settings.json"))));
+		account.Handle(GameServer.Account.ProtocolAuth, "auth", "login", new Newtonsoft.Json.Linq.JObject(), "http://127.0.0.1");
+		return account;
+	}
+
+	private static int Ask(GameServer.Account account, int protocol, string json)
+	{
+		return (int)account.Handle(protocol, "test", "test", Newtonsoft.Json.Linq.JObject.Parse(json), "http://127.0.0.1")["S"];
+	}
+
+	[Fact]
+	public void AVoteTakesTwoDifferentPlayersThreeTimesABanTwoOwnedHeroesThreeTimesAndAStrategyASetNotStarted()
+	{
+		GameServer.Account tournament = Account("account_tournament.json");
+		Assert.Equal(9003, Ask(tournament, 200008, "{\"bet1\":2,\"bet2\":2}"));
+		Assert.Equal(0, Ask(tournament, 200008, "{\"bet1\":1,\"bet2\":2}"));
+		Assert.Equal(0, Ask(tournament, 200008, "{\"bet1\":2,\"bet2\":1}"));
+		Assert.Equal(0, Ask(tournament, 200008, "{\"bet1\":3,\"bet2\":1}"));
+		Assert.Equal(9007, Ask(tournament, 200008, "{\"bet1\":4,\"bet2\":1}"));
+		// bans of the quarterfinal's opponent (Vanguard, owning every hero): two heroes at most, three changes
+		Assert.Equal(9009, Ask(tournament, 200002, "{\"heroIds\":[1001,1002,1003]}"));
+		Assert.Equal(9009, Ask(tournament, 200002, "{\"heroIds\":[1001,99]}"));
+		Assert.Equal(0, Ask(tournament, 200002, "{\"heroIds\":[1001,1002]}"));
+		Assert.Equal(0, Ask(tournament, 200002, "{\"heroIds\":[1003]}"));
+		Assert.Equal(0, Ask(tournament, 200002, "{\"heroIds\":[]}"));
+		Assert.Equal(9009, Ask(tournament, 200002, "{\"heroIds\":[1004]}"));
+		// the played first match's sets are past their deadline; the next match's are not
+		GameServer.Account league = Account("account_league.json");
+		Newtonsoft.Json.Linq.JObject schedule = (Newtonsoft.Json.Linq.JObject)league.Handle(20000, "auth", "leagueinfo", new Newtonsoft.Json.Linq.JObject(), "")["Data"]["Schedule"]["Day"];
+		var hours = schedule.Properties().SelectMany(d => ((Newtonsoft.Json.Linq.JObject)d.Value["Hour"]).Properties().Select(h => new { day = d.Name, hour = h.Name, match = (int)h.Value["MATCH_NO"] })).ToList();
+		var played = hours.First(h => h.match == 1);
+		var next = hours.First(h => h.match == 2);
+		Assert.Equal(9009, Ask(league, 20008, "{\"day\":" + played.day + ",\"hour\":" + played.hour + ",\"set\":1,\"order\":2}"));
+		Assert.Equal(0, Ask(league, 20008, "{\"day\":" + next.day + ",\"hour\":" + next.hour + ",\"set\":1,\"order\":2}"));
 	}
 }
