@@ -639,6 +639,19 @@ namespace UnityEngine
 			return null;
 		}
 
+		// The scene's root holds its own scene class only: another scene class (one of the same base, such as SceneBattlePvE
+		// asked of a league battle's _SceneHandler) is not there.
+		internal static bool OtherSceneClass(GameObject go, Type type)
+		{
+			foreach (Component c in sceneRoot.Where(c => c != null && !c.destroyed && c.gameObject == go))
+			{
+				Type b = c.GetType();
+				while (b.BaseType != null && b.BaseType != typeof(MonoBehaviour)) b = b.BaseType;
+				if (b.BaseType == typeof(MonoBehaviour) && b != typeof(MonoBehaviour) && b.IsAssignableFrom(type) && !type.IsInstanceOfType(c)) return true;
+			}
+			return false;
+		}
+
 		// GameObject.Find: a name, or a path of names; under a placeholder a missing path gives blank placeholder children.
 		internal static GameObject Find(string path)
 		{

@@ -86,7 +86,8 @@ namespace UnityEngine
 		{
 			foreach (Component c in components)
 				if (type.IsInstanceOfType(c)) return c;
-			if (isPlaceholder && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !destroyed && (EngineLoop.PlaceholderHolds == null || EngineLoop.PlaceholderHolds(type)))
+			if (isPlaceholder && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !destroyed && (EngineLoop.PlaceholderHolds == null || EngineLoop.PlaceholderHolds(type))
+				&& !EngineLoop.OtherSceneClass(this, type))
 				return EngineLoop.AddComponent(this, type, true);
 			return null;
 		}
