@@ -55,7 +55,16 @@ public class NetworkHandler
         }
 
 		// 패킷 받았을 때 할일 처리해주는 부분
-        if (handler.HandleMessage(protocol, strMessage.Trim(), bytes))
+        bool handled = handler.HandleMessage(protocol, strMessage.Trim(), bytes);
+
+        // The reply's root UserInfo holds the account's values after the request (the currencies it spent or gave); it is
+        // synced after the handler, so the screens that its UserInfoChangedMessage refreshes read the handler's data too.
+        if (root != null && root.IsSuccess() && root.UserInfo != null)
+        {
+            GamePlayer.Instance.SyncUserInfo(protocol.ToString(), root.UserInfo, true);
+        }
+
+        if (handled)
         {
             // 패킷이 튜토리얼의 complete 패킷이라면 true를 set
             if (TutorialManager.Instance.CheckPacket(protocol.ToString(), out firstTime) == true)
@@ -66,13 +75,6 @@ public class NetworkHandler
                 // 현재 상태에 맞지 않는다면 다음 상태로 넘어가지 않도록 하기 위해서임.
                 TutorialManager.Instance.AdvanceStep(firstTime);
             }
-        }
-
-        // The reply's root UserInfo holds the account's values after the request (the currencies it spent or gave); it is
-        // synced after the handler, so the screens that its UserInfoChangedMessage refreshes read the handler's data too.
-        if (root != null && root.IsSuccess() && root.UserInfo != null)
-        {
-            GamePlayer.Instance.SyncUserInfo(protocol.ToString(), root.UserInfo, true);
         }
 
         return true;
