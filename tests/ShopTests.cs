@@ -140,7 +140,8 @@ public class ShopTests
 		string output = Run(Attend, "tap CloseMail", "tap BtnAddCash", "wait 1", "tap MsgPopupPanel/Button_Ok", "wait 5",
 			"tap Tab_Hero", "wait 1", "tap Hero_False_0_11", "wait 1", "tap ShopBuyPopup/PurchaseButton", "wait 3", "screen", "tap MsgPopupPanel/Button_Confirm",
 			"tap Tab_Gacha", "wait 1", "tap Kind_cash", "wait 1", "tap SelectPopup/RatioButton", "wait 1", "tap List_2", "wait 1", "screen",
-			"tap MsgPopupPanel/Button_Confirm", "tap List_1", "wait 1", "tap ShopBuyPopupCash/PurchaseButton", "wait 8", "tap GachaUIRoot/Box", "wait 3", "screen",
+			"tap MsgPopupPanel/Button_Confirm", "tap List_1", "wait 1", "tap ShopBuyPopupCash/PurchaseButton", "wait 5", "tap GachaUIRoot/Box", "wait 5",
+			"tap GachaUIRoot/Box", "wait 3", "screen",
 			"tap GachaUIRoot/Btn_GoShop", "wait 2", "screen",
 			"tap Tab_MagicStone", "wait 1", "tap Common_15", "wait 1", "tap ShopBuyPopup/PurchaseButton", "wait 2", "screen");
 
