@@ -96,7 +96,8 @@ public class LobbyTests
 	[Fact]
 	public void AConquestEndsOnTheGamesClockAndItsRewardIsTaken()
 	{
-		string output = Run("account_lobby.json", "tap Menus/Conquest", "wait 3", "tap SelectHeroButton", "tap HeroListGrid/Hero_00001753",
+		// clock=game: the server stand-in's clock follows the game's, and the client's follows the server's replies
+		string output = Run("account_lobby.json clock=game", "tap Menus/Conquest", "wait 3", "tap SelectHeroButton", "tap HeroListGrid/Hero_00001753",
 			"tap SelectFriendButton", "wait 2", "tap ConquestFriendsSelector/Button_Start", "tap MsgPopupPanel/Button_Ok", "wait 2",
 			"wait 3700", "tap Btn_Back", "wait 3", "tap Menus/Conquest", "wait 3", "tap Tab_Completed", "wait 1", "screen",
 			"tap RewardButton", "wait 8", "screen");
