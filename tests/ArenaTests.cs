@@ -198,8 +198,8 @@ public class ArenaTests
 		string set = LoginTests.Screen(output, 2);
 		Assert.StartsWith("SceneBattleArena", set);
 		Assert.Contains("ArenaStageResult/LeftTeamName: label \"Tester\"", set);
-		Assert.Contains("trHeroes/HeroUnit_0/levelLabel: label \"Lv. 10\"", set);
-		Assert.Contains("trHeroes/HeroUnit_1/levelLabel: label \"Lv. 8\"", set);
+		Assert.Contains("trHeroes/HeroUnit_0/levelLabel: label \"Lv.10\"", set);
+		Assert.Contains("trHeroes/HeroUnit_1/levelLabel: label \"Lv.8\"", set);
 		Assert.Contains("ArenaStageResult/ButtonExit: button", set);
 	}
 

@@ -183,9 +183,10 @@ public class LeagueTests
 		string statistics = LoginTests.Screen(output, 2);
 		Assert.Equal("Arcane", Label(statistics, "TeamAnalysisLeagueInfoPopup/TeamName"));
 		Assert.Equal("Bronze League", Label(statistics, "Statistics/Panel/SeasonStatPrefab/league"));
-		string schedule = LoginTests.Screen(output, 3);
-		Assert.Equal("Tester", Label(schedule, "Schedule/Panel/ListParent/MatchUnit_1/OpponentName"));
-		Assert.Equal("Upcoming", Label(schedule, "Schedule/Panel/ListParent/MatchUnit_1/MatchStatus"));
+		// (the second match of the day when the played one, an hour ago, was on the same day)
+		string schedule = LoginTests.Screen(output, 3), unit = "Schedule/Panel/ListParent/MatchUnit_" + (Today == PlayedDay ? 2 : 1);
+		Assert.Equal("Tester", Label(schedule, unit + "/OpponentName"));
+		Assert.Equal("Upcoming", Label(schedule, unit + "/MatchStatus"));
 	}
 
 	// The server stand-in's rules that the jobs rest on, asked directly (after its Auth) with the seed account given.

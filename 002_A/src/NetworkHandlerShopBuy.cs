@@ -14,6 +14,7 @@ public class NetworkHandlerShopBuy : BaseHandler
 	public class RootObject : RootObjectBase
 	{
 		public Data Data { get; set; }
+		public TcpJson.UserInfo UserInfo { get; set; }
 	}
 
 	/// <summary>
@@ -36,6 +37,8 @@ public class NetworkHandlerShopBuy : BaseHandler
 
 				//데이타 싱크
 				GamePlayer.Instance.SyncCommonObjects(resRootObj.Data.NewObjectList, 1);
+				// the inventory slots bought (kinds 11 and 12) are in the reply's UserInfo, which the listeners below read
+				GamePlayer.Instance.SyncUserInfo(protocol.ToString(), resRootObj.UserInfo, true);
 
 				// The same list is passed on so listeners can show what was received.
 				MessagingSystem.Instance.TriggerMessage(new ShopBuyMessage(resRootObj.Data.NewObjectList));
