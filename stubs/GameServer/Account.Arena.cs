@@ -236,7 +236,8 @@ namespace GameServer
 		}
 		// ---- the arena: three teams of up to three heroes against an other player's three, a battle of three sets ----
 
-		const int ArenaMedalsPerWin = 10, ArenaPointsPerWin = 20, ArenaCoolSeconds = 60;
+		// the cool-down runs on the server's clock, which follows the game's when the player hosts it: longer than a match's three sets
+		const int ArenaMedalsPerWin = 10, ArenaPointsPerWin = 20, ArenaCoolSeconds = 600;
 
 		JObject Arena()
 		{
