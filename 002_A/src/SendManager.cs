@@ -6,7 +6,7 @@ using VALMEBEX.GameLogic.Data;
 
 /// <summary>
 /// The one request sender: one method a request. Each request goes through CommunicationManager's queue as the form
-/// fields protocol, category, action and json (see /work/wt/wire.md); the reply goes to the handler given, else to
+/// fields protocol, category, action and json (see README.md, the wire format); the reply goes to the handler given, else to
 /// NetworkHandler.HandleMessage, which finds NetworkHandler&lt;Protocol&gt;.
 /// </summary>
 public static class SendManager

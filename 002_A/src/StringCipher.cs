@@ -1,4 +1,4 @@
-// The client's AES-256 codec: game-server replies (AESDecrypt256, see /work/wt/wire.md) and its own stored files (Encrypt/Decrypt).
+// The client's AES-256 codec: game-server replies (AESDecrypt256, see README.md, the wire format) and its own stored files (Encrypt/Decrypt).
 using System;
 using System.Security.Cryptography;
 using System.Text;

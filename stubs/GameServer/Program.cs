@@ -167,7 +167,7 @@ namespace GameServer
 			return new JObject(new JProperty((string)settings["serverName"], server));
 		}
 
-		/// <summary>A g.php reply: Base64(IV || AES-256-CBC(key, zlib(UTF-8 json))), as /work/wt/wire.md and StringCipher read it.</summary>
+		/// <summary>A g.php reply: Base64(IV || AES-256-CBC(key, zlib(UTF-8 json))), as README.md's wire format and StringCipher read it.</summary>
 		public static string Encode(string json, string key)
 		{
 			byte[] zipped = Ionic.Zlib.ZlibStream.CompressString(json);
