@@ -114,6 +114,19 @@ public class ArenaTests
 	}
 
 	[Fact]
+	public void AnArenaTicketIsBoughtForBluestonesWhenNoneIsLeft()
+	{
+		// account_arena.json: account_friends.json with no arena ticket; a fight opens the refill, bought through ShopBuy
+		string output = LoginTests.Run("account_arena.json", System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Concat(Login, new[] { "tap Menus/Arena", "wait 5",
+			"tap Grid/ArenaOpponentElement(Clone)/FightButton", "wait 1", "screen", "tap ShopBuyPopupCash/PurchaseButton", "wait 2", "screen" })));
+
+		Assert.Contains("Opponents/Match/LeftMatchCount: label \"0 / 5\"", LoginTests.Screen(output, 1));
+		Assert.Contains("ShopBuyPopupCash/PriceValue: label \"20\"", LoginTests.Screen(output, 1));
+		Assert.Contains("Opponents/Match/LeftMatchCount: label \"1 / 5\"", LoginTests.Screen(output, 2));
+		Assert.Contains("Panel_AccountResource(Clone)/cash: label \"2,480\"", LoginTests.Screen(output, 2));
+	}
+
+	[Fact]
 	public void ARaidBattleRecordsItsDamageOnTheRaidAndItsRankingAndItsRewardsAreTakenOnce()
 	{
 		string output = Run("tap Menus/Raid", "wait 5", "screen", "tap raidListPanel/Group2", "wait 3", "screen",
