@@ -127,6 +127,20 @@ public class ArenaTests
 	}
 
 	[Fact]
+	public void TwoArenaTeamsSwapAHeroByADragThatTheServerKeeps()
+	{
+		string output = Run("tap Menus/Arena", "wait 5", "tap SetTeamButton", "wait 2",
+			"drag ArenaTeamManagePopup/Team1/Pos1/HeroThumbPrefab(Clone) ArenaTeamManagePopup/Team2/Pos1/HeroThumbPrefab(Clone)", "wait 2", "screen");
+
+		// the level 10 hero of team 1 and the level 5 one of team 2 change places (ArenaSetTeam), in the popup and the arena
+		string teams = LoginTests.Screen(output, 1);
+		Assert.Contains("ArenaTeamManagePopup/Team1/Pos1/HeroThumbPrefab(Clone)/levelLabel: label \"Lv.5\"", teams);
+		Assert.Contains("ArenaTeamManagePopup/Team2/Pos1/HeroThumbPrefab(Clone)/levelLabel: label \"Lv.10\"", teams);
+		Assert.Contains("MyArenaInfo/Team1/Pos1/HeroThumbPrefab(Clone)/levelLabel: label \"Lv.5\"", teams);
+		Assert.Contains("150001 arena/set_team -> S=0", output);
+	}
+
+	[Fact]
 	public void ARaidBattleRecordsItsDamageOnTheRaidAndItsRankingAndItsRewardsAreTakenOnce()
 	{
 		string output = Run("tap Menus/Raid", "wait 5", "screen", "tap raidListPanel/Group2", "wait 3", "screen",
@@ -216,7 +230,7 @@ public class ArenaTests
 		Assert.Contains("ArenaStageResult/ButtonExit: button", set);
 	}
 
-	// The arena's rules on the server stand-in itself (the teams are set in the game by dragging heroes, which the player does not do).
+	// The arena's rules on the server stand-in itself.
 	[Fact]
 	public void AnArenaTeamTakesOnlyTheAccountsOwnHeroesEachOnce()
 	{
