@@ -121,6 +121,7 @@ public class ArenaTests
 			"tap Grid/ArenaOpponentElement(Clone)/FightButton", "wait 1", "screen", "tap ShopBuyPopupCash/PurchaseButton", "wait 2", "screen" })));
 
 		Assert.Contains("Opponents/Match/LeftMatchCount: label \"0 / 5\"", LoginTests.Screen(output, 1));
+		Assert.Contains("ShopBuyPopupCash/ContentName: label \"1 arena ticket(s)\"", LoginTests.Screen(output, 1));
 		Assert.Contains("ShopBuyPopupCash/PriceValue: label \"20\"", LoginTests.Screen(output, 1));
 		Assert.Contains("Opponents/Match/LeftMatchCount: label \"1 / 5\"", LoginTests.Screen(output, 2));
 		Assert.Contains("Panel_AccountResource(Clone)/cash: label \"2,480\"", LoginTests.Screen(output, 2));
