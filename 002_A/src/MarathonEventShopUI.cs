@@ -52,7 +52,6 @@ public class MarathonEventShopUI : PanelBase
     // hidden.
     MessagingSystem.Instance.AttachListener(typeof(ShopBuyPopupMessage), new MessageHandlerDelegate(HandleShopBuyPopupMessage));
     MessagingSystem.Instance.AttachListener(typeof(ShopBuyMessage), new MessageHandlerDelegate(HandleShopBuyMessage));
-    MessagingSystem.Instance.AttachListener(typeof(UserInfoChangedMessage), new MessageHandlerDelegate(HandleUserInfoChangedMessage));
   }
 
   void OnDestroy()
@@ -62,16 +61,7 @@ public class MarathonEventShopUI : PanelBase
     {
       MessagingSystem.Instance.DetachListener(typeof(ShopBuyPopupMessage), new MessageHandlerDelegate(HandleShopBuyPopupMessage));
       MessagingSystem.Instance.DetachListener(typeof(ShopBuyMessage), new MessageHandlerDelegate(HandleShopBuyMessage));
-      MessagingSystem.Instance.DetachListener(typeof(UserInfoChangedMessage), new MessageHandlerDelegate(HandleUserInfoChangedMessage));
     }
-  }
-
-  // The reply's UserInfo (the event points a purchase spent) is synced after its handler's ShopBuyMessage: the balance follows it.
-  private bool HandleUserInfoChangedMessage(BaseMessage msg)
-  {
-    if (GamePlayer.Instance.EventComponent.GetMarathonEventCount() > 0)
-      SetCurrency();
-    return true;
   }
 
   private bool HandleShopBuyPopupMessage(BaseMessage msg)
