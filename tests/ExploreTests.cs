@@ -62,6 +62,25 @@ public class ExploreTests
 	}
 
 	[Fact]
+	public void TheTargetingPopupSetsAnAllysTargetAmongTheEnemies()
+	{
+		string output = LobbyTests.Run("account_named.json", ToSetup("Stage_100103",
+			"tap ButtonStartStage", "wait 6", "tap Button_Targeting", "wait 1", "screen",
+			"tap thumbParent/1000002", "tap thumbParent/1000009", "tap targetingSettingPopup/ButtonProceed", "wait 2", "screen"));
+
+		// the popup lists the four heroes and the stage's four enemies (their default skins' models), named by entity id
+		string popup = LoginTests.Screen(output, 1);
+		Assert.Contains("targetingSettingPopup/thumbParent/1000002: button", popup);
+		Assert.Contains("targetingSettingPopup/thumbParent/1000009: button", popup);
+		Assert.Contains("targetingSettingPopup/thumbParent/100000A: button", popup);
+		// the hero picked, then the enemy: the pair goes to the battle and the targeting cool-down (90 s) runs
+		Assert.Contains("Changed Pair = hero_1001_1#2 -> hero_1003_1#9", output);
+		string set = LoginTests.Screen(output, 2);
+		Assert.DoesNotContain("targetingSettingPopup/ButtonProceed", set);
+		Assert.Matches("ChangeTargetRemainLabel: label \"8[0-9]\"", set);
+	}
+
+	[Fact]
 	public void TheWonBattlesCombatAnalysisReadsItsSummary()
 	{
 		string output = LobbyTests.Run("account_named.json", ToSetup("Stage_100103",
