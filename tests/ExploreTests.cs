@@ -81,6 +81,25 @@ public class ExploreTests
 	}
 
 	[Fact]
+	public void ARepeatedStageStartsItsNextRunByItselfUntilAPopupOrTheCancelStopsIt()
+	{
+		string output = LobbyTests.Run("account_named.json", ToSetup("Stage_100101",
+			"tap ToggleStageRepeat", "tap ButtonStartStage", "wait 60", "tap SceneEndingUIRoot/TouchUI", "wait 40", "screen",
+			"tap MsgPopupPanel/Button_Confirm", "tap Panel_Guide(Clone)/BackAlpha", "wait 2", "tap ButtonReplay", "wait 3",
+			"tap ButtonStartStage", "wait 60", "tap SceneEndingUIRoot/TouchUI", "wait 40", "screen", "tap StageRepeatPanel/ButtonCancel", "screen"));
+
+		// stage 100101 has 3 stars, so its setup offers the repeat; the first clear under 3 stars brings its hint, which stops it
+		string stopped = LoginTests.Screen(output, 1);
+		Assert.Contains("StageRepeatPanel/RemainCount: label \"Repeat 1/10\"", stopped);
+		Assert.Contains("MsgPopupPanel/PopupMessage: label \"The repeat stopped: something needs your attention.\"", stopped);
+		// started again (the toggle is kept): the clear's result opens the setup, which starts the stage's next run by itself
+		string next = LoginTests.Screen(output, 2);
+		Assert.Contains("StageRepeatPanel/RemainCount: label \"Repeat 2/10\"", next);
+		Assert.Equal(3, output.Split("pve/is_possible_stage").Length - 1);
+		Assert.DoesNotContain("StageRepeatPanel", LoginTests.Screen(output, 3));
+	}
+
+	[Fact]
 	public void TheWonBattlesCombatAnalysisReadsItsSummary()
 	{
 		string output = LobbyTests.Run("account_named.json", ToSetup("Stage_100103",
