@@ -100,6 +100,20 @@ public class ExploreTests
 	}
 
 	[Fact]
+	public void TheCardListsChosenCardOpensItsInfoPopup()
+	{
+		string output = LobbyTests.Run("account_named.json", ToSetup("Stage_100103",
+			"tap CardStatusUI/Slot1", "tap StrategyCard_1", "tap CardListUIPrefab(Clone)/1", "screen", "tap StrategyCardInfoPopup(Clone)/ButtonClose", "screen"));
+
+		// the chosen card (Rally, id 1) drawn large in the list: a tap opens its info popup with how it is got and its weekly uses
+		string info = LoginTests.Screen(output, 1);
+		Assert.Contains("StrategyCardInfoPopup(Clone)/StrategyCardPos/1/CardName: label \"Rally\"", info);
+		Assert.Contains("StrategyCardInfoPopup(Clone)/cardInfoText: label \"Given at the start.\"", info);
+		Assert.Contains("StrategyCardInfoPopup(Clone)/weeklyUseCount: label \"Uses left this week: 0 / 0\"", info);
+		Assert.DoesNotContain("StrategyCardInfoPopup(Clone)", LoginTests.Screen(output, 2));
+	}
+
+	[Fact]
 	public void TheWonBattlesCombatAnalysisReadsItsSummary()
 	{
 		string output = LobbyTests.Run("account_named.json", ToSetup("Stage_100103",
