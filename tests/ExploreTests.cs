@@ -114,6 +114,20 @@ public class ExploreTests
 	}
 
 	[Fact]
+	public void AnAreaRewardsCardIsUnlockedWithItsCutsceneAndFillsASlot()
+	{
+		string output = LobbyTests.Run("account_named.json",
+			"tap Menus/Explore", "wait 2", "tap chapter1/Area1", "tap Rewards/Star1/AreaRewardUnitPrefab(Clone)", "tap RewardInfoPopup/Btn_Active", "wait 3", "screen",
+			"tap GetStrategyCardCutscene/TouchToFinish", "wait 2", "tap Stage_100103", "tap Panel_Stage/ButtonStart", "wait 2",
+			"tap CardStatusUI/Slot1", "tap Tabs/Blue", "tap StrategyCard_2", "tap ButtonClose", "screen");
+
+		// area 1001's 3-star reward (PVEAreaRewardCSV) is the blue card Meteor: its cutscene shows it
+		Assert.Contains("GetStrategyCardCutscene/2/CardName: label \"Meteor\"", LoginTests.Screen(output, 1));
+		// unlocked, it is no longer refused: chosen in the card list's blue tab, it fills the slot
+		Assert.Contains("CardStatusUI/Slot1/StrategyCard_2/CardName: label \"Meteor\"", LoginTests.Screen(output, 2));
+	}
+
+	[Fact]
 	public void TheWonBattlesCombatAnalysisReadsItsSummary()
 	{
 		string output = LobbyTests.Run("account_named.json", ToSetup("Stage_100103",
