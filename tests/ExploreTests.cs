@@ -128,6 +128,24 @@ public class ExploreTests
 	}
 
 	[Fact]
+	public void AClearedStagesStoryPlaysOnItsResultFromItsTitleToItsLastPage()
+	{
+		string output = LobbyTests.Run("account_named.json", ToSetup("Stage_100102",
+			"tap ButtonStartStage", "wait 60", "tap SceneEndingUIRoot/TouchUI", "wait 30", "screen",
+			"tap Panel_StoryTitle(Clone)", "wait 2", "screen", "tap Panel_Guide(Clone)/BackAlpha", "wait 2", "screen",
+			"tap Panel_Guide(Clone)/BackAlpha", "wait 5", "screen"));
+
+		// stage 100102's after-clear story (StoryCSV key 1001023) opens with its title (StoryTitleCSV), then its two pages
+		string title = LoginTests.Screen(output, 1);
+		Assert.Contains("Panel_StoryTitle(Clone)/TitleText: label \"Chapter 1\"", title);
+		Assert.Contains("Panel_StoryTitle(Clone)/DescText: label \"The road east\"", title);
+		Assert.Contains("GuideRightObject/TextPanel0/Text: label \"The slimes are gone from the road, Tester.\"", LoginTests.Screen(output, 2));
+		Assert.Contains("GuideLeftObject/TextPanel0/Text: label \"A guard still holds the crossing ahead. Shall we clear it?\"", LoginTests.Screen(output, 3));
+		// its end hands on to the result's next popup (the first clear under 3 stars: its hint)
+		Assert.Contains("GuideLeftObject/TextPanel0/Text: label \"Clear faster and keep more heroes standing to earn all three stars.\"", LoginTests.Screen(output, 4));
+	}
+
+	[Fact]
 	public void TheWonBattlesCombatAnalysisReadsItsSummary()
 	{
 		string output = LobbyTests.Run("account_named.json", ToSetup("Stage_100103",
