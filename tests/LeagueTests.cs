@@ -78,6 +78,23 @@ public class LeagueTests
 	}
 
 	[Fact]
+	public void AnAccountOnTheLeagueQuestAppliesFromTheLobbyAndItsLeagueScreenShowsTheLeague()
+	{
+		// account_join.json: outside a league, on the guide quest that opens it
+		string output = LoginTests.Run("account_join.json", With("tap Menus/League", "wait 2", "screen", "tap LeagueApplicationPopup/ButtonApply", "wait 8", "screen",
+			"tap Menus/League", "wait 8", "tap Tabs/Tab_LeagueStanding", "wait 3", "screen"));
+
+		// the lobby's League menu opens the application to the beginners' league; applying joins it and does the quest
+		Assert.Equal("Bronze League", Label(LoginTests.Screen(output, 1), "LeagueApplicationPopup/LeagueName"));
+		Assert.Equal("Quest complete: Guide: the league", Label(LoginTests.Screen(output, 2), "QuestCompletePopup/QuestCompleteLabel"));
+		// the menu now opens the league: its standing of the account's team and the stand-in's three
+		string standing = LoginTests.Screen(output, 3);
+		Assert.StartsWith("SceneLeagueNew", standing);
+		Assert.Equal(4, Regex.Matches(standing, "RankUnitUIPrefab\\(Clone\\)/TeamName: label \"[A-Za-z]+\"").Count);
+		Assert.Contains("RankUnitUIPrefab(Clone)/TeamName: label \"Tester\"", standing);
+	}
+
+	[Fact]
 	public void TheStatisticsTabShowsTheLeaguesBestHeroesTheAccountsHeroesAHerosDetailAndItsTeamFromThePlayedSets()
 	{
 		string output = LoginTests.Run("account_league.json", With("tap Menus/League", "wait 5", "tap Tabs/Tab_LeagueStatistics", "wait 3", "screen",
@@ -217,7 +234,7 @@ public class LeagueTests
 	}
 
 	[Fact]
-	public void AVoteTakesTwoDifferentPlayersThreeTimesABanTwoOwnedHeroesThreeTimesAndAStrategyASetNotStarted()
+	public void AVoteTakesTwoDifferentPlayersThreeTimesABanTwoOwnedHeroesThreeTimesAStrategyASetNotStartedAndAJoinOneAccountOutsideALeague()
 	{
 		GameServer.Account tournament = Account("account_tournament.json");
 		Assert.Equal(9003, Ask(tournament, 200008, "{\"bet1\":2,\"bet2\":2}"));
@@ -240,5 +257,10 @@ public class LeagueTests
 		var next = hours.First(h => h.match == 2);
 		Assert.Equal(9009, Ask(league, 20008, "{\"day\":" + played.day + ",\"hour\":" + played.hour + ",\"set\":1,\"order\":2}"));
 		Assert.Equal(0, Ask(league, 20008, "{\"day\":" + next.day + ",\"hour\":" + next.hour + ",\"set\":1,\"order\":2}"));
+		// an account joins a league once: the next LeagueInfo names it
+		GameServer.Account join = Account("account_join.json");
+		Assert.Equal(0, Ask(join, 20010, "{}"));
+		Assert.Equal(1, (int)join.Handle(20007, "league", "info", new Newtonsoft.Json.Linq.JObject(), "")["Data"]["LeagueNo"]);
+		Assert.Equal(9007, Ask(join, 20010, "{}"));
 	}
 }

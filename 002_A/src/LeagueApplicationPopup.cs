@@ -83,6 +83,7 @@ public class LeagueApplicationPopup : PanelBase
 
         Hide();
         SceneManager.Instance.ShowNetLoading(true, false);
+        SendManager.SendLeagueStartJoin();
         SendManager.SendLeagueInfo();
         
     }

@@ -216,4 +216,7 @@ public static class SendManager
 
 	// Shop: shop, gacha, purchases, postbox, missions, attendance, events, coupon
 	public static int SendEventDailyAttendanceList() { return Send(Protocol.EventDailyAttendanceList, "event", "daily_attendance_list", null); }
+
+	// League: joining, the season's rewards
+	public static int SendLeagueStartJoin() { return Send(Protocol.LeagueStartJoin, "league", "start_join", null); }
 }

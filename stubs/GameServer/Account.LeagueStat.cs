@@ -63,7 +63,8 @@ namespace GameServer
 		[Handles(StatTeam)]
 		JObject TeamStatistics(JObject request)
 		{
-			JObject me = LeagueStanding(LeagueTeams(), (JArray)LeagueState["Matches"] ?? new JArray())[0];
+			// (an account outside a league has played none)
+			JObject me = LeagueStanding(LeagueTeams(), (JArray)LeagueState["Matches"] ?? new JArray()).FirstOrDefault() ?? new JObject(new JProperty("MATCHWIN", 0), new JProperty("MATCHLOSE", 0), new JProperty("RANKING", 0));
 			int won = (int)me["MATCHWIN"], lost = (int)me["MATCHLOSE"];
 			return new JObject(new JProperty("FavorHero", new JArray(HeroRecords().Where(r => (int)r["team"] == MyTeamNo).OrderByDescending(r => (int)r["join"])
 					.Select(r => new JObject(new JProperty("HeroId", r["heroid"]), new JProperty("Count", r["join"]))))),
