@@ -148,27 +148,34 @@ public class LeagueTests
 	}
 
 	[Fact]
-	public void TheAccountsNextTournamentMatchOpensItsBanPopupWithTheOpponentsHeroes()
+	public void TheAccountsNextTournamentMatchOpensItsBanPopupWhereTwoOfTheOpponentsHeroesPickedByTapAreBanned()
 	{
 		string output = LoginTests.Run("account_league.json", With("tap Menus/Tournament", "wait 5",
-			"tap M201/Status/Status(Clone)/BanHero", "wait 5", "screen", "tap BanHeroPopup/ButtonConfirmBan", "wait 1", "screen"));
+			"tap M201/Status/Status(Clone)/BanHero", "wait 5", "screen", "tap HeroThumbGrid/aldric", "tap HeroThumbGrid/mira", "tap HeroThumbGrid/kest",
+			"tap BanHeroPopup/ButtonConfirmBan", "wait 5", "screen", "tap MsgPopupPanel/Button_Confirm", "tap BanHeroPopup/ButtonConfirmBan", "wait 1", "screen"));
 
-		// the semifinal two hours away is in its ban time: the popup lists the heroes the opponent owns (HeroClientCSV's fifteen)
+		// the semifinal two hours away is in its ban time: the popup lists the heroes the opponent owns (HeroClientCSV's fifteen), each
+		// thumb named after its hero
 		string popup = LoginTests.Screen(output, 1);
-		Assert.Equal(15, Regex.Matches(popup, "AllHeroesList/HeroThumbGrid/HeroThumbPrefab\\(Clone\\)/levelLabel").Count);
-		Assert.Contains("BanHeroPopup/ButtonConfirmBan: button", popup);
-		// the code's own check: bans confirmed without a pick
-		Assert.Contains("MsgPopupPanel/PopupMessage: label \"Pick the heroes to ban first.\"", LoginTests.Screen(output, 2));
+		Assert.Equal(15, Regex.Matches(popup, "AllHeroesList/HeroThumbGrid/[a-z]+/levelLabel").Count);
+		Assert.Equal("Ban changes left: 3/3", Label(popup, "BanHeroPopup/BanChangeLeft"));
+		// two heroes picked (a third is one too many), the bans are saved: one change of three used
+		string saved = LoginTests.Screen(output, 2);
+		Assert.Equal("The bans are saved. 2 changes left.", Label(saved, "MsgPopupPanel/PopupMessage"));
+		Assert.Equal("Ban changes left: 2/3", Label(saved, "BanHeroPopup/BanChangeLeft"));
+		// the code's own check: the same bans confirmed again
+		Assert.Equal("Pick the heroes to ban first.", Label(LoginTests.Screen(output, 3), "MsgPopupPanel/PopupMessage"));
 	}
 
 	[Fact]
-	public void TheTournamentsNextMatchTakesAStrategyAndItsVoteListsThePlayersAndRefusesOneTeamAsWinnerAndSecond()
+	public void TheTournamentsNextMatchTakesAStrategyAndItsVoteListsThePlayersRefusesOneTeamAsWinnerAndSecondAndTakesTwoPickedByTap()
 	{
 		// account_tournament.json: the same league, its tournament's quarterfinal half an hour away (bans over, the vote open)
 		string output = LoginTests.Run("account_tournament.json", With("tap Menus/Tournament", "wait 5", "tap M301/Status/Status(Clone)/TeamCompare", "wait 5", "screen",
 			"tap tactics/Aggressive", "tap TeamComparePanel/ButtonBack", "wait 3", "tap M301/Status/Status(Clone)/TeamCompare", "wait 5", "screen",
 			"tap TeamComparePanel/ButtonBack", "wait 3", "tap ButtonVote", "wait 3", "screen",
-			"tap BetElementUnitPrefab(Clone)", "tap BetElementUnitPrefab(Clone)", "wait 1", "tap VotePopup/ButtonVote", "wait 2", "screen"));
+			"tap BetElementsGrid/Index0", "tap BetElementsGrid/Index0", "wait 1", "tap VotePopup/ButtonVote", "wait 2", "screen",
+			"tap MsgPopupPanel/Button_Confirm", "tap VotePopup/ButtonReset", "tap BetElementsGrid/Index0", "tap BetElementsGrid/Index1", "wait 1", "tap VotePopup/ButtonVote", "wait 3", "screen"));
 
 		// the opponent (TournamentTeamDetail) against the account's team, defensive; closed as aggressive, TournamentSetStrategy keeps it
 		string compare = LoginTests.Screen(output, 1);
@@ -178,11 +185,13 @@ public class LeagueTests
 		// the vote: the eight players with their team powers; a right guess of the first one pays TournamentExpectCsv's 1,000 gold
 		string popup = LoginTests.Screen(output, 3);
 		Assert.StartsWith("00:", Label(popup, "VotePopup/BettingDeadlineTime"));
-		Assert.Equal(8, Regex.Matches(popup, "BetElementUnitPrefab\\(Clone\\)/PlayerName").Count);
-		Assert.Equal("Tester", Label(popup, "BetElementUnitPrefab(Clone)/PlayerName"));
-		Assert.Equal("1,000", Label(popup, "BetElementUnitPrefab(Clone)/Reward"));
+		Assert.Equal(8, Regex.Matches(popup, "BetElementsGrid/Index[0-7]/PlayerName").Count);
+		Assert.Equal("Tester", Label(popup, "BetElementsGrid/Index0/PlayerName"));
+		Assert.Equal("1,000", Label(popup, "BetElementsGrid/Index0/Reward"));
 		// the first team picked as both the winner and the second: the server stand-in refuses the vote
 		Assert.Contains("MsgPopupPanel/ErrorLabel: label \"Code : 200008, 9003\"", LoginTests.Screen(output, 4));
+		// picked by tap, the first team as the winner and the second as the second: the vote is taken, one of three
+		Assert.Equal("Your vote is in. 2 votes left.", Label(LoginTests.Screen(output, 5), "MsgPopupPanel/PopupMessage"));
 	}
 
 	[Fact]

@@ -249,6 +249,8 @@ public class SceneTournamentBetting : PanelBase
 
 
 
+			// named by its place in the list, as the team comparison names its thumbs
+			unit.name = string.Format("Index{0}", index);
 			unit.Init(elem.Key, resultChecked, result);
 
 			if (!resultChecked)

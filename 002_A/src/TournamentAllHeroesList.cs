@@ -315,6 +315,12 @@ public partial class TournamentAllHeroesList : MonoBehaviour
             {
                 continue;
             }
+            // named after its hero, as the team comparison names its thumbs
+            HeroClientCSV heroCsv;
+            if (HeroClientCSVRepository.Instance.TryGetValue(heroId, out heroCsv))
+            {
+                thumb.name = heroCsv.name;
+            }
             thumb.SetHero(HeroSettingFactory.ToHeroSetting(hero), HeroThumb.HeroThumbType.TeamManage, VALMEBEX.GameLogic.Logic.TeamSide.Right, true);
             thumb.SetVisibleHeroBan(banSelectedHeroes.Contains(hero.HeroId));
         }
