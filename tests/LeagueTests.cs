@@ -31,7 +31,7 @@ public class LeagueTests
 	}
 
 	[Fact]
-	public void ThePlayedSetShowsItsAnalysisItsReplayRunsToTheResultAndTheNextSetTakesAStrategy()
+	public void ThePlayedSetShowsItsAnalysisItsReplayRunsToTheResultAndTheNextSetTakesAStrategyAndACard()
 	{
 		string output = LoginTests.Run("account_league.json", With(
 			"tap Menus/League", "wait 5", "tap Tabs/Tab_CurrentMatch", "tap Tabs/Tab_LeagueSchedule", "wait 2", "screen",
@@ -39,8 +39,8 @@ public class LeagueTests
 			"tap Panel_CombatAnalysisPVP/Buttons/ButtonReplay", "wait 10", "scene", "wait 150", "tap SceneEndingUIRoot/TouchUI", "wait 30", "screen",
 			"tap LeagueStageResult/ButtonExit", "wait 5", "scene",
 			"tap Tabs/Tab_CurrentMatch", "tap Tabs/Tab_LeagueSchedule", "wait 2", "tap Days/" + Today + "/Normal", "tap NextMatchUnit/SetInteraction", "wait 3", "screen",
-			"tap tactics/Aggressive", "tap TeamComparePanel/ButtonBack", "wait 3", "tap NextMatchUnit/SetInteraction", "wait 3", "screen",
-			"tap TeamComparePanel/ButtonBack", "wait 3", "tap Tabs/Tab_LeagueStanding", "wait 2", "screen",
+			"tap tactics/Aggressive", "tap CardStatusUI/Slot1", "wait 1", "tap StrategyCard_1", "tap ButtonClose", "tap TeamComparePanel/ButtonBack", "wait 3",
+			"tap NextMatchUnit/SetInteraction", "wait 3", "screen", "tap TeamComparePanel/ButtonBack", "wait 3", "tap Tabs/Tab_LeagueStanding", "wait 2", "screen",
 			"tap Tabs/Tab_LeagueSchedule", "wait 2", "tap Days/" + PlayedDay + "/Normal", "tap MatchUnit_1/VsMatchRecordButton", "wait 3", "screen"));
 
 		// the schedule: the played match against the stand-in's first team
@@ -61,12 +61,15 @@ public class LeagueTests
 		Assert.Equal(Label(analysis, "TimeHpGraph_Small/TimeHpGraph/TimeLabel"), Label(result, "UI Root/UI_GameTime"));
 		Assert.StartsWith("SceneLeagueNew", LoginTests.Screen(output, 5));
 		// the next match's first set: its team comparison (the account's team against the stand-in's second team), defensive;
-		// closed as aggressive, the strategy is saved and the set opens again aggressive
+		// closed as aggressive with a card, the strategy is saved and the set opens again so
 		string compare = LoginTests.Screen(output, 6);
 		Assert.Equal("Tester", Label(compare, "TeamComparePanel/MyTeam/teamName"));
 		Assert.Equal("Arcane", Label(compare, "TeamComparePanel/EnemyTeam/teamName"));
 		Assert.Contains("TeamComparePanel/tactics/Defensive: toggle True", compare);
-		Assert.Contains("TeamComparePanel/tactics/Aggressive: toggle True", LoginTests.Screen(output, 7));
+		string saved = LoginTests.Screen(output, 7);
+		Assert.Contains("TeamComparePanel/tactics/Aggressive: toggle True", saved);
+		// with the card picked for its first slot from the card list (the account's two cards)
+		Assert.Contains("TeamComparePanel/cardSelect/CardStatusUI/Slot1/StrategyCard_1/CardName: label \"Rally\"", saved);
 		// the standing: the four teams ranked by their matches won, the played match's winner first
 		string standing = LoginTests.Screen(output, 8);
 		Assert.Equal(4, Regex.Matches(standing, "RankUnitUIPrefab\\(Clone\\)/TeamName: label \"[A-Za-z]+\"").Count);
