@@ -106,8 +106,8 @@ public class LeagueTests
 		// the server stand-in's statistics of the played match's three sets: the league's best three heroes of each category
 		string screen = LoginTests.Screen(output, 1);
 		Assert.Equal("Most kills", Label(screen, "Panel_LeagueStatistics/Kill/StatisticsName"));
-		Assert.Contains(Label(screen, "Panel_LeagueStatistics/Kill/Rank1/PlayerName"), new[] { "Tester", "Vanguard" });
-		Assert.Contains(Label(screen, "Panel_LeagueStatistics/Heal/Rank3/PlayerName"), new[] { "Tester", "Vanguard" });
+		Assert.Contains(Label(screen, "Panel_LeagueStatistics/Kill/Ranking/Rank1/PlayerName"), new[] { "Tester", "Vanguard" });
+		Assert.Contains(Label(screen, "Panel_LeagueStatistics/Heal/Ranking/Rank3/PlayerName"), new[] { "Tester", "Vanguard" });
 		// each of the account's four heroes played the three sets; the team played one match, won or lost
 		Assert.Equal(4, Regex.Matches(screen, "HeroStatisticsUnitPrefab\\(Clone\\)/SetCount: label \"3\"").Count);
 		Assert.Equal("1", Label(screen, "Panel_TeamStatistics/Matches/value"));
@@ -121,8 +121,30 @@ public class LeagueTests
 		Assert.Equal("Joined", Label(detail, "DetailPopup/Recent/Set5/Joined"));
 		// the kill category's whole ranking (StatLeagueCategory): the eight heroes of the played match, the best first
 		string category = LoginTests.Screen(output, 3);
-		Assert.Equal(Label(screen, "Panel_LeagueStatistics/Kill/Rank1/StatValue"), Label(category, "StatLeagueTopPopup/Rows/Row1/StatValue"));
+		Assert.Equal(Label(screen, "Panel_LeagueStatistics/Kill/Ranking/Rank1/StatValue"), Label(category, "StatLeagueTopPopup/Rows/Row1/StatValue"));
 		Assert.Equal(8, Regex.Matches(category, "StatLeagueTopPopup/Rows/Row[0-9]+/HeroName: label \"[A-Za-z]+\"").Count);
+	}
+
+	[Fact]
+	public void AfterTheSeasonTheStatisticsOfferTheAccountsTopPlacesRewardsEachTakenOnce()
+	{
+		// account_season.json: account_league.json's league with its season over, its matches all played
+		string output = LoginTests.Run("account_season.json", With("tap Menus/League", "wait 5", "tap Tabs/Tab_LeagueStatistics", "wait 3", "screen",
+			"tap Kill/RewardObjects/ButtonReceive", "wait 3", "screen"));
+
+		// the account's heroes played nine sets, the others three: the kill category's first place is the account's, with its reward
+		// (LeagueRewardCSV) for each of its places in the top three
+		string offered = LoginTests.Screen(output, 1);
+		Assert.StartsWith("Most kills: rank 1", Label(offered, "Panel_LeagueStatistics/Kill/RewardObjects/RewardTitle"));
+		int reward = Regex.Matches(offered, "Kill/RewardObjects/RewardUI/Items/item_2_2_[0-9]+/Count: label \"([0-9]+)\"").Sum(m => int.Parse(m.Groups[1].Value));
+		Assert.True(reward >= 30);
+		// taken: the bluestones, and the category shows its ranking again while the others still offer theirs
+		string taken = LoginTests.Screen(output, 2);
+		Assert.Equal("The reward is received.", Label(taken, "MsgPopupPanel/PopupMessage"));
+		Assert.Equal(string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0:N0}", 2500 + reward), Label(taken, "Panel_AccountResource(Clone)/cash"));
+		Assert.DoesNotContain("Kill/RewardObjects", taken);
+		Assert.Contains("Panel_LeagueStatistics/Kill/Ranking/Rank1/PlayerName: label \"Tester\"", taken);
+		Assert.Contains("Panel_LeagueStatistics/Attack/RewardObjects/ButtonReceive: button", taken);
 	}
 
 	[Fact]
@@ -274,5 +296,15 @@ public class LeagueTests
 		Assert.Equal(0, Ask(join, 20010, "{}"));
 		Assert.Equal(1, (int)join.Handle(20007, "league", "info", new Newtonsoft.Json.Linq.JObject(), "")["Data"]["LeagueNo"]);
 		Assert.Equal(9007, Ask(join, 20010, "{}"));
+	}
+
+	[Fact]
+	public void ACategorysTopRewardIsTakenOnceAndOnlyAfterTheSeason()
+	{
+		Assert.Equal(9009, Ask(Account("account_league.json"), 110005, "{\"type\":1}"));
+		GameServer.Account season = Account("account_season.json");
+		Assert.Equal(0, Ask(season, 110005, "{\"type\":1}"));
+		Assert.Equal(9007, Ask(season, 110005, "{\"type\":1}"));
+		Assert.Equal(9003, Ask(season, 110005, "{\"type\":7}"));
 	}
 }

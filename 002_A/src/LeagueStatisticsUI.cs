@@ -25,9 +25,7 @@ public class LeagueStatisticsUI : MonoBehaviour
 		}
 
 		MessagingSystem.Instance.DetachListener(typeof(StatLeagueMessage), HandleStatLeagueMessage);
-		// Reward messages are registered under the network handler type but cast to
-		// StatLeagueReward, so other payloads return false.
-		MessagingSystem.Instance.DetachListener(typeof(NetworkHandlerStatLeagueTopReward), HandleStatLeagueReward);
+		MessagingSystem.Instance.DetachListener(typeof(StatLeagueReward), HandleStatLeagueReward);
 	}
 
 	void Awake()
@@ -35,7 +33,8 @@ public class LeagueStatisticsUI : MonoBehaviour
 		StatLeagueTop3UI.mainHandler = this;
 
 		MessagingSystem.Instance.AttachListener(typeof(StatLeagueMessage), HandleStatLeagueMessage);
-		MessagingSystem.Instance.AttachListener(typeof(NetworkHandlerStatLeagueTopReward), HandleStatLeagueReward);
+		// the reward's reply handler sends a StatLeagueReward
+		MessagingSystem.Instance.AttachListener(typeof(StatLeagueReward), HandleStatLeagueReward);
 	}
 
 	void OnEnable()

@@ -21,6 +21,9 @@ namespace GameServer
 		static bool battleDataLoaded;
 
 		JObject LeagueState { get { return (JObject)state["League"]; } }
+		/// <summary>A seed's league whose season is over (SeasonOver): its matches were all played, and the league is answered with its
+		/// last standing instead of a schedule.</summary>
+		bool SeasonOver { get { return (bool?)LeagueState["SeasonOver"] ?? false; } }
 		int MyTeamNo { get { return (int)LeagueState["MyTeamNo"]; } }
 
 		/// <summary>The server's clock as the client reads set times (GlobalConstants.TimeZoneOffsetHour).</summary>
@@ -54,7 +57,8 @@ namespace GameServer
 			return teams;
 		}
 
-		/// <summary>One match against each other team: the first already played (an hour ago), the next ones later today (server time).</summary>
+		/// <summary>One match against each other team: the first already played (an hour ago), the next ones later today (server time); in a
+		/// season that is over, all of them played, an hour apart, the last an hour ago.</summary>
 		JArray LeagueMatches(JArray teams)
 		{
 			JArray matches = new JArray();
@@ -63,7 +67,7 @@ namespace GameServer
 			for (int i = 1; i < teams.Count && i <= 3; i++)
 			{
 				// later matches stay within today while they can, and start a minute or more from now
-				long start = i == 1 ? Now - 3600 : Math.Max(Now + 60 * (i - 1), Math.Min(Now + 1800 + 3600 * (i - 2), midnight - (SetCount * SetMinutes + 1) * 60 * (4 - i)));
+				long start = SeasonOver ? Now - 3600 * (4 - i) : i == 1 ? Now - 3600 : Math.Max(Now + 60 * (i - 1), Math.Min(Now + 1800 + 3600 * (i - 2), midnight - (SetCount * SetMinutes + 1) * 60 * (4 - i)));
 				int day = (int)ServerTime(start).DayOfWeek;
 				int hour = matches.Count(m => (int)m["Day"] == day) + 1;
 				JArray sets = new JArray(Enumerable.Range(0, SetCount).Select(s => new JObject(new JProperty("TIME", start + s * SetMinutes * 60), new JProperty("WIN", 0),
@@ -200,7 +204,11 @@ namespace GameServer
 			List<JObject> standing = LeagueStanding(teams, matches);
 			reply["LeagueTeam"] = new JArray(teams.Select(t => new JObject(new JProperty("TEAM_NO", t["TEAM_NO"]), new JProperty("TEAM_NAME", t["TEAM_NAME"]), new JProperty("ACCOUNT_NO", t["ACCOUNT_NO"]),
 				new JProperty("NPC_NO", t["NPC_NO"]), new JProperty("RANKING", standing.First(s => (int)s["TEAM_NO"] == (int)t["TEAM_NO"])["RANKING"]))));
-			reply["Schedule"] = teams.Count > 0 ? ScheduleOf(matches, null) : null;
+			reply["Schedule"] = teams.Count > 0 && !SeasonOver ? ScheduleOf(matches, null) : null;
+			if (SeasonOver)
+			{
+				reply["LastStanding"] = new JArray(standing);
+			}
 			reply["LeagueReward"] = new JArray(matches.SelectMany(m => m["Sets"].Select((s, i) => s["Reward"] == null ? null : new JObject(new JProperty("Day", m["Day"]), new JProperty("Hour", m["Hour"]),
 				new JProperty("Set", i + 1), new JProperty("isReceivedReward", "Y"), new JProperty("RewardGold", s["Reward"]))).Where(r => r != null)));
 			if (standing.Count > 0)

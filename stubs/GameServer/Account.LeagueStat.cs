@@ -176,5 +176,51 @@ namespace GameServer
 			}
 			return new JObject(new JProperty(StatTops[category], BestHeroes(HeroRecords(), category, (int?)request["count"] ?? 0)));
 		}
+
+		/// <summary>StatLeagueTopReward {type}: once the season is over, the rewards of the category's top three places (type 1 kills ... 6
+		/// skills) that the account's team holds (LeagueRewardCSV of its grade, that rank), taken once.</summary>
+		[Handles(StatLeagueTopReward)]
+		JObject TakeTopReward(JObject request)
+		{
+			int type = (int?)request["type"] ?? 0;
+			if (type < 1 || type > StatCategories.Length)
+			{
+				return Error(ErrorUnknownId, "no statistics category " + type);
+			}
+			if (!SeasonOver)
+			{
+				return Error(ErrorLocked, "the season is not over");
+			}
+			if (List("StatRewardReceived").Any(t => (int)t == type))
+			{
+				return Error(ErrorAlreadyDone, "the category's reward is taken");
+			}
+			JArray best = BestHeroes(HeroRecords(), type - 1, 3), got = new JArray();
+			for (int rank = 1; rank <= best.Count; rank++)
+			{
+				if ((string)best[rank - 1]["account"] != (string)LeagueTeams()[0]["TEAM_NAME"])
+				{
+					continue;
+				}
+				foreach (Dictionary<string, string> row in data.Rows("LeagueRewardCSV").Where(r => r["GradeId"] == LeagueState["LeagueInfo"]["GRADE"].ToString() && r["Type"] == type.ToString()
+					&& r["RankMIN"] == rank.ToString() && r["RankMAX"] == rank.ToString()))
+				{
+					for (int item = 1; item <= 3; item++)
+					{
+						int kind = int.Parse(row["Item" + item + "_Kind"]);
+						if (kind > 0)
+						{
+							got.Add(Give(kind, int.Parse(row["Item" + item + "_ObjectId"]), int.Parse(row["Item" + item + "_Amount"])));
+						}
+					}
+				}
+			}
+			if (got.Count == 0)
+			{
+				return Error(ErrorNotComplete, "the account's team holds none of the category's top places");
+			}
+			List("StatRewardReceived").Add(type);
+			return new JObject(new JProperty("RewardList", got));
+		}
 	}
 }
