@@ -31,7 +31,7 @@ public class LeagueTests
 	}
 
 	[Fact]
-	public void ThePlayedSetShowsItsAnalysisItsReplayRunsToTheResultAndTheNextSetTakesAStrategy()
+	public void ThePlayedSetShowsItsAnalysisItsReplayRunsToTheResultAndTheNextSetTakesAStrategyAndACard()
 	{
 		string output = LoginTests.Run("account_league.json", With(
 			"tap Menus/League", "wait 5", "tap Tabs/Tab_CurrentMatch", "tap Tabs/Tab_LeagueSchedule", "wait 2", "screen",
@@ -39,8 +39,8 @@ public class LeagueTests
 			"tap Panel_CombatAnalysisPVP/Buttons/ButtonReplay", "wait 10", "scene", "wait 150", "tap SceneEndingUIRoot/TouchUI", "wait 30", "screen",
 			"tap LeagueStageResult/ButtonExit", "wait 5", "scene",
 			"tap Tabs/Tab_CurrentMatch", "tap Tabs/Tab_LeagueSchedule", "wait 2", "tap Days/" + Today + "/Normal", "tap NextMatchUnit/SetInteraction", "wait 3", "screen",
-			"tap tactics/Aggressive", "tap TeamComparePanel/ButtonBack", "wait 3", "tap NextMatchUnit/SetInteraction", "wait 3", "screen",
-			"tap TeamComparePanel/ButtonBack", "wait 3", "tap Tabs/Tab_LeagueStanding", "wait 2", "screen",
+			"tap tactics/Aggressive", "tap CardStatusUI/Slot1", "wait 1", "tap StrategyCard_1", "tap ButtonClose", "tap TeamComparePanel/ButtonBack", "wait 3",
+			"tap NextMatchUnit/SetInteraction", "wait 3", "screen", "tap TeamComparePanel/ButtonBack", "wait 3", "tap Tabs/Tab_LeagueStanding", "wait 2", "screen",
 			"tap Tabs/Tab_LeagueSchedule", "wait 2", "tap Days/" + PlayedDay + "/Normal", "tap MatchUnit_1/VsMatchRecordButton", "wait 3", "screen"));
 
 		// the schedule: the played match against the stand-in's first team
@@ -61,12 +61,15 @@ public class LeagueTests
 		Assert.Equal(Label(analysis, "TimeHpGraph_Small/TimeHpGraph/TimeLabel"), Label(result, "UI Root/UI_GameTime"));
 		Assert.StartsWith("SceneLeagueNew", LoginTests.Screen(output, 5));
 		// the next match's first set: its team comparison (the account's team against the stand-in's second team), defensive;
-		// closed as aggressive, the strategy is saved and the set opens again aggressive
+		// closed as aggressive with a card, the strategy is saved and the set opens again so
 		string compare = LoginTests.Screen(output, 6);
 		Assert.Equal("Tester", Label(compare, "TeamComparePanel/MyTeam/teamName"));
 		Assert.Equal("Arcane", Label(compare, "TeamComparePanel/EnemyTeam/teamName"));
 		Assert.Contains("TeamComparePanel/tactics/Defensive: toggle True", compare);
-		Assert.Contains("TeamComparePanel/tactics/Aggressive: toggle True", LoginTests.Screen(output, 7));
+		string saved = LoginTests.Screen(output, 7);
+		Assert.Contains("TeamComparePanel/tactics/Aggressive: toggle True", saved);
+		// with the card picked for its first slot from the card list (the account's two cards)
+		Assert.Contains("TeamComparePanel/cardSelect/CardStatusUI/Slot1/StrategyCard_1/CardName: label \"Rally\"", saved);
 		// the standing: the four teams ranked by their matches won, the played match's winner first
 		string standing = LoginTests.Screen(output, 8);
 		Assert.Equal(4, Regex.Matches(standing, "RankUnitUIPrefab\\(Clone\\)/TeamName: label \"[A-Za-z]+\"").Count);
@@ -78,6 +81,23 @@ public class LeagueTests
 	}
 
 	[Fact]
+	public void AnAccountOnTheLeagueQuestAppliesFromTheLobbyAndItsLeagueScreenShowsTheLeague()
+	{
+		// account_join.json: outside a league, on the guide quest that opens it
+		string output = LoginTests.Run("account_join.json", With("tap Menus/League", "wait 2", "screen", "tap LeagueApplicationPopup/ButtonApply", "wait 8", "screen",
+			"tap Menus/League", "wait 8", "tap Tabs/Tab_LeagueStanding", "wait 3", "screen"));
+
+		// the lobby's League menu opens the application to the beginners' league; applying joins it and does the quest
+		Assert.Equal("Bronze League", Label(LoginTests.Screen(output, 1), "LeagueApplicationPopup/LeagueName"));
+		Assert.Equal("Quest complete: Guide: the league", Label(LoginTests.Screen(output, 2), "QuestCompletePopup/QuestCompleteLabel"));
+		// the menu now opens the league: its standing of the account's team and the stand-in's three
+		string standing = LoginTests.Screen(output, 3);
+		Assert.StartsWith("SceneLeagueNew", standing);
+		Assert.Equal(4, Regex.Matches(standing, "RankUnitUIPrefab\\(Clone\\)/TeamName: label \"[A-Za-z]+\"").Count);
+		Assert.Contains("RankUnitUIPrefab(Clone)/TeamName: label \"Tester\"", standing);
+	}
+
+	[Fact]
 	public void TheStatisticsTabShowsTheLeaguesBestHeroesTheAccountsHeroesAHerosDetailAndItsTeamFromThePlayedSets()
 	{
 		string output = LoginTests.Run("account_league.json", With("tap Menus/League", "wait 5", "tap Tabs/Tab_LeagueStatistics", "wait 3", "screen",
@@ -86,8 +106,8 @@ public class LeagueTests
 		// the server stand-in's statistics of the played match's three sets: the league's best three heroes of each category
 		string screen = LoginTests.Screen(output, 1);
 		Assert.Equal("Most kills", Label(screen, "Panel_LeagueStatistics/Kill/StatisticsName"));
-		Assert.Contains(Label(screen, "Panel_LeagueStatistics/Kill/Rank1/PlayerName"), new[] { "Tester", "Vanguard" });
-		Assert.Contains(Label(screen, "Panel_LeagueStatistics/Heal/Rank3/PlayerName"), new[] { "Tester", "Vanguard" });
+		Assert.Contains(Label(screen, "Panel_LeagueStatistics/Kill/Ranking/Rank1/PlayerName"), new[] { "Tester", "Vanguard" });
+		Assert.Contains(Label(screen, "Panel_LeagueStatistics/Heal/Ranking/Rank3/PlayerName"), new[] { "Tester", "Vanguard" });
 		// each of the account's four heroes played the three sets; the team played one match, won or lost
 		Assert.Equal(4, Regex.Matches(screen, "HeroStatisticsUnitPrefab\\(Clone\\)/SetCount: label \"3\"").Count);
 		Assert.Equal("1", Label(screen, "Panel_TeamStatistics/Matches/value"));
@@ -101,8 +121,30 @@ public class LeagueTests
 		Assert.Equal("Joined", Label(detail, "DetailPopup/Recent/Set5/Joined"));
 		// the kill category's whole ranking (StatLeagueCategory): the eight heroes of the played match, the best first
 		string category = LoginTests.Screen(output, 3);
-		Assert.Equal(Label(screen, "Panel_LeagueStatistics/Kill/Rank1/StatValue"), Label(category, "StatLeagueTopPopup/Rows/Row1/StatValue"));
+		Assert.Equal(Label(screen, "Panel_LeagueStatistics/Kill/Ranking/Rank1/StatValue"), Label(category, "StatLeagueTopPopup/Rows/Row1/StatValue"));
 		Assert.Equal(8, Regex.Matches(category, "StatLeagueTopPopup/Rows/Row[0-9]+/HeroName: label \"[A-Za-z]+\"").Count);
+	}
+
+	[Fact]
+	public void AfterTheSeasonTheStatisticsOfferTheAccountsTopPlacesRewardsEachTakenOnce()
+	{
+		// account_season.json: account_league.json's league with its season over, its matches all played
+		string output = LoginTests.Run("account_season.json", With("tap Menus/League", "wait 5", "tap Tabs/Tab_LeagueStatistics", "wait 3", "screen",
+			"tap Kill/RewardObjects/ButtonReceive", "wait 3", "screen"));
+
+		// the account's heroes played nine sets, the others three: the kill category's first place is the account's, with its reward
+		// (LeagueRewardCSV) for each of its places in the top three
+		string offered = LoginTests.Screen(output, 1);
+		Assert.StartsWith("Most kills: rank 1", Label(offered, "Panel_LeagueStatistics/Kill/RewardObjects/RewardTitle"));
+		int reward = Regex.Matches(offered, "Kill/RewardObjects/RewardUI/Items/item_2_2_[0-9]+/Count: label \"([0-9]+)\"").Sum(m => int.Parse(m.Groups[1].Value));
+		Assert.True(reward >= 30);
+		// taken: the bluestones, and the category shows its ranking again while the others still offer theirs
+		string taken = LoginTests.Screen(output, 2);
+		Assert.Equal("The reward is received.", Label(taken, "MsgPopupPanel/PopupMessage"));
+		Assert.Equal(string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0:N0}", 2500 + reward), Label(taken, "Panel_AccountResource(Clone)/cash"));
+		Assert.DoesNotContain("Kill/RewardObjects", taken);
+		Assert.Contains("Panel_LeagueStatistics/Kill/Ranking/Rank1/PlayerName: label \"Tester\"", taken);
+		Assert.Contains("Panel_LeagueStatistics/Attack/RewardObjects/ButtonReceive: button", taken);
 	}
 
 	[Fact]
@@ -131,27 +173,34 @@ public class LeagueTests
 	}
 
 	[Fact]
-	public void TheAccountsNextTournamentMatchOpensItsBanPopupWithTheOpponentsHeroes()
+	public void TheAccountsNextTournamentMatchOpensItsBanPopupWhereTwoOfTheOpponentsHeroesPickedByTapAreBanned()
 	{
 		string output = LoginTests.Run("account_league.json", With("tap Menus/Tournament", "wait 5",
-			"tap M201/Status/Status(Clone)/BanHero", "wait 5", "screen", "tap BanHeroPopup/ButtonConfirmBan", "wait 1", "screen"));
+			"tap M201/Status/Status(Clone)/BanHero", "wait 5", "screen", "tap HeroThumbGrid/aldric", "tap HeroThumbGrid/mira", "tap HeroThumbGrid/kest",
+			"tap BanHeroPopup/ButtonConfirmBan", "wait 5", "screen", "tap MsgPopupPanel/Button_Confirm", "tap BanHeroPopup/ButtonConfirmBan", "wait 1", "screen"));
 
-		// the semifinal two hours away is in its ban time: the popup lists the heroes the opponent owns (HeroClientCSV's fifteen)
+		// the semifinal two hours away is in its ban time: the popup lists the heroes the opponent owns (HeroClientCSV's fifteen), each
+		// thumb named after its hero
 		string popup = LoginTests.Screen(output, 1);
-		Assert.Equal(15, Regex.Matches(popup, "AllHeroesList/HeroThumbGrid/HeroThumbPrefab\\(Clone\\)/levelLabel").Count);
-		Assert.Contains("BanHeroPopup/ButtonConfirmBan: button", popup);
-		// the code's own check: bans confirmed without a pick
-		Assert.Contains("MsgPopupPanel/PopupMessage: label \"Pick the heroes to ban first.\"", LoginTests.Screen(output, 2));
+		Assert.Equal(15, Regex.Matches(popup, "AllHeroesList/HeroThumbGrid/[a-z]+/levelLabel").Count);
+		Assert.Equal("Ban changes left: 3/3", Label(popup, "BanHeroPopup/BanChangeLeft"));
+		// two heroes picked (a third is one too many), the bans are saved: one change of three used
+		string saved = LoginTests.Screen(output, 2);
+		Assert.Equal("The bans are saved. 2 changes left.", Label(saved, "MsgPopupPanel/PopupMessage"));
+		Assert.Equal("Ban changes left: 2/3", Label(saved, "BanHeroPopup/BanChangeLeft"));
+		// the code's own check: the same bans confirmed again
+		Assert.Equal("Pick the heroes to ban first.", Label(LoginTests.Screen(output, 3), "MsgPopupPanel/PopupMessage"));
 	}
 
 	[Fact]
-	public void TheTournamentsNextMatchTakesAStrategyAndItsVoteListsThePlayersAndRefusesOneTeamAsWinnerAndSecond()
+	public void TheTournamentsNextMatchTakesAStrategyAndItsVoteListsThePlayersRefusesOneTeamAsWinnerAndSecondAndTakesTwoPickedByTap()
 	{
 		// account_tournament.json: the same league, its tournament's quarterfinal half an hour away (bans over, the vote open)
 		string output = LoginTests.Run("account_tournament.json", With("tap Menus/Tournament", "wait 5", "tap M301/Status/Status(Clone)/TeamCompare", "wait 5", "screen",
 			"tap tactics/Aggressive", "tap TeamComparePanel/ButtonBack", "wait 3", "tap M301/Status/Status(Clone)/TeamCompare", "wait 5", "screen",
 			"tap TeamComparePanel/ButtonBack", "wait 3", "tap ButtonVote", "wait 3", "screen",
-			"tap BetElementUnitPrefab(Clone)", "tap BetElementUnitPrefab(Clone)", "wait 1", "tap VotePopup/ButtonVote", "wait 2", "screen"));
+			"tap BetElementsGrid/Index0", "tap BetElementsGrid/Index0", "wait 1", "tap VotePopup/ButtonVote", "wait 2", "screen",
+			"tap MsgPopupPanel/Button_Confirm", "tap VotePopup/ButtonReset", "tap BetElementsGrid/Index0", "tap BetElementsGrid/Index1", "wait 1", "tap VotePopup/ButtonVote", "wait 3", "screen"));
 
 		// the opponent (TournamentTeamDetail) against the account's team, defensive; closed as aggressive, TournamentSetStrategy keeps it
 		string compare = LoginTests.Screen(output, 1);
@@ -161,11 +210,13 @@ public class LeagueTests
 		// the vote: the eight players with their team powers; a right guess of the first one pays TournamentExpectCsv's 1,000 gold
 		string popup = LoginTests.Screen(output, 3);
 		Assert.StartsWith("00:", Label(popup, "VotePopup/BettingDeadlineTime"));
-		Assert.Equal(8, Regex.Matches(popup, "BetElementUnitPrefab\\(Clone\\)/PlayerName").Count);
-		Assert.Equal("Tester", Label(popup, "BetElementUnitPrefab(Clone)/PlayerName"));
-		Assert.Equal("1,000", Label(popup, "BetElementUnitPrefab(Clone)/Reward"));
+		Assert.Equal(8, Regex.Matches(popup, "BetElementsGrid/Index[0-7]/PlayerName").Count);
+		Assert.Equal("Tester", Label(popup, "BetElementsGrid/Index0/PlayerName"));
+		Assert.Equal("1,000", Label(popup, "BetElementsGrid/Index0/Reward"));
 		// the first team picked as both the winner and the second: the server stand-in refuses the vote
 		Assert.Contains("MsgPopupPanel/ErrorLabel: label \"Code : 200008, 9003\"", LoginTests.Screen(output, 4));
+		// picked by tap, the first team as the winner and the second as the second: the vote is taken, one of three
+		Assert.Equal("Your vote is in. 2 votes left.", Label(LoginTests.Screen(output, 5), "MsgPopupPanel/PopupMessage"));
 	}
 
 	[Fact]
@@ -217,7 +268,7 @@ public class LeagueTests
 	}
 
 	[Fact]
-	public void AVoteTakesTwoDifferentPlayersThreeTimesABanTwoOwnedHeroesThreeTimesAndAStrategyASetNotStarted()
+	public void AVoteTakesTwoDifferentPlayersThreeTimesABanTwoOwnedHeroesThreeTimesAStrategyASetNotStartedAndAJoinOneAccountOutsideALeague()
 	{
 		GameServer.Account tournament = Account("account_tournament.json");
 		Assert.Equal(9003, Ask(tournament, 200008, "{\"bet1\":2,\"bet2\":2}"));
@@ -240,5 +291,20 @@ public class LeagueTests
 		var next = hours.First(h => h.match == 2);
 		Assert.Equal(9009, Ask(league, 20008, "{\"day\":" + played.day + ",\"hour\":" + played.hour + ",\"set\":1,\"order\":2}"));
 		Assert.Equal(0, Ask(league, 20008, "{\"day\":" + next.day + ",\"hour\":" + next.hour + ",\"set\":1,\"order\":2}"));
+		// an account joins a league once: the next LeagueInfo names it
+		GameServer.Account join = Account("account_join.json");
+		Assert.Equal(0, Ask(join, 20010, "{}"));
+		Assert.Equal(1, (int)join.Handle(20007, "league", "info", new Newtonsoft.Json.Linq.JObject(), "")["Data"]["LeagueNo"]);
+		Assert.Equal(9007, Ask(join, 20010, "{}"));
+	}
+
+	[Fact]
+	public void ACategorysTopRewardIsTakenOnceAndOnlyAfterTheSeason()
+	{
+		Assert.Equal(9009, Ask(Account("account_league.json"), 110005, "{\"type\":1}"));
+		GameServer.Account season = Account("account_season.json");
+		Assert.Equal(0, Ask(season, 110005, "{\"type\":1}"));
+		Assert.Equal(9007, Ask(season, 110005, "{\"type\":1}"));
+		Assert.Equal(9003, Ask(season, 110005, "{\"type\":7}"));
 	}
 }
