@@ -128,6 +128,27 @@ public class ArenaTests
 	}
 
 	[Fact]
+	public void TheArenaShopSellsForMedalsAndShowsAHeroTooDearInsteadOfSellingIt()
+	{
+		string output = Run("tap Menus/Arena", "wait 5", "tap ShopButton", "wait 2", "screen", "tap Common_16", "wait 1",
+			"tap ShopBuyPopup/PurchaseButton", "wait 3", "screen", "tap MsgPopupPanel/Button_Confirm", "tap Tabs/Tab_Hero", "wait 1",
+			"tap Hero_False_0_17", "wait 2", "screen");
+
+		// the arena's rows of ShopCSV (ShopType 2): 20000 gold for 300 of the account's 500 medals, bought through ShopBuy
+		Assert.Contains("ArenaShopPopup/CurrentMedalCount: label \"500\"", LoginTests.Screen(output, 1));
+		Assert.Contains("ArenaShopPopup/Grid/Common_16/PriceValue: label \"300\"", LoginTests.Screen(output, 1));
+		string bought = LoginTests.Screen(output, 2);
+		Assert.Contains("ArenaShopPopup/CurrentMedalCount: label \"200\"", bought);
+		Assert.Contains("Panel_AccountResource(Clone)/gold: label \"140,000\"", bought);
+		Assert.Contains("MsgPopupPanel/PopupMessage: label \"You got it!\"", bought);
+		// Brann costs 2000 medals: no buy popup, the hero's info instead
+		string dear = LoginTests.Screen(output, 3);
+		Assert.Contains("ArenaShopPopup/Grid/Hero_False_0_17/PriceValue: label \"2,000\"", dear);
+		Assert.Contains("CollectionHeroInfoPopup/ButtonBack: button", dear);
+		Assert.DoesNotContain("ShopBuyPopup/PurchaseButton", dear);
+	}
+
+	[Fact]
 	public void TwoArenaTeamsSwapAHeroByADragThatTheServerKeeps()
 	{
 		string output = Run("tap Menus/Arena", "wait 5", "tap SetTeamButton", "wait 2",
