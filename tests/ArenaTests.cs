@@ -163,6 +163,25 @@ public class ArenaTests
 	}
 
 	[Fact]
+	public void AHeroFromTheListOfAllHeroesGoesIntoAnArenaTeamByADrag()
+	{
+		// account_arena.json: a fifth hero (15, level 7) in no team; dragged onto team 1's level 10 hero, they change places
+		string output = LoginTests.Run("account_arena.json", System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Concat(Login, new[] { "tap Menus/Arena", "wait 5",
+			"tap SetTeamButton", "wait 2", "screen", "drag TeamHeroList/HeroListGrid/15 ArenaTeamManagePopup/Team1/Pos1/HeroThumbPrefab(Clone)", "wait 3", "screen" })));
+
+		string list = LoginTests.Screen(output, 1);
+		Assert.Contains("ArenaTeamManagePopup/TeamHeroList/HeroListGrid/15/levelLabel: label \"Lv.7\"", list);
+		Assert.DoesNotContain("HeroListGrid/11/", list);
+		Assert.DoesNotContain("MsgPopupPanel", list);
+		string after = LoginTests.Screen(output, 2);
+		Assert.Contains("ArenaTeamManagePopup/TeamHeroList/HeroListGrid/11/levelLabel: label \"Lv.10\"", after);
+		Assert.DoesNotContain("HeroListGrid/15/", after);
+		Assert.Contains("ArenaTeamManagePopup/Team1/Pos1/HeroThumbPrefab(Clone)/levelLabel: label \"Lv.7\"", after);
+		Assert.Contains("MyArenaInfo/Team1/Pos1/HeroThumbPrefab(Clone)/levelLabel: label \"Lv.7\"", after);
+		Assert.Contains("150001 arena/set_team -> S=0", output);
+	}
+
+	[Fact]
 	public void ARaidBattleRecordsItsDamageOnTheRaidAndItsRankingAndItsRewardsAreTakenOnce()
 	{
 		string output = Run("tap Menus/Raid", "wait 5", "screen", "tap raidListPanel/Group2", "wait 3", "screen",
