@@ -160,6 +160,8 @@ public class ArenaTests
 		Assert.Contains("ArenaTeamManagePopup/Team2/Pos1/HeroThumbPrefab(Clone)/levelLabel: label \"Lv.10\"", teams);
 		Assert.Contains("MyArenaInfo/Team1/Pos1/HeroThumbPrefab(Clone)/levelLabel: label \"Lv.5\"", teams);
 		Assert.Contains("150001 arena/set_team -> S=0", output);
+		// the team's thumbs get their drag before their hero; the drag item takes the hero when it is set, so the drag starts cleanly
+		Assert.DoesNotContain("OnDragDropStart", LoginTests.Errors);
 	}
 
 	[Fact]

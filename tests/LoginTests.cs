@@ -49,6 +49,10 @@ public class LoginTests
 		return RunIn(Path.Combine(Path.GetTempPath(), "login-test-" + Guid.NewGuid().ToString("N")), account, commands);
 	}
 
+	// What the last run wrote to standard error (the engine's logged exceptions among it).
+	[ThreadStatic]
+	internal static string Errors;
+
 	// install: the install's data folder (GAME_DATA_PATH); a run after another on the same folder finds what that one left
 	internal static string RunIn(string install, string account, params string[] commands)
 	{
@@ -76,6 +80,8 @@ public class LoginTests
 			player.StandardInput.Close();
 			string output = player.StandardOutput.ReadToEnd();
 			Assert.True(player.WaitForExit(180000));
+			player.WaitForExit();
+			Errors = errors.ToString();
 			Assert.True(output.Contains("scene: "), output + errors);
 			return output;
 		}

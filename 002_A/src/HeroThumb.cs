@@ -291,6 +291,7 @@ public class HeroThumb : MonoBehaviour
 
         this.teamSide = teamSide;
         heroIndex = hero.HeroIndex;
+        if (dragdropItem != null) dragdropItem.HeroIndex = heroIndex;
         heroId = hero.HeroId;
         this.ThumbType = thumbType;
         SkinClientCSV sc = SkinClientRepository.Instance.Find(hero.SkinId);
@@ -1003,7 +1004,7 @@ public class HeroThumb : MonoBehaviour
     public void EnableDragDrop(HeroThumbDragDropHandler mainHandler, GameObject dragPanel, VALMEBEX.GameLogic.Data.MatchTypes _matchType)
     {
         // Each call adds another drag item component, so this should be called once per thumb. The
-        // hero index is copied at this moment, so call it after the hero is set.
+        // hero index is copied now, and again whenever a hero is set (SetHeroEnableInteraction).
         dragdropItem = this.gameObject.AddComponent<HeroThumbDragDropItem>();
         if (dragdropItem != null)
         {
