@@ -187,7 +187,7 @@ public class ArenaTests
 	public void ARaidBattleRecordsItsDamageOnTheRaidAndItsRankingAndItsRewardsAreTakenOnce()
 	{
 		string output = Run("tap Menus/Raid", "wait 5", "screen", "tap raidListPanel/Group2", "wait 3", "screen",
-			"tap CurrentRaidBattle/RankRewardButton", "wait 2", "screen", "tap MsgPopupPanel/Button_Confirm",
+			"tap RankingUI/UpturnHeroButton", "tap CurrentRaidBattle/RankRewardButton", "wait 2", "screen", "tap MsgPopupPanel/Button_Confirm",
 			"tap CurrentRaidBattle/TeamCompareButton", "wait 2", "tap CombatSetup_Raid/StartCombatButton", "wait 10", "scene",
 			"wait 100", "screen", "tap RaidCombatResult/ButtonGoRaid", "wait 5", "tap raidListPanel/Group2", "wait 3", "screen",
 			"tap CurrentRaidBattle/ClearRewardButton", "wait 3", "tap CurrentRaidBattle/RankRewardButton", "wait 3",
@@ -199,8 +199,11 @@ public class ArenaTests
 		Assert.Contains("CurrentRaidBattle/HPLabel: label \"1,000\"", detail);
 		Assert.Contains("CurrentRaidBattle/BattleCountLabel: label \"Battles left: 3/3\"", detail);
 		Assert.Contains("RankingUI/MyRank: label \"4\"", detail);
-		// no ranking reward before a battle
-		Assert.Contains("MsgPopupPanel/PopupMessage: label \"Fight in this raid first to earn its ranking reward.\"", LoginTests.Screen(output, 3));
+		// the season's upturn hero (the login's UpturnHeroList) in its popup; no ranking reward before a battle
+		string refused = LoginTests.Screen(output, 3);
+		Assert.Contains("RankingUI/UpturnPopup/HeroName: label \"Mira (Default)\"", refused);
+		Assert.Contains("RankingUI/UpturnPopup/UpturnRatio: label \"1.5\"", refused);
+		Assert.Contains("MsgPopupPanel/PopupMessage: label \"Fight in this raid first to earn its ranking reward.\"", refused);
 		// the set-up starts the battle (the server says the raid is on), the battle library plays it to its result
 		Assert.StartsWith("SceneBattleRaid", LoginTests.Screen(output, 4));
 		Assert.Matches("RaidCombatResult/ThisCombatDamage: label \"\\+ [1-9][0-9,]*\"", LoginTests.Screen(output, 5));
