@@ -187,11 +187,11 @@ public class ArenaTests
 	public void ARaidBattleRecordsItsDamageOnTheRaidAndItsRankingAndItsRewardsAreTakenOnce()
 	{
 		string output = Run("tap Menus/Raid", "wait 5", "screen", "tap raidListPanel/Group2", "wait 3", "screen",
-			"tap RankingUI/UpturnHeroButton", "tap CurrentRaidBattle/RankRewardButton", "wait 2", "screen", "tap MsgPopupPanel/Button_Confirm",
+			"tap RankingUI/UpturnHeroButton", "tap RankingUI/ButtonRankingRewards", "tap CurrentRaidBattle/RankRewardButton", "wait 2", "screen", "tap MsgPopupPanel/Button_Confirm",
 			"tap CurrentRaidBattle/TeamCompareButton", "wait 2", "tap CombatSetup_Raid/StartCombatButton", "wait 10", "scene",
 			"wait 100", "screen", "tap RaidCombatResult/ButtonGoRaid", "wait 5", "tap raidListPanel/Group2", "wait 3", "screen",
 			"tap CurrentRaidBattle/ClearRewardButton", "wait 3", "tap CurrentRaidBattle/RankRewardButton", "wait 3",
-			"tap CurrentRaidBattle/ClearRewardButton", "wait 3", "screen");
+			"tap CurrentRaidBattle/ClearRewardButton", "wait 3", "screen", "tap MsgPopupPanel/Button_Confirm", "tap Btn_Back", "wait 2", "tap Btn_Back", "wait 5", "scene");
 
 		// the raids of the account (two groups), the second one's boss and its ranking: the other players and the account, no damage yet
 		Assert.Contains("raidListPanel/Group1/SummonInfo: label \"Dragon raid\"", LoginTests.Screen(output, 1));
@@ -203,6 +203,9 @@ public class ArenaTests
 		string refused = LoginTests.Screen(output, 3);
 		Assert.Contains("RankingUI/UpturnPopup/HeroName: label \"Mira (Default)\"", refused);
 		Assert.Contains("RankingUI/UpturnPopup/UpturnRatio: label \"1.5\"", refused);
+		// the ranking rewards by share of the damage (RaidRewardCSV's rate rows)
+		Assert.Contains("raidRankRewardInfoPanel/RewardGrid/0.5/RangeLabel: label \"Damage share 50 % to 100 %\"", refused);
+		Assert.Contains("raidRankRewardInfoPanel/RewardGrid/item_2_1_6000/Count: label \"6000\"", refused);
 		Assert.Contains("MsgPopupPanel/PopupMessage: label \"Fight in this raid first to earn its ranking reward.\"", refused);
 		// the set-up starts the battle (the server says the raid is on), the battle library plays it to its result
 		Assert.StartsWith("SceneBattleRaid", LoginTests.Screen(output, 4));
@@ -214,6 +217,8 @@ public class ArenaTests
 		Assert.Contains("RankingUI/MyDamage: label \"1,000\"", after);
 		// the fallen boss's reward and the ranking reward are given; the boss's reward a second time is refused
 		Assert.Contains("MsgPopupPanel/PopupMessage: label \"This reward was already received.\"", LoginTests.Screen(output, 7));
+		// the back button leaves the raids for the lobby
+		Assert.StartsWith("SceneMain", LoginTests.Screen(output, 8));
 	}
 
 	private static readonly string[] ChaseToStage2 = { "tap Menus/Spector", "wait 5", "screen", "tap ResetButton", "screen", "tap MsgPopupPanel/Button_Confirm",
