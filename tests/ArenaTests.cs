@@ -221,6 +221,35 @@ public class ArenaTests
 		Assert.StartsWith("SceneMain", LoginTests.Screen(output, 8));
 	}
 
+	[Fact]
+	public void ATrainingRaidIsFoughtWithoutTheServerAndItsDamageKeptOnTheClient()
+	{
+		// account_training.json: no raids, a league raid; the client offers RaidCSV group 1 as the week's training raid. It
+		// reckons the training week from the server's date at midnight in the device's zone: the device is in the game's zone.
+		string zone = Environment.GetEnvironmentVariable("TZ");
+		Environment.SetEnvironmentVariable("TZ", "Asia/Seoul");
+		string output;
+		try
+		{
+			output = LoginTests.Run("account_training.json", System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Concat(Login, new[] { "tap Menus/Raid", "wait 5",
+				"tap raidListPanel/Group1", "wait 3", "screen", "tap CurrentRaidBattle/TeamCompareButton", "wait 2", "tap CombatSetup_Raid/StartCombatButton",
+				"wait 110", "tap RaidCombatResult/ButtonGoRaid", "wait 5", "tap raidListPanel/Group1", "wait 3", "screen" })));
+		}
+		finally
+		{
+			Environment.SetEnvironmentVariable("TZ", zone);
+		}
+
+		string before = LoginTests.Screen(output, 1);
+		Assert.Contains("CurrentRaidBattle/TeamCompareLabel: label \"Practice\"", before);
+		Assert.Contains("RankingUI/grid/UnitRaidTrainingRecord(Clone)/teamName: label \"My damage (0 tries)\"", before);
+		// the battle's damage is kept on the client (no RaidStatus or RaidBattle request) and shown as the training's record
+		string after = LoginTests.Screen(output, 2);
+		Assert.Contains("RankingUI/grid/UnitRaidTrainingRecord(Clone)/teamName: label \"My damage (1 tries)\"", after);
+		Assert.Matches("UnitRaidTrainingRecord\\(Clone\\)/damage: label \"[1-9][0-9,]*\\(", after);
+		Assert.DoesNotMatch("10000[23] raid/", output);
+	}
+
 	private static readonly string[] ChaseToStage2 = { "tap Menus/Spector", "wait 5", "screen", "tap ResetButton", "screen", "tap MsgPopupPanel/Button_Confirm",
 		"tap RewardInfo/ButtonSetup", "wait 2", "tap AvailableHeroesGrid/HeroThumbPrefab(Clone)", "wait 1", "tap CombatSetup_SpecterChase/StartCombatButton",
 		"wait 50", "tap SceneEndingUIRoot/TouchUI", "wait 15", "screen", "tap SpecterChaseStageResult/ButtonExit", "wait 5",
