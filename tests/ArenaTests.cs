@@ -128,6 +128,27 @@ public class ArenaTests
 	}
 
 	[Fact]
+	public void TheArenaShopSellsForMedalsAndShowsAHeroTooDearInsteadOfSellingIt()
+	{
+		string output = Run("tap Menus/Arena", "wait 5", "tap ShopButton", "wait 2", "screen", "tap Common_16", "wait 1",
+			"tap ShopBuyPopup/PurchaseButton", "wait 3", "screen", "tap MsgPopupPanel/Button_Confirm", "tap Tabs/Tab_Hero", "wait 1",
+			"tap Hero_False_0_17", "wait 2", "screen");
+
+		// the arena's rows of ShopCSV (ShopType 2): 20000 gold for 300 of the account's 500 medals, bought through ShopBuy
+		Assert.Contains("ArenaShopPopup/CurrentMedalCount: label \"500\"", LoginTests.Screen(output, 1));
+		Assert.Contains("ArenaShopPopup/Grid/Common_16/PriceValue: label \"300\"", LoginTests.Screen(output, 1));
+		string bought = LoginTests.Screen(output, 2);
+		Assert.Contains("ArenaShopPopup/CurrentMedalCount: label \"200\"", bought);
+		Assert.Contains("Panel_AccountResource(Clone)/gold: label \"140,000\"", bought);
+		Assert.Contains("MsgPopupPanel/PopupMessage: label \"You got it!\"", bought);
+		// Brann costs 2000 medals: no buy popup, the hero's info instead
+		string dear = LoginTests.Screen(output, 3);
+		Assert.Contains("ArenaShopPopup/Grid/Hero_False_0_17/PriceValue: label \"2,000\"", dear);
+		Assert.Contains("CollectionHeroInfoPopup/ButtonBack: button", dear);
+		Assert.DoesNotContain("ShopBuyPopup/PurchaseButton", dear);
+	}
+
+	[Fact]
 	public void TwoArenaTeamsSwapAHeroByADragThatTheServerKeeps()
 	{
 		string output = Run("tap Menus/Arena", "wait 5", "tap SetTeamButton", "wait 2",
@@ -139,17 +160,38 @@ public class ArenaTests
 		Assert.Contains("ArenaTeamManagePopup/Team2/Pos1/HeroThumbPrefab(Clone)/levelLabel: label \"Lv.10\"", teams);
 		Assert.Contains("MyArenaInfo/Team1/Pos1/HeroThumbPrefab(Clone)/levelLabel: label \"Lv.5\"", teams);
 		Assert.Contains("150001 arena/set_team -> S=0", output);
+		// the team's thumbs get their drag before their hero; the drag item takes the hero when it is set, so the drag starts cleanly
+		Assert.DoesNotContain("OnDragDropStart", LoginTests.Errors);
+	}
+
+	[Fact]
+	public void AHeroFromTheListOfAllHeroesGoesIntoAnArenaTeamByADrag()
+	{
+		// account_arena.json: a fifth hero (15, level 7) in no team; dragged onto team 1's level 10 hero, they change places
+		string output = LoginTests.Run("account_arena.json", System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Concat(Login, new[] { "tap Menus/Arena", "wait 5",
+			"tap SetTeamButton", "wait 2", "screen", "drag TeamHeroList/HeroListGrid/15 ArenaTeamManagePopup/Team1/Pos1/HeroThumbPrefab(Clone)", "wait 3", "screen" })));
+
+		string list = LoginTests.Screen(output, 1);
+		Assert.Contains("ArenaTeamManagePopup/TeamHeroList/HeroListGrid/15/levelLabel: label \"Lv.7\"", list);
+		Assert.DoesNotContain("HeroListGrid/11/", list);
+		Assert.DoesNotContain("MsgPopupPanel", list);
+		string after = LoginTests.Screen(output, 2);
+		Assert.Contains("ArenaTeamManagePopup/TeamHeroList/HeroListGrid/11/levelLabel: label \"Lv.10\"", after);
+		Assert.DoesNotContain("HeroListGrid/15/", after);
+		Assert.Contains("ArenaTeamManagePopup/Team1/Pos1/HeroThumbPrefab(Clone)/levelLabel: label \"Lv.7\"", after);
+		Assert.Contains("MyArenaInfo/Team1/Pos1/HeroThumbPrefab(Clone)/levelLabel: label \"Lv.7\"", after);
+		Assert.Contains("150001 arena/set_team -> S=0", output);
 	}
 
 	[Fact]
 	public void ARaidBattleRecordsItsDamageOnTheRaidAndItsRankingAndItsRewardsAreTakenOnce()
 	{
 		string output = Run("tap Menus/Raid", "wait 5", "screen", "tap raidListPanel/Group2", "wait 3", "screen",
-			"tap CurrentRaidBattle/RankRewardButton", "wait 2", "screen", "tap MsgPopupPanel/Button_Confirm",
+			"tap RankingUI/UpturnHeroButton", "tap RankingUI/ButtonRankingRewards", "tap CurrentRaidBattle/RankRewardButton", "wait 2", "screen", "tap MsgPopupPanel/Button_Confirm",
 			"tap CurrentRaidBattle/TeamCompareButton", "wait 2", "tap CombatSetup_Raid/StartCombatButton", "wait 10", "scene",
 			"wait 100", "screen", "tap RaidCombatResult/ButtonGoRaid", "wait 5", "tap raidListPanel/Group2", "wait 3", "screen",
 			"tap CurrentRaidBattle/ClearRewardButton", "wait 3", "tap CurrentRaidBattle/RankRewardButton", "wait 3",
-			"tap CurrentRaidBattle/ClearRewardButton", "wait 3", "screen");
+			"tap CurrentRaidBattle/ClearRewardButton", "wait 3", "screen", "tap MsgPopupPanel/Button_Confirm", "tap Btn_Back", "wait 2", "tap Btn_Back", "wait 5", "scene");
 
 		// the raids of the account (two groups), the second one's boss and its ranking: the other players and the account, no damage yet
 		Assert.Contains("raidListPanel/Group1/SummonInfo: label \"Dragon raid\"", LoginTests.Screen(output, 1));
@@ -157,8 +199,14 @@ public class ArenaTests
 		Assert.Contains("CurrentRaidBattle/HPLabel: label \"1,000\"", detail);
 		Assert.Contains("CurrentRaidBattle/BattleCountLabel: label \"Battles left: 3/3\"", detail);
 		Assert.Contains("RankingUI/MyRank: label \"4\"", detail);
-		// no ranking reward before a battle
-		Assert.Contains("MsgPopupPanel/PopupMessage: label \"Fight in this raid first to earn its ranking reward.\"", LoginTests.Screen(output, 3));
+		// the season's upturn hero (the login's UpturnHeroList) in its popup; no ranking reward before a battle
+		string refused = LoginTests.Screen(output, 3);
+		Assert.Contains("RankingUI/UpturnPopup/HeroName: label \"Mira (Default)\"", refused);
+		Assert.Contains("RankingUI/UpturnPopup/UpturnRatio: label \"1.5\"", refused);
+		// the ranking rewards by share of the damage (RaidRewardCSV's rate rows)
+		Assert.Contains("raidRankRewardInfoPanel/RewardGrid/0.5/RangeLabel: label \"Damage share 50 % to 100 %\"", refused);
+		Assert.Contains("raidRankRewardInfoPanel/RewardGrid/item_2_1_6000/Count: label \"6000\"", refused);
+		Assert.Contains("MsgPopupPanel/PopupMessage: label \"Fight in this raid first to earn its ranking reward.\"", refused);
 		// the set-up starts the battle (the server says the raid is on), the battle library plays it to its result
 		Assert.StartsWith("SceneBattleRaid", LoginTests.Screen(output, 4));
 		Assert.Matches("RaidCombatResult/ThisCombatDamage: label \"\\+ [1-9][0-9,]*\"", LoginTests.Screen(output, 5));
@@ -169,6 +217,37 @@ public class ArenaTests
 		Assert.Contains("RankingUI/MyDamage: label \"1,000\"", after);
 		// the fallen boss's reward and the ranking reward are given; the boss's reward a second time is refused
 		Assert.Contains("MsgPopupPanel/PopupMessage: label \"This reward was already received.\"", LoginTests.Screen(output, 7));
+		// the back button leaves the raids for the lobby
+		Assert.StartsWith("SceneMain", LoginTests.Screen(output, 8));
+	}
+
+	[Fact]
+	public void ATrainingRaidIsFoughtWithoutTheServerAndItsDamageKeptOnTheClient()
+	{
+		// account_training.json: no raids, a league raid; the client offers RaidCSV group 1 as the week's training raid. It
+		// reckons the training week from the server's date at midnight in the device's zone: the device is in the game's zone.
+		string zone = Environment.GetEnvironmentVariable("TZ");
+		Environment.SetEnvironmentVariable("TZ", "Asia/Seoul");
+		string output;
+		try
+		{
+			output = LoginTests.Run("account_training.json", System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Concat(Login, new[] { "tap Menus/Raid", "wait 5",
+				"tap raidListPanel/Group1", "wait 3", "screen", "tap CurrentRaidBattle/TeamCompareButton", "wait 2", "tap CombatSetup_Raid/StartCombatButton",
+				"wait 110", "tap RaidCombatResult/ButtonGoRaid", "wait 5", "tap raidListPanel/Group1", "wait 3", "screen" })));
+		}
+		finally
+		{
+			Environment.SetEnvironmentVariable("TZ", zone);
+		}
+
+		string before = LoginTests.Screen(output, 1);
+		Assert.Contains("CurrentRaidBattle/TeamCompareLabel: label \"Practice\"", before);
+		Assert.Contains("RankingUI/grid/UnitRaidTrainingRecord(Clone)/teamName: label \"My damage (0 tries)\"", before);
+		// the battle's damage is kept on the client (no RaidStatus or RaidBattle request) and shown as the training's record
+		string after = LoginTests.Screen(output, 2);
+		Assert.Contains("RankingUI/grid/UnitRaidTrainingRecord(Clone)/teamName: label \"My damage (1 tries)\"", after);
+		Assert.Matches("UnitRaidTrainingRecord\\(Clone\\)/damage: label \"[1-9][0-9,]*\\(", after);
+		Assert.DoesNotMatch("10000[23] raid/", output);
 	}
 
 	private static readonly string[] ChaseToStage2 = { "tap Menus/Spector", "wait 5", "screen", "tap ResetButton", "screen", "tap MsgPopupPanel/Button_Confirm",
