@@ -1,3 +1,4 @@
+using System.Linq;
 using Xunit;
 
 // The lobby's jobs run as a user runs them: the player with piped commands, logged in with account_named.json (LoginTests.Run).
@@ -42,6 +43,30 @@ public class LobbyTests
 		// the unregister takes only its word; then the account is gone and the title shows
 		Assert.Contains("MsgPopupPanel/PopupMessage: label \"The text you typed does not match.\"", LoginTests.Screen(output, 3));
 		Assert.StartsWith("SceneTitle", LoginTests.Screen(output, 4));
+	}
+
+	[Fact]
+	public void TheLanguageChosenInTheOptionsIsKeptAndTheNextStartReadsTheTextsFromItsTable()
+	{
+		string install = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "lobby-test-" + System.Guid.NewGuid().ToString("N"));
+		string chosen = LoginTests.RunIn(install, "account_lobby.json", Login[0], Login[1], Login[2], Login[3], Login[4],
+			"tap Button_Option", "tap Button_Language", "tap Btn_English", "screen", "tap MsgPopupPanel/Button_Confirm", "wait 5", "scene");
+		string output = LoginTests.RunIn(install, "account_lobby.json", Login[0], Login[1], Login[2], Login[3], Login[4],
+			"tap Menus/Conquest", "wait 3", "screen", "tap Button_Option", "tap Button_Language", "tap Btn_English", "screen");
+
+		// a new choice asks for the restart and logs out to the title
+		Assert.Contains("MsgPopupPanel/PopupTitle: label \"언어 변경\"", LoginTests.Screen(chosen, 1));
+		Assert.StartsWith("SceneTitle", LoginTests.Screen(chosen, 2));
+		// the next start reads the UI texts through UITextCSV_EN (localize_scheme.json), which holds every UI text; English stays chosen
+		Assert.Contains("Conquest_False_002000/Time_Duration: label \"Takes 2h\"", LoginTests.Screen(output, 1));
+		Assert.DoesNotContain("MsgPopupPanel/PopupTitle", LoginTests.Screen(output, 2));
+		Assert.Empty(Ids("UITextCSV").Except(Ids("UITextCSV_EN")));
+	}
+
+	// The ids of a shipped table (002_A/Data/db).
+	private static System.Collections.Generic.IEnumerable<string> Ids(string table)
+	{
+		return System.IO.File.ReadLines(System.IO.Path.Combine(LoginTests.Root(), "002_A", "Data", "db", table + ".csv")).Skip(1).Select(line => line.Split(',')[0]);
 	}
 
 	[Fact]

@@ -8,7 +8,7 @@ using Xunit;
 [Collection("player")]
 public class LoginTests
 {
-	private static string Root()
+	internal static string Root()
 	{
 		string root = AppContext.BaseDirectory;
 		while (!File.Exists(Path.Combine(root, "Game.sln")))

@@ -226,6 +226,11 @@ public class DataFileManager: SingletonAsComponent<DataFileManager>
             return false;
         }
         Battle.SqliteStore.Instance.Open(dbPath);
+        // The language chosen in the options (a restart takes it): the UI texts are read through its locale table.
+        DSLocaleManager.Instance.ReadLocalizeScheme();
+        DSLocaleManager.LocalizeScheme texts = DSLocaleManager.Instance.FindLocalizeScheme(typeof(UITextCSV).Name);
+        if (texts != null)
+            GameData.UITextRepository.Instance.SetLocaleInfo(DSLocaleManager.Instance.GetLocaleSuffix(), texts.localfile, texts.columns);
 
         LoadGameplayFile(rootPath, typeof(EventDropCSV), EventDropCSVRepository.Instance.Load);
         LoadGameplayFile(rootPath, typeof(PlatformAchievementCSV), PlatformAchievementCSVRepository.Instance.Load);
