@@ -28,15 +28,19 @@ public class LobbyTests
 	public void OptionsKeepTheirTogglesAndTheUnregisterAsksForItsWordThenLogsOut()
 	{
 		string output = Run("account_named.json",
-			"tap Button_Option", "screen", "tap KillEffect/Button_On", "tap FPS/Button_Off", "tap Button_Close", "tap Button_Option", "screen",
+			"tap Button_Option", "screen", "tap KillEffect/Button_On", "tap FPS/Button_Off", "drag VolumeSlider 0.3", "drag VolumeSlider_BGM 0.55",
+			"tap Button_Close", "tap Button_Option", "screen",
 			"tap Button_GameQuit", "tap MsgPopupPanel/Button_Ok", "type Input Delete", "screen",
 			"tap MsgPopupPanel/Button_Confirm", "type Input Delete account", "wait 5", "scene");
 
-		// the stored defaults: kill effect off, 30 fps; the changes are read back when the popup opens again
+		// the stored defaults: kill effect off, 30 fps, the sound's 0.8 volumes; the changes are read back when the popup opens again
 		Shows(LoginTests.Screen(output, 1),
 			"Panel_Option/KillEffect/Button_Off/Check: sprite check",
-			"Panel_Option/FPS/Button_On/Check: sprite check");
+			"Panel_Option/FPS/Button_On/Check: sprite check",
+			"Panel_Option/VolumeSlider: slider 0.8",
+			"Panel_Option/VolumeSlider_BGM: slider 0.8");
 		string again = LoginTests.Screen(output, 2);
+		Shows(again, "Panel_Option/VolumeSlider: slider 0.3", "Panel_Option/VolumeSlider_BGM: slider 0.55");
 		Assert.Contains("Panel_Option/KillEffect/Button_On/Check: sprite check", again);
 		Assert.DoesNotContain("Panel_Option/KillEffect/Button_Off/Check", again);
 		Assert.Contains("Panel_Option/FPS/Button_Off/Check: sprite check", again);

@@ -326,6 +326,11 @@ public class UIProgressBar : MonoBehaviour
 
 public class UISlider : UIProgressBar
 {
+	/// <summary>A drag on the slider puts its value where the touch is along it (a placeholder slider spans the screen's width).</summary>
+	void OnDrag(Vector2 delta)
+	{
+		if (UICamera.currentTouch != null) value = UICamera.currentTouch.pos.x / Screen.width;
+	}
 }
 
 public class UIScrollBar : UIProgressBar
