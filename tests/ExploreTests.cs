@@ -146,6 +146,25 @@ public class ExploreTests
 	}
 
 	[Fact]
+	public void ThePauseResumesOrLeavesTheBattleForPartOfItsEnergy()
+	{
+		string output = LobbyTests.Run("account_named.json", ToSetup("Stage_100103",
+			"tap ButtonStartStage", "wait 5", "tap Button_Pause", "screen", "tap MsgPopupPanel/Button_Ok", "wait 2", "screen",
+			"tap Button_Pause", "tap MsgPopupPanel/Button_Cancel", "wait 5", "screen"));
+
+		// the pause stops the battle's clock and asks; leaving costs GameConstantCSV's Pve_Pause_Rate (50%) of the stage's 6 energy
+		string paused = LoginTests.Screen(output, 1);
+		Assert.Contains("MsgPopupPanel/PopupMessage: label \"Leave this battle? Leaving costs 3 of the energy the stage took.\"", paused);
+		Assert.Contains("UI_GameTime: label \"00:05\"", paused);
+		Assert.Contains("UI_GameTime: label \"00:08\"", LoginTests.Screen(output, 2));
+		// leaving (PVEPauseStage) goes back to the stage panel: 3 of the 6 energy come back, the stage's plays are not counted
+		string left = LoginTests.Screen(output, 3);
+		Assert.StartsWith("SceneExploreBook", left);
+		Assert.Contains("energy: label \"57/70\"", left);
+		Assert.Contains("Stage_100103/RemainStageCount: label \"[FFFFFF]10[-] / 10\"", left);
+	}
+
+	[Fact]
 	public void TheWonBattlesCombatAnalysisReadsItsSummary()
 	{
 		string output = LobbyTests.Run("account_named.json", ToSetup("Stage_100103",

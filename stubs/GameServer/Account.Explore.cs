@@ -1,5 +1,5 @@
-// The game server's stand-in, explore part: a stage's play count refill, an area's star reward and the tutorial cheat, from the request and
-// the account.
+// The game server's stand-in, explore part: a stage's play count refill, an area's star reward, leaving a stage's battle and the tutorial
+// cheat, from the request and the account.
 using System.Collections.Generic;
 using System.Linq;
 using Newtonsoft.Json.Linq;
@@ -31,6 +31,23 @@ namespace GameServer
 			record["ResetDate"] = Now;
 			return new JObject(new JProperty("StageID", stage), new JProperty("PlayCount", 0), new JProperty("ResetCount", record["ResetCount"]),
 				new JProperty("ResetDate", 0));
+		}
+
+		/// <summary>PVEPauseStage {stage, seconds}: the battle of an entered stage is left; of the consume_energy spent on entering, all but
+		/// GameConstantCSV's Pve_Pause_Rate percent (what the client's quit popup says leaving costs) comes back.</summary>
+		[Handles(30004)]
+		JObject QuitStage(JObject request)
+		{
+			int stage = (int?)request["stage"] ?? 0;
+			Dictionary<string, string> row = data.Find("PVEStageCSV", "StageId", stage.ToString());
+			if (row == null)
+			{
+				return Error(ErrorUnknownId, "no stage " + stage);
+			}
+			int energy = int.Parse(row["consume_energy"]);
+			int cost = energy * int.Parse(data.Find("GameConstantCSV", "Name", "Pve_Pause_Rate")["Value"]) / 100;
+			UserInfo["Energy"] = (int)UserInfo["Energy"] + energy - cost;
+			return new JObject(new JProperty("StageID", stage));
 		}
 
 		/// <summary>PVEAreaReward {areaId, starCount}: PVEAreaRewardCSV's reward of that star count, once, when the area's stage
