@@ -165,6 +165,29 @@ public class ExploreTests
 	}
 
 	[Fact]
+	public void TheTimeStopCardPutFirstInAnExploreBattleStopsTheChosenEnemyForThreeSeconds()
+	{
+		// as SceneBattlePvE puts it: card 45003 (002_A/Data's CardDataJson, read by the battle library) before the team's own cards
+		VALMEBEX.GameLogic.Data.MatchSetting setting = Tests.BattleTests.Setting(VALMEBEX.GameLogic.Data.MatchTypes.PvE);
+		setting.LeftTeam.StrategyCards.Insert(0, 45003);
+		Battle.ReplayBattle battle = new Battle.ReplayBattle(setting);
+		Assert.Equal(new[] { 45003, 1, 2 }, battle.LeftTeam.Slots.Select(c => c.Id));
+		Battle.Hero2 enemy = battle.RightTeam.Members.Last();
+		while (battle.CurrentFrame < 30)
+		{
+			battle.Update();
+		}
+		Assert.True(battle.HardCastCard(45003, enemy.EntityId));
+		battle.Update();
+		Assert.True(enemy.HasStatus(VALMEBEX.GameLogic.Character.HeroStatus.Stasis));
+		while (battle.CurrentFrame < 125)
+		{
+			battle.Update();
+		}
+		Assert.False(enemy.HasStatus(VALMEBEX.GameLogic.Character.HeroStatus.Stasis));
+	}
+
+	[Fact]
 	public void TheWonBattlesCombatAnalysisReadsItsSummary()
 	{
 		string output = LobbyTests.Run("account_named.json", ToSetup("Stage_100103",
