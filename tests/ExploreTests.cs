@@ -220,6 +220,21 @@ public class ExploreTests
 	}
 
 	[Fact]
+	public void AStageWithNoPlaysLeftOffersItsRefillForCash()
+	{
+		string output = LobbyTests.Run("account_explore.json", ToSetup("Stage_100102", "screen", "tap ShopBuyPopupCash/PurchaseButton", "wait 3", "screen"));
+
+		// stage 100102's 10 plays are used up: its start offers PVEStageCSV's refill (resetcost 50 bluestones) instead of the setup
+		string offer = LoginTests.Screen(output, 1);
+		Assert.Contains("Stage_100102/RemainStageCount: label \"[FF0000]0[-] / 10\"", offer);
+		Assert.Contains("ShopBuyPopupCash/PriceValue: label \"50\"", offer);
+		// the refill (PVEResetStage) gives the plays back for the cash
+		string refilled = LoginTests.Screen(output, 2);
+		Assert.Contains("Stage_100102/RemainStageCount: label \"[FFFFFF]10[-] / 10\"", refilled);
+		Assert.Contains("cash: label \"2,450\"", refilled);
+	}
+
+	[Fact]
 	public void ASpecialDungeonChecksItsEntryLimitAndPlaysItsStage()
 	{
 		string output = LobbyTests.Run("account_explore.json",
