@@ -68,7 +68,7 @@ namespace Tests
 
 			var cards = Fresh<CardDataRepository>();
 			cards.Load(File_("CardDataJson.json"));
-			Assert.Equal(2, cards.Ids.Count());
+			Assert.Equal(3, cards.Ids.Count());
 			Assert.IsType<DamageEffectData>(cards.Find(2).CardAbilityData.Single().LogicEffects.Single());
 
 			var grounds = Fresh<BattleGroundDataRepository>();
