@@ -73,10 +73,13 @@ public class ExploreTests
 		Assert.Contains("targetingSettingPopup/thumbParent/1000002: button", popup);
 		Assert.Contains("targetingSettingPopup/thumbParent/1000009: button", popup);
 		Assert.Contains("targetingSettingPopup/thumbParent/100000A: button", popup);
-		// the hero picked, then the enemy: the pair goes to the battle and the targeting cool-down (90 s) runs
+		Assert.Contains("UI_GameTime: label \"00:06\"", popup);
+		// the hero picked, then the enemy: the pair is set in the battle (SetTargetForPvE), which runs on, and the targeting
+		// cool-down (90 s) runs
 		Assert.Contains("Changed Pair = hero_1001_1#2 -> hero_1003_1#9", output);
 		string set = LoginTests.Screen(output, 2);
 		Assert.DoesNotContain("targetingSettingPopup/ButtonProceed", set);
+		Assert.Contains("UI_GameTime: label \"00:08\"", set);
 		Assert.Matches("ChangeTargetRemainLabel: label \"8[0-9]\"", set);
 	}
 
