@@ -73,10 +73,13 @@ public class ExploreTests
 		Assert.Contains("targetingSettingPopup/thumbParent/1000002: button", popup);
 		Assert.Contains("targetingSettingPopup/thumbParent/1000009: button", popup);
 		Assert.Contains("targetingSettingPopup/thumbParent/100000A: button", popup);
-		// the hero picked, then the enemy: the pair goes to the battle and the targeting cool-down (90 s) runs
+		Assert.Contains("UI_GameTime: label \"00:06\"", popup);
+		// the hero picked, then the enemy: the pair is set in the battle (SetTargetForPvE), which runs on, and the targeting
+		// cool-down (90 s) runs
 		Assert.Contains("Changed Pair = hero_1001_1#2 -> hero_1003_1#9", output);
 		string set = LoginTests.Screen(output, 2);
 		Assert.DoesNotContain("targetingSettingPopup/ButtonProceed", set);
+		Assert.Contains("UI_GameTime: label \"00:08\"", set);
 		Assert.Matches("ChangeTargetRemainLabel: label \"8[0-9]\"", set);
 	}
 
@@ -146,6 +149,48 @@ public class ExploreTests
 	}
 
 	[Fact]
+	public void ThePauseResumesOrLeavesTheBattleForPartOfItsEnergy()
+	{
+		string output = LobbyTests.Run("account_named.json", ToSetup("Stage_100103",
+			"tap ButtonStartStage", "wait 5", "tap Button_Pause", "screen", "tap MsgPopupPanel/Button_Ok", "wait 2", "screen",
+			"tap Button_Pause", "tap MsgPopupPanel/Button_Cancel", "wait 5", "screen"));
+
+		// the pause stops the battle's clock and asks; leaving costs GameConstantCSV's Pve_Pause_Rate (50%) of the stage's 6 energy
+		string paused = LoginTests.Screen(output, 1);
+		Assert.Contains("MsgPopupPanel/PopupMessage: label \"Leave this battle? Leaving costs 3 of the energy the stage took.\"", paused);
+		Assert.Contains("UI_GameTime: label \"00:05\"", paused);
+		Assert.Contains("UI_GameTime: label \"00:08\"", LoginTests.Screen(output, 2));
+		// leaving (PVEPauseStage) goes back to the stage panel: 3 of the 6 energy come back, the stage's plays are not counted
+		string left = LoginTests.Screen(output, 3);
+		Assert.StartsWith("SceneExploreBook", left);
+		Assert.Contains("energy: label \"57/70\"", left);
+		Assert.Contains("Stage_100103/RemainStageCount: label \"[FFFFFF]10[-] / 10\"", left);
+	}
+
+	[Fact]
+	public void TheTimeStopCardPutFirstInAnExploreBattleStopsTheChosenEnemyForThreeSeconds()
+	{
+		// as SceneBattlePvE puts it: card 45003 (002_A/Data's CardDataJson, read by the battle library) before the team's own cards
+		VALMEBEX.GameLogic.Data.MatchSetting setting = Tests.BattleTests.Setting(VALMEBEX.GameLogic.Data.MatchTypes.PvE);
+		setting.LeftTeam.StrategyCards.Insert(0, 45003);
+		Battle.ReplayBattle battle = new Battle.ReplayBattle(setting);
+		Assert.Equal(new[] { 45003, 1, 2 }, battle.LeftTeam.Slots.Select(c => c.Id));
+		Battle.Hero2 enemy = battle.RightTeam.Members.Last();
+		while (battle.CurrentFrame < 30)
+		{
+			battle.Update();
+		}
+		Assert.True(battle.HardCastCard(45003, enemy.EntityId));
+		battle.Update();
+		Assert.True(enemy.HasStatus(VALMEBEX.GameLogic.Character.HeroStatus.Stasis));
+		while (battle.CurrentFrame < 125)
+		{
+			battle.Update();
+		}
+		Assert.False(enemy.HasStatus(VALMEBEX.GameLogic.Character.HeroStatus.Stasis));
+	}
+
+	[Fact]
 	public void TheWonBattlesCombatAnalysisReadsItsSummary()
 	{
 		string output = LobbyTests.Run("account_named.json", ToSetup("Stage_100103",
@@ -175,6 +220,21 @@ public class ExploreTests
 		string retry = LoginTests.Screen(output, 2);
 		Assert.Contains("energy: label \"4\"", retry);
 		Assert.Contains("MsgPopupPanel/PopupMessage: label \"You do not have enough energy.\"", retry);
+	}
+
+	[Fact]
+	public void AStageWithNoPlaysLeftOffersItsRefillForCash()
+	{
+		string output = LobbyTests.Run("account_explore.json", ToSetup("Stage_100102", "screen", "tap ShopBuyPopupCash/PurchaseButton", "wait 3", "screen"));
+
+		// stage 100102's 10 plays are used up: its start offers PVEStageCSV's refill (resetcost 50 bluestones) instead of the setup
+		string offer = LoginTests.Screen(output, 1);
+		Assert.Contains("Stage_100102/RemainStageCount: label \"[FF0000]0[-] / 10\"", offer);
+		Assert.Contains("ShopBuyPopupCash/PriceValue: label \"50\"", offer);
+		// the refill (PVEResetStage) gives the plays back for the cash
+		string refilled = LoginTests.Screen(output, 2);
+		Assert.Contains("Stage_100102/RemainStageCount: label \"[FFFFFF]10[-] / 10\"", refilled);
+		Assert.Contains("cash: label \"2,450\"", refilled);
 	}
 
 	[Fact]
