@@ -251,8 +251,8 @@ public class ArenaTests
 	}
 
 	private static readonly string[] ChaseToStage2 = { "tap Menus/Spector", "wait 5", "screen", "tap ResetButton", "screen", "tap MsgPopupPanel/Button_Confirm",
-		"tap RewardInfo/ButtonSetup", "wait 2", "tap AvailableHeroesGrid/HeroThumbPrefab(Clone)", "wait 1", "tap CombatSetup_SpecterChase/StartCombatButton",
-		"wait 50", "tap SceneEndingUIRoot/TouchUI", "wait 15", "screen", "tap SpecterChaseStageResult/ButtonExit", "wait 5",
+		"tap RewardInfo/ButtonSetup", "wait 2", "tap Enemy/Two_Three/Slot1/HeroThumbRoundPrefab(Clone)", "wait 1", "screen",
+		"tap AvailableHeroesGrid/HeroThumbPrefab(Clone)", "wait 1", "tap CombatSetup_SpecterChase/StartCombatButton", "wait 50", "tap SceneEndingUIRoot/TouchUI", "wait 15", "screen", "tap SpecterChaseStageResult/ButtonExit", "wait 5",
 		"screen", "tap RewardInfo/ButtonReward", "wait 3", "screen",
 		"tap Stage2/SpecterChaseStageUnitPrefab(Clone)", "wait 1", "tap RewardInfo/ButtonSetup", "wait 2", "tap AvailableHeroesGrid/HeroThumbPrefab(Clone)", "wait 1",
 		"tap CombatSetup_SpecterChase/StartCombatButton", "wait 60", "screen" };
@@ -268,16 +268,21 @@ public class ArenaTests
 		Assert.Contains("RewardInfo/RewardItemGrid/item_2_1_500/Count: label \"500\"", chase);
 		Assert.Contains("StageUnitPos/Stage3/SpecterChaseStageUnitPrefab(Clone): button", chase);
 		Assert.Contains("MsgPopupPanel/PopupMessage: label \"You have no reset ticket.\"", LoginTests.Screen(output, 2));
+		// the set-up's battle ground: a tap on the stage's enemy shows its info (SpecterChaseEnemySetCSV) and its skills
+		string enemy = LoginTests.Screen(output, 3);
+		Assert.Contains("EnemyInfo/HeroName: label \"Kest\"", enemy);
+		Assert.Contains("EnemyInfo/HeroLevel: label \"10\"", enemy);
+		Assert.Contains("EnemyInfo/Skills/Skill3/SkillName: label \"Kest Ultimate\"", enemy);
 		// one hero picked in the set-up wins the first stage (the battle library's chase), the clear goes to the server
-		Assert.Contains("SpecterChaseStageResult/ButtonExit: button", LoginTests.Screen(output, 3));
+		Assert.Contains("SpecterChaseStageResult/ButtonExit: button", LoginTests.Screen(output, 4));
 		// the cleared stage's reward, once: its button goes
-		Assert.Contains("RewardInfo/ButtonReward: button", LoginTests.Screen(output, 4));
-		Assert.DoesNotContain("RewardInfo/ButtonReward: button", LoginTests.Screen(output, 5));
+		Assert.Contains("RewardInfo/ButtonReward: button", LoginTests.Screen(output, 5));
+		Assert.DoesNotContain("RewardInfo/ButtonReward: button", LoginTests.Screen(output, 6));
 		// the second stage is lost: the chase asks whether to continue, for 20 bluestones; given up, it ends back in the chase
-		string lost = LoginTests.Screen(output, 6);
+		string lost = LoginTests.Screen(output, 7);
 		Assert.Contains("ContinuePopup/ContinueCost: label \"20\"", lost);
 		Assert.Contains("ContinuePopup/GiveupButton: button", lost);
-		Assert.StartsWith("SceneSpecterChase", LoginTests.Screen(output, 7));
+		Assert.StartsWith("SceneSpecterChase", LoginTests.Screen(output, 8));
 	}
 
 	[Fact]
@@ -286,7 +291,7 @@ public class ArenaTests
 		string output = Run(System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Concat(ChaseToStage2, new[] { "tap ContinuePopup/ContinueButton", "wait 60", "screen" })));
 
 		// the continue is paid on the server (SpecterChaseRebirth, no error) and the chase goes on to its end
-		string lost = LoginTests.Screen(output, 6), after = LoginTests.Screen(output, 7);
+		string lost = LoginTests.Screen(output, 7), after = LoginTests.Screen(output, 8);
 		Assert.Contains("ContinuePopup/ContinueButton: button", lost);
 		Assert.DoesNotContain("ContinuePopup", after);
 		Assert.DoesNotContain("MsgPopupPanel", after);
