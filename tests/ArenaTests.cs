@@ -75,7 +75,7 @@ public class ArenaTests
 	{
 		string[] set = { "wait 100", "tap SceneEndingUIRoot/TouchUI", "wait 15", "screen" };
 		string output = Run(System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Concat(new[] { "tap Menus/Arena", "wait 5", "screen",
-			"tap Opponents/TabRank", "wait 2", "tap Rank/Grid/ArenaOpponentElement(Clone)/InfoButton", "wait 2", "screen",
+			"tap Match/RefreshButton", "wait 2", "tap Opponents/TabRank", "wait 2", "tap Rank/Grid/ArenaOpponentElement(Clone)/InfoButton", "wait 2", "screen",
 			"tap Opponents/TabFriend", "wait 2", "screen", "tap Opponents/TabMatch", "wait 2",
 			"tap Grid/ArenaOpponentElement(Clone)/FightButton", "wait 2", "tap CombatSetup_Arena/NextTeamButton", "tap CombatSetup_Arena/NextTeamButton",
 			"tap CombatSetup_Arena/StartCombatButton" }, System.Linq.Enumerable.Concat(set, System.Linq.Enumerable.Concat(new[] { "tap ArenaStageResult/ButtonNext" },
@@ -88,6 +88,8 @@ public class ArenaTests
 		Assert.Contains("MyArenaInfo/Team3/TeamName: label \"Team 3\"", arena);
 		Assert.Contains("Grid/ArenaOpponentElement(Clone)/Name: label \"Hunters\"", arena);
 		Assert.Contains("Opponents/Match/LeftMatchCount: label \"5 / 5\"", arena);
+		// the opponents to fight are asked for again (ArenaRecommend) before the cool-down of a battle
+		Assert.Contains("150006 arena/", output);
 		// the ranking of every player (the top one's teams), and of my friends only
 		string ranking = LoginTests.Screen(output, 2);
 		Assert.Contains("Rank/Grid/ArenaOpponentElement(Clone)/Name: label \"Tester\"", ranking);
