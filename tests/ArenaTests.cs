@@ -230,6 +230,16 @@ public class ArenaTests
 	}
 
 	[Fact]
+	public void TheRaidBuildingSaysSoWhenTheAccountHasNoRaid()
+	{
+		// account_named.json: no raid and no league raid to train on (CanEnterRaidScene)
+		string output = LoginTests.Run("account_named.json", System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Concat(Login, new[] { "tap Menus/Raid", "wait 2", "screen" })));
+
+		Assert.StartsWith("SceneMain", LoginTests.Screen(output, 1));
+		Assert.Contains("MsgPopupPanel/PopupMessage: label \"You cannot start a raid right now.\"", LoginTests.Screen(output, 1));
+	}
+
+	[Fact]
 	public void ATrainingRaidIsFoughtWithoutTheServerAndItsDamageKeptOnTheClient()
 	{
 		// account_training.json: no raids, a league raid; the client offers RaidCSV group 1 as the week's training raid. It
