@@ -305,6 +305,20 @@ public class ArenaTests
 	}
 
 	[Fact]
+	public void ASpecterChaseIsResetForItsResetTicket()
+	{
+		// account_arena.json holds one reset ticket: asked to confirm, the reset spends it (SpecterChaseReset)
+		string output = LoginTests.Run("account_arena.json", System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Concat(Login, new[] { "tap Menus/Spector", "wait 5",
+			"tap ResetButton", "wait 1", "screen", "tap MsgPopupPanel/Button_Ok", "wait 2", "screen" })));
+
+		string asked = LoginTests.Screen(output, 1);
+		Assert.Contains("ResetTicketCount: label \"1\"", asked);
+		Assert.Contains("MsgPopupPanel/PopupMessage: label \"Use a reset ticket to start the chase again from its first stage?\"", asked);
+		Assert.Contains("220001 specterchase/reset -> S=0", output);
+		Assert.Contains("ResetTicketCount: label \"0\"", LoginTests.Screen(output, 2));
+	}
+
+	[Fact]
 	public void ALostSpecterChaseStageGoesOnAfterAContinue()
 	{
 		string output = Run(System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Concat(ChaseToStage2, new[] { "tap ContinuePopup/ContinueButton", "wait 60", "screen" })));
