@@ -11,7 +11,12 @@ public class ArenaTests
 
 	private static string Run(params string[] commands)
 	{
-		return LoginTests.Run("account_friends.json", System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Concat(Login, commands)));
+		return RunOn("account_friends.json", commands);
+	}
+
+	private static string RunOn(string account, params string[] commands)
+	{
+		return LoginTests.Run(account, System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Concat(Login, commands)));
 	}
 
 	[Fact]
@@ -125,8 +130,8 @@ public class ArenaTests
 	public void AnArenaTicketIsBoughtForBluestonesWhenNoneIsLeft()
 	{
 		// account_arena.json: account_friends.json with no arena ticket; a fight opens the refill, bought through ShopBuy
-		string output = LoginTests.Run("account_arena.json", System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Concat(Login, new[] { "tap Menus/Arena", "wait 5",
-			"tap Grid/ArenaOpponentElement(Clone)/FightButton", "wait 1", "screen", "tap ShopBuyPopupCash/PurchaseButton", "wait 2", "screen" })));
+		string output = RunOn("account_arena.json", "tap Menus/Arena", "wait 5",
+			"tap Grid/ArenaOpponentElement(Clone)/FightButton", "wait 1", "screen", "tap ShopBuyPopupCash/PurchaseButton", "wait 2", "screen");
 
 		Assert.Contains("Opponents/Match/LeftMatchCount: label \"0 / 5\"", LoginTests.Screen(output, 1));
 		Assert.Contains("ShopBuyPopupCash/ContentName: label \"1 arena ticket(s)\"", LoginTests.Screen(output, 1));
@@ -177,8 +182,8 @@ public class ArenaTests
 	public void AHeroFromTheListOfAllHeroesGoesIntoAnArenaTeamByADrag()
 	{
 		// account_arena.json: a fifth hero (15, level 7) in no team; dragged onto team 1's level 10 hero, they change places
-		string output = LoginTests.Run("account_arena.json", System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Concat(Login, new[] { "tap Menus/Arena", "wait 5",
-			"tap SetTeamButton", "wait 2", "screen", "drag TeamHeroList/HeroListGrid/15 ArenaTeamManagePopup/Team1/Pos1/HeroThumbPrefab(Clone)", "wait 3", "screen" })));
+		string output = RunOn("account_arena.json", "tap Menus/Arena", "wait 5",
+			"tap SetTeamButton", "wait 2", "screen", "drag TeamHeroList/HeroListGrid/15 ArenaTeamManagePopup/Team1/Pos1/HeroThumbPrefab(Clone)", "wait 3", "screen");
 
 		string list = LoginTests.Screen(output, 1);
 		Assert.Contains("ArenaTeamManagePopup/TeamHeroList/HeroListGrid/15/levelLabel: label \"Lv.7\"", list);
@@ -234,7 +239,7 @@ public class ArenaTests
 	public void TheRaidBuildingSaysSoWhenTheAccountHasNoRaid()
 	{
 		// account_named.json: no raid and no league raid to train on (CanEnterRaidScene)
-		string output = LoginTests.Run("account_named.json", System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Concat(Login, new[] { "tap Menus/Raid", "wait 2", "screen" })));
+		string output = RunOn("account_named.json", "tap Menus/Raid", "wait 2", "screen");
 
 		Assert.StartsWith("SceneMain", LoginTests.Screen(output, 1));
 		Assert.Contains("MsgPopupPanel/PopupMessage: label \"You cannot start a raid right now.\"", LoginTests.Screen(output, 1));
@@ -250,9 +255,9 @@ public class ArenaTests
 		string output;
 		try
 		{
-			output = LoginTests.Run("account_training.json", System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Concat(Login, new[] { "tap Menus/Raid", "wait 5",
+			output = RunOn("account_training.json", "tap Menus/Raid", "wait 5",
 				"tap raidListPanel/Group1", "wait 3", "screen", "tap CurrentRaidBattle/TeamCompareButton", "wait 2", "tap CombatSetup_Raid/StartCombatButton",
-				"wait 110", "tap RaidCombatResult/ButtonGoRaid", "wait 5", "tap raidListPanel/Group1", "wait 3", "screen" })));
+				"wait 110", "tap RaidCombatResult/ButtonGoRaid", "wait 5", "tap raidListPanel/Group1", "wait 3", "screen");
 		}
 		finally
 		{
@@ -308,8 +313,8 @@ public class ArenaTests
 	public void ASpecterChaseIsResetForItsResetTicket()
 	{
 		// account_arena.json holds one reset ticket: asked to confirm, the reset spends it (SpecterChaseReset)
-		string output = LoginTests.Run("account_arena.json", System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Concat(Login, new[] { "tap Menus/Spector", "wait 5",
-			"tap ResetButton", "wait 1", "screen", "tap MsgPopupPanel/Button_Ok", "wait 2", "screen" })));
+		string output = RunOn("account_arena.json", "tap Menus/Spector", "wait 5",
+			"tap ResetButton", "wait 1", "screen", "tap MsgPopupPanel/Button_Ok", "wait 2", "screen");
 
 		string asked = LoginTests.Screen(output, 1);
 		Assert.Contains("ResetTicketCount: label \"1\"", asked);
