@@ -11,7 +11,12 @@ public class ArenaTests
 
 	private static string Run(params string[] commands)
 	{
-		return LoginTests.Run("account_friends.json", System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Concat(Login, commands)));
+		return RunOn("account_friends.json", commands);
+	}
+
+	private static string RunOn(string account, params string[] commands)
+	{
+		return LoginTests.Run(account, System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Concat(Login, commands)));
 	}
 
 	[Fact]
@@ -22,7 +27,8 @@ public class ArenaTests
 			"tap ReceivedRoot/ButtonAccept", "wait 1", "tap Tabs/FriendRequestTab_Recommend", "wait 1", "screen",
 			"tap RecommendRoot/ButtonRequest", "wait 1", "tap Tabs/FriendRequestTab_Send", "wait 1", "screen",
 			"tap Tabs/FriendRequestTab_Recommend", "type FindNameInput Nobody", "wait 1", "screen",
-			"tap MsgPopupPanel/Button_Confirm", "tap Tabs/Tab_FriendList", "wait 2", "screen");
+			"tap MsgPopupPanel/Button_Confirm", "tap Tabs/Tab_FriendList", "wait 2", "screen",
+			"tap Friend_1700003600_2001/RemoveButton", "screen", "tap MsgPopupPanel/Button_Ok", "wait 2", "screen");
 
 		// social points go to Vanguard (10 come back to the sender); its send button gives way to the time until tomorrow
 		string sent = LoginTests.Screen(output, 1);
@@ -41,6 +47,11 @@ public class ArenaTests
 		string friends = LoginTests.Screen(output, 6);
 		Assert.Contains("Friend_1700007200_2002/PlayerName: label \"Arcane\"", friends);
 		Assert.Contains("FriendListPanel/FriendCount: label \"Friends 2/30\"", friends);
+		// Vanguard is removed once the player confirms (FriendRemove)
+		Assert.Contains("MsgPopupPanel/PopupMessage: label \"Remove Vanguard from your friends?\"", LoginTests.Screen(output, 7));
+		string removed = LoginTests.Screen(output, 8);
+		Assert.Contains("FriendListPanel/FriendCount: label \"Friends 1/30\"", removed);
+		Assert.DoesNotContain("Vanguard", removed);
 	}
 
 	[Fact]
@@ -69,7 +80,7 @@ public class ArenaTests
 	{
 		string[] set = { "wait 100", "tap SceneEndingUIRoot/TouchUI", "wait 15", "screen" };
 		string output = Run(System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Concat(new[] { "tap Menus/Arena", "wait 5", "screen",
-			"tap Opponents/TabRank", "wait 2", "tap Rank/Grid/ArenaOpponentElement(Clone)/InfoButton", "wait 2", "screen",
+			"tap Match/RefreshButton", "wait 2", "tap Opponents/TabRank", "wait 2", "tap Rank/Grid/ArenaOpponentElement(Clone)/InfoButton", "wait 2", "screen",
 			"tap Opponents/TabFriend", "wait 2", "screen", "tap Opponents/TabMatch", "wait 2",
 			"tap Grid/ArenaOpponentElement(Clone)/FightButton", "wait 2", "tap CombatSetup_Arena/NextTeamButton", "tap CombatSetup_Arena/NextTeamButton",
 			"tap CombatSetup_Arena/StartCombatButton" }, System.Linq.Enumerable.Concat(set, System.Linq.Enumerable.Concat(new[] { "tap ArenaStageResult/ButtonNext" },
@@ -82,6 +93,8 @@ public class ArenaTests
 		Assert.Contains("MyArenaInfo/Team3/TeamName: label \"Team 3\"", arena);
 		Assert.Contains("Grid/ArenaOpponentElement(Clone)/Name: label \"Hunters\"", arena);
 		Assert.Contains("Opponents/Match/LeftMatchCount: label \"5 / 5\"", arena);
+		// the opponents to fight are asked for again (ArenaRecommend) before the cool-down of a battle
+		Assert.Contains("150006 arena/", output);
 		// the ranking of every player (the top one's teams), and of my friends only
 		string ranking = LoginTests.Screen(output, 2);
 		Assert.Contains("Rank/Grid/ArenaOpponentElement(Clone)/Name: label \"Tester\"", ranking);
@@ -117,8 +130,8 @@ public class ArenaTests
 	public void AnArenaTicketIsBoughtForBluestonesWhenNoneIsLeft()
 	{
 		// account_arena.json: account_friends.json with no arena ticket; a fight opens the refill, bought through ShopBuy
-		string output = LoginTests.Run("account_arena.json", System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Concat(Login, new[] { "tap Menus/Arena", "wait 5",
-			"tap Grid/ArenaOpponentElement(Clone)/FightButton", "wait 1", "screen", "tap ShopBuyPopupCash/PurchaseButton", "wait 2", "screen" })));
+		string output = RunOn("account_arena.json", "tap Menus/Arena", "wait 5",
+			"tap Grid/ArenaOpponentElement(Clone)/FightButton", "wait 1", "screen", "tap ShopBuyPopupCash/PurchaseButton", "wait 2", "screen");
 
 		Assert.Contains("Opponents/Match/LeftMatchCount: label \"0 / 5\"", LoginTests.Screen(output, 1));
 		Assert.Contains("ShopBuyPopupCash/ContentName: label \"1 arena ticket(s)\"", LoginTests.Screen(output, 1));
@@ -137,6 +150,7 @@ public class ArenaTests
 		// the arena's rows of ShopCSV (ShopType 2): 20000 gold for 300 of the account's 500 medals, bought through ShopBuy
 		Assert.Contains("ArenaShopPopup/CurrentMedalCount: label \"500\"", LoginTests.Screen(output, 1));
 		Assert.Contains("ArenaShopPopup/Grid/Common_16/PriceValue: label \"300\"", LoginTests.Screen(output, 1));
+		Assert.Contains("ArenaShopPopup/Grid/Common_16/RestrictionUI/NoRestrictionLabel: label \"Any account can buy this.\"", LoginTests.Screen(output, 1));
 		string bought = LoginTests.Screen(output, 2);
 		Assert.Contains("ArenaShopPopup/CurrentMedalCount: label \"200\"", bought);
 		Assert.Contains("Panel_AccountResource(Clone)/gold: label \"140,000\"", bought);
@@ -168,8 +182,8 @@ public class ArenaTests
 	public void AHeroFromTheListOfAllHeroesGoesIntoAnArenaTeamByADrag()
 	{
 		// account_arena.json: a fifth hero (15, level 7) in no team; dragged onto team 1's level 10 hero, they change places
-		string output = LoginTests.Run("account_arena.json", System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Concat(Login, new[] { "tap Menus/Arena", "wait 5",
-			"tap SetTeamButton", "wait 2", "screen", "drag TeamHeroList/HeroListGrid/15 ArenaTeamManagePopup/Team1/Pos1/HeroThumbPrefab(Clone)", "wait 3", "screen" })));
+		string output = RunOn("account_arena.json", "tap Menus/Arena", "wait 5",
+			"tap SetTeamButton", "wait 2", "screen", "drag TeamHeroList/HeroListGrid/15 ArenaTeamManagePopup/Team1/Pos1/HeroThumbPrefab(Clone)", "wait 3", "screen");
 
 		string list = LoginTests.Screen(output, 1);
 		Assert.Contains("ArenaTeamManagePopup/TeamHeroList/HeroListGrid/15/levelLabel: label \"Lv.7\"", list);
@@ -222,6 +236,16 @@ public class ArenaTests
 	}
 
 	[Fact]
+	public void TheRaidBuildingSaysSoWhenTheAccountHasNoRaid()
+	{
+		// account_named.json: no raid and no league raid to train on (CanEnterRaidScene)
+		string output = RunOn("account_named.json", "tap Menus/Raid", "wait 2", "screen");
+
+		Assert.StartsWith("SceneMain", LoginTests.Screen(output, 1));
+		Assert.Contains("MsgPopupPanel/PopupMessage: label \"You cannot start a raid right now.\"", LoginTests.Screen(output, 1));
+	}
+
+	[Fact]
 	public void ATrainingRaidIsFoughtWithoutTheServerAndItsDamageKeptOnTheClient()
 	{
 		// account_training.json: no raids, a league raid; the client offers RaidCSV group 1 as the week's training raid. It
@@ -231,9 +255,9 @@ public class ArenaTests
 		string output;
 		try
 		{
-			output = LoginTests.Run("account_training.json", System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Concat(Login, new[] { "tap Menus/Raid", "wait 5",
+			output = RunOn("account_training.json", "tap Menus/Raid", "wait 5",
 				"tap raidListPanel/Group1", "wait 3", "screen", "tap CurrentRaidBattle/TeamCompareButton", "wait 2", "tap CombatSetup_Raid/StartCombatButton",
-				"wait 110", "tap RaidCombatResult/ButtonGoRaid", "wait 5", "tap raidListPanel/Group1", "wait 3", "screen" })));
+				"wait 110", "tap RaidCombatResult/ButtonGoRaid", "wait 5", "tap raidListPanel/Group1", "wait 3", "screen");
 		}
 		finally
 		{
@@ -251,8 +275,8 @@ public class ArenaTests
 	}
 
 	private static readonly string[] ChaseToStage2 = { "tap Menus/Spector", "wait 5", "screen", "tap ResetButton", "screen", "tap MsgPopupPanel/Button_Confirm",
-		"tap RewardInfo/ButtonSetup", "wait 2", "tap AvailableHeroesGrid/HeroThumbPrefab(Clone)", "wait 1", "tap CombatSetup_SpecterChase/StartCombatButton",
-		"wait 50", "tap SceneEndingUIRoot/TouchUI", "wait 15", "screen", "tap SpecterChaseStageResult/ButtonExit", "wait 5",
+		"tap RewardInfo/ButtonSetup", "wait 2", "tap Enemy/Two_Three/Slot1/HeroThumbRoundPrefab(Clone)", "wait 1", "screen",
+		"tap AvailableHeroesGrid/HeroThumbPrefab(Clone)", "wait 1", "tap CombatSetup_SpecterChase/StartCombatButton", "wait 50", "tap SceneEndingUIRoot/TouchUI", "wait 15", "screen", "tap SpecterChaseStageResult/ButtonExit", "wait 5",
 		"screen", "tap RewardInfo/ButtonReward", "wait 3", "screen",
 		"tap Stage2/SpecterChaseStageUnitPrefab(Clone)", "wait 1", "tap RewardInfo/ButtonSetup", "wait 2", "tap AvailableHeroesGrid/HeroThumbPrefab(Clone)", "wait 1",
 		"tap CombatSetup_SpecterChase/StartCombatButton", "wait 60", "screen" };
@@ -268,16 +292,35 @@ public class ArenaTests
 		Assert.Contains("RewardInfo/RewardItemGrid/item_2_1_500/Count: label \"500\"", chase);
 		Assert.Contains("StageUnitPos/Stage3/SpecterChaseStageUnitPrefab(Clone): button", chase);
 		Assert.Contains("MsgPopupPanel/PopupMessage: label \"You have no reset ticket.\"", LoginTests.Screen(output, 2));
+		// the set-up's battle ground: a tap on the stage's enemy shows its info (SpecterChaseEnemySetCSV) and its skills
+		string enemy = LoginTests.Screen(output, 3);
+		Assert.Contains("EnemyInfo/HeroName: label \"Kest\"", enemy);
+		Assert.Contains("EnemyInfo/HeroLevel: label \"10\"", enemy);
+		Assert.Contains("EnemyInfo/Skills/Skill3/SkillName: label \"Kest Ultimate\"", enemy);
 		// one hero picked in the set-up wins the first stage (the battle library's chase), the clear goes to the server
-		Assert.Contains("SpecterChaseStageResult/ButtonExit: button", LoginTests.Screen(output, 3));
+		Assert.Contains("SpecterChaseStageResult/ButtonExit: button", LoginTests.Screen(output, 4));
 		// the cleared stage's reward, once: its button goes
-		Assert.Contains("RewardInfo/ButtonReward: button", LoginTests.Screen(output, 4));
-		Assert.DoesNotContain("RewardInfo/ButtonReward: button", LoginTests.Screen(output, 5));
+		Assert.Contains("RewardInfo/ButtonReward: button", LoginTests.Screen(output, 5));
+		Assert.DoesNotContain("RewardInfo/ButtonReward: button", LoginTests.Screen(output, 6));
 		// the second stage is lost: the chase asks whether to continue, for 20 bluestones; given up, it ends back in the chase
-		string lost = LoginTests.Screen(output, 6);
+		string lost = LoginTests.Screen(output, 7);
 		Assert.Contains("ContinuePopup/ContinueCost: label \"20\"", lost);
 		Assert.Contains("ContinuePopup/GiveupButton: button", lost);
-		Assert.StartsWith("SceneSpecterChase", LoginTests.Screen(output, 7));
+		Assert.StartsWith("SceneSpecterChase", LoginTests.Screen(output, 8));
+	}
+
+	[Fact]
+	public void ASpecterChaseIsResetForItsResetTicket()
+	{
+		// account_arena.json holds one reset ticket: asked to confirm, the reset spends it (SpecterChaseReset)
+		string output = RunOn("account_arena.json", "tap Menus/Spector", "wait 5",
+			"tap ResetButton", "wait 1", "screen", "tap MsgPopupPanel/Button_Ok", "wait 2", "screen");
+
+		string asked = LoginTests.Screen(output, 1);
+		Assert.Contains("ResetTicketCount: label \"1\"", asked);
+		Assert.Contains("MsgPopupPanel/PopupMessage: label \"Use a reset ticket to start the chase again from its first stage?\"", asked);
+		Assert.Contains("220001 specterchase/reset -> S=0", output);
+		Assert.Contains("ResetTicketCount: label \"0\"", LoginTests.Screen(output, 2));
 	}
 
 	[Fact]
@@ -286,7 +329,7 @@ public class ArenaTests
 		string output = Run(System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Concat(ChaseToStage2, new[] { "tap ContinuePopup/ContinueButton", "wait 60", "screen" })));
 
 		// the continue is paid on the server (SpecterChaseRebirth, no error) and the chase goes on to its end
-		string lost = LoginTests.Screen(output, 6), after = LoginTests.Screen(output, 7);
+		string lost = LoginTests.Screen(output, 7), after = LoginTests.Screen(output, 8);
 		Assert.Contains("ContinuePopup/ContinueButton: button", lost);
 		Assert.DoesNotContain("ContinuePopup", after);
 		Assert.DoesNotContain("MsgPopupPanel", after);
