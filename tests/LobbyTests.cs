@@ -73,6 +73,34 @@ public class LobbyTests
 		return System.IO.File.ReadLines(System.IO.Path.Combine(LoginTests.Root(), "002_A", "Data", "db", table + ".csv")).Skip(1).Select(line => line.Split(',')[0]);
 	}
 
+	// account_quest.json's lobby popups (the daily attendance, the first-login mail, the attend event) lead to its guide quest
+	private static readonly string[] QuestPopups = { "tap DailyAttendancePanel/InsideFrameEventHandler", "wait 2", "tap DailyAttendancePanel/ButtonClose", "wait 2",
+		"tap CloseMail", "tap Panel_AttendEvent/ButtonClose", "wait 2" };
+
+	[Fact]
+	public void AMissionThatAReplyCompletesIsToldByTheTicker()
+	{
+		string[] buy = { "tap Panel_QuestPopupUI/ButtonClose", "tap BtnAddCash", "wait 1", "tap MsgPopupPanel/Button_Ok", "wait 5",
+			"tap Tab_Hero", "wait 1", "tap Hero_False_0_11", "wait 1", "tap ShopBuyPopup/PurchaseButton", "wait 3", "screen", "wait 10", "screen" };
+		string output = Run("account_quest.json", QuestPopups.Concat(buy).ToArray());
+
+		// the sixth hero completes mission 3 (own six heroes): the buy's reply carries the mission node, the ticker tells it and closes
+		Assert.Contains("Panel_Ticker(Clone)/tickerLabel: label \"[Daily mission] Recruiter complete!\"", LoginTests.Screen(output, 1));
+		Assert.DoesNotContain("Panel_Ticker", LoginTests.Screen(output, 2));
+	}
+
+	[Fact]
+	public void TheLastGuideQuestsRewardEndsWithTheReviewPopup()
+	{
+		string[] reward = { "tap Detail/ButtonGetReward", "wait 5", "screen", "tap GetItemCutscene/TouchArea", "wait 2", "screen", "tap MsgPopupPanel/Button_Ok" };
+		string output = Run("account_quest.json", QuestPopups.Concat(reward).ToArray());
+
+		// quest 12 has no quest after it: its reward cutscene, then the review popup, whose OK opens the store page
+		Assert.Contains("GetItemCutscene/ItemGrid/GetItemCutsceneIconPrefab(Clone)/ItemIconPos/item_2_1_5000/Count: label \"5000\"", LoginTests.Screen(output, 1));
+		Assert.Contains("MsgPopupPanel/PopupTitle: label \"리뷰를 남겨주세요!\"", LoginTests.Screen(output, 2));
+		Assert.Contains("Application.OpenURL market://", output);
+	}
+
 	[Fact]
 	public void TheConquestHelpButtonOpensItsPages()
 	{

@@ -63,6 +63,12 @@ public class NetworkHandler
         {
             GamePlayer.Instance.SyncUserInfo(protocol.ToString(), root.UserInfo, true);
         }
+        // So is its mission node: a mission it completes is told by the ticker, a guide quest step it changes moves the quest popup
+        // (the last quest's reward leaves the review popup to the reward cutscene's end).
+        if (root != null && root.IsSuccess())
+        {
+            GamePlayer.Instance.SyncMissionNode(root.Mission, true, false);
+        }
 
         if (handled)
         {

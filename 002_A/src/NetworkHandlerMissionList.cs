@@ -46,6 +46,8 @@ public class NetworkHandlerMissionList : BaseHandler
 			if (rootObject.IsSuccess())
 			{
 				GamePlayer.Instance.MissionComponent.SyncData(rootObject.Data.MissionList, true);
+				// As LoadMissionTask: the list resets each mission's completion, which the reply's mission node gives back.
+				GamePlayer.Instance.SyncMissionNode(rootObject.Mission, false, false);
 				// The extra false argument changes how this reply is logged compared with the
 				// other handlers.
 				rootObject.LogMessage(protocol.ToString(), false);

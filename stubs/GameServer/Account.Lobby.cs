@@ -1,4 +1,5 @@
-// The game server's stand-in, the lobby's part: conquests (timed hero expeditions with friends' help).
+// The game server's stand-in, the lobby's part: conquests (timed hero expeditions with friends' help), research, the cheat console,
+// and the missions' progress that the ticker and the guide quest follow.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -164,6 +165,36 @@ namespace GameServer
 			JObject result = EndConquest(conquest);
 			return new JObject(new JProperty("ConquestIdx", idx), new JProperty("UseCash", cost > 0), new JProperty("ConquestResult", result),
 				new JProperty("ConquestList", List("ConquestList")));
+		}
+
+		/// <summary>The missions that count the heroes owned (QuestMissionCSV GoalType 2001) follow the account's hero list.</summary>
+		void CountMissions()
+		{
+			foreach (JToken mission in List("MissionList"))
+			{
+				Dictionary<string, string> row = data.Find("QuestMissionCSV", "MissionId", mission["MissionId"].ToString());
+				if (row != null && row["GoalType"] == "2001")
+				{
+					mission["Count"] = List("HeroList").Count;
+				}
+			}
+		}
+
+		/// <summary>A rewarded guide quest (the QuestStep) hands the step to the quest that follows it (PrevMissionId), which joins the
+		/// missions; the last one ends the guide (step 0).</summary>
+		void NextQuest(int id)
+		{
+			if ((int?)state["QuestStep"] != id)
+			{
+				return;
+			}
+			Dictionary<string, string> next = data.Rows("QuestMissionCSV").FirstOrDefault(r => r["Category"] == "9" && r["PrevMissionId"] == id.ToString());
+			state["QuestStep"] = next == null ? 0 : int.Parse(next["MissionId"]);
+			if (next != null && !List("MissionList").Any(m => (int)m["MissionId"] == (int)state["QuestStep"]))
+			{
+				List("MissionList").Add(new JObject(new JProperty("MissionId", state["QuestStep"]), new JProperty("HeroIdx", 0), new JProperty("Count", 0),
+					new JProperty("PrevComplete", 0), new JProperty("IsReward", "N"), new JProperty("CompleteAll", "N")));
+			}
 		}
 
 		static readonly Dictionary<string, string> ResearchTables = new Dictionary<string, string> {

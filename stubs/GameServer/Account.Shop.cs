@@ -89,6 +89,7 @@ namespace GameServer
 			if (reply["S"] == null)
 			{
 				reply["MissionId"] = request["missionId"];
+				NextQuest((int)request["missionId"]);
 			}
 			return reply;
 		}
