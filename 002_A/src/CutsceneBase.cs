@@ -27,9 +27,11 @@ public class CutsceneBase : MonoBehaviour
 		HandleMainCamera(false);
 	}
 
+	// the touch ends the cutscene: it is hidden (as the strategy card's, whose own code hides nothing)
 	public virtual void OnTouchToFinish()
 	{
 		OnCutsceneFinished();
+		gameObject.SetActive(false);
 	}
 
 	public virtual void OnCutsceneFinished()

@@ -1,4 +1,5 @@
-// Part of the Unity engine stand-in: Animator, Animation, AnimationClip and ParticleSystem (state only: values are kept and read back, time runs, nothing moves).
+// Part of the Unity engine stand-in: Animator, Animation, AnimationClip and ParticleSystem (state only: values are kept and read back, time runs, nothing moves;
+// a legacy Animation's clip fires its events, by name as SendMessage does, when its playing state passes their time).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -10,8 +11,19 @@ namespace UnityEngine
 	public enum AnimatorCullingMode { AlwaysAnimate = 0, CullUpdateTransforms = 1, CullCompletely = 2 }
 	public enum AnimatorUpdateMode { Normal = 0, AnimatePhysics = 1, UnscaledTime = 2 }
 
+	// An event of a clip: the method named (on the MonoBehaviours of the animation's object) is called when a play of the clip passes its time.
+	public sealed class AnimationEvent
+	{
+		public string functionName { get; set; }
+		public float time { get; set; }
+	}
+
 	public class AnimationClip : Object
 	{
+		private List<AnimationEvent> mEvents = new List<AnimationEvent>();
+
+		public AnimationEvent[] events { get { return mEvents.ToArray(); } set { mEvents = new List<AnimationEvent>(value ?? new AnimationEvent[0]); } }
+		public void AddEvent(AnimationEvent evt) { mEvents.Add(evt); }
 		public float length { get; set; }
 		public float frameRate { get; set; } = 30f;
 		public WrapMode wrapMode { get; set; }
@@ -89,10 +101,13 @@ namespace UnityEngine
 		public void Update(float deltaTime) { playedAt -= deltaTime; }
 	}
 
+	[Serializable]
 	public sealed class AnimationState
 	{
 		internal double playedAt = double.NegativeInfinity;
 		internal bool playing;
+		// the clip time up to which this play's events have fired
+		internal float fired = -1f;
 
 		public string name { get; set; }
 		public AnimationClip clip { get; set; }
@@ -104,16 +119,27 @@ namespace UnityEngine
 		public float time
 		{
 			get { return playing ? (float)(EngineLoop.time - playedAt) * speed : 0f; }
-			set { playedAt = EngineLoop.time - (speed != 0f ? value / speed : 0f); }
+			set { playedAt = EngineLoop.time - (speed != 0f ? value / speed : 0f); fired = value; }
 		}
 		public float normalizedTime { get { return length > 0f ? time / length : 1f; } set { time = value * length; } }
 		public void AddMixingTransform(Transform mix) { }
 		public void AddMixingTransform(Transform mix, bool recursive) { }
 		public void RemoveMixingTransform(Transform mix) { }
 		internal bool IsRunning { get { return playing && (wrapMode == WrapMode.Loop || wrapMode == WrapMode.PingPong || wrapMode == WrapMode.ClampForever || time < length); } }
+
+		// the clip's events that this play has passed since the last frame (once a play: up to the clip's end)
+		internal List<AnimationEvent> Passed()
+		{
+			if (!playing || clip == null) return new List<AnimationEvent>();
+			float now = Math.Min(time, length);
+			List<AnimationEvent> due = clip.events.Where(e => e.time > fired && e.time <= now).ToList();
+			fired = Math.Max(fired, now);
+			return due;
+		}
 	}
 
-	// Legacy animation: a clip plays for its length of game time (times speed).
+	// Legacy animation: a clip plays for its length of game time (times speed); playAutomatically plays the clip (the default one)
+	// each time the animation's object becomes active; each frame, after Update, the clip's events that the play passed fire.
 	public class Animation : Behaviour, IEnumerable
 	{
 		private readonly List<AnimationState> states = new List<AnimationState>();
@@ -149,6 +175,7 @@ namespace UnityEngine
 			s.playing = true;
 			s.enabled = true;
 			s.playedAt = EngineLoop.time;
+			s.fired = -1f;
 			return true;
 		}
 		public bool Play(PlayMode mode) { return Play(); }
@@ -157,8 +184,8 @@ namespace UnityEngine
 		public AnimationState PlayQueued(string animation) { AnimationState s = this[animation]; if (!isPlaying) Play(animation); return s; }
 		public void Stop() { foreach (AnimationState s in states) s.playing = false; }
 		public void Stop(string name) { AnimationState s = states.FirstOrDefault(x => x.name == name); if (s != null) s.playing = false; }
-		public void Rewind(string name) { AnimationState s = states.FirstOrDefault(x => x.name == name); if (s != null) s.playedAt = EngineLoop.time; }
-		public void Rewind() { foreach (AnimationState s in states) s.playedAt = EngineLoop.time; }
+		public void Rewind(string name) { AnimationState s = states.FirstOrDefault(x => x.name == name); if (s != null) s.time = 0f; }
+		public void Rewind() { foreach (AnimationState s in states) s.time = 0f; }
 		public void Sample() { }
 		public void AddClip(AnimationClip clip, string newName)
 		{
@@ -170,6 +197,15 @@ namespace UnityEngine
 		public AnimationClip GetClip(string name) { AnimationState s = states.FirstOrDefault(x => x.name == name); return s != null ? s.clip : null; }
 		public int GetClipCount() { return states.Count; }
 		public IEnumerator GetEnumerator() { return states.ToList().GetEnumerator(); }
+
+		internal void Enabled() { if (playAutomatically && mClip != null) Play(mClip.name); }
+
+		internal void FireEvents()
+		{
+			foreach (AnimationState s in states.ToList())
+				foreach (AnimationEvent e in s.Passed())
+					if (!EngineLoop.Send(gameObject, e.functionName, null)) Debug.LogError("AnimationEvent '" + e.functionName + "' on animation '" + s.name + "' has no receiver.");
+		}
 	}
 
 	public enum PlayMode { StopSameLayer = 0, StopAll = 4 }

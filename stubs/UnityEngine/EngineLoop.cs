@@ -2,7 +2,7 @@
 //
 // EngineLoop plays the Unity player loop with a fixed time step, so runs repeat:
 //   EngineLoop.Frame()            runs one frame: web answers -> FixedUpdate -> Start -> Update -> Invoke -> coroutines
-//                                 -> LateUpdate -> WaitForEndOfFrame -> destroys -> a requested scene load
+//                                 -> animation events -> LateUpdate -> WaitForEndOfFrame -> destroys -> a requested scene load
 //   EngineLoop.Run(seconds)       runs frames for that much game time
 //   EngineLoop.StepSeconds        the fixed step (1/30 s)
 //   EngineLoop.SceneComponents    the one hook: scene name -> the component types of its "UI Root" (set by the player)
@@ -130,6 +130,7 @@ namespace UnityEngine
 			RunInvokes();
 			ResumeCoroutines(c => !(c.Waiting is WaitForEndOfFrame) && !(c.Waiting is WaitForFixedUpdate));
 			RunStarts();
+			foreach (Animation a in SceneObjects().Where(o => o.activeInHierarchy).SelectMany(o => o.components).OfType<Animation>().ToList()) if (a.isActiveAndEnabled) a.FireEvents();
 			foreach (MonoBehaviour mb in ActiveBehaviours()) if (mb.started && mb.isActiveAndEnabled && !mb.destroyed) CallIfExists(mb, "LateUpdate");
 			ResumeCoroutines(c => c.Waiting is WaitForEndOfFrame, true);
 
@@ -233,6 +234,7 @@ namespace UnityEngine
 			{
 				foreach (Component c in o.components.ToList())
 				{
+					if (c is Animation && active && o.activeInHierarchy && ((Animation)c).enabled) ((Animation)c).Enabled();
 					MonoBehaviour mb = c as MonoBehaviour;
 					if (mb == null || mb.destroyed) continue;
 					if (active)
