@@ -95,8 +95,8 @@ public class LobbyTests
 		string[] reward = { "tap Detail/ButtonGetReward", "wait 5", "screen", "tap GetItemCutscene/TouchArea", "wait 2", "screen", "tap MsgPopupPanel/Button_Ok" };
 		string output = Run("account_quest.json", QuestPopups.Concat(reward).ToArray());
 
-		// quest 12 has no quest after it: its reward cutscene, then the review popup, whose OK opens the store page
-		Assert.Contains("GetItemCutscene/ItemGrid/GetItemCutsceneIconPrefab(Clone)/ItemIconPos/item_2_1_5000/Count: label \"5000\"", LoginTests.Screen(output, 1));
+		// quest 13 (the league, joined) has no quest after it: its reward cutscene, then the review popup, whose OK opens the store page
+		Assert.Contains("GetItemCutscene/ItemGrid/GetItemCutsceneIconPrefab(Clone)/ItemIconPos/item_2_2_100/Count: label \"100\"", LoginTests.Screen(output, 1));
 		Assert.Contains("MsgPopupPanel/PopupTitle: label \"리뷰를 남겨주세요!\"", LoginTests.Screen(output, 2));
 		Assert.Contains("Application.OpenURL market://", output);
 	}
