@@ -284,11 +284,12 @@ public class LobbyTests
 	}
 
 	[Fact]
-	public void TheOptionsSimulatorButtonOpensTheBattleSimulatorWhoseTeamsTakeHeroes()
+	public void TheOptionsSimulatorButtonOpensTheBattleSimulatorWhoseTeamsTakeHeroesAndWhoseBattleRunsToItsResult()
 	{
 		string output = Run("account_lobby.json development=true", "tap Button_Option", "tap Panel_Dev/Button_Simulator", "wait 5",
 			"tap Panel_LeftTeam/Grid/Hero_0/Button_Select", "screen", "tap Unit_HeroList_1001",
-			"tap Panel_RightTeam/Grid/Hero_0/Button_Select", "tap Unit_HeroList_1002", "screen");
+			"tap Panel_RightTeam/Grid/Hero_0/Button_Select", "tap Unit_HeroList_1002", "screen",
+			"tap Button_Play", "wait 60", "tap SceneEndingUIRoot/TouchUI", "wait 20", "screen");
 
 		// no battle_simulator.txt yet: two teams of five empty slots; a slot's select lists HeroClientCSV's heroes
 		Shows(LoginTests.Screen(output, 1),
@@ -298,6 +299,10 @@ public class LobbyTests
 		Shows(LoginTests.Screen(output, 2),
 			"Panel_LeftTeam/Grid/Hero_0/heroName: label \"1001 : Aldric\"",
 			"Panel_RightTeam/Grid/Hero_0/heroName: label \"1002 : Kest\"");
+		// its battle (a PvE stage's, with the two teams; the heroes wear their default skins) runs to its result
+		string result = LoginTests.Screen(output, 3);
+		Assert.StartsWith("SceneBattlePVE", result);
+		Assert.Contains("UI Root/PVEStageResult/", result);
 	}
 
 	[Fact]
