@@ -256,8 +256,11 @@ public class LobbyTests
 		string output = Run("account_lobby.json", "tap GameCenter", "tap Button_Cafe", "tap UI Root/accountInfoPanel", "screen",
 			"tap Button_GameCenterConnected", "screen", "tap Button_ConnectGameCenter", "tap Panel_AccountInfoPopup/btnOption", "screen");
 
-		// the icon shows the platform's achievements (connected at login), the cafe opens GLink's home (logged before the first screen)
-		Shows(LoginTests.Screen(output, 0), "NPA showAchievement", "GLink executeHome");
+		// the login opens GLink's home (GameConstantCSV's Show_Cafe), the icon shows the platform's achievements (connected at login),
+		// the cafe opens GLink's home again (logged before the first screen)
+		string before = LoginTests.Screen(output, 0);
+		Shows(before, "GLink setShowWidgetWhenUnloadSDK False", "NPA showAchievement");
+		Assert.Equal(2, before.Split("GLink executeHome").Length - 1);
 		// the account popup disconnects the platform (its stand-in logs the call) and connects it again
 		Shows(LoginTests.Screen(output, 1), "Panel_AccountInfoPopup/Button_GameCenterConnected: button", "NPA LOGOUT_GAME_PLATFORM");
 		Shows(LoginTests.Screen(output, 2), "Panel_AccountInfoPopup/Button_ConnectGameCenter: button", "NPA CONNECT_GAME_PLATFORM");
