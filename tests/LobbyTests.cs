@@ -171,6 +171,27 @@ public class LobbyTests
 	}
 
 	[Fact]
+	public void TheFinishedConquestsAreReceivedAllAtOnce()
+	{
+		string output = Run("account_conquest.json", "tap Menus/Conquest", "wait 3", "tap Tab_Completed", "wait 1", "screen", "tap ButtonReceiveAll", "wait 8", "screen");
+
+		// account_conquest.json's two conquests were sent long ago: both are finished, and the receive-all button shows
+		Shows(LoginTests.Screen(output, 1),
+			"ListGrid/Conquest_True_002000/IsFinished: sprite finished",
+			"ListGrid/Conquest_True_001000/IsFinished: sprite finished",
+			"List/ButtonReceiveAll: button");
+		// both end at once: their rewards (4000 and 2000 gold) and their heroes' xp, and they leave the list
+		string taken = LoginTests.Screen(output, 2);
+		Shows(taken,
+			"ResultPanel/RewardIconGrid/item_2_1_4000/Count: label \"4000\"",
+			"ResultPanel/RewardIconGrid/item_2_1_2000/Count: label \"2000\"",
+			"ResultPanel/HeroThumbGrid/16/levelLabel: label \"Lv.7\"",
+			"ResultPanel/HeroThumbGrid/17/levelLabel: label \"Lv.6\"",
+			"gold: label \"126,000\"");
+		Assert.DoesNotContain("Conquest_True", taken);
+	}
+
+	[Fact]
 	public void ResearchLevelsUpWithPointsOrCashAndResetsForGold()
 	{
 		string output = Run("account_lobby.json", "tap Menus/ResearchLab", "wait 3", "tap ObjectUIRoot/Hero", "wait 2", "screen",
