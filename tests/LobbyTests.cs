@@ -220,6 +220,32 @@ public class LobbyTests
 			"gold: label \"80,000\"");
 	}
 
+	// The energy lab's reward hours on the client's clock (UTC+9): Research_EnergyCSV level 1 gives them from 12h for 60 hours
+	// (and from 18h), so from 12h to midnight.
+	private static bool EnergyHours()
+	{
+		return System.DateTime.UtcNow.AddHours(9).Hour >= 12;
+	}
+
+	[Fact]
+	public void TheEnergyLabGivesItsEnergyOnceInItsHoursAndElseOpensItsPanel()
+	{
+		bool open = EnergyHours();
+		string output = Run("account_lobby.json", "tap Menus/ResearchLab", "wait 3", "tap ObjectUIRoot/Energy", "wait 2", "screen",
+			"tap ObjectUIRoot/Energy", "wait 2", "screen");
+		if (open != EnergyHours())
+		{
+			// the hours began or ended during the run: either answer is right
+			return;
+		}
+
+		// in its hours the energy (1, account_lobby.json has 60) is taken once, and the next tap opens the lab's panel; out of
+		// them the first tap opens it
+		string first = LoginTests.Screen(output, 1);
+		Assert.Contains(open ? "energy: label \"61/78\"" : "Panel_ResearchLevelup/ResearchTypeLabel: label \"Energy Lab\"", first);
+		Shows(LoginTests.Screen(output, 2), "Panel_ResearchLevelup/ResearchTypeLabel: label \"Energy Lab\"", open ? "energy: label \"61/78\"" : "energy: label \"60/78\"");
+	}
+
 	[Fact]
 	public void ChatJoinsTheChannelSendsAndShowsMessagesFiltersReservedWordsAndItsHeroLinkOpensTheCollection()
 	{
