@@ -356,6 +356,16 @@ public class LobbyTests
 	}
 
 	[Fact]
+	public void TheRenderTestNamedAtTheStartMeasuresItsFrameRate()
+	{
+		string output = LoginTests.Run("account_lobby.json scene=SceneRenderTest", "wait 5", "screen");
+
+		// its view's camera takes its input; the frames run at the player's fixed step
+		Assert.Contains("Panel/Label_fps: label \"fps : 30.00", LoginTests.Screen(output, 1));
+		Assert.DoesNotContain("Exception", output);
+	}
+
+	[Fact]
 	public void TheItemTreeNamedAtTheStartShowsAnItemsUpgradeChainFromTheInstallsData()
 	{
 		// a login downloads the game data to the install; scene=NAME then opens that scene first, as the editor plays the open one

@@ -88,7 +88,7 @@ public class CombatTool : MonoBehaviour {
         watcher = new FileSystemWatcher();
         // The relative path resolves against the working directory, which is the project folder
         // when running in the editor.
-        string path = Path.GetFullPath("Assets\\GamePatch\\Resources\\EffectData");
+        string path = Path.GetFullPath(Path.Combine("Assets", "GamePatch", "Resources", "EffectData"));
         watcher.Path = path;
         watcher.NotifyFilter = NotifyFilters.LastAccess | NotifyFilters.LastWrite
        | NotifyFilters.FileName | NotifyFilters.DirectoryName
