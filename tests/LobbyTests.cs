@@ -95,8 +95,8 @@ public class LobbyTests
 		string[] reward = { "tap Detail/ButtonGetReward", "wait 5", "screen", "tap GetItemCutscene/TouchArea", "wait 2", "screen", "tap MsgPopupPanel/Button_Ok" };
 		string output = Run("account_quest.json", QuestPopups.Concat(reward).ToArray());
 
-		// quest 12 has no quest after it: its reward cutscene, then the review popup, whose OK opens the store page
-		Assert.Contains("GetItemCutscene/ItemGrid/GetItemCutsceneIconPrefab(Clone)/ItemIconPos/item_2_1_5000/Count: label \"5000\"", LoginTests.Screen(output, 1));
+		// quest 13 (the league, joined) has no quest after it: its reward cutscene, then the review popup, whose OK opens the store page
+		Assert.Contains("GetItemCutscene/ItemGrid/GetItemCutsceneIconPrefab(Clone)/ItemIconPos/item_2_2_100/Count: label \"100\"", LoginTests.Screen(output, 1));
 		Assert.Contains("MsgPopupPanel/PopupTitle: label \"리뷰를 남겨주세요!\"", LoginTests.Screen(output, 2));
 		Assert.Contains("Application.OpenURL market://", output);
 	}
@@ -171,6 +171,27 @@ public class LobbyTests
 	}
 
 	[Fact]
+	public void TheFinishedConquestsAreReceivedAllAtOnce()
+	{
+		string output = Run("account_conquest.json", "tap Menus/Conquest", "wait 3", "tap Tab_Completed", "wait 1", "screen", "tap ButtonReceiveAll", "wait 8", "screen");
+
+		// account_conquest.json's two conquests were sent long ago: both are finished, and the receive-all button shows
+		Shows(LoginTests.Screen(output, 1),
+			"ListGrid/Conquest_True_002000/IsFinished: sprite finished",
+			"ListGrid/Conquest_True_001000/IsFinished: sprite finished",
+			"List/ButtonReceiveAll: button");
+		// both end at once: their rewards (4000 and 2000 gold) and their heroes' xp, and they leave the list
+		string taken = LoginTests.Screen(output, 2);
+		Shows(taken,
+			"ResultPanel/RewardIconGrid/item_2_1_4000/Count: label \"4000\"",
+			"ResultPanel/RewardIconGrid/item_2_1_2000/Count: label \"2000\"",
+			"ResultPanel/HeroThumbGrid/16/levelLabel: label \"Lv.7\"",
+			"ResultPanel/HeroThumbGrid/17/levelLabel: label \"Lv.6\"",
+			"gold: label \"126,000\"");
+		Assert.DoesNotContain("Conquest_True", taken);
+	}
+
+	[Fact]
 	public void ResearchLevelsUpWithPointsOrCashAndResetsForGold()
 	{
 		string output = Run("account_lobby.json", "tap Menus/ResearchLab", "wait 3", "tap ObjectUIRoot/Hero", "wait 2", "screen",
@@ -197,6 +218,32 @@ public class LobbyTests
 			"ObjectUIRoot/Hero/LevelLabel: label \"Lv.1\"",
 			"ObjectUIRoot/ResearchPoint: label \"45\"",
 			"gold: label \"80,000\"");
+	}
+
+	// The energy lab's reward hours on the client's clock (UTC+9): Research_EnergyCSV level 1 gives them from 12h for 60 hours
+	// (and from 18h), so from 12h to midnight.
+	private static bool EnergyHours()
+	{
+		return System.DateTime.UtcNow.AddHours(9).Hour >= 12;
+	}
+
+	[Fact]
+	public void TheEnergyLabGivesItsEnergyOnceInItsHoursAndElseOpensItsPanel()
+	{
+		bool open = EnergyHours();
+		string output = Run("account_lobby.json", "tap Menus/ResearchLab", "wait 3", "tap ObjectUIRoot/Energy", "wait 2", "screen",
+			"tap ObjectUIRoot/Energy", "wait 2", "screen");
+		if (open != EnergyHours())
+		{
+			// the hours began or ended during the run: either answer is right
+			return;
+		}
+
+		// in its hours the energy (1, account_lobby.json has 60) is taken once, and the next tap opens the lab's panel; out of
+		// them the first tap opens it
+		string first = LoginTests.Screen(output, 1);
+		Assert.Contains(open ? "energy: label \"61/78\"" : "Panel_ResearchLevelup/ResearchTypeLabel: label \"Energy Lab\"", first);
+		Shows(LoginTests.Screen(output, 2), "Panel_ResearchLevelup/ResearchTypeLabel: label \"Energy Lab\"", open ? "energy: label \"61/78\"" : "energy: label \"60/78\"");
 	}
 
 	[Fact]
@@ -256,8 +303,11 @@ public class LobbyTests
 		string output = Run("account_lobby.json", "tap GameCenter", "tap Button_Cafe", "tap UI Root/accountInfoPanel", "screen",
 			"tap Button_GameCenterConnected", "screen", "tap Button_ConnectGameCenter", "tap Panel_AccountInfoPopup/btnOption", "screen");
 
-		// the icon shows the platform's achievements (connected at login), the cafe opens GLink's home (logged before the first screen)
-		Shows(LoginTests.Screen(output, 0), "NPA showAchievement", "GLink executeHome");
+		// the login opens GLink's home (GameConstantCSV's Show_Cafe), the icon shows the platform's achievements (connected at login),
+		// the cafe opens GLink's home again (logged before the first screen)
+		string before = LoginTests.Screen(output, 0);
+		Shows(before, "GLink setShowWidgetWhenUnloadSDK False", "NPA showAchievement");
+		Assert.Equal(2, before.Split("GLink executeHome").Length - 1);
 		// the account popup disconnects the platform (its stand-in logs the call) and connects it again
 		Shows(LoginTests.Screen(output, 1), "Panel_AccountInfoPopup/Button_GameCenterConnected: button", "NPA LOGOUT_GAME_PLATFORM");
 		Shows(LoginTests.Screen(output, 2), "Panel_AccountInfoPopup/Button_ConnectGameCenter: button", "NPA CONNECT_GAME_PLATFORM");
@@ -284,11 +334,12 @@ public class LobbyTests
 	}
 
 	[Fact]
-	public void TheOptionsSimulatorButtonOpensTheBattleSimulatorWhoseTeamsTakeHeroes()
+	public void TheOptionsSimulatorButtonOpensTheBattleSimulatorWhoseTeamsTakeHeroesAndWhoseBattleRunsToItsResult()
 	{
 		string output = Run("account_lobby.json development=true", "tap Button_Option", "tap Panel_Dev/Button_Simulator", "wait 5",
 			"tap Panel_LeftTeam/Grid/Hero_0/Button_Select", "screen", "tap Unit_HeroList_1001",
-			"tap Panel_RightTeam/Grid/Hero_0/Button_Select", "tap Unit_HeroList_1002", "screen");
+			"tap Panel_RightTeam/Grid/Hero_0/Button_Select", "tap Unit_HeroList_1002", "screen",
+			"tap Button_Play", "wait 60", "tap SceneEndingUIRoot/TouchUI", "wait 20", "screen");
 
 		// no battle_simulator.txt yet: two teams of five empty slots; a slot's select lists HeroClientCSV's heroes
 		Shows(LoginTests.Screen(output, 1),
@@ -298,6 +349,20 @@ public class LobbyTests
 		Shows(LoginTests.Screen(output, 2),
 			"Panel_LeftTeam/Grid/Hero_0/heroName: label \"1001 : Aldric\"",
 			"Panel_RightTeam/Grid/Hero_0/heroName: label \"1002 : Kest\"");
+		// its battle (a PvE stage's, with the two teams; the heroes wear their default skins) runs to its result
+		string result = LoginTests.Screen(output, 3);
+		Assert.StartsWith("SceneBattlePVE", result);
+		Assert.Contains("UI Root/PVEStageResult/", result);
+	}
+
+	[Fact]
+	public void TheRenderTestNamedAtTheStartMeasuresItsFrameRate()
+	{
+		string output = LoginTests.Run("account_lobby.json scene=SceneRenderTest", "wait 5", "screen");
+
+		// its view's camera takes its input; the frames run at the player's fixed step
+		Assert.Contains("Panel/Label_fps: label \"fps : 30.00", LoginTests.Screen(output, 1));
+		Assert.DoesNotContain("Exception", output);
 	}
 
 	[Fact]
