@@ -1,5 +1,5 @@
 // Part of the Unity engine stand-in: Animator, Animation, AnimationClip and ParticleSystem (state only: values are kept and read back, time runs, nothing moves;
-// a legacy Animation's clip fires its events, by name as SendMessage does, when its playing state passes their time).
+// a legacy Animation's clip, and the clip of an Animator's state, fire their events, by name as SendMessage does, when the play passes their time).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -24,6 +24,14 @@ namespace UnityEngine
 
 		public AnimationEvent[] events { get { return mEvents.ToArray(); } set { mEvents = new List<AnimationEvent>(value ?? new AnimationEvent[0]); } }
 		public void AddEvent(AnimationEvent evt) { mEvents.Add(evt); }
+
+		// a play that has reached now (clip time) from fired: the events between fire on the object; gives the new fired
+		internal float Fire(GameObject go, float fired, float now)
+		{
+			foreach (AnimationEvent e in mEvents.Where(e => e.time > fired && e.time <= now).ToList())
+				if (!EngineLoop.Send(go, e.functionName, null)) Debug.LogError("AnimationEvent '" + e.functionName + "' on animation '" + name + "' has no receiver.");
+			return Math.Max(fired, now);
+		}
 		public float length { get; set; }
 		public float frameRate { get; set; } = 30f;
 		public WrapMode wrapMode { get; set; }
@@ -52,9 +60,11 @@ namespace UnityEngine
 		public bool loop { get { return false; } }
 	}
 
-	// A state plays for one second of game time (times speed): normalizedTime goes from 0 to 1 and on.
+	// A state plays for one second of game time (times speed), or for the length of its clip (the controller's clip of the
+	// state's name): normalizedTime goes from 0 to 1 and on; each frame, after Update, the clip's events that the play passed fire.
 	public class Animator : Behaviour
 	{
+		private float fired = -1f;
 		private readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
 		private string state = string.Empty;
 		private int stateHash;
@@ -79,13 +89,26 @@ namespace UnityEngine
 			stateHash = stateNameHash;
 			playedAt = EngineLoop.time;
 			startNormalized = float.IsNegativeInfinity(normalizedTime) ? 0f : normalizedTime;
+			fired = -1f;
 		}
 		public void CrossFade(string stateName, float transitionDuration) { Play(stateName); }
 		public void CrossFade(string stateName, float transitionDuration, int layer) { Play(stateName, layer); }
 
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
 		{
-			return new AnimatorStateInfo { stateName = state, hash = stateHash, normalized = startNormalized + (float)(EngineLoop.time - playedAt) * speed, stateLength = 1f };
+			float length = Clip() != null ? Clip().length : 1f;
+			return new AnimatorStateInfo { stateName = state, hash = stateHash, normalized = startNormalized + (float)(EngineLoop.time - playedAt) * speed / length, stateLength = length };
+		}
+
+		private AnimationClip Clip()
+		{
+			return runtimeAnimatorController == null ? null : runtimeAnimatorController.animationClips.FirstOrDefault(c => c.name == state || StringToHash(c.name) == stateHash);
+		}
+
+		internal void FireEvents()
+		{
+			AnimationClip clip = Clip();
+			if (clip != null) fired = clip.Fire(gameObject, fired, Math.Min(startNormalized * clip.length + (float)(EngineLoop.time - playedAt) * speed, clip.length));
 		}
 
 		private T Get<T>(string name) { object v; return parameters.TryGetValue(name, out v) && v is T ? (T)v : default(T); }
@@ -126,16 +149,6 @@ namespace UnityEngine
 		public void AddMixingTransform(Transform mix, bool recursive) { }
 		public void RemoveMixingTransform(Transform mix) { }
 		internal bool IsRunning { get { return playing && (wrapMode == WrapMode.Loop || wrapMode == WrapMode.PingPong || wrapMode == WrapMode.ClampForever || time < length); } }
-
-		// the clip's events that this play has passed since the last frame (once a play: up to the clip's end)
-		internal List<AnimationEvent> Passed()
-		{
-			if (!playing || clip == null) return new List<AnimationEvent>();
-			float now = Math.Min(time, length);
-			List<AnimationEvent> due = clip.events.Where(e => e.time > fired && e.time <= now).ToList();
-			fired = Math.Max(fired, now);
-			return due;
-		}
 	}
 
 	// Legacy animation: a clip plays for its length of game time (times speed); playAutomatically plays the clip (the default one)
@@ -200,11 +213,10 @@ namespace UnityEngine
 
 		internal void Enabled() { if (playAutomatically && mClip != null) Play(mClip.name); }
 
+		// the events of each playing clip that its play passed (once a play: up to the clip's end)
 		internal void FireEvents()
 		{
-			foreach (AnimationState s in states.ToList())
-				foreach (AnimationEvent e in s.Passed())
-					if (!EngineLoop.Send(gameObject, e.functionName, null)) Debug.LogError("AnimationEvent '" + e.functionName + "' on animation '" + s.name + "' has no receiver.");
+			foreach (AnimationState s in states.Where(s => s.playing && s.clip != null).ToList()) s.fired = s.clip.Fire(gameObject, s.fired, Math.Min(s.time, s.length));
 		}
 	}
 

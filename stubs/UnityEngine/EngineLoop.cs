@@ -130,7 +130,9 @@ namespace UnityEngine
 			RunInvokes();
 			ResumeCoroutines(c => !(c.Waiting is WaitForEndOfFrame) && !(c.Waiting is WaitForFixedUpdate));
 			RunStarts();
-			foreach (Animation a in SceneObjects().Where(o => o.activeInHierarchy).SelectMany(o => o.components).OfType<Animation>().ToList()) if (a.isActiveAndEnabled) a.FireEvents();
+			foreach (Behaviour b in SceneObjects().Where(o => o.activeInHierarchy).SelectMany(o => o.components).Where(c => c is Animation || c is Animator).ToList())
+				if (b.isActiveAndEnabled && b is Animation) ((Animation)b).FireEvents();
+				else if (b.isActiveAndEnabled) ((Animator)b).FireEvents();
 			foreach (MonoBehaviour mb in ActiveBehaviours()) if (mb.started && mb.isActiveAndEnabled && !mb.destroyed) CallIfExists(mb, "LateUpdate");
 			ResumeCoroutines(c => c.Waiting is WaitForEndOfFrame, true);
 
