@@ -138,7 +138,9 @@ namespace GameServer
 			bool legend = ((JObject)state["EventTask"] ?? new JObject()).Properties().Select(p => p.Value).Any(e => (string)e["EventCase"] == "GACHA_TODAY_LEGEND"
 				&& (long)e["Start"] <= Now && Now <= (long)e["End"] && ((string)e["Data"]["GachaId"]).Split(',').Contains(id));
 			string column = row == null || row["GachaKind"] != "cash" ? null : (legend ? "TodayLegend_" : "CashGacha_") + row["GachaNumber"];
-			List<Dictionary<string, string>> ratios = data.Rows("GachaRatioCSV").Where(r => column != null && r.ContainsKey(column)).ToList();
+			// only the grades that have user heroes are drawn (the rest of the percents fall to the last of them)
+			List<Dictionary<string, string>> users = data.Rows("HeroClientCSV").Where(h => h["for_user"] == "1").ToList();
+			List<Dictionary<string, string>> ratios = data.Rows("GachaRatioCSV").Where(r => column != null && r.ContainsKey(column) && users.Any(h => h["default_grade"] == r["Grade"])).ToList();
 			if (ratios.Count == 0)
 			{
 				return Error(ErrorUnknownId, "no gacha " + id);
@@ -155,7 +157,7 @@ namespace GameServer
 			{
 				double roll = Random.Shared.NextDouble() * 100;
 				Dictionary<string, string> grade = ratios.FirstOrDefault(r => (roll -= double.Parse(r[column], System.Globalization.CultureInfo.InvariantCulture)) < 0) ?? ratios.Last();
-				List<Dictionary<string, string>> heroes = data.Rows("HeroClientCSV").Where(h => h["for_user"] == "1" && h["default_grade"] == grade["Grade"]).ToList();
+				List<Dictionary<string, string>> heroes = users.Where(h => h["default_grade"] == grade["Grade"]).ToList();
 				got.Add(Give(1, int.Parse(heroes[Random.Shared.Next(heroes.Count)]["HeroId"]), 1));
 			}
 			if (row["GachaKind"] == "cash")
