@@ -16,11 +16,13 @@ namespace Tests
 		public void ChatManagerJoinsAChannelAndMessagesReachTheOtherClient()
 		{
 			StartChatServer();
+			// the chat server is shared: a channel of this run's own, and a nick that another run holds gets a "_"
+			string channel = "#chattest" + Environment.ProcessId;
 			EngineLoop.Reset();
 			GamePlayer.Instance.PlayerName = "테스터";
 			GamePlayer.Instance.AccountId = 7;
 			IrcChatManager chat = IrcChatManager.Instance;
-			chat.SetIRCInfo(ChatType.Default, new A.ChatServerInfo { server = "127.0.0.1", port = 6667, channel = "#chattest", authKey = "key" });
+			chat.SetIRCInfo(ChatType.Default, new A.ChatServerInfo { server = "127.0.0.1", port = 6667, channel = channel, authKey = "key" });
 			Assert.True(chat.Init(ChatType.Default));
 			IrcClient other = new IrcClient();
 			try
@@ -31,14 +33,14 @@ namespace Tests
 				other.OnRawMessage += (s, e) => { if (e.Data.Type == ReceiveType.ChannelMessage) received = e.Data.Nick + " " + e.Data.Message; };
 				other.Connect("127.0.0.1", 6667);
 				other.Login("other", "8", 0, "other", "IRC_PASSWORD_PLACEHOLDER");
-				other.Join("#chattest", "key");
+				other.Join(channel, "key");
 				RunUntil(other, () => LogLines(chat) == 2);
 
-				other.SendMessage(SendType.Message, "#chattest", "0|hello tester");
+				other.SendMessage(SendType.Message, channel, "0|hello tester");
 				RunUntil(other, () => LogLines(chat) == 3);
 				chat.SendUserChatMessage(ChatType.Default, "hello other");
 				RunUntil(other, () => received != null);
-				Assert.Equal("테스터 0|hello other", received);
+				Assert.Matches("^테스터_* 0\\|hello other$", received);
 			}
 			finally
 			{

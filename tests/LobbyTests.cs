@@ -250,14 +250,15 @@ public class LobbyTests
 	public void ChatJoinsTheChannelSendsAndShowsMessagesFiltersReservedWordsAndItsHeroLinkOpensTheCollection()
 	{
 		// another player (Rival) on the chat server, in a channel of this run's own: on the player's join it broadcasts a hero it got; it answers the player's hello
+		// (the chat server is shared: a nick that another run holds gets a "_")
 		string channel = "#lobbytest" + System.Environment.ProcessId;
 		yIRC.IrcClient other = new yIRC.IrcClient();
 		System.Collections.Concurrent.ConcurrentQueue<string> heard = new System.Collections.Concurrent.ConcurrentQueue<string>();
 		System.Threading.ManualResetEventSlim joined = new System.Threading.ManualResetEventSlim();
 		other.OnJoin += (s, e) =>
 		{
-			if (e.Who == "Rival") joined.Set();
-			if (e.Who == "Tester") other.SendMessage(yIRC.SendType.Message, channel, "40|1001,5");
+			if (e.Who.StartsWith("Rival")) joined.Set();
+			if (e.Who.StartsWith("Tester")) other.SendMessage(yIRC.SendType.Message, channel, "40|1001,5");
 		};
 		other.OnRawMessage += (s, e) =>
 		{
@@ -284,7 +285,7 @@ public class LobbyTests
 			string chat = LoginTests.Screen(output, 2);
 			Shows(chat,
 				"LogPanel/html/text: label \": hello other\"",
-				"LogPanel/html/UserName: label \"Rival\" button",
+				"LogPanel/html/UserName: label \"Rival",
 				"LogPanel/html/text: label \": hi Tester\"");
 			Assert.DoesNotContain("admin", chat);
 			Assert.Equal(new[] { "0|hello other" }, heard.ToArray());

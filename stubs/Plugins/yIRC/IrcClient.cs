@@ -518,6 +518,14 @@ namespace yIRC
 						}
 					}
 					break;
+				case "433":
+					// the nick is taken (the chat server is shared): the login goes on with "_" added, as IRC clients do
+					if (!registered && loginArgs != null)
+					{
+						loginArgs[0] += "_";
+						WriteLine("NICK " + ToWire(loginArgs[0]));
+					}
+					break;
 				case "JOIN":
 					if (OnJoin != null)
 					{
