@@ -353,20 +353,27 @@ public class ArenaTests
 		Assert.Contains("ArenaStageResult/ButtonExit: button", set);
 	}
 
-	// The arena's rules on the server stand-in itself.
-	[Fact]
-	public void AnArenaTeamTakesOnlyTheAccountsOwnHeroesEachOnce()
+	// The server stand-in itself, on a seed (its game data read into the database file db).
+	private static GameServer.Account Account(string seed, out string db)
 	{
 		string root = AppContext.BaseDirectory;
 		while (!System.IO.File.Exists(System.IO.Path.Combine(root, "Game.sln")))
 		{
 			root = System.IO.Path.GetDirectoryName(root);
 		}
-		string db = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "arena-rules-" + Guid.NewGuid().ToString("N"), "csvdb.db");
+		db = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "arena-rules-" + Guid.NewGuid().ToString("N"), "csvdb.db");
 		GameServer.GameData data = new GameServer.GameData(System.IO.Path.Combine(root, "002_A", "Data"), db);
-		string seed = System.IO.Path.Combine(root, "stubs", "GameServer", "account_friends.json");
-		GameServer.Account account = new GameServer.Account(seed, data, JObject.Parse(System.IO.File.ReadAllText(System.IO.Path.Combine(root, "stubs", "GameServer", "settings.json"))));
+		GameServer.Account account = new GameServer.Account(System.IO.Path.Combine(root, "stubs", "GameServer", seed), data, JObject.Parse(System.IO.File.ReadAllText(System.IO.Path.Combine(root, "stubs", "GameServer", "settings.json"))));
 		account.Handle(GameServer.Account.ProtocolAuth, "auth", "login", new JObject(), "http://127.0.0.1");
+		return account;
+	}
+
+	// The arena's rules on the server stand-in itself.
+	[Fact]
+	public void AnArenaTeamTakesOnlyTheAccountsOwnHeroesEachOnce()
+	{
+		string db;
+		GameServer.Account account = Account("account_friends.json", out db);
 		Func<int, string, JObject> send = (protocol, json) => account.Handle(protocol, "arena", string.Empty, JObject.Parse(json), string.Empty);
 
 		JObject set = send(150001, "{team1: '14,13,0,0,0', team2: '12', team3: '11'}");
@@ -375,6 +382,32 @@ public class ArenaTests
 		Assert.Equal(GameServer.Account.ErrorUnknownId, (int)send(150001, "{team1: '14,14', team2: '12', team3: '11'}")["S"]);
 		Assert.Equal(GameServer.Account.ErrorUnknownId, (int)send(150001, "{team1: '99', team2: '12', team3: '11'}")["S"]);
 		Assert.Equal(14, (int)send(150000, "{}")["Data"]["ArenaTeamList"][0][0]["HeroData"]["Idx"]);
+		System.IO.Directory.Delete(System.IO.Path.GetDirectoryName(db), true);
+	}
+
+	// A friend's social points go once a game day, whose day starts at midnight UTC+9 (15:00 UTC), as the client counts it.
+	[Fact]
+	public void SocialPointsGoToAFriendOnceAGameDay()
+	{
+		string db;
+		GameServer.Account account = Account("account_friends.json", out db);
+		Func<long> clock = GameServer.Account.Clock;
+		long utcDay = DateTimeOffset.UtcNow.ToUnixTimeSeconds() / 86400 * 86400;
+		Func<long, JToken> send = at =>
+		{
+			GameServer.Account.Clock = () => at;
+			return account.Handle(90008, "friend", "send_social", JObject.Parse("{accountNos: [2001]}"), string.Empty)["Data"]["SendResult"];
+		};
+		try
+		{
+			Assert.Single(send(utcDay + 14 * 3600)["Success"]);
+			Assert.Single(send(utcDay + 14 * 3600 + 1800)["Duplicate"]);
+			Assert.Single(send(utcDay + 15 * 3600 + 60)["Success"]);
+		}
+		finally
+		{
+			GameServer.Account.Clock = clock;
+		}
 		System.IO.Directory.Delete(System.IO.Path.GetDirectoryName(db), true);
 	}
 }
