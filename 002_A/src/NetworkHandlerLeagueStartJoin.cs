@@ -38,8 +38,6 @@ public class NetworkHandlerLeagueStartJoin : BaseHandler
 				// TeamComponent.SyncData receives HeroesComponent, so heroes must already be
 				// synced before this reply arrives.
 				GamePlayer.Instance.TeamComponent.SyncData(rootObject.Data.TeamList, GamePlayer.Instance.HeroesComponent);
-				// the reply's mission node: the join completes the guide quest that opens the league
-				GamePlayer.Instance.SyncMissionNode(rootObject.Mission, true, false);
 				SceneManager.Instance.ShowNetLoading(false);
 				return true;
 			}

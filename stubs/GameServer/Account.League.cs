@@ -394,7 +394,7 @@ namespace GameServer
 		}
 
 		/// <summary>LeagueStartJoin: the account joins the beginners' league (grade 1, as the application popup shows) at once, with its PVE team;
-		/// the join does the guide quest that opens the league (QuestMissionCSV's goal type 3002), whose node the reply carries.</summary>
+		/// the join does the guide quest that opens the league (QuestMissionCSV's goal type 3002), whose changed node the reply carries.</summary>
 		[Handles(LeagueStartJoin)]
 		JObject StartLeague(JObject request)
 		{
@@ -405,16 +405,8 @@ namespace GameServer
 			LeagueState["LeagueStartTime"] = Now;
 			LeagueState["LeagueInfo"] = new JObject(new JProperty("GRADE", 1), new JProperty("LEAGUE_NO", 1));
 			LeagueState["MyTeamNo"] = 1;
-			foreach (JToken mission in List("MissionList"))
-			{
-				Dictionary<string, string> row = data.Find("QuestMissionCSV", "MissionId", mission["MissionId"].ToString());
-				if (row != null && row["GoalType"] == "3002")
-				{
-					mission["Count"] = int.Parse(row["GoalCount"]);
-				}
-			}
-			JObject reply = new JObject(new JProperty("LeagueStartTime", Now), new JProperty("TeamList", state["TeamList"]));
-			return new JObject(new JProperty("S", 0), new JProperty("LoginKey", LoginKey), new JProperty("Data", reply), new JProperty("UserInfo", UserInfo), new JProperty("Mission", MissionNode()));
+			CountMissions("3002", 1);
+			return new JObject(new JProperty("LeagueStartTime", Now), new JProperty("TeamList", state["TeamList"]));
 		}
 	}
 }

@@ -167,15 +167,15 @@ namespace GameServer
 				new JProperty("ConquestList", List("ConquestList")));
 		}
 
-		/// <summary>The missions that count the heroes owned (QuestMissionCSV GoalType 2001) follow the account's hero list.</summary>
-		void CountMissions()
+		/// <summary>The missions of a goal type (QuestMissionCSV GoalType: 2001 the heroes owned, 3002 the league joined) take the count.</summary>
+		void CountMissions(string goalType, int count)
 		{
 			foreach (JToken mission in List("MissionList"))
 			{
 				Dictionary<string, string> row = data.Find("QuestMissionCSV", "MissionId", mission["MissionId"].ToString());
-				if (row != null && row["GoalType"] == "2001")
+				if (row != null && row["GoalType"] == goalType)
 				{
-					mission["Count"] = List("HeroList").Count;
+					mission["Count"] = count;
 				}
 			}
 		}
