@@ -353,27 +353,11 @@ public class ArenaTests
 		Assert.Contains("ArenaStageResult/ButtonExit: button", set);
 	}
 
-	// The server stand-in itself, on a seed (its game data read into the database file db).
-	private static GameServer.Account Account(string seed, out string db)
-	{
-		string root = AppContext.BaseDirectory;
-		while (!System.IO.File.Exists(System.IO.Path.Combine(root, "Game.sln")))
-		{
-			root = System.IO.Path.GetDirectoryName(root);
-		}
-		db = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "arena-rules-" + Guid.NewGuid().ToString("N"), "csvdb.db");
-		GameServer.GameData data = new GameServer.GameData(System.IO.Path.Combine(root, "002_A", "Data"), db);
-		GameServer.Account account = new GameServer.Account(System.IO.Path.Combine(root, "stubs", "GameServer", seed), data, JObject.Parse(System.IO.File.ReadAllText(System.IO.Path.Combine(root, "stubs", "GameServer", "settings.json"))));
-		account.Handle(GameServer.Account.ProtocolAuth, "auth", "login", new JObject(), "http://127.0.0.1");
-		return account;
-	}
-
 	// The arena's rules on the server stand-in itself.
 	[Fact]
 	public void AnArenaTeamTakesOnlyTheAccountsOwnHeroesEachOnce()
 	{
-		string db;
-		GameServer.Account account = Account("account_friends.json", out db);
+		GameServer.Account account = LeagueTests.Account("account_friends.json");
 		Func<int, string, JObject> send = (protocol, json) => account.Handle(protocol, "arena", string.Empty, JObject.Parse(json), string.Empty);
 
 		JObject set = send(150001, "{team1: '14,13,0,0,0', team2: '12', team3: '11'}");
@@ -382,15 +366,13 @@ public class ArenaTests
 		Assert.Equal(GameServer.Account.ErrorUnknownId, (int)send(150001, "{team1: '14,14', team2: '12', team3: '11'}")["S"]);
 		Assert.Equal(GameServer.Account.ErrorUnknownId, (int)send(150001, "{team1: '99', team2: '12', team3: '11'}")["S"]);
 		Assert.Equal(14, (int)send(150000, "{}")["Data"]["ArenaTeamList"][0][0]["HeroData"]["Idx"]);
-		System.IO.Directory.Delete(System.IO.Path.GetDirectoryName(db), true);
 	}
 
 	// A friend's social points go once a game day, whose day starts at midnight UTC+9 (15:00 UTC), as the client counts it.
 	[Fact]
 	public void SocialPointsGoToAFriendOnceAGameDay()
 	{
-		string db;
-		GameServer.Account account = Account("account_friends.json", out db);
+		GameServer.Account account = LeagueTests.Account("account_friends.json");
 		Func<long> clock = GameServer.Account.Clock;
 		long utcDay = DateTimeOffset.UtcNow.ToUnixTimeSeconds() / 86400 * 86400;
 		Func<long, JToken> send = at =>
@@ -408,6 +390,5 @@ public class ArenaTests
 		{
 			GameServer.Account.Clock = clock;
 		}
-		System.IO.Directory.Delete(System.IO.Path.GetDirectoryName(db), true);
 	}
 }

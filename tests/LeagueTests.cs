@@ -241,23 +241,14 @@ public class LeagueTests
 	}
 
 	// The server stand-in's rules that the jobs rest on, asked directly (after its Auth) with the seed account given.
-	private static readonly GameServer.GameData Data = new GameServer.GameData(System.IO.Path.Combine(Root(), "002_A", "Data"),
+	private static readonly GameServer.GameData Data = new GameServer.GameData(System.IO.Path.Combine(LoginTests.Root(), "002_A", "Data"),
 		System.IO.Path.Combine(System.IO.Path.GetTempPath(), "league-test-" + Guid.NewGuid().ToString("N"), "csvdb.db"));
 
-	private static string Root()
+	// The server stand-in itself, logged in on a seed.
+	internal static GameServer.Account Account(string seed)
 	{
-		string root = AppContext.BaseDirectory;
-		while (!System.IO.File.Exists(System.IO.Path.Combine(root, "Game.sln")))
-		{
-			root = System.IO.Path.GetDirectoryName(root);
-		}
-		return root;
-	}
-
-	private static GameServer.Account Account(string seed)
-	{
-		GameServer.Account account = new GameServer.Account(System.IO.Path.Combine(Root(), "stubs", "GameServer", seed), Data,
-			Newtonsoft.Json.Linq.JObject.Parse(System.IO.File.ReadAllText(System.IO.Path.Combine(Root(), "stubs", "GameServer", "settings.json"))));
+		GameServer.Account account = new GameServer.Account(System.IO.Path.Combine(LoginTests.Root(), "stubs", "GameServer", seed), Data,
+			Newtonsoft.Json.Linq.JObject.Parse(System.IO.File.ReadAllText(System.IO.Path.Combine(LoginTests.Root(), "stubs", "GameServer", "settings.json"))));
 		account.Handle(GameServer.Account.ProtocolAuth, "auth", "login", new Newtonsoft.Json.Linq.JObject(), "http://127.0.0.1");
 		return account;
 	}
