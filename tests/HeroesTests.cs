@@ -126,6 +126,18 @@ public class HeroesTests
 	}
 
 	[Fact]
+	public void TheExploreSetUpsTeamButtonOpensTheTeamPopupWhereAHeroFromTheListJoinsTheTeamAndTheSetUpShowsItsPower()
+	{
+		string output = RunOn("account_arena.json", "tap Menus/Explore", "wait 3", "tap chapter1/Area1", "wait 2", "tap Stage_100101", "wait 1",
+			"tap Panel_Stage/ButtonStart", "wait 2", "screen", "tap ButtonTeamManage", "wait 2", "drag TeamHeroList/HeroListGrid/15 CurrentTeam/Slot4/Hero_3", "wait 2",
+			"tap TeamManagePanelPopup(Clone)/ButtonClose", "wait 1", "screen");
+
+		// the story team's Yuria (Lv.3, power 385) leaves for a second Aldric (Lv.7, 694) from the list: 2,284 - 385 + 694
+		Assert.Contains("CombatSetup_Explore/MyTeam/Power: label \"2,284\"", LoginTests.Screen(output, 1));
+		Assert.Contains("CombatSetup_Explore/MyTeam/Power: label \"2,593\"", LoginTests.Screen(output, 2));
+	}
+
+	[Fact]
 	public void ASkinIsBoughtWornAndEnchantedWithSkinPointsTheNextIsTooDearAndRuneConversionWantsAHigherRank()
 	{
 		string output = Run("tap Menus/Team", "wait 3", "tap PVETeam/Slot1/Hero_0", "wait 2", "tap Tabs/Skin", "wait 2",
