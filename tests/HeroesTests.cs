@@ -181,9 +181,26 @@ public class HeroesTests
 		string swords = LoginTests.Screen(output, 3);
 		Assert.Contains("ItemListGrid/EquipList_406/ItemName: label \"Silver Sword\"", swords);
 		Assert.Contains("ItemListGrid/EquipList_401/ItemName: label \"Iron Sword\"", swords);
+		Assert.Contains("ItemEquipPopup(Clone)/EmptyLabel: label \"No Weapon equipped.\"", swords);
 		// the silver sword's attack does not suit a knight: the code asks first; then he wears it
 		Assert.Contains("MsgPopupPanel/PopupMessage: label \"This item's attack does not suit this hero. Equip it anyway?\"", LoginTests.Screen(output, 4));
 		Assert.Contains("Equip/Slot1/ItemIconUIPrefab(Clone)/ItemName: label \"Silver Sword\"", LoginTests.Screen(output, 5));
+	}
+
+	[Fact]
+	public void TheWornSetIsSavedAsAPresetOfTheHerosClassAndItsFreeItemsAreLoadedBackOntoTheHero()
+	{
+		string output = RunOn("account_heroes.json", "tap Menus/Team", "wait 3", "tap PVETeam/Slot1/Hero_0", "wait 2", "tap ButtonRecommend", "wait 2",
+			"tap ButtonSavePreset", "wait 1", "tap Presets/Preset2", "tap ButtonSave", "wait 1", "tap ButtonUnequipAll", "wait 1", "tap MsgPopupPanel/Button_Ok", "wait 2",
+			"tap ButtonLoadPreset", "wait 1", "tap Presets/Preset2", "wait 1", "screen", "tap ButtonLoad", "wait 2", "screen");
+
+		// the second preset holds the iron set that Aldric took off: no other hero wears it, so it goes back on him without asking
+		string preset = LoginTests.Screen(output, 1);
+		Assert.Contains("HeroInfoEquipPresetPopup/Title: label \"Load a preset\"", preset);
+		Assert.Contains("PresetItemIconPref(Clone)/ItemPref(Clone)/ItemName: label \"Iron Mail\"", preset);
+		string loaded = LoginTests.Screen(output, 2);
+		Assert.Contains("Equip/Slot3/ItemIconUIPrefab(Clone)/ItemName: label \"Iron Mail\"", loaded);
+		Assert.DoesNotContain("MsgPopupPanel", loaded);
 	}
 
 	[Fact]

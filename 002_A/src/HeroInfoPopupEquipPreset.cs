@@ -328,7 +328,7 @@ public class HeroInfoPopupEquipPreset : PanelBase
             var item = GamePlayer.Instance.InvenEquipComponent.Find(index);
             if (item != null)
             {
-                if (item.EquipedHeroIndex != SelectedHeroIndex)
+                if (item.EquipedHeroIndex != 0 && item.EquipedHeroIndex != SelectedHeroIndex)
                 {
                     SceneManager.Instance.ShowOkCancelPopup(10131,
                             new EventDelegate(ConfirmLoad),
@@ -359,7 +359,7 @@ public class HeroInfoPopupEquipPreset : PanelBase
             {
                 // An item worn by another hero is not taken. That slot keeps whatever this hero
                 // currently has equipped.
-                if (item.EquipedHeroIndex != SelectedHeroIndex)
+                if (item.EquipedHeroIndex != 0 && item.EquipedHeroIndex != SelectedHeroIndex)
                 {
                     // Items that are missing from the inventory are left in the list and still
                     // sent to the server as they are.
