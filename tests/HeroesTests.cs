@@ -138,6 +138,18 @@ public class HeroesTests
 	}
 
 	[Fact]
+	public void AHeroAwayOnAConquestDoesNotJoinTheTeam()
+	{
+		string output = RunOn("account_heroes.json", "tap Menus/Team", "wait 3", "tap LeagueTeam/ButtonInfo", "wait 2",
+			"drag TeamHeroList/HeroListGrid/15 CurrentTeam/Slot1/Hero_0", "wait 1", "screen");
+
+		// Tor (account_heroes.json's conquest) is dropped on Kest, the league team's first: the code refuses, the team stays
+		string refused = LoginTests.Screen(output, 1);
+		Assert.Contains("MsgPopupPanel/PopupMessage: label \"This hero is away on a conquest.\"", refused);
+		Assert.Contains("TeamManagePanelPopup(Clone)/TeamPower: label \"3,499\"", refused);
+	}
+
+	[Fact]
 	public void ASkinIsBoughtWornAndEnchantedWithSkinPointsTheNextIsTooDearAndRuneConversionWantsAHigherRank()
 	{
 		string output = Run("tap Menus/Team", "wait 3", "tap PVETeam/Slot1/Hero_0", "wait 2", "tap Tabs/Skin", "wait 2",
