@@ -1,3 +1,4 @@
+using System.Linq;
 using Xunit;
 
 // The hero jobs run as a user runs them: from the lobby's team menu to the team screen, a hero's info and its popups.
@@ -197,6 +198,24 @@ public class HeroesTests
 		// the silver sword's attack does not suit a knight: the code asks first; then he wears it
 		Assert.Contains("MsgPopupPanel/PopupMessage: label \"This item's attack does not suit this hero. Equip it anyway?\"", LoginTests.Screen(output, 4));
 		Assert.Contains("Equip/Slot1/ItemIconUIPrefab(Clone)/ItemName: label \"Silver Sword\"", LoginTests.Screen(output, 5));
+	}
+
+	[Fact]
+	public void OnceTheRuneLabIsBuiltAPieceGoesToAnotherHeroAsOftenADayAsTheLabsLevelAllows()
+	{
+		string[] runeTab = { "tap Menus/Team", "wait 3", "tap PVETeam/Slot1/Hero_0", "wait 2", "tap Tabs/Rune", "wait 2", "tap ButtonRunePieceChange", "wait 1" };
+		string[] pick = { "tap Panel_RunePieceConversion/RunePieceTable/RunePieceGrid/RunePieceForAssemblePrefab(Clone)", "tap RandomTargetPos/RunePieceConversionTargetPrefab(Clone)", "tap ButtonConvert", "wait 1" };
+		string output = RunOn("account_heroes.json", runeTab.Concat(new[] { "tap MsgPopupPanel/Button_Ok", "wait 5", "tap ObjectUIRoot/Rune", "wait 2", "tap ButtonLevelUp", "wait 2",
+			"tap PurchaseButton", "wait 2", "tap Btn_Back", "wait 5" }).Concat(runeTab).Concat(pick).Concat(new[] { "tap OkCancelButton/ButtonOk", "wait 3", "screen", "tap ConfirmButton" })
+			.Concat(pick).Concat(new[] { "screen" }).ToArray());
+
+		// the rune lab at level 1 converts one grade 1 piece a day for 1,000 gold: one of Aldric's twelve attack pieces goes to another hero
+		string converted = LoginTests.Screen(output, 1);
+		Assert.Contains("gold: label \"119,000\"", converted);
+		Assert.Contains("RunePieceGrid/RunePieceForAssemblePrefab(Clone)/RunePieceCount: label \"11\"", converted);
+		Assert.Contains("GradeCount/Grade1: label \"[FF0000]0[-][FAF0E6]/1\"", converted);
+		Assert.Contains("Panel_ConversionResult/InfoText: label \"The rune piece has gone to its new hero.\"", converted);
+		Assert.Contains("MsgPopupPanel/PopupMessage: label \"No more rune pieces of this grade can be converted today.\"", LoginTests.Screen(output, 2));
 	}
 
 	[Fact]

@@ -1,4 +1,4 @@
-// The game server stand-in: the hero requests (promotion, condition, equipment, skins, runes, team formation), answered from the
+// The game server stand-in: the hero requests (promotion, condition, equipment, skins, runes, rune piece conversion, team formation), answered from the
 // request and the account (part of Account).
 using System;
 using System.Collections.Generic;
@@ -10,7 +10,7 @@ namespace GameServer
 	public partial class Account
 	{
 		const int HeroGradeUp = 50002, HeroConditionUp = 50003, TeamLevelUp = 11001, SkinEnchant = 52002, HeroSetEquipment = 50004;
-		const int RunePieceList = 51000, RuneAssemble = 51001, RuneChange = 51002;
+		const int RunePieceList = 51000, RuneAssemble = 51001, RuneChange = 51002, ResearchRuneChange = 190005;
 
 		/// <summary>The account's amount of an inventory item (Kind, ObjectId), or null when it has none.</summary>
 		JObject Item(int kind, int objectId)
@@ -302,6 +302,50 @@ namespace GameServer
 			float before = (float)rune["RuneStatValue"];
 			rune["RuneStatValue"] = RuneStat(row);
 			return new JObject(new JProperty("ChangeResult", new JObject(new JProperty("Old", before), new JProperty("New", rune["RuneStatValue"]))), new JProperty("RuneInfo", rune));
+		}
+
+		/// <summary>ResearchRuneChange {heroIndex, runePieceId, target {TargetType 0 any hero, 1 a hero of HeroType, 2 the hero HeroIdx}}: one
+		/// of the hero's pieces of that id goes to another hero, picked at random among the target's, for the rune lab's gold cost of
+		/// the piece's grade (Research_RuneCSV at the account's RuneLevel), while that grade's conversions of the day stay below its
+		/// count; a class or hero target needs the lab's EnableClassChoice or EnableHeroChoice.</summary>
+		[Handles(ResearchRuneChange)]
+		JObject ConvertRunePiece(JObject request)
+		{
+			JObject hero = Hero((int?)request["heroIndex"] ?? 0);
+			string pieceId = ((int?)request["runePieceId"] ?? 0).ToString();
+			JObject target = request["target"] as JObject ?? new JObject();
+			int type = (int?)target["TargetType"] ?? 0;
+			JObject info = Research();
+			Dictionary<string, string> piece = data.Rows("CommonObjectTableCSV").FirstOrDefault(r => r["Kind"] == "17" && r["ObjectId"] == pieceId);
+			Dictionary<string, string> lab = data.Find("Research_RuneCSV", "ResearchLevel", info["RuneLevel"].ToString());
+			if (hero == null || piece == null || lab == null || (type == 1 && lab["EnableClassChoice"] == "0") || (type == 2 && lab["EnableHeroChoice"] == "0"))
+			{
+				return Error(ErrorUnknownId, "no hero " + request["heroIndex"] + ", rune piece " + pieceId + " or target of the rune lab's level");
+			}
+			List<JObject> targets = List("HeroList").Cast<JObject>().Where(h => (int)h["Idx"] != (int)hero["Idx"] && (type == 0
+				|| (type == 1 && (int)Enum.Parse<VALMEBEX.GameLogic.Character.HeroTypes>((string)JObject.Parse(data.Find("HeroDataJson", "id", h["HeroId"].ToString())["data"])["HeroType"]) == (int?)target["HeroType"])
+				|| (type == 2 && (int)h["Idx"] == (int?)target["HeroIdx"]))).ToList();
+			string count = "Grade" + piece["Grade"] + "ChangeCount";
+			if (ServerTime((long?)info["SlotChangeTime"] ?? 0).Date < ServerTime(Now).Date)
+			{
+				info["Grade1ChangeCount"] = info["Grade2ChangeCount"] = info["Grade3ChangeCount"] = 0;
+			}
+			JObject pieces = RunePieces(hero);
+			int cost = int.Parse(lab["Grade" + piece["Grade"] + "_Cost"]);
+			if (targets.Count == 0 || ((int?)info[count] ?? 0) >= int.Parse(lab["Grade" + piece["Grade"] + "_Change_Count"]) || ((int?)pieces[pieceId] ?? 0) < 1 || (int)UserInfo["Gold"] < cost)
+			{
+				return Error(ErrorNotEnough, "no target, conversion left today, rune piece " + pieceId + " or gold");
+			}
+			JObject to = targets[Random.Shared.Next(targets.Count)];
+			JObject toPieces = RunePieces(to);
+			pieces[pieceId] = (int)pieces[pieceId] - 1;
+			toPieces[pieceId] = ((int?)toPieces[pieceId] ?? 0) + 1;
+			UserInfo["Gold"] = (int)UserInfo["Gold"] - cost;
+			info[count] = ((int?)info[count] ?? 0) + 1;
+			info["SlotChangeTime"] = Now;
+			return new JObject(new JProperty("ResearchInfo", info),
+				new JProperty("SourceHeroRunePiece", new JObject(new JProperty("HeroIdx", hero["Idx"]), new JProperty("RunePieceList", pieces))),
+				new JProperty("TargetHeroRunePiece", new JObject(new JProperty("HeroIdx", to["Idx"]), new JProperty("RunePieceList", toPieces))));
 		}
 	}
 }
