@@ -91,6 +91,7 @@ public class GameServerTests : IDisposable
 		JObject sync = Decode(Post("g.php", 10003, "auth", "sync", "{}"), key);
 		Assert.Equal(new[] { 1001, 1003, 1004 }, sync["Data"]["HeroList"].Select(h => (int)h["HeroId"]));
 		Assert.Equal(5, (int)sync["Data"]["HeroList"][0]["Grade"]);
+		Assert.Equal(new[] { "PVE", "LEAGUE" }, sync["Data"]["TeamList"].Select(t => (string)t["Category"]));
 
 		JObject again = Decode(Post("g.php", 10006, "auth", "signup", "{\"nickname\":\"Other\",\"team\":1}"), key);
 		Assert.NotEqual(0, (int)again["S"]);
