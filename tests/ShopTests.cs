@@ -138,24 +138,26 @@ public class ShopTests
 	public void TheShopsHeroTabRecruitsAHeroItsGachaDrawsOneAndItsMagicStoneTabSells()
 	{
 		string output = Run(Attend, "tap CloseMail", "tap BtnAddCash", "wait 1", "tap MsgPopupPanel/Button_Ok", "wait 5",
-			"tap Tab_Hero", "wait 1", "tap Hero_False_0_11", "wait 1", "tap ShopBuyPopup/PurchaseButton", "wait 3", "screen", "tap MsgPopupPanel/Button_Confirm",
+			"tap Tab_Hero", "wait 1", "tap Hero_False_0_11", "wait 1", "tap ShopBuyPopup/PurchaseButton", "wait 3", "screen",
+			"tap GetCutsceneRoot(Clone)/ButtonClose", "wait 1", "screen", "tap GetItemCutscene/TouchArea",
 			"tap Tab_Gacha", "wait 1", "tap Kind_cash", "wait 1", "tap SelectPopup/RatioButton", "wait 1", "tap List_2", "wait 1", "screen",
 			"tap MsgPopupPanel/Button_Confirm", "tap List_1", "wait 1", "tap ShopBuyPopupCash/PurchaseButton", "wait 5", "tap GachaUIRoot/Box", "wait 5",
 			"tap GachaUIRoot/Box", "wait 3", "screen",
 			"tap GachaUIRoot/Btn_GoShop", "wait 2", "screen",
 			"tap Tab_MagicStone", "wait 1", "tap Common_15", "wait 1", "tap ShopBuyPopup/PurchaseButton", "wait 2", "screen");
 
-		// Tor (ShopCSV 11) costs 800 of the account's 2500 bluestones
-		Assert.Contains("cash: label \"1,700\"", LoginTests.Screen(output, 1));
+		// Tor (ShopCSV 11) costs 800 of the account's 2500 bluestones; his cutscene, then (once it closes) the reward's
+		Shows(LoginTests.Screen(output, 1), "cash: label \"1,700\"", "GetCutsceneRoot(Clone)/HeroName: label \"Tor\"");
+		Assert.Contains("GetItemCutscene/ItemGrid/GetItemCutsceneIconPrefab(Clone)/ItemIconPos/item_1_1005_1/Count: label \"1\"", LoginTests.Screen(output, 2));
 		// the today's legends event (account_shop.json) has its banner and puts the draws on GachaRatioCSV's TodayLegend percents;
 		// the eleven-hero draw costs 3000 bluestones, more than the account has
-		Shows(LoginTests.Screen(output, 2), "GachaPanel/Banners/WrapContents/Banner_TodayLegend(Clone)/EventTime: label \"Event: ",
+		Shows(LoginTests.Screen(output, 3), "GachaPanel/Banners/WrapContents/Banner_TodayLegend(Clone)/EventTime: label \"Event: ",
 			"RatioPopup/Grid/UnitGachaRatio(Clone)/GachaRatio_Single: label \"80.0 %\"", "MsgPopupPanel/PopupMessage: label \"You do not have enough bluestones.\"");
 		// the one-hero draw: its hero shows once the box is dragged open; it cost 300 and counts one mileage
-		Assert.Matches("GachaUIRoot/Icons/Icon1/.*/item_1_10[01][0-9]_1/Count: label \"x1\"", LoginTests.Screen(output, 3));
-		Shows(LoginTests.Screen(output, 4), "GachaPanel/MileagePoint: label \"1\"", "cash: label \"1,400\"");
+		Assert.Matches("GachaUIRoot/Icons/Icon1/.*/item_1_10[01][0-9]_1/Count: label \"x1\"", LoginTests.Screen(output, 4));
+		Shows(LoginTests.Screen(output, 5), "GachaPanel/MileagePoint: label \"1\"", "cash: label \"1,400\"");
 		// the magic stone tab: 20000 gold for 100 of the account's 150 magic stones
-		Shows(LoginTests.Screen(output, 5), "MagicStonePanel/MagicPointLabel: label \"50\"", "gold: label \"142,500\"");
+		Shows(LoginTests.Screen(output, 6), "MagicStonePanel/MagicPointLabel: label \"50\"", "gold: label \"142,500\"");
 	}
 
 	[Fact]

@@ -634,7 +634,8 @@ namespace UnityEngine
 				Transform child = PlaceholderChild(owner.transform, f.Name);
 				if (t == typeof(GameObject)) return child.gameObject;
 				if (t == typeof(Transform)) return child;
-				return AddComponent(child.gameObject, t, true);
+				// a child named like a prefab holds that prefab's components (its view's "+ CLASS"): the field names the one there
+				return child.gameObject.components.FirstOrDefault(c => t.IsInstanceOfType(c)) ?? AddComponent(child.gameObject, t, true);
 			}
 			if (typeof(Object).IsAssignableFrom(t))
 				return !t.IsAbstract && t.GetConstructor(Type.EmptyTypes) != null ? Activator.CreateInstance(t) : null;
