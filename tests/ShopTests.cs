@@ -153,11 +153,15 @@ public class ShopTests
 		// the eleven-hero draw costs 3000 bluestones, more than the account has
 		Shows(LoginTests.Screen(output, 3), "GachaPanel/Banners/WrapContents/Banner_TodayLegend(Clone)/EventTime: label \"Event: ",
 			"RatioPopup/Grid/UnitGachaRatio(Clone)/GachaRatio_Single: label \"80.0 %\"", "MsgPopupPanel/PopupMessage: label \"You do not have enough bluestones.\"");
-		// the one-hero draw: its hero shows once the box is dragged open; it cost 300 and counts one mileage
-		Assert.Matches("GachaUIRoot/Icons/Icon1/.*/item_1_10[01][0-9]_1/Count: label \"x1\"", LoginTests.Screen(output, 4));
-		Shows(LoginTests.Screen(output, 5), "GachaPanel/MileagePoint: label \"1\"", "cash: label \"1,400\"");
+		// the one-hero draw: its hero shows once the box is dragged open, with the mileage event's reward of mileage 1 (5000 gold);
+		// it cost 300, and back in the shop the mileage panel shows its rewards
+		string drawn = LoginTests.Screen(output, 4);
+		Assert.Matches("GachaUIRoot/Icons/Icon1/.*/item_1_10[01][0-9]_1/Count: label \"x1\"", drawn);
+		Assert.Contains("GachaUIRoot/Icons/Icon2/GachaCutsceneIconPrefab(Clone)/ItemIconPosition/item_2_1_5000/ItemName: label \"Gold\"", drawn);
+		Shows(LoginTests.Screen(output, 5), "GachaPanel/MileagePoint: label \"1\"", "MileageInfo/MileagePointLabel: label \"Mileage: 1\"",
+			"MileageInfo/ItemList/ItemGrid/MileageItemPref(Clone)/ItemIconPos/MileageItem_2_2_100/Count: label \"100\"", "cash: label \"1,400\"", "gold: label \"127,500\"");
 		// the magic stone tab: 20000 gold for 100 of the account's 150 magic stones
-		Shows(LoginTests.Screen(output, 6), "MagicStonePanel/MagicPointLabel: label \"50\"", "gold: label \"142,500\"");
+		Shows(LoginTests.Screen(output, 6), "MagicStonePanel/MagicPointLabel: label \"50\"", "gold: label \"147,500\"");
 	}
 
 	[Fact]

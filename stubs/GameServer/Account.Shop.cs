@@ -128,7 +128,7 @@ namespace GameServer
 
 		/// <summary>ShopGacha {gachaId} (or {id, tutorial}): a GachaPriceCSV draw for its price; each of its GachaNumber heroes has the grade
 		/// that GachaRatioCSV's column (percents) of its number gives (CashGacha_N, or TodayLegend_N) and is one of the user heroes of that
-		/// grade. A cash draw adds its number to the gacha mileage.</summary>
+		/// grade. A cash draw adds its number to the gacha mileage, and gives the mileage event's rewards that it reaches.</summary>
 		[Handles(80001)]
 		JObject Gacha(JObject request)
 		{
@@ -160,11 +160,23 @@ namespace GameServer
 				List<Dictionary<string, string>> heroes = users.Where(h => h["default_grade"] == grade["Grade"]).ToList();
 				got.Add(Give(1, int.Parse(heroes[Random.Shared.Next(heroes.Count)]["HeroId"]), 1));
 			}
+			int mileageItems = 0;
 			if (row["GachaKind"] == "cash")
 			{
-				UserInfo["GachaMileageCount"] = (int)UserInfo["GachaMileageCount"] + count;
+				int mileage = (int)UserInfo["GachaMileageCount"];
+				UserInfo["GachaMileageCount"] = mileage + count;
+				// a current GACHA_MILEAGE event's rewards (Count: mileage -> item) that this draw's mileage reaches come with the draw
+				foreach (JToken e in ((JObject)state["EventTask"] ?? new JObject()).Properties().Select(p => p.Value).Where(e => (string)e["EventCase"] == "GACHA_MILEAGE"
+					&& (long)e["Start"] <= Now && Now <= (long)e["End"]))
+				{
+					foreach (JProperty reward in ((JObject)e["Data"]["Count"]).Properties().Where(r => int.Parse(r.Name) > mileage && int.Parse(r.Name) <= mileage + count))
+					{
+						got.Add(Give((int)reward.Value["Kind"], (int)reward.Value["ObjectId"], (int)reward.Value["Amount"]));
+						mileageItems++;
+					}
+				}
 			}
-			return new JObject(new JProperty("NewObjectList", got), new JProperty("PriceCurrencyType", priceType), new JProperty("PriceAmount", price), new JProperty("IsMileageItem", 0));
+			return new JObject(new JProperty("NewObjectList", got), new JProperty("PriceCurrencyType", priceType), new JProperty("PriceAmount", price), new JProperty("IsMileageItem", mileageItems));
 		}
 	
 
