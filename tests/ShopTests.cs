@@ -228,6 +228,40 @@ public class ShopPurchaseTests
 	[Fact]
 	public void APaidPurchaseIsCreditedByItsReceipt()
 	{
+		SignedIn(() =>
+		{
+			NPA.NPAccount.Instance.PayForTest("aos.cash.550");
+			IAPManager.Instance.PurchaseProduct(10002);
+			Frames(() => GamePlayer.Instance.CurrentCash == 3050);
+			// 550 bluestones (IAPInformationCSV 10002) on the account's 2500
+			Assert.Equal(3050, GamePlayer.Instance.CurrentCash);
+			Assert.True(GamePlayer.Instance.ShopComponent.HasPurchasedProduct(10002));
+			// the transaction is finished with the billing stand-in, which ends the purchase
+			Frames(() => !IAPManager.Instance.InProcess);
+			Assert.False(IAPManager.Instance.InProcess);
+		});
+	}
+
+	[Fact]
+	public void APaidGrowthPackageOpensItsCashMissionsReward()
+	{
+		SignedIn(() =>
+		{
+			// the growth package (IAPInformationCSV 10021, a package box) goes on the buy list; its cash mission 502 (GrowMissionCSV,
+			// complete on account_shop.json) then gives its 200 bluestones through MissionGrowPackageReward
+			NPA.NPAccount.Instance.PayForTest("aos.package.10021");
+			IAPManager.Instance.PurchaseProduct(10021);
+			Frames(() => GamePlayer.Instance.ShopComponent.HasPurchasedProduct(10021));
+			Assert.True(GamePlayer.Instance.ShopComponent.HasPurchasedProduct(10021));
+			SendManager.SendMissionGrowPackageReward(502);
+			Frames(() => GamePlayer.Instance.CurrentCash == 2700);
+			Assert.Equal(2700, GamePlayer.Instance.CurrentCash);
+		});
+	}
+
+	// The client signed in on a game server stand-in of its own (account_shop.json), the IAP table loaded.
+	private static void SignedIn(System.Action check)
+	{
 		string db = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "shop-purchase-" + System.Guid.NewGuid().ToString("N"));
 		System.Net.Sockets.TcpListener probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
 		probe.Start();
@@ -250,16 +284,7 @@ public class ShopPurchaseTests
 					return signedIn = true;
 				}, 7, "token");
 				Frames(() => signedIn);
-
-				NPA.NPAccount.Instance.PayForTest("aos.cash.550");
-				IAPManager.Instance.PurchaseProduct(10002);
-				Frames(() => GamePlayer.Instance.CurrentCash > 0);
-				// 550 bluestones (IAPInformationCSV 10002) on the account's 2500
-				Assert.Equal(3050, GamePlayer.Instance.CurrentCash);
-				Assert.True(GamePlayer.Instance.ShopComponent.HasPurchasedProduct(10002));
-				// the transaction is finished with the billing stand-in, which ends the purchase
-				Frames(() => !IAPManager.Instance.InProcess);
-				Assert.False(IAPManager.Instance.InProcess);
+				check();
 			});
 		}
 		finally
