@@ -138,24 +138,30 @@ public class ShopTests
 	public void TheShopsHeroTabRecruitsAHeroItsGachaDrawsOneAndItsMagicStoneTabSells()
 	{
 		string output = Run(Attend, "tap CloseMail", "tap BtnAddCash", "wait 1", "tap MsgPopupPanel/Button_Ok", "wait 5",
-			"tap Tab_Hero", "wait 1", "tap Hero_False_0_11", "wait 1", "tap ShopBuyPopup/PurchaseButton", "wait 3", "screen", "tap MsgPopupPanel/Button_Confirm",
+			"tap Tab_Hero", "wait 1", "tap Hero_False_0_11", "wait 1", "tap ShopBuyPopup/PurchaseButton", "wait 3", "screen",
+			"tap GetCutsceneRoot(Clone)/ButtonClose", "wait 1", "screen", "tap GetItemCutscene/TouchArea",
 			"tap Tab_Gacha", "wait 1", "tap Kind_cash", "wait 1", "tap SelectPopup/RatioButton", "wait 1", "tap List_2", "wait 1", "screen",
 			"tap MsgPopupPanel/Button_Confirm", "tap List_1", "wait 1", "tap ShopBuyPopupCash/PurchaseButton", "wait 5", "tap GachaUIRoot/Box", "wait 5",
 			"tap GachaUIRoot/Box", "wait 3", "screen",
 			"tap GachaUIRoot/Btn_GoShop", "wait 2", "screen",
 			"tap Tab_MagicStone", "wait 1", "tap Common_15", "wait 1", "tap ShopBuyPopup/PurchaseButton", "wait 2", "screen");
 
-		// Tor (ShopCSV 11) costs 800 of the account's 2500 bluestones
-		Assert.Contains("cash: label \"1,700\"", LoginTests.Screen(output, 1));
+		// Tor (ShopCSV 11) costs 800 of the account's 2500 bluestones; his cutscene, then (once it closes) the reward's
+		Shows(LoginTests.Screen(output, 1), "cash: label \"1,700\"", "GetCutsceneRoot(Clone)/HeroName: label \"Tor\"");
+		Assert.Contains("GetItemCutscene/ItemGrid/GetItemCutsceneIconPrefab(Clone)/ItemIconPos/item_1_1005_1/Count: label \"1\"", LoginTests.Screen(output, 2));
 		// the today's legends event (account_shop.json) has its banner and puts the draws on GachaRatioCSV's TodayLegend percents;
 		// the eleven-hero draw costs 3000 bluestones, more than the account has
-		Shows(LoginTests.Screen(output, 2), "GachaPanel/Banners/WrapContents/Banner_TodayLegend(Clone)/EventTime: label \"Event: ",
+		Shows(LoginTests.Screen(output, 3), "GachaPanel/Banners/WrapContents/Banner_TodayLegend(Clone)/EventTime: label \"Event: ",
 			"RatioPopup/Grid/UnitGachaRatio(Clone)/GachaRatio_Single: label \"80.0 %\"", "MsgPopupPanel/PopupMessage: label \"You do not have enough bluestones.\"");
-		// the one-hero draw: its hero shows once the box is dragged open; it cost 300 and counts one mileage
-		Assert.Matches("GachaUIRoot/Icons/Icon1/.*/item_1_10[01][0-9]_1/Count: label \"x1\"", LoginTests.Screen(output, 3));
-		Shows(LoginTests.Screen(output, 4), "GachaPanel/MileagePoint: label \"1\"", "cash: label \"1,400\"");
+		// the one-hero draw: its hero shows once the box is dragged open, with the mileage event's reward of mileage 1 (5000 gold);
+		// it cost 300, and back in the shop the mileage panel shows its rewards
+		string drawn = LoginTests.Screen(output, 4);
+		Assert.Matches("GachaUIRoot/Icons/Icon1/.*/item_1_10[01][0-9]_1/Count: label \"x1\"", drawn);
+		Assert.Contains("GachaUIRoot/Icons/Icon2/GachaCutsceneIconPrefab(Clone)/ItemIconPosition/item_2_1_5000/ItemName: label \"Gold\"", drawn);
+		Shows(LoginTests.Screen(output, 5), "GachaPanel/MileagePoint: label \"1\"", "MileageInfo/MileagePointLabel: label \"Mileage: 1\"",
+			"MileageInfo/ItemList/ItemGrid/MileageItemPref(Clone)/ItemIconPos/MileageItem_2_2_100/Count: label \"100\"", "cash: label \"1,400\"", "gold: label \"127,500\"");
 		// the magic stone tab: 20000 gold for 100 of the account's 150 magic stones
-		Shows(LoginTests.Screen(output, 5), "MagicStonePanel/MagicPointLabel: label \"50\"", "gold: label \"142,500\"");
+		Shows(LoginTests.Screen(output, 6), "MagicStonePanel/MagicPointLabel: label \"50\"", "gold: label \"147,500\"");
 	}
 
 	[Fact]
@@ -222,6 +228,40 @@ public class ShopPurchaseTests
 	[Fact]
 	public void APaidPurchaseIsCreditedByItsReceipt()
 	{
+		SignedIn(() =>
+		{
+			NPA.NPAccount.Instance.PayForTest("aos.cash.550");
+			IAPManager.Instance.PurchaseProduct(10002);
+			Frames(() => GamePlayer.Instance.CurrentCash == 3050);
+			// 550 bluestones (IAPInformationCSV 10002) on the account's 2500
+			Assert.Equal(3050, GamePlayer.Instance.CurrentCash);
+			Assert.True(GamePlayer.Instance.ShopComponent.HasPurchasedProduct(10002));
+			// the transaction is finished with the billing stand-in, which ends the purchase
+			Frames(() => !IAPManager.Instance.InProcess);
+			Assert.False(IAPManager.Instance.InProcess);
+		});
+	}
+
+	[Fact]
+	public void APaidGrowthPackageOpensItsCashMissionsReward()
+	{
+		SignedIn(() =>
+		{
+			// the growth package (IAPInformationCSV 10021, a package box) goes on the buy list; its cash mission 502 (GrowMissionCSV,
+			// complete on account_shop.json) then gives its 200 bluestones through MissionGrowPackageReward
+			NPA.NPAccount.Instance.PayForTest("aos.package.10021");
+			IAPManager.Instance.PurchaseProduct(10021);
+			Frames(() => GamePlayer.Instance.ShopComponent.HasPurchasedProduct(10021));
+			Assert.True(GamePlayer.Instance.ShopComponent.HasPurchasedProduct(10021));
+			SendManager.SendMissionGrowPackageReward(502);
+			Frames(() => GamePlayer.Instance.CurrentCash == 2700);
+			Assert.Equal(2700, GamePlayer.Instance.CurrentCash);
+		});
+	}
+
+	// The client signed in on a game server stand-in of its own (account_shop.json), the IAP table loaded.
+	private static void SignedIn(System.Action check)
+	{
 		string db = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "shop-purchase-" + System.Guid.NewGuid().ToString("N"));
 		System.Net.Sockets.TcpListener probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
 		probe.Start();
@@ -244,16 +284,7 @@ public class ShopPurchaseTests
 					return signedIn = true;
 				}, 7, "token");
 				Frames(() => signedIn);
-
-				NPA.NPAccount.Instance.PayForTest("aos.cash.550");
-				IAPManager.Instance.PurchaseProduct(10002);
-				Frames(() => GamePlayer.Instance.CurrentCash > 0);
-				// 550 bluestones (IAPInformationCSV 10002) on the account's 2500
-				Assert.Equal(3050, GamePlayer.Instance.CurrentCash);
-				Assert.True(GamePlayer.Instance.ShopComponent.HasPurchasedProduct(10002));
-				// the transaction is finished with the billing stand-in, which ends the purchase
-				Frames(() => !IAPManager.Instance.InProcess);
-				Assert.False(IAPManager.Instance.InProcess);
+				check();
 			});
 		}
 		finally
