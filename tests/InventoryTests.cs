@@ -95,6 +95,21 @@ public class InventoryTests
 		Assert.Contains("FullEnchantPopup/ItemName: label \"Gold Sword\"", full);
 	}
 
+	[Fact]
+	public void AnEnchantWithoutTheGoldIsRefusedByTheClient()
+	{
+		string output = LoginTests.Run("account_poor.json", Commands("tap BottomMenu/Button_Inventory", "wait 2", "tap EquipList_401", "tap itemInfo/ButtonEnchant", "wait 1",
+			"tap EnchantPopup(Clone)/Tabs/All", "tap EnchantPopup(Clone)/ItemListGrid/EquipList_402", "tap EnchantPopup(Clone)/ItemListGrid/EquipList_403",
+			"tap BtnEnchantDisabled", "wait 1", "screen", "tap MsgPopupPanel/Button_Confirm", "tap EnchantPopup(Clone)/ItemListGrid/EquipList_403",
+			"tap BtnEnchant", "tap MsgPopupPanel/Button_Ok", "wait 3", "tap TouchArea", "wait 1", "screen"));
+
+		// two materials cost 600 gold of the 500 held: the popup, nothing sent; one material (300) goes
+		string refused = LoginTests.Screen(output, 1);
+		Assert.Contains("MsgPopupPanel/PopupMessage: label \"You do not have enough gold to enchant.\"", refused);
+		Assert.Contains("gold: label \"500\"", refused);
+		Assert.Contains("gold: label \"200\"", LoginTests.Screen(output, 2));
+	}
+
 	private static readonly string[] HeroInfo = { "tap BottomMenu/Button_Collection", "wait 2", "tap Tabs/Heroes", "wait 1", "tap HeroThumbPrefab(Clone)", "wait 1" };
 
 	[Fact]
