@@ -258,7 +258,7 @@ namespace Battle
             this.CheckEnd(frame);
         }
 
-        private void CheckEnd(int frame)
+        protected virtual void CheckEnd(int frame)
         {
             bool leftOut = this.LeftTeam.IsEmpty;
             bool rightOut = this.RightTeam.IsEmpty;
@@ -595,6 +595,7 @@ namespace Battle
             }
             var actors = this._actionQueued && !this._actor.IsDead ? new List<Hero2> { this._actor } : new List<Hero2>();
             this.UpdateFrame(frame, actors);
+            this._controller.Record(this, frame);
             this._lastFrame = frame;
             if (this._actionQueued && (this._actor.IsDead || this.AllUnitsIdle))
             {
@@ -603,6 +604,13 @@ namespace Battle
         }
 
         private Hero2 _actor;
+
+        /// <summary>
+        /// The skill preview runs on until it is left: no time limit, and a fallen team doesn't end it.
+        /// </summary>
+        protected override void CheckEnd(int frame)
+        {
+        }
 
         /// <summary>
         /// Queues one hero's action (a skill behaviour such as NormalAttack01 or UseSkill_01) as the

@@ -207,7 +207,12 @@ namespace A
 
 		public void ReloadPreset(MatchSetting setting, int casterHeroId, int targetHeroId, BehaviorTypes behavior, int resetDelay)
 		{
+			// The new battle goes on from the old one's frame: the view's frames run on through the reload.
 			TurnBattle battle = new TurnBattle(setting);
+			while (battle.CurrentFrame < this.Logic.CurrentFrame)
+			{
+				battle.Update();
+			}
 			this.Logic = battle;
 			this.resetDelay = resetDelay;
 			this.idleFrames = resetDelay;
