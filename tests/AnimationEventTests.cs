@@ -56,7 +56,7 @@ public class AnimationEventTests
 	public void TheAreaRewardsCutsceneAndPopupCloseAndTheNextRewardShows()
 	{
 		// area 1001's 3-star reward (the card Meteor) after stage 100103's clear, then its 6-star reward (20 bluestones)
-		string output = LobbyTests.Run("account_named.json",
+		string output = LoginTests.InLobby("account_named.json",
 			"tap Menus/Explore", "wait 2", "tap chapter1/Area1", "tap Stage_100103", "tap Panel_Stage/ButtonStart", "wait 2",
 			"tap ButtonStartStage", "wait 60", "tap SceneEndingUIRoot/TouchUI", "wait 10", "screen", "tap ButtonExit", "wait 5",
 			"tap Rewards/Star1/AreaRewardUnitPrefab(Clone)", "tap RewardInfoPopup/Btn_Active", "wait 3", "screen",

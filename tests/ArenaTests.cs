@@ -7,8 +7,6 @@ using Xunit;
 [Collection("player")]
 public class ArenaTests
 {
-	private static readonly string[] Login = { "wait 3", "tap UI Root/Button_Login", "wait 3", "tap MsgPopupPanel/Button_Ok", "wait 40" };
-
 	private static string Run(params string[] commands)
 	{
 		return RunOn("account_friends.json", commands);
@@ -16,7 +14,7 @@ public class ArenaTests
 
 	private static string RunOn(string account, params string[] commands)
 	{
-		return LoginTests.Run(account, System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Concat(Login, commands)));
+		return LoginTests.InLobby(account, commands);
 	}
 
 	[Fact]

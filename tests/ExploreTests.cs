@@ -1,7 +1,7 @@
 using System.Linq;
 using Xunit;
 
-// The explore campaign run as a user runs it: the player with piped commands, logged in with account_named.json (LobbyTests.Run).
+// The explore campaign run as a user runs it: the player with piped commands, logged in with account_named.json (LoginTests.InLobby).
 [Collection("player")]
 public class ExploreTests
 {
@@ -14,7 +14,7 @@ public class ExploreTests
 	[Fact]
 	public void AnExploreBattleIsWonAndItsClearReachesTheBook()
 	{
-		string output = LobbyTests.Run("account_named.json",
+		string output = LoginTests.InLobby("account_named.json",
 			"tap Menus/Explore", "wait 2", "screen", "tap chapter1/Area1", "tap Stage_100103", "tap Panel_Stage/ButtonStart", "wait 2",
 			"tap ButtonStartStage", "wait 10", "screen", "wait 50", "tap SceneEndingUIRoot/TouchUI", "wait 10", "screen",
 			"tap ButtonExit", "wait 5", "screen",
@@ -47,7 +47,7 @@ public class ExploreTests
 	[Fact]
 	public void AChosenStrategyCardIsCastInTheBattle()
 	{
-		string output = LobbyTests.Run("account_named.json", ToSetup("Stage_100103",
+		string output = LoginTests.InLobby("account_named.json", ToSetup("Stage_100103",
 			"tap CardStatusUI/Slot1", "screen", "tap StrategyCard_1", "tap ButtonClose", "screen",
 			"tap ButtonStartStage", "wait 6", "screen", "tap StrategyCards/Card1", "wait 2", "screen"));
 
@@ -64,7 +64,7 @@ public class ExploreTests
 	[Fact]
 	public void TheTargetingPopupSetsAnAllysTargetAmongTheEnemies()
 	{
-		string output = LobbyTests.Run("account_named.json", ToSetup("Stage_100103",
+		string output = LoginTests.InLobby("account_named.json", ToSetup("Stage_100103",
 			"tap ButtonStartStage", "wait 6", "tap Button_Targeting", "wait 1", "screen",
 			"tap thumbParent/1000002", "tap thumbParent/1000009", "tap targetingSettingPopup/ButtonProceed", "wait 2", "screen"));
 
@@ -86,7 +86,7 @@ public class ExploreTests
 	[Fact]
 	public void ARepeatedStageStartsItsNextRunByItselfUntilAPopupOrTheCancelStopsIt()
 	{
-		string output = LobbyTests.Run("account_named.json", ToSetup("Stage_100101",
+		string output = LoginTests.InLobby("account_named.json", ToSetup("Stage_100101",
 			"tap ToggleStageRepeat", "tap ButtonStartStage", "wait 60", "tap SceneEndingUIRoot/TouchUI", "wait 40", "screen",
 			"tap MsgPopupPanel/Button_Confirm", "tap Panel_Guide(Clone)/BackAlpha", "wait 2", "tap ButtonReplay", "wait 3",
 			"tap ButtonStartStage", "wait 60", "tap SceneEndingUIRoot/TouchUI", "wait 40", "screen", "tap StageRepeatPanel/ButtonCancel", "screen"));
@@ -105,7 +105,7 @@ public class ExploreTests
 	[Fact]
 	public void TheCardListsChosenCardOpensItsInfoPopup()
 	{
-		string output = LobbyTests.Run("account_named.json", ToSetup("Stage_100103",
+		string output = LoginTests.InLobby("account_named.json", ToSetup("Stage_100103",
 			"tap CardStatusUI/Slot1", "tap StrategyCard_1", "tap CardListUIPrefab(Clone)/1", "screen", "tap StrategyCardInfoPopup(Clone)/ButtonClose", "screen"));
 
 		// the chosen card (Rally, id 1) drawn large in the list: a tap opens its info popup with how it is got and its weekly uses
@@ -119,7 +119,7 @@ public class ExploreTests
 	[Fact]
 	public void AnAreaRewardsCardIsUnlockedWithItsCutsceneAndFillsASlot()
 	{
-		string output = LobbyTests.Run("account_named.json",
+		string output = LoginTests.InLobby("account_named.json",
 			"tap Menus/Explore", "wait 2", "tap chapter1/Area1", "tap Rewards/Star1/AreaRewardUnitPrefab(Clone)", "tap RewardInfoPopup/Btn_Active", "wait 3", "screen",
 			"tap GetStrategyCardCutscene/TouchToFinish", "wait 2", "tap Stage_100103", "tap Panel_Stage/ButtonStart", "wait 2",
 			"tap CardStatusUI/Slot1", "tap Tabs/Blue", "tap StrategyCard_2", "tap ButtonClose", "screen");
@@ -133,7 +133,7 @@ public class ExploreTests
 	[Fact]
 	public void AClearedStagesStoryPlaysOnItsResultFromItsTitleToItsLastPage()
 	{
-		string output = LobbyTests.Run("account_named.json", ToSetup("Stage_100102",
+		string output = LoginTests.InLobby("account_named.json", ToSetup("Stage_100102",
 			"tap ButtonStartStage", "wait 60", "tap SceneEndingUIRoot/TouchUI", "wait 30", "screen",
 			"tap Panel_StoryTitle(Clone)", "wait 2", "screen", "tap Panel_Guide(Clone)/BackAlpha", "wait 2", "screen",
 			"tap Panel_Guide(Clone)/BackAlpha", "wait 5", "screen"));
@@ -151,7 +151,7 @@ public class ExploreTests
 	[Fact]
 	public void ThePauseResumesOrLeavesTheBattleForPartOfItsEnergy()
 	{
-		string output = LobbyTests.Run("account_named.json", ToSetup("Stage_100103",
+		string output = LoginTests.InLobby("account_named.json", ToSetup("Stage_100103",
 			"tap ButtonStartStage", "wait 5", "tap Button_Pause", "screen", "tap MsgPopupPanel/Button_Ok", "wait 2", "screen",
 			"tap Button_Pause", "tap MsgPopupPanel/Button_Cancel", "wait 5", "screen"));
 
@@ -193,7 +193,7 @@ public class ExploreTests
 	[Fact]
 	public void TheWonBattlesCombatAnalysisReadsItsSummary()
 	{
-		string output = LobbyTests.Run("account_named.json", ToSetup("Stage_100103",
+		string output = LoginTests.InLobby("account_named.json", ToSetup("Stage_100103",
 			"tap ButtonStartStage", "wait 60", "tap SceneEndingUIRoot/TouchUI", "wait 10", "tap ButtonAnalyze", "wait 2", "screen"));
 
 		// the analysis of the battle library's summary: the stage, both teams, the stage's gold, the battle's time on the graph
@@ -208,7 +208,7 @@ public class ExploreTests
 	[Fact]
 	public void ALostBattleShowsTheLossAndItsRetryMeetsTheEnergyCheck()
 	{
-		string output = LobbyTests.Run("account_explore.json", ToSetup("Stage_100101",
+		string output = LoginTests.InLobby("account_explore.json", ToSetup("Stage_100101",
 			"tap ButtonStartStage", "wait 90", "tap SceneEndingUIRoot/TouchUI", "wait 10", "screen",
 			"tap ButtonReplay", "wait 3", "tap ButtonStartStage", "wait 2", "screen"));
 
@@ -225,7 +225,7 @@ public class ExploreTests
 	[Fact]
 	public void AStageWithNoPlaysLeftOffersItsRefillForCash()
 	{
-		string output = LobbyTests.Run("account_explore.json", ToSetup("Stage_100102", "screen", "tap ShopBuyPopupCash/PurchaseButton", "wait 3", "screen"));
+		string output = LoginTests.InLobby("account_explore.json", ToSetup("Stage_100102", "screen", "tap ShopBuyPopupCash/PurchaseButton", "wait 3", "screen"));
 
 		// stage 100102's 10 plays are used up: its start offers PVEStageCSV's refill (resetcost 50 bluestones) instead of the setup
 		string offer = LoginTests.Screen(output, 1);
@@ -240,7 +240,7 @@ public class ExploreTests
 	[Fact]
 	public void ASpecialDungeonChecksItsEntryLimitAndPlaysItsStage()
 	{
-		string output = LobbyTests.Run("account_explore.json",
+		string output = LoginTests.InLobby("account_explore.json",
 			"tap Menus/SpecialDungeon", "wait 3", "screen", "tap Areas/Challenge", "wait 2", "screen",
 			"tap PanelStage/ButtonStart", "wait 2", "tap ButtonStartStage", "wait 2", "screen",
 			"tap MsgPopupPanel/Button_Confirm", "tap ButtonBack", "wait 1", "tap PanelStage/ButtonClose", "tap Areas/Daily", "wait 2",

@@ -5,8 +5,6 @@ using Xunit;
 [Collection("player")]
 public class HeroesTests
 {
-	private static readonly string[] Lobby = { "wait 3", "tap UI Root/Button_Login", "wait 5", "tap MsgPopupPanel/Button_Ok", "wait 40" };
-
 	private static string Run(params string[] commands)
 	{
 		return RunOn("account_named.json", commands);
@@ -14,10 +12,7 @@ public class HeroesTests
 
 	private static string RunOn(string account, params string[] commands)
 	{
-		string[] all = new string[Lobby.Length + commands.Length];
-		Lobby.CopyTo(all, 0);
-		commands.CopyTo(all, Lobby.Length);
-		return LoginTests.Run(account, all);
+		return LoginTests.InLobby(account, commands);
 	}
 
 	[Fact]

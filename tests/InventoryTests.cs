@@ -6,20 +6,10 @@ using Xunit;
 [Collection("player")]
 public class InventoryTests
 {
-	private static readonly string[] Login = { "wait 3", "tap UI Root/Button_Login", "wait 5", "tap MsgPopupPanel/Button_Ok", "wait 40" };
-
-	private static string[] Commands(params string[] commands)
-	{
-		string[] all = new string[Login.Length + commands.Length];
-		Login.CopyTo(all, 0);
-		commands.CopyTo(all, Login.Length);
-		return all;
-	}
-
 	[Fact]
 	public void TheInventoryListsLocksEnchantsAndSellsEquipment()
 	{
-		string output = LoginTests.Run("account_named.json", Commands(
+		string output = LoginTests.Run("account_named.json", LoginTests.FromLobby(
 			"tap BottomMenu/Button_Inventory", "wait 2", "screen",
 			"tap EquipList_401", "tap itemInfo/ButtonEnchant", "wait 1", "tap EnchantPopup(Clone)/Tabs/All",
 			"tap EnchantPopup(Clone)/ItemListGrid/EquipList_402", "tap EnchantPopup(Clone)/ItemListGrid/EquipList_403",
@@ -69,7 +59,7 @@ public class InventoryTests
 	{
 		string[] enchant = { "tap itemInfo/ButtonEnchant", "wait 1", "tap EnchantPopup(Clone)/Tabs/All" };
 		string[] confirm = { "tap MsgPopupPanel/Button_Ok", "wait 3", "tap TouchArea", "wait 1" };
-		string output = LoginTests.Run("account_named.json", Commands(new[] {
+		string output = LoginTests.Run("account_named.json", LoginTests.FromLobby(new[] {
 			"tap BottomMenu/Button_Inventory", "wait 2", "tap ExpandInvenButton", "wait 1", "tap PurchaseButton", "wait 2", "screen",
 			"tap EquipList_406", "tap itemInfo/ButtonElevation", "wait 1", "tap ConfirmElevationButton" }.Concat(confirm).Concat(new[] {
 			"tap EquipList_406", "screen", "tap EquipList_407" }).Concat(enchant).Concat(new[] {
@@ -98,7 +88,7 @@ public class InventoryTests
 	[Fact]
 	public void AnEnchantWithoutTheGoldIsRefusedByTheClient()
 	{
-		string output = LoginTests.Run("account_poor.json", Commands("tap BottomMenu/Button_Inventory", "wait 2", "tap EquipList_401", "tap itemInfo/ButtonEnchant", "wait 1",
+		string output = LoginTests.Run("account_poor.json", LoginTests.FromLobby("tap BottomMenu/Button_Inventory", "wait 2", "tap EquipList_401", "tap itemInfo/ButtonEnchant", "wait 1",
 			"tap EnchantPopup(Clone)/Tabs/All", "tap EnchantPopup(Clone)/ItemListGrid/EquipList_402", "tap EnchantPopup(Clone)/ItemListGrid/EquipList_403",
 			"tap BtnEnchantDisabled", "wait 1", "screen", "tap MsgPopupPanel/Button_Confirm", "tap EnchantPopup(Clone)/ItemListGrid/EquipList_403",
 			"tap BtnEnchant", "tap MsgPopupPanel/Button_Ok", "wait 3", "tap TouchArea", "wait 1", "screen"));
@@ -115,7 +105,7 @@ public class InventoryTests
 	[Fact]
 	public void TheCollectionShowsHeroesEquipmentAndCardsAndItemsLinkToIt()
 	{
-		string output = LoginTests.Run("account_named.json", Commands("tap BottomMenu/Button_Inventory", "wait 2", "tap EquipList_404", "tap itemInfo/ButtonSellItem",
+		string output = LoginTests.Run("account_named.json", LoginTests.FromLobby("tap BottomMenu/Button_Inventory", "wait 2", "tap EquipList_404", "tap itemInfo/ButtonSellItem",
 			"tap MsgPopupPanel/Button_Ok", "wait 1", "tap MsgPopupPanel/Button_Confirm", "tap InventoryPanel/ButtonBack",
 			HeroInfo[0], HeroInfo[1], HeroInfo[2], HeroInfo[3], "screen", HeroInfo[4], HeroInfo[5], "screen",
 			"tap CollectionHeroInfoPopup/Tabs/Stat", "wait 1", "screen", "tap CollectionHeroInfoPopup/Tabs/Base", "tap BaseInfoTab/ButtonSkillInfo", "wait 1",
@@ -164,7 +154,7 @@ public class InventoryTests
 	[Fact]
 	public void TheHeroBoardWritesLikesAndDeletesComments()
 	{
-		string output = LoginTests.Run("account_named.json", Commands(HeroInfo.Concat(new[] {
+		string output = LoginTests.Run("account_named.json", LoginTests.FromLobby(HeroInfo.Concat(new[] {
 			"tap CollectionHeroInfoPopup/ButtonBoard", "wait 1", "tap BoardPopup/ButtonWrite", "wait 1", "screen", "tap MsgPopupPanel/Button_Confirm",
 			"type BoardPopup/content Strong knight", "tap BoardPopup/ButtonWrite", "wait 1", "type BoardPopup/content Good tank", "tap BoardPopup/ButtonWrite", "wait 1",
 			"tap ThreadPrefab(Clone)/ButtonLike", "wait 1", "screen", "tap MsgPopupPanel/Button_Confirm",
@@ -187,7 +177,7 @@ public class InventoryTests
 	[Fact]
 	public void TheSkillPreviewPlaysAPresetAndGoesBackToTheCollection()
 	{
-		string output = LoginTests.Run("account_named.json", Commands(HeroInfo.Concat(new[] {
+		string output = LoginTests.Run("account_named.json", LoginTests.FromLobby(HeroInfo.Concat(new[] {
 			"tap CollectionHeroInfoPopup/ButtonSkill", "wait 10", "scene", "tap Skills/Button_2", "wait 1", "wait 90", "screen", "tap ButtonBack", "wait 15", "screen" }).ToArray()));
 
 		// the skill scene; its ultimate button plays the hero's preset of that slot (SkillPresetCSV: its Active01 skill); back goes to

@@ -8,16 +8,6 @@ using Xunit;
 [Collection("player")]
 public class LeagueTests
 {
-	private static readonly string[] Login = { "wait 3", "tap UI Root/Button_Login", "wait 5", "tap MsgPopupPanel/Button_Ok", "wait 40" };
-
-	private static string[] With(params string[] commands)
-	{
-		string[] all = new string[Login.Length + commands.Length];
-		Login.CopyTo(all, 0);
-		commands.CopyTo(all, Login.Length);
-		return all;
-	}
-
 	// today's tab of the league schedule (the server's days are Korean time's): the next match is today
 	private static readonly string Today = DateTime.UtcNow.AddHours(9).DayOfWeek.ToString().Substring(0, 3);
 	// the day of the played match (an hour before the first league request)
@@ -33,7 +23,7 @@ public class LeagueTests
 	[Fact]
 	public void ThePlayedSetShowsItsAnalysisItsReplayRunsToTheResultAndTheNextSetTakesAStrategyAndACard()
 	{
-		string output = LoginTests.Run("account_league.json", With(
+		string output = LoginTests.Run("account_league.json", LoginTests.FromLobby(
 			"tap Menus/League", "wait 5", "tap Tabs/Tab_CurrentMatch", "tap Tabs/Tab_LeagueSchedule", "wait 2", "screen",
 			"tap MatchUnit_1/Set1", "wait 3", "screen",
 			"tap Panel_CombatAnalysisPVP/Buttons/ButtonReplay", "wait 10", "scene", "wait 150", "tap SceneEndingUIRoot/TouchUI", "wait 30", "screen",
@@ -84,7 +74,7 @@ public class LeagueTests
 	public void AnAccountOnTheLeagueQuestAppliesFromTheLobbyAndItsLeagueScreenShowsTheLeague()
 	{
 		// account_join.json: outside a league, on the guide quest that opens it
-		string output = LoginTests.Run("account_join.json", With("tap Menus/League", "wait 2", "screen", "tap LeagueApplicationPopup/ButtonApply", "wait 8", "screen",
+		string output = LoginTests.Run("account_join.json", LoginTests.FromLobby("tap Menus/League", "wait 2", "screen", "tap LeagueApplicationPopup/ButtonApply", "wait 8", "screen",
 			"tap Menus/League", "wait 8", "tap Tabs/Tab_LeagueStanding", "wait 3", "screen"));
 
 		// the lobby's League menu opens the application to the beginners' league; applying joins it and does the quest
@@ -100,7 +90,7 @@ public class LeagueTests
 	[Fact]
 	public void TheStatisticsTabShowsTheLeaguesBestHeroesTheAccountsHeroesAHerosDetailAndItsTeamFromThePlayedSets()
 	{
-		string output = LoginTests.Run("account_league.json", With("tap Menus/League", "wait 5", "tap Tabs/Tab_LeagueStatistics", "wait 3", "screen",
+		string output = LoginTests.Run("account_league.json", LoginTests.FromLobby("tap Menus/League", "wait 5", "tap Tabs/Tab_LeagueStatistics", "wait 3", "screen",
 			"tap HeroStatisticsUnitPrefab(Clone)", "wait 3", "screen", "tap Kill/More", "wait 3", "screen"));
 
 		// the server stand-in's statistics of the played match's three sets: the league's best three heroes of each category
@@ -129,7 +119,7 @@ public class LeagueTests
 	public void AfterTheSeasonTheStatisticsOfferTheAccountsTopPlacesRewardsEachTakenOnce()
 	{
 		// account_season.json: account_league.json's league with its season over, its matches all played
-		string output = LoginTests.Run("account_season.json", With("tap Menus/League", "wait 5", "tap Tabs/Tab_LeagueStatistics", "wait 3", "screen",
+		string output = LoginTests.Run("account_season.json", LoginTests.FromLobby("tap Menus/League", "wait 5", "tap Tabs/Tab_LeagueStatistics", "wait 3", "screen",
 			"tap Kill/RewardObjects/ButtonReceive", "wait 3", "screen"));
 
 		// the account's heroes played nine sets, the others three: the kill category's first place is the account's, with its reward
@@ -150,7 +140,7 @@ public class LeagueTests
 	[Fact]
 	public void TheTournamentBracketShowsThePlayedQuarterfinalWhoseReplayTakesItsRewardOnce()
 	{
-		string output = LoginTests.Run("account_league.json", With("tap Menus/Tournament", "wait 5", "screen",
+		string output = LoginTests.Run("account_league.json", LoginTests.FromLobby("tap Menus/Tournament", "wait 5", "screen",
 			"tap M301/Status/Status(Clone)/RewardInTime", "wait 10", "scene", "wait 150", "tap SceneEndingUIRoot/TouchUI", "wait 30", "screen",
 			"tap TournamentStageResult/ButtonExit", "wait 5", "screen"));
 
@@ -175,7 +165,7 @@ public class LeagueTests
 	[Fact]
 	public void TheAccountsNextTournamentMatchOpensItsBanPopupWhereTwoOfTheOpponentsHeroesPickedByTapAreBanned()
 	{
-		string output = LoginTests.Run("account_league.json", With("tap Menus/Tournament", "wait 5",
+		string output = LoginTests.Run("account_league.json", LoginTests.FromLobby("tap Menus/Tournament", "wait 5",
 			"tap M201/Status/Status(Clone)/BanHero", "wait 5", "screen", "tap HeroThumbGrid/aldric", "tap HeroThumbGrid/mira", "tap HeroThumbGrid/kest",
 			"tap BanHeroPopup/ButtonConfirmBan", "wait 5", "screen", "tap MsgPopupPanel/Button_Confirm", "tap BanHeroPopup/ButtonConfirmBan", "wait 1", "screen"));
 
@@ -196,7 +186,7 @@ public class LeagueTests
 	public void TheTournamentsNextMatchTakesAStrategyAndItsVoteListsThePlayersRefusesOneTeamAsWinnerAndSecondAndTakesTwoPickedByTap()
 	{
 		// account_tournament.json: the same league, its tournament's quarterfinal half an hour away (bans over, the vote open)
-		string output = LoginTests.Run("account_tournament.json", With("tap Menus/Tournament", "wait 5", "tap M301/Status/Status(Clone)/TeamCompare", "wait 5", "screen",
+		string output = LoginTests.Run("account_tournament.json", LoginTests.FromLobby("tap Menus/Tournament", "wait 5", "tap M301/Status/Status(Clone)/TeamCompare", "wait 5", "screen",
 			"tap tactics/Aggressive", "tap TeamComparePanel/ButtonBack", "wait 3", "tap M301/Status/Status(Clone)/TeamCompare", "wait 5", "screen",
 			"tap TeamComparePanel/ButtonBack", "wait 3", "tap ButtonVote", "wait 3", "screen",
 			"tap BetElementsGrid/Index0", "tap BetElementsGrid/Index0", "wait 1", "tap VotePopup/ButtonVote", "wait 2", "screen",
@@ -222,7 +212,7 @@ public class LeagueTests
 	[Fact]
 	public void TheNextOpponentsTeamAnalysisShowsItsBestHeroesItsLeagueStatisticsAndItsSchedule()
 	{
-		string output = LoginTests.Run("account_league.json", With("tap Menus/League", "wait 5", "tap Tabs/Tab_CurrentMatch", "tap Tabs/Tab_LeagueSchedule", "wait 2",
+		string output = LoginTests.Run("account_league.json", LoginTests.FromLobby("tap Menus/League", "wait 5", "tap Tabs/Tab_CurrentMatch", "tap Tabs/Tab_LeagueSchedule", "wait 2",
 			"tap Days/" + Today + "/Normal", "tap NextMatchUnit/SetInteraction", "wait 3", "tap EnemyTeam/ButtonTeamAnalysis", "wait 3", "screen",
 			"tap TeamAnalysisPopup/ButtonLeagueStatistics", "wait 3", "screen", "tap Schedule/Button", "wait 3", "screen"));
 

@@ -5,16 +5,6 @@ using Xunit;
 [Collection("player")]
 public class LobbyTests
 {
-	private static readonly string[] Login = { "wait 3", "tap UI Root/Button_Login", "wait 5", "tap MsgPopupPanel/Button_Ok", "wait 40" };
-
-	internal static string Run(string account, params string[] commands)
-	{
-		string[] all = new string[Login.Length + commands.Length];
-		Login.CopyTo(all, 0);
-		commands.CopyTo(all, Login.Length);
-		return LoginTests.Run(account, all);
-	}
-
 	// The screen shows each of the lines.
 	private static void Shows(string screen, params string[] lines)
 	{
@@ -27,7 +17,7 @@ public class LobbyTests
 	[Fact]
 	public void OptionsKeepTheirTogglesAndTheUnregisterAsksForItsWordThenLogsOut()
 	{
-		string output = Run("account_named.json",
+		string output = LoginTests.InLobby("account_named.json",
 			"tap Button_Option", "screen", "tap KillEffect/Button_On", "tap FPS/Button_Off", "drag VolumeSlider 0.3", "drag VolumeSlider_BGM 0.55",
 			"tap Button_Close", "tap Button_Option", "screen",
 			"tap Button_GameQuit", "tap MsgPopupPanel/Button_Ok", "type Input Delete", "screen",
@@ -53,10 +43,10 @@ public class LobbyTests
 	public void TheLanguageChosenInTheOptionsIsKeptAndTheNextStartReadsTheTextsFromItsTable()
 	{
 		string install = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "lobby-test-" + System.Guid.NewGuid().ToString("N"));
-		string chosen = LoginTests.RunIn(install, "account_lobby.json", Login[0], Login[1], Login[2], Login[3], Login[4],
-			"tap Button_Option", "tap Button_Language", "tap Btn_English", "screen", "tap MsgPopupPanel/Button_Confirm", "wait 5", "scene");
-		string output = LoginTests.RunIn(install, "account_lobby.json", Login[0], Login[1], Login[2], Login[3], Login[4],
-			"tap Menus/Conquest", "wait 3", "screen", "tap Button_Option", "tap Button_Language", "tap Btn_English", "screen");
+		string chosen = LoginTests.RunIn(install, "account_lobby.json", LoginTests.FromLobby(
+			"tap Button_Option", "tap Button_Language", "tap Btn_English", "screen", "tap MsgPopupPanel/Button_Confirm", "wait 5", "scene"));
+		string output = LoginTests.RunIn(install, "account_lobby.json", LoginTests.FromLobby(
+			"tap Menus/Conquest", "wait 3", "screen", "tap Button_Option", "tap Button_Language", "tap Btn_English", "screen"));
 
 		// a new choice asks for the restart and logs out to the title
 		Assert.Contains("MsgPopupPanel/PopupTitle: label \"언어 변경\"", LoginTests.Screen(chosen, 1));
@@ -82,7 +72,7 @@ public class LobbyTests
 	{
 		string[] buy = { "tap Panel_QuestPopupUI/ButtonClose", "tap BtnAddCash", "wait 1", "tap MsgPopupPanel/Button_Ok", "wait 5",
 			"tap Tab_Hero", "wait 1", "tap Hero_False_0_11", "wait 1", "tap ShopBuyPopup/PurchaseButton", "wait 3", "screen", "wait 10", "screen" };
-		string output = Run("account_quest.json", QuestPopups.Concat(buy).ToArray());
+		string output = LoginTests.InLobby("account_quest.json", QuestPopups.Concat(buy).ToArray());
 
 		// the sixth hero completes mission 3 (own six heroes): the buy's reply carries the mission node, the ticker tells it and closes
 		Assert.Contains("Panel_Ticker(Clone)/tickerLabel: label \"[Daily mission] Recruiter complete!\"", LoginTests.Screen(output, 1));
@@ -93,7 +83,7 @@ public class LobbyTests
 	public void TheLastGuideQuestsRewardEndsWithTheReviewPopup()
 	{
 		string[] reward = { "tap Detail/ButtonGetReward", "wait 5", "screen", "tap GetItemCutscene/TouchArea", "wait 2", "screen", "tap MsgPopupPanel/Button_Ok" };
-		string output = Run("account_quest.json", QuestPopups.Concat(reward).ToArray());
+		string output = LoginTests.InLobby("account_quest.json", QuestPopups.Concat(reward).ToArray());
 
 		// quest 13 (the league, joined) has no quest after it: its reward cutscene, then the review popup, whose OK opens the store page
 		Assert.Contains("GetItemCutscene/ItemGrid/GetItemCutsceneIconPrefab(Clone)/ItemIconPos/item_2_2_100/Count: label \"100\"", LoginTests.Screen(output, 1));
@@ -104,7 +94,7 @@ public class LobbyTests
 	[Fact]
 	public void TheConquestHelpButtonOpensItsPages()
 	{
-		string output = Run("account_lobby.json", "tap Menus/Conquest", "wait 3", "tap Button_Help", "screen");
+		string output = LoginTests.InLobby("account_lobby.json", "tap Menus/Conquest", "wait 3", "tap Button_Help", "screen");
 
 		// HelpInfoCSV's title 2: its two pages listed, the first shown
 		Shows(LoginTests.Screen(output, 1),
@@ -117,7 +107,7 @@ public class LobbyTests
 	[Fact]
 	public void AConquestTakesHeroesAndAFriendAndFinishesNowForCash()
 	{
-		string output = Run("account_lobby.json", "tap Menus/Conquest", "wait 3", "screen",
+		string output = LoginTests.InLobby("account_lobby.json", "tap Menus/Conquest", "wait 3", "screen",
 			"tap SelectHeroButton", "tap HeroListGrid/Hero_00001753", "tap HeroListGrid/Hero_00000812", "wait 2", "screen",
 			"tap SelectFriendButton", "wait 2", "screen", "tap ConquestFriendsSelector/Button_Start", "tap MsgPopupPanel/Button_Ok", "wait 2",
 			"tap Conquest_True_002000", "screen", "tap DoneButton", "tap PurchaseButton", "wait 8", "screen");
@@ -154,7 +144,7 @@ public class LobbyTests
 	public void AConquestEndsOnTheGamesClockAndItsRewardIsTaken()
 	{
 		// clock=game: the server stand-in's clock follows the game's, and the client's follows the server's replies
-		string output = Run("account_lobby.json clock=game", "tap Menus/Conquest", "wait 3", "tap SelectHeroButton", "tap HeroListGrid/Hero_00001753",
+		string output = LoginTests.InLobby("account_lobby.json clock=game", "tap Menus/Conquest", "wait 3", "tap SelectHeroButton", "tap HeroListGrid/Hero_00001753",
 			"tap SelectFriendButton", "wait 2", "tap ConquestFriendsSelector/Button_Start", "tap MsgPopupPanel/Button_Ok", "wait 2",
 			"wait 3700", "tap Btn_Back", "wait 3", "tap Menus/Conquest", "wait 3", "tap Tab_Completed", "wait 1", "screen",
 			"tap RewardButton", "wait 8", "screen");
@@ -173,7 +163,7 @@ public class LobbyTests
 	[Fact]
 	public void TheFinishedConquestsAreReceivedAllAtOnce()
 	{
-		string output = Run("account_conquest.json", "tap Menus/Conquest", "wait 3", "tap Tab_Completed", "wait 1", "screen", "tap ButtonReceiveAll", "wait 8", "screen");
+		string output = LoginTests.InLobby("account_conquest.json", "tap Menus/Conquest", "wait 3", "tap Tab_Completed", "wait 1", "screen", "tap ButtonReceiveAll", "wait 8", "screen");
 
 		// account_conquest.json's two conquests were sent long ago: both are finished, and the receive-all button shows
 		Shows(LoginTests.Screen(output, 1),
@@ -194,7 +184,7 @@ public class LobbyTests
 	[Fact]
 	public void ResearchLevelsUpWithPointsOrCashAndResetsForGold()
 	{
-		string output = Run("account_lobby.json", "tap Menus/ResearchLab", "wait 3", "tap ObjectUIRoot/Hero", "wait 2", "screen",
+		string output = LoginTests.InLobby("account_lobby.json", "tap Menus/ResearchLab", "wait 3", "tap ObjectUIRoot/Hero", "wait 2", "screen",
 			"tap ButtonLevelUp", "wait 2", "screen", "tap ObjectUIRoot/Equip", "wait 2", "tap ButtonLevelUp", "wait 1", "screen",
 			"tap PurchaseButton", "wait 2", "screen", "tap ObjectUIRoot/Reset", "tap MsgPopupPanel/Button_Ok", "wait 2", "screen");
 
@@ -231,7 +221,7 @@ public class LobbyTests
 	public void TheEnergyLabGivesItsEnergyOnceInItsHoursAndElseOpensItsPanel()
 	{
 		bool open = EnergyHours();
-		string output = Run("account_lobby.json", "tap Menus/ResearchLab", "wait 3", "tap ObjectUIRoot/Energy", "wait 2", "screen",
+		string output = LoginTests.InLobby("account_lobby.json", "tap Menus/ResearchLab", "wait 3", "tap ObjectUIRoot/Energy", "wait 2", "screen",
 			"tap ObjectUIRoot/Energy", "wait 2", "screen");
 		if (open != EnergyHours())
 		{
@@ -273,7 +263,7 @@ public class LobbyTests
 		try
 		{
 			Assert.True(joined.Wait(10000));
-			string output = Run("account_lobby.json ircChannel=" + channel, "tap Button_Chat", "wait 3", "screen",
+			string output = LoginTests.InLobby("account_lobby.json ircChannel=" + channel, "tap Button_Chat", "wait 3", "screen",
 				"type ChatInput/mInput hello other", "wait 2", "type ChatInput/mInput admin here", "wait 2", "screen", "tap LogPanel/html/HeroId", "wait 2", "screen");
 
 			// the join (login's IRCInfo), then the other's broadcast of the hero it got, with the hero's link
@@ -301,7 +291,7 @@ public class LobbyTests
 	[Fact]
 	public void TheGameCenterIconCafeAndAccountPopupReachTheirSdkStandIns()
 	{
-		string output = Run("account_lobby.json", "tap GameCenter", "tap Button_Cafe", "tap UI Root/accountInfoPanel", "screen",
+		string output = LoginTests.InLobby("account_lobby.json", "tap GameCenter", "tap Button_Cafe", "tap UI Root/accountInfoPanel", "screen",
 			"tap Button_GameCenterConnected", "screen", "tap Button_ConnectGameCenter", "tap Panel_AccountInfoPopup/btnOption", "screen");
 
 		// the login opens GLink's home (GameConstantCSV's Show_Cafe), the icon shows the platform's achievements (connected at login),
@@ -320,7 +310,7 @@ public class LobbyTests
 	public void TheCheatConsoleOfADevelopmentServerSendsCommandsAndItsLocalSkinCommandOpensTheSkillScene()
 	{
 		string[] console = { "tap Button_Option", "tap Panel_Dev/Button_Test" };
-		string output = Run("account_lobby.json development=true", console[0], console[1], "type CheatInput give me gold", "wait 1", "screen",
+		string output = LoginTests.InLobby("account_lobby.json development=true", console[0], console[1], "type CheatInput give me gold", "wait 1", "screen",
 			"tap MsgPopupPanel/Button_Confirm", console[0], console[1], "type CheatInput TOWN SPECTER_RESET_TICKET 1", "wait 1", "screen",
 			console[0], console[1], "type CheatInput cheat skin 100101", "wait 5", "scene");
 
@@ -337,7 +327,7 @@ public class LobbyTests
 	[Fact]
 	public void TheOptionsSimulatorButtonOpensTheBattleSimulatorWhoseTeamsTakeHeroesAndWhoseBattleRunsToItsResult()
 	{
-		string output = Run("account_lobby.json development=true", "tap Button_Option", "tap Panel_Dev/Button_Simulator", "wait 5",
+		string output = LoginTests.InLobby("account_lobby.json development=true", "tap Button_Option", "tap Panel_Dev/Button_Simulator", "wait 5",
 			"tap Panel_LeftTeam/Grid/Hero_0/Button_Select", "screen", "tap Unit_HeroList_1001",
 			"tap Panel_RightTeam/Grid/Hero_0/Button_Select", "tap Unit_HeroList_1002", "screen",
 			"tap Button_Play", "wait 60", "tap SceneEndingUIRoot/TouchUI", "wait 20", "screen");
@@ -371,7 +361,7 @@ public class LobbyTests
 	{
 		// a login downloads the game data to the install; scene=NAME then opens that scene first, as the editor plays the open one
 		string install = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "lobby-test-" + System.Guid.NewGuid().ToString("N"));
-		Assert.StartsWith("SceneMain", LoginTests.Screen(LoginTests.RunIn(install, "account_lobby.json", Login[0], Login[1], Login[2], Login[3], Login[4], "scene"), 1));
+		Assert.StartsWith("SceneMain", LoginTests.Screen(LoginTests.RunIn(install, "account_lobby.json", LoginTests.FromLobby("scene")), 1));
 		string output = LoginTests.RunIn(install, "account_lobby.json scene=SceneItemTree", "wait 1", "type Input 60102", "wait 1", "screen");
 
 		// EquipmentCSV: the Iron Helm (grade 1) is elevated to the Silver Helm (grade 3)

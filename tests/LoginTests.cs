@@ -49,6 +49,21 @@ public class LoginTests
 		return RunIn(Path.Combine(Path.GetTempPath(), "login-test-" + Guid.NewGuid().ToString("N")), account, commands);
 	}
 
+	// The taps from the start to the lobby of an existing account.
+	internal static readonly string[] ToLobby = { "wait 3", "tap UI Root/Button_Login", "wait 5", "tap MsgPopupPanel/Button_Ok", "wait 40" };
+
+	// The lobby's taps, then the commands.
+	internal static string[] FromLobby(params string[] commands)
+	{
+		return System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Concat(ToLobby, commands));
+	}
+
+	// Logs in to the lobby, then runs the commands.
+	internal static string InLobby(string account, params string[] commands)
+	{
+		return Run(account, FromLobby(commands));
+	}
+
 	// What the last run wrote to standard error (the engine's logged exceptions among it).
 	[ThreadStatic]
 	internal static string Errors;
