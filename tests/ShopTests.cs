@@ -3,7 +3,7 @@ using Xunit;
 // The shop's jobs (shop and gacha, purchases, postbox, missions, attendance, events, coupon) run as a user runs them: the
 // player with piped commands, logged in with account_shop.json (account_named.json's account with its tutorials done).
 [Collection("player")]
-public class ShopTests
+public partial class ShopTests
 {
 	private static readonly string[] Login = { "wait 3", "tap UI Root/Button_Login", "wait 5", "tap MsgPopupPanel/Button_Ok", "wait 40" };
 	// today's attendance reward, taken from the popup that the lobby opens, and the first-login mail that follows it
@@ -81,8 +81,9 @@ public class ShopTests
 	[Fact]
 	public void TheMissionButtonOpensTheMissionsAndTheirRewardsAreTaken()
 	{
-		string output = Run(Attend, "tap CloseMail", "tap BtnMission", "wait 2", "screen", "tap Unit_Mission_1/buttonReward", "wait 3", "screen",
-			"tap Unit_Mission_4/buttonReward", "wait 3", "screen");
+		string output = Run(Attend, "tap CloseMail", "tap BottomMenu/Button_Mission", "wait 2", "screen", "tap Unit_Mission_1/buttonReward", "wait 3", "screen",
+			"tap Unit_Mission_4/buttonReward", "wait 3", "screen", "tap MissionPanel/ButtonClose", "tap BtnMission", "wait 2", "screen",
+			"tap Unit_Mission_6/buttonReward", "wait 3", "screen");
 
 		// the daily tab: mission 1 is complete (its reward button shows), mission 2 is not
 		string daily = LoginTests.Screen(output, 1);
@@ -95,6 +96,9 @@ public class ShopTests
 		Assert.Contains("gold: label \"123,500\"", weekly);
 		Assert.Contains("Tab_Weekly: toggle True", weekly);
 		Assert.Contains("energy: label \"90/70\"", LoginTests.Screen(output, 3));
+		// the top bar's mission button opens it again on the achievement tab, whose complete mission (four heroes owned) gives 2000 gold
+		Shows(LoginTests.Screen(output, 4), "Tab_Achievement: toggle True", "AchievementPanel/grid/Unit_Mission_6/progressText: label \"4 / 4\"");
+		Assert.Contains("gold: label \"125,500\"", LoginTests.Screen(output, 5));
 	}
 
 	[Fact]
@@ -189,7 +193,8 @@ public class ShopTests
 	[Fact]
 	public void TheLobbyShowsTheLoginsEventsAttendsTheSpecialAttendanceAndTheMarathonShopSellsForItsPoints()
 	{
-		string output = Run(Attend, "screen", "tap Panel_AttendEvent/ButtonClose", "wait 1", "tap CloseMail", "tap MarathonEventIconPrefab(Clone)", "wait 1", "screen",
+		string output = Run(Attend, "screen", "tap Panel_AttendEvent/ButtonClose", "wait 1", "tap AttendEventButton", "wait 2", "screen", "tap Panel_AttendEvent/ButtonClose",
+			"wait 1", "tap CloseMail", "tap MarathonEventIconPrefab(Clone)", "wait 1", "screen",
 			"tap Panel_MarathonEventShop/Grid/ShopItemPrefab(Clone)", "wait 1", "tap ShopBuyPopup/PurchaseButton", "wait 2", "screen");
 
 		// account_shop.json's events: a web view and a marathon icon; the special attendance opens after the daily one and its
@@ -197,9 +202,11 @@ public class ShopTests
 		Shows(LoginTests.Screen(output, 1), "TopLeftButtonsGrid/WebViewEventIconPref(Clone)/EventLabel: label \"Notice board\"",
 			"TopLeftButtonsGrid/MarathonEventIconPrefab(Clone)/EventLabel: label \"Marathon\"", "Panel_AttendEvent/Title: label \"Autumn attendance\"",
 			"gold: label \"122,500\"");
+		// the lobby's attend event button opens it again: today is attended, nothing more is given
+		Shows(LoginTests.Screen(output, 2), "Panel_AttendEvent/Title: label \"Autumn attendance\"", "gold: label \"122,500\"");
 		// the marathon shop: 300 points; 5000 gold for 100 of them
-		Assert.Contains("Panel_MarathonEventShop/CurrencyAmount: label \"300\"", LoginTests.Screen(output, 2));
-		Shows(LoginTests.Screen(output, 3), "Panel_MarathonEventShop/CurrencyAmount: label \"200\"", "gold: label \"127,500\"");
+		Assert.Contains("Panel_MarathonEventShop/CurrencyAmount: label \"300\"", LoginTests.Screen(output, 3));
+		Shows(LoginTests.Screen(output, 4), "Panel_MarathonEventShop/CurrencyAmount: label \"200\"", "gold: label \"127,500\"");
 	}
 
 	[Fact]
@@ -269,5 +276,24 @@ public class ShopPurchaseTests
 		{
 			UnityEngine.EngineLoop.Frame();
 		}
+	}
+}
+
+public partial class ShopTests
+{
+	[Fact]
+	public void TheHeroInfosAchievementsTabGivesItsCompleteHeroMissionsReward()
+	{
+		string output = LoginTests.Run("account_heroes.json", Concat(Login, new[] { "tap Menus/Team", "wait 3", "tap PVETeam/Slot1/Hero_0", "wait 2", "tap Tabs/Achievements",
+			"wait 1", "screen", "tap missionUnit(Clone)/buttonReward", "wait 3", "screen" }));
+
+		// account_heroes.json's Aldric (hero 11, level 10) has reached his first hero mission's level, not his second's; the first
+		// gives 20 bluestones
+		string tab = LoginTests.Screen(output, 1);
+		Shows(tab, "AchievementsTab/missionGrid/missionUnit(Clone)/progressText: label \"10 / 10\"", "AchievementsTab/missionGrid/missionUnit(Clone)/buttonReward: button",
+			"AchievementsTab/missionGrid/missionUnit(Clone)/progressText: label \"10 / 20\"");
+		string taken = LoginTests.Screen(output, 2);
+		Assert.Contains("cash: label \"2,520\"", taken);
+		Assert.DoesNotContain("buttonReward", taken);
 	}
 }
