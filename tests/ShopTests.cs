@@ -58,6 +58,7 @@ public partial class ShopTests
 		string energy = LoginTests.Screen(output, 3);
 		Assert.Contains("MailListGrid/MailUnit_2_3/SenderName: label \"Alice\"", energy);
 		Assert.Contains("MailListGrid/MailUnit_2_4/SenderName: label \"Bob\"", energy);
+		Assert.Contains("MailListGrid/MailUnit_2_4/Time: label \"Time left: unlimited\"", energy);
 		string received = LoginTests.Screen(output, 4);
 		Assert.Contains("energy: label \"80/70\"", received);
 		Assert.Contains("socialPoint: label \"20/900\"", received);
