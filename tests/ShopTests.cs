@@ -49,7 +49,8 @@ public partial class ShopTests
 			"tap Button_Postbox", "wait 1", "tap Tab_Energy", "wait 2", "screen", "tap ReceiveAll", "wait 2",
 			"tap Tab_Social", "wait 2", "tap ReceiveAll", "wait 2", "screen", "tap Tab_Gacha", "wait 2", "tap MailUnit_4_7/Button_ReceiveReward", "wait 1",
 			"tap Panel_ItemSelectTicket/ButtonConfirm", "wait 1", "screen", "tap MsgPopupPanel/Button_Confirm", "tap item_5_500_1", "wait 1",
-			"tap Panel_ItemSelectTicket/ButtonConfirm", "wait 1", "tap MsgPopupPanel/Button_Ok", "wait 3", "screen");
+			"tap Panel_ItemSelectTicket/ButtonConfirm", "wait 1", "tap MsgPopupPanel/Button_Ok", "wait 3", "screen",
+			"tap MailUnit_4_9/Button_ReceiveReward", "wait 2", "screen", "tap Postbox_UI_Open/Box", "tap Postbox_UI_Open/ButtonClose", "wait 1", "screen");
 
 		// the welcome mail (100 bluestones) opens after the attendance; receiving it adds them
 		Assert.Contains("Panel_Mail/MailComment: label \"Thanks for playing!\"", LoginTests.Screen(output, 1));
@@ -67,6 +68,10 @@ public partial class ShopTests
 		Shows(LoginTests.Screen(output, 5), "Panel_ItemSelectTicket/Grid/item_5_500_1/ItemName: label \"Large hero XP potion\"",
 			"MsgPopupPanel/PopupMessage: label \"Pick one first.\"");
 		Assert.DoesNotContain("MailUnit_4_7", LoginTests.Screen(output, 6));
+		// the gacha tab's other mail opens its prize box (the potions it holds now: 10 and 5); the box closes
+		Assert.Contains("Postbox_UI_Open/Result/Gacha_5_100_15/ItemName: label \"Hero XP potion\"", LoginTests.Screen(output, 7));
+		Assert.DoesNotContain("Postbox_UI_Open", LoginTests.Screen(output, 8));
+		Assert.DoesNotContain("MailUnit_4_9", LoginTests.Screen(output, 8));
 	}
 
 	[Fact]
