@@ -5,13 +5,12 @@ using Xunit;
 [Collection("player")]
 public class ShopTests
 {
-	private static readonly string[] Login = { "wait 3", "tap UI Root/Button_Login", "wait 5", "tap MsgPopupPanel/Button_Ok", "wait 40" };
 	// today's attendance reward, taken from the popup that the lobby opens, and the first-login mail that follows it
 	private static readonly string[] Attend = { "tap DailyAttendancePanel/InsideFrameEventHandler", "wait 2", "tap DailyAttendancePanel/ButtonClose", "wait 2" };
 
 	private static string Run(string[] before, params string[] commands)
 	{
-		return LoginTests.Run("account_shop.json", Concat(Login, before, commands));
+		return LoginTests.Run("account_shop.json", Concat(LoginTests.ToLobby, before, commands));
 	}
 
 	private static void Shows(string screen, params string[] lines)
@@ -49,7 +48,8 @@ public class ShopTests
 			"tap Button_Postbox", "wait 1", "tap Tab_Energy", "wait 2", "screen", "tap ReceiveAll", "wait 2",
 			"tap Tab_Social", "wait 2", "tap ReceiveAll", "wait 2", "screen", "tap Tab_Gacha", "wait 2", "tap MailUnit_4_7/Button_ReceiveReward", "wait 1",
 			"tap Panel_ItemSelectTicket/ButtonConfirm", "wait 1", "screen", "tap MsgPopupPanel/Button_Confirm", "tap item_5_500_1", "wait 1",
-			"tap Panel_ItemSelectTicket/ButtonConfirm", "wait 1", "tap MsgPopupPanel/Button_Ok", "wait 3", "screen");
+			"tap Panel_ItemSelectTicket/ButtonConfirm", "wait 1", "tap MsgPopupPanel/Button_Ok", "wait 3", "screen",
+			"tap MailUnit_4_9/Button_ReceiveReward", "wait 2", "screen", "tap Postbox_UI_Open/Box", "tap Postbox_UI_Open/ButtonClose", "wait 1", "screen");
 
 		// the welcome mail (100 bluestones) opens after the attendance; receiving it adds them
 		Assert.Contains("Panel_Mail/MailComment: label \"Thanks for playing!\"", LoginTests.Screen(output, 1));
@@ -58,6 +58,7 @@ public class ShopTests
 		string energy = LoginTests.Screen(output, 3);
 		Assert.Contains("MailListGrid/MailUnit_2_3/SenderName: label \"Alice\"", energy);
 		Assert.Contains("MailListGrid/MailUnit_2_4/SenderName: label \"Bob\"", energy);
+		Assert.Contains("MailListGrid/MailUnit_2_4/Time: label \"Time left: unlimited\"", energy);
 		string received = LoginTests.Screen(output, 4);
 		Assert.Contains("energy: label \"80/70\"", received);
 		Assert.Contains("socialPoint: label \"20/900\"", received);
@@ -66,6 +67,10 @@ public class ShopTests
 		Shows(LoginTests.Screen(output, 5), "Panel_ItemSelectTicket/Grid/item_5_500_1/ItemName: label \"Large hero XP potion\"",
 			"MsgPopupPanel/PopupMessage: label \"Pick one first.\"");
 		Assert.DoesNotContain("MailUnit_4_7", LoginTests.Screen(output, 6));
+		// the gacha tab's other mail opens its prize box (the potions it holds now: 10 and 5); the box closes
+		Assert.Contains("Postbox_UI_Open/Result/Gacha_5_100_15/ItemName: label \"Hero XP potion\"", LoginTests.Screen(output, 7));
+		Assert.DoesNotContain("Postbox_UI_Open", LoginTests.Screen(output, 8));
+		Assert.DoesNotContain("MailUnit_4_9", LoginTests.Screen(output, 8));
 	}
 
 	[Fact]
@@ -81,8 +86,9 @@ public class ShopTests
 	[Fact]
 	public void TheMissionButtonOpensTheMissionsAndTheirRewardsAreTaken()
 	{
-		string output = Run(Attend, "tap CloseMail", "tap BtnMission", "wait 2", "screen", "tap Unit_Mission_1/buttonReward", "wait 3", "screen",
-			"tap Unit_Mission_4/buttonReward", "wait 3", "screen");
+		string output = Run(Attend, "tap CloseMail", "tap BottomMenu/Button_Mission", "wait 2", "screen", "tap Unit_Mission_1/buttonReward", "wait 3", "screen",
+			"tap Unit_Mission_4/buttonReward", "wait 3", "screen", "tap MissionPanel/ButtonClose", "tap BtnMission", "wait 2", "screen",
+			"tap Unit_Mission_6/buttonReward", "wait 3", "screen");
 
 		// the daily tab: mission 1 is complete (its reward button shows), mission 2 is not
 		string daily = LoginTests.Screen(output, 1);
@@ -95,6 +101,9 @@ public class ShopTests
 		Assert.Contains("gold: label \"123,500\"", weekly);
 		Assert.Contains("Tab_Weekly: toggle True", weekly);
 		Assert.Contains("energy: label \"90/70\"", LoginTests.Screen(output, 3));
+		// the top bar's mission button opens it again on the achievement tab, whose complete mission (four heroes owned) gives 2000 gold
+		Shows(LoginTests.Screen(output, 4), "Tab_Achievement: toggle True", "AchievementPanel/grid/Unit_Mission_6/progressText: label \"4 / 4\"");
+		Assert.Contains("gold: label \"125,500\"", LoginTests.Screen(output, 5));
 	}
 
 	[Fact]
@@ -195,7 +204,8 @@ public class ShopTests
 	[Fact]
 	public void TheLobbyShowsTheLoginsEventsAttendsTheSpecialAttendanceAndTheMarathonShopSellsForItsPoints()
 	{
-		string output = Run(Attend, "screen", "tap Panel_AttendEvent/ButtonClose", "wait 1", "tap CloseMail", "tap MarathonEventIconPrefab(Clone)", "wait 1", "screen",
+		string output = Run(Attend, "screen", "tap Panel_AttendEvent/ButtonClose", "wait 1", "tap AttendEventButton", "wait 2", "screen", "tap Panel_AttendEvent/ButtonClose",
+			"wait 1", "tap CloseMail", "tap MarathonEventIconPrefab(Clone)", "wait 1", "screen",
 			"tap Panel_MarathonEventShop/Grid/ShopItemPrefab(Clone)", "wait 1", "tap ShopBuyPopup/PurchaseButton", "wait 2", "screen");
 
 		// account_shop.json's events: a web view and a marathon icon; the special attendance opens after the daily one and its
@@ -203,9 +213,11 @@ public class ShopTests
 		Shows(LoginTests.Screen(output, 1), "TopLeftButtonsGrid/WebViewEventIconPref(Clone)/EventLabel: label \"Notice board\"",
 			"TopLeftButtonsGrid/MarathonEventIconPrefab(Clone)/EventLabel: label \"Marathon\"", "Panel_AttendEvent/Title: label \"Autumn attendance\"",
 			"gold: label \"122,500\"");
+		// the lobby's attend event button opens it again: today is attended, nothing more is given
+		Shows(LoginTests.Screen(output, 2), "Panel_AttendEvent/Title: label \"Autumn attendance\"", "gold: label \"122,500\"");
 		// the marathon shop: 300 points; 5000 gold for 100 of them
-		Assert.Contains("Panel_MarathonEventShop/CurrencyAmount: label \"300\"", LoginTests.Screen(output, 2));
-		Shows(LoginTests.Screen(output, 3), "Panel_MarathonEventShop/CurrencyAmount: label \"200\"", "gold: label \"127,500\"");
+		Assert.Contains("Panel_MarathonEventShop/CurrencyAmount: label \"300\"", LoginTests.Screen(output, 3));
+		Shows(LoginTests.Screen(output, 4), "Panel_MarathonEventShop/CurrencyAmount: label \"200\"", "gold: label \"127,500\"");
 	}
 
 	[Fact]
@@ -216,7 +228,25 @@ public class ShopTests
 		// quest 11 (QuestStep) is complete: its detail shows its 300 bluestones, which its reward button gives
 		Shows(LoginTests.Screen(output, 1), "Panel_QuestPopupUI/ListTable/QuestOrder_011: toggle True", "Panel_QuestPopupUI/Detail/Title: label \"Guide: first battle\"",
 			"Panel_QuestPopupUI/Detail/RewardGrid/item_2_2_300/Count: label \"300\"", "cash: label \"2,500\"");
-		Assert.Contains("cash: label \"2,800\"", LoginTests.Screen(output, 2));
+		// the reward (QuestRewardMessage) moves the popup on to quest 12: four of its five heroes
+		Shows(LoginTests.Screen(output, 2), "cash: label \"2,800\"", "QuestOrder_011/ChapterLabel: label \"Chapter 11 (done)\"",
+			"Panel_QuestPopupUI/Detail/Title: label \"Guide: a new hero\"", "Panel_QuestPopupUI/Detail/Progress: label \"Progress: 4 / 5\"");
+	}
+
+	[Fact]
+	public void TheHeroInfosAchievementsTabGivesItsCompleteHeroMissionsReward()
+	{
+		string output = LoginTests.InLobby("account_heroes.json", "tap Menus/Team", "wait 3", "tap PVETeam/Slot1/Hero_0", "wait 2", "tap Tabs/Achievements",
+			"wait 1", "screen", "tap missionUnit(Clone)/buttonReward", "wait 3", "screen");
+
+		// account_heroes.json's Aldric (hero 11, level 10) has reached his first hero mission's level, not his second's; the first
+		// gives 20 bluestones
+		string tab = LoginTests.Screen(output, 1);
+		Shows(tab, "AchievementsTab/missionGrid/missionUnit(Clone)/progressText: label \"10 / 10\"", "AchievementsTab/missionGrid/missionUnit(Clone)/buttonReward: button",
+			"AchievementsTab/missionGrid/missionUnit(Clone)/progressText: label \"10 / 20\"");
+		string taken = LoginTests.Screen(output, 2);
+		Assert.Contains("cash: label \"2,520\"", taken);
+		Assert.DoesNotContain("buttonReward", taken);
 	}
 }
 
