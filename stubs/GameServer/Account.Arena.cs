@@ -65,8 +65,6 @@ namespace GameServer
 			return list.FirstOrDefault(f => (int)f["AccountNo"] == accountNo);
 		}
 
-		static int Today { get { return (int)(ServerTime(Now).Date - DateTime.UnixEpoch).TotalDays; } }
-
 		/// <summary>FriendList: the friends, each with whether social points went to it today.</summary>
 		JObject Friends()
 		{

@@ -326,7 +326,7 @@ namespace GameServer
 				|| (type == 1 && (int)Enum.Parse<VALMEBEX.GameLogic.Character.HeroTypes>((string)JObject.Parse(data.Find("HeroDataJson", "id", h["HeroId"].ToString())["data"])["HeroType"]) == (int?)target["HeroType"])
 				|| (type == 2 && (int)h["Idx"] == (int?)target["HeroIdx"]))).ToList();
 			string count = "Grade" + piece["Grade"] + "ChangeCount";
-			if (ServerTime((long?)info["SlotChangeTime"] ?? 0).Date < ServerTime(Now).Date)
+			if (ServerDay((long?)info["SlotChangeTime"] ?? 0) < Today)
 			{
 				info["Grade1ChangeCount"] = info["Grade2ChangeCount"] = info["Grade3ChangeCount"] = 0;
 			}

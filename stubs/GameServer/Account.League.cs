@@ -32,6 +32,15 @@ namespace GameServer
 			return DateTimeOffset.FromUnixTimeSeconds(unix).UtcDateTime.AddHours(TimeZoneHours);
 		}
 
+		/// <summary>The game day of a time (days since 1970 on the server's clock): the days that once-a-day rules count.</summary>
+		static int ServerDay(long unix)
+		{
+			return (int)(ServerTime(unix).Date - DateTime.UnixEpoch).TotalDays;
+		}
+
+		/// <summary>Today's game day.</summary>
+		static int Today { get { return ServerDay(Now); } }
+
 		/// <summary>The account's team and the stand-in's teams of its league, made once the account has a league.</summary>
 		JArray LeagueTeams()
 		{

@@ -41,7 +41,7 @@ namespace GameServer
 		JObject ConquestFriends(JObject request)
 		{
 			return new JObject(new JProperty("ConquestFriend", new JArray(List("FriendList").Select(f => (int)f["AccountNo"])
-				.Where(no => !List("ConquestFriendUsed").Any(u => (int)u["AccountNo"] == no && ServerTime((long)u["Time"]).Date == ServerTime(Now).Date)))));
+				.Where(no => !List("ConquestFriendUsed").Any(u => (int)u["AccountNo"] == no && ServerDay((long)u["Time"]) == Today)))));
 		}
 
 		JObject Conquest(JObject request)
@@ -73,7 +73,7 @@ namespace GameServer
 				return Error(ErrorUnknownId, "heroes that cannot go: " + string.Join(",", heroes));
 			}
 			JArray used = List("ConquestFriendUsed");
-			if (friends.Count > int.Parse(row["MaxFriendCount"]) || friends.Any(f => !List("FriendList").Any(x => (int)x["AccountNo"] == f) || used.Any(u => (int)u["AccountNo"] == f && ServerTime((long)u["Time"]).Date == ServerTime(Now).Date)))
+			if (friends.Count > int.Parse(row["MaxFriendCount"]) || friends.Any(f => !List("FriendList").Any(x => (int)x["AccountNo"] == f) || used.Any(u => (int)u["AccountNo"] == f && ServerDay((long)u["Time"]) == Today)))
 			{
 				return Error(ErrorUnknownId, "friends that cannot help: " + string.Join(",", friends));
 			}

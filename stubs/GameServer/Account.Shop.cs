@@ -126,6 +126,13 @@ namespace GameServer
 		}
 	
 
+		/// <summary>The account's events of that EventCase that run now (EventTask, Start to End).</summary>
+		IEnumerable<JToken> CurrentEvents(string eventCase)
+		{
+			return ((JObject)state["EventTask"] ?? new JObject()).Properties().Select(p => p.Value).Where(e => (string)e["EventCase"] == eventCase
+				&& (long)e["Start"] <= Now && Now <= (long)e["End"]);
+		}
+
 		/// <summary>ShopGacha {gachaId} (or {id, tutorial}): a GachaPriceCSV draw for its price; each of its GachaNumber heroes has the grade
 		/// that GachaRatioCSV's column (percents) of its number gives (CashGacha_N, or TodayLegend_N) and is one of the user heroes of that
 		/// grade. A cash draw adds its number to the gacha mileage, and gives the mileage event's rewards that it reaches.</summary>
@@ -135,8 +142,7 @@ namespace GameServer
 			string id = (string)(request["gachaId"] ?? request["id"]) ?? string.Empty;
 			Dictionary<string, string> row = data.Find("GachaPriceCSV", "GachaId", id);
 			// a cash draw that a current GACHA_TODAY_LEGEND event names (its GachaId list) draws by the TodayLegend column
-			bool legend = ((JObject)state["EventTask"] ?? new JObject()).Properties().Select(p => p.Value).Any(e => (string)e["EventCase"] == "GACHA_TODAY_LEGEND"
-				&& (long)e["Start"] <= Now && Now <= (long)e["End"] && ((string)e["Data"]["GachaId"]).Split(',').Contains(id));
+			bool legend = CurrentEvents("GACHA_TODAY_LEGEND").Any(e => ((string)e["Data"]["GachaId"]).Split(',').Contains(id));
 			string column = row == null || row["GachaKind"] != "cash" ? null : (legend ? "TodayLegend_" : "CashGacha_") + row["GachaNumber"];
 			// only the grades that have user heroes are drawn (the rest of the percents fall to the last of them)
 			List<Dictionary<string, string>> users = data.Rows("HeroClientCSV").Where(h => h["for_user"] == "1").ToList();
@@ -166,8 +172,7 @@ namespace GameServer
 				int mileage = (int)UserInfo["GachaMileageCount"];
 				UserInfo["GachaMileageCount"] = mileage + count;
 				// a current GACHA_MILEAGE event's rewards (Count: mileage -> item) that this draw's mileage reaches come with the draw
-				foreach (JToken e in ((JObject)state["EventTask"] ?? new JObject()).Properties().Select(p => p.Value).Where(e => (string)e["EventCase"] == "GACHA_MILEAGE"
-					&& (long)e["Start"] <= Now && Now <= (long)e["End"]))
+				foreach (JToken e in CurrentEvents("GACHA_MILEAGE"))
 				{
 					foreach (JProperty reward in ((JObject)e["Data"]["Count"]).Properties().Where(r => int.Parse(r.Name) > mileage && int.Parse(r.Name) <= mileage + count))
 					{
@@ -240,10 +245,9 @@ namespace GameServer
 			{
 				return Error(ErrorUnknownId, "no attend event");
 			}
-			Func<long, DateTime> day = t => DateTimeOffset.FromUnixTimeSeconds(t).ToOffset(TimeSpan.FromHours(9)).Date;
 			List<JProperty> days = ((JObject)attend["EventData"]).Properties().ToList();
 			JProperty next = days.FirstOrDefault(d => (long)d.Value["AttendTime"] == 0);
-			if (next == null || days.Any(d => (long)d.Value["AttendTime"] != 0 && day((long)d.Value["AttendTime"]) == day(Now)))
+			if (next == null || days.Any(d => (long)d.Value["AttendTime"] != 0 && ServerDay((long)d.Value["AttendTime"]) == Today))
 			{
 				return Error(ErrorAlreadyDone, "no attend event day left today");
 			}
