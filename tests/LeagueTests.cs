@@ -272,8 +272,9 @@ public class LeagueTests
 		var next = hours.First(h => h.match == 2);
 		Assert.Equal(9009, Ask(league, 20008, "{\"day\":" + played.day + ",\"hour\":" + played.hour + ",\"set\":1,\"order\":2}"));
 		Assert.Equal(0, Ask(league, 20008, "{\"day\":" + next.day + ",\"hour\":" + next.hour + ",\"set\":1,\"order\":2}"));
-		// an account joins a league once: the next LeagueInfo names it
+		// an account joins a league once: the next LeagueInfo names it; outside one, its statistics answer S=-1 (no league data)
 		GameServer.Account join = Account("account_join.json");
+		Assert.Equal(-1, Ask(join, 110000, "{}"));
 		Assert.Equal(0, Ask(join, 20010, "{}"));
 		Assert.Equal(1, (int)join.Handle(20007, "league", "info", new Newtonsoft.Json.Linq.JObject(), "")["Data"]["LeagueNo"]);
 		Assert.Equal(9007, Ask(join, 20010, "{}"));

@@ -32,10 +32,14 @@ namespace GameServer
 				new JProperty("account", LeagueTeams().First(t => (int)t["TEAM_NO"] == (int)r["team"])["TEAM_NAME"]), new JProperty("heroid", r["heroid"]), new JProperty("value", r[StatCategories[category]]))));
 		}
 
-		/// <summary>StatLeague: the three best heroes of the league in each category.</summary>
+		/// <summary>StatLeague: the three best heroes of the league in each category; outside a league S=-1 (the client's "no league data").</summary>
 		[Handles(StatLeague)]
 		JObject LeagueStatistics(JObject request)
 		{
+			if ((int)LeagueState["LeagueInfo"]["LEAGUE_NO"] == 0)
+			{
+				return Error(-1, "not in a league");
+			}
 			List<JObject> records = HeroRecords();
 			JObject reply = new JObject();
 			for (int i = 0; i < StatCategories.Length; i++)
