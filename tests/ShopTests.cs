@@ -153,6 +153,8 @@ public class ShopTests
 			"tap MsgPopupPanel/Button_Confirm", "tap List_1", "wait 1", "tap ShopBuyPopupCash/PurchaseButton", "wait 5", "tap GachaUIRoot/Box", "wait 5",
 			"tap GachaUIRoot/Box", "wait 3", "screen",
 			"tap GachaUIRoot/Btn_GoShop", "wait 2", "screen",
+			"tap Kind_social", "wait 1", "tap List_3", "wait 1", "tap ShopBuyPopup/PurchaseButton", "wait 5", "tap GachaUIRoot/Box", "wait 5",
+			"tap GachaUIRoot/Box", "wait 3", "screen", "tap GachaUIRoot/Btn_GoShop", "wait 2",
 			"tap Tab_MagicStone", "wait 1", "tap Common_15", "wait 1", "tap ShopBuyPopup/PurchaseButton", "wait 2", "screen");
 
 		// Tor (ShopCSV 11) costs 800 of the account's 2500 bluestones; his cutscene, then (once it closes) the reward's
@@ -169,8 +171,10 @@ public class ShopTests
 		Assert.Contains("GachaUIRoot/Icons/Icon2/GachaCutsceneIconPrefab(Clone)/ItemIconPosition/item_2_1_5000/ItemName: label \"Gold\"", drawn);
 		Shows(LoginTests.Screen(output, 5), "GachaPanel/MileagePoint: label \"1\"", "MileageInfo/MileagePointLabel: label \"Mileage: 1\"",
 			"MileageInfo/ItemList/ItemGrid/MileageItemPref(Clone)/ItemIconPos/MileageItem_2_2_100/Count: label \"100\"", "cash: label \"1,400\"", "gold: label \"127,500\"");
+		// the friend summon (GachaPriceCSV 3) draws a hero for the account's 10 hearts
+		Assert.Matches("GachaUIRoot/Icons/Icon1/.*/item_1_10[01][0-9]_1/Count: label \"x1\"", LoginTests.Screen(output, 6));
 		// the magic stone tab: 20000 gold for 100 of the account's 150 magic stones
-		Shows(LoginTests.Screen(output, 6), "MagicStonePanel/MagicPointLabel: label \"50\"", "gold: label \"147,500\"");
+		Shows(LoginTests.Screen(output, 7), "MagicStonePanel/MagicPointLabel: label \"50\"", "gold: label \"147,500\"", "socialPoint: label \"0/900\"");
 	}
 
 	[Fact]

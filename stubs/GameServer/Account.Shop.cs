@@ -134,8 +134,8 @@ namespace GameServer
 		}
 
 		/// <summary>ShopGacha {gachaId} (or {id, tutorial}): a GachaPriceCSV draw for its price; each of its GachaNumber heroes has the grade
-		/// that GachaRatioCSV's column (percents) of its number gives (CashGacha_N, or TodayLegend_N) and is one of the user heroes of that
-		/// grade. A cash draw adds its number to the gacha mileage, and gives the mileage event's rewards that it reaches.</summary>
+		/// that GachaRatioCSV's column (percents) of its number gives (CashGacha_N, or TodayLegend_N: the table has no column of a kind, so a
+		/// friend summon draws by it too) and is one of the user heroes of that grade. A cash draw adds its number to the gacha mileage, and gives the mileage event's rewards that it reaches.</summary>
 		[Handles(80001)]
 		JObject Gacha(JObject request)
 		{
@@ -143,7 +143,7 @@ namespace GameServer
 			Dictionary<string, string> row = data.Find("GachaPriceCSV", "GachaId", id);
 			// a cash draw that a current GACHA_TODAY_LEGEND event names (its GachaId list) draws by the TodayLegend column
 			bool legend = CurrentEvents("GACHA_TODAY_LEGEND").Any(e => ((string)e["Data"]["GachaId"]).Split(',').Contains(id));
-			string column = row == null || row["GachaKind"] != "cash" ? null : (legend ? "TodayLegend_" : "CashGacha_") + row["GachaNumber"];
+			string column = row == null ? null : (legend ? "TodayLegend_" : "CashGacha_") + row["GachaNumber"];
 			// only the grades that have user heroes are drawn (the rest of the percents fall to the last of them)
 			List<Dictionary<string, string>> users = data.Rows("HeroClientCSV").Where(h => h["for_user"] == "1").ToList();
 			List<Dictionary<string, string>> ratios = data.Rows("GachaRatioCSV").Where(r => column != null && r.ContainsKey(column) && users.Any(h => h["default_grade"] == r["Grade"])).ToList();
