@@ -129,13 +129,17 @@ public class ArenaTests
 	{
 		// account_arena.json: account_friends.json with no arena ticket; a fight opens the refill, bought through ShopBuy
 		string output = RunOn("account_arena.json", "tap Menus/Arena", "wait 5",
-			"tap Grid/ArenaOpponentElement(Clone)/FightButton", "wait 1", "screen", "tap ShopBuyPopupCash/PurchaseButton", "wait 2", "screen");
+			"tap Grid/ArenaOpponentElement(Clone)/FightButton", "wait 1", "screen", "tap ShopBuyPopupCash/PurchaseButton", "wait 2", "screen",
+			"tap Grid/ArenaOpponentElement(Clone)/FightButton", "wait 2", "screen");
 
 		Assert.Contains("Opponents/Match/LeftMatchCount: label \"0 / 5\"", LoginTests.Screen(output, 1));
 		Assert.Contains("ShopBuyPopupCash/ContentName: label \"1 arena ticket(s)\"", LoginTests.Screen(output, 1));
 		Assert.Contains("ShopBuyPopupCash/PriceValue: label \"20\"", LoginTests.Screen(output, 1));
 		Assert.Contains("Opponents/Match/LeftMatchCount: label \"1 / 5\"", LoginTests.Screen(output, 2));
 		Assert.Contains("Panel_AccountResource(Clone)/cash: label \"2,480\"", LoginTests.Screen(output, 2));
+		// the ticket starts a fight: its set-up reads the formation buffs of the account's team of the other modes (NONE)
+		Assert.Contains("CombatSetup_Arena/EnemyTeam/Name: label \"Hunters\"", LoginTests.Screen(output, 3));
+		Assert.Contains("CombatSetup_Arena/EnemyTeam/Power: label \"3,773\"", LoginTests.Screen(output, 3));
 	}
 
 	[Fact]
