@@ -27,7 +27,8 @@ public class GameServerTests : IDisposable
 		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
 		probe.Stop();
 		dbDir = Path.Combine(Path.GetTempPath(), "gameserver-test-" + port);
-		server = new GameServer.Server(Path.Combine(root, "stubs", "GameServer", "settings.json"), "port=" + port, "dbOutput=" + Path.Combine(dbDir, "csvdb.db"));
+		server = new GameServer.Server(Path.Combine(root, "stubs", "GameServer", "settings.json"), "port=" + port, "dbOutput=" + Path.Combine(dbDir, "csvdb.db"),
+			"coupons=[{\"code\":\"SPRING\",\"title\":\"Spring\",\"kind\":2,\"objectId\":2,\"amount\":100}]");
 		server.Start();
 	}
 
@@ -96,6 +97,11 @@ public class GameServerTests : IDisposable
 		JObject again = Decode(Post("g.php", 10006, "auth", "signup", "{\"nickname\":\"Other\",\"team\":1}"), key);
 		Assert.NotEqual(0, (int)again["S"]);
 		Assert.NotNull(again["C"]["ErrorMsg"]);
+
+		// a list setting given as name=value (coupons) is the list it names
+		JObject coupon = Decode(Post("g.php", 130001, "event", "coupon", "{\"code\":\"spring\"}"), key);
+		Assert.Equal("Spring", (string)coupon["Data"]["CouponTitle"]);
+		Assert.Equal((int)sync["UserInfo"]["Cash"] + 100, (int)coupon["UserInfo"]["Cash"]);
 	}
 
 	[Fact]

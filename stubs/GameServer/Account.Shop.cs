@@ -185,12 +185,14 @@ namespace GameServer
 		}
 	
 
-		/// <summary>EventCoupon {code}: a coupon of the settings' list (code, title, kind, objectId, amount) gives its reward, once.</summary>
+		/// <summary>EventCoupon {code}: a coupon of the settings' list (code, title, kind, objectId, amount) gives its reward, once; one
+		/// given by its code alone is titled by it and gives nothing more.</summary>
 		[Handles(130001)]
 		JObject Coupon(JObject request)
 		{
 			string code = ((string)request["code"] ?? string.Empty).Trim();
-			JToken coupon = ((JArray)settings["coupons"] ?? new JArray()).FirstOrDefault(c => string.Equals((string)c["code"], code, StringComparison.OrdinalIgnoreCase));
+			JToken coupon = ((JArray)settings["coupons"] ?? new JArray()).Select(c => c is JObject ? c : new JObject(new JProperty("code", c), new JProperty("title", c)))
+				.FirstOrDefault(c => string.Equals((string)c["code"], code, StringComparison.OrdinalIgnoreCase));
 			if (coupon == null)
 			{
 				return Error(ErrorUnknownId, "no coupon " + code);
@@ -200,7 +202,10 @@ namespace GameServer
 				return Error(ErrorAlreadyDone, "coupon " + code + " already used");
 			}
 			List("UsedCoupons").Add(coupon["code"]);
-			Give((int)coupon["kind"], (int)coupon["objectId"], (int)coupon["amount"]);
+			if (coupon["kind"] != null)
+			{
+				Give((int)coupon["kind"], (int)coupon["objectId"], (int)coupon["amount"]);
+			}
 			return new JObject(new JProperty("UseCount", 1), new JProperty("StartDate", 0), new JProperty("EndDate", 0), new JProperty("CouponTitle", coupon["title"]));
 		}
 	

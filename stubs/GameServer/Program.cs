@@ -25,7 +25,8 @@ namespace GameServer
 		private GameData Data { get; set; }
 		private Account Account { get; set; }
 
-		/// <summary>Reads the settings JSON (paths in it are relative to its folder); overrides are "name=value" pairs.</summary>
+		/// <summary>Reads the settings JSON (paths in it are relative to its folder); overrides are "name=value" pairs, a list setting's
+		/// value the list it names (a JSON array, or its comma-separated items).</summary>
 		public Server(string settingsPath, params string[] overrides)
 		{
 			settingsPath = Path.GetFullPath(settingsPath);
@@ -35,7 +36,8 @@ namespace GameServer
 				int eq = o.IndexOf('=');
 				if (eq > 0)
 				{
-					settings[o.Substring(0, eq).TrimStart('-')] = o.Substring(eq + 1);
+					string name = o.Substring(0, eq).TrimStart('-'), value = o.Substring(eq + 1);
+					settings[name] = !(settings[name] is JArray) ? value : value.TrimStart().StartsWith("[") ? JArray.Parse(value) : new JArray(value.Split(',', StringSplitOptions.RemoveEmptyEntries));
 				}
 			}
 			string dir = Path.GetDirectoryName(settingsPath);
