@@ -64,6 +64,9 @@ public class LeagueTests
 		string standing = LoginTests.Screen(output, 8);
 		Assert.Equal(4, Regex.Matches(standing, "RankUnitUIPrefab\\(Clone\\)/TeamName: label \"[A-Za-z]+\"").Count);
 		Assert.Contains(Label(standing, "RankUnitUIPrefab(Clone)/TeamName"), new[] { "Tester", "Vanguard" });
+		// each team's battle power as the team comparison rates it
+		Assert.Equal(Label(compare, "TeamComparePanel/MyTeam/TeamPower"), Regex.Match(standing, "TeamName: label \"Tester\"\n(?:.*\n)*?.*/Battlepower: label \"([^\"]*)\"").Groups[1].Value);
+		Assert.Contains("RankUnitUIPrefab(Clone)/Battlepower: label \"" + Label(compare, "TeamComparePanel/EnemyTeam/TeamPower") + "\"", standing);
 		// the game score against the first team: its match's first set (LeagueBonusInfo), as long as the replay
 		string score = LoginTests.Screen(output, 9);
 		Assert.Equal("Vanguard", Label(score, "GameScoreUI/EnemyName"));
@@ -278,6 +281,41 @@ public class LeagueTests
 		Assert.Equal(0, Ask(join, 20010, "{}"));
 		Assert.Equal(1, (int)join.Handle(20007, "league", "info", new Newtonsoft.Json.Linq.JObject(), "")["Data"]["LeagueNo"]);
 		Assert.Equal(9007, Ask(join, 20010, "{}"));
+	}
+
+	[Fact]
+	public void APlayedSetsCardsPowersAndHeroesMakeItsRewardBonusAndTheTeamsStatistics()
+	{
+		GameServer.Account league = Account("account_league.json");
+		Newtonsoft.Json.Linq.JObject schedule = (Newtonsoft.Json.Linq.JObject)league.Handle(20000, "auth", "leagueinfo", new Newtonsoft.Json.Linq.JObject(), "")["Data"]["Schedule"]["Day"];
+		var next = schedule.Properties().SelectMany(d => ((Newtonsoft.Json.Linq.JObject)d.Value["Hour"]).Properties().Select(h => new { day = d.Name, hour = h.Name, match = (int)h.Value["MATCH_NO"] })).First(h => h.match == 2);
+		string set = "\"day\":" + next.day + ",\"hour\":" + next.hour + ",\"set\":1";
+		// the next match's first set takes Meteor (a card that casts itself) and is played a day later
+		Assert.Equal(0, Ask(league, 20008, "{" + set + ",\"card1Code\":1,\"card1\":2}"));
+		Func<long> clock = GameServer.Account.Clock;
+		long later = GameServer.Account.Now + 86400;
+		try
+		{
+			GameServer.Account.Clock = () => later;
+			Newtonsoft.Json.Linq.JToken bonus = league.Handle(20009, "league", "bonus", Newtonsoft.Json.Linq.JObject.Parse("{\"days\":[" + next.day + "],\"hours\":[" + next.hour + "],\"sets\":[1]}"), "")["Data"]["LeagueRewardBonus"][next.day][next.hour]["1"];
+			Assert.Equal(1, (int)bonus["UseCard"]);
+			Assert.True((int)bonus["UseCount"] >= 1);
+			// the account's team (2,284 as the client rates it) against Arcane (1,398): 62 % of the two, "Good"
+			Assert.Equal("Good", (string)bonus["TeamPower"]);
+			Newtonsoft.Json.Linq.JObject team = (Newtonsoft.Json.Linq.JObject)league.Handle(110003, "stat", "team", new Newtonsoft.Json.Linq.JObject(), "")["Data"];
+			Assert.Equal((int)bonus["UseCount"], (int)team["StrategyCard"]["2"]["Count"]);
+			Assert.Equal(100, (int)team["StrategyCard"]["2"]["Ratio"]);
+			// the team's record (LeagueCheckTeam): its score is its heroes alive at its nine sets' ends, its perfect sets those where none died
+			Newtonsoft.Json.Linq.JObject check = (Newtonsoft.Json.Linq.JObject)league.Handle(20006, "league", "check", Newtonsoft.Json.Linq.JObject.Parse("{\"teamNo\":1}"), "")["Data"];
+			var heroes = league.Handle(110001, "stat", "hero", new Newtonsoft.Json.Linq.JObject(), "")["Data"]["Hero"].Children<Newtonsoft.Json.Linq.JProperty>().Select(h => 9 - (int)h.Value["survival"]).ToList();
+			Assert.Equal(4 * 9 - heroes.Sum(), (int)check["History"]["Score"]);
+			Assert.InRange((int)check["History"]["Perfect"], 9 - heroes.Sum(), 9 - heroes.Max());
+			Assert.Equal((int)bonus["UseCount"], (int)check["StrategyCard"]["2"]["Count"]);
+		}
+		finally
+		{
+			GameServer.Account.Clock = clock;
+		}
 	}
 
 	[Fact]

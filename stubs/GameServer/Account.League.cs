@@ -110,25 +110,60 @@ namespace GameServer
 						new JProperty("heroid", h.HeroId), new JProperty("idx", h.HeroIndex), new JProperty("level", h.Level), new JProperty("kill", h.KillCount),
 						new JProperty("attack", h.TotalAttackGiven), new JProperty("defence", h.TotalDamageTaken), new JProperty("survival", h.IsDead ? 0 : 1),
 						new JProperty("heal", h.HealGiven), new JProperty("skill", h.SkillUseCount)))));
+					set["Cards"] = new JObject(new[] { result.LeftTeam, result.RightTeam }.Select(team => new JProperty(team.TeamId.ToString(), new JArray(team.StrategyCardUsed.Select(u => u.Key)))));
 				}
 			}
 		}
 
-		/// <summary>A team's figures of a played battle: kills, deaths, damage, heroes alive (its own and the rival's), its best kills, seconds.</summary>
+		/// <summary>A team's figures of a played battle: kills, deaths, damage, heroes alive (its own and the rival's), its best kills, seconds,
+		/// both teams' powers, the different strategy cards it used and how many times.</summary>
 		static JObject BattleStats(MatchResult result, TeamBattleStats mine, TeamBattleStats rival)
 		{
 			return new JObject(new JProperty("KILL", mine.Heroes.Sum(h => h.KillCount)), new JProperty("DIED", mine.Heroes.Count(h => h.IsDead)),
 				new JProperty("DAMAGE", mine.Heroes.Sum(h => (long)h.TotalAttackGiven)), new JProperty("LIVE", mine.Heroes.Count(h => !h.IsDead)),
 				new JProperty("RIVALLIVE", rival.Heroes.Count(h => !h.IsDead)), new JProperty("MAXKILL", mine.Heroes.Max(h => h.KillCount)),
-				new JProperty("SECONDS", result.EndFrame / Math.Max(1, result.FramePerSecond)));
+				new JProperty("SECONDS", result.EndFrame / Math.Max(1, result.FramePerSecond)), new JProperty("POWER", mine.TeamPower), new JProperty("RIVALPOWER", rival.TeamPower),
+				new JProperty("CARDS", mine.StrategyCardUsed.Select(u => u.Key).Distinct().Count()), new JProperty("USES", mine.StrategyCardUsed.Count));
 		}
 
-		/// <summary>The reward bonus of a played battle (A.LeagueRewardBonusInfo) from its figures; the team powers count as fair.</summary>
-		static JObject RewardBonus(bool won, JObject stats)
+		// LeagueGoldTeamPowerCompare's names, from the strongest side to the weakest
+		static readonly string[] PowerCompares = { "Excellent", "Good", "Fair", "Bad", "Poor" };
+
+		/// <summary>The reward bonus of a played battle (A.LeagueRewardBonusInfo) from its figures: the team power compared by the account's
+		/// share of the two teams' powers (the client's gauge of a match) in fifths, and the bonus gold that the client's result estimates.</summary>
+		JObject RewardBonus(bool won, JObject stats)
 		{
-			return new JObject(new JProperty("Result", won ? 1 : 0), new JProperty("PlayTime", stats["SECONDS"]), new JProperty("LiveHero", stats["LIVE"]),
+			double share = (long)stats["POWER"] / Math.Max(1.0, (long)stats["POWER"] + (long)stats["RIVALPOWER"]);
+			JObject bonus = new JObject(new JProperty("Result", won ? 1 : 0), new JProperty("PlayTime", stats["SECONDS"]), new JProperty("LiveHero", stats["LIVE"]),
 				new JProperty("RivalLiveHero", stats["RIVALLIVE"]), new JProperty("KillHero", stats["KILL"]), new JProperty("HeroMaxKill", stats["MAXKILL"]),
-				new JProperty("UseCard", 0), new JProperty("UseCount", 0), new JProperty("TeamPower", "Fair"), new JProperty("GoldSumRate", 1.0), new JProperty("BonusGoldTotal", 0));
+				new JProperty("UseCard", stats["CARDS"]), new JProperty("UseCount", stats["USES"]), new JProperty("TeamPower", PowerCompares[Math.Min(4, (int)(5 * (1 - share)))]), new JProperty("GoldSumRate", 1.0));
+			bonus["BonusGoldTotal"] = BonusGold(bonus);
+			return bonus;
+		}
+
+		/// <summary>The bonus gold that the client's league result adds to a set's gold (SceneCommonLeagueResult, A.LeagueGoldRepository):
+		/// reward_setwin times the team power's ratio of the first LeagueGoldCSV row that checks just one condition and meets it; the
+		/// result's share, and each share whose line (Type) is above 1 (the result's then twice).</summary>
+		int BonusGold(JObject bonus)
+		{
+			Dictionary<string, string> grade = data.Find("LeagueGradeCSV", "LeagueGradeId", LeagueState["LeagueInfo"]["GRADE"].ToString());
+			int result = (int)bonus["Result"], time = (int)bonus["PlayTime"], total = 0;
+			// each condition: the columns a row fills to check it (KillHero or LiveHero, MinSec and MaxSec) and whether the row's values meet it
+			var conditions = new (string Columns, Func<Func<string, int>, bool> Meets)[] {
+				("Result", r => r("Result") == result),
+				("Result Hero", r => r("Result") == result && r(result == 0 ? "KillHero" : "LiveHero") == (int)bonus[result == 0 ? "KillHero" : "LiveHero"]),
+				("Result Sec", r => r("Result") == result && r("MinSec") <= time && time <= r("MaxSec")),
+				("UseCard", r => r("UseCard") == (int)bonus["UseCard"]), ("UseCount", r => r("UseCount") == (int)bonus["UseCount"]), ("HeroMaxKill", r => r("HeroMaxKill") == (int)bonus["HeroMaxKill"]) };
+			foreach (var condition in conditions)
+			{
+				Dictionary<string, string> row = data.Rows("LeagueGoldCSV").OrderBy(r => int.Parse(r["Id"])).FirstOrDefault(r => condition.Columns == string.Join(" ", new[] {
+					r["Result"] != "" ? "Result" : null, r["KillHero"] != "" || r["LiveHero"] != "" ? "Hero" : null, r["MinSec"] != "" && r["MaxSec"] != "" ? "Sec" : null,
+					r["UseCard"] != "" ? "UseCard" : null, r["UseCount"] != "" ? "UseCount" : null, r["HeroMaxKill"] != "" ? "HeroMaxKill" : null }.Where(c => c != null))
+					&& condition.Meets(c => int.Parse(r[c])));
+				int share = row == null || grade == null ? 0 : (int)(int.Parse(grade["reward_setwin"]) * float.Parse(row[(string)bonus["TeamPower"]], System.Globalization.CultureInfo.InvariantCulture));
+				total += (condition.Columns == "Result" ? share : 0) + (row != null && int.Parse(row["Type"]) > 1 ? share : 0);
+			}
+			return total;
 		}
 
 		/// <summary>The battle library's tables, read once from the data's text tables (as the client reads them from csvdb.db).</summary>
@@ -235,16 +270,16 @@ namespace GameServer
 				JObject hours = (JObject)(days[match["Day"].ToString()] ?? (days[match["Day"].ToString()] = new JObject(new JProperty("Hour", new JObject()))))["Hour"];
 				hours[match["Hour"].ToString()] = new JObject(new JProperty("MATCH_NO", match["MATCH_NO"]), new JProperty("match_order", match["MATCH_NO"]), new JProperty("VS_TEAM_NO", vs ?? (int)match["VS_TEAM_NO"]),
 					new JProperty("Set", new JObject(match["Sets"].Select((s, i) => new JProperty((i + 1).ToString(), new JObject(((JObject)s).Properties()
-						.Where(p => p.Name != "Setting" && p.Name != "Summary" && p.Name != "Reward" && p.Name != "Stats" && p.Name != "Heroes").Select(p => new JProperty(p.Name, p.Value))))))));
+						.Where(p => p.Name != "Setting" && p.Name != "Summary" && p.Name != "Reward" && p.Name != "Stats" && p.Name != "Heroes" && p.Name != "Cards").Select(p => new JProperty(p.Name, p.Value))))))));
 			}
 			return new JObject(new JProperty("Day", days));
 		}
 
-		/// <summary>A team's power: 100 a hero level and 50 a grade.</summary>
+		/// <summary>A team's power as the client rates a league team (LeagueTeamInfo.GetTeamBattlepower): the battle library's rating of its setting.</summary>
 		int TeamPower(JObject team)
 		{
-			FormationTypes formation;
-			return LeagueHeroes(team, out formation).Where(h => h != null).Sum(h => 100 * (int)h["Level"] + 50 * (int)h["Grade"]);
+			LoadBattleData(data.DataDir);
+			return (int)Battle.Team.FromSetting(LeagueTeamSetting(team)).RatePower().TotalPower;
 		}
 
 		/// <summary>Each team's won and lost matches (a match is won with more than half of its sets) and rank by wins.</summary>
@@ -356,7 +391,7 @@ namespace GameServer
 		}
 
 		/// <summary>LeagueSetSummary {day, hour, set, flag}: the played set's battle summary, then (char 2) the reply: its gold, given once
-		/// (LeagueGradeCSV's reward_setwin or reward_setlose).</summary>
+		/// (LeagueGradeCSV's reward_setwin or reward_setlose, and the bonus of its reward bonus).</summary>
 		[Handles(LeagueSetSummary)]
 		JObject LeagueSummary(JObject request)
 		{
@@ -370,7 +405,7 @@ namespace GameServer
 			Dictionary<string, string> grade = data.Find("LeagueGradeCSV", "LeagueGradeId", LeagueState["LeagueInfo"]["GRADE"].ToString());
 			if (set["Reward"] == null && grade != null)
 			{
-				int gold = int.Parse(grade[(int)set["WIN"] == MyTeamNo ? "reward_setwin" : "reward_setlose"]);
+				int gold = int.Parse(grade[(int)set["WIN"] == MyTeamNo ? "reward_setwin" : "reward_setlose"]) + (int)RewardBonus((int)set["WIN"] == MyTeamNo, (JObject)set["Stats"])["BonusGoldTotal"];
 				set["Reward"] = gold;
 				got.Add(Give(2, 1, gold));
 			}

@@ -25,6 +25,23 @@ namespace GameServer
 				.ToList();
 		}
 
+		/// <summary>A team's played sets: its heroes' records in each.</summary>
+		List<List<JToken>> TeamSets(int teamNo)
+		{
+			PlayLeague();
+			return ((JArray)LeagueState["Matches"] ?? new JArray()).SelectMany(m => m["Sets"]).Where(s => s["Heroes"] != null)
+				.Select(s => s["Heroes"].Where(h => (int)h["team"] == teamNo).ToList()).Where(h => h.Count > 0).ToList();
+		}
+
+		/// <summary>The strategy cards a team used in the played sets: by card, its uses and their share of the team's uses (percent).</summary>
+		JObject CardStatistics(int teamNo)
+		{
+			List<int> used = ((JArray)LeagueState["Matches"] ?? new JArray()).SelectMany(m => m["Sets"]).Where(s => s["Cards"] != null && s["Cards"][teamNo.ToString()] != null)
+				.SelectMany(s => s["Cards"][teamNo.ToString()].Select(c => (int)c)).ToList();
+			return new JObject(used.GroupBy(c => c).OrderByDescending(g => g.Count()).Select(g => new JProperty(g.Key.ToString(),
+				new JObject(new JProperty("Count", g.Count()), new JProperty("Ratio", 100 * g.Count() / used.Count)))));
+		}
+
 		/// <summary>The best heroes of the league in a category (their team's name, the hero, the value), at most count.</summary>
 		JArray BestHeroes(List<JObject> records, int category, int count)
 		{
@@ -72,7 +89,7 @@ namespace GameServer
 			int won = (int)me["MATCHWIN"], lost = (int)me["MATCHLOSE"];
 			return new JObject(new JProperty("FavorHero", new JArray(HeroRecords().Where(r => (int)r["team"] == MyTeamNo).OrderByDescending(r => (int)r["join"])
 					.Select(r => new JObject(new JProperty("HeroId", r["heroid"]), new JProperty("Count", r["join"]))))),
-				new JProperty("StrategyCard", new JObject()),
+				new JProperty("StrategyCard", CardStatistics(MyTeamNo)),
 				new JProperty("History", new JObject(new JProperty("TotalSeason", 1), new JProperty("TotalMatch", won + lost), new JProperty("TotalMatchWin", won),
 					new JProperty("TotalMatchLose", lost), new JProperty("WinningRate", won + lost > 0 ? 100 * won / (won + lost) : 0), new JProperty("AvgRanking", me["RANKING"]))));
 		}
@@ -90,7 +107,9 @@ namespace GameServer
 			return new JObject(new JProperty("Schedule", ScheduleOf(((JArray)LeagueState["Matches"]).Where(m => teamNo == MyTeamNo || (int)m["VS_TEAM_NO"] == teamNo), teamNo == MyTeamNo ? (int?)null : MyTeamNo)));
 		}
 
-		/// <summary>LeagueCheckTeam {teamNo}: that team's league record (rank, matches won and lost) and its heroes' averages and most played.</summary>
+		/// <summary>LeagueCheckTeam {teamNo}: that team's league record (rank, matches won and lost, its score: its heroes alive at the ends of
+		/// its sets, as the battle library scores a team; its sets without a hero lost; its heroes' five-kill sets), its heroes' averages and
+		/// most played, and its cards.</summary>
 		[Handles(LeagueCheckTeam)]
 		JObject CheckTeam(JObject request)
 		{
@@ -102,13 +121,15 @@ namespace GameServer
 			}
 			List<JObject> heroes = HeroRecords().Where(r => (int)r["team"] == teamNo).ToList();
 			int sets = Math.Max(1, heroes.Select(h => (int)h["join"]).DefaultIfEmpty(0).Max());
-			return new JObject(new JProperty("History", new JObject(new JProperty("Ranking", record["RANKING"]), new JProperty("Score", 0),
-					new JProperty("TotalMatchWin", record["MATCHWIN"]), new JProperty("TotalMatchLose", record["MATCHLOSE"]), new JProperty("Perfect", 0), new JProperty("FiveKill", 0),
+			List<List<JToken>> played = TeamSets(teamNo);
+			return new JObject(new JProperty("History", new JObject(new JProperty("Ranking", record["RANKING"]), new JProperty("Score", heroes.Sum(h => (long)h["survival"])),
+					new JProperty("TotalMatchWin", record["MATCHWIN"]), new JProperty("TotalMatchLose", record["MATCHLOSE"]),
+					new JProperty("Perfect", played.Count(set => set.All(h => (int)h["survival"] == 1))), new JProperty("FiveKill", played.Sum(set => set.Count(h => (int)h["kill"] >= 5))),
 					new JProperty("AvgKill", heroes.Sum(h => (long)h["kill"]) / sets), new JProperty("AvgAttack", heroes.Sum(h => (long)h["attack"]) / sets),
 					new JProperty("AvgDefence", heroes.Sum(h => (long)h["defence"]) / sets), new JProperty("AvgHeal", heroes.Sum(h => (long)h["heal"]) / sets),
 					new JProperty("AvgSpecialSkill", heroes.Sum(h => (long)h["skill"]) / sets))),
 				new JProperty("FavorHero", new JArray(heroes.OrderByDescending(h => (int)h["join"]).Select(h => new JObject(new JProperty("HeroId", h["heroid"]), new JProperty("Count", h["join"]))))),
-				new JProperty("StrategyCard", new JObject()));
+				new JProperty("StrategyCard", CardStatistics(teamNo)));
 		}
 
 		/// <summary>StatHeroDetail {heroIndex}: one of the account's heroes in the played sets: each set it joined or sat out, and its season's sums.</summary>
