@@ -38,10 +38,12 @@ public class LeagueTests
 		Assert.StartsWith("SceneLeagueNew", schedule);
 		Assert.Equal("Vanguard", Label(schedule, "MatchUnit_1/OpponentName"));
 		Assert.Equal("Not checked", Label(schedule, "MatchUnit_1/Set1/MatchResult"));
-		// the set's summary gives its gold (a won set 100, a lost one 30) and opens its combat analysis
+		// the set's summary gives its gold (a won set 100, a lost one 30) and, watched within two hours, the match's latest reward
+		// (LeagueGradeCSV: 50 bluestones); it opens its combat analysis
 		string analysis = LoginTests.Screen(output, 2);
 		string gold = Label(analysis, "Panel_CombatAnalysisPVP/CommonInfo/RewardGold");
 		Assert.Contains(gold, new[] { "100", "30" });
+		Assert.Equal("2,550", Label(LoginTests.Screen(output, 8), "Panel_AccountResource(Clone)/cash"));
 		Assert.Equal(gold, Label(analysis, "MatchUnit_1/Set1/ResultGold"));
 		Assert.Equal("Vanguard", Label(analysis, "CombatAnalysisTeam_Right/TeamName"));
 		// the replay is the server's set, played again by the battle library to the same result
@@ -152,14 +154,17 @@ public class LeagueTests
 		Assert.StartsWith("SceneTournament", bracket);
 		Assert.Equal("Tester", Label(bracket, "M301/P1/Player(Clone)/PlayerName"));
 		Assert.Equal("Vanguard", Label(bracket, "M301/P2/Player(Clone)/PlayerName"));
-		string winner = Label(bracket, "M201/P1/Player(Clone)/PlayerName");
-		Assert.Contains("M301/Status/Status(Clone)/RewardInTime: button", bracket);
+		// (the account's team, the stronger, wins it)
+		Assert.Equal("Tester", Label(bracket, "M201/P1/Player(Clone)/PlayerName"));
+		Assert.Equal("50", Label(bracket, "M301/Status/Status(Clone)/RewardInTime/Text"));
 		// its replay (the server's match, played again by the battle library) ends with the match's result and reward
 		Assert.StartsWith("SceneBattleTournament", LoginTests.Screen(output, 2));
 		string result = LoginTests.Screen(output, 3);
-		Assert.Equal(winner == "Tester" ? "Set won: 100 gold " : "Set lost: 30 gold ", Label(result, "TournamentStageResult/Results/Result"));
-		// back in the bracket the match's reward is taken: it offers its replay only
+		Assert.Equal("Set won: 100 gold ", Label(result, "TournamentStageResult/Results/Result"));
+		// back in the bracket the match's reward is taken: the set's 100 gold and the in-time 50 bluestones; it offers its replay only
 		string after = LoginTests.Screen(output, 4);
+		Assert.Equal("120,100", Label(after, "Panel_AccountResource(Clone)/gold"));
+		Assert.Equal("2,550", Label(after, "Panel_AccountResource(Clone)/cash"));
 		Assert.StartsWith("SceneTournament", after);
 		Assert.Contains("M301/Status/Status(Clone)/Replay: button", after);
 		Assert.DoesNotContain("RewardInTime", after);
@@ -260,6 +265,9 @@ public class LeagueTests
 		Assert.Equal(0, Ask(tournament, 200008, "{\"bet1\":2,\"bet2\":1}"));
 		Assert.Equal(0, Ask(tournament, 200008, "{\"bet1\":3,\"bet2\":1}"));
 		Assert.Equal(9007, Ask(tournament, 200008, "{\"bet1\":4,\"bet2\":1}"));
+		// account_season.json: its tournament over (the account's team the winner, Vanguard II the second, as its teams decide), its bet
+		// on both is paid as the vote shows it (TournamentExpectCsv: 1,000 gold for the winner of rank 1, nothing for the second)
+		Assert.Equal(121000, (int)Account("account_season.json").Handle(200009, "tournament", "bet_list", new Newtonsoft.Json.Linq.JObject(), "")["UserInfo"]["Gold"]);
 		// bans of the quarterfinal's opponent (Vanguard, owning every hero): two heroes at most, three changes
 		Assert.Equal(9009, Ask(tournament, 200002, "{\"heroIds\":[1001,1002,1003]}"));
 		Assert.Equal(9009, Ask(tournament, 200002, "{\"heroIds\":[1001,99]}"));

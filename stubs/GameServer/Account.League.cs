@@ -16,7 +16,7 @@ namespace GameServer
 	public partial class Account
 	{
 		const int LeagueSetSummary = 20001, LeagueTeamInfo = 20002, LeagueReplay = 20003, LeagueSetStrategy = 20008, LeagueBonusInfo = 20009, LeagueStartJoin = 20010;
-		const int SetCount = 3, SetMinutes = 5, TimeZoneHours = 9;
+		const int SetCount = 3, SetMinutes = 5, TimeZoneHours = 9, LatestRewardMinutes = 120;
 		static readonly object battleData = new object();
 		static bool battleDataLoaded;
 
@@ -391,7 +391,7 @@ namespace GameServer
 		}
 
 		/// <summary>LeagueSetSummary {day, hour, set, flag}: the played set's battle summary, then (char 2) the reply: its gold, given once
-		/// (LeagueGradeCSV's reward_setwin or reward_setlose, and the bonus of its reward bonus).</summary>
+		/// (LeagueGradeCSV's reward_setwin or reward_setlose, and the bonus of its reward bonus), and its match's latest reward.</summary>
 		[Handles(LeagueSetSummary)]
 		JObject LeagueSummary(JObject request)
 		{
@@ -408,11 +408,23 @@ namespace GameServer
 				int gold = int.Parse(grade[(int)set["WIN"] == MyTeamNo ? "reward_setwin" : "reward_setlose"]) + (int)RewardBonus((int)set["WIN"] == MyTeamNo, (JObject)set["Stats"])["BonusGoldTotal"];
 				set["Reward"] = gold;
 				got.Add(Give(2, 1, gold));
+				// a match watched in time (the client's dwLeagueLatestRewardAvailableMin after the set) gives the latest reward, once
+				if (match["LatestReward"] == null && Now < (long)set["TIME"] + LatestRewardMinutes * 60)
+				{
+					match["LatestReward"] = true;
+					got.Add(LatestReward(grade));
+				}
 			}
 			JObject reply = new JObject(new JProperty("NewObjectList", got),
 				new JProperty("MatchInfo", new JObject(new JProperty("Day", match["Day"]), new JProperty("Hour", match["Hour"]), new JProperty("Set", request["set"]))),
 				new JProperty("LeagueRewardBonus", RewardBonus((int)set["WIN"] == MyTeamNo, (JObject)set["Stats"])));
 			return new JObject(new JProperty("S", 0), new JProperty("LoginKey", LoginKey), new JProperty("Data", reply), new JProperty("UserInfo", UserInfo), new JProperty("Lead", set["Summary"]));
+		}
+
+		/// <summary>LeagueGradeCSV's latest reward (of a match watched in time), given.</summary>
+		JObject LatestReward(Dictionary<string, string> grade)
+		{
+			return Give(int.Parse(grade["latest_reward_kind"]), int.Parse(grade["latest_reward_objectid"]), int.Parse(grade["latest_reward_amount"]));
 		}
 
 		/// <summary>LeagueBonusInfo {days, hours, sets}: the reward bonus of each of those played sets, by day, hour and set.</summary>

@@ -103,6 +103,20 @@ namespace GameServer
 				else
 				{
 					tournament["Winner"] = result.WinnerTeamId;
+					// the account's right bets are paid as its vote shows them (TournamentExpectCsv: the player's idx as its rank, VoteType 1 the winner, 2 the second)
+					int[] placed = { result.WinnerTeamId, (int)match["Player"][(int)match["Player"]["1"] == result.WinnerTeamId ? "2" : "1"] };
+					foreach (JToken bet in List("TournamentBets"))
+					{
+						for (int vote = 1; vote <= 2; vote++)
+						{
+							Dictionary<string, string> row = data.Rows("TournamentExpectCsv").FirstOrDefault(r => r["LeagueRank"] == placed[vote - 1].ToString()
+								&& r["LeagueGrade"] == LeagueState["LeagueInfo"]["GRADE"].ToString() && r["VoteType"] == vote.ToString());
+							if ((int)bet[vote - 1] == placed[vote - 1] && row != null)
+							{
+								Give(int.Parse(row["Reward_Kind"]), int.Parse(row["Reward_ObjectId"]), int.Parse(row["Reward_Amount"]));
+							}
+						}
+					}
 				}
 			}
 		}
@@ -294,7 +308,9 @@ namespace GameServer
 		}
 
 		/// <summary>TournamentSummary {matchId}: the played match's battle summary, then (char 2) its reward, given once to the account's
-		/// match: TournamentRewardCsv's reward of the rank the match decides for its loser (the final's winner: rank 1).</summary>
+		/// match: its gold as the client's result shows it (LeagueGradeCSV's reward_setwin or reward_setlose, and its bonus), the latest
+		/// reward when watched in time after the match, and TournamentRewardCsv's reward of the rank the match decides for its loser (the
+		/// final's winner: rank 1).</summary>
 		[Handles(TournamentSummary)]
 		JObject TournamentMatchSummary(JObject request)
 		{
@@ -306,9 +322,16 @@ namespace GameServer
 			}
 			JArray got = new JArray();
 			bool won = (int)match["Winner"] == 1;
+			JObject bonus = RewardBonus(won, (JObject)match["Stats"]);
 			if ((bool)match["IsReward"])
 			{
 				match["IsReward"] = false;
+				Dictionary<string, string> grade = data.Find("LeagueGradeCSV", "LeagueGradeId", LeagueState["LeagueInfo"]["GRADE"].ToString());
+				got.Add(Give(2, 1, int.Parse(grade[won ? "reward_setwin" : "reward_setlose"]) + (int)bonus["BonusGoldTotal"]));
+				if (Now <= (long)Tournament()["Start"][(int)match["Level"] - 1] + LatestRewardMinutes * 60)
+				{
+					got.Add(LatestReward(grade));
+				}
 				// a lost match ends the account's tournament at the rank its round gives (quarterfinal 8, semifinal 4, final 2)
 				int rank = won ? ((int)match["Level"] == 3 ? 1 : 0) : 8 >> ((int)match["Level"] - 1);
 				Dictionary<string, string> row = data.Rows("TournamentRewardCsv").Where(r => r["LeagueGrade"] == LeagueState["LeagueInfo"]["GRADE"].ToString() && int.Parse(r["Rank"]) >= rank)
@@ -321,7 +344,7 @@ namespace GameServer
 					}
 				}
 			}
-			JObject reply = new JObject(new JProperty("NewObjectList", got), new JProperty("TournamentRewardBonus", RewardBonus(won, (JObject)match["Stats"])));
+			JObject reply = new JObject(new JProperty("NewObjectList", got), new JProperty("TournamentRewardBonus", bonus));
 			return new JObject(new JProperty("S", 0), new JProperty("LoginKey", LoginKey), new JProperty("Data", reply), new JProperty("UserInfo", UserInfo), new JProperty("Lead", match["Summary"]));
 		}
 
