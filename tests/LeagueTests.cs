@@ -221,21 +221,27 @@ public class LeagueTests
 	public void TheNextOpponentsTeamAnalysisShowsItsBestHeroesItsLeagueStatisticsAndItsSchedule()
 	{
 		string output = LoginTests.Run("account_league.json", LoginTests.FromLobby("tap Menus/League", "wait 5", "tap Tabs/Tab_CurrentMatch", "tap Tabs/Tab_LeagueSchedule", "wait 2",
+			"tap Days/" + PlayedDay + "/Normal", "tap MatchUnit_1/ProfileImage", "wait 3", "screen", "tap TeamAnalysisPopup/ButtonClose", "wait 1",
 			"tap Days/" + Today + "/Normal", "tap NextMatchUnit/SetInteraction", "wait 3", "tap EnemyTeam/ButtonTeamAnalysis", "wait 3", "screen",
 			"tap TeamAnalysisPopup/ButtonLeagueStatistics", "wait 3", "screen", "tap Schedule/Button", "wait 3", "screen"));
 
+		// the played match's opponent (its profile in the schedule): its team is asked for (LeagueTeamInfo) and analysed
+		Assert.EndsWith("%", Label(LoginTests.Screen(output, 1), "AnalysisHeroes/StrongestHeroPowerRatio"));
 		// the opponent of the next match (the stand-in's team that stands for another player): its strongest hero's share of its power
-		string analysis = LoginTests.Screen(output, 1);
+		string analysis = LoginTests.Screen(output, 2);
 		Assert.EndsWith("%", Label(analysis, "AnalysisHeroes/StrongestHeroPowerRatio"));
 		Assert.Contains("TeamAnalysisPopup/ButtonLeagueStatistics: button", analysis);
 		// its league statistics (LeagueCheckTeam) and its schedule (LeagueSchedule): its match against the account, not played yet
-		string statistics = LoginTests.Screen(output, 2);
+		string statistics = LoginTests.Screen(output, 3);
 		Assert.Equal("Arcane", Label(statistics, "TeamAnalysisLeagueInfoPopup/TeamName"));
 		Assert.Equal("Bronze League", Label(statistics, "Statistics/Panel/SeasonStatPrefab/league"));
 		// (the second match of the day when the played one, an hour ago, was on the same day)
-		string schedule = LoginTests.Screen(output, 3), unit = "Schedule/Panel/ListParent/MatchUnit_" + (Today == PlayedDay ? 2 : 1);
+		string schedule = LoginTests.Screen(output, 4), unit = "Schedule/Panel/ListParent/MatchUnit_" + (Today == PlayedDay ? 2 : 1);
 		Assert.Equal("Tester", Label(schedule, unit + "/OpponentName"));
 		Assert.Equal("Upcoming", Label(schedule, unit + "/MatchStatus"));
+		// each tap sends its request once
+		Assert.Single(Regex.Matches(output, "20006 league/check_team"));
+		Assert.Single(Regex.Matches(output, "20005 league/schedule"));
 	}
 
 	// The server stand-in's rules that the jobs rest on, asked directly (after its Auth) with the seed account given.

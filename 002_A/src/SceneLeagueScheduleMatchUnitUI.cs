@@ -440,8 +440,26 @@ public class SceneLeagueScheduleMatchUnitUI : MonoBehaviour
 	public void OnTouchTeamAnalysis()
 	{
 		// 0 means the opponent was not resolved in Init, so no popup opens.
-		if(LeagueTeamId != 0)
-        	SceneManager.Instance.ShowTeamAnalysisPopup(VALMEBEX.GameLogic.Data.MatchTypes.League, LeagueTeamId, false);
+		if(LeagueTeamId == 0)
+			return;
+
+		// An opponent whose team is not loaded (or is old) is asked for first, as the standing's row does; its analysis opens with the reply.
+		LeagueTeamInfo teamInfo = GamePlayer.Instance.LeagueComponent.cLeagueTeams[LeagueTeamId];
+		if (teamInfo.NeedToUpdate(true))
+		{
+			SendManager.SendLeagueTeamInfo(teamInfo.idAccount, teamInfo.idNPC, true);
+			SceneManager.Instance.ShowNetLoading(true);
+			MessagingSystem.Instance.AttachListener(typeof(LeagueTeamInfoMessage), HandleLeagueTeamInfoMessage);
+			return;
+		}
+        SceneManager.Instance.ShowTeamAnalysisPopup(VALMEBEX.GameLogic.Data.MatchTypes.League, LeagueTeamId, false);
+	}
+
+	private bool HandleLeagueTeamInfoMessage(BaseMessage msg)
+	{
+		MessagingSystem.Instance.DetachListener(typeof(LeagueTeamInfoMessage), HandleLeagueTeamInfoMessage);
+		SceneManager.Instance.ShowTeamAnalysisPopup(VALMEBEX.GameLogic.Data.MatchTypes.League, LeagueTeamId, false);
+		return true;
 	}
 
 	// 전적 보기
