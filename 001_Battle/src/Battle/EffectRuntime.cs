@@ -233,7 +233,6 @@ namespace Battle
             }
             power += effect.ProportionalDamageValue * ProportionBase(effect.ProportionalDamageSource, effect);
             power *= invoker.AttackModifier;
-            long attackPower = (long)power;
 
             bool critical = false;
             if (effect.CanCriticalAndEvade)
@@ -249,6 +248,7 @@ namespace Battle
                     power *= invoker.CurrentStat.CriticalPower > 1f ? invoker.CurrentStat.CriticalPower : 1.5f;
                 }
             }
+            long attackPower = (long)power;
             if (!effect.IsTrueDamage)
             {
                 float defence = effect.DamageType == DamageTypes.Magic ? target.CurrentStat.MagicResist : target.CurrentStat.Armor;
@@ -258,16 +258,19 @@ namespace Battle
             long damage = Math.Min(GameConstants.MaxDamageCap, Math.Max(1L, (long)Math.Round(power)));
             target.TakeDamage(damage, invoker);
 
+            // The attack before the target's defence is the invoker's attack; what the defence took
+            // off it is the target's reduced damage.
             bool magic = effect.DamageType == DamageTypes.Magic;
+            int reduced = (int)Math.Max(0L, attackPower - damage);
             Record(battle, invoker, s =>
             {
-                if (magic) { s.MagicAttackGiven += (int)damage; } else { s.PhysicalAttackGiven += (int)damage; }
-                if (effect.CanCriticalAndEvade) { s.NormalAttackGiven += (int)damage; }
+                if (magic) { s.MagicAttack += (int)attackPower; s.MagicAttackGiven += (int)damage; } else { s.PhysicalAttack += (int)attackPower; s.PhysicalAttackGiven += (int)damage; }
+                if (effect.CanCriticalAndEvade) { s.NormalAttack += (int)attackPower; s.NormalAttackGiven += (int)damage; }
                 s.MaxAttack = Math.Max(s.MaxAttack, (int)damage);
             });
             Record(battle, target, s =>
             {
-                if (magic) { s.MagicDamageTaken += (int)damage; } else { s.PhysicalDamageTaken += (int)damage; }
+                if (magic) { s.MagicDamageTaken += (int)damage; s.MagicDamageReduced += reduced; } else { s.PhysicalDamageTaken += (int)damage; s.PhysicalDamageReduced += reduced; }
                 s.HitPoint = target.HitPoint;
             });
             if (effect.LifeSteal > 0)
