@@ -200,7 +200,7 @@ public class ArenaTests
 	{
 		string output = Run("tap Menus/Raid", "wait 5", "screen", "tap raidListPanel/Group2", "wait 3", "screen",
 			"tap RankingUI/UpturnHeroButton", "tap RankingUI/ButtonRankingRewards", "tap CurrentRaidBattle/RankRewardButton", "wait 2", "screen", "tap MsgPopupPanel/Button_Confirm",
-			"tap CurrentRaidBattle/TeamCompareButton", "wait 2", "tap CombatSetup_Raid/StartCombatButton", "wait 10", "scene",
+			"tap CurrentRaidBattle/TeamCompareButton", "wait 2", "tap CombatSetup_Raid/StartCombatButton", "wait 10", "screen",
 			"wait 100", "screen", "tap RaidCombatResult/ButtonGoRaid", "wait 5", "tap raidListPanel/Group2", "wait 3", "screen",
 			"tap CurrentRaidBattle/ClearRewardButton", "wait 3", "tap CurrentRaidBattle/RankRewardButton", "wait 3",
 			"tap CurrentRaidBattle/ClearRewardButton", "wait 3", "screen", "tap MsgPopupPanel/Button_Confirm", "tap Btn_Back", "wait 2", "tap Btn_Back", "wait 5", "scene");
@@ -220,7 +220,11 @@ public class ArenaTests
 		Assert.Contains("raidRankRewardInfoPanel/RewardGrid/item_2_1_6000/Count: label \"6000\"", refused);
 		Assert.Contains("MsgPopupPanel/PopupMessage: label \"Fight in this raid first to earn its ranking reward.\"", refused);
 		// the set-up starts the battle (the server says the raid is on), the battle library plays it to its result
-		Assert.StartsWith("SceneBattleRaid", LoginTests.Screen(output, 4));
+		string fight = LoginTests.Screen(output, 4);
+		Assert.StartsWith("SceneBattleRaid", fight);
+		// in the fight, the boss's bar and the damage label follow the hits that the battle's frames tell the view
+		Assert.Contains("UI_RaidBossHP: slider 0.", fight);
+		Assert.Matches("UI_RaidBossTotalDamage: label \"[1-9][0-9]*\"", fight);
 		Assert.Matches("RaidCombatResult/ThisCombatDamage: label \"\\+ [1-9][0-9,]*\"", LoginTests.Screen(output, 5));
 		// back in the raids: the damage is on the raid (the boss fell), the account first in the ranking
 		string after = LoginTests.Screen(output, 6);

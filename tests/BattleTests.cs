@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Collections.ObjectModel;
 using Battle;
 using VALMEBEX.Core.NMath;
 using VALMEBEX.GameLogic.Character;
@@ -123,6 +124,13 @@ namespace Tests
 			Assert.Equal(live.LeftTeam.Members.Select(h => h.HitPoint), again.LeftTeam.Members.Select(h => h.HitPoint));
 			Assert.Equal(live.Controller.Frames.Last().PlacementChanges, again.Controller.Frames.Last().PlacementChanges);
 			Assert.Contains(again.BattleSummary.LeftTeam.StrategyCardUsed, u => u.Key == 1 && u.Value == 30);
+			// the record holds what the battle did in the frame it did it: the card of the controls, hits, attacks, deaths
+			KeyedCollection<int, FrameChanges> frames = again.Controller.Frames;
+			Assert.Contains(frames[31].StrategyCardSnapshots, c => c.StrategyCardId == 1);
+			Assert.Contains(frames, f => f.HitPointChangeSnapshots.Any(d => d.Amount < 0) && f.LogicEffectHitSnapshots.Count > 0);
+			Assert.Contains(frames, f => f.BehaviorChanges.Any(b => b.Behavior == BehaviorTypes.NormalAttack01));
+			Assert.Equal(again.LivingEntities.Count(h => h.IsDead), frames.Sum(f => f.KillSnapshots.Count));
+			Assert.Equal(again.LivingEntities.Count(h => h.IsDead), frames.Sum(f => f.StatusAddedSnapshots.Count(a => a.Status == HeroStatus.Dead)));
 		}
 
 		[Fact]

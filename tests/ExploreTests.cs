@@ -194,10 +194,14 @@ public class ExploreTests
 	public void TheWonBattlesCombatAnalysisReadsItsSummary()
 	{
 		string output = LoginTests.InLobby("account_named.json", ToSetup("Stage_100103",
-			"tap ButtonStartStage", "wait 60", "tap SceneEndingUIRoot/TouchUI", "wait 10", "tap ButtonAnalyze", "wait 2", "screen"));
+			"tap ButtonStartStage", "wait 8", "screen", "wait 52", "tap SceneEndingUIRoot/TouchUI", "wait 10", "tap ButtonAnalyze", "wait 2", "screen"));
 
+		// in the fight, the team bars (full at the start) follow the hit points that the battle's frames tell the view
+		string battle = LoginTests.Screen(output, 1);
+		Assert.Contains("UI Root/MyTeamHP: slider 0", battle);
+		Assert.Contains("UI Root/EnemyTeamHP: slider 0", battle);
 		// the analysis of the battle library's summary: the stage, both teams, the stage's gold, the battle's time on the graph
-		string analysis = LoginTests.Screen(output, 1);
+		string analysis = LoginTests.Screen(output, 2);
 		Assert.Contains("Panel_CombatAnalysisPVE/CommonInfo/Title: label \"Green Plains / Slime Guard\"", analysis);
 		Assert.Contains("Panel_CombatAnalysisPVE/CombatAnalysisTeam_Left/TeamName: label \"Tester\"", analysis);
 		Assert.Contains("Panel_CombatAnalysisPVE/CombatAnalysisTeam_Right/TeamName: label \"Slime Guard\"", analysis);

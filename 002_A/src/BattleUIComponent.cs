@@ -440,9 +440,19 @@ public class BattleUIComponent : MonoBehaviour {
 	/// </summary>
 	public virtual void ApplyLogicUpdate(Battle.FrameChanges fullSnapshot) {
 		UpdateTopPanel(fullSnapshot.Frame);
+		UpdateTeamHP(MyTeamHP, GamePlayer.Instance.TeamSwapped ? TeamSide.Right : TeamSide.Left);
+		UpdateTeamHP(EnemyTeamHP, GamePlayer.Instance.TeamSwapped ? TeamSide.Left : TeamSide.Right);
 		ProcessKillUI(fullSnapshot.KillSnapshots);
 		ApplyKillInfoToPortrait(fullSnapshot.KillSnapshots);
 		UpdateCardRemainFrame();
+	}
+
+	// A team bar: the hit points the side's actors have left over the team's full hit points.
+	private void UpdateTeamHP(UISlider teamHP, TeamSide side) {
+		if (teamHP == null)
+			return;
+		Battle.TeamBattleStats teamStat = side == TeamSide.Left ? Parent.LogicComponent.Summary.LeftTeam : Parent.LogicComponent.Summary.RightTeam;
+		teamHP.value = (float)Parent.ActorComponent.Actors.Where(a => a.Team == side).Sum(a => a.CurrentHitPoint) / (float)teamStat.TeamMaxHP;
 	}
 
 	internal virtual HeroPortrait FindPortrait(EntityId id) { return null; }

@@ -468,6 +468,7 @@ namespace Battle
         private void InitializeForRecording(MatchSetting setting)
         {
             this._controller = new MatchRecord(setting);
+            this._controller.Listen(this);
             this.Initialize();
         }
 
@@ -494,6 +495,7 @@ namespace Battle
         private void InitializeReplay(MatchSetting setting)
         {
             this._controller = new MatchRecord(setting);
+            this._controller.Listen(this);
             this._replay = new BattleControlReplay(setting);
             this.Initialize();
         }
@@ -738,6 +740,7 @@ namespace Battle
                 {
                     cooldown.Commit();
                 }
+                this.battle.StrategyCardResolver.Played(this);
             }
             this.battle.LogicEffectProcessor.Resolve(this.battle);
             return applied;

@@ -190,16 +190,78 @@ namespace VALMEBEX.Core.NMath
 
 namespace Battle
 {
+    using System.Collections.Generic;
     using System.Linq;
+    using VALMEBEX.GameLogic.Character;
+    using VALMEBEX.GameLogic.Logic;
+    using VALMEBEX.GameLogic.Replay;
+    using VALMEBEX.GameLogic.Skills;
 
     public partial class MatchRecord
     {
+        // What the battle's events tell between two recorded frames, and what the view was last
+        // told of each hero (behaviour, statuses, hit points) and of each flying object.
+        private FrameChanges pending;
+        private readonly Dictionary<EntityId, BehaviorTypes> behaviors = new Dictionary<EntityId, BehaviorTypes>();
+        private readonly Dictionary<EntityId, HashSet<HeroStatus>> statuses = new Dictionary<EntityId, HashSet<HeroStatus>>();
+        private readonly Dictionary<EntityId, long> hitPoints = new Dictionary<EntityId, long>();
+        private readonly Dictionary<EntityId, GameObjectType> objects = new Dictionary<EntityId, GameObjectType>();
+
+        private FrameChanges Pending
+        {
+            get { return this.pending ?? (this.pending = new FrameChanges(0)); }
+        }
+
         /// <summary>
-        /// Keeps the frame's placements: where each living hero stands, faces and how fast it moves.
+        /// The record listens to the battle from its set-up on: hits, kills, behaviours, targets,
+        /// stat changes, effects and card uses go into the frame in which the battle raises them.
+        /// </summary>
+        internal void Listen(BattleBase battle)
+        {
+            battle.LogicEffectProcessor.HeroSummoned += (s, e) => this.Pending.HitPointChangeSnapshots.Add(new DamageInfo
+            {
+                EntityId = e.TargetId, SourceId = e.SkillId, Amount = -e.Damage, IsCritical = e.IsCritical,
+                IsEvaded = e.IsEvaded, IsImmune = e.IsImmune, IsRanged = e.IsRanged, DamageType = e.DamageType,
+            });
+            battle.LogicEffectProcessor.EffectApplied += (s, e) => this.Pending.LogicEffectHitSnapshots.Add(new SkillEffectInfo
+            {
+                AttackerId = e.AttackerId, TargetId = e.TargetId, SourceId = e.SourceId, Duration = e.Duration, Type = e.Type,
+            });
+            battle.DamageDealt += (s, e) => this.Pending.KillSnapshots.Add(new KillInfo { KillerId = e.KillerId, TargetId = e.TargetId });
+            battle.StrategyCardResolver.CardMoved += (s, e) => this.Pending.StrategyCardSnapshots.Add(new CardUsage(e));
+            foreach (Hero2 hero in battle.LivingEntities)
+            {
+                this.behaviors[hero.EntityId] = hero.CurrentBehavior;
+                this.statuses[hero.EntityId] = new HashSet<HeroStatus>(hero.Statuses);
+                this.hitPoints[hero.EntityId] = hero.HitPoint;
+                if (hero.Target != null)
+                {
+                    this.Pending.TargetChanges.Add(new TargetSnapshot { EntityId = hero.EntityId, TargetId = hero.Target.EntityId });
+                }
+                hero.BehaviorChanged += (s, e) =>
+                {
+                    this.behaviors[e.EntityId] = e.Behavior;
+                    this.Pending.BehaviorChanges.Add(new BehaviorSnapshot { EntityId = e.EntityId, MyPosition = e.MyPosition, Behavior = e.Behavior, ActionState = e.ActionState });
+                };
+                hero.TargetChanged += (s, e) => this.Pending.TargetChanges.Add(new TargetSnapshot { EntityId = e.OwnerId, TargetId = e.TargetId });
+                hero.StatChanged += (s, e) =>
+                {
+                    this.Pending.StatChanges.Add(new StatChangeInfo { EntityId = e.EntityId, StatType = e.ChangedStat, Amount = ((Hero2)s).CurrentStat[e.ChangedStat], SourceId = e.SourceId });
+                    this.Pending.BuffChanges.Add(new BuffStatKey { EntityId = e.EntityId, StatType = e.ChangedStat, BuffType = e.Amount < 0 ? BuffTypes.Debuff : BuffTypes.Buff });
+                };
+            }
+        }
+
+        /// <summary>
+        /// Closes the frame: what its events told, each living hero's placement, and what changed
+        /// on the heroes and the field without an event of its own (a behaviour a status forced,
+        /// statuses, heals, projectiles and areas).
         /// </summary>
         internal void Record(BattleBase battle, int frame)
         {
-            FrameChanges changes = new FrameChanges(frame);
+            FrameChanges changes = this.Pending;
+            changes.Frame = frame;
+            this.pending = null;
             foreach (Hero2 hero in battle.LivingEntities.Where(h => !h.IsDead))
             {
                 changes.PlacementChanges.Add(new PlacementChange
@@ -209,6 +271,48 @@ namespace Battle
                     Direction = hero.Direction,
                     CurrentSpeed = hero.Velocity.magnitude,
                 });
+            }
+            foreach (Hero2 hero in battle.LivingEntities.Where(h => this.hitPoints.ContainsKey(h.EntityId)))
+            {
+                EntityId id = hero.EntityId;
+                if (this.behaviors[id] != hero.CurrentBehavior)
+                {
+                    this.behaviors[id] = hero.CurrentBehavior;
+                    changes.BehaviorChanges.Add(new BehaviorSnapshot { EntityId = id, MyPosition = hero.Position, Behavior = hero.CurrentBehavior });
+                }
+                HashSet<HeroStatus> now = new HashSet<HeroStatus>(hero.Statuses);
+                foreach (HeroStatus status in now.Except(this.statuses[id]))
+                {
+                    changes.StatusAddedSnapshots.Add(new StatusAddedSnapshot { EntityId = id, Status = status });
+                }
+                foreach (HeroStatus status in this.statuses[id].Except(now))
+                {
+                    changes.StatusRemovedSnapshots.Add(new StatusRemovedSnapshot { EntityId = id, Status = status });
+                }
+                this.statuses[id] = now;
+                // Hit points the hits don't account for (heals, life steal) come as one change.
+                long shown = this.hitPoints[id];
+                foreach (DamageInfo hit in changes.HitPointChangeSnapshots.Where(d => d.EntityId == id && !d.IsEvaded && !d.IsImmune))
+                {
+                    shown = System.Math.Min(hero.MaxHitPoint, System.Math.Max(0, shown + hit.Amount));
+                }
+                if (shown != hero.HitPoint)
+                {
+                    changes.HitPointChangeSnapshots.Add(new DamageInfo { EntityId = id, Amount = hero.HitPoint - shown });
+                }
+                this.hitPoints[id] = hero.HitPoint;
+            }
+            var flying = battle.Projectiles.Select(p => new GameObjectEvent { GameObjectType = GameObjectType.Projectile, EntityId = p.EntityId, InvokerId = p.Invoker.EntityId, TargetId = p.Target == null ? EntityId.Invalid : p.Target.EntityId, SourceId = p.SkillId, Position = p.Position, Direction = p.Direction })
+                .Concat(battle.EffectAreas.Select(a => new GameObjectEvent { GameObjectType = GameObjectType.EffectArea, EntityId = a.EntityId, InvokerId = a.Invoker.EntityId, TargetId = EntityId.Invalid, SourceId = a.SkillId, Position = a.Position, Direction = a.Direction })).ToList();
+            foreach (GameObjectEvent created in flying.Where(o => !this.objects.ContainsKey(o.EntityId)))
+            {
+                this.objects[created.EntityId] = created.GameObjectType;
+                changes.GameObjectCreatedSnapshots.Add(created);
+            }
+            foreach (var gone in this.objects.Where(o => !flying.Any(f => f.EntityId == o.Key)).ToList())
+            {
+                this.objects.Remove(gone.Key);
+                changes.GameObjectRemovedSnapshots.Add(new GameObjectKey { GameObjectType = gone.Value, EntityId = gone.Key });
             }
             this.currentFrame = changes;
             this.frames.Add(changes);
@@ -220,7 +324,22 @@ namespace Battle
         internal void InitializeCommands(BattleBase battle)
         {
             this.frames.Clear();
+            this.Listen(battle);
             this.Record(battle, 0);
+        }
+    }
+
+    public partial class CardPile
+    {
+        /// <summary>
+        /// A card that took effect: CardMoved tells listeners.
+        /// </summary>
+        internal void Played(Card card)
+        {
+            if (this.cardMoved != null)
+            {
+                this.cardMoved(this, new CardEventArgs2(card.Status, card));
+            }
         }
     }
 }
