@@ -55,12 +55,22 @@ public class LobbyTests
 		Assert.Contains("Conquest_False_002000/Time_Duration: label \"Takes 2h\"", LoginTests.Screen(output, 1));
 		Assert.DoesNotContain("MsgPopupPanel/PopupTitle", LoginTests.Screen(output, 2));
 		Assert.Empty(Ids("UITextCSV").Except(Ids("UITextCSV_EN")));
+		// and every id that 002_A/src asks for by number (GetText(10806), GetText(0x4272)) is in the table
+		Assert.Empty(AskedTextIds().Except(Ids("UITextCSV")));
 	}
 
 	// The ids of a shipped table (002_A/Data/db).
 	private static System.Collections.Generic.IEnumerable<string> Ids(string table)
 	{
 		return System.IO.File.ReadLines(System.IO.Path.Combine(LoginTests.Root(), "002_A", "Data", "db", table + ".csv")).Skip(1).Select(line => line.Split(',')[0]);
+	}
+
+	// The literal ids of 002_A/src's UITextRepository.Instance.GetText calls.
+	private static System.Collections.Generic.IEnumerable<string> AskedTextIds()
+	{
+		return System.IO.Directory.EnumerateFiles(System.IO.Path.Combine(LoginTests.Root(), "002_A", "src"), "*.cs", System.IO.SearchOption.AllDirectories)
+			.SelectMany(file => System.Text.RegularExpressions.Regex.Matches(System.IO.File.ReadAllText(file), @"UITextRepository\.Instance\.GetText\(\s*(0x[0-9a-fA-F]+|\d+)\s*[,)]"))
+			.Select(match => System.Convert.ToInt32(match.Groups[1].Value, match.Groups[1].Value.StartsWith("0x") ? 16 : 10).ToString()).Distinct();
 	}
 
 	// account_quest.json's lobby popups (the daily attendance, the first-login mail, the attend event) lead to its guide quest
