@@ -113,6 +113,9 @@ public class LeagueTests
 		string category = LoginTests.Screen(output, 3);
 		Assert.Equal(Label(screen, "Panel_LeagueStatistics/Kill/Ranking/Rank1/StatValue"), Label(category, "StatLeagueTopPopup/Rows/Row1/StatValue"));
 		Assert.Equal(8, Regex.Matches(category, "StatLeagueTopPopup/Rows/Row[0-9]+/HeroName: label \"[A-Za-z]+\"").Count);
+		// its title and note (30068 and GlobalConstants' 30101, which the stage enemy team names no longer take)
+		Assert.Equal("Most kills: top 50", Label(category, "StatLeagueTopPopup/Title"));
+		Assert.Equal("The heroes who killed the most enemies.", Label(category, "StatLeagueTopPopup/TitleDesc"));
 	}
 
 	[Fact]
