@@ -1,6 +1,8 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
 using Xunit;
 
 // The start-up job run as a user runs it: the player program (the README's start command) with piped commands, on a fresh
@@ -68,9 +70,15 @@ public class LoginTests
 	[ThreadStatic]
 	internal static string Errors;
 
+	// The exceptions that the next run logs and the test expects, each named by a part of its text (type, file:line).
+	[ThreadStatic]
+	internal static string[] Expected;
+
 	// install: the install's data folder (GAME_DATA_PATH); a run after another on the same folder finds what that one left
 	internal static string RunIn(string install, string account, params string[] commands)
 	{
+		string[] expected = Expected ?? new string[0];
+		Expected = null;
 		string root = Root();
 		int port = FreePort();
 		string data = CopyData(port);
@@ -98,6 +106,12 @@ public class LoginTests
 			player.WaitForExit();
 			Errors = errors.ToString();
 			Assert.True(output.Contains("scene: "), output + errors);
+			// an exception that the engine logged fails the run, unless the test expects it
+			MatchCollection logged = Regex.Matches(Errors, @"^Exception: .*(\n[ \t].*)*", RegexOptions.Multiline);
+			foreach (Match e in logged)
+				Assert.True(expected.Any(x => e.Value.Contains(x)), "the run logged " + e.Value);
+			foreach (string x in expected)
+				Assert.True(logged.Any(e => e.Value.Contains(x)), "the run did not log " + x);
 			return output;
 		}
 	}
