@@ -107,7 +107,7 @@ public class LoginTests
 			Errors = errors.ToString();
 			Assert.True(output.Contains("scene: "), output + errors);
 			// an exception that the engine logged fails the run, unless the test expects it
-			MatchCollection logged = Regex.Matches(Errors, @"^Exception: .*(\n[ \t].*)*", RegexOptions.Multiline);
+			MatchCollection logged = Regex.Matches(Errors, @"^Exception: [\s\S]*?(?=^(Exception|Error|Warning): |\z)", RegexOptions.Multiline);
 			foreach (Match e in logged)
 				Assert.True(expected.Any(x => e.Value.Contains(x)), "the run logged " + e.Value);
 			foreach (string x in expected)
