@@ -289,6 +289,7 @@ public class ArenaTests
 		string chase = LoginTests.Screen(output, 1);
 		Assert.Contains("RewardInfo/RewardItemGrid/item_2_1_500/Count: label \"500\"", chase);
 		Assert.Contains("StageUnitPos/Stage3/SpecterChaseStageUnitPrefab(Clone): button", chase);
+		Assert.Contains("RewardInfo/HeroCount: label \"Up to 5 heroes\"", chase);
 		Assert.Contains("MsgPopupPanel/PopupMessage: label \"You have no reset ticket.\"", LoginTests.Screen(output, 2));
 		// the set-up's battle ground: a tap on the stage's enemy shows its info (SpecterChaseEnemySetCSV) and its skills
 		string enemy = LoginTests.Screen(output, 3);

@@ -26,7 +26,7 @@ public class LeagueTests
 		string output = LoginTests.Run("account_league.json", LoginTests.FromLobby(
 			"tap Menus/League", "wait 5", "tap Tabs/Tab_CurrentMatch", "tap Tabs/Tab_LeagueSchedule", "wait 2", "screen",
 			"tap MatchUnit_1/Set1", "wait 3", "screen",
-			"tap Panel_CombatAnalysisPVP/Buttons/ButtonReplay", "wait 10", "scene", "wait 150", "tap SceneEndingUIRoot/TouchUI", "wait 30", "screen",
+			"tap Panel_CombatAnalysisPVP/Buttons/ButtonReplay", "wait 10", "screen", "wait 150", "tap SceneEndingUIRoot/TouchUI", "wait 30", "screen",
 			"tap LeagueStageResult/ButtonExit", "wait 5", "scene",
 			"tap Tabs/Tab_CurrentMatch", "tap Tabs/Tab_LeagueSchedule", "wait 2", "tap Days/" + Today + "/Normal", "tap NextMatchUnit/SetInteraction", "wait 3", "screen",
 			"tap tactics/Aggressive", "tap CardStatusUI/Slot1", "wait 1", "tap StrategyCard_1", "tap ButtonClose", "tap TeamComparePanel/ButtonBack", "wait 3",
@@ -44,8 +44,9 @@ public class LeagueTests
 		Assert.Contains(gold, new[] { "100", "30" });
 		Assert.Equal(gold, Label(analysis, "MatchUnit_1/Set1/ResultGold"));
 		Assert.Equal("Vanguard", Label(analysis, "CombatAnalysisTeam_Right/TeamName"));
-		// the replay is the server's set, played again by the battle library to the same result
+		// the replay is the server's set, played again by the battle library to the same result; its header names the league and the match's week day
 		Assert.StartsWith("SceneBattleLeague", LoginTests.Screen(output, 3));
+		Assert.Matches("GameInfo: label \"Bronze League, [A-Z][a-z]+day match 1\"", LoginTests.Screen(output, 3));
 		string result = LoginTests.Screen(output, 4);
 		Assert.Equal(gold, Label(result, "LeagueStageResult/TotalText"));
 		Assert.Equal(Label(analysis, "TimeHpGraph_Small/TimeHpGraph/TimeLabel"), Label(result, "UI Root/UI_GameTime"));
