@@ -68,8 +68,9 @@ public class ExploreTests
 			"tap ButtonStartStage", "wait 6", "tap Button_Targeting", "wait 1", "screen",
 			"tap thumbParent/1000002", "tap thumbParent/1000009", "tap targetingSettingPopup/ButtonProceed", "wait 2", "screen"));
 
-		// the popup lists the four heroes and the stage's four enemies (their default skins' models), named by entity id
+		// the popup (its first title) lists the four heroes and the stage's four enemies (their default skins' models), named by entity id
 		string popup = LoginTests.Screen(output, 1);
+		Assert.Contains("targetingSettingPopup/TitleLabel: label \"Pick the enemy to attack first\"", popup);
 		Assert.Contains("targetingSettingPopup/thumbParent/1000002: button", popup);
 		Assert.Contains("targetingSettingPopup/thumbParent/1000009: button", popup);
 		Assert.Contains("targetingSettingPopup/thumbParent/100000A: button", popup);
