@@ -46,10 +46,10 @@ public class ShopTests
 	{
 		string output = Run(Attend, "screen", "tap Panel_Mail/Button_Receive", "wait 2", "screen",
 			"tap Button_Postbox", "wait 1", "tap Tab_Energy", "wait 2", "screen", "tap ReceiveAll", "wait 2",
-			"tap Tab_Social", "wait 2", "tap ReceiveAll", "wait 2", "screen", "tap Tab_Gacha", "wait 2", "tap MailUnit_4_7/Button_ReceiveReward", "wait 1",
-			"tap Panel_ItemSelectTicket/ButtonConfirm", "wait 1", "screen", "tap MsgPopupPanel/Button_Confirm", "tap item_5_500_1", "wait 1",
-			"tap Panel_ItemSelectTicket/ButtonConfirm", "wait 1", "tap MsgPopupPanel/Button_Ok", "wait 3", "screen",
-			"tap MailUnit_4_9/Button_ReceiveReward", "wait 2", "screen", "tap Postbox_UI_Open/Box", "tap Postbox_UI_Open/ButtonClose", "wait 1", "screen");
+			"tap Tab_Social", "wait 2", "tap ReceiveAll", "wait 2", "screen", "tap Tab_Gacha", "wait 2",
+			"tap MailUnit_4_9/Button_ReceiveReward", "wait 2", "screen", "tap Postbox_UI_Open/Box", "tap Postbox_UI_Open/ButtonClose", "wait 1", "screen",
+			"tap MailUnit_4_7/Button_ReceiveReward", "wait 1", "tap Panel_ItemSelectTicket/ButtonConfirm", "wait 1", "screen", "tap MsgPopupPanel/Button_Confirm",
+			"tap item_5_100_5", "wait 1", "screen", "tap Panel_ItemSelectTicket/ButtonConfirm", "wait 1", "tap MsgPopupPanel/Button_Ok", "wait 3", "screen");
 
 		// the welcome mail (100 bluestones) opens after the attendance; receiving it adds them
 		Assert.Contains("Panel_Mail/MailComment: label \"Thanks for playing!\"", LoginTests.Screen(output, 1));
@@ -63,14 +63,15 @@ public class ShopTests
 		Assert.Contains("energy: label \"80/70\"", received);
 		Assert.Contains("socialPoint: label \"20/900\"", received);
 		Assert.DoesNotContain("MailUnit_3_", received);
-		// the gacha tab's select ticket: no pick yet says so; a picked potion receives the mail
-		Shows(LoginTests.Screen(output, 5), "Panel_ItemSelectTicket/Grid/item_5_500_1/ItemName: label \"Large hero XP potion\"",
+		// the gacha tab's prize box mail opens its box (the 5 potions it gives); the box closes
+		Assert.Contains("Postbox_UI_Open/Result/Gacha_5_100_5/ItemName: label \"Hero XP potion\"", LoginTests.Screen(output, 5));
+		Assert.DoesNotContain("Postbox_UI_Open", LoginTests.Screen(output, 6));
+		Assert.DoesNotContain("MailUnit_4_9", LoginTests.Screen(output, 6));
+		// the select ticket: no pick yet says so; the potion's info counts the 10 held and the box's 5 (the reply's InventoryUpdate); the pick receives the mail
+		Shows(LoginTests.Screen(output, 7), "Panel_ItemSelectTicket/Grid/item_5_500_1/ItemName: label \"Large hero XP potion\"",
 			"MsgPopupPanel/PopupMessage: label \"Pick one first.\"");
-		Assert.DoesNotContain("MailUnit_4_7", LoginTests.Screen(output, 6));
-		// the gacha tab's other mail opens its prize box (the potions it holds now: 10 and 5); the box closes
-		Assert.Contains("Postbox_UI_Open/Result/Gacha_5_100_15/ItemName: label \"Hero XP potion\"", LoginTests.Screen(output, 7));
-		Assert.DoesNotContain("Postbox_UI_Open", LoginTests.Screen(output, 8));
-		Assert.DoesNotContain("MailUnit_4_9", LoginTests.Screen(output, 8));
+		Assert.Contains("ItemInfoBasePrefab(Clone)/ItemPossessCount: label \"Owned: 15\"", LoginTests.Screen(output, 8));
+		Assert.DoesNotContain("MailUnit_4_7", LoginTests.Screen(output, 9));
 	}
 
 	[Fact]

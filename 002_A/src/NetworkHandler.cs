@@ -35,6 +35,7 @@ public class NetworkHandler
     private class UserInfoRoot : RootObjectBase
     {
         public TcpJson.UserInfo UserInfo { get; set; }
+        public InventoryUpdate InventoryUpdate { get; set; }
     }
 
     public static bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
@@ -64,10 +65,11 @@ public class NetworkHandler
             GamePlayer.Instance.SyncUserInfo(protocol.ToString(), root.UserInfo, true);
         }
         // So is its mission node: a mission it completes is told by the ticker, a guide quest step it changes moves the quest popup
-        // (the last quest's reward leaves the review popup to the reward cutscene's end).
+        // (the last quest's reward leaves the review popup to the reward cutscene's end); and its usable inventory's change.
         if (root != null && root.IsSuccess())
         {
             GamePlayer.Instance.SyncMissionNode(root.Mission, true, false);
+            GamePlayer.Instance.SyncInventory(root.InventoryUpdate);
         }
 
         if (handled)

@@ -91,6 +91,28 @@ namespace GameServer
 			return new JObject(new JProperty("No", request["threadIdx"]));
 		}
 
+		/// <summary>The usable inventory's amounts by Idx.</summary>
+		Dictionary<int, int> Held()
+		{
+			return List("Inventory").ToDictionary(i => (int)i["Idx"], i => (int)i["Amount"]);
+		}
+
+		/// <summary>The usable inventory's change since held (the client's InventoryUpdate: New items by Idx, Update amounts by Idx,
+		/// Remove Idxs), or null when nothing changed.</summary>
+		JObject InventoryUpdate(Dictionary<int, int> held)
+		{
+			Dictionary<int, int> now = Held();
+			JObject added = new JObject(List("Inventory").Where(i => !held.ContainsKey((int)i["Idx"])).Select(i => new JProperty(i["Idx"].ToString(),
+				new JObject(new JProperty("Kind", i["Kind"]), new JProperty("ObjectId", i["ObjectId"]), new JProperty("Amount", i["Amount"])))));
+			JObject updated = new JObject(now.Where(i => held.ContainsKey(i.Key) && held[i.Key] != i.Value).Select(i => new JProperty(i.Key.ToString(), i.Value)));
+			JArray removed = new JArray(held.Keys.Where(idx => !now.ContainsKey(idx)));
+			if (!added.HasValues && !updated.HasValues && removed.Count == 0)
+			{
+				return null;
+			}
+			return new JObject(new JProperty("New", added), new JProperty("Update", updated), new JProperty("Remove", removed));
+		}
+
 		JObject Equipment(int idx)
 		{
 			return (JObject)List("EquipmentInventory").FirstOrDefault(e => (int)e["Idx"] == idx);
