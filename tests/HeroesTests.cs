@@ -235,7 +235,8 @@ public class HeroesTests
 		string output = RunOn("account_heroes.json", "tap Menus/Team", "wait 3", "tap PVETeam/Slot1/Hero_0", "wait 2", "tap Tabs/Rune", "wait 2",
 			"tap Slot1/RuneSlotPrefab(Clone)", "wait 1", "tap RunePieceForAssemblePrefab(Clone)", "wait 1", "tap Button_Assemble", "wait 3", "screen",
 			"tap RuneAssembleResultPopup/ButtonClose", "tap Slot1/RuneSlotPrefab(Clone)", "wait 1", "tap RuneReleasePopup/ButtonChange", "wait 1",
-			"tap RuneChangePopup/ButtonChange", "wait 3", "screen", "tap RuneChangeResultPopup/ButtonClose", "tap ButtonRunePieceChange", "wait 1",
+			"tap RuneChangePopup/ButtonChange", "wait 3", "screen", "tap ButtonChangeAgain", "wait 3", "screen", "tap ButtonChangeAgain", "wait 3", "screen",
+			"tap ButtonChangeAgain", "wait 3", "screen", "tap RuneChangeResultPopup/ButtonClose", "wait 1", "screen", "tap ButtonRunePieceChange", "wait 1",
 			"tap MsgPopupPanel/Button_Ok", "wait 5", "scene");
 
 		// ten of Aldric's twelve attack pieces (grade 1) and 1,000 gold make a Rune of Might (physical attack 5 to 10) in slot 1
@@ -244,11 +245,19 @@ public class HeroesTests
 		Assert.Contains("RunePieceCountUnitPrefab(Clone)/RunePieceCount: label \"2\"", assembled);
 		Assert.Contains("gold: label \"119,000\"", assembled);
 		Assert.Matches("RuneTabPrefab\\(Clone\\)/AttackTypeInfo: label \"Physical attack \\+([5-9]|10) \"", assembled);
-		// its stat rolled again for 2,000 gold: the popup shows the old and the new value
+		// its stat rolled again for 2,000 gold a time: the popup shows the old and the new value; the better one is kept (the next change's old value, the rune tab's)
 		string changed = LoginTests.Screen(output, 2);
 		Assert.Contains("gold: label \"117,000\"", changed);
 		Assert.Contains("RuneChangeResultPopup/ChangedRunePos/RuneSlotPrefab(Clone)/Name1: label \"Rune of Might\"", changed);
+		System.Func<string, string, int> value = (screen, pattern) => int.Parse(System.Text.RegularExpressions.Regex.Match(screen, pattern + " label \"Physical attack \\+(\\d+) \"").Groups[1].Value);
+		for (int i = 2; i <= 6; i++)
+		{
+			string before = LoginTests.Screen(output, i - 1), after = LoginTests.Screen(output, i);
+			int kept = i == 2 ? value(before, "RuneTabPrefab\\(Clone\\)/AttackTypeInfo:")
+				: System.Math.Max(value(before, "PreviousRunePos/RuneSlotPrefab\\(Clone\\)/ResultStatValue:"), value(before, "ChangedRunePos/RuneSlotPrefab\\(Clone\\)/ResultStatValue:"));
+			Assert.Equal(kept, value(after, i < 6 ? "PreviousRunePos/RuneSlotPrefab\\(Clone\\)/ResultStatValue:" : "RuneTabPrefab\\(Clone\\)/AttackTypeInfo:"));
+		}
 		// no rune research yet: the conversion asks to go to the research lab
-		Assert.StartsWith("SceneResearchLab", LoginTests.Screen(output, 3));
+		Assert.StartsWith("SceneResearchLab", LoginTests.Screen(output, 7));
 	}
 }

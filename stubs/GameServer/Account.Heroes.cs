@@ -282,7 +282,8 @@ namespace GameServer
 			return (JObject)((state["RuneList"] as JObject) ?? new JObject()).Properties().SelectMany(p => (JArray)p.Value).FirstOrDefault(r => (int)r["Idx"] == idx);
 		}
 
-		/// <summary>RuneChange {runeIndex}: the rune's stat is rolled again for RuneCostCsv's change cost (cost type 2) of its grade.</summary>
+		/// <summary>RuneChange {runeIndex}: the rune's stat is rolled again for RuneCostCsv's change cost (cost type 2) of its grade; the
+		/// better of the old and the new value is kept (the change popup says so).</summary>
 		[Handles(RuneChange)]
 		JObject ChangeRune(JObject request)
 		{
@@ -299,9 +300,9 @@ namespace GameServer
 				return Error(ErrorNotEnough, "not enough to change rune " + request["runeIndex"]);
 			}
 			UserInfo[field] = (int)UserInfo[field] - int.Parse(cost["PriceAmount"]);
-			float before = (float)rune["RuneStatValue"];
-			rune["RuneStatValue"] = RuneStat(row);
-			return new JObject(new JProperty("ChangeResult", new JObject(new JProperty("Old", before), new JProperty("New", rune["RuneStatValue"]))), new JProperty("RuneInfo", rune));
+			float before = (float)rune["RuneStatValue"], rolled = RuneStat(row);
+			rune["RuneStatValue"] = Math.Max(before, rolled);
+			return new JObject(new JProperty("ChangeResult", new JObject(new JProperty("Old", before), new JProperty("New", rolled))), new JProperty("RuneInfo", rune));
 		}
 
 		/// <summary>ResearchRuneChange {heroIndex, runePieceId, target {TargetType 0 any hero, 1 a hero of HeroType, 2 the hero HeroIdx}}: one
