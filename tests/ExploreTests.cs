@@ -36,8 +36,9 @@ public class ExploreTests
 		Assert.Contains("energy: label \"54/70\"", back);
 		Assert.Contains("gold: label \"120,300\"", back);
 		Assert.Contains("chapter1/Area2/name/star_count: label \"0/9\"", back);
-		// the area's 6-star reward (PVEAreaRewardCSV: 20 bluestones) is taken once: the slot shows it taken
-		Assert.Contains("AreaRewardInfo/StarCount: label \"8 / 9\"", back);
+		// two stars: in time, but with 4 heroes alive of the 5 that the third asks (TimeLogicUtility); the area's 6-star reward
+		// (PVEAreaRewardCSV: 20 bluestones) is taken once: the slot shows it taken
+		Assert.Contains("AreaRewardInfo/StarCount: label \"7 / 9\"", back);
 		string reward = LoginTests.Screen(output, 5);
 		Assert.Contains("cash: label \"2,520\"", reward);
 		Assert.DoesNotContain("RewardInfoPopup/Btn_Active", reward);

@@ -340,10 +340,12 @@ public class LobbyTests
 		Shows(LoginTests.Screen(output, 2),
 			"Panel_LeftTeam/Grid/Hero_0/heroName: label \"1001 : Aldric\"",
 			"Panel_RightTeam/Grid/Hero_0/heroName: label \"1002 : Kest\"");
-		// its battle (a PvE stage's, with the two teams; the heroes wear their default skins) runs to its result
+		// its battle (a PvE stage's, with the two teams; the heroes wear their default skins) runs to its end; its clear is refused
+		// (no stage was entered with PVEIsPossibleStage), which the client says, and credits nothing
 		string result = LoginTests.Screen(output, 3);
 		Assert.StartsWith("SceneBattlePVE", result);
-		Assert.Contains("UI Root/PVEStageResult/", result);
+		Assert.Contains("/g.php 30000 pve/stage_clear -> S=9001", output);
+		Assert.Contains("MsgPopupPanel/ErrorLabel: label \"Code : 30000, 9001\"", result);
 	}
 
 	[Fact]
