@@ -29,6 +29,9 @@ public class ExploreTests
 		Assert.Contains("UI_Title: label \"Green Plains - 3\"", LoginTests.Screen(output, 2));
 		string result = LoginTests.Screen(output, 3);
 		Assert.Contains("PVEStageResult/Buttons/ButtonNext: button", result);
+		// each hero gets the stage's 60 xp and the research lab's 5 % (the result's "63(+3)"): Yuria's 450 + 63 of 810
+		Assert.Contains("PVEStageResult/trWinSecond/HeroExp/value: label \"63(+3)\"", result);
+		Assert.Contains("PVEStageResult/Heroes/Hero4/label_exp: label \"63%\"", result);
 		// back in the book: the clear's stars, gold and a play of the stage are counted, its energy spent, area 1002 opened
 		string back = LoginTests.Screen(output, 4);
 		Assert.StartsWith("SceneExploreBook", back);

@@ -29,9 +29,11 @@ public class InventoryTests
 		Assert.Contains("InventoryPanel/itemCount: label \"9/50\"", list);
 		Assert.Contains("EquipList_401/ItemName: label \"Silver Sword\"", list);
 		Assert.Contains("EquipList_405/Lock: sprite", list);
-		// two materials (75 + 50 XP of the 100 the first level needs) raise the Silver Sword to +1 for 2 x 300 gold
+		// two materials (75 + 50 XP and the research lab's 5 %: 131, of the 100 the first level needs) raise the Silver Sword to +1 for
+		// 2 x 300 gold, with 31 of the second level's 200 (the estimate's 15.5 %)
 		string enchanted = LoginTests.Screen(output, 2);
 		Assert.Contains("EnchantPopup(Clone)/EnchantCount: label \"+1 / +5\"", enchanted);
+		Assert.Contains("EnchantPopup(Clone)/EnchantPercent: label \"15.5 %\"", enchanted);
 		Assert.Contains("gold: label \"119,400\"", enchanted);
 		Assert.DoesNotContain("EquipList_402", enchanted);
 		// the sell filter wants a grade and an origin first; grade 1 stage equipment then: the Iron Helm and the Iron Ring

@@ -163,7 +163,8 @@ public class LobbyTests
 	[Fact]
 	public void TheFinishedConquestsAreReceivedAllAtOnce()
 	{
-		string output = LoginTests.InLobby("account_conquest.json", "tap Menus/Conquest", "wait 3", "tap Tab_Completed", "wait 1", "screen", "tap ButtonReceiveAll", "wait 8", "screen");
+		string output = LoginTests.InLobby("account_conquest.json", "tap Menus/Conquest", "wait 3", "tap Tab_Completed", "wait 1", "screen", "tap ButtonReceiveAll", "wait 8", "screen",
+			"tap ResultPanel/TouchScreen", "wait 3", "tap Btn_Back", "wait 3", "tap Menus/Team", "wait 3", "tap PVETeam/ButtonInfo", "wait 2", "screen");
 
 		// account_conquest.json's two conquests were sent long ago: both are finished, and the receive-all button shows
 		Shows(LoginTests.Screen(output, 1),
@@ -179,6 +180,8 @@ public class LobbyTests
 			"ResultPanel/HeroThumbGrid/17/levelLabel: label \"Lv.6\"",
 			"gold: label \"126,000\"");
 		Assert.DoesNotContain("Conquest_True", taken);
+		// the Crystal Cave's 200 hero xp and the research lab's 5 % (ConquestInfo_Detail's "(+10)") take hero 16 from 3,215 past the 3,420 of level 8
+		Assert.Contains("TeamHeroList/HeroListGrid/16/levelLabel: label \"Lv.8\"", LoginTests.Screen(output, 3));
 	}
 
 	[Fact]

@@ -233,7 +233,8 @@ namespace GameServer
 		}
 
 		/// <summary>EquipmentEnchant {itemIndex, materials}: the materials (0 is none) are used up for their EnchantFeedXP (half as much
-		/// again for the base's own slot, 5% more each of their enchant levels); EnchantCostCSV's Amount for the base's level and grade
+		/// again for the base's own slot, 5% more each of their enchant levels, and the research lab's EnchantBonusExp on their sum, as
+		/// EnchantPopupUI estimates it); EnchantCostCSV's Amount for the base's level and grade
 		/// is paid once a material; EnchantTableCSV's XP of each next level raises the level, up to the item's MaxEnchant (which a
 		/// legendary item's limit break raises first).</summary>
 		[Handles(40000)]
@@ -270,13 +271,14 @@ namespace GameServer
 				return Error(ErrorNotEnough, "not enough " + field);
 			}
 			UserInfo[field] = (int)UserInfo[field] - price;
-			int xp = (int)item["XP"];
+			int xp = 0;
 			foreach (JObject material in materials)
 			{
 				Dictionary<string, string> feed = data.Find("EquipmentCSV", "EquipmentId", material["EquipmentId"].ToString());
 				xp += (int)Math.Round(int.Parse(feed["EnchantFeedXP"]) * (feed["EquipPart"] == row["EquipPart"] ? 1.5f : 1f) * (1f + 0.05f * (int)material["Enchant"]));
 				Removed(material);
 			}
+			xp += (int)item["XP"] + (int)(xp * ResearchBonus("equip", "EnchantBonusExp"));
 			Dictionary<string, string> table = data.Find("EnchantTableCSV", "EnchantTypeId", row["EnchantType"]);
 			while (level < (int)item["MaxEnchant"] && table != null && table.ContainsKey("Enchant" + (level + 1)) && xp >= int.Parse(table["Enchant" + (level + 1)]))
 			{

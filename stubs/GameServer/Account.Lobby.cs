@@ -89,7 +89,7 @@ namespace GameServer
 			return new JObject(new JProperty("ConquestInfo", conquest));
 		}
 
-		/// <summary>Ends a conquest: its rewards and hero xp are given, it leaves the list and reopens after ReopenTime hours.</summary>
+		/// <summary>Ends a conquest: its rewards and hero xp (with the research lab's ConquestBonusExp, as ConquestInfo_Detail shows it) are given, it leaves the list and reopens after ReopenTime hours.</summary>
 		JObject EndConquest(JObject conquest)
 		{
 			Dictionary<string, string> row = data.Find("ConquestCSV", "ConquestId", conquest["ConquestId"].ToString());
@@ -105,7 +105,7 @@ namespace GameServer
 			JArray heroes = new JArray();
 			foreach (JObject hero in conquest["Hero"].Select(h => Hero((int)h)).Where(h => h != null))
 			{
-				GainXP(hero, int.Parse(row["HeroExp"]));
+				GainXP(hero, int.Parse(row["HeroExp"]) + (int)(int.Parse(row["HeroExp"]) * ResearchBonus("hero", "ConquestBonusExp")));
 				heroes.Add(hero);
 			}
 			conquest.Remove();
@@ -212,6 +212,14 @@ namespace GameServer
 				new JProperty("Grade1ChangeCount", 0), new JProperty("Grade2ChangeCount", 0), new JProperty("Grade3ChangeCount", 0), new JProperty("SlotChangeTime", 0));
 			state["ResearchInfo"] = info;
 			return info;
+		}
+
+		/// <summary>A lab's bonus at the account's level of it: Research_HeroCSV's ExploreBonusExp or ConquestBonusExp, Research_EquipCSV's
+		/// EnchantBonusExp (GamePlayerResearchLab's GetAdditional... that the client adds to its estimates).</summary>
+		float ResearchBonus(string type, string column)
+		{
+			Dictionary<string, string> row = data.Find(ResearchTables[type], "ResearchLevel", Research()[char.ToUpper(type[0]) + type.Substring(1) + "Level"].ToString());
+			return row != null ? float.Parse(row[column], System.Globalization.CultureInfo.InvariantCulture) : 0f;
 		}
 
 		/// <summary>ResearchInfo: the research levels.</summary>
