@@ -32,6 +32,9 @@ public class ExploreTests
 		// each hero gets the stage's 60 xp and the research lab's 5 % (the result's "63(+3)"): Yuria's 450 + 63 of 810
 		Assert.Contains("PVEStageResult/trWinSecond/HeroExp/value: label \"63(+3)\"", result);
 		Assert.Contains("PVEStageResult/Heroes/Hero4/label_exp: label \"63%\"", result);
+		// its gold and account xp count up to the stage's 300 and 30
+		Assert.Contains("trWinSecond/reward/reward_gold/outputLabel: label \"300\"", result);
+		Assert.Contains("trWinSecond/reward/reward_exp/outputLabel: label \"30\"", result);
 		// back in the book: the clear's stars, gold and a play of the stage are counted, its energy spent, area 1002 opened
 		string back = LoginTests.Screen(output, 4);
 		Assert.StartsWith("SceneExploreBook", back);

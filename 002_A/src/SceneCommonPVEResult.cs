@@ -863,16 +863,17 @@ public class SceneCommonPVEResult : SceneBattleResultBase
     /// </summary>
     public void TriggerStageRewardAnimationStart()
     {
+        // Each counts from 0 to the stage's reward, as the stage panel shows it (StageClearRewardInfo).
         NumberAnimation goldNum = trWinSecond.FindChild("reward/reward_gold").GetComponent<NumberAnimation>();
         if (goldNum != null)
         {
-            goldNum.StartAnimation();
+            goldNum.StartAnimation(0, GamePlayer.Instance.PVEComponent.GetStageClearRewardGold(stageTable));
         }
 
         NumberAnimation expNum = trWinSecond.FindChild("reward/reward_exp").GetComponent<NumberAnimation>();
         if (expNum != null)
         {
-            expNum.StartAnimation();
+            expNum.StartAnimation(0, GamePlayer.Instance.PVEComponent.GetStageClearRewardTownExp(stageTable));
         }
     }
 
