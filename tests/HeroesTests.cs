@@ -170,8 +170,8 @@ public class HeroesTests
 	[Fact]
 	public void TheRecommendedSetIsWornAndTakenOffAndASlotsItemIsPickedFromTheOwnedItemsOfItsKind()
 	{
-		string output = RunOn("account_heroes.json", "tap Menus/Team", "wait 3", "tap PVETeam/Slot1/Hero_0", "wait 2", "tap ButtonRecommend", "wait 2", "screen",
-			"tap ButtonUnequipAll", "wait 1", "tap MsgPopupPanel/Button_Ok", "wait 2", "screen", "tap BaseInfoTab/Equip/Slot1", "wait 2", "screen",
+		string output = RunOn("account_heroes.json", "tap Menus/Team", "wait 3", "tap PVETeam/Slot1/Hero_0", "wait 2", "tap ButtonRecommend", "wait 2",
+			"tap ButtonDetailStat", "wait 1", "screen", "tap ButtonDetailStat", "tap ButtonUnequipAll", "wait 1", "tap MsgPopupPanel/Button_Ok", "wait 2", "screen", "tap BaseInfoTab/Equip/Slot1", "wait 2", "screen",
 			"tap EquipList_406", "wait 1", "tap ItemEquipSelectedPopupPrefab(Clone)/ButtonItemEquip", "wait 1", "screen", "tap MsgPopupPanel/Button_Ok", "wait 2",
 			"tap ItemEquipPopup(Clone)/ButtonClose", "wait 1", "screen");
 
@@ -181,6 +181,10 @@ public class HeroesTests
 		Assert.Contains("Equip/Slot3/ItemIconUIPrefab(Clone)/ItemName: label \"Iron Mail\"", worn);
 		Assert.Contains("Equip/Slot4/ItemIconUIPrefab(Clone)/ItemName: label \"Iron Boots\"", worn);
 		Assert.Contains("BaseInfoTab/ButtonUnequipAll: button", worn);
+		// they raise his power (879 before) and stats: his HP and, in a row of its own, the 300 HP they add
+		Assert.Contains("HeroInfoPopup(Clone)/PowerValue: label \"968\"", worn);
+		Assert.Contains("DetailStat/Left/DetailStatPrefab(Clone)/statValue: label \"3270\"", worn);
+		Assert.Contains("DetailStat/Left/DetailStatPrefab(Clone)/statValue: label \"300\"", worn);
 		// all taken off (he is in the story team: the code asks first)
 		string bare = LoginTests.Screen(output, 2);
 		Assert.DoesNotContain("ItemName: label \"Iron Helm\"", bare);
@@ -218,7 +222,9 @@ public class HeroesTests
 	{
 		string output = RunOn("account_heroes.json", "tap Menus/Team", "wait 3", "tap PVETeam/Slot1/Hero_0", "wait 2", "tap ButtonRecommend", "wait 2",
 			"tap ButtonSavePreset", "wait 1", "tap Presets/Preset2", "tap ButtonSave", "wait 1", "tap ButtonUnequipAll", "wait 1", "tap MsgPopupPanel/Button_Ok", "wait 2",
-			"tap ButtonLoadPreset", "wait 1", "tap Presets/Preset2", "wait 1", "screen", "tap ButtonLoad", "wait 2", "screen");
+			"tap ButtonLoadPreset", "wait 1", "tap Presets/Preset2", "wait 1", "screen", "tap ButtonLoad", "wait 2", "screen",
+			"tap HeroInfoPopup(Clone)/ButtonClose", "wait 1", "tap TeamManagePanel/ButtonBack", "wait 3", "tap UI Root/accountInfoPanel", "tap Panel_AccountInfoPopup/btnMigration",
+			"tap MsgPopupPanel/Button_Confirm", "wait 5", "tap UI Root/Button_Login", "wait 40", "tap Menus/Team", "wait 3", "tap PVETeam/Slot1/Hero_0", "wait 2", "screen");
 
 		// the second preset holds the iron set that Aldric took off: no other hero wears it, so it goes back on him without asking
 		string preset = LoginTests.Screen(output, 1);
@@ -227,6 +233,11 @@ public class HeroesTests
 		string loaded = LoginTests.Screen(output, 2);
 		Assert.Contains("Equip/Slot3/ItemIconUIPrefab(Clone)/ItemName: label \"Iron Mail\"", loaded);
 		Assert.DoesNotContain("MsgPopupPanel", loaded);
+		// logged out and in again, he still wears it (the server keeps the items' ids and enchants on the hero)
+		string again = LoginTests.Screen(output, 3);
+		Assert.Contains("Equip/Slot3/ItemIconUIPrefab(Clone)/ItemName: label \"Iron Mail\"", again);
+		Assert.Contains("HeroInfoPopup(Clone)/PowerValue: label \"968\"", again);
+		Assert.DoesNotContain("ButtonRecommend", again);
 	}
 
 	[Fact]

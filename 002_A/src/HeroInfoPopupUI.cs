@@ -750,7 +750,8 @@ public class HeroInfoPopupUI : PanelBase, IPoolableComponent
         leftDetailStatInfoList.Add(new HeroInfoPopupDetailStatInfo(ItemStatType.ArmorAbsolute, playerStat.Armor.ToString("F0"), (playerStat.Armor == defaultStat.Armor)));
         leftDetailStatInfoList.Add(new HeroInfoPopupDetailStatInfo(ItemStatType.MagicAttackAbsolute, playerStat.MagicAttack.ToString("F0"), (playerStat.MagicAttack == defaultStat.MagicAttack)));
         leftDetailStatInfoList.Add(new HeroInfoPopupDetailStatInfo(ItemStatType.MagicResistAbsolute, playerStat.MagicResist.ToString("F0"), (playerStat.MagicResist == defaultStat.MagicResist)));
-        leftDetailStatInfoList.Add(new HeroInfoPopupDetailStatInfo(ItemStatType.MaxHitPointAbsolute, equipHp.ToString("F0"), (equipHp == 0f)));
+        // The equipment's HP row has a key of its own: under the hero's HP's it took that row's slot.
+        leftDetailStatInfoList.Add(new HeroInfoPopupDetailStatInfo(ItemStatType.MaxHitPointProportion, equipHp.ToString("F0"), (equipHp == 0f)));
 
         List<HeroInfoPopupDetailStatInfo> rightDetailStatInfoList = new List<HeroInfoPopupDetailStatInfo>();
         rightDetailStatInfoList.Add(new HeroInfoPopupDetailStatInfo(ItemStatType.AttackSpeedProportion, equipSpeed.ToString("F0"), (equipSpeed == 0f)));

@@ -175,6 +175,18 @@ namespace GameServer
 			return new JObject(new JProperty("HeroIdx", hero["Idx"]), new JProperty("SkinInfo", skin));
 		}
 	
+		/// <summary>A hero's EquipmentId1-5 and EquipmentEnchant1-5, which the client builds its worn items from (HeroSettingFactory),
+		/// follow its EquipmentIdx1-5.</summary>
+		void Dress(JObject hero)
+		{
+			for (int slot = 1; hero != null && slot <= 5; slot++)
+			{
+				JObject item = Equipment((int?)hero["EquipmentIdx" + slot] ?? 0);
+				hero["EquipmentId" + slot] = item != null ? (int)item["EquipmentId"] : 0;
+				hero["EquipmentEnchant" + slot] = item != null ? (int)item["Enchant"] : 0;
+			}
+		}
+
 		/// <summary>HeroSetEquipment {heroIndex, itemIndexes[5]}: the hero wears those equipment items (0: none) as its EquipmentIdx1-5;
 		/// an item leaves the hero that wore it, and the hero's old items are taken off.</summary>
 		[Handles(HeroSetEquipment)]
@@ -203,10 +215,12 @@ namespace GameServer
 							wearer["EquipmentIdx" + slot] = 0;
 						}
 					}
+					Dress(wearer);
 					item["HeroIdx"] = hero["Idx"];
 				}
 				hero["EquipmentIdx" + (i + 1)] = items[i];
 			}
+			Dress(hero);
 			return new JObject(new JProperty("HeroInfo", hero));
 		}
 

@@ -183,6 +183,7 @@ namespace GameServer
 			item["EquipmentId"] = int.Parse(row["ElevationId"]);
 			item["Enchant"] = 0;
 			item["XP"] = 0;
+			Dress(Hero((int)item["HeroIdx"]));
 			JObject reply = EquipmentInventory();
 			reply["EquipmentIdx"] = item["Idx"];
 			reply["Inventory"] = new JArray(used.Select(m => m.Key));
@@ -287,6 +288,7 @@ namespace GameServer
 			}
 			item["Enchant"] = level;
 			item["XP"] = level < (int)item["MaxEnchant"] ? xp : 0;
+			Dress(Hero((int)item["HeroIdx"]));
 			return new JObject(new JProperty("BaseEquipment", item), new JProperty("FeedEquipmentIdxList", new JArray(feeds)), new JProperty("ResultTypeId", 1));
 		}
 	}

@@ -156,7 +156,8 @@ namespace Battle
         }
 
         /// <summary>
-        /// Sums the active options of the items, item sets and skin, and the rune stats, by stat type.
+        /// Sums the active options of the items (their data's stats, the default one at the item's enchant count, as the client's
+        /// item info shows them), item sets and skin, and the rune stats, by stat type.
         /// </summary>
         internal void RebuildBonuses()
         {
@@ -164,9 +165,11 @@ namespace Battle
             var options = new List<ItemOption>();
             foreach (ItemInstance item in this.Items)
             {
-                if (item.ItemOptions != null)
+                ItemData data = ItemDataRepository.Instance.Find(item.ItemId);
+                if (data != null)
                 {
-                    options.AddRange(item.ItemOptions);
+                    options.Add(new ItemOption(data.DefaultStatType, EnchantStatPerCount.CalcValue(data, item.EnchantCount)));
+                    options.AddRange(data.ItemStats.Skip(1));
                 }
             }
             if (this.SetOptions != null)
