@@ -108,7 +108,7 @@ public class LobbyTests
 	public void AConquestTakesHeroesAndAFriendAndFinishesNowForCash()
 	{
 		string output = LoginTests.InLobby("account_lobby.json", "tap Menus/Conquest", "wait 3", "screen",
-			"tap SelectHeroButton", "tap HeroListGrid/Hero_00001753", "tap HeroListGrid/Hero_00000812", "wait 2", "screen",
+			"tap SelectHeroButton", "tap HeroListGrid/Hero_00001753", "tap HeroListGrid/Hero_00000812", "wait 2", "screen", "tap HeroListGrid/Hero_00001540", "wait 2",
 			"tap SelectFriendButton", "wait 2", "screen", "tap ConquestFriendsSelector/Button_Start", "tap MsgPopupPanel/Button_Ok", "wait 2",
 			"tap Conquest_True_002000", "screen", "tap DoneButton", "tap PurchaseButton", "wait 8", "screen");
 
@@ -116,7 +116,8 @@ public class LobbyTests
 		Shows(LoginTests.Screen(output, 1),
 			"ListGrid/Conquest_False_002000/Name: label \"Crystal Cave\"",
 			"ListGrid/Conquest_False_001000/Name: label \"Old Mine\"");
-		// two of the three heroes outside the team go in the slots; the client computes the success ratio from their power
+		// two of the three heroes outside the team go in the slots; the client computes the success ratio from their power (the
+		// third makes it 100 %)
 		Shows(LoginTests.Screen(output, 2),
 			"Slot1/ThumbPos/HeroThumbNew(Clone)/levelLabel: label \"Lv.7\"",
 			"Slot2/ThumbPos/HeroThumbNew(Clone)/levelLabel: label \"Lv.9\"",
@@ -145,18 +146,19 @@ public class LobbyTests
 	{
 		// clock=game: the server stand-in's clock follows the game's, and the client's follows the server's replies
 		string output = LoginTests.InLobby("account_lobby.json clock=game", "tap Menus/Conquest", "wait 3", "tap SelectHeroButton", "tap HeroListGrid/Hero_00001753",
-			"tap SelectFriendButton", "wait 2", "tap ConquestFriendsSelector/Button_Start", "tap MsgPopupPanel/Button_Ok", "wait 2",
+			"wait 2", "screen", "tap SelectFriendButton", "wait 2", "tap ConquestFriendsSelector/Button_Start", "tap MsgPopupPanel/Button_Ok", "wait 2",
 			"wait 3700", "tap Btn_Back", "wait 3", "tap Menus/Conquest", "wait 3", "tap Tab_Completed", "wait 1", "screen",
 			"tap RewardButton", "wait 8", "screen");
 
+		// one hero: the client's success ratio, which the server keeps for the conquest (the success is drawn from it)
+		Assert.Contains("Detail/SuccessRatio/targetLabel: label \"44 %\"", LoginTests.Screen(output, 1));
 		// an hour (two less one for the friend) of the game's time later the conquest is over: its reward is taken once
-		Shows(LoginTests.Screen(output, 1),
+		Shows(LoginTests.Screen(output, 2),
 			"ListGrid/Conquest_True_002000/IsFinished: sprite finished",
+			"ListGrid/Conquest_True_002000/SuccessRatio: label \"44 %\"",
 			"Detail/RewardButton: button");
-		string taken = LoginTests.Screen(output, 2);
-		Shows(taken,
-			"ResultPanel/RewardIconGrid/item_2_1_4000/ItemName: label \"Gold\"",
-			"gold: label \"124,000\"");
+		string taken = LoginTests.Screen(output, 3);
+		Assert.Contains("ResultPanel/", taken);
 		Assert.DoesNotContain("Conquest_True_002000", taken);
 	}
 
@@ -171,14 +173,15 @@ public class LobbyTests
 			"ListGrid/Conquest_True_002000/IsFinished: sprite finished",
 			"ListGrid/Conquest_True_001000/IsFinished: sprite finished",
 			"List/ButtonReceiveAll: button");
-		// both end at once: their rewards (4000 and 2000 gold) and their heroes' xp, and they leave the list
+		// both end at once and leave the list: the first (sent at 100 %) succeeds, its reward (4000 gold) and its hero's xp are given;
+		// the second (sent at 0 %) fails and gives nothing
 		string taken = LoginTests.Screen(output, 2);
 		Shows(taken,
 			"ResultPanel/RewardIconGrid/item_2_1_4000/Count: label \"4000\"",
-			"ResultPanel/RewardIconGrid/item_2_1_2000/Count: label \"2000\"",
 			"ResultPanel/HeroThumbGrid/16/levelLabel: label \"Lv.7\"",
-			"ResultPanel/HeroThumbGrid/17/levelLabel: label \"Lv.6\"",
-			"gold: label \"126,000\"");
+			"gold: label \"124,000\"");
+		Assert.DoesNotContain("item_2_1_2000", taken);
+		Assert.DoesNotContain("HeroThumbGrid/17", taken);
 		Assert.DoesNotContain("Conquest_True", taken);
 		// the Crystal Cave's 200 hero xp and the research lab's 5 % (ConquestInfo_Detail's "(+10)") take hero 16 from 3,215 past the 3,420 of level 8
 		Assert.Contains("TeamHeroList/HeroListGrid/16/levelLabel: label \"Lv.8\"", LoginTests.Screen(output, 3));

@@ -3,7 +3,10 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Battle;
 using Newtonsoft.Json.Linq;
+using VALMEBEX.GameLogic.Data;
+using VALMEBEX.GameLogic.Items;
 
 namespace GameServer
 {
@@ -36,6 +39,56 @@ namespace GameServer
 			return Pick("ConquestList");
 		}
 
+		/// <summary>A hero as the client builds it from the same HeroInfo (HeroSettingFactory): grade, level, worn items, runes, skin.</summary>
+		HeroSetting BattleHeroSetting(JObject hero)
+		{
+			HeroSetting setting = new HeroSetting { HeroIndex = (int)hero["Idx"], HeroId = (int)hero["HeroId"], Grade = (int)hero["Grade"], Level = (int)hero["Level"] };
+			for (int slot = 1; slot <= 5; slot++)
+			{
+				ItemSetting item = ItemSetting.Create((int?)hero["EquipmentIdx" + slot] ?? 0, (int?)hero["EquipmentId" + slot] ?? 0, (int?)hero["EquipmentEnchant" + slot] ?? 0);
+				if (item != null)
+				{
+					setting.ItemTable[(ItemSlot)slot] = item;
+				}
+			}
+			for (int slot = 1; slot <= 9; slot++)
+			{
+				JObject rune = Rune((int?)hero["RuneIdx" + slot] ?? 0);
+				Dictionary<string, string> row = rune == null ? null : data.Find("RuneCsv", "RuneID", rune["RuneId"].ToString());
+				if (row != null)
+				{
+					setting.RuneTable.Add((RuneSlot)slot, new RuneStat((int)hero["HeroId"], (int)rune["Idx"], (ItemStatType)int.Parse(row["Stat"]), (float)rune["RuneStatValue"], (RuneGrade)(int)rune["RuneGrade"]));
+				}
+			}
+			if (((int?)hero["SkinId"] ?? 0) != 0)
+			{
+				setting.Skin = new SkinSetting((int?)hero["SkinIdx"] ?? 0, (int)hero["SkinId"], (int?)hero["SkinOptionEnchant1"] ?? 0, (int?)hero["SkinOptionEnchant2"] ?? 0, (int?)hero["SkinOptionEnchant3"] ?? 0);
+			}
+			return setting;
+		}
+
+		/// <summary>A conquest's success rate in percent, as the client computes it for the same heroes (GamePlayerConquest.CalculateConquestSuccessRatio):
+		/// each hero's power, times HeroGradeTableCSV's ConquestPowerRatio of its grade and 2.5 for a type the conquest is weak to, over
+		/// the conquest's Power, halved, between 5 and 100 %.</summary>
+		int SuccessRate(List<int> heroes, Dictionary<string, string> row)
+		{
+			if (!SqliteStore.Instance.IsOpen)
+			{
+				SqliteStore.Instance.Open(data.DBPath);
+			}
+			LoadBattleData(data.DataDir);
+			float power = 0f;
+			foreach (JObject hero in heroes.Select(Hero))
+			{
+				Hero2 battleHero = Hero2.FromSetting(BattleHeroSetting(hero));
+				Dictionary<string, string> grade = data.Find("HeroGradeTableCSV", "Grade", hero["Grade"].ToString());
+				float ratio = grade != null ? float.Parse(grade["ConquestPowerRatio"], System.Globalization.CultureInfo.InvariantCulture) : 1f;
+				bool weak = row["Weakness1"] == battleHero.HeroType.ToString() || row["Weakness2"] == battleHero.HeroType.ToString();
+				power += weak ? battleHero.TotalPower * 2.5f * ratio : battleHero.TotalPower * ratio;
+			}
+			return (int)Math.Round(Math.Min(Math.Max(power / Math.Max(1, int.Parse(row["Power"])) * 0.5f, 0.05f), 1f) * 100);
+		}
+
 		/// <summary>ConquestFriendList: the friends who have not helped in a conquest today.</summary>
 		[Handles(140002)]
 		JObject ConquestFriends(JObject request)
@@ -50,8 +103,8 @@ namespace GameServer
 		}
 
 		/// <summary>ConquestSend {conquestIdx, heroIndexes, friends}: the account's heroes (up to MaxHeroCount, none on another
-		/// conquest) and friends (up to MaxFriendCount, each once a day) start a conquest not started yet. The stand-in does not
-		/// weigh the heroes' power: each conquest succeeds.</summary>
+		/// conquest) and friends (up to MaxFriendCount, each once a day) start a conquest not started yet, at the success rate of
+		/// the heroes' power.</summary>
 		[Handles(140003)]
 		JObject ConquestSend(JObject request)
 		{
@@ -85,16 +138,18 @@ namespace GameServer
 			conquest["StartTime"] = Now;
 			conquest["InviteCount"] = friends.Count;
 			conquest["Hero"] = new JArray(heroes);
-			conquest["SuccessRate"] = 100;
+			conquest["SuccessRate"] = SuccessRate(heroes, row);
 			return new JObject(new JProperty("ConquestInfo", conquest));
 		}
 
-		/// <summary>Ends a conquest: its rewards and hero xp (with the research lab's ConquestBonusExp, as ConquestInfo_Detail shows it) are given, it leaves the list and reopens after ReopenTime hours.</summary>
+		/// <summary>Ends a conquest: it succeeds at its success rate; a success gives its rewards and hero xp (with the research lab's
+		/// ConquestBonusExp, as ConquestInfo_Detail shows it); it leaves the list and reopens after ReopenTime hours.</summary>
 		JObject EndConquest(JObject conquest)
 		{
 			Dictionary<string, string> row = data.Find("ConquestCSV", "ConquestId", conquest["ConquestId"].ToString());
+			bool success = Random.Shared.Next(100) < (int)conquest["SuccessRate"];
 			JArray got = new JArray();
-			for (int i = 1; i <= 3; i++)
+			for (int i = 1; success && i <= 3; i++)
 			{
 				int kind = int.Parse(row["Reward" + i + "_Kind"]);
 				if (kind > 0)
@@ -103,7 +158,7 @@ namespace GameServer
 				}
 			}
 			JArray heroes = new JArray();
-			foreach (JObject hero in conquest["Hero"].Select(h => Hero((int)h)).Where(h => h != null))
+			foreach (JObject hero in conquest["Hero"].Select(h => Hero((int)h)).Where(h => success && h != null))
 			{
 				GainXP(hero, int.Parse(row["HeroExp"]) + (int)(int.Parse(row["HeroExp"]) * ResearchBonus("hero", "ConquestBonusExp")));
 				heroes.Add(hero);
@@ -111,7 +166,7 @@ namespace GameServer
 			conquest.Remove();
 			JObject reopen = (JObject)(state["ConquestReopen"] ?? (state["ConquestReopen"] = new JObject()));
 			reopen[row["ConquestId"]] = Now + (long)(double.Parse(row["ReopenTime"], System.Globalization.CultureInfo.InvariantCulture) * 3600);
-			return new JObject(new JProperty("Idx", conquest["Idx"]), new JProperty("Success", "Y"), new JProperty("Reward", got), new JProperty("RewardHeroXp", heroes));
+			return new JObject(new JProperty("Idx", conquest["Idx"]), new JProperty("Success", success ? "Y" : "N"), new JProperty("Reward", got), new JProperty("RewardHeroXp", heroes));
 		}
 
 		/// <summary>ConquestReward {conquestIdx}: a started conquest whose time is up (or that was finished) ends.</summary>
