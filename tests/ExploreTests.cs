@@ -29,6 +29,12 @@ public class ExploreTests
 		Assert.Contains("UI_Title: label \"Green Plains - 3\"", LoginTests.Screen(output, 2));
 		string result = LoginTests.Screen(output, 3);
 		Assert.Contains("PVEStageResult/Buttons/ButtonNext: button", result);
+		// each hero gets the stage's 60 xp and the research lab's 5 % (the result's "63(+3)"): Yuria's 450 + 63 of 810
+		Assert.Contains("PVEStageResult/trWinSecond/HeroExp/value: label \"63(+3)\"", result);
+		Assert.Contains("PVEStageResult/Heroes/Hero4/label_exp: label \"63%\"", result);
+		// its gold and account xp count up to the stage's 300 and 30
+		Assert.Contains("trWinSecond/reward/reward_gold/outputLabel: label \"300\"", result);
+		Assert.Contains("trWinSecond/reward/reward_exp/outputLabel: label \"30\"", result);
 		// back in the book: the clear's stars, gold and a play of the stage are counted, its energy spent, area 1002 opened
 		string back = LoginTests.Screen(output, 4);
 		Assert.StartsWith("SceneExploreBook", back);
@@ -36,8 +42,9 @@ public class ExploreTests
 		Assert.Contains("energy: label \"54/70\"", back);
 		Assert.Contains("gold: label \"120,300\"", back);
 		Assert.Contains("chapter1/Area2/name/star_count: label \"0/9\"", back);
-		// the area's 6-star reward (PVEAreaRewardCSV: 20 bluestones) is taken once: the slot shows it taken
-		Assert.Contains("AreaRewardInfo/StarCount: label \"8 / 9\"", back);
+		// two stars: in time, but with 4 heroes alive of the 5 that the third asks (TimeLogicUtility); the area's 6-star reward
+		// (PVEAreaRewardCSV: 20 bluestones) is taken once: the slot shows it taken
+		Assert.Contains("AreaRewardInfo/StarCount: label \"7 / 9\"", back);
 		string reward = LoginTests.Screen(output, 5);
 		Assert.Contains("cash: label \"2,520\"", reward);
 		Assert.DoesNotContain("RewardInfoPopup/Btn_Active", reward);

@@ -175,6 +175,18 @@ namespace GameServer
 			return new JObject(new JProperty("HeroIdx", hero["Idx"]), new JProperty("SkinInfo", skin));
 		}
 	
+		/// <summary>A hero's EquipmentId1-5 and EquipmentEnchant1-5, which the client builds its worn items from (HeroSettingFactory),
+		/// follow its EquipmentIdx1-5.</summary>
+		void Dress(JObject hero)
+		{
+			for (int slot = 1; hero != null && slot <= 5; slot++)
+			{
+				JObject item = Equipment((int?)hero["EquipmentIdx" + slot] ?? 0);
+				hero["EquipmentId" + slot] = item != null ? (int)item["EquipmentId"] : 0;
+				hero["EquipmentEnchant" + slot] = item != null ? (int)item["Enchant"] : 0;
+			}
+		}
+
 		/// <summary>HeroSetEquipment {heroIndex, itemIndexes[5]}: the hero wears those equipment items (0: none) as its EquipmentIdx1-5;
 		/// an item leaves the hero that wore it, and the hero's old items are taken off.</summary>
 		[Handles(HeroSetEquipment)]
@@ -203,10 +215,12 @@ namespace GameServer
 							wearer["EquipmentIdx" + slot] = 0;
 						}
 					}
+					Dress(wearer);
 					item["HeroIdx"] = hero["Idx"];
 				}
 				hero["EquipmentIdx" + (i + 1)] = items[i];
 			}
+			Dress(hero);
 			return new JObject(new JProperty("HeroInfo", hero));
 		}
 
@@ -282,7 +296,8 @@ namespace GameServer
 			return (JObject)((state["RuneList"] as JObject) ?? new JObject()).Properties().SelectMany(p => (JArray)p.Value).FirstOrDefault(r => (int)r["Idx"] == idx);
 		}
 
-		/// <summary>RuneChange {runeIndex}: the rune's stat is rolled again for RuneCostCsv's change cost (cost type 2) of its grade.</summary>
+		/// <summary>RuneChange {runeIndex}: the rune's stat is rolled again for RuneCostCsv's change cost (cost type 2) of its grade; the
+		/// better of the old and the new value is kept (the change popup says so).</summary>
 		[Handles(RuneChange)]
 		JObject ChangeRune(JObject request)
 		{
@@ -299,9 +314,9 @@ namespace GameServer
 				return Error(ErrorNotEnough, "not enough to change rune " + request["runeIndex"]);
 			}
 			UserInfo[field] = (int)UserInfo[field] - int.Parse(cost["PriceAmount"]);
-			float before = (float)rune["RuneStatValue"];
-			rune["RuneStatValue"] = RuneStat(row);
-			return new JObject(new JProperty("ChangeResult", new JObject(new JProperty("Old", before), new JProperty("New", rune["RuneStatValue"]))), new JProperty("RuneInfo", rune));
+			float before = (float)rune["RuneStatValue"], rolled = RuneStat(row);
+			rune["RuneStatValue"] = Math.Max(before, rolled);
+			return new JObject(new JProperty("ChangeResult", new JObject(new JProperty("Old", before), new JProperty("New", rolled))), new JProperty("RuneInfo", rune));
 		}
 
 		/// <summary>ResearchRuneChange {heroIndex, runePieceId, target {TargetType 0 any hero, 1 a hero of HeroType, 2 the hero HeroIdx}}: one

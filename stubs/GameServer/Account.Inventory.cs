@@ -91,6 +91,28 @@ namespace GameServer
 			return new JObject(new JProperty("No", request["threadIdx"]));
 		}
 
+		/// <summary>The usable inventory's amounts by Idx.</summary>
+		Dictionary<int, int> Held()
+		{
+			return List("Inventory").ToDictionary(i => (int)i["Idx"], i => (int)i["Amount"]);
+		}
+
+		/// <summary>The usable inventory's change since held (the client's InventoryUpdate: New items by Idx, Update amounts by Idx,
+		/// Remove Idxs), or null when nothing changed.</summary>
+		JObject InventoryUpdate(Dictionary<int, int> held)
+		{
+			Dictionary<int, int> now = Held();
+			JObject added = new JObject(List("Inventory").Where(i => !held.ContainsKey((int)i["Idx"])).Select(i => new JProperty(i["Idx"].ToString(),
+				new JObject(new JProperty("Kind", i["Kind"]), new JProperty("ObjectId", i["ObjectId"]), new JProperty("Amount", i["Amount"])))));
+			JObject updated = new JObject(now.Where(i => held.ContainsKey(i.Key) && held[i.Key] != i.Value).Select(i => new JProperty(i.Key.ToString(), i.Value)));
+			JArray removed = new JArray(held.Keys.Where(idx => !now.ContainsKey(idx)));
+			if (!added.HasValues && !updated.HasValues && removed.Count == 0)
+			{
+				return null;
+			}
+			return new JObject(new JProperty("New", added), new JProperty("Update", updated), new JProperty("Remove", removed));
+		}
+
 		JObject Equipment(int idx)
 		{
 			return (JObject)List("EquipmentInventory").FirstOrDefault(e => (int)e["Idx"] == idx);
@@ -161,6 +183,7 @@ namespace GameServer
 			item["EquipmentId"] = int.Parse(row["ElevationId"]);
 			item["Enchant"] = 0;
 			item["XP"] = 0;
+			Dress(Hero((int)item["HeroIdx"]));
 			JObject reply = EquipmentInventory();
 			reply["EquipmentIdx"] = item["Idx"];
 			reply["Inventory"] = new JArray(used.Select(m => m.Key));
@@ -211,7 +234,8 @@ namespace GameServer
 		}
 
 		/// <summary>EquipmentEnchant {itemIndex, materials}: the materials (0 is none) are used up for their EnchantFeedXP (half as much
-		/// again for the base's own slot, 5% more each of their enchant levels); EnchantCostCSV's Amount for the base's level and grade
+		/// again for the base's own slot, 5% more each of their enchant levels, and the research lab's EnchantBonusExp on their sum, as
+		/// EnchantPopupUI estimates it); EnchantCostCSV's Amount for the base's level and grade
 		/// is paid once a material; EnchantTableCSV's XP of each next level raises the level, up to the item's MaxEnchant (which a
 		/// legendary item's limit break raises first).</summary>
 		[Handles(40000)]
@@ -248,13 +272,14 @@ namespace GameServer
 				return Error(ErrorNotEnough, "not enough " + field);
 			}
 			UserInfo[field] = (int)UserInfo[field] - price;
-			int xp = (int)item["XP"];
+			int xp = 0;
 			foreach (JObject material in materials)
 			{
 				Dictionary<string, string> feed = data.Find("EquipmentCSV", "EquipmentId", material["EquipmentId"].ToString());
 				xp += (int)Math.Round(int.Parse(feed["EnchantFeedXP"]) * (feed["EquipPart"] == row["EquipPart"] ? 1.5f : 1f) * (1f + 0.05f * (int)material["Enchant"]));
 				Removed(material);
 			}
+			xp += (int)item["XP"] + (int)(xp * ResearchBonus("equip", "EnchantBonusExp"));
 			Dictionary<string, string> table = data.Find("EnchantTableCSV", "EnchantTypeId", row["EnchantType"]);
 			while (level < (int)item["MaxEnchant"] && table != null && table.ContainsKey("Enchant" + (level + 1)) && xp >= int.Parse(table["Enchant" + (level + 1)]))
 			{
@@ -263,6 +288,7 @@ namespace GameServer
 			}
 			item["Enchant"] = level;
 			item["XP"] = level < (int)item["MaxEnchant"] ? xp : 0;
+			Dress(Hero((int)item["HeroIdx"]));
 			return new JObject(new JProperty("BaseEquipment", item), new JProperty("FeedEquipmentIdxList", new JArray(feeds)), new JProperty("ResultTypeId", 1));
 		}
 	}
