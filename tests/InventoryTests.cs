@@ -90,14 +90,17 @@ public class InventoryTests
 	{
 		string output = LoginTests.Run("account_poor.json", LoginTests.FromLobby("tap BottomMenu/Button_Inventory", "wait 2", "tap EquipList_401", "tap itemInfo/ButtonEnchant", "wait 1",
 			"tap EnchantPopup(Clone)/Tabs/All", "tap EnchantPopup(Clone)/ItemListGrid/EquipList_402", "tap EnchantPopup(Clone)/ItemListGrid/EquipList_403",
-			"tap BtnEnchantDisabled", "wait 1", "screen", "tap MsgPopupPanel/Button_Confirm", "tap EnchantPopup(Clone)/ItemListGrid/EquipList_403",
+			"tap BtnEnchantDisabled", "wait 1", "screen", "tap MsgPopupPanel/Button_Confirm", "tap EnchantPopup(Clone)/ItemListGrid/EquipList_403", "wait 1", "screen",
 			"tap BtnEnchant", "tap MsgPopupPanel/Button_Ok", "wait 3", "tap TouchArea", "wait 1", "screen"));
 
 		// two materials cost 600 gold of the 500 held: the popup, nothing sent; one material (300) goes
+		// (the estimate follows the gauge's loops: two materials reach +1, one stays at +0)
 		string refused = LoginTests.Screen(output, 1);
 		Assert.Contains("MsgPopupPanel/PopupMessage: label \"You do not have enough gold to enchant.\"", refused);
 		Assert.Contains("gold: label \"500\"", refused);
-		Assert.Contains("gold: label \"200\"", LoginTests.Screen(output, 2));
+		Assert.Contains("EnchantPopup(Clone)/EnchantCount: label \"+1 / +5\"", refused);
+		Assert.Contains("EnchantPopup(Clone)/EnchantCount: label \"+0 / +5\"", LoginTests.Screen(output, 2));
+		Assert.Contains("gold: label \"200\"", LoginTests.Screen(output, 3));
 	}
 
 	private static readonly string[] HeroInfo = { "tap BottomMenu/Button_Collection", "wait 2", "tap Tabs/Heroes", "wait 1", "tap HeroThumbPrefab(Clone)", "wait 1" };
