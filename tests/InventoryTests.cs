@@ -113,7 +113,7 @@ public class InventoryTests
 			HeroInfo[0], HeroInfo[1], HeroInfo[2], HeroInfo[3], "screen", HeroInfo[4], HeroInfo[5], "screen",
 			"tap CollectionHeroInfoPopup/Tabs/Stat", "wait 1", "screen", "tap CollectionHeroInfoPopup/Tabs/Base", "tap BaseInfoTab/ButtonSkillInfo", "wait 1",
 			"tap CollectionHeroInfoSkillDetailInfoPopup/ButtonLevelUp", "screen", "tap CollectionHeroInfoSkillDetailInfoPopup/ButtonClose",
-			"tap CollectionHeroInfoPopup/ButtonBack",
+			"tap CollectionHeroInfoPopup/ButtonPrevious", "wait 1", "screen", "tap CollectionHeroInfoPopup/ButtonBack",
 			"tap Tabs/Equipments", "wait 1", "tap TabButtonEquipmentOriginPrefab(Clone)", "wait 1", "tap item_6_60101_0", "wait 1", "tap ButtonEnchantUp", "screen",
 			"tap CollectionEquipInfo/ButtonClose", "tap Tabs/StrategyCards", "wait 1", "screen", "tap CollectionPopup/ButtonBack",
 			"tap BottomMenu/Button_Inventory", "wait 2", "tap EquipList_401", "tap ItemInfoBasePrefab(Clone)/BtnCollection", "wait 1", "screen",
@@ -135,9 +135,15 @@ public class InventoryTests
 		string skill = LoginTests.Screen(output, 4);
 		Assert.Contains("CollectionHeroInfoSkillDetailInfoPopup/SkillDetail/SkillName: label \"Aldric Skill\"", skill);
 		Assert.Contains("CollectionHeroInfoSkillDetailInfoPopup/CurrentLevel: label \"Skill level 2\"", skill);
+		// the previous hero wraps to the last, Yuria: her skills, none of which does damage
+		string yuria = LoginTests.Screen(output, 5);
+		Assert.Contains("BaseInfoTab/Skills/Skill2/Name: label \"Yuria Second Skill\"", yuria);
+		Assert.Contains("BaseInfoTab/Skills/Skill3/Name: label \"Yuria Ultimate\"", yuria);
 		// the tankers' stage equipment (CollectionCSV 41): the Iron set; a piece's info at +1
-		string equipment = LoginTests.Screen(output, 5);
+		string equipment = LoginTests.Screen(output, 6);
 		Assert.Contains("EquipmentsTab/Title: label \"Stage equipment for tankers\"", equipment);
+		// the second hero type's tab (CollectionCSV 44): magic dealers, in their colour
+		Assert.Contains("TabButtonHeroTypesPrefab(Clone)/ClassName: label \"[2B7A0D]", equipment);
 		Assert.Contains("EquipSetGroupPrefab(Clone)/SetName: label \"Iron Set\"", equipment);
 		Assert.Contains("Slots/Accessory/item_6_60105_0/ItemName: label \"Iron Ring\"", equipment);
 		// CollectionInfo: the Iron Sword is held, the Iron Mail never was, the Iron Ring was (sold above)
@@ -146,10 +152,10 @@ public class InventoryTests
 		Assert.DoesNotContain("item_6_60105_0/owned", equipment);
 		Assert.DoesNotContain("item_6_60105_0/neverOwned", equipment);
 		Assert.Contains("CollectionEquipInfo/EnchantCount: label \"+1 / +20\"", equipment);
-		Assert.Contains("StrategyCardsTab/Grid/StrategyCard_1/CardName: label \"Rally\"", LoginTests.Screen(output, 6));
+		Assert.Contains("StrategyCardsTab/Grid/StrategyCard_1/CardName: label \"Rally\"", LoginTests.Screen(output, 7));
 		// an inventory item's info, and an item's tooltip (the enchant popup's item), link to its collection page
-		Assert.Contains("CollectionEquipInfo/itemInfo/ItemName: label \"Silver Sword\"", LoginTests.Screen(output, 7));
-		string tooltip = LoginTests.Screen(output, 8);
+		Assert.Contains("CollectionEquipInfo/itemInfo/ItemName: label \"Silver Sword\"", LoginTests.Screen(output, 8));
+		string tooltip = LoginTests.Screen(output, 9);
 		Assert.Contains("ItemInfoPopupGeneral/ItemInfoBasePosition/ItemInfoBasePrefab(Clone)/ItemName: label \"Silver Sword\"", tooltip);
 		Assert.Contains("CollectionEquipInfo/itemInfo/ItemName: label \"Silver Sword\"", tooltip);
 	}
