@@ -190,7 +190,9 @@ public class LeagueTests
 			"tap tactics/Aggressive", "tap TeamComparePanel/ButtonBack", "wait 3", "tap M301/Status/Status(Clone)/TeamCompare", "wait 5", "screen",
 			"tap TeamComparePanel/ButtonBack", "wait 3", "tap ButtonVote", "wait 3", "screen",
 			"tap BetElementsGrid/Index0", "tap BetElementsGrid/Index0", "wait 1", "tap VotePopup/ButtonVote", "wait 2", "screen",
-			"tap MsgPopupPanel/Button_Confirm", "tap VotePopup/ButtonReset", "tap BetElementsGrid/Index0", "tap BetElementsGrid/Index1", "wait 1", "tap VotePopup/ButtonVote", "wait 3", "screen"));
+			"tap MsgPopupPanel/Button_Confirm", "tap VotePopup/ButtonReset", "tap BetElementsGrid/Index0", "tap BetElementsGrid/Index1", "wait 1", "tap VotePopup/ButtonVote", "wait 3", "screen",
+			"tap MsgPopupPanel/Button_Confirm", "tap UI Root/ButtonVote", "wait 3", "tap VotePopup/ButtonVoteAgain", "wait 1", "tap BetElementsGrid/Index2", "tap BetElementsGrid/Index3",
+			"wait 1", "tap VotePopup/ButtonVote", "wait 3", "screen"));
 
 		// the opponent (TournamentTeamDetail) against the account's team, defensive; closed as aggressive, TournamentSetStrategy keeps it
 		string compare = LoginTests.Screen(output, 1);
@@ -207,6 +209,8 @@ public class LeagueTests
 		Assert.Contains("MsgPopupPanel/ErrorLabel: label \"Code : 200008, 9003\"", LoginTests.Screen(output, 4));
 		// picked by tap, the first team as the winner and the second as the second: the vote is taken, one of three
 		Assert.Equal("Your vote is in. 2 votes left.", Label(LoginTests.Screen(output, 5), "MsgPopupPanel/PopupMessage"));
+		// the popup again: vote again, a second vote of three
+		Assert.Equal("Your vote is in. 1 votes left.", Label(LoginTests.Screen(output, 6), "MsgPopupPanel/PopupMessage"));
 	}
 
 	[Fact]
