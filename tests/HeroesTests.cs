@@ -209,6 +209,9 @@ public class HeroesTests
 		Assert.Contains("gold: label \"119,000\"", converted);
 		Assert.Contains("RunePieceGrid/RunePieceForAssemblePrefab(Clone)/RunePieceCount: label \"11\"", converted);
 		Assert.Contains("GradeCount/Grade1: label \"[FF0000]0[-][FAF0E6]/1\"", converted);
+		// a class target waits for lab level 3 and a hero target for level 5 (Research_RuneCSV)
+		Assert.Contains("TargetSelector/EnableClassChoiceResearchLevelDisabled: label \"Rune lab Lv.3\"", converted);
+		Assert.Contains("TargetSelector/EnableHeroChoiceResearchLevelDisabled: label \"Rune lab Lv.5\"", converted);
 		Assert.Contains("Panel_ConversionResult/InfoText: label \"The rune piece has gone to its new hero.\"", converted);
 		Assert.Contains("MsgPopupPanel/PopupMessage: label \"No more rune pieces of this grade can be converted today.\"", LoginTests.Screen(output, 2));
 	}

@@ -12,9 +12,10 @@ public class RuneResearchTableRepository : SQLiteRepository<int, Research_RuneCS
     }
 
     // 클래스 선택을 처음으로 해금하는 레벨
-    public int ClassEnabledLevel { get; set; }
+    public int ClassEnabledLevel { get { OnTheFly(); return classEnabledLevel; } set { classEnabledLevel = value; } }
     // 히어로 선택을 처음으로 해금하는 레벨
-    public int HeroEnabledLevel { get; set; }
+    public int HeroEnabledLevel { get { OnTheFly(); return heroEnabledLevel; } set { heroEnabledLevel = value; } }
+    private int classEnabledLevel, heroEnabledLevel;
     
     #region singleton
 
