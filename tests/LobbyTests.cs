@@ -120,7 +120,7 @@ public class LobbyTests
 		Shows(LoginTests.Screen(output, 2),
 			"Slot1/ThumbPos/HeroThumbNew(Clone)/levelLabel: label \"Lv.7\"",
 			"Slot2/ThumbPos/HeroThumbNew(Clone)/levelLabel: label \"Lv.9\"",
-			"Detail/SuccessRatio/targetLabel: label \"64 %\"");
+			"Widgets/SuccessRatio/targetLabel: label \"64 %\"");
 		// both friends are listed, one (MaxFriendCount) picked: the two hours drop to one
 		Shows(LoginTests.Screen(output, 3),
 			"FriendGrid/ConquestFriend_2001/IsSelected: sprite selected",
@@ -129,7 +129,7 @@ public class LobbyTests
 		// started: on conquest, its hour left costs 6 bluestones (10 minutes a bluestone)
 		Shows(LoginTests.Screen(output, 4),
 			"ListGrid/Conquest_True_002000/Time_Open: label \"On conquest\"",
-			"Detail/ForceCompleteCost: label \"6\"");
+			"Widgets/ForceCompleteCost: label \"6\"");
 		// finished now: the result shows the rewards and the heroes' xp, the bar the gold got and the cash spent; the conquest leaves the list
 		string result = LoginTests.Screen(output, 5);
 		Shows(result,
@@ -152,7 +152,7 @@ public class LobbyTests
 		// an hour (two less one for the friend) of the game's time later the conquest is over: its reward is taken once
 		Shows(LoginTests.Screen(output, 1),
 			"ListGrid/Conquest_True_002000/IsFinished: sprite finished",
-			"Detail/RewardButton: button");
+			"Widgets/RewardButton: button");
 		string taken = LoginTests.Screen(output, 2);
 		Shows(taken,
 			"ResultPanel/RewardIconGrid/item_2_1_4000/ItemName: label \"Gold\"",
@@ -179,6 +179,9 @@ public class LobbyTests
 			"ResultPanel/HeroThumbGrid/17/levelLabel: label \"Lv.6\"",
 			"gold: label \"126,000\"");
 		Assert.DoesNotContain("Conquest_True", taken);
+		// the emptied list shows no detail, nor its reward button
+		Assert.DoesNotContain("EnemyPower", taken);
+		Assert.DoesNotContain("RewardButton", taken);
 	}
 
 	[Fact]
