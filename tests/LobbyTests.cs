@@ -352,11 +352,17 @@ public class LobbyTests
 	[Fact]
 	public void TheRenderTestNamedAtTheStartMeasuresItsFrameRate()
 	{
-		string output = LoginTests.Run("account_lobby.json scene=SceneRenderTest", "wait 5", "screen");
+		string output = LoginTests.Run("account_lobby.json scene=SceneRenderTest", "wait 5", "screen", "tap Panel/Button_AddViking", "tap Panel/Button_AddNurse",
+			"tap Panel/Button_AddNurse", "tap Panel/Button_RemoveNurse", "tap Panel/CheckBox_Light", "tap Panel/EffectType_Select", "wait 1", "screen");
 
 		// its view's camera takes its input; the frames run at the player's fixed step
 		Assert.Contains("Panel/Label_fps: label \"fps : 30.00", LoginTests.Screen(output, 1));
-		Assert.DoesNotContain("Exception", output);
+		// its panel's controls: a viking and two nurses added, one nurse taken away; the lights off; the low effects
+		string changed = LoginTests.Screen(output, 2);
+		Assert.Contains("Viking Count : 1\nNurse Count : 1", changed);
+		Assert.Contains("Panel/CheckBox_Light: toggle False", changed);
+		Assert.Contains("Panel/EffectType_Select/Label: label \"Low\"", changed);
+		Assert.DoesNotContain("Exception", output + LoginTests.Errors);
 	}
 
 	[Fact]

@@ -138,7 +138,7 @@ public class SceneRenderTest : MonoBehaviour {
         // Vikings spawn on the far side (z 3 to 6) turned 180 degrees; nurses spawn at z -6 to -3
         // unturned.
         GameObject instancedModel = GameObject.Instantiate(model, new Vector3(UnityEngine.Random.Range(-4f, 4f), 0f, UnityEngine.Random.Range(3f, 6f)), Quaternion.Euler(0f, 180f, 0f)) as GameObject;
-        instancedModel.name = "char_" + prefabPath + "_" + dwModelIndex.ToString();
+        instancedModel.name = "char_" + model.name + "_" + dwModelIndex.ToString();
 
         List<string> animationNames = new List<string>();
 
@@ -182,7 +182,7 @@ public class SceneRenderTest : MonoBehaviour {
 
         GameObject model = ResourceWrapper.Load(prefabPath, typeof(GameObject)) as GameObject;  
         GameObject instancedModel = GameObject.Instantiate(model, new Vector3(UnityEngine.Random.Range(-4f, 4f), 0f, UnityEngine.Random.Range(-6f, -3f)), new Quaternion(0, 0, 0, 1)) as GameObject;
-        instancedModel.name = "char_" + prefabPath + "_" + dwModelIndex.ToString();
+        instancedModel.name = "char_" + model.name + "_" + dwModelIndex.ToString();
 
         List<string> animationNames = new List<string>();
 

@@ -209,7 +209,12 @@ namespace UnityEngine
 		public void RemoveClip(string clipName) { states.RemoveAll(s => s.name == clipName); }
 		public AnimationClip GetClip(string name) { AnimationState s = states.FirstOrDefault(x => x.name == name); return s != null ? s.clip : null; }
 		public int GetClipCount() { return states.Count; }
-		public IEnumerator GetEnumerator() { return states.ToList().GetEnumerator(); }
+		// the default clip is one of the states (a placeholder's blank clip too, as a prefab's clip is)
+		public IEnumerator GetEnumerator()
+		{
+			if (clip != null && !states.Any(s => s.clip == clip)) states.Add(new AnimationState { name = clip.name, clip = clip });
+			return states.ToList().GetEnumerator();
+		}
 
 		internal void Enabled() { if (playAutomatically && mClip != null) Play(mClip.name); }
 
