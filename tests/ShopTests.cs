@@ -171,6 +171,8 @@ public class ShopTests
 			"MileageInfo/ItemList/ItemGrid/MileageItemPref(Clone)/ItemIconPos/MileageItem_2_2_100/Count: label \"100\"", "cash: label \"1,400\"", "gold: label \"127,500\"");
 		// the magic stone tab: 20000 gold for 100 of the account's 150 magic stones
 		Shows(LoginTests.Screen(output, 6), "MagicStonePanel/MagicPointLabel: label \"50\"", "gold: label \"147,500\"");
+		// the hero's cutscene plays his voice (its name from his effect data), the rest of the run as well: nothing thrown
+		Assert.DoesNotContain("Exception", LoginTests.Errors);
 	}
 
 	[Fact]
