@@ -131,7 +131,7 @@ public class LobbyTests
 		Shows(LoginTests.Screen(output, 2),
 			"Slot1/ThumbPos/HeroThumbNew(Clone)/levelLabel: label \"Lv.7\"",
 			"Slot2/ThumbPos/HeroThumbNew(Clone)/levelLabel: label \"Lv.9\"",
-			"Detail/SuccessRatio/targetLabel: label \"64 %\"");
+			"Widgets/SuccessRatio/targetLabel: label \"64 %\"");
 		// both friends are listed, one (MaxFriendCount) picked: the two hours drop to one
 		Shows(LoginTests.Screen(output, 3),
 			"FriendGrid/ConquestFriend_2001/IsSelected: sprite selected",
@@ -140,7 +140,7 @@ public class LobbyTests
 		// started: on conquest, its hour left costs 6 bluestones (10 minutes a bluestone)
 		Shows(LoginTests.Screen(output, 4),
 			"ListGrid/Conquest_True_002000/Time_Open: label \"On conquest\"",
-			"Detail/ForceCompleteCost: label \"6\"");
+			"Widgets/ForceCompleteCost: label \"6\"");
 		// finished now: the result shows the rewards and the heroes' xp, the bar the gold got and the cash spent; the conquest leaves the list
 		string result = LoginTests.Screen(output, 5);
 		Shows(result,
@@ -161,12 +161,12 @@ public class LobbyTests
 			"tap RewardButton", "wait 8", "screen");
 
 		// one hero: the client's success ratio, which the server keeps for the conquest (the success is drawn from it)
-		Assert.Contains("Detail/SuccessRatio/targetLabel: label \"44 %\"", LoginTests.Screen(output, 1));
+		Assert.Contains("Widgets/SuccessRatio/targetLabel: label \"44 %\"", LoginTests.Screen(output, 1));
 		// an hour (two less one for the friend) of the game's time later the conquest is over: its reward is taken once
 		Shows(LoginTests.Screen(output, 2),
 			"ListGrid/Conquest_True_002000/IsFinished: sprite finished",
 			"ListGrid/Conquest_True_002000/SuccessRatio: label \"44 %\"",
-			"Detail/RewardButton: button");
+			"Widgets/RewardButton: button");
 		string taken = LoginTests.Screen(output, 3);
 		Assert.Contains("ResultPanel/", taken);
 		Assert.DoesNotContain("Conquest_True_002000", taken);
@@ -195,6 +195,9 @@ public class LobbyTests
 		Assert.DoesNotContain("Conquest_True", taken);
 		// the Crystal Cave's 200 hero xp and the research lab's 5 % (ConquestInfo_Detail's "(+10)") take hero 16 from 3,215 past the 3,420 of level 8
 		Assert.Contains("TeamHeroList/HeroListGrid/16/levelLabel: label \"Lv.8\"", LoginTests.Screen(output, 3));
+		// the emptied list shows no detail, nor its reward button
+		Assert.DoesNotContain("EnemyPower", taken);
+		Assert.DoesNotContain("RewardButton", taken);
 	}
 
 	[Fact]
@@ -367,11 +370,17 @@ public class LobbyTests
 	[Fact]
 	public void TheRenderTestNamedAtTheStartMeasuresItsFrameRate()
 	{
-		string output = LoginTests.Run("account_lobby.json scene=SceneRenderTest", "wait 5", "screen");
+		string output = LoginTests.Run("account_lobby.json scene=SceneRenderTest", "wait 5", "screen", "tap Panel/Button_AddViking", "tap Panel/Button_AddNurse",
+			"tap Panel/Button_AddNurse", "tap Panel/Button_RemoveNurse", "tap Panel/CheckBox_Light", "tap Panel/EffectType_Select", "wait 1", "screen");
 
 		// its view's camera takes its input; the frames run at the player's fixed step
 		Assert.Contains("Panel/Label_fps: label \"fps : 30.00", LoginTests.Screen(output, 1));
-		Assert.DoesNotContain("Exception", output);
+		// its panel's controls: a viking and two nurses added, one nurse taken away; the lights off; the low effects
+		string changed = LoginTests.Screen(output, 2);
+		Assert.Contains("Viking Count : 1\nNurse Count : 1", changed);
+		Assert.Contains("Panel/CheckBox_Light: toggle False", changed);
+		Assert.Contains("Panel/EffectType_Select/Label: label \"Low\"", changed);
+		Assert.DoesNotContain("Exception", output + LoginTests.Errors);
 	}
 
 	[Fact]
