@@ -17,26 +17,32 @@ public class LobbyTests
 	[Fact]
 	public void OptionsKeepTheirTogglesAndTheUnregisterAsksForItsWordThenLogsOut()
 	{
-		string output = LoginTests.InLobby("account_named.json",
-			"tap Button_Option", "screen", "tap KillEffect/Button_On", "tap FPS/Button_Off", "drag VolumeSlider 0.3", "drag VolumeSlider_BGM 0.55",
-			"tap Button_Close", "tap Button_Option", "screen",
+		string install = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "lobby-test-" + System.Guid.NewGuid().ToString("N"));
+		string output = LoginTests.RunIn(install, "account_named.json", LoginTests.FromLobby(
+			"tap Button_Option", "screen", "tap KillEffect/Button_On", "tap FPS/Button_Off", "tap Push_Energy/Button_On", "drag VolumeSlider 0.3", "drag VolumeSlider_BGM 0.55",
+			"tap Button_Close", "tap Button_Option", "screen"));
+		// the next start on the install: the options are kept (the player's file is read at login), then the unregister
+		string next = LoginTests.RunIn(install, "account_named.json", LoginTests.FromLobby("tap Button_Option", "screen",
 			"tap Button_GameQuit", "tap MsgPopupPanel/Button_Ok", "type Input Delete", "screen",
-			"tap MsgPopupPanel/Button_Confirm", "type Input Delete account", "wait 5", "scene");
+			"tap MsgPopupPanel/Button_Confirm", "type Input Delete account", "wait 5", "scene"));
 
-		// the stored defaults: kill effect off, 30 fps, the sound's 0.8 volumes; the changes are read back when the popup opens again
+		// the stored defaults: kill effect off, 30 fps, the sound's 0.8 volumes; the changes are read back when the popup opens again and at the next start
 		Shows(LoginTests.Screen(output, 1),
 			"Panel_Option/KillEffect/Button_Off/Check: sprite check",
 			"Panel_Option/FPS/Button_On/Check: sprite check",
 			"Panel_Option/VolumeSlider: slider 0.8",
 			"Panel_Option/VolumeSlider_BGM: slider 0.8");
-		string again = LoginTests.Screen(output, 2);
-		Shows(again, "Panel_Option/VolumeSlider: slider 0.3", "Panel_Option/VolumeSlider_BGM: slider 0.55");
-		Assert.Contains("Panel_Option/KillEffect/Button_On/Check: sprite check", again);
-		Assert.DoesNotContain("Panel_Option/KillEffect/Button_Off/Check", again);
-		Assert.Contains("Panel_Option/FPS/Button_Off/Check: sprite check", again);
+		foreach (string again in new[] { LoginTests.Screen(output, 2), LoginTests.Screen(next, 1) })
+		{
+			Shows(again, "Panel_Option/VolumeSlider: slider 0.3", "Panel_Option/VolumeSlider_BGM: slider 0.55");
+			Assert.Contains("Panel_Option/KillEffect/Button_On/Check: sprite check", again);
+			Assert.DoesNotContain("Panel_Option/KillEffect/Button_Off/Check", again);
+			Assert.Contains("Panel_Option/FPS/Button_Off/Check: sprite check", again);
+			Assert.Contains("Panel_Option/Push_Energy/Button_On/Check: sprite check", again);
+		}
 		// the unregister takes only its word; then the account is gone and the title shows
-		Assert.Contains("MsgPopupPanel/PopupMessage: label \"The text you typed does not match.\"", LoginTests.Screen(output, 3));
-		Assert.StartsWith("SceneTitle", LoginTests.Screen(output, 4));
+		Assert.Contains("MsgPopupPanel/PopupMessage: label \"The text you typed does not match.\"", LoginTests.Screen(next, 2));
+		Assert.StartsWith("SceneTitle", LoginTests.Screen(next, 3));
 	}
 
 	[Fact]

@@ -74,13 +74,16 @@ public class LoginTests
 	[ThreadStatic]
 	internal static string[] Expected;
 
+	private static readonly System.Collections.Concurrent.ConcurrentDictionary<string, int> Ports = new System.Collections.Concurrent.ConcurrentDictionary<string, int>();
+
 	// install: the install's data folder (GAME_DATA_PATH); a run after another on the same folder finds what that one left
 	internal static string RunIn(string install, string account, params string[] commands)
 	{
 		string[] expected = Expected ?? new string[0];
 		Expected = null;
 		string root = Root();
-		int port = FreePort();
+		// the install's server keeps its address (the client deletes an install's files when the server changes)
+		int port = Ports.GetOrAdd(install, i => FreePort());
 		string data = CopyData(port);
 		// tests/bin/<Configuration>/<framework>/: the player is built in the same configuration
 		string configuration = new DirectoryInfo(AppContext.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar)).Parent.Name;

@@ -631,6 +631,8 @@ public partial class GamePlayer
 	public void SyncLoginData(NetworkHandlerLogin.RootObject root)
 	{
 		PlayerName = root.Data.Nickname;
+		// the player's saved client data (options, flags) is kept in a file named after the player
+		LoadClientData();
 		DailyAttendanceComponent.SyncLoginData(root);
 		UpturnHeroComponent.SyncLoginData(root);
 	}
