@@ -368,11 +368,13 @@ public class LobbyTests
 		// a login downloads the game data to the install; scene=NAME then opens that scene first, as the editor plays the open one
 		string install = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "lobby-test-" + System.Guid.NewGuid().ToString("N"));
 		Assert.StartsWith("SceneMain", LoginTests.Screen(LoginTests.RunIn(install, "account_lobby.json", LoginTests.FromLobby("scene")), 1));
-		string output = LoginTests.RunIn(install, "account_lobby.json scene=SceneItemTree", "wait 1", "type Input 60102", "wait 1", "screen");
+		string output = LoginTests.RunIn(install, "account_lobby.json scene=SceneItemTree", "wait 1", "type Input 60102", "wait 1", "screen", "tap Button_Main", "wait 5", "scene");
 
 		// EquipmentCSV: the Iron Helm (grade 1) is elevated to the Silver Helm (grade 3)
 		Shows(LoginTests.Screen(output, 1),
 			"Grades/item_6_60102_0/ItemName: label \"Iron Helm\"",
 			"Grades/item_6_60302_0/ItemName: label \"Silver Helm\"");
+		// Button_Main, the first use of SceneManager, goes to the lobby
+		Assert.StartsWith("SceneMain", LoginTests.Screen(output, 2));
 	}
 }

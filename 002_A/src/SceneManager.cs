@@ -37,6 +37,17 @@ public class SceneManager : SingletonAsComponent<SceneManager>
 
     void Awake()
     {
+        // Names start empty, not null, because Contains and comparisons on them run later without
+        // null checks (the first use of Instance may come before Start).
+        if (string.IsNullOrEmpty(CurrentSceneName))
+        {
+            CurrentSceneName = string.Empty;
+        }
+        if (string.IsNullOrEmpty(PreviousSceneName))
+        {
+            PreviousSceneName = string.Empty;
+        }
+
         MessagingSystem.Instance.AttachListener(typeof(TournamentScheduleMessage), HandleScheduleMessage);
     }
 
@@ -51,17 +62,6 @@ public class SceneManager : SingletonAsComponent<SceneManager>
 
     void Start()
     {
-        // Names start empty, not null, because Contains and comparisons on them run later without
-        // null checks.
-        if (string.IsNullOrEmpty(CurrentSceneName))
-        {
-            CurrentSceneName = string.Empty;
-        }
-        if (string.IsNullOrEmpty(PreviousSceneName))
-        {
-            PreviousSceneName = string.Empty;
-        }
-
         HTMLEngine.HtEngine.RegisterDevice(new HTMLEngine.NGUI.NGUIDevice());
         // HTML links rendered by the engine call this function name.
         HTMLEngine.HtEngine.LinkFunctionName = "OnSceneChatLink";
