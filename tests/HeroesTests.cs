@@ -151,8 +151,10 @@ public class HeroesTests
 		string output = Run("tap Menus/Team", "wait 3", "tap PVETeam/Slot1/Hero_0", "wait 2", "tap Tabs/Skin", "wait 2",
 			"tap skin_100102", "wait 1", "tap ButtonBuySkin", "wait 1", "tap MsgPopupPanel/Button_Ok", "wait 3", "tap Get_Skin(Clone)/ButtonClose",
 			"tap ButtonEquipSkin", "wait 2", "tap SkinStatGrid/Stat1/EnchantButton", "wait 1", "tap SkinStatEnchantPopup/ButtonSpr", "wait 2", "screen",
+			"tap SkinStatGrid/Stat1/EnchantButton", "wait 1", "tap SkinStatEnchantPopup/ButtonSpr", "wait 2",
+			"tap SkinStatGrid/Stat1/EnchantButton", "wait 1", "tap SkinStatEnchantPopup/ButtonSpr", "wait 2", "screen", "tap SkinStatEnchantPopup/ButtonClose",
 			"tap HeroInfoPopup(Clone)/ButtonRight", "wait 2", "tap skin_100202", "wait 1", "tap ButtonBuySkin", "wait 1", "screen",
-			"tap MsgPopupPanel/Button_Confirm", "tap Tabs/Rune", "wait 2", "tap ButtonRunePieceChange", "wait 1", "screen");
+			"tap Tabs/Rune", "wait 2", "tap ButtonRunePieceChange", "wait 1", "screen");
 
 		// Aldric's festival skin costs 300 of the 500 skin points; worn, its HP stat enchanted once for 50 more
 		string worn = LoginTests.Screen(output, 1);
@@ -161,10 +163,16 @@ public class HeroesTests
 		Assert.Contains("HeroThumbPrefab(Clone)/SkinName: label \"aldric_skin2\"", worn);
 		Assert.Contains("SkinStatGrid/Stat1/EnchantLevel: label \"1/5\"", worn);
 		Assert.Contains("SkinTabPrefab(Clone)/SkinPoint: label \"150\"", worn);
-		// Kest's festival skin (300) is more than the 150 left
-		Assert.Contains("MsgPopupPanel/PopupMessage: label \"You do not have enough skin points.\"", LoginTests.Screen(output, 2));
+		// the second costs 100; the third's 150 is more than the 50 left: the code turns its button's collider off, no tap is taken
+		string dear = LoginTests.Screen(output, 2);
+		Assert.Contains("SkinStatGrid/Stat1/EnchantLevel: label \"2/5\"", dear);
+		Assert.Contains("SkinTabPrefab(Clone)/SkinPoint: label \"50\"", dear);
+		Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(output, "skin/enchant ->").Count);
+		// Kest's festival skin (300) is more than the 50 left: its price shows red and its buy button (collider off) takes no tap
+		Assert.Contains("SkinTabPrefab(Clone)/CurrencyAmount: label \"[EA0001]300\"", LoginTests.Screen(output, 3));
+		Assert.Single(System.Text.RegularExpressions.Regex.Matches(output, "skin/buy ->"));
 		// rune piece conversion opens at account rank 7 (account_named.json's account is rank 5)
-		Assert.Contains("MsgPopupPanel/PopupMessage: label \"Reach account rank 7 to use this feature.\"", LoginTests.Screen(output, 3));
+		Assert.Contains("MsgPopupPanel/PopupMessage: label \"Reach account rank 7 to use this feature.\"", LoginTests.Screen(output, 4));
 	}
 
 	[Fact]

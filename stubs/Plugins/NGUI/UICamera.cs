@@ -112,6 +112,8 @@ public class UICamera : MonoBehaviour
 		// A disabled button turns its object's collider off: no touch reaches the object.
 		UIButton button = go.GetComponent<UIButton>();
 		if (button != null && !button.colliderEnabled) return false;
+		// nor an object whose collider the code turned off
+		if (Array.Exists(go.GetComponents<Collider>(), c => !c.enabled)) return false;
 		hoveredObject = go;
 		currentTouch = new MouseOrTouch { current = go, pressed = go, pos = new Vector2(Screen.width * 0.5f, Screen.height * 0.5f) };
 		return true;
