@@ -30,7 +30,8 @@ public class LeagueTests
 			"tap LeagueStageResult/ButtonExit", "wait 5", "scene",
 			"tap Tabs/Tab_CurrentMatch", "tap Tabs/Tab_LeagueSchedule", "wait 2", "tap Days/" + Today + "/Normal", "tap NextMatchUnit/SetInteraction", "wait 3", "screen",
 			"tap tactics/Aggressive", "tap CardStatusUI/Slot1", "wait 1", "tap StrategyCard_1", "tap ButtonClose", "tap TeamComparePanel/ButtonBack", "wait 3",
-			"tap NextMatchUnit/SetInteraction", "wait 3", "screen", "tap TeamComparePanel/ButtonBack", "wait 3", "tap Tabs/Tab_LeagueStanding", "wait 2", "screen",
+			"tap NextMatchUnit/SetInteraction", "wait 3", "screen", "tap TeamComparePanel/ButtonBack", "wait 3",
+			"tap MatchUnit_3/Set1", "wait 3", "screen", "tap TeamComparePanel/ButtonBack", "wait 3", "tap Tabs/Tab_LeagueStanding", "wait 2", "screen",
 			"tap Tabs/Tab_LeagueSchedule", "wait 2", "tap Days/" + PlayedDay + "/Normal", "tap MatchUnit_1/VsMatchRecordButton", "wait 3", "screen"));
 
 		// the schedule: the played match against the stand-in's first team
@@ -60,12 +61,16 @@ public class LeagueTests
 		Assert.Contains("TeamComparePanel/tactics/Aggressive: toggle True", saved);
 		// with the card picked for its first slot from the card list (the account's two cards)
 		Assert.Contains("TeamComparePanel/cardSelect/CardStatusUI/Slot1/StrategyCard_1/CardName: label \"Rally\"", saved);
+		// another set (the third match's first, not made aggressive): its panel, set up before it shows, has Defensive alone on
+		string other = LoginTests.Screen(output, 8);
+		Assert.Contains("TeamComparePanel/tactics/Defensive: toggle True", other);
+		Assert.Contains("TeamComparePanel/tactics/Aggressive: toggle False", other);
 		// the standing: the four teams ranked by their matches won, the played match's winner first
-		string standing = LoginTests.Screen(output, 8);
+		string standing = LoginTests.Screen(output, 9);
 		Assert.Equal(4, Regex.Matches(standing, "RankUnitUIPrefab\\(Clone\\)/TeamName: label \"[A-Za-z]+\"").Count);
 		Assert.Contains(Label(standing, "RankUnitUIPrefab(Clone)/TeamName"), new[] { "Tester", "Vanguard" });
 		// the game score against the first team: its match's first set (LeagueBonusInfo), as long as the replay
-		string score = LoginTests.Screen(output, 9);
+		string score = LoginTests.Screen(output, 10);
 		Assert.Equal("Vanguard", Label(score, "GameScoreUI/EnemyName"));
 		Assert.Equal(Label(analysis, "TimeHpGraph_Small/TimeHpGraph/TimeLabel"), Label(score, "GameScoreUI/Sets/Match1/BattleDuration"));
 	}

@@ -68,6 +68,8 @@ public class UIEventTrigger : MonoBehaviour
 public class UIToggle : MonoBehaviour
 {
 	public static List<UIToggle> list = new List<UIToggle>();
+	// every toggle not destroyed: turning one on turns off the others of its group, enabled or not
+	static List<UIToggle> all = new List<UIToggle>();
 	/// <summary>The toggle whose onChange is running.</summary>
 	public static UIToggle current;
 
@@ -100,6 +102,8 @@ public class UIToggle : MonoBehaviour
 		return null;
 	}
 
+	void Awake() { all.Add(this); }
+	void OnDestroy() { all.Remove(this); }
 	void OnEnable() { list.Add(this); }
 	void OnDisable() { list.Remove(this); }
 
@@ -124,7 +128,7 @@ public class UIToggle : MonoBehaviour
 		if (mIsActive == state) return;
 		if (state && group != 0)
 		{
-			foreach (UIToggle t in list.ToArray())
+			foreach (UIToggle t in all.ToArray())
 				if (t != this && t != null && t.group == group && t.mIsActive) t.Set(false, notify);
 		}
 		mIsActive = state;
