@@ -100,7 +100,8 @@ public class LobbyTests
 	[Fact]
 	public void TheConquestHelpButtonOpensItsPages()
 	{
-		string output = LoginTests.InLobby("account_lobby.json", "tap Menus/Conquest", "wait 3", "tap Button_Help", "screen");
+		string output = LoginTests.InLobby("account_lobby.json", "tap Menus/Conquest", "wait 3", "tap Button_Help", "screen",
+			"tap HelpInfoContentsList(Clone)#2", "screen");
 
 		// HelpInfoCSV's title 2: its two pages listed, the first shown
 		Shows(LoginTests.Screen(output, 1),
@@ -108,6 +109,8 @@ public class LobbyTests
 			"HelpInfoContentsList(Clone)/Name: label \"Sending heroes\"",
 			"HelpInfoContentsList(Clone)/Name: label \"Success ratio\"",
 			"Contents/ContentsText: label \"Pick a conquest, put heroes in its slots");
+		// the second row of the list (the player's PATH#2) shows the second page
+		Assert.Contains("Contents/ContentsText: label \"Heroes of a higher grade and level raise the success ratio", LoginTests.Screen(output, 2));
 	}
 
 	[Fact]
