@@ -68,8 +68,9 @@ public class ExploreTests
 			"tap ButtonStartStage", "wait 6", "tap Button_Targeting", "wait 1", "screen",
 			"tap thumbParent/1000002", "tap thumbParent/1000009", "tap targetingSettingPopup/ButtonProceed", "wait 2", "screen"));
 
-		// the popup lists the four heroes and the stage's four enemies (their default skins' models), named by entity id
+		// the popup (its first title) lists the four heroes and the stage's four enemies (their default skins' models), named by entity id
 		string popup = LoginTests.Screen(output, 1);
+		Assert.Contains("targetingSettingPopup/TitleLabel: label \"Pick the enemy to attack first\"", popup);
 		Assert.Contains("targetingSettingPopup/thumbParent/1000002: button", popup);
 		Assert.Contains("targetingSettingPopup/thumbParent/1000009: button", popup);
 		Assert.Contains("targetingSettingPopup/thumbParent/100000A: button", popup);
@@ -194,15 +195,24 @@ public class ExploreTests
 	public void TheWonBattlesCombatAnalysisReadsItsSummary()
 	{
 		string output = LoginTests.InLobby("account_named.json", ToSetup("Stage_100103",
-			"tap ButtonStartStage", "wait 60", "tap SceneEndingUIRoot/TouchUI", "wait 10", "tap ButtonAnalyze", "wait 2", "screen"));
+			"tap ButtonStartStage", "wait 8", "screen", "wait 52", "tap SceneEndingUIRoot/TouchUI", "wait 10", "tap ButtonAnalyze", "wait 2", "screen"));
 
+		// in the fight, the team bars (full at the start) follow the hit points that the battle's frames tell the view
+		string battle = LoginTests.Screen(output, 1);
+		Assert.Contains("UI Root/MyTeamHP: slider 0", battle);
+		Assert.Contains("UI Root/EnemyTeamHP: slider 0", battle);
 		// the analysis of the battle library's summary: the stage, both teams, the stage's gold, the battle's time on the graph
-		string analysis = LoginTests.Screen(output, 1);
+		string analysis = LoginTests.Screen(output, 2);
 		Assert.Contains("Panel_CombatAnalysisPVE/CommonInfo/Title: label \"Green Plains / Slime Guard\"", analysis);
 		Assert.Contains("Panel_CombatAnalysisPVE/CombatAnalysisTeam_Left/TeamName: label \"Tester\"", analysis);
 		Assert.Contains("Panel_CombatAnalysisPVE/CombatAnalysisTeam_Right/TeamName: label \"Slime Guard\"", analysis);
 		Assert.Contains("Panel_CombatAnalysisPVE/CommonInfo/RewardGold: label \"300\"", analysis);
 		Assert.Matches("TimeHpGraph/TimeLabel: label \"00:1[0-9]\"", analysis);
+		// each team's attack (its hits before the defence) and defence (what the other's defence took off them)
+		Assert.Matches("CombatAnalysisTeam_Left/TeamAttackValue: label \"[1-9][0-9,]*\"", analysis);
+		Assert.Matches("CombatAnalysisTeam_Left/TeamDefenseValue: label \"[1-9][0-9,]*\"", analysis);
+		Assert.Matches("CombatAnalysisTeam_Right/TeamAttackValue: label \"[1-9][0-9,]*\"", analysis);
+		Assert.Matches("CombatAnalysisTeam_Right/TeamDefenseValue: label \"[1-9][0-9,]*\"", analysis);
 	}
 
 	[Fact]

@@ -26,7 +26,7 @@ public class LeagueTests
 		string output = LoginTests.Run("account_league.json", LoginTests.FromLobby(
 			"tap Menus/League", "wait 5", "tap Tabs/Tab_CurrentMatch", "tap Tabs/Tab_LeagueSchedule", "wait 2", "screen",
 			"tap MatchUnit_1/Set1", "wait 3", "screen",
-			"tap Panel_CombatAnalysisPVP/Buttons/ButtonReplay", "wait 10", "scene", "wait 150", "tap SceneEndingUIRoot/TouchUI", "wait 30", "screen",
+			"tap Panel_CombatAnalysisPVP/Buttons/ButtonReplay", "wait 10", "screen", "wait 150", "tap SceneEndingUIRoot/TouchUI", "wait 30", "screen",
 			"tap LeagueStageResult/ButtonExit", "wait 5", "scene",
 			"tap Tabs/Tab_CurrentMatch", "tap Tabs/Tab_LeagueSchedule", "wait 2", "tap Days/" + Today + "/Normal", "tap NextMatchUnit/SetInteraction", "wait 3", "screen",
 			"tap tactics/Aggressive", "tap CardStatusUI/Slot1", "wait 1", "tap StrategyCard_1", "tap ButtonClose", "tap TeamComparePanel/ButtonBack", "wait 3",
@@ -39,14 +39,17 @@ public class LeagueTests
 		Assert.StartsWith("SceneLeagueNew", schedule);
 		Assert.Equal("Vanguard", Label(schedule, "MatchUnit_1/OpponentName"));
 		Assert.Equal("Not checked", Label(schedule, "MatchUnit_1/Set1/MatchResult"));
-		// the set's summary gives its gold (a won set 100, a lost one 30) and opens its combat analysis
+		// the set's summary gives its gold (a won set 100, a lost one 30) and, watched within two hours, the match's latest reward
+		// (LeagueGradeCSV: 50 bluestones); it opens its combat analysis
 		string analysis = LoginTests.Screen(output, 2);
 		string gold = Label(analysis, "Panel_CombatAnalysisPVP/CommonInfo/RewardGold");
 		Assert.Contains(gold, new[] { "100", "30" });
+		Assert.Equal("2,550", Label(LoginTests.Screen(output, 8), "Panel_AccountResource(Clone)/cash"));
 		Assert.Equal(gold, Label(analysis, "MatchUnit_1/Set1/ResultGold"));
 		Assert.Equal("Vanguard", Label(analysis, "CombatAnalysisTeam_Right/TeamName"));
-		// the replay is the server's set, played again by the battle library to the same result
+		// the replay is the server's set, played again by the battle library to the same result; its header names the league and the match's week day
 		Assert.StartsWith("SceneBattleLeague", LoginTests.Screen(output, 3));
+		Assert.Matches("GameInfo: label \"Bronze League, [A-Z][a-z]+day match 1\"", LoginTests.Screen(output, 3));
 		string result = LoginTests.Screen(output, 4);
 		Assert.Equal(gold, Label(result, "LeagueStageResult/TotalText"));
 		Assert.Equal(Label(analysis, "TimeHpGraph_Small/TimeHpGraph/TimeLabel"), Label(result, "UI Root/UI_GameTime"));
@@ -69,6 +72,9 @@ public class LeagueTests
 		string standing = LoginTests.Screen(output, 9);
 		Assert.Equal(4, Regex.Matches(standing, "RankUnitUIPrefab\\(Clone\\)/TeamName: label \"[A-Za-z]+\"").Count);
 		Assert.Contains(Label(standing, "RankUnitUIPrefab(Clone)/TeamName"), new[] { "Tester", "Vanguard" });
+		// each team's battle power as the team comparison rates it
+		Assert.Equal(Label(compare, "TeamComparePanel/MyTeam/TeamPower"), Regex.Match(standing, "TeamName: label \"Tester\"\n(?:.*\n)*?.*/Battlepower: label \"([^\"]*)\"").Groups[1].Value);
+		Assert.Contains("RankUnitUIPrefab(Clone)/Battlepower: label \"" + Label(compare, "TeamComparePanel/EnemyTeam/TeamPower") + "\"", standing);
 		// the game score against the first team: its match's first set (LeagueBonusInfo), as long as the replay
 		string score = LoginTests.Screen(output, 10);
 		Assert.Equal("Vanguard", Label(score, "GameScoreUI/EnemyName"));
@@ -118,6 +124,9 @@ public class LeagueTests
 		string category = LoginTests.Screen(output, 3);
 		Assert.Equal(Label(screen, "Panel_LeagueStatistics/Kill/Ranking/Rank1/StatValue"), Label(category, "StatLeagueTopPopup/Rows/Row1/StatValue"));
 		Assert.Equal(8, Regex.Matches(category, "StatLeagueTopPopup/Rows/Row[0-9]+/HeroName: label \"[A-Za-z]+\"").Count);
+		// its title and note (30068 and GlobalConstants' 30101, which the stage enemy team names no longer take)
+		Assert.Equal("Most kills: top 50", Label(category, "StatLeagueTopPopup/Title"));
+		Assert.Equal("The heroes who killed the most enemies.", Label(category, "StatLeagueTopPopup/TitleDesc"));
 	}
 
 	[Fact]
@@ -154,14 +163,17 @@ public class LeagueTests
 		Assert.StartsWith("SceneTournament", bracket);
 		Assert.Equal("Tester", Label(bracket, "M301/P1/Player(Clone)/PlayerName"));
 		Assert.Equal("Vanguard", Label(bracket, "M301/P2/Player(Clone)/PlayerName"));
-		string winner = Label(bracket, "M201/P1/Player(Clone)/PlayerName");
-		Assert.Contains("M301/Status/Status(Clone)/RewardInTime: button", bracket);
+		// (the account's team, the stronger, wins it)
+		Assert.Equal("Tester", Label(bracket, "M201/P1/Player(Clone)/PlayerName"));
+		Assert.Equal("50", Label(bracket, "M301/Status/Status(Clone)/RewardInTime/Text"));
 		// its replay (the server's match, played again by the battle library) ends with the match's result and reward
 		Assert.StartsWith("SceneBattleTournament", LoginTests.Screen(output, 2));
 		string result = LoginTests.Screen(output, 3);
-		Assert.Equal(winner == "Tester" ? "Set won: 100 gold " : "Set lost: 30 gold ", Label(result, "TournamentStageResult/Results/Result"));
-		// back in the bracket the match's reward is taken: it offers its replay only
+		Assert.Equal("Set won: 100 gold ", Label(result, "TournamentStageResult/Results/Result"));
+		// back in the bracket the match's reward is taken: the set's 100 gold and the in-time 50 bluestones; it offers its replay only
 		string after = LoginTests.Screen(output, 4);
+		Assert.Equal("120,100", Label(after, "Panel_AccountResource(Clone)/gold"));
+		Assert.Equal("2,550", Label(after, "Panel_AccountResource(Clone)/cash"));
 		Assert.StartsWith("SceneTournament", after);
 		Assert.Contains("M301/Status/Status(Clone)/Replay: button", after);
 		Assert.DoesNotContain("RewardInTime", after);
@@ -218,21 +230,27 @@ public class LeagueTests
 	public void TheNextOpponentsTeamAnalysisShowsItsBestHeroesItsLeagueStatisticsAndItsSchedule()
 	{
 		string output = LoginTests.Run("account_league.json", LoginTests.FromLobby("tap Menus/League", "wait 5", "tap Tabs/Tab_CurrentMatch", "tap Tabs/Tab_LeagueSchedule", "wait 2",
+			"tap Days/" + PlayedDay + "/Normal", "tap MatchUnit_1/ProfileImage", "wait 3", "screen", "tap TeamAnalysisPopup/ButtonClose", "wait 1",
 			"tap Days/" + Today + "/Normal", "tap NextMatchUnit/SetInteraction", "wait 3", "tap EnemyTeam/ButtonTeamAnalysis", "wait 3", "screen",
 			"tap TeamAnalysisPopup/ButtonLeagueStatistics", "wait 3", "screen", "tap Schedule/Button", "wait 3", "screen"));
 
+		// the played match's opponent (its profile in the schedule): its team is asked for (LeagueTeamInfo) and analysed
+		Assert.EndsWith("%", Label(LoginTests.Screen(output, 1), "AnalysisHeroes/StrongestHeroPowerRatio"));
 		// the opponent of the next match (the stand-in's team that stands for another player): its strongest hero's share of its power
-		string analysis = LoginTests.Screen(output, 1);
+		string analysis = LoginTests.Screen(output, 2);
 		Assert.EndsWith("%", Label(analysis, "AnalysisHeroes/StrongestHeroPowerRatio"));
 		Assert.Contains("TeamAnalysisPopup/ButtonLeagueStatistics: button", analysis);
 		// its league statistics (LeagueCheckTeam) and its schedule (LeagueSchedule): its match against the account, not played yet
-		string statistics = LoginTests.Screen(output, 2);
+		string statistics = LoginTests.Screen(output, 3);
 		Assert.Equal("Arcane", Label(statistics, "TeamAnalysisLeagueInfoPopup/TeamName"));
 		Assert.Equal("Bronze League", Label(statistics, "Statistics/Panel/SeasonStatPrefab/league"));
 		// (the second match of the day when the played one, an hour ago, was on the same day)
-		string schedule = LoginTests.Screen(output, 3), unit = "Schedule/Panel/ListParent/MatchUnit_" + (Today == PlayedDay ? 2 : 1);
+		string schedule = LoginTests.Screen(output, 4), unit = "Schedule/Panel/ListParent/MatchUnit_" + (Today == PlayedDay ? 2 : 1);
 		Assert.Equal("Tester", Label(schedule, unit + "/OpponentName"));
 		Assert.Equal("Upcoming", Label(schedule, unit + "/MatchStatus"));
+		// each tap sends its request once
+		Assert.Single(Regex.Matches(output, "20006 league/check_team"));
+		Assert.Single(Regex.Matches(output, "20005 league/schedule"));
 	}
 
 	// The server stand-in's rules that the jobs rest on, asked directly (after its Auth) with the seed account given.
@@ -262,6 +280,9 @@ public class LeagueTests
 		Assert.Equal(0, Ask(tournament, 200008, "{\"bet1\":2,\"bet2\":1}"));
 		Assert.Equal(0, Ask(tournament, 200008, "{\"bet1\":3,\"bet2\":1}"));
 		Assert.Equal(9007, Ask(tournament, 200008, "{\"bet1\":4,\"bet2\":1}"));
+		// account_season.json: its tournament over (the account's team the winner, Vanguard II the second, as its teams decide), its bet
+		// on both is paid as the vote shows it (TournamentExpectCsv: 1,000 gold for the winner of rank 1, nothing for the second)
+		Assert.Equal(121000, (int)Account("account_season.json").Handle(200009, "tournament", "bet_list", new Newtonsoft.Json.Linq.JObject(), "")["UserInfo"]["Gold"]);
 		// bans of the quarterfinal's opponent (Vanguard, owning every hero): two heroes at most, three changes
 		Assert.Equal(9009, Ask(tournament, 200002, "{\"heroIds\":[1001,1002,1003]}"));
 		Assert.Equal(9009, Ask(tournament, 200002, "{\"heroIds\":[1001,99]}"));
@@ -277,11 +298,47 @@ public class LeagueTests
 		var next = hours.First(h => h.match == 2);
 		Assert.Equal(9009, Ask(league, 20008, "{\"day\":" + played.day + ",\"hour\":" + played.hour + ",\"set\":1,\"order\":2}"));
 		Assert.Equal(0, Ask(league, 20008, "{\"day\":" + next.day + ",\"hour\":" + next.hour + ",\"set\":1,\"order\":2}"));
-		// an account joins a league once: the next LeagueInfo names it
+		// an account joins a league once: the next LeagueInfo names it; outside one, its statistics answer S=-1 (no league data)
 		GameServer.Account join = Account("account_join.json");
+		Assert.Equal(-1, Ask(join, 110000, "{}"));
 		Assert.Equal(0, Ask(join, 20010, "{}"));
 		Assert.Equal(1, (int)join.Handle(20007, "league", "info", new Newtonsoft.Json.Linq.JObject(), "")["Data"]["LeagueNo"]);
 		Assert.Equal(9007, Ask(join, 20010, "{}"));
+	}
+
+	[Fact]
+	public void APlayedSetsCardsPowersAndHeroesMakeItsRewardBonusAndTheTeamsStatistics()
+	{
+		GameServer.Account league = Account("account_league.json");
+		Newtonsoft.Json.Linq.JObject schedule = (Newtonsoft.Json.Linq.JObject)league.Handle(20000, "auth", "leagueinfo", new Newtonsoft.Json.Linq.JObject(), "")["Data"]["Schedule"]["Day"];
+		var next = schedule.Properties().SelectMany(d => ((Newtonsoft.Json.Linq.JObject)d.Value["Hour"]).Properties().Select(h => new { day = d.Name, hour = h.Name, match = (int)h.Value["MATCH_NO"] })).First(h => h.match == 2);
+		string set = "\"day\":" + next.day + ",\"hour\":" + next.hour + ",\"set\":1";
+		// the next match's first set takes Meteor (a card that casts itself) and is played a day later
+		Assert.Equal(0, Ask(league, 20008, "{" + set + ",\"card1Code\":1,\"card1\":2}"));
+		Func<long> clock = GameServer.Account.Clock;
+		long later = GameServer.Account.Now + 86400;
+		try
+		{
+			GameServer.Account.Clock = () => later;
+			Newtonsoft.Json.Linq.JToken bonus = league.Handle(20009, "league", "bonus", Newtonsoft.Json.Linq.JObject.Parse("{\"days\":[" + next.day + "],\"hours\":[" + next.hour + "],\"sets\":[1]}"), "")["Data"]["LeagueRewardBonus"][next.day][next.hour]["1"];
+			Assert.Equal(1, (int)bonus["UseCard"]);
+			Assert.True((int)bonus["UseCount"] >= 1);
+			// the account's team (2,284 as the client rates it) against Arcane (1,398): 62 % of the two, "Good"
+			Assert.Equal("Good", (string)bonus["TeamPower"]);
+			Newtonsoft.Json.Linq.JObject team = (Newtonsoft.Json.Linq.JObject)league.Handle(110003, "stat", "team", new Newtonsoft.Json.Linq.JObject(), "")["Data"];
+			Assert.Equal((int)bonus["UseCount"], (int)team["StrategyCard"]["2"]["Count"]);
+			Assert.Equal(100, (int)team["StrategyCard"]["2"]["Ratio"]);
+			// the team's record (LeagueCheckTeam): its score is its heroes alive at its nine sets' ends, its perfect sets those where none died
+			Newtonsoft.Json.Linq.JObject check = (Newtonsoft.Json.Linq.JObject)league.Handle(20006, "league", "check", Newtonsoft.Json.Linq.JObject.Parse("{\"teamNo\":1}"), "")["Data"];
+			var heroes = league.Handle(110001, "stat", "hero", new Newtonsoft.Json.Linq.JObject(), "")["Data"]["Hero"].Children<Newtonsoft.Json.Linq.JProperty>().Select(h => 9 - (int)h.Value["survival"]).ToList();
+			Assert.Equal(4 * 9 - heroes.Sum(), (int)check["History"]["Score"]);
+			Assert.InRange((int)check["History"]["Perfect"], 9 - heroes.Sum(), 9 - heroes.Max());
+			Assert.Equal((int)bonus["UseCount"], (int)check["StrategyCard"]["2"]["Count"]);
+		}
+		finally
+		{
+			GameServer.Account.Clock = clock;
+		}
 	}
 
 	[Fact]
