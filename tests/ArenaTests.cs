@@ -326,12 +326,15 @@ public class ArenaTests
 	{
 		string output = Run(System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Concat(ChaseToStage2, new[] { "tap ContinuePopup/ContinueButton", "wait 60", "screen" })));
 
-		// the continue is paid on the server (SpecterChaseRebirth, no error) and the chase goes on to its end
+		// the continue is paid on the server (SpecterChaseRebirth, no error); the chase's clock goes on from the loss's time
+		// (00:05) to a new ending: lost again, it asks again
 		string lost = LoginTests.Screen(output, 7), after = LoginTests.Screen(output, 8);
 		Assert.Contains("ContinuePopup/ContinueButton: button", lost);
-		Assert.DoesNotContain("ContinuePopup", after);
+		Assert.Contains("220004 specterchase/rebirth -> S=0", output);
+		Assert.Contains("UI_GameTime: label \"00:05\"", lost);
+		Assert.DoesNotContain("UI_GameTime: label \"00:05\"", after);
 		Assert.DoesNotContain("MsgPopupPanel", after);
-		Assert.Contains("SceneEndingUIRoot/TouchUI: button", after);
+		Assert.Contains("ContinuePopup/GiveupButton: button", after);
 	}
 
 	[Fact]

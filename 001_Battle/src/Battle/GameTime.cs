@@ -21,6 +21,14 @@ namespace Battle
 
 		public int CurrentFrame { get; private set; }
 
+		/// <summary>
+		/// A continued battle's clock goes on from the frame where the one before it stopped.
+		/// </summary>
+		public void ContinueFrom(int frame)
+		{
+			this.CurrentFrame = frame;
+		}
+
 		public void Tick()
 		{
 			this.CurrentFrame++;

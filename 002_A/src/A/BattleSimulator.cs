@@ -163,7 +163,7 @@ namespace A
 
 		/// <summary>
 		/// The chase goes on after a continue: a new chase of the same heroes, each standing and
-		/// facing where it stood, with the continue counted.
+		/// facing where it stood, with the continue counted, from the frame where the lost one ended.
 		/// </summary>
 		public void ChangeChaseHeroes()
 		{
@@ -177,7 +177,15 @@ namespace A
 				metadata.ContinueDirection[hero.HeroIndex] = hero.Direction;
 			}
 			metadata.ContinueCount++;
+			MatchRecord record = this.BattleHistory;
+			int frame = this.Frame;
 			this.Logic = new ChaseBattle(setting);
+			// its clock and record go on from the lost chase's last frame
+			this.Logic.GameTime.ContinueFrom(frame);
+			foreach (FrameChanges changes in record.Frames)
+			{
+				this.BattleHistory.Frames.Add(changes);
+			}
 		}
 	}
 
