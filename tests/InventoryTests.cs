@@ -178,16 +178,20 @@ public class InventoryTests
 	public void TheSkillPreviewPlaysAPresetAndGoesBackToTheCollection()
 	{
 		string output = LoginTests.Run("account_named.json", LoginTests.FromLobby(HeroInfo.Concat(new[] {
-			"tap CollectionHeroInfoPopup/ButtonSkill", "wait 10", "scene", "tap Skills/Button_2", "wait 1", "wait 90", "screen", "tap ButtonBack", "wait 15", "screen" }).ToArray()));
+			"tap CollectionHeroInfoPopup/ButtonNext", "tap CollectionHeroInfoPopup/ButtonNext", "tap CollectionHeroInfoPopup/ButtonSkill", "wait 10", "scene",
+			"tap Skills/Button_0", "wait 5", "screen", "tap Skills/Button_2", "wait 1", "wait 85", "screen", "tap ButtonBack", "wait 15", "screen" }).ToArray()));
 
-		// the skill scene; its ultimate button plays the hero's preset of that slot (SkillPresetCSV: its Active01 skill); back goes to
-		// the lobby with the collection open again
+		// the skill scene of the third hero (Mira); each button plays the hero's preset of its slot (SkillPresetCSV): the basic
+		// skill her attack, the ultimate her ultimate; the team HP bars stand full; back goes to the lobby with the collection open again
 		Assert.StartsWith("SceneBattleSkill", LoginTests.Screen(output, 1));
-		Assert.Contains("UI Root/SkillName: label \"[FFFFFF]Aldric Skill[-] [FFFFFF](Physical)[-]\"", LoginTests.Screen(output, 2));
+		Assert.Contains("UI Root/SkillName: label \"[FFFFFF]Mira Attack[-] [FFFFFF](Magic)[-]\"", LoginTests.Screen(output, 2));
+		Assert.Contains("UI Root/MyTeamHP: slider 1", LoginTests.Screen(output, 2));
+		Assert.Contains("UI Root/EnemyTeamHP: slider 1", LoginTests.Screen(output, 2));
+		Assert.Contains("UI Root/SkillName: label \"[FFFFFF]Mira Ultimate[-] [FFFFFF](Magic)[-]\"", LoginTests.Screen(output, 3));
 		// the preview's battle runs on, past a battle's time limit, with no error popup ending it
-		Assert.Matches("UI Root/UI_GameTime: label \"01:4\\d\"", LoginTests.Screen(output, 2));
-		Assert.DoesNotContain("MsgPopupPanel", LoginTests.Screen(output, 2));
-		string back = LoginTests.Screen(output, 3);
+		Assert.Matches("UI Root/UI_GameTime: label \"01:4\\d\"", LoginTests.Screen(output, 3));
+		Assert.DoesNotContain("MsgPopupPanel", LoginTests.Screen(output, 3));
+		string back = LoginTests.Screen(output, 4);
 		Assert.StartsWith("SceneMain", back);
 		Assert.Contains("UI Root/CollectionPopup/Tabs/Equipments: button", back);
 	}

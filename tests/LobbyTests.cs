@@ -312,7 +312,7 @@ public class LobbyTests
 		string[] console = { "tap Button_Option", "tap Panel_Dev/Button_Test" };
 		string output = LoginTests.InLobby("account_lobby.json development=true", console[0], console[1], "type CheatInput give me gold", "wait 1", "screen",
 			"tap MsgPopupPanel/Button_Confirm", console[0], console[1], "type CheatInput TOWN SPECTER_RESET_TICKET 1", "wait 1", "screen",
-			console[0], console[1], "type CheatInput cheat skin 100101", "wait 5", "scene");
+			console[0], console[1], "type CheatInput cheat skin 100201", "wait 5", "screen");
 
 		// a command the server does not know is refused in the error shape
 		Shows(LoginTests.Screen(output, 1),
@@ -321,7 +321,9 @@ public class LobbyTests
 		// one the client's own code sends is carried out
 		Assert.DoesNotContain("MsgPopupPanel/PopupMessage", LoginTests.Screen(output, 2));
 		Assert.Contains("/g.php 300000 cheat/command -> S=0", output);
+		// the skin's hero (Kest) previews its ultimate
 		Assert.StartsWith("SceneBattleSkill", LoginTests.Screen(output, 3));
+		Assert.Contains("UI Root/HeroName: label \"Kest (Default) 미리보기\"", LoginTests.Screen(output, 3));
 	}
 
 	[Fact]
