@@ -269,7 +269,7 @@ public class ExploreTests
 		string[] account = { "type nicknameLabel Rookie", "tap NicknamePanel/ButtonEnter", "tap MsgPopupPanel/Button_Ok", "wait 8",
 			"tap TeamGrid/Team1", "tap TeamListPanel/ButtonSelect", "wait 2", "tap TeamSelectionPanel/ConfirmSelectButton", "wait 30", "screen",
 			"tap Panel_Guide(Clone)/BackAlpha", "wait 5", "screen", "tap tutorialBalloon/back_alpha", "wait 2" };
-		string[] battle = { "tap ButtonStartStage", "wait 60", "tap SceneEndingUIRoot/TouchUI", "wait 10", "screen",
+		string[] battle = { "tap ButtonStartStage", "wait 60", "tap SceneEndingUIRoot/TouchUI", "wait 15", "screen",
 			"tap Panel_Guide(Clone)/ButtonSkipTutorial", "tap MsgPopupPanel/Button_Confirm", "wait 5", "tap UI Root/Button_Login", "wait 40", "screen" };
 		string[] talk = Enumerable.Repeat(new[] { "tap BackAlpha", "wait 2" }, 5).SelectMany(t => t).ToArray();
 		string output = LoginTests.Run("account.json", prologue.Concat(talk).Concat(account).Concat(ToSetup("Stage_100101", battle)).ToArray());
@@ -292,5 +292,7 @@ public class ExploreTests
 		string lobby = LoginTests.Screen(output, 4);
 		Assert.StartsWith("SceneMain", lobby);
 		Assert.DoesNotContain("Panel_Guide(Clone)/GuideLeftObject/TextPanel0/Text", lobby);
+		// no exception on the way (the prologue raid's ending left the time scale frozen for the battle's actors)
+		Assert.DoesNotContain("Exception", LoginTests.Errors);
 	}
 }

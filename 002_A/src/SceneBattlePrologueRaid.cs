@@ -69,6 +69,8 @@ public class SceneBattlePrologueRaid : SceneBattleRaid
             // Clearing the tutorial id marks the prologue as finished before moving on to account
             // creation.
             TutorialManager.Instance.SetCurrentTutorialId(0);
+            // the ending froze the time scale (ProcessPrologueEnding): the next battles start unfrozen
+            ResumeBattle();
 
             SceneManager.Instance.ChangeScene("SceneAccountCreate", false);
         }
