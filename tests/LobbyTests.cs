@@ -331,6 +331,7 @@ public class LobbyTests
 	{
 		string output = LoginTests.InLobby("account_lobby.json development=true", "tap Button_Option", "tap Panel_Dev/Button_Simulator", "wait 5",
 			"tap Panel_LeftTeam/Grid/Hero_0/Button_Select", "screen", "tap Unit_HeroList_1001",
+			"tap Panel_RightTeam/Grid/Hero_0/Button_Select", "tap Unit_HeroList_15201", "tap Button_Raid", "wait 5", "screen", "wait 120", "scene",
 			"tap Panel_RightTeam/Grid/Hero_0/Button_Select", "tap Unit_HeroList_1002", "screen",
 			"tap Button_Play", "wait 60", "tap SceneEndingUIRoot/TouchUI", "wait 20", "screen");
 
@@ -339,11 +340,18 @@ public class LobbyTests
 			"Panel_RightTeam/Grid/Hero_4/heroName: label \"없음\"",
 			"Popup_HeroSelect/title: label \"영웅 선택 : Left - 1\"",
 			"Popup_HeroSelect/Scroll View/Grid/Unit_HeroList_1002: button");
-		Shows(LoginTests.Screen(output, 2),
+		// the raid (the minotaur on the right) fights under the boss's HP bar, its result panel hidden until the end; with no raid
+		// of the account's (no result to send) it goes back to the simulator
+		string raid = LoginTests.Screen(output, 2);
+		Assert.StartsWith("SceneBattleRaid", raid);
+		Assert.Contains("UI Root/UI_RaidBossHP/Name_Boss: label", raid);
+		Assert.DoesNotContain("RaidBattleResult", raid);
+		Assert.StartsWith("SceneBattleSimulator", LoginTests.Screen(output, 3));
+		Shows(LoginTests.Screen(output, 4),
 			"Panel_LeftTeam/Grid/Hero_0/heroName: label \"1001 : Aldric\"",
 			"Panel_RightTeam/Grid/Hero_0/heroName: label \"1002 : Kest\"");
 		// its battle (a PvE stage's, with the two teams; the heroes wear their default skins) runs to its result
-		string result = LoginTests.Screen(output, 3);
+		string result = LoginTests.Screen(output, 5);
 		Assert.StartsWith("SceneBattlePVE", result);
 		Assert.Contains("UI Root/PVEStageResult/", result);
 	}
