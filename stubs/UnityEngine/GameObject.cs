@@ -86,6 +86,10 @@ namespace UnityEngine
 		{
 			foreach (Component c in components)
 				if (type.IsInstanceOfType(c)) return c;
+			// a scene's UI panels (the children of its "UI Root") hold no camera: only its camera objects do
+			if (type == typeof(Camera) && transformComponent.parentRef != null && transformComponent.parentRef.gameObject.name == "UI Root"
+				&& name.IndexOf("cam", StringComparison.OrdinalIgnoreCase) < 0)
+				return null;
 			if (isPlaceholder && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !destroyed && (EngineLoop.PlaceholderHolds == null || EngineLoop.PlaceholderHolds(type))
 				&& !EngineLoop.OtherSceneClass(this, type))
 				return EngineLoop.AddComponent(this, type, true);
