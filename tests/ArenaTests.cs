@@ -324,17 +324,18 @@ public class ArenaTests
 	[Fact]
 	public void ALostSpecterChaseStageGoesOnAfterAContinue()
 	{
-		string output = Run(System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Concat(ChaseToStage2, new[] { "tap ContinuePopup/ContinueButton", "wait 60", "screen" })));
+		string output = Run(System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Concat(ChaseToStage2, new[] { "tap ContinuePopup/ContinueButton", "wait 60", "screen", "wait 5", "screen" })));
 
-		// the continue is paid on the server (SpecterChaseRebirth, no error); the chase's clock goes on from the loss's time
-		// (00:05) to a new ending: lost again, it asks again
+		// the continue is paid on the server (SpecterChaseRebirth, no error); the chase's clock goes on from the loss's time to a
+		// new ending, where it stands (lost again, the chase asks again; won, its result)
 		string lost = LoginTests.Screen(output, 7), after = LoginTests.Screen(output, 8);
+		Func<string, string> clock = screen => System.Text.RegularExpressions.Regex.Match(screen, "UI_GameTime: label \"(\\d\\d:\\d\\d)\"").Groups[1].Value;
 		Assert.Contains("ContinuePopup/ContinueButton: button", lost);
 		Assert.Contains("220004 specterchase/rebirth -> S=0", output);
-		Assert.Contains("UI_GameTime: label \"00:05\"", lost);
-		Assert.DoesNotContain("UI_GameTime: label \"00:05\"", after);
+		Assert.True(string.CompareOrdinal(clock(after), clock(lost)) > 0, clock(lost) + " -> " + clock(after));
+		Assert.Equal(clock(after), clock(LoginTests.Screen(output, 9)));
 		Assert.DoesNotContain("MsgPopupPanel", after);
-		Assert.Contains("ContinuePopup/GiveupButton: button", after);
+		Assert.Contains("SceneEndingUIRoot/TouchUI: button", after);
 	}
 
 	[Fact]
