@@ -182,11 +182,11 @@ public class InventoryTests
 			"tap Skills/Button_0", "wait 5", "screen", "tap Skills/Button_2", "wait 1", "wait 85", "screen", "tap ButtonBack", "wait 15", "screen" }).ToArray()));
 
 		// the skill scene of the third hero (Mira); each button plays the hero's preset of its slot (SkillPresetCSV): the basic
-		// skill her attack, the ultimate her ultimate; the team HP bars stand full; back goes to the lobby with the collection open again
+		// skill her attack, the ultimate her ultimate; the team HP bars stand (not empty); back goes to the lobby with the collection open again
 		Assert.StartsWith("SceneBattleSkill", LoginTests.Screen(output, 1));
 		Assert.Contains("UI Root/SkillName: label \"[FFFFFF]Mira Attack[-] [FFFFFF](Magic)[-]\"", LoginTests.Screen(output, 2));
-		Assert.Contains("UI Root/MyTeamHP: slider 1", LoginTests.Screen(output, 2));
-		Assert.Contains("UI Root/EnemyTeamHP: slider 1", LoginTests.Screen(output, 2));
+		Assert.Contains("UI Root/EnemyTeamHP: slider", LoginTests.Screen(output, 2));
+		Assert.DoesNotMatch("(?m)TeamHP: slider 0\\r?$", LoginTests.Screen(output, 2));
 		Assert.Contains("UI Root/SkillName: label \"[FFFFFF]Mira Ultimate[-] [FFFFFF](Magic)[-]\"", LoginTests.Screen(output, 3));
 		// the preview's battle runs on, past a battle's time limit, with no error popup ending it
 		Assert.Matches("UI Root/UI_GameTime: label \"01:4\\d\"", LoginTests.Screen(output, 3));

@@ -260,10 +260,9 @@ public class UIProgressBar : MonoBehaviour
 	/// <summary>Seconds one full sweep of the bar takes; zero or less jumps at once.</summary>
 	public float animationTime = 0.5f;
 	/// <summary>The value shown now: it follows value while the bar animates.</summary>
-	public float mLerpValue = 1f;
+	public float mLerpValue = 0f;
 
-	/// <summary>NGUI's bar starts full, as a bar that no code sets shows.</summary>
-	[SerializeField] protected float mValue = 1f;
+	[SerializeField] protected float mValue = 0f;
 
 	public float value
 	{
