@@ -333,12 +333,16 @@ public class ArenaTests
 	[Fact]
 	public void ALostSpecterChaseStageGoesOnAfterAContinue()
 	{
-		string output = Run(System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Concat(ChaseToStage2, new[] { "tap ContinuePopup/ContinueButton", "wait 60", "screen" })));
+		string output = Run(System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Concat(ChaseToStage2, new[] { "tap ContinuePopup/ContinueButton", "wait 60", "screen", "wait 5", "screen" })));
 
-		// the continue is paid on the server (SpecterChaseRebirth, no error) and the chase goes on to its end
+		// the continue is paid on the server (SpecterChaseRebirth, no error); the chase's clock goes on from the loss's time to a
+		// new ending, where it stands (lost again, the chase asks again; won, its result)
 		string lost = LoginTests.Screen(output, 7), after = LoginTests.Screen(output, 8);
+		Func<string, string> clock = screen => System.Text.RegularExpressions.Regex.Match(screen, "UI_GameTime: label \"(\\d\\d:\\d\\d)\"").Groups[1].Value;
 		Assert.Contains("ContinuePopup/ContinueButton: button", lost);
-		Assert.DoesNotContain("ContinuePopup", after);
+		Assert.Contains("220004 specterchase/rebirth -> S=0", output);
+		Assert.True(string.CompareOrdinal(clock(after), clock(lost)) > 0, clock(lost) + " -> " + clock(after));
+		Assert.Equal(clock(after), clock(LoginTests.Screen(output, 9)));
 		Assert.DoesNotContain("MsgPopupPanel", after);
 		Assert.Contains("SceneEndingUIRoot/TouchUI: button", after);
 	}

@@ -340,7 +340,7 @@ public class LobbyTests
 		string[] console = { "tap Button_Option", "tap Panel_Dev/Button_Test" };
 		string output = LoginTests.InLobby("account_lobby.json development=true", console[0], console[1], "type CheatInput give me gold", "wait 1", "screen",
 			"tap MsgPopupPanel/Button_Confirm", console[0], console[1], "type CheatInput TOWN SPECTER_RESET_TICKET 1", "wait 1", "screen",
-			console[0], console[1], "type CheatInput cheat skin 100101", "wait 5", "scene");
+			console[0], console[1], "type CheatInput cheat skin 100201", "wait 5", "screen");
 
 		// a command the server does not know is refused in the error shape
 		Shows(LoginTests.Screen(output, 1),
@@ -349,7 +349,9 @@ public class LobbyTests
 		// one the client's own code sends is carried out
 		Assert.DoesNotContain("MsgPopupPanel/PopupMessage", LoginTests.Screen(output, 2));
 		Assert.Contains("/g.php 300000 cheat/command -> S=0", output);
+		// the skin's hero (Kest) previews its ultimate
 		Assert.StartsWith("SceneBattleSkill", LoginTests.Screen(output, 3));
+		Assert.Contains("UI Root/HeroName: label \"Kest (Default) 미리보기\"", LoginTests.Screen(output, 3));
 	}
 
 	[Fact]
@@ -357,6 +359,7 @@ public class LobbyTests
 	{
 		string output = LoginTests.InLobby("account_lobby.json development=true", "tap Button_Option", "tap Panel_Dev/Button_Simulator", "wait 5",
 			"tap Panel_LeftTeam/Grid/Hero_0/Button_Select", "screen", "tap Unit_HeroList_1001",
+			"tap Panel_RightTeam/Grid/Hero_0/Button_Select", "tap Unit_HeroList_15201", "tap Button_Raid", "wait 5", "screen", "wait 120", "scene",
 			"tap Panel_RightTeam/Grid/Hero_0/Button_Select", "tap Unit_HeroList_1002", "screen",
 			"tap Button_Play", "wait 60", "tap SceneEndingUIRoot/TouchUI", "wait 20", "screen");
 
@@ -365,12 +368,19 @@ public class LobbyTests
 			"Panel_RightTeam/Grid/Hero_4/heroName: label \"없음\"",
 			"Popup_HeroSelect/title: label \"영웅 선택 : Left - 1\"",
 			"Popup_HeroSelect/Scroll View/Grid/Unit_HeroList_1002: button");
-		Shows(LoginTests.Screen(output, 2),
+		// the raid (the minotaur on the right) fights under the boss's HP bar, its result panel hidden until the end; with no raid
+		// of the account's (no result to send) it goes back to the simulator
+		string raid = LoginTests.Screen(output, 2);
+		Assert.StartsWith("SceneBattleRaid", raid);
+		Assert.Contains("UI Root/UI_RaidBossHP/Name_Boss: label", raid);
+		Assert.DoesNotContain("RaidBattleResult", raid);
+		Assert.StartsWith("SceneBattleSimulator", LoginTests.Screen(output, 3));
+		Shows(LoginTests.Screen(output, 4),
 			"Panel_LeftTeam/Grid/Hero_0/heroName: label \"1001 : Aldric\"",
 			"Panel_RightTeam/Grid/Hero_0/heroName: label \"1002 : Kest\"");
 		// its battle (a PvE stage's, with the two teams; the heroes wear their default skins) runs to its end; its clear is refused
 		// (no stage was entered with PVEIsPossibleStage), which the client says, and credits nothing
-		string result = LoginTests.Screen(output, 3);
+		string result = LoginTests.Screen(output, 5);
 		Assert.StartsWith("SceneBattlePVE", result);
 		Assert.Contains("/g.php 30000 pve/stage_clear -> S=9001", output);
 		Assert.Contains("MsgPopupPanel/ErrorLabel: label \"Code : 30000, 9001\"", result);
