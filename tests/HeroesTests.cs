@@ -58,7 +58,8 @@ public class HeroesTests
 			"tap HeroInfoPopup(Clone)/ButtonGradeUp", "wait 1", "tap HeroInfoGradeUpPopup/ButtonConfirm", "wait 3", "screen",
 			"tap HeroInfoPopup(Clone)/ButtonExpUp", "wait 1", "tap MsgPopupPanel/Button_Ok", "wait 3", "screen",
 			"tap TranCutsceneRoot(Clone)/ButtonClose", "wait 1", "tap HeroInfoPopup(Clone)/ButtonClose", "wait 1",
-			"tap PVETeam/Slot3/Hero_2", "wait 2", "tap HeroInfoPopup(Clone)/ButtonGradeUp", "wait 1", "tap HeroInfoGradeUpPopup/ButtonConfirm", "wait 3",
+			"tap PVETeam/Slot3/Hero_2", "wait 2", "tap HeroInfoPopup(Clone)/ButtonGradeUp", "wait 1", "screen", "tap HeroInfoGradeUpPopup/ButtonInstant", "wait 2",
+			"tap HeroInfoGradeUpPopup/ButtonConfirm", "wait 3",
 			"tap HeroInfoPopup(Clone)/ButtonExpUp", "wait 1", "screen", "tap MsgPopupPanel/Button_Confirm", "wait 1", "tap HeroInfoPopup(Clone)/ButtonClose", "wait 1",
 			"tap PVETeam/Slot4/Hero_3", "wait 3", "screen");
 
@@ -69,10 +70,16 @@ public class HeroesTests
 		string promoted = LoginTests.Screen(output, 2);
 		Assert.Contains("HeroInfoPopup(Clone)/HeroLevelText: label \"Lv.40\"", promoted);
 		Assert.Contains("TranCutsceneRoot(Clone)/GradeUpRewardLabel: label \"Skills now reach level 5; 4 rune slots open.\"", promoted);
-		// Mira's runs 5 hours: no ticket is left to end it
-		Assert.Contains("MsgPopupPanel/PopupMessage: label \"You do not have enough promotion tickets.\"", LoginTests.Screen(output, 3));
+		// Mira's needs 5 tickets and none is left: the instant button's cover lies over it and takes the tap, so only the timed one starts
+		string covered = LoginTests.Screen(output, 3);
+		Assert.Contains("HeroInfoGradeUpPopup/ButtonInstant/ButtonInstantDisable: sprite", covered);
+		Assert.DoesNotContain("ButtonConfirm/ButtonDisable", covered);
+		// it runs 5 hours: no ticket is left to end it
+		string confirmed = LoginTests.Screen(output, 4);
+		Assert.Contains("MsgPopupPanel/PopupMessage: label \"You do not have enough promotion tickets.\"", confirmed);
+		Assert.Contains("HeroInfoPopup(Clone)/HeroExpRate: label \"4h 59m", confirmed);
 		// Yuria's promotion is over: a tap on her thumb ends it for nothing, her power rises
-		string ended = LoginTests.Screen(output, 4);
+		string ended = LoginTests.Screen(output, 5);
 		Assert.Contains("gold: label \"30,000\"", ended);
 		Assert.Contains("PVETeam/Slot4/Power: label \"1,304\"", ended);
 		Assert.Contains("TranCutsceneRoot(Clone)/ButtonClose: button", ended);

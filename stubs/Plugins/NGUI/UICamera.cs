@@ -45,10 +45,10 @@ public class UICamera : MonoBehaviour
 		return mRayHit;
 	}
 
-	/// <summary>Taps the object as a touch would: OnPress(true), OnPress(false), then OnClick (UIButton.onClick, UIEventTrigger.onClick, UIToggle and the game's own OnClick handlers all hear it). False when input is blocked, the object is inactive or its button is disabled.</summary>
+	/// <summary>Taps the object as a touch would: OnPress(true), OnPress(false), then OnClick (UIButton.onClick, UIEventTrigger.onClick, UIToggle and the game's own OnClick handlers all hear it). False when input is blocked, the object is inactive or its button is disabled; a cover shown over it takes the touch.</summary>
 	public static bool Tap(GameObject go)
 	{
-		if (!Begin(go)) return false;
+		if (!Begin(ref go)) return false;
 		try
 		{
 			Notify(go, "OnPress", true);
@@ -66,7 +66,7 @@ public class UICamera : MonoBehaviour
 	/// the touch ends over surface (the object dropped on), or over the object itself.</summary>
 	public static bool Drag(GameObject go, Vector2 delta, GameObject surface = null)
 	{
-		if (!Begin(go)) return false;
+		if (!Begin(ref go)) return false;
 		try
 		{
 			currentTouch.dragged = go;
@@ -91,7 +91,7 @@ public class UICamera : MonoBehaviour
 	public static bool Type(GameObject go, string text)
 	{
 		UIInput input = go != null ? go.GetComponent<UIInput>() : null;
-		if (input == null || !Begin(go)) return false;
+		if (input == null || !Begin(ref go)) return false;
 		try
 		{
 			input.isSelected = true;
@@ -106,7 +106,7 @@ public class UICamera : MonoBehaviour
 		return true;
 	}
 
-	static bool Begin(GameObject go)
+	static bool Begin(ref GameObject go)
 	{
 		if (go == null || BlockInteraction || !go.activeInHierarchy) return false;
 		// A disabled button turns its object's collider off: no touch reaches the object.
@@ -114,6 +114,15 @@ public class UICamera : MonoBehaviour
 		if (button != null && !button.colliderEnabled) return false;
 		// nor an object whose collider the code turned off
 		if (Array.Exists(go.GetComponents<Collider>(), c => !c.enabled)) return false;
+		// NGUI's raycast gives the touch to the nearest collider: a cover (a child widget with a collider and no handler of its
+		// own, drawn over the object while the code shows it) takes it, and the object beneath hears nothing
+		foreach (Transform child in go.transform)
+			if (child.gameObject.activeSelf && child.GetComponents<UIWidget>().Length > 0 && Array.Exists(child.GetComponents<Collider>(), c => c.enabled)
+				&& !Array.Exists(child.GetComponents<MonoBehaviour>(), m => m.GetType().GetMethod("OnClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic) != null))
+			{
+				go = child.gameObject;
+				break;
+			}
 		hoveredObject = go;
 		currentTouch = new MouseOrTouch { current = go, pressed = go, pos = new Vector2(Screen.width * 0.5f, Screen.height * 0.5f) };
 		return true;
