@@ -187,7 +187,13 @@ namespace GameServer
 			{
 				season["Avg" + sum] = (long)season[sum] / sets;
 			}
-			return new JObject(new JProperty("Season", new JObject(new JProperty(ServerTime(Now).Year.ToString(), new JObject(new JProperty(LeagueState["SeasonId"].ToString(), season))))));
+			// the grade's most valuable heroes (ChampBest, ChampLast: the account's hero with the most kills of each played set, how often;
+			// the season's most often)
+			var mvps = TeamSets(MyTeamNo).Select(s => (int)s.OrderByDescending(h => (long)h["kill"]).First()["idx"]).GroupBy(i => i).OrderByDescending(g => g.Count()).ToList();
+			string gradeNo = LeagueState["LeagueInfo"]["GRADE"].ToString();
+			return new JObject(new JProperty("Season", new JObject(new JProperty(ServerTime(Now).Year.ToString(), new JObject(new JProperty(LeagueState["SeasonId"].ToString(), season))))),
+				new JProperty("ChampBest", new JObject(new JProperty(gradeNo, new JObject(mvps.Select(g => new JProperty(g.Key.ToString(), g.Count())))))),
+				new JProperty("ChampLast", new JObject(new JProperty(gradeNo, new JObject(new JProperty(ServerTime(Now).Year.ToString(), new JObject(mvps.Take(1).Select(g => new JProperty(LeagueState["SeasonId"].ToString(), g.Key)))))))));
 		}
 
 		/// <summary>StatLeagueCategory {type, count}: the best heroes of the league in that category, at most count.</summary>
