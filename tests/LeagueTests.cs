@@ -32,13 +32,15 @@ public class LeagueTests
 			"tap tactics/Aggressive", "tap CardStatusUI/Slot1", "wait 1", "tap StrategyCard_1", "tap ButtonClose", "tap TeamComparePanel/ButtonBack", "wait 3",
 			"tap NextMatchUnit/SetInteraction", "wait 3", "screen", "tap TeamComparePanel/ButtonBack", "wait 3",
 			"tap MatchUnit_3/Set1", "wait 3", "screen", "tap TeamComparePanel/ButtonBack", "wait 3", "tap Tabs/Tab_LeagueStanding", "wait 2", "screen",
-			"tap Tabs/Tab_LeagueSchedule", "wait 2", "tap Days/" + PlayedDay + "/Normal", "tap MatchUnit_1/VsMatchRecordButton", "wait 3", "screen"));
+			"tap Tabs/Tab_LeagueSchedule", "wait 2", "tap Days/" + PlayedDay + "/Normal", "tap MatchUnit_1/VsMatchRecordButton", "wait 3", "screen",
+			"tap GameScoreUI/Sets/Match1/Button", "wait 3", "screen"));
 
 		// the schedule: the played match against the stand-in's first team
 		string schedule = LoginTests.Screen(output, 1);
 		Assert.StartsWith("SceneLeagueNew", schedule);
 		Assert.Equal("Vanguard", Label(schedule, "MatchUnit_1/OpponentName"));
 		Assert.Equal("Not checked", Label(schedule, "MatchUnit_1/Set1/MatchResult"));
+		Assert.Equal("Bronze League Season 1", Label(schedule, "LeagueInfo/LeagueGradeAndSeason"));
 		// the set's summary gives its gold (a won set 100, a lost one 30) and, watched within two hours, the match's latest reward
 		// (LeagueGradeCSV: 50 bluestones); it opens its combat analysis
 		string analysis = LoginTests.Screen(output, 2);
@@ -79,6 +81,8 @@ public class LeagueTests
 		string score = LoginTests.Screen(output, 10);
 		Assert.Equal("Vanguard", Label(score, "GameScoreUI/EnemyName"));
 		Assert.Equal(Label(analysis, "TimeHpGraph_Small/TimeHpGraph/TimeLabel"), Label(score, "GameScoreUI/Sets/Match1/BattleDuration"));
+		// its button opens the set's analysis again
+		Assert.Equal(gold, Label(LoginTests.Screen(output, 11), "Panel_CombatAnalysisPVP/CommonInfo/RewardGold"));
 	}
 
 	[Fact]
@@ -102,26 +106,30 @@ public class LeagueTests
 	public void TheStatisticsTabShowsTheLeaguesBestHeroesTheAccountsHeroesAHerosDetailAndItsTeamFromThePlayedSets()
 	{
 		string output = LoginTests.Run("account_league.json", LoginTests.FromLobby("tap Menus/League", "wait 5", "tap Tabs/Tab_LeagueStatistics", "wait 3", "screen",
-			"tap HeroStatisticsUnitPrefab(Clone)", "wait 3", "screen", "tap Kill/More", "wait 3", "screen"));
+			"tap Tab_TeamStatistics", "wait 1", "screen", "tap Tab_SeasonStatistics", "wait 1", "screen", "tap Tab_HeroStatistics", "wait 1",
+			"tap HeroStatisticsUnitPrefab(Clone)", "wait 3", "screen", "tap StatisticsTabs/Tab_LeagueStatistics", "tap Kill/More", "wait 3", "screen"));
 
 		// the server stand-in's statistics of the played match's three sets: the league's best three heroes of each category
 		string screen = LoginTests.Screen(output, 1);
 		Assert.Equal("Most kills", Label(screen, "Panel_LeagueStatistics/Kill/StatisticsName"));
 		Assert.Contains(Label(screen, "Panel_LeagueStatistics/Kill/Ranking/Rank1/PlayerName"), new[] { "Tester", "Vanguard" });
 		Assert.Contains(Label(screen, "Panel_LeagueStatistics/Heal/Ranking/Rank3/PlayerName"), new[] { "Tester", "Vanguard" });
-		// each of the account's four heroes played the three sets; the team played one match, won or lost
-		Assert.Equal(4, Regex.Matches(screen, "HeroStatisticsUnitPrefab\\(Clone\\)/SetCount: label \"3\"").Count);
-		Assert.Equal("1", Label(screen, "Panel_TeamStatistics/Matches/value"));
-		Assert.Equal(1, int.Parse(Label(screen, "Panel_TeamStatistics/Wins/value")) + int.Parse(Label(screen, "Panel_TeamStatistics/Losses/value")));
-		// the season (StatSeason): its league and the match's result
-		Assert.Equal("Bronze League", Label(screen, "Panel_SeasonStatistics/Seasons/Season1/league"));
-		Assert.Matches("^[01] W [01] L$", Label(screen, "Panel_SeasonStatistics/Seasons/Season1/result"));
-		// a hero's detail (StatHeroDetail): the three sets it joined, the latest of them last
-		string detail = LoginTests.Screen(output, 2);
+		// its tabs: the team played one match, won or lost
+		string team = LoginTests.Screen(output, 2);
+		Assert.Equal("1", Label(team, "Panel_TeamStatistics/Matches/value"));
+		Assert.Equal(1, int.Parse(Label(team, "Panel_TeamStatistics/Wins/value")) + int.Parse(Label(team, "Panel_TeamStatistics/Losses/value")));
+		// the season (StatSeason): its league and the match's result, and the grade's most valuable hero (the account's best killer)
+		string season = LoginTests.Screen(output, 3);
+		Assert.Equal("Bronze League", Label(season, "Panel_SeasonStatistics/Seasons/Season1/league"));
+		Assert.Matches("^[01] W [01] L$", Label(season, "Panel_SeasonStatistics/Seasons/Season1/result"));
+		Assert.NotEqual("", Label(season, "Panel_SeasonStatistics/Mvp/Bronze/HeroName"));
+		// each of the account's four heroes played the three sets; a hero's detail (StatHeroDetail): the three sets it joined, the latest of them last
+		string detail = LoginTests.Screen(output, 4);
+		Assert.Equal(4, Regex.Matches(detail, "HeroStatisticsUnitPrefab\\(Clone\\)/SetCount: label \"3\"").Count);
 		Assert.Equal("3times", Label(detail, "DetailPopup/CurrentSeason/SetJoin"));
 		Assert.Equal("Joined", Label(detail, "DetailPopup/Recent/Set5/Joined"));
 		// the kill category's whole ranking (StatLeagueCategory): the eight heroes of the played match, the best first
-		string category = LoginTests.Screen(output, 3);
+		string category = LoginTests.Screen(output, 5);
 		Assert.Equal(Label(screen, "Panel_LeagueStatistics/Kill/Ranking/Rank1/StatValue"), Label(category, "StatLeagueTopPopup/Rows/Row1/StatValue"));
 		Assert.Equal(8, Regex.Matches(category, "StatLeagueTopPopup/Rows/Row[0-9]+/HeroName: label \"[A-Za-z]+\"").Count);
 		// its title and note (30068 and GlobalConstants' 30101, which the stage enemy team names no longer take)
