@@ -136,6 +136,8 @@ public class ShopTests
 		Assert.StartsWith("SceneShop", shop);
 		Shows(shop, "CashPanel/Grid/IAP_10002/GoodsName: label \"550 Bluestones\"", "CashPanel/Grid/IAP_10002/GoodsPrice: label \"$4.99\"",
 			"Panel_DailyBluestoneShopPopup/PurchaseButton: button");
+		// a row's bonus (UnitIAPList)
+		Assert.Contains("CashPanel/Grid/IAP_10002/BonusObject/BonusAmountLabel: label \"+ 50 Bluestones\"", shop);
 		// the billing stand-in answers that nothing was paid: IAPManager's cancel popup, and no bluestones
 		for (int i = 3; i <= 4; i++)
 		{
