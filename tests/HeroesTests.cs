@@ -188,7 +188,8 @@ public class HeroesTests
 		string output = RunOn("account_heroes.json", "tap Menus/Team", "wait 3", "tap PVETeam/Slot1/Hero_0", "wait 2", "tap ButtonRecommend", "wait 2",
 			"tap ButtonDetailStat", "wait 1", "screen", "tap ButtonDetailStat", "tap ButtonUnequipAll", "wait 1", "tap MsgPopupPanel/Button_Ok", "wait 2", "screen", "tap BaseInfoTab/Equip/Slot1", "wait 2", "screen",
 			"tap EquipList_406", "wait 1", "tap ItemEquipSelectedPopupPrefab(Clone)/ButtonItemEquip", "wait 1", "screen", "tap MsgPopupPanel/Button_Ok", "wait 2",
-			"tap ItemEquipPopup(Clone)/ButtonClose", "wait 1", "screen");
+			"tap ItemEquipPopup(Clone)/ButtonClose", "wait 1", "screen",
+			"tap BaseInfoTab/Equip/Slot1", "wait 2", "tap EquippedItemPosition/ItemInfoPopupPrefab(Clone)/ButtonItemUnequip", "wait 2", "screen");
 
 		// account_heroes.json's iron set: the recommended helm, mail and boots go on Aldric (a set of three pieces)
 		string worn = LoginTests.Screen(output, 1);
@@ -212,6 +213,8 @@ public class HeroesTests
 		// the silver sword's attack does not suit a knight: the code asks first; then he wears it
 		Assert.Contains("MsgPopupPanel/PopupMessage: label \"This item's attack does not suit this hero. Equip it anyway?\"", LoginTests.Screen(output, 4));
 		Assert.Contains("Equip/Slot1/ItemIconUIPrefab(Clone)/ItemName: label \"Silver Sword\"", LoginTests.Screen(output, 5));
+		// the worn sword's info takes it off again (a request)
+		Assert.Contains("ItemEquipPopup(Clone)/EmptyLabel: label \"No Weapon equipped.\"", LoginTests.Screen(output, 6));
 	}
 
 	[Fact]
