@@ -274,6 +274,7 @@ namespace VALMEBEX.GameLogic.Data
             {
                 return null;
             }
+            this.OnTheFly();
 
             var containData = this.dataTable.Where(data => data.Value.FormationBuffPosition == position && data.Value.FormationBuffLevel == level);
             if (containData.Any())
