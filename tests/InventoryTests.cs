@@ -117,7 +117,8 @@ public class InventoryTests
 			"tap CollectionHeroInfoSkillDetailInfoPopup/ButtonLevelUp", "screen", "tap CollectionHeroInfoSkillDetailInfoPopup/ButtonClose",
 			"tap CollectionHeroInfoPopup/ButtonPrevious", "wait 1", "screen", "tap CollectionHeroInfoPopup/ButtonBack",
 			"tap Tabs/Equipments", "wait 1", "tap TabButtonEquipmentOriginPrefab(Clone)", "wait 1", "tap item_6_60101_0", "wait 1", "tap ButtonEnchantUp", "screen",
-			"tap CollectionEquipInfo/ButtonClose", "tap Tabs/StrategyCards", "wait 1", "screen", "tap CollectionPopup/ButtonBack",
+			"tap CollectionEquipInfo/ButtonClose", "tap Tabs/StrategyCards", "wait 1", "tap StrategyCard_1", "wait 1", "screen",
+			"tap StrategyCardInfoPopup(Clone)/ButtonClose", "tap CollectionPopup/ButtonBack",
 			"tap BottomMenu/Button_Inventory", "wait 2", "tap EquipList_401", "tap ItemInfoBasePrefab(Clone)/BtnCollection", "wait 1", "screen",
 			"tap CollectionEquipInfo/ButtonClose", "tap itemInfo/ButtonEnchant", "wait 1", "tap BaseItemIconPosition/item_6_60301_0", "wait 1",
 			"tap ItemInfoPopupGeneral/ButtonCollection", "wait 1", "screen"));
@@ -154,7 +155,9 @@ public class InventoryTests
 		Assert.DoesNotContain("item_6_60105_0/owned", equipment);
 		Assert.DoesNotContain("item_6_60105_0/neverOwned", equipment);
 		Assert.Contains("CollectionEquipInfo/EnchantCount: label \"+1 / +20\"", equipment);
+		// the strategy cards: a card row's tap shows the card's info
 		Assert.Contains("StrategyCardsTab/Grid/StrategyCard_1/CardName: label \"Rally\"", LoginTests.Screen(output, 7));
+		Assert.Contains("StrategyCardInfoPopup(Clone)/cardInfoText: label \"Given at the start.\"", LoginTests.Screen(output, 7));
 		// an inventory item's info, and an item's tooltip (the enchant popup's item), link to its collection page
 		Assert.Contains("CollectionEquipInfo/itemInfo/ItemName: label \"Silver Sword\"", LoginTests.Screen(output, 8));
 		string tooltip = LoginTests.Screen(output, 9);
