@@ -230,12 +230,19 @@ public class UIPopupList : MonoBehaviour
 		}
 	}
 
-	/// <summary>There is no list to open on this screen: a tap picks the next item.</summary>
+	/// <summary>There is no list to open on this screen: a tap picks the next item. As NGUI's, the pick is the touch of the item's
+	/// label in a "Drop-down List" that the popup's parent holds while it is open.</summary>
 	void OnClick()
 	{
 		if (!enabled || items.Count == 0) return;
 		int i = items.IndexOf(mSelectedItem);
-		value = items[(i + 1) % items.Count];
+		GameObject list = new GameObject("Drop-down List");
+		list.transform.parent = transform.parent;
+		GameObject label = new GameObject(items[(i + 1) % items.Count]);
+		label.transform.parent = list.transform;
+		if (UICamera.currentTouch != null) UICamera.currentTouch.current = label;
+		try { value = label.name; }
+		finally { DestroyImmediate(list); }
 	}
 }
 
