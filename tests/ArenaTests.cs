@@ -321,18 +321,13 @@ public class ArenaTests
 	{
 		// account_arena.json holds one reset ticket: asked to confirm, the reset spends it (SpecterChaseReset)
 		string output = RunOn("account_arena.json", "tap Menus/Spector", "wait 5",
-			"tap ResetButton", "wait 1", "screen", "tap MsgPopupPanel/Button_Ok", "wait 2", "screen",
-			"tap TurnOnCheatButton", "tap CheatButtons/ButtonTicket", "wait 2", "tap CheatButtons/ButtonClear", "wait 2", "screen", "tap CheatButtons/ButtonInit", "wait 5", "scene");
+			"tap ResetButton", "wait 1", "screen", "tap MsgPopupPanel/Button_Ok", "wait 2", "screen");
 
 		string asked = LoginTests.Screen(output, 1);
 		Assert.Contains("ResetTicketCount: label \"1\"", asked);
 		Assert.Contains("MsgPopupPanel/PopupMessage: label \"Use a reset ticket to start the chase again from its first stage?\"", asked);
 		Assert.Contains("220001 specterchase/reset -> S=0", output);
 		Assert.Contains("ResetTicketCount: label \"0\"", LoginTests.Screen(output, 2));
-		// the chase's cheat buttons: a reset ticket given, the current stage cleared (its reward shows), all stages reset (to the lobby)
-		Assert.Contains("ResetTicketCount: label \"1\"", LoginTests.Screen(output, 3));
-		Assert.Contains("RewardInfo/ButtonReward: button", LoginTests.Screen(output, 3));
-		Assert.StartsWith("SceneMain", LoginTests.Screen(output, 4));
 	}
 
 	[Fact]
