@@ -169,16 +169,17 @@ namespace GameServer
 			PlayTournament();
 			JObject tournament = Tournament();
 			int level = 1 + tournament["Start"].Count(s => (long)s <= Now);
+			// on the wire the levels count down, as the client reads them (GamePlayerTournament.RoundToLevel): 3 the quarterfinals, 1 the final
 			return new JObject(new JProperty("TournamentNo", LeagueState["TournamentNo"]), new JProperty("BettingCount", List("TournamentBets").Count),
-				new JProperty("Schedule", new JObject(new JProperty("CurrentLevel", Math.Min(level, 3)), new JProperty("Winner", tournament["Winner"] ?? 0),
+				new JProperty("Schedule", new JObject(new JProperty("CurrentLevel", 4 - Math.Min(level, 3)), new JProperty("Winner", tournament["Winner"] ?? 0),
 					new JProperty("Create_time", ServerTimeText((long)tournament["Start"][0] - 86400)),
 					new JProperty("PlayerInfo", new JObject(tournament["Players"].Select(p => new JProperty(p["Idx"].ToString(), new JObject(new JProperty("Idx", p["Idx"]),
 						new JProperty("PlayerNo", (int)p["ACCOUNT_NO"] > 0 ? p["ACCOUNT_NO"] : p["Idx"]), new JProperty("IsNPC", (int)p["ACCOUNT_NO"] > 0 ? 0 : 1), new JProperty("TEAM_NAME", p["TEAM_NAME"]),
 						new JProperty("PROFILE_IMAGE", new JObject(new JProperty("ProfileImageURL", string.Empty), new JProperty("ThumbnailHeroId", 0)))))))),
-					new JProperty("Level", new JObject(tournament["Matches"].GroupBy(m => (int)m["Level"]).Select(g => new JProperty(g.Key.ToString(), new JObject(g.Select(m =>
-						new JProperty(m["MatchNo"].ToString(), new JObject(new JProperty("MatchNo", m["MatchNo"]), new JProperty("NextLevel", g.Key + 1), new JProperty("NextMatch", m["NextMatch"]),
+					new JProperty("Level", new JObject(tournament["Matches"].GroupBy(m => (int)m["Level"]).Select(g => new JProperty((4 - g.Key).ToString(), new JObject(g.Select(m =>
+						new JProperty(m["MatchNo"].ToString(), new JObject(new JProperty("MatchNo", m["MatchNo"]), new JProperty("NextLevel", 3 - g.Key), new JProperty("NextMatch", m["NextMatch"]),
 							new JProperty("Player", m["Player"]), new JProperty("FinishedTime", m["FinishedTime"]), new JProperty("IsReward", m["IsReward"]))))))))),
-					new JProperty("StartTime", new JObject(tournament["Start"].Select((s, i) => new JProperty((i + 1).ToString(), ServerTimeText((long)s))))))));
+					new JProperty("StartTime", new JObject(tournament["Start"].Select((s, i) => new JProperty((3 - i).ToString(), ServerTimeText((long)s))))))));
 		}
 
 		JObject TournamentTeamPower(JObject player)
