@@ -287,6 +287,8 @@ public class LeagueTests
 		// account_season.json: its tournament over (the account's team the winner, Vanguard II the second, as its teams decide), its bet
 		// on both is paid as the vote shows it (TournamentExpectCsv: 1,000 gold for the winner of rank 1, nothing for the second)
 		Assert.Equal(121000, (int)Account("account_season.json").Handle(200009, "tournament", "bet_list", new Newtonsoft.Json.Linq.JObject(), "")["UserInfo"]["Gold"]);
+		// its bracket's levels count down as the client reads them: the final (101), whose winner ends the tournament, is level 1
+		Assert.NotNull(Account("account_season.json").Handle(200000, "tournament", "schedule", new Newtonsoft.Json.Linq.JObject(), "")["Data"]["Schedule"]["Level"]["1"]["101"]);
 		// bans of the quarterfinal's opponent (Vanguard, owning every hero): two heroes at most, three changes
 		Assert.Equal(9009, Ask(tournament, 200002, "{\"heroIds\":[1001,1002,1003]}"));
 		Assert.Equal(9009, Ask(tournament, 200002, "{\"heroIds\":[1001,99]}"));
