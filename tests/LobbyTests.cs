@@ -320,7 +320,8 @@ public class LobbyTests
 	public void TheGameCenterIconCafeAndAccountPopupReachTheirSdkStandIns()
 	{
 		string output = LoginTests.InLobby("account_lobby.json", "tap GameCenter", "tap Button_Cafe", "tap UI Root/accountInfoPanel", "screen",
-			"tap Button_GameCenterConnected", "screen", "tap Button_ConnectGameCenter", "tap Panel_AccountInfoPopup/btnOption", "screen");
+			"tap Button_GameCenterConnected", "screen", "tap Button_ConnectGameCenter", "tap Panel_AccountInfoPopup/myThumb", "wait 1", "screen",
+			"tap thumbsGrid/herothumb_12_0", "wait 3", "tap Panel_AccountInfoPopup/btnOption", "screen");
 
 		// the login opens GLink's home (GameConstantCSV's Show_Cafe), the icon shows the platform's achievements (connected at login),
 		// the cafe opens GLink's home again (logged before the first screen)
@@ -330,8 +331,11 @@ public class LobbyTests
 		// the account popup disconnects the platform (its stand-in logs the call) and connects it again
 		Shows(LoginTests.Screen(output, 1), "Panel_AccountInfoPopup/Button_GameCenterConnected: button", "NPA LOGOUT_GAME_PLATFORM");
 		Shows(LoginTests.Screen(output, 2), "Panel_AccountInfoPopup/Button_ConnectGameCenter: button", "NPA CONNECT_GAME_PLATFORM");
+		// its profile picture opens the picker of the heroes' skins; a hero's skin becomes the main hero (the reply closes the picker)
+		Shows(LoginTests.Screen(output, 3), "groupThumbnail/thumbsScroll/thumbsGrid/herothumb_12_0: button", "auth/profile_main_hero -> S=0");
+		Assert.DoesNotContain("groupThumbnail", LoginTests.Screen(output, 4));
 		// its option button opens the options
-		Assert.Contains("Panel_Option/Button_Language: button", LoginTests.Screen(output, 3));
+		Assert.Contains("Panel_Option/Button_Language: button", LoginTests.Screen(output, 4));
 	}
 
 	[Fact]

@@ -210,7 +210,7 @@ public class ShopTests
 	public void TheLobbyShowsTheLoginsEventsAttendsTheSpecialAttendanceAndTheMarathonShopSellsForItsPoints()
 	{
 		string output = Run(Attend, "screen", "tap Panel_AttendEvent/ButtonClose", "wait 1", "tap AttendEventButton", "wait 2", "screen", "tap Panel_AttendEvent/ButtonClose",
-			"wait 1", "tap CloseMail", "tap MarathonEventIconPrefab(Clone)", "wait 1", "screen",
+			"wait 1", "tap CloseMail", "tap WebViewEventIconPref(Clone)/IconSprite", "tap MarathonEventIconPrefab(Clone)", "wait 1", "screen",
 			"tap Panel_MarathonEventShop/Grid/ShopItemPrefab(Clone)", "wait 1", "tap ShopBuyPopup/PurchaseButton", "wait 2", "screen");
 
 		// account_shop.json's events: a web view and a marathon icon; the special attendance opens after the daily one and its
@@ -220,6 +220,8 @@ public class ShopTests
 			"gold: label \"122,500\"");
 		// the lobby's attend event button opens it again: today is attended, nothing more is given
 		Shows(LoginTests.Screen(output, 2), "Panel_AttendEvent/Title: label \"Autumn attendance\"", "gold: label \"122,500\"");
+		// the web view icon (no banner image: its sprite takes the tap) opens its page
+		Assert.Contains("NPA ShowWeb Notice board: ", LoginTests.Screen(output, 2));
 		// the marathon shop: 300 points; 5000 gold for 100 of them
 		Assert.Contains("Panel_MarathonEventShop/CurrencyAmount: label \"300\"", LoginTests.Screen(output, 3));
 		Shows(LoginTests.Screen(output, 4), "Panel_MarathonEventShop/CurrencyAmount: label \"200\"", "gold: label \"127,500\"");
