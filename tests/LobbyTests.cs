@@ -328,6 +328,8 @@ public class LobbyTests
 		string before = LoginTests.Screen(output, 0);
 		Shows(before, "GLink setShowWidgetWhenUnloadSDK False", "NPA showAchievement");
 		Assert.Equal(2, before.Split("GLink executeHome").Length - 1);
+		// the lobby's lab badge: account_lobby.json's research points level a lab up
+		Assert.Contains("Menus/ResearchLab/Noti_ResearchLevel: sprite", LoginTests.Screen(output, 1));
 		// the account popup disconnects the platform (its stand-in logs the call) and connects it again
 		Shows(LoginTests.Screen(output, 1), "Panel_AccountInfoPopup/Button_GameCenterConnected: button", "NPA LOGOUT_GAME_PLATFORM");
 		Shows(LoginTests.Screen(output, 2), "Panel_AccountInfoPopup/Button_ConnectGameCenter: button", "NPA CONNECT_GAME_PLATFORM");

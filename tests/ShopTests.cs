@@ -235,6 +235,8 @@ public class ShopTests
 		// quest 11 (QuestStep) is complete: its detail shows its 300 bluestones, which its reward button gives
 		Shows(LoginTests.Screen(output, 1), "Panel_QuestPopupUI/ListTable/QuestOrder_011: toggle True", "Panel_QuestPopupUI/Detail/Title: label \"Guide: first battle\"",
 			"Panel_QuestPopupUI/Detail/RewardGrid/item_2_2_300/Count: label \"300\"", "cash: label \"2,500\"");
+		// the lobby's quest balloon shows it done
+		Assert.Contains("QuestBalloon/QuestStatusLabel: label \"(1/1)\"", LoginTests.Screen(output, 1));
 		// the reward (QuestRewardMessage) moves the popup on to quest 12: four of its five heroes
 		Shows(LoginTests.Screen(output, 2), "cash: label \"2,800\"", "QuestOrder_011/ChapterLabel: label \"Chapter 11 (done)\"",
 			"Panel_QuestPopupUI/Detail/Title: label \"Guide: a new hero\"", "Panel_QuestPopupUI/Detail/Progress: label \"Progress: 4 / 5\"");
