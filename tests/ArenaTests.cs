@@ -262,7 +262,7 @@ public class ArenaTests
 		try
 		{
 			output = RunOn("account_training.json", "tap Menus/Raid", "wait 5",
-				"tap raidListPanel/Group1", "wait 3", "screen", "tap CurrentRaidBattle/TeamCompareButton", "wait 2", "tap CombatSetup_Raid/StartCombatButton",
+				"tap raidListPanel/Group1", "wait 3", "screen", "tap CurrentRaidBattle/TeamCompareButton", "wait 2", "screen", "tap CombatSetup_Raid/StartCombatButton",
 				"wait 110", "tap RaidCombatResult/ButtonGoRaid", "wait 5", "tap raidListPanel/Group1", "wait 3", "screen");
 		}
 		finally
@@ -273,8 +273,10 @@ public class ArenaTests
 		string before = LoginTests.Screen(output, 1);
 		Assert.Contains("CurrentRaidBattle/TeamCompareLabel: label \"Practice\"", before);
 		Assert.Contains("RankingUI/grid/UnitRaidTrainingRecord(Clone)/teamName: label \"My damage (0 tries)\"", before);
+		// the set-up's battle ground: the boss in its formation's rear row
+		Assert.Contains("AnalysisBattleGround/Formation/Right/Rear/Cell2/HeroThumbRoundPrefab(Clone)/Frame: sprite", LoginTests.Screen(output, 2));
 		// the battle's damage is kept on the client (no RaidStatus or RaidBattle request) and shown as the training's record
-		string after = LoginTests.Screen(output, 2);
+		string after = LoginTests.Screen(output, 3);
 		Assert.Contains("RankingUI/grid/UnitRaidTrainingRecord(Clone)/teamName: label \"My damage (1 tries)\"", after);
 		Assert.Matches("UnitRaidTrainingRecord\\(Clone\\)/damage: label \"[1-9][0-9,]*\\(", after);
 		Assert.DoesNotMatch("10000[23] raid/", output);
