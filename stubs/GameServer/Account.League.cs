@@ -209,9 +209,7 @@ namespace GameServer
 		List<JObject> LeagueHeroes(JObject team, out FormationTypes formation)
 		{
 			JToken own = team["Heroes"] != null ? team : List("TeamList").FirstOrDefault(t => (string)t["Category"] == "LEAGUE") ?? List("TeamList").First(t => (string)t["Category"] == "PVE");
-			// a team's formation type id (1, 2...) is the formation of that order (Two_Three, Three_Two...)
-			int id = (int)own["FormationTypeId"];
-			formation = id < (int)FormationTypes.Two_Three ? (FormationTypes)((int)FormationTypes.Two_Three + id - 1) : (FormationTypes)id;
+			formation = (FormationTypes)(int)own["FormationTypeId"];
 			if (team["Heroes"] != null)
 			{
 				return team["Heroes"].Cast<JObject>().ToList();
