@@ -140,6 +140,8 @@ public class ArenaTests
 		// the ticket starts a fight: its set-up reads the formation buffs of the account's team of the other modes (NONE)
 		Assert.Contains("CombatSetup_Arena/EnemyTeam/Name: label \"Hunters\"", LoginTests.Screen(output, 3));
 		Assert.Contains("CombatSetup_Arena/EnemyTeam/Power: label \"3,773\"", LoginTests.Screen(output, 3));
+		// its battle ground: the opponent's first team in its row of five
+		Assert.Contains("AnalysisBattleGround/Formation/Enemy/None/Slot2/HeroThumbRoundPrefab(Clone)/Frame: sprite", LoginTests.Screen(output, 3));
 	}
 
 	[Fact]

@@ -137,6 +137,8 @@ public class HeroesTests
 
 		// the story team's Yuria (Lv.3, power 385) leaves for a second Aldric (Lv.7, 694) from the list: 2,284 - 385 + 694
 		Assert.Contains("CombatSetup_Explore/MyTeam/Power: label \"2,284\"", LoginTests.Screen(output, 1));
+		// its battle ground: stage 100101's three enemies in the rows of their formation (Two_Three), as the raid's set-up shows its boss
+		Assert.Contains("AnalysisBattleGround/Formation/Right/Rear/Cell3/HeroThumbRoundPrefab(Clone)/Frame: sprite", LoginTests.Screen(output, 1));
 		Assert.Contains("CombatSetup_Explore/MyTeam/Power: label \"2,593\"", LoginTests.Screen(output, 2));
 	}
 
