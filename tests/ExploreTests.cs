@@ -214,7 +214,8 @@ public class ExploreTests
 		Assert.Contains("Panel_CombatAnalysisPVE/CombatAnalysisTeam_Left/TeamName: label \"Tester\"", analysis);
 		Assert.Contains("Panel_CombatAnalysisPVE/CombatAnalysisTeam_Right/TeamName: label \"Slime Guard\"", analysis);
 		Assert.Contains("Panel_CombatAnalysisPVE/CommonInfo/RewardGold: label \"300\"", analysis);
-		Assert.Matches("TimeHpGraph/TimeLabel: label \"00:1[0-9]\"", analysis);
+		// (the heroes walk from their formations' places to each other: 20 to 22 s)
+		Assert.Matches("TimeHpGraph/TimeLabel: label \"00:2[0-9]\"", analysis);
 		// each team's attack (its hits before the defence) and defence (what the other's defence took off them)
 		Assert.Matches("CombatAnalysisTeam_Left/TeamAttackValue: label \"[1-9][0-9,]*\"", analysis);
 		Assert.Matches("CombatAnalysisTeam_Left/TeamDefenseValue: label \"[1-9][0-9,]*\"", analysis);
