@@ -146,7 +146,7 @@ namespace GameServer
 		/// result's share, and each share whose line (Type) is above 1 (the result's then twice).</summary>
 		int BonusGold(JObject bonus)
 		{
-			Dictionary<string, string> grade = data.Find("LeagueGradeCSV", "LeagueGradeId", LeagueState["LeagueInfo"]["GRADE"].ToString());
+			Dictionary<string, string> grade = LeagueGrade();
 			int result = (int)bonus["Result"], time = (int)bonus["PlayTime"], total = 0;
 			// each condition: the columns a row fills to check it (KillHero or LiveHero, MinSec and MaxSec) and whether the row's values meet it
 			var conditions = new (string Columns, Func<Func<string, int>, bool> Meets)[] {
@@ -400,10 +400,11 @@ namespace GameServer
 				return error;
 			}
 			JArray got = new JArray();
-			Dictionary<string, string> grade = data.Find("LeagueGradeCSV", "LeagueGradeId", LeagueState["LeagueInfo"]["GRADE"].ToString());
+			Dictionary<string, string> grade = LeagueGrade();
 			if (set["Reward"] == null && grade != null)
 			{
-				int gold = int.Parse(grade[(int)set["WIN"] == MyTeamNo ? "reward_setwin" : "reward_setlose"]) + (int)RewardBonus((int)set["WIN"] == MyTeamNo, (JObject)set["Stats"])["BonusGoldTotal"];
+				bool won = (int)set["WIN"] == MyTeamNo;
+				int gold = SetGold(grade, won, RewardBonus(won, (JObject)set["Stats"]));
 				set["Reward"] = gold;
 				got.Add(Give(2, 1, gold));
 				// a match watched in time (the client's dwLeagueLatestRewardAvailableMin after the set) gives the latest reward, once
@@ -417,6 +418,19 @@ namespace GameServer
 				new JProperty("MatchInfo", new JObject(new JProperty("Day", match["Day"]), new JProperty("Hour", match["Hour"]), new JProperty("Set", request["set"]))),
 				new JProperty("LeagueRewardBonus", RewardBonus((int)set["WIN"] == MyTeamNo, (JObject)set["Stats"])));
 			return new JObject(new JProperty("S", 0), new JProperty("LoginKey", LoginKey), new JProperty("Data", reply), new JProperty("UserInfo", UserInfo), new JProperty("Lead", set["Summary"]));
+		}
+
+		/// <summary>The LeagueGradeCSV row of the account's league grade.</summary>
+		Dictionary<string, string> LeagueGrade()
+		{
+			return data.Find("LeagueGradeCSV", "LeagueGradeId", LeagueState["LeagueInfo"]["GRADE"].ToString());
+		}
+
+		/// <summary>A played set's gold as the client's result shows it: LeagueGradeCSV's reward_setwin or reward_setlose, and the bonus of its
+		/// reward bonus.</summary>
+		static int SetGold(Dictionary<string, string> grade, bool won, JObject bonus)
+		{
+			return int.Parse(grade[won ? "reward_setwin" : "reward_setlose"]) + (int)bonus["BonusGoldTotal"];
 		}
 
 		/// <summary>LeagueGradeCSV's latest reward (of a match watched in time), given.</summary>

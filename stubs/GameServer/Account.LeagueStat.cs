@@ -175,7 +175,7 @@ namespace GameServer
 			{
 				return new JObject(new JProperty("Season", new JObject()));
 			}
-			Dictionary<string, string> grade = data.Find("LeagueGradeCSV", "LeagueGradeId", LeagueState["LeagueInfo"]["GRADE"].ToString());
+			Dictionary<string, string> grade = LeagueGrade();
 			List<JObject> heroes = HeroRecords().Where(r => (int)r["team"] == MyTeamNo).ToList();
 			JObject season = new JObject(new JProperty("LeagueName", grade != null ? grade["league_name"] : string.Empty), new JProperty("LeagueGrade", LeagueState["LeagueInfo"]["GRADE"]),
 				new JProperty("Ranking", me["RANKING"]), new JProperty("MatchJoin", (int)me["MATCHWIN"] + (int)me["MATCHLOSE"]), new JProperty("Win", me["MATCHWIN"]), new JProperty("Lose", me["MATCHLOSE"]),

@@ -327,8 +327,8 @@ namespace GameServer
 			if ((bool)match["IsReward"])
 			{
 				match["IsReward"] = false;
-				Dictionary<string, string> grade = data.Find("LeagueGradeCSV", "LeagueGradeId", LeagueState["LeagueInfo"]["GRADE"].ToString());
-				got.Add(Give(2, 1, int.Parse(grade[won ? "reward_setwin" : "reward_setlose"]) + (int)bonus["BonusGoldTotal"]));
+				Dictionary<string, string> grade = LeagueGrade();
+				got.Add(Give(2, 1, SetGold(grade, won, bonus)));
 				if (Now <= (long)Tournament()["Start"][(int)match["Level"] - 1] + LatestRewardMinutes * 60)
 				{
 					got.Add(LatestReward(grade));
