@@ -388,13 +388,19 @@ namespace GameServer
 				new JProperty("SquadWithFormationSlot", squad), new JProperty("StrategyCards", new JArray()));
 		}
 
-		/// <summary>Plays a set with the battle library (its tables from csvdb.db, unless the client in this process has them open).</summary>
-		TeamSide PlaySet(JObject set)
+		/// <summary>Opens csvdb.db for the battle library's tables, unless the client in this process has it open.</summary>
+		void OpenStore()
 		{
 			if (!SqliteStore.Instance.IsOpen)
 			{
 				SqliteStore.Instance.Open(data.DBPath);
 			}
+		}
+
+		/// <summary>Plays a set with the battle library (its tables from csvdb.db).</summary>
+		TeamSide PlaySet(JObject set)
+		{
+			OpenStore();
 			MatchSetting setting = set.ToObject<MatchSetting>();
 			MatchResult result = new PlainBattle(setting).Run();
 			return result.Winner;

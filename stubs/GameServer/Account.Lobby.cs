@@ -72,10 +72,7 @@ namespace GameServer
 		/// the conquest's Power, halved, between 5 and 100 %.</summary>
 		int SuccessRate(List<int> heroes, Dictionary<string, string> row)
 		{
-			if (!SqliteStore.Instance.IsOpen)
-			{
-				SqliteStore.Instance.Open(data.DBPath);
-			}
+			OpenStore();
 			LoadBattleData(data.DataDir);
 			float power = 0f;
 			foreach (JObject hero in heroes.Select(Hero))
