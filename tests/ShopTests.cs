@@ -127,7 +127,8 @@ public class ShopTests
 		string output = Run(Attend, "tap CloseMail", "tap Button_Option", "wait 1", "tap Button_IAPRestore", "wait 2", "screen", "tap MsgPopupPanel/Button_Confirm",
 			"tap BtnAddCash", "wait 1", "tap MsgPopupPanel/Button_Ok", "wait 5", "screen", "tap Panel_DailyBluestoneShopPopup/PurchaseButton", "wait 2", "screen",
 			"tap MsgPopupPanel/Button_Confirm", "tap Panel_DailyBluestoneShopPopup/ButtonClose", "tap IAP_10002", "wait 2", "screen",
-			"tap MsgPopupPanel/Button_Confirm", "tap Tab_Package", "wait 1", "screen");
+			"tap MsgPopupPanel/Button_Confirm", "tap Tab_Package", "wait 1", "screen", "tap IAP_10031", "wait 1", "screen",
+			"tap RewardPopup/ButtonClose", "wait 1", "screen", "tap IAP_10031", "wait 1", "tap ButtonConfirm", "wait 2", "screen");
 
 		// the option's restore button: the billing stand-in holds no unfinished payment
 		Assert.Contains("MsgPopupPanel/PopupMessage: label \"처리할 결제 복구 작업이 없습니다.\"", LoginTests.Screen(output, 1));
@@ -143,7 +144,19 @@ public class ShopTests
 		{
 			Shows(LoginTests.Screen(output, i), "MsgPopupPanel/PopupMessage: label \"구매를 취소하셨습니다.\"", "cash: label \"2,500\"");
 		}
-		Assert.Contains("PackagePanel/Grid/IAP_10031/GoodsName: label \"Starter pack\"", LoginTests.Screen(output, 5));
+		// the package tab's row shows its contents (IAPRewardRepository), and neither a limit nor a sold-out state
+		string package = LoginTests.Screen(output, 5);
+		Shows(package, "PackagePanel/Grid/IAP_10031/GoodsName: label \"Starter pack\"", "PackagePanel/Grid/IAP_10031/RewardsLabel: label \"[25ED42]Gold x 50,000[-][FFF393]\"");
+		Assert.DoesNotContain("Sold out", package);
+		Assert.DoesNotContain("<UITextCSV", package);
+		// its tap opens the reward popup, each reward by name, and buys nothing yet
+		string popup = LoginTests.Screen(output, 6);
+		Shows(popup, "PackagePanel/RewardPopup/Grid/item_2_1_50000/RewardName: label \"Gold\"", "PackagePanel/RewardPopup/ButtonConfirm: button");
+		Assert.DoesNotContain("PopupMessage", popup);
+		// its close hides it; its confirm ends unpaid, the account unchanged
+		Assert.DoesNotContain("PackagePanel/RewardPopup/", LoginTests.Screen(output, 7));
+		Shows(LoginTests.Screen(output, 8), "MsgPopupPanel/PopupMessage: label \"구매를 취소하셨습니다.\"", "cash: label \"2,500\"", "gold: label \"122,500\"");
+		Assert.DoesNotContain("PackagePanel/RewardPopup/", LoginTests.Screen(output, 8));
 	}
 
 	[Fact]

@@ -39,6 +39,36 @@ namespace A
       get { return rewardTable != null && rewardTable.Count > 0; }
     }
 
+    public override void OnTheFly()
+    {
+      if (onTheFlyCompleted)
+        return;
+
+      var source = Battle.SqliteStore.Instance.Query<Buy_Product_Common_RewardCSV>();
+      if (source == null)
+        return;
+
+      foreach (var csv in source)
+      {
+        if (csv == null || !csv.IsValid)
+          continue;
+
+        IAPRewardTable table = new IAPRewardTable();
+        table.ProductId = csv.ProductId;
+        table.IsDaily = csv.IsDaily != 0;
+        if (csv.Day1_Kind1 != 0)
+          table.RewardList.Add(new CommonItemObject(csv.Day1_Kind1, csv.Day1_ObjectId1, csv.Day1_Amount1));
+        if (csv.Day1_Kind2 != 0)
+          table.RewardList.Add(new CommonItemObject(csv.Day1_Kind2, csv.Day1_ObjectId2, csv.Day1_Amount2));
+        if (csv.Day1_Kind3 != 0)
+          table.RewardList.Add(new CommonItemObject(csv.Day1_Kind3, csv.Day1_ObjectId3, csv.Day1_Amount3));
+
+        rewardTable[csv.ProductId] = table;
+      }
+
+      onTheFlyCompleted = true;
+    }
+
     public static IAPRewardRepository Instance
     {
       get { return Holder.instance; }
