@@ -102,10 +102,10 @@ public class HeroesTests
 	}
 
 	[Fact]
-	public void TheStoryTeamIsCopiedToTheLeagueItsFormationChangesAndAFormationBuffRises()
+	public void TheStoryTeamIsCopiedToTheLeagueItsTagBonusShowsItsFormationChangesAndAFormationBuffRises()
 	{
 		string output = RunOn("account_heroes.json", "tap Menus/Team", "wait 3", "screen", "tap ButtonSyncToLeague", "tap MsgPopupPanel/Button_Ok", "wait 2", "screen",
-			"tap PVETeam/ButtonInfo", "wait 2", "tap Tabs/Tab_Formation", "tap SetFormation/Three_Two/Unselected", "wait 2",
+			"tap PVETeam/ButtonInfo", "wait 2", "tap Tabs/Tab_Tag", "tap TagPanel/ButtonTag", "screen", "tap Tabs/Tab_Formation", "tap SetFormation/Three_Two/Unselected", "wait 2",
 			"tap FormationBuffInfo/Front/Button", "wait 1", "tap FormationLevelUpPopup/ButtonOk", "wait 2", "screen",
 			"tap TeamManagePanelPopup(Clone)/ButtonClose", "tap ButtonSyncToPvE", "tap MsgPopupPanel/Button_Cancel", "tap LeagueTeam/ButtonInfo", "wait 2",
 			"drag CurrentTeam/Slot4/Hero_3 CurrentTeam/Slot1/Hero_0", "wait 2", "screen");
@@ -115,15 +115,20 @@ public class HeroesTests
 		string copied = LoginTests.Screen(output, 2);
 		Assert.Contains("TeamManagePanel/LeagueTeamPower: label \"4,733\"", copied);
 		Assert.Contains("TeamManagePanel/LeagueTeam/Slot4/Hero_3: button", copied);
+		// the story team's tags: Aldric, Kest and Mira carry Brave (their hero data's tags), whose bonus is on at three carriers
+		string tags = LoginTests.Screen(output, 3);
+		Assert.Contains("TagUI/TagUnitGrid/001/CountDisabled: label \"3/3\"", tags);
+		Assert.Contains("TagUI/TagUnitGrid/001/Activated: sprite", tags);
+		Assert.Contains("TagUI/Buff1/On: label \"Tag bonus: Physical attack +10%\"", tags);
 		// the story team's popup: three in front, two behind; 1000 formation points raise the front line buff to its last level
-		string formation = LoginTests.Screen(output, 3);
+		string formation = LoginTests.Screen(output, 4);
 		Assert.Contains("SetFormation/Three_Two/Selected: button", formation);
 		Assert.Contains("SetFormation/Two_Three/Unselected: button", formation);
 		Assert.Contains("FormationBuffInfo/Front/Description: label \"Front line Lv.Max\"", formation);
 		Assert.Contains("FormationBuffInfo/Points: label \"Points: 0\"", formation);
 		Assert.Contains("FormationBuffInfo/Title: label \"Formation Lv.4\"", formation);
 		// in the league team's popup Yuria (fourth) is dragged onto Aldric (first): they swap
-		string swapped = LoginTests.Screen(output, 4);
+		string swapped = LoginTests.Screen(output, 5);
 		Assert.Contains("CurrentTeam/Slot1/Power: label \"1,234\"", swapped);
 		Assert.Contains("CurrentTeam/Slot4/Power: label \"879\"", swapped);
 	}

@@ -206,7 +206,8 @@ namespace Battle {
             this.KillCount = 0;
             this.MoveCommandQueue = new Queue<BehaviorTypes>();
             this.powerStats = new PowerStats();
-            this.tagIds = new List<int>();
+            HeroData heroData = HeroDataRepository.Instance.Find(heroId);
+            this.tagIds = null != heroData ? new List<int>(heroData.Tags) : new List<int>();
             // Subscribed last, so stat changes made during construction do not reach
             // OnStatChanged.
             this.statTracker.StatChanged += this.OnStatChanged;
