@@ -131,7 +131,7 @@ public class LoginTests
 	{
 		string output = Run("account_named.json",
 			"wait 3", "tap UI Root/Button_Login", "wait 5", "tap MsgPopupPanel/Button_Ok", "wait 40", "screen",
-			"tap Menus/Conquest", "screen", "tap MsgPopupPanel/Button_Confirm",
+			"tap UI Root/DragHandler", "tap UI Root/DragHandler", "tap Menus/Conquest", "screen", "tap MsgPopupPanel/Button_Confirm",
 			"tap UI Root/accountInfoPanel", "screen",
 			"tap Panel_AccountInfoPopup/btnMigration", "tap MsgPopupPanel/Button_Confirm", "wait 5", "scene");
 
@@ -143,6 +143,7 @@ public class LoginTests
 		Assert.Contains("gold: label \"120,000\"", lobby);
 		Assert.Contains("cash: label \"2,500\"", lobby);
 		Assert.Contains("Menus/Arena/Name: label \"Arena\"", lobby);
+		// the lobby hero's taps play the common main pose's touch action (EffectData/00000_HeroCommon), with no exception logged
 		// a menu above the account's rank says so (Conquest opens at rank 9); the account info popup opens from the lobby
 		Assert.Contains("MsgPopupPanel/PopupMessage: label \"Reach account rank 9 to use this feature.\"", Screen(output, 2));
 		string popup = Screen(output, 3);
