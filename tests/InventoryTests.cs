@@ -118,7 +118,7 @@ public class InventoryTests
 			"tap CollectionHeroInfoPopup/ButtonPrevious", "wait 1", "screen", "tap CollectionHeroInfoPopup/ButtonBack",
 			"tap Tabs/Equipments", "wait 1", "tap TabButtonEquipmentOriginPrefab(Clone)", "wait 1", "tap item_6_60101_0", "wait 1", "tap ButtonEnchantUp", "screen",
 			"tap CollectionEquipInfo/ButtonClose", "tap Tabs/StrategyCards", "wait 1", "tap StrategyCard_1", "wait 1", "screen",
-			"tap StrategyCardInfoPopup(Clone)/ButtonClose", "tap CollectionPopup/ButtonBack",
+			"tap StrategyCardInfoPopup(Clone)/ButtonClose", "tap TabButtonGrid/TabButtonPrefab(Clone)#2", "wait 1", "screen", "tap CollectionPopup/ButtonBack",
 			"tap BottomMenu/Button_Inventory", "wait 2", "tap EquipList_401", "tap ItemInfoBasePrefab(Clone)/BtnCollection", "wait 1", "screen",
 			"tap CollectionEquipInfo/ButtonClose", "tap itemInfo/ButtonEnchant", "wait 1", "tap BaseItemIconPosition/item_6_60301_0", "wait 1",
 			"tap ItemInfoPopupGeneral/ButtonCollection", "wait 1", "screen"));
@@ -158,9 +158,13 @@ public class InventoryTests
 		// the strategy cards: a card row's tap shows the card's info
 		Assert.Contains("StrategyCardsTab/Grid/StrategyCard_1/CardName: label \"Rally\"", LoginTests.Screen(output, 7));
 		Assert.Contains("StrategyCardInfoPopup(Clone)/cardInfoText: label \"Given at the start.\"", LoginTests.Screen(output, 7));
+		// the colour tabs (CollectionCSV type 3): the second, Blue, lists Meteor
+		string blue = LoginTests.Screen(output, 8);
+		Assert.Contains("TabButtonGrid/TabButtonPrefab(Clone)/CardName: label \"Blue cards\"", blue);
+		Assert.Contains("StrategyCardsTab/Grid/StrategyCard_2/CardName: label \"Meteor\"", blue);
 		// an inventory item's info, and an item's tooltip (the enchant popup's item), link to its collection page
-		Assert.Contains("CollectionEquipInfo/itemInfo/ItemName: label \"Silver Sword\"", LoginTests.Screen(output, 8));
-		string tooltip = LoginTests.Screen(output, 9);
+		Assert.Contains("CollectionEquipInfo/itemInfo/ItemName: label \"Silver Sword\"", LoginTests.Screen(output, 9));
+		string tooltip = LoginTests.Screen(output, 10);
 		Assert.Contains("ItemInfoPopupGeneral/ItemInfoBasePosition/ItemInfoBasePrefab(Clone)/ItemName: label \"Silver Sword\"", tooltip);
 		Assert.Contains("CollectionEquipInfo/itemInfo/ItemName: label \"Silver Sword\"", tooltip);
 	}
