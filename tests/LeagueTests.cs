@@ -31,7 +31,7 @@ public class LeagueTests
 			"tap Tabs/Tab_CurrentMatch", "tap Tabs/Tab_LeagueSchedule", "wait 2", "tap Days/" + Today + "/Normal", "tap NextMatchUnit/SetInteraction", "wait 3", "screen",
 			"tap tactics/Aggressive", "tap CardStatusUI/Slot1", "wait 1", "tap StrategyCard_1", "tap ButtonClose", "tap TeamComparePanel/ButtonBack", "wait 3",
 			"tap NextMatchUnit/SetInteraction", "wait 3", "screen", "tap TeamComparePanel/ButtonBack", "wait 3",
-			"tap MatchUnit_3/Set1", "wait 3", "screen", "tap TeamComparePanel/ButtonBack", "wait 3", "tap Tabs/Tab_LeagueStanding", "wait 2", "screen",
+			"tap MatchUnit_3/Set1", "wait 3", "screen", "tap TeamComparePanel/ButtonBack", "wait 3", "tap Tabs/Tab_LeagueStanding", "wait 2", "tap RankingTooltipArea", "screen",
 			"tap Tabs/Tab_LeagueSchedule", "wait 2", "tap Days/" + PlayedDay + "/Normal", "tap MatchUnit_1/VsMatchRecordButton", "wait 3", "screen",
 			"tap GameScoreUI/Sets/Match1/Button", "wait 3", "screen"));
 
@@ -77,6 +77,8 @@ public class LeagueTests
 		// each team's battle power as the team comparison rates it
 		Assert.Equal(Label(compare, "TeamComparePanel/MyTeam/TeamPower"), Regex.Match(standing, "TeamName: label \"Tester\"\n(?:.*\n)*?.*/Battlepower: label \"([^\"]*)\"").Groups[1].Value);
 		Assert.Contains("RankUnitUIPrefab(Clone)/Battlepower: label \"" + Label(compare, "TeamComparePanel/EnemyTeam/TeamPower") + "\"", standing);
+		// its tooltip area shows the promotion condition (LeagueGradeCSV: the next grade, the rank and team power it asks)
+		Assert.StartsWith("Raise your team power to go up to Silver League.", Label(standing, "RankingTooltip/text"));
 		// the game score against the first team: its match's first set (LeagueBonusInfo), as long as the replay
 		string score = LoginTests.Screen(output, 10);
 		Assert.Equal("Vanguard", Label(score, "GameScoreUI/EnemyName"));
@@ -90,7 +92,7 @@ public class LeagueTests
 	{
 		// account_join.json: outside a league, on the guide quest that opens it
 		string output = LoginTests.Run("account_join.json", LoginTests.FromLobby("tap Menus/League", "wait 2", "screen", "tap LeagueApplicationPopup/ButtonApply", "wait 8", "screen",
-			"tap Menus/League", "wait 8", "tap Tabs/Tab_LeagueStanding", "wait 3", "screen"));
+			"tap Menus/League", "wait 8", "tap Tabs/Tab_LeagueStanding", "wait 3", "screen", "tap RankUnitUIPrefab(Clone)#2", "wait 3", "screen"));
 
 		// the lobby's League menu opens the application to the beginners' league; applying joins it and does the quest
 		Assert.Equal("Bronze League", Label(LoginTests.Screen(output, 1), "LeagueApplicationPopup/LeagueName"));
@@ -100,6 +102,8 @@ public class LeagueTests
 		Assert.StartsWith("SceneLeagueNew", standing);
 		Assert.Equal(4, Regex.Matches(standing, "RankUnitUIPrefab\\(Clone\\)/TeamName: label \"[A-Za-z]+\"").Count);
 		Assert.Contains("RankUnitUIPrefab(Clone)/TeamName: label \"Tester\"", standing);
+		// another team's row (the second) opens the team comparison against it
+		Assert.Equal(Regex.Matches(standing, "RankUnitUIPrefab\\(Clone\\)/TeamName: label \"([A-Za-z]+)\"")[1].Groups[1].Value, Label(LoginTests.Screen(output, 4), "TeamComparePanel/EnemyTeam/teamName"));
 	}
 
 	[Fact]
@@ -243,21 +247,25 @@ public class LeagueTests
 	{
 		string output = LoginTests.Run("account_league.json", LoginTests.FromLobby("tap Menus/League", "wait 5", "tap Tabs/Tab_CurrentMatch", "tap Tabs/Tab_LeagueSchedule", "wait 2",
 			"tap Days/" + PlayedDay + "/Normal", "tap MatchUnit_1/ProfileImage", "wait 3", "screen", "tap TeamAnalysisPopup/ButtonClose", "wait 1",
-			"tap Days/" + Today + "/Normal", "tap NextMatchUnit/SetInteraction", "wait 3", "tap EnemyTeam/ButtonTeamAnalysis", "wait 3", "screen",
+			"tap Days/" + Today + "/Normal", "tap NextMatchUnit/NotificationButton", "tap NextMatchUnit/EnemyTeamUI/ProfileImage", "wait 3", "screen", "tap TeamAnalysisPopup/ButtonClose", "wait 1",
+			"tap NextMatchUnit/SetInteraction", "wait 3", "tap EnemyTeam/ButtonTeamAnalysis", "wait 3", "screen",
 			"tap TeamAnalysisPopup/ButtonLeagueStatistics", "wait 3", "screen", "tap Schedule/Button", "wait 3", "screen"));
 
 		// the played match's opponent (its profile in the schedule): its team is asked for (LeagueTeamInfo) and analysed
 		Assert.EndsWith("%", Label(LoginTests.Screen(output, 1), "AnalysisHeroes/StrongestHeroPowerRatio"));
 		// the opponent of the next match (the stand-in's team that stands for another player): its strongest hero's share of its power
-		string analysis = LoginTests.Screen(output, 2);
+		string analysis = LoginTests.Screen(output, 3);
 		Assert.EndsWith("%", Label(analysis, "AnalysisHeroes/StrongestHeroPowerRatio"));
+		// the same team's analysis from the next match's enemy panel (its ProfileImage), after its notification button is turned on
+		Assert.Equal(Label(analysis, "AnalysisHeroes/StrongestHeroPowerRatio"), Label(LoginTests.Screen(output, 2), "AnalysisHeroes/StrongestHeroPowerRatio"));
+		Assert.Contains("NextMatchUnit/NotificationButton/On: sprite", LoginTests.Screen(output, 2));
 		Assert.Contains("TeamAnalysisPopup/ButtonLeagueStatistics: button", analysis);
 		// its league statistics (LeagueCheckTeam) and its schedule (LeagueSchedule): its match against the account, not played yet
-		string statistics = LoginTests.Screen(output, 3);
+		string statistics = LoginTests.Screen(output, 4);
 		Assert.Equal("Arcane", Label(statistics, "TeamAnalysisLeagueInfoPopup/TeamName"));
 		Assert.Equal("Bronze League", Label(statistics, "Statistics/Panel/SeasonStatPrefab/league"));
 		// (the second match of the day when the played one, an hour ago, was on the same day)
-		string schedule = LoginTests.Screen(output, 4), unit = "Schedule/Panel/ListParent/MatchUnit_" + (Today == PlayedDay ? 2 : 1);
+		string schedule = LoginTests.Screen(output, 5), unit = "Schedule/Panel/ListParent/MatchUnit_" + (Today == PlayedDay ? 2 : 1);
 		Assert.Equal("Tester", Label(schedule, unit + "/OpponentName"));
 		Assert.Equal("Upcoming", Label(schedule, unit + "/MatchStatus"));
 		// each tap sends its request once
