@@ -244,7 +244,8 @@ public class LeagueTests
 		string output = LoginTests.Run("account_league.json", LoginTests.FromLobby("tap Menus/League", "wait 5", "tap Tabs/Tab_CurrentMatch", "tap Tabs/Tab_LeagueSchedule", "wait 2",
 			"tap Days/" + PlayedDay + "/Normal", "tap MatchUnit_1/ProfileImage", "wait 3", "screen", "tap TeamAnalysisPopup/ButtonClose", "wait 1",
 			"tap Days/" + Today + "/Normal", "tap NextMatchUnit/SetInteraction", "wait 3", "tap EnemyTeam/ButtonTeamAnalysis", "wait 3", "screen",
-			"tap TeamAnalysisPopup/ButtonLeagueStatistics", "wait 3", "screen", "tap Schedule/Button", "wait 3", "screen"));
+			"tap TeamAnalysisPopup/ButtonLeagueStatistics", "wait 3", "screen", "tap Schedule/Button", "wait 3", "screen",
+			"tap Schedule/Panel/ListParent/MatchUnit_" + (Today == PlayedDay ? 2 : 1) + "/Set1", "screen"));
 
 		// the played match's opponent (its profile in the schedule): its team is asked for (LeagueTeamInfo) and analysed
 		Assert.EndsWith("%", Label(LoginTests.Screen(output, 1), "AnalysisHeroes/StrongestHeroPowerRatio"));
@@ -260,6 +261,8 @@ public class LeagueTests
 		string schedule = LoginTests.Screen(output, 4), unit = "Schedule/Panel/ListParent/MatchUnit_" + (Today == PlayedDay ? 2 : 1);
 		Assert.Equal("Tester", Label(schedule, unit + "/OpponentName"));
 		Assert.Equal("Upcoming", Label(schedule, unit + "/MatchStatus"));
+		// its set not played yet: the notice (MessageBoxCSV 26972)
+		Assert.Equal("This set has not been played yet.", Label(LoginTests.Screen(output, 5), "MsgPopupPanel/PopupMessage"));
 		// each tap sends its request once
 		Assert.Single(Regex.Matches(output, "20006 league/check_team"));
 		Assert.Single(Regex.Matches(output, "20005 league/schedule"));

@@ -292,7 +292,8 @@ public class LobbyTests
 		{
 			Assert.True(joined.Wait(10000));
 			string output = LoginTests.InLobby("account_lobby.json ircChannel=" + channel, "tap Button_Chat", "wait 3", "screen",
-				"type ChatInput/mInput hello other", "wait 2", "type ChatInput/mInput admin here", "wait 2", "screen", "tap LogPanel/html/HeroId", "wait 2", "screen");
+				"type ChatInput/mInput hello other", "wait 2", "type ChatInput/mInput admin here", "wait 2", "screen", "tap Panel_Chat(Clone)/League", "screen",
+				"tap MsgPopupPanel/Button_Confirm", "tap LogPanel/html/HeroId", "wait 2", "screen");
 
 			// the join (login's IRCInfo), then the other's broadcast of the hero it got, with the hero's link
 			string joinedScreen = LoginTests.Screen(output, 1);
@@ -307,8 +308,10 @@ public class LobbyTests
 				"LogPanel/html/text: label \": hi Tester\"");
 			Assert.DoesNotContain("admin", chat);
 			Assert.Equal(new[] { "0|hello other" }, heard.ToArray());
+			// the League tab: no league channel (login gives the default one only), its refusal (MessageBoxCSV 17002)
+			Assert.Contains("MsgPopupPanel/PopupMessage: label \"League chat is not available.\"", LoginTests.Screen(output, 3));
 			// the hero's link opens its collection page
-			Assert.Contains("CollectionHeroInfoPopup/", LoginTests.Screen(output, 3));
+			Assert.Contains("CollectionHeroInfoPopup/", LoginTests.Screen(output, 4));
 		}
 		finally
 		{
