@@ -237,7 +237,7 @@ public class LeagueTests
 		// the first team picked as both the winner and the second: the server stand-in refuses the vote
 		Assert.Contains("MsgPopupPanel/ErrorLabel: label \"Code : 200008, 9003\"", LoginTests.Screen(output, 4));
 		// picked by tap, the first team as the winner and the second as the second: the vote is taken, one of three
-		Assert.Equal("Your vote is in. 2 votes left.", Label(LoginTests.Screen(output, 5), "MsgPopupPanel/PopupMessage"));
+		Assert.Equal("Your vote is in. 2 votes left.", Label(LoginTests.Screen(output, 6), "MsgPopupPanel/PopupMessage"));
 		// the popup again: vote again, a second vote of three
 		Assert.Equal("Your vote is in. 1 votes left.", Label(LoginTests.Screen(output, 6), "MsgPopupPanel/PopupMessage"));
 	}
@@ -249,7 +249,8 @@ public class LeagueTests
 			"tap Days/" + PlayedDay + "/Normal", "tap MatchUnit_1/ProfileImage", "wait 3", "screen", "tap TeamAnalysisPopup/ButtonClose", "wait 1",
 			"tap Days/" + Today + "/Normal", "tap NextMatchUnit/NotificationButton", "tap NextMatchUnit/EnemyTeamUI/ProfileImage", "wait 3", "screen", "tap TeamAnalysisPopup/ButtonClose", "wait 1",
 			"tap NextMatchUnit/SetInteraction", "wait 3", "tap EnemyTeam/ButtonTeamAnalysis", "wait 3", "screen",
-			"tap TeamAnalysisPopup/ButtonLeagueStatistics", "wait 3", "screen", "tap Schedule/Button", "wait 3", "screen"));
+			"tap TeamAnalysisPopup/ButtonLeagueStatistics", "wait 3", "screen", "tap Schedule/Button", "wait 3", "screen",
+			"tap Schedule/Panel/ListParent/MatchUnit_" + (Today == PlayedDay ? 2 : 1) + "/Set1", "screen"));
 
 		// the played match's opponent (its profile in the schedule): its team is asked for (LeagueTeamInfo) and analysed
 		Assert.EndsWith("%", Label(LoginTests.Screen(output, 1), "AnalysisHeroes/StrongestHeroPowerRatio"));
@@ -268,6 +269,8 @@ public class LeagueTests
 		string schedule = LoginTests.Screen(output, 5), unit = "Schedule/Panel/ListParent/MatchUnit_" + (Today == PlayedDay ? 2 : 1);
 		Assert.Equal("Tester", Label(schedule, unit + "/OpponentName"));
 		Assert.Equal("Upcoming", Label(schedule, unit + "/MatchStatus"));
+		// its set not played yet: the notice (MessageBoxCSV 26972)
+		Assert.Equal("This set has not been played yet.", Label(LoginTests.Screen(output, 6), "MsgPopupPanel/PopupMessage"));
 		// each tap sends its request once
 		Assert.Single(Regex.Matches(output, "20006 league/check_team"));
 		Assert.Single(Regex.Matches(output, "20005 league/schedule"));
