@@ -671,13 +671,16 @@ namespace GameServer
 			return data.Files.Any(f => f.NAME == "SpecterChaseCSV.csv") ? GameData.ReadCsv(data.Files.First(f => f.NAME == "SpecterChaseCSV.csv").DATA).FirstOrDefault(r => r["StageId"] == stage.ToString()) : null;
 		}
 
-		/// <summary>SpecterChaseList: the cleared stages, the enemy group and the reset tickets.</summary>
+		/// <summary>SpecterChaseList: the cleared stages, the enemy group and the reset tickets; a continued battle that was left
+		/// unfinished (neither cleared nor given up) leads the reply, char 2 before it, so the client asks to go on with it.</summary>
 		[Handles(220000)]
 		JObject SpecterChaseList(JObject request)
 		{
 			JObject chase = Chase();
-			return new JObject(new JProperty("ClearList", chase["ClearList"]), new JProperty("SpecterInit", 0), new JProperty("EnemyGroupId", chase["EnemyGroupId"]),
+			JObject reply = new JObject(new JProperty("ClearList", chase["ClearList"]), new JProperty("SpecterInit", 0), new JProperty("EnemyGroupId", chase["EnemyGroupId"]),
 				new JProperty("SpecterResetTicket", UserInfo["SpecterResetTicket"]));
+			return chase["Continued"] == null ? reply
+				: new JObject(new JProperty("S", 0), new JProperty("LoginKey", LoginKey), new JProperty("Data", reply), new JProperty("UserInfo", UserInfo), new JProperty("Lead", chase["Continued"]));
 		}
 
 		/// <summary>SpecterChaseClear {stage, heroIndexes}: the next stage (its previous one cleared) is cleared by those heroes.</summary>
@@ -702,6 +705,7 @@ namespace GameServer
 				cleared.Add(info);
 			}
 			info["ClearDate"] = Now;
+			Chase().Remove("Continued");
 			info["JoinHero"] = new JArray(((JArray)request["heroIndexes"] ?? new JArray()).Select(h => (int)h));
 			return new JObject(new JProperty("ClearInfo", info));
 		}
@@ -742,7 +746,8 @@ namespace GameServer
 			return new JObject(new JProperty("ResetList", reset), new JProperty("EnemyGroupId", chase["EnemyGroupId"]), new JProperty("SpecterResetTicket", UserInfo["SpecterResetTicket"]));
 		}
 
-		/// <summary>SpecterChaseRebirth {stage}: a lost stage goes on for the stage's ContinueCostCurrencyAmount of its currency.</summary>
+		/// <summary>SpecterChaseRebirth {stage, setting}: a lost stage goes on for the stage's ContinueCostCurrencyAmount of its currency;
+		/// its battle's setting is kept until the stage is cleared or given up.</summary>
 		[Handles(220004)]
 		JObject SpecterChaseRebirth(JObject request)
 		{
@@ -759,13 +764,15 @@ namespace GameServer
 				return Error(ErrorNotEnough, "not enough " + field);
 			}
 			UserInfo[field] = (int)UserInfo[field] - cost;
+			Chase()["Continued"] = request["setting"];
 			return new JObject(new JProperty("RebirthStage", stage));
 		}
 
-		/// <summary>SpecterChaseRebirthCancel: the lost stage is given up (it stays not cleared).</summary>
+		/// <summary>SpecterChaseRebirthCancel: the lost stage is given up (it stays not cleared, its continued battle dropped).</summary>
 		[Handles(220005)]
 		JObject SpecterChaseRebirthCancel(JObject request)
 		{
+			Chase().Remove("Continued");
 			return new JObject();
 		}
 	}
