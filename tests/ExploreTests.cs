@@ -16,7 +16,7 @@ public class ExploreTests
 	{
 		string output = LoginTests.InLobby("account_named.json",
 			"tap Menus/Explore", "wait 2", "screen", "tap chapter1/Area1", "tap Stage_100103", "tap Panel_Stage/ButtonStart", "wait 2",
-			"tap ButtonStartStage", "wait 10", "screen", "wait 50", "tap SceneEndingUIRoot/TouchUI", "wait 10", "screen",
+			"tap ButtonStartStage", "wait 10", "screen", "wait 50", "tap SceneEndingUIRoot/TouchUI", "wait 10", "tap HeroThumbGrid/HeroTitleUnitPrefab(Clone)", "screen",
 			"tap ButtonExit", "wait 5", "screen",
 			"tap Rewards/Star2/AreaRewardUnitPrefab(Clone)", "tap RewardInfoPopup/Btn_Active", "wait 3", "screen");
 
@@ -35,6 +35,8 @@ public class ExploreTests
 		// its gold and account xp count up to the stage's 300 and 30
 		Assert.Contains("trWinSecond/reward/reward_gold/outputLabel: label \"300\"", result);
 		Assert.Contains("trWinSecond/reward/reward_exp/outputLabel: label \"30\"", result);
+		// a hero's title, touched, shows its description as a tooltip
+		Assert.Contains("Panel_Tooltip(Clone)/text: label \"Heroes still standing\"", result);
 		// back in the book: the clear's stars, gold and a play of the stage are counted, its energy spent, area 1002 opened
 		string back = LoginTests.Screen(output, 4);
 		Assert.StartsWith("SceneExploreBook", back);
@@ -227,13 +229,15 @@ public class ExploreTests
 	public void ALostBattleShowsTheLossAndItsRetryMeetsTheEnergyCheck()
 	{
 		string output = LoginTests.InLobby("account_explore.json", ToSetup("Stage_100101",
-			"tap ButtonStartStage", "wait 90", "tap SceneEndingUIRoot/TouchUI", "wait 10", "screen",
+			"tap ButtonStartStage", "wait 90", "tap SceneEndingUIRoot/TouchUI", "wait 10", "tap PVEStageResult/GuideButtonObj", "screen",
 			"tap ButtonReplay", "wait 3", "tap ButtonStartStage", "wait 2", "screen"));
 
 		// one weak hero loses stage 100101: the loss result offers a retry but no next stage, and the first loss's advice
 		string lost = LoginTests.Screen(output, 1);
 		Assert.Contains("PVEStageResult/Buttons/ButtonReplay: button", lost);
 		Assert.DoesNotContain("ButtonNext", lost);
+		// its guide button opens the guide's balloon with a tip
+		Assert.Matches("GuidePopupPos/CombatGuidePopup\\(Clone\\)/DescText: label \"[^\"]+\"", lost);
 		// the retry opens the stage's setup again; 4 energy are left of the 6 it takes, which the client's own check refuses
 		string retry = LoginTests.Screen(output, 2);
 		Assert.Contains("energy: label \"4\"", retry);

@@ -105,7 +105,7 @@ public class HeroesTests
 	public void TheStoryTeamIsCopiedToTheLeagueItsTagBonusShowsItsFormationChangesAndAFormationBuffRises()
 	{
 		string output = RunOn("account_heroes.json", "tap Menus/Team", "wait 3", "screen", "tap ButtonSyncToLeague", "tap MsgPopupPanel/Button_Ok", "wait 2", "screen",
-			"tap PVETeam/ButtonInfo", "wait 2", "tap Tabs/Tab_Tag", "tap TagPanel/ButtonTag", "screen", "tap Tabs/Tab_Formation", "tap SetFormation/Three_Two/Unselected", "wait 2",
+			"tap PVETeam/ButtonInfo", "wait 2", "tap Tabs/Tab_Tag", "tap TagPanel/ButtonTag", "screen", "tap TagUI/TagUnitGrid/001", "tap Tabs/Tab_Formation", "tap SetFormation/Three_Two/Unselected", "wait 2",
 			"tap FormationBuffInfo/Front/Button", "wait 1", "tap FormationLevelUpPopup/ButtonOk", "wait 2", "screen",
 			"tap TeamManagePanelPopup(Clone)/ButtonClose", "tap ButtonSyncToPvE", "tap MsgPopupPanel/Button_Cancel", "tap LeagueTeam/ButtonInfo", "wait 2",
 			"drag CurrentTeam/Slot4/Hero_3 CurrentTeam/Slot1/Hero_0", "wait 2", "screen");
@@ -120,8 +120,11 @@ public class HeroesTests
 		Assert.Contains("TagUI/TagUnitGrid/001/CountDisabled: label \"3/3\"", tags);
 		Assert.Contains("TagUI/TagUnitGrid/001/Activated: sprite", tags);
 		Assert.Contains("TagUI/Buff1/On: label \"Tag bonus: Physical attack +10%\"", tags);
+		// a tag cell takes a touch: its press shows "Brave" as a tooltip, its release (in the same tap) closes it again
+		Assert.Contains("TagUI/TagUnitGrid/001: button", tags);
 		// the story team's popup: three in front, two behind; 1000 formation points raise the front line buff to its last level
 		string formation = LoginTests.Screen(output, 4);
+		Assert.DoesNotContain("Panel_Tooltip(Clone)", formation);
 		Assert.Contains("SetFormation/Three_Two/Selected: button", formation);
 		Assert.Contains("SetFormation/Two_Three/Unselected: button", formation);
 		Assert.Contains("FormationBuffInfo/Front/Description: label \"Front line Lv.Max\"", formation);

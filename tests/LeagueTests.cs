@@ -28,7 +28,7 @@ public class LeagueTests
 			"tap MatchUnit_1/Set1", "wait 3", "screen",
 			"tap Panel_CombatAnalysisPVP/Buttons/ButtonReplay", "wait 10", "screen", "wait 150", "tap SceneEndingUIRoot/TouchUI", "wait 30", "screen",
 			"tap LeagueStageResult/ButtonExit", "wait 5", "scene",
-			"tap Tabs/Tab_CurrentMatch", "tap Tabs/Tab_LeagueSchedule", "wait 2", "tap Days/" + Today + "/Normal", "tap NextMatchUnit/SetInteraction", "wait 3", "screen",
+			"tap Tabs/Tab_CurrentMatch", "tap Tabs/Tab_LeagueSchedule", "wait 2", "tap Days/" + Today + "/Normal", "tap NextMatchUnit/SetInteraction", "wait 3", "tap TeamComparePanel/GuideButtonObj", "screen",
 			"tap tactics/Aggressive", "tap CardStatusUI/Slot1", "wait 1", "tap StrategyCard_1", "tap ButtonClose", "tap TeamComparePanel/ButtonBack", "wait 3",
 			"tap NextMatchUnit/SetInteraction", "wait 3", "screen", "tap TeamComparePanel/ButtonBack", "wait 3",
 			"tap MatchUnit_3/Set1", "wait 3", "screen", "tap TeamComparePanel/ButtonBack", "wait 3", "tap Tabs/Tab_LeagueStanding", "wait 2", "screen",
@@ -62,6 +62,8 @@ public class LeagueTests
 		Assert.Equal("Tester", Label(compare, "TeamComparePanel/MyTeam/teamName"));
 		Assert.Equal("Arcane", Label(compare, "TeamComparePanel/EnemyTeam/teamName"));
 		Assert.Contains("TeamComparePanel/tactics/Defensive: toggle True", compare);
+		// its guide button opens the guide's balloon with a tip
+		Assert.Matches("GuideParentTr/CombatGuidePopup\\(Clone\\)/DescText: label \"[^\"]+\"", compare);
 		string saved = LoginTests.Screen(output, 7);
 		Assert.Contains("TeamComparePanel/tactics/Aggressive: toggle True", saved);
 		// with the card picked for its first slot from the card list (the account's two cards)
