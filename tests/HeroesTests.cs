@@ -19,7 +19,8 @@ public class HeroesTests
 	public void AHeroThumbOpensItsInfoAndExpBooksRaiseItsLevel()
 	{
 		string output = Run("tap Menus/Team", "wait 3", "tap PVETeam/Slot4/Hero_3", "wait 2", "screen",
-			"tap ButtonExpUp", "wait 2", "tap HeroInfoExpUpIcon_1", "tap HeroInfoExperienceAdd/ButtonApply", "wait 3", "screen");
+			"tap ButtonExpUp", "wait 2", "tap HeroInfoExpUpIcon_1", "tap HeroInfoExperienceAdd/ButtonApply", "wait 3", "screen",
+			"tap BaseInfoTab/Equip/Slot2", "wait 2", "tap ItemEquipPopup(Clone)/ButtonSort", "wait 1", "screen");
 
 		// Yuria (account_named.json: level 3, 450 of the 810 xp of level 4 at grade 5) in the story team's fourth slot
 		string info = LoginTests.Screen(output, 1);
@@ -30,6 +31,8 @@ public class HeroesTests
 		string levelled = LoginTests.Screen(output, 2);
 		Assert.Contains("HeroInfoPopup(Clone)/HeroLevelText: label \"Lv.4\"", levelled);
 		Assert.Contains("HeroInfoPopup(Clone)/HeroExpRate: label \"11 %\"", levelled);
+		// her helm slot lists the two iron helms by grade (403 first); the sort button puts the +5 one first
+		Assert.Contains("ItemListGrid/EquipList_406/New: sprite \nUI Root/ItemEquipPopup(Clone)/ItemListGrid/EquipList_403: button", LoginTests.Screen(output, 3));
 	}
 
 	[Fact]
@@ -252,7 +255,8 @@ public class HeroesTests
 			"tap ButtonSavePreset", "wait 1", "tap Presets/Preset2", "tap ButtonSave", "wait 1", "tap ButtonUnequipAll", "wait 1", "tap MsgPopupPanel/Button_Ok", "wait 2",
 			"tap ButtonLoadPreset", "wait 1", "tap Presets/Preset2", "wait 1", "screen", "tap ButtonLoad", "wait 2", "screen",
 			"tap HeroInfoPopup(Clone)/ButtonClose", "wait 1", "tap TeamManagePanel/ButtonBack", "wait 3", "tap UI Root/accountInfoPanel", "tap Panel_AccountInfoPopup/btnMigration",
-			"tap MsgPopupPanel/Button_Confirm", "wait 5", "tap UI Root/Button_Login", "wait 40", "tap Menus/Team", "wait 3", "tap PVETeam/Slot1/Hero_0", "wait 2", "screen");
+			"tap MsgPopupPanel/Button_Confirm", "wait 5", "tap UI Root/Button_Login", "wait 40", "tap Menus/Team", "wait 3", "tap PVETeam/Slot1/Hero_0", "wait 2", "screen",
+			"tap BaseInfoTab/Equip/Slot2", "wait 2", "tap EquippedItemPosition/ItemInfoPopupPrefab(Clone)/ButtonEnchant", "wait 1", "screen");
 
 		// the second preset holds the iron set that Aldric took off: no other hero wears it, so it goes back on him without asking
 		string preset = LoginTests.Screen(output, 1);
@@ -266,6 +270,8 @@ public class HeroesTests
 		Assert.Contains("Equip/Slot3/ItemIconUIPrefab(Clone)/ItemName: label \"Iron Mail\"", again);
 		Assert.Contains("HeroInfoPopup(Clone)/PowerValue: label \"968\"", again);
 		Assert.DoesNotContain("ButtonRecommend", again);
+		// the worn helm's enchant button opens the enchant popup
+		Assert.Contains("EnchantPopup(Clone)/BaseItemName: label \"Iron Helm\"", LoginTests.Screen(output, 4));
 	}
 
 	[Fact]

@@ -116,7 +116,7 @@ public class InventoryTests
 			"tap CollectionHeroInfoPopup/Tabs/Stat", "wait 1", "screen", "tap CollectionHeroInfoPopup/Tabs/Base", "tap BaseInfoTab/ButtonSkillInfo", "wait 1",
 			"tap CollectionHeroInfoSkillDetailInfoPopup/ButtonLevelUp", "screen", "tap CollectionHeroInfoSkillDetailInfoPopup/ButtonClose",
 			"tap CollectionHeroInfoPopup/ButtonPrevious", "wait 1", "screen", "tap CollectionHeroInfoPopup/ButtonBack",
-			"tap Tabs/Equipments", "wait 1", "tap TabButtonEquipmentOriginPrefab(Clone)", "wait 1", "tap item_6_60101_0", "wait 1", "tap ButtonEnchantUp", "screen",
+			"tap Tabs/Equipments", "wait 1", "tap TabButtonEquipmentOriginPrefab(Clone)", "wait 1", "tap item_6_60102_0", "wait 1", "tap ElevationTreeGrid/60302", "wait 1", "tap ButtonEnchantUp", "screen",
 			"tap CollectionEquipInfo/ButtonClose", "tap Tabs/StrategyCards", "wait 1", "tap StrategyCard_1", "wait 1", "screen",
 			"tap StrategyCardInfoPopup(Clone)/ButtonClose", "tap CollectionPopup/ButtonBack",
 			"tap BottomMenu/Button_Inventory", "wait 2", "tap EquipList_401", "tap ItemInfoBasePrefab(Clone)/BtnCollection", "wait 1", "screen",
@@ -155,6 +155,8 @@ public class InventoryTests
 		Assert.DoesNotContain("item_6_60105_0/owned", equipment);
 		Assert.DoesNotContain("item_6_60105_0/neverOwned", equipment);
 		Assert.Contains("CollectionEquipInfo/EnchantCount: label \"+1 / +20\"", equipment);
+		// the Iron Helm's elevation tree: its Silver Helm row shows that item
+		Assert.Contains("CollectionEquipInfo/itemInfo/ItemName: label \"Silver Helm\"", equipment);
 		// the strategy cards: a card row's tap shows the card's info
 		Assert.Contains("StrategyCardsTab/Grid/StrategyCard_1/CardName: label \"Rally\"", LoginTests.Screen(output, 7));
 		Assert.Contains("StrategyCardInfoPopup(Clone)/cardInfoText: label \"Given at the start.\"", LoginTests.Screen(output, 7));

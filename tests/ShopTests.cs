@@ -125,9 +125,11 @@ public class ShopTests
 	public void TheRestoreFindsNoPaymentAndTheShopsCashTabsPurchasesEndUnpaid()
 	{
 		string output = Run(Attend, "tap CloseMail", "tap Button_Option", "wait 1", "tap Button_IAPRestore", "wait 2", "screen", "tap MsgPopupPanel/Button_Confirm",
-			"tap BtnAddCash", "wait 1", "tap MsgPopupPanel/Button_Ok", "wait 5", "screen", "tap Panel_DailyBluestoneShopPopup/PurchaseButton", "wait 2", "screen",
+			"tap BtnAddCash", "wait 1", "tap MsgPopupPanel/Button_Ok", "wait 5", "screen", "tap Panel_DailyBluestoneShopPopup/ButtonRefundPolicy",
+			"tap Panel_DailyBluestoneShopPopup/PurchaseButton", "wait 2", "screen",
 			"tap MsgPopupPanel/Button_Confirm", "tap Panel_DailyBluestoneShopPopup/ButtonClose", "tap IAP_10002", "wait 2", "screen",
-			"tap MsgPopupPanel/Button_Confirm", "tap Tab_Package", "wait 1", "screen", "tap IAP_10031", "wait 1", "screen",
+			"tap MsgPopupPanel/Button_Confirm", "tap CashPanel/CheckWarningDetailText", "tap Tab_Package", "wait 1", "screen", "tap PackagePanel/CheckWarningDetailText",
+			"tap IAP_10031", "wait 1", "screen",
 			"tap RewardPopup/ButtonClose", "wait 1", "screen", "tap IAP_10031", "wait 1", "tap ButtonConfirm", "wait 2", "screen");
 
 		// the option's restore button: the billing stand-in holds no unfinished payment
@@ -137,6 +139,11 @@ public class ShopTests
 		Assert.StartsWith("SceneShop", shop);
 		Shows(shop, "CashPanel/Grid/IAP_10002/GoodsName: label \"550 Bluestones\"", "CashPanel/Grid/IAP_10002/GoodsPrice: label \"$4.99\"",
 			"Panel_DailyBluestoneShopPopup/PurchaseButton: button");
+		// the popup's refund policy link, and then the cash and the package tabs' purchase notes, open the refund policy web view
+		foreach (int i in new[] { 2, 4, 5 })
+		{
+			Assert.Contains("NPA ShowWeb Refund policy: ", LoginTests.Screen(output, i));
+		}
 		// a row's bonus (UnitIAPList)
 		Assert.Contains("CashPanel/Grid/IAP_10002/BonusObject/BonusAmountLabel: label \"+ 50 Bluestones\"", shop);
 		// the billing stand-in answers that nothing was paid: IAPManager's cancel popup, and no bluestones
@@ -171,7 +178,8 @@ public class ShopTests
 			"tap GachaUIRoot/Btn_GoShop", "wait 2", "screen",
 			"tap Kind_social", "wait 1", "tap List_3", "wait 1", "tap ShopBuyPopup/PurchaseButton", "wait 5", "tap GachaUIRoot/Box", "wait 5",
 			"tap GachaUIRoot/Box", "wait 3", "screen", "tap GachaUIRoot/Btn_GoShop", "wait 2",
-			"tap Tab_MagicStone", "wait 1", "tap Common_15", "wait 1", "tap ShopBuyPopup/PurchaseButton", "wait 2", "screen");
+			"tap Tab_MagicStone", "wait 1", "tap Common_15", "wait 1", "tap ShopBuyPopup/PurchaseButton", "wait 2", "screen",
+			"tap MileageInfo/ButtonClose", "tap Tab_Gacha", "wait 1", "tap TodayLegendary/ButtonClose", "tap Banner_TodayLegend(Clone)", "tap Banner_Mileage(Clone)", "wait 1", "screen");
 
 		// Tor (ShopCSV 11) costs 800 of the account's 2500 bluestones; his cutscene, then (once it closes) the reward's
 		Shows(LoginTests.Screen(output, 1), "cash: label \"1,700\"", "GetCutsceneRoot(Clone)/HeroName: label \"Tor\"");
@@ -191,6 +199,8 @@ public class ShopTests
 		Assert.Matches("GachaUIRoot/Icons/Icon1/.*/item_1_10[01][0-9]_1/Count: label \"x1\"", LoginTests.Screen(output, 6));
 		// the magic stone tab: 20000 gold for 100 of the account's 150 magic stones
 		Shows(LoginTests.Screen(output, 7), "MagicStonePanel/MagicPointLabel: label \"50\"", "gold: label \"147,500\"", "socialPoint: label \"0/900\"");
+		// the gacha tab's banners: today's legends opens its popup again, the mileage banner the mileage rewards
+		Shows(LoginTests.Screen(output, 8), "UI Root/TodayLegendary/EndTime: label", "UI Root/MileageInfo/MileagePointLabel: label \"Mileage: 1\"");
 	}
 
 	[Fact]
@@ -211,7 +221,8 @@ public class ShopTests
 	public void TheGrowthPackageGivesItsFreeRewardAndLocksItsCashOnesUntilBought()
 	{
 		string output = Run(Attend, "tap CloseMail", "tap GrowPackagebutton", "wait 1", "screen", "tap Locked/Grid/PackageItemPrefab(Clone)/Button_Receive", "wait 1", "screen",
-			"tap MsgPopupPanel/Button_Confirm", "tap NormalRewardItemsGrid/PackageItemPrefab(Clone)/Button_Receive", "wait 2", "screen");
+			"tap MsgPopupPanel/Button_Confirm", "tap NormalRewardItemsGrid/PackageItemPrefab(Clone)/Button_Receive", "wait 2", "screen",
+			"tap TabButtonsGrid/TabButtonPrefab(Clone)#2", "wait 1", "screen", "tap Panel_GrowthPackage/ButtonRefundPolicy");
 
 		// growth missions 501 (free) and 502 (the package's, not bought) are both complete
 		string popup = LoginTests.Screen(output, 1);
@@ -219,6 +230,8 @@ public class ShopTests
 		Assert.Contains("Panel_GrowthPackage/Locked/Grid/PackageItemPrefab(Clone)/GetCondition: label \"Growth I: rank 5\"", popup);
 		Assert.Contains("MsgPopupPanel/PopupMessage: label \"This reward is not open yet.\"", LoginTests.Screen(output, 2));
 		Assert.Contains("cash: label \"2,600\"", LoginTests.Screen(output, 3));
+		// the second tab shows the second package; the refund policy link opens its web view
+		Shows(LoginTests.Screen(output, 4), "Panel_GrowthPackage/CurrentCategory: label \"Growth Package II\"", "NPA ShowWeb Refund policy: ");
 	}
 
 	[Fact]
