@@ -130,7 +130,8 @@ public class ArenaTests
 		// account_arena.json: account_friends.json with no arena ticket; a fight opens the refill, bought through ShopBuy
 		string output = RunOn("account_arena.json", "tap Menus/Arena", "wait 5",
 			"tap Grid/ArenaOpponentElement(Clone)/FightButton", "wait 1", "screen", "tap ShopBuyPopupCash/PurchaseButton", "wait 2", "screen",
-			"tap Grid/ArenaOpponentElement(Clone)/FightButton", "wait 2", "screen");
+			"tap Grid/ArenaOpponentElement(Clone)/FightButton", "wait 2", "screen",
+			"tap CombatSetup_Arena/ButtonTeamManage", "wait 2", "tap TeamHeroList/ButtonSortClass", "wait 1", "screen");
 
 		Assert.Contains("Opponents/Match/LeftMatchCount: label \"0 / 5\"", LoginTests.Screen(output, 1));
 		Assert.Contains("ShopBuyPopupCash/ContentName: label \"1 arena ticket(s)\"", LoginTests.Screen(output, 1));
@@ -142,6 +143,10 @@ public class ArenaTests
 		Assert.Contains("CombatSetup_Arena/EnemyTeam/Power: label \"3,773\"", LoginTests.Screen(output, 3));
 		// its battle ground: the opponent's first team in its row of five
 		Assert.Contains("AnalysisBattleGround/Formation/Enemy/None/Slot2/HeroThumbRoundPrefab(Clone)/Frame: sprite", LoginTests.Screen(output, 3));
+		// its team button opens the arena team popup, whose class button steps the list's filter to its first class: Tor, a tanker, leaves it
+		string popup = LoginTests.Screen(output, 4);
+		Assert.Contains("ArenaTeamManagePopup/TeamHeroList/ButtonSortClassTextActivated: label \"\"", popup);
+		Assert.DoesNotContain("TeamHeroList/HeroListGrid/15", popup);
 	}
 
 	[Fact]

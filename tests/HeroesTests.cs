@@ -138,25 +138,31 @@ public class HeroesTests
 	{
 		string output = RunOn("account_arena.json", "tap Menus/Explore", "wait 3", "tap chapter1/Area1", "wait 2", "tap Stage_100101", "wait 1",
 			"tap Panel_Stage/ButtonStart", "wait 2", "screen", "tap ButtonTeamManage", "wait 2", "drag TeamHeroList/HeroListGrid/15 CurrentTeam/Slot4/Hero_3", "wait 2",
-			"tap TeamManagePanelPopup(Clone)/ButtonClose", "wait 1", "screen");
+			"tap TeamManagePanelPopup(Clone)/ButtonClose", "wait 1", "tap CombatSetup_Explore/ButtonMyTeam", "wait 1", "screen");
 
 		// the story team's Yuria (Lv.3, power 385) leaves for a second Aldric (Lv.7, 694) from the list: 2,284 - 385 + 694
 		Assert.Contains("CombatSetup_Explore/MyTeam/Power: label \"2,284\"", LoginTests.Screen(output, 1));
 		// its battle ground: stage 100101's three enemies in the rows of their formation (Two_Three), as the raid's set-up shows its boss
 		Assert.Contains("AnalysisBattleGround/Formation/Right/Rear/Cell3/HeroThumbRoundPrefab(Clone)/Frame: sprite", LoginTests.Screen(output, 1));
 		Assert.Contains("CombatSetup_Explore/MyTeam/Power: label \"2,593\"", LoginTests.Screen(output, 2));
+		// its my-team tab: the battle ground shows my heroes' targets (the left arrows) instead of the enemy's
+		Assert.Contains("AnalysisBattleGround/Arrows/Left1: sprite", LoginTests.Screen(output, 2));
 	}
 
 	[Fact]
 	public void AHeroAwayOnAConquestDoesNotJoinTheTeam()
 	{
 		string output = RunOn("account_heroes.json", "tap Menus/Team", "wait 3", "tap LeagueTeam/ButtonInfo", "wait 2",
-			"drag TeamHeroList/HeroListGrid/15 CurrentTeam/Slot1/Hero_0", "wait 1", "screen");
+			"drag TeamHeroList/HeroListGrid/15 CurrentTeam/Slot1/Hero_0", "wait 1", "screen", "tap TeamHeroList/ButtonSortClass", "wait 1", "screen");
 
 		// Tor (account_heroes.json's conquest) is dropped on Kest, the league team's first: the code refuses, the team stays
 		string refused = LoginTests.Screen(output, 1);
 		Assert.Contains("MsgPopupPanel/PopupMessage: label \"This hero is away on a conquest.\"", refused);
 		Assert.Contains("TeamManagePanelPopup(Clone)/TeamPower: label \"3,499\"", refused);
+		// the class button steps the list's class filter to its first class (no name of its own): Tor, a tanker, leaves the list
+		string filtered = LoginTests.Screen(output, 2);
+		Assert.Contains("TeamHeroList/ButtonSortClassTextActivated: label \"\"", filtered);
+		Assert.DoesNotContain("TeamHeroList/HeroListGrid/15", filtered);
 	}
 
 	[Fact]

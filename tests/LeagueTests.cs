@@ -190,9 +190,12 @@ public class LeagueTests
 	[Fact]
 	public void TheAccountsNextTournamentMatchOpensItsBanPopupWhereTwoOfTheOpponentsHeroesPickedByTapAreBanned()
 	{
-		string output = LoginTests.Run("account_league.json", LoginTests.FromLobby("tap Menus/Tournament", "wait 5",
+		// first the team popup's class button leaves the shared class filter on a class (the ban list's own button steps only from a class)
+		string output = LoginTests.Run("account_league.json", LoginTests.FromLobby("tap Menus/Team", "wait 3", "tap PVETeam/ButtonInfo", "wait 2",
+			"tap TeamHeroList/ButtonSortClass", "tap TeamManagePanelPopup(Clone)/ButtonClose", "wait 1", "tap TeamManagePanel/ButtonBack", "wait 3", "tap Menus/Tournament", "wait 5",
 			"tap M201/Status/Status(Clone)/BanHero", "wait 5", "screen", "tap HeroThumbGrid/aldric", "tap HeroThumbGrid/mira", "tap HeroThumbGrid/kest",
-			"tap BanHeroPopup/ButtonConfirmBan", "wait 5", "screen", "tap MsgPopupPanel/Button_Confirm", "tap BanHeroPopup/ButtonConfirmBan", "wait 1", "screen"));
+			"tap BanHeroPopup/ButtonConfirmBan", "wait 5", "screen", "tap MsgPopupPanel/Button_Confirm", "tap BanHeroPopup/ButtonConfirmBan", "wait 1", "screen",
+			"tap MsgPopupPanel/Button_Confirm", "tap HeroThumbGrid/aldric", "tap BanHeroPopup/ButtonReset", "tap AllHeroesList/ButtonSortClass", "wait 1", "screen"));
 
 		// the semifinal two hours away is in its ban time: the popup lists the heroes the opponent owns (HeroClientCSV's fifteen), each
 		// thumb named after its hero
@@ -205,6 +208,10 @@ public class LeagueTests
 		Assert.Equal("Ban changes left: 2/3", Label(saved, "BanHeroPopup/BanChangeLeft"));
 		// the code's own check: the same bans confirmed again
 		Assert.Equal("Pick the heroes to ban first.", Label(LoginTests.Screen(output, 3), "MsgPopupPanel/PopupMessage"));
+		// Aldric taken back, then the reset: the saved bans fill both slots again; the class button steps on to all heroes
+		string reset = LoginTests.Screen(output, 4);
+		Assert.Contains("BanHeroPopup/Banned/Slot2/HeroThumbPrefab(Clone)/levelLabel", reset);
+		Assert.Equal("All heroes", Label(reset, "AllHeroesList/ButtonSortClassTextActivated"));
 	}
 
 	[Fact]
