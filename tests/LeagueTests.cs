@@ -246,7 +246,7 @@ public class LeagueTests
 		// the first team picked as both the winner and the second: the server stand-in refuses the vote
 		Assert.Contains("MsgPopupPanel/ErrorLabel: label \"Code : 200008, 9003\"", LoginTests.Screen(output, 4));
 		// picked by tap, the first team as the winner and the second as the second: the vote is taken, one of three
-		Assert.Equal("Your vote is in. 2 votes left.", Label(LoginTests.Screen(output, 6), "MsgPopupPanel/PopupMessage"));
+		Assert.Equal("Your vote is in. 2 votes left.", Label(LoginTests.Screen(output, 5), "MsgPopupPanel/PopupMessage"));
 		// the popup again: vote again, a second vote of three
 		Assert.Equal("Your vote is in. 1 votes left.", Label(LoginTests.Screen(output, 6), "MsgPopupPanel/PopupMessage"));
 	}
