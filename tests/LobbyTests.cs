@@ -366,7 +366,8 @@ public class LobbyTests
 		string output = LoginTests.InLobby("account_lobby.json development=true", "tap Button_Option", "tap Panel_Dev/Button_Simulator", "wait 5",
 			"tap Panel_LeftTeam/Grid/Hero_0/Button_Select", "screen", "tap Unit_HeroList_1001",
 			"tap Panel_RightTeam/Grid/Hero_0/Button_Select", "tap Unit_HeroList_15201", "tap Button_Raid", "wait 5", "screen", "wait 120", "scene",
-			"tap Panel_RightTeam/Grid/Hero_0/Button_Select", "tap Unit_HeroList_1002", "screen",
+			"tap Panel_RightTeam/Grid/Hero_0/Button_Select", "tap Unit_HeroList_1002",
+			"type Panel_LeftTeam/Grid/Hero_0/Item1 60101", "type Panel_LeftTeam/Grid/Hero_0/Item1/Enchant1 3", "type Panel_LeftTeam/Grid/Hero_0/Level 99", "screen",
 			"tap Button_Play", "wait 60", "tap SceneEndingUIRoot/TouchUI", "wait 20", "screen");
 
 		// no battle_simulator.txt yet: two teams of five empty slots; a slot's select lists HeroClientCSV's heroes
@@ -383,7 +384,11 @@ public class LobbyTests
 		Assert.StartsWith("SceneBattleSimulator", LoginTests.Screen(output, 3));
 		Shows(LoginTests.Screen(output, 4),
 			"Panel_LeftTeam/Grid/Hero_0/heroName: label \"1001 : Aldric\"",
-			"Panel_RightTeam/Grid/Hero_0/heroName: label \"1002 : Kest\"");
+			"Panel_RightTeam/Grid/Hero_0/heroName: label \"1002 : Kest\"",
+			// an item's id shows its name, its enchant is taken, a level past grade 5's cap (HeroGradeUpCsv: 50) is capped
+			"Panel_LeftTeam/Grid/Hero_0/Item1/Name: label \"Iron Sword\"",
+			"Panel_LeftTeam/Grid/Hero_0/Item1/Enchant1: input \"3\"",
+			"Panel_LeftTeam/Grid/Hero_0/Level: label \"50\"");
 		// its battle (a PvE stage's, with the two teams; the heroes wear their default skins) runs to its end; its clear is refused
 		// (no stage was entered with PVEIsPossibleStage), which the client says, and credits nothing
 		string result = LoginTests.Screen(output, 5);
