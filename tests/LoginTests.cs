@@ -164,8 +164,8 @@ public class LoginTests
 			talk[0], talk[1], talk[0], talk[1], talk[0], talk[1], talk[0], talk[1], talk[0], talk[1],
 			// the code's own check refuses a one-letter name; then a name, a starter team and its confirmation
 			"type nicknameLabel R", "tap NicknamePanel/ButtonEnter", "screen", "tap MsgPopupPanel/Button_Confirm",
-			"type nicknameLabel Rookie", "tap NicknamePanel/ButtonEnter", "tap MsgPopupPanel/Button_Ok", "wait 1", "screen", "wait 7",
-			"tap TeamGrid/Team1", "tap TeamListPanel/ButtonSelect", "wait 2", "tap TeamSelectionPanel/ConfirmSelectButton", "wait 30", "screen");
+			"type nicknameLabel Rookie", "tap NicknamePanel/ButtonEnter", "tap MsgPopupPanel/Button_Ok", "wait 1", "screen", "tap HeroesPanel", "wait 0.5", "screen",
+			"wait 7", "tap ScreenFadeOutAndIn", "tap TeamGrid/Team1", "tap TeamListPanel/ButtonSelect", "wait 2", "tap TeamSelectionPanel/ConfirmSelectButton", "wait 30", "screen");
 
 		// the prologue battle (run by the battle library) pauses at its tutorial's frame, and after the won battle and the
 		// touch on the ending UI shows the ending step; the prologue raid follows, and its end opens the account creation
@@ -177,8 +177,11 @@ public class LoginTests
 		Assert.Contains("MsgPopupPanel/PopupMessage: label \"A nickname needs at least 2 characters.\"", Screen(output, 4));
 		// the named account sees the starter teams' four heroes before the team list
 		Assert.Contains("HeroesPanel/Pos4/AccountCreateHeroUnit(Clone)/HeroPos/HeroThumbLarge(Clone)/Class: sprite", Screen(output, 5));
+		// a touch on them goes on to the team list at once (not after their 3 s); each step's fade hides itself at its tween's end
+		Assert.Contains("TeamListPanel/ButtonSelect: button", Screen(output, 6));
+		Assert.Contains("no active object ScreenFadeOutAndIn", output);
 		// the lobby shows the new account: its name, rank 1 and account.json's 5000 gold
-		string lobby = Screen(output, 6);
+		string lobby = Screen(output, 7);
 		Assert.StartsWith("SceneMain", lobby);
 		Assert.Contains("accountInfoPanel/accountName: label \"Rookie\"", lobby);
 		Assert.Contains("accountInfoPanel/accountRank: label \"1\"", lobby);
