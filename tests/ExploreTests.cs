@@ -15,8 +15,10 @@ public class ExploreTests
 	public void AnExploreBattleIsWonAndItsClearReachesTheBook()
 	{
 		string output = LoginTests.InLobby("account_named.json",
+			"tap Menus/Team", "wait 3", "tap PVETeam/Slot3/Hero_2", "wait 2", "tap ButtonExpUp", "wait 2", "tap HeroInfoExpUpIcon_1",
+			"tap HeroInfoExperienceAdd/ButtonApply", "wait 2", "tap HeroInfoPopup(Clone)/ButtonClose", "tap TeamManagePanel/ButtonBack", "wait 3",
 			"tap Menus/Explore", "wait 2", "screen", "tap chapter1/Area1", "tap Stage_100103", "tap Panel_Stage/ButtonStart", "wait 2",
-			"tap ButtonStartStage", "wait 10", "screen", "wait 50", "tap SceneEndingUIRoot/TouchUI", "wait 10", "screen",
+			"tap ButtonStartStage", "wait 10", "screen", "wait 50", "tap SceneEndingUIRoot/TouchUI", "wait 7.5", "screen", "wait 2.5", "screen",
 			"tap ButtonExit", "wait 5", "screen",
 			"tap Rewards/Star2/AreaRewardUnitPrefab(Clone)", "tap RewardInfoPopup/Btn_Active", "wait 3", "screen");
 
@@ -27,7 +29,10 @@ public class ExploreTests
 		Assert.DoesNotContain("chapter1/Area2/name/star_count", book);
 		// stage 100103's battle runs in the battle library and is won; its result offers the next stage
 		Assert.Contains("UI_Title: label \"Green Plains - 3\"", LoginTests.Screen(output, 2));
-		string result = LoginTests.Screen(output, 3);
+		// Mira, given a 500-xp book first (1,760 of level 6's 1,800), levels up: her thumb shows level 5 until her gauge's loop counts it up
+		Assert.Contains("PVEStageResult/Heroes/Hero3/levelLabel: label \"Lv.5\"", LoginTests.Screen(output, 3));
+		string result = LoginTests.Screen(output, 4);
+		Assert.Contains("PVEStageResult/Heroes/Hero3/levelLabel: label \"Lv.6\"", result);
 		Assert.Contains("PVEStageResult/Buttons/ButtonNext: button", result);
 		// each hero gets the stage's 60 xp and the research lab's 5 % (the result's "63(+3)"): Yuria's 450 + 63 of 810
 		Assert.Contains("PVEStageResult/trWinSecond/HeroExp/value: label \"63(+3)\"", result);
@@ -36,7 +41,7 @@ public class ExploreTests
 		Assert.Contains("trWinSecond/reward/reward_gold/outputLabel: label \"300\"", result);
 		Assert.Contains("trWinSecond/reward/reward_exp/outputLabel: label \"30\"", result);
 		// back in the book: the clear's stars, gold and a play of the stage are counted, its energy spent, area 1002 opened
-		string back = LoginTests.Screen(output, 4);
+		string back = LoginTests.Screen(output, 5);
 		Assert.StartsWith("SceneExploreBook", back);
 		Assert.Contains("Stage_100103/RemainStageCount: label \"[FFFFFF]9[-] / 10\"", back);
 		Assert.Contains("energy: label \"54/70\"", back);
@@ -45,7 +50,7 @@ public class ExploreTests
 		// two stars: in time, but with 4 heroes alive of the 5 that the third asks (TimeLogicUtility); the area's 6-star reward
 		// (PVEAreaRewardCSV: 20 bluestones) is taken once: the slot shows it taken
 		Assert.Contains("AreaRewardInfo/StarCount: label \"7 / 9\"", back);
-		string reward = LoginTests.Screen(output, 5);
+		string reward = LoginTests.Screen(output, 6);
 		Assert.Contains("cash: label \"2,520\"", reward);
 		Assert.DoesNotContain("RewardInfoPopup/Btn_Active", reward);
 		Assert.DoesNotContain("Star2/AreaRewardUnitPrefab(Clone)/RewardStarCount", reward);

@@ -19,7 +19,8 @@ public class HeroesTests
 	public void AHeroThumbOpensItsInfoAndExpBooksRaiseItsLevel()
 	{
 		string output = Run("tap Menus/Team", "wait 3", "tap PVETeam/Slot4/Hero_3", "wait 2", "screen",
-			"tap ButtonExpUp", "wait 2", "tap HeroInfoExpUpIcon_1", "tap HeroInfoExperienceAdd/ButtonApply", "wait 3", "screen");
+			"tap ButtonExpUp", "wait 2", "tap HeroInfoExpUpIcon_1", "tap HeroInfoExperienceAdd/ButtonApply", "wait 3", "screen",
+			"tap HeroInfoPopup(Clone)/GaugeRoot/(Clone)");
 
 		// Yuria (account_named.json: level 3, 450 of the 810 xp of level 4 at grade 5) in the story team's fourth slot
 		string info = LoginTests.Screen(output, 1);
@@ -30,6 +31,8 @@ public class HeroesTests
 		string levelled = LoginTests.Screen(output, 2);
 		Assert.Contains("HeroInfoPopup(Clone)/HeroLevelText: label \"Lv.4\"", levelled);
 		Assert.Contains("HeroInfoPopup(Clone)/HeroExpRate: label \"11 %\"", levelled);
+		// the gauge's level-up effect, shown with the gain, hides itself at its clip's end
+		Assert.Contains("no active object HeroInfoPopup(Clone)/GaugeRoot/(Clone)", output);
 	}
 
 	[Fact]
