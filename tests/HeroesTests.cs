@@ -20,7 +20,7 @@ public class HeroesTests
 	{
 		string output = Run("tap Menus/Team", "wait 3", "tap PVETeam/Slot4/Hero_3", "wait 2", "screen",
 			"tap ButtonExpUp", "wait 2", "tap HeroInfoExpUpIcon_1", "tap HeroInfoExperienceAdd/ButtonApply", "wait 3", "screen",
-			"tap BaseInfoTab/Equip/Slot2", "wait 2", "tap ItemEquipPopup(Clone)/ButtonSort", "wait 1", "screen");
+			"tap HeroInfoPopup(Clone)/GaugeRoot/(Clone)", "tap BaseInfoTab/Equip/Slot2", "wait 2", "tap ItemEquipPopup(Clone)/ButtonSort", "wait 1", "screen");
 
 		// Yuria (account_named.json: level 3, 450 of the 810 xp of level 4 at grade 5) in the story team's fourth slot
 		string info = LoginTests.Screen(output, 1);
@@ -33,6 +33,8 @@ public class HeroesTests
 		Assert.Contains("HeroInfoPopup(Clone)/HeroExpRate: label \"11 %\"", levelled);
 		// her helm slot lists the two iron helms by grade (403 first); the sort button puts the +5 one first
 		Assert.Contains("ItemListGrid/EquipList_406/New: sprite \nUI Root/ItemEquipPopup(Clone)/ItemListGrid/EquipList_403: button", LoginTests.Screen(output, 3));
+		// the gauge's level-up effect, shown with the gain, hides itself at its clip's end
+		Assert.Contains("no active object HeroInfoPopup(Clone)/GaugeRoot/(Clone)", output);
 	}
 
 	[Fact]
