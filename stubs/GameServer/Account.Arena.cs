@@ -679,8 +679,11 @@ namespace GameServer
 			JObject chase = Chase();
 			JObject reply = new JObject(new JProperty("ClearList", chase["ClearList"]), new JProperty("SpecterInit", 0), new JProperty("EnemyGroupId", chase["EnemyGroupId"]),
 				new JProperty("SpecterResetTicket", UserInfo["SpecterResetTicket"]));
-			return chase["Continued"] == null ? reply
-				: new JObject(new JProperty("S", 0), new JProperty("LoginKey", LoginKey), new JProperty("Data", reply), new JProperty("UserInfo", UserInfo), new JProperty("Lead", chase["Continued"]));
+			if (chase["Continued"] != null)
+			{
+				reply["Lead"] = chase["Continued"];
+			}
+			return reply;
 		}
 
 		/// <summary>SpecterChaseClear {stage, heroIndexes}: the next stage (its previous one cleared) is cleared by those heroes.</summary>
