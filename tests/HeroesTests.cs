@@ -210,7 +210,9 @@ public class HeroesTests
 			"tap ButtonDetailStat", "wait 1", "screen", "tap ButtonDetailStat", "tap ButtonUnequipAll", "wait 1", "tap MsgPopupPanel/Button_Ok", "wait 2", "screen", "tap BaseInfoTab/Equip/Slot1", "wait 2", "screen",
 			"tap EquipList_406", "wait 1", "tap ItemEquipSelectedPopupPrefab(Clone)/ButtonItemEquip", "wait 1", "screen", "tap MsgPopupPanel/Button_Ok", "wait 2",
 			"tap ItemEquipPopup(Clone)/ButtonClose", "wait 1", "screen",
-			"tap BaseInfoTab/Equip/Slot1", "wait 2", "tap EquippedItemPosition/ItemInfoPopupPrefab(Clone)/ButtonItemUnequip", "wait 2", "screen");
+			"tap BaseInfoTab/Equip/Slot1", "wait 2", "tap EquippedItemPosition/ItemInfoPopupPrefab(Clone)/ButtonLock", "wait 2", "tap EquippedItemPosition/ItemInfoPopupPrefab(Clone)/ButtonItemUnequip", "wait 2", "screen",
+			"tap EquipList_401", "tap SelectedItemPosition/ItemEquipSelectedPopupPrefab(Clone)/ButtonSellItem", "tap MsgPopupPanel/Button_Ok", "wait 2", "tap MsgPopupPanel/Button_Confirm",
+			"tap Tabs/EquipHelmet/Normal", "wait 1", "screen");
 
 		// account_heroes.json's iron set: the recommended helm, mail and boots go on Aldric (a set of three pieces)
 		string worn = LoginTests.Screen(output, 1);
@@ -234,8 +236,14 @@ public class HeroesTests
 		// the silver sword's attack does not suit a knight: the code asks first; then he wears it
 		Assert.Contains("MsgPopupPanel/PopupMessage: label \"This item's attack does not suit this hero. Equip it anyway?\"", LoginTests.Screen(output, 4));
 		Assert.Contains("Equip/Slot1/ItemIconUIPrefab(Clone)/ItemName: label \"Silver Sword\"", LoginTests.Screen(output, 5));
-		// the worn sword's info takes it off again (a request)
-		Assert.Contains("ItemEquipPopup(Clone)/EmptyLabel: label \"No Weapon equipped.\"", LoginTests.Screen(output, 6));
+		// the worn sword's info locks it and takes it off again (requests): it is listed locked
+		string off = LoginTests.Screen(output, 6);
+		Assert.Contains("ItemEquipPopup(Clone)/EmptyLabel: label \"No Weapon equipped.\"", off);
+		Assert.Contains("ItemListGrid/EquipList_406/Lock: sprite", off);
+		// the picked Iron Sword's sell asks, then sells it for 100 gold; the helmet tab switches to that slot
+		string helmets = LoginTests.Screen(output, 7);
+		Assert.Contains("gold: label \"120,100\"", helmets);
+		Assert.Contains("ItemEquipPopup(Clone)/EmptyLabel: label \"No Helmet equipped.\"", helmets);
 	}
 
 	[Fact]

@@ -116,6 +116,7 @@ public class InventoryTests
 			"tap CollectionHeroInfoPopup/Tabs/Stat", "wait 1", "screen", "tap CollectionHeroInfoPopup/Tabs/Base", "tap BaseInfoTab/ButtonSkillInfo", "wait 1",
 			"tap CollectionHeroInfoSkillDetailInfoPopup/ButtonLevelUp", "screen", "tap CollectionHeroInfoSkillDetailInfoPopup/ButtonClose",
 			"tap CollectionHeroInfoPopup/ButtonPrevious", "wait 1", "screen", "tap CollectionHeroInfoPopup/ButtonBack",
+			"tap HeroesTab/TabButtonGrid/TabButtonPrefab(Clone)#2", "wait 1", "tap HeroesByClassView/Grid/HeroPrefab(Clone)", "wait 1", "screen", "tap CollectionHeroInfoPopup/ButtonBack",
 			"tap Tabs/Equipments", "wait 1", "tap TabButtonEquipmentOriginPrefab(Clone)", "wait 1", "tap item_6_60102_0", "wait 1", "tap ElevationTreeGrid/60302", "wait 1", "tap ButtonEnchantUp", "screen",
 			"tap CollectionEquipInfo/ButtonClose", "tap Tabs/StrategyCards", "wait 1", "tap StrategyCard_1", "wait 1", "screen",
 			"tap StrategyCardInfoPopup(Clone)/ButtonClose", "tap TabButtonGrid/TabButtonPrefab(Clone)#2", "wait 1", "screen", "tap CollectionPopup/ButtonBack",
@@ -142,8 +143,10 @@ public class InventoryTests
 		string yuria = LoginTests.Screen(output, 5);
 		Assert.Contains("BaseInfoTab/Skills/Skill2/Name: label \"Yuria Second Skill\"", yuria);
 		Assert.Contains("BaseInfoTab/Skills/Skill3/Name: label \"Yuria Ultimate\"", yuria);
+		// the Tanker tab: Aldric's large thumb opens his info
+		Assert.Contains("BaseInfoTab/Skills/Skill1/Name: label \"Aldric Skill\"", LoginTests.Screen(output, 6));
 		// the tankers' stage equipment (CollectionCSV 41): the Iron set; a piece's info at +1
-		string equipment = LoginTests.Screen(output, 6);
+		string equipment = LoginTests.Screen(output, 7);
 		Assert.Contains("EquipmentsTab/Title: label \"Stage equipment for tankers\"", equipment);
 		// the second hero type's tab (CollectionCSV 44): magic dealers, in their colour
 		Assert.Contains("TabButtonHeroTypesPrefab(Clone)/ClassName: label \"[2B7A0D]", equipment);
@@ -158,15 +161,15 @@ public class InventoryTests
 		// the Iron Helm's elevation tree: its Silver Helm row shows that item
 		Assert.Contains("CollectionEquipInfo/itemInfo/ItemName: label \"Silver Helm\"", equipment);
 		// the strategy cards: a card row's tap shows the card's info
-		Assert.Contains("StrategyCardsTab/Grid/StrategyCard_1/CardName: label \"Rally\"", LoginTests.Screen(output, 7));
-		Assert.Contains("StrategyCardInfoPopup(Clone)/cardInfoText: label \"Given at the start.\"", LoginTests.Screen(output, 7));
+		Assert.Contains("StrategyCardsTab/Grid/StrategyCard_1/CardName: label \"Rally\"", LoginTests.Screen(output, 8));
+		Assert.Contains("StrategyCardInfoPopup(Clone)/cardInfoText: label \"Given at the start.\"", LoginTests.Screen(output, 8));
 		// the colour tabs (CollectionCSV type 3): the second, Blue, lists Meteor
-		string blue = LoginTests.Screen(output, 8);
+		string blue = LoginTests.Screen(output, 9);
 		Assert.Contains("TabButtonGrid/TabButtonPrefab(Clone)/CardName: label \"Blue cards\"", blue);
 		Assert.Contains("StrategyCardsTab/Grid/StrategyCard_2/CardName: label \"Meteor\"", blue);
 		// an inventory item's info, and an item's tooltip (the enchant popup's item), link to its collection page
-		Assert.Contains("CollectionEquipInfo/itemInfo/ItemName: label \"Silver Sword\"", LoginTests.Screen(output, 9));
-		string tooltip = LoginTests.Screen(output, 10);
+		Assert.Contains("CollectionEquipInfo/itemInfo/ItemName: label \"Silver Sword\"", LoginTests.Screen(output, 10));
+		string tooltip = LoginTests.Screen(output, 11);
 		Assert.Contains("ItemInfoPopupGeneral/ItemInfoBasePosition/ItemInfoBasePrefab(Clone)/ItemName: label \"Silver Sword\"", tooltip);
 		Assert.Contains("CollectionEquipInfo/itemInfo/ItemName: label \"Silver Sword\"", tooltip);
 	}
