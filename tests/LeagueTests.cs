@@ -230,7 +230,7 @@ public class LeagueTests
 			"tap BetElementsGrid/Index0", "tap BetElementsGrid/Index0", "wait 1", "tap VotePopup/ButtonVote", "wait 2", "screen",
 			"tap MsgPopupPanel/Button_Confirm", "tap VotePopup/ButtonReset", "tap BetElementsGrid/Index0", "tap BetElementsGrid/Index1", "wait 1", "tap VotePopup/ButtonVote", "wait 3", "screen",
 			"tap MsgPopupPanel/Button_Confirm", "tap UI Root/ButtonVote", "wait 3", "tap VotePopup/ButtonVoteAgain", "wait 1", "tap BetElementsGrid/Index2", "tap BetElementsGrid/Index3",
-			"wait 1", "tap VotePopup/ButtonVote", "wait 3", "screen"));
+			"wait 1", "tap VotePopup/ButtonVote", "wait 3", "screen", "tap UI Root/ButtonReward", "wait 1", "screen"));
 
 		// the opponent (TournamentTeamDetail) against the account's team, defensive; closed as aggressive, TournamentSetStrategy keeps it
 		string compare = LoginTests.Screen(output, 1);
@@ -249,6 +249,8 @@ public class LeagueTests
 		Assert.Equal("Your vote is in. 2 votes left.", Label(LoginTests.Screen(output, 5), "MsgPopupPanel/PopupMessage"));
 		// the popup again: vote again, a second vote of three
 		Assert.Equal("Your vote is in. 1 votes left.", Label(LoginTests.Screen(output, 6), "MsgPopupPanel/PopupMessage"));
+		// the reward info of the account's grade (TournamentRewardCsv): a row a rank, the champion's first
+		Assert.Equal("Champion", Label(LoginTests.Screen(output, 7), "RewardGrid/TournamentRewardUnit(Clone)/Ranks/Rank1/RankText"));
 	}
 
 	[Fact]
