@@ -25,7 +25,7 @@ public class ArenaTests
 			"tap ReceivedRoot/ButtonAccept", "wait 1", "tap Tabs/FriendRequestTab_Recommend", "wait 1", "screen",
 			"tap RecommendRoot/ButtonRequest", "wait 1", "tap Tabs/FriendRequestTab_Send", "wait 1", "screen",
 			"tap Tabs/FriendRequestTab_Recommend", "type FindNameInput Nobody", "wait 1", "screen",
-			"tap MsgPopupPanel/Button_Confirm", "tap Tabs/Tab_FriendList", "wait 2", "tap ButtonSort", "screen",
+			"tap MsgPopupPanel/Button_Confirm", "tap Tabs/Tab_FriendList", "wait 2", "screen", "tap ButtonSort", "screen",
 			"tap Friend_1700003600_2001/RemoveButton", "screen", "tap MsgPopupPanel/Button_Ok", "wait 2", "screen");
 
 		// social points go to Vanguard (10 come back to the sender); its send button gives way to the time until tomorrow
@@ -45,11 +45,13 @@ public class ArenaTests
 		string friends = LoginTests.Screen(output, 6);
 		Assert.Contains("Friend_1700007200_2002/PlayerName: label \"Arcane\"", friends);
 		Assert.Contains("FriendListPanel/FriendCount: label \"Friends 2/30\"", friends);
-		// the sort button turns the list's name order (the grid's places; `screen` lists the rows as they were added)
-		Assert.DoesNotContain("no active object ButtonSort", output);
+		// the sort button turns the list's name order
+		string sorted = LoginTests.Screen(output, 7);
+		Assert.True(friends.IndexOf("Friend_1700007200_2002") < friends.IndexOf("Friend_1700003600_2001"));
+		Assert.True(sorted.IndexOf("Friend_1700003600_2001") < sorted.IndexOf("Friend_1700007200_2002"));
 		// Vanguard is removed once the player confirms (FriendRemove)
-		Assert.Contains("MsgPopupPanel/PopupMessage: label \"Remove Vanguard from your friends?\"", LoginTests.Screen(output, 7));
-		string removed = LoginTests.Screen(output, 8);
+		Assert.Contains("MsgPopupPanel/PopupMessage: label \"Remove Vanguard from your friends?\"", LoginTests.Screen(output, 8));
+		string removed = LoginTests.Screen(output, 9);
 		Assert.Contains("FriendListPanel/FriendCount: label \"Friends 1/30\"", removed);
 		Assert.DoesNotContain("Vanguard", removed);
 	}
