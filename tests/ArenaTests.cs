@@ -130,8 +130,8 @@ public class ArenaTests
 		// account_arena.json: account_friends.json with no arena ticket; a fight opens the refill, bought through ShopBuy
 		string output = RunOn("account_arena.json", "tap Menus/Arena", "wait 5",
 			"tap Grid/ArenaOpponentElement(Clone)/FightButton", "wait 1", "screen", "tap ShopBuyPopupCash/PurchaseButton", "wait 2", "screen",
-			"tap Grid/ArenaOpponentElement(Clone)/FightButton", "wait 2", "screen",
-			"tap CombatSetup_Arena/ButtonTeamManage", "wait 2", "tap TeamHeroList/ButtonSortClass", "wait 1", "screen");
+			"tap Grid/ArenaOpponentElement(Clone)/FightButton", "wait 2", "screen", "tap CombatSetup_Arena/ButtonBack", "screen",
+			"tap Grid/ArenaOpponentElement(Clone)/FightButton", "wait 2", "tap CombatSetup_Arena/ButtonTeamManage", "wait 2", "tap TeamHeroList/ButtonSortClass", "wait 1", "screen");
 
 		Assert.Contains("Opponents/Match/LeftMatchCount: label \"0 / 5\"", LoginTests.Screen(output, 1));
 		Assert.Contains("ShopBuyPopupCash/ContentName: label \"1 arena ticket(s)\"", LoginTests.Screen(output, 1));
@@ -143,8 +143,11 @@ public class ArenaTests
 		Assert.Contains("CombatSetup_Arena/EnemyTeam/Power: label \"3,773\"", LoginTests.Screen(output, 3));
 		// its battle ground: the opponent's first team in its row of five
 		Assert.Contains("AnalysisBattleGround/Formation/Enemy/None/Slot2/HeroThumbRoundPrefab(Clone)/Frame: sprite", LoginTests.Screen(output, 3));
+		// its back closes it and leaves the opponents on screen
+		Assert.DoesNotContain("CombatSetup_Arena/", LoginTests.Screen(output, 4));
+		Assert.Contains("Grid/ArenaOpponentElement(Clone)/FightButton: button", LoginTests.Screen(output, 4));
 		// its team button opens the arena team popup, whose class button steps the list's filter to its first class: Tor, a tanker, leaves it
-		string popup = LoginTests.Screen(output, 4);
+		string popup = LoginTests.Screen(output, 5);
 		Assert.Contains("ArenaTeamManagePopup/TeamHeroList/ButtonSortClassTextActivated: label \"\"", popup);
 		Assert.DoesNotContain("TeamHeroList/HeroListGrid/15", popup);
 	}
@@ -214,7 +217,9 @@ public class ArenaTests
 			"tap CurrentRaidBattle/TeamCompareButton", "wait 2", "tap CombatSetup_Raid/StartCombatButton", "wait 10", "screen",
 			"wait 100", "screen", "tap RaidCombatResult/ButtonGoRaid", "wait 5", "tap raidListPanel/Group2", "wait 3", "screen",
 			"tap CurrentRaidBattle/ClearRewardButton", "wait 3", "tap CurrentRaidBattle/RankRewardButton", "wait 3",
-			"tap CurrentRaidBattle/ClearRewardButton", "wait 3", "screen", "tap MsgPopupPanel/Button_Confirm", "tap Btn_Back", "wait 2", "tap Btn_Back", "wait 5", "scene");
+			"tap CurrentRaidBattle/ClearRewardButton", "wait 3", "screen", "tap MsgPopupPanel/Button_Confirm", "tap Btn_Back", "wait 2",
+			"tap raidListPanel/Group1", "wait 3", "tap CurrentRaidBattle/TeamCompareButton", "wait 2", "tap CombatSetup_Raid/ButtonCompare", "screen",
+			"tap CombatSetup_Raid/ComparePopup/ButtonClose", "screen", "tap CombatSetup_Raid/ButtonBack", "screen", "tap Btn_Back", "wait 2", "tap Btn_Back", "wait 5", "scene");
 
 		// the raids of the account (two groups), the second one's boss and its ranking: the other players and the account, no damage yet
 		Assert.Contains("raidListPanel/Group1/SummonInfo: label \"Dragon raid\"", LoginTests.Screen(output, 1));
@@ -244,8 +249,13 @@ public class ArenaTests
 		Assert.Contains("RankingUI/MyDamage: label \"1,000\"", after);
 		// the fallen boss's reward and the ranking reward are given; the boss's reward a second time is refused
 		Assert.Contains("MsgPopupPanel/PopupMessage: label \"This reward was already received.\"", LoginTests.Screen(output, 7));
+		// the other raid's set-up: its compare shows both teams' comparison and its close hides it; its back leaves the raid on screen
+		Assert.Contains("CombatSetup_Raid/ComparePopup/EnemyTeamCondition: sprite", LoginTests.Screen(output, 8));
+		Assert.DoesNotContain("CombatSetup_Raid/ComparePopup/", LoginTests.Screen(output, 9));
+		Assert.DoesNotContain("CombatSetup_Raid/", LoginTests.Screen(output, 10));
+		Assert.Contains("CurrentRaidBattle/TeamCompareButton: sprite  button", LoginTests.Screen(output, 10));
 		// the back button leaves the raids for the lobby
-		Assert.StartsWith("SceneMain", LoginTests.Screen(output, 8));
+		Assert.StartsWith("SceneMain", LoginTests.Screen(output, 11));
 	}
 
 	[Fact]
@@ -300,7 +310,9 @@ public class ArenaTests
 	public void ASpecterChaseStageIsClearedItsRewardTakenOnceAndALostStageGivenUp()
 	{
 		string output = Run(System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Concat(ChaseToStage2, new[] {
-			"tap ContinuePopup/GiveupButton", "wait 10", "tap SceneEndingUIRoot/TouchUI", "wait 15", "tap SpecterChaseStageResult/ButtonExit", "wait 5", "scene" })));
+			"tap ContinuePopup/GiveupButton", "wait 10", "tap SceneEndingUIRoot/TouchUI", "wait 15", "tap SpecterChaseStageResult/ButtonExit", "wait 5", "scene",
+			"tap RewardInfo/ButtonSetup", "wait 2", "tap CombatSetup_SpecterChase/ButtonCompare", "screen", "tap CombatSetup_SpecterChase/ComparePopup/ButtonClose", "screen",
+			"tap CombatSetup_SpecterChase/ButtonBack", "screen" })));
 
 		// the chase: its stages, the first one's enemy and reward; no reset without a ticket
 		string chase = LoginTests.Screen(output, 1);
@@ -323,6 +335,11 @@ public class ArenaTests
 		Assert.Contains("ContinuePopup/ContinueCost: label \"20\"", lost);
 		Assert.Contains("ContinuePopup/GiveupButton: button", lost);
 		Assert.StartsWith("SceneSpecterChase", LoginTests.Screen(output, 8));
+		// its set-up: the compare shows both teams' comparison and its close hides it; the back leaves the chase's stages on screen
+		Assert.Contains("CombatSetup_SpecterChase/ComparePopup/EnemyTeamCondition: sprite", LoginTests.Screen(output, 9));
+		Assert.DoesNotContain("CombatSetup_SpecterChase/ComparePopup/", LoginTests.Screen(output, 10));
+		Assert.DoesNotContain("CombatSetup_SpecterChase/", LoginTests.Screen(output, 11));
+		Assert.Contains("RewardInfo/ButtonSetup: button", LoginTests.Screen(output, 11));
 	}
 
 	[Fact]
