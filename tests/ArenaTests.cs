@@ -81,7 +81,7 @@ public class ArenaTests
 			"tap Match/RefreshButton", "wait 2", "tap Opponents/TabRank", "wait 2", "tap Rank/Grid/ArenaOpponentElement(Clone)/InfoButton", "wait 2", "screen",
 			"tap Opponents/TabFriend", "wait 2", "screen", "tap Opponents/TabMatch", "wait 2",
 			"tap Grid/ArenaOpponentElement(Clone)/FightButton", "wait 2", "tap CombatSetup_Arena/NextTeamButton", "tap CombatSetup_Arena/NextTeamButton",
-			"tap CombatSetup_Arena/StartCombatButton" }, System.Linq.Enumerable.Concat(set, System.Linq.Enumerable.Concat(new[] { "tap ArenaStageResult/ButtonNext" },
+			"tap CombatSetup_Arena/StartCombatButton", "wait 10", "screen", "tap CameraZoomButton" }, System.Linq.Enumerable.Concat(set, System.Linq.Enumerable.Concat(new[] { "tap ArenaStageResult/ButtonNext" },
 			System.Linq.Enumerable.Concat(set, System.Linq.Enumerable.Concat(new[] { "tap ArenaStageResult/ButtonNext" }, System.Linq.Enumerable.Concat(set,
 			new[] { "tap ArenaStageResult/ButtonFinish", "wait 5", "screen", "tap Grid/ArenaOpponentElement(Clone)/FightButton", "screen", "tap MsgPopupPanel/Button_Confirm", "tap HistoryButton", "wait 2", "screen", "tap RewardButton", "wait 2", "screen" }))))))));
 
@@ -101,25 +101,27 @@ public class ArenaTests
 		string friends = LoginTests.Screen(output, 3);
 		Assert.Contains("Friend/Grid/ArenaOpponentElement(Clone)/Name: label \"Vanguard\"", friends);
 		Assert.DoesNotContain("Friend/Grid/ArenaOpponentElement(Clone)/Name: label \"Hunters\"", friends);
+		// in the battle the camera's zoom button shows (a tap swaps it for the zoom-off one where the direction has a second profile)
+		Assert.Contains("CameraZoomButton: button", LoginTests.Screen(output, 4));
 		// the server plays the sets with the battle library; each set is replayed from its match setting and its result shown
-		Assert.Contains("ArenaStageResult/SetCount: label \"1 SET\"", LoginTests.Screen(output, 4));
-		Assert.Contains("ArenaStageResult/LeftVictoryCount: label \"1\"", LoginTests.Screen(output, 4));
-		Assert.Contains("ArenaStageResult/SetCount: label \"2 SET\"", LoginTests.Screen(output, 5));
-		string last = LoginTests.Screen(output, 6);
+		Assert.Contains("ArenaStageResult/SetCount: label \"1 SET\"", LoginTests.Screen(output, 5));
+		Assert.Contains("ArenaStageResult/LeftVictoryCount: label \"1\"", LoginTests.Screen(output, 5));
+		Assert.Contains("ArenaStageResult/SetCount: label \"2 SET\"", LoginTests.Screen(output, 6));
+		string last = LoginTests.Screen(output, 7);
 		Assert.Contains("ArenaStageResult/SetCount: label \"3 SET\"", last);
 		Assert.Contains("ArenaStageResult/RightVictoryCount: label \"2\"", last);
 		Assert.Contains("ArenaStageResult/ButtonFinish: button", last);
 		// back in the arena: the battle's result; a new battle waits for the cool-down
-		string back = LoginTests.Screen(output, 7);
+		string back = LoginTests.Screen(output, 8);
 		Assert.StartsWith("SceneArena", back);
 		Assert.Contains("ArenaBattleMatchResultPopup/ResultText: label \"1 won 2 lost\"", back);
-		Assert.Contains("MsgPopupPanel/PopupMessage: label \"You can fight again after the cool-down.\"", LoginTests.Screen(output, 8));
+		Assert.Contains("MsgPopupPanel/PopupMessage: label \"You can fight again after the cool-down.\"", LoginTests.Screen(output, 9));
 		// the history lists the battle
-		string history = LoginTests.Screen(output, 9);
+		string history = LoginTests.Screen(output, 10);
 		Assert.Contains("HistoryGrid/HistoryUnitPrefab(Clone)/Name: label \"Hunters\"", history);
 		Assert.Matches("HistoryGrid/HistoryUnitPrefab\\(Clone\\)/BattleTimeText: label \"\\([^)]+\\) ago\"", history);
 		// the weekly rewards by arena rank (ArenaWeeklyRewardCSV)
-		string rewards = LoginTests.Screen(output, 10);
+		string rewards = LoginTests.Screen(output, 11);
 		Assert.Contains("ArenaRankRewardPopup/InfoText: label \"Weekly rewards by arena rank\"", rewards);
 		Assert.Contains("RewardListGrid/RewardUnitPrefab(Clone)/RewardCount: label \"300\"", rewards);
 	}
@@ -269,8 +271,8 @@ public class ArenaTests
 		try
 		{
 			output = RunOn("account_training.json", "tap Menus/Raid", "wait 5",
-				"tap raidListPanel/Group1", "wait 3", "screen", "tap CurrentRaidBattle/TeamCompareButton", "wait 2", "screen", "tap CombatSetup_Raid/StartCombatButton",
-				"wait 110", "tap RaidCombatResult/ButtonGoRaid", "wait 5", "tap raidListPanel/Group1", "wait 3", "screen");
+				"tap raidListPanel/Group1", "wait 3", "screen", "tap CurrentRaidBattle/TeamCompareButton", "wait 2", "screen", "tap CardStatusUI/Slot1", "tap StrategyCard_1", "tap ButtonClose",
+				"tap CombatSetup_Raid/StartCombatButton", "wait 10", "tap StrategyCards/Card1", "wait 2", "screen", "wait 100", "tap RaidCombatResult/ButtonGoRaid", "wait 5", "tap raidListPanel/Group1", "wait 3", "screen");
 		}
 		finally
 		{
@@ -282,8 +284,10 @@ public class ArenaTests
 		Assert.Contains("RankingUI/grid/UnitRaidTrainingRecord(Clone)/teamName: label \"My damage (0 tries)\"", before);
 		// the set-up's battle ground: the boss in its formation's rear row
 		Assert.Contains("AnalysisBattleGround/Formation/Right/Rear/Cell2/HeroThumbRoundPrefab(Clone)/Frame: sprite", LoginTests.Screen(output, 2));
+		// the set-up's card (Rally) has its button in the battle (CardAction1 fires card 0): a tap casts it, its popup shows
+		Assert.Contains("Panel_TacticsPopup/1/CardName: label \"Rally\"", LoginTests.Screen(output, 3));
 		// the battle's damage is kept on the client (no RaidStatus or RaidBattle request) and shown as the training's record
-		string after = LoginTests.Screen(output, 3);
+		string after = LoginTests.Screen(output, 4);
 		Assert.Contains("RankingUI/grid/UnitRaidTrainingRecord(Clone)/teamName: label \"My damage (1 tries)\"", after);
 		Assert.Matches("UnitRaidTrainingRecord\\(Clone\\)/damage: label \"[1-9][0-9,]*\\(", after);
 		Assert.DoesNotMatch("10000[23] raid/", output);
@@ -291,7 +295,8 @@ public class ArenaTests
 
 	private static readonly string[] ChaseToStage2 = { "tap Menus/Spector", "wait 5", "screen", "tap ResetButton", "screen", "tap MsgPopupPanel/Button_Confirm",
 		"tap RewardInfo/ButtonSetup", "wait 2", "tap Enemy/Two_Three/Slot1/HeroThumbRoundPrefab(Clone)", "wait 1", "screen",
-		"tap AvailableHeroesGrid/HeroThumbPrefab(Clone)", "wait 1", "tap CombatSetup_SpecterChase/StartCombatButton", "wait 50", "tap SceneEndingUIRoot/TouchUI", "wait 15", "screen", "tap SpecterChaseStageResult/ButtonExit", "wait 5",
+		"tap AvailableHeroesGrid/HeroThumbPrefab(Clone)", "wait 1", "tap CombatSetup_SpecterChase/StartCombatButton", "wait 10", "tap Button_Pause", "screen",
+		"tap MsgPopupPanel/Button_Ok", "wait 40", "tap SceneEndingUIRoot/TouchUI", "wait 15", "screen", "tap SpecterChaseStageResult/ButtonExit", "wait 5",
 		"screen", "tap RewardInfo/ButtonReward", "wait 3", "screen",
 		"tap Stage2/SpecterChaseStageUnitPrefab(Clone)", "wait 1", "tap RewardInfo/ButtonSetup", "wait 2", "tap AvailableHeroesGrid/HeroThumbPrefab(Clone)", "wait 1",
 		"tap CombatSetup_SpecterChase/StartCombatButton", "wait 60", "screen" };
@@ -313,16 +318,18 @@ public class ArenaTests
 		Assert.Contains("EnemyInfo/HeroName: label \"Kest\"", enemy);
 		Assert.Contains("EnemyInfo/HeroLevel: label \"10\"", enemy);
 		Assert.Contains("EnemyInfo/Skills/Skill3/SkillName: label \"Kest Ultimate\"", enemy);
+		// the battle's pause asks whether to leave it (Resume goes on)
+		Assert.Contains("MsgPopupPanel/PopupMessage: label \"Leave this battle?\"", LoginTests.Screen(output, 4));
 		// one hero picked in the set-up wins the first stage (the battle library's chase), the clear goes to the server
-		Assert.Contains("SpecterChaseStageResult/ButtonExit: button", LoginTests.Screen(output, 4));
+		Assert.Contains("SpecterChaseStageResult/ButtonExit: button", LoginTests.Screen(output, 5));
 		// the cleared stage's reward, once: its button goes
-		Assert.Contains("RewardInfo/ButtonReward: button", LoginTests.Screen(output, 5));
-		Assert.DoesNotContain("RewardInfo/ButtonReward: button", LoginTests.Screen(output, 6));
+		Assert.Contains("RewardInfo/ButtonReward: button", LoginTests.Screen(output, 6));
+		Assert.DoesNotContain("RewardInfo/ButtonReward: button", LoginTests.Screen(output, 7));
 		// the second stage is lost: the chase asks whether to continue, for 20 bluestones; given up, it ends back in the chase
-		string lost = LoginTests.Screen(output, 7);
+		string lost = LoginTests.Screen(output, 8);
 		Assert.Contains("ContinuePopup/ContinueCost: label \"20\"", lost);
 		Assert.Contains("ContinuePopup/GiveupButton: button", lost);
-		Assert.StartsWith("SceneSpecterChase", LoginTests.Screen(output, 8));
+		Assert.StartsWith("SceneSpecterChase", LoginTests.Screen(output, 9));
 	}
 
 	[Fact]
@@ -346,12 +353,12 @@ public class ArenaTests
 
 		// the continue is paid on the server (SpecterChaseRebirth, no error); the chase's clock goes on from the loss's time to a
 		// new ending, where it stands (lost again, the chase asks again; won, its result)
-		string lost = LoginTests.Screen(output, 7), after = LoginTests.Screen(output, 8);
+		string lost = LoginTests.Screen(output, 8), after = LoginTests.Screen(output, 9);
 		Func<string, string> clock = screen => System.Text.RegularExpressions.Regex.Match(screen, "UI_GameTime: label \"(\\d\\d:\\d\\d)\"").Groups[1].Value;
 		Assert.Contains("ContinuePopup/ContinueButton: button", lost);
 		Assert.Contains("220004 specterchase/rebirth -> S=0", output);
 		Assert.True(string.CompareOrdinal(clock(after), clock(lost)) > 0, clock(lost) + " -> " + clock(after));
-		Assert.Equal(clock(after), clock(LoginTests.Screen(output, 9)));
+		Assert.Equal(clock(after), clock(LoginTests.Screen(output, 10)));
 		Assert.DoesNotContain("MsgPopupPanel", after);
 		Assert.Contains("SceneEndingUIRoot/TouchUI: button", after);
 	}
