@@ -36,6 +36,7 @@ public class NetworkHandler
     {
         public TcpJson.UserInfo UserInfo { get; set; }
         public InventoryUpdate InventoryUpdate { get; set; }
+        public TcpJson.RankUpResult RankUp { get; set; }
     }
 
     public static bool HandleMessage(Protocol protocol, string strMessage, byte[] bytes)
@@ -65,11 +66,13 @@ public class NetworkHandler
             GamePlayer.Instance.SyncUserInfo(protocol.ToString(), root.UserInfo, true);
         }
         // So is its mission node: a mission it completes is told by the ticker, a guide quest step it changes moves the quest popup
-        // (the last quest's reward leaves the review popup to the reward cutscene's end); and its usable inventory's change.
+        // (the last quest's reward leaves the review popup to the reward cutscene's end); and its usable inventory's change; and its
+        // account rank-up (its cutscene, kept for the result in a battle scene).
         if (root != null && root.IsSuccess())
         {
             GamePlayer.Instance.SyncMissionNode(root.Mission, true, false);
             GamePlayer.Instance.SyncInventory(root.InventoryUpdate);
+            GamePlayer.Instance.SyncRankUp(root.RankUp);
         }
 
         if (handled)
