@@ -148,19 +148,24 @@ public class ExploreTests
 	[Fact]
 	public void AClearedStagesStoryPlaysOnItsResultFromItsTitleToItsLastPage()
 	{
-		string output = LoginTests.InLobby("account_named.json", ToSetup("Stage_100102",
-			"tap ButtonStartStage", "wait 60", "tap SceneEndingUIRoot/TouchUI", "wait 30", "screen",
+		// account_named.json's copy with 999 xp: the stage's 20 take it past rank 6's 1,000 (AccountRankCSV)
+		string account = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "explore-test-rank-" + System.Guid.NewGuid().ToString("N") + ".json");
+		System.IO.File.WriteAllText(account, System.IO.File.ReadAllText(System.IO.Path.Combine(LoginTests.Root(), "stubs", "GameServer", "account_named.json")).Replace("\"XP\": 800", "\"XP\": 999"));
+		string output = LoginTests.InLobby(account, ToSetup("Stage_100102",
+			"tap ButtonStartStage", "wait 60", "tap SceneEndingUIRoot/TouchUI", "wait 30", "screen", "tap RankUPCutscene/TouchArea", "wait 3", "screen",
 			"tap Panel_StoryTitle(Clone)", "wait 2", "screen", "tap Panel_Guide(Clone)/BackAlpha", "wait 2", "screen",
 			"tap Panel_Guide(Clone)/BackAlpha", "wait 5", "screen"));
 
+		// the clear raises the account to rank 6: the result shows its rank-up cutscene first, and a touch ends it
+		Assert.Contains("RankUPCutscene/RankLabel: label \"6\"", LoginTests.Screen(output, 1));
 		// stage 100102's after-clear story (StoryCSV key 1001023) opens with its title (StoryTitleCSV), then its two pages
-		string title = LoginTests.Screen(output, 1);
+		string title = LoginTests.Screen(output, 2);
 		Assert.Contains("Panel_StoryTitle(Clone)/TitleText: label \"Chapter 1\"", title);
 		Assert.Contains("Panel_StoryTitle(Clone)/DescText: label \"The road east\"", title);
-		Assert.Contains("GuideRightObject/TextPanel0/Text: label \"The slimes are gone from the road, Tester.\"", LoginTests.Screen(output, 2));
-		Assert.Contains("GuideLeftObject/TextPanel0/Text: label \"A guard still holds the crossing ahead. Shall we clear it?\"", LoginTests.Screen(output, 3));
+		Assert.Contains("GuideRightObject/TextPanel0/Text: label \"The slimes are gone from the road, Tester.\"", LoginTests.Screen(output, 3));
+		Assert.Contains("GuideLeftObject/TextPanel0/Text: label \"A guard still holds the crossing ahead. Shall we clear it?\"", LoginTests.Screen(output, 4));
 		// its end hands on to the result's next popup (the first clear under 3 stars: its hint)
-		Assert.Contains("GuideLeftObject/TextPanel0/Text: label \"Clear faster and keep more heroes standing to earn all three stars.\"", LoginTests.Screen(output, 4));
+		Assert.Contains("GuideLeftObject/TextPanel0/Text: label \"Clear faster and keep more heroes standing to earn all three stars.\"", LoginTests.Screen(output, 5));
 	}
 
 	[Fact]
