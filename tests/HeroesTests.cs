@@ -117,6 +117,8 @@ public class HeroesTests
 
 		// the league team (Kest, Aldric, Mira) gets the story team's four heroes, and its power
 		Assert.Contains("TeamManagePanel/LeagueTeamPower: label \"3,499\"", LoginTests.Screen(output, 1));
+		// the story team's thumbs show each hero's grade as stars: Aldric's six, Kest's four
+		Assert.Equal(new[] { 6, 4 }, new[] { "Slot1/Hero_0", "Slot2/Hero_1" }.Select(slot => System.Text.RegularExpressions.Regex.Matches(LoginTests.Screen(output, 1), "PVETeam/" + slot + "/heroGradeGrid/Star\\d: sprite star").Count));
 		string copied = LoginTests.Screen(output, 2);
 		Assert.Contains("TeamManagePanel/LeagueTeamPower: label \"4,733\"", copied);
 		Assert.Contains("TeamManagePanel/LeagueTeam/Slot4/Hero_3: button", copied);
