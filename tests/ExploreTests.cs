@@ -185,6 +185,8 @@ public class ExploreTests
 		Assert.StartsWith("SceneExploreBook", left);
 		Assert.Contains("energy: label \"57/70\"", left);
 		Assert.Contains("Stage_100103/RemainStageCount: label \"[FFFFFF]10[-] / 10\"", left);
+		// the stage panel's clear stars: stage 100101's three (account_named.json's record), none for the uncleared 100103
+		Assert.Equal(new[] { 3, 0 }, new[] { "Stage_100101", "Stage_100103" }.Select(stage => System.Text.RegularExpressions.Regex.Matches(left, stage + "/Stars/Star\\d: sprite star").Count));
 	}
 
 	[Fact]
