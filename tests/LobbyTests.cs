@@ -103,6 +103,7 @@ public class LobbyTests
 
 		// quest 13 (the league, joined) has no quest after it: its reward cutscene, then the review popup, whose OK opens the store page
 		Assert.Contains("GetItemCutscene/ItemGrid/GetItemCutsceneIconPrefab(Clone)/ItemIconPos/item_2_2_100/Count: label \"100\"", LoginTests.Screen(output, 1));
+		Assert.Contains("GetItemCutscene/TextList/Text1: label \"You got the quest's rewards.\"", LoginTests.Screen(output, 1));
 		Assert.Contains("MsgPopupPanel/PopupTitle: label \"리뷰를 남겨주세요!\"", LoginTests.Screen(output, 2));
 		Assert.Contains("Application.OpenURL market://", output);
 	}
