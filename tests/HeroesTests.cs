@@ -190,7 +190,7 @@ public class HeroesTests
 		string worn = LoginTests.Screen(output, 1);
 		Assert.Contains("SkinListGrid/skin_100102/InfoLabel: label \"Worn\"", worn);
 		Assert.Contains("SkinListGrid/skin_100101/InfoLabel: label \"Owned\"", worn);
-		Assert.Contains("HeroThumbPrefab(Clone)/SkinName: label \"aldric_skin2\"", worn);
+		Assert.Contains("HeroThumbPrefab(Clone)/SkinName: label \"Festival\"", worn);
 		Assert.Contains("SkinStatGrid/Stat1/EnchantLevel: label \"1/5\"", worn);
 		Assert.Contains("SkinTabPrefab(Clone)/SkinPoint: label \"150\"", worn);
 		// the second costs 100; the third's 150 is more than the 50 left: the code turns its button's collider off, no tap is taken
