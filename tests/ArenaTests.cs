@@ -334,6 +334,8 @@ public class ArenaTests
 		Assert.Contains("EnemyInfo/HeroName: label \"Kest\"", enemy);
 		Assert.Contains("EnemyInfo/HeroLevel: label \"10\"", enemy);
 		Assert.Contains("EnemyInfo/Skills/Skill3/SkillName: label \"Kest Ultimate\"", enemy);
+		// the stage's enemy team by its name (SpecterChaseCSV team_name_id)
+		Assert.Contains("CombatSetup_SpecterChase/EnemyTeam/Name: label \"Specter Scout\"", enemy);
 		// the battle's pause asks whether to leave it (Resume goes on)
 		Assert.Contains("MsgPopupPanel/PopupMessage: label \"Leave this battle?\"", LoginTests.Screen(output, 4));
 		// one hero picked in the set-up wins the first stage (the battle library's chase), the clear goes to the server
