@@ -183,6 +183,9 @@ public class ShopTests
 
 		// Tor (ShopCSV 11) costs 800 of the account's 2500 bluestones; his cutscene, then (once it closes) the reward's
 		Shows(LoginTests.Screen(output, 1), "cash: label \"1,700\"", "GetCutsceneRoot(Clone)/HeroName: label \"Tor\"");
+		// Yuria (ShopCSV 8) needs 5 PvE stars: her condition shows unmet in red, so her row is named "restriction failed" (_1_) and
+		// her buy button is off
+		Assert.Contains("HeroPanel/Grid/Hero_True_1_8/RestrictionUI/Grid/Restriction1/RestrictionLabel: label \"[FFFFFF]PvE stars: [FF0000]0[FFFFFF]/5\"", LoginTests.Screen(output, 1));
 		Assert.Contains("GetItemCutscene/ItemGrid/GetItemCutsceneIconPrefab(Clone)/ItemIconPos/item_1_1005_1/Count: label \"1\"", LoginTests.Screen(output, 2));
 		// the today's legends event (account_shop.json) has its banner and puts the draws on GachaRatioCSV's TodayLegend percents;
 		// the eleven-hero draw costs 3000 bluestones, more than the account has
