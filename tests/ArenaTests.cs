@@ -168,7 +168,7 @@ public class ArenaTests
 		// the arena's rows of ShopCSV (ShopType 2): 20000 gold for 300 of the account's 500 medals, bought through ShopBuy
 		Assert.Contains("ArenaShopPopup/CurrentMedalCount: label \"500\"", LoginTests.Screen(output, 1));
 		Assert.Contains("ArenaShopPopup/Grid/Common_16/PriceValue: label \"300\"", LoginTests.Screen(output, 1));
-		Assert.Contains("ArenaShopPopup/Grid/Common_16/RestrictionUI/NoRestrictionLabel: label \"Any account can buy this.\"", LoginTests.Screen(output, 1));
+		Assert.Contains("ArenaShopPopup/Grid/Common_16/RestrictionUI/NoRestriction/Label: label \"Any account can buy this.\"", LoginTests.Screen(output, 1));
 		string bought = LoginTests.Screen(output, 2);
 		Assert.Contains("ArenaShopPopup/CurrentMedalCount: label \"200\"", bought);
 		Assert.Contains("Panel_AccountResource(Clone)/gold: label \"140,000\"", bought);

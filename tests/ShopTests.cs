@@ -186,6 +186,7 @@ public class ShopTests
 		// Yuria (ShopCSV 8) needs 5 PvE stars: her condition shows unmet in red, so her row is named "restriction failed" (_1_) and
 		// her buy button is off
 		Assert.Contains("HeroPanel/Grid/Hero_True_1_8/RestrictionUI/Grid/Restriction1/RestrictionLabel: label \"[FFFFFF]PvE stars: [FF0000]0[FFFFFF]/5\"", LoginTests.Screen(output, 1));
+		Assert.DoesNotContain("Hero_True_1_8/ButtonSpr", LoginTests.Screen(output, 1));
 		Assert.Contains("GetItemCutscene/ItemGrid/GetItemCutsceneIconPrefab(Clone)/ItemIconPos/item_1_1005_1/Count: label \"1\"", LoginTests.Screen(output, 2));
 		// the today's legends event (account_shop.json) has its banner and puts the draws on GachaRatioCSV's TodayLegend percents;
 		// the eleven-hero draw costs 3000 bluestones, more than the account has
