@@ -13,6 +13,13 @@ public class LeagueTests
 	// the day of the played match (an hour before the first league request)
 	private static readonly string PlayedDay = DateTime.UtcNow.AddHours(8).DayOfWeek.ToString().Substring(0, 3);
 
+	// the unit of today's tab that holds a match (its hour on its day): from 00:00 to 01:00 server time the played match stands on
+	// yesterday's tab, and today's units start one earlier
+	private static string TodaysUnit(int match)
+	{
+		return "MatchUnit_" + (Today == PlayedDay ? match : match - 1);
+	}
+
 	private static string Label(string screen, string path)
 	{
 		Match m = Regex.Match(screen, Regex.Escape(path) + ": label \"([^\"]*)\"");
@@ -31,7 +38,7 @@ public class LeagueTests
 			"tap Tabs/Tab_CurrentMatch", "tap Tabs/Tab_LeagueSchedule", "wait 2", "tap Days/" + Today + "/Normal", "tap NextMatchUnit/SetInteraction", "wait 3", "tap TeamComparePanel/GuideButtonObj", "screen",
 			"tap tactics/Aggressive", "tap CardStatusUI/Slot1", "wait 1", "tap StrategyCard_1", "tap ButtonClose", "tap TeamComparePanel/ButtonBack", "wait 3",
 			"tap NextMatchUnit/SetInteraction", "wait 3", "screen", "tap TeamComparePanel/ButtonBack", "wait 3",
-			"tap MatchUnit_3/Set1", "wait 3", "screen", "tap TeamComparePanel/ButtonBack", "wait 3", "tap Tabs/Tab_LeagueStanding", "wait 2", "tap RankingTooltipArea", "screen",
+			"tap " + TodaysUnit(3) + "/Set1", "wait 3", "screen", "tap TeamComparePanel/ButtonBack", "wait 3", "tap Tabs/Tab_LeagueStanding", "wait 2", "tap RankingTooltipArea", "screen",
 			"tap Tabs/Tab_LeagueSchedule", "wait 2", "tap Days/" + PlayedDay + "/Normal", "tap MatchUnit_1/VsMatchRecordButton", "wait 3", "screen",
 			"tap GameScoreUI/Sets/Match1/Button", "wait 3", "screen"));
 
@@ -261,7 +268,7 @@ public class LeagueTests
 			"tap Days/" + Today + "/Normal", "tap NextMatchUnit/NotificationButton", "tap NextMatchUnit/EnemyTeamUI/ProfileImage", "wait 3", "screen", "tap TeamAnalysisPopup/ButtonClose", "wait 1",
 			"tap NextMatchUnit/SetInteraction", "wait 3", "tap EnemyTeam/ButtonTeamAnalysis", "wait 3", "screen",
 			"tap TeamAnalysisPopup/ButtonLeagueStatistics", "wait 3", "screen", "tap Schedule/Button", "wait 3", "screen",
-			"tap Schedule/Panel/ListParent/MatchUnit_" + (Today == PlayedDay ? 2 : 1) + "/Set1", "screen"));
+			"tap Schedule/Panel/ListParent/" + TodaysUnit(2) + "/Set1", "screen"));
 
 		// the played match's opponent (its profile in the schedule): its team is asked for (LeagueTeamInfo) and analysed
 		Assert.EndsWith("%", Label(LoginTests.Screen(output, 1), "AnalysisHeroes/StrongestHeroPowerRatio"));
@@ -277,7 +284,7 @@ public class LeagueTests
 		Assert.Equal("Arcane", Label(statistics, "TeamAnalysisLeagueInfoPopup/TeamName"));
 		Assert.Equal("Bronze League", Label(statistics, "Statistics/Panel/SeasonStatPrefab/league"));
 		// (the second match of the day when the played one, an hour ago, was on the same day)
-		string schedule = LoginTests.Screen(output, 5), unit = "Schedule/Panel/ListParent/MatchUnit_" + (Today == PlayedDay ? 2 : 1);
+		string schedule = LoginTests.Screen(output, 5), unit = "Schedule/Panel/ListParent/" + TodaysUnit(2);
 		Assert.Equal("Tester", Label(schedule, unit + "/OpponentName"));
 		Assert.Equal("Upcoming", Label(schedule, unit + "/MatchStatus"));
 		// its set not played yet: the notice (MessageBoxCSV 26972)
