@@ -101,12 +101,13 @@ public class LeagueTests
 	{
 		// account_join.json: outside a league, on the guide quest that opens it
 		string output = LoginTests.Run("account_join.json", LoginTests.FromLobby("tap Menus/League", "wait 2", "screen", "tap LeagueApplicationPopup/ButtonApply", "wait 8", "screen",
-			"tap Menus/League", "wait 8", "tap Tabs/Tab_LeagueStanding", "wait 3", "screen", "tap RankUnitUIPrefab(Clone)#2", "wait 3", "screen"));
+			"tap Menus/League", "wait 8", "tap Tabs/Tab_LeagueSchedule", "wait 2", "tap Tabs/Tab_LeagueStanding", "wait 3", "screen", "tap RankUnitUIPrefab(Clone)#2", "wait 3", "screen"));
 
 		// the lobby's League menu opens the application to the beginners' league; applying joins it and does the quest
 		Assert.Equal("Bronze League", Label(LoginTests.Screen(output, 1), "LeagueApplicationPopup/LeagueName"));
 		Assert.Equal("Quest complete: Guide: the league", Label(LoginTests.Screen(output, 2), "QuestCompletePopup/QuestCompleteLabel"));
-		// the menu now opens the league: its standing of the account's team and the stand-in's three
+		// the menu now opens the league: its standing of the account's team and the stand-in's three (turned on from another tab: on a
+		// Sunday, server time, the league opens on its standing, built before the league's reply)
 		string standing = LoginTests.Screen(output, 3);
 		Assert.StartsWith("SceneLeagueNew", standing);
 		Assert.Equal(4, Regex.Matches(standing, "RankUnitUIPrefab\\(Clone\\)/TeamName: label \"[A-Za-z]+\"").Count);
