@@ -825,13 +825,13 @@ namespace Battle
         {
             get
             {
-                // This is the frames elapsed since the charge started, divided by the frames still
-                // left, capped at 1. Example: Elapsed 8, start 5, 10 frames, current frame 4 gives
-                // 3/6, which is 0.5. Before ChargeStartFrame the numerator is negative, so the
+                // This is the frames elapsed since the charge started, divided by the total charge
+                // frames, capped at 1. Example: Elapsed 8, start 5, 10 frames gives 3/10, which is
+                // 0.3. Before ChargeStartFrame the numerator is negative, so the
                 // value is negative.
                 return
                     MathHelper.Min(1f,
-                                   ((float)(this.Elapsed - this.ChargeStartFrame) / (float)(this.ChargeFrameCount - this.CurrentChargeFrame)));
+                                   ((float)(this.Elapsed - this.ChargeStartFrame) / (float)this.ChargeFrameCount));
             }
         }
         #endregion
@@ -1429,10 +1429,9 @@ namespace Battle
 
             this.releaseFrames = new List<int>();
 
-            // The count takes every key that starts with "RELEASE", ignoring case, including the
-            // bare "Release" key that the base class reads. In that case the loop below asks for
-            // one more "ReleaseN" than the numbered keys supply.
-            int releaseCount = actionFrames.Where(f => f.Key.ToUpper().StartsWith("RELEASE")).Count();
+            // The count takes every key that starts with "RELEASE", ignoring case, except the
+            // bare "Release" key that the base class reads.
+            int releaseCount = actionFrames.Where(f => f.Key.ToUpper().StartsWith("RELEASE") && f.Key.ToUpper() != "RELEASE").Count();
 
             for (int i = 0; i < releaseCount; ++i)
             {
