@@ -8,7 +8,7 @@ namespace Battle
         private Dictionary<string, string> _type;
         private List<string> _index;
         private List<string> _primary;
-        private string _delimiter;
+        private string _delimiter = ",";
 
         public CsvFormat()
         {
