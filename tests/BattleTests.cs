@@ -134,6 +134,17 @@ namespace Tests
 		}
 
 		[Fact]
+		public void ARuneReadFromTheReplaysJsonEqualsTheRuneWritten()
+		{
+			// a replay's match setting carries each hero's runes as JSON, read back through the setters
+			var rune = new RuneStat(1001, 7, VALMEBEX.GameLogic.Items.ItemStatType.PhysicalAttackAbsolute, 10, VALMEBEX.GameLogic.Items.RuneGrade.None);
+			RuneStat read = Newtonsoft.Json.JsonConvert.DeserializeObject<RuneStat>(Newtonsoft.Json.JsonConvert.SerializeObject(rune));
+			Assert.Equal(rune, read);
+			Assert.NotEqual(RuneStat.Empty, read);
+			Assert.Equal(rune.RuneType, read.RuneType);
+		}
+
+		[Fact]
 		public void TurnBattleMovesOnlyTheHeroWhoseTurnItIs()
 		{
 			var battle = new TurnBattle(Setting(MatchTypes.Arena));

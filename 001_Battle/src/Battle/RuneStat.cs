@@ -172,5 +172,12 @@ namespace Battle
 
         /// <inheritdoc />
         public bool Equals(RuneStat other) => other != null && UniqueId == other.UniqueId;
+
+        [System.Runtime.Serialization.OnDeserialized]
+        private void OnDeserialized(System.Runtime.Serialization.StreamingContext context)
+        {
+            UniqueId = GetHashCode();
+            RuneType = RuneTypeResolver.cpw(StatType);
+        }
     }
 }
