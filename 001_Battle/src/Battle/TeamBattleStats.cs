@@ -40,6 +40,7 @@ namespace Battle
 		/// -1 by the default; the constructor sets 0, which is written out.
 		/// </summary>
 		[DefaultValue(-1)]
+		[JsonProperty(DefaultValueHandling = DefaultValueHandling.IgnoreAndPopulate)]
 		public int TeamScore {get; set;}
 
 		public KeyedCollection<EntityId, HeroBattleStats> Heroes {get; private set;}
