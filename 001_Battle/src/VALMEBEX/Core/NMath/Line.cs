@@ -65,8 +65,8 @@ namespace VALMEBEX.Core.NMath
 
         /// <summary>
         /// Solves |Origin + t·(Dest-Origin) - C|² = r² as A t² + B t + C = 0 and returns the root
-        /// count of the infinite line. t is not limited to [0,1], so a circle off the ends of the
-        /// segment but on its extension still counts as intersecting.
+        /// count of the infinite line, or 0 when the root interval does not overlap [0,1], so a
+        /// circle off the ends of the segment on its extension does not count as intersecting.
         /// </summary>
         int FindLineCircleIntersections(Circle circle)
         {
@@ -89,7 +89,14 @@ namespace VALMEBEX.Core.NMath
             {
                 return 0;
             }
-            else if (MathHelper.EpsilonEqual(det, 0))
+            float sqrtDet = (float)Math.Sqrt(Math.Max(det, 0f));
+            float t1 = (-B - sqrtDet) / (2f * A);
+            float t2 = (-B + sqrtDet) / (2f * A);
+            if (MathHelper.EpsilonGreater((double)t1, 1d) || MathHelper.EpsilonGreater(0d, (double)t2))
+            {
+                return 0;
+            }
+            if (MathHelper.EpsilonEqual(det, 0))
             {
                 return 1;
             }
@@ -101,10 +108,9 @@ namespace VALMEBEX.Core.NMath
 
         public float Distance(Vector2 position)
         {
-            // A degenerate segment returns its own length, about 0, rather than the distance to
-            // the point.
+            // A degenerate segment returns the distance from its origin to the point.
             if (!MathHelper.EpsilonGreater(this.LengthSquared, 0))    // Line.Origin == Line.Dest
-                return this.Length;
+                return MathHelper.Distance(position, this.Origin);
 
             // Consider the line extending the segment, parameterized as origin + t (dest - origin).
             // We find projection of point p onto the line. 
