@@ -292,7 +292,8 @@ namespace VALMEBEX.Core.NMath
 		{
 			Matrix2 result;
 			
-			// Standard row-by-column product over all nine cells, in the order matrix1 × matrix2.
+			// Row-by-column product in the order matrix1 × matrix2; the translation cells of row 3
+			// are composed as matrix1's linear part applied to matrix2's translation plus matrix1's.
 			result.Row1Column1 = (((matrix1.Row1Column1 * matrix2.Row1Column1) + (matrix1.Row1Column2 * matrix2.Row2Column1)) + (matrix1.Row1Column3 * matrix2.Row3Column1));
 			result.Row1Column2 = (((matrix1.Row1Column1 * matrix2.Row1Column2) + (matrix1.Row1Column2 * matrix2.Row2Column2)) + (matrix1.Row1Column3 * matrix2.Row3Column2));
 			result.Row1Column3 = (((matrix1.Row1Column1 * matrix2.Row1Column3) + (matrix1.Row1Column2 * matrix2.Row2Column3)) + (matrix1.Row1Column3 * matrix2.Row3Column3));
@@ -301,8 +302,8 @@ namespace VALMEBEX.Core.NMath
 			result.Row2Column2 = (((matrix1.Row2Column1 * matrix2.Row1Column2) + (matrix1.Row2Column2 * matrix2.Row2Column2)) + (matrix1.Row2Column3 * matrix2.Row3Column2));
 			result.Row2Column3 = (((matrix1.Row2Column1 * matrix2.Row1Column3) + (matrix1.Row2Column2 * matrix2.Row2Column3)) + (matrix1.Row2Column3 * matrix2.Row3Column3));
 			
-			result.Row3Column1 = (((matrix1.Row3Column1 * matrix2.Row1Column1) + (matrix1.Row3Column2 * matrix2.Row2Column1)) + (matrix1.Row3Column3 * matrix2.Row3Column1));
-			result.Row3Column2 = (((matrix1.Row3Column1 * matrix2.Row1Column2) + (matrix1.Row3Column2 * matrix2.Row2Column2)) + (matrix1.Row3Column3 * matrix2.Row3Column2));
+			result.Row3Column1 = (((matrix1.Row1Column1 * matrix2.Row3Column1) + (matrix1.Row1Column2 * matrix2.Row3Column2)) + (matrix1.Row3Column1 * matrix2.Row3Column3));
+			result.Row3Column2 = (((matrix1.Row2Column1 * matrix2.Row3Column1) + (matrix1.Row2Column2 * matrix2.Row3Column2)) + (matrix1.Row3Column2 * matrix2.Row3Column3));
 			result.Row3Column3 = (((matrix1.Row3Column1 * matrix2.Row1Column3) + (matrix1.Row3Column2 * matrix2.Row2Column3)) + (matrix1.Row3Column3 * matrix2.Row3Column3));
 			
 			return result;
