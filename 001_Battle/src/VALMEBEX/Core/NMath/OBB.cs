@@ -14,9 +14,9 @@ namespace VALMEBEX.Core.NMath
 
         public OBB(Vector2 center, float angleInRadians, float width, float height)
         {
-            // The axis array must exist before SetAngle, because SetAxis writes into it rather
-            // than allocating one. Arrays are reference types, so copies of an OBB share it, and
-            // an angle change on one copy moves the axes of every copy.
+            // The axis field must be assigned before SetAngle is called. SetAxis allocates a fresh
+            // array on every angle change, so an angle change on one copy of an OBB leaves the
+            // axes of other copies untouched.
             _axis = new Vector2[2];
 
             this.center = center;
@@ -129,6 +129,7 @@ namespace VALMEBEX.Core.NMath
 
         private void SetAxis()
         {
+            _axis = new Vector2[2];
             _axis[0].x = (float) System.Math.Cos(angleInRadians);
             _axis[0].y = (float) System.Math.Sin(angleInRadians);
 
