@@ -220,9 +220,10 @@ namespace VALMEBEX.GameLogic.Data
                 itemInfo = hero.Equipment.GetItem(slot);
                 if (itemInfo == null) continue;
 
-                // Create can return null for an invalid item id, leaving a null value in
-                // ItemTable.
-                ItemTable.Add(slot, ItemSetting.Create(itemInfo.ItemIndex, itemInfo.ItemId, itemInfo.EnchantCount));
+                // Create can return null for an invalid item id; such items are skipped.
+                ItemSetting item = ItemSetting.Create(itemInfo.ItemIndex, itemInfo.ItemId, itemInfo.EnchantCount);
+                if (item == null) continue;
+                ItemTable.Add(slot, item);
             }
 
             InitialStatus = new List<HeroStatus>();
