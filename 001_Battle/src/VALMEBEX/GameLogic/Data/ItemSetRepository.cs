@@ -117,6 +117,9 @@ namespace VALMEBEX.GameLogic.Data
 
 			foreach (var itemId in data.SetMembers)
 			{
+				if (itemId == 0)
+					continue;
+
 				this.itemSetIdMappingTable[itemId] = setOptionId;
 			}
 		}
