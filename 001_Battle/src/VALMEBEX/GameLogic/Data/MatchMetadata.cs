@@ -53,6 +53,7 @@ namespace VALMEBEX.GameLogic.Data
 						);
 					return leagueSeed.GetSha2256HashCode();
 				case MatchTypes.Arena:
+				case MatchTypes.Guild:
 					var arenaSeed = string.Format(CultureInfo.InvariantCulture
 						, "{0}{1}{2}{3}"
 						, SeasonId, User1Account, User2Account, BattleTime
