@@ -245,6 +245,10 @@ namespace VALMEBEX.GameLogic.Data
 			( this.SplashRadiusByLevel as List<float> ).AddRange( baseData.SplashRadiusByLevel );
 			( this.MaxDistanceByLevel as List<float> ).AddRange( baseData.MaxDistanceByLevel );
 
+			( this.StartCoolTimeByLevel as List<int> ).AddRange( baseData.StartCoolTimeByLevel );
+			( this.CoolTimeByLevel as List<int> ).AddRange( baseData.CoolTimeByLevel );
+			( this.TargetableRangeByLevel as List<float> ).AddRange( baseData.TargetableRangeByLevel );
+
 			CopyEffectTable( baseData.EffectTable );
 		}
 
@@ -286,6 +290,10 @@ namespace VALMEBEX.GameLogic.Data
 			( this.SpeedByLevel as List<float> ).AddRange( baseData.SpeedByLevel );
 			( this.SplashRadiusByLevel as List<float> ).AddRange( baseData.SplashRadiusByLevel );
 			( this.MaxDistanceByLevel as List<float> ).AddRange( baseData.MaxDistanceByLevel );
+
+			( this.StartCoolTimeByLevel as List<int> ).AddRange( baseData.StartCoolTimeByLevel );
+			( this.CoolTimeByLevel as List<int> ).AddRange( baseData.CoolTimeByLevel );
+			( this.TargetableRangeByLevel as List<float> ).AddRange( baseData.TargetableRangeByLevel );
 
 			CopyEffectTable( baseData.EffectTable );
 		}
