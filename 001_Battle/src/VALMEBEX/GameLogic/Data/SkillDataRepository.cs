@@ -465,6 +465,8 @@ namespace VALMEBEX.GameLogic.Data
                 // If a skill is flagged passive but is not PassiveSkillData, this cast gives null.
                 // CheckSpecificSkillDataProperty has already warned about that combination.
                 PassiveSkillData passiveData = data as PassiveSkillData;
+                if (passiveData == null)
+                    return;
 
                 foreach (KeyValuePair<SkillEventTypes, SkillAbilityData> pair in passiveData.EffectTable)
                 {
