@@ -56,6 +56,7 @@ namespace VALMEBEX.GameLogic.Data
             this.TeamId = team.Id;
             this.AccountId = team.AccountId;
 
+            this.InitialTarget = team.InitialTarget;
             this.InitialOrder = team.InitialOrder;
 
             this.Formation = team.Formation.Type;
