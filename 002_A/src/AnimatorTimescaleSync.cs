@@ -13,6 +13,8 @@ public class AnimatorTimescaleSync : MonoBehaviour {
 	{
 		currentTimescale = TimeManager.Instance.TimeScale;
 		animator = gameObject.GetComponent<Animator>();
+		if (animator != null)
+			animator.speed = currentTimescale;
 	}
 	
 	// Update is called once per frame
