@@ -175,10 +175,10 @@ public class ArenaTeamManageUnitUI : MonoBehaviour
         IList<int> heroSquad;
         if (GamePlayer.Instance.ArenaComponent.TryGetTeamIndex(TeamNo, out heroSquad))
         {
-            // Slots past the squad length keep what they showed before.
-            for (int i = 0; i < heroSquad.Count; i++)
+            // Slots past the squad length are reset to the default thumbnail.
+            for (int i = 0; i < TeamSquadHeroes.Count; i++)
             {
-                if (i < TeamSquadHeroes.Count)
+                if (i < heroSquad.Count)
                 {
                     TeamSquadHeroes[i].SetMyHero(heroSquad[i], HeroThumb.HeroThumbType.TeamManage, false, true);
                     TeamSquadHeroes[i].SetVisibleOnConquest(GamePlayer.Instance.ConquestComponent.IsHeroOnConquest(heroSquad[i]));
