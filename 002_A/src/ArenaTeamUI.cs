@@ -77,9 +77,9 @@ public class ArenaTeamUI : MonoBehaviour
 
         if (heroIndex != null)
         {
-            for (int i = 0; i < heroIndex.Count; i++)
+            for (int i = 0; i < ArenaHeroList.Count; i++)
             {
-                if (i < ArenaHeroList.Count)
+                if (i < heroIndex.Count)
                 {
                     ArenaHeroList[i].SetMyHero(heroIndex[i], HeroThumb.HeroThumbType.TeamManage, false, true);
                     ArenaHeroList[i].SetVisibleOnConquest(GamePlayer.Instance.ConquestComponent.IsHeroOnConquest(heroIndex[i]));
