@@ -57,6 +57,7 @@ namespace Background.Lighting {
 			// Otherwise disabling clears the current setting even if another one was registered
 			// later.
 			if(keepPreviousRenderSetting && previous != null) {
+				BackgroundManager.Instance.SetCurrent(previous.previous);
 				previous.ApplyTo(previous.backgroundTarget);
 				BackgroundManager.Instance.SetCurrent(previous);
 			}else {
