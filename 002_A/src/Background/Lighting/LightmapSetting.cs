@@ -79,10 +79,10 @@ namespace Background.Lighting {
 			if(mainLight != null && !string.IsNullOrEmpty(mainLight.mainLightPath)) {
 				Transform transform = go.transform.FindChild(mainLight.mainLightPath);
 				if(transform != null) {
-					Light mainLight = transform.GetComponent<Light>();
-					if(mainLight != null) {
-						// Set to true whatever MainLight.alreadyLightmapped holds.
-						mainLight.alreadyLightmapped = true;
+					Light light = transform.GetComponent<Light>();
+					if(light != null) {
+						// Set to whatever MainLight.alreadyLightmapped holds.
+						light.alreadyLightmapped = mainLight.alreadyLightmapped;
 					}
 				}
 			}
