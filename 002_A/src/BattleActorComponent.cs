@@ -857,7 +857,7 @@ public partial class BattleActorComponent : MonoBehaviour
             IEnumerable<HeroActor> actors = (side == VALMEBEX.GameLogic.Logic.TargetSide.Ally) ? LeftTeamActors : RightTeamActors;
             foreach (var actor in actors)
             {
-                if (actor.IsAlive)
+                if (actor.IsAlive && actor.gameObject.GetComponent<BoxCollider>() != null)
                 {
                     actor.gameObject.GetComponent<BoxCollider>().enabled = true;
                     actor.HeroHud.ShowArrow(true);
@@ -871,7 +871,7 @@ public partial class BattleActorComponent : MonoBehaviour
                 IEnumerable<HeroActor> actors = RightTeamActors;
                 foreach (var actor in actors)
                 {
-                    if (actor.IsAlive)
+                    if (actor.IsAlive && actor.gameObject.GetComponent<BoxCollider>() != null)
                     {
                         actor.gameObject.GetComponent<BoxCollider>().enabled = true;
                     }
