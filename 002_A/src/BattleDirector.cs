@@ -32,12 +32,15 @@ public class BattleDirector : MonoBehaviour {
     }
 
     // An id that neither the cache nor the resource folder has falls back to the default data.
+    if(bdId == CombatTypes.none.ToString()) {
+      return null;
+    }
     return GetDefaultData();
   }
 
   /// <summary>
-  /// Looks up the id named after CombatTypes.none; if that resource is also absent, GetData calls
-  /// back here again and the recursion never ends.
+  /// Looks up the id named after CombatTypes.none; if that resource is also absent, an exception
+  /// is thrown.
   /// </summary>
   BattleDirectionData GetDefaultData() {
     BattleDirectionData data = GetData(CombatTypes.none.ToString());
