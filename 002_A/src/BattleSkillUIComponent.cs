@@ -94,8 +94,8 @@ public class BattleSkillUIComponent : BattleUIComponent
                 }
             }
             
-            // costumeInfo is not null-checked, unlike characterInfo.
-            string path = "Textures/HeroUI/" + costumeInfo.textureDir + "/thumb";
+            // Falls back to characterInfo when the costume is not in the skin table.
+            string path = "Textures/HeroUI/" + (costumeInfo ?? characterInfo).textureDir + "/thumb";
             
             this.SkillButtons[0].transform.FindChild("icon").GetComponent<UITexture>().mainTexture = ResourceWrapper.Load(path) as Texture;
             for (int i = 1; i < this.SkillButtons.Length; i++)
