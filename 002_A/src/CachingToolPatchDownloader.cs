@@ -69,7 +69,7 @@ public class CachingToolPatchDownloader : MonoBehaviour
 		                                fileURL, version, crc, www.isDone, www.error);
         // Holds the final message on screen for a second before the bundle is handled.
         yield return new WaitForSeconds(1);
-        if (www.isDone && !string.IsNullOrEmpty(www.error))
+        if (www.isDone && string.IsNullOrEmpty(www.error))
         {
             AssetBundle assetBundle;
             using (WWW wwwOK = www)
