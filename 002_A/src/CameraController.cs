@@ -132,7 +132,7 @@ public class CameraController : MonoBehaviour
         }
 
         _directionData = battleDirector.GetData(bdId);
-        if (this.battleProfileId < 0 ||
+        if (_directionData == null || this.battleProfileId < 0 ||
             this.battleProfileId >= _directionData.GetProfilesCount(CombatReplayState.InBattle))
         {
             this.battleProfileId = 0;
@@ -591,7 +591,6 @@ public class CameraController : MonoBehaviour
             (MainCameraHolder != null && MainCameraHolder.priority != null && MainCameraHolder.priority.CurrentOwner > Flock_Priority) ||
             (MainCameraHolder.zoomComponent == null || MainCameraHolder.zoomComponent.IsWorking))
         {
-            idleTime = 0f;
             return;
         }
 
