@@ -76,6 +76,7 @@ public class CameraProfile
 		prof.near = near;
 		prof.far = far;
 		prof.fov = fov;
+		prof.startFrames = startFrames;
 	}
 
 	private static Vector3 ComputeAngles(float t, Vector3 v1, Vector3 v2)
