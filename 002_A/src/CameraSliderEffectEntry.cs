@@ -38,7 +38,7 @@ public class CameraSliderEffectEntry : CameraEffectEntry
 	}
 
 	public override void Finish() {
-		if (camHolder.priority.CurrentOwner == CameraId && camHolder.blurComponent.entryId == entryId) {
+		if (camHolder.priority.CurrentOwner == CameraId && camHolder.sliderComponent.entryId == entryId) {
 			camHolder.sliderComponent.Stop();
 		}
 		
