@@ -20,7 +20,7 @@ public class CollectionHeroTabBtn : MonoBehaviour
     private HeroTypes HeroType;
 
     /// <summary>
-    /// IsSelected is never set in this class, so it stays false.
+    /// IsSelected follows the selection in the last tab message.
     /// </summary>
     private bool IsSelected = false;
     private bool SortDescending = true;
@@ -43,7 +43,8 @@ public class CollectionHeroTabBtn : MonoBehaviour
         CollectionHeroTabSelectedMessage message = msg as CollectionHeroTabSelectedMessage;
         if ( message != null )
         {
-            this.Selected.SetActive( message.HeroType == this.HeroType );
+            this.IsSelected = message.HeroType == this.HeroType;
+            this.Selected.SetActive( this.IsSelected );
             if (this.UseSort)
             {
                 // Only sortable tabs follow the sort direction in the message; the others change
@@ -81,7 +82,7 @@ public class CollectionHeroTabBtn : MonoBehaviour
 
     public void OnSelected()
     {
-        // IsSelected is always false here, so every tap sends descending.
+        // A tap on the selected tab reverses the sort; a tap on another tab sends descending.
         MessagingSystem.Instance.TriggerMessage(new CollectionHeroTabSelectedMessage(this.HeroType, !this.IsSelected || !this.SortDescending));
     }
 }
