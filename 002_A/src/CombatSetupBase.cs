@@ -344,10 +344,10 @@ public class CombatSetupBase : PanelBase
     /** 버튼 바인드 : 비교 버튼 클릭 */
     public virtual void OnClickShowComparePopup()
     {
-        // Toggles the popup, then sets the opened-state button to the inverse of the new state.
+        // Toggles the popup, then sets the opened-state button to match the new state.
         // Init runs whether the popup opened or closed.
         ComparePopup.gameObject.SetActive(!ComparePopup.gameObject.activeSelf);
-        ComparePopupOpened.SetActive(!ComparePopup.gameObject.activeSelf);
+        ComparePopupOpened.SetActive(ComparePopup.gameObject.activeSelf);
 
         ComparePopup.Init();
     }
