@@ -193,8 +193,14 @@ public class CombatSetup_Arena : CombatSetupBase
 
 		var recommendTeam = GamePlayer.Instance.ArenaComponent.GetRecommendTeam(mOpponentTeamId);
 
+		// An opponent with no arena team list has no enemy team to analyse.
+		if (recommendTeam.ArenaTeamList == null)
+		{
+			return;
+		}
+
 		// Per-hero IsSlotBlind flags for the selected enemy team are passed as the visibility
-		// list. This throws if ArenaTeamList is null.
+		// list.
 		List<bool> visibleList = new List<bool>(recommendTeam.ArenaTeamList[currentArenaTeam - 1].Select(hero => hero.IsSlotBlind));
 
 		AnalysisPanel.Init(GamePlayer.Instance.CurrentMatchSetting, showMyTeamTarget, visibleList);
