@@ -163,7 +163,7 @@ public class CombatTool : MonoBehaviour {
 
         foreach (var key in _behaviorKeyMapping.Keys)
         {            
-            if (Input.GetKeyDown(key))
+            if (key != KeyCode.Z && Input.GetKeyDown(key))
             {
                 if (actorControl.CurrentBehavior == BehaviorTypes.Idle ||
                     actorControl.CurrentBehavior == BehaviorTypes.SeekPosition)
