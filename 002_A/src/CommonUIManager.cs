@@ -28,7 +28,7 @@ public class CommonUIManager : SingletonAsComponent<CommonUIManager>
 
 	/// <summary>
 	/// The parameter is passed by value, so setting comp to null does not clear the caller's field.
-	/// Lazy getters still respawn because IsComponentNull is checked on the next access.
+	/// ReleaseAll clears its fields itself.
 	/// </summary>
 	private void ReleaseComponent<T>( T comp ) where T : Component
 	{
@@ -49,6 +49,11 @@ public class CommonUIManager : SingletonAsComponent<CommonUIManager>
 		ReleaseComponent( npcTalkPanel );
 		ReleaseComponent( tutorialPanel );
 		ReleaseComponent( storyTitlePanel );
+
+		heroInfoPopup = null;
+		npcTalkPanel = null;
+		tutorialPanel = null;
+		storyTitlePanel = null;
 	}
 
 	#region Tutorial
