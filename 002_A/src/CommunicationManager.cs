@@ -14,7 +14,7 @@ internal class AppVersion
 
     public int GetVersion()
     {
-        return AOS;
+        return ApplicationInfo.IsIos() ? IOS : AOS;
     }
 }
 
