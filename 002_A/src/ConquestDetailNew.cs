@@ -54,6 +54,7 @@ public class ConquestDetailNew : MonoBehaviour
     {
         MessagingSystem.Instance.AttachListener(typeof(SelectConquestUnitMessage), new MessageHandlerDelegate(HandleSelectConquestUnitMessage));
         MessagingSystem.Instance.AttachListener(typeof(ConquestSendMessage), new MessageHandlerDelegate(HandleConquestSendMessage));
+        MessagingSystem.Instance.AttachListener(typeof(ConquestFinishMessage), new MessageHandlerDelegate(HandleConquestFinishMessage));
     }
 
     private void OnDestroy()
@@ -64,6 +65,7 @@ public class ConquestDetailNew : MonoBehaviour
         {
             MessagingSystem.Instance.DetachListener(typeof(SelectConquestUnitMessage), new MessageHandlerDelegate(HandleSelectConquestUnitMessage));
             MessagingSystem.Instance.DetachListener(typeof(ConquestSendMessage), new MessageHandlerDelegate(HandleConquestSendMessage));
+            MessagingSystem.Instance.DetachListener(typeof(ConquestFinishMessage), new MessageHandlerDelegate(HandleConquestFinishMessage));
         }
     }
 
@@ -133,8 +135,9 @@ public class ConquestDetailNew : MonoBehaviour
     {
         for (int i = 0; i < ConquestHeroSlots.Length; ++i)
         {
-            // Slots past the table's MaxHeroCount stay visible but disabled and empty.
-            if (i < ConquestTable.MaxHeroCount)
+            // Slots past the table's MaxHeroCount (all slots when there is no table) stay visible
+            // but disabled and empty.
+            if (ConquestTable != null && i < ConquestTable.MaxHeroCount)
             {
                 ConquestHeroSlots[i].SetEnable(true);
 
