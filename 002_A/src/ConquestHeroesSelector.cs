@@ -45,9 +45,9 @@ public class ConquestHeroesSelector : PanelBase
 
         if (HeroListGrid && HeroPrefab)
         {
-            // Cards are rebuilt only when the joinable count changes. A different set of the same
-            // size keeps the old cards.
-            if (conquestJoinableHeroIndexList.Count == HeroListGrid.transform.childCount)
+            // Cards are rebuilt only when the joinable set changes.
+            if (conquestJoinableHeroIndexList.Count == HeroListGrid.transform.childCount
+                && conquestJoinableHeroIndexList.All(index => ConquestHeroDic.ContainsKey(index)))
                 return;
 
             ConquestHeroDic.Clear();
