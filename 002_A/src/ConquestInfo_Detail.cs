@@ -107,7 +107,7 @@ public class ConquestInfo_Detail : MonoBehaviour
 				// The gauge shows remaining time, so it drains toward zero as the expedition runs.
 				float fRatio = 0f;
 				
-				if (ConquestInfo.IsEnded())
+				if (ConquestInfo.IsEnded() || ConquestTable == null)
 				{
 					fRatio = 0f;
 				}
@@ -115,8 +115,7 @@ public class ConquestInfo_Detail : MonoBehaviour
                 {
                     // Example: a 60-minute PlayTime with 15 minutes left gives 900 / 3600 = 0.25.
                     double RemainSec = (ConquestInfo.EndTime - GamePlayer.Instance.serverTime).TotalSeconds;
-                    // PlayTime is read as minutes. The gauge uses ConquestTable without a null
-                    // check, unlike SetThumbnail.
+                    // PlayTime is read as minutes.
                     double TotalSec = new TimeSpan(0, ConquestTable.PlayTime, 0).TotalSeconds;
                     
                     fRatio = (float) (RemainSec / TotalSec);
@@ -156,7 +155,7 @@ public class ConquestInfo_Detail : MonoBehaviour
     void SetEnemyPower()
     {
         // N0 adds group separators and no decimals, so 12345 shows as "12,345".
-        EnemyPower.text = ConquestTable.EnemyBattlepower.ToString("N0");
+        EnemyPower.text = ConquestTable != null ? ConquestTable.EnemyBattlepower.ToString("N0") : string.Empty;
     }
     
     void SetClassGrid()
@@ -232,6 +231,12 @@ public class ConquestInfo_Detail : MonoBehaviour
     
     void SetHerExp()
     {
+        if (ConquestTable == null)
+        {
+            HeroExp.text = string.Empty;
+            return;
+        }
+
         // The ratio is a bonus fraction on top of base experience; 0 or below means no bonus is
         // shown.
         float Ratio = GamePlayer.Instance.ResearchLabComponent.GetAdditionalHeroExpForConquest();
