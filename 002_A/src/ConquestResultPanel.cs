@@ -235,7 +235,7 @@ public class ConquestResultPanel : PanelBase
         // Stops once the next page would start beyond both lists. Example: 12 rewards and 5 heroes
         // stop after page 0.
         int count = (CurrentPageNum + 1) * ThumbMax;
-        if (count > HeroLevelExpInfoList.Count && count > RewardList.Count)
+        if (count >= HeroLevelExpInfoList.Count && count >= RewardList.Count)
             yield break;
 
         yield return new WaitForSeconds(ThumbDelay);
@@ -296,7 +296,7 @@ public class ConquestResultPanel : PanelBase
     void SetupRewardThumbs()
     {
         // Past the end of the list, the previous page's icons are left as they are.
-        if (CurrentPageNum * ThumbMax > RewardList.Count)
+        if (CurrentPageNum > 0 && CurrentPageNum * ThumbMax >= RewardList.Count)
             return;
 
         for (int i = 0; i < RewardIconList.Count; i++)
