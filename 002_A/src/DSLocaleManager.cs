@@ -178,6 +178,15 @@ public class DSLocaleManager : IDataRepository
 		return quotedString;
 	}
 
+	private string GetQuotedString(string original, char delimiter)
+	{
+		if (!original.Contains("\"") && (original.IndexOf(delimiter) >= 0 || original.Contains("\n") || original.Contains("\r")))
+		{
+			return "\"" + original + "\"";
+		}
+		return GetQuotedString(original);
+	}
+
 	public LocalizeScheme FindLocalizeScheme (string strName)
 	{
 		if (LocalizeSchemeDic.ContainsKey(strName))
@@ -279,6 +288,11 @@ public class DSLocaleManager : IDataRepository
 			return;
 		}
 
+		foreach (var suffix in LocaleSuffixList())
+		{
+			File.WriteAllText(Path.Combine("../../csvdata/", String.Format("locale_change_{0}.log", suffix)), string.Empty);
+		}
+
 		foreach (LocalizeScheme s in LocalizeSchemeDic.Values)
 		{
 			var outputPath = Path.Combine("../../csvdata/", s.name);
@@ -296,15 +310,15 @@ public class DSLocaleManager : IDataRepository
 	}
 
 	/// <summary>
-	/// Writes each language's log fresh (append is false), so the log holds only this run's
-	/// changes.
+	/// Appends to each language's log, which GenerateLocaleFiles empties first, so the log holds
+	/// only this run's changes.
 	/// </summary>
 	void GenerateCSVLocaleFile(string sourceFilePath, LocalizeScheme scheme)
 	{
 		foreach(var suffix in LocaleSuffixList())
 		{
 			var pathToChangeLog = Path.Combine("../../csvdata/", String.Format("locale_change_{0}.log", suffix));
-			StreamWriter logWriter = new StreamWriter(pathToChangeLog, false);
+			StreamWriter logWriter = new StreamWriter(pathToChangeLog, true);
 			// The suffix goes before the extension. For example, item.csv with EN becomes
 			// item_EN.csv.
 			var localeFileName = String.Format("{0}_{1}{2}", Path.GetFileNameWithoutExtension(scheme.localfile), suffix, Path.GetExtension(scheme.localfile));
@@ -504,11 +518,11 @@ public class DSLocaleManager : IDataRepository
 				foreach (var col in scheme.columns)
 				{
 					row.Add(string.Empty);
-					row.Add(GetQuotedString(csv[col]));
+					row.Add(GetQuotedString(csv[col], delimiter));
 
 					if(scheme.descs != null && scheme.descs.ContainsKey(col))
 					{
-						row.Add(csv[scheme.descs[col]]);
+						row.Add(GetQuotedString(csv[scheme.descs[col]], delimiter));
 					}
 				}
 
@@ -562,11 +576,11 @@ public class DSLocaleManager : IDataRepository
 				{
 					if(totalHeaders.Contains(col))
 					{
-						row.Add(GetQuotedString(csv[col]));
+						row.Add(GetQuotedString(csv[col], delimiter));
 						var origCol = string.Format("{0}_original", col);
 						// This expects a column_original field to exist whenever the translated
 						// column is present.
-						row.Add(GetQuotedString(csv[origCol]));
+						row.Add(GetQuotedString(csv[origCol], delimiter));
 
 						if(scheme.descs != null && scheme.descs.ContainsKey(col))
 						{
@@ -574,7 +588,7 @@ public class DSLocaleManager : IDataRepository
 							var descCol = string.Format("{0}_{1}", col, scheme.descs[col]);
 							if(descHeaders.Contains(descCol))
 							{
-								row.Add(csv[descCol]);
+								row.Add(GetQuotedString(csv[descCol], delimiter));
 							}
 							else
 							{
