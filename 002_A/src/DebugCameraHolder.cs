@@ -79,9 +79,9 @@ public class DebugCameraHolder : MonoBehaviour
         {
             Color clr = GUI.contentColor;
 
-            // Green marks a camera that has moved off its profile pose; this reads
-            // camHolder.profile even when the branch above found it null.
-            if (camHolder.mainCamera.transform.localPosition != camHolder.profile.position || camHolder.mainCamera.transform.localEulerAngles != camHolder.profile.rotation)
+            // Green marks a camera that has moved off its profile pose; skipped when
+            // camHolder.profile is null.
+            if (camHolder.profile != null && (camHolder.mainCamera.transform.localPosition != camHolder.profile.position || camHolder.mainCamera.transform.localEulerAngles != camHolder.profile.rotation))
             {
                 GUI.contentColor = Color.green;
             }
