@@ -275,7 +275,11 @@ public class EffectComponent : MonoBehaviour
 		// Actors are searched before entries, so an id found in both resolves to the actor.
 		var actor = FindEffectActor(effectId);
 		if (actor != null) {
-			return RemoveActor(actor);
+			var removed = RemoveActor(actor);
+			if (removed && ActorBase.IsNotNull(actor)) {
+				PrefabPoolingSingletonComponent.Instance.Despawn(actor.gameObject);
+			}
+			return removed;
 		}
 
 		var entry = FindEffectEntry(effectId);
