@@ -16,6 +16,7 @@ namespace EffectSystem.CameraSystem
 
 		private Vector3	sourcePos;
 		private Vector3 targetPos;
+		private bool targetEnabled;
 
 	//──────────────────────────────
 
@@ -30,7 +31,7 @@ namespace EffectSystem.CameraSystem
 		{
 			// Marks the offset as reached, so OnUpdate stops restarting the ease until
 			// offsetEnabled changes again.
-			offsetApplied = offsetEnabled;
+			offsetApplied = targetEnabled;
 		}
 				
 		protected override void OnUpdate()
@@ -54,6 +55,7 @@ namespace EffectSystem.CameraSystem
 				offsetEnabled	= enabled;
 				sourcePos		= positionOffsetLayer.localPosition;
 				this.targetPos	= offsetEnabled ? this.positionOffset : Vector3.zero;
+				targetEnabled	= offsetEnabled;
 
 				// Only the ease-in length is set, so the layer slides over the given frames and
 				// then stays at the target.
