@@ -156,13 +156,16 @@ public class EventBannerImageManager : MonoBehaviour
 
             yield return imageTask;
 
-            if (imageTask.isDone == true && string.IsNullOrEmpty(imageTask.error) == true && imageTask.texture != null)
+            // Each read of WWW.texture makes a new texture, so it is read once.
+            Texture2D srcTex = imageTask.isDone == true && string.IsNullOrEmpty(imageTask.error) == true ? imageTask.texture : null;
+            if (srcTex != null)
             {
                 // 이미지 파일 만들기
 
-                Texture2D tex = new Texture2D(imageTask.texture.width, imageTask.texture.height, TextureFormat.RGB24, false);
-                tex.SetPixels(0, 0, imageTask.texture.width, imageTask.texture.height, imageTask.texture.GetPixels());
+                Texture2D tex = new Texture2D(srcTex.width, srcTex.height, TextureFormat.RGB24, false);
+                tex.SetPixels(0, 0, srcTex.width, srcTex.height, srcTex.GetPixels());
                 tex.Apply();
+                Destroy(srcTex);
 
 
 				// The file format is chosen by the last dot-separated part of the URL; anything
@@ -180,6 +183,8 @@ public class EventBannerImageManager : MonoBehaviour
 				{
 					tydeFile = tex.EncodeToJPG();
 				}
+
+                Destroy(tex);
 
                 File.WriteAllBytes(filepath, tydeFile);
 
