@@ -44,7 +44,7 @@ public class FanShapedPlane : MonoBehaviour
             vertices[i + 1] = new Vector3(Mathf.Cos(theta_2), 0, Mathf.Sin(theta_2)) * size;
             uv[i + 1] = new Vector2(Mathf.Sin(theta_2), Mathf.Cos(theta_2));
 
-            normals[i] = Vector3.up * (i % 2);
+            normals[i + 1] = Vector3.up;
         }
 
         int[] triangles = new int[slices * 3];
