@@ -230,7 +230,8 @@ public class RaidBattleInfo
 		{
 			// Whole minutes since charging began; one charge is added per CoolCount minutes,
 			// capped at MaxBattleCount. With 25 minutes elapsed, CoolCount 10 and 1 stored, this
-			// gives min(2 + 1, max). CoolCount 0 causes a divide-by-zero.
+			// gives min(2 + 1, max). With CoolCount 0 only the stored charges are returned.
+			if (CoolCount == 0) return _BattleCount;
 			int availableCount = (int)(GamePlayer.Instance.serverTime - ChargeUpDateTime).TotalMinutes;
 			return Math.Min(availableCount / CoolCount + _BattleCount, MaxBattleCount);
 		}
