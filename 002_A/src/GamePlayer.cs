@@ -1144,6 +1144,9 @@ public partial class GamePlayer
             }
 		}
 
+        if (stageInfo == null)
+            return false;
+
         // 메시지 표시해줄 물품목록
         var reqObjectList = new List<CommonItemObject>();
         for (int index = 0; index < stageInfo.ClearItem.Count; index++)
