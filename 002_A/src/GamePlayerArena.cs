@@ -66,6 +66,7 @@ public class GamePlayerArena
 		}
 		
 		ArenaRankingListDic.Add(mode, list);
+		SetArenaRankingUpdate(mode);
 	}
 	
 	public bool TryGetArenaRankingList(ArenaMode mode, out List<A.ArenaRankerInfo> list)
