@@ -292,6 +292,7 @@ public class GamePlayerConquest {
 
 	public void RemoveConquest(int conquestIdx) {
 		ConquestDictionary.Remove(conquestIdx);
+		HeroesInConquest = GetHeroIdxOnConquest();
 	}
 
 	/// <summary>
