@@ -143,8 +143,8 @@ public class GamePlayerHistory
 		public bool isSyncComplete = false;
 
 		/// <summary>
-		/// Keeps a running per-category maximum across all heroes, e.g. kills 3 and 7 give 7. Stale
-		/// maxima survive, since ClearHeroHistory does not reset this dictionary.
+		/// Keeps a running per-category maximum across all heroes, e.g. kills 3 and 7 give 7.
+		/// ClearHeroHistory resets this dictionary.
 		/// </summary>
 		public void CheckMaxValue()
 		{
@@ -261,12 +261,13 @@ public class GamePlayerHistory
 		statLeagueData.Top3Statistics.Clear();
 	}
 	/// <summary>
-	/// maxStatisticsValue is left untouched here.
+	/// maxStatisticsValue is reset here as well.
 	/// </summary>
 	public void ClearHeroHistory()
 	{
 		statHeroData.isSyncComplete = false;
 		statHeroData.Hero.Clear();
+		statHeroData.maxStatisticsValue.Clear();
 	}
 	public void ClearTeamHistory()
 	{
