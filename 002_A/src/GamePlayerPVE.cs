@@ -533,6 +533,10 @@ public class GamePlayerPVE
 							dateTime = dateTime.AddMonths(1);
 							timeSpan2 = dateTime - GamePlayer.Instance.serverTime;
 						}
+						if (daysInMonth < table.repeatValues[num2])
+						{
+							num2 = j;
+						}
 						DateTime dateTime2 = new DateTime(GamePlayer.Instance.serverTime.Year, GamePlayer.Instance.serverTime.Month, table.repeatValues[num2]);
 						TimeSpan timeSpan3 = dateTime2 - GamePlayer.Instance.serverTime;
 						if (timeSpan3.Days < 0)
