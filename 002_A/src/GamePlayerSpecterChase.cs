@@ -373,9 +373,8 @@ public class GamePlayerSpecterChase
         if (CurrentStageTeam.Count > 0)
         {
             KeyValuePair<int, int> slot = CurrentStageTeam.FirstOrDefault(e => e.Value == heroIndex);
-            // The default pair is (0, 0), so hero 0 in slot 0 is treated as not found and is never
-            // removed this way.
-            if (slot.Equals(default(KeyValuePair<int, int>)) == false)
+            // The pair is used only when the hero is actually in the team.
+            if (CurrentStageTeam.ContainsValue(heroIndex) == true)
             {
                 CurrentStageTeam.Remove(slot.Key);
             }
