@@ -142,12 +142,15 @@ public class GetHeroCutscene : CutsceneBase
 		yield return new WaitForSeconds(1.5f);
 
 		heroActor.PlayEtcBehaviorNoEffect(EtcBehaviorTypes.appearance, true);
-		string strHeroName = heroActor.EffectRepository.HeroName;
-		// Drops the last three characters of the repository name; a name shorter than three throws
-		// here.
-		strHeroName = strHeroName.Substring(0, strHeroName.Length - 3);
-		string soundName = string.Format("sfx_{0}_get_voice", strHeroName);
-		SoundEffectManager.Instance.PlayClipAtPoint(soundName, 0, 1, 1, false, true, false);
+		if (heroActor.EffectRepository)
+		{
+			string strHeroName = heroActor.EffectRepository.HeroName;
+			// Drops the last three characters of the repository name; a name shorter than three throws
+			// here.
+			strHeroName = strHeroName.Substring(0, strHeroName.Length - 3);
+			string soundName = string.Format("sfx_{0}_get_voice", strHeroName);
+			SoundEffectManager.Instance.PlayClipAtPoint(soundName, 0, 1, 1, false, true, false);
+		}
 		yield return null;
 	}
 

@@ -120,10 +120,13 @@ public class GetSkinCutscene : CutsceneBase
 		}
 
 
-		string strHeroName = heroActor.EffectRepository.HeroName;
-		// Unlike the hero cutscene, the repository name is used here without trimming.
-		string soundName = string.Format("sfx_{0}_skin_get_voice", strHeroName);
-		SoundEffectManager.Instance.PlayClipAtPoint(soundName, 0, 1, 1, false, true, false);
+		if (heroActor.EffectRepository)
+		{
+			string strHeroName = heroActor.EffectRepository.HeroName;
+			// Unlike the hero cutscene, the repository name is used here without trimming.
+			string soundName = string.Format("sfx_{0}_skin_get_voice", strHeroName);
+			SoundEffectManager.Instance.PlayClipAtPoint(soundName, 0, 1, 1, false, true, false);
+		}
 		yield return null;
 	}
 
