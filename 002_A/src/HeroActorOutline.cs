@@ -42,9 +42,9 @@ public class HeroActorOutline : MonoBehaviour {
             foreach (OutlineTarget ot in Targets)
             {
                 float dist = Vector3.Distance(ot.t.position, CamHolder.mainCamera.transform.position);
-                // With the defaults, a distance of 33 gives 0.0318. The result is then clamped to
+                // With the defaults, a distance of 33 gives 0.05. The result is then clamped to
                 // the outlineWidths range.
-                float w = (dist - distances.x) / (distances.y - distances.x) * (outlineWidths.y - outlineWidths.x);
+                float w = outlineWidths.x + (dist - distances.x) / (distances.y - distances.x) * (outlineWidths.y - outlineWidths.x);
                 w = Mathf.Clamp(w, outlineWidths.x, outlineWidths.y);
                 ot.mpb.SetFloat("_OutLine_Width", w);
                 ot.r.SetPropertyBlock(ot.mpb);
