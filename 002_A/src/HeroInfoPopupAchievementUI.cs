@@ -101,9 +101,9 @@ public class HeroInfopopupAchievementUI : MonoBehaviour
                 return 1;
             else if (missionTableA == null && missionTableB == null)
                 return a.MissionId.CompareTo(b.MissionId);
-            else if (a.IsReward || b.IsReward)
+            else if (a.IsReward != b.IsReward)
                 return a.IsReward.CompareTo(b.IsReward);
-            else if (a.IsCompleted || b.IsCompleted)
+            else if (a.IsCompleted != b.IsCompleted)
                 return b.IsCompleted.CompareTo(a.IsCompleted);
             else if (missionTableA.SortingOrder.CompareTo(missionTableB.SortingOrder) == 0)
                 return a.MissionId.CompareTo(b.MissionId);
