@@ -278,7 +278,7 @@ public class ArenaTests
 	public void ATrainingRaidIsFoughtWithoutTheServerAndItsDamageKeptOnTheClient()
 	{
 		// account_training.json: no raids, a league raid; the client offers RaidCSV group 1 as the week's training raid. It
-		// reckons the training week from the server's date at midnight in the device's zone: the device is in the game's zone.
+		// reckons the training week from the server's date at midnight in the game's zone; the device is in the game's zone.
 		string zone = Environment.GetEnvironmentVariable("TZ");
 		Environment.SetEnvironmentVariable("TZ", "Asia/Seoul");
 		string output;

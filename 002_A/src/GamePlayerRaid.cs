@@ -503,9 +503,8 @@ public class GamePlayerRaid
 
         nowDay = nowDay.AddDays(moveDay);
 
-        // The midnight DateTime is built as Unspecified, so ToUniversalTime treats it as device
-        // local time before the epoch is subtracted.
-        int start = (int)(nowDay.ToUniversalTime() - TimeService.UnixEpoch).TotalSeconds;
+        // The game's time zone offset is taken off the server-time midnight to get UTC.
+        int start = (int)(nowDay.AddHours(-GlobalConstants.TimeZoneOffsetHour).AddMinutes(-GlobalConstants.TimeZoneOffsetMin) - TimeService.UnixEpoch).TotalSeconds;
         return start;
     }
 
@@ -525,7 +524,7 @@ public class GamePlayerRaid
             moveDay = 7 - dayOfWeek + 1;
 
         nowDay = nowDay.AddDays(moveDay);
-        int end = (int)(nowDay.ToUniversalTime() - TimeService.UnixEpoch).TotalSeconds;
+        int end = (int)(nowDay.AddHours(-GlobalConstants.TimeZoneOffsetHour).AddMinutes(-GlobalConstants.TimeZoneOffsetMin) - TimeService.UnixEpoch).TotalSeconds;
         return end;
     }
 
