@@ -16,12 +16,12 @@ public class HeroInfoPopupExpBookUI : MonoBehaviour
     private HeroInfoPopupExpUpUI heroInfoPopupExpUpUI;
 
     /// <summary>
-    /// itemCsv is dereferenced for ObjectId before the null check below, so a null itemCsv throws
-    /// instead of reaching the else branch.
+    /// ItemObjectId falls back to 0 when itemCsv is null, and the else branch below hides the
+    /// icon.
     /// </summary>
     public void Init(CommonObjectTableCSV itemCsv, int amount, HeroInfoPopupExpUpUI buttonEventHandler)
     {
-        ItemObjectId = itemCsv.ObjectId;
+        ItemObjectId = itemCsv != null ? itemCsv.ObjectId : 0;
         heroInfoPopupExpUpUI = buttonEventHandler;
 
         if (itemCsv != null)
