@@ -88,8 +88,12 @@ public class HeroInfoPopupSkillDetailInfoUI : HeroInfoPopupSkillDetailCommon
         PlayerHero playerHero = GamePlayer.Instance.HeroesComponent.FindPlayerHeroFromId(heroId);
         if (playerHero != null)
         {
+            if (playerHeroCache != null)
+            {
+                playerHeroCache.PropertyChanged -= playerHeroCache_PropertyChanged;
+            }
             playerHeroCache = playerHero;
-            // Each Init adds another handler; OnDisable removes only one.
+            // The handler is moved to the current hero so only one stays attached.
             playerHeroCache.PropertyChanged += playerHeroCache_PropertyChanged;
         }
 
