@@ -329,7 +329,7 @@ public class HeroInfoPopupUI : PanelBase, IPoolableComponent
 
             // This is provisional. DrawHeroInfo recomputes the position for both arena and
             // non-arena lists.
-            currentIterationIndex = HeroIterationList.IndexOf(playerHeroCache.HeroIndex);
+            currentIterationIndex = (playerHeroCache != null) ? HeroIterationList.IndexOf(playerHeroCache.HeroIndex) : -1;
         }
     }
 
@@ -339,12 +339,16 @@ public class HeroInfoPopupUI : PanelBase, IPoolableComponent
 
     private void ChangePlayerHero(PlayerHero newHero)
     {
+        // If newHero is null, the current hero stays subscribed and the popup keeps the old drawing.
+        if (newHero == null)
+        {
+            return;
+        }
+
         if (playerHeroCache != null)
         {
             UnsubscribeCurrentHero();
         }
-
-        // If newHero is null, nothing is subscribed and the popup keeps the old drawing.
         SubscribeHero(newHero);
         DrawHeroInfo(playerHeroCache);
 	}
