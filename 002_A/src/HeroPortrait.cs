@@ -59,6 +59,7 @@ public class HeroPortrait : MonoBehaviour
     private SceneBattle ParentScene;
     private HeroStatus currentShowingStatus;
     private int crossHairFinishFrame;
+    private HeroActor subscribedActor;
 
     void Awake()
     {
@@ -87,13 +88,27 @@ public class HeroPortrait : MonoBehaviour
         IsDead = false;
         crossHairFinishFrame = 0;
 
-        // Handlers are added on every Initialize and never removed here, so initializing twice
-        // with the same actor doubles every status callback.
+        // Handlers of the previously shown actor are removed before the new actor is subscribed.
+        if (subscribedActor != null)
+        {
+            subscribedActor.StatusAdded -= actor_StatusAdded;
+            subscribedActor.StatusRemoved -= actor_StatusRemoved;
+        }
         actor.StatusAdded += actor_StatusAdded;
         actor.StatusRemoved += actor_StatusRemoved;
+        subscribedActor = actor;
 
         // A reused portrait may still carry the dead or shadow shader from a previous hero.
         Portrait.shader = NormalShader; 
+        if( Screen != null )
+        {
+            Screen.gameObject.SetActive(false);
+        }
+        if( Grade != null )
+        {
+            Grade.gameObject.SetActive(true);
+        }
+        HideCrossHair();
 
         DrawPortrait(actor);
         DrawGradeFrame(actor.Grade);
