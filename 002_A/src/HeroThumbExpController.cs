@@ -60,9 +60,10 @@ public class HeroThumbExpController : MonoBehaviour {
 
 	public void UpdateLevelAndExp(int level, float expRatio)
 	{
-		// PrevLevel is not updated here, so each call counts levels gained since
-		// SetInitialLevelAndExp.
+		// PrevLevel is updated here, so each call counts levels gained since
+		// the previous call.
 		this.UpdateExpGauge(level - this.PrevLevel, expRatio);
+		this.PrevLevel = level;
 	}
 	
 	private void UpdateExpGauge(int levelDiff, float expRatio)
