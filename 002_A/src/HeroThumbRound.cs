@@ -76,7 +76,7 @@ public class HeroThumbRound : MonoBehaviour
 		try
 		{
 			//최적화 포인트
-			if(mSkinId != skinId)
+			if(mSkinId != skinId || (skinId == 0 && mHeroId != heroId))
 			{
 				// A negative skin hides the portrait; skin 0 means the hero's default portrait
 				// looked up by hero id.
