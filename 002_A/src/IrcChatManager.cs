@@ -145,7 +145,7 @@ public class IrcChatManager : MonoBehaviour, IrcClient.IListConsumer<ChannelInfo
 			// 기존 IrcClient가 있으면 삭제
 			if (IrcClientDict.ContainsKey(type))
 			{
-				if (IrcClientDict[type] != null && IrcClientDict[type].IsConnected)
+				if (IrcClientDict[type] != null && IrcClientDict[type].IsConnected && !IrcClientDict.Any(x => x.Key != type && x.Value == IrcClientDict[type]))
 				{
 					IrcClientDict[type].Disconnect();
 				}
@@ -405,14 +405,14 @@ public class IrcChatManager : MonoBehaviour, IrcClient.IListConsumer<ChannelInfo
 				break;
 
 			case eChatMessage.eChatMessage_LeagueOpen:
-				string dateTime = message.Substring(0, 4);
-				string leagueName = message.Substring(4);
+				string dateTime = message.Substring(0, Math.Min(4, message.Length));
+				string leagueName = message.Substring(Math.Min(4, message.Length));
 				chat = string.Format(GameData.UITextRepository.Instance.GetText(40010), dateTime, leagueName);
 				break;
 
 			case eChatMessage.eChatMessage_LeagueMatchPrepare:
 				string[] pairedLeagueInfo = message.Split(',');
-				if (pairedLeagueInfo.Length == 4)
+				if (pairedLeagueInfo.Length == 4 && pairedLeagueInfo[0].Length >= 4)
 				{
 					string leagueDate = pairedLeagueInfo[0].Substring(0, 4);
 					string leagueName1 = pairedLeagueInfo[0].Substring(4);
@@ -426,7 +426,7 @@ public class IrcChatManager : MonoBehaviour, IrcClient.IListConsumer<ChannelInfo
 
 			case eChatMessage.eChatMessage_LeagueMatchStart:
 				string[] pairedLeagueInfo2 = message.Split(',');
-				if (pairedLeagueInfo2.Length == 4)
+				if (pairedLeagueInfo2.Length == 4 && pairedLeagueInfo2[0].Length >= 4)
 				{
 					string leagueDate = pairedLeagueInfo2[0].Substring(0, 4);
 					string leagueName1 = pairedLeagueInfo2[0].Substring(4);
@@ -435,8 +435,8 @@ public class IrcChatManager : MonoBehaviour, IrcClient.IListConsumer<ChannelInfo
 				break;
 
 			case eChatMessage.eChatMessage_LeaugeFinish:
-				string dateTime3 = message.Substring(0, 4);
-				string leagueName3 = message.Substring(4);
+				string dateTime3 = message.Substring(0, Math.Min(4, message.Length));
+				string leagueName3 = message.Substring(Math.Min(4, message.Length));
 				chat = string.Format(GameData.UITextRepository.Instance.GetText(40014), dateTime3, leagueName3);
 				break;
 
@@ -528,7 +528,10 @@ public class IrcChatManager : MonoBehaviour, IrcClient.IListConsumer<ChannelInfo
 		if (args.Length == 2 && int.TryParse(args[0], out heroId) && HeroClientCSVRepository.Instance.TryGetValue(heroId, out heroCsv))
 		{
 			int grade = 1;
-			int.TryParse(args[1], out grade);
+			if (!int.TryParse(args[1], out grade) || grade < 1 || grade > GlobalConstants.GradeColorInString.Length)
+			{
+				grade = 1;
+			}
 
 			string color = (senderNick == GamePlayer.Instance.PlayerName) ? PlayerColor : OtherPlayerColor;
 			string tmpSenderNick = (senderNick == GamePlayer.Instance.PlayerName) ? senderNick : "<u>" + senderNick + "</u>";
