@@ -332,14 +332,14 @@ public class ItemInfoBase : ItemBasicInfo
 			ItemSetName.text = setData.SetName;
 			SetItemPartsIconBack.ForEach(obj => obj.gameObject.SetActive(true));
 
-			// Member ids of 0 are empty slots. SetElementIds is indexed by icon slot below, so
-			// each set must have at least as many nonzero members as there are icons.
+			// Member ids of 0 are empty slots. SetElementIds is indexed by icon slot below, and
+			// icon slots past its last member stay hidden.
 			var SetElementIds = setData.SetMembers.Where(x => x != 0).ToList(); // 0 not included
 
 			for (var i = 0; i < SetItemPartsIcon.Count; i++)
 			{
 				var partIcon = SetItemPartsIcon[i];
-				bool enabled = CanMarkSetItem(playerHero, SetElementIds[i]);
+				bool enabled = i < SetElementIds.Count && CanMarkSetItem(playerHero, SetElementIds[i]);
 				partIcon.gameObject.SetActive(enabled);
 
 				if (enabled)
