@@ -80,7 +80,7 @@ public class ItemInfoPopup : ItemInfoUnit
 		base.SetButtons(equipItem, itemData);
 
 		// default
-		if (equipItem == null && itemData == null)
+		if (equipItem == null || itemData == null)
 		{
 			ButtonItemEquip.SetActive(false);
 			ButtonItemUnequip.SetActive(false);
