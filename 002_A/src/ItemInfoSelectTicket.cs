@@ -50,13 +50,19 @@ public class ItemInfoSelectTicket : ItemInfoBase
 			SetItemPartsIcon.ForEach(obj => obj.gameObject.SetActive(true));
 
 			// Zero entries in SetMembers are dropped, so positions here follow only real members;
-			// the icon loop indexes this list per icon, so it must have at least as many entries
-			// as SetItemPartsIcon.
+			// the icon loop indexes this list per icon and hides any icon past the end of this
+			// list.
 			var setMembers = setData.SetMembers.Where(x => x != 0).ToList();
 
 			for (int i = 0; i < SetItemPartsIcon.Count; i++)
 			{
 				var icon = SetItemPartsIcon[i];
+				if (i >= setMembers.Count)
+				{
+					icon.gameObject.SetActive(false);
+					SetItemPartsIconBack[i].gameObject.SetActive(false);
+					continue;
+				}
 				// Null hero is fine here because this override checks the player's whole
 				// inventory, not one hero's equipment.
 				var marked = CanMarkSetItem(null, setMembers[i]);
