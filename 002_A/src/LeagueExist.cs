@@ -228,8 +228,9 @@ public class LeagueExist : MonoBehaviour
 
     private bool HandlerLeagueTeamInfo(BaseMessage msg)
     {
-        // The refresh is forced because the enemy id did not change, so team info is not reloaded
-        // here; only the countdown is updated.
+        // The enemy id is cleared so the forced refresh redraws the opponent with the received
+        // team info.
+        IdEnemyTeam = -1;
         RefreshEnemy(true);
         return true;
     }
