@@ -394,4 +394,13 @@ public class LeagueTests
 		Assert.Equal(9007, Ask(season, 110005, "{\"type\":1}"));
 		Assert.Equal(9003, Ask(season, 110005, "{\"type\":7}"));
 	}
+
+	[Fact]
+	public void AnHoursSetsNotPlayedYetCountNeitherAsWonNorAsAPerfectWin()
+	{
+		// the server's schedule of an hour against team 2: its first set won by the account's team 1, the other two not played yet (WIN 0)
+		LeagueHour hour = Newtonsoft.Json.JsonConvert.DeserializeObject<LeagueHour>("{\"VS_TEAM_NO\":2,\"Set\":{\"1\":{\"WIN\":1},\"2\":{\"WIN\":0},\"3\":{\"WIN\":0}}}");
+		Assert.Equal(1, hour.GetWinCount());
+		Assert.False(hour.IsLeagueHourPerfectWin());
+	}
 }

@@ -203,9 +203,9 @@ public class LeagueHour
 		if(Set==null)
 			return 0;
 
-		// Any set whose winner is not the rival team counts as ours, including sets with WIN still
-		// 0.
-		return Set.Values.Count(x => x.WIN != VS_TEAM_NO);
+		// Any set whose winner is set and is not the rival team counts as ours; sets with WIN still
+		// 0 are not counted.
+		return Set.Values.Count(x => x.WIN != 0 && x.WIN != VS_TEAM_NO);
 	}
 	#endregion
 
