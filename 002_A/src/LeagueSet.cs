@@ -56,7 +56,8 @@ public partial class LeagueSet
 		// A null card list adds no term to the hash.
 		if(MY_STRATEGYCARD != null)
 		{
-			num = num * 397 ^ MY_STRATEGYCARD.GetHashCode();
+			foreach (int card in MY_STRATEGYCARD)
+				num = num * 397 ^ card.GetHashCode();
 		}
 		num = num * 397 ^ TARGET_HERO.GetHashCode();
 		num = num * 397 ^ TEAM_STANCE.GetHashCode();
