@@ -126,8 +126,7 @@ public class MarathonEventShopUI : PanelBase
 
   public void Init()
   {
-    // Without a marathon event SetCurrency would call First on an empty list and throw, so nothing
-    // is built.
+    // Without a marathon event there is no currency or shop to show, so nothing is built.
     if (GamePlayer.Instance.EventComponent.GetMarathonEventCount() <= 0)
       return;
 
@@ -138,6 +137,8 @@ public class MarathonEventShopUI : PanelBase
   private void SetCurrency()
   {
     IEnumerable<int> eventIdList = GamePlayer.Instance.EventComponent.GetMarathonEventIdList();
+    if (!eventIdList.Any())
+      return;
     // Only the first marathon event's currency is shown, even when several run at once.
     int eventId = eventIdList.First();
 
