@@ -34,8 +34,8 @@ public class MaterialEffectEntry : EffectEntry
     protected override EffectData data { get { return matED; } }
 
     /// <summary>
-    /// A target effect uses the target actor only if it is a HeroActor; otherwise the source actor
-    /// is used.
+    /// A target effect uses the target actor only if it is a HeroActor, else targetActor stays null
+    /// and CanStart refuses it; other effects use the source actor.
     /// </summary>
     public override void Init()
     {
@@ -56,7 +56,7 @@ public class MaterialEffectEntry : EffectEntry
         if (base.CanStart() == false)
             return false;
 
-        if (matED == null)
+        if (matED == null || targetActor == null)
             return false;
 
         // This checks target, not targetActor, so a self effect still needs a live target actor to
