@@ -349,9 +349,9 @@ public class NPAManager : SingletonAsComponent<NPAManager>,
                     account.RecoverUser(this);
                 else if (errorCode == (int)NPAuthErrorCode.NP_SUCCESS)
 				{
-					// GameObject.Find returns null when the path is missing, and .transform on
-					// that throws before the null check runs.
-					Transform loginButton = GameObject.Find("UI Root/Button_Login/Label").transform;
+					// GameObject.Find returns null when the path is missing, so the label is
+					// cleared only when it exists.
+					GameObject loginButton = GameObject.Find("UI Root/Button_Login/Label");
 					if (loginButton != null)
 						loginButton.GetComponent<UILabel>().text = string.Empty;
 
