@@ -22,8 +22,9 @@ public class NetworkHandlerAttendEvent_Attend : BaseHandler {
       };
 
       var data = JsonConvert.DeserializeObject<RootObject>(strMessage, setting);
-      // Returns false here without hiding the loading indicator.
+      // Returns false here after hiding the loading indicator.
       if (data == null) {
+        SceneManager.Instance.ShowNetLoading(false, false, string.Empty);
         return false;
       }
 
