@@ -46,8 +46,8 @@ public class NetworkHandlerFriendSendSocial : BaseHandler
 				GamePlayer.Instance.FriendComponent.SyncTodaySocial(root.Data.SendResult.Success, root.Data.SendResult.NoFriend, root.Data.SendResult.Duplicate);
 				// The message carries the success count and the amount of the first new object.
 				// For example, 3 successes with a first Amount of 30 sends (3, 30). An empty
-				// NewObjectList throws here.
-				MessagingSystem.Instance.TriggerMessage(new FriendSocialSendMessage(root.Data.SendResult.Success.Count, root.Data.NewObjectList[0].Amount));
+				// NewObjectList sends an amount of 0.
+				MessagingSystem.Instance.TriggerMessage(new FriendSocialSendMessage(root.Data.SendResult.Success.Count, root.Data.NewObjectList.Count > 0 ? root.Data.NewObjectList[0].Amount : 0));
 			}
             else
             {
