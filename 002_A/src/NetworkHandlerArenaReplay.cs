@@ -19,8 +19,8 @@ public class NetworkHandlerArenaReplay : BaseHandler {
       setting.Converters.Add(new UnityVectorConverter());
       MatchSetting data = JsonConvert.DeserializeObject<MatchSetting>(strMessage, setting);
 
-      // A null result means the text held no settings, so it is read again as an error object.
-      if (data == null)
+      // A null result, or one without team data, means the text held no settings, so it is read again as an error object.
+      if (data == null || data.LeftTeam == null || data.RightTeam == null)
       {
         NetworkHandler.ErrorObject Error = JsonConvert.DeserializeObject<NetworkHandler.ErrorObject>(strMessage);
         NetworkHandler.ShowNetworkErrorMessage(protocol, Error.S, Error.C);

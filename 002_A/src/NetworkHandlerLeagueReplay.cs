@@ -19,8 +19,8 @@ public class NetworkHandlerLeagueReplay : BaseHandler
             jss.Converters.Add(new UnityVectorConverter());
             MatchSetting result = JsonConvert.DeserializeObject<MatchSetting>(strMessage, jss);
             
-            // A null result is treated as a server error reply.
-            if (null == result)
+            // A null result, or one without team data, is treated as a server error reply.
+            if (null == result || null == result.LeftTeam || null == result.RightTeam)
             {
                 ErrorObject err = JsonConvert.DeserializeObject<ErrorObject>(strMessage);
 

@@ -18,8 +18,8 @@ public class NetworkHandlerTournamentReplay : BaseHandler
 			// The converter is added so that Unity vector types in the match setting can be read.
 			jsonSerializerSettings.Converters.Add(new UnityVectorConverter());
 			MatchSetting matchSetting = JsonConvert.DeserializeObject<MatchSetting>(strMessage, jsonSerializerSettings);
-			// A null setting means the body is an error reply.
-			if (matchSetting == null)
+			// A null setting, or one without team data, means the body is an error reply.
+			if (matchSetting == null || matchSetting.LeftTeam == null || matchSetting.RightTeam == null)
 			{
 				NetworkHandler.ErrorObject errorObject = JsonConvert.DeserializeObject<NetworkHandler.ErrorObject>(strMessage);
 				NetworkHandler.ShowNetworkErrorMessage(protocol, errorObject.S, errorObject.C);
