@@ -68,8 +68,8 @@ public class NetworkHandlerLeagueSetSummary : BaseHandler
 				}
 				else
 				{
-					// The error object is parsed from the whole message, not from part 1.
-					NetworkHandler.ErrorObject errorObject = JsonConvert.DeserializeObject<NetworkHandler.ErrorObject>(strMessage);
+					// The error object is parsed from part 1, the response part.
+					NetworkHandler.ErrorObject errorObject = JsonConvert.DeserializeObject<NetworkHandler.ErrorObject>(array[1]);
 					NetworkHandler.ShowNetworkErrorMessage(protocol, errorObject.S, errorObject.C);
 					GamePlayer.Instance.SyncServerTime(errorObject.T);
 				}

@@ -88,9 +88,8 @@ public class NetworkHandlerSpecterChaseList : BaseHandler
             }
             else
             {               
-                // Error parsing uses the raw message, which still contains the separator part if
-                // one was sent.
-                NetworkHandler.ErrorObject errorObject = JsonConvert.DeserializeObject<NetworkHandler.ErrorObject>(strMessage);
+                // The error is parsed from the reply part.
+                NetworkHandler.ErrorObject errorObject = JsonConvert.DeserializeObject<NetworkHandler.ErrorObject>(strJsonMessage);
                 NetworkHandler.ShowNetworkErrorMessage(protocol, errorObject.S, errorObject.C);
                 GamePlayer.Instance.SyncServerTime(errorObject.T);
             }
