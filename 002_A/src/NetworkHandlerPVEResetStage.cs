@@ -37,9 +37,8 @@ public class NetworkHandlerPVEResetStage : BaseHandler
                 {
                     GamePlayer.Instance.PVEComponent.cStageRecords[rootObject.Data.StageID].PlayCount = rootObject.Data.PlayCount;
                     GamePlayer.Instance.PVEComponent.cStageRecords[rootObject.Data.StageID].ResetCount = rootObject.Data.ResetCount;
-                    // ResetDate only ever moves to an earlier value here; a later server date
-                    // leaves the stored one in place.
-                    if (GamePlayer.Instance.PVEComponent.cStageRecords[rootObject.Data.StageID].ResetDate > rootObject.Data.ResetDate)
+                    // ResetDate takes the server value whenever it differs from the stored one.
+                    if (GamePlayer.Instance.PVEComponent.cStageRecords[rootObject.Data.StageID].ResetDate != rootObject.Data.ResetDate)
                     {
                         GamePlayer.Instance.PVEComponent.cStageRecords[rootObject.Data.StageID].ResetDate = rootObject.Data.ResetDate;
                     }
