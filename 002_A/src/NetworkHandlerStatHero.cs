@@ -45,6 +45,10 @@ public class NetworkHandlerStatHero : BaseHandler
                 if (error.S == -1)
                 {
                     SyncHeroHistory(null);
+
+                    GamePlayer.Instance.HistoryComponent.statHeroData.isSyncComplete = true;
+
+                    MessagingSystem.Instance.QueueMessage(new StatHeroMessage());
                 }
                 else
                 {
