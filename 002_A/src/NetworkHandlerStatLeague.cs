@@ -68,6 +68,8 @@ public class NetworkHandlerStatLeague : BaseHandler
                 if (error.S == -1)
                 {
                     SyncLeagueHistory(null);
+
+                    MessagingSystem.Instance.TriggerMessage(new StatLeagueMessage());
                 }
                 else
                 {
@@ -97,7 +99,10 @@ public class NetworkHandlerStatLeague : BaseHandler
         GamePlayer.Instance.HistoryComponent.ClearLeagueHistory();
 
         if (_data == null)
+        {
+            GamePlayer.Instance.HistoryComponent.statLeagueData.isSyncComplete = true;
             return;
+        }
 
         // Each category is added only when present, so consumers must expect some categories to be
         // missing.
