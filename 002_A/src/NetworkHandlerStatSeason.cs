@@ -44,6 +44,8 @@ public class NetworkHandlerStatSeason : BaseHandler
                 if (error.S == -1)
                 {
                     SyncStatSeasonHistory(null);
+
+                    MessagingSystem.Instance.TriggerMessage(new StatSeasonMessage());
                 }
                 else
                 {
@@ -73,7 +75,10 @@ public class NetworkHandlerStatSeason : BaseHandler
         GamePlayer.Instance.HistoryComponent.ClearSeasonHistory();
   
         if (data == null)
+        {
+            GamePlayer.Instance.HistoryComponent.statSeasonData.isSyncComplete = true;
             return;
+        }
 
         // Replaced with a new map on every sync, even when the reply has no Season entries.
         GamePlayer.Instance.HistoryComponent.statSeasonData.SortedSeason = new Dictionary<int, SortedDictionary<int, GamePlayerHistory.SeasonStatistics>>();
