@@ -73,7 +73,10 @@ public class NetworkHandlerStatTeam : BaseHandler
         GamePlayer.Instance.HistoryComponent.ClearTeamHistory();
   
         if (data == null)
+        {
+            GamePlayer.Instance.HistoryComponent.statTeamData.isSyncComplete = true;
             return;
+        }
 
         // The History object is shared by reference, not copied.
         GamePlayer.Instance.HistoryComponent.statTeamData.History = data.History;
