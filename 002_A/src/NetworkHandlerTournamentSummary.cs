@@ -56,8 +56,8 @@ public class NetworkHandlerTournamentSummary : BaseHandler
 					}
 					else
 					{
-						// The error is read from the whole message, not from the reward part.
-						NetworkHandler.ErrorObject errorObject2 = JsonConvert.DeserializeObject<NetworkHandler.ErrorObject>(strMessage);
+						// The error is read from the reward part of the message.
+						NetworkHandler.ErrorObject errorObject2 = JsonConvert.DeserializeObject<NetworkHandler.ErrorObject>(array[1], jsonSerializerSettings);
 						NetworkHandler.ShowNetworkErrorMessage(protocol, errorObject2.S, errorObject2.C);
 						GamePlayer.Instance.SyncServerTime(errorObject2.T);
 					}
