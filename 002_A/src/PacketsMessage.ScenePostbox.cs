@@ -29,8 +29,8 @@ public class ScenePostbox : PanelBase
 	private int m_iCurrentTab = (int)PostboxTab.Tab_Energy;
 
 	/// <summary>
-	/// Per tab, true once a page came back full (ListRequestMax or more rows), which lets
-	/// OnHitBottom keep asking for more; a short page marks the tab as done.
+	/// Per tab, true once a short page (fewer than ListRequestMax rows) or a null reply came back,
+	/// which stops OnHitBottom asking for more; a full page keeps paging on.
 	/// </summary>
 	private Dictionary<PostboxTab, bool> ReceivedListRequestMax = new Dictionary<PostboxTab, bool>();
 
@@ -257,9 +257,9 @@ public class ScenePostbox : PanelBase
 	{
 		isWaitingList = false;
 
-		// A null reply counts as full, as does a reply of at least ListRequestMax rows; with
-		// ListRequestMax 10, 10 rows keep paging on and 7 rows stop it.
-		SetTabPostboxLoadedFull(((PostboxTab)m_iCurrentTab), mailList == null || !(mailList.Count < ListRequestMax));
+		// A null reply marks the tab as done, as does a reply of fewer than ListRequestMax rows;
+		// with ListRequestMax 10, 10 rows keep paging on and 7 rows stop it.
+		SetTabPostboxLoadedFull(((PostboxTab)m_iCurrentTab), mailList == null || mailList.Count < ListRequestMax);
 		
 		if (mailList == null || mailList.Count < 1)
 			return;
