@@ -40,9 +40,19 @@ public class PlayerTimeComponent : UpdateableMonoBehaviour
 
     private TimeSpan diffLocalToServerTime;
 
-    private void OnApplicationPause()
+    private void OnApplicationPause(bool pauseStatus)
     {
-        playerState = PlayerState.Paused;
+        if (pauseStatus)
+        {
+            if (playerState == PlayerState.Playing)
+            {
+                playerState = PlayerState.Paused;
+            }
+        }
+        else if (playerState == PlayerState.Paused)
+        {
+            playerState = PlayerState.Playing;
+        }
     }
 
     protected override void Initialize()
