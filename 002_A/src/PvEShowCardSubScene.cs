@@ -71,13 +71,14 @@ internal partial class PvEShowCardSubScene : SubScene
 	
 	/// <summary>
 	/// Steps frames up to the logic frame and stops on the first snapshot that holds strategy
-	/// cards. A null snapshot does not advance the frame, so the loop repeats on that frame.
+	/// cards. A null snapshot is skipped and the frame still advances.
 	/// </summary>
 	private void AdvanceToCardUsedSnapshot ()
 	{
 		while (CurrentFrame <= SceneLogicFrame) {
 			snapshot = MainScene.LogicComponent.GetSnapshot (CurrentFrame);
 			if (snapshot == null) {
+				base.Advance ();
 				continue;
 			}
 			if(snapshot.StrategyCardSnapshots != null && snapshot.StrategyCardSnapshots.Count > 0)
