@@ -243,6 +243,7 @@ public class QuestDetailUI : MonoBehaviour
 		{
 			if (j < this.MissionTable.RewardList.Count)
 			{
+				this.IconList[j].gameObject.SetActive(true);
                 NGUIService.SetCommonIcon(this.IconList[j], this.MissionTable.RewardList[j]);
                 ItemIconUI itemIcon = this.IconList[j].GetComponent<ItemIconUI>();
 				itemIcon.AddTooltipHandler(this.MissionTable.RewardList[j]);
