@@ -70,7 +70,7 @@ public class QuestProgressUI : MonoBehaviour
 
 			// The last milestone uses the configured sprite and text instead of the item's own
 			// icon and name.
-			SetReward(targetTable, targetTable.SortingOrder == TargetOrderList.Last());
+			SetReward(targetTable, targetTable != null && targetTable.SortingOrder == TargetOrderList.Last());
 			SetTargetLabel(targetTable);
 			SetProgress((int)table.SortingOrder);
 		}
