@@ -45,7 +45,7 @@ public class ResearchObjectController : MonoBehaviour
         {
             if (string.IsNullOrEmpty(CalledTriggerList[i])) { continue; }
 
-            Animator.ResetTrigger(CalledTriggerList[i]);
+            Animator.SetBool(CalledTriggerList[i], false);
         }
         CalledTriggerList.Clear();
     }
@@ -59,7 +59,7 @@ public class ResearchObjectController : MonoBehaviour
             CalledTriggerList = new List<string>();
         }
 
-        // The parameter is set as a bool, while the reset uses ResetTrigger. Each name is recorded
+        // The parameter is set as a bool, and the reset sets it back to false. Each name is recorded
         // so that reset covers it.
         Animator.SetBool(triggerName, true);
         CalledTriggerList.Add(triggerName);
