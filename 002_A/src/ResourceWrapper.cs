@@ -26,7 +26,7 @@ public class ResourceWrapper
     {
         LoadTexturesHeroUIAssetBundle(path);
 
-        var resourceRef = LoadByCustomResourceLink(path);
+        var resourceRef = LoadByCustomResourceLink(path, typeof(T).IsSubclassOf(typeof(Component)) ? typeof(GameObject) : typeof(T));
         if (resourceRef != null)
         {
             if (typeof(T).IsSubclassOf(typeof(Component)))
@@ -61,7 +61,7 @@ public class ResourceWrapper
         {
             if (Instance.entries.ContainsKey(directoryName))
             { 
-                var asset = Instance.entries[directoryName].asset.LoadAsset(path);
+                var asset = Instance.entries[directoryName].asset.LoadAsset(path, typeof(T).IsSubclassOf(typeof(Component)) ? typeof(GameObject) : typeof(T));
                 if (asset != null)
                 {
                     if (typeof(T).IsSubclassOf(typeof(Component)))
@@ -132,7 +132,7 @@ public class ResourceWrapper
     {
         LoadTexturesHeroUIAssetBundle(path);
 
-        var resourceRef = LoadByCustomResourceLink(path);
+        var resourceRef = LoadByCustomResourceLink(path, systemTypeInstance);
         if (resourceRef != null)
         {
             return resourceRef;
