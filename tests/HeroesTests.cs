@@ -326,4 +326,15 @@ public class HeroesTests
 		// no rune research yet: the conversion asks to go to the research lab
 		Assert.StartsWith("SceneResearchLab", LoginTests.Screen(output, 7));
 	}
+
+	[Fact]
+	public void ARunePieceFewerThanItsGradesAssembleAmountLeavesTheAssembleButtonHidden()
+	{
+		string output = RunOn("account_heroes.json", "tap Menus/Team", "wait 3", "tap PVETeam/Slot1/Hero_0", "wait 2", "tap Tabs/Rune", "wait 2",
+			"tap Slot1/RuneSlotPrefab(Clone)", "wait 1", "tap RunePieceForAssemblePrefab(Clone)#4", "wait 1", "screen");
+		// three of Aldric's defense pieces (grade 1), ten needed: the piece shows as not enough and no assemble button is offered
+		string picked = LoginTests.Screen(output, 1);
+		Assert.Contains("RuneAssemblePopup/SelectedRunePiece/RunePieceCountNotEnough: label \"10\"", picked);
+		Assert.DoesNotContain("RuneAssemblePopup/Button_Assemble", picked);
+	}
 }

@@ -157,9 +157,9 @@ public class RuneAssemblePopup : PanelBase
             if (AvailableRuneStatsGroup.activeInHierarchy)
                 SetAvailableRuneStats();
 
-            // The assemble button is enabled once the hero has any piece of this type; the
-            // full-amount check only affects the piece display.
-            SetButton(commonObjCsv.Option3, pieceCount > 0);
+            // The assemble button is enabled only when the hero holds the grade's full
+            // assemble amount of this piece.
+            SetButton(commonObjCsv.Option3, pieceCount >= costCsv.PriceAmount);
         }
         catch (Exception e)
         {
