@@ -17,7 +17,7 @@ public class RuneSlotWithInfo : RuneSlot
 
 	/// <summary>
 	/// Reads the rune before base.InitOwned so the name and stat can be set; with no rune,
-	/// inventoryRuneInfo stays null and the stat line throws.
+	/// the name labels are hidden and the stat line is cleared.
 	/// </summary>
 	public override void InitOwned( PlayerHero playerHero, int slotIndex )
 	{
@@ -33,6 +33,14 @@ public class RuneSlotWithInfo : RuneSlot
 		RuneCsv runeCsv = RuneRepository.Instance.Find( runeId );
 
 		base.InitOwned( playerHero, slotIndex );
+
+		if( inventoryRuneInfo == null || runeCsv == null )
+		{
+			for( int i = 0; i < RuneName.Length; i++ )
+				RuneName[i].gameObject.SetActive( false );
+			ResultStatValue.text = "";
+			return;
+		}
 
 		SetRuneName( runeCsv );
 		// The last argument is true when the stat step is 0.01 or more.
