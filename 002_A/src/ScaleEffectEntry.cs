@@ -68,9 +68,9 @@ public class ScaleEffectEntry : EffectEntry
         // For example, value 0.5, ScaleSize (2,2,2) and default scale 1 give (1.5,1.5,1.5).
         Vector3 scale = (value * scaleED.ScaleSize) + ((1f - value) * Vector3.one * defaultScale);
 
-        // The actor's own layer goes through UpdateScale; a bone is scaled directly. target.actor
-        // is dereferenced before its null check.
-        if (scaleTarget == target.actor.ScaleLayer)
+        // The actor's own layer goes through UpdateScale; a bone is scaled directly. target and
+        // target.actor are checked before use.
+        if (target != null && target.actor != null && scaleTarget == target.actor.ScaleLayer)
         {
             if (target.actor != null)
                 target.actor.UpdateScale(scale);
@@ -86,7 +86,7 @@ public class ScaleEffectEntry : EffectEntry
         // Always restores the default scale, not the scale held before the effect started.
         Vector3 originScale = Vector3.one * defaultScale;
 
-        if (scaleTarget == target.actor.ScaleLayer)
+        if (target != null && target.actor != null && scaleTarget == target.actor.ScaleLayer)
             target.actor.UpdateScale(originScale);
         else
             scaleTarget.localScale = originScale;
