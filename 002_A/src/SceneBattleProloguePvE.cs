@@ -133,7 +133,7 @@ public class SceneBattleProloguePvE : SceneBattlePvE
             BattleDirectionData directionData = CameraComponent.CameraController.DirectionData;
             // Extra frames are turned into whole seconds at 30 frames per second, for example 75
             // frames give 2 seconds after integer division.
-            int waitFrame = directionData.ClosingExtraFrames / 30;
+            int waitFrame = directionData != null ? directionData.ClosingExtraFrames / 30 : 0;
             StartCoroutine(OnFinish(waitFrame));
         }
     }
