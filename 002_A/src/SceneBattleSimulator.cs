@@ -555,17 +555,20 @@ public class SceneBattleSimulator : SceneBase
         if (currentInput.name.Contains("buff1"))
         {
             VALMEBEX.GameLogic.Data.FormationBuff buff = VALMEBEX.GameLogic.Data.FormationBuffRepository.Instance.FindByPositionAndLevel(VALMEBEX.GameLogic.Data.FormationBuffPositionType.Front, buffLevel);
-            teamSetting.FormationBuffFront = buff.FormationBuffId;
+            if (buff != null)
+                teamSetting.FormationBuffFront = buff.FormationBuffId;
         }
         if (currentInput.name.Contains("buff2"))
         {
             VALMEBEX.GameLogic.Data.FormationBuff buff = VALMEBEX.GameLogic.Data.FormationBuffRepository.Instance.FindByPositionAndLevel(VALMEBEX.GameLogic.Data.FormationBuffPositionType.Rear, buffLevel);
-            teamSetting.FormationBuffRear = buff.FormationBuffId;
+            if (buff != null)
+                teamSetting.FormationBuffRear = buff.FormationBuffId;
         }
         if (currentInput.name.Contains("buff3"))
         {
             VALMEBEX.GameLogic.Data.FormationBuff buff = VALMEBEX.GameLogic.Data.FormationBuffRepository.Instance.FindByPositionAndLevel(VALMEBEX.GameLogic.Data.FormationBuffPositionType.Common, buffLevel);
-            teamSetting.FormationBuffCommon = buff.FormationBuffId;
+            if (buff != null)
+                teamSetting.FormationBuffCommon = buff.FormationBuffId;
         }
         SetFormationByTeamSetting();
     }
