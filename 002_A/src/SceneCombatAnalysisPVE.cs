@@ -70,7 +70,7 @@ public class SceneCombatAnalysisPVE : SceneCombatAnalysis
 
 	public override void SetupTitle()
 	{
-		if (panelCommonInfo == null) return;
+		if (panelCommonInfo == null || stageTable == null) return;
 
 		if (panelCommonInfo.FindChild ("RewardGold")) {
 			// A loss always shows "0" gold, not the stage's clear reward.
