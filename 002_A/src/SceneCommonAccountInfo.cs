@@ -272,12 +272,9 @@ public class SceneCommonAccountInfo : PanelBase
             ProfileThumb thumb = ProfileThumbsList[0];
             thumb.SetUrlThumb(GamePlayer.Instance.AccountId, GamePlayer.Instance.ProfileImageURL);
             thumb.SetSelected(GamePlayer.Instance.MainHeroIdx == 0);
-            // Slots are reused, so the click handler is added only once to avoid firing it several
-            // times.
-            if (thumb.GetComponent<UIEventTrigger>().onClick.Count == 0)
-            {
-                thumb.GetComponent<UIEventTrigger>().onClick.Add(new EventDelegate(OnClickMyProfileImage));
-            }
+            // Slots are reused, so the click handler is replaced rather than added, which avoids
+            // firing it several times or keeping a handler from an earlier fill.
+            EventDelegate.Set(thumb.GetComponent<UIEventTrigger>().onClick, OnClickMyProfileImage);
             thumb.name = @"herothumb_0";
             usingMyImage = true;
         }
