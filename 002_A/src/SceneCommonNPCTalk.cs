@@ -226,22 +226,22 @@ public class SceneCommonNPCTalk : MonoBehaviour
         {
             if (_idNPC == idLeftNPCFront)
             {
-                ShowNPCDisappearAnim(true, 0);
+                ShowNPCDisappearAnim(true, leftNPCIndex == 1 ? 1 : 0);
             }
             else if (_idNPC == idLeftNPCBack)
             {
-                ShowNPCDisappearAnim(true, 1);
+                ShowNPCDisappearAnim(true, leftNPCIndex == 1 ? 0 : 1);
             }
         }
         else
         {
             if (_idNPC == idRightNPCFront)
             {
-                ShowNPCDisappearAnim(false, 0);
+                ShowNPCDisappearAnim(false, rightNPCIndex == 1 ? 1 : 0);
             }
             else if (_idNPC == idRightNPCBack)
             {
-                ShowNPCDisappearAnim(false, 1);
+                ShowNPCDisappearAnim(false, rightNPCIndex == 1 ? 0 : 1);
             }
         }
 
