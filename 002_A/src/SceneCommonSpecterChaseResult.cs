@@ -9,10 +9,10 @@ public class SceneCommonSpecterChaseResult : SceneBattleResultBase
 
 {
     /// <summary>
-    /// Winning here always means the left side won, whatever TeamSwapped says; the tournament
-    /// result checks the swapped side instead.
+    /// Winning here means the player's side won, which is the right side when TeamSwapped is set,
+    /// as the tournament result also checks.
     /// </summary>
-    protected override bool Win { get { return (battleSummary != null && battleSummary.Winner == TeamSide.Left); } }
+    protected override bool Win { get { return (battleSummary != null && battleSummary.Winner == (GamePlayer.Instance.TeamSwapped ? TeamSide.Right : TeamSide.Left)); } }
 
     public SceneCommonSpecterChaseResult()
         : base()
