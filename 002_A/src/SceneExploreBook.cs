@@ -220,7 +220,7 @@ public class SceneExploreBook : SceneBase
             // 1080x2340 gives 2773.
             int height = ((Screen.height * REF_HEIGHT) / Screen.width);
 
-			Camera bookCamera = GameObject.Find("Explore_Book(Clone)/Book_Camera").GetComponent<Camera>();
+			Camera bookCamera = Book.transform.Find("Book_Camera").GetComponent<Camera>();
             // A centered band 720 units tall; for example, with height 2773 y = 1026/2773 ≈ 0.37
             // and h ≈ 0.26.
             bookCamera.rect = new Rect(0, ((float)((height - REF_WIDTH) / 2) / height), 1, ((float)REF_WIDTH / height));
