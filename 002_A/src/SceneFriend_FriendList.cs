@@ -123,10 +123,9 @@ public class SceneFriend_FriendList : MonoBehaviour
 		
 		IEnumerable<FriendInfo> FriendList = GamePlayer.Instance.FriendComponent.GetMyFriendList();
 
-		// A full rebuild happens only when the friend count differs from the grid's child count;
-		// with equal counts the existing rows are updated in place, so a swap of one friend for
-		// another keeps stale account keys in MyFriendUIDict.
-		if (FriendList.Count() != FriendListGrid.transform.childCount )
+		// A full rebuild happens when the friend count differs from the grid's child count or a
+		// friend has no row in MyFriendUIDict; otherwise the existing rows are updated in place.
+		if (FriendList.Count() != FriendListGrid.transform.childCount || FriendList.Any( f => !MyFriendUIDict.ContainsKey(f.AccountNo) ) )
 		{
 			NGUIService.DestroyAllChildUI( FriendListGrid.transform );
 			MyFriendUIDict.Clear();
