@@ -50,7 +50,11 @@ public class SceneGameTime
 
     public void Tick()
     {
-        if (this.IsPaused == true) return;
+        if (this.IsPaused == true)
+        {
+            this.frameBefore = this.frame;
+            return;
+        }
 
         // Set before advancing so IsFrameAdvanced covers only this tick.
         this.frameBefore = this.frame;
