@@ -189,7 +189,7 @@ public class SceneLeagueScheduleMatchUnitUI : MonoBehaviour
             if (set != null)
             {
                 SetUnits[i].gameObject.SetActive(true);
-                SetUnits[i].SetupLeagueScheduleSetUnit(matchInfo.match_day, matchInfo.match_hour, i+1, matchInfo.VS_TEAM_NO, set, eventHandler, useForTeamAnalysis);
+                SetUnits[i].SetupLeagueScheduleSetUnit(matchInfo.match_day, matchInfo.match_hour, i+1, matchInfo.VS_TEAM_NO, set, this.mEventHandler, useForTeamAnalysis);
             }
             else
             {
