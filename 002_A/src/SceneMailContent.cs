@@ -150,10 +150,12 @@ public class SceneMailContent : MonoBehaviour
 		{
 			if (name == "Button_Receive" || name == "Button_Announcement")
 			{
-				// An expired mail shows the notice, but receiving is still attempted below.
+				// An expired mail shows the notice and is not received.
 				if (this.SelectedMail != null && this.SelectedMail.DeleteTime > 0L && this.SelectedMail.DeleteServerDateTime < GamePlayer.Instance.serverTime)
 				{
 					SceneManager.Instance.ShowConfirmPopup(13003, string.Empty, string.Empty, null, null, Assets.GameClient.Script.Base.CurrencyType.CURRENCY_NONE, 0, null);
+					this.ShowMailContents(false, null);
+					return;
 				}
 				if (this.SelectedMail != null && this.SelectedMail.TryReceive())
 				{
