@@ -151,8 +151,10 @@ public class SceneMainDragHandler : MonoBehaviour {
     {
         // Must run before any touch test; until then offset is zero and ratio is one.
         HeroPosOffsetByScreen = new Vector2(Screen.width / 2, Screen.height / 2);
-        // Both ratios divide by Screen.width: on a 1920x1080 screen this gives (0.667, 0.375).
-        HeroPosOffsetRatio = new Vector2(1280f / Screen.width, 720f / Screen.width);
+        // The UI root scales both axes alike: 720 units over the height on screens wider than
+        // 16:9, 1280 over the width otherwise; on a 1920x1080 screen this gives (0.667, 0.667).
+        float ratio = Mathf.Max(1280f / Screen.width, 720f / Screen.height);
+        HeroPosOffsetRatio = new Vector2(ratio, ratio);
 
         HeroTrasnform = tr;
 
