@@ -227,7 +227,11 @@ public class SceneMission : PanelBase
         {
             panel.Reposition();
         }
-        // This check runs even when GetPanel returned null, as it does for MissionCategory.None.
+        // GetPanel returns null for MissionCategory.None, in which case there is nothing to show.
+        if (panel == null)
+        {
+            return;
+        }
         if (!panel.isActiveAndEnabled)
         {
             panel.gameObject.SetActive(true);
