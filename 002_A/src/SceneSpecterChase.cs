@@ -274,10 +274,15 @@ public class SceneSpecterChase : SceneBase
 		}
 
 		// Without any claimable reward, the current stage is selected instead. If neither was
-		// found, the index stays at int.MinValue and the indexing below throws.
+		// found, no unit is selected.
 		if (rewardIndex < 0)
 		{
 			rewardIndex = currentIndex;
+		}
+
+		if (rewardIndex < 0)
+		{
+			return;
 		}
 
 		StageUnitList[rewardIndex].SetSelected(true);
