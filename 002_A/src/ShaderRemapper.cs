@@ -66,7 +66,8 @@ public class ShaderRemapper : MonoBehaviour
             {
                 foreach (Material mat in renderer.sharedMaterials)
                 {
-                    this.Add(mat.shader.name, mat.shader.GetInstanceID());
+                    if (mat != null)
+                        this.Add(mat.shader.name, mat.shader.GetInstanceID());
                 }
             }
         }
@@ -95,11 +96,12 @@ public class ShaderRemapper : MonoBehaviour
             {
                 foreach (Material m in renderer.sharedMaterials)
                 {
-                    if (m.shader != null && (shaderIdList.Exists(i => i == m.shader.GetInstanceID())) == false)
+                    if (m != null && m.shader != null && (shaderIdList.Exists(i => i == m.shader.GetInstanceID())) == false)
                     {
                         DebugTools.Log("Remap the shader '" + m.shader.name + "' : " + m.shader.GetInstanceID() + " => ");
                         m.shader = Shader.Find(m.shader.name);
-                        DebugTools.Log("Remap the shader '" + m.shader.name + "' : => " + m.shader.GetInstanceID());
+                        if (m.shader != null)
+                            DebugTools.Log("Remap the shader '" + m.shader.name + "' : => " + m.shader.GetInstanceID());
                     }
                 }
             }
@@ -135,7 +137,8 @@ public class ShaderRemapper : MonoBehaviour
                         {
                             m.shader = Shader.Find("FM_Shader/FM_Alpha_Test");
 
-                            DebugTools.Log("Shader:" + name + ":" + id + ":replaced-with:FM_Shader/FM_Alpha_Test:" + m.shader.GetInstanceID());
+                            if (m.shader != null)
+                                DebugTools.Log("Shader:" + name + ":" + id + ":replaced-with:FM_Shader/FM_Alpha_Test:" + m.shader.GetInstanceID());
                         }
                         else
                         {
