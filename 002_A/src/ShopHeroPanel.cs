@@ -76,7 +76,8 @@ public class ShopHeroPanel : MonoBehaviour
         Grid.Reposition();
         ScrollView.ResetPosition();
         // The can-buy list is marked as checked only after the rows have been shown.
-        GamePlayer.Instance.ShopComponent.SetHeroCanBuyListChecked();
+        if (GetType() == typeof(ShopHeroPanel))
+            GamePlayer.Instance.ShopComponent.SetHeroCanBuyListChecked();
         MessagingSystem.Instance.TriggerMessage(new ShopNewHeroRefreshMessage());
 	}
 	
