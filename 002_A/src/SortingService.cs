@@ -1313,12 +1313,11 @@ public class SortingService
 		}
 
 		// pHero is used without a null check here, unlike CompareHasSkin.
-		if (pHero.SkinId != first.SkinId && pHero.SkinId != second.SkinId)
+		if (first.SkinId == second.SkinId || (pHero.SkinId != first.SkinId && pHero.SkinId != second.SkinId))
 		{
 			return 0;
 		}
-		// The equipped skin comes first. If both arguments have the equipped id, first is still
-		// placed ahead and the result is never 0.
+		// The equipped skin comes first. Two skins with the same id give 0 above.
 		if (pHero.SkinId == first.SkinId)
 		{
 			return -1;
