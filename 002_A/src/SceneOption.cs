@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -163,14 +164,10 @@ public class SceneOption : PanelBase
 			string clientStringData = GamePlayer.Instance.GetClientStringData("volume");
 			string key = "volume_sound";
 			float value;
-			if (string.IsNullOrEmpty(clientStringData))
+			// A value that does not parse as an invariant-culture float falls back to the effect volume.
+			if (string.IsNullOrEmpty(clientStringData) || !float.TryParse(clientStringData, NumberStyles.Float, CultureInfo.InvariantCulture, out value))
 			{
 				value = SoundEffectManager.Instance.Volume;
-			}
-			else
-			{
-				// float.Parse uses the current culture and throws on text it cannot parse.
-				value = float.Parse(clientStringData);
 			}
 			PlayerPrefs.SetFloat(key, value);
 		}
@@ -188,15 +185,11 @@ public class SceneOption : PanelBase
 			string clientStringData = GamePlayer.Instance.GetClientStringData("volume_bgm");
 			string key = "volume_bgm";
 			float value;
-			if (string.IsNullOrEmpty(clientStringData))
+			if (string.IsNullOrEmpty(clientStringData) || !float.TryParse(clientStringData, NumberStyles.Float, CultureInfo.InvariantCulture, out value))
 			{
 				// Falls back to the effect volume, not a BGM volume, when no stored BGM value
-				// exists.
+				// exists or it does not parse.
 				value = SoundEffectManager.Instance.Volume;
-			}
-			else
-			{
-				value = float.Parse(clientStringData);
 			}
 			PlayerPrefs.SetFloat(key, value);
 		}

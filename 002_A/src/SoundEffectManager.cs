@@ -2,6 +2,7 @@ using UnityEngine;
 using UnityEngine.Audio;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 
 /// <summary>
 /// Singleton that owns the BGM, SFX, voice and UI audio sources and caches loaded sound effect
@@ -254,15 +255,17 @@ public class SoundEffectManager : SingletonAsComponent<SoundEffectManager>
                 {
                     // Sound Volume
                     string vol = GamePlayer.Instance.GetClientStringData("volume");
-                    // float.Parse throws on a non-empty value that is not a valid float.
-                    Volume = string.IsNullOrEmpty(vol) ? DefaultVolume : float.Parse(vol);
+                    // A value that does not parse as an invariant-culture float falls back to the default.
+                    float parsedVol;
+                    Volume = (!string.IsNullOrEmpty(vol) && float.TryParse(vol, NumberStyles.Float, CultureInfo.InvariantCulture, out parsedVol)) ? parsedVol : DefaultVolume;
                     ClientVolumeChecked = true;
                 }
                 else
                 {
                     //BGM Volume
                     string vol_bgm = GamePlayer.Instance.GetClientStringData("volume_bgm");
-                    Volume_BGM = string.IsNullOrEmpty(vol_bgm) ? DefaultVolume : float.Parse(vol_bgm);
+                    float parsedBgm;
+                    Volume_BGM = (!string.IsNullOrEmpty(vol_bgm) && float.TryParse(vol_bgm, NumberStyles.Float, CultureInfo.InvariantCulture, out parsedBgm)) ? parsedBgm : DefaultVolume;
                     ClientVolumeChecked_BGM = true;
                 }
                 // Reading Volume here re-enters CheckClientVolume, which returns at once because
