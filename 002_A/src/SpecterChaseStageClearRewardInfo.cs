@@ -196,6 +196,11 @@ public class SpecterChaseStageClearRewardInfo : MonoBehaviour
 
 		}
 
+		for (var i = table.ClearItem.Count; i < RewardList.Count; i++)
+		{
+			RewardList[i].gameObject.SetActive(false);
+		}
+
 		RewardItemGrid.Reposition();
 	}
 
