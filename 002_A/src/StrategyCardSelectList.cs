@@ -42,13 +42,15 @@ public class StrategyCardSelectList : MonoBehaviour
 
     private List<TeamCompareCardListUnit> CardList = new List<TeamCompareCardListUnit>();
 
+    private bool listBuiltForLeague = false;
+
     private CardColor unselectableCardColor = CardColor.None;
 
     public void InitPvE(MatchTypes matchType)
     {
         MatchType = matchType;
 
-        if (CardList.Count == 0)
+        if (CardList.Count == 0 || listBuiltForLeague)
         {
             BuildList(false);
         }
@@ -141,8 +143,8 @@ public class StrategyCardSelectList : MonoBehaviour
     public void InitTournament(int opponentId, int setNo)
     {
         MatchType = MatchTypes.Tournament;
-        // League and Tournament rebuild the full list on every Init, unlike PvE, which builds it
-        // only once.
+        // League and Tournament rebuild the full list on every Init, unlike PvE, which reuses a
+        // list already built for PvE.
         BuildList(true);
 
         SelectedOpponent = opponentId;
@@ -210,6 +212,7 @@ public class StrategyCardSelectList : MonoBehaviour
         NGUIService.DestroyAllChildUI(CardListGrid.transform);
         
         CardList.Clear();
+        listBuiltForLeague = bLeague;
 
         var cards = bLeague ? CardListService.GetCardList() : CardListService.GetPvECardList();
         var cardDecks = new List<int>(cards);
