@@ -222,6 +222,7 @@ public class TapjoyManager : SingletonAsComponent<TapjoyManager>
     /// or dropped.
     /// </summary>
     private List<PlacementEnum> PlacementsReadyToShow = new List<PlacementEnum>();
+    private bool isShowingPlacement = false;
 
     private static string FunnelPlayerPrefKey = "FunnelProgress";
     private static string LoginEventPrefKey = "TapjoyLoginEvent";
@@ -597,6 +598,7 @@ public class TapjoyManager : SingletonAsComponent<TapjoyManager>
         if (type != PlacementEnum.Max)
         {
             ConcurrentPlamentsToProcess.Remove(type);
+            ShowNextPlacements();
         }
     }
 
@@ -655,6 +657,7 @@ public class TapjoyManager : SingletonAsComponent<TapjoyManager>
         Debug.Log("C#: HandlePlacementContentDismiss");
         Debug.Log("TJPlacement " + placement.GetName() + " has been dismissed");
 
+        isShowingPlacement = false;
         ShowNextPlacements();
     }
 
@@ -695,11 +698,12 @@ public class TapjoyManager : SingletonAsComponent<TapjoyManager>
         if (ConcurrentPlamentsToProcess.Count > 0)
         {
             PlacementEnum placement = ConcurrentPlamentsToProcess[0];
-            if (placement == type)
+            if (placement == type && !isShowingPlacement)
             {
                 if (placements.ContainsKey(type))
                 {
                     placements[type].ShowContent();
+                    isShowingPlacement = true;
                     ConcurrentPlamentsToProcess.RemoveAt(0);
                 }
             }
