@@ -153,7 +153,7 @@ public class TargetEffectActor : TransformEffectActor, IPoolableComponent
 
             // Hit bones override the configured offset with the nearest bone's offset, and that
             // bone's name replaces BoneName.
-            if (SourceActor != null && heroActor != null && heroActor.EffectRepository.IsHitBone)
+            if (SourceActor != null && heroActor != null && heroActor.EffectRepository != null && heroActor.EffectRepository.IsHitBone)
             {
                 // get the most nearest bone where I was hit.	
                 nearestBone = EffectService.FindNeareastBoneName(heroActor.EffectRepository.TargetBoneNames, SourceActor.transform, heroActor.gameObject.transform);
@@ -166,6 +166,7 @@ public class TargetEffectActor : TransformEffectActor, IPoolableComponent
             {
                 Vector3 fixvec = base.transform.position;
                 fixvec.Set(base.transform.position.x, targetHitData.Offset.y, base.transform.position.z);
+                base.transform.position = fixvec;
             }
         }
         else
@@ -177,7 +178,7 @@ public class TargetEffectActor : TransformEffectActor, IPoolableComponent
             if (SourceActor != null)
                 temp.transform.rotation = SourceActor.RotationLayer.rotation;
             else
-                temp.transform.rotation = SourceActor.transform.rotation;
+                temp.transform.rotation = Quaternion.identity;
 
             ActorBase actorbase = temp.AddComponent<ActorBase>();	// it'll work as dummy
             ActorFactory.SetTransformProperty(targetHitData, base.transform, SourceActor, actorbase, customOffset, targetHitData.RotationDegree, string.Empty);
