@@ -78,11 +78,10 @@ public class TeamAnalysisBattleGroundArena : TeamAnalysisBattleGroundBase
                 if (thumbs != null && thumbs[i] != null)
                 {
                     // A slot beyond the end of blindList is treated as blind, so a short or empty
-                    // list hides every enemy portrait. A null blindList throws here once a hero is
-                    // found.
-                    if (i < blindList.Count)
+                    // list hides every enemy portrait. A null blindList means no slot is blind.
+                    if (blindList == null || i < blindList.Count)
                     {
-                        if (blindList[i])
+                        if (blindList != null && blindList[i])
                         {
                             //blind처리
                             thumbs[i].InitEmpty(2);
