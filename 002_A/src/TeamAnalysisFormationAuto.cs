@@ -92,7 +92,7 @@ public class TeamAnalysisFormationAuto : TeamAnalysisFormationBase
             case FormationBuffPositionType.Rear:
                 return 1;
         }
-        // Any other position type falls back to the front row.
-        return 0;
+        // Any other position type has no row.
+        return -1;
     }
 }
