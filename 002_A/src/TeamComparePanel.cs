@@ -167,21 +167,24 @@ public partial class TeamComparePanel : PanelBase
         {
             // The cache is the deep clone taken when the set was opened; overwriting it with the
             // current UI values makes the comparison below reflect only real edits.
-            modifiedLeagueSetCache.SetCardId(0, SelectedCardIdList[0]);
-            modifiedLeagueSetCache.SetCardId(1, SelectedCardIdList[1]);
-            modifiedLeagueSetCache.TARGET_HERO = tactics.InitialTargetHeroId; //HeroId
-            modifiedLeagueSetCache.SetTeamOrder(tactics.Order);
+            if ( modifiedLeagueSetCache != null )
+            {
+                modifiedLeagueSetCache.SetCardId(0, SelectedCardIdList[0]);
+                modifiedLeagueSetCache.SetCardId(1, SelectedCardIdList[1]);
+                modifiedLeagueSetCache.TARGET_HERO = tactics.InitialTargetHeroId; //HeroId
+                modifiedLeagueSetCache.SetTeamOrder(tactics.Order);
+            }
 
             var setInfo = GamePlayer.Instance.LeagueComponent.GetSetInfo(Day, Hour, SetNo);
-            // If the cache is null this comparison still succeeds and the block would read
-            // setInfo; opening a league set with no stored set leaves the cache null.
-            if ( setInfo != modifiedLeagueSetCache )
+            // Opening a league set with no stored set leaves the cache null, so this comparison
+            // succeeds; a set that is still missing counts as holding no cards.
+            if ( setInfo == null || setInfo != modifiedLeagueSetCache )
             {
                 int card1Change = 0, card2Change = 0;
                 // The out value is the card id sent with the change code: the new card on a set,
                 // the old one on a removal.
-                int card1CodeChange = CardChangeCode(0, setInfo.GetCardId(0), out card1Change);
-                int card2CodeChange = CardChangeCode(1, setInfo.GetCardId(1), out card2Change);
+                int card1CodeChange = CardChangeCode(0, setInfo != null ? setInfo.GetCardId(0) : 0, out card1Change);
+                int card2CodeChange = CardChangeCode(1, setInfo != null ? setInfo.GetCardId(1) : 0, out card2Change);
 
                 int targetHeroId = tactics.InitialTargetHeroId;
 
