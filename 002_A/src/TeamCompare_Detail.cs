@@ -41,8 +41,8 @@ public class TeamCompare_Detail : MonoBehaviour
     }
 
     /// <summary>
-    /// This overload selects a league team by day and hour. It clears OpponentId, so Init and the
-    /// parameterless RefreshGraph would throw on .Value.
+    /// This overload selects a league team by day and hour. It clears OpponentId, so Init skips the
+    /// graph refresh and the parameterless RefreshGraph would throw on .Value.
     /// </summary>
     public void SetParameter(int day, int hour, int setNo)
     {
@@ -58,7 +58,10 @@ public class TeamCompare_Detail : MonoBehaviour
         SetConditionGauge(MyTeamCondition);
         SetConditionGauge(EnemyTeamCondition);
 
-        RefreshGraph(MatchType, OpponentId.Value);
+        if (OpponentId.HasValue)
+        {
+            RefreshGraph(MatchType, OpponentId.Value);
+        }
         GraphComponent.ShowPlaneGraphs(true);
     }
 
