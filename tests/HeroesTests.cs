@@ -337,4 +337,16 @@ public class HeroesTests
 		Assert.Contains("RuneAssemblePopup/SelectedRunePiece/RunePieceCountNotEnough: label \"10\"", picked);
 		Assert.DoesNotContain("RuneAssemblePopup/Button_Assemble", picked);
 	}
+
+	[Fact]
+	public void TheTeamsGraphHidesTheHPBarsWhenItsCheckIsTakenOff()
+	{
+		string output = RunOn("account_heroes.json", "tap Menus/Team", "wait 3", "tap PVETeam/ButtonInfo", "wait 2", "tap Tabs/Tab_Graph", "wait 1", "screen",
+			"tap Graph/ButtonHP", "wait 1", "screen");
+		// the graph tab draws each slot's four bars; taking the HP check off empties the HP bars and leaves the others
+		string before = LoginTests.Screen(output, 1), after = LoginTests.Screen(output, 2);
+		Assert.Matches("GaugesHP: slider 0\\.[0-9]*[1-9]", before);
+		Assert.DoesNotMatch("GaugesHP: slider 0\\.[0-9]*[1-9]", after);
+		Assert.Matches("GaugesAttack: slider 0\\.[0-9]*[1-9]", after);
+	}
 }

@@ -101,7 +101,7 @@ public class TeamManageStatGraph : MonoBehaviour
 				float defWelsalorRatio = ValueAssistant.GetWP_DEF(grade, Defvalue);
 				float skilWelsalorRatio = ValueAssistant.GetWS_ATK(grade, Skillvalue);
 				
-				GraphUnitList[i].InitGraph(bInit, bAnimation, hpWelsalorRatio, atkWelsalorRatio, defWelsalorRatio, skilWelsalorRatio);
+				GraphUnitList[i].InitGraph(bInit, bAnimation, Graph_HP ? hpWelsalorRatio : 0f, Graph_Attack ? atkWelsalorRatio : 0f, Graph_Defense ? defWelsalorRatio : 0f, Graph_Skill ? skilWelsalorRatio : 0f);
 			}
 			else
 			{
