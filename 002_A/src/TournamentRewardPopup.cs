@@ -59,12 +59,17 @@ public class TournamentRewardPopup : PanelBase
             list.Sort((TournamentRewardCsvExt a, TournamentRewardCsvExt b) => a.Rank.CompareTo(b.Rank));
 
 
-            // Units beyond the list length keep their old content and stay visible.
+            // Units beyond the list length are hidden.
             int unitIdx = 0;
             foreach (TournamentRewardCsvExt csv in list)
             {
+                RewardList[unitIdx].gameObject.SetActive(true);
                 RewardList[unitIdx].Init(csv);
                 unitIdx++;
+            }
+            for (; unitIdx < RewardList.Count; unitIdx++)
+            {
+                RewardList[unitIdx].gameObject.SetActive(false);
             }
 
             RewardGrid.Reposition();
