@@ -109,6 +109,11 @@ public class TypeWriterEffect : MonoBehaviour
                 }
 
                 currentText += segments[index++];
+                if (index >= segments.Length)
+                {
+                    SetComplete();
+                    break;
+                }
             }
             else if (segments[index] == '\n')
             {
@@ -124,6 +129,12 @@ public class TypeWriterEffect : MonoBehaviour
                 for (int j = 0; j < (lineCount - lineCnt); ++j)
                 {
                     label.text += "\n";
+                }
+
+                if (index >= segments.Length)
+                {
+                    SetComplete();
+                    break;
                 }
 
                 continue;
