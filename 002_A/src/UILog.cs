@@ -57,8 +57,8 @@ public class UILog : MonoBehaviour
 
     public void AddLogMessage(string text)
     {
-        // New entries go on top. Trimming cuts from the last "[" onward, so this works only while
-        // entries begin with "[".
+        // New entries go on top. Trimming cuts from the last "[" onward, or from the start of the
+        // last line when no "[" is present.
         eventLog = text + "\n" + eventLog;
         eventLogLines++;
 
@@ -66,7 +66,8 @@ public class UILog : MonoBehaviour
         if (eventLogLines > EventLogLineMax)
         {
             int index = eventLog.LastIndexOf("[");
-            // If no "[" is present, LastIndexOf returns -1 and Remove throws.
+            // If no "[" is present, the cut starts at the beginning of the last non-empty line.
+            if (index < 0) index = eventLog.TrimEnd('\n').LastIndexOf('\n') + 1;
             eventLog = eventLog.Remove(index);
             eventLogLines--;
         }
