@@ -251,11 +251,16 @@ public class UnitFriendBase : MonoBehaviour
 	/// <returns>bool</returns>
 	public virtual bool TryRemoveFriend(int accountNo)
 	{
-		// The animation and collider shutdown run even when the account number does not match;
-		// only the return value says whether this row is the one to drop.
+		// The animation and collider shutdown run only for the row whose account number matches;
+		// the return value says whether this row is the one to drop.
+		if (accountNo != FriendAccountNo)
+		{
+			return false;
+		}
+
 		PlayTween();
 		EnableDragScrollViewColliders(false);
-		return accountNo == FriendAccountNo;
+		return true;
 	}
 
 	/// <summary>
