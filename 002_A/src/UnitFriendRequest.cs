@@ -85,6 +85,11 @@ public class UnitFriendRequest	: UnitFriendBase
 	/// <returns>bool</returns>
 	public bool TryAcceptFriend(int accountNo)
 	{
+		if (accountNo != FriendAccountNo)
+		{
+			return false;
+		}
+
 		if (AcceptLabel)
 		{
 			AcceptLabel.gameObject.SetActive(true);
@@ -99,8 +104,7 @@ public class UnitFriendRequest	: UnitFriendBase
 
 		PlayTween(false);
 		EnableDragScrollViewColliders(false);
-		// As in the base, the animation plays before the account number is compared.
-		return accountNo == FriendAccountNo;
+		return true;
 	}
 
 	/// <summary>
