@@ -327,7 +327,7 @@ public class UnitRaidBattleList : MonoBehaviour
         if (BossLevel == null)
             return;
 
-        BossLevel.text = EnemyTable.EnemySetting.Level.ToString();
+        BossLevel.text = (EnemyTable != null) ? EnemyTable.EnemySetting.Level.ToString() : string.Empty;
     }
 
     void SetBossThumb()
@@ -662,7 +662,12 @@ public class UnitRaidBattleList : MonoBehaviour
             return;
         }
 
+        if (Battle == null)
+            return;
+
         var myRankingData = GamePlayer.Instance.RaidComponent.GetMyRaidRankingByRaidNo(Battle.RaidNo);
+        if (myRankingData == null)
+            return;
         // The rank reward row is chosen by the player's ranking rate, not by boss number.
         var rewardData = RaidRewardRepository.Instance.Find(GroupInfo.GroupRaidId, RaidRewardType.Rate, myRankingData.Rate);
         if (rewardData == null)
