@@ -15,6 +15,8 @@ public class UnitShopList_Gacha : MonoBehaviour
 
     public void Show(GachaPriceTable table)
     {
+        gameObject.SetActive(true);
+
         // 뽑기 횟수
         SetBalloon((table.GachaNumber > 1) && (table.PriceCurrencyType == CurrencyType.CURRENCY_CASH));
 
