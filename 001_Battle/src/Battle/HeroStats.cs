@@ -134,7 +134,7 @@ namespace Battle
     {
       // The hash uses only HeroId, Grade and Level, which Equals also compares, so equal objects
       // share a hash.
-      return bab (HeroId, Grade, Level);
+      return CombineHash (HeroId, Grade, Level);
     }
 
     public bool Equals (HeroStats other)

@@ -198,7 +198,7 @@ namespace Battle
 
     public partial class OrderTracker
     {
-        private void ayd()
+        private void CreateBehaviors()
         {
             this._behaviors = new Dictionary<HeroOrder, OrderBehavior>
             {

@@ -14,7 +14,7 @@ namespace Battle
       // With no state machine set, CurrentOrder reports HeroOrder.None.
       _finiteStateMachine = null;
       owner = h;
-      ayd ();
+      CreateBehaviors ();
     }
 
     /// <summary>

@@ -81,7 +81,7 @@ namespace Battle
             UniqueId = GetHashCode();
             // RuneType is derived from the stat type only at construction; setting StatType later
             // does not update it.
-            RuneType = RuneTypeResolver.cpw(statType);
+            RuneType = RuneTypeResolver.Resolve(statType);
         }
 
         /// <summary>
@@ -177,7 +177,7 @@ namespace Battle
         private void OnDeserialized(System.Runtime.Serialization.StreamingContext context)
         {
             UniqueId = GetHashCode();
-            RuneType = RuneTypeResolver.cpw(StatType);
+            RuneType = RuneTypeResolver.Resolve(StatType);
         }
     }
 }

@@ -44,7 +44,7 @@ namespace Battle
 
     public partial class HeroStats
     {
-        private static int bab(int heroId, int grade, int level)
+        private static int CombineHash(int heroId, int grade, int level)
         {
             unchecked
             {
@@ -55,7 +55,7 @@ namespace Battle
 
     public partial class StatusAddedEventArgs
     {
-        private void axg(EntityId id, HeroStatus status, int duration, EntityId invokerId, int sourceId, bool immune, bool resisted, float reduceRate, Vector2 dir, float distance, TransitionType transition)
+        private void Initialize(EntityId id, HeroStatus status, int duration, EntityId invokerId, int sourceId, bool immune, bool resisted, float reduceRate, Vector2 dir, float distance, TransitionType transition)
         {
             this.EntityId = id;
             this.Status = status;
@@ -354,7 +354,7 @@ namespace Battle
         /// <summary>
         /// A skin option's value: its default plus one enchant increase per enchant.
         /// </summary>
-        internal static float cpi(SkinOptionData option, int enchantCount)
+        internal static float Calculate(SkinOptionData option, int enchantCount)
         {
             return option.OptionDefault + option.OptionEnchantIncrease * enchantCount;
         }
@@ -365,7 +365,7 @@ namespace Battle
         /// <summary>
         /// Attack runes raise damage, defence runes hit points and resistances, the rest are utility.
         /// </summary>
-        internal static RuneType cpw(ItemStatType statType)
+        internal static RuneType Resolve(ItemStatType statType)
         {
             switch (statType)
             {

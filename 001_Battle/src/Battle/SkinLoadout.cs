@@ -51,17 +51,17 @@ namespace Battle
             // added in order 1, 2, 3, each scaled by its own enchant count.
             if (Option1.OptionType != 0)
             {
-                ItemOptions.AddOption(Option1.OptionType, SkinOptionCalculator.cpi(Option1, EnchantCount1));
+                ItemOptions.AddOption(Option1.OptionType, SkinOptionCalculator.Calculate(Option1, EnchantCount1));
             }
 
             if (Option2.OptionType != 0)
             {
-                ItemOptions.AddOption(Option2.OptionType, SkinOptionCalculator.cpi(Option2, EnchantCount2));
+                ItemOptions.AddOption(Option2.OptionType, SkinOptionCalculator.Calculate(Option2, EnchantCount2));
             }
 
             if (Option3.OptionType != 0)
             {
-                ItemOptions.AddOption(Option3.OptionType, SkinOptionCalculator.cpi(Option3, EnchantCount3));
+                ItemOptions.AddOption(Option3.OptionType, SkinOptionCalculator.Calculate(Option3, EnchantCount3));
             }
         }
 

@@ -10,12 +10,12 @@ namespace Battle
   public partial class StatusAddedEventArgs : EventArgs
   {
     /// <summary>
-    /// All three constructors funnel through axg, so every way of building this event fills the
+    /// All three constructors funnel through Initialize, so every way of building this event fills the
     /// same set of properties.
     /// </summary>
     public StatusAddedEventArgs (EntityId id, HeroStatus status, int duration, EntityId invokerId, int sourceId, bool immune, bool resisted, float reduceRate, UnityEngine.Vector2 dir, float distance, TransitionType transition)
     {
-      axg (id, status, duration, invokerId, sourceId, immune, resisted, reduceRate, dir, distance, transition);
+      Initialize (id, status, duration, invokerId, sourceId, immune, resisted, reduceRate, dir, distance, transition);
     }
 
     /// <summary>
@@ -24,7 +24,7 @@ namespace Battle
     /// </summary>
     public StatusAddedEventArgs (EntityId id, StatusEffect buff)
     {
-      axg (id, buff.Status, buff.Duration, buff.InvokerId, buff.SourceId, buff.HasImmune, buff.HasResisted, buff.ReduceRate, buff.Direction, buff.Distance, buff.Transition);
+      Initialize (id, buff.Status, buff.Duration, buff.InvokerId, buff.SourceId, buff.HasImmune, buff.HasResisted, buff.ReduceRate, buff.Direction, buff.Distance, buff.Transition);
     }
 
     /// <summary>
@@ -33,7 +33,7 @@ namespace Battle
     /// </summary>
     public StatusAddedEventArgs (StatusAddedSnapshot snapshot)
     {
-      axg (snapshot.EntityId, snapshot.Status, snapshot.Duration, snapshot.InvokerId, snapshot.SourceId, snapshot.HasImmune, snapshot.HasResisted, snapshot.ReduceRate,
+      Initialize (snapshot.EntityId, snapshot.Status, snapshot.Duration, snapshot.InvokerId, snapshot.SourceId, snapshot.HasImmune, snapshot.HasResisted, snapshot.ReduceRate,
       snapshot.Direction, snapshot.Distance, snapshot.Transition);
     }
 
