@@ -9,7 +9,7 @@ namespace A
         /// <summary>
         /// The start direction: from the start point toward the end point.
         /// </summary>
-        private void ady()
+        private void SetStartDirection()
         {
             this.Face(this.To.Position - this.From.Position);
         }

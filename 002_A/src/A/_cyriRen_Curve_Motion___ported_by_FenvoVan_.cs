@@ -183,7 +183,7 @@ namespace A
             this.CurrentPosition = from.Position;
             this.timeElapsed = 0;
 
-            this.ady();
+            this.SetStartDirection();
         }
 
         protected MotionPoint From
