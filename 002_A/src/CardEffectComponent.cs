@@ -123,13 +123,13 @@ public class CardEffectComponent
 
     private void PlayCardTargetEffects(CardCommonEffectData cardED, HeroActor source, ActorBase target, Vector3 targetPosition, int startFrame)
     {
-        var foo = (target as HeroActor);
+        var heroTarget = (target as HeroActor);
 
         foreach (var data in cardED.Holder.FindAll(e => e.IsPassiveTriggeredEffect() && e.EffectTarget == EffectTargets.Target))
         {
             if(isRaid && data.EffectType == EffectTypes.camera) { continue; }
 
-            var height = foo != null ? foo.EffectRepository.Height : 0;
+            var height = heroTarget != null ? heroTarget.EffectRepository.Height : 0;
             var spawnPoint = new EffectTarget(target, targetPosition, height);
             effectComponent.AddEffect(data, new EffectSource(source, -1), spawnPoint, new BehaviorEffectOption(startFrame + data.StartFrame, 1f, 1f * TimeManager.Instance.PlaybackSpeed));
         }
