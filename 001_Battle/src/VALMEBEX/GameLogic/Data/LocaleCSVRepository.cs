@@ -285,7 +285,7 @@ namespace VALMEBEX.GameLogic.Data
 	}
 
 	/// <summary>
-	/// The members of the keyed locale repositories (LocaleCSVRepository.2.cs) that their
+	/// The members of the keyed locale repositories (LocaleCSVRepository.Keyed.cs) that their
 	/// subclasses override.
 	/// </summary>
 	public abstract partial class LocaleCSVRepository<TKey, TValue>
