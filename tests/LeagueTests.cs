@@ -3,7 +3,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
-// The league jobs (issue 18) run as a user runs them: the player with piped commands against the game server stand-in, whose
+// The league jobs run as a user runs them: the player with piped commands against the game server stand-in, whose
 // account_league.json account is in a league against the stand-in's own teams (its first match played an hour before).
 [Collection("player")]
 public class LeagueTests

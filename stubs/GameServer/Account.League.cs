@@ -1,4 +1,4 @@
-// The game server's stand-in, the league part (issue 18): the account's league against the stand-in's own teams (StarterTeamCsv's
+// The game server's stand-in, the league part: the account's league against the stand-in's own teams (StarterTeamCsv's
 // teams, named from it), its schedule around the time the league was first asked for, and its sets played with the battle library
 // (the MatchSetting that the client replays), so that the winners it reports are the ones the client computes again.
 using System;

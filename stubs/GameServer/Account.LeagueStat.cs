@@ -1,4 +1,4 @@
-// The game server's stand-in, the league statistics part (issue 18): computed from the heroes' records of the league's played sets.
+// The game server's stand-in, the league statistics part: computed from the heroes' records of the league's played sets.
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,4 +1,4 @@
-// The game server's stand-in, the tournament part (issue 18): eight teams, the account's league team and the stand-in's own teams,
+// The game server's stand-in, the tournament part: eight teams, the account's league team and the stand-in's own teams,
 // in a bracket whose quarterfinals were played an hour ago (with the battle library) and whose semifinals start two hours from the
 // first request; bans, strategy and replays of the account's matches, rewards taken once.
 using System;
