@@ -62,7 +62,7 @@ public class HeroActorAppearance
 		this.actor = actor;
 		parts = new List<HeroActorAppearance.Part>();
 		SkinnedMeshRenderer[] componentsInChildren = actor.gameObject.GetComponentsInChildren<SkinnedMeshRenderer>();
-		for (int i = 0; i < (int)componentsInChildren.Length; i++)
+		for (int i = 0; i < componentsInChildren.Length; i++)
 		{
 			SkinnedMeshRenderer skinnedMeshRenderer = componentsInChildren[i];
 			if (skinnedMeshRenderer.gameObject.name.StartsWith(actor.BaseActorName))
@@ -279,7 +279,7 @@ public class HeroActorAppearance
 		}
 		this.ForEach(delegate(HeroActorAppearance.Part p)
         {
-			if (p.r == null || p.r.materials == null || (int)p.r.materials.Length <= matIndex)
+			if (p.r == null || p.r.materials == null || p.r.materials.Length <= matIndex)
 			{
 				return;
 			}

@@ -12,13 +12,13 @@ public class HeroGradeUpCostCsv : ISQLiteData
   /// </summary>
   public HeroGradeUpCostCsv()
   {
-    GradeUpType = (int)0;
-    HeroGrade = (int)0;
-    MaterialKind = (int)0;
-    MaterialObjectId = (int)0;
-    MaterialAmount = (int)0;
-    CurrencyObjectId = (int)0;
-    CurrencyAmount = (int)0;
+    GradeUpType = 0;
+    HeroGrade = 0;
+    MaterialKind = 0;
+    MaterialObjectId = 0;
+    MaterialAmount = 0;
+    CurrencyObjectId = 0;
+    CurrencyAmount = 0;
   }
 
   [CompositePrimaryKey]

@@ -168,7 +168,7 @@ public class HeroInfoPopupExpUpUI : PanelBase
         if (skinData != null)
         {
             string texturePath = "Textures/HeroUI/" + skinData.textureDir + "/thumb";
-            heroTexture.mainTexture = ResourceWrapper.Load(texturePath) as Texture as Texture;
+            heroTexture.mainTexture = ResourceWrapper.Load(texturePath) as Texture;
             heroName.text = skinData.localname;
         }
 

@@ -17,10 +17,10 @@ public class LevelUpEffectPositionUpdater : MonoBehaviour
         // one is set to FRONT.
         if( RQmod == null )
         {
-            RQmod = gameObject.GetComponentInChildren<RenderQueueModifier>() as RenderQueueModifier;
+            RQmod = gameObject.GetComponentInChildren<RenderQueueModifier>();
             if( RQmod == null )
             {
-                RQmod = gameObject.AddComponent<RenderQueueModifier>() as RenderQueueModifier;
+                RQmod = gameObject.AddComponent<RenderQueueModifier>();
                 RQmod.m_type = RenderQueueModifier.RenderType.FRONT;
                 // When the object is instantiated, Awake runs before ExpProgressBar is assigned,
                 // so the target can stay null here. Each position update tries again.

@@ -10,7 +10,7 @@ public class ParticleAnimatorIgnoreTimeScale : MonoBehaviour
 
     void Awake()
     {
-        particle = GetComponent<ParticleSystem>() as ParticleSystem;
+        particle = GetComponent<ParticleSystem>();
     }
 
     void Start()

@@ -100,7 +100,7 @@ public class RankUpCutscene : CutsceneBase
     			continue;
     		}
     		
-    		if (splitStrs != null && i < (int)splitStrs.Length)
+    		if (splitStrs != null && i < splitStrs.Length)
     		{
     			ContentsInfoList[i].text = splitStrs[i];
     		}

@@ -66,7 +66,7 @@ public partial class ShopRepository : LocaleCSVRepository<int, ShopCSV, ShopTabl
         table.Amount = csv.Amount;
         table.PriceCurrencyType = (CurrencyType)csv.PriceCurrencyType;
         table.PriceAmount = csv.PriceAmount;
-        table.Visible = (bool)(csv.Visible > 0);
+        table.Visible = csv.Visible > 0;
 
         // DateTime.Parse uses the current culture and throws on text it cannot parse, which stops
         // the whole translation.
@@ -81,8 +81,8 @@ public partial class ShopRepository : LocaleCSVRepository<int, ShopCSV, ShopTabl
         }
 
         table.DiscountPriceAmount = csv.DiscountPriceAmount;
-        table.IsInventory = (bool)(csv.IsInventory > 0);
-        table.Disable = (bool)(csv.Disable > 0);
+        table.IsInventory = csv.IsInventory > 0;
+        table.Disable = csv.Disable > 0;
         table.AccountRank = csv.AccountRank;            // 계정 레벨
         table.PVEStar = csv.PVEStar;                    // PVE 스타
         table.LeagueGrade = csv.LeagueGrade;            //리그 승급제한

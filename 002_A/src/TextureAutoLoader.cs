@@ -6,7 +6,7 @@ public class TextureAutoLoader : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-        UITexture TextureBG = this.GetComponent<UITexture>() as UITexture;
+        UITexture TextureBG = this.GetComponent<UITexture>();
         if( TextureBG != null )
         {
             // An empty name clears the texture instead of keeping the one set in the editor.

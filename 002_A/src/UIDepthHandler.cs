@@ -20,7 +20,7 @@ public class UIDepthHandler : MonoBehaviour {
     /// <param name="trRoot">TOP RECT</param>
     private void SetDepthRecursive(Transform trRoot)
     {
-        UIWidget WidgetRoot = trRoot.GetComponent<UIWidget>() as UIWidget;
+        UIWidget WidgetRoot = trRoot.GetComponent<UIWidget>();
         if (WidgetRoot != null)
         {
             // Adds to the current depth, so the relative order is kept, e.g. depth 3 with base 10
