@@ -41,7 +41,7 @@ namespace Battle
             var list = dictionary.Keys.ToList();
             int count = dictionary.Count;
             while (true)
-                yield return list[(int)(random.Next(count))];
+                yield return list[random.Next(count)];
         }
 
         public static IEnumerable<T1> FastValue<T0, T1>(this IDictionary<T0, T1> dictionary)
@@ -50,7 +50,7 @@ namespace Battle
             var list = dictionary.Values.ToList();
             int count = dictionary.Count;
             while (true)
-                yield return list[(int)(random.Next(count))];
+                yield return list[random.Next(count)];
         }
 
         /// <summary>
