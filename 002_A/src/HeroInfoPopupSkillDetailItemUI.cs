@@ -208,9 +208,9 @@ public class HeroInfoPopupSkillDetailItemUI : MonoBehaviour
             {
                 // The gauge treats level 10 as full: level 4 gives 0.4 on the slider and the label
                 // reads the level text followed by " / 10".
-                float gaugeValue = ((float) this.mSkillLevel) / 10f;
+                float gaugeValue = ((float) this.mSkillLevel) / GlobalConstants.MaxSkillLevel;
                 this.SkillLevelGauge.value = gaugeValue;
-                this.SkillLevelGaugeLabel.text = this.SkillLevel.text + " / " + 10;
+                this.SkillLevelGaugeLabel.text = this.SkillLevel.text + " / " + GlobalConstants.MaxSkillLevel;
             }
         }
     }

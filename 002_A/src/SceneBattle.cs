@@ -506,7 +506,7 @@ public abstract class SceneBattle : SceneBase
                 EffectComponent.AddEffect(closingEffect, new EffectSource(), new EffectTarget(), new EffectOption());
         }
 
-        yield return new WaitForSeconds(def.ClosingExtraFrames / 30);
+        yield return new WaitForSeconds(def.ClosingExtraFrames / GlobalConstants.LogicFPS);
 
         // Each ending step can be turned off by flags in the direction data.
         if (!def.WillNotHideOthers)

@@ -455,7 +455,7 @@ public class SceneBattlePvE : SceneBattle
 
             // 30 logic frames per second, so a 10 second cooldown adds 300 frames to the current
             // frame.
-            ChangeTargetAvailableFrame = LogicComponent.Battle.Frame + (ChangeTargetCooltime * 30);
+            ChangeTargetAvailableFrame = LogicComponent.Battle.Frame + (ChangeTargetCooltime * GlobalConstants.LogicFPS);
 
             StartCoroutine(ProcessChangeTargetCoroutine(targetDic));
         }
