@@ -14,7 +14,7 @@ namespace Battle
     /// set only ChaseHPRate still inherit the base EvadeHPRate and ThreatDistance.
     /// </summary>
     class CautiousChaserAi : Hero2
-    { public CautiousChaserAi(int a, HeroStats b) : base(a, b)
+    { public CautiousChaserAi(int heroId, HeroStats stat) : base(heroId, stat)
         { SetProperty(VALMEBEX.GameLogic.Character.AIProperty.ChaseHPRate, 0.2f);
             // EvadeHPRate and ChaseHPRate are set as separate values. Here evasion uses the higher
             // rate (0.5) and chasing the lower one (0.2).
@@ -24,13 +24,13 @@ namespace Battle
             SetProperty(VALMEBEX.GameLogic.Character.AIProperty.ThreatDistance, 6f);
         } }
     class BoldChaserAi : Hero2
-    { public BoldChaserAi(int a, HeroStats b) : base(a, b)
+    { public BoldChaserAi(int heroId, HeroStats stat) : base(heroId, stat)
         { SetProperty(VALMEBEX.GameLogic.Character.AIProperty.ChaseHPRate, 0.3f);
             SetProperty(VALMEBEX.GameLogic.Character.AIProperty.EvadeHPRate, 0.6f);
             SetProperty(VALMEBEX.GameLogic.Character.AIProperty.ThreatDistance, 7f);
         } }
     class RecklessChaserAi : Hero2
-    { public RecklessChaserAi(int a, HeroStats b) : base(a, b)
+    { public RecklessChaserAi(int heroId, HeroStats stat) : base(heroId, stat)
         { SetProperty(VALMEBEX.GameLogic.Character.AIProperty.ChaseHPRate, 0.4f);
             // In this preset EvadeHPRate (0.2) is below ChaseHPRate (0.4), the reverse of most
             // presets.
@@ -38,69 +38,69 @@ namespace Battle
             SetProperty(VALMEBEX.GameLogic.Character.AIProperty.ThreatDistance, 5f);
         } }
     class PassiveChaserAi : Hero2
-    { public PassiveChaserAi(int a, HeroStats b) : base(a, b)
+    { public PassiveChaserAi(int heroId, HeroStats stat) : base(heroId, stat)
         { SetProperty(VALMEBEX.GameLogic.Character.AIProperty.ChaseHPRate, 0.2f);
         } }
     class StandardChaserAi : Hero2
-    { public StandardChaserAi(int a, HeroStats b) : base(a, b)
+    { public StandardChaserAi(int heroId, HeroStats stat) : base(heroId, stat)
         { SetProperty(VALMEBEX.GameLogic.Character.AIProperty.ChaseHPRate, 0.2f);
             SetProperty(VALMEBEX.GameLogic.Character.AIProperty.EvadeHPRate, 0.5f);
             SetProperty(VALMEBEX.GameLogic.Character.AIProperty.ThreatDistance, 6f);
         } }
     class WaryChaserAi : Hero2
-    { public WaryChaserAi(int a, HeroStats b) : base(a, b)
+    { public WaryChaserAi(int heroId, HeroStats stat) : base(heroId, stat)
         { SetProperty(VALMEBEX.GameLogic.Character.AIProperty.ChaseHPRate, 0.2f);
             SetProperty(VALMEBEX.GameLogic.Character.AIProperty.EvadeHPRate, 0.3f);
             SetProperty(VALMEBEX.GameLogic.Character.AIProperty.ThreatDistance, 6f);
         } }
     class SteadyChaserAi : Hero2
-    { public SteadyChaserAi(int a, HeroStats b) : base(a, b)
+    { public SteadyChaserAi(int heroId, HeroStats stat) : base(heroId, stat)
         { SetProperty(VALMEBEX.GameLogic.Character.AIProperty.ChaseHPRate, 0.3f);
             SetProperty(VALMEBEX.GameLogic.Character.AIProperty.EvadeHPRate, 0.5f);
             SetProperty(VALMEBEX.GameLogic.Character.AIProperty.ThreatDistance, 6f);
         } }
     class CloseChaserAi : Hero2
-    { public CloseChaserAi(int a, HeroStats b) : base(a, b)
+    { public CloseChaserAi(int heroId, HeroStats stat) : base(heroId, stat)
         { SetProperty(VALMEBEX.GameLogic.Character.AIProperty.ChaseHPRate, 0.2f);
             SetProperty(VALMEBEX.GameLogic.Character.AIProperty.EvadeHPRate, 0.4f);
             SetProperty(VALMEBEX.GameLogic.Character.AIProperty.ThreatDistance, 5f);
         } }
     class ModerateChaserAi : Hero2
-    { public ModerateChaserAi(int a, HeroStats b) : base(a, b)
+    { public ModerateChaserAi(int heroId, HeroStats stat) : base(heroId, stat)
         { SetProperty(VALMEBEX.GameLogic.Character.AIProperty.ChaseHPRate, 0.4f);
         } }
     class FlexibleChaserAi : Hero2
-    { public FlexibleChaserAi(int a, HeroStats b) : base(a, b)
+    { public FlexibleChaserAi(int heroId, HeroStats stat) : base(heroId, stat)
         { SetProperty(VALMEBEX.GameLogic.Character.AIProperty.ChaseHPRate, 0.2f);
             SetProperty(VALMEBEX.GameLogic.Character.AIProperty.EvadeHPRate, 0.4f);
             SetProperty(VALMEBEX.GameLogic.Character.AIProperty.ThreatDistance, 6f);
         } }
     class ImpulsiveChaserAi : Hero2
-    { public ImpulsiveChaserAi(int a, HeroStats b) : base(a, b)
+    { public ImpulsiveChaserAi(int heroId, HeroStats stat) : base(heroId, stat)
         { SetProperty(VALMEBEX.GameLogic.Character.AIProperty.ChaseHPRate, 0.3f);
             SetProperty(VALMEBEX.GameLogic.Character.AIProperty.EvadeHPRate, 0.2f);
             SetProperty(VALMEBEX.GameLogic.Character.AIProperty.ThreatDistance, 6f);
         } }
     class QuietChaserAi : Hero2
-    { public QuietChaserAi(int a, HeroStats b) : base(a, b)
+    { public QuietChaserAi(int heroId, HeroStats stat) : base(heroId, stat)
         { SetProperty(VALMEBEX.GameLogic.Character.AIProperty.ChaseHPRate, 0.2f);
             SetProperty(VALMEBEX.GameLogic.Character.AIProperty.EvadeHPRate, 0.3f);
             SetProperty(VALMEBEX.GameLogic.Character.AIProperty.ThreatDistance, 6f);
         } }
     class BalancedChaserAi : Hero2
-    { public BalancedChaserAi(int a, HeroStats b) : base(a, b)
+    { public BalancedChaserAi(int heroId, HeroStats stat) : base(heroId, stat)
         { SetProperty(VALMEBEX.GameLogic.Character.AIProperty.ChaseHPRate, 0.25f);
             SetProperty(VALMEBEX.GameLogic.Character.AIProperty.EvadeHPRate, 0.5f);
             SetProperty(VALMEBEX.GameLogic.Character.AIProperty.ThreatDistance, 6f);
         } }
     class FierceChaserAi : Hero2
-    { public FierceChaserAi(int a, HeroStats b) : base(a, b)
+    { public FierceChaserAi(int heroId, HeroStats stat) : base(heroId, stat)
         { SetProperty(VALMEBEX.GameLogic.Character.AIProperty.ChaseHPRate, 0.5f);
             SetProperty(VALMEBEX.GameLogic.Character.AIProperty.EvadeHPRate, 0.6f);
             SetProperty(VALMEBEX.GameLogic.Character.AIProperty.ThreatDistance, 6f);
         } }
     class ReservedChaserAi : Hero2
-    { public ReservedChaserAi(int a, HeroStats b) : base(a, b)
+    { public ReservedChaserAi(int heroId, HeroStats stat) : base(heroId, stat)
         { SetProperty(VALMEBEX.GameLogic.Character.AIProperty.ChaseHPRate, 0.2f);
             SetProperty(VALMEBEX.GameLogic.Character.AIProperty.EvadeHPRate, 0.5f);
             SetProperty(VALMEBEX.GameLogic.Character.AIProperty.ThreatDistance, 6f);
@@ -110,17 +110,17 @@ namespace Battle
     /// assembly.
     /// </summary>
     public class SimpleChaserAi : Hero2
-    { public SimpleChaserAi(int a, HeroStats b) : base(a, b)
+    { public SimpleChaserAi(int heroId, HeroStats stat) : base(heroId, stat)
         { SetProperty(VALMEBEX.GameLogic.Character.AIProperty.ChaseHPRate, 0.2f);
         } }
     class VigilantChaserAi : Hero2
-    { public VigilantChaserAi(int a, HeroStats b) : base(a, b)
+    { public VigilantChaserAi(int heroId, HeroStats stat) : base(heroId, stat)
         { SetProperty(VALMEBEX.GameLogic.Character.AIProperty.ChaseHPRate, 0.3f);
             SetProperty(VALMEBEX.GameLogic.Character.AIProperty.EvadeHPRate, 0.5f);
             SetProperty(VALMEBEX.GameLogic.Character.AIProperty.ThreatDistance, 6f);
         } }
     class MinimalChaserAi : Hero2
-    { public MinimalChaserAi(int a, HeroStats b) : base(a, b)
+    { public MinimalChaserAi(int heroId, HeroStats stat) : base(heroId, stat)
         { SetProperty(VALMEBEX.GameLogic.Character.AIProperty.ChaseHPRate, 0.2f);
         } }
     /// <summary>
@@ -128,52 +128,52 @@ namespace Battle
     /// starts false.
     /// </summary>
     public class LockedChaserAi : Hero2
-    { public LockedChaserAi(int a, HeroStats b) : base(a, b)
+    { public LockedChaserAi(int heroId, HeroStats stat) : base(heroId, stat)
         { } private bool triggered;}
     class CalmChaserAi : Hero2
-    { public CalmChaserAi(int a, HeroStats b) : base(a, b)
+    { public CalmChaserAi(int heroId, HeroStats stat) : base(heroId, stat)
         { SetProperty(VALMEBEX.GameLogic.Character.AIProperty.ChaseHPRate, 0.2f);
             SetProperty(VALMEBEX.GameLogic.Character.AIProperty.EvadeHPRate, 0.5f);
             SetProperty(VALMEBEX.GameLogic.Character.AIProperty.ThreatDistance, 6f);
         } }
     class LightChaserAi : Hero2
-    { public LightChaserAi(int a, HeroStats b) : base(a, b)
+    { public LightChaserAi(int heroId, HeroStats stat) : base(heroId, stat)
         { SetProperty(VALMEBEX.GameLogic.Character.AIProperty.ChaseHPRate, 0.25f);
         } }
     class SwiftChaserAi : Hero2
-    { public SwiftChaserAi(int a, HeroStats b) : base(a, b)
+    { public SwiftChaserAi(int heroId, HeroStats stat) : base(heroId, stat)
         { SetProperty(VALMEBEX.GameLogic.Character.AIProperty.ChaseHPRate, 0.3f);
         } }
     class SoftChaserAi : Hero2
-    { public SoftChaserAi(int a, HeroStats b) : base(a, b)
+    { public SoftChaserAi(int heroId, HeroStats stat) : base(heroId, stat)
         { SetProperty(VALMEBEX.GameLogic.Character.AIProperty.ChaseHPRate, 0.2f);
         } }
     class HardChaserAi : Hero2
-    { public HardChaserAi(int a, HeroStats b) : base(a, b)
+    { public HardChaserAi(int heroId, HeroStats stat) : base(heroId, stat)
         { SetProperty(VALMEBEX.GameLogic.Character.AIProperty.ChaseHPRate, 0.4f);
             SetProperty(VALMEBEX.GameLogic.Character.AIProperty.EvadeHPRate, 0.5f);
             SetProperty(VALMEBEX.GameLogic.Character.AIProperty.ThreatDistance, 7f);
         } }
     class TimidChaserAi : Hero2
-    { public TimidChaserAi(int a, HeroStats b) : base(a, b)
+    { public TimidChaserAi(int heroId, HeroStats stat) : base(heroId, stat)
         { SetProperty(VALMEBEX.GameLogic.Character.AIProperty.ChaseHPRate, 0.2f);
         } }
     class DrivenChaserAi : Hero2
-    { public DrivenChaserAi(int a, HeroStats b) : base(a, b)
+    { public DrivenChaserAi(int heroId, HeroStats stat) : base(heroId, stat)
         { SetProperty(VALMEBEX.GameLogic.Character.AIProperty.ChaseHPRate, 0.3f);
             SetProperty(VALMEBEX.GameLogic.Character.AIProperty.EvadeHPRate, 0.5f);
             SetProperty(VALMEBEX.GameLogic.Character.AIProperty.ThreatDistance, 7f);
         } }
     class RelentlessChaserAi : Hero2
-    { public RelentlessChaserAi(int a, HeroStats b) : base(a, b)
+    { public RelentlessChaserAi(int heroId, HeroStats stat) : base(heroId, stat)
         { SetProperty(VALMEBEX.GameLogic.Character.AIProperty.ChaseHPRate, 0.8f);
         } }
     class IdleAi : Hero2
-    { public IdleAi(int a, HeroStats b) : base(a, b) { }}
+    { public IdleAi(int heroId, HeroStats stat) : base(heroId, stat) { }}
     class PositionSelectorAi : IdleAi
-    { public PositionSelectorAi(int a, HeroStats b) : base(a, b) { } }
+    { public PositionSelectorAi(int heroId, HeroStats stat) : base(heroId, stat) { } }
     class FacingUpAi : Hero2
-    { public FacingUpAi(int a, HeroStats b) : base(a, b)
+    { public FacingUpAi(int heroId, HeroStats stat) : base(heroId, stat)
         { SetDirection(Vector2.up);
             // In Steering, TurnRate is routed to the blender's maximum rotation angle per second.
             MovingEntity.TurnRate = 30;
@@ -183,7 +183,7 @@ namespace Battle
     /// LockedFacingAi is sealed and adds nothing, so it behaves exactly like FacingUpAi.
     /// </summary>
     sealed class LockedFacingAi : FacingUpAi
-    { public LockedFacingAi(int a, HeroStats b) : base(a, b) { } }
+    { public LockedFacingAi(int heroId, HeroStats stat) : base(heroId, stat) { } }
     public class HitSkill : AreaSkillAction
     { public HitSkill(Hero2 a, SkillState b, IDictionary<string, int> c) : base(a, b, c)
         { hitValue = GetActionFrame("Hit"); } private int hitValue;}
@@ -192,43 +192,43 @@ namespace Battle
         { areaSkill = b as AreaSkill; if (areaSkill == null) { throw new ArgumentException("areaSkill 형식만 등록할 수 있습니다.", "skill"); }
         } private Vector2 targetPosition; private AreaSkill areaSkill;}
     class ObsessiveChaserAi : Hero2
-    { public ObsessiveChaserAi(int a, HeroStats b) : base(a, b)
+    { public ObsessiveChaserAi(int heroId, HeroStats stat) : base(heroId, stat)
         { SetProperty(VALMEBEX.GameLogic.Character.AIProperty.ChaseHPRate, 0.8f);
         } }
     class WanderAi : Hero2
-    { public WanderAi(int a, HeroStats b) : base(a, b) { } }
+    { public WanderAi(int heroId, HeroStats stat) : base(heroId, stat) { } }
     class AutoRetreatAi : Hero2
-    { public AutoRetreatAi(int a, HeroStats b) : base(a, b)
+    { public AutoRetreatAi(int heroId, HeroStats stat) : base(heroId, stat)
         { SetProperty(VALMEBEX.GameLogic.Character.AIProperty.ChaseHPRate, 0.5f);
         } private bool retreating;}
     class SteadyHunterAi : Hero2
-    { public SteadyHunterAi(int a, HeroStats b) : base(a, b)
+    { public SteadyHunterAi(int heroId, HeroStats stat) : base(heroId, stat)
         { SetProperty(VALMEBEX.GameLogic.Character.AIProperty.ChaseHPRate, 0.5f);
             SetProperty(VALMEBEX.GameLogic.Character.AIProperty.EvadeHPRate, 0.4f);
             SetProperty(VALMEBEX.GameLogic.Character.AIProperty.ThreatDistance, 6f);
         } }
     class ProwlingHunterAi : Hero2
-    { public ProwlingHunterAi(int a, HeroStats b) : base(a, b)
+    { public ProwlingHunterAi(int heroId, HeroStats stat) : base(heroId, stat)
         { SetProperty(VALMEBEX.GameLogic.Character.AIProperty.ChaseHPRate, 0.5f);
             SetProperty(VALMEBEX.GameLogic.Character.AIProperty.EvadeHPRate, 0.4f);
             SetProperty(VALMEBEX.GameLogic.Character.AIProperty.ThreatDistance, 6f);
         } }
     class AlertHunterAi : Hero2
-    { public AlertHunterAi(int a, HeroStats b) : base(a, b)
+    { public AlertHunterAi(int heroId, HeroStats stat) : base(heroId, stat)
         { SetProperty(VALMEBEX.GameLogic.Character.AIProperty.ChaseHPRate, 0.5f);
         } }
     class CautiousHunterAi : Hero2
-    { public CautiousHunterAi(int a, HeroStats b) : base(a, b)
+    { public CautiousHunterAi(int heroId, HeroStats stat) : base(heroId, stat)
         { SetProperty(VALMEBEX.GameLogic.Character.AIProperty.ChaseHPRate, 0.3f);
             SetProperty(VALMEBEX.GameLogic.Character.AIProperty.EvadeHPRate, 0.4f);
             SetProperty(VALMEBEX.GameLogic.Character.AIProperty.ThreatDistance, 6f);
         } }
     class QuickHunterAi : Hero2
-    { public QuickHunterAi(int a, HeroStats b) : base(a, b)
+    { public QuickHunterAi(int heroId, HeroStats stat) : base(heroId, stat)
         { SetProperty(VALMEBEX.GameLogic.Character.AIProperty.ChaseHPRate, 0.3f);
         } }
     partial class EventfulAi : Hero2
-    { public EventfulAi(int a, HeroStats b) : base(a, b)
+    { public EventfulAi(int heroId, HeroStats stat) : base(heroId, stat)
         { SetProperty(VALMEBEX.GameLogic.Character.AIProperty.ChaseHPRate, 0.8f);
             // The flag is cleared before OnUpdated is subscribed, so the first Updated callback
             // sees it as false.
@@ -239,163 +239,163 @@ namespace Battle
         } private bool eventRaised;
         private void OnUpdated(object sender, EventArgs e) { eventRaised = true; } }
     class ReactiveAi : Hero2
-    { public ReactiveAi(int a, HeroStats b) : base(a, b)
+    { public ReactiveAi(int heroId, HeroStats stat) : base(heroId, stat)
         { } private bool reacted;}
     class TacticalAi : Hero2
-    { public TacticalAi(int a, HeroStats b) : base(a, b)
+    { public TacticalAi(int heroId, HeroStats stat) : base(heroId, stat)
         { SetProperty(VALMEBEX.GameLogic.Character.AIProperty.ChaseHPRate, 0.4f);
             SetProperty(VALMEBEX.GameLogic.Character.AIProperty.EvadeHPRate, 0.3f);
             SetProperty(VALMEBEX.GameLogic.Character.AIProperty.ThreatDistance, 6f);
         } }
     class PatientAi : Hero2
-    { public PatientAi(int a, HeroStats b) : base(a, b)
+    { public PatientAi(int heroId, HeroStats stat) : base(heroId, stat)
         { SetProperty(VALMEBEX.GameLogic.Character.AIProperty.ChaseHPRate, 0.4f);
             SetProperty(VALMEBEX.GameLogic.Character.AIProperty.EvadeHPRate, 0.5f);
             // 8 is the largest ThreatDistance among the presets.
             SetProperty(VALMEBEX.GameLogic.Character.AIProperty.ThreatDistance, 8f);
         } }
     class ObservantAi : Hero2
-    { public ObservantAi(int a, HeroStats b) : base(a, b)
+    { public ObservantAi(int heroId, HeroStats stat) : base(heroId, stat)
         { SetProperty(VALMEBEX.GameLogic.Character.AIProperty.ChaseHPRate, 0.2f);
             SetProperty(VALMEBEX.GameLogic.Character.AIProperty.EvadeHPRate, 0.4f);
             SetProperty(VALMEBEX.GameLogic.Character.AIProperty.ThreatDistance, 7f);
         } }
     class NeutralAi : Hero2
-    { public NeutralAi(int a, HeroStats b) : base(a, b) { }}
+    { public NeutralAi(int heroId, HeroStats stat) : base(heroId, stat) { }}
     class NeutralTargetingAi : NeutralAi
-    { public NeutralTargetingAi(int a, HeroStats b) : base(a, b) { } }
+    { public NeutralTargetingAi(int heroId, HeroStats stat) : base(heroId, stat) { } }
     class EvasiveAi : Hero2
-    { public EvasiveAi(int a, HeroStats b) : base(a, b)
+    { public EvasiveAi(int heroId, HeroStats stat) : base(heroId, stat)
         { SetProperty(VALMEBEX.GameLogic.Character.AIProperty.ChaseHPRate, 0.3f);
             SetProperty(VALMEBEX.GameLogic.Character.AIProperty.EvadeHPRate, 0.25f);
             SetProperty(VALMEBEX.GameLogic.Character.AIProperty.ThreatDistance, 6f);
         } }
     class ProximityAi : Hero2
-    { public ProximityAi(int a, HeroStats b) : base(a, b)
+    { public ProximityAi(int heroId, HeroStats stat) : base(heroId, stat)
         { SetProperty(VALMEBEX.GameLogic.Character.AIProperty.ChaseHPRate, 0.3f);
             SetProperty(VALMEBEX.GameLogic.Character.AIProperty.ThreatDistance, 5f);
         } }
     class DodgingAi : Hero2
-    { public DodgingAi(int a, HeroStats b) : base(a, b)
+    { public DodgingAi(int heroId, HeroStats stat) : base(heroId, stat)
         { SetProperty(VALMEBEX.GameLogic.Character.AIProperty.ChaseHPRate, 0.3f);
             SetProperty(VALMEBEX.GameLogic.Character.AIProperty.EvadeHPRate, 0.25f);
             SetProperty(VALMEBEX.GameLogic.Character.AIProperty.ThreatDistance, 6f);
         } }
     class OpportunistAi : Hero2
-    { public OpportunistAi(int a, HeroStats b) : base(a, b)
+    { public OpportunistAi(int heroId, HeroStats stat) : base(heroId, stat)
         { SetProperty(VALMEBEX.GameLogic.Character.AIProperty.ChaseHPRate, 0.3f);
         } }
     class StandbyAi : Hero2
-    { public StandbyAi(int a, HeroStats b) : base(a, b) { } }
+    { public StandbyAi(int heroId, HeroStats stat) : base(heroId, stat) { } }
     class BerserkerAi : Hero2
-    { public BerserkerAi(int a, HeroStats b) : base(a, b)
+    { public BerserkerAi(int heroId, HeroStats stat) : base(heroId, stat)
         { SetProperty(VALMEBEX.GameLogic.Character.AIProperty.ChaseHPRate, 0.8f);
         } }
     class ScoutAi : Hero2
-    { public ScoutAi(int a, HeroStats b) : base(a, b) { } }
+    { public ScoutAi(int heroId, HeroStats stat) : base(heroId, stat) { } }
     class GuardAi : Hero2
-    { public GuardAi(int a, HeroStats b) : base(a, b) { } }
+    { public GuardAi(int heroId, HeroStats stat) : base(heroId, stat) { } }
     class SentinelAi : Hero2
-    { public SentinelAi(int a, HeroStats b) : base(a, b) { } }
+    { public SentinelAi(int heroId, HeroStats stat) : base(heroId, stat) { } }
     class PatrolAi : Hero2
-    { public PatrolAi(int a, HeroStats b) : base(a, b) { } }
+    { public PatrolAi(int heroId, HeroStats stat) : base(heroId, stat) { } }
     class SkirmisherAi : Hero2
-    { public SkirmisherAi(int a, HeroStats b) : base(a, b) { } }
+    { public SkirmisherAi(int heroId, HeroStats stat) : base(heroId, stat) { } }
     class DefenderAi : Hero2
-    { public DefenderAi(int a, HeroStats b) : base(a, b) { } }
+    { public DefenderAi(int heroId, HeroStats stat) : base(heroId, stat) { } }
     class KitingAi : Hero2
-    { public KitingAi(int a, HeroStats b) : base(a, b)
+    { public KitingAi(int heroId, HeroStats stat) : base(heroId, stat)
         { SetProperty(VALMEBEX.GameLogic.Character.AIProperty.ChaseHPRate, 0.2f);
             SetProperty(VALMEBEX.GameLogic.Character.AIProperty.EvadeHPRate, 0.3f);
             SetProperty(VALMEBEX.GameLogic.Character.AIProperty.ThreatDistance, 6f);
         } }
     class HoldPositionAi : Hero2
-    { public HoldPositionAi(int a, HeroStats b) : base(a, b) { } }
+    { public HoldPositionAi(int heroId, HeroStats stat) : base(heroId, stat) { } }
     class RoamingAi : Hero2
-    { public RoamingAi(int a, HeroStats b) : base(a, b) { } }
+    { public RoamingAi(int heroId, HeroStats stat) : base(heroId, stat) { } }
     class FlankingAi : Hero2
-    { public FlankingAi(int a, HeroStats b) : base(a, b)
+    { public FlankingAi(int heroId, HeroStats stat) : base(heroId, stat)
         { SetProperty(VALMEBEX.GameLogic.Character.AIProperty.ChaseHPRate, 0.4f);
             SetProperty(VALMEBEX.GameLogic.Character.AIProperty.EvadeHPRate, 0.3f);
             SetProperty(VALMEBEX.GameLogic.Character.AIProperty.ThreatDistance, 6f);
         } }
     class SupportAi : Hero2
-    { public SupportAi(int a, HeroStats b) : base(a, b) { } }
+    { public SupportAi(int heroId, HeroStats stat) : base(heroId, stat) { } }
     class HealerAi : Hero2
-    { public HealerAi(int a, HeroStats b) : base(a, b) { } }
+    { public HealerAi(int heroId, HeroStats stat) : base(heroId, stat) { } }
     class AmbushAi : Hero2
-    { public AmbushAi(int a, HeroStats b) : base(a, b)
+    { public AmbushAi(int heroId, HeroStats stat) : base(heroId, stat)
         { SetProperty(VALMEBEX.GameLogic.Character.AIProperty.ChaseHPRate, 0.4f);
             SetProperty(VALMEBEX.GameLogic.Character.AIProperty.EvadeHPRate, 0.3f);
             SetProperty(VALMEBEX.GameLogic.Character.AIProperty.ThreatDistance, 6f);
         } }
     class CoverAi : Hero2
-    { public CoverAi(int a, HeroStats b) : base(a, b)
+    { public CoverAi(int heroId, HeroStats stat) : base(heroId, stat)
         { SetProperty(VALMEBEX.GameLogic.Character.AIProperty.ChaseHPRate, 0.4f);
         } }
     class SniperAi : Hero2
-    { public SniperAi(int a, HeroStats b) : base(a, b)
+    { public SniperAi(int heroId, HeroStats stat) : base(heroId, stat)
         { SetProperty(VALMEBEX.GameLogic.Character.AIProperty.ChaseHPRate, 0.2f);
         } }
     class HerdAi : Hero2
-    { public HerdAi(int a, HeroStats b) : base(a, b)
+    { public HerdAi(int heroId, HeroStats stat) : base(heroId, stat)
         { SetProperty(VALMEBEX.GameLogic.Character.AIProperty.ChaseHPRate, 0.2f);
         } }
     class FollowerAi : Hero2
-    { public FollowerAi(int a, HeroStats b) : base(a, b) { } }
+    { public FollowerAi(int heroId, HeroStats stat) : base(heroId, stat) { } }
     class LeaderAi : Hero2
-    { public LeaderAi(int a, HeroStats b) : base(a, b)
+    { public LeaderAi(int heroId, HeroStats stat) : base(heroId, stat)
         { SetProperty(VALMEBEX.GameLogic.Character.AIProperty.ChaseHPRate, 0.3f);
             SetProperty(VALMEBEX.GameLogic.Character.AIProperty.EvadeHPRate, 0.4f);
             SetProperty(VALMEBEX.GameLogic.Character.AIProperty.ThreatDistance, 7f);
         } }
     class CommanderAi : Hero2
-    { public CommanderAi(int a, HeroStats b) : base(a, b)
+    { public CommanderAi(int heroId, HeroStats stat) : base(heroId, stat)
         { SetProperty(VALMEBEX.GameLogic.Character.AIProperty.ChaseHPRate, 0.3f);
             SetProperty(VALMEBEX.GameLogic.Character.AIProperty.EvadeHPRate, 0.4f);
             SetProperty(VALMEBEX.GameLogic.Character.AIProperty.ThreatDistance, 7f);
         } }
     class ShieldAi : Hero2
-    { public ShieldAi(int a, HeroStats b) : base(a, b)
+    { public ShieldAi(int heroId, HeroStats stat) : base(heroId, stat)
         { SetProperty(VALMEBEX.GameLogic.Character.AIProperty.ChaseHPRate, 0.3f);
             SetProperty(VALMEBEX.GameLogic.Character.AIProperty.EvadeHPRate, 0.3f);
             // 4 is the smallest ThreatDistance among the presets, shared only with AssassinAi.
             SetProperty(VALMEBEX.GameLogic.Character.AIProperty.ThreatDistance, 4f);
         } }
     class CowardAi : Hero2
-    { public CowardAi(int a, HeroStats b) : base(a, b)
+    { public CowardAi(int heroId, HeroStats stat) : base(heroId, stat)
         { SetProperty(VALMEBEX.GameLogic.Character.AIProperty.ChaseHPRate, 0.15f);
             SetProperty(VALMEBEX.GameLogic.Character.AIProperty.EvadeHPRate, 0.3f);
             SetProperty(VALMEBEX.GameLogic.Character.AIProperty.ThreatDistance, 7f);
         } }
     class BruiserAi : Hero2
-    { public BruiserAi(int a, HeroStats b) : base(a, b)
+    { public BruiserAi(int heroId, HeroStats stat) : base(heroId, stat)
         { SetProperty(VALMEBEX.GameLogic.Character.AIProperty.ChaseHPRate, 0.3f);
         } }
     class TricksterAi : Hero2
-    { public TricksterAi(int a, HeroStats b) : base(a, b)
+    { public TricksterAi(int heroId, HeroStats stat) : base(heroId, stat)
         { SetProperty(VALMEBEX.GameLogic.Character.AIProperty.ChaseHPRate, 0.4f);
             SetProperty(VALMEBEX.GameLogic.Character.AIProperty.EvadeHPRate, 0.4f);
             SetProperty(VALMEBEX.GameLogic.Character.AIProperty.ThreatDistance, 6f);
         } }
     class AssassinAi : Hero2
-    { public AssassinAi(int a, HeroStats b) : base(a, b)
+    { public AssassinAi(int heroId, HeroStats stat) : base(heroId, stat)
         { SetProperty(VALMEBEX.GameLogic.Character.AIProperty.ChaseHPRate, 0.4f);
             SetProperty(VALMEBEX.GameLogic.Character.AIProperty.EvadeHPRate, 0.2f);
             SetProperty(VALMEBEX.GameLogic.Character.AIProperty.ThreatDistance, 4f);
         } }
     class MarauderAi : Hero2
-    { public MarauderAi(int a, HeroStats b) : base(a, b)
+    { public MarauderAi(int heroId, HeroStats stat) : base(heroId, stat)
         { SetProperty(VALMEBEX.GameLogic.Character.AIProperty.ChaseHPRate, 0.4f);
             SetProperty(VALMEBEX.GameLogic.Character.AIProperty.EvadeHPRate, 0.3f);
             SetProperty(VALMEBEX.GameLogic.Character.AIProperty.ThreatDistance, 6f);
         } }
     class OgreAi : Hero2
-    { public OgreAi(int a, HeroStats b) : base(a, b)
+    { public OgreAi(int heroId, HeroStats stat) : base(heroId, stat)
         { SetProperty(VALMEBEX.GameLogic.Character.AIProperty.ChaseHPRate, 0.8f);
         } }
     class TitanAi : Hero2
-    { public TitanAi(int a, HeroStats b) : base(a, b)
+    { public TitanAi(int heroId, HeroStats stat) : base(heroId, stat)
         { SetProperty(VALMEBEX.GameLogic.Character.AIProperty.ChaseHPRate, 0.8f);
         } }
     public class Steering
