@@ -960,9 +960,7 @@ public partial class GamePlayer
     {
         get
         {
-            // The time-zone offset is removed again, so this is a real Unix timestamp in seconds.
-            int timestamp = (int)(serverTime.AddHours(-GlobalConstants.TimeZoneOffsetHour).AddMinutes(-GlobalConstants.TimeZoneOffsetMin) - TimeService.UnixEpoch).TotalSeconds;
-            return timestamp;
+            return TimeService.ServerTimeToUnixTimeStamp(serverTime);
         }
     }
 

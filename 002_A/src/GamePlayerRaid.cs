@@ -503,8 +503,7 @@ public class GamePlayerRaid
 
         nowDay = nowDay.AddDays(moveDay);
 
-        // The game's time zone offset is taken off the server-time midnight to get UTC.
-        int start = (int)(nowDay.AddHours(-GlobalConstants.TimeZoneOffsetHour).AddMinutes(-GlobalConstants.TimeZoneOffsetMin) - TimeService.UnixEpoch).TotalSeconds;
+        int start = TimeService.ServerTimeToUnixTimeStamp(nowDay);
         return start;
     }
 
@@ -524,7 +523,7 @@ public class GamePlayerRaid
             moveDay = 7 - dayOfWeek + 1;
 
         nowDay = nowDay.AddDays(moveDay);
-        int end = (int)(nowDay.AddHours(-GlobalConstants.TimeZoneOffsetHour).AddMinutes(-GlobalConstants.TimeZoneOffsetMin) - TimeService.UnixEpoch).TotalSeconds;
+        int end = TimeService.ServerTimeToUnixTimeStamp(nowDay);
         return end;
     }
 

@@ -283,9 +283,8 @@ public class HeroInfoPopupConditionInfoUI : PanelBase
             }
 
             typeTable1[i] = ConditionIDType.None;
-            // The tick is converted to Unix seconds for the schedule lookup. The game's time zone
-            // offset is removed to get UTC from server time.
-            int unixtime = (int)(CheckTimeDT1[i].AddHours(-GlobalConstants.TimeZoneOffsetHour).AddMinutes(-GlobalConstants.TimeZoneOffsetMin) - new DateTime(1970, 1, 1, 0, 0, 0, 0, System.DateTimeKind.Utc)).TotalSeconds;
+            // The tick is converted to Unix seconds for the schedule lookup.
+            int unixtime = TimeService.ServerTimeToUnixTimeStamp(CheckTimeDT1[i]);
             StatService.GetConditionLeagueChangeInfo(conditionCurrent, conditionNext, conditionPrev, conditionStartTime, unixtime, out leagueTable1[i], out typeTable1[i]);
         }
 
@@ -309,7 +308,7 @@ public class HeroInfoPopupConditionInfoUI : PanelBase
             }
 
             typeTable2[i] = ConditionIDType.None;
-            int unixtime = (int)(CheckTimeDT2[i].AddHours(-GlobalConstants.TimeZoneOffsetHour).AddMinutes(-GlobalConstants.TimeZoneOffsetMin) - new DateTime(1970, 1, 1, 0, 0, 0, 0, System.DateTimeKind.Utc)).TotalSeconds;
+            int unixtime = TimeService.ServerTimeToUnixTimeStamp(CheckTimeDT2[i]);
             StatService.GetConditionLeagueChangeInfo(conditionCurrent, conditionNext, conditionPrev, conditionStartTime, unixtime, out tournamentTable[i], out typeTable2[i]);
         }
 

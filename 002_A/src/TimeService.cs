@@ -16,6 +16,12 @@ namespace VALMEBEX.GameLogic.Services
 			return new DateTime(utc.Ticks, DateTimeKind.Unspecified).AddHours(GlobalConstants.TimeZoneOffsetHour).AddMinutes(GlobalConstants.TimeZoneOffsetMin);
 		}
 
+		/// <summary>The inverse: the time-zone offset is removed again, so this is a real Unix timestamp in seconds.</summary>
+		public static int ServerTimeToUnixTimeStamp(DateTime serverTime)
+		{
+			return (int)(serverTime.AddHours(-GlobalConstants.TimeZoneOffsetHour).AddMinutes(-GlobalConstants.TimeZoneOffsetMin) - UnixEpoch).TotalSeconds;
+		}
+
 		public static DateTime UnixTimeStampToLocalTime(this int timeStamp)
 		{
 			return UnixEpoch.AddSeconds(timeStamp).ToLocalTime();
