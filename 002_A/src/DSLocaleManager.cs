@@ -159,10 +159,10 @@ public class DSLocaleManager : IDataRepository
 
 	/// <summary>
 	/// A value containing a quote gets one outer pair removed, then inner quotes doubled, then is
-	/// wrapped again. For example, a"b becomes "a""b". Values without a quote are returned
-	/// unchanged.
+	/// wrapped again. For example, a"b becomes "a""b". Values without a quote are wrapped only
+	/// when they hold the delimiter or a line break, and are otherwise returned unchanged.
 	/// </summary>
-	private string GetQuotedString(string original)
+	private string GetQuotedString(string original, char delimiter)
 	{
 		var quotedString = original;
 		if (quotedString.Contains("\""))
@@ -175,16 +175,11 @@ public class DSLocaleManager : IDataRepository
 			quotedString = "\"" + quotedString;
 			quotedString += "\"";
 		}
-		return quotedString;
-	}
-
-	private string GetQuotedString(string original, char delimiter)
-	{
-		if (!original.Contains("\"") && (original.IndexOf(delimiter) >= 0 || original.Contains("\n") || original.Contains("\r")))
+		else if (quotedString.IndexOf(delimiter) >= 0 || quotedString.Contains("\n") || quotedString.Contains("\r"))
 		{
-			return "\"" + original + "\"";
+			quotedString = "\"" + quotedString + "\"";
 		}
-		return GetQuotedString(original);
+		return quotedString;
 	}
 
 	public LocalizeScheme FindLocalizeScheme (string strName)
