@@ -3,6 +3,7 @@ internal class DamageAuraBehavior : Battle.AuraBehavior {
     private VALMEBEX.GameLogic.Skills.DamageTypes damageType;
     private int amount;
     private int penetration;
+    private bool isTrueDamage;
     private int tickCount;
     private int elapsedTime;
     public DamageAuraBehavior(Battle.Hero2 source, int priority, int index, VALMEBEX.GameLogic.Data.AuraPassiveExecutionData data) : base(source, priority, index, data) {
@@ -16,7 +17,7 @@ internal class DamageAuraBehavior : Battle.AuraBehavior {
                 // For example, 2.5 becomes 2 and 3.5 becomes 4.
                 this.amount = System.Convert.ToInt32(modify.Amount);
                 this.penetration = System.Convert.ToInt32(modify.Penetration);
-                this.IsActivated = modify.IsTrueDamage;
+                this.isTrueDamage = modify.IsTrueDamage;
                 break;
             }
         }
