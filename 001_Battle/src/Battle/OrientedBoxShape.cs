@@ -35,17 +35,18 @@ public abstract class OrientedBoxShape : Battle.SkillBase {
     }
 
     /// <summary>
-    /// MaxSpeed returns the box width and Acceleration returns the box height.
+    /// MaxSpeed is the skill's Speed at its level; Acceleration is 0, as the box moves at that
+    /// speed from its first tick.
     /// </summary>
     public override float MaxSpeed {
         get {
-            return this.shapeBox.Width;
+            return this.skillData.Speed;
         }
     }
 
     public override float Acceleration {
         get {
-            return this.shapeBox.Height;
+            return 0f;
         }
     }
 
