@@ -35,12 +35,12 @@ namespace Battle
         }
 
         /// <summary>
-        /// Speed and acceleration both return the circle radius, so a larger Width also means a
-        /// faster projectile.
+        /// MaxSpeed is the skill's Speed at its level; Acceleration is 0, as the projectile moves
+        /// at that speed from its first tick.
         /// </summary>
-        public override float MaxSpeed => _boundingShape.Radius;
+        public override float MaxSpeed => skillData.Speed;
 
-        public override float Acceleration => _boundingShape.Radius;
+        public override float Acceleration => 0f;
 
         public override Vector2 Direction
         {
