@@ -145,6 +145,14 @@ namespace Tests
 		}
 
 		[Fact]
+		public void RunesThatDifferOnlyInTheFractionOfTheirValueAreNotEqual()
+		{
+			var rune = new RuneStat(1001, 7, VALMEBEX.GameLogic.Items.ItemStatType.PhysicalAttackAbsolute, 10.4f, VALMEBEX.GameLogic.Items.RuneGrade.None);
+			Assert.NotEqual(new RuneStat(1001, 7, VALMEBEX.GameLogic.Items.ItemStatType.PhysicalAttackAbsolute, 10f, VALMEBEX.GameLogic.Items.RuneGrade.None), rune);
+			Assert.Equal(rune, Newtonsoft.Json.JsonConvert.DeserializeObject<RuneStat>(Newtonsoft.Json.JsonConvert.SerializeObject(rune)));
+		}
+
+		[Fact]
 		public void TurnBattleMovesOnlyTheHeroWhoseTurnItIs()
 		{
 			var battle = new TurnBattle(Setting(MatchTypes.Arena));

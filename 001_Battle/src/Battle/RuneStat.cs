@@ -76,8 +76,8 @@ namespace Battle
             StatType = statType;
             Value = value;
             Grade = grade;
-            // UniqueId is captured once here. Equals compares only this value, so setting a
-            // property later leaves equality unchanged.
+            // UniqueId is captured once here, and Equals checks it before the fields; setting a
+            // property later does not update it.
             UniqueId = GetHashCode();
             // RuneType is derived from the stat type only at construction; setting StatType later
             // does not update it.
@@ -171,7 +171,8 @@ namespace Battle
         }
 
         /// <inheritdoc />
-        public bool Equals(RuneStat other) => other != null && UniqueId == other.UniqueId;
+        public bool Equals(RuneStat other) => other != null && UniqueId == other.UniqueId && HeroId == other.HeroId && RuneIndex == other.RuneIndex
+            && StatType == other.StatType && Value == other.Value && Grade == other.Grade;
 
         [System.Runtime.Serialization.OnDeserialized]
         private void OnDeserialized(System.Runtime.Serialization.StreamingContext context)
