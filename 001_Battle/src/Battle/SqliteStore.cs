@@ -63,6 +63,16 @@ namespace Battle
         }
 
         /// <summary>
+        /// True when two rows hold the same key: equal values in each [PrimaryKey] and
+        /// [CompositePrimaryKey] column. A type with neither compares by its own equality.
+        /// </summary>
+        public static bool SameKey<T>(T a, T b)
+        {
+            var keys = typeof(T).GetProperties().Where(p => p.IsDefined(typeof(PrimaryKeyAttribute), true) || p.IsDefined(typeof(VALMEBEX.GameLogic.Data.CompositePrimaryKeyAttribute), true)).ToList();
+            return keys.Count == 0 ? Equals(a, b) : keys.All(p => Equals(p.GetValue(a, null), p.GetValue(b, null)));
+        }
+
+        /// <summary>
         /// Writes the rows into the table of their type, replacing rows with the same primary key.
         /// </summary>
         public int InsertAll<T>(IEnumerable<T> rows)

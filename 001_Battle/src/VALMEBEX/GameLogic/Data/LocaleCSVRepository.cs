@@ -84,9 +84,9 @@ namespace VALMEBEX.GameLogic.Data
 				if (csv == null || csv.IsValid == false)
 					continue;
 
-				// Contains uses the row type's equality, which for plain classes is reference
-				// identity, so freshly queried rows are never found here.
-				if (this.dataList.Contains(csv) == true)
+				// A query gives new objects, so rows already cached through the predicate overload
+				// are found by their key columns.
+				if (this.dataList.Any(row => SqliteStore.SameKey(row, csv)) == true)
 					continue;
 
 				// Locale is applied before the row enters the list, so cached rows always hold the
