@@ -105,7 +105,7 @@ namespace VALMEBEX.GameLogic.Data
 
 			if (csv != null && csv.IsValid)
 			{
-				if (this.dataList.Contains(csv) == false)
+				if (this.dataList.Any(row => SqliteStore.SameKey(row, csv)) == false)
 				{
 					this.ApplyLocale(csv);
 
