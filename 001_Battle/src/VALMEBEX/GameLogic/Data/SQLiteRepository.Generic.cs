@@ -1,13 +1,14 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Linq.Expressions;
 using Battle;
 
 namespace VALMEBEX.GameLogic.Data
 {
 	/// <summary>
-	/// Caches valid rows of TValue in a list, with no key. Duplicates are found through Contains,
-	/// so equality on TValue decides what counts as already cached.
+	/// Caches valid rows of TValue in a list, not by key. A query gives new objects, so
+	/// duplicates are found by the rows' key columns (SqliteStore.SameKey).
 	/// </summary>
 	public abstract class SQLiteRepository<TValue> : IDataRepository, ISQLiteRepository 
 		where TValue : class, ISQLiteData, new()
@@ -46,7 +47,7 @@ namespace VALMEBEX.GameLogic.Data
 					continue;
 
 				// 캐싱되어있는지 검사
-				if (dataList.Contains(data))
+				if (dataList.Any(row => SqliteStore.SameKey(row, data)))
 					continue;
 
 				dataList.Add(data);
@@ -62,7 +63,7 @@ namespace VALMEBEX.GameLogic.Data
 			var data = SqliteStore.Instance.FindFirst( predicate );
 			if (null != data && data.IsValid)
 			{
-				if (!dataList.Contains( data) )
+				if (!dataList.Any(row => SqliteStore.SameKey(row, data)))
 					dataList.Add( data );
 			}
 		}
