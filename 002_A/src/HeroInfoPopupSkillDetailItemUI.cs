@@ -699,8 +699,12 @@ public class HeroInfoPopupSkinUI : HeroInfoSkinTabBase
 
     private void SetBuyButton()
     {
-        // csvSkinID is used here without a null test, unlike in RefreshButtons.
+        // A skin with no client row has no price to show, as in RefreshButtons.
         SkinClientCSV csvSkinID = SkinClientRepository.Instance.Find(this.SelectedSkinId);
+        if (csvSkinID == null)
+        {
+            return;
+        }
         NGUIService.SetUISprite("NewGameUI", GameDataUtility.GetCurrencyIconName((CurrencyType) csvSkinID.PriceCurrencyType), this.CurrencyIcon, false);
         bool isSatisfied = GamePlayer.Instance.CheckMyCurrency((CurrencyType) csvSkinID.PriceCurrencyType, csvSkinID.PriceAmount);
         this.BuyLabel.text = GameData.UITextRepository.Instance.GetText(0x4312);
