@@ -142,10 +142,10 @@ public class GachaCutsceneIcon : MonoBehaviour
 		if (this.IconAnimator == null)
 			return;
 
-		// The animator is enabled only after the bool is set, so the first state already sees the
-		// grade.
-		this.IconAnimator.SetBool(TriggerString, this.IsCurrentItemGradeHigh);
+		// The bool is set after the animator is enabled, as enabling it may reset its parameters;
+		// its first update then sees the grade.
 		this.IconAnimator.enabled = true;
+		this.IconAnimator.SetBool(TriggerString, this.IsCurrentItemGradeHigh);
 		if (this.itemIcon)
 			this.itemIcon.UseInteraction(true);
 
