@@ -792,10 +792,9 @@ public class SceneMain : SceneBase
         if (RandomLeagueHero != null)
         {
             var pose = GameObjectService.TryAddComponent<MainPoseComponent>(RandomLeagueHero.gameObject);
+            RandomLeagueHero.Appearance.PlayUVAni(false);
+            DragHandler.SetMainHero(RandomLeagueHero.transform, GameCamera);
         }
-
-        RandomLeagueHero.Appearance.PlayUVAni(false);
-        DragHandler.SetMainHero(RandomLeagueHero.transform, GameCamera);
     }
 
     public void QuitApplication()
