@@ -347,6 +347,8 @@ public class ArenaTests
 		string lost = LoginTests.Screen(output, 8);
 		Assert.Contains("ContinuePopup/ContinueCost: label \"20\"", lost);
 		Assert.Contains("ContinuePopup/GiveupButton: button", lost);
+		// the popup waits for the answer (no time limit): its time label counts no further than zero
+		Assert.DoesNotContain("ContinuePopup/TimeLeft: label \"-1\"", lost);
 		Assert.StartsWith("SceneSpecterChase", LoginTests.Screen(output, 9));
 		// its set-up: the compare shows both teams' comparison and its close hides it; the back leaves the chase's stages on screen
 		Assert.Contains("CombatSetup_SpecterChase/ComparePopup/EnemyTeamCondition: sprite", LoginTests.Screen(output, 10));

@@ -93,8 +93,9 @@ public class BattleChaseContinuePopup : MonoBehaviour
 
     IEnumerator SetRemainTime()
     {
-        // Updates the label once per second until remainTime drops below zero.
-        while (remainTime >= 0f)
+        // Updates the label once per second until remainTime reaches zero; a zero time (the popup
+        // waits for the player) shows no count.
+        while (remainTime > 0)
         {
             yield return new WaitForSeconds(1);
             remainTime--;
