@@ -310,8 +310,8 @@ public class CombatSetupBase : PanelBase
     /** AnalysisPanel 유틸리티 */
     protected virtual void InitAnalysisPanel(bool isMyTeam)
     {
-        // The "disabled" object marks the selected tab. Showing my team activates the enemy one
-        // and hides mine.
+        // Each tab's "disabled" object dims it while the other team is shown, as in TeamAnalysisUI:
+        // showing my team activates the enemy one and hides mine.
         showMyTeamTarget = isMyTeam;
 
         ButtonMyTeamDisabled.SetActive(!isMyTeam);
