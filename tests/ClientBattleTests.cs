@@ -1,11 +1,16 @@
 using System.Collections.Generic;
+using System.Reflection;
 using A;
 using Battle;
+using UnityEngine;
+using VALMEBEX.GameLogic.Character;
+using VALMEBEX.GameLogic.Replay;
 using VALMEBEX.GameLogic.Logic;
 using Xunit;
 
 namespace Tests
 {
+	[Collection("Engine")]
 	public class ClientBattleTests
 	{
 		[Fact]
@@ -42,6 +47,20 @@ namespace Tests
 			Assert.Equal(4, analysis.LeftTeam.MemberMap.Count);
 			Assert.All(analysis.LeftTeam.Members, h => Assert.Contains(h.Target, analysis.RightTeam.Members));
 			Assert.All(analysis.RightTeam.Members, h => Assert.Contains(h.Target, analysis.LeftTeam.Members));
+		}
+
+		[Fact]
+		public void AStatusIsRecordedOnAnActorThatHasNoHud()
+		{
+			// A summoned actor gets no HUD: BattleUIComponent makes them only for the actors at the start.
+			EngineLoop.Reset();
+			new GameObject("effects").AddComponent<EffectComponent>();
+			HeroActor actor = new GameObject("summon").AddComponent<HeroActor>();
+			typeof(HeroActor).GetField("heroStatusList", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(actor, new List<HeroStatus>());
+			typeof(HeroActor).GetField("defaultHeroVisualData", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(actor, new GameObject("visual").AddComponent<HeroVisualData>());
+
+			actor.AddStatus(new StatusAddedSnapshot { EntityId = actor.EntityId, Status = HeroStatus.Dead });
+			Assert.False(actor.IsAlive);
 		}
 	}
 }

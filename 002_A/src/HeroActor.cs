@@ -591,12 +591,12 @@ public class HeroActor : CombatActor {
     }
 
     public void AddStatus(StatusAddedSnapshot snapshot) {
-        if (HeroHud == null)
-            return;
-
         // An immune or resisted status is not added to the list. While the hero is under Control,
         // the popup names Control instead of the incoming status.
         if (snapshot.HasImmune || snapshot.HasResisted) {
+            if (HeroHud == null)
+                return;
+
             if (heroStatusList.Contains(HeroStatus.MindControlled)) {
                 HeroHud.ShowStatusImmuneOrResistHUD(HeroStatus.MindControlled, snapshot.HasImmune, snapshot.HasResisted, this.Team == TeamSide.Left);
             }
@@ -612,7 +612,7 @@ public class HeroActor : CombatActor {
 
             OnStatusAdded(new Battle.StatusAddedEventArgs(snapshot));
 
-            if (!Mathf.Approximately(snapshot.ReduceRate, 0f)) {
+            if (HeroHud != null && !Mathf.Approximately(snapshot.ReduceRate, 0f)) {
                 HeroHud.ShowStatusReducedHUD(snapshot.Status, snapshot.ReduceRate, this.Team == TeamSide.Left);
             }
         }
@@ -676,7 +676,9 @@ public class HeroActor : CombatActor {
     }
 
     public void ChangeHitPoint(Battle.DamageInfo snapshot) {
-        if (HeroHud == null)
+        // Without a HUD an evaded or immune hit has nothing to show; other hits still change the
+        // hit points.
+        if (HeroHud == null && (snapshot.IsEvaded || snapshot.IsImmune))
             return;
         bool showForAlly = (this.Team == TeamSide.Left);
 
@@ -718,7 +720,7 @@ public class HeroActor : CombatActor {
         // The gap is measured after clamping, so a zero change returns early and the HUD is not
         // refreshed.
         long gap = CurrentHitPoint - oldHitPoint;
-        if (gap == 0)
+        if (gap == 0 || HeroHud == null)
             return;
 
         HeroHud.SetHitPoint(gap, HitPointRate, snapshot.IsCritical, snapshot.SourceId, showForAlly);
