@@ -94,5 +94,36 @@ namespace Tests
 				listener.Stop();
 			}
 		}
+
+		[Fact]
+		public void AnEmptyCollectionInfoReplyHidesTheLoadingIndicator()
+		{
+			EngineLoop.Reset();
+			SceneManager.Instance.SetCurrentSceneUIRoot(new GameObject("UI Root").transform);
+			HttpListener listener = new HttpListener();
+			int port = 19000 + Environment.ProcessId % 1000;
+			listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
+			listener.Start();
+			try
+			{
+				var exchange = AnswerOnce(listener, Encode("", DefaultKey));
+				ConnectTo("http://127.0.0.1:" + port);
+
+				// SceneCollection.Start: the loading indicator, then the request.
+				SceneManager.Instance.ShowNetLoading(true, false, string.Empty);
+				SendManager.SendCollectionInfo();
+				for (int i = 0; i < 300 && SceneManager.Instance.IsNetLoadingActive(); i++)
+				{
+					EngineLoop.Frame();
+				}
+
+				Assert.True(exchange.Wait(10000));
+				Assert.False(SceneManager.Instance.IsNetLoadingActive());
+			}
+			finally
+			{
+				listener.Stop();
+			}
+		}
 	}
 }

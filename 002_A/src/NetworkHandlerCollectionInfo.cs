@@ -28,6 +28,7 @@ public class NetworkHandlerCollectionInfo : BaseHandler {
       var data = JsonConvert.DeserializeObject<RootObject>(strMessage, setting);
 
       if (data == null) {
+        SceneManager.Instance.ShowNetLoading(false, false, string.Empty);
         return false;
       }
 
@@ -35,9 +36,6 @@ public class NetworkHandlerCollectionInfo : BaseHandler {
         // The whole Data object is passed on, so every list goes through the same sync call.
         GamePlayer.Instance.SyncEquipGainHistory(data.Data);
         MessagingSystem.Instance.TriggerMessage(new CollectionEquipRefreshMessage());
-        // The loading indicator is hidden only on the success path. The error branch, the null
-        // return and the catch leave it as is.
-        SceneManager.Instance.ShowNetLoading(false, false, string.Empty);
 
         data.LogMessage(protocol.ToString());
       } else {
@@ -46,10 +44,12 @@ public class NetworkHandlerCollectionInfo : BaseHandler {
         GamePlayer.Instance.SyncServerTime(error.T);
       }
 
+      SceneManager.Instance.ShowNetLoading(false, false, string.Empty);
       return true;
     }
     catch (System.Exception e) {
       SceneManager.Instance.ShowExceptionPopup(ToString(), e);
+      SceneManager.Instance.ShowNetLoading(false, false, string.Empty);
       return false;
     }
   }
