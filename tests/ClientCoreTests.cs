@@ -1,6 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
+using Newtonsoft.Json;
 using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
@@ -67,6 +69,26 @@ namespace Tests
 				Assert.Null(MissionCSVRepository.Instance.GetNextIds(2));
 				Assert.Equal("Clear five stages.", MissionCSVRepository.Instance.Find(2).Description);
 			});
+		}
+
+		[Fact]
+		public void TheTaskManagerStopsATaskThatFailed()
+		{
+			EngineLoop.Reset();
+			// A server that asks for a newer application: AppAvailabilityCheckTask fails.
+			Assembly client = typeof(SendManager).Assembly;
+			Type manager = client.GetType("CommunicationManager");
+			object instance = manager.GetProperty("Instance").GetValue(null);
+			Type configs = typeof(Dictionary<,>).MakeGenericType(typeof(string), client.GetType("ServerConfig"));
+			manager.GetMethod("InitServerConfigs").Invoke(instance, new[] { JsonConvert.DeserializeObject("{\"Local\":{\"IsDefault\":true,\"IsLiveServer\":true,\"AppVersion\":{\"AOS\":999999}}}", configs) });
+			manager.GetMethod("SetCurrentServer").Invoke(instance, new object[] { "Local" });
+			Type tasks = client.GetType("TaskManager");
+			object taskManager = tasks.GetProperty("_Instance", BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.FlattenHierarchy).GetValue(null);
+			Component task = (Component)tasks.GetMethod("CreateAndExecuteTask").MakeGenericMethod(client.GetType("AppAvailabilityCheckTask")).Invoke(taskManager, new object[] { "version checked" });
+
+			EngineLoop.Frame();
+			EngineLoop.Frame();
+			Assert.False(task.gameObject.activeSelf);
 		}
 
 		/// <summary>Runs check with the shipped table T (002_A/Data/db/T.csv) in a fresh SQLite store.</summary>

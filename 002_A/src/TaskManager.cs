@@ -26,8 +26,9 @@ class TaskManager : SingletonAsComponent<TaskManager>
     {
         task.Execute();
 
-        // Only Success ends this wait. A task in any other state is never logged or stopped here.
-        yield return new WaitUntil(() => task.State == TaskState.Success);
+        // Any final state (Error, Stopped, Failed or Success) ends this wait, so every task is
+        // logged and stopped here.
+        yield return new WaitUntil(() => task.State >= TaskState.Error);
 
         DebugTools.Log(debugMessage);
         task.Stop();
