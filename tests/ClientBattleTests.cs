@@ -62,5 +62,17 @@ namespace Tests
 			actor.AddStatus(new StatusAddedSnapshot { EntityId = actor.EntityId, Status = HeroStatus.Dead });
 			Assert.False(actor.IsAlive);
 		}
+
+		[Fact]
+		public void ABackgroundSpawnedBeforeTheFirstInstanceIsDespawnedThroughIt()
+		{
+			EngineLoop.Reset();
+			// SetBackgroundByMapId with pooling keeps the pooled background in the static field.
+			GameObject background = PrefabPoolingSingletonComponent.Instance.Spawn(new GameObject("map_01"), GameObjectLifecycle.Game);
+			BackgroundResourceData.pooledBackgroundObj = background;
+
+			BackgroundResourceData.Instance.DespawnPooledBackground();
+			Assert.False(background.activeSelf);
+		}
 	}
 }

@@ -117,10 +117,10 @@ public class BackgroundResourceData {
 	public static GameObject pooledBackgroundObj = null;
 	public static GameObject pooledPrefabObj = null;
 	
-	private static BackgroundResourceData _instance = null;
+	private static BackgroundResourceData _instance = new BackgroundResourceData();
 	private BackgroundResourceData() {
-		// The constructor clears the statics, so the first Instance access drops any values
-		// already assigned to them.
+		// The constructor clears the statics. The instance is made with the class, before any
+		// value is assigned to them, so a background set before Instance is first read stays.
 		Initialize();
 	}
 
