@@ -125,5 +125,28 @@ namespace Tests
 				listener.Stop();
 			}
 		}
+
+		[Fact]
+		public void ThePatchVersionIsTheDevicePlatforms()
+		{
+			Type manager = Client.GetType("CommunicationManager");
+			object instance = manager.GetProperty("Instance").GetValue(null);
+			Type configs = typeof(Dictionary<,>).MakeGenericType(typeof(string), Client.GetType("ServerConfig"));
+			object table = JsonConvert.DeserializeObject("{\"Local\":{\"IsDefault\":true,\"PatchVersion\":{\"IOS\":2,\"AOS\":1},\"IsLiveServer\":true}}", configs);
+			manager.GetMethod("InitServerConfigs").Invoke(instance, new[] { table });
+			manager.GetMethod("SetCurrentServer").Invoke(instance, new object[] { "Local" });
+
+			string platform = Environment.GetEnvironmentVariable("GAME_PLATFORM");
+			Environment.SetEnvironmentVariable("GAME_PLATFORM", "IPhonePlayer");
+			try
+			{
+				Assert.Equal(2, manager.GetProperty("PatchVersion").GetValue(instance));
+			}
+			finally
+			{
+				Environment.SetEnvironmentVariable("GAME_PLATFORM", platform);
+			}
+			Assert.Equal(1, manager.GetProperty("PatchVersion").GetValue(instance));
+		}
 	}
 }

@@ -25,7 +25,7 @@ internal class PatchVersion
     public int AOS { get; set; }
     public int GetVersion()
     {
-        return AOS;
+        return ApplicationInfo.IsIos() ? IOS : AOS;
     }
 }
 
@@ -133,7 +133,7 @@ class CommunicationManager : SingletonAsComponent<CommunicationManager>
             if (CurrentServerConfig != null)
             {
                 version = IsOldPatch() ? CurrentServerConfig.OldPatchVersion.CLI : CurrentServerConfig.PatchVersion.CLI;
-                version = IsOldPatch() ? CurrentServerConfig.OldPatchVersion.AOS : CurrentServerConfig.PatchVersion.AOS;
+                version = IsOldPatch() ? CurrentServerConfig.OldPatchVersion.GetVersion() : CurrentServerConfig.PatchVersion.GetVersion();
             }
 
             return version;
