@@ -349,4 +349,15 @@ public class HeroesTests
 		Assert.DoesNotMatch("GaugesHP: slider 0\\.[0-9]*[1-9]", after);
 		Assert.Matches("GaugesAttack: slider 0\\.[0-9]*[1-9]", after);
 	}
+
+	[Fact]
+	public void TheRuneListFiltersByGradeAndTypeTogether()
+	{
+		// the rune inventory as the server syncs it: grade 2 attack, grade 2 defense and grade 1 attack runes
+		GamePlayerRuneInventory runes = new GamePlayerRuneInventory();
+		runes.ChangeRuneInfo(new A.RuneSlotInfo { Idx = 1, RuneGrade = 2, RuneType = 1 });
+		runes.ChangeRuneInfo(new A.RuneSlotInfo { Idx = 2, RuneGrade = 2, RuneType = 2 });
+		runes.ChangeRuneInfo(new A.RuneSlotInfo { Idx = 3, RuneGrade = 1, RuneType = 1 });
+		Assert.Equal(new[] { 1 }, runes.GetRuneInfos(0, VALMEBEX.GameLogic.Items.RuneGrade.Grade02, VALMEBEX.GameLogic.Items.RuneType.Attack).Select(r => r.Idx));
+	}
 }

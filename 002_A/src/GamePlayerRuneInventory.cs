@@ -107,8 +107,6 @@ public class GamePlayerRuneInventory
                 continue;
             }
 
-            // When grade and type are both set, none of the branches match, so the result is
-            // always empty.
             if (grade == RuneGrade.None && type == RuneType.None)
             {
                 runeInfos.Add(runeInfoPair.Value);
@@ -123,6 +121,13 @@ public class GamePlayerRuneInventory
             else if (grade == RuneGrade.None && type != RuneType.None)
             {
                 if (runeInfoPair.Value.RuneType == (int)type)
+                {
+                    runeInfos.Add(runeInfoPair.Value);
+                }
+            }
+            else
+            {
+                if (runeInfoPair.Value.RuneGrade == (int)grade && runeInfoPair.Value.RuneType == (int)type)
                 {
                     runeInfos.Add(runeInfoPair.Value);
                 }
