@@ -148,5 +148,19 @@ namespace Tests
 			}
 			Assert.Equal(1, manager.GetProperty("PatchVersion").GetValue(instance));
 		}
+
+		// A tournament schedule: the account (player 1, account 7) in quarterfinal 301, which starts in 2100, with one vote placed.
+		private const string TournamentSchedule = "{\"TournamentNo\":3,\"BettingCount\":1,\"Schedule\":{\"CurrentLevel\":3,\"PlayerInfo\":{\"1\":{\"Idx\":1,\"PlayerNo\":7}},"
+			+ "\"Level\":{\"3\":{\"301\":{\"MatchNo\":301,\"Player\":{\"1\":1,\"2\":0}}}},\"StartTime\":{\"3\":\"2100-01-01 00:00:00\"}}}";
+
+		[Fact]
+		public void ATournamentScheduleWithTheAccountsVoteLeavesTheLeagueNoVoteToOffer()
+		{
+			// a schedule before any vote, then, with the league's tournament not known again, the one after the vote
+			GamePlayer.Instance.TournamentComponent.SyncSchedule(JsonConvert.DeserializeObject<NetworkHandlerTournamentSchedule.Data>(TournamentSchedule.Replace("\"BettingCount\":1", "\"BettingCount\":0")));
+			GamePlayer.Instance.LeagueComponent.TournamentNo = 0;
+			GamePlayer.Instance.TournamentComponent.SyncSchedule(JsonConvert.DeserializeObject<NetworkHandlerTournamentSchedule.Data>(TournamentSchedule));
+			Assert.False(GamePlayer.Instance.LeagueComponent.TournamentBettable);
+		}
 	}
 }

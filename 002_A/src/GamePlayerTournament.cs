@@ -175,15 +175,14 @@ public class GamePlayerTournament
 		}
 		// winner 찾기
 		FindWinnerInMatchInfo(scheduleInfo.Winner);
+		betCount = scheduleData.BettingCount;
 
 		// Only the first sync pushes tournament info to the league component; it must run after
-		// MatchInfo is filled because both flags read it.
+		// MatchInfo and betCount are filled because the flags read them.
 		if (GamePlayer.Instance.LeagueComponent.TournamentNo == 0) // tournament not initialized yet
 		{
 			GamePlayer.Instance.LeagueComponent.SyncTournamentInfo(scheduleData.TournamentNo, myIdx, IsAnyReplayNotRewarded(), IsBettingReadyAndNotUsed());
 		}
-
-		betCount = scheduleData.BettingCount;
 	}
 	
 	public void SyncScheduleDetail(NetworkHandlerTournamentScheduleDetail.Data data)
