@@ -162,5 +162,16 @@ namespace Tests
 			GamePlayer.Instance.TournamentComponent.SyncSchedule(JsonConvert.DeserializeObject<NetworkHandlerTournamentSchedule.Data>(TournamentSchedule));
 			Assert.False(GamePlayer.Instance.LeagueComponent.TournamentBettable);
 		}
+
+		[Fact]
+		public void ATournamentStrategyReplyKeepsTheCardsWeeklyUses()
+		{
+			EngineLoop.Reset();
+			GamePlayer.Instance.AccountId = 7;
+			GamePlayer.Instance.TournamentComponent.SyncSchedule(JsonConvert.DeserializeObject<NetworkHandlerTournamentSchedule.Data>(TournamentSchedule));
+			new NetworkHandlerTournamentSetStrategy().HandleMessage(Protocol.TournamentSetStrategy,
+				"{\"S\":0,\"T\":1700000000,\"Data\":{\"TeamStance\":1,\"Slot1\":3,\"Slot2\":0,\"WeeklyUseCount\":{\"3\":2}}}", null);
+			Assert.Equal(2, GamePlayer.Instance.StrategyCardComponent.CardUseCount(3));
+		}
 	}
 }

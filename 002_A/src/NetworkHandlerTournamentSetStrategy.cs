@@ -35,18 +35,9 @@ public class NetworkHandlerTournamentSetStrategy : BaseHandler
 					myPlayerInfo.StrategyCard.Clear();
 					myPlayerInfo.StrategyCard.Add(rootObject.Data.Slot1);
 					myPlayerInfo.StrategyCard.Add(rootObject.Data.Slot2);
-					// WeeklyUseCount keys come as strings; each is parsed as an int, and keys that
-					// fail to parse are skipped.
-					if (rootObject.Data.WeeklyUseCount != null)
-					{
-						foreach (KeyValuePair<string, int> current in rootObject.Data.WeeklyUseCount)
-						{
-							int num;
-							if (int.TryParse(current.Key, out num))
-							{
-							}
-						}
-					}
+					// WeeklyUseCount keys come as strings; the card component parses each as an int
+					// and skips keys that fail to parse.
+					GamePlayer.Instance.StrategyCardComponent.SyncCardUseCount(rootObject.Data.WeeklyUseCount);
 				}
 				MessagingSystem.Instance.TriggerMessage(new CloseTeamCompareMessage());
 				SceneManager.Instance.ShowNetLoading(false, false, string.Empty);
