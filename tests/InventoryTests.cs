@@ -218,4 +218,11 @@ public class InventoryTests
 		Assert.StartsWith("SceneMain", back);
 		Assert.Contains("UI Root/CollectionPopup/Tabs/Equipments: button", back);
 	}
+
+	[Fact]
+	public void AComparedRatioStatThatFallsShowsItsDrop()
+	{
+		// an item with 10 % more HP against one with 20 %: the drop in red, as large as it is
+		Assert.Equal(" [FC0307](-10%)[-]", GameDataUtility.GetItemCompareString(VALMEBEX.GameLogic.Items.ItemStatType.MaxHitPointProportion, 0.1f, 0.2f));
+	}
 }

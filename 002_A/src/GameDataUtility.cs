@@ -843,9 +843,10 @@ public class GameDataUtility
         string format = string.Empty;
         if (bOnlyDecimal)
         {
-            // In "1%" the 1 is a literal character, not a digit placeholder. Any value below 0.01,
-            // such as 0.004, therefore prints as "1%" and never rounds down to "0%".
-            if (value < 0.01)
+            // In "1%" the 1 is a literal character, not a digit placeholder. Any value nearer 0 than
+            // 0.01, such as 0.004 or -0.004, therefore prints as "1%" or "-1%" and never rounds
+            // down to "0%".
+            if (Math.Abs(value) < 0.01)
             {
                 format = "1%";
             }
