@@ -1,9 +1,12 @@
 using System;
+using System.Collections.Generic;
+using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace Tests
 {
 	// The PvE stage rules the battle screen and the result screen show.
+	[Collection("Engine")]
 	public class ClientStageTests
 	{
 		[Fact]
@@ -16,6 +19,22 @@ namespace Tests
 			// Fast enough for both limits, but too few heroes alive for the second one.
 			Assert.Equal(2, TimeLogicUtility.CalculateStar(stage, TimeSpan.FromSeconds(30), 4));
 			Assert.Equal(1, TimeLogicUtility.CalculateStar(stage, TimeSpan.FromSeconds(91), 5));
+		}
+
+		[Fact]
+		public void AnAreasEnergyDiscountEventThatIsOverLeavesTheStagesFullCost()
+		{
+			// a discount event (PVE_REWARD_UP) on area 1 that ran in 1970
+			JObject discount = JObject.Parse("{\"AreaId\":1,\"EnergyDownRate\":0.5,\"GoldUpRate\":0,\"TownXPUpRate\":0,\"HeroXPUpRate\":0,\"ItemDropUpRate\":0,\"IsSpecialItem\":\"N\",\"UIText1\":\"\",\"UIText2\":\"\"}");
+			GamePlayer.Instance.EventComponent.SyncEventTasks(new Dictionary<int, A.EventInfo> { { 1, new A.EventInfo { EventCase = "PVE_REWARD_UP", Start = 1, End = 2, Data = discount } } });
+			try
+			{
+				Assert.Equal(6, GamePlayer.Instance.PVEComponent.GetExploreConsumeEnergy(new PVEStageTable { idArea = 1, consume_energy = 6 }));
+			}
+			finally
+			{
+				GamePlayer.Instance.EventComponent.SyncEventTasks(new Dictionary<int, A.EventInfo>());
+			}
 		}
 	}
 }

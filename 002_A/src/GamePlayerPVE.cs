@@ -920,15 +920,15 @@ public class GamePlayerPVE
 
 	/// <summary>
 	/// The rates of events running now are summed and multiplied into the base cost, then
-	/// truncated. Energy 10 with rates 0.5 and 0.3 costs 8. If matching events exist but none is
-	/// running now, the sum stays 0 and the cost is 0.
+	/// truncated. Energy 10 with rates 0.5 and 0.3 costs 8. If no matching event is running now,
+	/// the base cost stands.
 	/// </summary>
 	public int GetExploreConsumeEnergy(PVEStageTable stageTable)
 	{
 		if (stageTable != null)
 		{
 			IEnumerable<KeyValuePair<int, ExploreAreaEvent>> source = from pair in GamePlayer.Instance.EventComponent.GetEventOnArea(stageTable.idArea)
-			where pair.Value.EnergyDownRate > 0f
+			where pair.Value.EnergyDownRate > 0f && GamePlayer.Instance.EventComponent.IsEventOnNow(pair.Key)
 			select pair;
 			if (Enumerable.Count<KeyValuePair<int, ExploreAreaEvent>>(source) > 0)
 			{
