@@ -22,14 +22,16 @@ namespace Tests
 		}
 
 		[Fact]
-		public void AnAreasEnergyDiscountEventThatIsOverLeavesTheStagesFullCost()
+		public void AnAreasEventThatIsOverLeavesTheStagesFullCostAndReward()
 		{
-			// a discount event (PVE_REWARD_UP) on area 1 that ran in 1970
-			JObject discount = JObject.Parse("{\"AreaId\":1,\"EnergyDownRate\":0.5,\"GoldUpRate\":0,\"TownXPUpRate\":0,\"HeroXPUpRate\":0,\"ItemDropUpRate\":0,\"IsSpecialItem\":\"N\",\"UIText1\":\"\",\"UIText2\":\"\"}");
+			// a discount and double-gold event (PVE_REWARD_UP) on area 1 that ran in 1970
+			JObject discount = JObject.Parse("{\"AreaId\":1,\"EnergyDownRate\":0.5,\"GoldUpRate\":2,\"TownXPUpRate\":0,\"HeroXPUpRate\":0,\"ItemDropUpRate\":0,\"IsSpecialItem\":\"N\",\"UIText1\":\"\",\"UIText2\":\"\"}");
 			GamePlayer.Instance.EventComponent.SyncEventTasks(new Dictionary<int, A.EventInfo> { { 1, new A.EventInfo { EventCase = "PVE_REWARD_UP", Start = 1, End = 2, Data = discount } } });
 			try
 			{
 				Assert.Equal(6, GamePlayer.Instance.PVEComponent.GetExploreConsumeEnergy(new PVEStageTable { idArea = 1, consume_energy = 6 }));
+				// nor its doubled gold: the result screen shows the stage's own clear gold
+				Assert.Equal(100, GamePlayer.Instance.PVEComponent.GetStageClearRewardGold(new PVEStageTable { idArea = 1, clear_gold = 100 }));
 			}
 			finally
 			{

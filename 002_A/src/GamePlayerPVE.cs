@@ -771,7 +771,7 @@ public class GamePlayerPVE
 	}
 
 	/// <summary>
-	/// Each active event on the area adds its own full reward, not a share of one. Two events with
+	/// Each event running now on the area adds its own full reward, not a share of one. Two events with
 	/// rate 1.5 on 100 gold give 300, and an event with rate 0 or less still adds the base 100.
 	/// </summary>
 	public int GetStageClearRewardGold(PVEStageTable stageTable)
@@ -781,7 +781,7 @@ public class GamePlayerPVE
 			return 0;
 		}
 		int num = 0;
-		IEnumerable<KeyValuePair<int, ExploreAreaEvent>> eventOnArea = GamePlayer.Instance.EventComponent.GetEventOnArea(stageTable.idArea);
+		IEnumerable<KeyValuePair<int, ExploreAreaEvent>> eventOnArea = GamePlayer.Instance.EventComponent.GetEventOnArea(stageTable.idArea).Where(pair => GamePlayer.Instance.EventComponent.IsEventOnNow(pair.Key));
 		if (Enumerable.Count<KeyValuePair<int, ExploreAreaEvent>>(eventOnArea) > 0)
 		{
 			foreach (KeyValuePair<int, ExploreAreaEvent> current in eventOnArea)
@@ -803,7 +803,7 @@ public class GamePlayerPVE
 			return 0;
 		}
 		int num = 0;
-		IEnumerable<KeyValuePair<int, ExploreAreaEvent>> eventOnArea = GamePlayer.Instance.EventComponent.GetEventOnArea(stageTable.idArea);
+		IEnumerable<KeyValuePair<int, ExploreAreaEvent>> eventOnArea = GamePlayer.Instance.EventComponent.GetEventOnArea(stageTable.idArea).Where(pair => GamePlayer.Instance.EventComponent.IsEventOnNow(pair.Key));
 		if (Enumerable.Count<KeyValuePair<int, ExploreAreaEvent>>(eventOnArea) > 0)
 		{
 			foreach (KeyValuePair<int, ExploreAreaEvent> current in eventOnArea)
@@ -825,7 +825,7 @@ public class GamePlayerPVE
 			return 0;
 		}
 		int num = 0;
-		IEnumerable<KeyValuePair<int, ExploreAreaEvent>> eventOnArea = GamePlayer.Instance.EventComponent.GetEventOnArea(stageTable.idArea);
+		IEnumerable<KeyValuePair<int, ExploreAreaEvent>> eventOnArea = GamePlayer.Instance.EventComponent.GetEventOnArea(stageTable.idArea).Where(pair => GamePlayer.Instance.EventComponent.IsEventOnNow(pair.Key));
 		if (Enumerable.Count<KeyValuePair<int, ExploreAreaEvent>>(eventOnArea) > 0)
 		{
 			foreach (KeyValuePair<int, ExploreAreaEvent> current in eventOnArea)
