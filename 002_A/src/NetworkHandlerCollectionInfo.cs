@@ -28,7 +28,6 @@ public class NetworkHandlerCollectionInfo : BaseHandler {
       var data = JsonConvert.DeserializeObject<RootObject>(strMessage, setting);
 
       if (data == null) {
-        SceneManager.Instance.ShowNetLoading(false, false, string.Empty);
         return false;
       }
 
@@ -44,13 +43,14 @@ public class NetworkHandlerCollectionInfo : BaseHandler {
         GamePlayer.Instance.SyncServerTime(error.T);
       }
 
-      SceneManager.Instance.ShowNetLoading(false, false, string.Empty);
       return true;
     }
     catch (System.Exception e) {
       SceneManager.Instance.ShowExceptionPopup(ToString(), e);
-      SceneManager.Instance.ShowNetLoading(false, false, string.Empty);
       return false;
+    }
+    finally {
+      SceneManager.Instance.ShowNetLoading(false, false, string.Empty);
     }
   }
 }
