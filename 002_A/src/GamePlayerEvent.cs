@@ -580,6 +580,11 @@ public class GamePlayerEvent
 		return ExploreEventDictionary.Where(x => x.Value.AreaId == idArea);
 	}
 
+	public IEnumerable<KeyValuePair<int, ExploreAreaEvent>> GetEventOnAreaNow(int idArea)
+	{
+		return GetEventOnArea(idArea).Where(x => IsEventOnNow(x.Key));
+	}
+
 	/// <summary>
 	/// Collects every explore event on this area that has special drops, without checking whether
 	/// the event is currently running.

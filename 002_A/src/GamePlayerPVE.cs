@@ -781,7 +781,7 @@ public class GamePlayerPVE
 			return 0;
 		}
 		int num = 0;
-		IEnumerable<KeyValuePair<int, ExploreAreaEvent>> eventOnArea = GamePlayer.Instance.EventComponent.GetEventOnArea(stageTable.idArea).Where(pair => GamePlayer.Instance.EventComponent.IsEventOnNow(pair.Key));
+		IEnumerable<KeyValuePair<int, ExploreAreaEvent>> eventOnArea = GamePlayer.Instance.EventComponent.GetEventOnAreaNow(stageTable.idArea);
 		if (Enumerable.Count<KeyValuePair<int, ExploreAreaEvent>>(eventOnArea) > 0)
 		{
 			foreach (KeyValuePair<int, ExploreAreaEvent> current in eventOnArea)
@@ -803,7 +803,7 @@ public class GamePlayerPVE
 			return 0;
 		}
 		int num = 0;
-		IEnumerable<KeyValuePair<int, ExploreAreaEvent>> eventOnArea = GamePlayer.Instance.EventComponent.GetEventOnArea(stageTable.idArea).Where(pair => GamePlayer.Instance.EventComponent.IsEventOnNow(pair.Key));
+		IEnumerable<KeyValuePair<int, ExploreAreaEvent>> eventOnArea = GamePlayer.Instance.EventComponent.GetEventOnAreaNow(stageTable.idArea);
 		if (Enumerable.Count<KeyValuePair<int, ExploreAreaEvent>>(eventOnArea) > 0)
 		{
 			foreach (KeyValuePair<int, ExploreAreaEvent> current in eventOnArea)
@@ -825,7 +825,7 @@ public class GamePlayerPVE
 			return 0;
 		}
 		int num = 0;
-		IEnumerable<KeyValuePair<int, ExploreAreaEvent>> eventOnArea = GamePlayer.Instance.EventComponent.GetEventOnArea(stageTable.idArea).Where(pair => GamePlayer.Instance.EventComponent.IsEventOnNow(pair.Key));
+		IEnumerable<KeyValuePair<int, ExploreAreaEvent>> eventOnArea = GamePlayer.Instance.EventComponent.GetEventOnAreaNow(stageTable.idArea);
 		if (Enumerable.Count<KeyValuePair<int, ExploreAreaEvent>>(eventOnArea) > 0)
 		{
 			foreach (KeyValuePair<int, ExploreAreaEvent> current in eventOnArea)
@@ -927,8 +927,8 @@ public class GamePlayerPVE
 	{
 		if (stageTable != null)
 		{
-			IEnumerable<KeyValuePair<int, ExploreAreaEvent>> source = from pair in GamePlayer.Instance.EventComponent.GetEventOnArea(stageTable.idArea)
-			where pair.Value.EnergyDownRate > 0f && GamePlayer.Instance.EventComponent.IsEventOnNow(pair.Key)
+			IEnumerable<KeyValuePair<int, ExploreAreaEvent>> source = from pair in GamePlayer.Instance.EventComponent.GetEventOnAreaNow(stageTable.idArea)
+			where pair.Value.EnergyDownRate > 0f
 			select pair;
 			if (Enumerable.Count<KeyValuePair<int, ExploreAreaEvent>>(source) > 0)
 			{
