@@ -1,8 +1,6 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
-using Newtonsoft.Json;
 using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
@@ -77,11 +75,7 @@ namespace Tests
 			EngineLoop.Reset();
 			// A server that asks for a newer application: AppAvailabilityCheckTask fails.
 			Assembly client = typeof(SendManager).Assembly;
-			Type manager = client.GetType("CommunicationManager");
-			object instance = manager.GetProperty("Instance").GetValue(null);
-			Type configs = typeof(Dictionary<,>).MakeGenericType(typeof(string), client.GetType("ServerConfig"));
-			manager.GetMethod("InitServerConfigs").Invoke(instance, new[] { JsonConvert.DeserializeObject("{\"Local\":{\"IsDefault\":true,\"IsLiveServer\":true,\"AppVersion\":{\"AOS\":999999}}}", configs) });
-			manager.GetMethod("SetCurrentServer").Invoke(instance, new object[] { "Local" });
+			NetworkTests.UseServerConfig("{\"IsDefault\":true,\"IsLiveServer\":true,\"AppVersion\":{\"AOS\":999999}}");
 			Type tasks = client.GetType("TaskManager");
 			object taskManager = tasks.GetProperty("_Instance", BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.FlattenHierarchy).GetValue(null);
 			Component task = (Component)tasks.GetMethod("CreateAndExecuteTask").MakeGenericMethod(client.GetType("AppAvailabilityCheckTask")).Invoke(taskManager, new object[] { "version checked" });

@@ -52,26 +52,40 @@ namespace Tests
 		// CommunicationManager and ServerConfig are internal to the client: the test reaches them by name.
 		internal static void ConnectTo(string gameServer)
 		{
+			UseServerConfig("{\"GameServer\":\"" + gameServer + "\",\"IsDefault\":true,\"PatchVersion\":{\"AOS\":1},\"IsLiveServer\":true}");
+		}
+
+		// Makes the server config (its JSON) the client's current server, "Local"; gives CommunicationManager's instance.
+		internal static object UseServerConfig(string local)
+		{
 			Type manager = Client.GetType("CommunicationManager");
 			object instance = manager.GetProperty("Instance").GetValue(null);
 			Type configs = typeof(Dictionary<,>).MakeGenericType(typeof(string), Client.GetType("ServerConfig"));
-			object table = JsonConvert.DeserializeObject("{\"Local\":{\"GameServer\":\"" + gameServer + "\",\"IsDefault\":true,\"PatchVersion\":{\"AOS\":1},\"IsLiveServer\":true}}", configs);
+			object table = JsonConvert.DeserializeObject("{\"Local\":" + local + "}", configs);
 			manager.GetMethod("InitServerConfigs").Invoke(instance, new[] { table });
 			manager.GetMethod("SetCurrentServer").Invoke(instance, new object[] { "Local" });
+			return instance;
+		}
+
+		// A local HTTP listener on a port of this test process, at the address it gives.
+		private static HttpListener Listen(out string address)
+		{
+			HttpListener listener = new HttpListener();
+			address = "http://127.0.0.1:" + (19000 + Environment.ProcessId % 1000);
+			listener.Prefixes.Add(address + "/");
+			listener.Start();
+			return listener;
 		}
 
 		[Fact]
 		public void FriendListRequestIsSentAsFormFieldsAndItsEncryptedReplyUpdatesThePlayer()
 		{
 			EngineLoop.Reset();
-			HttpListener listener = new HttpListener();
-			int port = 19000 + Environment.ProcessId % 1000;
-			listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
-			listener.Start();
+			HttpListener listener = Listen(out string address);
 			try
 			{
 				var exchange = AnswerOnce(listener, Encode("{\"S\":0,\"T\":1700000000,\"Data\":{\"List\":[{\"AccountNo\":42,\"UserName\":\"Ally\"}]}}", DefaultKey));
-				ConnectTo("http://127.0.0.1:" + port);
+				ConnectTo(address);
 				bool raised = false;
 				MessagingSystem.Instance.AttachListener(Client.GetType("FriendListMessage"), m => { raised = true; return true; });
 
@@ -100,14 +114,11 @@ namespace Tests
 		{
 			EngineLoop.Reset();
 			SceneManager.Instance.SetCurrentSceneUIRoot(new GameObject("UI Root").transform);
-			HttpListener listener = new HttpListener();
-			int port = 19000 + Environment.ProcessId % 1000;
-			listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
-			listener.Start();
+			HttpListener listener = Listen(out string address);
 			try
 			{
 				var exchange = AnswerOnce(listener, Encode("", DefaultKey));
-				ConnectTo("http://127.0.0.1:" + port);
+				ConnectTo(address);
 
 				// SceneCollection.Start: the loading indicator, then the request.
 				SceneManager.Instance.ShowNetLoading(true, false, string.Empty);
@@ -129,12 +140,8 @@ namespace Tests
 		[Fact]
 		public void ThePatchVersionIsTheDevicePlatforms()
 		{
-			Type manager = Client.GetType("CommunicationManager");
-			object instance = manager.GetProperty("Instance").GetValue(null);
-			Type configs = typeof(Dictionary<,>).MakeGenericType(typeof(string), Client.GetType("ServerConfig"));
-			object table = JsonConvert.DeserializeObject("{\"Local\":{\"IsDefault\":true,\"PatchVersion\":{\"IOS\":2,\"AOS\":1},\"IsLiveServer\":true}}", configs);
-			manager.GetMethod("InitServerConfigs").Invoke(instance, new[] { table });
-			manager.GetMethod("SetCurrentServer").Invoke(instance, new object[] { "Local" });
+			object instance = UseServerConfig("{\"IsDefault\":true,\"PatchVersion\":{\"IOS\":2,\"AOS\":1},\"IsLiveServer\":true}");
+			Type manager = instance.GetType();
 
 			string platform = Environment.GetEnvironmentVariable("GAME_PLATFORM");
 			Environment.SetEnvironmentVariable("GAME_PLATFORM", "IPhonePlayer");
